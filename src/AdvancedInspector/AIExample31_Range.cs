@@ -1,0 +1,8 @@
+namespace AdvancedInspector
+{
+	using UnityEngine;
+
+	public class AIExample31_Range : MonoBehaviour
+	{
+	}
+}

@@ -1,0 +1,12 @@
+namespace AdvancedInspector
+{
+	using UnityEngine;
+
+	/*
+	 * Example of property attributes
+	 */
+
+	public class AIExample40_PropertyAttribute : MonoBehaviour 
+	{
+	}
+}

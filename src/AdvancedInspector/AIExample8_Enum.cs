@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace AdvancedInspector
+{
+	/// <summary>
+	/// Declares no members of its own.
+	/// </summary>
+	public class AIExample8_Enum : MonoBehaviour
+	{
+	}
+}

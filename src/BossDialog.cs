@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Uses all Dialog behaviour unchanged.
+/// </summary>
+public class BossDialog : Dialog
+{
+}

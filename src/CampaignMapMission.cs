@@ -1,0 +1,13 @@
+using Raven;
+using UnityEngine;
+
+public class CampaignMapMission : MapMission
+{
+    /// <summary>
+    /// Returns null when the mission is not a CampaignMatch, so callers must check the result.
+    /// </summary>
+    public CampaignMatch GetCampaignMatch()
+    {
+        return mission as CampaignMatch;
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.UI;
+using RebornUI;
+
+public partial class CombatDialogContainer : MonoBehaviour
+{
+    public void Init(string _textKey)
+    {
+        // Key lookup and ArabicFix follow the same order as the tutorial panel.
+        text.text = RebornLocalization.Get(_textKey);
+        text.ArabicFix();
+    }
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public abstract partial class ConsumableItemPrefab : GenericItemPrefab
+{
+	public static event ConsumedUsedHandler OnConsumableUsed;
+
+	#region functions
+	protected ConsumableItemPrefab()
+	{
+	}
+
+	public override Rarity GetRarity()
+	{
+		return this.GetConsumableItemDefinition ().rarity;
+	}
+
+	public virtual void UseConsumable(CityFighter _fighter = null)
+	{
+	}
+
+	public virtual string CanBeUsed(CityFighter _fighter = null)
+	{
+		return null;
+	}
+
+	protected virtual void TriggerUsedEvent(ConsumableType type, CityFighter _fighter)
+	{
+		if (OnConsumableUsed != null)
+		{
+			OnConsumableUsed(type, _fighter);
+		}
+	}
+	#endregion functions
+
+	#region getters_and_setters
+
+	#endregion
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Declares no members.
+/// </summary>
+public class DotTween
+{
+}

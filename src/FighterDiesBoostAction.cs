@@ -1,0 +1,76 @@
+using System;
+using UnityEngine;
+
+public class FighterDiesBoostAction : PassiveActionController
+{
+	public override void StartExecutingAction(Action _callback)
+	{
+		base.StartExecutingAction(_callback);
+		AbstractFighter.OnKilled += AbstractFighter_OnKilled;
+	}
+
+	private void OnDestroy()
+	{
+		AbstractFighter.OnKilled -= AbstractFighter_OnKilled;
+	}
+
+	private void AbstractFighter_OnKilled(AbstractFighter _killedFighter)
+	{
+		bool num = false;
+		if (boostWhenAllyDie)
+		{
+			if (_killedFighter.IsBanner)
+			{
+				num = false;
+			}
+			else
+			{
+				num = _killedFighter.IsPlayer == Executer.IsPlayer;
+			}
+		}
+		else
+		{
+			// Banner deaths never count, whether tracking allies or enemies.
+			num = !_killedFighter.IsBanner && !(_killedFighter.IsPlayer == Executer.IsPlayer);
+		}
+		if (!num)
+		{
+			return;
+		}
+		deadCounter++;
+		if (deadCounter > 0)
+		{
+			// Removes the boost from the previous count before applying the new one; with value
+			// 1.2 after two deaths the factor goes from 1.2 to 1.4.
+			float boostValue = GetBoostValue(deadCounter - 1);
+			if (boostValue != 0f)
+			{
+				Executer.MyStats.ModifyStat(stat.statType, 1f / boostValue);
+			}
+			float value = GetBoostValue(deadCounter);
+			Executer.MyStats.ModifyStat(stat.statType, value);
+			Refresh(true);
+		}
+	}
+
+	private float GetBoostValue(int _quantity)
+	{
+		if (_quantity < 0)
+		{
+			_quantity = 0;
+		}
+		// Linear in the death count: each death adds value minus 1 to the factor.
+		return 1f + (Action.value - 1f) * (float)_quantity;
+	}
+
+	public override string GetReadableEffect(bool _positive)
+	{
+		float boostValue = GetBoostValue(deadCounter);
+		float num2 = 0f;
+		if (boostValue != 0f)
+		{
+			num2 = boostValue - 1f;
+		}
+		return num2.ToString();
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker component on targets that open a fighter tooltip.
+/// </summary>
+public class FighterTooltipButton : GFFTooltipButton
+{
+
+}

@@ -1,0 +1,183 @@
+using System.Runtime.CompilerServices;
+using ReBornUnityAPI;
+using ReBornUnityAssets.GameScripts;
+using RebornExtensions.MonobehaviourExtensions;
+using Reborn.TaskManaging;
+using Reborn.UIElements;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class GFFConstructionInfo : MonoBehaviour
+{
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private void Awake()
+	{
+		// Cost slots start hidden; Initialize shows only those whose resource appears with a
+		// positive quantity in the level-0 costs.
+		gold.gameObject.SetActive(false);
+		wood.gameObject.SetActive(false);
+		iron.gameObject.SetActive(false);
+		stone.gameObject.SetActive(false);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void Initialize(Building _building)
+	{
+		building = _building;
+		tooltip.building = _building;
+		buildName.text = RebornLocalization.Get(_building.nameKey);
+		RebornLocalizationExt.ArabicFix(buildName);
+		// Buildable when the current HQ level allows at least one; a ClanBuilding already in the
+		// city also counts as buildable below.
+		bool flag = _building.buildTaskProperty.GetMaxAllowed(CityManager.GetHqLevel()) > 0;
+		iconBuild.sprite = _building.GetIconBuilding();
+		if (_building.name == "ClanBuilding")
+		{
+			int clanCount = CityManager.Instance.GetCountBuildingInCity(_building);
+			if (clanCount >= 1)
+			{
+				flag = true;
+			}
+		}
+		if (!flag)
+		{
+			labelHqRequired.text = GetNeededHQLevelLabel();
+			RebornLocalizationExt.ArabicFix(labelHqRequired);
+			DisableImage(iconBuild);
+			DisableImage(background);
+			enable.SetActive(false);
+			disable.SetActive(true);
+			infoHowManyHave.gameObject.SetActive(false);
+			return;
+		}
+		int buildingCount = CityManager.Instance.GetCountBuildingInCity(_building);
+		// The count is at the current HQ level's cap; comparing with the cap at the max HQ level
+		// tells "max reached" apart from "needs a higher HQ".
+		if (buildingCount >= _building.GetMaxBuildings())
+		{
+			int maxHqLevel = CityManager.Instance.GetMaxHqLevel();
+			if (CityManager.Instance.GetCountBuildingInCity(_building) >= _building.GetMaxBuildings(maxHqLevel))
+			{
+				labelHqRequired.text = RebornLocalization.Get(keyMaxReached);
+				RebornLocalizationExt.ArabicFix(labelHqRequired);
+			}
+			else
+			{
+				labelHqRequired.text = GetNeededHQLevelLabel();
+				RebornLocalizationExt.ArabicFix(labelHqRequired);
+			}
+			DisableImage(iconBuild);
+			DisableImage(background);
+			enable.SetActive(false);
+			disable.SetActive(true);
+		}
+		else
+		{
+			// Index 0 is used for both time and costs because a new building starts at its first
+			// level.
+			infoTime.text = Task<ResourceTypes>.GetFormatedDate(_building.GetTimeCostInSeconds(0));
+			resourceCollection = _building.GetLevelCosts(0);
+			ResourcesCollection<ResourceTypes>[] array = resourceCollection;
+			foreach (ResourcesCollection<ResourceTypes> current in array)
+			{
+				if (current.quantity <= 0)
+				{
+					continue;
+				}
+				if (current.type == ResourceTypes.GOLD)
+				{
+					gold.gameObject.SetActive(true);
+					Sprite sprite = GFFResourcesManager.Instance.GetResourceIcon(ResourceTypes.GOLD).sprite;
+					gold.SetWithQuantityCheck(current, sprite);
+				}
+				if (current.type == ResourceTypes.IRON)
+				{
+					iron.gameObject.SetActive(true);
+					Sprite sprite2 = GFFResourcesManager.Instance.GetResourceIcon(ResourceTypes.IRON).sprite;
+					iron.SetWithQuantityCheck(current, sprite2);
+				}
+				if (current.type == ResourceTypes.STONE)
+				{
+					stone.gameObject.SetActive(true);
+					Sprite sprite3 = GFFResourcesManager.Instance.GetResourceIcon(ResourceTypes.STONE).sprite;
+					stone.SetWithQuantityCheck(current, sprite3);
+				}
+				if (current.type == ResourceTypes.WOOD)
+				{
+					wood.gameObject.SetActive(true);
+					Sprite sprite4 = GFFResourcesManager.Instance.GetResourceIcon(ResourceTypes.WOOD).sprite;
+					wood.SetWithQuantityCheck(current, sprite4);
+				}
+			}
+			enable.SetActive(value: true);
+			disable.SetActive(value: false);
+			// Subscribed only on the buildable path; locked entries never get a click handler.
+			buildButton.OnClickEvent += OnClickHandler;
+			float globalAccumulatedBonus = GameFSM.gameData.GetGlobalAccumulatedBonus(BonusTypes.BUILD_TIME, true, null);
+			// Any non-zero build-time bonus tints the time text and clock to mark it.
+			if (globalAccumulatedBonus != 0f)
+			{
+				infoTime.color = CityHud.Instance.bonusTextColor;
+				clock.color = CityHud.Instance.bonusTextColor;
+			}
+		}
+		infoHowManyHave.gameObject.SetActive(true);
+		int countBuildingInCity = CityManager.Instance.GetCountBuildingInCity(_building);
+		string text2 = countBuildingInCity.ToString();
+		// The "have" total uses the cap at the last HQ level index, e.g. "2 of 5" while only 3 may
+		// be built now.
+		int maxBuildings2 = _building.GetMaxBuildings(_building.buildTaskProperty.maxAllowedForHQLevel.Length - 1);
+		string text3 = maxBuildings2.ToString();
+		infoHowManyHave.text = $"{text2} {RebornLocalization.Get(keyOF)} {text3}";
+		RebornLocalizationExt.ArabicFix(infoHowManyHave);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private void OnClickHandler(GameObject _obj)
+	{
+		Build(building);
+		EventTracker.Instance.UIInteraction("StartAction", building.GetOriginalPrefabName(), "Building");
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public string GetUnlocalizedBuildingName()
+	{
+		return building.GetOriginalPrefabName();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private void Build(Building _newBuilding)
+	{
+		CityManager.Instance.PlaceTempBuilding(_newBuilding);
+		// Closing every window after placing the temporary building returns the player to the city
+		// view.
+		GFFWindow.CloseAll(null);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private void DisableImage(Image _image)
+	{
+		_image.material = disabledMaterial;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private string GetNeededHQLevelLabel()
+	{
+		int buildingCount = CityManager.Instance.GetCountBuildingInCity(building);
+		// Plus one so the loop includes the maximum HQ level itself.
+		int levelLimit = CityManager.Instance.GetMaxHqLevel() + 1;
+		// Stays 0 when no level up to the maximum raises the cap above the current count, so the
+		// label then shows 0.
+		int requiredLevel = 0;
+		for (int level = CityManager.GetHqLevel(); level < levelLimit; level++)
+		{
+			int maxBuildings = building.GetMaxBuildings(level);
+			if (maxBuildings > buildingCount)
+			{
+				requiredLevel = level;
+				break;
+			}
+		}
+		return $"{RebornLocalization.Get(keyHqRequired)} {requiredLevel}";
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Asset wrapper that lets a single offer's content be authored and referenced as a
+/// ScriptableObject.
+/// </summary>
+public class GameOfferSO : ScriptableObject
+{
+	public GameOfferContent offer;
+}

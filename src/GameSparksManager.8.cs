@@ -1,0 +1,493 @@
+using System;
+using System.Collections.Generic;
+using GameSparks.Api.Requests;
+using GameSparks.Api.Responses;
+using GameSparks.Core;
+using UnityEngine;
+
+public partial class GameSparksManager : MonoBehaviour
+{
+	/// <summary>
+	/// The manager keeps only one live instance of itself and of the two GS managers across scene
+	/// loads. If either GS manager is missing, this object removes itself instead.
+	/// </summary>
+	private void Awake()
+	{
+		bool flag = !GSProfilePictureManager.Instance || !GSEventManager.Instance;
+		if (flag)
+		{
+			UnityEngine.Object.Destroy(base.gameObject);
+		}
+		else
+		{
+			// Whatever instance does not match this object is destroyed before this one takes over
+			// as the singleton.
+			bool flag2 = GSProfilePictureManager.Instance != this;
+			if (flag2)
+			{
+				UnityEngine.Object.Destroy(GSProfilePictureManager.Instance.gameObject);
+			}
+			bool flag3 = GSEventManager.Instance != this;
+			if (flag3)
+			{
+				UnityEngine.Object.Destroy(GSEventManager.Instance.gameObject);
+			}
+			bool flag4 = GameSparksManager.Instance != this;
+			if (flag4)
+			{
+				UnityEngine.Object.Destroy(GameSparksManager.Instance.gameObject);
+			}
+			// Instance is set before the DontDestroyOnLoad calls, so the surviving objects all
+			// refer to this manager.
+			GameSparksManager.Instance = this;
+			UnityEngine.Object.DontDestroyOnLoad(GSProfilePictureManager.Instance.gameObject);
+			UnityEngine.Object.DontDestroyOnLoad(GSEventManager.Instance.gameObject);
+			UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
+		}
+	}
+
+	public void TestCRMEvent(string playerId, Action<LogEventResponse> _OnCompleted)
+	{
+		new LogEventRequest().SetEventKey("CreateProfile").SetEventAttribute("PlayerId", playerId).Send(delegate(LogEventResponse response)
+		{
+			bool flag = _OnCompleted != null;
+			if (flag)
+			{
+				_OnCompleted(response);
+			}
+		});
+	}
+
+	private void Start()
+	{
+	}
+
+	public void ChangeUsername(Action<bool> callback, string userInputName)
+	{
+		new LogEventRequest().SetEventKey("ChangeUsername").SetEventAttribute("value", userInputName).Send(delegate(LogEventResponse response)
+		{
+			if (callback != null)
+			{
+				// The callback only learns whether the rename was accepted, not why it failed.
+				callback(!response.HasErrors);
+			}
+		});
+	}
+
+	public void UpdateME(UserInfo userInfo, Action<LogEventResponse> _OnRequestCompleted)
+	{
+		new LogEventRequest().SetEventKey("updateMe").SetEventAttribute("player", userInfo.getUpdateMEText()).SetEventAttribute("device", GameSparksManager.getDeviceInfo()).Send(delegate(LogEventResponse response)
+		{
+			if (!response.HasErrors)
+			{
+				// The online write time advances only when the server accepted the update, using
+				// the server clock rather than the device clock.
+				userInfo.SetLastTimeWriteOnlineUtc(TimeManager.Instance.GetServerTime());
+			}
+			bool flag = _OnRequestCompleted != null;
+			if (flag)
+			{
+				_OnRequestCompleted(response);
+			}
+		});
+	}
+
+	/// <summary>
+	/// Returns true only when eventId was not seen before. The same id seen more than three times
+	/// in a row as the newest unseen id resets the multiplayer save and clears the seen set.
+	/// </summary>
+	public bool TryAddMissingEvent(long eventTime, string eventId)
+	{
+		bool flag = this.missingEventIds.Contains(eventId);
+		bool result;
+		if (flag)
+		{
+			result = false;
+		}
+		else
+		{
+			// The id is recorded before the retry check, so a later call with the same id returns
+			// false until the set is cleared.
+			this.missingEventIds.Add(eventId);
+			// Only a change of id restarts the count at 1. Repeats of the same id count up, and
+			// the fourth one trips the reset.
+			bool flag2 = this.invalidEventId != eventId;
+			if (flag2)
+			{
+				this.invalidEventId = eventId;
+				this.invalidEventIdRetryCount = 1;
+			}
+			else
+			{
+				this.invalidEventIdRetryCount++;
+				bool flag3 = this.invalidEventIdRetryCount > 3;
+				if (flag3)
+				{
+					// After the reset, the cleared set lets every id count as new again, and the
+					// caller gets false for this one.
+					GameFSM.userSaveGame.ResetMultiplayer();
+					this.missingEventIds.Clear();
+					result = false;
+					return result;
+				}
+			}
+			result = true;
+		}
+		return result;
+	}
+
+	public void PlayerLoginRequest(Action<UserInfo, bool> _OnRequestCompleted)
+	{
+		new LogEventRequest().SetEventKey("playerLogin").Send(delegate(LogEventResponse response)
+		{
+			UserInfo userInfo = null;
+			bool flag = !response.HasErrors && response.ScriptData != null;
+			if (flag)
+			{
+				GSData gsdata = response.ScriptData.GetGSData("player");
+				bool flag2 = gsdata != null;
+				if (flag2)
+				{
+					userInfo = new UserInfo();
+					// Each stat is written to both the OLD field and the current field, so the two
+					// start out equal after login. A missing stat becomes 0.
+					userInfo.OverridePlayerPowerOLD((gsdata.GetInt("playerPower") == null) ? 0 : gsdata.GetInt("playerPower").Value);
+					userInfo.OverridePlayerPower((gsdata.GetInt("playerPower") == null) ? 0 : gsdata.GetInt("playerPower").Value);
+					userInfo.OverrideXpOLD((gsdata.GetInt("XP") == null) ? 0 : gsdata.GetInt("XP").Value);
+					userInfo.OverrideXp((gsdata.GetInt("XP") == null) ? 0 : gsdata.GetInt("XP").Value);
+					userInfo.OverrideLevelOLD((gsdata.GetInt("level") == null) ? 0 : gsdata.GetInt("level").Value);
+					userInfo.OverrideLevel((gsdata.GetInt("level") == null) ? 0 : gsdata.GetInt("level").Value);
+					userInfo.OverrideFameOLD((gsdata.GetInt("fame") == null) ? 0 : gsdata.GetInt("fame").Value);
+					userInfo.OverrideFame((gsdata.GetInt("fame") == null) ? 0 : gsdata.GetInt("fame").Value);
+					userInfo.OverridePrestigeOLD((gsdata.GetInt("prestige") == null) ? 0 : gsdata.GetInt("prestige").Value);
+					userInfo.OverridePrestige((gsdata.GetInt("prestige") == null) ? 0 : gsdata.GetInt("prestige").Value);
+					userInfo.nationality = gsdata.GetString("nationality");
+					userInfo.SetDeviceName(gsdata.GetString("deviceName"));
+					userInfo.SetUserName(gsdata.GetString("customUserName"));
+					userInfo.SetUserId(gsdata.GetString("playerID"));
+					userInfo.SetDivision((gsdata.GetInt("division") == null) ? 0 : gsdata.GetInt("division").Value);
+					userInfo.SetCountry(gsdata.GetString("country") ?? string.Empty);
+					userInfo.forceMaintenanceUpdate = (gsdata.GetBoolean("force") != null && gsdata.GetBoolean("force").Value);
+					userInfo.maintenance = (gsdata.GetBoolean("maintenance") != null && gsdata.GetBoolean("maintenance").Value);
+					userInfo.banned = (gsdata.GetBoolean("banned") != null && gsdata.GetBoolean("banned").Value);
+					userInfo.compatibilityVersion = ((gsdata.GetInt("compatibilityVersion") == null) ? 0 : gsdata.GetInt("compatibilityVersion").Value);
+					userInfo.gameDataUploadId = (gsdata.GetString("gameDataUploadId") ?? string.Empty);
+					// A missing season index becomes -1, not 0, so that 0 can stay a real season.
+					userInfo.seasonIndex = ((gsdata.GetInt("seasonIndex") == null) ? (-1) : gsdata.GetInt("seasonIndex").Value);
+					userInfo.multiplayerAttackSeasonIndex = ((gsdata.GetInt("multiplayerAttackSeasonIndex") == null) ? (-1) : gsdata.GetInt("multiplayerAttackSeasonIndex").Value);
+					// OnLoad runs before the multiplayer events and write times are set, so it
+					// only sees the fields above.
+					userInfo.OnLoad();
+					bool flag5 = gsdata.ContainsKey("multiplayerEvents");
+					if (flag5)
+					{
+						IDictionary<string, object> baseData = gsdata.GetGSData("multiplayerEvents").BaseData;
+						foreach (KeyValuePair<string, object> keyValuePair in baseData)
+						{
+							// An event entry that is not a string or will not parse is skipped, so
+							// one bad entry does not fail the whole login.
+							try
+							{
+								UserInfo.MultiplayerEvent value = UserInfo.MultiplayerEvent.FromJSON((string)keyValuePair.Value);
+								userInfo.multiplayerEvents.Add(keyValuePair.Key, value);
+							}
+							catch (Exception)
+							{
+							}
+						}
+					}
+					// "time" is in milliseconds since the Unix epoch, in UTC. If it is missing the
+					// time becomes the epoch itself, 1970-01-01.
+					long? @long = gsdata.GetLong("time");
+					long num = (@long != null) ? @long.Value : 0L;
+					double value2 = Convert.ToDouble(num);
+					DateTime t = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+					DateTime dateTimeServer = t.AddMilliseconds(value2);
+					// The local and online write times are both set from the server value, so they
+					// match right after login.
+					userInfo.SetLastTimeWriteLocalUtc(dateTimeServer);
+					userInfo.SetLastTimeWriteOnlineUtc(dateTimeServer);
+				}
+			}
+			bool flag4 = _OnRequestCompleted != null;
+			if (flag4)
+			{
+				// Success needs both an error-free response and a "player" block. Without either,
+				// the callback gets a null UserInfo and false.
+				_OnRequestCompleted(userInfo, !response.HasErrors && userInfo != null);
+			}
+		});
+	}
+
+	public void SaveDeviceInfo(Action<LogEventResponse> _OnCompleted)
+	{
+		new LogEventRequest().SetEventKey("saveDevice").SetEventAttribute("device", GameSparksManager.getDeviceInfo()).Send(delegate(LogEventResponse _response)
+		{
+			bool flag = _OnCompleted != null;
+			if (flag)
+			{
+				_OnCompleted(_response);
+			}
+		});
+	}
+
+	public void PlayerLocationCheck(Action<string, LogEventResponse> _onComplete)
+	{
+		new LogEventRequest().SetEventKey("locationCheck").Send(delegate(LogEventResponse response)
+		{
+			// ScriptData is read without a null check when the response has no errors.
+			string arg = (!response.HasErrors) ? response.ScriptData.GetString("country") : string.Empty;
+			bool flag = _onComplete != null;
+			if (flag)
+			{
+				_onComplete(arg, response);
+			}
+		});
+	}
+
+	public void NTPServerTime(Action<DateTime?> _onComplete)
+	{
+		new LogEventRequest().SetEventKey("serverTime").Send(delegate(LogEventResponse response)
+		{
+			// On error the device's UTC time is used as a fallback, so the callback always gets a
+			// value and never null.
+			DateTime t = DateTime.UtcNow;
+			if (!response.HasErrors)
+			{
+				long? @long = response.ScriptData.GetLong("serverTime");
+				// If "serverTime" is missing, the result is the 1970 epoch, not the device time.
+				long num = (@long != null) ? @long.Value : 0L;
+				t = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+				t = t.AddMilliseconds((double)num);
+			}
+			bool flag = _onComplete != null;
+			if (flag)
+			{
+				_onComplete(new DateTime?(t));
+			}
+		});
+	}
+
+	public void UpdateCheck(Action<GameFSM.UpdateInfo, LogEventResponse> _OnComplete)
+	{
+		new LogEventRequest().SetEventKey("UpdateVersion").Send(delegate(LogEventResponse response)
+		{
+			GameFSM.UpdateInfo updateInfo = new GameFSM.UpdateInfo();
+			bool hasErrors = response.HasErrors;
+			if (hasErrors)
+			{
+				if (_OnComplete != null)
+				{
+					_OnComplete(updateInfo, response);
+				}
+				return;
+			}
+			bool flag = response.ScriptData != null;
+			if (flag)
+			{
+				string @string = response.ScriptData.GetString("AndroidGameVersion");
+				string string2 = response.ScriptData.GetString("AndroidForcedUpdate");
+				bool flag2 = @string != null;
+				if (flag2)
+				{
+					updateInfo.minimumVersion = @string;
+				}
+				bool flag3 = string2 != null;
+				if (flag3)
+				{
+					// bool.Parse throws on anything other than "true" or "false", ignoring case.
+					updateInfo.isRequired = bool.Parse(string2);
+					bool flag4 = GameFSM.Instance != null;
+					if (flag4)
+					{
+						// Play is blocked only when the update is required and the server's
+						// minimum version is newer than the installed one.
+						updateInfo.playForbidden = (GameFSM.Instance.IsVersionGreater(@string, GameFSM.Instance.gameVersion) && updateInfo.isRequired);
+					}
+				}
+				// The save game's updateInfo is stored only when ScriptData is present, not on an
+				// error response.
+				GameFSM.userSaveGame.updateInfo = updateInfo;
+			}
+			bool flag5 = _OnComplete != null;
+			if (flag5)
+			{
+				_OnComplete(updateInfo, response);
+			}
+		});
+	}
+
+	public void GetBanInfo(Action<BanInfo> _OnComplete)
+	{
+		new LogEventRequest().SetEventKey("playerBanCheck").Send(delegate(LogEventResponse response)
+		{
+			BanInfo arg = this.ParseBanInfo(response.ScriptData);
+			bool flag = _OnComplete != null;
+			if (flag)
+			{
+				_OnComplete(arg);
+			}
+		});
+	}
+
+	public void SendLog(GameLog log, Action<LogEventResponse> _OnComplete)
+	{
+		new LogEventRequest().SetEventKey("CRASHREPORT").SetEventAttribute("logs", log.logsText).Send(delegate(LogEventResponse response)
+		{
+			bool flag = _OnComplete != null;
+			if (flag)
+			{
+				_OnComplete(response);
+			}
+		});
+	}
+
+	public void GetCollection<T>(string collectionName, Action<LogEventResponse, T[]> _OnComplete) where T : CollectionEntry, new()
+	{
+		new LogEventRequest().SetEventKey("COLLECTIONGET").SetEventAttribute("COLLECTIONNAME", collectionName).Send(delegate(LogEventResponse _response)
+		{
+			T[] responseData = null;
+			bool hasErrors = _response.HasErrors;
+			if (hasErrors)
+			{
+				if (_OnComplete != null)
+				{
+					_OnComplete(_response, responseData);
+				}
+			}
+			else
+			{
+				// On error the array stays null, never empty, so callers must check the response
+				// before using the data.
+				responseData = this.GetCollectionsEntriesFromResponse<T>(_response);
+				bool flag = _OnComplete != null;
+				if (flag)
+				{
+					_OnComplete(_response, responseData);
+				}
+			}
+		});
+	}
+
+	public void GetCollectionEntry<T>(string collectionName, string entryId, Action<LogEventResponse, T> _OnComplete) where T : CollectionEntry, new()
+	{
+		new LogEventRequest().SetEventKey("COLLECTIONENTRYGET").SetEventAttribute("COLLECTIONNAME", collectionName).SetEventAttribute("baseID", entryId).Send(delegate(LogEventResponse _response)
+		{
+			T responseData = default(T);
+			bool hasErrors = _response.HasErrors;
+			if (hasErrors)
+			{
+				if (_OnComplete != null)
+				{
+					_OnComplete(_response, responseData);
+				}
+			}
+			else
+			{
+				// The entry is taken from the "result" block of ScriptData. On error the callback
+				// gets default(T), which is null for a class T.
+				GSData gsdata = _response.ScriptData.GetGSData("result");
+				responseData = this.GetCollectionsEntryFromResponse<T>(gsdata);
+				bool flag = _OnComplete != null;
+				if (flag)
+				{
+					_OnComplete(_response, responseData);
+				}
+			}
+		});
+	}
+
+	public void GetCollectionEntryAndUpdate<T>(string collectionName, string entryId, Action<LogEventResponse, T> _OnComplete) where T : CollectionEntry, new()
+	{
+		new LogEventRequest().SetEventKey("COLLECTIONENTRYWRITEONCE").SetEventAttribute("COLLECTIONNAME", collectionName).SetEventAttribute("baseID", entryId).Send(delegate(LogEventResponse _response)
+		{
+			T responseData = default(T);
+			bool hasErrors = _response.HasErrors;
+			if (hasErrors)
+			{
+				if (_OnComplete != null)
+				{
+					_OnComplete(_response, responseData);
+				}
+			}
+			else
+			{
+				GSData gsdata = _response.ScriptData.GetGSData("result");
+				responseData = this.GetCollectionsEntryFromResponse<T>(gsdata);
+				if (_OnComplete != null)
+				{
+					_OnComplete(_response, responseData);
+				}
+			}
+		});
+	}
+
+	public void GetLeaderboardData(Action<Dictionary<string, object>, bool> callback)
+	{
+		new LogEventRequest().SetEventKey("leaderboardSnapshot").Send(delegate(LogEventResponse response)
+		{
+			Dictionary<string, object> arg = null;
+			bool flag2 = !response.HasErrors;
+			if (flag2)
+			{
+				GSData gsdata = response.ScriptData.GetGSData("result");
+				if (gsdata != null)
+				{
+					// BaseData is cast to Dictionary, which throws if the underlying type is a
+					// different IDictionary.
+					arg = (Dictionary<string, object>)gsdata.BaseData;
+				}
+			}
+			bool flag3 = callback != null;
+			if (flag3)
+			{
+				// Success is reported as true even when "result" is missing, and then the
+				// dictionary is null.
+				callback(arg, !response.HasErrors);
+			}
+		});
+	}
+
+	public void GetServerConstants(Action<LogEventResponse> _OnComplete)
+	{
+		new LogEventRequest().SetEventKey("serverConstantsGet").Send(delegate(LogEventResponse response)
+		{
+			bool flag = _OnComplete != null;
+			if (flag)
+			{
+				_OnComplete(response);
+			}
+		});
+	}
+
+	private BanInfo ParseBanInfo(GSData data)
+	{
+		string dateBan = null;
+		string description = null;
+		bool flag = data != null;
+		if (flag)
+		{
+			dateBan = data.GetString("time");
+			description = data.GetString("descriptionText");
+		}
+		// DateTime.Parse is called even when data is null or has no "time", so dateBan can be null
+		// here and Parse then throws instead of returning a BanInfo.
+		TimeSpan timeSpan = DateTime.Parse(dateBan) - DateTime.UtcNow;
+		// The remaining time is split into whole days, then leftover hours, then leftover minutes.
+		// Example: 2.75 days gives 2 Days, 18 Hours, 0 Minutes.
+		double num = Math.Floor(timeSpan.TotalDays);
+		// Whole days are subtracted first so the hours part stays within 0 to 23 for a future ban
+		// time.
+		double num2 = timeSpan.TotalHours - num * 24.0;
+		num2 = Math.Floor(num2);
+		double num3 = timeSpan.TotalMinutes - num * 24.0 * 60.0 - num2 * 60.0;
+		num3 = Math.Floor(num3);
+		return new BanInfo
+		{
+			bannedUntil = string.Concat(num, " Days ",num2, " Hours ", num3, " Minutes"),
+			descriptionText = description
+		};
+	}
+
+	public static GameSparksManager Instance;
+}

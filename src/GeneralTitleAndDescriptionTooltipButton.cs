@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker on targets whose title and description keys the general tooltip reads.
+/// </summary>
+public class GeneralTitleAndDescriptionTooltipButton : GFFTooltipButton
+{
+
+}

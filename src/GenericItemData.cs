@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public partial class GenericItemData
+{
+    public string id;
+    public string objPath;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Shared base for equipable and consumable item prefab assets.
+/// </summary>
+public abstract class GenericItemPrefab : AbstractLootItem
+{
+}

@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+public class HeroFigtherSO : ScriptableObject
+{
+	public FighterTypes figtherType;
+
+	public GFFResourcesCollection[] costToUnlockByResources;
+
+	public string fullBodyPath;
+
+	public string backgroundPath;
+
+	public string desc_key;
+
+	public bool comingSoon;
+
+	public bool notAvailable;
+
+	[SerializeField]
+	private string m_name;
+
+	[SerializeField]
+	private string m_heroPresetPath;
+
+	private FighterPresetSO heroPreset;
+
+	[Range(0f, 1f)]
+	public float previewLifeStat;
+
+	[Range(0f, 1f)]
+	public float previewAgility;
+
+	[Range(0f, 1f)]
+	public float previewOffensive;
+
+	[Range(0f, 1f)]
+	public float previewDefensive;
+
+	public Sprite bestStatSprite;
+
+	public string bestStatKey;
+
+	public Sprite worstStatSprite;
+
+	public string worstStatKey;
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public FighterData GetFighterData()
+	{
+		// The rank is read before the preset is loaded; the preset is unloaded right after
+		// generation, so the returned data must not rely on it.
+		int num = FighterManager.Instance.GetFighterRankForNewFighters(false);
+		FighterData.LevelData levelData = FighterManager.Instance.GetLevelData(num, 0);
+		this.LoadPreset();
+		FighterData fighterData = FighterManager.Instance.GenerateAIFighterData(FighterTypes.HERO, 0, levelData.metaLvl, true, 0f, this.heroPreset, false, num, null);
+		this.UnloadPreset();
+		// Experience is set to the floored total for the generated meta level, so the hero starts
+		// exactly at that level.
+		fighterData.totalExperience = Mathf.FloorToInt(FighterManager.ExpModuleHero.GetLevelTotalExp(fighterData.lvlData.metaLvl));
+		fighterData.AddHeroUnlocks();
+		return fighterData;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public Sprite GetFullBodySprite()
+	{
+		return Resources.Load<Sprite>(this.fullBodyPath);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public Sprite GetBackgroundSprite()
+	{
+		return Resources.Load<Sprite>(this.backgroundPath);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void Unlock()
+	{
+		GFFWindow.CloseAll(null);
+		if (CityManager.Instance != null)
+		{
+			// Without a city manager the hero goes straight into the saved roster instead of the
+			// live city.
+			CityManager.Instance.AddGladiator(this.GetFighterData(), true);
+		}
+		else
+		{
+			GameFSM.gameData.fighters.Add(this.GetFighterData());
+		}
+		if (CityHud.Instance != null && CityHud.Instance.transform.root.gameObject.activeSelf)
+		{
+			// Each call to GetFighterData builds a new record, so the window and tracker get
+			// different objects from the one added to the roster.
+			CityHud.Instance.OpenGladiatorPresentationWindow(this.GetFighterData(), false, null, false, true, false);
+		}
+		EventTracker.Instance.GladiatorStatueOpen(null, this.GetFighterData());
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public bool isUnlocked()
+	{
+		bool result = false;
+		List<FighterData> fighters = GameFSM.gameData.fighters;
+		for (int num = 0; num < fighters.Count; num++)
+		{
+			// A hero counts as unlocked only when a HERO-type fighter with the same name is in the
+			// roster; a non-hero sharing the name does not count.
+			if (fighters[num].type == FighterTypes.HERO && fighters[num].name == this.GetName())
+			{
+				result = true;
+				return result;
+			}
+		}
+		return result;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public CityFighter GetCityFighter()
+	{
+		CityFighter result = null;
+		List<CityFighter> fighterEntities = CityManager.Instance.fighterEntities;
+		for (int num = 0; num < fighterEntities.Count; num++)
+		{
+			// Like GetHeroByName, the last match wins and none gives null; this needs
+			// CityManager.Instance to be set.
+			if (fighterEntities[num].Data.name == this.GetName() && fighterEntities[num].Data.type == FighterTypes.HERO)
+			{
+				result = fighterEntities[num];
+			}
+		}
+		return result;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public string GetName()
+	{
+		return this.m_name;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void LoadPreset()
+	{
+		this.heroPreset = Resources.Load<FighterPresetSO>(this.m_heroPresetPath);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void UnloadPreset()
+	{
+		// The preset field is cleared afterwards so GetPreset reloads it on next use.
+		Resources.UnloadAsset(this.heroPreset);
+		this.heroPreset = null;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public FighterPresetSO GetPreset()
+	{
+		if (this.heroPreset == null)
+		{
+			this.LoadPreset();
+		}
+		return this.heroPreset;
+	}
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public partial class HideObjectByPlatform : MonoBehaviour
+{
+	/// <summary>
+	/// Runs once at load; objects hidden here stay inactive for that platform.
+	/// </summary>
+	void Awake()
+	{
+		if (hideIfAndroid == true)
+		{
+			if (Application.platform == RuntimePlatform.Android)
+			{
+				gameObject.SetActive (false);
+			}
+		}
+
+		if (hideIfIOS == true)
+		{
+			if (Application.platform == RuntimePlatform.IPhonePlayer) 
+			{
+				gameObject.SetActive (false);
+			}
+		}
+	}
+}

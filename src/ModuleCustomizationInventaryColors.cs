@@ -1,0 +1,19 @@
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Empty behaviour; Start and Update do nothing, so attaching it changes no state.
+/// </summary>
+public class ModuleCustomizationInventaryColors : MonoBehaviour
+{
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private void Start()
+	{
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private void Update()
+	{
+	}
+}

@@ -1,0 +1,613 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+
+public partial class MultiplayerEventInfoWithDifficulty : MultiplayerEventInfo
+{
+	static MultiplayerEventInfoWithDifficulty()
+	{
+		m_lastRanking = -1;
+	}
+
+	private void Update()
+	{
+		if (Time.unscaledTime > this.m_nextUpdate)
+		{
+			UpdateTimer();
+		}
+		// Refresh waits at least 0.5 s after StartRefresh and until the server reply is in, so the
+		// spinner never just flickers and stale data is not redrawn.
+		if (m_startedRefresh > 0f && Time.unscaledTime - m_startedRefresh > 0.5f && !MultiplayerManager.Instance.WaitingForServer)
+		{
+			m_startedRefresh = 0f;
+			m_refreshSpinner.SetActive(false);
+			RefreshContent();
+		}
+		// The bar animation and the 2 s finish wait are exclusive: the return keeps FinishScoreBar
+		// from running in the same frame the animation sets m_finishScoreBar.
+		if (m_updateScoreBar)
+		{
+			UpdateScoreBarAnim();
+			return;
+		}
+		if (m_finishScoreBar)
+		{
+			FinishScoreBar();
+			return;
+		}
+	}
+
+	public override void Initialize(MultiplayerEvent _multiplayerEvent, DateTime? _serverDateTime, Action<MultiplayerEvent> _infoButtonAction, Action<MultiplayerEvent, bool, MatchDifficulties> _enterCombatAction, Action<MultiplayerEvent> _configureAction)
+	{
+		base.Initialize(_multiplayerEvent, _serverDateTime, _infoButtonAction, _enterCombatAction, _configureAction);
+		this.RefreshContent();
+	}
+
+	public override MatchDifficulties GetDifficulty()
+	{
+		return MatchDifficulties.NORMAL;
+	}
+
+	public void OnRankingButtonClicked(GameObject _target)
+	{
+		CityHud.Instance.rankingWindow.Open(this.m_leagueEvent);
+		EventTracker.Instance.UIInteraction("Button", "MultiplayerEventInfoWithDifficulty", "Ranking");
+	}
+
+	public void OnClaimButtonClicked()
+	{
+		if (this.m_endContent.activeInHierarchy || this.m_endContent2.activeInHierarchy)
+		{
+			if (this.m_coroutine == null)
+			{
+				this.m_coroutine = base.StartCoroutine(this.ClaimRewardCoroutine(false));
+				return;
+			}
+			if (ErrorMessageManager.Instance != null)
+			{
+				string text = "Already claiming prize!";
+				ErrorMessageManager.Instance.ShowError(text, true);
+			}
+		}
+	}
+
+	public void ClaimSilent()
+	{
+		if (this.m_endContent.activeInHierarchy || this.m_endContent2.activeInHierarchy)
+		{
+			if (this.m_coroutine == null)
+			{
+				this.m_coroutine = base.StartCoroutine(this.ClaimRewardCoroutine(true));
+				return;
+			}
+			if (ErrorMessageManager.Instance != null)
+			{
+				string text = "Already claiming prize!";
+				ErrorMessageManager.Instance.ShowError(text, true);
+			}
+		}
+	}
+
+	public void OnInfoButton()
+	{
+		if (!(Tutorial.Instance != null) || !Tutorial.Instance.IsSomeTutorialActive())
+		{
+			if (CityHud.Instance != null)
+			{
+				CityHud.Instance.multiplayerInfoWindow.Open();
+			}
+		}
+	}
+
+	public override void OnClose()
+	{
+		// If the panel closes mid-animation, the score reached so far is saved, so the next
+		// opening resumes the bar from there rather than from the old value.
+		if (this.m_updateScoreBar)
+		{
+			this.m_lastScore = this.m_scoreTmp;
+			PlayerPrefs.SetInt("MP_LAST_SCORE", this.m_lastScore);
+			PlayerPrefs.Save();
+		}
+	}
+
+	private void RefreshContent()
+	{
+		// A negative m_lastScore means the saved value has not been loaded yet. MP_LAST_SCORE
+		// holds the score the bar last displayed, and the bar animates from it up to the current
+		// score.
+		if (this.m_lastScore < 0)
+		{
+			this.m_lastScore = PlayerPrefs.GetInt("MP_LAST_SCORE", 0);
+			this.m_scoreTmp = this.m_lastScore;
+		}
+		bool flag = false;
+		if (MultiplayerManager.Instance != null)
+		{
+			flag = MultiplayerManager.Instance.SeasonHasEnded;
+			this.m_minScore = MultiplayerManager.Instance.MinScore;
+		}
+		if (!flag)
+		{
+			this.m_endContent.SetActive(false);
+			this.m_endContent2.SetActive(false);
+			this.m_rowsRoot.SetActive(true);
+		}
+		else
+		{
+			this.m_score = MultiplayerManager.Instance.Score;
+			// A server score below the saved one means the score was reset, so the saved value is
+			// lowered to keep the bar from animating backwards.
+			if (this.m_score < this.m_lastScore)
+			{
+				this.m_lastScore = this.m_score;
+				PlayerPrefs.SetInt("MP_LAST_SCORE", this.m_lastScore);
+				PlayerPrefs.Save();
+			}
+			// Below the minimum score no prize rows are shown, only the progress bar.
+			bool flag2 = this.m_score >= this.m_minScore;
+			this.m_endContent.SetActive(flag2);
+			this.m_endContent2.SetActive(!flag2);
+			this.m_rowsRoot.SetActive(flag2);
+			if (!flag2)
+			{
+				this.RefreshProgressBar();
+			}
+		}
+		this.enterCombatButton.buyButton.interactable = !flag;
+		if (!flag)
+		{
+			if (this.m_rows.Count <= 0)
+			{
+				this.CreateRows();
+			}
+			this.RefreshRows(false);
+			this.UpdateTimer();
+		}
+		else
+		{
+			this.SetupSeasonEndContent();
+		}
+		this.GetLeagueRanking();
+	}
+
+	private void CreateRows()
+	{
+		this.m_rowTemplate.SetActive(true);
+		// A fixed pool of 20 rows; leaderboard entries past the 20th are skipped in RefreshRows.
+		for (int i = 0; i < 20; i++)
+		{
+			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.m_rowTemplate, this.m_rowTemplate.transform.parent);
+			MultiplayerRow component = gameObject.GetComponent<MultiplayerRow>();
+			this.m_rows.Add(component);
+		}
+		this.m_rowTemplate.SetActive(false);
+	}
+
+	private void RefreshRows(bool animatePrizes = false)
+	{
+		this.m_titleText.text = RebornLocalization.Get("WEEKLY_TOURNAMENT");
+		this.m_timerSection.gameObject.SetActive(true);
+		List<ShardRowData> leaderboard = MultiplayerManager.Instance.Leaderboard;
+		string userId = GameFSM.userSaveGame.GetUserInfo().GetUserId(false);
+		if (leaderboard != null && leaderboard.Count > 0)
+		{
+			this.m_score = 0;
+			int i = 0;
+			while (i < leaderboard.Count)
+			{
+				if (leaderboard[i].m_playerId == userId)
+				{
+					this.m_score = leaderboard[i].m_score1;
+					if (this.m_score < this.m_lastScore)
+					{
+						this.m_lastScore = this.m_score;
+						PlayerPrefs.SetInt("MP_LAST_SCORE", this.m_lastScore);
+						PlayerPrefs.Save();
+						break;
+					}
+					break;
+				}
+				else
+				{
+					i++;
+				}
+			}
+			// Prizes depend on m_lastScore, the displayed score, not m_score. While the bar is
+			// still climbing to the minimum, rows show no prizes; FinishScoreBar redraws them with
+			// animatePrizes once it is reached.
+			bool flag = this.m_lastScore >= this.m_minScore;
+			for (int j = 0; j < leaderboard.Count; j++)
+			{
+				if (j >= this.m_rows.Count)
+				{
+					continue;
+				}
+				ResourceTypes[] resourceTypes = null;
+				int[] amounts = null;
+				// Rankings are 1-based and Rewards is indexed from 0, so rank 1 uses Rewards[0].
+				// Ranks outside Rewards get no prize.
+				int num = leaderboard[j].m_ranking - 1;
+				bool containsThisPlayer = leaderboard[j].m_playerId == userId;
+				if (flag && num >= 0 && num < MultiplayerManager.Instance.Rewards.Length)
+				{
+					MultiplayerPrize multiplayerPrize = MultiplayerManager.Instance.Rewards[num];
+					resourceTypes = multiplayerPrize.GetResourceTypes();
+					amounts = multiplayerPrize.GetAmounts();
+				}
+				this.m_rows[j].Initialize(leaderboard[j].m_playerId, leaderboard[j].m_playerName, leaderboard[j].m_ranking, leaderboard[j].m_score1, resourceTypes, amounts, containsThisPlayer, flag, animatePrizes);
+				if (this.m_rows[j].gameObject.activeSelf)
+				{
+					continue;
+				}
+				this.m_rows[j].gameObject.SetActive(true);
+			}
+			if (leaderboard.Count < this.m_rows.Count)
+			{
+				for (int k = leaderboard.Count; k < this.m_rows.Count; k++)
+				{
+					this.m_rows[k].gameObject.SetActive(false);
+				}
+			}
+			this.m_errorMessage.enabled = false;
+			this.enterCombatButton.buyButton.interactable = true;
+			this.RefreshProgressBar();
+			return;
+		}
+		this.HideAllRows();
+		this.m_timerSection.SetActive(false);
+		this.m_progressSection.SetActive(false);
+		this.enterCombatButton.buyButton.interactable = false;
+		if (MultiplayerManager.Instance != null && MultiplayerManager.Instance.SeasonHasEnded)
+		{
+			this.m_errorMessage.enabled = false;
+		}
+		else
+		{
+			this.m_errorMessage.enabled = true;
+		}
+	}
+
+	private void RefreshProgressBar()
+	{
+		bool flag = this.m_lastScore >= this.m_minScore;
+		this.m_progressComplete.SetActive(false);
+		this.m_progressComplete2.SetActive(flag);
+		// Animate only when the score grew and the bar had not yet reached the minimum. The scroll
+		// area is set to its prize layout right away, before the bar finishes.
+		if (this.m_score > this.m_lastScore && this.m_lastScore < this.m_minScore)
+		{
+			this.m_updateScoreBar = true;
+			this.m_startBarAnim = Time.unscaledTime;
+			this.SetScrollSize(true);
+		}
+		else
+		{
+			this.SetScrollSize(flag);
+		}
+		this.m_progressSection.SetActive(!flag);
+		this.SetBarScoreValue(this.m_lastScore);
+	}
+
+	private void SetScrollSize(bool anyPrizes)
+	{
+		RectTransform target = this.m_rowsRoot.GetComponent<RectTransform>();
+		if (anyPrizes)
+		{
+			target.anchoredPosition = new Vector2(0f, 7f);
+			target.sizeDelta = new Vector2(0f, -176f);
+			return;
+		}
+		target.anchoredPosition = new Vector2(0f, 62.5f);
+		target.sizeDelta = new Vector2(0f, -273.2f);
+	}
+
+	private void SetBarScoreValue(int score)
+	{
+		// Width is a 52 px base plus 600 px scaled by score over minimum. For example, score 50
+		// with minimum 100 gives 52 + 300 = 352, and reaching the minimum gives 652.
+		this.m_progressBar2.rectTransform.sizeDelta = new Vector2(52f + 600f * (score * 1f / (float)this.m_minScore), this.m_progressBar.rectTransform.sizeDelta.y);
+		this.m_progressBar.enabled = score > 0;
+		this.m_progressBar2.enabled = score > 0;
+		this.m_progressText.text = string.Format("{0} / {1}", score, this.m_minScore);
+		this.m_progressText2.text = string.Format("{0} / {1}", score, this.m_minScore);
+		this.m_progressBar.rectTransform.sizeDelta = new Vector2(52f + 600f * (score * 1f / (float)this.m_minScore), this.m_progressBar.rectTransform.sizeDelta.y);
+	}
+
+	private void SetupSeasonEndContent()
+	{
+		this.HideAllRows();
+		this.m_progressSection.SetActive(false);
+		if (MultiplayerManager.Instance == null)
+		{
+			return;
+		}
+		if (MultiplayerManager.Instance.Rewards == null || MultiplayerManager.Instance.Rewards.Length <= 0)
+		{
+			return;
+		}
+		this.m_errorMessage.enabled = false;
+		this.m_titleText.text = RebornLocalization.Get("TOURNAMENT_ENDED");
+		Text finalPosition = this.m_finalPosition;
+		string original = RebornLocalization.Get("FINAL_POSITION");
+		string oldValue = "[VALUE]";
+		int seasonRanking = MultiplayerManager.Instance.SeasonRanking;
+		finalPosition.text = original.Replace(oldValue, seasonRanking.ToString());
+		// If the localization lookup returned the key itself, the text is unlocalized, so an
+		// English fallback is used.
+		if (this.m_finalPosition.text == "FINAL_POSITION")
+		{
+			Text finalPosition2 = this.m_finalPosition;
+			string format = "Final Position: #{0}";
+			int seasonRanking2 = MultiplayerManager.Instance.SeasonRanking;
+			finalPosition2.text = string.Format(format, seasonRanking2.ToString());
+		}
+		ResourceTypes[] array = null;
+		int[] array2 = null;
+		int num = MultiplayerManager.Instance.SeasonRanking - 1;
+		int num2 = 0;
+		if (num >= 0 && num < MultiplayerManager.Instance.Rewards.Length)
+		{
+			MultiplayerPrize multiplayerPrize = MultiplayerManager.Instance.Rewards[num];
+			array = multiplayerPrize.GetResourceTypes();
+			array2 = multiplayerPrize.GetAmounts();
+			num2 = array.Length;
+		}
+		// With no prize for this rank, the button reads "next" and claiming only refreshes the
+		// data.
+		if (num2 > 0)
+		{
+			this.m_claimButtonText.text = RebornLocalization.Get("_CLAIM");
+			this.m_noRewardsText.enabled = false;
+			for (int i = 0; i < this.m_rewards.Length; i++)
+			{
+				this.m_rewards[i].gameObject.SetActive(i < num2);
+				if (i < num2)
+				{
+					this.m_rewards[i].Initialize(array[i], array2[i]);
+				}
+			}
+		}
+		else
+		{
+			this.m_claimButtonText.text = RebornLocalization.Get("_NEXT");
+			this.m_noRewardsText.enabled = true;
+			for (int j = 0; j < this.m_rewards.Length; j++)
+			{
+				this.m_rewards[j].gameObject.SetActive(false);
+			}
+		}
+		this.m_timerSection.gameObject.SetActive(false);
+	}
+
+	private void HideAllRows()
+	{
+		this.m_rowTemplate.gameObject.SetActive(false);
+		for (int i = 0; i < this.m_rows.Count; i++)
+		{
+			this.m_rows[i].gameObject.SetActive(false);
+		}
+	}
+
+	private void UpdateTimer()
+	{
+		TimeSpan timeLeft = MultiplayerManager.Instance.TimeLeft;
+		if (timeLeft.TotalMinutes >= 0.0)
+		{
+			if (timeLeft.Days > 0)
+			{
+				this.m_timeLeftText.text = string.Format("{0}d {1}h {2}m {3}s", new object[]
+				{
+					timeLeft.Days,
+					timeLeft.Hours,
+					timeLeft.Minutes,
+					timeLeft.Seconds
+				});
+			}
+			else if (timeLeft.Hours > 0)
+			{
+				this.m_timeLeftText.text = string.Format("{0}h {1}m {2}s", timeLeft.Hours, timeLeft.Minutes, timeLeft.Seconds);
+			}
+			else
+			{
+				this.m_timeLeftText.text = string.Format("{0}m {1}s", timeLeft.Minutes, timeLeft.Seconds);
+			}
+		}
+		else
+		{
+			// A negative time left shows "-".
+			this.m_timeLeftText.text = "-";
+		}
+		// The timer text is rebuilt once per second of unscaled time, so it keeps running while
+		// the game is paused.
+		this.m_nextUpdate = Time.unscaledTime + 1f;
+	}
+
+	private void GetLeagueRanking()
+	{
+		int division = GameFSM.userSaveGame.GetUserInfo().GetDivision(false);
+		this.m_leagueIcon.sprite = m_leagueEvent.GetDivisionInfoAtIndex(division).divisionSmallIcon;
+		string scriptName = "GENERAL_RANKING_LB";
+		// m_lastRanking is static, so every instance shows the last known rank at once while the
+		// new request is pending; -1 means none is known yet.
+		if (m_lastRanking < 0)
+		{
+			this.m_leagueText.text = string.Empty;
+		}
+		else
+		{
+			this.m_leagueText.text = m_lastRanking.ToString();
+		}
+		GFFOnlineManager.Instance.GetPositionInLeaderBoard(scriptName, delegate(int rank)
+		{
+			// The callback can arrive after this object is destroyed; Unity's overloaded null
+			// check catches that before any field is touched.
+			if (this == null)
+			{
+				return;
+			}
+			this.m_leagueText.text = ((rank != -1) ? rank.ToString() : "-");
+			m_lastRanking = rank;
+		});
+	}
+
+	private IEnumerator ClaimRewardCoroutine(bool silent)
+	{
+		bool waiting = true;
+		bool hasShard = false;
+		// Eligibility is taken from the score when the claim starts, not when the server replies.
+		bool flag = this.m_score >= this.m_minScore;
+		float timeOut = 5f;
+		if (silent)
+		{
+			this.m_endContent.SetActive(false);
+			this.m_endContent2.SetActive(false);
+		}
+		GFFOnlineManager.Instance.FindShard(delegate(bool success)
+		{
+			waiting = false;
+			if (success)
+			{
+				hasShard = true;
+			}
+		});
+		// The wait times out after 5 s of unscaled time. On timeout m_coroutine is cleared, so the
+		// claim can be retried.
+		while (waiting)
+		{
+			timeOut -= Time.unscaledDeltaTime;
+			if (timeOut < 0f)
+			{
+				this.NetworkError();
+				this.m_coroutine = null;
+				yield break;
+			}
+			yield return null;
+		}
+		if (hasShard)
+		{
+			if (flag)
+			{
+				int num = MultiplayerManager.Instance.SeasonRanking - 1;
+				if (num >= 0 && num < MultiplayerManager.Instance.Rewards.Length)
+				{
+					MultiplayerPrize multiplayerPrize = MultiplayerManager.Instance.Rewards[num];
+					if (multiplayerPrize != null)
+					{
+						// A prize with no resources still counts as the end of the tournament for
+						// tracking but awards nothing.
+						if (multiplayerPrize.GetResourceTypes().Length > 0)
+						{
+							multiplayerPrize.AwardPrize(silent);
+						}
+						if (EventTracker.Instance != null)
+						{
+							EventTracker.Instance.EndOfMultiplayerTournament(MultiplayerManager.Instance.SeasonRanking);
+						}
+					}
+				}
+			}
+			this.StartRefresh();
+		}
+		else
+		{
+			this.NetworkError();
+		}
+		this.m_coroutine = null;
+	}
+
+	private void NetworkError()
+	{
+		if (ErrorMessageManager.Instance != null)
+		{
+			string message = RebornLocalization.Get("ERROR_NETWORK");
+			ErrorMessageManager.Instance.ShowError(message, true);
+		}
+	}
+
+	private void StartRefresh()
+	{
+		// Claiming starts a new season, so the saved and displayed scores drop to zero and the
+		// next bar starts empty.
+		this.m_scoreTmp = 0;
+		this.m_lastScore = 0;
+		this.m_score = 0;
+		PlayerPrefs.SetInt("MP_LAST_SCORE", this.m_lastScore);
+		PlayerPrefs.Save();
+		this.m_endContent.SetActive(false);
+		this.m_endContent2.SetActive(false);
+		this.m_refreshSpinner.SetActive(true);
+		this.m_startedRefresh = Time.unscaledTime;
+		MultiplayerManager.Instance.RefreshServerData();
+	}
+
+	private void UpdateScoreBarAnim()
+	{
+		float scoreDiff = (float)(this.m_score - this.m_lastScore);
+		// Duration scales with the gain: 0.5 s per 250 points of m_durationBarAnim, clamped
+		// between m_durationBarAnim2 and 1.25 s. For example, with m_durationBarAnim 0.5, a
+		// 500-point gain takes 1.0 s.
+		float num = this.m_durationBarAnim * (scoreDiff / 250f);
+		num = ((num < this.m_durationBarAnim2) ? this.m_durationBarAnim2 : num);
+		num = ((num > 1.25f) ? 1.25f : num);
+		float num3 = (Time.unscaledTime - this.m_startBarAnim) / num;
+		float num2 = Mathf.Lerp(this.m_lastScore * 1f, this.m_score * 1f, num3);
+		bool flag = false;
+		if (num2 > (float)this.m_score)
+		{
+			num2 = (float)this.m_score * 1f;
+		}
+		// The bar stops at the minimum even if the score is higher; reaching it ends the animation
+		// and fires the completion effects only on the crossing.
+		if (num2 >= (float)this.m_minScore)
+		{
+			num2 = (float)this.m_minScore;
+			num3 = 1f;
+			flag = (this.m_lastScore < this.m_minScore);
+		}
+		this.m_scoreTmp = Mathf.RoundToInt(num2);
+		this.SetBarScoreValue(this.m_scoreTmp);
+		// Only a finished animation commits m_score as the new saved value; until then OnClose
+		// saves the partial m_scoreTmp.
+		if (num3 >= 1f)
+		{
+			this.m_lastScore = this.m_score;
+			this.m_updateScoreBar = false;
+			PlayerPrefs.SetInt("MP_LAST_SCORE", this.m_lastScore);
+			PlayerPrefs.Save();
+		}
+		if (flag)
+		{
+			this.m_progressComplete.SetActive(true);
+			Animation component = this.m_progressSection.GetComponent<Animation>();
+			if (component != null)
+			{
+				component.Play();
+				this.m_finishScoreBar = true;
+				this.m_startBarAnim = Time.unscaledTime;
+			}
+			if (MultiplayerManager.Instance != null)
+			{
+				// A server refresh follows reaching the minimum.
+				MultiplayerManager.Instance.CallRefresh();
+			}
+		}
+	}
+
+	private void FinishScoreBar()
+	{
+		// This waits 2 s for the completion animation before redrawing rows with animated prizes
+		// and hiding the progress section.
+		float num = 2f;
+		float num2 = (Time.unscaledTime - this.m_startBarAnim) / num;
+		if (num2 >= 1f)
+		{
+			this.RefreshRows(true);
+			this.RefreshProgressBar();
+			this.m_finishScoreBar = false;
+		}
+	}
+}

@@ -1,0 +1,475 @@
+using UnityEngine;
+using DG.Tweening;
+using UnityEngine.UI;
+using ElmeNex;
+using Settworks.Hexagons;
+using System.Collections.Generic;
+using GameSparks.Core;
+using Com.FyberMonetization.Tools;
+using System;
+using System.Collections;
+using System.Runtime.CompilerServices;
+using FSM;
+
+public partial class NewCombatHud : MonoBehaviour
+{
+    [System.Serializable]
+    public partial class BasePlaceFightersState : FSMState
+    {
+        /// <summary>
+        /// Unsubscribes the fighter events and hides the shared placement panels, so a following
+        /// state does not receive callbacks from this one or inherit its UI.
+        /// </summary>
+        public override void Exit(FSMState _nextState)
+        {
+            base.Exit(_nextState);
+            CombatManager.Instance.OnFighterAdded -= OnFighterAdded;
+            CombatManager.Instance.OnFighterRemoved -= OnFighterRemoved;
+            myOwner.fightersInfoPanel.SetActive(false);
+            referenceFighterCounter.transform.parent.gameObject.SetActive(false);
+            statBonusesParent.gameObject.SetActive(false);
+            myOwner.hardCoinsBar.gameObject.SetActive(false);
+            myOwner.surrenderButton.gameObject.SetActive(false);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void OnFighterAdded(AbstractFighter _fighter, bool _isPlayer)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void OnFighterRemoved(AbstractFighter _fighter, bool _isPlayer)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CreateEmptySlot()
+        {
+            GameObject __instance = Instantiate(emptyFighterSlotTemplate);
+            __instance.transform.SetParent(scrollContent, false);
+        }
+
+        /// <summary>
+        /// Builds one counter per class restriction, cloning the hidden reference counter and
+        /// placing each clone before it in the same parent.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CreateFighterClassCounters()
+        {
+
+            int __numFighterCounters = 0;
+
+            // The reference counter is switched on only while cloning, so the clones start active;
+            // it is hidden again at the end.
+            referenceFighterCounter.gameObject.SetActive(true);
+            foreach (FighterClassRestrictionsSV __restriction in CombatManager.Instance.ClassRestrictions)
+            {
+                // The ALL restriction reuses the fixed general counter instead of a clone.
+                if (__restriction.fighterType == FighterTypes.ALL)
+                {
+                    generalFighterCounter.Initialize(__restriction);
+                    fighterQuantitiesCounters.Add(generalFighterCounter);
+                }
+                else
+                {
+                    // Class restrictions with a quantity of zero or less get no counter of their
+                    // own.
+                    if (__restriction.quantity > 0)
+                    {
+                        var __fighterQuantityCounter1 = Instantiate(referenceFighterCounter);
+                        __fighterQuantityCounter1.transform.SetParent(referenceFighterCounter.transform.parent, false);
+                        __fighterQuantityCounter1.transform.SetAsFirstSibling();
+                        __fighterQuantityCounter1.Initialize(__restriction);
+                        fighterQuantitiesCounters.Add(__fighterQuantityCounter1);
+                    }
+                }
+                // Counts every restriction, including skipped zero-quantity ones, so the parent
+                // shows whenever the list is not empty.
+                __numFighterCounters++;
+            }
+
+            if (__numFighterCounters == 0)
+            {
+                fighterCountersParent.SetActive(false);
+            }
+            else
+            {
+                fighterCountersParent.SetActive(true);
+            }
+
+            referenceFighterCounter.gameObject.SetActive(false);
+        }
+
+        /// <summary>
+        /// Sorts by power descending, then moves fighters that are free and meet their class
+        /// restriction toward the front. Sorts and returns the same list it receives.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private List<FighterData> GetOrderedFighters(List<FighterData> _fightersData)
+        {
+            BaseMatch __baseMatch = CombatManager.Instance.MatchSnapshot.LoadBaseMatch<BaseMatch>();
+            _fightersData.Sort((x, y) =>
+            {
+                // Subtraction gives descending power; for example power 50 and 80 yields 30, which
+                // puts the 80 fighter first.
+                return y.power - x.power;
+            });
+
+            for (int __x = 0; __x < _fightersData.Count; __x++)
+            {
+                FighterData __data1 = _fightersData[__x];
+                TaskTypes __taskType1 = FighterManager.Instance.GetFighterCurrentTask(__data1);
+                FighterClassRestrictionsSV __restriction1 = __baseMatch.GetFighterClassRestriction(__data1.type, true);
+                for (int __y = _fightersData.Count - 1; __y > __x; __y--)
+                {
+                    FighterData __data2 = _fightersData[__y];
+                    TaskTypes __taskType2 = FighterManager.Instance.GetFighterCurrentTask(__data2);
+                    FighterClassRestrictionsSV __restriction2 = __baseMatch.GetFighterClassRestriction(__data2.type, true);
+
+                    // If the fighter at __x is already free and eligible it stays where it is and
+                    // no swap happens for this __x.
+                    if (__taskType1 == TaskTypes.NONE &&
+                        __restriction1 != null && __restriction1.IsMeetingRestriction())
+                    {
+                        continue;
+                    }
+                    else
+                    {
+                        // Otherwise the first eligible fighter found scanning from the end is
+                        // swapped in. Later matches in the same pass keep swapping with the new
+                        // occupant of __x, so the power order is not kept among moved fighters.
+                        if (__taskType2 == TaskTypes.NONE &&
+                        __restriction2 != null && __restriction2.IsMeetingRestriction())
+                        {
+                            FighterData __temp = _fightersData[__y];
+                            _fightersData[__y] = _fightersData[__x];
+                            _fightersData[__x] = __temp;
+                        }
+                    }
+                }
+            }
+
+            return _fightersData;
+        }
+
+        /// <summary>
+        /// Shows one bonus entry per non-zero player stat bonus, using the SWORD_SHIELD base stat
+        /// list as the set of stats to check.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CreateFighterStatBonuses()
+        {
+            // The template is active only while cloning, so the clones start visible.
+            statBonusesTemplate.gameObject.SetActive(true);
+            FighterStats __sword_shield = FighterManager.Instance.GetFighterStats(FighterTypes.SWORD_SHIELD).GetComponent<FighterStatsMonobehaviourWrapper>().fighterStats;
+            MatchSnapshot.MatchPlayerInfo __playerInfo = CombatManager.Instance.MatchSnapshot.playerInfo;
+            foreach (FighterStatSO.SerializableFighterStat __serializableFighterStat in __sword_shield.baseStats)
+            {
+                float __statValue = __playerInfo.GetStatBonus(__serializableFighterStat.stat.statType);
+                if (__statValue != 0)
+                {
+                    var __fighterStatBonus = Instantiate(statBonusesTemplate);
+                    __fighterStatBonus.transform.SetParent(statBonusesTemplate.transform.parent, false);
+                    __fighterStatBonus.transform.SetAsFirstSibling();
+                    __fighterStatBonus.Initialize(__serializableFighterStat.stat, __statValue);
+                }
+            }
+            statBonusesTemplate.gameObject.SetActive(false);
+
+            bool __clanDonationActive = __playerInfo.HasClanDonationActive();
+            if (__clanDonationActive)
+            {
+                ResourceTypes __resource = __playerInfo.clanDonationResource;
+                // The blue and pink clan orb resources leave the donation marker in whatever state
+                // it already had; only other resources turn it on.
+                if (!(__resource == ResourceTypes.CLAN_BLUE_ORB || __resource == ResourceTypes.CLAN_PINK_ORB))
+                { 
+                    clanDonationActive.SetActive(true);
+                    GFFResourcesIcons __icon = GFFResourcesManager.Instance.GetResourceIcon(__playerInfo.clanDonationResource);
+                    // Without an icon the marker shows its previous sprite.
+                    if (__icon != null)
+                    {
+                        clanDonationIcon.sprite = __icon.sprite;
+                    }
+                }
+            }
+            else
+            {
+                clanDonationActive.SetActive(false);
+            }
+        }
+    }
+
+    [System.Serializable]
+    public partial class PlaceFightersState : BasePlaceFightersState
+    {
+        /// <summary>
+        /// Hides every button up front; Enter decides which ones to show.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void Init()
+        {
+            base.Init();
+            recordCombatButton.gameObject.SetActive(false);
+            toCombatButton.gameObject.SetActive(false);
+            difficultybar.gameObject.SetActive(false);
+            arButton.gameObject.SetActive(false);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void Enter(System.Collections.Hashtable _parameters)
+        {
+            base.Enter(_parameters);
+            difficultybar.gameObject.SetActive(false);
+            toCombatButton.gameObject.SetActive(true);
+            // The record button is offered only in the first round, and line 201 then shows it
+            // only if recording is available.
+            if (CombatManager.Instance.RoundIndex == 0)
+            {
+                recordCombatButton.gameObject.SetActive(true);
+            }
+            EnableARButtonIfPossible();
+            toCombatButton.OnClickEvent += ToCombatButton_OnClickEvent;
+            arButton.OnClickEvent += ArButton_OnClickEvent;
+
+            recordCombatButton.OnClickEvent += RecordCombatButton_OnClickEvent;
+            // This overrides the round check above, so in later rounds the button shows whenever
+            // recording is available.
+            recordCombatButton.gameObject.SetActive(RecordVideoManager.Instance.IsRecordVideoAvilable());
+
+            if (CombatManager.Instance.RoundIndex == 0)
+            {
+                skillPointsParent.gameObject.SetActive(false);
+            }
+            else
+            {
+                skillPointsParent.gameObject.SetActive(true);
+                skillPointsLabel.text = CombatManager.Instance.skillPointsManagerPlayer.SkillPoints.ToString();
+            }
+
+            // Comprobacion de si tenemos luchadores vivos
+            GameObject[] __playerfighterArray1 = GameObject.FindGameObjectsWithTag("Player");
+            int __numPlayerAlive = 0;
+            for (int __i1 = 0; __i1 < __playerfighterArray1.Length; __i1++)
+            {
+                GameObject __go1 = __playerfighterArray1[__i1];
+                AbstractFighter __fighter1 = __go1.GetComponent<AbstractFighter>();
+                if (__fighter1 != null && !__fighter1.IsDead() && !__fighter1.IsBanner)
+                {
+                    ++__numPlayerAlive;
+                }
+            }
+
+            // In explore mode the buttons stay enabled even with no living fighters.
+            if (__numPlayerAlive == 0 && !CombatManager.Instance.ExploreMode)
+            {
+                toCombatButton.interactable = false;
+                arButton.interactable = false;
+                return;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void Exit(FSMState _nextState)
+        {
+            // Removes every handler added in Enter so a repeated Enter does not fire a click
+            // twice.
+            base.Exit(_nextState);
+            toCombatButton.OnClickEvent -= ToCombatButton_OnClickEvent;
+            arButton.OnClickEvent -= ArButton_OnClickEvent;
+
+            recordCombatButton.OnClickEvent -= RecordCombatButton_OnClickEvent;
+            skillPointsParent.gameObject.SetActive(false);
+            recordCombatButton.gameObject.SetActive(false);
+            arButton.gameObject.SetActive(false);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void Update()
+        {
+            base.Update();
+            AbstractFighter __firstDraggedFighter = null;
+            HexCoord __hexCoord = HexCoord.origin;
+            // A drag that starts on a fighter is turned into an order drag.
+            if (myOwner.m_giveOrderControllerUi.CheckDragFromFighter(out __firstDraggedFighter))
+            {
+                myOwner.m_giveOrderControllerUi.StartDraggingToGiveOrder(__firstDraggedFighter);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void OnFighterAdded(AbstractFighter _fighter, bool _isPlayer)
+        {
+            // Re-enables the start buttons as soon as at least one player fighter is present.
+            RecalculateDifficultyBar();
+            var __playerFighters = CombatManager.Instance.GetFighters(true);
+            if (__playerFighters.Length > 0)
+            {
+                toCombatButton.interactable = true;
+                arButton.interactable = true;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void OnFighterRemoved(AbstractFighter _fighter, bool _isPlayer)
+        {
+            // Disables the start buttons once the last player fighter is gone.
+            RecalculateDifficultyBar();
+            var __playerFighters = CombatManager.Instance.GetFighters(true);
+            if (__playerFighters.Length == 0)
+            {
+                toCombatButton.interactable = false;
+                arButton.interactable = false;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RecalculateDifficultyBar()
+        {
+            int __enemyPower, __playerPower;
+
+            difficultybar.gameObject.SetActive(true);
+            __enemyPower = CombatManager.Instance.GetCombatPower();
+            __playerPower = 0;
+
+            foreach (AbstractFighter __abstractFighter in CombatManager.Instance.GetFighters(true, FighterTypes.ALL))
+            {
+                __playerPower += __abstractFighter.MyStats.GetPower(false);
+            }
+
+            // float.MaxValue stands for "no player power" and is passed to the bar only in that
+            // case, along with Toggle(false).
+            float __xpMultiplier = float.MaxValue;
+            // Skipping the call when player power is zero avoids asking for a difficulty ratio
+            // with a zero divisor-side value.
+            if (__playerPower != 0)
+            {
+                difficultybar.Toggle(true);
+                __xpMultiplier = MatchsFactory.Instance.GetXpMultiplierBasedOnDifficulty(__enemyPower, __playerPower, CombatManager.Instance.BaseMatch);
+            }
+            else
+            {
+                difficultybar.Toggle(false);
+            }
+            difficultybar.UpdateBar(__xpMultiplier);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void EnableARButtonIfPossible()
+        {
+            // AR is offered only for MISSION or CHALLENGE matches in PVP or RANDOM mode on a
+            // device that supports it. The button is never hidden again here; Exit hides it.
+            MatchTypes __matchType = CombatManager.Instance.MatchSnapshot.type;
+            bool __gameModeCanStartAr = __matchType == MatchTypes.MISSION || __matchType == MatchTypes.CHALLENGE;
+            MatchMode __matchMode = CombatManager.Instance.MatchSnapshot.mode;
+            bool __arEnabled = __matchMode == MatchMode.PVP || __matchMode == MatchMode.RANDOM;
+
+            if (__arEnabled &&
+                __gameModeCanStartAr &&
+                ElmeNex.ARController.IsSupported())
+            {
+                arButton.gameObject.SetActive(true);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ToCombatButton_OnClickEvent(GameObject _source)
+        {
+            if (!CombatManager.Instance.CanStartCombat())
+            {
+                return;
+            }
+
+            // After the first round, unless this is a retry of a round, the player goes to pick a
+            // power-up before the fight starts.
+            if (CombatManager.Instance.RoundIndex > 0 && !CombatManager.Instance.IsRoundRetry)
+            {
+                CombatManager.Instance.GoToSelectPowerUpState();
+                return;
+            }
+            else
+            {
+                myOwner.StartCombat(false);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RecordCombatButton_OnClickEvent(GameObject _source)
+        {
+            // Recording is a one-shot: the button hides and unsubscribes itself, so a second tap
+            // cannot start another recording.
+            _source.SetActive(false);
+            recordCombatButton.OnClickEvent -= RecordCombatButton_OnClickEvent;
+            RecordVideoManager.Instance.StartRecord();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ArButton_OnClickEvent(GameObject _source)
+        {
+            ArFsm.Instance.StartAr(null);
+        }
+    }
+
+    [System.Serializable]
+    public partial class ExploringState : FSMState
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void Init()
+        {
+            base.Init();
+            // Exploring derives from FSMState rather than the placement base, so it sets up its
+            // own owner reference.
+            myOwner = (object)owner as NewCombatHud;
+            toCombatButtonWithCosts.gameObject.SetActive(false);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void Enter(System.Collections.Hashtable _parameters)
+        {
+            base.Enter(_parameters);
+            toCombatButtonWithCosts.gameObject.SetActive(true);
+            GFFResourcesCollection[] __combatCosts = CombatManager.Instance.MatchSnapshot.costs;
+            // The cost button charges the match entry costs; PayButtonHandler receives whether the
+            // payment went through.
+            toCombatButtonWithCosts.Initialize(__combatCosts, 0, PayButtonHandler, "TO_COMBAT");
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void Exit(FSMState _nextState)
+        {
+            base.Exit(_nextState);
+            toCombatButtonWithCosts.gameObject.SetActive(false);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void PayButtonHandler(bool _paid)
+        {
+            if (_paid)
+            {
+                // Only leaves explore mode once; a late paid callback after the flag was cleared
+                // does nothing.
+                if (CombatManager.Instance.ExploreMode)
+                {
+                    CombatManager.Instance.ExploreMode = false;
+                    // Explore mode is cleared before the state change, so placement's Enter sees
+                    // non-explore rules, including the alive-fighter check.
+                    ChangeState(myOwner.placeFightersState);
+                }
+            }
+            else
+            {
+                if (CombatManager.Instance.ExploreMode)
+                {
+                    ErrorMessageManager.Instance.ShowError(RebornLocalization.Get("NEED_RESOURCES_COMBAT_ERROR"), true);
+                }
+            }
+        }
+    }
+
+    [Serializable]
+    public partial class MultiplayerEventConfigState : BasePlaceFightersState
+    {
+        public event EnableSanveConfigButton OnSaveButtonActive;
+    }
+
+}

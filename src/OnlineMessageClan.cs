@@ -1,0 +1,44 @@
+#pragma warning disable CC0116, CC0022, CC0039, CS0109
+
+using Newtonsoft.Json;
+
+public partial class OnlineMessageClan : OnlineMessageAbstract
+{
+	public override void Initialize(OnlineMessage _onlineMessage)
+	{
+		base.Initialize(_onlineMessage);
+		// The body is read with no type-name handling, so it can only produce an
+		// OnlineMessageClanAction.
+		OnlineMessageClanAction onlineMessageClanAction = FENLAREXSerializator<OnlineMessageClanAction>.Deserialize(onlineMessage.body, TypeNameHandling.None);
+		titleLabel.text = RebornLocalization.Get(CLAN_ONLINE_MESSAGE_TITLE);
+		titleLabel.ArabicFix();
+		sourceLabel.text = RebornLocalization.Get(CLAN_ONLINE_MESSAGE_SOURCE);
+		sourceLabel.ArabicFix();
+		// An action type outside the four cases leaves the key empty.
+		string text = string.Empty;
+		switch (onlineMessageClanAction.actionType)
+		{
+		case OnlineMessageClanAction.ActionType.KICK:
+			text = CLAN_ONLINE_MESSAGE_KICKED;
+			break;
+		case OnlineMessageClanAction.ActionType.PROMOTE:
+			text = CLAN_ONLINE_MESSAGE_PROMOTE;
+			break;
+		case OnlineMessageClanAction.ActionType.DEMOTE:
+			text = CLAN_ONLINE_MESSAGE_DEMOTE;
+			break;
+		case OnlineMessageClanAction.ActionType.JOIN:
+			text = CLAN_ONLINE_MESSAGE_JOIN;
+			break;
+		}
+		descriptionLabel.text = RebornLocalization.Get(text, onlineMessageClanAction.clanName, onlineMessageClanAction.clanMemberDoAction);
+		descriptionLabel.ArabicFix();
+	}
+
+	/// <summary>
+	/// Clan messages stay expanded once shown; hiding is turned off.
+	/// </summary>
+	public override void HideMessage()
+	{
+	}
+}

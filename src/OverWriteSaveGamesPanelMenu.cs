@@ -1,0 +1,8 @@
+using UnityEngine;
+
+#if GENERA_DEVELOPER_MODE
+
+public class OverWriteSaveGamesPanelMenu : MonoBehaviour
+{
+}
+#endif

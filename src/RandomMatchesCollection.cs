@@ -1,0 +1,40 @@
+using System;
+using UnityEngine;
+
+public class RandomMatchesCollection : ScriptableObject
+{
+	public string levelId;
+
+	public ChallengeMatch[] randomMatches;
+
+	public static RandomMatchesCollection SearchRandomMatchesForLevel(string _level, RandomMatchesCollection[] _randomMatchesCollection, out string _OutBattleArenaSceneName)
+	{
+		if (_randomMatchesCollection == null || _randomMatchesCollection.Length == 0)
+		{
+			_OutBattleArenaSceneName = null;
+			return null;
+		}
+		RandomMatchesCollection randomMatchesCollection = null;
+		RandomMatchesCollection[] array = _randomMatchesCollection;
+		int i = 0;
+		for (int num = array.Length; i < num; i++)
+		{
+			// The first entry matching by id, or the wildcard "ALL", wins, so array order sets
+			// priority.
+			if (array[i].levelId == "ALL" || array[i].levelId == _level)
+			{
+				randomMatchesCollection = array[i];
+				break;
+			}
+		}
+		if (randomMatchesCollection == null)
+		{
+			// The int overload of Range excludes the max, so the last collection is never picked
+			// at random here.
+			randomMatchesCollection = _randomMatchesCollection[UnityEngine.Random.Range(0, _randomMatchesCollection.Length - 1)];
+		}
+		// A wildcard match takes the requested level as its scene name.
+		_OutBattleArenaSceneName = ((!(randomMatchesCollection.levelId == "ALL")) ? randomMatchesCollection.levelId : _level);
+		return randomMatchesCollection;
+	}
+}

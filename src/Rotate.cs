@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public partial class Rotate : MonoBehaviour
+{
+    void Start()
+    {
+        // Cached once so the X and Z angles keep their starting values.
+        angle = transform.eulerAngles;
+    }
+
+    void Update()
+    {
+        // Adds 100 degrees per second around Y, so about 1.67 degrees a frame at 60 fps.
+        angle.y = angle.y + Time.deltaTime * 100f;
+        transform.eulerAngles = angle;
+    }
+}

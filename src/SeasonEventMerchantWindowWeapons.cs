@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+
+public class SeasonEventMerchantWindowWeapons : MonoBehaviour
+{
+	public void Initialize( string _path )
+	{
+		EquipableItemData data = new EquipableItemData( _path );
+		GFFEquipableItemManager.Instance.CreateItemAsync( data, ( EquipableItem obj ) => 
+		{
+			// Items are created asynchronously; skip when nothing was created or this panel is
+			// already destroyed.
+			if( obj == null || this == null )
+			{
+				return;
+			}
+
+			// A hidden panel takes no snapshot, so the created item is destroyed instead.
+			if ( !gameObject.activeSelf )
+			{
+				Destroy( obj );
+				return;
+			}
+		
+			GetComponent<Thumbnail>().TakeSnapshot( obj.name, obj.gameObject, "DEFAULT_PORTRAIT", false );
+		}, true, string.Empty );
+	}
+	
+	public void OnDestroy()
+	{
+		StopAllCoroutines();
+	}
+}

@@ -1,0 +1,148 @@
+using UnityEngine;
+
+public partial class SkillPointsManager : MonoBehaviour
+{
+	public event SkillPointsManager.HandleSkillPointsModified OnPointsModified;
+
+	public int SkillPoints { get; private set; }
+
+	/// <summary>
+	/// Outside debug builds and the developer menu, cheat is forced off whatever the inspector
+	/// says.
+	/// </summary>
+	private void Awake()
+	{
+		if (!Debug.isDebugBuild && !DeveloperMenu.DeveloperMenuEnabled)
+		{
+			this.cheat = false;
+			return;
+		}
+	}
+
+	private void OnDisable()
+	{
+		TurnsManager.OnTurnEnd -= new TurnsManager.TurnEndHandler(this.HandleOnTurnEnd);
+	}
+
+	public void Initialize(AbstractFighter[] _playerFighters, AbstractFighter[] _enemyFighters, bool _addPointsBasedOnFighters, int _roundIndex = 0)
+	{
+		this.playerFighters = _playerFighters.Length;
+		// Points already held are saved, reset, then re-added after the fighter grant, so both
+		// pass through the clamp.
+		int skillPoints = this.SkillPoints;
+		this.SkillPoints = 0;
+
+		if (_addPointsBasedOnFighters)
+		{
+			this.AddSkillPoints(this.playerFighters * this.initialSkillPointsForeachFighter, true);
+			// On the first round only, the total is topped up to minSkillPointsAtStart.
+			if (_roundIndex == 0 && SkillPoints < minSkillPointsAtStart)
+			{
+				this.ModifySkillPoints(this.minSkillPointsAtStart - this.SkillPoints, true);
+			}
+		}
+		this.AddSkillPoints(skillPoints, true);
+		foreach (AbstractFighter abstractFighter in _playerFighters)
+		{
+			// Removing before adding keeps repeated Initialize calls from subscribing twice.
+			abstractFighter.MyLifeModule.OnKill -= new LifeModule.KilledHandler(this.HandleOnPlayerFighterKilled);
+			abstractFighter.MyLifeModule.OnKill += new LifeModule.KilledHandler(this.HandleOnPlayerFighterKilled);
+		}
+		foreach (AbstractFighter abstractFighter2 in _enemyFighters)
+		{
+			abstractFighter2.MyLifeModule.OnKill -= new LifeModule.KilledHandler(this.HandleOnEnemyKilled);
+			abstractFighter2.MyLifeModule.OnKill += new LifeModule.KilledHandler(this.HandleOnEnemyKilled);
+		}
+		if (this.cheat)
+		{
+			this.AddSkillPoints(this.maxSkillPoints, true);
+		}
+		TurnsManager.OnTurnEnd -= new TurnsManager.TurnEndHandler(this.HandleOnTurnEnd);
+		TurnsManager.OnTurnEnd += new TurnsManager.TurnEndHandler(this.HandleOnTurnEnd);
+	}
+
+	public void IncreasePointsForNewRound(int _roundIndex)
+	{
+		int skillPointsToAdd;
+		// Round indices are treated as one-based and clamped, e.g. round 1 reads entry 0, and
+		// rounds past the table reuse its last entry.
+		_roundIndex = Mathf.Clamp(_roundIndex - 1, 0, this.skillPointsToAddInRounds.Length - 1);
+		skillPointsToAdd = this.skillPointsToAddInRounds[_roundIndex];
+		this.AddSkillPoints(skillPointsToAdd, false);
+	}
+
+	private void HandleOnPlayerFighterKilled(GameObject _who)
+	{
+		_who.GetComponent<AbstractFighter>().MyLifeModule.OnKill -= new LifeModule.KilledHandler(this.HandleOnPlayerFighterKilled);
+		// The per-turn reward below uses this count, so losses shrink later turn income.
+		this.playerFighters--;
+		this.AddSkillPoints(this.pointsToAddWhenPlayerFighterIsKilled, false);
+	}
+
+	private void HandleOnEnemyKilled(GameObject _who)
+	{
+		_who.GetComponent<AbstractFighter>().MyLifeModule.OnKill -= new LifeModule.KilledHandler(this.HandleOnEnemyKilled);
+		this.AddSkillPoints(this.pointsToAddWhenEnemyFighterIsKilled, false);
+	}
+
+	private void HandleOnTurnEnd()
+	{
+		bool flag = false;
+		AbstractFighter[] fighters = CombatManager.Instance.GetFighters();
+		for (int i = 0; i < fighters.Length; i++)
+		{
+			AbstractFighter abstractFighter = fighters[i];
+			if (abstractFighter.DidSomethingOnLastTurnStep)
+			{
+				flag = true;
+				break;
+			}
+		}
+		if (flag)
+		{
+			// Awards one point per surviving player fighter when any fighter acted this turn.
+			this.AddSkillPoints(this.playerFighters, false);
+		}
+	}
+
+	/// <summary>
+	/// The sign is discarded; negative input still adds.
+	/// </summary>
+	public void AddSkillPoints(int _skillPoints, bool _silently = false)
+	{
+		this.ModifySkillPoints(Mathf.Abs(_skillPoints), _silently);
+	}
+
+	public void SubstractSkillPoints(int _skillPoints)
+	{
+		if (this.cheat)
+		{
+			return;
+		}
+		this.ModifySkillPoints(-Mathf.Abs(_skillPoints), false);
+	}
+
+	public void ResetSkillPoints()
+	{
+		this.ModifySkillPoints(-this.SkillPoints, false);
+	}
+
+	public float GetProgress()
+	{
+		// Yields a ratio from 0 to 1, since ModifySkillPoints clamps to maxSkillPoints.
+		return (float)this.SkillPoints / (float)this.maxSkillPoints;
+	}
+
+	private void ModifySkillPoints(int _skillPointsToAdd, bool _silently = false)
+	{
+		int skillPoints = this.SkillPoints;
+		this.SkillPoints += _skillPointsToAdd;
+		// The clamp keeps points in 0..maxSkillPoints, so listeners may see a smaller change than
+		// requested.
+		this.SkillPoints = Mathf.Clamp(this.SkillPoints, 0, this.maxSkillPoints);
+		if (this.OnPointsModified != null)
+		{
+			this.OnPointsModified(this.SkillPoints, skillPoints, _silently);
+		}
+	}
+}

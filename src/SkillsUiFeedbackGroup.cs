@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public partial class SkillsUiFeedbackGroup : FighterFloatingWidget 
+{
+	public SkillUiFeedback GetExistingSkillUiFeedback(string _id, bool _createIfNotExist)
+	{
+		// Lookup by Id; only one widget per skill id.
+		var skillUiFeedback = skills.Find(x=>x.Id == _id);
+		if (skillUiFeedback == null)
+		{
+			// Created even when _createIfNotExist is false.
+			skillUiFeedback = Instantiate(skillUiFeedbackPrefab);
+
+			skillUiFeedback.transform.SetParent(transform, false);
+			skills.Add(skillUiFeedback);
+		}
+		return skillUiFeedback;
+	}
+}

@@ -1,0 +1,13 @@
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+public class SkinConfigScriptableObject : ScriptableObject
+{
+  /// <summary>
+  /// Create this through ScriptableObject.CreateInstance or as an asset, not with new.
+  /// </summary>
+  [MethodImpl(MethodImplOptions.NoInlining)]
+  public SkinConfigScriptableObject()
+  {
+  }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class SocialWindowContent : MonoBehaviour {
+	/// <summary>
+	/// Every time the window is shown, only the Facebook row is visible and the Telegram row is
+	/// hidden.
+	/// </summary>
+	public void OnEnable() {
+		facebookRow.SetActive(true);
+		telegramRow.SetActive(false);
+	}
+}

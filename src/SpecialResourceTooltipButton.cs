@@ -1,0 +1,7 @@
+/// <summary>
+/// Marker type carrying the resource type and description key that the special resource tooltip
+/// reads.
+/// </summary>
+public class SpecialResourceTooltipButton : GFFTooltipButton
+{
+}

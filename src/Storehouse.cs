@@ -1,0 +1,80 @@
+using System.Runtime.CompilerServices;
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.Serialization;
+using UnityEngine.UI;
+
+public class Storehouse : Building
+{
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	protected override void Start()
+	{
+		base.Start();
+		int num = GetItemCapacity();
+		ArmoryTaskProperty armoryTaskProperty = buildTaskProperty as ArmoryTaskProperty;
+		int level = GetLevel();
+		int totalSlotsForLevel = armoryTaskProperty.GetTotalSlotsForLevel(level);
+		bool isVisiting = VisitCityManager.instance.IsVisiting;
+		// Adds only the shortfall: with 8 slots owned and 12 allowed at this level, 4 are added.
+		// Slots are never taken away, and a visited city is left unchanged.
+		if (num < totalSlotsForLevel && !isVisiting)
+        {
+            int num2 = totalSlotsForLevel - num;
+            GameFSM.gameData.AddConsumableSlots(num2);
+        }
+    }
+
+	public int[] maxItemsAllowed
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return ((ArmoryTaskProperty)buildTaskProperty).maxItemsAllowed;
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		set
+		{
+			((ArmoryTaskProperty)buildTaskProperty).maxItemsAllowed = value;
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public int GetItemCapacity(int _level)
+	{
+		ArmoryTaskProperty armoryTaskProperty = buildTaskProperty as ArmoryTaskProperty;
+		int totalSlotsForLevel = armoryTaskProperty.GetTotalSlotsForLevel(_level);
+		int level = GetLevel();
+		// Starts from the slots for _level and adds maxItemsAllowed for each entry from the
+		// current level - 1 up to _level - 1.
+		for (int i = level - 1; i < _level; i++)
+		{
+			totalSlotsForLevel += maxItemsAllowed[i];
+		}
+		return totalSlotsForLevel;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public int GetMaxLevelCapacity()
+	{
+		ArmoryTaskProperty armoryTaskProperty = buildTaskProperty as ArmoryTaskProperty;
+		int num = armoryTaskProperty.maxItemsAllowed.Length;
+		// The number of maxItemsAllowed entries is used as the top level.
+		int num2 = armoryTaskProperty.GetTotalSlotsForLevel(num);
+		return num2;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public int GetLevelTotalCapacity(int _level)
+	{
+		ArmoryTaskProperty armoryTaskProperty = buildTaskProperty as ArmoryTaskProperty;
+		return armoryTaskProperty.GetTotalSlotsForLevel(_level);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public int GetItemCapacity()
+	{
+		// Reads the player's current standard consumable slot count, not a value worked out from
+		// the building's level.
+		return GameFSM.gameData.inventoryConsumable.standardInventory.Count;
+	}
+}

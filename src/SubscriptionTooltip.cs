@@ -1,0 +1,6 @@
+/// <summary>
+/// Subscription tooltip trigger; no members beyond GFFTooltipButton.
+/// </summary>
+public class SubscriptionTooltip : GFFTooltipButton
+{
+}
