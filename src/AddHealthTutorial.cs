@@ -8,7 +8,7 @@ public class AddHealthTutorial : TutorialConsumableStage
 {
     public ActiveSkillSO skillToActive;
 
-    public override void Init(TutorialSaveInfo _savedData, Tutorial _t)
+    public override void Init(Tutorial.TutorialSaveInfo _savedData, Tutorial _t)
     {
         base.Init(_savedData, _t);
     }

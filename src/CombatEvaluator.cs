@@ -22,11 +22,11 @@ public class CombatEvaluator : MonoBehaviour
     [Serializable]
     private class FighterInput
     {
-        public FighterType type = FighterType.VILLAIN;
-        public FighterPower power = FighterPower.TutorialNerfed;
+        public FighterTypes type;
+        public int power;
         public Vector3 position = Vector3.zero;
         public Vector3 lookDirection = Vector3.zero;
-        public string fighterPreset = "";
+        public FighterPresetSO fighterPreset;
         public FighterFsmManager.FSMTypes ai;
     }
 

@@ -121,7 +121,7 @@ public partial class CombatManager : MonoBehaviour
 
 			tempFightersList.RemoveAt( _i );
 
-			OnFighterWithdraw?.Invoke( _fighter, _fighter.IsPlayer );
+			OnFighterRemoved?.Invoke( _fighter, _fighter.IsPlayer );
 
 			_fighter.MyAnimator.CrossFade( "ExitArena", 0.2f );
 			_fighter.GetComponent<FloorMarksAndShadows>().FadeOutShadows();
@@ -201,9 +201,9 @@ public partial class CombatManager : MonoBehaviour
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void Exit( EXIT_REASON _reason, bool _toLastScene = false, bool _returnMoney = false )
 	{
-		if( OnCombatFinished != null )
+		if( OnExit != null )
 		{
-			OnCombatFinished( _reason );
+			OnExit( _reason );
 		}
 
 		AchievementsManager.Instance.ToggleSaveGame( true );
@@ -305,9 +305,9 @@ public partial class CombatManager : MonoBehaviour
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void ExitAndFindNextMultiplayerEnemy()
 	{
-		if( OnCombatFinished != null )
+		if( OnExit != null )
 		{
-			OnCombatFinished( EXIT_REASON.FIND_NEXT );
+			OnExit( EXIT_REASON.FIND_NEXT );
 		}
 
 		RecordVideoManager.Instance.RecordCombatFinish( EXIT_REASON.FIND_NEXT );
@@ -320,10 +320,10 @@ public partial class CombatManager : MonoBehaviour
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void ExitAndRevengeThisCombat( MatchResultSummary _summary )
 	{
-		if( OnCombatFinished != null )
+		if( OnExit != null )
 		{
 			// Revenge and retry reuse the FIND_NEXT reason for listeners and recording.
-			OnCombatFinished( EXIT_REASON.FIND_NEXT );
+			OnExit( EXIT_REASON.FIND_NEXT );
 		}
 
 		RecordVideoManager.Instance.RecordCombatFinish( EXIT_REASON.FIND_NEXT );
@@ -334,9 +334,9 @@ public partial class CombatManager : MonoBehaviour
 	[MethodImpl( MethodImplOptions.NoInlining )]
 	public void Retry()
 	{
-		if( OnCombatFinished != null )
+		if( OnExit != null )
 		{
-			OnCombatFinished( EXIT_REASON.FIND_NEXT );
+			OnExit( EXIT_REASON.FIND_NEXT );
 		}
 
 		RecordVideoManager.Instance.RecordCombatFinish( EXIT_REASON.FIND_NEXT );
@@ -530,9 +530,9 @@ public partial class CombatManager : MonoBehaviour
 
 		combatStartedDate = DateTime.Now;
 
-		if( OnCombatStart != null )
+		if( OnCombatStarted != null )
 		{
-			OnCombatStart( this );
+			OnCombatStarted( this );
 		}
 
 		// Saving is switched off during the fight and switched back on in Exit.

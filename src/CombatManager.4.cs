@@ -108,9 +108,9 @@ public partial class CombatManager : MonoBehaviour
 
 		// The callback is told the evaluator's real state after the change, and only when the
 		// state actually changed.
-		if (_invoke && autoModeCallback != null)
+		if (_invoke && OnAutoModeModified != null)
 		{
-			autoModeCallback(skillsAIDirector.attackerEvaluator.IsEnabled());
+			OnAutoModeModified(skillsAIDirector.attackerEvaluator.IsEnabled());
 		}
 	}
 

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
-using FSM;
+using static FSM;
 using Settworks.Hexagons;
 using System;
 using UnityEngine.EventSystems;

@@ -1,16 +1,11 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Com.Lanvotor.GladiusArena.Fight;
-using Com.Lanvotor.GladiusArena.TouchTutorial;
-using CalveBex.Tools.WeakEvents;
-using FSM;
+using static FSM;
 using GameSparks.Core;
-using PolyAndCode.UI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using GFFAttributes;
 
 public partial class CombatManager : MonoBehaviour
 {
@@ -62,13 +57,13 @@ public partial class CombatManager : MonoBehaviour
             }
             else
             {
-                // Without anchors no chests are made and OnChestShowned is never raised.
+                // Without anchors no chests are made and OnShowingMultiChests is never raised.
                 yield break;
             }
 
-            if (myOwner.OnChestShowned != null)
+            if (myOwner.OnShowingMultiChests != null)
             {
-                myOwner.OnChestShowned(myOwner.MatchResults, MatchsFactory.Instance.multiChestController, _delay);
+                myOwner.OnShowingMultiChests(myOwner.MatchResults, MatchsFactory.Instance.multiChestController, _delay);
             }
         }
     }
@@ -215,9 +210,9 @@ public partial class CombatManager : MonoBehaviour
             
             #endregion Fightters Initialization
 
-            if (myOwner.OnNewRoundInitialized != null)
+            if (myOwner.OnNextRoundConfigured != null)
             {
-                myOwner.OnNewRoundInitialized(_gameOver);
+                myOwner.OnNextRoundConfigured(_gameOver);
             }
 
             // Idle is entered only after setup and the listeners have run.
@@ -261,17 +256,16 @@ public partial class CombatManager : MonoBehaviour
 
     #region Fields ===========================================================
     //Delegates 
-    public delegate void Delegate_BoolAction(bool _bool);
+    public delegate void HandleNextRound(bool _gameOver);
     public delegate void CombatManagerEventHandler(CombatManager _this);
     public delegate void AbstractFighterEventHandler(AbstractFighter _fighter);
     public delegate void CombatManagerResultsInitializatedEventHandler(CombatManager _this, MatchResult _results);
-    public delegate void CombatManagerOnChestShowedEventHandler(MatchResult _results, ChestController _chestController, float _delay);
+    public delegate void HandleShowingChest(MatchResult _results, ChestController _chestController, float _delay);
     
     public event Action OnInitializationStart;
     public event Action OnInitializationEnd;
     public event Action<Vector3> OnRaycastCombatPlane;
     public event Action OnRaycastOutsideCombatPlane;
-    public event Delegate_BoolAction OnNewRoundInitialized;
     public event Action<bool> OnNewRoundFightersInitialized;
 
     public event CombatManagerEventHandler OnFightersDeployStart;
@@ -279,6 +273,5 @@ public partial class CombatManager : MonoBehaviour
 
     public event AbstractFighterEventHandler OnFighterMoved;
     public event CombatManagerResultsInitializatedEventHandler OnResultsInitializated;
-    public event CombatManagerOnChestShowedEventHandler OnChestShowned;
     #endregion Fields ========================================================
 }

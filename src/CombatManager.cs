@@ -7,12 +7,33 @@ public partial class CombatManager : MonoBehaviour
 {
 	#region Events
 
+	public enum EXIT_REASON
+	{
+		MATCH_ENDED,
+		MATCH_ENDED_BACK_TO_MAP,
+		FIND_NEXT,
+		EXIT,
+		ERROR,
+		TIME_OUT,
+		CONNECTION_LOST,
+		REPLAY_EXIT,
+		SURRENDER_BEFORE_BATTLE,
+		SURRENDER_DURING_BATTLE,
+		CHAINED_MATCH_NEXT_COMBAT,
+		CHAINED_MATCH_GIVE_UP
+	}
+
+	public delegate void HandleFighterAdded(AbstractFighter _fighter, bool _isPlayer);
+	public delegate void HandleShowingResults(MatchResult _matchResult, float _animationTime);
+	public delegate void HandleLastDeathState(bool _gameOver, bool _surrender, bool _thereAreMoreRounds);
+	public delegate void HandleShowingMultiChests(MatchResult _results, MultiChestsController _multiChestController, float _delay);
+
 	/// <summary>
 	/// These two events are static, so handlers outlive any single CombatManager and keep their
 	/// subscribers referenced until they unsubscribe; the rest are per instance.
 	/// </summary>
-	public static event HandleInitialization OnCombatStarted;
-	public static event HandleInitialization OnAllEnemiesInitialized;
+	public static event CombatManagerEventHandler OnCombatStarted;
+	public static event CombatManagerEventHandler OnAllEnemiesInitialized;
 	public event HandleShowingResults OnShowingResults;
 	public event HandleLastDeathState OnLastDeathState;
 	public event HandleNextRound OnNextRoundConfigured;

@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using FSM;
+using static FSM;
 using UnityEngine;
 
 public partial class CombatManager : MonoBehaviour

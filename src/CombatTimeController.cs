@@ -2,6 +2,8 @@ using UnityEngine;
 using DG.Tweening;
 
 public partial class CombatTimeController : MonoBehaviour {
+    public enum CombatTimeControllerStates { NORMAL, TACTIC_VIEW, PAUSE, X2 }
+
     
     /// <summary>
     /// Set only through ChangeState, so it always matches the last accepted request even while the

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Debug = FuriousDebugger;
 
 /// <summary>
 /// Ring marker that follows one fighter, switching among per-side sprite sets and driving that

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using NewCombatHudState;
 using UnityStandardAssets.ImageEffects;
 using FxProNS;
 using DG.Tweening;

@@ -4,6 +4,9 @@ using UnityEngine;
 [SelectionBase]
 public partial class GFFGridCell : MonoBehaviour
 {
+    public enum CellTypes { NONE, EMPTY, NORMAL, WALL, CLIFF, TRAP_STAY, TRAP_CANT_STAY, TRAP_SKILL }
+
+
     bool canStay;
     public bool CanStay
     {

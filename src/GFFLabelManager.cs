@@ -3,6 +3,8 @@ using System.Collections.Generic;
 
 public partial class GFFLabelManager : MonoBehaviour
 {
+	public enum NextLabelImageType { DAMAGE, LIFE }
+
 	public static GFFLabelManager Instance
 	{
 		get; private set;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Debug = FuriousDebugger;
 
 public class GladiatorName : MonoBehaviour {
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using FSM;
+using static FSM;
 using UnityEngine;
 
 public partial class CombatManager : MonoBehaviour
@@ -42,8 +42,8 @@ public partial class CombatManager : MonoBehaviour
 			
 			bool thereAreMoreRounds = myOwner.ThereAreMoreRounds(!gameOver);
 
-			if(myOwner.OnLastDeath != null)
-				myOwner.OnLastDeath.Invoke(gameOver, surrender, thereAreMoreRounds);
+			if(myOwner.OnLastDeathState != null)
+				myOwner.OnLastDeathState.Invoke(gameOver, surrender, thereAreMoreRounds);
 
 			// If the match ends here (surrender or no more rounds), the wait is longer: 2.5 s
 			// against 1.5 s between rounds. This gives the celebration time to play.

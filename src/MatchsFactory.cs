@@ -19,7 +19,7 @@ public partial class MatchsFactory : MonoBehaviour
     /// </summary>
     public MatchResult LastMatchResult { get; private set; }
 
-    [SerializeField] private ExampleStats exampleFighterStats = null;
+    [SerializeField] private FighterStatsMonobehaviourWrapper exampleFighterStats = null;
 
     #region ENEMY_GENERATION_CONSTANTS
     /// <summary>

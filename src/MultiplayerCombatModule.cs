@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using FSM;
+using static FSM;
 
 
 /// <summary>

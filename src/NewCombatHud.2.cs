@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using FSM;
+using static FSM;
 using UnityEngine.UI;
 using DG.Tweening;
 

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using FSM;
+using static FSM;
 using UnityEngine.UI;
 using System;
 using System.Runtime.CompilerServices;

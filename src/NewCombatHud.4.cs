@@ -5,11 +5,10 @@ using ElmeNex;
 using Settworks.Hexagons;
 using System.Collections.Generic;
 using GameSparks.Core;
-using Com.FyberMonetization.Tools;
 using System;
 using System.Collections;
 using System.Runtime.CompilerServices;
-using FSM;
+using static FSM;
 
 public partial class NewCombatHud : MonoBehaviour
 {
@@ -469,6 +468,8 @@ public partial class NewCombatHud : MonoBehaviour
     [Serializable]
     public partial class MultiplayerEventConfigState : BasePlaceFightersState
     {
+        public delegate void EnableSanveConfigButton();
+
         public event EnableSanveConfigButton OnSaveButtonActive;
     }
 

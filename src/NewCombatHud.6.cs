@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using FSM;
+using static FSM;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;

@@ -1,9 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using CombatVFX;
 using DG.Tweening;
-using FSM;
+using static FSM;
 using Reborn;
 using UnityEngine;
 using UnityEngine.EventSystems;

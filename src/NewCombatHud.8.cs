@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
-using Stats;
 using GeneraUtils;
-using UI.Tween;
-using FSM;
+using static FSM;
 
 public partial class NewCombatHud : MonoBehaviour
 {

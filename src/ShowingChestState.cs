@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using FSM;
+using static FSM;
 using UnityEngine;
 
 public partial class CombatManager : MonoBehaviour
@@ -41,7 +41,7 @@ public partial class CombatManager : MonoBehaviour
 					float animationDuration = myOwner.CombatCamera.GoToShowingChestState(true);
 					// The chest appears after 70% of the camera move, so it is in place before the
 					// shot settles. For example, a 2 s move gives a 1.4 s delay.
-					myOwner.StartCoroutine(DelayedShowMultiChests(animationDuration * 0.7f));
+					myOwner.StartCoroutine(ShowChestAfter(animationDuration * 0.7f));
 				}
 				else
 				{

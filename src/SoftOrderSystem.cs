@@ -4,6 +4,11 @@ using UnityEngine;
 
 public partial class SoftOrderSystem : MonoBehaviour
 {
+	public enum OrderSystemMode { None, Drag, Tap, DragAndTap }
+
+	/// <summary>When a registered order stops being followed.</summary>
+	public enum OrderEndMode { EndOfTurn, NeverEnd, OrderFulfilled, UserControlled }
+
 
 	/// <summary>
 	/// Raised before the fighter's previous order is replaced, so handlers still see the old entry

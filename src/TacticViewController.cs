@@ -3,6 +3,8 @@ using System.Collections;
 
 public partial class TacticViewController : MonoBehaviour
 {
+	public enum TacticViewStates { ENABLED, DISABLED, MAINTAIN }
+
 	private void Start()
 	{
 		var _projectorGameObject = GameObject.FindGameObjectWithTag("GridProjector");

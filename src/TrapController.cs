@@ -14,7 +14,7 @@ public partial class TrapController : MonoBehaviour
 	[SerializeField]
     public float damageModifier = 1;
     [SerializeField]
-    public GFFEnums.TrapDamageCondition damageCondition = GFFEnums.TrapDamageCondition.MAX;
+    public DamageCondition.DamageConditionSerializable damageCondition;
 
 	[SerializeField]
 	public GFFGridCell.CellTypes trapType;

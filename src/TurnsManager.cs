@@ -5,6 +5,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public partial class TurnsManager:MonoBehaviour{
+public delegate void TurnStartHandler();
+public delegate void TurnEndHandler();
+public delegate void TurnStepHandler(ITurnTarget _target);
+
 public static event TurnStartHandler OnTurnStart;
 
 public static event TurnEndHandler OnTurnEnd;

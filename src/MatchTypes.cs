@@ -1,0 +1,12 @@
+/// <summary>
+/// Where a match comes from.
+/// </summary>
+public enum MatchTypes
+{
+    CAMPAIGN,
+    CHALLENGE,
+    MISSION,
+    MULTIPLAYER,
+    MULTIPLAYER_EVENT_CONFIG,
+    SINGLE_PLAYER_EVENT
+}
