@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using FSM;
+using static FSM;
 using DG.Tweening;
 using System.Diagnostics;
 using UnityEngine;

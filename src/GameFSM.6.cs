@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Collections;
 using System.IO;
 using UnityEngine.UI;
-using FSM;
+using static FSM;
 
 #if UNITY_WEBGL
 using GameSparks.Api.Requests;

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
 using GameUnityEvent = UnityEngine.Events.UnityEvent;
-using FSM;
+using static FSM;
 using SceneType = SceneLoader.SceneType;
 using DeveloperMode;
 using Reborn.TaskManaging;

@@ -1,4 +1,4 @@
-using FSM;
+using static FSM;
 using Reborn.TaskManaging;
 using System;
 using System.Collections;

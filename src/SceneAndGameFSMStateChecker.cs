@@ -1,5 +1,5 @@
 using System.Runtime.CompilerServices;
-using FSM;
+using static FSM;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
