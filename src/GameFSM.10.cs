@@ -3,8 +3,6 @@ using UnityEngine;
 
 public partial class GameFSM : MonoBehaviour
 {
-    public static event Action OnOnlineInitialized;
-
     public static GameData gameData;
 
     /// <summary>

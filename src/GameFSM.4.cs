@@ -10,8 +10,7 @@ public partial class GameFSM: MonoBehaviour
 {
     #region Nested types
    
-    [System.Serializable]
-    public class OnlineInitForMaintenanceState : CommonInitializationState
+    public partial class OnlineInitForMaintenanceState : CommonInitializationState
     {
     }
     

@@ -5,14 +5,13 @@ using Facebook.Unity;
 using GameSparks.Api.Responses;
 
 public partial class GameFSM : MonoBehaviour {
-	[Serializable]
-	public class OnlineInitState : CommonInitializationState {
+	public partial class OnlineInitState : CommonInitializationState {
 
 		/// <summary>
 		/// Coroutine run once when the state is entered; every exit path calls ContinueInitBoostrap
 		/// so start-up always proceeds, either offline or with online data.
 		/// </summary>
-		IEnumerator OnEnter (object data) {
+		IEnumerator OnlineInitialization () {
 			bool onlineInitFinished;
 			bool onlineInitialized;
 			bool userNeedsToLoginInGPS;
@@ -32,7 +31,7 @@ public partial class GameFSM : MonoBehaviour {
 			bool banned = false;
 
             // OnlineInit: First start the init of the online checker
-            if (FENLAREXOnlineManager.Instance.OnlineActivated == false) {
+            if (GFFOnlineManager.Instance.OnlineActivated == false) {
                 // Waiting one frame before continuing offline lets the state finish entering
                 // before the bootstrap moves on.
                 yield return null;
@@ -40,15 +39,15 @@ public partial class GameFSM : MonoBehaviour {
                 yield break;
             }
 
-            bool internetAvailable = FENLAREXOnlineManager.Instance.internetConnectionChecker.InternetAvailable;
+            bool internetAvailable = GFFOnlineManager.Instance.internetConnectionChecker.InternetAvailable;
             // A check still in progress may not have set InternetAvailable yet, so the result is
             // read again only after the check ends.
-            if (!internetAvailable && FENLAREXOnlineManager.Instance.internetConnectionChecker.DoingCheck)
+            if (!internetAvailable && GFFOnlineManager.Instance.internetConnectionChecker.DoingCheck)
             {
-                while (FENLAREXOnlineManager.Instance.internetConnectionChecker.DoingCheck) {
+                while (GFFOnlineManager.Instance.internetConnectionChecker.DoingCheck) {
                     yield return null;
                 }
-                internetAvailable = FENLAREXOnlineManager.Instance.internetConnectionChecker.InternetAvailable;
+                internetAvailable = GFFOnlineManager.Instance.internetConnectionChecker.InternetAvailable;
             }
 
             // OnlineInit: internet not availabe (e.g. in airplane mode)
@@ -59,12 +58,12 @@ public partial class GameFSM : MonoBehaviour {
             }
 
             // OnlineInit: internet available, so start connecting and login to GameSparks
-            onlineInitialized = FENLAREXOnlineManager.Instance.Initialized;
+            onlineInitialized = GFFOnlineManager.Instance.Initialized;
             // If the manager is already initialized the callback is never registered, so the wait
             // loop below must be skipped by starting as finished.
             onlineInitFinished = onlineInitialized;
             if (!onlineInitialized)
-                FENLAREXOnlineManager.Instance.Init( (bool _initSucceeded) =>{
+                GFFOnlineManager.Instance.Init( (bool _initSucceeded) =>{
                     onlineInitialized = _initSucceeded;
                     onlineInitFinished = true;
                 } );
@@ -80,13 +79,13 @@ public partial class GameFSM : MonoBehaviour {
 			}
 
 			// OnlineInit: Waiting for GameSparks to connect
-			bool available = FENLAREXOnlineManager.Instance.IsAvailable();
+			bool available = GFFOnlineManager.Instance.IsAvailable();
 			timeOutCounter = 0;
 			// Bounded by MAX_TIMEOUT seconds of frame time; if GameSparks never becomes available
 			// the game continues offline instead of hanging.
 			while(!available && timeOutCounter < OnlineInitState.MAX_TIMEOUT){
 				yield return null;
-                available = FENLAREXOnlineManager.Instance.IsAvailable();
+                available = GFFOnlineManager.Instance.IsAvailable();
                 timeOutCounter += Time.deltaTime;
 			}
 
@@ -122,7 +121,7 @@ public partial class GameFSM : MonoBehaviour {
 			// Platform sign-in is forced only when there is no unique identifier to fall back on;
 			// the loop retries every second until Authenticate reports success, with one request
 			// in flight at a time.
-			userNeedsToLoginInGPS = !Social.localUser.authenticated && string.IsNullOrEmpty(FENLAREXOnlineManager.Instance.UniqueIdentifier);
+			userNeedsToLoginInGPS = !Social.localUser.authenticated && string.IsNullOrEmpty(GFFOnlineManager.Instance.UniqueIdentifier);
 			authenticatingInGPS = false;
 			while(userNeedsToLoginInGPS){
 				if(!authenticatingInGPS){
@@ -146,20 +145,20 @@ public partial class GameFSM : MonoBehaviour {
 			userId = null;
 			
 			// Try to log in silently
-			if(FENLAREXOnlineManager.PerformingMaintenance){
+			if(GFFOnlineManager.PerformingMaintenance){
 				// Maintenance logins use the device identifier as username and the same value plus
 				// gamePWD as password.
 				string username = GameFSM.Instance.DeviceUniqueIdentifier;
 				string passwd = username + GameFSM.Instance.gamePWD;
 				
-				FENLAREXOnlineManager.Instance.AuthenticateAsAdmin(username, passwd, (_response) => {
+				GFFOnlineManager.Instance.AuthenticateAsAdmin(username, passwd, (_response) => {
 					loginFinished = true;
 					if(!_response.HasErrors){ 
 						loginSucceded = true;
 						// The user id read here is applied to the save game later, only after
 						// device registration.
 						userId = GameFSM.userSaveGame.user.GetUserId(false);
-						FENLAREXOnlineManager.Instance.UserMaintenanceID = userId; 
+						GFFOnlineManager.Instance.UserMaintenanceID = userId; 
 					}else{
 						loginSucceded = false; 
 					}
@@ -185,7 +184,7 @@ public partial class GameFSM : MonoBehaviour {
 					bool authenticatedWIthFacebookFinished = false;
 					// The outcome of this call is not recorded, so loginSucceded stays false and
 					// device authentication below always runs outside maintenance.
-					FENLAREXOnlineManager.Instance.AuthenticateWithFacebook((AuthenticationResponse _responseFBBisBis) => {
+					GFFOnlineManager.Instance.AuthenticateWithFacebook((AuthenticationResponse _responseFBBisBis) => {
 						if(m_debugBoot) Debug.Log ("["+Time.time+"]["+myOwner+"] GameFSM:OnlineInit: login Finished before.");
 						authenticatedWIthFacebookFinished = true;
 					});
@@ -196,7 +195,7 @@ public partial class GameFSM : MonoBehaviour {
 				}
 				
 				if(loginSucceded == false){
-					FENLAREXOnlineManager.Instance.AuthenticateWithDevice(
+					GFFOnlineManager.Instance.AuthenticateWithDevice(
 						(AuthenticationResponse _response) => {
 							if(m_debugBoot) Debug.Log ("["+Time.time+"]["+myOwner+"] GameFSM:OnlineInit: login Finished before.");
 
@@ -239,12 +238,12 @@ public partial class GameFSM : MonoBehaviour {
 				LocalNotificationsManager.Instance.ToggleNotifications(true);
 			}
 
-			if(!FENLAREXOnlineManager.PerformingMaintenance){
+			if(!GFFOnlineManager.PerformingMaintenance){
 				bool deviceRegFinished = false;
 				bool deviceRegSuccess = false;
 				// The callback also carries the maintenance and ban flags that are applied to the
 				// user once conflicts are settled.
-				FENLAREXOnlineManager.Instance.RegisterUserDevice(GameFSM.Instance.DeviceIdentifier, (bool _success, bool _maintenance, bool _banned) => {
+				GFFOnlineManager.Instance.RegisterUserDevice(GameFSM.Instance.DeviceIdentifier, (bool _success, bool _maintenance, bool _banned) => {
 					deviceRegSuccess = _success;
 					maintenance = _maintenance;
 					banned = _banned;
@@ -270,7 +269,7 @@ public partial class GameFSM : MonoBehaviour {
 			myOwner.IncreaseInitializationStep(false);
 			
 			// Called with -1 and no callbacks.
-			FENLAREXOnlineManager.Instance.SubtractShield(null, -1f, null);
+			GFFOnlineManager.Instance.SubtractShield(null, -1f, null);
 
 			saveGameConflictSolved = false;
 			serverGameData = null;
@@ -280,7 +279,7 @@ public partial class GameFSM : MonoBehaviour {
 			facebookLoginCancelled = false;
 			// OnlineInit: Checking various elements online: Online user data (pre-existing or not account), online shield time, connection status if playing maintenance...
 
-			if(FENLAREXOnlineManager.PerformingMaintenance){
+			if(GFFOnlineManager.PerformingMaintenance){
 
 				// Maintenance sessions skip every conflict check and keep local data.
 				saveGameConflictSolved = true;	// We want the server to override the local data, and because we are logged to a batch/maintenance device, that means we don't care
@@ -289,7 +288,7 @@ public partial class GameFSM : MonoBehaviour {
 				userWantToOverrideLocalDataWithOnlineData = false;
 				facebookLoginCancelled = false;
 
-			}else if(userSwitched && FENLAREXOnlineManager.Instance.LoginType == LoginTypeEnum.Facebook){
+			}else if(userSwitched && GFFOnlineManager.Instance.LoginType == LoginTypeEnum.Facebook){
 	
 				// Flag stays set while the account choice is shown and is cleared when the player
 				// picks an option.
@@ -324,7 +323,7 @@ public partial class GameFSM : MonoBehaviour {
 					}
 				});
 
-			}else if(userSwitched && FENLAREXOnlineManager.Instance.LoginType == LoginTypeEnum.UserPass) {
+			}else if(userSwitched && GFFOnlineManager.Instance.LoginType == LoginTypeEnum.UserPass) {
 
 				GameFSM.userSaveGame.autoLoginFacebook = false;
 				myOwner.LoadUserInfoBootstrap((UserInfo _onlineUserInfo, bool _userInfoSucceed) => {
@@ -337,7 +336,7 @@ public partial class GameFSM : MonoBehaviour {
 								userWantToOverrideLocalDataWithOnlineData = true;
 							}
 						});
-					}else if(!FENLAREXOnlineManager.PerformingMaintenance){
+					}else if(!GFFOnlineManager.PerformingMaintenance){
 						saveGameConflictSolved = true;
 					}
 				}, 0);
@@ -364,15 +363,15 @@ public partial class GameFSM : MonoBehaviour {
 				yield return null;
 			}
 
-			if(serverUserInfo != null && serverUserInfo.forceMaintenanceUpdate && !FENLAREXOnlineManager.PerformingMaintenance){	// If we are not in maintenance, let's inform that we have already seen the update
+			if(serverUserInfo != null && serverUserInfo.forceMaintenanceUpdate && !GFFOnlineManager.PerformingMaintenance){	// If we are not in maintenance, let's inform that we have already seen the update
 				// Clears the server's forced-update flag; the loop below blocks until that request
 				// returns, with no timeout.
-				FENLAREXOnlineManager.Instance.SetMaintenanceMode(false, true, serverUserInfo.GetUserId(false), (LogEventResponse _logEventResponse) => {
+				GFFOnlineManager.Instance.SetMaintenanceMode(false, true, serverUserInfo.GetUserId(false), (LogEventResponse _logEventResponse) => {
 					serverUserInfo.forceMaintenanceUpdate = false;
 				});
 			}
 
-			while(serverUserInfo != null && serverUserInfo.forceMaintenanceUpdate && !FENLAREXOnlineManager.PerformingMaintenance){
+			while(serverUserInfo != null && serverUserInfo.forceMaintenanceUpdate && !GFFOnlineManager.PerformingMaintenance){
 				yield return null;
 			}
 
@@ -401,7 +400,7 @@ public partial class GameFSM : MonoBehaviour {
 				yield break;
 			}
 
-			if(FB.IsLoggedIn && FENLAREXOnlineManager.Instance.LoginType == LoginTypeEnum.Facebook){
+			if(FB.IsLoggedIn && GFFOnlineManager.Instance.LoginType == LoginTypeEnum.Facebook){
 				GameFSM.userSaveGame.autoLoginFacebook = true;
 			}
 
@@ -410,7 +409,7 @@ public partial class GameFSM : MonoBehaviour {
 				bool userBannedRequestFinished = false;
 				// The returned ban info is not used here; the coroutine only waits until the
 				// request completes.
-				FENLAREXOnlineManager.Instance.GetUserBanInfo(null, (BanInfo _banInfo) => {
+				GFFOnlineManager.Instance.GetUserBanInfo(null, (BanInfo _banInfo) => {
 					userBannedRequestFinished = true;
 				});
 				while(!userBannedRequestFinished){
@@ -421,7 +420,7 @@ public partial class GameFSM : MonoBehaviour {
 			// RequestRunning stays true until GetMyClan calls back; start-up does not wait for the
 			// clan to load.
 			Clan.RequestRunning = true;
-			FENLAREXOnlineManager.Instance.GetMyClan( (Clan clan, bool success) => {
+			GFFOnlineManager.Instance.GetMyClan( (Clan clan, bool success) => {
 				Clan.RequestRunning = false;
 				if(success == true){
 					Clan.Current = clan;

@@ -18,6 +18,9 @@ using GameSparks.Core;
 
 public partial class GameFSM : MonoBehaviour
 {
+// A third version of OnlineInitState (device-login flow) that stands beside GameFSM.4.cs/GameFSM.5.cs; its
+// helpers (FirstAuthentication, CommonInitializationStep...) exist nowhere, so the version of GameFSM.4/.5 is built.
+#if ONLINE_INIT_DEVICE_LOGIN
 	[Serializable]
 	public class OnlineInitState : CommonInitializationState
 	{
@@ -266,6 +269,7 @@ public partial class GameFSM : MonoBehaviour
 
 		#endregion
 	}
+#endif
 
 	[Serializable]
 	public class CheckCanPlayState : CommonInitializationState
@@ -352,7 +356,7 @@ public partial class GameFSM : MonoBehaviour
 	}
 
 	[Serializable]
-	public class DownloadContentState : CommonInitializationState
+	public partial class DownloadContentState : CommonInitializationState
 	{
 		private static readonly string GAMEVARS_SHORTCODE;
 

@@ -20,8 +20,7 @@ using GameSparks.Api.Responses;
 
 public partial class GameFSM : MonoBehaviour
 {
-    [Serializable]
-    public class DownloadContentState : CommonInitializationState
+    public partial class DownloadContentState : CommonInitializationState
     {
     }
 
@@ -329,7 +328,7 @@ public partial class GameFSM : MonoBehaviour
     }
 
     [Serializable]
-    public class CityState : GameState
+    public partial class CityState : GameState
     {
         public UserInfo UserInfo { get; private set; }
     }

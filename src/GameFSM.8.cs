@@ -7,7 +7,6 @@ using UnityEngine.SceneManagement;
 
 public partial class GameFSM : MonoBehaviour
 {
-	[Serializable]
 	public partial class CityState : GameState
 	{
 		public override void Enter(Hashtable _parameters)

@@ -3,8 +3,7 @@ using UnityEngine;
 
 public partial class GameFSM : MonoBehaviour
 {
-	[System.Serializable]
-	public class RestartState : GameState
+	public partial class RestartState : GameState
 	{
 		/// <summary>
 		/// Names of persistent objects that a game restart treats specially; entries must match the
