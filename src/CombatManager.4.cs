@@ -9,7 +9,7 @@ public partial class CombatManager : MonoBehaviour
 	public class ModuleTypeAndPrefab
 	{
 		public CombatModule modulePrefab;
-		public MatchSnapshot.Type type;
+		public MatchTypes type;
 	}
 
 	public FighterClassRestrictionsSV GetFighterClassRestriction(FighterTypes _fighter)
