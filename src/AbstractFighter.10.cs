@@ -1,15 +1,13 @@
 using System;
 using System.Collections;
 using DG.Tweening;
-using FSM;
+using static FSM;
 using Settworks.Hexagons;
 using UnityEngine;
 using UnityEngine.Serialization;
 
-[SelectionBase]
 public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 {
-    [System.Serializable]
     public partial class FightingState : CommonFighterState
     {
     }
@@ -432,7 +430,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
     }
 
     [System.Serializable]
-    public class ExecuteManualAction : CommonFighterState
+    public partial class ExecuteManualAction : CommonFighterState
     {
         public ActionController ActionController { get; private set; }
 

@@ -11,10 +11,8 @@ using VALVAVEL.Utils;
 using GameSparks.Core;
 using System.Linq;
 
-[SelectionBase]
 public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 {
-    [Serializable]
     public partial class ExecuteManualAction : CommonFighterState
     {
         static ExecuteManualAction()

@@ -4,10 +4,8 @@ using Settworks.Hexagons;
 using UnityEngine;
 using UC = UnityEngine.Color32;
 
-[SelectionBase]
 public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget {
-  [Serializable]
-  public class DeathState : CommonFighterState { }
+  public partial class DeathState : CommonFighterState { }
 
   [Serializable]
   public partial class SowingResultsState : CommonFighterState {

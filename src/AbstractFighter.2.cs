@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using o = UnityEngine.Object;
 
-[SelectionBase]
 public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 {
     #region Events

@@ -9,7 +9,6 @@ using Settworks.Hexagons;
 using GameSparks.Api.Responses;
 using DataRequests;
 
-[SelectionBase]
 public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 {
 

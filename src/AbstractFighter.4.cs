@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.AI;
 
 
-[SelectionBase]
 public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 {
     #region Damage taking methods with it's backend

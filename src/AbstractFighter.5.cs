@@ -9,7 +9,6 @@ using UnityEngine.EventSystems;
 
 
 
-[ SelectionBase ]
 public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 {
 	public static string seedID = "AbstractFighter";
@@ -467,8 +466,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 		}
 	}
 
-	[Serializable]
-	public class IdleState : CommonFighterState
+	public partial class IdleState : CommonFighterState
 	{
 
 	}

@@ -4,17 +4,16 @@ using System.Collections.Generic;
 using Settworks.Hexagons;
 using UnityEngine;
 using UnityEngine.AI;
-using FSM;
+using static FSM;
 
 //---------------------------------------------------------------------
 
-[SelectionBase]
 public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 {
     //---------------------------------------------------------------------
 
 	[System.Serializable]
-	public class IdleState : CommonFighterState
+	public partial class IdleState : CommonFighterState
     {
         //---------------------------------------------------------------------
 

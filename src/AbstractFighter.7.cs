@@ -1,15 +1,13 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using FSM;
+using static FSM;
 using UnityEngine;
 using Settworks.Hexagons;
 
-[SelectionBase]
 public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 {
-    [Serializable]
-    public class EndStepState : CommonFighterState
+    public partial class EndStepState : CommonFighterState
     {
 
         private IEnumerator Coroutine___executeEndAction7464378(ActionController _endAction)

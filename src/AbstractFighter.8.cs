@@ -7,11 +7,9 @@ using DRAVOLIN;
 using DG.Tweening;
 
 
-[SelectionBase]
 public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 {
     #region States
-    [System.Serializable]
     public partial class FightingState : CommonFighterState
     {
         static FightingState()

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 [SelectionBase]
-public abstract class AbstractFighter : MonoBehaviour, ITurnTarget
+public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 {
     public delegate void AttackReceivedHandler(ActiveAttack reception);
     public delegate void AttackHandle(ActiveAttack handle);

@@ -1,0 +1,10 @@
+public enum DamageTypes
+{
+    NONE,
+    STUN,
+    BLIND,
+    CRIPPLE,
+    BLEED,
+    POISON,
+    ARMOR_BREAK
+}

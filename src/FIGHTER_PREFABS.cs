@@ -1,0 +1,7 @@
+public enum FIGHTER_PREFABS
+{
+    STATS,
+    VISUAL,
+    CITY,
+    COMBAT
+}

@@ -1,0 +1,12 @@
+public enum FighterTypes
+{
+    SWORD_SHIELD,
+    DUAL_WEAPON,
+    TWO_HANDED,
+    SPEAR,
+    HERO,
+    ONE_HANDED,
+    GLADIATOR,
+    GENERIC_MELEE,
+    ALL
+}

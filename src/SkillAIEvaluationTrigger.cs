@@ -1,0 +1,10 @@
+public enum SkillAIEvaluationTrigger
+{
+    OnStepStart,
+    OnStepEnd,
+    OnMovementEnd,
+    OnEnemyMovementStarted,
+    OnAllyMovementStarted,
+    OnEnemyPreAttack,
+    Timer
+}

@@ -1,0 +1,10 @@
+public enum SkillTarget
+{
+    NONE,
+    MYSELF,
+    ENEMY,
+    SOME_ALLY,
+    ALLIED,
+    FLOOR,
+    ALL
+}

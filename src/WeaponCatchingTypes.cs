@@ -1,0 +1,6 @@
+public enum WeaponCatchingTypes
+{
+    NO_WEAPONS,
+    RIGHT_ONLY,
+    LEFT_ONLY
+}
