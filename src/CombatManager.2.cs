@@ -335,7 +335,7 @@ public partial class CombatManager : MonoBehaviour
 		// calls back at once.
 		yield return new WaitWhile(() => !fightersLoaded);
 		              
-		InitializeFightersOnGroundTransform(true);               
+		StartCoroutine(RemoveDeadFighters(true));               
 
 		CombatManager.Instance.CombatPaused = false;
 		center.SetLeaderTransform(leaderFighterTransform);
@@ -389,7 +389,7 @@ public partial class CombatManager : MonoBehaviour
 
 		SortOrderSystem.Instance.UpdateVisibleOrder();
 		              
-		InitializeFightersOnGroundTransform(_createNewEnemies);               
+		StartCoroutine(RemoveDeadFighters(_createNewEnemies));               
 
 		CombatManager.Instance.CombatPaused = false;
 

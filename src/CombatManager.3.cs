@@ -150,6 +150,7 @@ public partial class CombatManager : MonoBehaviour
 			// space; e.g. a margin of 1 on a fighter scaled 2 gives radius 0.5.
 			_obstacle.radius = placeFighterSecurityMargin / _scale;
 
+			StartCoroutine( UpdateNavMesh() );
 			StartCoroutine( UpdateVisibleMeshArea() );
 		}		
 	}

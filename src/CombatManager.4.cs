@@ -429,7 +429,6 @@ public partial class CombatManager : MonoBehaviour
 	}
 
 
-	[Serializable]
 	public partial class IntroState : FSM.FSMState
 	{
 		public override void Init()

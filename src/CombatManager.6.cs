@@ -10,7 +10,6 @@ using UnityEngine.UI;
 public partial class CombatManager : MonoBehaviour
 {
     #region Child Classes ====================================================
-    [Serializable]
     public partial class ShowingChestState : FSMState
     {
         private IEnumerator ShowChestAfter(float _delay)

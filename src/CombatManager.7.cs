@@ -7,7 +7,7 @@ using UnityEngine.AI;
 public partial class CombatManager : MonoBehaviour {
     /// <summary>
     /// Coroutine run between rounds: resets surviving non-banner fighters, optionally spawns the
-    /// next enemy wave and re-aims everyone, then raises FinishBattleEvent.
+    /// next enemy wave and re-aims everyone, then raises OnAllEnemiesInitialized.
     /// </summary>
     private IEnumerator RemoveDeadFighters(bool _createNewEnemies) {
         bool enemyFightersInitialized = false;
@@ -57,7 +57,7 @@ public partial class CombatManager : MonoBehaviour {
                 }
             }
         }
-        if (FinishBattleEvent != null) FinishBattleEvent(this);
+        if (OnAllEnemiesInitialized != null) OnAllEnemiesInitialized(this);
     }
 
     /// <summary>
@@ -69,7 +69,7 @@ public partial class CombatManager : MonoBehaviour {
             _fighter.ArenaEnterAnimation(delegate {
                 listOfFighters.Add(_fighter);
                 this.tempFightersList.Add(_fighter);
-                if (FighterAddedEvent != null) FighterAddedEvent(_fighter, _fighter.IsPlayer);
+                if (OnFighterAdded != null) OnFighterAdded(_fighter, _fighter.IsPlayer);
                 if (listOfFighters.Count == fightersToLoad) _callback(listOfFighters.ToArray());
             }, false);
         };
@@ -131,8 +131,8 @@ public partial class CombatManager : MonoBehaviour {
             if (_celebration) {
                 _newFighter.Fx.PlayEnterArenaFX();
                 _newFighter.ArenaEnterAnimation(delegate {
-                    if (FighterAddedEvent != null) {
-                        FighterAddedEvent(_newFighter, _newFighter.IsPlayer);
+                    if (OnFighterAdded != null) {
+                        OnFighterAdded(_newFighter, _newFighter.IsPlayer);
                     }
                     // Cleared only on the celebration path; without _celebration the flag stays as
                     // it was.
@@ -147,7 +147,7 @@ public partial class CombatManager : MonoBehaviour {
 		// this component was destroyed meanwhile.
 		yield return new WaitForSeconds(0.35f);
 		if (this == null) yield break;
-        MatchArea dragVisibleArea = this.dragVisibleArea;
+        GameObject dragVisibleArea = this.dragVisibleArea;
         if (dragVisibleArea != null) {
 			var triangulatedNavMesh = NavMesh.CalculateTriangulation();
 

@@ -5,7 +5,6 @@ using UnityEngine;
 
 public partial class CombatManager : MonoBehaviour
 {
-	[Serializable]
 	public partial class CombatState : FSMState
 	{
         static readonly float INITIAL_DELAY = 1.4f;

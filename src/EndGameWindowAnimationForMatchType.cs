@@ -1,4 +1,5 @@
 using UnityEngine;
+using DG.Tweening;
 using System.Runtime.CompilerServices;
 
 /// <summary>
@@ -13,4 +14,6 @@ public abstract class EndGameWindowAnimationForMatchType : MonoBehaviour
     {
 		gameObject.SetActive(false);
 	}
+
+    public abstract Sequence CustomAnimation(MatchResult _result);
 }

@@ -12,7 +12,6 @@ using static FSM;
 
 public partial class NewCombatHud : MonoBehaviour
 {
-    [System.Serializable]
     public partial class BasePlaceFightersState : FSMState
     {
         /// <summary>

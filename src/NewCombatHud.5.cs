@@ -7,7 +7,6 @@ using GeneraNeuron;
 
 public partial class NewCombatHud : MonoBehaviour
 {
-    [Serializable]
     public partial class MultiplayerEventConfigState : BasePlaceFightersState
     {
         static readonly string CONFIGURE_EVENT_TITLE_KEY = "CONFIGURE_EVENT_TITLE_KEY";

@@ -15,7 +15,6 @@ public partial class NewCombatHud : MonoBehaviour
 
     #region Combat State
 
-    [Serializable]
 	public partial class CombatState : FSMState
 	{
 		

@@ -10,7 +10,6 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 public partial class NewCombatHud : MonoBehaviour {
-    [Serializable]
     public partial class ApplyingSkillState: FSMState {
         /// <summary>
         /// Restores normal time only if this state slowed it, then always hides the aiming line.

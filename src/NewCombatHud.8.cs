@@ -6,7 +6,6 @@ using static FSM;
 public partial class NewCombatHud : MonoBehaviour
 {
 #region States
-    [System.Serializable]
     public partial class ReplayState : FSMState
     {
         private void HandleOnTurnStepStarts(ITurnTarget _target)
