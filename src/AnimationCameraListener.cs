@@ -3,6 +3,9 @@ using DG.Tweening.Core;
 using UnityEngine;
 
 public partial class AnimationCameraListener : MonoBehaviour {
+    public DG.Tweening.Core.DOGetter<float> mGetter;
+    public float timeScaleChangeLength;
+
     #region Events
     public event System.Action<float> OnChangeFovEvent;
     public void ChangeFovEvent(float _newFov)

@@ -2,6 +2,9 @@ using UnityEngine;
 
 public partial class BattleArenaSounds : MonoBehaviour
 {
+    public GameObject crowd;
+    public AudioClip enterJingle;
+
     /// <summary>
     /// Last instance to run Awake wins; cleared on destroy so callers see null instead of a dead
     /// object.

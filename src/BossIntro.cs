@@ -6,6 +6,32 @@ using UnityEngine.UI;
 
 public partial class BossIntro : MatchIntro
 {
+    public AbstractFighter boss;
+    public BossPresentation bossPresentation;
+    public Transform cameraAnchor;
+    public bool cameraAnimationEnds;
+    public CameraFade cameraFade;
+    public bool canQuit;
+    public NewCombatHud combatHud;
+    public string dialogKey;
+    public DialogManager dialogManager;
+    public Dialog dialogPrefab;
+    public float finalFov;
+    public Vector3 initialCameraPosition;
+    public Quaternion initialCameraRotation;
+    public float initialFov;
+    public float initiallCameraFov;
+    public Vector3 initialOffset;
+    public float introTime;
+    public float lookAtOffset;
+    public Vector3 lookAtPosition;
+    public Dialog newDialog;
+    public CameraNoiseAndShake noiseAndShake;
+    public Vector3 targetOffset;
+    public Vector3 targetPosition;
+    public GameObject touchToContinue;
+    public Tween touchToContinueTweener;
+
     public override void InitializeIntro()
     {
         base.InitializeIntro();

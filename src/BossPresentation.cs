@@ -4,6 +4,11 @@ using UnityEngine.UI;
 
 public partial class BossPresentation : MonoBehaviour
 {
+    public float animationTime;
+    public string bossName;
+    public Ease easeType;
+    public Transform parent;
+
     private void Awake()
     {
         // Starts hidden until Open is called.

@@ -2,6 +2,14 @@ using UnityEngine;
 
 public partial class CameraFade : MonoBehaviour
 {
+    public bool compensateTimeScale;
+    private GUIStyle m_BackgroundStyle;
+    private Color m_CurrentScreenOverlayColor;
+    private Color m_DeltaColor;
+    private int m_FadeGUIDepth;
+    private Texture2D m_FadeTexture;
+    private Color m_TargetScreenOverlayColor;
+
     void Awake()
     {
         m_FadeTexture = new Texture2D(1, 1);

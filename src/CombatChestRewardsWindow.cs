@@ -4,6 +4,13 @@ using UnityEngine.UI;
 
 public partial class CombatChestRewardsWindow : GFFWindow
 {
+    public ChestRewardsWindow chestRewardsWindowInstance;
+    public ChestRewardsWindow chestRewardsWindowPrefab;
+    public RebornButton claimBtn;
+    public Transform lowerTr;
+    public Transform rewardsWindowAnchor;
+    public Transform upperTr;
+
     protected override void Awake()
     {
         base.Awake();

@@ -121,6 +121,16 @@ public partial class CombatDebugCamera : MonoBehaviour
     [Serializable]
     public partial class IntroState : FSM.FSMState
     {
+        public bool hasIntro;
+        public Vector3 initialPosition;
+        public Vector3 initialRotation;
+        public MatchIntro intro;
+        public float introTime;
+        public float introTimeForNewRound;
+        private CombatDebugCamera myOwner;
+        public Vector3 originalPosition;
+        public Vector3 originalRotation;
+
         public override void Init()
         {
             base.Init();
@@ -204,6 +214,30 @@ public partial class CombatDebugCamera : MonoBehaviour
     [Serializable]
     public partial class CombatState : FSM.FSMState
     {
+        public System.Collections.Generic.List<FighterDeathContainer> deadFighters = new System.Collections.Generic.List<FighterDeathContainer>();
+        public Vector3 extraPositionToIncludeInCamera;
+        public bool followCurrentStepTarget;
+        public bool includeExtraPosition;
+        public Vector3 initialForward;
+        public float maxCameraZoom;
+        public float maxDistanceBetweenFighters;
+        public float maxMarginX;
+        public float maxMarginY;
+        public bool memorableDeath;
+        public float minCameraDistance;
+        public float minCameraZoom;
+        public float minMarginX;
+        public float minMarginY;
+        public float minZPosition;
+        public bool move;
+        public Camera myCamera;
+        private CombatDebugCamera myOwner;
+        public System.Collections.Generic.List<Vector2> positionsToIncludeInCamera = new System.Collections.Generic.List<Vector2>();
+        public bool rotate;
+        public Transform target;
+        public int xRange;
+        public float zoomForAspectRation;
+
         public Vector3 InitialPosition { get; private set; }
         public Quaternion InitialRotation { get; private set; }
 
@@ -425,6 +459,9 @@ public partial class CombatDebugCamera : MonoBehaviour
     [Serializable]
     public partial class ChooseFightersState : FSM.FSMState
     {
+        private CombatDebugCamera myOwner;
+        public Vector3 originalPosition;
+
         public ChooseFightersState()
         {
         }
@@ -454,6 +491,13 @@ public partial class CombatDebugCamera : MonoBehaviour
     [Serializable]
     public partial class ShowingResultsState : FSM.FSMState
     {
+        public float animationTime;
+        public Transform cameraLookAt;
+        public string cameraLookAtAnchorTag;
+        public Transform cameraPosition;
+        public string cameraPositionAnchorTag;
+        private CombatDebugCamera myOwner;
+
         public override void Init()
         {
             base.Init();
@@ -514,6 +558,16 @@ public partial class CombatDebugCamera : MonoBehaviour
     [Serializable]
     public partial class ShowingChestState : FSM.FSMState
     {
+        public float animationTime;
+        public Transform cameraPosition;
+        public string chestCameraLookAtAnchorTag;
+        public string chestCameraPositionAnchorTag;
+        public float fovForMultiChests;
+        public Transform lookAtTarget;
+        public string multiChestsCameraLookAtAnchorTag;
+        public string multiChestsCameraPositionAnchorTag;
+        private CombatDebugCamera myOwner;
+
         public override void Init()
         {
             base.Init();
@@ -576,6 +630,11 @@ public partial class CombatDebugCamera : MonoBehaviour
     [Serializable]
     public partial class ApplySkillState : FSM.FSMState
     {
+        public Vector3 initialPosition;
+        public Quaternion initialRotation;
+        private CombatDebugCamera myOwner;
+        public float smooth;
+
         public override void Init()
         {
             base.Init();
@@ -597,6 +656,9 @@ public partial class CombatDebugCamera : MonoBehaviour
 
     public partial class FighterDeathContainer
     {
+        private float m_diedAt;
+        private bool m_fighter;
+
         public bool ShouldCameraIgnore()
         {
             float timeSinceDeath = Time.unscaledTime - m_diedAt;

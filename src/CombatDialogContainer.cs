@@ -4,6 +4,8 @@ using RebornUI;
 
 public partial class CombatDialogContainer : MonoBehaviour
 {
+    public Text text;
+
     public void Init(string _textKey)
     {
         // Key lookup and ArabicFix follow the same order as the tutorial panel.

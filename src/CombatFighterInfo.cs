@@ -3,6 +3,37 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public partial class CombatFighterInfo : MonoBehaviour {
+    public enum STATE { NON_PLACED, WAITING_TO_BE_PLACED, BEING_PLACED, ALREADY_PLACED, MAXIMUM_REACHED, NOT_AVAILABLE, DEAD }
+
+    public AbstractFighter alreadyAddedFighter;
+    public GameObject alreadyPlacedMarker;
+    public string asyncRequest;
+    public GameObject backgroundWhenPlaced;
+    public Material blackAndWhiteMaterial;
+    public RebornButton button;
+    public Image classIcon;
+    public GameObject deadIcon;
+    public FighterData fighterData;
+    public Text fighterName;
+    public Thumbnail fighterThumbnail;
+    public FighterClassRestrictionsSV generalQuantityRestriction;
+    public MaskableGraphic[] graphicsToDisableIfBusy;
+    public GameObject hardButton;
+    public GameObject healthAndPower;
+    public bool isBusy;
+    public GameObject life;
+    public GameObject lockIcon;
+    private Infirmary m_infirmaryBuild;
+    public Color maxCapacityColor;
+    public Dictionary<MaskableGraphic, Color> originalColors = new Dictionary<MaskableGraphic, Color>();
+    public Text power;
+    public FighterClassRestrictionsSV quantityRestriction;
+    public SkillPreviewInfo skillPreviewSlot1;
+    public SkillPreviewInfo skillPreviewSlot2;
+    public STATE state;
+    public GameObject status;
+    public FighterTooltipButton tooltipButton;
+
     #region Variables (public)
     public static Dictionary<string, CombatFighterInfo> CombatFighterInfos { get; private set; }
 

@@ -6,6 +6,12 @@ using System.IO;
 
 public partial class CombatLogger : MonoBehaviour
 {
+    public string fileName;
+    public static CombatLogger instance;
+    public bool logInConsoleToo;
+    public bool recordFile;
+    public ReplayManager replayManager;
+
     public static CombatLogger Instance{ [MethodImpl(MethodImplOptions.NoInlining)] get => instance; }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -75,7 +75,7 @@ public partial class CombatManager : MonoBehaviour {
         };
     }
 
-	private Action<GameObject, FighterData> CreateFighterInstantiatedHandler(Vector3 _position, Quaternion _orientation, float _scale, bool _isAttacker, bool _lifeProgress, bool _clampMaxHealth, Action<AbstractFighter> _callback) {
+	private Action<GameObject, FighterData> CreateFighterInstantiatedHandler(Vector3 _position, Quaternion _orientation, float _scale, bool _isAttacker, float _lifeProgress, bool _clampMaxHealth, Action<AbstractFighter> _callback) {
 		return delegate(GameObject newFighter, FighterData fighterData) {
 			newFighter.transform.position = _position;
 			newFighter.transform.rotation = _orientation;

@@ -7,6 +7,12 @@ using UnityEngine.UI;
 /// </summary>
 public partial class CombatModeInfo : MonoBehaviour
 {
+    public GameObject chainedMatchProgress;
+    public ChainedModule chainedModule;
+    public Animator logoAnimator;
+    public Text matchModeLabel;
+    public Image matchModeLogo;
+
     #region  EXPOSED MEMBERS  ////////////////////////////////////////////////////////////////////////////
     // ----------------------------------------------------------------------------------
     // PRIVATE

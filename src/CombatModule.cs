@@ -1,6 +1,8 @@
 using UnityEngine;
 
 public partial class CombatModule : MonoBehaviour {
+	public CombatManager combatManager;
+
 	
     /// <summary>
     /// Subclasses overriding this should call the base to keep combatManager set.

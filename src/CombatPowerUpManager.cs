@@ -5,11 +5,21 @@ using UnityEngine;
 
 
 public partial class CombatPowerUpManager : MonoBehaviour {
+	public PowerUpDefinition[] fixedPowerUps;
+	public GFFResourcesCollection powerUpPriceWhenBuying;
+	public List<List<PowerUpTypes>> powerUpsBuyLog = new List<List<PowerUpTypes>>();
+	public PowerUpDefinition[] randomPowerUps;
+
 	public static readonly int RANDOM_POWER_UPS = 1;
 	public static readonly string ALL_FIGHTERS_MAX_HEALTH_ERROR = "ALL_FIGHTERS_MAX_HEALTH_ERROR";
 
 	[System.Serializable]
 	public partial class PowerUpDefinition {
+		public string descriptionKey;
+		public PassiveSkillSO passiveSkillForStatsPowerUps;
+		public PowerUpTypes powerUpType;
+		public float value;
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public PowerUpDefinition () {
 		}

@@ -4,6 +4,15 @@ using DG.Tweening;
 
 public partial class CombatStartAnimation : MonoBehaviour
 {
+	public Action callback;
+	public AudioClip crowCombatStart;
+	public GameObject leftSword;
+	public GameObject ribbon;
+	public GameObject rightSword;
+	public Sequence sequence;
+	public GameObject shield;
+	public GameObject swordGlow;
+
 	private void Awake()
 	{
 		// Pieces start hidden; each tween's OnStart activates its own piece, so nothing shows

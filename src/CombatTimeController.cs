@@ -2,6 +2,12 @@ using UnityEngine;
 using DG.Tweening;
 
 public partial class CombatTimeController : MonoBehaviour {
+    public bool blockTimeChanges;
+    public bool changeTimeScaleSmoothly;
+    public CombatTimeControllerStates lastState;
+    public bool restoreAlreadyDone;
+    public float targetTimeScale;
+
     public enum CombatTimeControllerStates { NORMAL, TACTIC_VIEW, PAUSE, X2 }
 
     

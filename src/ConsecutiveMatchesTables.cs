@@ -1,6 +1,8 @@
 using UnityEngine;
 
 public partial class ConsecutiveMatchesTables : MonoBehaviour {
+    public ConsecutiveMatchesDifficultyTable[] consecutiveMatchesDifficultyTable;
+
     /// <summary>
     /// Refers to the most recently awakened instance.
     /// </summary>

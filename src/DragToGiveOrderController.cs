@@ -8,6 +8,11 @@ using Settworks.Hexagons;
 /// <summary> Controller in charge of all firgher orders stuff</summary>
 public partial class DragToGiveOrderController : MonoBehaviour
 {
+    public Hashtable dragToGiveOrderStateParams = new Hashtable();
+    private NewCombatHud m_combatHud;
+    private Vector3 m_dragStartScreenPosition;
+    public bool validDragStartPosition;
+
     /// <summary> Set of Idle state, does nothing </summary>
     [Serializable]
     public class IdleState : FSM.FSMState
@@ -22,6 +27,17 @@ public partial class DragToGiveOrderController : MonoBehaviour
     [Serializable]
     public partial class DragToGiveOrderState : FSM.FSMState
     {
+        public System.Collections.Generic.List<bool> enemiesAtOrderReach = new System.Collections.Generic.List<bool>();
+        public Color enemiesAtReachColor;
+        public AbstractFighter fighter;
+        public FighterOrder fighterOrder;
+        public FighterWorldMarker fingerMarker;
+        public SkillLineController lineController;
+        private AudioClip m_dragStartedSound;
+        private DragToGiveOrderController myOwner;
+        public OrderTargetType orderTargetType;
+        public HexCoord selectedLocation;
+
         /// <summary>
         /// Init the state parametters
         /// </summary>

@@ -4,6 +4,12 @@ using TMPro;
 
 public partial class DummyBattleDevelopmentFighterInfo : MonoBehaviour
 {
+    public Image background;
+    public Text nameText;
+    public Button selectableButton;
+    public bool selected;
+    public Thumbnail thumbnail;
+
     public void Initialize(FighterData _fighter)
     {
         this.fighter = _fighter;

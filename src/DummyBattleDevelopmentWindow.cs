@@ -4,6 +4,18 @@ using UnityEngine.UI;
 
 public partial class DummyBattleDevelopmentWindow : MonoBehaviour 
 {
+	public Button closeButton;
+	public DummyBattleDevelopmentFighterInfo fighterInfoTemplate;
+	public List<DummyBattleDevelopmentFighterInfo> garbage = new List<DummyBattleDevelopmentFighterInfo>();
+	public Button lastCombatReplayButton;
+	public MatchResult lastCombatResult;
+	public Dropdown sceneDropdown;
+	public Image sceneImage;
+	public List<string> scenes;
+	public Button toCombatButton;
+	public List<ScenarioTrapPreset> trapPresets = new List<ScenarioTrapPreset>();
+	public Dropdown trapsDropdown;
+
 	#region MONOBEHAVIOUR
 
 	/// <summary>

@@ -5,6 +5,26 @@ using System.Runtime.CompilerServices;
 
 public partial class EndGameClanWarVictoryPointsAnimation : EndGameWindowAnimationForMatchType
 {
+	public Image capturePointIcon;
+	public GameObject capturePointParent;
+	public Text capturePointScoreLabel;
+	public Image clanFameIcon;
+	public GameObject clanFameParent;
+	public Text clanFameValueLabel;
+	public Image clanXpIcon;
+	public GameObject clanXpParent;
+	public Text clanXPValueLabel;
+	public float cupFadeInTime;
+	public float cupScaleTime;
+	public float delay;
+	public Transform destinationAnchor;
+	public float fadeInTime;
+	public float finalTweenTime;
+	public Image scoresBackground;
+	public float scoresFadeInTime;
+	public GameObject scoresParent;
+	public float scoresScaleTime;
+
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override Sequence CustomAnimation(MatchResult _result)
 	{

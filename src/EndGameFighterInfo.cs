@@ -5,6 +5,26 @@ using System;
 
 public partial class EndGameFighterInfo : MonoBehaviour
 {
+    public Color boosterColor;
+    public Text fighterName;
+    public GameObject healthParent;
+    public Slider healthSlider;
+    public Text healthText;
+    public GameObject hpBoosterArrow;
+    public Camera hudCamera;
+    public Color negativeColor;
+    public Color specialXPColor;
+    public Text summaryHealth;
+    public GameObject summaryHPArrow;
+    public GameObject summaryParent;
+    public Text summaryXP;
+    public GameObject summaryXPArrow;
+    public GameObject trainingRefreshed;
+    public GameObject xpBoosterArrow;
+    public GameObject xpParent;
+    public Slider xpSlider;
+    public Text xpText;
+
     private static readonly float INTERVAL_TO_WATCH_BAR = 0.1f;
     private static readonly float DELAY_BETWEEN_PARTS = 1.2f;
 

@@ -4,6 +4,14 @@ using UnityEngine.UI;
 
 public partial class EndGameFighterInfoForRounds : MonoBehaviour
 {
+    public string asyncRequest;
+    public Image classIcon;
+    public Text fighterName;
+    public Text healthLabel;
+    public Color negativeColor;
+    public Thumbnail thumbnail;
+    public Text xpLabel;
+
     /// <summary>
     /// The key built in Initialize is dropped here, so a thumbnail load still pending when this row
     /// is disabled is cancelled by that key.

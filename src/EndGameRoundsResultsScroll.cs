@@ -5,6 +5,8 @@ using UnityEngine.UI;
 
 public partial class EndGameRoundsResultsScroll : MonoBehaviour
 {
+    public GameObject fighterInfoTemplate;
+
     public Sequence GetRoundFightersSequence(MatchResult _result)
     {
         Sequence finalSequence = DOTween.Sequence();

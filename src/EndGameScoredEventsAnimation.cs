@@ -4,6 +4,17 @@ using UnityEngine.UI;
 
 public partial class EndGameScoredEventsAnimation : EndGameWindowAnimationForMatchType
 {
+    public float cupFadeInTime;
+    public GameObject cupImage;
+    public float cupScaleTime;
+    public float delay;
+    public Transform destinationAnchor;
+    public float fadeInTime;
+    public float finalTweenTime;
+    public float scoresFadeInTime;
+    public Text scoresLabel;
+    public float scoresScaleTime;
+
     public override Sequence CustomAnimation(MatchResult _result)
     {
         gameObject.SetActive(true);

@@ -5,6 +5,41 @@ using UnityEngine.UI;
 
 public partial class EndGameWindow : GFFWindow
 {
+	public GameObject boosterParent;
+	public bool checkIfReplayAvailable;
+	public CustomAnimationsForMatchTypes[] custonAnimationsForMatchTypes;
+	public EndGameFighterInfo defaultFighterInfo;
+	public int delayBetweenFighters;
+	public GameObject endGameRoundsResultsScroll;
+	public GameObject fame;
+	public AudioClip fameAudioClip;
+	public Text fameText;
+	public Transform finalFixedRewardsAnchor;
+	public Transform finalShieldAnchor;
+	public GameObject fixedRewardsParent;
+	public Sequence globalSequence;
+	public GameObject hpBoosterComponent;
+	public Text hpBoosterText;
+	public Image loserGlow;
+	public AudioClip loserJingle;
+	public GameObject loserParent;
+	public Image loserShield;
+	public AudioClip loserShieldAppearSound;
+	public Text loserText;
+	public GFFResourceIconPair resourceIconpair;
+	public GameObject revengeButton;
+	public GameObject shareRecordingButton;
+	public RebornButton skipBtn;
+	public Image winnerGlow;
+	public AudioClip winnerJingle;
+	public AudioClip winnerJingleLoop;
+	public Image winnerShield;
+	public AudioClip winnerShieldAppearSound;
+	public Text winnerText;
+	public GameObject winParent;
+	public GameObject xpBoosterComponent;
+	public Text xpBoosterText;
+
 	[System.Serializable]
 	public class CustomAnimationsForMatchTypes
 	{

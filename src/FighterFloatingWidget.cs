@@ -2,6 +2,14 @@ using UnityEngine;
 
 public partial class FighterFloatingWidget : MonoBehaviour
 {
+	public Camera camera2D;
+	public Camera camera3D;
+	public bool eye;
+	public string hudCameraTag;
+	public RectTransform myRectTransform;
+	public Vector3 offset;
+	public bool target;
+
 	public bool setted {
 		get { return eye; }
 		private set { eye = value; }

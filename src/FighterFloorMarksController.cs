@@ -3,6 +3,13 @@ using UnityEngine.SceneManagement;
 using System.Runtime.CompilerServices;
 
 public partial class FighterFloorMarksController : MonoBehaviour {
+	public Transform footPrintParticlesTransform;
+	public GameObject footSmokeParticlesTransform;
+	public AudioClip[] footStepClips;
+	public ParticleSystem myFootPrintParticleSystem;
+	public ParticleSystem mySmokeParticleSystem;
+	public bool useSound;
+
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	void Awake () {
 		mySmokeParticleSystem = footSmokeParticlesTransform.GetComponent<ParticleSystem>();

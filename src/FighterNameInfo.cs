@@ -4,6 +4,14 @@ using System.Runtime.CompilerServices;
 
 public partial class FighterNameInfo : MonoBehaviour
 {
+	public Image classIcon;
+	public Color enemyColor;
+	public Image nameBackground;
+	public Text nameTxt;
+	public Vector3 offset;
+	public Color playerColor;
+	public Text power;
+
 	#region Class Properties
 	public AbstractFighter Fighter { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
 	#endregion Class Properties

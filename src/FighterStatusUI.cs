@@ -14,6 +14,15 @@ using Reborn.TaskManaging;
 
 public partial class FighterStatusUI : MonoBehaviour
 {    
+    private CombatFighterInfo m_combatFighterInfo;
+    private Coroutine m_coroutineTimer;
+    private FighterData m_fighterData;
+    private Task<TaskTypes> m_task;
+    private Text m_timeText;
+    public bool restingIfNoTasks;
+    public Image statusIcon;
+    public string statusText;
+
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public bool Initialize(FighterData _fighterData, CombatFighterInfo combatFighterInfo)
     {

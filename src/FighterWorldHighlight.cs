@@ -2,6 +2,15 @@ using UnityEngine;
 using System.Runtime.CompilerServices;
 
 public partial class FighterWorldHighlight : MonoBehaviour {
+    public float animationSpeed;
+    public bool animationToggle;
+    public Color enemyColor;
+    public Color enemyColorSelected;
+    public AbstractFighter fighter;
+    public Color playerColor;
+    public Color playerColorSelected;
+    public SpriteRenderer spriteRenderer;
+
 
 	#region Public Functions
 	[MethodImpl(MethodImplOptions.NoInlining)]

@@ -7,6 +7,11 @@ using UnityEngine;
 /// </summary>
 public class FirstCombatDragOrderTutorial : TutorialConsumableStage
 {
+    private SkillLineController m_dragLineController;
+    private SkillLineController m_skillLineController;
+    private TutorialArrow m_tutorialArrow;
+    public SoftOrderSystem.OrderSystemMode originalOrderSystemMode;
+
     [SerializeField]
     private string m_enemyNameForTutorial;
 

@@ -8,6 +8,41 @@ using UnityStandardAssets.ImageEffects;
 
 public partial class FirstCombatIntroNoOrders : MatchIntro
 {
+    public enum Step { Cut1, Cut2, Cut3, RotatingAroundFighter }
+
+    public AnimationCameraListener animationCameraListner;
+    public Transform cameraAnchor;
+    public Animator cameraAnimator;
+    public Transform cameraInitialPosition;
+    public Transform cameraTransform;
+    public GameObject confetti;
+    public bool currentCutEnded;
+    public Step currentStep;
+    public float cut3Started;
+    public Dialog dialog;
+    public GameObject dialogInstance;
+    public Animator dofAnimator;
+    public GameObject dofHelperAnchor;
+    public FxPro fxPro;
+    public AbstractFighter hulk;
+    public Vector3 initialEnemy1Offset;
+    public float initialFov;
+    public GameObject introEndsLogo;
+    public AbstractFighter mindundi;
+    public Transform mindundiFinalPosition;
+    public NewCombatHud newCombatHud;
+    public float originalFov;
+    public AbstractFighter playerFighter;
+    public Transform playerFighterPosition;
+    public AudioClip showLogo;
+    public AbstractFighter spear;
+    public int subStepIndex;
+    public string[] textKeys;
+    public float timeToLaunchLogo;
+    public GameObject touchToContinue;
+    public Tutorial tutorial;
+    public AudioClip winCombatIntro;
+
 
 	void Start()
 	{

@@ -7,6 +7,11 @@ using UnityEngine;
 /// </summary>
 public class FirstCombatTapOrderTutorial : TutorialConsumableStage
 {
+	private GameObject m_enemy2Arrow;
+	private FirstCombatIntroWithOrderSystem m_firstCombatIntroWithOrderSystem;
+	private SoftOrderSystem.OrderSystemMode m_originalOrderMode;
+	public AbstractFighter player;
+
 	public ActiveSkillSO skillToActive;
 	
 	protected override void UpdateStages ()

@@ -3,6 +3,18 @@ using System.Collections.Generic;
 
 public partial class FloatingLabelManager : MonoBehaviour
 {
+    public Canvas canvas;
+    public FloatingLabel floatingLabel;
+    public List<Transform> groupsToRecycle = new List<Transform>();
+    public Vector3 groupTargetOffsets;
+    public Camera hudCamera;
+    public RectTransform labelGroupPrefab;
+    public Dictionary<Transform, RectTransform> labelGroups = new Dictionary<Transform, RectTransform>();
+    public List<FloatingLabel> labelsList = new List<FloatingLabel>();
+    public int maxLabelsPerGroup;
+    public Transform optionalLabelsParent;
+    public static FloatingLabelManager instance;
+
     public static FloatingLabelManager Instance
     {
         get

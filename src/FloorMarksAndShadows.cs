@@ -11,6 +11,30 @@ using static FSM;
 public partial class FloorMarksAndShadows : MonoBehaviour
 
 {
+    public GameObject blobShadow;
+    public GameObject blobShadowLeft;
+    public Renderer blobShadowLeftRenderer;
+    public GameObject blobShadowRight;
+    public Renderer blobShadowRightRenderer;
+    public float blobshadowScale;
+    public bool delayedEnabled;
+    public Coroutine fadeCoroutine;
+    public AbstractFighter fighter;
+    public float footStepSize;
+    public Transform hips;
+    public bool isCityNPC;
+    public float lastTimeAudioPlay;
+    public Transform leftFoot;
+    public bool leftFootAlreadyHit;
+    public FighterFloorMarksController marksController;
+    public Material originalSharedMaterial;
+    public GameObject pelvisShadow;
+    public Renderer pelvisShadowRenderer;
+    public Transform rightFoot;
+    public bool rightFootAlreadyHit;
+    public float verticalAnlgeRange;
+    public float verticalLimitToUse;
+
 
 	public event System.Action OnStep;
 

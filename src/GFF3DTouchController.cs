@@ -2,6 +2,9 @@ using UnityEngine;
 
 public partial class GFF3DTouchController : MonoBehaviour
 {
+    public bool pressed;
+    public float pressure;
+
     /// <summary>
     /// Static and public, so changing it affects every touch controller.
     /// </summary>

@@ -7,6 +7,23 @@ using UnityEngine.UI;
 /// </summary>
 public partial class GFFDebugHud : MonoBehaviour
 {
+    public Button addEnemyPoints;
+    public Button addPlayerPoints;
+    public Text enemyPoints;
+    public Text enemySkillsTimer;
+    public Text enemySkillTriggerTimers;
+    public Button hideButton;
+    public Button hideSkillsButton;
+    public Button pauseButton;
+    public Text pauseLabel;
+    public Toggle placeEnemies;
+    public Text playerPoints;
+    public Text playerSkillsTimer;
+    public Text playerSkillTriggerTimers;
+    public Toggle showGridToggle;
+    public Text text;
+    public GameObject turnTargetTemplate;
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void Awake()
     {

@@ -5,6 +5,27 @@ using UnityEngine;
 
 public partial class GFFGrid : MonoBehaviour
 {
+    public HexCoord[] bounds;
+    public GameObject cell;
+    public LayerMask clickLayer;
+    public List<HexCoord> currentEnemiesPoints = new List<HexCoord>();
+    public List<HexPathNode> currentListOfPoints = new List<HexPathNode>();
+    public Color defaultColor;
+    public HexCoord[] enemyFighterLocations;
+    public float height;
+    public GFFGridCell latestCellSelected;
+    public List<GFFGridCell> listOfCells = new List<GFFGridCell>();
+    private bool m_isSetup;
+    private GFFGridCell[,] m_lookupArray;
+    private int m_xLength;
+    private int m_xOffset;
+    private int m_yLength;
+    private int m_yOffset;
+    public HexCoord mouseHex;
+    public HexCoord[] playerFighterLocations;
+    public bool showGrid;
+    public float width;
+
     public event CellClickedHandler OnCellClicked;
 
     public event EnemyCellClickedHandler OnEnemyCellClicked;

@@ -4,6 +4,16 @@ using UnityEngine;
 [SelectionBase]
 public partial class GFFGridCell : MonoBehaviour
 {
+    public Color cantStayColor;
+    public UnityEngine.UI.Text cellText;
+    public CellTypes celltype;
+    public HexCoord hexCoord;
+    public bool isATrap;
+    private bool m_isAHidingTrap;
+    public Color obstacleColor;
+    public AbstractFighter reservedBy;
+    public SpriteRenderer spriteRenderer;
+
     public enum CellTypes { NONE, EMPTY, NORMAL, WALL, CLIFF, TRAP_STAY, TRAP_CANT_STAY, TRAP_SKILL }
 
 

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 
 public partial class GFFLabelManager : MonoBehaviour
 {
+	public Dictionary<string, List<Sprite>> nextImageForLabelRegistry = new Dictionary<string, List<Sprite>>();
+
 	public enum NextLabelImageType { DAMAGE, LIFE }
 
 	public static GFFLabelManager Instance

@@ -2,6 +2,8 @@ using UnityEngine;
 
 public partial class HighlightOnSkillDrag : MonoBehaviour
 {
+	public AbstractFighter fighter;
+
 	private void Start()
 	{
 		this.CacheOriginalValues();

@@ -6,6 +6,8 @@ using UnityEngine;
 [Serializable]
 public partial class MatchResult
 {
+    public ReplayManager.ReplayMatchInfo replayInfo;
+
     /// <summary>
     /// Compared by id against the snapshot's player and enemy ids to tell which side won; an id
     /// matching neither counts as the enemy side.

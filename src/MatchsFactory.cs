@@ -11,6 +11,25 @@ using System.Linq;
 /// </summary>
 public partial class MatchsFactory : MonoBehaviour
 {
+    public DevelopmentMatch defaultDevelopmentMatch;
+    public FighterPresetSO defaultFighterPresetForDummyOnlineMatches;
+    public AnimationCurve difficultyProbabilityCurve;
+    public LeagueEvent leagueEvent;
+    public AnimationCurve lifeAfterCombatCurve;
+    public float loseExpMultiplier;
+    public MultiChestsController multiChestController;
+    public AnimationCurve onlineHardCoinsRewardBasedOnEnemyLife;
+    public AnimationCurve powerDifficultyVariation;
+    public float powerMultForEasy;
+    public float powerMultForHard;
+    public float powerMultForNormal;
+    public RewardsAndCostsForRandomMissions rewardsAndCostsforRandomMissions;
+    public RewardCollection tokenRewardForEpicRandoMatches;
+    public RewardCollection tokenRewardForHardRandoMatches;
+    public RewardCollection tokenRewardForNormalRandoMatches;
+    public ScenarioTrapPreset trapPresetWithNoTraps;
+    public AnimationCurve xpModiferByCombatDifficulty;
+
     //Singleton
     public static MatchsFactory Instance { get; private set; }
     /// <summary>

@@ -9,6 +9,13 @@ using static FSM;
 /// </summary>
 public class MultiplayerCombatModule : CombatModule
 {
+    public float awayTimeToQuitPlayerAutomatically;
+    public CombatManager combatManager;
+    public DateTime dateTameWhenBackgound;
+    public bool isOffline;
+    private bool m_combatStarted;
+    public MultiplayerEvent multiplayerEvent;
+
     /// <summary>
     /// Seconds offline allowed before the match is exited; the counter restarts at zero on every
     /// loss or recovery.

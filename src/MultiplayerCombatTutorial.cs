@@ -5,6 +5,8 @@ using UnityEngine;
 /// </summary>
 public class MultiplayerCombatTutorial : TutorialConsumableStage
 {
+	public NewCombatHud combatHud;
+
 	public override void Init(Tutorial.TutorialSaveInfo _savedData, Tutorial _t)
 	{
 		base.Init(_savedData,_t);

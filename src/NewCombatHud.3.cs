@@ -392,6 +392,23 @@ public partial class NewCombatHud : MonoBehaviour
     [Serializable]
     public partial class BasePlaceFightersState : FSMState
     {
+        public GameObject background;
+        public GameObject clanDonationActive;
+        public Image clanDonationIcon;
+        public GameObject emptyFighterSlotTemplate;
+        public GameObject fighterCountersParent;
+        public List<FighterQuantityCounter> fighterQuantitiesCounters = new List<FighterQuantityCounter>();
+        public List<CombatFighterInfo> fightersScroll = new List<CombatFighterInfo>();
+        public int fillWithEmptySlotsQuantity;
+        public bool firstTime;
+        public FighterQuantityCounter generalFighterCounter;
+        private NewCombatHud myOwner;
+        public FighterQuantityCounter referenceFighterCounter;
+        public CombatFighterInfo referenceFighterInfo;
+        public RectTransform scrollContent;
+        public GameObject statBonusesParent;
+        public GameObject statBonusesTemplate;
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init()
         {

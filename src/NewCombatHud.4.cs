@@ -201,6 +201,14 @@ public partial class NewCombatHud : MonoBehaviour
     [System.Serializable]
     public partial class PlaceFightersState : BasePlaceFightersState
     {
+        public Button arButton;
+        public GameObject difficultybar;
+        private NewCombatHud myOwner;
+        public GameObject recordCombatButton;
+        public Text skillPointsLabel;
+        public GameObject skillPointsParent;
+        public Button toCombatButton;
+
         /// <summary>
         /// Hides every button up front; Enter decides which ones to show.
         /// </summary>
@@ -411,6 +419,9 @@ public partial class NewCombatHud : MonoBehaviour
     [System.Serializable]
     public partial class ExploringState : FSMState
     {
+        private NewCombatHud myOwner;
+        public GameObject toCombatButtonWithCosts;
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init()
         {

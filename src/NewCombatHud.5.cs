@@ -9,6 +9,11 @@ public partial class NewCombatHud : MonoBehaviour
 {
     public partial class MultiplayerEventConfigState : BasePlaceFightersState
     {
+        public GameObject eventDetail;
+        public Text eventName;
+        private NewCombatHud myOwner;
+        public Button saveConfigButton;
+
         static readonly string CONFIGURE_EVENT_TITLE_KEY = "CONFIGURE_EVENT_TITLE_KEY";
 
         public Action OnFightersReady;
@@ -102,6 +107,30 @@ public partial class NewCombatHud : MonoBehaviour
     [Serializable]
     public partial class MultiplayerState : PlaceFightersState
     {
+        public GameObject chestReward;
+        public GameObject clanInfoParent;
+        public DivisionLogo divisionIcon;
+        public Text enemyCityLevel;
+        public Text enemyClanName;
+        public Text enemyFame;
+        public Text enemyNameLabel;
+        public Text eventName;
+        public GameObject goldBar;
+        public Text goldCostLabel;
+        public GameObject ironBar;
+        public MatchSnapshot matchSnapshot;
+        public GameObject multiplayerParent;
+        private NewCombatHud myOwner;
+        public GameObject nextButton;
+        public Text nextButtonLabel;
+        public Button nextButtonLimitReached;
+        public Text nextButtonLimitReachedLabel;
+        public GameObject stoneBar;
+        public RectTransform topRightButtonsParent;
+        public UIClanBanner uiClanBanner;
+        public GameObject victoryRewardTemplate;
+        public GameObject woodBar;
+
         public override void Init() {
             base.Init();
             multiplayerParent.gameObject.SetActive(false);
@@ -334,6 +363,11 @@ public partial class NewCombatHud : MonoBehaviour
     [Serializable]
     public partial class CombatState : FSM.FSMState
     {
+        public CombatToggle combatToggleForAutoButton;
+        private GameObject m_tapGroundParticles;
+        private AudioClip m_tapGroundSound;
+        private NewCombatHud myOwner;
+
         public override void Init() {
             base.Init();
 

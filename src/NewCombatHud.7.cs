@@ -10,7 +10,69 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 public partial class NewCombatHud : MonoBehaviour {
+    public GameObject achievementUnlockedPrefab;
+    public RebornButton addHardCoinsButton;
+    public ApplyingSkillState applyingSkillState = new ApplyingSkillState();
+    public GameObject autoButton;
+    public BossPresentation bossPresentation;
+    public GFFBuyHardWindow buyHardWindow;
+    public CombatChestRewardsWindow chestRewardsWindow;
+    public GameObject combatPanel;
+    public CombatState combatState = new CombatState();
+    public EmptyState emptyState = new EmptyState();
+    public EndGameWindow endGameWindow;
+    public ErrorInfoWindow errorInfoWindow;
+    public ExploringState exploringState = new ExploringState();
+    public Dictionary<AbstractFighter, FighterNameInfo> fighterNameInfoPool = new Dictionary<AbstractFighter, FighterNameInfo>();
+    public FighterNameInfo fighterNameInfoPrefab;
+    public SkillCombatInfo fighterReferenceSkillsInfo;
+    public GameObject fightersInfoPanel;
+    public List<SkillCombatInfo> fighterSkillInfoCopies = new List<SkillCombatInfo>();
+    public Tooltip fighterTooltip;
+    public FighterWorldMarker fighterWorldMarkerPrefab;
+    public GameOverState gameOverState = new GameOverState();
+    public GameObject hardCoinsBar;
+    public IntroState introState = new IntroState();
+    private DragToGiveOrderController m_giveOrderControllerUi;
+    public MultiChestsRewardsWindow multiChestsRewardsWindow;
+    public MultiplayerEventConfigState multiplayerEventConfigState = new MultiplayerEventConfigState();
+    public MultiplayerState multiplayerState = new MultiplayerState();
+    public NextRoundState nextRoundState = new NextRoundState();
+    public PlaceFightersState placeFightersState = new PlaceFightersState();
+    public ReplayIdleState replayIdleState = new ReplayIdleState();
+    public ReplayState replayState = new ReplayState();
+    public SelectPowerUpState selectpowerUpState = new SelectPowerUpState();
+    public SelectPowerUpWindow selectPowerUpWindow;
+    public SkillLineController skillLineControllerPrefab;
+    public Color skillPointsAddedColor;
+    public GameObject skillPointsParent;
+    public Color skillPointsRemovedColor;
+    public Text skillPointsText;
+    public SkillsUiFeedbackGroup skillsUIFeedbackGroupPrefab;
+    public Dictionary<AbstractFighter, SkillsUiFeedbackGroup> skillsUiFeedbackGroups = new Dictionary<AbstractFighter, SkillsUiFeedbackGroup>();
+    public GameObject speedButton;
+    public CombatToggle speedButtonToggle;
+    public CombatStartAnimation startAnimation;
+    public GameObject surrenderButton;
+    public GameObject tacticViewText;
+    public Dictionary<AbstractFighter, FighterWorldMarker> worldMarkersPool = new Dictionary<AbstractFighter, FighterWorldMarker>();
+
     public partial class ApplyingSkillState: FSMState {
+        public float area;
+        public bool executerSelected;
+        public GameObject executerSelectedParticles;
+        public Transform fingerMarker;
+        public SkillLineController lineController;
+        private NewCombatHud myOwner;
+        public SkillScriptableObject skill;
+        public SkillCombatInfo skillCombatInfo;
+        public SkillsManager skillsManager;
+        public AudioClip slomotionEnterSound;
+        public bool slowMotion;
+        public AudioClip targetSelectedSound;
+        public float timeTouchingCounter;
+        public float timeTouchingUmbral;
+
         /// <summary>
         /// Restores normal time only if this state slowed it, then always hides the aiming line.
         /// </summary>
@@ -90,6 +152,8 @@ public partial class NewCombatHud : MonoBehaviour {
 
     [Serializable]
     public partial class GameOverState: FSMState {
+        private NewCombatHud myOwner;
+
         public override void Init() {
             base.Init();
             myOwner = owner as NewCombatHud;
@@ -129,6 +193,12 @@ public partial class NewCombatHud : MonoBehaviour {
 
     [Serializable]
     public partial class IntroState: FSMState {
+        public CombatModeInfo comabtModeInfo;
+        public Transform combatModeLogoFinalPosition;
+        public GameObject combatModeLogoParent;
+        private NewCombatHud myOwner;
+        public Sequence typeCombatTitleSequence;
+
         public override void Init() {
             base.Init();
             myOwner = owner as NewCombatHud;
@@ -230,6 +300,26 @@ public partial class NewCombatHud : MonoBehaviour {
 
     [Serializable]
     public partial class ReplayIdleState: FSMState {
+        public Text enemyCityLevel;
+        public GameObject enemyClanInfo;
+        public Text enemyClanName;
+        public DivisionLogo enemyDivisionIcon;
+        public Text enemyFame;
+        public Text enemyNameLabel;
+        public UIClanBanner enemyUiClanBanner;
+        public GameObject enemyWinnerCup;
+        public Text eventName;
+        public MatchResult matchResult;
+        public MatchSnapshot matchSnapshot;
+        private NewCombatHud myOwner;
+        public Text playerCityLevel;
+        public DivisionLogo playerDivisionIcon;
+        public Text playerFame;
+        public Text playerNameLabel;
+        public GameObject playerWinnerCup;
+        public GameObject replayPanel;
+        public GameObject startReplay;
+
         public override void Init() {
             base.Init();
 
@@ -345,6 +435,9 @@ public partial class NewCombatHud : MonoBehaviour {
 
     [Serializable]
     public partial class ReplayState: FSMState {
+        private NewCombatHud myOwner;
+        public GameObject replayPanel;
+
         public override void Init() {
             base.Init();
             myOwner = owner as NewCombatHud;

@@ -71,6 +71,9 @@ public partial class NewCombatHud : MonoBehaviour
     [System.Serializable]
     public partial class NextRoundState : FSMState
     {
+        private NewCombatHud myOwner;
+        public NextRoundAnimatedUI nextRoundAnimatedUI;
+
         public NextRoundState() {}
 
         public override void Init()
@@ -112,6 +115,8 @@ public partial class NewCombatHud : MonoBehaviour
     [System.Serializable]
     public partial class SelectPowerUpState : FSMState
     {
+        private NewCombatHud myOwner;
+
         public SelectPowerUpState() {}
 
         public override void Init()

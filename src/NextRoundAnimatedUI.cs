@@ -7,6 +7,10 @@ using UnityEngine.UI;
 /// </summary>
 public partial class NextRoundAnimatedUI : MonoBehaviour
 {
+    public Animator myAnimator;
+    public Text roundTitle;
+    public Text roundValue;
+
     /// <summary>
     /// Localization key
     /// </summary>

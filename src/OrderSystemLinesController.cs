@@ -6,6 +6,16 @@ using UnityEngine;
 /// </summary>
 public partial class OrderSystemLinesController : MonoBehaviour
 {
+    public NewCombatHud combatUI;
+    public bool createLineWhenOrderIsAdded;
+    public Dictionary<AbstractFighter, SkillLineController> existingLines = new Dictionary<AbstractFighter, SkillLineController>();
+    private ParticleSystem m_orderRegisteredExecuterParticlesInstance;
+    private ParticleSystem m_orderRegisteredExecuterParticlesPrefab;
+    private AudioClip m_orderRegisteredSound;
+    private GameObject m_orderRegisteredTargetParticles;
+    public bool persistentLine;
+    public float timeToHideLine;
+
     /// <summary>
     /// Initialize controller
     /// </summary>

@@ -7,6 +7,22 @@ using UnityEngine.UI;
 /// </summary>
 public partial class PowerUpInfo : MonoBehaviour
 {
+    public Image background;
+    public Material blackAndWhiteMaterial;
+    public System.Action<CombatPowerUpManager.PowerUpDefinition> buyCallback;
+    public GameObject buyHardButton;
+    public Text errorMsg;
+    public GameObject freeButton;
+    public Image icon;
+    public bool isBought;
+    public bool isFree;
+    public CombatPowerUpManager.PowerUpDefinition powerUpDefinition;
+    public CombatPowerUpManager powerUpManager;
+    public GFFResourcesCollection price;
+    public int roundIndex;
+    public Image statIcon;
+    public Text titleWithValueLabel;
+
     /// <summary>
     /// Initializes power up info.
     /// </summary>

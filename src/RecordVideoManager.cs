@@ -5,6 +5,8 @@ using UnityEngine.UI;
 
 public partial class RecordVideoManager : MonoBehaviour
 {
+    public static RecordVideoManager instance;
+
     /// <summary>
     /// Lazily looks up the first RecordVideoManager in the scene and caches it; returns null while
     /// none exists, and searches again on each access until one is found.

@@ -4,6 +4,10 @@ using UnityEngine;
 using Settworks.Hexagons;
 
 public partial class RectLineTester : MonoBehaviour {
+	public AbstractFighter fighter;
+	public GFFGrid grid;
+	public bool superCover;
+
 	
 	// Use this for initialization
 	void Start () {

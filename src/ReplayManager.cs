@@ -8,6 +8,15 @@ using UnityEngine;
 
 public partial class ReplayManager : MonoBehaviour
 {
+    public bool auto;
+    public bool debug;
+    public bool debugSaveReplay;
+    public bool isRecording;
+    public bool replayInvalidDetected;
+    public ReplayMatchInfo replayMatchInfo;
+    public int tickCount;
+    public int ticksToSaveVerificationInfo;
+
     /// <summary>
     /// Fighters with data are keyed by their data id; others fall back to the GameObject name,
     /// which SearchFighter also tries.

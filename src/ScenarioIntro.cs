@@ -3,6 +3,10 @@ using UnityEngine;
 
 public partial class ScenarioIntro : MatchIntro
 {
+	public CameraFade cameraFade;
+	public CameraPathAnimator cameraPathAnimator;
+	public GameObject logo;
+
 	private void OnDisable() {
 		cameraPathAnimator.AnimationFinishedEvent -= new CameraPathAnimator.AnimationFinishedEventHandler(this.HandleAnimationFinishedEvent);
 		cameraPathAnimator.AnimationCustomEvent -= new CameraPathAnimator.AnimationCustomEventHandler(this.HandleAnimationCustomEvent);

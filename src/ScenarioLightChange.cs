@@ -2,6 +2,9 @@ using UnityEngine;
 
 public partial class ScenarioLightChange : MonoBehaviour
 {
+    public Color newColor;
+    public float newIntensity;
+
     void Start ()
     {
         // Needs a Light on this GameObject, and is applied once at start.

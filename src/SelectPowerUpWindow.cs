@@ -7,6 +7,14 @@ using UnityEngine.UI;
 
 public partial class SelectPowerUpWindow : MonoBehaviour
 {
+    public List<PowerUpInfo> powerUpInfoCopies = new List<PowerUpInfo>();
+    public PowerUpInfo powerUpInfoTemplate;
+    public CombatPowerUpManager.PowerUpDefinition[] powerUps;
+    public CombatPowerUpManager powerUpsManager;
+    public int roundIndex;
+    public GameObject swords;
+    public GameObject toCombatButton;
+
     public event Action<CombatPowerUpManager.PowerUpDefinition> OnPowerUpPurchase;
     public event Action OnCombatButtonClicked;
 

@@ -6,6 +6,23 @@ using UnityEngine.UI;
 
 public partial class SkillCombatInfo : MonoBehaviour
 {
+    public GameObject backgroundSelected;
+    public Tween[] colorTweensWhenKilled;
+    public bool conditionActive;
+    public bool disabled;
+    public Material disabledMaterial;
+    public Image[] imagesToChangeToBlackAndWhite;
+    public bool initialized;
+    public GameObject keyBoardIcon;
+    public Material originalMaterial;
+    public RebornButton rebornButton;
+    public bool selected;
+    public AudioClip skillAvailableSound;
+    public Image skillIcon;
+    public Text skillPoints;
+    public DamageCondition stunDamageCondition;
+    public bool toggled;
+
     #region PROPERTIES
 
     public ActiveSkillSO Skill { get; private set; }

@@ -5,6 +5,14 @@ using DG.Tweening;
 
 public partial class SkillLineController : MonoBehaviour
 {
+	public bool alreadyEnabled;
+	public float animationTime;
+	public Coroutine autoDestroyCoroutine;
+	public int distanceAnimatedValue;
+	public FighterWorldMarker fromMarker;
+	public FighterWorldMarker toMarker;
+	public Transform toTransform;
+
 	/// <summary>
 	/// Overwritten each UpdateLine call while autoSetColor is true, so only SetCustomColor keeps a
 	/// color.

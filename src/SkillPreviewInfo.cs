@@ -3,6 +3,10 @@ using UnityEngine;
 
 public partial class SkillPreviewInfo : MonoBehaviour
 {
+	public Sprite noSkillSprite;
+	public Image skillIcon;
+	public Text skillPoints;
+
 	public void Initialize(ActiveSkillSO _skillSO, FighterData _fighterData)
 	{
 		// Point gain depends on the fighter's current level of this skill.

@@ -2,6 +2,15 @@ using UnityEngine;
 
 public partial class SkillTrapController : TrapController
 {
+    private AbstractFighter m_executer;
+    private AbstractFighter m_fighterTrapped;
+    private bool m_fireFriend;
+    private bool m_hideForEnemies;
+    private bool m_interruptEnemyStep;
+    private GameObject m_particlesWhenShowTrapToEnemies;
+    private bool m_trapHasBeenDetected;
+    private GameObject m_trapVisualMesh;
+
     public AbstractFighter Executer { get { return m_executer; } }
 
     public bool TrapHasBeenDetected { get { return m_trapHasBeenDetected; } }

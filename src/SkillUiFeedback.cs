@@ -6,6 +6,20 @@ using UnityEngine.UI;
 
 public partial class SkillUiFeedback : MonoBehaviour
 {
+    public Tween activeTween;
+    public Tween activeTweenText;
+    public float appearTweenTime;
+    public float currentValue;
+    public Ease easeType;
+    public Image icon;
+    public Color negativeTextColor;
+    public Color originalColor;
+    public Color positiveTextColor;
+    public float scaleDownDelay;
+    public float scaleFactor;
+    public bool valueIsPercentage;
+    public Text valueText;
+
   public string Id { get; private set; }
   public void Initialize( string _id, Sprite _icon )
   {

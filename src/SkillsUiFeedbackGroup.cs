@@ -2,6 +2,9 @@ using UnityEngine;
 
 public partial class SkillsUiFeedbackGroup : FighterFloatingWidget 
 {
+	public System.Collections.Generic.List<SkillUiFeedback> skills = new System.Collections.Generic.List<SkillUiFeedback>();
+	public SkillUiFeedback skillUiFeedbackPrefab;
+
 	public SkillUiFeedback GetExistingSkillUiFeedback(string _id, bool _createIfNotExist)
 	{
 		// Lookup by Id; only one widget per skill id.

@@ -4,6 +4,14 @@ using UnityEngine;
 
 public partial class SoftOrderSystem : MonoBehaviour
 {
+	public bool allowPositionOrders;
+	public bool chooseNearestPlayerFighterOnTap;
+	private bool m_increaseCounters;
+	private OrderEndMode m_orderEndMode;
+	private Dictionary<AbstractFighter, OrderData> m_orders = new Dictionary<AbstractFighter, OrderData>();
+	private OrderSystemMode m_orderSystemMode;
+	private float m_timeInSecondsBetweenOrdersInSameFighter;
+
 	public enum OrderSystemMode { None, Drag, Tap, DragAndTap }
 
 	/// <summary>When a registered order stops being followed.</summary>
@@ -275,6 +283,8 @@ public partial class SoftOrderSystem : MonoBehaviour
 
 	public partial class OrderData
 	{
+		public SoftOrderSystem softOrderSystem;
+
 		public AbstractFighter Fighter { get; private set; }
 		public OrderTargetType OrderType { get; private set; }
 		public AbstractFighter Enemy { get; private set; }

@@ -5,6 +5,8 @@ using UnityEngine;
 /// </summary>
 public class StunJumpTutorial : TutorialConsumableStage
 {
+	public NewCombatHud combatHud;
+
 	public ActiveSkillSO skillToActive;
 
 	public override void StartTutorial (bool _skipQueue = false)

@@ -3,6 +3,15 @@ using UnityEngine.UI;
 
 public partial class SurrenderButton : RebornButton
 {
+    public int clicksCounter;
+    public LocalizedText localizedText;
+    public Color oldColor;
+    public string oldKey;
+    public Color sureColor;
+    public string sureLocalizationKey;
+    public float timeCounter;
+    public float timeToReset;
+
   protected override void OnClick()
   {
     // First tap only arms the button: swaps in the confirmation text and colour and starts the

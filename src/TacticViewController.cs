@@ -3,6 +3,13 @@ using System.Collections;
 
 public partial class TacticViewController : MonoBehaviour
 {
+	public Color cacheColor;
+	public iOSHapticFeedback hapticFeedback;
+	public Material instanceMaterial;
+	public Projector projector;
+	public float targetProjectorAlpha;
+	public GFF3DTouchController touchController;
+
 	public enum TacticViewStates { ENABLED, DISABLED, MAINTAIN }
 
 	private void Start()

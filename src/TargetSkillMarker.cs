@@ -3,6 +3,10 @@ using UnityEngine;
 
 public partial class TargetSkillMarker : MonoBehaviour
 {
+    public Animator animator;
+    public TextMeshProUGUI label;
+    public Canvas worldCanvas;
+
   void Awake()
   {
     // World-space canvas needs a camera for events and layout; Camera.main is looked up once at

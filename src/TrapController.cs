@@ -3,6 +3,11 @@ using Settworks.Hexagons;
 
 public partial class TrapController : MonoBehaviour
 {
+	public float startDelay;
+	public int timeOff;
+	public int timeOn;
+	public float turnStartDelay;
+
 	[SerializeField, Tooltip("If true it will be enabled at scene init, if false will be always enabled")]
 	protected bool alwaysEnabled = false;
 	[SerializeField, Tooltip("If true it will be trigger the animation of the trap even if is not toggled")]

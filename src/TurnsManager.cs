@@ -5,6 +5,16 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public partial class TurnsManager:MonoBehaviour{
+    public bool automaticRecoverFromError;
+    public bool autoStepsIncrease;
+    public ITurnTarget lastStepTargetSkippedByError;
+    public bool lockStep;
+    public float maxIdleTime;
+    public float stepEndDelay;
+    public float timeCounter;
+    public List<ITurnTarget> turnTargets = new List<ITurnTarget>();
+    public bool waitToEndOfStep;
+
 public delegate void TurnStartHandler();
 public delegate void TurnEndHandler();
 public delegate void TurnStepHandler(ITurnTarget _target);
