@@ -656,6 +656,8 @@ public partial class CombatDebugCamera : MonoBehaviour
 
     public partial class FighterDeathContainer
     {
+        private static readonly float DEATH_DELAY = 1f;
+
         private float m_diedAt;
         private bool m_fighter;
 

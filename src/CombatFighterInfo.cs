@@ -3,6 +3,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public partial class CombatFighterInfo : MonoBehaviour {
+    public static CombatFighterInfo CurrentSelected;
+    private static readonly string THUMBNAIL_CONFIG_ID;
+
     public enum STATE { NON_PLACED, WAITING_TO_BE_PLACED, BEING_PLACED, ALREADY_PLACED, MAXIMUM_REACHED, NOT_AVAILABLE, DEAD }
 
     public AbstractFighter alreadyAddedFighter;

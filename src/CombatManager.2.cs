@@ -59,7 +59,7 @@ public partial class CombatManager : MonoBehaviour
 
 	public enum AUTO_MODE
 	{
-		FULL_MANUAL, MANUAL, FULL_AUTO, HEAL_ONLY, PLAYER_MANUAL
+		FULL_MANUAL, MANUAL, FULL_AUTO, HEAL_ONLY, PLAYER_MANUAL, SEMI_AUTO
 	}
 
 	private void Awake()

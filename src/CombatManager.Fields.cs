@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -113,6 +114,14 @@ public partial class CombatManager : MonoBehaviour
 				_fighter.transform.SetParent(enemyFighterTransform, true);
 			}
 		}
+	}
+
+	/// <summary>
+	/// The fighters hit by one attack, each once, in the order of the results.
+	/// </summary>
+	public IEnumerable<AbstractFighter> GetAttackedFightersEnumerableByAttackResultsArray(AbstractFighter.AttackResult[] _attackResults)
+	{
+		return _attackResults.Where(_result => _result.target != null).Select(_result => _result.target).Distinct();
 	}
 
 	/// <summary>

@@ -7,6 +7,9 @@ using UnityEngine.UI;
 /// </summary>
 public partial class CombatModeInfo : MonoBehaviour
 {
+    private static readonly string IN_STATE_NAME = "In";
+    private static readonly string OUT_STATE_NAME = "Out";
+
     public GameObject chainedMatchProgress;
     public ChainedModule chainedModule;
     public Animator logoAnimator;

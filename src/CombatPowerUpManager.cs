@@ -15,6 +15,12 @@ public partial class CombatPowerUpManager : MonoBehaviour {
 
 	[System.Serializable]
 	public partial class PowerUpDefinition {
+		public string titleKey;
+		public Sprite sprite;
+		public Sprite statIcon;
+		public Color backgroundColor;
+		public AudioClip powerUpSound;
+
 		public string descriptionKey;
 		public PassiveSkillSO passiveSkillForStatsPowerUps;
 		public PowerUpTypes powerUpType;

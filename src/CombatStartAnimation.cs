@@ -4,6 +4,8 @@ using DG.Tweening;
 
 public partial class CombatStartAnimation : MonoBehaviour
 {
+	public AudioClip battleStart;
+
 	public Action callback;
 	public AudioClip crowCombatStart;
 	public GameObject leftSword;

@@ -2,6 +2,8 @@ using UnityEngine;
 using DG.Tweening;
 
 public partial class CombatTimeController : MonoBehaviour {
+    private static readonly float TIMESCALE_CHANGE_SPEED;
+
     public bool blockTimeChanges;
     public bool changeTimeScaleSmoothly;
     public CombatTimeControllerStates lastState;

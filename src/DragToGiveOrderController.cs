@@ -8,6 +8,8 @@ using Settworks.Hexagons;
 /// <summary> Controller in charge of all firgher orders stuff</summary>
 public partial class DragToGiveOrderController : MonoBehaviour
 {
+    public FSM Fsm { get; private set; }
+
     public Hashtable dragToGiveOrderStateParams = new Hashtable();
     private NewCombatHud m_combatHud;
     private Vector3 m_dragStartScreenPosition;
@@ -27,6 +29,8 @@ public partial class DragToGiveOrderController : MonoBehaviour
     [Serializable]
     public partial class DragToGiveOrderState : FSM.FSMState
     {
+        public static readonly string FIGHTER_PARAM = "Fighter";
+
         public System.Collections.Generic.List<bool> enemiesAtOrderReach = new System.Collections.Generic.List<bool>();
         public Color enemiesAtReachColor;
         public AbstractFighter fighter;

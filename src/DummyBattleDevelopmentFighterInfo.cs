@@ -4,6 +4,8 @@ using TMPro;
 
 public partial class DummyBattleDevelopmentFighterInfo : MonoBehaviour
 {
+    public FighterData fighter;
+
     public Image background;
     public Text nameText;
     public Button selectableButton;

@@ -3,6 +3,9 @@ using UnityEngine.SceneManagement;
 using System.Runtime.CompilerServices;
 
 public partial class FighterFloorMarksController : MonoBehaviour {
+	public PushMarks pushMarks;
+	public Color pushMarksColor;
+
 	public Transform footPrintParticlesTransform;
 	public GameObject footSmokeParticlesTransform;
 	public AudioClip[] footStepClips;

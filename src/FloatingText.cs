@@ -9,6 +9,13 @@ using System.Runtime.CompilerServices;
 [RequireComponent(typeof(Text))]
 public partial class FloatingText : GFFUIFloat
 {
+    public Text txt;
+    public Color initialColor;
+    public float lifeTime;
+    public float fadeTime;
+    public Vector2 offset2D;
+    public Vector2 displacement2D;
+
     /// <summary>
     /// When Awakes, caches and inits the text panel.
     /// </summary>

@@ -5,6 +5,10 @@ using UnityEngine;
 
 public partial class GFFGrid : MonoBehaviour
 {
+    private static readonly bool PERMISSIVE;
+    private static readonly bool UNIFORM_ON_ENTRY = false;
+    private static readonly int SEXTANT_ANGLE;
+
     public HexCoord[] bounds;
     public GameObject cell;
     public LayerMask clickLayer;

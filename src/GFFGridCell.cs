@@ -4,6 +4,8 @@ using UnityEngine;
 [SelectionBase]
 public partial class GFFGridCell : MonoBehaviour
 {
+    public bool endsJustInTheBorder;
+
     public Color cantStayColor;
     public UnityEngine.UI.Text cellText;
     public CellTypes celltype;

@@ -3,6 +3,19 @@ using System.Collections.Generic;
 
 public partial class GFFLabelManager : MonoBehaviour
 {
+	public FloatingLabelManager labelManger;
+	public float animTime;
+	public Color defaultColor;
+	public Color criticColor;
+	public Color backColor;
+	public Color blockColor;
+	public Color wallColor;
+	public Color trapColor;
+	public Color absorbedColor;
+	public Color addHealthColor;
+	public Color conditionToMyselfColor;
+	public Color conditionToOtherColor;
+
 	public Dictionary<string, List<Sprite>> nextImageForLabelRegistry = new Dictionary<string, List<Sprite>>();
 
 	public enum NextLabelImageType { DAMAGE, LIFE }

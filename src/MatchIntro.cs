@@ -3,6 +3,10 @@ using UnityEngine;
 
 public partial class MatchIntro : MonoBehaviour
 {
+	public Transform cameraAnchor;
+	public RuntimeAnimatorController cameraController;
+	public bool startCombatWhenEnds;
+
 	public event Action OnIntroEnds;
 
 	public event Action OnInitialized;

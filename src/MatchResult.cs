@@ -6,6 +6,10 @@ using UnityEngine;
 [Serializable]
 public partial class MatchResult
 {
+    public int diamondsWon;
+    public int hardCoinsWon;
+    public int playerRanking;
+
     public ReplayManager.ReplayMatchInfo replayInfo;
 
     /// <summary>
@@ -251,7 +255,8 @@ public partial class MatchResult
         {
             Normal,
             PowerDifferenceClamped,
-            LevelClamped
+            LevelClamped,
+            LevelIncremented
         }
 
         public string fighterId;

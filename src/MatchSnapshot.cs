@@ -6,6 +6,11 @@ using System.Runtime.CompilerServices;
 
 public class MatchSnapshot
 {
+    public uint seed;
+    public MatchPlayerInfo opponentInfo;
+    public string idOfMatchResultSummaryIfRevenge;
+    public bool IsChainedMatch => mode == MatchMode.CHAINED;
+
     public string id;
     public string missionNameKey;
     public string baseMatchName;

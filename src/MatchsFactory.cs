@@ -11,6 +11,16 @@ using System.Linq;
 /// </summary>
 public partial class MatchsFactory : MonoBehaviour
 {
+    public float[] costDifficultyMultipliers;
+    public AnimationCurve fameModiferByCombatDifficulty;
+    public AnimationCurve powerDifferenceFactorCurve;
+
+    public static readonly int BASE_COMBAT_FAME;
+    public static readonly int BASE_XP_PER_COMBAT;
+    public static readonly int GAIN_XP_LEVEL_MARGIN;
+    private static readonly string[] NAMES;
+    private static readonly string[] SURNAMES;
+
     public DevelopmentMatch defaultDevelopmentMatch;
     public FighterPresetSO defaultFighterPresetForDummyOnlineMatches;
     public AnimationCurve difficultyProbabilityCurve;
@@ -2322,7 +2332,7 @@ public partial class MatchsFactory : MonoBehaviour
 
         }
 
-        var globalStatsBonus = _userGameData.GetGlobalAccumulatedStatsBonus(this.exampleStats.fighterStats);
+        var globalStatsBonus = _userGameData.GetGlobalAccumulatedStatsBonus(this.exampleFighterStats.fighterStats);
 
         if (globalStatsBonus != null && globalStatsBonus.Count > 0)
         {
@@ -2484,6 +2494,10 @@ public partial class MatchsFactory : MonoBehaviour
     /// </summary>
     public partial class RandomGeneratedFighterInfo
     {
+        public Vector3 position;
+        public Quaternion rotation;
+        public float scale;
+
         public FighterData FighterData { get; private set; }
     }
 
@@ -2493,6 +2507,13 @@ public partial class MatchsFactory : MonoBehaviour
     [System.Serializable]
     public partial class GenerationDataForSnapshots
     {
+        public int hqLevel;
+        public int minPower;
+        public int maxPower;
+        public int minLootMetaLevel;
+        public int maxLootMetaLevel;
+        public int fixedSeed;
+
         public GenerationDataForSnapshots()
         {
         }

@@ -151,7 +151,7 @@ public partial class NewCombatHud : MonoBehaviour
             {
                 // This keeps the shown value in step each time the action refreshes. The handler
                 // is attached only once, at creation.
-                _action.OnRefresh += (_, __) => uiFeedback.UpdateValue(float.Parse(_action.GetReadableEffect()), true, false);
+                _action.OnRefresh += (_, __) => uiFeedback.Refresh(float.Parse(_action.GetReadableEffect()), true, false);
             }
         }
         else
@@ -194,8 +194,8 @@ public partial class NewCombatHud : MonoBehaviour
             {
                 // When the action finishes, the feedback shows the final effect for the result,
                 // positive or negative. Refreshes always redraw it as positive.
-                _action.OnActionFinishes += (action, result) => uiFeedback.UpdateValue(float.Parse(_action.GetReadableEffect(result)), result, isPercentage);
-                _action.OnRefresh += (_, __) => uiFeedback.UpdateValue(float.Parse(_action.GetReadableEffect()), true, isPercentage);
+                _action.OnActionFinishes += (action, result) => uiFeedback.Refresh(float.Parse(_action.GetReadableEffect(result)), result, isPercentage);
+                _action.OnRefresh += (_, __) => uiFeedback.Refresh(float.Parse(_action.GetReadableEffect()), true, isPercentage);
             }
         }
     }
@@ -215,7 +215,7 @@ public partial class NewCombatHud : MonoBehaviour
         {
             // The feedback follows the condition's remaining time. When the condition is removed,
             // the feedback is told to tear itself down through SendMessage.
-            _condition.OnUpdated += (condition, __) => uiFeedback.UpdateValue(condition.GetTime(), true);
+            _condition.OnUpdated += (condition, __) => uiFeedback.Refresh(condition.GetTime(), true, false);
             _condition.OnRemoved += (_) => uiFeedback.SendMessage("OnDestroy");
         }
     }

@@ -55,7 +55,7 @@ public partial class NewCombatHud : MonoBehaviour
 				{
 					// 如果不是 Block 授予 Order 并且可以行走
 					if (gridCell.IsAccessible()
-					   && gridCell.celltype == GFFGridCell.CellType.Normal)
+					   && gridCell.celltype == GFFGridCell.CellTypes.NORMAL)
 					{
 						if (EventSystem.current != null)
 						{

@@ -10,6 +10,13 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 public partial class NewCombatHud : MonoBehaviour {
+    public Color bonusColor;
+    public LeagueEvent leagueEvent;
+    public CustomLocalization surrenderButtonText;
+
+    public FSM Fsm { get; private set; }
+    private static readonly float SKILLS_UI_FEEDBACK_GROUP_Y_OFFSET_COMBAT;
+
     public GameObject achievementUnlockedPrefab;
     public RebornButton addHardCoinsButton;
     public ApplyingSkillState applyingSkillState = new ApplyingSkillState();

@@ -8,6 +8,8 @@ using UnityEngine;
 
 public partial class ReplayManager : MonoBehaviour
 {
+    public enum ActionTypes { NONE, SKILL, ORDER, AUTO_ON, AUTO_OFF, SURRENDER }
+
     public bool auto;
     public bool debug;
     public bool debugSaveReplay;
@@ -27,6 +29,13 @@ public partial class ReplayManager : MonoBehaviour
     {
         public partial class ReplayAction
         {
+            public ActionTypes actionType;
+            public Dictionary<string, string> parameters = new Dictionary<string, string>();
+            public Dictionary<string, Vector3> attackerPositions = new Dictionary<string, Vector3>();
+            public Dictionary<string, Vector3> attackerRotations = new Dictionary<string, Vector3>();
+            public Dictionary<string, Vector3> defenderPositions = new Dictionary<string, Vector3>();
+            public Dictionary<string, Vector3> defenderRotations = new Dictionary<string, Vector3>();
+
             /// <summary>
             /// Sync data exists only on skill actions that captured fighter transforms, because
             /// GenerateSyncDataForAction fills it.
@@ -36,6 +45,11 @@ public partial class ReplayManager : MonoBehaviour
 
         public partial class ReplayVerificationInfo
         {
+            public Dictionary<string, Vector2> attackersFinalPosition = new Dictionary<string, Vector2>();
+            public Dictionary<string, Vector2> defendersFinalPosition = new Dictionary<string, Vector2>();
+            public Dictionary<string, int> attackersFinalLife = new Dictionary<string, int>();
+            public Dictionary<string, int> defendersFinalLife = new Dictionary<string, int>();
+
             public void RecordFighter(AbstractFighter _fighter, bool _attacker)
             {
                 var fighterId = GetFighterId(_fighter);

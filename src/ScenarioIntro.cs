@@ -3,6 +3,17 @@ using UnityEngine;
 
 public partial class ScenarioIntro : MatchIntro
 {
+	public float cameraFov;
+	public float fadeIntime;
+	public float finalDelayBeforeFadein;
+	public AudioClip flamesSound;
+	public AudioClip logoSound;
+	public string logoName;
+	public Vector3 initialCameraPosition;
+	public Quaternion initialCameraRotation;
+	public float initiallCameraFov;
+	public ParticleSystem[] particlesFX;
+
 	public CameraFade cameraFade;
 	public CameraPathAnimator cameraPathAnimator;
 	public GameObject logo;

@@ -2,6 +2,10 @@ using UnityEngine;
 
 public partial class ScenarioIntroZeusHand : ScenarioIntro
 {
+	public MeshRenderer m_waterRenderer;
+	public Vector4 m_lightDirIntro;
+	public Vector4 m_lightDirEnd;
+
 	/// <summary>
 	/// Looks up the intro water by the tag "IntroObject" and the exact name "Water"; if none
 	/// matches, the light direction is simply left untouched.

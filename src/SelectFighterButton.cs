@@ -3,6 +3,9 @@ using UnityEngine.UI;
 
 public partial class SelectFighterButton : MonoBehaviour
 {
+	public int currentFighterQuantity;
+	public Text fighterQuantity;
+
 	private void Start()
 	{
 		this.fighterQuantity.text = string.Format("x{0}", this.currentFighterQuantity.ToString());

@@ -2,6 +2,9 @@ using UnityEngine;
 
 public partial class SkillTrapController : TrapController
 {
+    public GameObject m_instanciateParticles;
+    public MaterialPropertyBlock m_materialPropertyBlock;
+
     private AbstractFighter m_executer;
     private AbstractFighter m_fighterTrapped;
     private bool m_fireFriend;

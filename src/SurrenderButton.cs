@@ -4,7 +4,7 @@ using UnityEngine.UI;
 public partial class SurrenderButton : RebornButton
 {
     public int clicksCounter;
-    public LocalizedText localizedText;
+    public CustomLocalization localizedText;
     public Color oldColor;
     public string oldKey;
     public Color sureColor;

@@ -3,6 +3,15 @@ using System.Collections;
 
 public partial class TacticViewController : MonoBehaviour
 {
+	public TacticViewStates currentState;
+	public bool isInDefaultTime;
+	public float colorChangeTimeEnable;
+	public float colorChangeTimeDisable;
+	public float enterTacticModeThreshold;
+	public float preassureThresholdForSlowMo;
+	public AnimationCurve preasureCurve;
+	public float timeToDisableTacticView;
+
 	public Color cacheColor;
 	public iOSHapticFeedback hapticFeedback;
 	public Material instanceMaterial;

@@ -3,6 +3,8 @@ using Settworks.Hexagons;
 
 public partial class TrapController : MonoBehaviour
 {
+	public bool useEndInBorderForPositioning;
+
 	public float startDelay;
 	public int timeOff;
 	public int timeOn;
