@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public partial class BossPresentation : MonoBehaviour
 {
     public float animationTime;
-    public string bossName;
+    public Text bossName;
     public Ease easeType;
     public Transform parent;
 

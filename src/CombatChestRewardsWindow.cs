@@ -7,9 +7,9 @@ public partial class CombatChestRewardsWindow : GFFWindow
     public ChestRewardsWindow chestRewardsWindowInstance;
     public ChestRewardsWindow chestRewardsWindowPrefab;
     public RebornButton claimBtn;
-    public Transform lowerTr;
+    public RectTransform lowerTr;
     public Transform rewardsWindowAnchor;
-    public Transform upperTr;
+    public RectTransform upperTr;
 
     protected override void Awake()
     {

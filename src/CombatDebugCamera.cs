@@ -659,7 +659,7 @@ public partial class CombatDebugCamera : MonoBehaviour
         private static readonly float DEATH_DELAY = 1f;
 
         private float m_diedAt;
-        private bool m_fighter;
+        private AbstractFighter m_fighter;
 
         public bool ShouldCameraIgnore()
         {

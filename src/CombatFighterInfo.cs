@@ -21,10 +21,10 @@ public partial class CombatFighterInfo : MonoBehaviour {
     public Thumbnail fighterThumbnail;
     public FighterClassRestrictionsSV generalQuantityRestriction;
     public MaskableGraphic[] graphicsToDisableIfBusy;
-    public GameObject hardButton;
+    public GFFBuyHardButton hardButton;
     public GameObject healthAndPower;
     public bool isBusy;
-    public GameObject life;
+    public Slider life;
     public GameObject lockIcon;
     private Infirmary m_infirmaryBuild;
     public Color maxCapacityColor;
@@ -34,7 +34,7 @@ public partial class CombatFighterInfo : MonoBehaviour {
     public SkillPreviewInfo skillPreviewSlot1;
     public SkillPreviewInfo skillPreviewSlot2;
     public STATE state;
-    public GameObject status;
+    public FighterStatusUI status;
     public FighterTooltipButton tooltipButton;
 
     #region Variables (public)

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public partial class EndGameRoundsResultsScroll : MonoBehaviour
 {
-    public GameObject fighterInfoTemplate;
+    public EndGameFighterInfoForRounds fighterInfoTemplate;
 
     public Sequence GetRoundFightersSequence(MatchResult _result)
     {

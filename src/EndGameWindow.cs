@@ -10,7 +10,7 @@ public partial class EndGameWindow : GFFWindow
 	public CustomAnimationsForMatchTypes[] custonAnimationsForMatchTypes;
 	public EndGameFighterInfo defaultFighterInfo;
 	public int delayBetweenFighters;
-	public GameObject endGameRoundsResultsScroll;
+	public EndGameRoundsResultsScroll endGameRoundsResultsScroll;
 	public GameObject fame;
 	public AudioClip fameAudioClip;
 	public Text fameText;
@@ -27,8 +27,8 @@ public partial class EndGameWindow : GFFWindow
 	public AudioClip loserShieldAppearSound;
 	public Text loserText;
 	public GFFResourceIconPair resourceIconpair;
-	public GameObject revengeButton;
-	public GameObject shareRecordingButton;
+	public RebornButton revengeButton;
+	public RebornButton shareRecordingButton;
 	public RebornButton skipBtn;
 	public Image winnerGlow;
 	public AudioClip winnerJingle;

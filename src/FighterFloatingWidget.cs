@@ -8,7 +8,7 @@ public partial class FighterFloatingWidget : MonoBehaviour
 	public string hudCameraTag;
 	public RectTransform myRectTransform;
 	public Vector3 offset;
-	public bool target;
+	public AbstractFighter target;
 
 	public bool setted {
 		get { return eye; }

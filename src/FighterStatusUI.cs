@@ -21,7 +21,7 @@ public partial class FighterStatusUI : MonoBehaviour
     private Text m_timeText;
     public bool restingIfNoTasks;
     public Image statusIcon;
-    public string statusText;
+    public Text statusText;
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public bool Initialize(FighterData _fighterData, CombatFighterInfo combatFighterInfo)

@@ -21,7 +21,7 @@ public partial class FirstCombatIntroWithOrderSystem : MatchIntro
     public Step currentStep;
     public float cut3Started;
     public Dialog dialog;
-    public GameObject dialogInstance;
+    public CombatDialogContainer dialogInstance;
     public Animator dofAnimator;
     public GameObject dofHelperAnchor;
     public Transform finalCameraPosition1;
@@ -30,7 +30,7 @@ public partial class FirstCombatIntroWithOrderSystem : MatchIntro
     public AbstractFighter hulk;
     public Vector3 initialEnemy1Offset;
     public float initialFov;
-    public GameObject introEndsLogo;
+    public IntroEndsLogo introEndsLogo;
     public AbstractFighter lastStandingEnemy;
     public AbstractFighter mindundi;
     public Transform mindundiFinalPosition;
@@ -38,7 +38,7 @@ public partial class FirstCombatIntroWithOrderSystem : MatchIntro
     public float originalFov;
     public AbstractFighter paladina;
     public AbstractFighter playerFighter;
-    public Transform playerFighterPosition;
+    public CombatLevelPreset.FighterPosition playerFighterPosition;
     public AudioClip showLogo;
     public AbstractFighter spear;
     public int subStepIndex;

@@ -22,7 +22,7 @@ public partial class GFFDebugHud : MonoBehaviour
     public Text playerSkillTriggerTimers;
     public Toggle showGridToggle;
     public Text text;
-    public GameObject turnTargetTemplate;
+    public Text turnTargetTemplate;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void Awake()

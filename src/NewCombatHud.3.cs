@@ -407,7 +407,7 @@ public partial class NewCombatHud : MonoBehaviour
         public CombatFighterInfo referenceFighterInfo;
         public RectTransform scrollContent;
         public GameObject statBonusesParent;
-        public GameObject statBonusesTemplate;
+        public FighterStatBonus statBonusesTemplate;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init()

@@ -201,13 +201,13 @@ public partial class NewCombatHud : MonoBehaviour
     [System.Serializable]
     public partial class PlaceFightersState : BasePlaceFightersState
     {
-        public Button arButton;
-        public GameObject difficultybar;
+        public RebornButton arButton;
+        public DifficultyBar difficultybar;
         private NewCombatHud myOwner;
-        public GameObject recordCombatButton;
+        public RebornButton recordCombatButton;
         public Text skillPointsLabel;
         public GameObject skillPointsParent;
-        public Button toCombatButton;
+        public RebornButton toCombatButton;
 
         /// <summary>
         /// Hides every button up front; Enter decides which ones to show.

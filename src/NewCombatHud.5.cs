@@ -12,7 +12,7 @@ public partial class NewCombatHud : MonoBehaviour
         public GameObject eventDetail;
         public Text eventName;
         private NewCombatHud myOwner;
-        public Button saveConfigButton;
+        public RebornButton saveConfigButton;
 
         static readonly string CONFIGURE_EVENT_TITLE_KEY = "CONFIGURE_EVENT_TITLE_KEY";
 
@@ -115,21 +115,21 @@ public partial class NewCombatHud : MonoBehaviour
         public Text enemyFame;
         public Text enemyNameLabel;
         public Text eventName;
-        public GameObject goldBar;
+        public GFFResourcesBar goldBar;
         public Text goldCostLabel;
-        public GameObject ironBar;
+        public GFFResourcesBar ironBar;
         public MatchSnapshot matchSnapshot;
         public GameObject multiplayerParent;
         private NewCombatHud myOwner;
-        public GameObject nextButton;
+        public RebornButton nextButton;
         public Text nextButtonLabel;
         public Button nextButtonLimitReached;
         public Text nextButtonLimitReachedLabel;
-        public GameObject stoneBar;
+        public GFFResourcesBar stoneBar;
         public RectTransform topRightButtonsParent;
         public UIClanBanner uiClanBanner;
-        public GameObject victoryRewardTemplate;
-        public GameObject woodBar;
+        public GFFResourceIconPair victoryRewardTemplate;
+        public GFFResourcesBar woodBar;
 
         public override void Init() {
             base.Init();

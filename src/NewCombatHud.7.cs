@@ -17,10 +17,10 @@ public partial class NewCombatHud : MonoBehaviour {
     public FSM Fsm { get; private set; }
     private static readonly float SKILLS_UI_FEEDBACK_GROUP_Y_OFFSET_COMBAT;
 
-    public GameObject achievementUnlockedPrefab;
+    public GFFAchievementUnlocked achievementUnlockedPrefab;
     public RebornButton addHardCoinsButton;
     public ApplyingSkillState applyingSkillState = new ApplyingSkillState();
-    public GameObject autoButton;
+    public RebornButton autoButton;
     public BossPresentation bossPresentation;
     public GFFBuyHardWindow buyHardWindow;
     public CombatChestRewardsWindow chestRewardsWindow;
@@ -38,7 +38,7 @@ public partial class NewCombatHud : MonoBehaviour {
     public Tooltip fighterTooltip;
     public FighterWorldMarker fighterWorldMarkerPrefab;
     public GameOverState gameOverState = new GameOverState();
-    public GameObject hardCoinsBar;
+    public GFFResourcesBar hardCoinsBar;
     public IntroState introState = new IntroState();
     private DragToGiveOrderController m_giveOrderControllerUi;
     public MultiChestsRewardsWindow multiChestsRewardsWindow;
@@ -57,18 +57,18 @@ public partial class NewCombatHud : MonoBehaviour {
     public Text skillPointsText;
     public SkillsUiFeedbackGroup skillsUIFeedbackGroupPrefab;
     public Dictionary<AbstractFighter, SkillsUiFeedbackGroup> skillsUiFeedbackGroups = new Dictionary<AbstractFighter, SkillsUiFeedbackGroup>();
-    public GameObject speedButton;
+    public RebornButton speedButton;
     public CombatToggle speedButtonToggle;
     public CombatStartAnimation startAnimation;
-    public GameObject surrenderButton;
-    public GameObject tacticViewText;
+    public RebornButton surrenderButton;
+    public TacticTextController tacticViewText;
     public Dictionary<AbstractFighter, FighterWorldMarker> worldMarkersPool = new Dictionary<AbstractFighter, FighterWorldMarker>();
 
     public partial class ApplyingSkillState: FSMState {
         public float area;
         public bool executerSelected;
         public GameObject executerSelectedParticles;
-        public Transform fingerMarker;
+        public FighterWorldMarker fingerMarker;
         public SkillLineController lineController;
         private NewCombatHud myOwner;
         public SkillScriptableObject skill;
@@ -325,7 +325,7 @@ public partial class NewCombatHud : MonoBehaviour {
         public Text playerNameLabel;
         public GameObject playerWinnerCup;
         public GameObject replayPanel;
-        public GameObject startReplay;
+        public RebornButton startReplay;
 
         public override void Init() {
             base.Init();

@@ -10,9 +10,9 @@ public partial class PowerUpInfo : MonoBehaviour
     public Image background;
     public Material blackAndWhiteMaterial;
     public System.Action<CombatPowerUpManager.PowerUpDefinition> buyCallback;
-    public GameObject buyHardButton;
+    public GFFBuyHardButton buyHardButton;
     public Text errorMsg;
-    public GameObject freeButton;
+    public RebornButton freeButton;
     public Image icon;
     public bool isBought;
     public bool isFree;

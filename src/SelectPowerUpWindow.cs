@@ -13,7 +13,7 @@ public partial class SelectPowerUpWindow : MonoBehaviour
     public CombatPowerUpManager powerUpsManager;
     public int roundIndex;
     public GameObject swords;
-    public GameObject toCombatButton;
+    public RebornButton toCombatButton;
 
     public event Action<CombatPowerUpManager.PowerUpDefinition> OnPowerUpPurchase;
     public event Action OnCombatButtonClicked;

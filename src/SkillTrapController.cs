@@ -12,7 +12,7 @@ public partial class SkillTrapController : TrapController
     private bool m_interruptEnemyStep;
     private GameObject m_particlesWhenShowTrapToEnemies;
     private bool m_trapHasBeenDetected;
-    private GameObject m_trapVisualMesh;
+    private Renderer m_trapVisualMesh;
 
     public AbstractFighter Executer { get { return m_executer; } }
 
