@@ -1,0 +1,41 @@
+// Stand-in for the Unity engine: Canvas, the root of a UI tree (state kept, nothing drawn).
+namespace UnityEngine
+{
+    public enum RenderMode
+    {
+        ScreenSpaceOverlay = 0,
+        ScreenSpaceCamera = 1,
+        WorldSpace = 2
+    }
+
+    [RequireComponent(typeof(RectTransform))]
+    public sealed class Canvas : Behaviour
+    {
+        public RenderMode renderMode { get; set; }
+        public Camera worldCamera { get; set; }
+        public float scaleFactor { get; set; } = 1f;
+        public float planeDistance { get; set; } = 100f;
+        public int sortingOrder { get; set; }
+        public bool overrideSorting { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public int sortingLayerID { get; set; }
+        public bool pixelPerfect { get; set; }
+        public bool isRootCanvas { get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; } }
+        public Canvas rootCanvas
+        {
+            get
+            {
+                Canvas root = this;
+                for (Transform t = transform.parent; t != null; t = t.parent)
+                {
+                    Canvas c = t.GetComponent<Canvas>();
+                    if (c != null) root = c;
+                }
+                return root;
+            }
+        }
+        public Rect pixelRect { get { return new Rect(0f, 0f, Screen.width, Screen.height); } }
+
+        public static void ForceUpdateCanvases() { }
+    }
+}

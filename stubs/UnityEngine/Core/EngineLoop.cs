@@ -1,0 +1,94 @@
+// Stand-in for the Unity engine: EngineLoop, the frame loop that the Player (and tests) drive.
+//
+// API (all static, namespace UnityEngine):
+//   bool RunFrames(int maxFrames, Func<bool> until = null)
+//       Runs up to maxFrames frames, checking `until` before each frame and after the last; returns true as
+//       soon as it holds (false if it never did). With no `until`, runs all frames and returns true.
+//       Stops early, returning `until`'s value (true without one), once Application.Quit() was called.
+//       Time advances by FrameDeltaTime per frame (scaled by Time.timeScale), with no real sleeping.
+//   float FrameDeltaTime            simulated seconds per frame (default 1/30).
+//   Action<string> SceneBuilder     called by SceneManager.LoadScene(Async) with the scene name, after the old
+//                                   scene is unloaded and the new one made active (additive: while objects
+//                                   created go into the new scene); it creates that scene's objects.
+//   List<string> BuildScenes        scene names in build order (LoadScene(int), Scene.buildIndex).
+//   string PersistentDataPath       the folder behind Application.persistentDataPath and PlayerPrefs; default
+//                                   "<program folder>/PersistentData"; created when first used.
+//   bool QuitRequested              Application.Quit() was called.
+//   void Reset()                    forgets every object, scene, coroutine, invoke, pending destroy, time,
+//                                   Time.timeScale, the PlayerPrefs held in memory (reread from the file)
+//                                   and the SceneManager events; keeps SceneBuilder, BuildScenes,
+//                                   FrameDeltaTime and PersistentDataPath.
+// A frame: pending scene loads, Start (scripts not started yet), Update, Invoke, coroutines,
+// LateUpdate, WaitForEndOfFrame coroutines, then the objects destroyed during the frame.
+// SceneManager.LoadScene called outside a frame loads at once (the Player's first scene).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class EngineLoop
+    {
+        public static float FrameDeltaTime = 1f / 30f;
+        public static Action<string> SceneBuilder;
+        public static readonly List<string> BuildScenes = new List<string>();
+        public static bool QuitRequested { get; internal set; }
+
+        static string s_PersistentDataPath;
+        public static string PersistentDataPath
+        {
+            get
+            {
+                if (s_PersistentDataPath == null)
+                    s_PersistentDataPath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PersistentData");
+                return s_PersistentDataPath;
+            }
+            set
+            {
+                s_PersistentDataPath = value;
+                PlayerPrefs.Forget();
+            }
+        }
+
+        public static bool RunFrames(int maxFrames, Func<bool> until = null)
+        {
+            for (int i = 0; i < maxFrames; i++)
+            {
+                if (until != null && until()) return true;
+                if (QuitRequested) return until == null || until();
+                RunFrame();
+            }
+            return until == null || until();
+        }
+
+        static void RunFrame()
+        {
+            EngineState.InFrame = true;
+            try
+            {
+                Time.Advance(FrameDeltaTime);
+                SceneManagement.SceneManager.RunPending();
+                EngineState.RunMessage("Start");
+                EngineState.RunMessage("FixedUpdate");
+                EngineState.RunMessage("Update");
+                Invoker.Run();
+                Coroutines.Resume(false);
+                EngineState.RunMessage("LateUpdate");
+                Coroutines.Resume(true);
+                EngineState.RunDestroyQueue();
+            }
+            finally
+            {
+                EngineState.InFrame = false;
+            }
+        }
+
+        public static void Reset()
+        {
+            EngineState.Clear();
+            Time.Reset();
+            QuitRequested = false;
+            PlayerPrefs.Forget();
+            SceneManagement.SceneManager.Reset();
+        }
+    }
+}
