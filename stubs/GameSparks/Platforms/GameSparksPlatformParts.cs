@@ -1,0 +1,36 @@
+// Stand-in for the GameSparks SDK: the default timer, socket and HMAC that DefaultPlatform hands out (the socket connects nowhere).
+using System;
+using System.Security.Cryptography;
+using System.Text;
+using GameSparks.Platforms;
+
+namespace GameSparks.Platforms
+{
+    public class GameSparksTimer : IGameSparksTimer
+    {
+    }
+
+    /// <summary>Keeps its url; the in-process service needs no connection, so it never opens.</summary>
+    public class GameSparksWebSocket : IGameSparksWebSocket
+    {
+        string url;
+
+        public void Initialize(string url, Action<string> messageReceived, Action closed, Action opened, Action<string> error)
+        {
+            this.url = url;
+        }
+    }
+}
+
+namespace GameSparks.Core
+{
+    public static class GameSparksUtil
+    {
+        /// <summary>Base64 of the HMAC-SHA256 of the string under the secret.</summary>
+        public static string MakeHmac(string stringToHmac, string secret)
+        {
+            using (var hmac = new HMACSHA256(Encoding.UTF8.GetBytes(secret)))
+                return Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(stringToHmac)));
+        }
+    }
+}

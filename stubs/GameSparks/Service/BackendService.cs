@@ -1,0 +1,81 @@
+// Stand-in for the game's backend service: answers each request in-process (none of the game's server scripts is rebuilt).
+using System;
+using System.Collections.Generic;
+using System.Security.Cryptography;
+using System.Text;
+using GameSparks.Core;
+
+namespace GameSparks.Service
+{
+    /// <summary>
+    /// Sign-ins (authentication, registration, device and Facebook) answer with a player id made from the
+    /// user name (the same name, the same id) and a display name from the request; custom events answer with
+    /// no error and empty script data; leaderboards with no entries; any other request with no error and no data.
+    /// </summary>
+    internal static class BackendService
+    {
+        /// <summary>Display names of the players seen so far, by user name.</summary>
+        static readonly Dictionary<string, string> players = new Dictionary<string, string>();
+
+        public static GSObject Answer(GSData request)
+        {
+            string type = (request.GetString("@class") ?? "").TrimStart('.');
+            var answer = new Dictionary<string, object>();
+            if (request.ContainsKey("requestId"))
+                answer["requestId"] = request.GetString("requestId");
+
+            switch (type)
+            {
+                case "AuthenticationRequest":
+                    SignIn(answer, "AuthenticationResponse", request.GetString("userName"), null, false);
+                    break;
+                case "RegistrationRequest":
+                    SignIn(answer, "RegistrationResponse", request.GetString("userName"), request.GetString("displayName"), true);
+                    break;
+                case "DeviceAuthenticationRequest":
+                    SignIn(answer, "AuthenticationResponse", "device:" + request.GetString("deviceId"), request.GetString("displayName"), true);
+                    break;
+                case "FacebookConnectRequest":
+                    SignIn(answer, "AuthenticationResponse", "facebook:" + request.GetString("accessToken"), null, true);
+                    break;
+                case "LeaderboardDataRequest":
+                case "AroundMeLeaderboardRequest":
+                    answer["@class"] = ".LeaderboardDataResponse";
+                    answer["leaderboardShortCode"] = request.GetString("leaderboardShortCode");
+                    answer["data"] = new List<object>();
+                    break;
+                default:
+                    answer["@class"] = "." + (type.EndsWith("Request") ? type.Substring(0, type.Length - "Request".Length) : type) + "Response";
+                    if (type.StartsWith("LogEvent") || type.StartsWith("LogChallengeEvent"))
+                        answer["scriptData"] = new Dictionary<string, object>();
+                    break;
+            }
+            return new GSObject(answer);
+        }
+
+        /// <summary>A new player when the request may create one and the user name was not seen before.</summary>
+        static void SignIn(Dictionary<string, object> answer, string responseType, string userName, string displayName, bool mayCreate)
+        {
+            userName = userName ?? "";
+            string known;
+            bool isNew = !players.TryGetValue(userName, out known);
+            players[userName] = displayName ?? known ?? userName;
+
+            answer["@class"] = "." + responseType;
+            answer["userId"] = PlayerId(userName);
+            answer["displayName"] = players[userName];
+            answer["authToken"] = PlayerId("token:" + userName);
+            answer["newPlayer"] = mayCreate && isNew;
+            answer["scriptData"] = new Dictionary<string, object>();
+        }
+
+        static string PlayerId(string userName)
+        {
+            using (MD5 md5 = MD5.Create())
+            {
+                byte[] hash = md5.ComputeHash(Encoding.UTF8.GetBytes(userName));
+                return BitConverter.ToString(hash).Replace("-", "").ToLowerInvariant().Substring(0, 24);
+            }
+        }
+    }
+}
