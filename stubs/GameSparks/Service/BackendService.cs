@@ -21,8 +21,6 @@ namespace GameSparks.Service
         {
             string type = (request.GetString("@class") ?? "").TrimStart('.');
             var answer = new Dictionary<string, object>();
-            if (request.ContainsKey("requestId"))
-                answer["requestId"] = request.GetString("requestId");
 
             switch (type)
             {
@@ -33,10 +31,10 @@ namespace GameSparks.Service
                     SignIn(answer, "RegistrationResponse", request.GetString("userName"), request.GetString("displayName"), true);
                     break;
                 case "DeviceAuthenticationRequest":
-                    SignIn(answer, "AuthenticationResponse", "device:" + request.GetString("deviceId"), request.GetString("displayName"), true);
+                    SignIn(answer, "AuthenticationResponse", "device:" + request.GetString("deviceId"), request.GetString("displayName"), null);
                     break;
                 case "FacebookConnectRequest":
-                    SignIn(answer, "AuthenticationResponse", "facebook:" + request.GetString("accessToken"), null, true);
+                    SignIn(answer, "AuthenticationResponse", "facebook:" + request.GetString("accessToken"), null, null);
                     break;
                 case "LeaderboardDataRequest":
                 case "AroundMeLeaderboardRequest":
@@ -45,16 +43,23 @@ namespace GameSparks.Service
                     answer["data"] = new List<object>();
                     break;
                 default:
-                    answer["@class"] = "." + (type.EndsWith("Request") ? type.Substring(0, type.Length - "Request".Length) : type) + "Response";
                     if (type.StartsWith("LogEvent") || type.StartsWith("LogChallengeEvent"))
+                    {
+                        answer["@class"] = type.StartsWith("LogEvent") ? ".LogEventResponse" : ".LogChallengeEventResponse";
                         answer["scriptData"] = new Dictionary<string, object>();
+                    }
+                    else
+                        answer["@class"] = "." + type.Replace("Request", "Response");
                     break;
             }
             return new GSObject(answer);
         }
 
-        /// <summary>A new player when the request may create one and the user name was not seen before.</summary>
-        static void SignIn(Dictionary<string, object> answer, string responseType, string userName, string displayName, bool mayCreate)
+        /// <summary>
+        /// newPlayer: a registration makes a new player, an authentication never does, a device or Facebook
+        /// sign-in (null) does when its name was not seen before.
+        /// </summary>
+        static void SignIn(Dictionary<string, object> answer, string responseType, string userName, string displayName, bool? newPlayer)
         {
             userName = userName ?? "";
             string known;
@@ -65,7 +70,7 @@ namespace GameSparks.Service
             answer["userId"] = PlayerId(userName);
             answer["displayName"] = players[userName];
             answer["authToken"] = PlayerId("token:" + userName);
-            answer["newPlayer"] = mayCreate && isNew;
+            answer["newPlayer"] = newPlayer ?? isNew;
             answer["scriptData"] = new Dictionary<string, object>();
         }
 
