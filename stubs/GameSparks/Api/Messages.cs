@@ -22,6 +22,7 @@ namespace GameSparks.Api.Messages
         public ScriptMessage(GSData data) : base(data) { }
 
         public string MessageId { get { return response.GetString("messageId"); } }
+        public GSData Data { get { return response.GetGSData("data"); } }
 
         public override void NotifyListeners()
         {

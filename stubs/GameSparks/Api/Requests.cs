@@ -55,7 +55,9 @@ namespace GameSparks.Api.Requests
         public LogEventRequest SetEventKey(string eventKey) { request.AddString("eventKey", eventKey); return this; }
         public LogEventRequest SetEventAttribute(string attribute, string value) { request.AddString(attribute, value); return this; }
         public LogEventRequest SetEventAttribute(string attribute, long value) { request.AddNumber(attribute, value); return this; }
+        public LogEventRequest SetEventAttribute(string attribute, bool value) { request.AddBoolean(attribute, value); return this; }
         public LogEventRequest SetEventAttribute(string attribute, GSData value) { request.AddObject(attribute, value); return this; }
+        public LogEventRequest SetEventAttribute(string attribute, IEnumerable<string> value) { request.AddStringList(attribute, value); return this; }
     }
 
     public class LeaderboardDataRequest : GSTypedRequest<LeaderboardDataRequest, LeaderboardDataResponse>
