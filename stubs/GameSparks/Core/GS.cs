@@ -46,7 +46,11 @@ namespace GameSparks.Core
             List<Action> due = pending;
             pending = new List<Action>();
             foreach (Action deliver in due)
-                deliver();
+            {
+                // A callback that throws is logged and does not keep the other answers back.
+                try { deliver(); }
+                catch (Exception e) { UnityEngine.Debug.LogException(e); }
+            }
         }
 
         public static void Send(GSRequest request)
