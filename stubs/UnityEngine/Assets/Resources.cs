@@ -1,0 +1,268 @@
+// Stand-in for the Unity engine: Resources, assets read from the repo's src/Resources/ folders (none is written).
+//
+// An asset is the file "<Resources folder>/<path>.<ext>": text (.txt .json .bytes .csv .xml ...) loads as a
+// TextAsset; images (.png .jpg ...) as a blank Texture2D of the image's size (or a Sprite of it); sounds as a
+// silent AudioClip; "<path>.json" also loads as a ScriptableObject (its serialized fields, with an optional
+// "$type" naming the class) or as a prefab: either {"name", "tag", "layer", "active", "components": [{"$type", fields...}],
+// "children": [same shape]} or, for Load<SomeComponent>, that component's fields alone. A missing asset loads as null.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json.Linq;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        static readonly string[] TextExtensions = { ".txt", ".json", ".bytes", ".csv", ".xml", ".html", ".htm", ".yaml", ".md", ".tsv" };
+        static readonly string[] ImageExtensions = { ".png", ".jpg", ".jpeg", ".tga", ".psd", ".bmp", ".gif" };
+        static readonly string[] AudioExtensions = { ".wav", ".mp3", ".ogg", ".aif", ".aiff" };
+        static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
+
+        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            string file = FindFile(path, systemTypeInstance);
+            if (file == null) return null;
+            string key = file + "|" + systemTypeInstance.FullName;
+            Object cached;
+            if (s_Cache.TryGetValue(key, out cached) && cached != null) return cached;
+            Object asset = LoadFile(file, systemTypeInstance);
+            if (asset != null) s_Cache[key] = asset;
+            return asset;
+        }
+
+        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            List<T> list = new List<T>();
+            foreach (Object o in LoadAll(path, typeof(T))) list.Add((T)o);
+            return list.ToArray();
+        }
+        public static Object[] LoadAll(string path, Type systemTypeInstance)
+        {
+            List<Object> list = new List<Object>();
+            HashSet<string> seen = new HashSet<string>();
+            foreach (string root in Roots())
+            {
+                string dir = Path.Combine(root, path.Replace('\\', '/').Trim('/'));
+                List<string> files = new List<string>();
+                if (Directory.Exists(dir)) files.AddRange(Directory.GetFiles(dir, "*", SearchOption.AllDirectories));
+                string single = FindIn(root, path, systemTypeInstance);
+                if (single != null) files.Add(single);
+                files.Sort(StringComparer.Ordinal);
+                foreach (string file in files)
+                {
+                    if (file.EndsWith(".meta", StringComparison.OrdinalIgnoreCase) || !seen.Add(file)) continue;
+                    string rel = file.Substring(root.Length + 1);
+                    string assetPath = Path.Combine(Path.GetDirectoryName(rel), Path.GetFileNameWithoutExtension(rel)).Replace('\\', '/');
+                    Object o = Load(assetPath, systemTypeInstance);
+                    if (o != null && !list.Contains(o)) list.Add(o);
+                }
+            }
+            return list.ToArray();
+        }
+
+        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
+        public static ResourceRequest LoadAsync(string path, Type type)
+        {
+            ResourceRequest request = new ResourceRequest(Load(path, type));
+            request.Complete();
+            return request;
+        }
+
+        public static void UnloadAsset(Object assetToUnload)
+        {
+            foreach (KeyValuePair<string, Object> p in new List<KeyValuePair<string, Object>>(s_Cache))
+                if (ReferenceEquals(p.Value, assetToUnload)) s_Cache.Remove(p.Key);
+        }
+        public static AsyncOperation UnloadUnusedAssets()
+        {
+            AsyncOperation op = new AsyncOperation();
+            op.Complete();
+            return op;
+        }
+
+        // Every folder named Resources under src/, src/Resources first.
+        static List<string> s_Roots;
+        static List<string> Roots()
+        {
+            if (s_Roots != null) return s_Roots;
+            s_Roots = new List<string>();
+            string src = ResourceFiles.SourceRoot;
+            if (src == null) return s_Roots;
+            string main = Path.Combine(src, "Resources");
+            if (Directory.Exists(main)) s_Roots.Add(main);
+            foreach (string d in Directory.GetDirectories(src, "Resources", SearchOption.AllDirectories))
+                if (!s_Roots.Contains(d)) s_Roots.Add(d);
+            return s_Roots;
+        }
+
+        static string FindFile(string path, Type type)
+        {
+            foreach (string root in Roots())
+            {
+                string f = FindIn(root, path, type);
+                if (f != null) return f;
+            }
+            return null;
+        }
+
+        static string FindIn(string root, string path, Type type)
+        {
+            string basePath = Path.Combine(root, path.Replace('\\', '/').Trim('/'));
+            string dir = Path.GetDirectoryName(basePath);
+            if (!Directory.Exists(dir)) return null;
+            string name = Path.GetFileName(basePath);
+            foreach (string file in Directory.GetFiles(dir, name + ".*"))
+            {
+                if (Path.GetFileNameWithoutExtension(file) != name) continue;
+                if (Kind(file, type) != null) return file;
+            }
+            return null;
+        }
+
+        static string Ext(string file) { return Path.GetExtension(file).ToLowerInvariant(); }
+
+        // What a file can load as, for the type asked; null when it cannot.
+        static string Kind(string file, Type type)
+        {
+            string ext = Ext(file);
+            bool text = Array.IndexOf(TextExtensions, ext) >= 0, image = Array.IndexOf(ImageExtensions, ext) >= 0, audio = Array.IndexOf(AudioExtensions, ext) >= 0;
+            if (type == typeof(Object)) return text || image || audio ? "any" : null;
+            if (typeof(TextAsset).IsAssignableFrom(type)) return text ? "text" : null;
+            if (type == typeof(Sprite) || typeof(Texture).IsAssignableFrom(type)) return image ? "image" : null;
+            if (type == typeof(AudioClip)) return audio ? "audio" : null;
+            if (ext == ".json" && (typeof(ScriptableObject).IsAssignableFrom(type) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) || type.IsInterface))
+                return "json";
+            return null;
+        }
+
+        static Object LoadFile(string file, Type type)
+        {
+            string ext = Ext(file);
+            string name = Path.GetFileNameWithoutExtension(file);
+            Object asset = null;
+            if (Array.IndexOf(ImageExtensions, ext) >= 0)
+            {
+                Texture2D tex = BlankImage(file);
+                tex.name = name;
+                asset = type == typeof(Sprite) ? (Object)Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), new Vector2(0.5f, 0.5f)) : tex;
+            }
+            else if (Array.IndexOf(AudioExtensions, ext) >= 0) asset = AudioClip.Create(name, 0, 1, 44100, false);
+            else if (typeof(TextAsset).IsAssignableFrom(type)) asset = new TextAsset(File.ReadAllBytes(file));
+            else if (ext == ".json") asset = LoadJson(File.ReadAllText(file), name, type);
+            else if (type == typeof(Object)) asset = new TextAsset(File.ReadAllBytes(file));
+            if (asset != null && !(asset is Component)) asset.name = name;
+            return type.IsInstanceOfType(asset) ? asset : null;
+        }
+
+        // Width and height from a PNG header; other images are 4x4. The pixels stay blank.
+        static Texture2D BlankImage(string file)
+        {
+            int w = 4, h = 4;
+            byte[] head = new byte[24];
+            using (FileStream s = File.OpenRead(file))
+            {
+                if (s.Read(head, 0, 24) == 24 && head[1] == 'P' && head[2] == 'N' && head[3] == 'G')
+                {
+                    w = head[16] << 24 | head[17] << 16 | head[18] << 8 | head[19];
+                    h = head[20] << 24 | head[21] << 16 | head[22] << 8 | head[23];
+                }
+            }
+            return new Texture2D(w, h);
+        }
+
+        static Object LoadJson(string json, string name, Type type)
+        {
+            JObject o = JObject.Parse(json);
+            if (o["components"] is JArray)
+            {
+                GameObject prefab = BuildPrefab(o, name, null);
+                if (type == typeof(GameObject) || type == typeof(Object)) return prefab;
+                return prefab.GetComponent(type);
+            }
+            Type concrete = Named(o, type);
+            if (concrete == null) return type == typeof(Object) ? new TextAsset(json) : null;
+            if (typeof(ScriptableObject).IsAssignableFrom(concrete))
+            {
+                ScriptableObject so = (ScriptableObject)Activator.CreateInstance(concrete, true);
+                JsonUtility.FromJsonOverwrite(json, so);
+                so.Awaken();
+                return so;
+            }
+            if (typeof(Component).IsAssignableFrom(concrete))
+            {
+                GameObject prefab = GameObject.CreateAsset(name);
+                Component c = prefab.AddComponent(concrete);
+                JsonUtility.FromJsonOverwrite(json, c);
+                return c;
+            }
+            return null;
+        }
+
+        // The class named by "$type", else the type asked for when it can be made.
+        static Type Named(JObject o, Type asked)
+        {
+            string typeName = (string)o["$type"];
+            if (typeName != null)
+            {
+                Type t = FindType(typeName);
+                return t != null && asked.IsAssignableFrom(t) ? t : null;
+            }
+            return asked.IsAbstract || asked.IsInterface || asked == typeof(Object) ? null : asked;
+        }
+
+        static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
+        internal static Type FindType(string name)
+        {
+            Type found;
+            if (s_Types.TryGetValue(name, out found)) return found;
+            foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] types;
+                try { types = a.GetTypes(); }
+                catch (System.Reflection.ReflectionTypeLoadException e) { types = e.Types; }
+                foreach (Type t in types)
+                    if (t != null && (t.FullName == name || t.Name == name)) { found = t; break; }
+                if (found != null) break;
+            }
+            s_Types[name] = found;
+            return found;
+        }
+
+        static GameObject BuildPrefab(JObject o, string name, Transform parent)
+        {
+            GameObject go = parent == null ? GameObject.CreateAsset((string)o["name"] ?? name) : new GameObject((string)o["name"] ?? name);
+            if (parent != null)
+            {
+                go.m_SceneHandle = 0;
+                go.transform.m_Parent = parent;
+                parent.m_Children.Add(go.transform);
+            }
+            if (o["tag"] != null) go.tag = (string)o["tag"];
+            if (o["layer"] != null) go.layer = (int)o["layer"];
+            if (o["active"] != null) go.SetActiveQuiet((bool)o["active"]);
+            foreach (JToken c in (JArray)o["components"])
+            {
+                Type t = FindType((string)c["$type"] ?? "");
+                if (t == null || !typeof(Component).IsAssignableFrom(t)) continue;
+                Component comp = go.AddComponent(t);
+                JsonUtility.FromJsonOverwrite(c.ToString(), comp);
+            }
+            JArray children = o["children"] as JArray;
+            if (children != null)
+                foreach (JToken child in children) BuildPrefab((JObject)child, name, go.transform);
+            return go;
+        }
+    }
+
+    public class ResourceRequest : AsyncOperation
+    {
+        readonly Object m_Asset;
+        internal ResourceRequest(Object asset) { m_Asset = asset; }
+        public Object asset { get { return m_Asset; } }
+    }
+}
