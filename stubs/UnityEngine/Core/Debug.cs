@@ -33,6 +33,7 @@ namespace UnityEngine
         public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message, null); }
         public static void Assert(bool condition, string message) { if (!condition) Write(LogType.Assert, message, null); }
         public static void Assert(bool condition, object message, Object context) { if (!condition) Write(LogType.Assert, message, context); }
+        public static void LogAssertion(object message) { Write(LogType.Assert, message, null); }
 
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }

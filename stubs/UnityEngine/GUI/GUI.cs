@@ -1,0 +1,211 @@
+// Stand-in for the Unity engine: immediate-mode GUI (GUI, GUILayout, skins and styles); nothing is drawn or clicked.
+using System;
+
+namespace UnityEngine
+{
+    public class GUIStyle
+    {
+        public GUIStyle() { }
+        public GUIStyle(GUIStyle other)
+        {
+            if (other == null) return;
+            fontSize = other.fontSize; fontStyle = other.fontStyle; alignment = other.alignment; wordWrap = other.wordWrap; richText = other.richText;
+        }
+        public int fontSize { get; set; }
+        public FontStyle fontStyle { get; set; }
+        public TextAnchor alignment { get; set; }
+        public bool wordWrap { get; set; }
+        public bool richText { get; set; }
+        public Font font { get; set; }
+        public float fixedHeight { get; set; }
+        public float fixedWidth { get; set; }
+        public GUIStyleState normal { get; set; } = new GUIStyleState();
+        public GUIStyleState hover { get; set; } = new GUIStyleState();
+        public GUIStyleState active { get; set; } = new GUIStyleState();
+        public RectOffset padding { get; set; } = new RectOffset();
+        public RectOffset margin { get; set; } = new RectOffset();
+        public Vector2 CalcSize(GUIContent content) { return Vector2.zero; }
+        public float CalcHeight(GUIContent content, float width) { return 0f; }
+        public static GUIStyle none { get { return new GUIStyle(); } }
+    }
+
+    public class GUIStyleState
+    {
+        public Color textColor { get; set; } = Color.black;
+        public Texture2D background { get; set; }
+    }
+
+    public class RectOffset
+    {
+        public RectOffset() { }
+        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
+        public int left { get; set; }
+        public int right { get; set; }
+        public int top { get; set; }
+        public int bottom { get; set; }
+        public int horizontal { get { return left + right; } }
+        public int vertical { get { return top + bottom; } }
+    }
+
+    public sealed class GUISkin : ScriptableObject
+    {
+        public Font font { get; set; }
+        public GUIStyle box { get; set; } = new GUIStyle();
+        public GUIStyle label { get; set; } = new GUIStyle();
+        public GUIStyle button { get; set; } = new GUIStyle();
+        public GUIStyle textField { get; set; } = new GUIStyle();
+        public GUIStyle textArea { get; set; } = new GUIStyle();
+        public GUIStyle toggle { get; set; } = new GUIStyle();
+        public GUIStyle window { get; set; } = new GUIStyle();
+        public GUIStyle horizontalSlider { get; set; } = new GUIStyle();
+        public GUIStyle horizontalSliderThumb { get; set; } = new GUIStyle();
+        public GUIStyle verticalScrollbar { get; set; } = new GUIStyle();
+        public GUIStyle scrollView { get; set; } = new GUIStyle();
+        public GUIStyle[] customStyles { get; set; } = new GUIStyle[0];
+        public GUIStyle GetStyle(string styleName) { return new GUIStyle(); }
+    }
+
+    public class GUIContent
+    {
+        public GUIContent() { text = ""; }
+        public GUIContent(string text) { this.text = text; }
+        public GUIContent(string text, string tooltip) { this.text = text; this.tooltip = tooltip; }
+        public GUIContent(Texture image) { this.image = image; text = ""; }
+        public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
+        public string text { get; set; }
+        public string tooltip { get; set; }
+        public Texture image { get; set; }
+        public static GUIContent none { get { return new GUIContent(""); } }
+    }
+
+    public sealed class GUILayoutOption
+    {
+        internal GUILayoutOption() { }
+    }
+
+    public static class GUI
+    {
+        static GUISkin s_Skin;
+        public static GUISkin skin
+        {
+            get { return s_Skin ?? (s_Skin = ScriptableObject.CreateInstance<GUISkin>()); }
+            set { s_Skin = value; }
+        }
+        public static bool enabled { get; set; } = true;
+        public static Color color { get; set; } = Color.white;
+        public static Color backgroundColor { get; set; } = Color.white;
+        public static Color contentColor { get; set; } = Color.white;
+        public static int depth { get; set; }
+        public static bool changed { get; set; }
+        public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+
+        public static void Label(Rect position, string text) { }
+        public static void Label(Rect position, string text, GUIStyle style) { }
+        public static void Label(Rect position, GUIContent content) { }
+        public static void Label(Rect position, GUIContent content, GUIStyle style) { }
+        public static void Label(Rect position, Texture image) { }
+        public static void Box(Rect position, string text) { }
+        public static void Box(Rect position, string text, GUIStyle style) { }
+        public static void Box(Rect position, GUIContent content) { }
+        public static void DrawTexture(Rect position, Texture image) { }
+        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
+        public static bool Button(Rect position, string text) { return false; }
+        public static bool Button(Rect position, string text, GUIStyle style) { return false; }
+        public static bool Button(Rect position, GUIContent content) { return false; }
+        public static bool Button(Rect position, GUIContent content, GUIStyle style) { return false; }
+        public static bool Button(Rect position, Texture image) { return false; }
+        public static bool Button(Rect position, Texture image, GUIStyle style) { return false; }
+        public static bool RepeatButton(Rect position, string text) { return false; }
+        public static string TextField(Rect position, string text) { return text; }
+        public static string TextField(Rect position, string text, GUIStyle style) { return text; }
+        public static string TextField(Rect position, string text, int maxLength) { return text; }
+        public static string TextArea(Rect position, string text) { return text; }
+        public static bool Toggle(Rect position, bool value, string text) { return value; }
+        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
+        public static void BeginGroup(Rect position) { }
+        public static void BeginGroup(Rect position, GUIStyle style) { }
+        public static void EndGroup() { }
+        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) { return scrollPosition; }
+        public static void EndScrollView() { }
+        public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) { return clientRect; }
+        public static void DragWindow() { }
+        public static void DragWindow(Rect position) { }
+        public static void FocusControl(string name) { }
+        public static void SetNextControlName(string name) { }
+
+        public delegate void WindowFunction(int id);
+    }
+
+    public static class GUILayout
+    {
+        public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
+        public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
+        public static GUILayoutOption MinWidth(float minWidth) { return new GUILayoutOption(); }
+        public static GUILayoutOption MaxWidth(float maxWidth) { return new GUILayoutOption(); }
+        public static GUILayoutOption MinHeight(float minHeight) { return new GUILayoutOption(); }
+        public static GUILayoutOption MaxHeight(float maxHeight) { return new GUILayoutOption(); }
+        public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption(); }
+        public static GUILayoutOption ExpandHeight(bool expand) { return new GUILayoutOption(); }
+
+        public static void Label(string text, params GUILayoutOption[] options) { }
+        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
+        public static void Label(GUIContent content, params GUILayoutOption[] options) { }
+        public static void Label(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { }
+        public static void Label(Texture image, params GUILayoutOption[] options) { }
+        public static void Label(Texture image, GUIStyle style, params GUILayoutOption[] options) { }
+        public static void Box(string text, params GUILayoutOption[] options) { }
+        public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { }
+        public static void Box(Texture image, GUIStyle style, params GUILayoutOption[] options) { }
+        public static bool Button(string text, params GUILayoutOption[] options) { return false; }
+        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return false; }
+        public static bool Button(GUIContent content, params GUILayoutOption[] options) { return false; }
+        public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return false; }
+        public static bool Button(Texture image, params GUILayoutOption[] options) { return false; }
+        public static bool Button(Texture image, GUIStyle style, params GUILayoutOption[] options) { return false; }
+        public static bool RepeatButton(string text, params GUILayoutOption[] options) { return false; }
+        public static string TextField(string text, params GUILayoutOption[] options) { return text; }
+        public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) { return text; }
+        public static string TextField(string text, int maxLength, params GUILayoutOption[] options) { return text; }
+        public static string TextArea(string text, params GUILayoutOption[] options) { return text; }
+        public static string TextArea(string text, GUIStyle style, params GUILayoutOption[] options) { return text; }
+        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value; }
+        public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) { return value; }
+        public static bool Toggle(bool value, GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return value; }
+        public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] options) { return selected; }
+        public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options) { return selected; }
+        public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { return value; }
+        public static void Space(float pixels) { }
+        public static void FlexibleSpace() { }
+        public static void BeginHorizontal(params GUILayoutOption[] options) { }
+        public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { }
+        public static void BeginHorizontal(string text, GUIStyle style, params GUILayoutOption[] options) { }
+        public static void EndHorizontal() { }
+        public static void BeginVertical(params GUILayoutOption[] options) { }
+        public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { }
+        public static void BeginVertical(string text, GUIStyle style, params GUILayoutOption[] options) { }
+        public static void EndVertical() { }
+        public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
+        public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle style, params GUILayoutOption[] options) { return scrollPosition; }
+        public static Vector2 BeginScrollView(Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, params GUILayoutOption[] options) { return scrollPosition; }
+        public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, params GUILayoutOption[] options) { return scrollPosition; }
+        public static void EndScrollView() { }
+        public static void BeginArea(Rect screenRect) { }
+        public static void BeginArea(Rect screenRect, GUIStyle style) { }
+        public static void BeginArea(Rect screenRect, string text) { }
+        public static void EndArea() { }
+        public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options) { return screenRect; }
+    }
+
+    public enum ScaleMode { StretchToFill = 0, ScaleAndCrop = 1, ScaleToFit = 2 }
+
+    public sealed class Event
+    {
+        public static Event current { get { return null; } }
+        public EventType type { get; set; }
+        public Vector2 mousePosition { get; set; }
+        public KeyCode keyCode { get; set; }
+        public void Use() { }
+    }
+
+    public enum EventType { MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, ScrollWheel = 6, Repaint = 7, Layout = 8 }
+}

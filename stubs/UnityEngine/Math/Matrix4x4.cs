@@ -1,0 +1,44 @@
+// Stand-in for the Unity engine: Matrix4x4, a 4x4 transform matrix (column-major fields, as Unity names them).
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Matrix4x4
+    {
+        public float m00, m10, m20, m30;
+        public float m01, m11, m21, m31;
+        public float m02, m12, m22, m32;
+        public float m03, m13, m23, m33;
+
+        public static Matrix4x4 identity { get { Matrix4x4 m = default(Matrix4x4); m.m00 = m.m11 = m.m22 = m.m33 = 1f; return m; } }
+        public static Matrix4x4 zero { get { return default(Matrix4x4); } }
+
+        public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
+        {
+            Vector3 x = q * new Vector3(s.x, 0f, 0f), y = q * new Vector3(0f, s.y, 0f), z = q * new Vector3(0f, 0f, s.z);
+            Matrix4x4 m = identity;
+            m.m00 = x.x; m.m10 = x.y; m.m20 = x.z;
+            m.m01 = y.x; m.m11 = y.y; m.m21 = y.z;
+            m.m02 = z.x; m.m12 = z.y; m.m22 = z.z;
+            m.m03 = pos.x; m.m13 = pos.y; m.m23 = pos.z;
+            return m;
+        }
+        public static Matrix4x4 Scale(Vector3 v) { return TRS(Vector3.zero, Quaternion.identity, v); }
+
+        public Vector3 MultiplyPoint(Vector3 p)
+        {
+            Vector3 r = MultiplyPoint3x4(p);
+            float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
+            return w == 0f || w == 1f ? r : r / w;
+        }
+        public Vector3 MultiplyPoint3x4(Vector3 p)
+        {
+            return new Vector3(m00 * p.x + m01 * p.y + m02 * p.z + m03, m10 * p.x + m11 * p.y + m12 * p.z + m13, m20 * p.x + m21 * p.y + m22 * p.z + m23);
+        }
+        public Vector3 MultiplyVector(Vector3 v)
+        {
+            return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z);
+        }
+    }
+}

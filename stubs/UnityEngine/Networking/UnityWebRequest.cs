@@ -1,0 +1,127 @@
+// Stand-in for the Unity engine: UnityWebRequest; there is no network, so every request fails at once as offline.
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+namespace UnityEngine.Networking
+{
+    public class UnityWebRequest : IDisposable
+    {
+        public const string kHttpVerbGET = "GET";
+        public const string kHttpVerbPOST = "POST";
+        public const string kHttpVerbPUT = "PUT";
+        public const string kHttpVerbDELETE = "DELETE";
+        public const string kHttpVerbHEAD = "HEAD";
+        internal const string OfflineError = "Cannot resolve destination host";
+
+        readonly Dictionary<string, string> m_Headers = new Dictionary<string, string>();
+        bool m_Sent;
+
+        public UnityWebRequest() { method = kHttpVerbGET; }
+        public UnityWebRequest(string url) : this() { this.url = url; }
+        public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
+        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
+        {
+            this.url = url;
+            this.method = method;
+            this.downloadHandler = downloadHandler;
+            this.uploadHandler = uploadHandler;
+        }
+
+        public string url { get; set; }
+        public string method { get; set; }
+        public int timeout { get; set; }
+        public bool chunkedTransfer { get; set; }
+        public bool useHttpContinue { get; set; }
+        public int redirectLimit { get; set; }
+        public DownloadHandler downloadHandler { get; set; }
+        public UploadHandler uploadHandler { get; set; }
+        public bool disposeDownloadHandlerOnDispose { get; set; } = true;
+        public bool disposeUploadHandlerOnDispose { get; set; } = true;
+
+        public bool isDone { get { return m_Sent; } }
+        public bool isNetworkError { get { return m_Sent; } }
+        public bool isHttpError { get { return false; } }
+        public string error { get { return m_Sent ? OfflineError : null; } }
+        public long responseCode { get { return 0; } }
+        public float downloadProgress { get { return m_Sent ? 1f : 0f; } }
+        public float uploadProgress { get { return m_Sent ? 1f : 0f; } }
+        public ulong downloadedBytes { get { return 0; } }
+
+        public void SetRequestHeader(string name, string value) { m_Headers[name] = value; }
+        public string GetRequestHeader(string name) { string v; return m_Headers.TryGetValue(name, out v) ? v : null; }
+        public string GetResponseHeader(string name) { return null; }
+        public Dictionary<string, string> GetResponseHeaders() { return null; }
+
+        public UnityWebRequestAsyncOperation SendWebRequest()
+        {
+            m_Sent = true;
+            if (downloadHandler == null) downloadHandler = new DownloadHandlerBuffer();
+            UnityWebRequestAsyncOperation op = new UnityWebRequestAsyncOperation(this);
+            op.Complete();
+            return op;
+        }
+        [Obsolete] public AsyncOperation Send() { return SendWebRequest(); }
+        public void Abort() { }
+        public void Dispose() { }
+
+        public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null); }
+        public static UnityWebRequest Head(string uri) { return new UnityWebRequest(uri, kHttpVerbHEAD); }
+        public static UnityWebRequest Delete(string uri) { return new UnityWebRequest(uri, kHttpVerbDELETE); }
+        public static UnityWebRequest Post(string uri, string postData)
+        {
+            return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(Encoding.UTF8.GetBytes(postData ?? "")));
+        }
+        public static UnityWebRequest Post(string uri, WWWForm formData)
+        {
+            return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(formData != null ? formData.data : new byte[0]));
+        }
+        public static UnityWebRequest Put(string uri, byte[] bodyData) { return new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData)); }
+        public static UnityWebRequest Put(string uri, string bodyData) { return Put(uri, Encoding.UTF8.GetBytes(bodyData ?? "")); }
+        public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? ""); }
+        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s ?? ""); }
+    }
+
+    public class UnityWebRequestAsyncOperation : AsyncOperation
+    {
+        internal UnityWebRequestAsyncOperation(UnityWebRequest request) { webRequest = request; }
+        public UnityWebRequest webRequest { get; private set; }
+    }
+
+    public class DownloadHandler : IDisposable
+    {
+        // Nothing was received.
+        public byte[] data { get { return new byte[0]; } }
+        public string text { get { return ""; } }
+        public bool isDone { get { return true; } }
+        public void Dispose() { }
+    }
+
+    public sealed class DownloadHandlerBuffer : DownloadHandler { }
+
+    public sealed class DownloadHandlerTexture : DownloadHandler
+    {
+        public DownloadHandlerTexture() { }
+        public DownloadHandlerTexture(bool readable) { }
+        public Texture2D texture { get { return null; } }
+        public static Texture2D GetContent(UnityWebRequest www) { return null; }
+    }
+
+    public sealed class DownloadHandlerFile : DownloadHandler
+    {
+        public DownloadHandlerFile(string path) { }
+        public bool removeFileOnAbort { get; set; }
+    }
+
+    public class UploadHandler : IDisposable
+    {
+        public byte[] data { get; protected set; }
+        public string contentType { get; set; }
+        public void Dispose() { }
+    }
+
+    public sealed class UploadHandlerRaw : UploadHandler
+    {
+        public UploadHandlerRaw(byte[] data) { this.data = data; }
+    }
+}

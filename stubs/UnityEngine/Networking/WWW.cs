@@ -1,0 +1,99 @@
+// Stand-in for the Unity engine: WWW and WWWForm; there is no network, so a WWW is done at once with an offline error.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class WWW : CustomYieldInstruction, IDisposable
+    {
+        public WWW(string url) { this.url = url; }
+        public WWW(string url, WWWForm form) { this.url = url; }
+        public WWW(string url, byte[] postData) { this.url = url; }
+        public WWW(string url, byte[] postData, Dictionary<string, string> headers) { this.url = url; }
+
+        public string url { get; private set; }
+        public override bool keepWaiting { get { return false; } }
+        public bool isDone { get { return true; } }
+        public float progress { get { return 1f; } }
+        public string error { get { return Networking.UnityWebRequest.OfflineError; } }
+        public string text { get { return ""; } }
+        public byte[] bytes { get { return new byte[0]; } }
+        public int bytesDownloaded { get { return 0; } }
+        public Dictionary<string, string> responseHeaders { get { return new Dictionary<string, string>(); } }
+        public Texture2D texture { get { return new Texture2D(2, 2); } }
+        public AudioClip GetAudioClip() { return AudioClip.Create("", 0, 1, 44100, false); }
+        public void LoadImageIntoTexture(Texture2D texture) { }
+        public void Dispose() { }
+
+        public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? ""); }
+        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s ?? ""); }
+        public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
+    }
+
+    // Builds a url-encoded (or multipart, with binary fields) request body.
+    public class WWWForm
+    {
+        readonly List<KeyValuePair<string, byte[]>> m_Fields = new List<KeyValuePair<string, byte[]>>();
+        readonly List<string> m_FileNames = new List<string>();
+        bool m_Multipart;
+        const string Boundary = "----UnityFormBoundary";
+
+        public void AddField(string fieldName, string value)
+        {
+            m_Fields.Add(new KeyValuePair<string, byte[]>(fieldName, Encoding.UTF8.GetBytes(value ?? "")));
+            m_FileNames.Add(null);
+        }
+        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
+        public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, "file.dat", null); }
+        public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, null); }
+        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
+        {
+            m_Multipart = true;
+            m_Fields.Add(new KeyValuePair<string, byte[]>(fieldName, contents ?? new byte[0]));
+            m_FileNames.Add(fileName ?? "file.dat");
+        }
+
+        public Dictionary<string, string> headers
+        {
+            get
+            {
+                return new Dictionary<string, string>
+                {
+                    { "Content-Type", m_Multipart ? "multipart/form-data; boundary=\"" + Boundary + "\"" : "application/x-www-form-urlencoded" }
+                };
+            }
+        }
+
+        public byte[] data
+        {
+            get
+            {
+                MemoryStream ms = new MemoryStream();
+                for (int i = 0; i < m_Fields.Count; i++)
+                {
+                    string name = m_Fields[i].Key;
+                    byte[] value = m_Fields[i].Value;
+                    if (m_Multipart)
+                    {
+                        string head = "--" + Boundary + "\r\nContent-Disposition: form-data; name=\"" + name + "\""
+                            + (m_FileNames[i] != null ? "; filename=\"" + m_FileNames[i] + "\"" : "") + "\r\n\r\n";
+                        Write(ms, Encoding.UTF8.GetBytes(head));
+                        Write(ms, value);
+                        Write(ms, Encoding.UTF8.GetBytes("\r\n"));
+                    }
+                    else
+                    {
+                        if (i > 0) ms.WriteByte((byte)'&');
+                        Write(ms, Encoding.UTF8.GetBytes(Uri.EscapeDataString(name) + "=" + Uri.EscapeDataString(Encoding.UTF8.GetString(value))));
+                    }
+                }
+                if (m_Multipart) Write(ms, Encoding.UTF8.GetBytes("--" + Boundary + "--\r\n"));
+                return ms.ToArray();
+            }
+        }
+
+        static void Write(MemoryStream ms, byte[] b) { ms.Write(b, 0, b.Length); }
+    }
+}

@@ -1,0 +1,64 @@
+// Stand-in for the Unity engine: ParticleSystem, nothing simulated; settings and the playing flag are kept.
+namespace UnityEngine
+{
+    public sealed class ParticleSystem : Component
+    {
+        bool m_Playing;
+        MainModule m_Main = new MainModule();
+        public MainModule main { get { return m_Main; } }
+        public EmissionModule emission { get { return new EmissionModule(); } }
+        public bool isPlaying { get { return m_Playing; } }
+        public bool isStopped { get { return !m_Playing; } }
+        public bool isPaused { get; private set; }
+        public int particleCount { get { return 0; } }
+        public float time { get; set; }
+
+        public void Play() { Play(true); }
+        public void Play(bool withChildren) { m_Playing = true; isPaused = false; }
+        public void Stop() { Stop(true); }
+        public void Stop(bool withChildren) { m_Playing = false; }
+        public void Pause() { Pause(true); }
+        public void Pause(bool withChildren) { isPaused = true; }
+        public void Clear() { }
+        public void Clear(bool withChildren) { }
+        public void Emit(int count) { }
+        public void Simulate(float t) { time = t; }
+        public void Simulate(float t, bool withChildren) { time = t; }
+        public void Simulate(float t, bool withChildren, bool restart) { time = t; }
+        public bool IsAlive() { return m_Playing; }
+        public bool IsAlive(bool withChildren) { return m_Playing; }
+
+        public sealed class MainModule
+        {
+            public float duration { get; set; } = 5f;
+            public bool loop { get; set; } = true;
+            public MinMaxCurve startLifetime { get; set; } = new MinMaxCurve(5f);
+            public MinMaxCurve startSpeed { get; set; } = new MinMaxCurve(5f);
+            public MinMaxCurve startSize { get; set; } = new MinMaxCurve(1f);
+            public MinMaxGradient startColor { get; set; } = new MinMaxGradient(Color.white);
+            public float simulationSpeed { get; set; } = 1f;
+            public bool playOnAwake { get; set; } = true;
+            public int maxParticles { get; set; } = 1000;
+        }
+
+        public struct EmissionModule
+        {
+            public bool enabled { get; set; }
+            public MinMaxCurve rateOverTime { get; set; }
+        }
+
+        public struct MinMaxCurve
+        {
+            public MinMaxCurve(float constant) { this.constant = constant; }
+            public float constant { get; set; }
+            public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
+        }
+
+        public struct MinMaxGradient
+        {
+            public MinMaxGradient(Color color) { this.color = color; }
+            public Color color { get; set; }
+            public static implicit operator MinMaxGradient(Color color) { return new MinMaxGradient(color); }
+        }
+    }
+}

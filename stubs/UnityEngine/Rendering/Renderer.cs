@@ -1,0 +1,151 @@
+// Stand-in for the Unity engine: renderers, which keep their materials and settings and draw nothing.
+using System;
+
+namespace UnityEngine
+{
+    public class Renderer : Component
+    {
+        Material[] m_Materials = new Material[0];
+        bool m_Instanced;
+
+        public bool enabled { get; set; } = true;
+        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+        public int sortingOrder { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public int sortingLayerID { get; set; }
+        public bool receiveShadows { get; set; } = true;
+        public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
+        public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+
+        public Material sharedMaterial
+        {
+            get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
+            set { if (m_Materials.Length == 0) m_Materials = new Material[1]; m_Materials[0] = value; }
+        }
+        public Material[] sharedMaterials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = value ?? new Material[0]; } }
+
+        // The first use of .material(s) gives this renderer its own copies, as Unity does.
+        void Instance()
+        {
+            if (m_Instanced) return;
+            m_Instanced = true;
+            for (int i = 0; i < m_Materials.Length; i++)
+                if (m_Materials[i] != null) m_Materials[i] = new Material(m_Materials[i]) { name = m_Materials[i].name + " (Instance)" };
+        }
+        public Material material
+        {
+            get { Instance(); return sharedMaterial; }
+            set { m_Instanced = true; sharedMaterial = value; }
+        }
+        public Material[] materials
+        {
+            get { Instance(); return (Material[])m_Materials.Clone(); }
+            set { m_Instanced = true; m_Materials = value ?? new Material[0]; }
+        }
+
+        MaterialPropertyBlock m_Block;
+        public void SetPropertyBlock(MaterialPropertyBlock properties) { m_Block = properties; }
+        public void GetPropertyBlock(MaterialPropertyBlock dest) { if (m_Block != null) dest.CopyFrom(m_Block); }
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public class SkinnedMeshRenderer : Renderer
+    {
+        public Mesh sharedMesh { get; set; }
+        public Transform[] bones { get; set; } = new Transform[0];
+        public Transform rootBone { get; set; }
+        public void BakeMesh(Mesh mesh) { }
+    }
+
+    public sealed class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; } = Color.white;
+        public bool flipX { get; set; }
+        public bool flipY { get; set; }
+        public Vector2 size { get; set; }
+    }
+
+    public sealed class MeshFilter : Component
+    {
+        public Mesh mesh { get; set; }
+        public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
+    }
+
+    public sealed class Mesh : Object
+    {
+        public Vector3[] vertices { get; set; } = new Vector3[0];
+        public int[] triangles { get; set; } = new int[0];
+        public Vector2[] uv { get; set; } = new Vector2[0];
+        public Vector3[] normals { get; set; } = new Vector3[0];
+        public Color[] colors { get; set; } = new Color[0];
+        public Bounds bounds { get; set; }
+        public int vertexCount { get { return vertices.Length; } }
+        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; normals = new Vector3[0]; colors = new Color[0]; }
+        public void RecalculateNormals() { }
+        public void RecalculateBounds() { }
+    }
+
+    public sealed class MaterialPropertyBlock
+    {
+        readonly System.Collections.Generic.Dictionary<string, object> m_Values = new System.Collections.Generic.Dictionary<string, object>();
+        public bool isEmpty { get { return m_Values.Count == 0; } }
+        public void Clear() { m_Values.Clear(); }
+        public void SetColor(string name, Color value) { m_Values[name] = value; }
+        public void SetColor(int nameID, Color value) { m_Values[nameID.ToString()] = value; }
+        public void SetFloat(string name, float value) { m_Values[name] = value; }
+        public void SetFloat(int nameID, float value) { m_Values[nameID.ToString()] = value; }
+        public void SetVector(string name, Vector4 value) { m_Values[name] = value; }
+        public void SetTexture(string name, Texture value) { m_Values[name] = value; }
+        public Color GetColor(string name) { object v; return m_Values.TryGetValue(name, out v) && v is Color ? (Color)v : Color.clear; }
+        public float GetFloat(string name) { object v; return m_Values.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
+        internal void CopyFrom(MaterialPropertyBlock other)
+        {
+            m_Values.Clear();
+            foreach (var p in other.m_Values) m_Values[p.Key] = p.Value;
+        }
+    }
+
+    public sealed class LineRenderer : Renderer
+    {
+        Vector3[] m_Positions = new Vector3[0];
+        public int positionCount { get { return m_Positions.Length; } set { Array.Resize(ref m_Positions, Math.Max(0, value)); } }
+        public float startWidth { get; set; } = 1f;
+        public float endWidth { get; set; } = 1f;
+        public Color startColor { get; set; } = Color.white;
+        public Color endColor { get; set; } = Color.white;
+        public bool useWorldSpace { get; set; } = true;
+        public bool loop { get; set; }
+        public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
+        public Vector3 GetPosition(int index) { return m_Positions[index]; }
+        public void SetPositions(Vector3[] positions) { m_Positions = (Vector3[])positions.Clone(); }
+        public int GetPositions(Vector3[] positions)
+        {
+            int n = Math.Min(positions.Length, m_Positions.Length);
+            Array.Copy(m_Positions, positions, n);
+            return n;
+        }
+        public void SetVertexCount(int count) { positionCount = count; }
+        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+        public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
+    }
+
+    public sealed class TrailRenderer : Renderer
+    {
+        public float time { get; set; } = 5f;
+        public void Clear() { }
+    }
+
+    public sealed class Light : Behaviour
+    {
+        public Color color { get; set; } = Color.white;
+        public float intensity { get; set; } = 1f;
+        public float range { get; set; } = 10f;
+        public LightType type { get; set; } = LightType.Point;
+        public LightShadows shadows { get; set; }
+    }
+
+    public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3 }
+    public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
+}
