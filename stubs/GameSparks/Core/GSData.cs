@@ -23,14 +23,14 @@ namespace GameSparks.Core
         public IDictionary<string, object> BaseData { get { return this; } }
 
         /// <summary>The data as a JSON string.</summary>
-        public string JSON { get { return GSJson.Serialize(this); } }
+        public string JSON { get { return GSJson.To(this); } }
 
         public string GetString(string key)
         {
             object value = Value(key);
             if (value == null) return null;
             if (value is string s) return s;
-            if (value is GSData || value is IDictionary || (value is IEnumerable && !(value is string))) return GSJson.Serialize(value);
+            if (value is GSData || value is IDictionary || (value is IEnumerable && !(value is string))) return GSJson.To(value);
             return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
 
@@ -97,11 +97,7 @@ namespace GameSparks.Core
     /// <summary>Data carrying its type under "@class".</summary>
     public class GSObject : GSData
     {
-        public GSObject(string type) : base() { this["@class"] = type; }
-
         public GSObject(IDictionary<string, object> data) : base(data) { }
-
-        public string Type { get { return GetString("@class"); } }
     }
 
     /// <summary>Data built by the game to go with a request.</summary>
@@ -113,7 +109,6 @@ namespace GameSparks.Core
 
         public GSRequestData AddString(string key, string value) { this[key] = value; return this; }
         public GSRequestData AddNumber(string key, long value) { this[key] = value; return this; }
-        public GSRequestData AddNumber(string key, double value) { this[key] = value; return this; }
         public GSRequestData AddBoolean(string key, bool value) { this[key] = value; return this; }
         public GSRequestData AddObject(string key, GSData value) { this[key] = value; return this; }
         public GSRequestData AddStringList(string key, IEnumerable<string> value) { this[key] = value == null ? null : value.ToList(); return this; }
@@ -125,7 +120,7 @@ namespace GameSparks.Core
         static readonly JsonSerializerSettings Settings = new JsonSerializerSettings { DateParseHandling = DateParseHandling.None };
 
         /// <summary>The JSON text of a value (data, dictionaries, lists, strings, numbers...).</summary>
-        public static string To(object value) { return Serialize(value); }
+        public static string To(object value) { return JsonConvert.SerializeObject(Plain(value), Settings); }
 
         /// <summary>Parses a JSON object into dictionaries, lists, strings, longs, doubles and booleans; null if the text is no JSON object.</summary>
         public static IDictionary<string, object> From(string json)
@@ -133,8 +128,6 @@ namespace GameSparks.Core
             JToken token = JsonConvert.DeserializeObject<JToken>(json, Settings);
             return FromToken(token) as IDictionary<string, object>;
         }
-
-        internal static string Serialize(object value) { return JsonConvert.SerializeObject(Plain(value), Settings); }
 
         static object FromToken(JToken token)
         {

@@ -1,5 +1,4 @@
 // Stand-in for the GameSparks SDK: GSTypedResponse, the base of every typed response and message.
-using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 
 namespace GameSparks.Core
@@ -24,8 +23,6 @@ namespace GameSparks.Core
         public GSData BaseData { get { return response; } }
 
         public string JSONString { get { return response.JSON; } }
-
-        public IDictionary<string, object> JSONData { get { return response.BaseData; } }
 
         /// <summary>The answer parsed anew as a JSON object.</summary>
         public JObject JSONBody { get { return JObject.Parse(JSONString); } }

@@ -2,22 +2,17 @@
 using System;
 using System.Security.Cryptography;
 using System.Text;
-using GameSparks.Platforms;
-
 namespace GameSparks.Platforms
 {
     public class GameSparksTimer : IGameSparksTimer
     {
     }
 
-    /// <summary>Keeps its url; the in-process service needs no connection, so it never opens.</summary>
+    /// <summary>The in-process service needs no connection, so the socket never opens.</summary>
     public class GameSparksWebSocket : IGameSparksWebSocket
     {
-        string url;
-
         public void Initialize(string url, Action<string> messageReceived, Action closed, Action opened, Action<string> error)
         {
-            this.url = url;
         }
     }
 }
