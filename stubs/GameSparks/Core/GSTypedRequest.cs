@@ -53,7 +53,7 @@ namespace GameSparks.Core
         /// <summary>Calls success with an answer that has no errors, else error.</summary>
         public void Send(Action<TResponse> success, Action<TResponse> error)
         {
-            request.BaseData["@class"] = "." + requestType;
+            request["@class"] = "." + requestType;
             GS.Send(request, answer =>
             {
                 TResponse response = (TResponse)BuildResponse(answer);
