@@ -24,6 +24,29 @@ namespace UnityEngine
             m.m03 = pos.x; m.m13 = pos.y; m.m23 = pos.z;
             return m;
         }
+        public Vector4 GetColumn(int index)
+        {
+            switch (index)
+            {
+                case 0: return new Vector4(m00, m10, m20, m30);
+                case 1: return new Vector4(m01, m11, m21, m31);
+                case 2: return new Vector4(m02, m12, m22, m32);
+                case 3: return new Vector4(m03, m13, m23, m33);
+                default: throw new System.IndexOutOfRangeException("Invalid column index!");
+            }
+        }
+        public Vector4 GetRow(int index)
+        {
+            switch (index)
+            {
+                case 0: return new Vector4(m00, m01, m02, m03);
+                case 1: return new Vector4(m10, m11, m12, m13);
+                case 2: return new Vector4(m20, m21, m22, m23);
+                case 3: return new Vector4(m30, m31, m32, m33);
+                default: throw new System.IndexOutOfRangeException("Invalid row index!");
+            }
+        }
+
         public static Matrix4x4 Scale(Vector3 v) { return TRS(Vector3.zero, Quaternion.identity, v); }
 
         public Vector3 MultiplyPoint(Vector3 p)

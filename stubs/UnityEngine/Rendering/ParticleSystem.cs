@@ -28,6 +28,19 @@ namespace UnityEngine
         public bool IsAlive() { return m_Playing; }
         public bool IsAlive(bool withChildren) { return m_Playing; }
 
+        public struct Particle
+        {
+            public Vector3 position { get; set; }
+            public Vector3 velocity { get; set; }
+            public float remainingLifetime { get; set; }
+            public float startLifetime { get; set; }
+            public Color32 startColor { get; set; }
+            public float startSize { get; set; }
+        }
+
+        public int GetParticles(Particle[] particles) { return 0; }
+        public void SetParticles(Particle[] particles, int size) { }
+
         public sealed class MainModule
         {
             public float duration { get; set; } = 5f;
