@@ -1,0 +1,20 @@
+// Stand-in for Unity UI: ColorBlock, the tint colours of a Selectable's states.
+namespace UnityEngine.UI
+{
+    public struct ColorBlock
+    {
+        public Color normalColor { get; set; }
+        public Color disabledColor { get; set; }
+
+        public static ColorBlock defaultColorBlock
+        {
+            get
+            {
+                var block = new ColorBlock();
+                block.normalColor = Color.white;
+                block.disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f);
+                return block;
+            }
+        }
+    }
+}

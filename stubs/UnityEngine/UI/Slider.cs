@@ -1,0 +1,72 @@
+// Stand-in for Unity UI: Slider; value is kept within min and max and a change calls onValueChanged.
+using System;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    public class Slider : Selectable
+    {
+        [Serializable]
+        public class SliderEvent : UnityEvent<float> { }
+
+        [SerializeField] private RectTransform m_FillRect;
+        [SerializeField] private float m_MinValue = 0f;
+        [SerializeField] private float m_MaxValue = 1f;
+        [SerializeField] private bool m_WholeNumbers;
+        [SerializeField] protected float m_Value;
+        [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
+
+        public RectTransform fillRect
+        {
+            get { return m_FillRect; }
+            set { m_FillRect = value; }
+        }
+
+        public float minValue
+        {
+            get { return m_MinValue; }
+            set { m_MinValue = value; Set(m_Value); }
+        }
+
+        public float maxValue
+        {
+            get { return m_MaxValue; }
+            set { m_MaxValue = value; Set(m_Value); }
+        }
+
+        public bool wholeNumbers
+        {
+            get { return m_WholeNumbers; }
+            set { m_WholeNumbers = value; Set(m_Value); }
+        }
+
+        public virtual float value
+        {
+            get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; }
+            set { Set(value); }
+        }
+
+        public float normalizedValue
+        {
+            get { return Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, value); }
+            set { this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); }
+        }
+
+        public SliderEvent onValueChanged
+        {
+            get { return m_OnValueChanged; }
+            set { m_OnValueChanged = value; }
+        }
+
+        private void Set(float input)
+        {
+            float newValue = m_MinValue < m_MaxValue ? Mathf.Clamp(input, m_MinValue, m_MaxValue) : Mathf.Clamp(input, m_MaxValue, m_MinValue);
+            if (m_WholeNumbers)
+                newValue = Mathf.Round(newValue);
+            if (m_Value == newValue)
+                return;
+            m_Value = newValue;
+            m_OnValueChanged.Invoke(newValue);
+        }
+    }
+}
