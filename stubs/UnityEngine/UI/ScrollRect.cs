@@ -7,6 +7,13 @@ namespace UnityEngine.UI
 {
     public class ScrollRect : UIBehaviour
     {
+        public enum MovementType
+        {
+            Unrestricted,
+            Elastic,
+            Clamped
+        }
+
         [Serializable]
         public class ScrollRectEvent : UnityEvent<Vector2> { }
 

@@ -36,6 +36,17 @@ namespace UnityEngine.UI
             }
         }
 
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            if (m_Group != null)
+            {
+                m_Group.RegisterToggle(this);
+                if (m_IsOn)
+                    m_Group.NotifyToggleOn(this);
+            }
+        }
+
         private void Set(bool value)
         {
             if (m_IsOn == value)
