@@ -49,8 +49,5 @@ namespace UnityEngine.UI
         {
             vh.Clear();
         }
-
-        [Obsolete("Use OnPopulateMesh(VertexHelper vh) instead.", false)]
-        protected virtual void OnPopulateMesh(Mesh m) { }
     }
 }

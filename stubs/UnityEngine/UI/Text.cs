@@ -8,7 +8,6 @@ namespace UnityEngine.UI
         [SerializeField] private int m_FontSize = 14;
         [SerializeField] private TextAnchor m_Alignment = TextAnchor.UpperLeft;
         [SerializeField] private bool m_RichText = true;
-        private TextGenerator m_TextCache;
 
         public virtual string text
         {
@@ -38,16 +37,6 @@ namespace UnityEngine.UI
         {
             get { return m_RichText; }
             set { m_RichText = value; }
-        }
-
-        public TextGenerator cachedTextGenerator
-        {
-            get { return m_TextCache ?? (m_TextCache = new TextGenerator()); }
-        }
-
-        public TextGenerationSettings GetGenerationSettings(Vector2 extents)
-        {
-            return new TextGenerationSettings();
         }
     }
 }

@@ -4,7 +4,6 @@ namespace UnityEngine.XR.iOS
     public struct ARPlaneAnchor
     {
         public string identifier;
-        public Matrix4x4 transform;
         public Vector3 center;
         public Vector3 extent;
     }

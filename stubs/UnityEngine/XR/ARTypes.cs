@@ -43,7 +43,6 @@ namespace UnityEngine.XR.iOS
     public struct ARHitTestResult
     {
         public string anchorIdentifier;
-        public Matrix4x4 worldTransform;
     }
 
     public struct ARKitWorldTrackingSessionConfiguration
