@@ -5,9 +5,6 @@ namespace UnityEngine.EventSystems
     {
         public BaseEventData(EventSystem eventSystem)
         {
-            this.eventSystem = eventSystem;
         }
-
-        public EventSystem eventSystem { get; private set; }
     }
 }

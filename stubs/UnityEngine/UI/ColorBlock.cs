@@ -3,7 +3,6 @@ namespace UnityEngine.UI
 {
     public struct ColorBlock
     {
-        public Color normalColor { get; set; }
         public Color disabledColor { get; set; }
 
         public static ColorBlock defaultColorBlock
@@ -11,7 +10,6 @@ namespace UnityEngine.UI
             get
             {
                 var block = new ColorBlock();
-                block.normalColor = Color.white;
                 block.disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f);
                 return block;
             }

@@ -97,6 +97,13 @@ namespace UnityEngine.UI
             RefreshShownValue();
         }
 
+        public void AddOptions(List<string> options)
+        {
+            foreach (string option in options)
+                this.options.Add(new OptionData(option));
+            RefreshShownValue();
+        }
+
         public void ClearOptions()
         {
             options.Clear();

@@ -61,12 +61,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public float horizontalNormalizedPosition
-        {
-            get { return m_NormalizedPosition.x; }
-            set { normalizedPosition = new Vector2(value, m_NormalizedPosition.y); }
-        }
-
         public float verticalNormalizedPosition
         {
             get { return m_NormalizedPosition.y; }

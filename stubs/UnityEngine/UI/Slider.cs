@@ -12,7 +12,6 @@ namespace UnityEngine.UI
         [SerializeField] private RectTransform m_FillRect;
         [SerializeField] private float m_MinValue = 0f;
         [SerializeField] private float m_MaxValue = 1f;
-        [SerializeField] private bool m_WholeNumbers;
         [SerializeField] protected float m_Value;
         [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
 
@@ -34,15 +33,9 @@ namespace UnityEngine.UI
             set { m_MaxValue = value; Set(m_Value); }
         }
 
-        public bool wholeNumbers
-        {
-            get { return m_WholeNumbers; }
-            set { m_WholeNumbers = value; Set(m_Value); }
-        }
-
         public virtual float value
         {
-            get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; }
+            get { return m_Value; }
             set { Set(value); }
         }
 
@@ -61,8 +54,6 @@ namespace UnityEngine.UI
         private void Set(float input)
         {
             float newValue = m_MinValue < m_MaxValue ? Mathf.Clamp(input, m_MinValue, m_MaxValue) : Mathf.Clamp(input, m_MaxValue, m_MinValue);
-            if (m_WholeNumbers)
-                newValue = Mathf.Round(newValue);
             if (m_Value == newValue)
                 return;
             m_Value = newValue;
