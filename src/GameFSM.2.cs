@@ -182,9 +182,7 @@ public partial class GameFSM : MonoBehaviour {
     [MethodImpl(MethodImplOptions.NoInlining)]
     private IEnumerator DelayedChoosePropperGameState(Action _callback) {
         yield return null;
-        // A null scene name always falls to the default case, which reports an unhandled scene to
-        // listeners.
-        ChoosePropperGameState(_callback, null);
+        ChoosePropperGameState(_callback, SceneManager.GetActiveScene().name);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -281,8 +279,8 @@ public partial class GameFSM : MonoBehaviour {
         // beyond the maximum give values above 1.
         float _percentage = (float)initializationStep / MAX_INITIALIZATION_STEPS;
 
-        if (OnInitializationProgress != null)
-            OnInitializationProgress(_percentage);
+        if (OnInitializationProgressChange != null)
+            OnInitializationProgressChange(_percentage);
     }
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

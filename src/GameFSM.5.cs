@@ -341,7 +341,7 @@ public partial class GameFSM : MonoBehaviour {
 					}
 				}, 0);
 
-			}else if(GameFSM.Instance.MultiDeviceMode && GameFSM.Instance.HasDeviceChanged || (GameFSM.Instance.FirstExecution && GameFSM.instance.JustOpened) || forceDataCheck){
+			}else if(GameFSM.Instance.MultiDeviceMode && GameFSM.Instance.HasDeviceChanged || (GameFSM.Instance.FirstExecution && GameFSM.Instance.JustOpened) || forceDataCheck){
 
                 // We don't know if we should use local data or online data, so try to solve the conflict
 				myOwner.OverwriteLocalWithOnlineDataCheck((bool _overwriteLocalData, UserInfo _onlineUserInfo, GameData _onlineGameData, OnlineTaskManagerData _onlineTaskData) => {

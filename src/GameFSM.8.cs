@@ -64,11 +64,11 @@ public partial class GameFSM : MonoBehaviour
 			// Tasks are loaded after the city so they can bind to cityEntities.
 			Reborn.TaskManaging.TaskManager<TaskTypes>.Instance.Load(gameData.taskSaveGame, CityManager.Instance.cityEntities);
 			CityNPCsManager.Instance.Initialize();
-			if (GameFSM.cud != null)
+			if (GameFSM.SceneInitialized != null)
 			{
-				GameFSM.cud(UserInfo);
+				GameFSM.SceneInitialized(UserInfo);
 			}
-			if (GameFSM.instance.isSpectator)
+			if (GameFSM.Instance.isSpectator)
 			{
 				myOwner.EndLoadingScreen();
 				ThumbnailManager.Instance.Initialize();
@@ -177,9 +177,9 @@ public partial class GameFSM : MonoBehaviour
 				InitializeNormalCombat(matchSnapshot);
 			}
 			myOwner.currentStateTutorial = Tutorial.Init();
-			if (GameFSM.cud != null)
+			if (GameFSM.SceneInitialized != null)
 			{
-				GameFSM.cud(GameFSM.userSaveGame.user);
+				GameFSM.SceneInitialized(GameFSM.userSaveGame.user);
 			}
 		}
 
@@ -258,9 +258,9 @@ public partial class GameFSM : MonoBehaviour
 					MapManager.Instance.Initialize();
 					myOwner.currentStateTutorial = Tutorial.Init();
 				}
-				if (GameFSM.cud != null)
+				if (GameFSM.SceneInitialized != null)
 				{
-					GameFSM.cud(GameFSM.userSaveGame.user);
+					GameFSM.SceneInitialized(GameFSM.userSaveGame.user);
 				}
 				float volume = (!GameFSM.userSaveGame.music) ? 0f : SoundManager.Instance.defaultMusicVolume;
 				SoundManager.Instance.SetMusicVolume(volume);
@@ -311,9 +311,9 @@ public partial class GameFSM : MonoBehaviour
 			}
 			ClanWarsScene.Instance.Initialize();
 			myOwner.currentStateTutorial = Tutorial.Init();
-			if (GameFSM.cud != null)
+			if (GameFSM.SceneInitialized != null)
 			{
-				GameFSM.cud(GameFSM.userSaveGame.user);
+				GameFSM.SceneInitialized(GameFSM.userSaveGame.user);
 			}
 			float volume = (!GameFSM.userSaveGame.music) ? 0f : SoundManager.Instance.defaultMusicVolume;
 			SoundManager.Instance.SetMusicVolume(volume);
@@ -411,11 +411,11 @@ public partial class GameFSM : MonoBehaviour
 			UnityEngine.Object.DestroyImmediate(GameFSM.Instance.gameObject);
 			GameFSM.Instance = null;
 			SaveGameManager.DestroySingleton();
-			GameFSM.cue = null;
-			GameFSM.cud = null;
-			GameFSM.cuf = null;
-			GameFSM.cug = null;
-			GameFSM.cuh = null;
+			GameFSM.SceneExit = null;
+			GameFSM.SceneInitialized = null;
+			GameFSM.OnInitializationProgressChange = null;
+			GameFSM.OnOnlineInitialized = null;
+			GameFSM.OnLoginStarts = null;
 			GFFWindow.Reset();
 			// Second pass over root Transforms catches root objects that carry no MonoBehaviour
 			// and so were missed by the first pass.
