@@ -279,4 +279,92 @@ public partial class GameFSM : MonoBehaviour
     {
         SaveGameManager.Instance.SaveGame();
     }
+
+    #region State fields
+
+    public abstract partial class CommonInitializationState
+    {
+        [NonSerialized] protected GameFSM myOwner;
+        protected bool interrupted;
+    }
+
+    public partial class AndroidAskForPermissionsState
+    {
+        /// <summary>Texts of the permission window, read before the localization is loaded.</summary>
+        public TextAsset textAsset;
+        public float timeToShowPermissionPopupAgain = 5f;
+        private DateTime? timeWhenUserSelectsCancelPermission;
+    }
+
+    public partial class OnlineInitForMaintenanceState
+    {
+        private const string USER_ID_KEY = "USER_ID";
+        private string userId;
+        private Coroutine onlineInitCoroutine;
+    }
+
+    public partial class OnlineInitState
+    {
+        private Coroutine onlineInitCoroutine;
+        private float timeOutCounter;
+        private bool solvingSaveGameConflictWithFacebook;
+    }
+
+    public partial class DownloadContentState
+    {
+        public CSVDownloader localizationDownloader;
+        private Coroutine downloadContentCoroutine;
+    }
+
+    public partial class GraphicsConfigurationState
+    {
+        private bool isDetectingQuality;
+        private FPSQualityAutoSetting autoSettings;
+    }
+
+    public partial class GameGoToBackgroundState
+    {
+        [NonSerialized] private GameFSM myOwner;
+    }
+
+    public partial class GameState
+    {
+        [NonSerialized] protected GameFSM myOwner;
+        /// <summary>Set on the loading state only: entering and leaving it leaves IsExitting as it is.</summary>
+        public bool isLoadingState;
+    }
+
+    public partial class LoadingState
+    {
+        public const string GO_TO_INITIALIZATION_PARAMETER = "toInitialization";
+        public GameState nextState;
+        private bool toInitializationBeacuseOfInterruption;
+        private Hashtable _newStateParameters;
+        private EventSystem myEventSystem;
+    }
+
+    public partial class CombatState
+    {
+        public const string SP_EVENT_PARAMETER = "singlePlayerEvent";
+        public const string SP_EVENT_STAGEINDEX_PARAMETER = "singlePlayerEventStageIndex";
+        public bool testMatch;
+        public bool testReplay;
+        public bool testSinglePlayerEvent;
+        public BaseMatch exampleMatch;
+        public TextAsset exampleSerializedReplay;
+        public string singlePlayerEventTestId;
+        public int singlePlayerEventTestStageIndex;
+        public MatchSnapshot matchSnapshot;
+        private MatchResult matchResultReplay;
+        private SerializableLiveEvent singlePlayerEvent;
+    }
+
+    public partial class RestartState
+    {
+        public const string SCENE_NAME_PARAM_KEY = "sceneName";
+        private Hashtable parameters;
+        private string nextScene;
+    }
+
+    #endregion
 }
