@@ -2,6 +2,10 @@ using System;
 using UnityEngine;
 
 public partial class CloudsTransition : SceneTransition {
+    public Animator cloudsAnimator;
+    private bool entering;
+    private Action cachedCalback;
+
     public override void Enter(Action _callback, string[] _levels)
     {
         base.Enter(_callback, _levels);

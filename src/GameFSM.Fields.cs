@@ -254,8 +254,8 @@ public partial class GameFSM : MonoBehaviour
     /// </summary>
     private void GoToScene(string _sceneName, Hashtable _parameters, string _transition)
     {
-        SceneLoader.LoadScene(_sceneName, _transition != null, _transition);
-        fsm.ChangeState(loadingState, _parameters);
+        if (SceneLoader.LoadScene(_sceneName, _transition != null, _transition))
+            fsm.ChangeState(loadingState, _parameters);
     }
 
     #endregion

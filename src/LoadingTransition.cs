@@ -9,6 +9,9 @@ using DG.Tweening;
 /// </summary>
 public partial class LoadingTransition : SceneTransition
 {
+    public Image backGround;
+    private Vector3 startingPos;
+
     private void Awake()
     {
         canvasGr = GetComponent<CanvasGroup>();

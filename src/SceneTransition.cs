@@ -9,9 +9,28 @@ using UnityEngine.UI;
 /// </summary>
 public abstract partial class SceneTransition : MonoBehaviour
 {
+    /// <summary>When set, the screen is uncovered as soon as the scene is loaded; otherwise it waits for EndLoadingScreen.</summary>
+    public bool exitOnLoaded;
+    public AudioClip soundClipEnter;
+    public AudioClip soundClipExit;
+    public float soundDelayOn;
+    public float soundDelayOff;
+    public Image filledProgress;
+
+    protected CanvasGroup canvasGr;
+    protected Action cachedCallback;
+
     public virtual void Enter(Action _callback, string[] _levels)
     {
         StartCoroutine(DelayedSoundPlay(soundClipEnter, soundDelayOn));
+    }
+
+    /// <summary>Called once the scene is loaded; _callback runs when the screen is uncovered.</summary>
+    public virtual void Exit(Action _callback)
+    {
+        cachedCallback = _callback;
+        if (exitOnLoaded)
+            EndLoadingScreen();
     }
 
     public virtual void EndLoadingScreen()
