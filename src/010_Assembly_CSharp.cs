@@ -23,6 +23,100 @@ public partial class PrefabForInstantiate
 
 	public ElmeNex.Neuron.GGNeuron neuron;
 
+	public CoroutineTextManager coroutineTextManager;
+
+	public GFFShopManager shop;
+
+	public GladiatorShopWindows shopWindows;
+
+	public GladiatorOffersShopWindows shopOffersWindows;
+
+	public TimeManager timeManager;
+
+	public GFFResourcesManager resourcesManager;
+
+	public FighterManager gladiatorManager;
+
+	public EventTracker eventTracker;
+
+	public CrashControl crashControl;
+
+	public ShopOffersManager shopOffers;
+
+	public PerksManager perksManager;
+
+	public FireBaseGeneralManager fireBaseManager;
+
+	public GFFEquipableItemManager itemManager;
+
+	public GFFConsumableItemManager consumableManager;
+
+	public ThumbnailManager thumbnailManager;
+
+	public MatchsFactory matchsFactory;
+
+	public SkinManager skinManager;
+
+	public GFFAdsManager adsManager;
+
+	public GFFOnlineManager onlineManager;
+
+	public MultiplayerEventsController multiplayerEventsController;
+
+	public OnlineMessagesController onlineMessagesController;
+
+	public CombatSimulator combatSimulator;
+
+	public FacebookLogin facebookLogin;
+
+	public BlockPlayWindow blockPlayWindow;
+
+	public AndroidPermissionWindow permissionWindow;
+
+	public BanWindow banWindow;
+
+	public QualitySettingsConfigurator qualitySettingsConfigurator;
+
+	public AtlasLoader atlasLoader;
+
+	public SyncWindow syncWindow;
+
+	public ForceUpdateWindow forceUpdateWindow;
+
+	public GiftManager giftManager;
+
+	public ImageDownloader imageDownloader;
+
+	public AppsFlyerTrackerCallbacks appsFlyerTrackerCallbacks;
+
+	public GameSparksUnity gameSparksUnity;
+
+	public MultiplayerManager m_multiplayerManagerPrefab;
+
+	public MultiplayerManager m_multiplayerManager;
+
+	public SinglePlayerEventsManager singlePlayerEventsManager;
+
+	public BoosterManager boosterManager;
+
+	public ChestRewardGenerator chestRewardGenerator;
+
+	public VisitCityManager visitCityManager;
+
+	public ClanWarsManager clanWarsManager;
+
+	public HardCoinsSavingsController hardCoinsSavingsController;
+
+	public LiveEventManager liveEventManager;
+
+	public LiveEventContentDownloader liveEventContentDownloader;
+
+	public AchievementsManager achievementsManager;
+
+	public RemoteSettingsController m_remoteSettingsController;
+
+	public GFFTaskManager taskManager;
+
 	/// <summary>
 	/// Creates one instance of each assigned prefab and overwrites the field with that instance, so
 	/// after this call the fields refer to scene objects, not prefab assets. A null field is

@@ -30,7 +30,7 @@ public class UserLocalData {
 	public bool autoLoginFacebook;
 	public bool forceMultiplayerTutorial;
 	public bool hasBeenAskedAboutNotifications;
-	public UpdateInfo updateInfo = null;
+	public UpdateInfo updateInfo = new UpdateInfo();
 	public BanInfo banInfo;	
 	
 	public bool facebookLike;
