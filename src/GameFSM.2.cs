@@ -588,7 +588,7 @@ public partial class GameFSM : MonoBehaviour {
         // task deserialization fails, only the error is logged and a partly filled task object is
         // still returned.
         if (saveGameManager.LoadedGameData != null && !string.IsNullOrEmpty(_onlineDataString)) {
-            TaskManagerData _taskDataObtained = JsonUtility.FromJson<TaskManagerData>(_onlineDataString);
+            Reborn.TaskManaging.TaskManagerData<TaskTypes> _taskDataObtained = JsonUtility.FromJson<Reborn.TaskManaging.TaskManagerData<TaskTypes>>(_onlineDataString);
             OnlineTaskManagerData _onlineTaskManagerData = new OnlineTaskManagerData();
             try {
                 _onlineTaskManagerData.Deserialize(_taskDataObtained);

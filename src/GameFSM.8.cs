@@ -157,7 +157,7 @@ public partial class GameFSM : MonoBehaviour
 				}
 				else
 				{
-					matchSnapshot = MatchsFactory.Instance.GenerateDefaultDevelopmentMatch();
+					matchSnapshot = MatchsFactory.Instance.GenerateDefaultDevelopmentMatch(MatchDifficulties.NORMAL);
 					MatchsFactory.Instance.CompleteSnapshotWithCombatMode(MatchsFactory.Instance.defaultDevelopmentMatch, ref matchSnapshot, _considerRandomCorrectPortalMacroSlotDisabling: false);
 					// The generated default match is kept in exampleMatch. Later test entries with
 					// testMatch set then reuse it.
