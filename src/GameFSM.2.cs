@@ -425,7 +425,7 @@ public partial class GameFSM : MonoBehaviour {
             
             // A cloud save replaces local data only when every online upload id is already known
             // locally and there is exactly one of them.
-            List<string> _localUserInfo = userSaveGame.user.rebornUploadIds.Keys.ToList();
+            List<string> _localUserInfo = userSaveGame.user.RebornCloudGameSaveFileId.Keys.ToList();
             List<string> _onlineUserInfoIds = _onlineUserInfo.RebornCloudGameSaveFileId.Keys.ToList();
 
             bool allIdsAreContained = true;
@@ -522,7 +522,7 @@ public partial class GameFSM : MonoBehaviour {
         }
 
         GSRequestData _gsRequestData = new GSRequestData()
-            .AddString("KEY", userSaveGame.user.rebornUploadIds[userSaveGame.user.lastUploadId])
+            .AddString("KEY", userSaveGame.user.RebornCloudGameSaveFileId[userSaveGame.user.lastUploadId])
             .AddString("USER_ID_COLUMN", UserInfo.NAME)
             .AddString("COMMAND", "LOAD_WITH_KEY")
             .AddString("USER_ID", GFFOnlineManager.Instance.m_CurrentLoggedPlayer.id);
@@ -533,7 +533,7 @@ public partial class GameFSM : MonoBehaviour {
         // A load is accepted only when the returned user id matches the local user. Any other
         // result counts as a failed attempt and is retried.
         if (saveGameManager.LoadedUserInfo.isValid)
-            _idIsCorrect = saveGameManager.LoadedUserInfo.id == userSaveGame.GetUserInfo().id;
+            _idIsCorrect = saveGameManager.LoadedUserInfo.GetUserId(false) == userSaveGame.GetUserInfo().GetUserId(false);
 
         if (_idIsCorrect) {
             if (_onFinished != null)

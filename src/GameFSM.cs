@@ -306,14 +306,15 @@ public partial class GameFSM : MonoBehaviour
 
     public void LoadAll(ConversionMode _mode, bool _ignoreAlreadyLoadedFiles)
     {
-        // Player data is only rebuilt after load when both the save and its user are present. A
-        // missing file leaves userSaveGame null or without a user.
         gameData = LocalSaveGame<GameData>.Load(typeof(GameData).ToString(), _mode, _ignoreAlreadyLoadedFiles);
 
         userSaveGame = LocalSaveGame<UserLocalData>.Load(typeof(UserLocalData).ToString(), _mode, _ignoreAlreadyLoadedFiles);
-        if (userSaveGame == null || userSaveGame.user == null)
+        if (userSaveGame.user == null)
         {
-            return;
+            // A first start has no save file: the player starts as a new user.
+            userSaveGame.SetUserInfo(new UserInfo());
+            userSaveGame.user.ResetForOnline();
+            userSaveGame.user.userID = new ElmeNex.Core.Utils.CryptedData<string>(string.Empty);
         }
 
         userSaveGame.user.OnLoad();

@@ -59,6 +59,23 @@ public class UserInfo
 
     public string gameVersion = null;
 
+    /// <summary>Name of the user's save on the backend.</summary>
+    public static readonly string NAME = "UserInfo";
+
+    /// <summary>Backend keys of the cloud saves uploaded from this user, by upload id.</summary>
+    public Dictionary<string, string> RebornCloudGameSaveFileId = new Dictionary<string, string>();
+
+    public string lastUploadId;
+
+    public int lastSaveGameId;
+
+    public bool doLogIn;
+
+    public bool autoLoginGameCenter;
+
+    /// <summary>False when the user info read from the backend could not be used.</summary>
+    [NonSerialized] public bool isValid = true;
+
     public int seasonIndex = -1;
 
     public int multiplayerAttackSeasonIndex = -1;
