@@ -33,6 +33,51 @@ public class SaveGameManager : MonoBehaviour
 
     #endregion SINGLETON
 
+    #region ONLINE STORAGE
+
+    /// <summary>Set at login when the backend moved this device to another account.</summary>
+    public static bool userSwitched;
+    public static GameSparks.Core.GSData switchUserSummaryInformation;
+
+    /// <summary>What the last ProceedToOnlineSave read: the user info (isValid false when none), the game data and the task data.</summary>
+    public UserInfo LoadedUserInfo { get; private set; }
+    public GameData LoadedGameData { get; private set; }
+    public string LoadedOnlineData { get; private set; }
+
+    private const string ONLINE_SAVE_EVENT = "ONLINE_SAVE";
+
+    /// <summary>
+    /// Runs a command of the backend's save storage (COMMAND LOAD, LOAD_WITH_KEY...) with the
+    /// given attributes, and keeps the user info, game data and task data it returns.
+    /// </summary>
+    public IEnumerator ProceedToOnlineSave(GameSparks.Core.GSRequestData _requestData)
+    {
+        LoadedUserInfo = new UserInfo { isValid = false };
+        LoadedGameData = null;
+        LoadedOnlineData = null;
+
+        bool finished = false;
+        new LogEventRequest().SetEventKey(ONLINE_SAVE_EVENT).SetEventAttribute("DATA", _requestData).Send((response) =>
+        {
+            if (!response.HasErrors && response.ScriptData != null)
+            {
+                string userInfo = response.ScriptData.GetString(UserInfo.NAME);
+                if (!string.IsNullOrEmpty(userInfo))
+                    LoadedUserInfo = GFFSerializator<UserInfo>.Deserialize(userInfo);
+                string gameData = response.ScriptData.GetString(GameData.NAME);
+                if (!string.IsNullOrEmpty(gameData))
+                    LoadedGameData = GFFSerializator<GameData>.Deserialize(gameData);
+                LoadedOnlineData = response.ScriptData.GetString("DATA");
+            }
+            finished = true;
+        });
+
+        while (!finished)
+            yield return null;
+    }
+
+    #endregion ONLINE STORAGE
+
     #region EVENTS
 
     public event SaveGameHandler UploadCompleteHandler;
