@@ -7,7 +7,6 @@ using UnityEngine.SceneManagement;
 
 public partial class GameFSM : MonoBehaviour
 {
-	[Serializable]
 	public partial class MultiplayerCombatHandshakeState : GameFSM.GameState
 	{
 		/// <summary>
@@ -16,7 +15,7 @@ public partial class GameFSM : MonoBehaviour
 		/// TryWithNextCandidate; only a missing saved game or server time is retried, up to
 		/// MAX_RETIRES times.
 		/// </summary>
-		private IEnumerator DownloadEnemyInfo(MatchsFactory.OnlineInfo _enemyCandidate, string _eventId, int _retries, string _idOfMatchResultSummaryIfRevenge = null)
+		private IEnumerator DownloadEnemyInfo(EnemyCandidate _enemyCandidate, string _eventId, int _retries = 0, string _idOfMatchResultSummaryIfRevenge = null)
 		{
 			bool enemyGameDataEnd = false, serverTimeEnd = false, multiplayerEventServerDataEnd = false;
 			UserInfo enemyUserInfo = null;
@@ -34,7 +33,7 @@ public partial class GameFSM : MonoBehaviour
 			// Both a failed download and a success leave the flag set, so enemyUserInfo stays null
 			// on failure and the next check moves on.
 			yield return new WaitWhile(() => !enemyUserInfoEnd);
-			if ((enemyUserInfo != null && enemyUserInfo.IsTakingPartInEvent(leagueEvent.name)))
+			if ((enemyUserInfo != null && enemyUserInfo.IsTakingPartInEvent(multiplayerEvent.name)))
 			{
 				if ((enemyUserInfo != null && enemyUserInfo.compatibilityVersion == GameFSM.userSaveGame.user.compatibilityVersion))
 				{
@@ -100,7 +99,7 @@ public partial class GameFSM : MonoBehaviour
 							{
 								bool everythingInOrder = false;
 
-								MultiplayerEventData enemyMultiplayerEvent = enemyGameData.SearchMultiplayerEvent(leagueEvent.GetName());
+								MultiplayerEventData enemyMultiplayerEvent = enemyGameData.SearchMultiplayerEvent(multiplayerEvent.GetName());
 
 								if (enemyMultiplayerEvent != null)
 								{

@@ -366,5 +366,40 @@ public partial class GameFSM : MonoBehaviour
         private string nextScene;
     }
 
+    public partial class MultiplayerCombatHandshakeState
+    {
+        private static readonly int MAX_RETIRES;
+        private static readonly int MATCHAMKING_NUM_RESULTS;
+
+        /// <summary>When no rival is found, the combat is played against a generated one.</summary>
+        public bool generateDummyMatchIfNoEnemies = true;
+
+        private bool interrupted;
+        private bool firstCandidate;
+        private int newOpponentRequestCounter;
+        private MultiplayerEvent multiplayerEvent;
+        private MatchDifficulties matchDifficulty;
+        private string idOfMatchResultSummaryIfRevenge;
+        private Coroutine downloadCoroutine;
+        private EnemyCandidate nextCandidate;
+        private readonly List<EnemyCandidate> enemiesCandidates = new List<EnemyCandidate>();
+        private readonly List<EnemyCandidate> alreadyDiscartedCandidates = new List<EnemyCandidate>();
+        private int enemiesCandidatesIndex = -1;
+        private int totalCandidatesNumber;
+
+        private partial class EnemyCandidate
+        {
+            public EnemyCandidate(string _userId)
+            {
+                UserId = _userId;
+            }
+
+            public EnemyCandidate(LeaderboardPlayerInfo _playerInfo)
+            {
+                UserId = _playerInfo.userId;
+            }
+        }
+    }
+
     #endregion
 }

@@ -287,6 +287,9 @@ public partial class GameFSM : MonoBehaviour
 			return enemiesCandidates[enemiesCandidatesIndex];
 		}
 
+		// A second DownloadEnemyInfo (rival's team through a backend retriever of another kind) stands
+		// beside the one in GameFSM.9.cs, which reads the rival from GFFOnlineManager; that one is built.
+#if HANDSHAKE_TEAM_RETRIEVER
 		private IEnumerator DownloadEnemyInfo(EnemyCandidate _enemyCandidate, string _eventId, int _retries = 0, string _idOfMatchResultSummaryIfRevenge = null)
 		{	
 			yield return enemiesTeamBackendRetriever.RetrieveEncryptedTeam(_enemyCandidate.UserId);
@@ -328,6 +331,7 @@ public partial class GameFSM : MonoBehaviour
 				StartCombat(_match);
 			}
 		}
+#endif
 
 		private void StartCombat(MatchSnapshot _matchSnapshot)
 		{
