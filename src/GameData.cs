@@ -23,6 +23,14 @@ public class GameData
     public GameProgress progress = new GameProgress();
     public OnlineTaskManagerData taskSaveGame;
 
+    public Dictionary<string, int> resources = new Dictionary<string, int>();
+    public Dictionary<string, ScrambledInt> scrambledData;
+    public Dictionary<string, int> orbs = new Dictionary<string, int>();
+    public Dictionary<string, ScrambledInt> scrambledOrbs;
+
+    /// <summary>Id of the user the data belongs to, set when it is sent as a snapshot.</summary>
+    public string userId;
+
     public string clanName;
     public string bannerBase64;
     public Dictionary<string, int> saveGameStats = new Dictionary<string, int>();
@@ -68,5 +76,39 @@ public class GameData
     public void RemoveBuilding(string _id)
     {
         buildings.Remove(_id);
+    }
+
+    public void SetResources(Dictionary<string, int> _resources)
+    {
+        resources = _resources;
+    }
+
+    public void SetOrbs(Dictionary<string, int> _orbs)
+    {
+        orbs = _orbs;
+    }
+
+    /// <summary>The three fighters with the most power, strongest first.</summary>
+    public List<FighterData> GetBest3Fighters()
+    {
+        return fighters.OrderByDescending(f => f.power).Take(3).ToList();
+    }
+
+    /// <summary>The player's power: the summed power of the best three fighters.</summary>
+    public int GetBestFightersPower(bool _unSafeValue = false)
+    {
+        return GetBest3Fighters().Sum(f => f.power);
+    }
+
+    /// <summary>Adds to the data what a reader of it alone needs: whose it is and the fighters' names.</summary>
+    public void FillExtraData(UserInfo _userInfo)
+    {
+        userId = _userInfo.GetUserId(false);
+        SetFightersName();
+    }
+
+    public string Serialize(Newtonsoft.Json.JsonSerializerSettings _settings)
+    {
+        return GFFSerializator<GameData>.Serialize(this, _settings);
     }
 }

@@ -471,7 +471,7 @@ public partial class GameFSM : MonoBehaviour {
                             }
 
                             bool _onlineCombatSaveGameIsNewer = (_onlineTaskManagerData.lastUpdateDateTime > TaskSaveGame.lastUpdateDateTime);
-                            if (_onlineCombatSaveGameIsNewer && _onlineUserInfo.xp >= userSaveGame.GetUserInfo().xp) {
+                            if (_onlineCombatSaveGameIsNewer && _onlineUserInfo.GetXp() >= userSaveGame.GetUserInfo().GetXp()) {
                                 DebugManager.Log($"### {_onlineTaskManagerData.lastUpdateDateTime}, {TaskSaveGame.lastUpdateDateTime} .. {_onlineUserInfo.xp}, {userSaveGame.GetUserInfo().xp}");
                                 _onlineUserInfoIsNewer = true;
                                 break;

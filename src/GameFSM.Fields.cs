@@ -42,6 +42,8 @@ public partial class GameFSM : MonoBehaviour
     public bool enableTutorial = true;
     public bool enableDebugPanel;
     public bool enableFacebookLogin;
+    /// <summary>A first start needs an online login before the game can be played.</summary>
+    public bool requireOnlineFirstExecution;
     public ConversionMode writeMode = ConversionMode.CompressedAndEncrypted;
     public string gamePWD;
     public string gameVersion;

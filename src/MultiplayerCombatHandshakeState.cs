@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using static FSM;
 using UnityEngine;
 
 public partial class GameFSM : MonoBehaviour

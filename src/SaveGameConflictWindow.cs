@@ -1,8 +1,15 @@
 using System;
 using UnityEngine;
-using RadicalCore;
+using UnityEngine.UI;
 
 public partial class SaveGameConflictWindow : YesNoWindow{
+    public Text localDate;
+    public Text onlineDate;
+    public Text localDevice;
+    public Text onlineDevice;
+    public Text localCityLevel;
+    public Text onlineCityLevel;
+    public YesNoWindow overwriteOnlineWithLocalConfirmation;
 
     /// <summary>
     /// Level labels add one to the stored level, so a stored level of 0 shows as 1.

@@ -1,8 +1,15 @@
 using System;
 using UnityEngine;
-using RadicalCore;
+using UnityEngine.UI;
 
 public partial class SaveGameSocialConflictWindow : YesNoWindow{
+    public Text localDate;
+    public Text onlineDate;
+    public Text localDevice;
+    public Text onlineDevice;
+    public Text localCityLevel;
+    public Text onlineCityLevel;
+    public YesNoWindow overwriteOnlineWithLocalConfirmation;
 
     /// <summary>
     /// Same layout as the cloud conflict dialog, but the choice sides are reversed.

@@ -665,7 +665,7 @@ private set
         }
         // Division is read only from the CryptedData field, never from divisionV2.
         int currentDivision = GetDivision();
-        if (currentDivision == _leagueEvent.GetMaxDivisions() && seasonIndex != -1)
+        if (currentDivision == _leagueEvent.GetMaxDivisions(false) && seasonIndex != -1)
         {
             // Fame above the league clamp moves into prestige. For example, with a clamp of 1000,
             // fame 1500 and prestige 200, the excess is 500, so fame becomes 1000 and prestige
