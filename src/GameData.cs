@@ -31,6 +31,11 @@ public class GameData
     /// <summary>Id of the user the data belongs to, set when it is sent as a snapshot.</summary>
     public string userId;
 
+    public List<MultiplayerEventData> multiplayerEvents = new List<MultiplayerEventData>();
+    public Dictionary<string, LiveEventData> liveEvents = new Dictionary<string, LiveEventData>();
+    /// <summary>When each rival was last fought, by event and rival id.</summary>
+    public Dictionary<string, Dictionary<string, DateTime>> lastFights = new Dictionary<string, Dictionary<string, DateTime>>();
+
     public string clanName;
     public string bannerBase64;
     public Dictionary<string, int> saveGameStats = new Dictionary<string, int>();
@@ -110,5 +115,74 @@ public class GameData
     public string Serialize(Newtonsoft.Json.JsonSerializerSettings _settings)
     {
         return GFFSerializator<GameData>.Serialize(this, _settings);
+    }
+
+    public MultiplayerEventData SearchMultiplayerEvent(string _eventId)
+    {
+        return multiplayerEvents.Find(e => e.eventId == _eventId);
+    }
+
+    public void UpdateOrCreateMultiplayerEvent(MultiplayerEventData _eventData)
+    {
+        multiplayerEvents.RemoveAll(e => e.eventId == _eventData.eventId);
+        multiplayerEvents.Add(_eventData);
+    }
+
+    public LiveEventData GetLiveEventData(string _eventId)
+    {
+        LiveEventData data;
+        return liveEvents.TryGetValue(_eventId, out data) ? data : null;
+    }
+
+    public bool IsJoinedToSinglePlayerEvent(string _eventId)
+    {
+        LiveEventData data = GetLiveEventData(_eventId);
+        return data != null && data.joined;
+    }
+
+    public void JoinToSinglePlayerEvent(SerializableLiveEvent _event)
+    {
+        string id = _event.GetEventDataID();
+        LiveEventData data = GetLiveEventData(id);
+        if (data == null)
+        {
+            data = new LiveEventData { eventId = id };
+            liveEvents[id] = data;
+        }
+        data.joined = true;
+    }
+
+    public void AddPlayerToLastFightList(string _eventId, string _userId, DateTime _date)
+    {
+        Dictionary<string, DateTime> fights;
+        if (!lastFights.TryGetValue(_eventId, out fights))
+        {
+            fights = new Dictionary<string, DateTime>();
+            lastFights[_eventId] = fights;
+        }
+        fights[_userId] = _date;
+    }
+
+    /// <summary>Time since the rival was last fought in the event; MaxValue when never.</summary>
+    public TimeSpan CheckLastFight(string _eventId, string _userId, DateTime _now)
+    {
+        Dictionary<string, DateTime> fights;
+        DateTime date;
+        if (lastFights.TryGetValue(_eventId, out fights) && fights.TryGetValue(_userId, out date))
+            return _now - date;
+        return TimeSpan.MaxValue;
+    }
+
+    /// <summary>Forgets the fights of the event older than the given seconds.</summary>
+    public void ClearLastFights(string _eventId, float _seconds, DateTime _now)
+    {
+        Dictionary<string, DateTime> fights;
+        if (!lastFights.TryGetValue(_eventId, out fights))
+            return;
+        foreach (string userId in fights.Keys.ToList())
+        {
+            if ((_now - fights[userId]).TotalSeconds >= _seconds)
+                fights.Remove(userId);
+        }
     }
 }

@@ -262,6 +262,41 @@ public partial class GameFSM : MonoBehaviour
 
     #endregion
 
+    #region Location
+
+    private const double EARTH_RADIUS_METERS = 6371000d;
+
+    /// <summary>Asks the device for its position: (latitude, longitude), or false when it gives none.</summary>
+    private IEnumerator GetGeoPlayerPosition(Action<bool, Vector2> _callback)
+    {
+        if (!Input.location.isEnabledByUser)
+        {
+            _callback(false, Vector2.zero);
+            yield break;
+        }
+
+        Input.location.Start();
+        while (Input.location.status == LocationServiceStatus.Initializing)
+            yield return null;
+
+        bool running = Input.location.status == LocationServiceStatus.Running;
+        Vector2 position = running ? new Vector2(Input.location.lastData.latitude, Input.location.lastData.longitude) : Vector2.zero;
+        Input.location.Stop();
+        _callback(running, position);
+    }
+
+    /// <summary>Whether two (latitude, longitude) points lie within the radius, in metres, of each other.</summary>
+    public bool CheckIfPositionInsideARadius(Vector2 _center, Vector2 _position, int _radius)
+    {
+        double lat1 = _center.x * Math.PI / 180d, lat2 = _position.x * Math.PI / 180d;
+        double dLat = lat2 - lat1, dLon = (_position.y - _center.y) * Math.PI / 180d;
+        double a = Math.Sin(dLat / 2) * Math.Sin(dLat / 2) + Math.Cos(lat1) * Math.Cos(lat2) * Math.Sin(dLon / 2) * Math.Sin(dLon / 2);
+        double distance = 2 * EARTH_RADIUS_METERS * Math.Asin(Math.Min(1d, Math.Sqrt(a)));
+        return distance <= _radius;
+    }
+
+    #endregion
+
     public static string GetCompleteAndUniquePath(string _fileName)
     {
         return string.Format("{0}/CSV{1}.csv", Application.persistentDataPath, _fileName);
