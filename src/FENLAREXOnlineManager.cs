@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public partial class FENLAREXOnlineManager : MonoBehaviour
+public partial class GFFOnlineManager : MonoBehaviour
 {
     bool initialized = false;
 
@@ -122,7 +122,7 @@ public partial class FENLAREXOnlineManager : MonoBehaviour
         }
     }
 
-    public static FENLAREXOnlineManager Instance
+    public static GFFOnlineManager Instance
     {
         get
         {
@@ -253,13 +253,13 @@ public partial class FENLAREXOnlineManager : MonoBehaviour
 
     #region EVENTS
 
-    public static event InternetConnectionFound OnInternetConnectionFound;
+    public static event InternetConnectionChecker.InternetConnectionFound OnInternetConnectionFound;
 
-    public static event InternetConnectionLost OnInternetConnectionLost;
+    public static event InternetConnectionChecker.InternetConnectionLost OnInternetConnectionLost;
 
-    public static event AuthenticatedHandler OnAuthenticated;
+    public static event GameSparksManager.Authenticated OnAuthenticated;
 
-    public static event AvailableHandler OnAvailable;
+    public static event GameSparksManager.AvailableHandler OnAvailable;
 
     public LoginTypeEnum LoginType
     {
@@ -615,7 +615,7 @@ public partial class FENLAREXOnlineManager : MonoBehaviour
     /// </summary>
     public void Logout()
     {
-        FENLAREXOnlineManager.Instance.SocialDisconnect(delegate (bool obj)
+        GFFOnlineManager.Instance.SocialDisconnect(delegate (bool obj)
         {
             loginType = LoginTypeEnum.None;
             GameFSM.Instance.DisconnectFromFacebook(false);
@@ -1428,7 +1428,7 @@ public partial class FENLAREXOnlineManager : MonoBehaviour
             {
                 bool deserializationFailed = false;
 
-                _deserializedData = FENLAREXSerializator<T>.TryToDeserialize(_data, out deserializationFailed, _conversionMode);
+                _deserializedData = GFFSerializator<T>.TryToDeserialize(_data, out deserializationFailed, _conversionMode);
 
                 if (deserializationFailed)
                 {

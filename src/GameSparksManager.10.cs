@@ -91,9 +91,6 @@ public partial class GameSparksManager : MonoBehaviour
 			}
 		});
 	}
-	private void Awake()
-	{
-	}
 	private void Start()
 	{
 	}

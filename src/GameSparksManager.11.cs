@@ -160,9 +160,9 @@ public partial class GameSparksManager : MonoBehaviour
 								}
 							}
 						}
-						if (flag3 && ClanChatNotifier.unseenChatCallback != null)
+						if (flag3 && unseenChatCallback != null)
 						{
-							ClanChatNotifier.unseenChatCallback.Invoke();
+							unseenChatCallback.Invoke();
 						}
 						// The chat button flag is set even when it is false, which clears an
 						// earlier unseen state.

@@ -10,7 +10,7 @@ using UnityEngine.Networking;
 /// Every method is static and fire-and-forget. Callbacks run when the GameSparks response arrives
 /// and are skipped when null.
 /// </summary>
-public class GameSparksManager : MonoBehaviour
+public partial class GameSparksManager : MonoBehaviour
 {
     public delegate void NewGSAPICallback(bool isSuccess);
     public delegate void GetServerConfigVersionCallback(int version, bool isSuccess);

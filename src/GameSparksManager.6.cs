@@ -11,7 +11,7 @@ using UnityEngine;
 /// Thin client wrapper over hosted log events; every callback runs once, when the matching response
 /// arrives.
 /// </summary>
-public class GameSparksManager : MonoBehaviour
+public partial class GameSparksManager : MonoBehaviour
 {
     public static DateTime EpochToDateTime(long timeInEpoch)
     {
@@ -20,13 +20,6 @@ public class GameSparksManager : MonoBehaviour
         DateTime start = new DateTime(1970, 1, 1);
         start = start.AddMilliseconds(timeInEpoch);
         return start;
-    }
-
-    public static TimeSpan MSToTimeSpan(int timeInMilliSeconds)
-    {
-        // An int caps this at about 24.8 days; negative values give a negative span.
-        TimeSpan result = new TimeSpan(0, 0, 0, 0, timeInMilliSeconds);
-        return result;
     }
 
  /// <summary>

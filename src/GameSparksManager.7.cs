@@ -23,21 +23,6 @@ public partial class GameSparksManager : MonoBehaviour
     
     public GameData liveData;
     
-    /// <summary>
-    /// Keeps one instance across scene loads; any later copy destroys its own GameObject so
-    /// Instance always points at the first one.
-    /// </summary>
-    private void Awake()
-    {
-        if (_instance != null)
-        {
-            Destroy(gameObject);
-            return;
-        }
-        _instance = this;
-        DontDestroyOnLoad(gameObject);
-    }
-
     public void GameSparksSignUp(string username, string pass, Action<RegistrationResponse> OnAddAccountComplete)
     {
         new RegistrationRequest()
@@ -292,33 +277,6 @@ public partial class GameSparksManager : MonoBehaviour
         });
     }
     
-    IEnumerator DoUploadTextFile(byte[] fileData, string fileType, string uploadUrl, string filename)
-    {
-        var form = new WWWForm();
-        // The binary save is posted as the "file" field with the given name and content type.
-        form.AddField("somefield", "somedata");
-        form.AddBinaryData("file", fileData, filename, fileType);
-        var www = new WWW(uploadUrl, form);
-        yield return www;
-    }
     
-    
-    protected IEnumerator DoFileDownload(GetUploadedResponse response, Action<GetUploadedResponse,byte[]> _OnFinishedDownload)
-    {
-        // Errors are reported with null bytes so callers can always check the byte array.
-        if(response.HasErrors){
-            if(_OnFinishedDownload != null)
-                _OnFinishedDownload(response, null);
-            yield return null;
-            yield break;
-        }
-        WWW downloaded = new WWW(response.Url);
-        yield return downloaded;
-        
-        // The callback runs only when the request has finished; its bytes are passed without
-        // checking the download's error state.
-        if(downloaded.isDone && _OnFinishedDownload != null)
-            _OnFinishedDownload(response,downloaded.bytes);
-    }
 }
 #pragma warning restore 618

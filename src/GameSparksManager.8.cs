@@ -7,44 +7,6 @@ using UnityEngine;
 
 public partial class GameSparksManager : MonoBehaviour
 {
-	/// <summary>
-	/// The manager keeps only one live instance of itself and of the two GS managers across scene
-	/// loads. If either GS manager is missing, this object removes itself instead.
-	/// </summary>
-	private void Awake()
-	{
-		bool flag = !GSProfilePictureManager.Instance || !GSEventManager.Instance;
-		if (flag)
-		{
-			UnityEngine.Object.Destroy(base.gameObject);
-		}
-		else
-		{
-			// Whatever instance does not match this object is destroyed before this one takes over
-			// as the singleton.
-			bool flag2 = GSProfilePictureManager.Instance != this;
-			if (flag2)
-			{
-				UnityEngine.Object.Destroy(GSProfilePictureManager.Instance.gameObject);
-			}
-			bool flag3 = GSEventManager.Instance != this;
-			if (flag3)
-			{
-				UnityEngine.Object.Destroy(GSEventManager.Instance.gameObject);
-			}
-			bool flag4 = GameSparksManager.Instance != this;
-			if (flag4)
-			{
-				UnityEngine.Object.Destroy(GameSparksManager.Instance.gameObject);
-			}
-			// Instance is set before the DontDestroyOnLoad calls, so the surviving objects all
-			// refer to this manager.
-			GameSparksManager.Instance = this;
-			UnityEngine.Object.DontDestroyOnLoad(GSProfilePictureManager.Instance.gameObject);
-			UnityEngine.Object.DontDestroyOnLoad(GSEventManager.Instance.gameObject);
-			UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
-		}
-	}
 
 	public void TestCRMEvent(string playerId, Action<LogEventResponse> _OnCompleted)
 	{
@@ -56,10 +18,6 @@ public partial class GameSparksManager : MonoBehaviour
 				_OnCompleted(response);
 			}
 		});
-	}
-
-	private void Start()
-	{
 	}
 
 	public void ChangeUsername(Action<bool> callback, string userInputName)
@@ -342,61 +300,6 @@ public partial class GameSparksManager : MonoBehaviour
 		});
 	}
 
-	public void GetCollection<T>(string collectionName, Action<LogEventResponse, T[]> _OnComplete) where T : CollectionEntry, new()
-	{
-		new LogEventRequest().SetEventKey("COLLECTIONGET").SetEventAttribute("COLLECTIONNAME", collectionName).Send(delegate(LogEventResponse _response)
-		{
-			T[] responseData = null;
-			bool hasErrors = _response.HasErrors;
-			if (hasErrors)
-			{
-				if (_OnComplete != null)
-				{
-					_OnComplete(_response, responseData);
-				}
-			}
-			else
-			{
-				// On error the array stays null, never empty, so callers must check the response
-				// before using the data.
-				responseData = this.GetCollectionsEntriesFromResponse<T>(_response);
-				bool flag = _OnComplete != null;
-				if (flag)
-				{
-					_OnComplete(_response, responseData);
-				}
-			}
-		});
-	}
-
-	public void GetCollectionEntry<T>(string collectionName, string entryId, Action<LogEventResponse, T> _OnComplete) where T : CollectionEntry, new()
-	{
-		new LogEventRequest().SetEventKey("COLLECTIONENTRYGET").SetEventAttribute("COLLECTIONNAME", collectionName).SetEventAttribute("baseID", entryId).Send(delegate(LogEventResponse _response)
-		{
-			T responseData = default(T);
-			bool hasErrors = _response.HasErrors;
-			if (hasErrors)
-			{
-				if (_OnComplete != null)
-				{
-					_OnComplete(_response, responseData);
-				}
-			}
-			else
-			{
-				// The entry is taken from the "result" block of ScriptData. On error the callback
-				// gets default(T), which is null for a class T.
-				GSData gsdata = _response.ScriptData.GetGSData("result");
-				responseData = this.GetCollectionsEntryFromResponse<T>(gsdata);
-				bool flag = _OnComplete != null;
-				if (flag)
-				{
-					_OnComplete(_response, responseData);
-				}
-			}
-		});
-	}
-
 	public void GetCollectionEntryAndUpdate<T>(string collectionName, string entryId, Action<LogEventResponse, T> _OnComplete) where T : CollectionEntry, new()
 	{
 		new LogEventRequest().SetEventKey("COLLECTIONENTRYWRITEONCE").SetEventAttribute("COLLECTIONNAME", collectionName).SetEventAttribute("baseID", entryId).Send(delegate(LogEventResponse _response)
@@ -460,34 +363,4 @@ public partial class GameSparksManager : MonoBehaviour
 		});
 	}
 
-	private BanInfo ParseBanInfo(GSData data)
-	{
-		string dateBan = null;
-		string description = null;
-		bool flag = data != null;
-		if (flag)
-		{
-			dateBan = data.GetString("time");
-			description = data.GetString("descriptionText");
-		}
-		// DateTime.Parse is called even when data is null or has no "time", so dateBan can be null
-		// here and Parse then throws instead of returning a BanInfo.
-		TimeSpan timeSpan = DateTime.Parse(dateBan) - DateTime.UtcNow;
-		// The remaining time is split into whole days, then leftover hours, then leftover minutes.
-		// Example: 2.75 days gives 2 Days, 18 Hours, 0 Minutes.
-		double num = Math.Floor(timeSpan.TotalDays);
-		// Whole days are subtracted first so the hours part stays within 0 to 23 for a future ban
-		// time.
-		double num2 = timeSpan.TotalHours - num * 24.0;
-		num2 = Math.Floor(num2);
-		double num3 = timeSpan.TotalMinutes - num * 24.0 * 60.0 - num2 * 60.0;
-		num3 = Math.Floor(num3);
-		return new BanInfo
-		{
-			bannedUntil = string.Concat(num, " Days ",num2, " Hours ", num3, " Minutes"),
-			descriptionText = description
-		};
-	}
-
-	public static GameSparksManager Instance;
 }

@@ -11,7 +11,7 @@ using Facebook.Unity;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
 
-public class GameSparksManager : MonoBehaviour
+public partial class GameSparksManager : MonoBehaviour
 {
 
 #region Messages & Inbox

@@ -37,6 +37,14 @@ public partial class GameSparksManager : MonoBehaviour
     /// </summary>
     public void Awake()
     {
+        if (_instance != null)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        _instance = this;
+        DontDestroyOnLoad(gameObject);
+
         Dictionary<string, object> dic;
         GSData gsdata;
 
@@ -56,6 +64,7 @@ public partial class GameSparksManager : MonoBehaviour
         uploadCompleteErrorMessage = new UploadCompleteMessage(gsdata);
         getUploadErrorResponse = new GetUploadedResponse(gsdata);
         logEventErrorResponse = new LogEventResponse(gsdata);
+        getPropertyErrorResponse = new GetPropertyResponse(gsdata);
         // An empty payload gives a LogEventResponse with no error entry.
         logEventOkResponse = new LogEventResponse(new GSData());
 

@@ -69,7 +69,7 @@ public partial class OnlineMessageAbstract : MonoBehaviour
 		if (!onlineMessage.seen)
 		{
 			onlineMessage.seen = true;
-			FENLAREXOnlineManager.Instance.MarkMessageAsRead(onlineMessage.id, null);
+			GFFOnlineManager.Instance.MarkMessageAsRead(onlineMessage.id, null);
 		}
 		// Only auto-consume messages are consumed on open, and only once; the flag is set before
 		// the server call.
@@ -78,7 +78,7 @@ public partial class OnlineMessageAbstract : MonoBehaviour
 			return;
 		}
 		onlineMessage.actionPerformed = true;
-		FENLAREXOnlineManager.Instance.ConsumeMessage(onlineMessage.id, null);
+		GFFOnlineManager.Instance.ConsumeMessage(onlineMessage.id, null);
 	}
 
 	public virtual void HideMessage()

@@ -9,7 +9,7 @@ public partial class OnlineMessageClan : OnlineMessageAbstract
 		base.Initialize(_onlineMessage);
 		// The body is read with no type-name handling, so it can only produce an
 		// OnlineMessageClanAction.
-		OnlineMessageClanAction onlineMessageClanAction = FENLAREXSerializator<OnlineMessageClanAction>.Deserialize(onlineMessage.body, TypeNameHandling.None);
+		OnlineMessageClanAction onlineMessageClanAction = GFFSerializator<OnlineMessageClanAction>.Deserialize(onlineMessage.body, TypeNameHandling.None);
 		titleLabel.text = RebornLocalization.Get(CLAN_ONLINE_MESSAGE_TITLE);
 		titleLabel.ArabicFix();
 		sourceLabel.text = RebornLocalization.Get(CLAN_ONLINE_MESSAGE_SOURCE);
