@@ -7,17 +7,6 @@ using GameSparks.RT;
 
 namespace GameSparks.Api.Responses{
 	/// <summary>
-	/// Entry type for the deathmatch board; it adds no fields of its own and exists so the typed
-	/// lists carry a board-specific element type.
-	/// </summary>
-	public class _LeaderboardEntry_DEATHMATCH : LeaderboardDataResponse._LeaderboardData
-	{
-		public _LeaderboardEntry_DEATHMATCH (GSData data) : base(data)
-		{
-		}
-	}
-	
-	/// <summary>
 	/// Typed response for a ranked page; the Data, First and Last lists map to the "data", "first"
 	/// and "last" keys of the raw response.
 	/// </summary>
@@ -420,66 +409,6 @@ namespace GameSparks.Api.Requests {
 	}
 }
 
-namespace GameSparks.Api.Responses {
-	/// <summary>
-	/// Entry type for the general ranking board; like the deathmatch entry it only narrows the
-	/// element type and adds no fields.
-	/// </summary>
-	public class _LeaderboardEntry_GENERAL_RANKING_LB : LeaderboardDataResponse._LeaderboardData {
-		public _LeaderboardEntry_GENERAL_RANKING_LB(GSData data) : base(data) {
-		}
-	}
-	public class LeaderboardDataResponse_GENERAL_RANKING_LB : LeaderboardDataResponse {
-		public LeaderboardDataResponse_GENERAL_RANKING_LB(GSData data) : base(data) {
-		}
-		public GSEnumerable<_LeaderboardEntry_GENERAL_RANKING_LB> Data_GENERAL_RANKING_LB {
-			get {
-				return new GSEnumerable<_LeaderboardEntry_GENERAL_RANKING_LB>(response.GetObjectList("data"), (data) => {
-					return new _LeaderboardEntry_GENERAL_RANKING_LB(data);
-				});
-			}
-		}
-		public GSEnumerable<_LeaderboardEntry_GENERAL_RANKING_LB> First_GENERAL_RANKING_LB {
-			get {
-				return new GSEnumerable<_LeaderboardEntry_GENERAL_RANKING_LB>(response.GetObjectList("first"), (data) => {
-					return new _LeaderboardEntry_GENERAL_RANKING_LB(data);
-				});
-			}
-		}
-		public GSEnumerable<_LeaderboardEntry_GENERAL_RANKING_LB> Last_GENERAL_RANKING_LB {
-			get {
-				return new GSEnumerable<_LeaderboardEntry_GENERAL_RANKING_LB>(response.GetObjectList("last"), (data) => {
-					return new _LeaderboardEntry_GENERAL_RANKING_LB(data);
-				});
-			}
-		}
-	}
-	public class AroundMeLeaderboardResponse_GENERAL_RANKING_LB : AroundMeLeaderboardResponse {
-		public AroundMeLeaderboardResponse_GENERAL_RANKING_LB(GSData data) : base(data) {
-		}
-		public GSEnumerable<_LeaderboardEntry_GENERAL_RANKING_LB> Data_GENERAL_RANKING_LB {
-			get {
-				return new GSEnumerable<_LeaderboardEntry_GENERAL_RANKING_LB>(response.GetObjectList("data"), (data) => {
-					return new _LeaderboardEntry_GENERAL_RANKING_LB(data);
-				});
-			}
-		}
-		public GSEnumerable<_LeaderboardEntry_GENERAL_RANKING_LB> First_GENERAL_RANKING_LB {
-			get {
-				return new GSEnumerable<_LeaderboardEntry_GENERAL_RANKING_LB>(response.GetObjectList("first"), (data) => {
-					return new _LeaderboardEntry_GENERAL_RANKING_LB(data);
-				});
-			}
-		}
-		public GSEnumerable<_LeaderboardEntry_GENERAL_RANKING_LB> Last_GENERAL_RANKING_LB {
-			get {
-				return new GSEnumerable<_LeaderboardEntry_GENERAL_RANKING_LB>(response.GetObjectList("last"), (data) => {
-					return new _LeaderboardEntry_GENERAL_RANKING_LB(data);
-				});
-			}
-		}
-	}
-}
 namespace GameSparks.Api.Requests {
 	/// <summary>
 	/// Request for a page of the general ranking board.
