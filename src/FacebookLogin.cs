@@ -63,6 +63,11 @@ public partial class FacebookLogin : MonoBehaviour
             foreach (string perm in aToken.Permissions)
             {
             }
+
+            if (OnFacebookSignIn != null)
+            {
+                OnFacebookSignIn();
+            }
         }
     }
 }

@@ -562,22 +562,13 @@ public partial class GameSparksManager : MonoBehaviour
 		// hasEnded is known when the response is handled.
 		CheckSeasonEnd(hasEnded =>
 		{
-			new LogEventRequest_CLAN_WARS_ATTACK_RESULT()
+			new LogEventRequest_CLAN_WARS_POST_ATTACK_RESULT()
 				.Set_teamId(teamId)
-				.Set_heat(points)
-				.Set_barracksSuccess(0L)
+				.Set_points(points)
 				.Set_arenaIndex(arenaIndex)
-				.Set_chestType(0L)
-				.Set_boosts0(0L)
-				.Set_boosts1(0L)
 				.Set_reward1(reward1)
 				.Set_reward2(reward2)
 				.Set_reward3(reward3)
-				.Set_reqaward1(0L)
-				.Set_reqaward2(0L)
-				.Set_reqaward3(0L)
-				.Set_specialTroops1(0L)
-				.Set_specialTroops2(0L)
 				.Send(response =>
 				{
 				// These defaults are returned when the request fails or the data is absent: three

@@ -111,6 +111,7 @@ public partial class GameSparksManager : MonoBehaviour
         ScriptMessage_ONLINE_MESSAGE_NO_PUSH.Listener = RecievedOnlineMessage;
         ScriptMessage_MATCH_FINISHED.Listener = RecievedOnlineMessage;
         ScriptMessage_CLAN_WAR_EVENT.Listener = RecievedClanWarEvent;
+        ScriptMessage_ORBS_DONATED.Listener = RecievedOrbsListener;
     }
 
     /// <summary>
@@ -137,6 +138,7 @@ public partial class GameSparksManager : MonoBehaviour
         ScriptMessage_ONLINE_MESSAGE_NO_PUSH.Listener -= RecievedOnlineMessage;
         ScriptMessage_MATCH_FINISHED.Listener -= RecievedOnlineMessage;
         ScriptMessage_CLAN_WAR_EVENT.Listener -= RecievedClanWarEvent;
+        ScriptMessage_ORBS_DONATED.Listener -= RecievedOrbsListener;
     }
 
     public bool IsAvailable { get { return GS.Available; } }

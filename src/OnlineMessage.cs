@@ -9,10 +9,7 @@ using GameSparks.Api.Responses;
 using GameSparks.Api.Requests;
 using Reborn;
 using UnityEngine.Events;
-using Core.Extensions;
 using Cysharp.Threading.Tasks;
-using Reborn.Characters;
-using Reborn.Inventory;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

@@ -690,6 +690,8 @@ public partial class TestUsers : DraggableGUI
 		}
 	}
 
+	private delegate IEnumerator StepMethod(int i);
+
 	private void StartIterator(StepMethod stepMethod)
 	{
 		// Only one batch runs at a time; starting another stops the current one where it is.

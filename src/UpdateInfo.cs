@@ -3,7 +3,6 @@ using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Core.Extensions;
 
 [Serializable]
 public class UpdateInfo
