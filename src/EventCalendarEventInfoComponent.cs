@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Fabric;
 using System;
 using System.Collections;
 using UnityEngine.EventSystems;

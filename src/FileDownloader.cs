@@ -5,7 +5,7 @@ using UnityEngine.Networking;
 using System.IO;
 using System;
 
-public abstract class FileDownloader<T,E> : ServerReacher
+public abstract partial class FileDownloader<T,E> : ServerReacher
 where E : FileBundle
 {
     

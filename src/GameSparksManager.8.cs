@@ -226,11 +226,11 @@ public partial class GameSparksManager : MonoBehaviour
 		});
 	}
 
-	public void UpdateCheck(Action<GameFSM.UpdateInfo, LogEventResponse> _OnComplete)
+	public void UpdateCheck(Action<UpdateInfo, LogEventResponse> _OnComplete)
 	{
 		new LogEventRequest().SetEventKey("UpdateVersion").Send(delegate(LogEventResponse response)
 		{
-			GameFSM.UpdateInfo updateInfo = new GameFSM.UpdateInfo();
+			UpdateInfo updateInfo = new UpdateInfo();
 			bool hasErrors = response.HasErrors;
 			if (hasErrors)
 			{

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Jalvidor;
 using DG.Tweening;
 
 public partial class MaintenanceV2 : MonoBehaviour {

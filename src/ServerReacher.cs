@@ -7,6 +7,8 @@ public partial class ServerReacher : MonoBehaviour
 {
     public static bool serverReachable = true;
 
+    protected bool pingDone;
+
     /// <summary>
     /// Waits only until the request finishes; the timeout argument is not applied here.
     /// </summary>
