@@ -7,11 +7,11 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 {
     #region Events
 
-    public delegate void MovementEnded(AbstractFighter _owner, int _step);
+    public delegate void MovementEnded(bool _thereAreEnemiesInRange, AbstractFighter _who);
 
     public event MovementEnded OnMovementEnded;
 
-    public delegate void OnMovementStarted(AbstractFighter _owner, int _step);
+    public delegate void OnMovementStarted(ActionController _movementAction);
 
     public event OnMovementStarted MovementStarted;
     #endregion Events
@@ -116,8 +116,8 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
             killedFighter = _who.GetComponent<AbstractFighter>();
         // Kill listeners run before the state change, so they see the fighter before it enters the
         // death state.
-        if (_OnKill != null)
-            _OnKill(this);
+        if (OnKilled != null)
+            OnKilled(this);
         Fsm.ChangeState(deathState, new Hashtable { { "who", killedFighter } });
     }
     #endregion OnKill
@@ -175,8 +175,8 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
         {
             return;
         }
-        if (_OnPointerDown != null)
-            _OnPointerDown(this);
+        if (OnClickedDown != null)
+            OnClickedDown(this);
     }
 
     public void OnPointerUpDelegate(UnityEngine.EventSystems.PointerEventData data)
@@ -193,8 +193,8 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
         {
             return;
         }
-        if (_OnPointerUp != null)
-            _OnPointerUp(this);
+        if (OnClickedUp != null)
+            OnClickedUp(this);
     }
     #endregion Click
     #endregion Inputs
@@ -233,8 +233,8 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
         // The index is the new list count, so it starts at 1 for the first controller of a type.
         controllerIndex = conditionControllers[key].Count;
         SetDamageConditionCounters(key, controllerIndex);
-        if (OnConditionControllerRegistered != null)
-            OnConditionControllerRegistered(_conditionController, controllerIndex);
+        if (OnConditionAdded != null)
+            OnConditionAdded(_conditionController, controllerIndex);
     }
 
     public Dictionary<DamageTypes, List<ConditionController>> GetAllDamageConditionControllers()

@@ -7,7 +7,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.Serialization;
 using Settworks.Hexagons;
 using GameSparks.Api.Responses;
-using DataRequests;
 
 public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 {
@@ -49,9 +48,9 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
                 }
             }
 
-            if (OnConditionControllerRemoved != null)
+            if (OnConditionRemoved != null)
             {
-                OnConditionControllerRemoved(_conditionController, newQuantity);
+                OnConditionRemoved(_conditionController, newQuantity);
             }
         }
     }

@@ -21,8 +21,8 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
         if (_attacker != null && !MyLifeModule.invulnerable && _totalDamage != 0f)
             MyCombatStatistics.attacksFromFightersReceived++;
 
-        if (receivedAttackDataEvent != null)
-            receivedAttackDataEvent(_attacker, _type, _totalDamage);
+        if (OnAttackReceived != null)
+            OnAttackReceived(_attacker, _type, _totalDamage);
 
         // CUANDO EL TARGET ES UN BANNER
         if (IsBanner)
@@ -114,8 +114,8 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
                         if (!condition.targetIsExecuter)
                         {
                             // Noti damage condition when it's taken
-                            if (damageConditionTakenDataEvent != null)
-                                damageConditionTakenDataEvent(condition, success);
+                            if (OnConditionMiss != null)
+                                OnConditionMiss(condition, success);
                         }
                     }
 
@@ -135,8 +135,8 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
         {
             if (!conditionApplied)
             {
-                if (receivedAttackWasInterruptedEvent != null)
-                    receivedAttackWasInterruptedEvent();
+                if (OnAttackAbsorved != null)
+                    OnAttackAbsorved();
 
                 Fx.OnHitBlocked(true);
             }
@@ -194,8 +194,8 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 
         if (DodgeTrap)
         {
-            if (trapReceivedAndEvadedEvent != null)
-                trapReceivedAndEvadedEvent();
+            if (TrapDodged != null)
+                TrapDodged();
 
             // Stay and skill trap cells play no evade animation when dodged; every other trap cell
             // plays the trap hit.

@@ -24,7 +24,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
             // Idle keeps the fighter pinned to its fixed grid position while no step is running.
             myOwner.ToggleSnapToDesiredPosition(true, myOwner.desiredFixedPosition);
 
-            if (myOwner.__onFightingStateEntered != null) myOwner.__onFightingStateEntered.Invoke(myOwner, null);
+            if (myOwner.OnReadyToStartStep != null) myOwner.OnReadyToStartStep.Invoke(myOwner, null);
 
             if (!myOwner.IsPlayer)
             {

@@ -130,8 +130,8 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
                         WhatToDoWhenPathEnds(false, false, MovingActionController.Interrupted);
                     });
                 }
-                if (MovingActionController != null && myOwner.OnStartMovingEvent != null)
-                    myOwner.OnStartMovingEvent(MovingActionController);
+                if (MovingActionController != null && myOwner.MovementStarted != null)
+                    myOwner.MovementStarted(MovingActionController);
             }
 
            
@@ -180,9 +180,9 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
             {
                 if (!myOwner.IsMyTurn())
                     ChangeState(myOwner.idleState);
-                if (myOwner.OnEndMovingEvent != null)
+                if (myOwner.OnMovementEnded != null)
                 {
-                    myOwner.OnEndMovingEvent(false, myOwner);
+                    myOwner.OnMovementEnded(false, myOwner);
                 }
             }
             else
@@ -199,11 +199,11 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
                 {
                     myOwner.EndStep();
                 }
-                if (myOwner.OnEndMovingEvent != null)
+                if (myOwner.OnMovementEnded != null)
                 {
                     // The event flag tells whether a fight was possible. It is raised after the
                     // state change, so listeners see the new state.
-                    myOwner.OnEndMovingEvent(hasAP && (enemiesInRange.Length > 0), myOwner);
+                    myOwner.OnMovementEnded(hasAP && (enemiesInRange.Length > 0), myOwner);
                 }
             }
         }
@@ -506,8 +506,8 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
                 int successes = RollDiceForSucceses(myOwner, target, attackType);
                 AbstractFighter.AttackResult attackResult = GenerateAttackResult(myOwner, target, successes, attackType);
                 // The offending event may replace each result before it is stored.
-                if (myOwner.OnOffendigEvent != null)
-                    attackResult = myOwner.OnOffendigEvent(attackResult);
+                if (myOwner.OnAttack != null)
+                    attackResult = myOwner.OnAttack(attackResult);
                 attacksResults[i] = attackResult;
             }
             // Attacks are played only if the fighter is still fighting once the rotation ends.

@@ -399,9 +399,9 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
             else
                 symmetricalProcked = -procked + 5 - 1;
 
-            if (myOwner.onEvaluatingSucceses != null)
+            if (myOwner.OnSuccesesCalculated != null)
             {
-                succeses = myOwner.onEvaluatingSucceses(symmetricalProcked, _attacked);
+                succeses = myOwner.OnSuccesesCalculated(symmetricalProcked, _attacked);
             }
             else
                 succeses = symmetricalProcked;

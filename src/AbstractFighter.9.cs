@@ -69,8 +69,8 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
             for (int i = 0; i < _attackResults.Length; i++)
             {
                 AttackResult atRes = _attackResults[i];
-                if (atRes.attacker.OnAttackResultReceived != null)
-                    atRes = atRes.attacker.OnAttackResultReceived(atRes);
+                if (atRes.attacker.OnPreAttack != null)
+                    atRes = atRes.attacker.OnPreAttack(atRes);
             }
             // These counts come from the results before any of them are processed. countersCopy is
             // the target for the counter wait further down.
@@ -176,10 +176,10 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
                             // such change raises the matching expected count for the final wait.
                             // The replacement is stored in the captured local only, not in
                             // _attackResults.
-                            if (myOwner.OnBlockAction != null)
+                            if (myOwner.OnCounterReceived != null)
                             {
                                 AttackTypes currentAtt = atRes.attackType;
-                                atRes = myOwner.OnBlockAction(atRes);
+                                atRes = myOwner.OnCounterReceived(atRes);
                                 AttackTypes newAtt = atRes.attackType;
                                 if (currentAtt != newAtt)
                                 {

@@ -1,4 +1,3 @@
-using GeneraUtils;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -6,20 +5,16 @@ using UnityEngine.UI;
 [SelectionBase]
 public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 {
-    public delegate void AttackReceivedHandler(ActiveAttack reception);
-    public delegate void AttackHandle(ActiveAttack handle);
-    /// <summary>
-    /// Handlers set allowCounter and allowSE through out parameters, so with several subscribers
-    /// only the last one's values reach the caller.
-    /// </summary>
-    public delegate void PreAttackHandle(ActiveAttack preActive,out bool allowCounter,out bool allowSE);
-    public delegate void PreCounterHandle(ActiveAttack counterActive, out bool allowSE);
-    public delegate void ReadyToExecuteSkill();
-    public delegate void ClickedHandler();
-    public delegate void AttackAbsorved(BaseSkill skill);
-    public delegate void ConditionMissHandler(GameSkill skill, int value);
-    public delegate void ConditionControllerHandler(AbstractFighter target, Condition target_effect, AbstractFighter source);
-	public delegate void HackSuccesesHandler(HackSystem system, float chance, bool succesesful);
+    public delegate void AttackReceivedHandler(AbstractFighter _other, AttackTypes _attackType, float _totalDamage);
+    public delegate AttackResult AttackHandle(AttackResult _attackResult);
+    public delegate AttackResult PreAttackHandle(AttackResult _attackResult);
+    public delegate AttackResult PreCounterHandle(AttackResult _attackResult);
+    public delegate ActionController ReadyToExecuteSkill(AbstractFighter _who);
+    public delegate void ClickedHandler(AbstractFighter _who);
+    public delegate void AttackAbsorved();
+    public delegate void ConditionMissHandler(DamageCondition.DamageConditionSerializable _condition, bool _byModifiers);
+    public delegate void ConditionControllerHandler(ConditionController _conditionController, int _quantity);
+	public delegate int HackSuccesesHandler(int _currentSuccess, AbstractFighter _target);
 
     /// <summary>
     /// Events with no subscribers are null in C#, so they need a null check before raising.

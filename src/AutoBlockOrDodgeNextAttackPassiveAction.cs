@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using GameParameters;
 using UnityEngine.UI;
 
 public partial class AutoBlockOrDodgeNextAttackPassiveAction : PassiveActionController

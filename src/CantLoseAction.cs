@@ -1,4 +1,3 @@
-using GameParameters;
 using System;
 using UnityEngine;
 

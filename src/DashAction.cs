@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 using Settworks.Hexagons;
 
-using GFFUtils;
 
 public class DashAction : ActionController
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using GeneralFingerFramework;
 using Settworks.Hexagons;
 using UnityEngine;
 

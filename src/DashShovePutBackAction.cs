@@ -1,5 +1,4 @@
 using System;
-using GeneralFingerFramework;
 using Settworks.Hexagons;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Runtime.CompilerServices;
-using GeneraUtils;
 
 public partial class FighterData
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using UnityEngine;
 using System.Runtime.CompilerServices;
-using GeneraUtils;
 
 [System.Serializable]
 public partial class FighterData

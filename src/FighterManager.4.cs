@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Stores;
 using UnityEngine;
 using static FighterData;
-using static GFFUtils;
 
 
 public partial class FighterManager : MonoBehaviour

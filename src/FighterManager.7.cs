@@ -4,9 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using GeneraNeuron;
-using GeneraUtils;
-using Utils;
-using Helpers;
 
 using Random = UnityEngine.Random;
 

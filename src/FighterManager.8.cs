@@ -23,7 +23,7 @@ public partial class FighterManager : MonoBehaviour
         };
     }
 
-    private Action<bool> FinishVisualFighter(CoroutineData coroutine, int _asyncId, FighterData _fighterData, float _statBonus, FIGHTER_PREFABS[] _prefabTypes, Action<GameObject, FighterData> _callback)
+    private Action<bool> FinishVisualFighter(FighterCoroutine coroutine, string _asyncId, FighterData _fighterData, Dictionary<StatType, float> _statBonus, FIGHTER_PREFABS[] _prefabTypes, Action<GameObject, FighterData> _callback)
     {
         // Completion callback for the whole fighter coroutine; a killed coroutine skips setup and
         // also leaves its entry in coroutineDict.
@@ -47,9 +47,9 @@ public partial class FighterManager : MonoBehaviour
         };
     }
 
-    private IEnumerator SetupVisualFighter(int _asyncId, FIGHTER_PREFABS[] _prefabTypes, FighterData _fighterData, bool _showDefaultItems, bool _mergeMeshes)
+    private IEnumerator SetupVisualFighter(string _asyncId, FIGHTER_PREFABS[] _prefabTypes, FighterData _fighterData, bool _showDefaultItems, bool _mergeMeshes)
     {
-        CoroutineData coroutine = coroutineDict[_asyncId];
+        FighterCoroutine coroutine = coroutineDict[_asyncId];
         bool isVisualRequested = false;
 
         // Without a VISUAL request an empty GameObject serves as the root that the other prefabs
@@ -60,9 +60,8 @@ public partial class FighterManager : MonoBehaviour
         }
         else
         {
-            // This only creates the iterator and never runs it, so coroutine.fighter is not set by
-            // this line.
-            InstantiateVisualFighterCoroutine(_fighterData, _showDefaultItems, _mergeMeshes, coroutine);
+            // Added first, so the model exists before the other prefabs are merged onto it.
+            coroutine.CreateAndAddSubCoroutine(InstantiateVisualFighterCoroutine(_fighterData, _showDefaultItems, _mergeMeshes, coroutine));
             isVisualRequested = true;
         }
 
@@ -79,13 +78,13 @@ public partial class FighterManager : MonoBehaviour
         yield return null;
     }
 
-    private IEnumerator InstantiateVisualFighterCoroutine(FighterData _fighterData, bool _showDefaultItems, bool _mergeMeshes, CoroutineData _fighterCoroutine)
+    private IEnumerator InstantiateVisualFighterCoroutine(FighterData _fighterData, bool _showDefaultItems, bool _mergeMeshes, FighterCoroutine _fighterCoroutine)
     {
         // An empty visualPrefab leaves coroutine.fighter unset, so later merges receive a null
         // target.
         if (string.IsNullOrEmpty(_fighterData.visualPrefab)) { yield break; } else
         {
-            ResourceRequest resourceRequest = Resources.LoadAsync(Utils.GetVisualPrefabPath(_fighterData.visualPrefab));
+            ResourceRequest resourceRequest = Resources.LoadAsync(GetVisualPrefabPath(_fighterData.visualPrefab));
             yield return resourceRequest;
 
             _fighterCoroutine.fighter = Instantiate(resourceRequest.asset) as GameObject;
@@ -98,26 +97,26 @@ public partial class FighterManager : MonoBehaviour
     /// Merges one prefab type onto the fighter; VISUAL, the default, matches no branch and does
     /// nothing.
     /// </summary>
-    IEnumerator InstantiateFighterPrefabCoroutine(CoroutineData _fighterCoroutine, FighterData _fighterData, FIGHTER_PREFABS _prefabType = FIGHTER_PREFABS.VISUAL)
+    IEnumerator InstantiateFighterPrefabCoroutine(FighterCoroutine _fighterCoroutine, FighterData _fighterData, FIGHTER_PREFABS _prefabType = FIGHTER_PREFABS.VISUAL)
     {
         GameObject prefabToDestroy = null;
 
         if (_prefabType == FIGHTER_PREFABS.COMBAT)
         {
-            ResourceRequest handle = Resources.LoadAsync(Utils.GetCombatPrefabPath(_fighterData.combatPrefab));
+            ResourceRequest handle = Resources.LoadAsync(GetCombatPrefabPath(_fighterData.combatPrefab));
             yield return handle;
 
             prefabToDestroy = handle.asset as GameObject;
-            Utils.MergePrefabs(_fighterCoroutine.fighter, prefabToDestroy, false);
+            MergePrefabs(_fighterCoroutine.fighter, prefabToDestroy, false);
         }
 
         else if (_prefabType == FIGHTER_PREFABS.CITY)
         {
-            ResourceRequest handle = Resources.LoadAsync(Utils.GetCityPrefabPath(_fighterData.cityPrefab));
+            ResourceRequest handle = Resources.LoadAsync(GetCityPrefabPath(_fighterData.cityPrefab));
             yield return handle;
 
             prefabToDestroy = handle.asset as GameObject;
-            Utils.MergePrefabs(_fighterCoroutine.fighter, prefabToDestroy, false);
+            MergePrefabs(_fighterCoroutine.fighter, prefabToDestroy, false);
         }
 
         else if (_prefabType == FIGHTER_PREFABS.STATS)
@@ -125,20 +124,20 @@ public partial class FighterManager : MonoBehaviour
             // Heroes take stats by name, while every other fighter type shares stats by type.
             if (_fighterData.type != FighterTypes.HERO)
             {
-                prefabToDestroy = Utils.GetFighterStats(_fighterData.type);
+                prefabToDestroy = GetFighterStats(_fighterData.type);
             }
             else
             {
-                prefabToDestroy = Utils.GetHeroStats(_fighterData.name);
+                prefabToDestroy = GetHeroStats(_fighterData.name);
             }
-            Utils.MergePrefabs(_fighterCoroutine.fighter, prefabToDestroy, false);
+            MergePrefabs(_fighterCoroutine.fighter, prefabToDestroy, false);
         }
     }
 
     /// <summary>
     /// Stores the found weapon hidden until SetupFighterForCity shows it; a null x clears the slot.
     /// </summary>
-    void SearchAndSetRightWeapon(CoroutineData _fighterCoroutine, EquipableItem x)
+    void SearchAndSetRightWeapon(FighterCoroutine _fighterCoroutine, EquipableItem x)
     {
         _fighterCoroutine.rightWeapon = x;
         if (x)
@@ -147,7 +146,7 @@ public partial class FighterManager : MonoBehaviour
         }
     }
 
-    void SearchAndSetLeftWeapon(CoroutineData _fighterCoroutine, EquipableItem x)
+    void SearchAndSetLeftWeapon(FighterCoroutine _fighterCoroutine, EquipableItem x)
     {
         _fighterCoroutine.leftWeapon = x;
         if (x)
@@ -156,7 +155,7 @@ public partial class FighterManager : MonoBehaviour
         }
     }
 
-    void SearchAndSetHelmet(CoroutineData _fighterCoroutine, EquipableItem x)
+    void SearchAndSetHelmet(FighterCoroutine _fighterCoroutine, EquipableItem x)
     {
         _fighterCoroutine.helmet = x;
         if (x)
@@ -169,7 +168,7 @@ public partial class FighterManager : MonoBehaviour
     /// Items are shown before equipping and the fighter is deactivated again afterwards, so it
     /// stays hidden until its caller activates it.
     /// </summary>
-    void SetupFighterForCity(CoroutineData _fighterCoroutine, FighterData _fighterData, bool mergeMeshes, bool isKilled)
+    void SetupFighterForCity(FighterCoroutine _fighterCoroutine, FighterData _fighterData, bool mergeMeshes, bool isKilled)
     {
         if (isKilled) return;
 

@@ -5,7 +5,6 @@ using UnityEngine.Purchasing;
 using System.Linq;
 using System;
 using UnityEngine.Purchasing.Security;
-using Generals.Inventory;
 
 public partial class FighterManager : MonoBehaviour {
 
@@ -54,7 +53,7 @@ public partial class FighterManager : MonoBehaviour {
 
     #region LevelData
 
-    public delegate void OnLevelUp(LevelData _data);
+    public delegate void OnLevelUp(FighterData.LevelData _data);
 
     public event OnLevelUp onLevelUp;
 

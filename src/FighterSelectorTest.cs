@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using AlsaRo.UI;
 
 public partial class FighterSelectorTest : MonoBehaviour
 {

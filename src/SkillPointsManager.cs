@@ -2,6 +2,8 @@ using UnityEngine;
 
 public partial class SkillPointsManager : MonoBehaviour
 {
+	public delegate void HandleSkillPointsModified(int _newQuantity, int _oldQuantity, bool _silently);
+
 	public event SkillPointsManager.HandleSkillPointsModified OnPointsModified;
 
 	public int SkillPoints { get; private set; }

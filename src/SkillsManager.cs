@@ -17,6 +17,13 @@ public partial class SkillsManager : MonoBehaviour
 
     #region Delegates
 
+    public delegate void HandleSkillApplied(SkillScriptableObject _skill, ActionController _action, bool _isDuplicated, bool _interrupted, bool _inmediate);
+    public delegate void HandlePassiveSkillEvaluated(PassiveSkillSO _skill, AbstractFighter _executer, AbstractFighter[] _targets);
+    public delegate void HandlePassiveSkillApplied(PassiveSkillSO _skill, PassiveActionController _action, AbstractFighter _executer, AbstractFighter _target, bool _positive, string _readableEffect);
+    public delegate void HandleSkillCancelled(SkillScriptableObject _skill, ActionController _action);
+    public delegate void HandleFighterSelected(AbstractFighter _fighter);
+    public delegate void HandleActiveSkillActionCreated(ActionController _action);
+
     /// <summary>
     /// Called when skill is applied
     /// </summary>

@@ -11,7 +11,7 @@ public class TargetBannerAction : ActionController
 
     [Header("Generic AI Parameters")]
     [SerializeField]
-    private Table m_fleeWeightTable;
+    private AIWeightsTableSO m_fleeWeightTable;
 
     /// <summary>
     /// Sentinel position meaning no placement was found; EvaluateWeightForAI scores it
@@ -159,7 +159,7 @@ public class TargetBannerAction : ActionController
             bool bool_dont = false;
             // The flee search runs from the moving enemy's viewpoint with m_fleeWeightTable; when
             // it fails, position is still the enemy's destination while _error is set.
-            bool canFlee = _triggerTarget.MyAI.GetTargetCell(minDistance: 3, maxDistanceToTarget: 2, checkIfSafe: true, checkIfFriend: true, resultingPoint: ref point, theNearestTarget:ref dont, ref bool_dont, m_fleeWeightTable);
+            bool canFlee = _triggerTarget.MyAI.GetTargetCell(3, 2, true, true, ref point, ref dont, ref bool_dont, m_fleeWeightTable);
 
             if (canFlee)
             {

@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using TALNEZOGeneral;
 using Settworks.Hexagons;
 using UnityEngine;
 

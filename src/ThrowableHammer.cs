@@ -5,15 +5,42 @@ using Settworks.Hexagons;
 public partial class ThrowableHammer : MonoBehaviour
 {
 	#region --------   SERIALIZABLE VARIABLES --------
+	[SerializeField] private float totalTimeMultiplierForReturn = 0.4f;
+	[SerializeField] private AnimationCurve m_hammerReachTargetCurve;
+	[SerializeField] private AnimationCurve m_hammerReturnCurve;
+	[SerializeField] private AnimationCurve m_hammerReturnYCurve;
 	#endregion
 	
 	#region --------   PROPERTIES   --------
 	#endregion
 
 	#region --------   PRIVATE VARIABLES  --------
+	private static readonly Vector3 RETURN_VERTICAL_OFFSET;
+	private float m_totalTimeFlying;
+	private float m_returnMaxHeight;
+	private float m_timeToReachTarget;
+	private float m_timeToReturn;
+	private float m_timeCounter;
+	private GFFGrid m_grid;
+	private AbstractFighter m_Executer;
+	private HexCoord m_previousCoord;
+	private Vector3 m_originPosition;
+	private Vector3 m_targetPosition;
+	private Transform m_transformToReturn;
+	private Vector3 m_positionToReturn;
+	private Quaternion m_finalRotation;
+	private Quaternion m_originalRotation;
+	private PositionReached m_positionReachedCallback;
+	private EnemyHit m_enemyHitCallback;
+	private bool m_thrown;
+	private bool m_returning;
+	private bool m_hasFinished;
+	private bool m_rotateToIdentity;
 	#endregion
 	
 	#region --------   DELEGATE DECLARATIONS  --------
+	public delegate void PositionReached(Vector3 position, bool finalPosition);
+	public delegate void EnemyHit(AbstractFighter enemy);
 	#endregion
 	
 	#region --------   EVENTS DECLARATIONS  --------

@@ -2,9 +2,11 @@ using UnityEngine;
 
 public partial class ThrowableObject : MonoBehaviour {
 
+	public delegate void CollisionHanlder(AbstractFighter _target);
+
 	public event CollisionHanlder OnCollision;
 
-	public ITurnTarget target;
+	public AbstractFighter target;
 
     public Settworks.Hexagons.HexCoord currentPoint;
 
