@@ -182,9 +182,7 @@ public partial class GameFSM : MonoBehaviour {
     [MethodImpl(MethodImplOptions.NoInlining)]
     private IEnumerator DelayedChoosePropperGameState(Action _callback) {
         yield return null;
-        // A null scene name always falls to the default case, which reports an unhandled scene to
-        // listeners.
-        ChoosePropperGameState(_callback, null);
+        ChoosePropperGameState(_callback, SceneManager.GetActiveScene().name);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -281,8 +279,8 @@ public partial class GameFSM : MonoBehaviour {
         // beyond the maximum give values above 1.
         float _percentage = (float)initializationStep / MAX_INITIALIZATION_STEPS;
 
-        if (OnInitializationProgress != null)
-            OnInitializationProgress(_percentage);
+        if (OnInitializationProgressChange != null)
+            OnInitializationProgressChange(_percentage);
     }
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -427,7 +425,7 @@ public partial class GameFSM : MonoBehaviour {
             
             // A cloud save replaces local data only when every online upload id is already known
             // locally and there is exactly one of them.
-            List<string> _localUserInfo = userSaveGame.user.rebornUploadIds.Keys.ToList();
+            List<string> _localUserInfo = userSaveGame.user.RebornCloudGameSaveFileId.Keys.ToList();
             List<string> _onlineUserInfoIds = _onlineUserInfo.RebornCloudGameSaveFileId.Keys.ToList();
 
             bool allIdsAreContained = true;
@@ -524,7 +522,7 @@ public partial class GameFSM : MonoBehaviour {
         }
 
         GSRequestData _gsRequestData = new GSRequestData()
-            .AddString("KEY", userSaveGame.user.rebornUploadIds[userSaveGame.user.lastUploadId])
+            .AddString("KEY", userSaveGame.user.RebornCloudGameSaveFileId[userSaveGame.user.lastUploadId])
             .AddString("USER_ID_COLUMN", UserInfo.NAME)
             .AddString("COMMAND", "LOAD_WITH_KEY")
             .AddString("USER_ID", GFFOnlineManager.Instance.m_CurrentLoggedPlayer.id);
@@ -535,7 +533,7 @@ public partial class GameFSM : MonoBehaviour {
         // A load is accepted only when the returned user id matches the local user. Any other
         // result counts as a failed attempt and is retried.
         if (saveGameManager.LoadedUserInfo.isValid)
-            _idIsCorrect = saveGameManager.LoadedUserInfo.id == userSaveGame.GetUserInfo().id;
+            _idIsCorrect = saveGameManager.LoadedUserInfo.GetUserId(false) == userSaveGame.GetUserInfo().GetUserId(false);
 
         if (_idIsCorrect) {
             if (_onFinished != null)
@@ -590,7 +588,7 @@ public partial class GameFSM : MonoBehaviour {
         // task deserialization fails, only the error is logged and a partly filled task object is
         // still returned.
         if (saveGameManager.LoadedGameData != null && !string.IsNullOrEmpty(_onlineDataString)) {
-            TaskManagerData _taskDataObtained = JsonUtility.FromJson<TaskManagerData>(_onlineDataString);
+            Reborn.TaskManaging.TaskManagerData<TaskTypes> _taskDataObtained = JsonUtility.FromJson<Reborn.TaskManaging.TaskManagerData<TaskTypes>>(_onlineDataString);
             OnlineTaskManagerData _onlineTaskManagerData = new OnlineTaskManagerData();
             try {
                 _onlineTaskManagerData.Deserialize(_taskDataObtained);
