@@ -1,4 +1,4 @@
-using FSM;
+using static FSM;
 using Reborn.TaskManaging;
 using System;
 using System.Collections;
@@ -7,7 +7,6 @@ using UnityEngine.SceneManagement;
 
 public partial class GameFSM : MonoBehaviour
 {
-	[Serializable]
 	public partial class CityState : GameState
 	{
 		public override void Enter(Hashtable _parameters)
@@ -65,11 +64,11 @@ public partial class GameFSM : MonoBehaviour
 			// Tasks are loaded after the city so they can bind to cityEntities.
 			Reborn.TaskManaging.TaskManager<TaskTypes>.Instance.Load(gameData.taskSaveGame, CityManager.Instance.cityEntities);
 			CityNPCsManager.Instance.Initialize();
-			if (GameFSM.cud != null)
+			if (GameFSM.SceneInitialized != null)
 			{
-				GameFSM.cud(UserInfo);
+				GameFSM.SceneInitialized(UserInfo);
 			}
-			if (GameFSM.instance.isSpectator)
+			if (GameFSM.Instance.isSpectator)
 			{
 				myOwner.EndLoadingScreen();
 				ThumbnailManager.Instance.Initialize();
@@ -158,7 +157,7 @@ public partial class GameFSM : MonoBehaviour
 				}
 				else
 				{
-					matchSnapshot = MatchsFactory.Instance.GenerateDefaultDevelopmentMatch();
+					matchSnapshot = MatchsFactory.Instance.GenerateDefaultDevelopmentMatch(MatchDifficulties.NORMAL);
 					MatchsFactory.Instance.CompleteSnapshotWithCombatMode(MatchsFactory.Instance.defaultDevelopmentMatch, ref matchSnapshot, _considerRandomCorrectPortalMacroSlotDisabling: false);
 					// The generated default match is kept in exampleMatch. Later test entries with
 					// testMatch set then reuse it.
@@ -178,9 +177,9 @@ public partial class GameFSM : MonoBehaviour
 				InitializeNormalCombat(matchSnapshot);
 			}
 			myOwner.currentStateTutorial = Tutorial.Init();
-			if (GameFSM.cud != null)
+			if (GameFSM.SceneInitialized != null)
 			{
-				GameFSM.cud(GameFSM.userSaveGame.user);
+				GameFSM.SceneInitialized(GameFSM.userSaveGame.user);
 			}
 		}
 
@@ -259,9 +258,9 @@ public partial class GameFSM : MonoBehaviour
 					MapManager.Instance.Initialize();
 					myOwner.currentStateTutorial = Tutorial.Init();
 				}
-				if (GameFSM.cud != null)
+				if (GameFSM.SceneInitialized != null)
 				{
-					GameFSM.cud(GameFSM.userSaveGame.user);
+					GameFSM.SceneInitialized(GameFSM.userSaveGame.user);
 				}
 				float volume = (!GameFSM.userSaveGame.music) ? 0f : SoundManager.Instance.defaultMusicVolume;
 				SoundManager.Instance.SetMusicVolume(volume);
@@ -312,9 +311,9 @@ public partial class GameFSM : MonoBehaviour
 			}
 			ClanWarsScene.Instance.Initialize();
 			myOwner.currentStateTutorial = Tutorial.Init();
-			if (GameFSM.cud != null)
+			if (GameFSM.SceneInitialized != null)
 			{
-				GameFSM.cud(GameFSM.userSaveGame.user);
+				GameFSM.SceneInitialized(GameFSM.userSaveGame.user);
 			}
 			float volume = (!GameFSM.userSaveGame.music) ? 0f : SoundManager.Instance.defaultMusicVolume;
 			SoundManager.Instance.SetMusicVolume(volume);
@@ -412,11 +411,11 @@ public partial class GameFSM : MonoBehaviour
 			UnityEngine.Object.DestroyImmediate(GameFSM.Instance.gameObject);
 			GameFSM.Instance = null;
 			SaveGameManager.DestroySingleton();
-			GameFSM.cue = null;
-			GameFSM.cud = null;
-			GameFSM.cuf = null;
-			GameFSM.cug = null;
-			GameFSM.cuh = null;
+			GameFSM.SceneExit = null;
+			GameFSM.SceneInitialized = null;
+			GameFSM.OnInitializationProgressChange = null;
+			GameFSM.OnOnlineInitialized = null;
+			GameFSM.OnLoginStarts = null;
 			GFFWindow.Reset();
 			// Second pass over root Transforms catches root objects that carry no MonoBehaviour
 			// and so were missed by the first pass.

@@ -59,6 +59,23 @@ public class UserInfo
 
     public string gameVersion = null;
 
+    /// <summary>Name of the user's save on the backend.</summary>
+    public static readonly string NAME = "UserInfo";
+
+    /// <summary>Backend keys of the cloud saves uploaded from this user, by upload id.</summary>
+    public Dictionary<string, string> RebornCloudGameSaveFileId = new Dictionary<string, string>();
+
+    public string lastUploadId;
+
+    public int lastSaveGameId;
+
+    public bool doLogIn;
+
+    public bool autoLoginGameCenter;
+
+    /// <summary>False when the user info read from the backend could not be used.</summary>
+    [NonSerialized] public bool isValid = true;
+
     public int seasonIndex = -1;
 
     public int multiplayerAttackSeasonIndex = -1;
@@ -648,7 +665,7 @@ private set
         }
         // Division is read only from the CryptedData field, never from divisionV2.
         int currentDivision = GetDivision();
-        if (currentDivision == _leagueEvent.GetMaxDivisions() && seasonIndex != -1)
+        if (currentDivision == _leagueEvent.GetMaxDivisions(false) && seasonIndex != -1)
         {
             // Fame above the league clamp moves into prestige. For example, with a clamp of 1000,
             // fame 1500 and prestige 200, the excess is 500, so fame becomes 1000 and prestige

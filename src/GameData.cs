@@ -1,0 +1,188 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+/// <summary>
+/// The player's saved game (GameFSM.gameData): city buildings, fighters, inventories, tutorial
+/// stages, progress and the task save, written by SaveGameManager as "GameData".
+/// </summary>
+[Serializable]
+public class GameData
+{
+    public static readonly string NAME = "GameData";
+
+    public string gameVersion;
+    public DateTime lastUpdateDateTime;
+    public DateTime m_createUserDate;
+
+    public List<FighterData> fighters = new List<FighterData>();
+    public Dictionary<string, BuildingData> buildings = new Dictionary<string, BuildingData>();
+    public Dictionary<Type, Tutorial.TutorialSaveInfo> tutorialStages = new Dictionary<Type, Tutorial.TutorialSaveInfo>();
+    public Inventory<EquipableItemData> armory = new Inventory<EquipableItemData>();
+    public Inventory<ConsumableItemData> inventoryConsumable = new Inventory<ConsumableItemData>();
+    public GameProgress progress = new GameProgress();
+    public OnlineTaskManagerData taskSaveGame;
+
+    public Dictionary<string, int> resources = new Dictionary<string, int>();
+    public Dictionary<string, ScrambledInt> scrambledData;
+    public Dictionary<string, int> orbs = new Dictionary<string, int>();
+    public Dictionary<string, ScrambledInt> scrambledOrbs;
+
+    /// <summary>Id of the user the data belongs to, set when it is sent as a snapshot.</summary>
+    public string userId;
+
+    public List<MultiplayerEventData> multiplayerEvents = new List<MultiplayerEventData>();
+    public Dictionary<string, LiveEventData> liveEvents = new Dictionary<string, LiveEventData>();
+    /// <summary>When each rival was last fought, by event and rival id.</summary>
+    public Dictionary<string, Dictionary<string, DateTime>> lastFights = new Dictionary<string, Dictionary<string, DateTime>>();
+
+    public string clanName;
+    public string bannerBase64;
+    public Dictionary<string, int> saveGameStats = new Dictionary<string, int>();
+
+    /// <summary>The fighters' names, joined, as the backend lists them with the player.</summary>
+    public string fightersName;
+
+    public void InitArmory(int _capacity, bool _enableOverflow)
+    {
+        armory.Init(_capacity, _enableOverflow);
+    }
+
+    public void InitInventoryConsumable(int _capacity, bool _enableOverflow)
+    {
+        inventoryConsumable.Init(_capacity, _enableOverflow);
+    }
+
+    public void UpdateGameVersion()
+    {
+        gameVersion = GameFSM.Instance.gameVersion;
+    }
+
+    public void SetFightersName()
+    {
+        fightersName = string.Join(",", fighters.Select(f => f.name).ToArray());
+    }
+
+    public string GetFightersName()
+    {
+        return fightersName;
+    }
+
+    public FighterData GetFighter(string _id)
+    {
+        return fighters.Find(f => f.id == _id);
+    }
+
+    public Dictionary<string, BuildingData> GetAllBuildings()
+    {
+        return buildings;
+    }
+
+    public void RemoveBuilding(string _id)
+    {
+        buildings.Remove(_id);
+    }
+
+    public void SetResources(Dictionary<string, int> _resources)
+    {
+        resources = _resources;
+    }
+
+    public void SetOrbs(Dictionary<string, int> _orbs)
+    {
+        orbs = _orbs;
+    }
+
+    /// <summary>The three fighters with the most power, strongest first.</summary>
+    public List<FighterData> GetBest3Fighters()
+    {
+        return fighters.OrderByDescending(f => f.power).Take(3).ToList();
+    }
+
+    /// <summary>The player's power: the summed power of the best three fighters.</summary>
+    public int GetBestFightersPower(bool _unSafeValue = false)
+    {
+        return GetBest3Fighters().Sum(f => f.power);
+    }
+
+    /// <summary>Adds to the data what a reader of it alone needs: whose it is and the fighters' names.</summary>
+    public void FillExtraData(UserInfo _userInfo)
+    {
+        userId = _userInfo.GetUserId(false);
+        SetFightersName();
+    }
+
+    public string Serialize(Newtonsoft.Json.JsonSerializerSettings _settings)
+    {
+        return GFFSerializator<GameData>.Serialize(this, _settings);
+    }
+
+    public MultiplayerEventData SearchMultiplayerEvent(string _eventId)
+    {
+        return multiplayerEvents.Find(e => e.eventId == _eventId);
+    }
+
+    public void UpdateOrCreateMultiplayerEvent(MultiplayerEventData _eventData)
+    {
+        multiplayerEvents.RemoveAll(e => e.eventId == _eventData.eventId);
+        multiplayerEvents.Add(_eventData);
+    }
+
+    public LiveEventData GetLiveEventData(string _eventId)
+    {
+        LiveEventData data;
+        return liveEvents.TryGetValue(_eventId, out data) ? data : null;
+    }
+
+    public bool IsJoinedToSinglePlayerEvent(string _eventId)
+    {
+        LiveEventData data = GetLiveEventData(_eventId);
+        return data != null && data.joined;
+    }
+
+    public void JoinToSinglePlayerEvent(SerializableLiveEvent _event)
+    {
+        string id = _event.GetEventDataID();
+        LiveEventData data = GetLiveEventData(id);
+        if (data == null)
+        {
+            data = new LiveEventData { eventId = id };
+            liveEvents[id] = data;
+        }
+        data.joined = true;
+    }
+
+    public void AddPlayerToLastFightList(string _eventId, string _userId, DateTime _date)
+    {
+        Dictionary<string, DateTime> fights;
+        if (!lastFights.TryGetValue(_eventId, out fights))
+        {
+            fights = new Dictionary<string, DateTime>();
+            lastFights[_eventId] = fights;
+        }
+        fights[_userId] = _date;
+    }
+
+    /// <summary>Time since the rival was last fought in the event; MaxValue when never.</summary>
+    public TimeSpan CheckLastFight(string _eventId, string _userId, DateTime _now)
+    {
+        Dictionary<string, DateTime> fights;
+        DateTime date;
+        if (lastFights.TryGetValue(_eventId, out fights) && fights.TryGetValue(_userId, out date))
+            return _now - date;
+        return TimeSpan.MaxValue;
+    }
+
+    /// <summary>Forgets the fights of the event older than the given seconds.</summary>
+    public void ClearLastFights(string _eventId, float _seconds, DateTime _now)
+    {
+        Dictionary<string, DateTime> fights;
+        if (!lastFights.TryGetValue(_eventId, out fights))
+            return;
+        foreach (string userId in fights.Keys.ToList())
+        {
+            if ((_now - fights[userId]).TotalSeconds >= _seconds)
+                fights.Remove(userId);
+        }
+    }
+}
