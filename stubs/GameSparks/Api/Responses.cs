@@ -49,6 +49,13 @@ namespace GameSparks.Api.Responses
         public string Url { get { return response.GetString("url"); } }
     }
 
+    public class GetUploadUrlResponse : GSTypedResponse
+    {
+        public GetUploadUrlResponse(GSData data) : base(data) { }
+
+        public string Url { get { return response.GetString("url"); } }
+    }
+
     public class SocialDisconnectResponse : GSTypedResponse { public SocialDisconnectResponse(GSData data) : base(data) { } }
     public class PushRegistrationResponse : GSTypedResponse { public PushRegistrationResponse(GSData data) : base(data) { } }
     public class ChangeUserDetailsResponse : GSTypedResponse { public ChangeUserDetailsResponse(GSData data) : base(data) { } }
@@ -61,7 +68,6 @@ namespace GameSparks.Api.Responses
     public class ListTeamChatResponse : GSTypedResponse { public ListTeamChatResponse(GSData data) : base(data) { } }
     public class SendTeamChatMessageResponse : GSTypedResponse { public SendTeamChatMessageResponse(GSData data) : base(data) { } }
     public class DismissMessageResponse : GSTypedResponse { public DismissMessageResponse(GSData data) : base(data) { } }
-    public class GetUploadUrlResponse : GSTypedResponse { public GetUploadUrlResponse(GSData data) : base(data) { } }
 
     /// <summary>A page of a leaderboard: its entries under "data".</summary>
     public class LeaderboardDataResponse : GSTypedResponse
