@@ -1,7 +1,6 @@
 // Stand-in for the GameSparks SDK: GSTypedRequest, the base of every typed request, and GSRequest, an untyped one.
 using System;
 using System.Collections.Generic;
-using GameSparks.RT;
 
 namespace GameSparks.Core
 {
