@@ -10,6 +10,7 @@ namespace UnityEngine
         public bool legacy { get; set; }
         public WrapMode wrapMode { get; set; }
         public float frameRate { get; set; } = 60f;
+        public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
     }
 
     public sealed class AnimationState
@@ -59,6 +60,16 @@ namespace UnityEngine
         public void Rewind() { }
         public void Sample() { }
         public IEnumerator GetEnumerator() { return m_States.ToArray().GetEnumerator(); }
+    }
+
+    public sealed class AnimationEvent
+    {
+        public float time { get; set; }
+        public string functionName { get; set; }
+        public string stringParameter { get; set; }
+        public float floatParameter { get; set; }
+        public int intParameter { get; set; }
+        public Object objectReferenceParameter { get; set; }
     }
 
     public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }

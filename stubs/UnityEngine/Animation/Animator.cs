@@ -30,6 +30,7 @@ namespace UnityEngine
         int m_State;
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        public Avatar avatar { get; set; }
         public float speed { get; set; } = 1f;
         public bool applyRootMotion { get; set; }
         public AnimatorCullingMode cullingMode { get; set; }
@@ -77,7 +78,11 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(m_State); }
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(0); }
         public bool IsInTransition(int layerIndex) { return false; }
-        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) { return new AnimatorClipInfo[0]; }
+        // The state's clip, as a blank placeholder (no events, no length).
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
+        {
+            return new[] { new AnimatorClipInfo(new AnimationClip()) };
+        }
     }
 
     public struct AnimatorStateInfo
@@ -97,8 +102,16 @@ namespace UnityEngine
 
     public struct AnimatorClipInfo
     {
-        public AnimationClip clip { get { return null; } }
-        public float weight { get { return 0f; } }
+        readonly AnimationClip m_Clip;
+        internal AnimatorClipInfo(AnimationClip clip) { m_Clip = clip; }
+        public AnimationClip clip { get { return m_Clip; } }
+        public float weight { get { return 1f; } }
+    }
+
+    public sealed class Avatar : Object
+    {
+        public bool isValid { get { return true; } }
+        public bool isHuman { get { return false; } }
     }
 
     public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2 }

@@ -109,6 +109,26 @@ namespace UnityEngine
         public Vector3 TransformVector(Vector3 v) { return TransformPoint(v) - TransformPoint(Vector3.zero); }
         public Vector3 InverseTransformVector(Vector3 v) { return InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero); }
 
+        public Matrix4x4 localToWorldMatrix
+        {
+            get
+            {
+                Matrix4x4 local = Matrix4x4.TRS(m_LocalPosition, m_LocalRotation, m_LocalScale);
+                return m_Parent == null ? local : m_Parent.localToWorldMatrix * local;
+            }
+        }
+        public Matrix4x4 worldToLocalMatrix
+        {
+            get
+            {
+                Matrix4x4 inv = Matrix4x4.TRS(-m_LocalPosition, Quaternion.identity, Vector3.one);
+                inv = Matrix4x4.TRS(Vector3.zero, Quaternion.Inverse(m_LocalRotation), Vector3.one) * inv;
+                Vector3 s = m_LocalScale;
+                inv = Matrix4x4.Scale(new Vector3(Div(1f, s.x), Div(1f, s.y), Div(1f, s.z))) * inv;
+                return m_Parent == null ? inv : inv * m_Parent.worldToLocalMatrix;
+            }
+        }
+
         public void SetPositionAndRotation(Vector3 position, Quaternion rotation) { this.position = position; this.rotation = rotation; }
 
         public void Translate(Vector3 translation) { Translate(translation, Space.Self); }

@@ -6,6 +6,7 @@ namespace UnityEngine
     public class GUIStyle
     {
         public GUIStyle() { }
+        public GUIStyle(string styleName) { }
         public GUIStyle(GUIStyle other)
         {
             if (other == null) return;

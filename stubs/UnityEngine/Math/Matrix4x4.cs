@@ -49,6 +49,34 @@ namespace UnityEngine
 
         public static Matrix4x4 Scale(Vector3 v) { return TRS(Vector3.zero, Quaternion.identity, v); }
 
+        public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
+        {
+            Matrix4x4 r = default(Matrix4x4);
+            for (int i = 0; i < 4; i++)
+                for (int j = 0; j < 4; j++)
+                {
+                    float sum = 0f;
+                    for (int k = 0; k < 4; k++) sum += a[i, k] * b[k, j];
+                    r[i, j] = sum;
+                }
+            return r;
+        }
+
+        public float this[int row, int column]
+        {
+            get { return GetColumn(column)[row]; }
+            set
+            {
+                switch (row + column * 4)
+                {
+                    case 0: m00 = value; break; case 1: m10 = value; break; case 2: m20 = value; break; case 3: m30 = value; break;
+                    case 4: m01 = value; break; case 5: m11 = value; break; case 6: m21 = value; break; case 7: m31 = value; break;
+                    case 8: m02 = value; break; case 9: m12 = value; break; case 10: m22 = value; break; case 11: m32 = value; break;
+                    case 12: m03 = value; break; case 13: m13 = value; break; case 14: m23 = value; break; default: m33 = value; break;
+                }
+            }
+        }
+
         public Vector3 MultiplyPoint(Vector3 p)
         {
             Vector3 r = MultiplyPoint3x4(p);

@@ -16,6 +16,8 @@ namespace UnityEngine
         public int cullingMask { get; set; } = -1;
         public bool allowHDR { get; set; }
         public RenderTexture targetTexture { get; set; }
+        public RenderTexture activeTexture { get { return targetTexture; } }
+        public bool useOcclusionCulling { get; set; } = true;
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public int pixelWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
         public int pixelHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }

@@ -48,6 +48,7 @@ namespace UnityEngine
             public MinMaxCurve startLifetime { get; set; } = new MinMaxCurve(5f);
             public MinMaxCurve startSpeed { get; set; } = new MinMaxCurve(5f);
             public MinMaxCurve startSize { get; set; } = new MinMaxCurve(1f);
+            public MinMaxCurve startRotation { get; set; }
             public MinMaxGradient startColor { get; set; } = new MinMaxGradient(Color.white);
             public float simulationSpeed { get; set; } = 1f;
             public bool playOnAwake { get; set; } = true;

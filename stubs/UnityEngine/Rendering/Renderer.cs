@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: renderers, which keep their materials and settings and draw nothing.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -16,6 +17,10 @@ namespace UnityEngine
         public bool receiveShadows { get; set; } = true;
         public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
         public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+        public Rendering.LightProbeUsage lightProbeUsage { get; set; } = Rendering.LightProbeUsage.BlendProbes;
+        public Rendering.ReflectionProbeUsage reflectionProbeUsage { get; set; } = Rendering.ReflectionProbeUsage.BlendProbes;
+        public Matrix4x4 localToWorldMatrix { get { return transform.localToWorldMatrix; } }
+        public Matrix4x4 worldToLocalMatrix { get { return transform.worldToLocalMatrix; } }
 
         public Material sharedMaterial
         {
@@ -55,6 +60,7 @@ namespace UnityEngine
         public Mesh sharedMesh { get; set; }
         public Transform[] bones { get; set; } = new Transform[0];
         public Transform rootBone { get; set; }
+        public bool updateWhenOffscreen { get; set; }
         public void BakeMesh(Mesh mesh) { }
     }
 
@@ -73,18 +79,107 @@ namespace UnityEngine
         public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
     }
 
+    // A mesh's data is kept (nothing is uploaded or drawn); bounds are computed from the vertices.
     public sealed class Mesh : Object
     {
+        int[][] m_SubMeshes = { new int[0] };
+
         public Vector3[] vertices { get; set; } = new Vector3[0];
-        public int[] triangles { get; set; } = new int[0];
+        public int[] triangles
+        {
+            get
+            {
+                List<int> all = new List<int>();
+                foreach (int[] s in m_SubMeshes) all.AddRange(s);
+                return all.ToArray();
+            }
+            set { m_SubMeshes = new[] { value ?? new int[0] }; }
+        }
         public Vector2[] uv { get; set; } = new Vector2[0];
+        public Vector2[] uv2 { get; set; } = new Vector2[0];
         public Vector3[] normals { get; set; } = new Vector3[0];
+        public Vector4[] tangents { get; set; } = new Vector4[0];
         public Color[] colors { get; set; } = new Color[0];
+        public BoneWeight[] boneWeights { get; set; } = new BoneWeight[0];
+        public Matrix4x4[] bindposes { get; set; } = new Matrix4x4[0];
         public Bounds bounds { get; set; }
         public int vertexCount { get { return vertices.Length; } }
-        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; normals = new Vector3[0]; colors = new Color[0]; }
+        public int subMeshCount
+        {
+            get { return m_SubMeshes.Length; }
+            set
+            {
+                int[][] s = new int[Math.Max(1, value)][];
+                for (int i = 0; i < s.Length; i++) s[i] = i < m_SubMeshes.Length ? m_SubMeshes[i] : new int[0];
+                m_SubMeshes = s;
+            }
+        }
+        public void SetTriangles(int[] triangles, int submesh) { m_SubMeshes[submesh] = triangles ?? new int[0]; }
+        public int[] GetTriangles(int submesh) { return (int[])m_SubMeshes[submesh].Clone(); }
+        public void Clear()
+        {
+            vertices = new Vector3[0]; m_SubMeshes = new[] { new int[0] }; uv = new Vector2[0]; uv2 = new Vector2[0];
+            normals = new Vector3[0]; tangents = new Vector4[0]; colors = new Color[0]; boneWeights = new BoneWeight[0];
+        }
         public void RecalculateNormals() { }
-        public void RecalculateBounds() { }
+        public void RecalculateBounds()
+        {
+            if (vertices.Length == 0) { bounds = new Bounds(); return; }
+            Bounds b = new Bounds(vertices[0], Vector3.zero);
+            foreach (Vector3 v in vertices) b.Encapsulate(v);
+            bounds = b;
+        }
+        public void UploadMeshData(bool markNoLongerReadable) { }
+
+        // Appends every mesh's vertices (moved by its transform) and triangles, into one submesh or one each.
+        public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
+        {
+            List<Vector3> verts = new List<Vector3>();
+            List<Vector2> uvs = new List<Vector2>();
+            List<int[]> subs = new List<int[]>();
+            List<int> merged = new List<int>();
+            foreach (CombineInstance ci in combine)
+            {
+                if (ci.mesh == null) continue;
+                int offset = verts.Count;
+                foreach (Vector3 v in ci.mesh.vertices) verts.Add(useMatrices ? ci.transform.MultiplyPoint3x4(v) : v);
+                Vector2[] muv = ci.mesh.uv;
+                for (int i = 0; i < ci.mesh.vertexCount; i++) uvs.Add(i < muv.Length ? muv[i] : Vector2.zero);
+                int[] tris = ci.mesh.GetTriangles(Math.Min(ci.subMeshIndex, ci.mesh.subMeshCount - 1));
+                int[] moved = new int[tris.Length];
+                for (int i = 0; i < tris.Length; i++) moved[i] = tris[i] + offset;
+                if (mergeSubMeshes) merged.AddRange(moved); else subs.Add(moved);
+            }
+            vertices = verts.ToArray();
+            uv = uvs.ToArray();
+            m_SubMeshes = mergeSubMeshes ? new[] { merged.ToArray() } : subs.Count > 0 ? subs.ToArray() : new[] { new int[0] };
+            RecalculateBounds();
+        }
+    }
+
+    public struct CombineInstance
+    {
+        public Mesh mesh { get; set; }
+        public int subMeshIndex { get; set; }
+        public Matrix4x4 transform { get; set; }
+    }
+
+    public struct BoneWeight
+    {
+        public int boneIndex0 { get; set; }
+        public int boneIndex1 { get; set; }
+        public int boneIndex2 { get; set; }
+        public int boneIndex3 { get; set; }
+        public float weight0 { get; set; }
+        public float weight1 { get; set; }
+        public float weight2 { get; set; }
+        public float weight3 { get; set; }
+    }
+
+    public static class Graphics
+    {
+        public static void Blit(Texture source, RenderTexture dest) { }
+        public static void Blit(Texture source, RenderTexture dest, Material mat) { }
     }
 
     public sealed class MaterialPropertyBlock

@@ -60,6 +60,9 @@ namespace UnityEngine
         // Decoding image files is rendering work: the size is kept as is and the pixels stay blank.
         public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
         public byte[] EncodeToPNG() { return new byte[0]; }
+        // Reading back from the screen or a render texture: nothing was drawn, so the pixels stay as they are.
+        public void ReadPixels(Rect source, int destX, int destY) { }
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
 
         public static Texture2D whiteTexture
         {
@@ -118,7 +121,8 @@ namespace UnityEngine
         Alpha8 = 1,
         RGB24 = 3,
         RGBA32 = 4,
-        ARGB32 = 5
+        ARGB32 = 5,
+        ASTC_RGBA_6x6 = 56
     }
 
     public enum RenderTextureFormat
