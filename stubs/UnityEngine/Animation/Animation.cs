@@ -48,6 +48,7 @@ namespace UnityEngine
         public void AddClip(AnimationClip clip, string newName) { m_States.Add(new AnimationState(clip, newName)); }
         public void RemoveClip(string clipName) { m_States.RemoveAll(s => s.name == clipName); }
         public int GetClipCount() { return m_States.Count; }
+        public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s != null ? s.clip : null; }
         public bool Play() { return true; }
         public bool Play(string animation) { return this[animation] != null; }
         public bool Play(PlayMode mode) { return true; }

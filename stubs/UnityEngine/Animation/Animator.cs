@@ -19,6 +19,23 @@ namespace UnityEngine
             get { AnimationClip c; return m_Overrides.TryGetValue(name, out c) ? c : null; }
             set { m_Overrides[name] = value; }
         }
+        readonly Dictionary<AnimationClip, AnimationClip> m_ClipOverrides = new Dictionary<AnimationClip, AnimationClip>();
+        public AnimationClip this[AnimationClip clip]
+        {
+            get { AnimationClip c; return clip != null && m_ClipOverrides.TryGetValue(clip, out c) ? c : null; }
+            set { if (clip != null) m_ClipOverrides[clip] = value; }
+        }
+        // Each clip of the base controller with its override (null where none).
+        public void GetOverrides(List<KeyValuePair<AnimationClip, AnimationClip>> overrides)
+        {
+            overrides.Clear();
+            AnimationClip[] clips = runtimeAnimatorController != null ? runtimeAnimatorController.animationClips : new AnimationClip[0];
+            foreach (AnimationClip clip in clips) overrides.Add(new KeyValuePair<AnimationClip, AnimationClip>(clip, this[clip]));
+        }
+        public void ApplyOverrides(IList<KeyValuePair<AnimationClip, AnimationClip>> overrides)
+        {
+            foreach (KeyValuePair<AnimationClip, AnimationClip> p in overrides) this[p.Key] = p.Value;
+        }
     }
 
     public sealed class Animator : Behaviour
@@ -33,6 +50,11 @@ namespace UnityEngine
         public Avatar avatar { get; set; }
         public float speed { get; set; } = 1f;
         public bool applyRootMotion { get; set; }
+        // No playback: the root stays where the transform is, with no velocity.
+        public Vector3 rootPosition { get { return transform.position; } set { } }
+        public Quaternion rootRotation { get { return transform.rotation; } set { } }
+        public Quaternion targetRotation { get { return transform.rotation; } }
+        public Vector3 velocity { get { return Vector3.zero; } }
         public AnimatorCullingMode cullingMode { get; set; }
         public AnimatorUpdateMode updateMode { get; set; }
         public bool isInitialized { get { return true; } }
@@ -78,6 +100,7 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(m_State); }
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(0); }
         public bool IsInTransition(int layerIndex) { return false; }
+        public AnimatorTransitionInfo GetAnimatorTransitionInfo(int layerIndex) { return new AnimatorTransitionInfo(); }
         // The state's clip, as a blank placeholder (no events, no length).
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
         {
@@ -91,6 +114,7 @@ namespace UnityEngine
         internal AnimatorStateInfo(int hash) { m_Hash = hash; }
         public int shortNameHash { get { return m_Hash; } }
         public int fullPathHash { get { return m_Hash; } }
+        public int tagHash { get { return 0; } }
         [System.Obsolete] public int nameHash { get { return m_Hash; } }
         public float normalizedTime { get { return 1f; } }
         public float length { get { return 0f; } }
@@ -98,6 +122,14 @@ namespace UnityEngine
         public bool loop { get { return false; } }
         public bool IsName(string name) { return Animator.StringToHash(name) == m_Hash; }
         public bool IsTag(string tag) { return false; }
+    }
+
+    public struct AnimatorTransitionInfo
+    {
+        public int nameHash { get { return 0; } }
+        public int userNameHash { get { return 0; } }
+        public int fullPathHash { get { return 0; } }
+        public float normalizedTime { get { return 0f; } }
     }
 
     public struct AnimatorClipInfo

@@ -5,6 +5,7 @@ namespace UnityEngine
     {
         bool m_Playing;
         public AudioClip clip { get; set; }
+        public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }

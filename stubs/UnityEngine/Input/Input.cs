@@ -16,6 +16,8 @@ namespace UnityEngine
         public static Vector3 acceleration { get { return Vector3.zero; } }
         public static string inputString { get { return ""; } }
 
+        public static LocationService location { get; } = new LocationService();
+
         public static Touch GetTouch(int index) { throw new UnityException("Index out of bounds."); }
         public static bool GetMouseButton(int button) { return false; }
         public static bool GetMouseButtonDown(int button) { return false; }
@@ -46,6 +48,27 @@ namespace UnityEngine
         public float maximumPossiblePressure { get; set; }
     }
 
+    // No location service on this player: never enabled by the user.
+    public sealed class LocationService
+    {
+        public bool isEnabledByUser { get { return false; } }
+        public LocationServiceStatus status { get; private set; }
+        public LocationInfo lastData { get { return new LocationInfo(); } }
+        public void Start() { status = LocationServiceStatus.Failed; }
+        public void Start(float desiredAccuracyInMeters, float updateDistanceInMeters) { Start(); }
+        public void Stop() { status = LocationServiceStatus.Stopped; }
+    }
+
+    public struct LocationInfo
+    {
+        public float latitude { get { return 0f; } }
+        public float longitude { get { return 0f; } }
+        public float altitude { get { return 0f; } }
+        public double timestamp { get { return 0d; } }
+    }
+
+    public enum LocationServiceStatus { Stopped = 0, Initializing = 1, Running = 2, Failed = 3 }
+
     public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
 
     public enum KeyCode
@@ -56,6 +79,7 @@ namespace UnityEngine
         N = 110, O = 111, P = 112, Q = 113, R = 114, S = 115, T = 116, U = 117, V = 118, W = 119, X = 120, Y = 121, Z = 122,
         Delete = 127, Keypad0 = 256, KeypadEnter = 271, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
         F1 = 282, F2 = 283, F3 = 284, F4 = 285, F5 = 286, F6 = 287, F7 = 288, F8 = 289, F9 = 290, F10 = 291, F11 = 292, F12 = 293,
+        LeftCommand = 310, LeftApple = 310, RightCommand = 309,
         RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306, RightAlt = 307, LeftAlt = 308,
         Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
     }

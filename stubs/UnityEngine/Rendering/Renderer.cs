@@ -178,6 +178,7 @@ namespace UnityEngine
 
     public static class Graphics
     {
+        public static Rendering.GraphicsTier activeTier { get; set; } = Rendering.GraphicsTier.Tier3;
         public static void Blit(Texture source, RenderTexture dest) { }
         public static void Blit(Texture source, RenderTexture dest, Material mat) { }
     }

@@ -94,6 +94,9 @@ namespace UnityEngine
         }
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { }
         public int depth { get; set; }
+        public bool useMipMap { get; set; }
+        public RenderTextureFormat format { get; set; }
+        public void DiscardContents() { }
         public static RenderTexture active { get; set; }
         public bool Create() { return true; }
         public void Release() { }
