@@ -67,6 +67,7 @@ namespace UnityEngine
             {
                 Time.Advance(FrameDeltaTime);
                 SceneManagement.SceneManager.RunPending();
+                EngineState.RunNextFrameWork();
                 EngineState.RunMessage("Start");
                 EngineState.RunMessage("FixedUpdate");
                 EngineState.RunMessage("Update");

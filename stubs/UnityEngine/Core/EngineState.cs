@@ -19,6 +19,17 @@ namespace UnityEngine
 
         internal static bool InFrame;
 
+        // Work the engine itself finishes in a later frame (e.g. a settings update).
+        static readonly List<Action> s_NextFrame = new List<Action>();
+        internal static void NextFrame(Action a) { s_NextFrame.Add(a); }
+        internal static void RunNextFrameWork()
+        {
+            if (s_NextFrame.Count == 0) return;
+            Action[] work = s_NextFrame.ToArray();
+            s_NextFrame.Clear();
+            foreach (Action a in work) a();
+        }
+
         internal static void Register(Object o) { s_All[o.GetInstanceID()] = o; }
         internal static void Unregister(Object o) { s_All.Remove(o.GetInstanceID()); }
 
@@ -165,6 +176,7 @@ namespace UnityEngine
             s_All.Clear();
             Behaviours.Clear();
             s_Destroy.Clear();
+            s_NextFrame.Clear();
             Coroutines.Clear();
             Invoker.Clear();
         }

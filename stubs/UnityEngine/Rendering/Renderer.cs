@@ -116,6 +116,7 @@ namespace UnityEngine
         }
         public void SetTriangles(int[] triangles, int submesh) { m_SubMeshes[submesh] = triangles ?? new int[0]; }
         public int[] GetTriangles(int submesh) { return (int[])m_SubMeshes[submesh].Clone(); }
+        public void Clear(bool keepVertexLayout) { Clear(); }
         public void Clear()
         {
             vertices = new Vector3[0]; m_SubMeshes = new[] { new int[0] }; uv = new Vector2[0]; uv2 = new Vector2[0];

@@ -103,6 +103,7 @@ namespace UnityEngine
         public bool IsCreated() { return true; }
         public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
+        public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) { return new RenderTexture(width, height, depthBuffer) { format = format }; }
         public static void ReleaseTemporary(RenderTexture temp) { }
     }
 
