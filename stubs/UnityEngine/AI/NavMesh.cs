@@ -33,20 +33,11 @@ namespace UnityEngine.AI
         Vector3 m_Destination;
         public Vector3 destination { get { return m_Destination; } set { m_Destination = value; hasPath = true; } }
         public float speed { get; set; } = 3.5f;
-        public float angularSpeed { get; set; } = 120f;
         public float acceleration { get; set; } = 8f;
-        public float stoppingDistance { get; set; }
         public float radius { get; set; } = 0.5f;
         public bool isStopped { get; set; }
-        public bool updatePosition { get; set; } = true;
-        public bool updateRotation { get; set; } = true;
-        public bool autoBraking { get; set; } = true;
         public bool hasPath { get; private set; }
-        public bool pathPending { get { return false; } }
-        public bool isOnNavMesh { get { return true; } }
         public Vector3 velocity { get; set; }
-        public float remainingDistance { get { return hasPath ? Vector3.Distance(transform.position, m_Destination) : 0f; } }
-        public bool SetDestination(Vector3 target) { destination = target; return true; }
         public void ResetPath() { hasPath = false; }
         public bool Warp(Vector3 newPosition) { transform.position = newPosition; return true; }
         public void Stop() { isStopped = true; }

@@ -9,7 +9,6 @@ namespace UnityEngine
         public float length { get; set; }
         public bool legacy { get; set; }
         public WrapMode wrapMode { get; set; }
-        public float frameRate { get; set; } = 60f;
         public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
     }
 
@@ -31,7 +30,6 @@ namespace UnityEngine
     {
         readonly List<AnimationState> m_States = new List<AnimationState>();
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
         // Nothing plays: a clip is done as soon as it starts.
         public bool isPlaying { get { return false; } }
@@ -45,9 +43,6 @@ namespace UnityEngine
                 return null;
             }
         }
-        public void AddClip(AnimationClip clip, string newName) { m_States.Add(new AnimationState(clip, newName)); }
-        public void RemoveClip(string clipName) { m_States.RemoveAll(s => s.name == clipName); }
-        public int GetClipCount() { return m_States.Count; }
         public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s != null ? s.clip : null; }
         public bool Play() { return true; }
         public bool Play(string animation) { return this[animation] != null; }
@@ -67,12 +62,8 @@ namespace UnityEngine
     {
         public float time { get; set; }
         public string functionName { get; set; }
-        public string stringParameter { get; set; }
-        public float floatParameter { get; set; }
-        public int intParameter { get; set; }
-        public Object objectReferenceParameter { get; set; }
     }
 
-    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
-    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, Clamp = 1 }
+    public enum PlayMode { StopAll = 4 }
 }

@@ -28,8 +28,6 @@ namespace UnityEngine
 
         public int length { get { return keys.Length; } }
         public Keyframe this[int index] { get { return keys[index]; } }
-        public WrapMode preWrapMode { get; set; }
-        public WrapMode postWrapMode { get; set; }
 
         public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
         public int AddKey(Keyframe key)
@@ -68,14 +66,6 @@ namespace UnityEngine
         {
             float tangent = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
-        }
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-        }
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, value), new Keyframe(timeEnd, value));
         }
     }
 }

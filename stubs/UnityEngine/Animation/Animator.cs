@@ -32,10 +32,6 @@ namespace UnityEngine
             AnimationClip[] clips = runtimeAnimatorController != null ? runtimeAnimatorController.animationClips : new AnimationClip[0];
             foreach (AnimationClip clip in clips) overrides.Add(new KeyValuePair<AnimationClip, AnimationClip>(clip, this[clip]));
         }
-        public void ApplyOverrides(IList<KeyValuePair<AnimationClip, AnimationClip>> overrides)
-        {
-            foreach (KeyValuePair<AnimationClip, AnimationClip> p in overrides) this[p.Key] = p.Value;
-        }
     }
 
     public sealed class Animator : Behaviour
@@ -56,10 +52,8 @@ namespace UnityEngine
         public Quaternion targetRotation { get { return transform.rotation; } }
         public Vector3 velocity { get { return Vector3.zero; } }
         public AnimatorCullingMode cullingMode { get; set; }
-        public AnimatorUpdateMode updateMode { get; set; }
         public bool isInitialized { get { return true; } }
         public bool hasBoundPlayables { get { return false; } }
-        public int layerCount { get { return 1; } }
 
         public static int StringToHash(string name) { return name == null ? 0 : name.GetHashCode(); }
 
@@ -80,7 +74,6 @@ namespace UnityEngine
         public void SetTrigger(int id) { m_Triggers.Add(id); }
         public void ResetTrigger(string name) { m_Triggers.Remove(StringToHash(name)); }
         public void ResetTrigger(int id) { m_Triggers.Remove(id); }
-        public bool IsTriggerSet(string name) { return m_Triggers.Contains(StringToHash(name)); }
 
         public void Play(string stateName) { Play(StringToHash(stateName), -1, 0f); }
         public void Play(string stateName, int layer) { Play(StringToHash(stateName), layer, 0f); }
@@ -90,16 +83,27 @@ namespace UnityEngine
         public void Play(int stateNameHash, int layer, float normalizedTime) { m_State = stateNameHash; }
         public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
         public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName); }
-        public void CrossFadeInFixedTime(string stateName, float transitionDuration) { Play(stateName); }
         public void Rebind() { m_Triggers.Clear(); }
         public void Update(float deltaTime) { }
-        public void SetLayerWeight(int layerIndex, float weight) { }
-        public float GetLayerWeight(int layerIndex) { return layerIndex == 0 ? 1f : 0f; }
 
         // No playback: the state last played is reported, already at its end.
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(m_State); }
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(0); }
         public bool IsInTransition(int layerIndex) { return false; }
+
+        // No IK or target matching is solved: the requests are accepted and change nothing.
+        public void SetLookAtPosition(Vector3 lookAtPosition) { }
+        public void SetLookAtWeight(float weight, float bodyWeight, float headWeight, float eyesWeight, float clampWeight) { }
+        public bool isMatchingTarget { get { return false; } }
+        public void MatchTarget(Vector3 matchPosition, Quaternion matchRotation, AvatarTarget targetBodyPart, MatchTargetWeightMask weightMask, float startNormalizedTime, float targetNormalizedTime) { }
+
+        // A humanoid bone: the descendant whose name ends with the bone's name (rigs name them so), else null.
+        public Transform GetBoneTransform(HumanBodyBones humanBoneId)
+        {
+            string bone = humanBoneId.ToString();
+            foreach (Transform t in GetComponentsInChildren<Transform>(true))
+                if (t.name.EndsWith(bone, System.StringComparison.OrdinalIgnoreCase)) return t;
+            return null;
+        }
         public AnimatorTransitionInfo GetAnimatorTransitionInfo(int layerIndex) { return new AnimatorTransitionInfo(); }
         // The state's clip, as a blank placeholder (no events, no length).
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
@@ -124,6 +128,20 @@ namespace UnityEngine
         public bool IsTag(string tag) { return false; }
     }
 
+    public enum AvatarTarget { Root = 0 }
+    public enum HumanBodyBones { Hips = 0 }
+
+    public struct MatchTargetWeightMask
+    {
+        public MatchTargetWeightMask(Vector3 positionXYZWeight, float rotationWeight)
+        {
+            this.positionXYZWeight = positionXYZWeight;
+            this.rotationWeight = rotationWeight;
+        }
+        public Vector3 positionXYZWeight { get; set; }
+        public float rotationWeight { get; set; }
+    }
+
     public struct AnimatorTransitionInfo
     {
         public int nameHash { get { return 0; } }
@@ -146,8 +164,7 @@ namespace UnityEngine
         public bool isHuman { get { return false; } }
     }
 
-    public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2 }
-    public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
+    public enum AnimatorCullingMode { AlwaysAnimate = 0 }
 
     // Attached to animator states: the animator never plays, so it is never called.
     public abstract class StateMachineBehaviour : ScriptableObject
@@ -155,8 +172,6 @@ namespace UnityEngine
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateIK(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash) { }
         public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
     }

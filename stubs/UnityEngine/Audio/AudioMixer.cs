@@ -8,7 +8,6 @@ namespace UnityEngine.Audio
         readonly Dictionary<string, float> m_Values = new Dictionary<string, float>();
         public bool SetFloat(string name, float value) { m_Values[name] = value; return true; }
         public bool GetFloat(string name, out float value) { return m_Values.TryGetValue(name, out value); }
-        public AudioMixerGroup[] FindMatchingGroups(string subPath) { return new AudioMixerGroup[0]; }
     }
 
     public class AudioMixerGroup : Object

@@ -19,19 +19,11 @@ namespace UnityEngine
 
         public void Play() { m_Playing = true; }
         public void Play(ulong delay) { m_Playing = true; }
-        public void PlayDelayed(float delay) { m_Playing = true; }
         public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
         public void Stop() { m_Playing = false; }
         public void Pause() { m_Playing = false; }
-        public void UnPause() { m_Playing = true; }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
-    }
-
-    public sealed class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 }

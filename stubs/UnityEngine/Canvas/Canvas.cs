@@ -3,9 +3,7 @@ namespace UnityEngine
 {
     public enum RenderMode
     {
-        ScreenSpaceOverlay = 0,
-        ScreenSpaceCamera = 1,
-        WorldSpace = 2
+        ScreenSpaceCamera = 1
     }
 
     [RequireComponent(typeof(RectTransform))]
@@ -14,13 +12,11 @@ namespace UnityEngine
         public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
         public float scaleFactor { get; set; } = 1f;
-        public float planeDistance { get; set; } = 100f;
         public int sortingOrder { get; set; }
         public bool overrideSorting { get; set; }
         public string sortingLayerName { get; set; } = "Default";
         public int sortingLayerID { get; set; }
         public bool pixelPerfect { get; set; }
-        public bool isRootCanvas { get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; } }
         public Canvas rootCanvas
         {
             get
@@ -34,8 +30,5 @@ namespace UnityEngine
                 return root;
             }
         }
-        public Rect pixelRect { get { return new Rect(0f, 0f, Screen.width, Screen.height); } }
-
-        public static void ForceUpdateCanvases() { }
     }
 }

@@ -7,6 +7,5 @@ namespace UnityEngine
         public Font(string name) { this.name = name; }
         public int fontSize { get; set; } = 14;
         public Material material { get; set; }
-        public static Font CreateDynamicFontFromOSFont(string fontname, int size) { return new Font(fontname); }
     }
 }

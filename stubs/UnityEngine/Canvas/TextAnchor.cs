@@ -10,27 +10,18 @@ namespace UnityEngine
         MiddleCenter = 4,
         MiddleRight = 5,
         LowerLeft = 6,
-        LowerCenter = 7,
         LowerRight = 8
     }
 
     public enum FontStyle
     {
         Normal = 0,
-        Bold = 1,
-        Italic = 2,
-        BoldAndItalic = 3
+        Bold = 1
     }
 
     public enum HorizontalWrapMode
     {
         Wrap = 0,
-        Overflow = 1
-    }
-
-    public enum VerticalWrapMode
-    {
-        Truncate = 0,
         Overflow = 1
     }
 }

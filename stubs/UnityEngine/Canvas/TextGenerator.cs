@@ -13,16 +13,9 @@ namespace UnityEngine
         public float scaleFactor;
         public FontStyle fontStyle;
         public TextAnchor textAnchor;
-        public bool alignByGeometry;
-        public bool resizeTextForBestFit;
-        public int resizeTextMinSize;
-        public int resizeTextMaxSize;
-        public bool updateBounds;
-        public VerticalWrapMode verticalOverflow;
         public HorizontalWrapMode horizontalOverflow;
         public Vector2 generationExtents;
         public Vector2 pivot;
-        public bool generateOutOfBounds;
     }
 
     public struct UILineInfo
@@ -88,31 +81,13 @@ namespace UnityEngine
             Populate(str, settings);
             return m_Lines.Count * LineHeight(settings);
         }
-
-        public float GetPreferredWidth(string str, TextGenerationSettings settings)
-        {
-            int longest = 0;
-            foreach (string line in (str ?? "").Split('\n')) longest = Mathf.Max(longest, line.Length);
-            return longest * Size(settings) * CharWidth;
-        }
-
-        public void Invalidate() { m_Lines.Clear(); }
     }
 
     public enum TouchScreenKeyboardType
     {
-        Default = 0, ASCIICapable = 1, NumbersAndPunctuation = 2, URL = 3, NumberPad = 4, PhonePad = 5,
-        NamePhonePad = 6, EmailAddress = 7, Social = 9, Search = 10
-    }
-
-    // The on-screen keyboard: none on this player.
-    public sealed class TouchScreenKeyboard
-    {
-        public static bool isSupported { get { return false; } }
-        public static bool visible { get { return false; } }
-        public static bool hideInput { get; set; }
-        public string text { get; set; }
-        public bool active { get; set; }
-        public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType) { return new TouchScreenKeyboard { text = text }; }
+        Default = 0,
+        URL = 3,
+        Social = 9,
+        Search = 10
     }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine
         public Vector2 uv0;
         public Vector2 uv1;
         public Vector2 uv2;
-        public Vector2 uv3;
 
         public static UIVertex simpleVert
         {

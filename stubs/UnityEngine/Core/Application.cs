@@ -19,19 +19,14 @@ namespace UnityEngine
 
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return false; } }
         // This player runs on Linux under Mono.
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
         // The backend is an in-process stand-in, so the device counts as connected.
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         public static string version { get; set; } = "1.0";
         public static string identifier { get; set; } = "com.company.gladiators";
-        public static string productName { get; set; } = "Gladiators";
-        public static string companyName { get; set; } = "Company";
-        public static string unityVersion { get { return "2018.4.0f1"; } }
 
         public static string persistentDataPath
         {
@@ -72,31 +67,23 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
         OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11,
         LinuxPlayer = 13,
-        LinuxEditor = 16,
-        WebGLPlayer = 17,
         tvOS = 31
     }
 
     public enum NetworkReachability
     {
-        NotReachable = 0,
         ReachableViaCarrierDataNetwork = 1,
         ReachableViaLocalAreaNetwork = 2
     }
 
     public enum SystemLanguage
     {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-        Faroese, Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean,
-        Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
-        Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown,
-        Hungarian = 18
+        Arabic,
+        English,
+        Unknown
     }
 }

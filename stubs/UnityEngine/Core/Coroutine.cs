@@ -39,10 +39,6 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     // A wait written as a class: the coroutine waits while keepWaiting is true.
     public abstract class CustomYieldInstruction : IEnumerator
     {

@@ -54,7 +54,7 @@ namespace UnityEngine
                 if (inner != null) { if (inner.m_Done) continue; co.m_Wait = inner; return; }
                 AsyncOperation op = current as AsyncOperation;
                 if (op != null) { if (op.isDone) continue; co.m_Wait = op; return; }
-                return; // anything else (WaitForFixedUpdate, numbers...) waits one frame
+                return; // anything else waits one frame
             }
         }
 

@@ -22,7 +22,6 @@ namespace UnityEngine
         public static void LogFormat(Object context, string format, params object[] args) { Write(LogType.Log, string.Format(format, args), context); }
         public static void LogWarning(object message) { Write(LogType.Warning, message, null); }
         public static void LogWarning(object message, Object context) { Write(LogType.Warning, message, context); }
-        public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args), null); }
         public static void LogError(object message) { Write(LogType.Error, message, null); }
         public static void LogError(object message, Object context) { Write(LogType.Error, message, context); }
         public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args), null); }

@@ -47,7 +47,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public Transform transform { get { return m_Transform; } }
         public int layer { get; set; }
-        public bool isStatic { get; set; }
         public string tag
         {
             get { return m_Tag; }

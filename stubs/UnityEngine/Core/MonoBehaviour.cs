@@ -8,8 +8,6 @@ namespace UnityEngine
         internal bool m_Awoken;
         internal bool m_Started;
 
-        public bool useGUILayout { get; set; }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null) throw new System.ArgumentNullException("routine");
@@ -44,7 +42,5 @@ namespace UnityEngine
         public void CancelInvoke(string methodName) { Invoker.Cancel(this, methodName); }
         public bool IsInvoking() { return Invoker.IsInvoking(this, null); }
         public bool IsInvoking(string methodName) { return Invoker.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

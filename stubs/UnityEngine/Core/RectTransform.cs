@@ -5,9 +5,6 @@ namespace UnityEngine
 {
     public sealed class RectTransform : Transform
     {
-        public enum Axis { Horizontal = 0, Vertical = 1 }
-        public enum Edge { Left = 0, Right = 1, Top = 2, Bottom = 3 }
-
         Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
         Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
         Vector2 m_SizeDelta = new Vector2(100f, 100f);
@@ -88,27 +85,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            int i = (int)axis;
-            Vector2 sd = m_SizeDelta;
-            sd[i] = size - ParentRect.size[i] * (m_AnchorMax[i] - m_AnchorMin[i]);
-            m_SizeDelta = sd;
-        }
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            int axis = edge == Edge.Top || edge == Edge.Bottom ? 1 : 0;
-            bool end = edge == Edge.Top || edge == Edge.Right;
-            float a = end ? 1f : 0f;
-            Vector2 min = m_AnchorMin, max = m_AnchorMax;
-            min[axis] = a; max[axis] = a;
-            m_AnchorMin = min; m_AnchorMax = max;
-            Vector2 sd = m_SizeDelta; sd[axis] = size; m_SizeDelta = sd;
-            Vector2 ap = anchoredPosition;
-            ap[axis] = end ? -inset - size * (1f - m_Pivot[axis]) : inset + size * m_Pivot[axis];
-            anchoredPosition = ap;
-        }
-
         public void GetLocalCorners(Vector3[] fourCornersArray)
         {
             Rect r = rect;
@@ -122,6 +98,5 @@ namespace UnityEngine
             GetLocalCorners(fourCornersArray);
             for (int i = 0; i < 4; i++) fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
         }
-        public void ForceUpdateRectTransforms() { }
     }
 }

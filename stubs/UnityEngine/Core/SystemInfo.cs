@@ -33,17 +33,10 @@ namespace UnityEngine
         }
         public static string deviceName { get { return Environment.MachineName; } }
         public static string deviceModel { get { return "PC"; } }
-        public static DeviceType deviceType { get { return DeviceType.Desktop; } }
-        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
         public static string processorType { get { return "x86_64"; } }
-        public static int processorCount { get { return Environment.ProcessorCount; } }
         public static int systemMemorySize { get { return 4096; } }
         public static string graphicsDeviceName { get { return "Null Device"; } }
         public static Rendering.GraphicsDeviceType graphicsDeviceType { get { return Rendering.GraphicsDeviceType.Null; } }
-        public static int graphicsMemorySize { get { return 1024; } }
-        public static bool supportsVibration { get { return false; } }
         public static bool SupportsTextureFormat(TextureFormat format) { return true; }
     }
-
-    public enum DeviceType { Unknown = 0, Handheld = 1, Console = 2, Desktop = 3 }
 }

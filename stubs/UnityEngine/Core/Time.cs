@@ -11,12 +11,7 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static float timeSinceLevelLoad { get { return time - LevelLoadTime; } }
-        public static float fixedTime { get { return time; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static int frameCount { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
-        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
         public static float timeScale
         {
             get { return s_TimeScale; }

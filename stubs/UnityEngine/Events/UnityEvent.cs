@@ -8,7 +8,6 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         public abstract void RemoveAllListeners();
-        public int GetPersistentEventCount() { return 0; }
     }
 
     // The listener list shared by every arity: Invoke calls a snapshot, so listeners may add or remove.

@@ -18,21 +18,17 @@ namespace UnityEngine
         public bool wordWrap { get; set; }
         public bool richText { get; set; }
         public Font font { get; set; }
-        public float fixedHeight { get; set; }
         public float fixedWidth { get; set; }
         public GUIStyleState normal { get; set; } = new GUIStyleState();
         public GUIStyleState hover { get; set; } = new GUIStyleState();
         public GUIStyleState active { get; set; } = new GUIStyleState();
         public RectOffset padding { get; set; } = new RectOffset();
         public RectOffset margin { get; set; } = new RectOffset();
-        public Vector2 CalcSize(GUIContent content) { return Vector2.zero; }
-        public float CalcHeight(GUIContent content, float width) { return 0f; }
         public static GUIStyle none { get { return new GUIStyle(); } }
     }
 
     public class GUIStyleState
     {
-        public Color textColor { get; set; } = Color.black;
         public Texture2D background { get; set; }
     }
 
@@ -55,15 +51,9 @@ namespace UnityEngine
         public GUIStyle label { get; set; } = new GUIStyle();
         public GUIStyle button { get; set; } = new GUIStyle();
         public GUIStyle textField { get; set; } = new GUIStyle();
-        public GUIStyle textArea { get; set; } = new GUIStyle();
         public GUIStyle toggle { get; set; } = new GUIStyle();
         public GUIStyle window { get; set; } = new GUIStyle();
-        public GUIStyle horizontalSlider { get; set; } = new GUIStyle();
-        public GUIStyle horizontalSliderThumb { get; set; } = new GUIStyle();
         public GUIStyle verticalScrollbar { get; set; } = new GUIStyle();
-        public GUIStyle scrollView { get; set; } = new GUIStyle();
-        public GUIStyle[] customStyles { get; set; } = new GUIStyle[0];
-        public GUIStyle GetStyle(string styleName) { return new GUIStyle(); }
     }
 
     public class GUIContent
@@ -95,9 +85,7 @@ namespace UnityEngine
         public static bool enabled { get; set; } = true;
         public static Color color { get; set; } = Color.white;
         public static Color backgroundColor { get; set; } = Color.white;
-        public static Color contentColor { get; set; } = Color.white;
         public static int depth { get; set; }
-        public static bool changed { get; set; }
         public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 
         public static void Label(Rect position, string text) { }
@@ -131,8 +119,6 @@ namespace UnityEngine
         public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) { return clientRect; }
         public static void DragWindow() { }
         public static void DragWindow(Rect position) { }
-        public static void FocusControl(string name) { }
-        public static void SetNextControlName(string name) { }
 
         public delegate void WindowFunction(int id);
     }
@@ -141,12 +127,6 @@ namespace UnityEngine
     {
         public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
         public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
-        public static GUILayoutOption MinWidth(float minWidth) { return new GUILayoutOption(); }
-        public static GUILayoutOption MaxWidth(float maxWidth) { return new GUILayoutOption(); }
-        public static GUILayoutOption MinHeight(float minHeight) { return new GUILayoutOption(); }
-        public static GUILayoutOption MaxHeight(float maxHeight) { return new GUILayoutOption(); }
-        public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption(); }
-        public static GUILayoutOption ExpandHeight(bool expand) { return new GUILayoutOption(); }
 
         public static void Label(string text, params GUILayoutOption[] options) { }
         public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
@@ -172,8 +152,6 @@ namespace UnityEngine
         public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value; }
         public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) { return value; }
         public static bool Toggle(bool value, GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return value; }
-        public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] options) { return selected; }
-        public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options) { return selected; }
         public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { return value; }
         public static void Space(float pixels) { }
         public static void FlexibleSpace() { }
@@ -197,16 +175,15 @@ namespace UnityEngine
         public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options) { return screenRect; }
     }
 
-    public enum ScaleMode { StretchToFill = 0, ScaleAndCrop = 1, ScaleToFit = 2 }
+    public enum ScaleMode { StretchToFill = 0 }
 
     public sealed class Event
     {
         public static Event current { get { return null; } }
         public EventType type { get; set; }
         public Vector2 mousePosition { get; set; }
-        public KeyCode keyCode { get; set; }
         public void Use() { }
     }
 
-    public enum EventType { MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, ScrollWheel = 6, Repaint = 7, Layout = 8 }
+    public enum EventType { ScrollWheel = 6 }
 }

@@ -36,46 +36,10 @@ namespace UnityEngine
             }
         }
 
-        public float grayscale { get { return 0.299f * r + 0.587f * g + 0.114f * b; } }
-
         public static Color Lerp(Color a, Color b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
         public static Color LerpUnclamped(Color a, Color b, float t)
         {
             return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-        }
-
-        public static void RGBToHSV(Color rgb, out float H, out float S, out float V)
-        {
-            float max = Math.Max(rgb.r, Math.Max(rgb.g, rgb.b));
-            float min = Math.Min(rgb.r, Math.Min(rgb.g, rgb.b));
-            float d = max - min;
-            V = max;
-            S = max > 0f ? d / max : 0f;
-            if (d <= 0f) { H = 0f; return; }
-            float h;
-            if (max == rgb.r) h = (rgb.g - rgb.b) / d;
-            else if (max == rgb.g) h = 2f + (rgb.b - rgb.r) / d;
-            else h = 4f + (rgb.r - rgb.g) / d;
-            h /= 6f;
-            if (h < 0f) h += 1f;
-            H = h;
-        }
-        public static Color HSVToRGB(float H, float S, float V)
-        {
-            if (S <= 0f) return new Color(V, V, V, 1f);
-            float h = (H - (float)Math.Floor(H)) * 6f;
-            int i = (int)Math.Floor(h);
-            float f = h - i;
-            float p = V * (1f - S), q = V * (1f - S * f), t = V * (1f - S * (1f - f));
-            switch (i)
-            {
-                case 0: return new Color(V, t, p, 1f);
-                case 1: return new Color(q, V, p, 1f);
-                case 2: return new Color(p, V, t, 1f);
-                case 3: return new Color(p, q, V, 1f);
-                case 4: return new Color(t, p, V, 1f);
-                default: return new Color(V, p, q, 1f);
-            }
         }
 
         public static Color operator +(Color a, Color b) { return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a); }

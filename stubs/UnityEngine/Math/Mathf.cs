@@ -89,12 +89,6 @@ namespace UnityEngine
             if (a == b) return 0f;
             return Clamp01((value - a) / (b - a));
         }
-        public static float LerpAngle(float a, float b, float t)
-        {
-            float delta = Repeat(b - a, 360f);
-            if (delta > 180f) delta -= 360f;
-            return a + delta * Clamp01(t);
-        }
         public static float MoveTowards(float current, float target, float maxDelta)
         {
             if (Math.Abs(target - current) <= maxDelta) return target;
@@ -108,18 +102,6 @@ namespace UnityEngine
         {
             t = Repeat(t, length * 2f);
             return length - Abs(t - length);
-        }
-        public static float DeltaAngle(float current, float target)
-        {
-            float delta = Repeat(target - current, 360f);
-            if (delta > 180f) delta -= 360f;
-            return delta;
-        }
-        public static float SmoothStep(float from, float to, float t)
-        {
-            t = Clamp01(t);
-            t = -2f * t * t * t + 3f * t * t;
-            return to * t + from * (1f - t);
         }
         public static bool Approximately(float a, float b)
         {
@@ -154,22 +136,6 @@ namespace UnityEngine
                 currentVelocity = (result - original) / deltaTime;
             }
             return result;
-        }
-        public static bool IsPowerOfTwo(int value) { return value > 0 && (value & (value - 1)) == 0; }
-        public static int NextPowerOfTwo(int value)
-        {
-            int p = 1;
-            while (p < value) p <<= 1;
-            return p;
-        }
-        public static float PerlinNoise(float x, float y)
-        {
-            // Smooth value noise in [0, 1]: deterministic, enough for shakes and wobbles.
-            int xi = FloorToInt(x), yi = FloorToInt(y);
-            float xf = x - xi, yf = y - yi;
-            float u = xf * xf * (3f - 2f * xf), v = yf * yf * (3f - 2f * yf);
-            float a = Hash(xi, yi), b = Hash(xi + 1, yi), c = Hash(xi, yi + 1), d = Hash(xi + 1, yi + 1);
-            return LerpUnclamped(LerpUnclamped(a, b, u), LerpUnclamped(c, d, u), v);
         }
         static float Hash(int x, int y)
         {

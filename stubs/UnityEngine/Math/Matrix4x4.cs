@@ -35,17 +35,6 @@ namespace UnityEngine
                 default: throw new System.IndexOutOfRangeException("Invalid column index!");
             }
         }
-        public Vector4 GetRow(int index)
-        {
-            switch (index)
-            {
-                case 0: return new Vector4(m00, m01, m02, m03);
-                case 1: return new Vector4(m10, m11, m12, m13);
-                case 2: return new Vector4(m20, m21, m22, m23);
-                case 3: return new Vector4(m30, m31, m32, m33);
-                default: throw new System.IndexOutOfRangeException("Invalid row index!");
-            }
-        }
 
         public static Matrix4x4 Scale(Vector3 v) { return TRS(Vector3.zero, Quaternion.identity, v); }
 
@@ -86,10 +75,6 @@ namespace UnityEngine
         public Vector3 MultiplyPoint3x4(Vector3 p)
         {
             return new Vector3(m00 * p.x + m01 * p.y + m02 * p.z + m03, m10 * p.x + m11 * p.y + m12 * p.z + m13, m20 * p.x + m21 * p.y + m22 * p.z + m23);
-        }
-        public Vector3 MultiplyVector(Vector3 v)
-        {
-            return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z);
         }
     }
 }

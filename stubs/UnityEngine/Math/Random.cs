@@ -89,6 +89,5 @@ namespace UnityEngine
             }
         }
         public static Quaternion rotation { get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); } }
-        public static Color ColorHSV() { return Color.HSVToRGB(value, value, value); }
     }
 }

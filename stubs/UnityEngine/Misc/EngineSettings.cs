@@ -11,7 +11,6 @@ namespace UnityEngine
         public static int masterTextureLimit { get; set; }
         public static int antiAliasing { get; set; }
         public static int vSyncCount { get; set; } = 1;
-        public static int pixelLightCount { get; set; } = 1;
         public static ShadowQuality shadows { get; set; }
         public static int GetQualityLevel() { return s_Level; }
         public static void SetQualityLevel(int index) { s_Level = index; }
@@ -19,7 +18,7 @@ namespace UnityEngine
     }
 
     public enum ShadowProjection { CloseFit = 0, StableFit = 1 }
-    public enum ShadowQuality { Disable = 0, HardOnly = 1, All = 2 }
+    public enum ShadowQuality { Disable = 0, All = 2 }
 
     public static class RenderSettings
     {
@@ -27,12 +26,9 @@ namespace UnityEngine
         public static Color ambientSkyColor { get; set; }
         public static Color ambientEquatorColor { get; set; }
         public static Color ambientGroundColor { get; set; }
-        public static Color ambientLight { get; set; }
         public static Material skybox { get; set; }
         public static Rendering.DefaultReflectionMode defaultReflectionMode { get; set; }
         public static Cubemap customReflection { get; set; }
-        public static bool fog { get; set; }
-        public static Color fogColor { get; set; }
     }
 
     public sealed class Cubemap : Texture { }
@@ -46,15 +42,8 @@ namespace UnityEngine
         public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode) { return false; }
     }
 
-    public enum FullScreenMovieControlMode { Full = 0, Minimal = 1, CancelOnInput = 2, Hidden = 3 }
-    public enum FullScreenMovieScalingMode { None = 0, AspectFit = 1, AspectFill = 2, Fill = 3 }
-
-    public static class Caching
-    {
-        public static bool ClearCache() { return true; }
-        public static bool compressionEnabled { get; set; }
-        public static bool ready { get { return true; } }
-    }
+    public enum FullScreenMovieControlMode { Full = 0, Hidden = 3 }
+    public enum FullScreenMovieScalingMode { None = 0, Fill = 3 }
 
     public static class Gizmos
     {
@@ -63,17 +52,13 @@ namespace UnityEngine
         public static void DrawLine(Vector3 from, Vector3 to) { }
         public static void DrawRay(Vector3 from, Vector3 direction) { }
         public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
         public static void DrawCube(Vector3 center, Vector3 size) { }
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
-        public static void DrawIcon(Vector3 center, string name) { }
     }
 
     public static class GL
     {
         public const int QUADS = 7;
-        public const int LINES = 1;
-        public const int TRIANGLES = 4;
         public static void PushMatrix() { }
         public static void PopMatrix() { }
         public static void LoadOrtho() { }
@@ -81,7 +66,6 @@ namespace UnityEngine
         public static void End() { }
         public static void Vertex(Vector3 v) { }
         public static void Vertex3(float x, float y, float z) { }
-        public static void TexCoord(Vector3 v) { }
         public static void TexCoord2(float x, float y) { }
         public static void Color(Color c) { }
         public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }

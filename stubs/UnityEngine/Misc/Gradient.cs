@@ -19,7 +19,7 @@ namespace UnityEngine
         public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; }
     }
 
-    public enum GradientMode { Blend = 0, Fixed = 1 }
+    public enum GradientMode { Fixed = 1 }
 
     [Serializable]
     public class Gradient
@@ -28,14 +28,7 @@ namespace UnityEngine
         GradientAlphaKey[] m_AlphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
 
         public GradientColorKey[] colorKeys { get { return m_ColorKeys; } set { m_ColorKeys = value; } }
-        public GradientAlphaKey[] alphaKeys { get { return m_AlphaKeys; } set { m_AlphaKeys = value; } }
         public GradientMode mode { get; set; }
-
-        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
-        {
-            m_ColorKeys = colorKeys;
-            m_AlphaKeys = alphaKeys;
-        }
 
         public Color Evaluate(float time)
         {

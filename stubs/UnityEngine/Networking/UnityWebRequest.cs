@@ -31,27 +31,16 @@ namespace UnityEngine.Networking
         public string url { get; set; }
         public string method { get; set; }
         public int timeout { get; set; }
-        public bool chunkedTransfer { get; set; }
-        public bool useHttpContinue { get; set; }
-        public int redirectLimit { get; set; }
         public DownloadHandler downloadHandler { get; set; }
         public UploadHandler uploadHandler { get; set; }
-        public bool disposeDownloadHandlerOnDispose { get; set; } = true;
-        public bool disposeUploadHandlerOnDispose { get; set; } = true;
 
         public bool isDone { get { return m_Sent; } }
         public bool isNetworkError { get { return m_Sent; } }
         public bool isHttpError { get { return false; } }
         public string error { get { return m_Sent ? OfflineError : null; } }
         public long responseCode { get { return 0; } }
-        public float downloadProgress { get { return m_Sent ? 1f : 0f; } }
-        public float uploadProgress { get { return m_Sent ? 1f : 0f; } }
-        public ulong downloadedBytes { get { return 0; } }
 
         public void SetRequestHeader(string name, string value) { m_Headers[name] = value; }
-        public string GetRequestHeader(string name) { string v; return m_Headers.TryGetValue(name, out v) ? v : null; }
-        public string GetResponseHeader(string name) { return null; }
-        public Dictionary<string, string> GetResponseHeaders() { return null; }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -62,7 +51,6 @@ namespace UnityEngine.Networking
             return op;
         }
         [Obsolete] public AsyncOperation Send() { return SendWebRequest(); }
-        public void Abort() { }
         public void Dispose() { }
 
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null); }
@@ -104,19 +92,16 @@ namespace UnityEngine.Networking
         public DownloadHandlerTexture() { }
         public DownloadHandlerTexture(bool readable) { }
         public Texture2D texture { get { return null; } }
-        public static Texture2D GetContent(UnityWebRequest www) { return null; }
     }
 
     public sealed class DownloadHandlerFile : DownloadHandler
     {
         public DownloadHandlerFile(string path) { }
-        public bool removeFileOnAbort { get; set; }
     }
 
     public class UploadHandler : IDisposable
     {
         public byte[] data { get; protected set; }
-        public string contentType { get; set; }
         public void Dispose() { }
     }
 

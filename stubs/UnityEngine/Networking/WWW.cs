@@ -20,8 +20,6 @@ namespace UnityEngine
         public string error { get { return Networking.UnityWebRequest.OfflineError; } }
         public string text { get { return ""; } }
         public byte[] bytes { get { return new byte[0]; } }
-        public int bytesDownloaded { get { return 0; } }
-        public Dictionary<string, string> responseHeaders { get { return new Dictionary<string, string>(); } }
         public Texture2D texture { get { return new Texture2D(2, 2); } }
         public AudioClip GetAudioClip() { return AudioClip.Create("", 0, 1, 44100, false); }
         public void LoadImageIntoTexture(Texture2D texture) { }
@@ -29,7 +27,6 @@ namespace UnityEngine
 
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? ""); }
         public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s ?? ""); }
-        public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
     }
 
     // Builds a url-encoded (or multipart, with binary fields) request body.

@@ -3,10 +3,6 @@ namespace UnityEngine
 {
     public static class Physics
     {
-        public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
-        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
-
         public static bool Raycast(Vector3 origin, Vector3 direction) { return false; }
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { return false; }
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return false; }
@@ -41,7 +37,6 @@ namespace UnityEngine
         public float distance { get; set; }
         public Collider collider { get { return null; } }
         public Transform transform { get { return null; } }
-        public Rigidbody rigidbody { get { return null; } }
     }
 
     public struct LayerMask
@@ -57,17 +52,6 @@ namespace UnityEngine
         {
             int i = System.Array.IndexOf(s_Names, layerName);
             return string.IsNullOrEmpty(layerName) ? -1 : i;
-        }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < s_Names.Length ? s_Names[layer] : ""; }
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames)
-            {
-                int l = NameToLayer(n);
-                if (l >= 0) mask |= 1 << l;
-            }
-            return mask;
         }
     }
 }

@@ -29,10 +29,7 @@ namespace UnityEngine
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
-        public bool HasProperty(string name) { return m_Props.ContainsKey(name); }
         public void SetColor(string name, Color value) { m_Props[name] = value; }
         public Color GetColor(string name) { return Get(name, Color.white); }
         public void SetFloat(string name, float value) { m_Props[name] = value; }
@@ -40,13 +37,10 @@ namespace UnityEngine
         public void SetInt(string name, int value) { m_Props[name] = (float)value; }
         public int GetInt(string name) { return (int)Get(name, 0f); }
         public void SetVector(string name, Vector4 value) { m_Props[name] = value; }
-        public Vector4 GetVector(string name) { return Get(name, Vector4.zero); }
         public void SetTexture(string name, Texture value) { m_Props[name] = value; }
         public Texture GetTexture(string name) { return Get<Texture>(name, null); }
         public void SetTextureOffset(string name, Vector2 value) { m_Props[name + "_ST.offset"] = value; }
-        public Vector2 GetTextureOffset(string name) { return Get(name + "_ST.offset", Vector2.zero); }
         public void SetTextureScale(string name, Vector2 value) { m_Props[name + "_ST.scale"] = value; }
-        public Vector2 GetTextureScale(string name) { return Get(name + "_ST.scale", Vector2.one); }
         public void EnableKeyword(string keyword) { m_Keywords.Add(keyword); }
         public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
         public bool IsKeywordEnabled(string keyword) { return m_Keywords.Contains(keyword); }

@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine: ParticleSystem, nothing simulated; settings and the playing flag are kept.
 namespace UnityEngine
 {
+    public sealed class ParticleSystemRenderer : Renderer { }
+
     public sealed class ParticleSystem : Component
     {
         bool m_Playing;
@@ -10,7 +12,6 @@ namespace UnityEngine
         public bool isPlaying { get { return m_Playing; } }
         public bool isStopped { get { return !m_Playing; } }
         public bool isPaused { get; private set; }
-        public int particleCount { get { return 0; } }
         public float time { get; set; }
 
         public void Play() { Play(true); }
@@ -46,19 +47,15 @@ namespace UnityEngine
             public float duration { get; set; } = 5f;
             public bool loop { get; set; } = true;
             public MinMaxCurve startLifetime { get; set; } = new MinMaxCurve(5f);
-            public MinMaxCurve startSpeed { get; set; } = new MinMaxCurve(5f);
             public MinMaxCurve startSize { get; set; } = new MinMaxCurve(1f);
             public MinMaxCurve startRotation { get; set; }
             public MinMaxGradient startColor { get; set; } = new MinMaxGradient(Color.white);
-            public float simulationSpeed { get; set; } = 1f;
             public bool playOnAwake { get; set; } = true;
-            public int maxParticles { get; set; } = 1000;
         }
 
         public struct EmissionModule
         {
             public bool enabled { get; set; }
-            public MinMaxCurve rateOverTime { get; set; }
         }
 
         public struct MinMaxCurve

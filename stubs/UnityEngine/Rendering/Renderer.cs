@@ -10,12 +10,10 @@ namespace UnityEngine
         bool m_Instanced;
 
         public bool enabled { get; set; } = true;
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
         public int sortingLayerID { get; set; }
         public bool receiveShadows { get; set; } = true;
-        public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
         public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
         public Rendering.LightProbeUsage lightProbeUsage { get; set; } = Rendering.LightProbeUsage.BlendProbes;
         public Rendering.ReflectionProbeUsage reflectionProbeUsage { get; set; } = Rendering.ReflectionProbeUsage.BlendProbes;
@@ -61,15 +59,12 @@ namespace UnityEngine
         public Transform[] bones { get; set; } = new Transform[0];
         public Transform rootBone { get; set; }
         public bool updateWhenOffscreen { get; set; }
-        public void BakeMesh(Mesh mesh) { }
     }
 
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
         public Vector2 size { get; set; }
     }
 
@@ -122,7 +117,6 @@ namespace UnityEngine
             vertices = new Vector3[0]; m_SubMeshes = new[] { new int[0] }; uv = new Vector2[0]; uv2 = new Vector2[0];
             normals = new Vector3[0]; tangents = new Vector4[0]; colors = new Color[0]; boneWeights = new BoneWeight[0];
         }
-        public void RecalculateNormals() { }
         public void RecalculateBounds()
         {
             if (vertices.Length == 0) { bounds = new Bounds(); return; }
@@ -169,12 +163,6 @@ namespace UnityEngine
     {
         public int boneIndex0 { get; set; }
         public int boneIndex1 { get; set; }
-        public int boneIndex2 { get; set; }
-        public int boneIndex3 { get; set; }
-        public float weight0 { get; set; }
-        public float weight1 { get; set; }
-        public float weight2 { get; set; }
-        public float weight3 { get; set; }
     }
 
     public static class Graphics
@@ -204,30 +192,6 @@ namespace UnityEngine
         }
     }
 
-    public sealed class LineRenderer : Renderer
-    {
-        Vector3[] m_Positions = new Vector3[0];
-        public int positionCount { get { return m_Positions.Length; } set { Array.Resize(ref m_Positions, Math.Max(0, value)); } }
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
-        public bool useWorldSpace { get; set; } = true;
-        public bool loop { get; set; }
-        public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
-        public Vector3 GetPosition(int index) { return m_Positions[index]; }
-        public void SetPositions(Vector3[] positions) { m_Positions = (Vector3[])positions.Clone(); }
-        public int GetPositions(Vector3[] positions)
-        {
-            int n = Math.Min(positions.Length, m_Positions.Length);
-            Array.Copy(m_Positions, positions, n);
-            return n;
-        }
-        public void SetVertexCount(int count) { positionCount = count; }
-        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
-    }
-
     public sealed class TrailRenderer : Renderer
     {
         public float time { get; set; } = 5f;
@@ -243,6 +207,6 @@ namespace UnityEngine
         public LightShadows shadows { get; set; }
     }
 
-    public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3 }
+    public enum LightType { Point = 2, Area = 3 }
     public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
 }

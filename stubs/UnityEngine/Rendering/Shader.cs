@@ -9,7 +9,6 @@ namespace UnityEngine
         static readonly HashSet<string> s_Keywords = new HashSet<string>();
 
         public static int globalMaximumLOD { get; set; } = int.MaxValue;
-        public int maximumLOD { get; set; } = int.MaxValue;
         public bool isSupported { get { return true; } }
 
         public static Shader Find(string name)
@@ -23,7 +22,6 @@ namespace UnityEngine
             }
             return s;
         }
-        public static int PropertyToID(string name) { return name.GetHashCode(); }
         public static void EnableKeyword(string keyword) { s_Keywords.Add(keyword); }
         public static void DisableKeyword(string keyword) { s_Keywords.Remove(keyword); }
         public static bool IsKeywordEnabled(string keyword) { return s_Keywords.Contains(keyword); }

@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect { get { return rect; } }
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
         public Vector4 border { get; private set; }
@@ -51,7 +50,6 @@ namespace UnityEngine
 
     public enum SpriteMeshType
     {
-        FullRect = 0,
         Tight = 1
     }
 }

@@ -34,19 +34,11 @@ namespace UnityEngine
             }
         }
 
-        public Color GetPixel(int x, int y)
-        {
-            if (m_Width == 0 || m_Height == 0) return Color.clear;
-            x = Mathf.Clamp(x, 0, m_Width - 1);
-            y = Mathf.Clamp(y, 0, m_Height - 1);
-            return Pixels[y * m_Width + x];
-        }
         public void SetPixel(int x, int y, Color color)
         {
             if (x < 0 || y < 0 || x >= m_Width || y >= m_Height) return;
             Pixels[y * m_Width + x] = color;
         }
-        public Color[] GetPixels() { return (Color[])Pixels.Clone(); }
         public void SetPixels(Color[] colors) { if (colors != null && colors.Length == m_Width * m_Height) m_Pixels = (Color[])colors.Clone(); }
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
@@ -100,7 +92,6 @@ namespace UnityEngine
         public static RenderTexture active { get; set; }
         public bool Create() { return true; }
         public void Release() { }
-        public bool IsCreated() { return true; }
         public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) { return new RenderTexture(width, height, depthBuffer) { format = format }; }
@@ -110,8 +101,7 @@ namespace UnityEngine
     public enum FilterMode
     {
         Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
+        Bilinear = 1
     }
 
     public enum TextureWrapMode

@@ -16,7 +16,6 @@ namespace UnityEngine.SceneManagement
         public int buildIndex { get { SceneManager.SceneData d = Data; return d != null ? d.BuildIndex : -1; } }
         public bool isLoaded { get { SceneManager.SceneData d = Data; return d != null && d.Loaded; } }
         public bool IsValid() { return Data != null; }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
 
         public GameObject[] GetRootGameObjects()
         {

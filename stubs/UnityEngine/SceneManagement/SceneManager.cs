@@ -65,19 +65,7 @@ namespace UnityEngine.SceneManagement
             return handle;
         }
 
-        public static int sceneCount { get { return s_Loaded.Count; } }
-        public static int sceneCountInBuildSettings { get { return EngineLoop.BuildScenes.Count; } }
-
         public static Scene GetActiveScene() { return new Scene(s_Active); }
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded || scene.handle == DontDestroyOnLoadHandle) return false;
-            Scene old = GetActiveScene();
-            s_Active = s_Creation = scene.handle;
-            if (old != scene && activeSceneChanged != null) activeSceneChanged(old, scene);
-            return true;
-        }
-        public static Scene GetSceneAt(int index) { return new Scene(s_Loaded[index]); }
         public static Scene GetSceneByName(string name)
         {
             foreach (int h in s_Loaded)

@@ -28,7 +28,7 @@ namespace UnityEngine.SocialPlatforms
         void ReportProgress(string achievementID, double progress, Action<bool> callback);
     }
 
-    public enum UserState { Online = 0, OnlineAndAway = 1, OnlineAndBusy = 2, Offline = 3, Playing = 4 }
+    public enum UserState { Online = 0, Offline = 3, Playing = 4 }
 
     namespace Impl
     {
@@ -60,7 +60,6 @@ namespace UnityEngine.SocialPlatforms
             static readonly Impl.LocalUser s_User = new Impl.LocalUser();
             public ILocalUser localUser { get { return s_User; } }
             public void ReportProgress(string achievementID, double progress, Action<bool> callback) { if (callback != null) callback(false); }
-            public static void ShowDefaultAchievementCompletionBanner(bool value) { }
         }
     }
 }
@@ -73,7 +72,5 @@ namespace UnityEngine
         public static SocialPlatforms.ISocialPlatform Active { get { return s_Active; } set { s_Active = value; } }
         public static SocialPlatforms.ILocalUser localUser { get { return s_Active.localUser; } }
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { s_Active.ReportProgress(achievementID, progress, callback); }
-        public static void ShowAchievementsUI() { }
-        public static void ShowLeaderboardUI() { }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: SpriteAtlas, a named set of sprites (none is packed here).
+// Stand-in for the Unity engine: SpriteAtlas and SpriteAtlasManager (no sprite is packed here).
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.U2D
@@ -6,17 +7,16 @@ namespace UnityEngine.U2D
     public class SpriteAtlas : Object
     {
         readonly List<Sprite> m_Sprites = new List<Sprite>();
-        public int spriteCount { get { return m_Sprites.Count; } }
         public Sprite GetSprite(string name)
         {
             foreach (Sprite s in m_Sprites) if (s.name == name) return s;
             return null;
         }
-        public int GetSprites(Sprite[] sprites)
-        {
-            int n = System.Math.Min(sprites.Length, m_Sprites.Count);
-            for (int i = 0; i < n; i++) sprites[i] = m_Sprites[i];
-            return n;
-        }
+    }
+
+    // Late-binding atlas requests: no atlas is left unloaded here, so none is ever asked for.
+    public static class SpriteAtlasManager
+    {
+        public static event Action<string, Action<SpriteAtlas>> atlasRequested;
     }
 }
