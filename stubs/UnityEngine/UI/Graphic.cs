@@ -49,5 +49,8 @@ namespace UnityEngine.UI
         {
             vh.Clear();
         }
+
+        [Obsolete("Use OnPopulateMesh(VertexHelper vh) instead.", false)]
+        protected virtual void OnPopulateMesh(Mesh m) { }
     }
 }

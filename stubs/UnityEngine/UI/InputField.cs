@@ -27,6 +27,7 @@ namespace UnityEngine.UI
         [SerializeField] protected Graphic m_Placeholder;
         [SerializeField] private InputType m_InputType;
         [SerializeField] private LineType m_LineType;
+        [SerializeField] private TouchScreenKeyboardType m_KeyboardType;
         [SerializeField] private int m_CharacterLimit;
         [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
         [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
@@ -72,6 +73,12 @@ namespace UnityEngine.UI
         {
             get { return m_LineType; }
             set { m_LineType = value; }
+        }
+
+        public TouchScreenKeyboardType keyboardType
+        {
+            get { return m_KeyboardType; }
+            set { m_KeyboardType = value; }
         }
 
         public int characterLimit

@@ -8,6 +8,7 @@ namespace UnityEngine.UI
         [SerializeField] private int m_FontSize = 14;
         [SerializeField] private TextAnchor m_Alignment = TextAnchor.UpperLeft;
         [SerializeField] private bool m_RichText = true;
+        private TextGenerator m_TextCache;
 
         public virtual string text
         {
@@ -37,6 +38,27 @@ namespace UnityEngine.UI
         {
             get { return m_RichText; }
             set { m_RichText = value; }
+        }
+
+        public TextGenerator cachedTextGenerator
+        {
+            get { return m_TextCache ?? (m_TextCache = new TextGenerator()); }
+        }
+
+        public TextGenerationSettings GetGenerationSettings(Vector2 extents)
+        {
+            var settings = new TextGenerationSettings();
+            settings.generationExtents = extents;
+            settings.font = m_Font;
+            settings.fontSize = m_FontSize;
+            settings.lineSpacing = 1f;
+            settings.textAnchor = m_Alignment;
+            settings.richText = m_RichText;
+            settings.color = color;
+            settings.scaleFactor = 1f;
+            // A UI Text wraps at its width.
+            settings.horizontalOverflow = HorizontalWrapMode.Wrap;
+            return settings;
         }
     }
 }

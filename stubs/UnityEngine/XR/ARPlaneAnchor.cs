@@ -4,6 +4,7 @@ namespace UnityEngine.XR.iOS
     public struct ARPlaneAnchor
     {
         public string identifier;
+        public Matrix4x4 transform;
         public Vector3 center;
         public Vector3 extent;
     }

@@ -43,6 +43,7 @@ namespace UnityEngine.XR.iOS
     public struct ARHitTestResult
     {
         public string anchorIdentifier;
+        public Matrix4x4 worldTransform;
     }
 
     public struct ARKitWorldTrackingSessionConfiguration

@@ -40,6 +40,16 @@ namespace UnityEngine.XR.iOS
         {
         }
 
+        public Matrix4x4 GetCameraPose()
+        {
+            return Matrix4x4.identity;
+        }
+
+        public Matrix4x4 GetCameraProjection()
+        {
+            return Matrix4x4.identity;
+        }
+
         public List<ARHitTestResult> HitTest(ARPoint point, ARHitTestResultType types)
         {
             return new List<ARHitTestResult>();
