@@ -10,6 +10,7 @@ namespace UnityEngine
         public bool legacy { get; set; }
         public WrapMode wrapMode { get; set; }
         public float frameRate { get; set; } = 60f;
+        public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
     }
 
     public sealed class AnimationState
@@ -47,6 +48,7 @@ namespace UnityEngine
         public void AddClip(AnimationClip clip, string newName) { m_States.Add(new AnimationState(clip, newName)); }
         public void RemoveClip(string clipName) { m_States.RemoveAll(s => s.name == clipName); }
         public int GetClipCount() { return m_States.Count; }
+        public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s != null ? s.clip : null; }
         public bool Play() { return true; }
         public bool Play(string animation) { return this[animation] != null; }
         public bool Play(PlayMode mode) { return true; }
@@ -59,6 +61,16 @@ namespace UnityEngine
         public void Rewind() { }
         public void Sample() { }
         public IEnumerator GetEnumerator() { return m_States.ToArray().GetEnumerator(); }
+    }
+
+    public sealed class AnimationEvent
+    {
+        public float time { get; set; }
+        public string functionName { get; set; }
+        public string stringParameter { get; set; }
+        public float floatParameter { get; set; }
+        public int intParameter { get; set; }
+        public Object objectReferenceParameter { get; set; }
     }
 
     public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }

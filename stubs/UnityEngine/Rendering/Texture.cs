@@ -60,6 +60,9 @@ namespace UnityEngine
         // Decoding image files is rendering work: the size is kept as is and the pixels stay blank.
         public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
         public byte[] EncodeToPNG() { return new byte[0]; }
+        // Reading back from the screen or a render texture: nothing was drawn, so the pixels stay as they are.
+        public void ReadPixels(Rect source, int destX, int destY) { }
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
 
         public static Texture2D whiteTexture
         {
@@ -91,12 +94,16 @@ namespace UnityEngine
         }
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { }
         public int depth { get; set; }
+        public bool useMipMap { get; set; }
+        public RenderTextureFormat format { get; set; }
+        public void DiscardContents() { }
         public static RenderTexture active { get; set; }
         public bool Create() { return true; }
         public void Release() { }
         public bool IsCreated() { return true; }
         public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
+        public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) { return new RenderTexture(width, height, depthBuffer) { format = format }; }
         public static void ReleaseTemporary(RenderTexture temp) { }
     }
 
@@ -118,7 +125,8 @@ namespace UnityEngine
         Alpha8 = 1,
         RGB24 = 3,
         RGBA32 = 4,
-        ARGB32 = 5
+        ARGB32 = 5,
+        ASTC_RGBA_6x6 = 56
     }
 
     public enum RenderTextureFormat
