@@ -1,0 +1,19 @@
+// Stand-in for the Firebase Unity SDK (Firebase): the dependency check, which reports the SDK available.
+using System.Threading.Tasks;
+
+namespace Firebase
+{
+    public enum DependencyStatus
+    {
+        Available,
+        UnavailableOther
+    }
+
+    public sealed class FirebaseApp
+    {
+        public static Task<DependencyStatus> CheckAndFixDependenciesAsync()
+        {
+            return Task.FromResult(DependencyStatus.Available);
+        }
+    }
+}
