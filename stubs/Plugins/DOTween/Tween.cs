@@ -56,7 +56,7 @@ namespace DG.Tweening
         // Time the tween takes inside a sequence, its delay included.
         internal float SpanInParent { get { return delay + FullDuration; } }
 
-        internal float Elapsed { get { return elapsed; } }
+        internal int CompletedLoops { get { return complete ? Math.Max(PlayedLoops, 1) : loopIndex; } }
 
         // A frame of the runner: the delay first, then the timeline.
         internal void Advance(float dt)
@@ -196,5 +196,7 @@ namespace DG.Tweening
 
     public abstract class Tweener : Tween
     {
+        // From: the target jumps to the given value now and tweens back to where it was.
+        internal abstract void SetFrom(bool relative);
     }
 }

@@ -60,24 +60,36 @@ namespace DG.Tweening
             return includeLoops ? (t.loops < 0 ? float.PositiveInfinity : t.duration * t.loops) : t.duration;
         }
 
+        // Loops finished so far (within OnStepComplete, the one just finished counts).
+        public static int CompletedLoops(this Tween t)
+        {
+            return t == null ? 0 : t.CompletedLoops;
+        }
+
         // For `yield return tween.WaitForCompletion();`: waits while the tween is alive and not complete.
         public static CustomYieldInstruction WaitForCompletion(this Tween t)
         {
-            return new WaitForTween(t);
+            return new WaitForTween(() => t != null && t.active && !t.complete);
+        }
+
+        // Waits until the tween has started (its delay over), or is gone.
+        public static CustomYieldInstruction WaitForStart(this Tween t)
+        {
+            return new WaitForTween(() => t != null && t.active && !t.started);
         }
 
         private sealed class WaitForTween : CustomYieldInstruction
         {
-            private readonly Tween tween;
+            private readonly System.Func<bool> waiting;
 
-            public WaitForTween(Tween tween)
+            public WaitForTween(System.Func<bool> waiting)
             {
-                this.tween = tween;
+                this.waiting = waiting;
             }
 
             public override bool keepWaiting
             {
-                get { return tween != null && tween.active && !tween.complete; }
+                get { return waiting(); }
             }
         }
     }

@@ -1,6 +1,4 @@
 // Stand-in for DOTween (DG.Tweening): the chained settings of a tween or sequence (ease, loops, delay, ids, callbacks, From, relative) and a sequence's Append/Join/Insert.
-using DG.Tweening.Core;
-
 namespace DG.Tweening
 {
     public static class TweenSettingsExtensions
@@ -100,7 +98,7 @@ namespace DG.Tweening
         }
 
         // The target jumps to the given value at once and tweens back to where it was.
-        public static TweenerCore<TValue> From<TValue>(this TweenerCore<TValue> t, bool isRelative = false)
+        public static T From<T>(this T t, bool isRelative = false) where T : Tweener
         {
             t.SetFrom(isRelative || t.isRelative);
             return t;

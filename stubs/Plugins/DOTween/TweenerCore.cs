@@ -36,8 +36,7 @@ namespace DG.Tweening.Core
                 endValue = add(startValue, endValue);
         }
 
-        // From: the target jumps to the given value now and tweens back to where it was.
-        internal void SetFrom(bool relative)
+        internal override void SetFrom(bool relative)
         {
             T current = getter();
             T from = relative && add != null ? add(current, endValue) : endValue;

@@ -1,6 +1,22 @@
-// Stand-in for UniAndroidPermission: the Android runtime-permission component the game keeps in its scene; on this desktop player there is nothing to ask.
+// Stand-in for UniAndroidPermission: Android runtime permissions, answered as a desktop player would: every permission is granted.
+using System;
 using UnityEngine;
+
+public enum AndroidPermission
+{
+    WRITE_EXTERNAL_STORAGE
+}
 
 public class UniAndroidPermission : MonoBehaviour
 {
+    public static bool IsPermitted(AndroidPermission permission)
+    {
+        return true;
+    }
+
+    public static void RequestPremission(AndroidPermission permission, Action onAllow = null, Action onDeny = null)
+    {
+        if (onAllow != null)
+            onAllow();
+    }
 }
