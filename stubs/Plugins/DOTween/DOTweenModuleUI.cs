@@ -1,6 +1,7 @@
-// Stand-in for DOTween (DG.Tweening): the UI shortcut tweens (CanvasGroup alpha, RectTransform anchored position and size).
+// Stand-in for DOTween (DG.Tweening): the UI shortcut tweens (CanvasGroup and Graphic alpha, Graphic colour, Slider value, RectTransform anchored position and size).
 using DG.Tweening.Core;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace DG.Tweening
 {
@@ -9,6 +10,22 @@ namespace DG.Tweening
         public static TweenerCore<float> DOFade(this CanvasGroup target, float endValue, float duration)
         {
             return DOTween.To(() => target.alpha, x => target.alpha = x, endValue, duration).SetTarget(target);
+        }
+
+        // Image, RawImage, Text and the other graphics.
+        public static TweenerCore<Color> DOFade(this Graphic target, float endValue, float duration)
+        {
+            return DOTween.ToAlpha(() => target.color, x => target.color = x, endValue, duration).SetTarget(target);
+        }
+
+        public static TweenerCore<Color> DOColor(this Graphic target, Color endValue, float duration)
+        {
+            return DOTween.To(() => target.color, x => target.color = x, endValue, duration).SetTarget(target);
+        }
+
+        public static TweenerCore<float> DOValue(this Slider target, float endValue, float duration, bool snapping = false)
+        {
+            return DOTween.To(() => target.value, x => target.value = snapping ? Mathf.Round(x) : x, endValue, duration).SetTarget(target);
         }
 
         public static TweenerCore<Vector2> DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)

@@ -1,4 +1,4 @@
-// Stand-in for DOTween (DG.Tweening): the shortcut tweens on engine objects (Transform moves, scales, rotations, punches and shakes; Camera field of view; Material colour, alpha and floats) and DOKill.
+// Stand-in for DOTween (DG.Tweening): the shortcut tweens on engine objects (Transform moves, scales, rotations, punches and shakes; Camera field of view; Material colour, alpha and floats; SpriteRenderer alpha) and DOKill.
 using System;
 using DG.Tweening.Core;
 using UnityEngine;
@@ -128,6 +128,11 @@ namespace DG.Tweening
         public static TweenerCore<float> DOFloat(this Material target, float endValue, string property, float duration)
         {
             return Float(target, () => target.GetFloat(property), x => target.SetFloat(property, x), endValue, duration);
+        }
+
+        public static TweenerCore<Color> DOFade(this SpriteRenderer target, float endValue, float duration)
+        {
+            return DOTween.ToAlpha(() => target.color, x => target.color = x, endValue, duration).SetTarget(target);
         }
 
         // Kills the tweens made on this object; returns how many.
