@@ -45,9 +45,14 @@ namespace DG.Tweening
             Add(lastAppendAt, tween);
         }
 
+        internal void Insert(float at, Tween tween)
+        {
+            lastAppendAt = at;
+            Add(at, tween);
+        }
+
         internal void AppendInterval(float interval)
         {
-            lastAppendAt = duration;
             duration += interval;
         }
 

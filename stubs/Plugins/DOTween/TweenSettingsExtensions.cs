@@ -118,7 +118,7 @@ namespace DG.Tweening
 
         public static Sequence Insert(this Sequence s, float atPosition, Tween t)
         {
-            s.Add(atPosition, t);
+            s.Insert(atPosition, t);
             return s;
         }
 
