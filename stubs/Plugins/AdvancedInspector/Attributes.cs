@@ -60,7 +60,6 @@ namespace AdvancedInspector
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Method)]
     public class SpacingAttribute : Attribute
     {
-        public int Before { get; set; }
         public int After { get; set; }
     }
 

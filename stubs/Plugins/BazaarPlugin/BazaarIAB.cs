@@ -13,7 +13,6 @@ namespace BazaarPlugin
 
     public class BazaarPurchase
     {
-        public string ProductId { get; set; }
     }
 
     public static class IABEventManager

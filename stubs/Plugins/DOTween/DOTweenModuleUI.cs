@@ -23,19 +23,19 @@ namespace DG.Tweening
             return DOTween.To(() => target.color, x => target.color = x, endValue, duration).SetTarget(target);
         }
 
-        public static TweenerCore<float> DOValue(this Slider target, float endValue, float duration, bool snapping = false)
+        public static TweenerCore<float> DOValue(this Slider target, float endValue, float duration)
         {
-            return DOTween.To(() => target.value, x => target.value = snapping ? Mathf.Round(x) : x, endValue, duration).SetTarget(target);
+            return DOTween.To(() => target.value, x => target.value = x, endValue, duration).SetTarget(target);
         }
 
-        public static TweenerCore<Vector2> DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
+        public static TweenerCore<Vector2> DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
         {
-            return DOTween.To(() => target.anchoredPosition, x => target.anchoredPosition = snapping ? new Vector2(Mathf.Round(x.x), Mathf.Round(x.y)) : x, endValue, duration).SetTarget(target);
+            return DOTween.To(() => target.anchoredPosition, x => target.anchoredPosition = x, endValue, duration).SetTarget(target);
         }
 
-        public static TweenerCore<Vector2> DOSizeDelta(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
+        public static TweenerCore<Vector2> DOSizeDelta(this RectTransform target, Vector2 endValue, float duration)
         {
-            return DOTween.To(() => target.sizeDelta, x => target.sizeDelta = snapping ? new Vector2(Mathf.Round(x.x), Mathf.Round(x.y)) : x, endValue, duration).SetTarget(target);
+            return DOTween.To(() => target.sizeDelta, x => target.sizeDelta = x, endValue, duration).SetTarget(target);
         }
     }
 }

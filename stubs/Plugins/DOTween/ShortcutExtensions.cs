@@ -42,22 +42,22 @@ namespace DG.Tweening
             return Vector(target, () => target.localPosition, x => target.localPosition = Snap(x, snapping), endValue, duration);
         }
 
-        public static TweenerCore<float> DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static TweenerCore<float> DOLocalMoveX(this Transform target, float endValue, float duration)
         {
             return Float(target, () => target.localPosition.x, x =>
             {
                 Vector3 p = target.localPosition;
-                p.x = snapping ? Mathf.Round(x) : x;
+                p.x = x;
                 target.localPosition = p;
             }, endValue, duration);
         }
 
-        public static TweenerCore<float> DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static TweenerCore<float> DOLocalMoveY(this Transform target, float endValue, float duration)
         {
             return Float(target, () => target.localPosition.y, y =>
             {
                 Vector3 p = target.localPosition;
-                p.y = snapping ? Mathf.Round(y) : y;
+                p.y = y;
                 target.localPosition = p;
             }, endValue, duration);
         }

@@ -5,7 +5,6 @@ using UnityEngine;
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
-    public delegate void TweenCallback<in T>(T value);
     public delegate T DOGetter<out T>();
     public delegate void DOSetter<in T>(T pNewValue);
 
@@ -13,9 +12,7 @@ namespace DG.Tweening
 
     public enum RotateMode { Fast, FastBeyond360, LocalAxisAdd }
 
-    public enum UpdateType { Normal, Late, Fixed, Manual }
-
-    public enum LogBehaviour { Default, Verbose, ErrorsOnly }
+    public enum LogBehaviour { ErrorsOnly }
 
     public abstract class Tween
     {
@@ -31,7 +28,7 @@ namespace DG.Tweening
         internal bool isRelative;
         internal Sequence parent;
 
-        internal TweenCallback onStart, onPlay, onUpdate, onStepComplete, onComplete, onKill;
+        internal TweenCallback onStart, onUpdate, onStepComplete, onComplete, onKill;
 
         internal bool active = true;
         internal bool playing = true;

@@ -20,11 +20,8 @@ namespace DG.Tweening
 
         public static T Play<T>(this T t) where T : Tween
         {
-            if (t != null && t.active && !t.playing)
-            {
+            if (t != null && t.active)
                 t.playing = true;
-                Tween.Fire(t.onPlay);
-            }
             return t;
         }
 

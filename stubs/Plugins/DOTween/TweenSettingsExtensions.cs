@@ -42,12 +42,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate = false) where T : Tween
-        {
-            t.isIndependentUpdate = isIndependentUpdate;
-            return t;
-        }
-
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween
         {
             t.autoKill = autoKillOnCompletion;
@@ -64,12 +58,6 @@ namespace DG.Tweening
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween
         {
             t.onStart = action;
-            return t;
-        }
-
-        public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween
-        {
-            t.onPlay = action;
             return t;
         }
 
@@ -98,9 +86,9 @@ namespace DG.Tweening
         }
 
         // The target jumps to the given value at once and tweens back to where it was.
-        public static T From<T>(this T t, bool isRelative = false) where T : Tweener
+        public static T From<T>(this T t) where T : Tweener
         {
-            t.SetFrom(isRelative || t.isRelative);
+            t.SetFrom(t.isRelative);
             return t;
         }
 

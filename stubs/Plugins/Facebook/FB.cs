@@ -12,7 +12,6 @@ namespace Facebook.Unity
     {
         string Error { get; }
         bool Cancelled { get; }
-        string RawResult { get; }
     }
 
     public interface ILoginResult : IResult
@@ -97,7 +96,6 @@ namespace Facebook.Unity
         {
             public string Error { get { return null; } }
             public bool Cancelled { get { return true; } }
-            public string RawResult { get { return "{\"cancelled\":true}"; } }
             public AccessToken AccessToken { get { return null; } }
         }
     }

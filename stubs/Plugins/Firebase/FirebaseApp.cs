@@ -5,8 +5,7 @@ namespace Firebase
 {
     public enum DependencyStatus
     {
-        Available,
-        UnavailableOther
+        Available
     }
 
     public sealed class FirebaseApp

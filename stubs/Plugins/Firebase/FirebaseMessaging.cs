@@ -7,11 +7,6 @@ namespace Firebase.Messaging
     public sealed class TokenReceivedEventArgs : EventArgs
     {
         public string Token { get; private set; }
-
-        public TokenReceivedEventArgs(string token)
-        {
-            Token = token;
-        }
     }
 
     public sealed class MessageReceivedEventArgs : EventArgs

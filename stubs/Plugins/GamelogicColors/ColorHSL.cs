@@ -10,7 +10,7 @@ namespace Gamelogic.Colors
         public readonly float l;
         public readonly float a;
 
-        public ColorHSL(float h, float s, float l, float a = 1f)
+        internal ColorHSL(float h, float s, float l, float a = 1f)
         {
             this.h = h - Mathf.Floor(h);
             this.s = Mathf.Clamp01(s);

@@ -16,10 +16,5 @@ namespace Settworks.Hexagons
             PathCost = pathCost;
             Parent = parent;
         }
-
-        public override string ToString()
-        {
-            return Location + ":" + PathCost;
-        }
     }
 }
