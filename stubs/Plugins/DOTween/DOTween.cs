@@ -183,13 +183,19 @@ namespace DG.Tweening
             {
                 if (!t.active || t.parent != null)
                     continue;
+                // As DOTween's safe mode does: a tween whose target object was destroyed is killed.
+                UnityEngine.Object unityTarget = t.target as UnityEngine.Object;
+                if (!ReferenceEquals(unityTarget, null) && unityTarget == null)
+                {
+                    t.Kill(false);
+                    continue;
+                }
                 try
                 {
                     t.Advance(t.isIndependentUpdate ? unscaledDeltaTime : deltaTime);
                 }
                 catch (Exception e)
                 {
-                    // As DOTween's safe mode does: a tween whose target is gone is killed.
                     Debug.LogWarning("DOTween: a tween failed and was killed: " + e.Message);
                     t.Kill(false);
                 }
