@@ -184,7 +184,7 @@ public partial class GameFSM : MonoBehaviour {
 					bool authenticatedWIthFacebookFinished = false;
 					// The outcome of this call is not recorded, so loginSucceded stays false and
 					// device authentication below always runs outside maintenance.
-					GFFOnlineManager.Instance.AuthenticateWithFacebook((AuthenticationResponse _responseFBBisBis) => {
+					GFFOnlineManager.Instance.AuthenticateWithFacebook((_fbLoginResult, _fbUserSwitched, _fbNewUser, _fbUserId, _fbForceDataCheck, _fbMaintenance, _fbBanned) => {
 						if(m_debugBoot) Debug.Log ("["+Time.time+"]["+myOwner+"] GameFSM:OnlineInit: login Finished before.");
 						authenticatedWIthFacebookFinished = true;
 					});
@@ -196,24 +196,23 @@ public partial class GameFSM : MonoBehaviour {
 				
 				if(loginSucceded == false){
 					GFFOnlineManager.Instance.AuthenticateWithDevice(
-						(AuthenticationResponse _response) => {
+						(_loginResult, _userSwitched, _newUser, _userId, _forceDataCheck, _maintenance, _banned) => {
 							if(m_debugBoot) Debug.Log ("["+Time.time+"]["+myOwner+"] GameFSM:OnlineInit: login Finished before.");
 
 							loginFinished = true;
-							if(!_response.HasErrors){ 
+							if(_loginResult){ 
 								if(m_debugBoot) Debug.Log ("["+Time.time+"]["+myOwner+"] GameFSM:OnlineInit: login Finished and without errores.");
 								loginSucceded = true; 
 							}else{
 								loginSucceded = false; 
 							}
-							// A non-null SwitchSummary means the backend moved this device to
-							// another account; that drives the save conflict handling below.
-							userSwitched = _response.SwitchSummary != null;
-							newUser = _response.NewPlayer.GetValueOrDefault();
+							// The backend reports whether it moved this device to another account;
+							// that drives the save conflict handling below.
+							userSwitched = _userSwitched;
+							newUser = _newUser;
 							if(m_debugBoot) Debug.Log ("["+Time.time+"]["+myOwner+"] GameFSM:Login: Login finished: "+loginSucceded);
 							if(loginSucceded){
 								SaveGameManager.userSwitched = userSwitched; 
-								SaveGameManager.switchUserSummaryInformation = _response.SwitchSummary;
 							}
 						},
 						null

@@ -297,6 +297,13 @@ public partial class GameFSM : MonoBehaviour
 
     #endregion
 
+    /// <summary>Takes the online save chosen at start-up in place of the local one, when it could be loaded.</summary>
+    private void DoLocalSocialFinalWork(bool _dataSucceed, GameData _onlineGameData, UserInfo _onlineUserInfo)
+    {
+        if (_dataSucceed)
+            DoOverwrite(_onlineUserInfo, _onlineGameData, null);
+    }
+
     public static string GetCompleteAndUniquePath(string _fileName)
     {
         return string.Format("{0}/CSV{1}.csv", Application.persistentDataPath, _fileName);

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Security.Cryptography;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Debug = UnityEngine.Debug;
 
 public partial class GameFSM : MonoBehaviour 
 {

@@ -37,7 +37,6 @@ public class SaveGameManager : MonoBehaviour
 
     /// <summary>Set at login when the backend moved this device to another account.</summary>
     public static bool userSwitched;
-    public static GameSparks.Core.GSData switchUserSummaryInformation;
 
     /// <summary>What the last ProceedToOnlineSave read: the user info (isValid false when none), the game data and the task data.</summary>
     public UserInfo LoadedUserInfo { get; private set; }

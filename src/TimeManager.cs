@@ -10,6 +10,13 @@ public partial class TimeManager : MonoBehaviour
 	private static TimeManager instance = null;
 	public static TimeManager Instance { get { return instance; } }
 
+    private const string TIME_FORMAT = "u";
+
+    private UnbiasedTime unbiasedTime;
+    private DateTime initialUnbiasedDeviceTime;
+    private DateTime initialServerTime;
+    private bool isDevelopment;
+
     private bool m_IsInitialized = false;
     public bool IsInitialized { get { return m_IsInitialized; } private set { m_IsInitialized = value; } }
     
