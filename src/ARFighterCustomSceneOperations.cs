@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using ElmeNex;
-using GeneraNeuron;
-using GeneraUtils;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using GeneraNeuron;
 
 using System.Runtime.CompilerServices;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using Stores;
 using UnityEngine.Assertions;
 using System.Runtime.CompilerServices;
-using GeneraNeuron;
 using Firebase.Messaging;
 
 public partial class EventTracker : MonoBehaviour

@@ -6,7 +6,6 @@ using DG.Tweening;
 using System.Diagnostics;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
-using SUCKAT;
 #if UNITY_ANDROID
 using GooglePlayGames;
 #endif

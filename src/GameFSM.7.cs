@@ -8,13 +8,11 @@ using UnityEngine.EventSystems;
 using GameUnityEvent = UnityEngine.Events.UnityEvent;
 using static FSM;
 using SceneType = SceneLoader.SceneType;
-using DeveloperMode;
 using Reborn.TaskManaging;
 using Random = UnityEngine.Random;
 using UnityEngine.Events;
 using Facebook.Unity;
 
-using Networking.Data.Live;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 

@@ -144,7 +144,7 @@ public partial class GameFSM : MonoBehaviour
 			{
 				if (testMatch && (UnityEngine.Object)exampleMatch != (UnityEngine.Object)null)
 				{
-					matchSnapshot = MatchsFactory.Instance.GenerateMatchSnapshot(exampleMatch, MatchDifficulties.NORMAL, _considerHQLevel: true);
+					matchSnapshot = MatchsFactory.Instance.GenerateMatchSnapshot(exampleMatch, MatchDifficulties.NORMAL, true);
 				}
 				else if (testReplay && (UnityEngine.Object)exampleSerializedReplay != (UnityEngine.Object)null)
 				{
@@ -212,8 +212,8 @@ public partial class GameFSM : MonoBehaviour
 					float _userFightersPower = 0f;
 					// The -1 and 1 arguments give the low and high ends of the range around the
 					// user fighters' power. The power output is not used.
-					generationDataForSnapshots.minPower = MatchsFactory.Instance.GetCombatPowerBasedOnUserFighters(_considerChainedMatch: true, -1f, MatchDifficulties.NORMAL, out _userFightersPower);
-					generationDataForSnapshots.maxPower = MatchsFactory.Instance.GetCombatPowerBasedOnUserFighters(_considerChainedMatch: true, 1f, MatchDifficulties.NORMAL, out _userFightersPower);
+					generationDataForSnapshots.minPower = MatchsFactory.Instance.GetCombatPowerBasedOnUserFighters(true, -1f, MatchDifficulties.NORMAL, out _userFightersPower);
+					generationDataForSnapshots.maxPower = MatchsFactory.Instance.GetCombatPowerBasedOnUserFighters(true, 1f, MatchDifficulties.NORMAL, out _userFightersPower);
 					generationDataForSnapshots.minLootMetaLevel = MatchsFactory.Instance.GetCombatLootMetalevelBasedOnUserFighters(-1f);
 					generationDataForSnapshots.maxLootMetaLevel = MatchsFactory.Instance.GetCombatLootMetalevelBasedOnUserFighters(1f);
 					generationDataForSnapshots.fixedSeed = _event.GetEventSeed();

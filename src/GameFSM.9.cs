@@ -1,5 +1,4 @@
 using Facebook.Unity;
-using GeneraNeuron;
 using System;
 using System.Collections;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using DragonsHaven.Auth.Messages;
 using GameSparks.Api.Messages;
 using System;
 using System.Collections;

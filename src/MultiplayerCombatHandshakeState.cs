@@ -109,7 +109,7 @@ public partial class GameFSM : MonoBehaviour
 			else
 			{
 				// Find new Enemies.
-				float powerMatchmakingValue = multiplayerEvent.GetTotalPower(matchDifficulty);
+				int powerMatchmakingValue = multiplayerEvent.GetTotalPower(matchDifficulty);
 				int playerFame = userSaveGame.GetUserInfo().GetFame(false);
 
 				// The list is exhausted or the search limit is hit, so the current batch is

@@ -1,5 +1,4 @@
 using UnityEngine;
-using BravoAvatars;
 using Beautify.Universal;
 using UnityStandardAssets.ImageEffects;
 

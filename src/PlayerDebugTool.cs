@@ -4,7 +4,6 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 
-using GeneraUtils;
 
 public partial class PlayerDebugTool : DraggableGUI {
     protected override void Init() {

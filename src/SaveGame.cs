@@ -4,8 +4,6 @@ using UnityEngine;
 using Newtonsoft.Json;
 using System.Runtime.CompilerServices;
 using Object = UnityEngine.Object;
-using GeneraNeuron;
-using GeneraUtils;
 
 public class LocalSaveGame<T> where T: new()
 {

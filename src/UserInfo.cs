@@ -581,6 +581,12 @@ private set
         return false;
     }
 
+    /// <summary>The user takes part in an event once the event is entered in their info.</summary>
+    public bool IsUserEligibleEvent(MultiplayerEventData _eventData)
+    {
+        return IsTakingPartInEvent(_eventData.eventId);
+    }
+
     /// <summary>
     /// Only the CryptedData division is written here, and divisionV2 is left unchanged.
     /// </summary>

@@ -1,4 +1,3 @@
-using cslib.log;
 using System;
 using System.Collections.Generic;
 
