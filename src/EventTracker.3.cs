@@ -489,7 +489,7 @@ public partial class EventTracker : MonoBehaviour
     public void BackgroundEvent(bool _toBackground)
     {
         // Returns without building an event while the DeltaDNA SDK is not initialized.
-        if (!DeltaDNAAnalytics.Instance.initialized)
+        if (!initialized)
         {
             return;
         }

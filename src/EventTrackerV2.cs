@@ -1,4 +1,5 @@
 using UnityEngine;
+using DeltaDNA;
 using Stores;
 using UnityEngine.Assertions;
 using System.Runtime.CompilerServices;
@@ -51,6 +52,11 @@ public partial class EventTracker : MonoBehaviour
 
     public class DDNADesignEvent
     {
+        /// <summary>Records the event with the analytics service.</summary>
+        public DDNADesignEvent(GameEvent _gameEvent)
+        {
+            DDNA.Instance.RecordEvent(_gameEvent);
+        }
     }
     #endregion
 
