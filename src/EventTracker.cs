@@ -300,7 +300,7 @@ public partial class EventTracker : MonoBehaviour {
 		// The first-action flag is consumed here, so only the first mission after the tutorial
 		// reports it as true.
 		TZMissionStarted.AddParam("firstAction", AnalyticsData.ConsumeFirstActionAfterTutorial());			
-		TZMissionStarted.AddParam("healthRemainingEnemy", GetFighterHealthAverage());
+		TZMissionStarted.AddParam("healthRemainingEnemy", GetFighterHealthAverage(false));
 		TZMissionStarted.AddParam("healthRemainingPlayer", GetFighterHealthAverage(true));
 		if (Tutorial.Instance != null) {
 			TZMissionStarted.AddParam("isTutorial", !Tutorial.Instance.isTutorialDone<MissionOneTutorial>());
@@ -308,7 +308,7 @@ public partial class EventTracker : MonoBehaviour {
 			TZMissionStarted.AddParam("isTutorial", false);
 		}
 		TZMissionStarted.AddParam("missionName", _match.missionNameKey);	
-		TZMissionStarted.AddParam("powerEnemy",GetFighterPowerAverage());
+		TZMissionStarted.AddParam("powerEnemy",GetFighterPowerAverage(false));
 		TZMissionStarted.AddParam("powerPlayer",GetFighterPowerAverage(true));
 
 		// Read once into a local because consuming clears it; the same value feeds both the
@@ -358,7 +358,7 @@ public partial class EventTracker : MonoBehaviour {
 		Dictionary<ResourceReward, RewardCollection> fixedRewards = _result.GetLoadedFixedRewards().GetRegisteredRewardIfExist<ResourceReward> ();
 		if (fixedRewards != null) {
 			foreach(KeyValuePair<ResourceReward, RewardCollection> _kvp in fixedRewards){
-				if(_kvp.Key.resourceType == ResourceType.SOFT){
+				if(_kvp.Key.resourceType == ResourceTypes.SOFT){
 					orbsReward += _kvp.Value.quantity;
 				}
 			}
@@ -438,13 +438,13 @@ public partial class EventTracker : MonoBehaviour {
 		missionStatus.AddParam("combatID", _combatManager.MatchSnapshot.GetHashCode().ToString());
 		missionStatus.AddParam("duration", _combatManager.GetCombatLengthInSeconds());
 		missionStatus.AddParam("hasUsedSkills", (skillUses > 0));
-		missionStatus.AddParam("healthRemainingEnemy",GetFighterHealthAverage());
+		missionStatus.AddParam("healthRemainingEnemy",GetFighterHealthAverage(false));
 		missionStatus.AddParam("healthRemainingPlayer",GetFighterHealthAverage(true));
 		missionStatus.AddParam("isTutorial", false);
 		missionStatus.AddParam("matchEconomyBalance", matchEconomyBalance);
 		missionStatus.AddParam("missionName", _combatManager.MatchSnapshot.missionNameKey);
 
-		missionStatus.AddParam("powerEnemy",GetFighterPowerAverage());
+		missionStatus.AddParam("powerEnemy",GetFighterPowerAverage(false));
 		missionStatus.AddParam("powerPlayer",GetFighterPowerAverage(true));
 		missionStatus.AddParam("trainingPlayer",GetFighterTrainingAvergae(true));		
 		missionStatus.AddParam("usedAuto",useAuto);
