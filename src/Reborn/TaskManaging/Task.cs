@@ -20,6 +20,10 @@ namespace Reborn.TaskManaging {
 
         public event Action<Task<T>> OnTaskChange;
 
+        private AbstractEntity target;
+        private AbstractEntity source;
+        private TaskProperties<T> taskProperties;
+
         public Task() {
         }
 
