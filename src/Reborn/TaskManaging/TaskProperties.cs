@@ -15,7 +15,6 @@ namespace Reborn.TaskManaging
 		[MethodImpl(MethodImplOptions.NoInlining)]
         public string GetId()
 		{
-			// Returns the id field declared in another part of this partial class.
 			return id;
 		}
 	}
