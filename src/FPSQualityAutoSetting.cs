@@ -6,6 +6,18 @@ using static QualitySettingsConfigurator;
 /// </summary>
 public partial class FPSQualityAutoSetting : MonoBehaviour
 {
+    /// <summary>Added to the main camera when it has none, for the test's render resolution.</summary>
+    public ScreenResolutionChanger screenResolutionChanger;
+    /// <summary>Seconds of frames counted for the test.</summary>
+    public float timeToGatherPerformanceInfo = 5f;
+
+    private bool hasFinished;
+    private bool enableQualityCheck;
+    private float timeToStartGathering;
+    private int frameCount;
+    private float resolutionMultiplier;
+    private QualitySelector selectedQuality;
+
     #region Properties
     public bool HasFinished { get => hasFinished; private set => hasFinished = value; }
     #endregion

@@ -4,6 +4,27 @@ using System.Xml.Serialization;
 
 public partial class QualitySettingsConfigurator : MonoBehaviour
 {
+	public delegate void QualityChangeDelegate(QualitySettingsConfigurator _configurator);
+
+	/// <summary>Graphics presets, lowest to highest, and the Android default.</summary>
+	public enum QualitySelector
+	{
+		Quality0,
+		Quality1,
+		Quality2,
+		Quality3,
+		Quality4,
+		Quality5,
+		QualityAndroidBase
+	}
+
+	private static QualitySettingsConfigurator instance;
+	private bool initialized;
+	/// <summary>Applies the saved options even when the player never changed them.</summary>
+	public bool testModeEnable;
+	/// <summary>A device below the supported range: lowest settings at half resolution.</summary>
+	public bool unSupported;
+
 	public event QualityChangeDelegate OnQualityChange;
 	public QualitySelector Quality{ get; private set; }
 	public bool UseRTAntialiasing{ get; private set; }
@@ -18,8 +39,8 @@ public partial class QualitySettingsConfigurator : MonoBehaviour
 	public float resolutionMultiplier{ get; private set; }
 
 	static float IOS_RESOLUTION_MULTIPLIER_FOR_MID_DEVICES;
-	static float HALF_RESOLUTION_MULTIPLIER;
-	static float MID_RESOLUTION_MULTIPLIER;
+	public static float HALF_RESOLUTION_MULTIPLIER;
+	public static float MID_RESOLUTION_MULTIPLIER;
 	static float MIN_HORIZONTAL_RESOLUTION;
 	static float MAX_HORIZONTAL_RESOLUTION;
 
