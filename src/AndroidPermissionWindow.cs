@@ -3,6 +3,12 @@ using UnityEngine.UI;
 
 public partial class AndroidPermissionWindow : GFFWindow
 {
+	public Text titleLabel;
+	public Text msgLabel;
+	public RebornButton goToSettingsButton;
+
+	private System.Action closedCallback;
+
 	protected override void Awake ()
 	{
 		base.Awake();

@@ -7,6 +7,19 @@ using Debug = UnityEngine.Debug;
 
 public partial class ErrorMessageManager : MonoBehaviour {
 
+    public ErrorMessage errorPrefab;
+    public AudioClip errorClip;
+    /// <summary>Tag of the canvas the messages are shown on.</summary>
+    public string canvasTag;
+    public int maxInstances = 3;
+    /// <summary>Height of a message on the canvas, as a part of the canvas height.</summary>
+    public float windowHeightPercentPosY = 0.5f;
+    public float animTime = 0.3f;
+    public float lifeTime = 3f;
+
+    private readonly List<ErrorMessage> errorList = new List<ErrorMessage>();
+    private RectTransform canvasTr;
+
     static ErrorMessageManager instance = null;
 
     public static ErrorMessageManager Instance {

@@ -3,6 +3,22 @@ using UnityEngine;
 
 public partial class ScreenResolutionChanger : MonoBehaviour
 {
+    public bool enableOnAwake;
+    public float resolutionMultiplier = 1f;
+    public float cameraDepth;
+    public FilterMode textureFilterMode = FilterMode.Bilinear;
+    public int textureAntialias = 1;
+    public RenderTextureFormat rtFormat = RenderTextureFormat.Default;
+    /// <summary>Draws the render texture to the screen.</summary>
+    public Material renderMaterial;
+    /// <summary>Set when the render texture is in use and must be released when disabled.</summary>
+    public bool isValid;
+
+    private bool initialized;
+    private bool isUsingRt;
+    private Camera cameraToTrack;
+    private RenderTexture renderTexture;
+
     private static Camera rtCamera;
 
     public static Camera RtCamera
