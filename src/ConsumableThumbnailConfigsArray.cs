@@ -2,6 +2,8 @@ using UnityEngine;
 
 public partial class ConsumableThumbnailConfigsArray : ThumbnailConfigsArray
 {
+	public ConsumableThumbnailConfig[] configs;
+
     public override ThumbnailConfig GetConfig(string _id)
     {
         return SearchConfig<ConsumableThumbnailConfig>(_id, configs);

@@ -2,6 +2,8 @@ using UnityEngine;
 
 public partial class DefaultThumbnailConfigsArray : ThumbnailConfigsArray
 {
+	public DefaultThumbnailConfig[] configs;
+
     public override ThumbnailConfig GetConfig(string _id)
     {
         // Looks up the config for this id among this component's own configs, typed as

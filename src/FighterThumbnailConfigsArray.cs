@@ -2,6 +2,8 @@ using UnityEngine;
 
 public partial class FighterThumbnailConfigsArray : ThumbnailConfigsArray
 {
+	public FighterThumbnailConfig[] configs;
+
     public override ThumbnailConfig GetConfig(string _id)
     {
         // Looks up the config for this id among this component's own configs, typed as

@@ -7,6 +7,21 @@ using UnityEngine.UI;
 
 public partial class Thumbnail : MonoBehaviour
 {
+	public delegate void OnShowHideEvent();
+
+	/// <summary>Render size of the snapshot, as a part of the frame's size on screen.</summary>
+	public float resolutionMultiplier = 1f;
+	public bool autoHideOnDisable;
+
+	private static AnimationClip loadingAnimationClip;
+
+	private bool isInitialized;
+	private RectTransform tr;
+	private Vector2 originalSize;
+	private ThumbnailManager thumbMngr;
+	private GameObject goToTakeSnapshot;
+	private int cacheSlotIndex = -1;
+
 	public event OnShowHideEvent onShow;
 
 	public bool isSetted

@@ -6,6 +6,22 @@ using UnityEngine.Rendering;
 [RequireComponent(typeof(Camera))]
 public partial class ThumbnailManager : MonoBehaviour
 {
+	private static ThumbnailManager instance;
+
+	/// <summary>Flat ambient colour the thumbnails are rendered with.</summary>
+	public Color ambientColor = Color.white;
+	/// <summary>Snapshots taken before unused assets are collected; 0 never collects.</summary>
+	public int snapshotsBeforeCollectGarbage;
+	/// <summary>Frames a thumbnail's object is left to settle before its snapshot is taken.</summary>
+	public int framesToWaitBeforeTakingSnapshot = 1;
+	public bool showLog;
+
+	private bool m_autoUnloadUnusedAssets;
+	private int snapshots;
+	private RenderTexture sharedRt;
+	private readonly Dictionary<string, Texture> texturesDict = new Dictionary<string, Texture>();
+	private readonly Dictionary<string, int> instancesCount = new Dictionary<string, int>();
+
 	private static int MAX_TEXURE_SIZE_512MB = 512;
 
 	private static int MAX_TEXURE_SIZE_2000MB = 1500;

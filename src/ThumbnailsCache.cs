@@ -4,6 +4,14 @@ using UnityEngine.SceneManagement;
 
 public partial class ThumbnailsCache : MonoBehaviour
 {
+	/// <summary>Fighter thumbnails the cache holds at most, one a slot.</summary>
+	private const int SLOTS_COUNT = 100;
+
+	private bool cacheSystemEnabled = true;
+	private string cachedRootPath;
+	private readonly Texture2D[] loadedThumbnails = new Texture2D[SLOTS_COUNT];
+	private readonly bool[] occupiedSlots = new bool[SLOTS_COUNT];
+
 	/// <summary> Activa/desactiva totalmente el sistema de caché de thumbnails (accesos a disco duro e identificación de huecos). </summary>
 	public bool CacheSystemEnabled { get { return cacheSystemEnabled && !GameFSM.Instance.isSpectator; } set { cacheSystemEnabled = value; } }
 

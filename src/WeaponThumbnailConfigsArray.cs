@@ -1,5 +1,7 @@
 public partial class WeaponThumbnailConfigsArray : ThumbnailConfigsArray
 {
+	public WeaponThumbnailConfig[] configs;
+
 	/// <summary>
 	/// Only WeaponThumbnailConfig entries are searched.
 	/// </summary>
