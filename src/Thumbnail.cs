@@ -13,7 +13,7 @@ public partial class Thumbnail : MonoBehaviour
 	public float resolutionMultiplier = 1f;
 	public bool autoHideOnDisable;
 
-	private static AnimationClip loadingAnimationClip;
+	private AnimationClip loadingAnimationClip;
 
 	private bool isInitialized;
 	private RectTransform tr;
