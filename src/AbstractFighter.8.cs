@@ -7,11 +7,9 @@ using DRAVOLIN;
 using DG.Tweening;
 
 
-[SelectionBase]
 public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 {
     #region States
-    [System.Serializable]
     public partial class FightingState : CommonFighterState
     {
         static FightingState()
@@ -401,9 +399,9 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
             else
                 symmetricalProcked = -procked + 5 - 1;
 
-            if (myOwner.onEvaluatingSucceses != null)
+            if (myOwner.OnSuccesesCalculated != null)
             {
-                succeses = myOwner.onEvaluatingSucceses(symmetricalProcked, _attacked);
+                succeses = myOwner.OnSuccesesCalculated(symmetricalProcked, _attacked);
             }
             else
                 succeses = symmetricalProcked;
