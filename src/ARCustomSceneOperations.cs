@@ -15,4 +15,15 @@ public abstract class ARCustomSceneOperations : MonoBehaviour
     {
         ArFsm = _arFsm;
     }
+
+    /// <summary>What the scene does when the AR session starts, stops, and while it runs.</summary>
+    public abstract void CustomArSessionStart();
+
+    public abstract void CustomArSessionStopped();
+
+    public abstract void CustomArRunningStateEnter();
+
+    public abstract void CustomArRunningUpdate();
+
+    public abstract void CustomArRunningStateExit();
 }

@@ -5,6 +5,9 @@ using UnityEngine;
 
 [ExecuteInEditMode]
 public partial class DraggableGUI : MonoBehaviour {
+    /// <summary>Called when a toggle drawn with DrawToggle changes; returns the state to keep.</summary>
+    public delegate bool ToggleCallback(int _index, bool _state);
+
     [System.Serializable]
     public class DraggableLayout {
         

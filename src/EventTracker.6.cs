@@ -3,7 +3,7 @@ using DeltaDNA;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GameProgress;
+using static GameProgress;
 using Reborn.TaskManaging;
 using System.Runtime.CompilerServices;
 

@@ -1,0 +1,8 @@
+/// <summary>A/B test segment a remote setting puts the player in.</summary>
+public enum SegmentTypes
+{
+    A,
+    B,
+    D,
+    Variant1
+}
