@@ -8,6 +8,11 @@ namespace DRAVOLIN
 {
 	public partial class FailCounter : Singleton<FailCounter>
 	{
+		/// <summary>PlayerPrefs key the counters are kept under.</summary>
+		private const string _serializeKey = "FailCounter";
+
+		private Dictionary<string, int[]> _failData = new Dictionary<string, int[]>();
+
 		#region PRIVATE_METHODS
 
 		/// <summary>

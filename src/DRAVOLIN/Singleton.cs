@@ -103,6 +103,12 @@ namespace DRAVOLIN
 		#endregion // PRIVATE_METHODS
 
 		#region PUBLIC_FIELDS
+		private static T _instance;
+		private static object _lock;
+
+		/// <summary>A persistent singleton survives scene loads and destroys later copies of itself.</summary>
+		public bool isPersistant = true;
+
 		static Singleton()
         {
             _lock = new object();
