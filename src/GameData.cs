@@ -36,6 +36,14 @@ public class GameData
     /// <summary>When each rival was last fought, by event and rival id.</summary>
     public Dictionary<string, Dictionary<string, DateTime>> lastFights = new Dictionary<string, Dictionary<string, DateTime>>();
 
+    /// <summary>Skills a fighter's level-up lets the player choose from, by fighter id, and the level they were offered at.</summary>
+    public Dictionary<string, string[]> pendingSkillsToSelect = new Dictionary<string, string[]>();
+    public Dictionary<string, int> pendingSkillsLevel = new Dictionary<string, int>();
+    /// <summary>When each merchant chest was last opened, by chest id.</summary>
+    public Dictionary<string, DateTime> merchantChestOpeningTime = new Dictionary<string, DateTime>();
+    /// <summary>Draws counted per loot table, by table id.</summary>
+    public Dictionary<string, int> lootTablesCounters = new Dictionary<string, int>();
+
     public string clanName;
     public string bannerBase64;
     public Dictionary<string, int> saveGameStats = new Dictionary<string, int>();
@@ -184,5 +192,22 @@ public class GameData
             if ((_now - fights[userId]).TotalSeconds >= _seconds)
                 fights.Remove(userId);
         }
+    }
+
+    public BuildingData GetBuilding(string _id)
+    {
+        BuildingData building;
+        return buildings.TryGetValue(_id, out building) ? building : null;
+    }
+
+    public void AddPendingSkill(string _fighterId, string[] _skillIds, int _level)
+    {
+        pendingSkillsToSelect[_fighterId] = _skillIds;
+        pendingSkillsLevel[_fighterId] = _level;
+    }
+
+    public void ResetLootTablesCounters()
+    {
+        lootTablesCounters.Clear();
     }
 }
