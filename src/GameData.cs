@@ -36,9 +36,9 @@ public class GameData
     /// <summary>When each rival was last fought, by event and rival id.</summary>
     public Dictionary<string, Dictionary<string, DateTime>> lastFights = new Dictionary<string, Dictionary<string, DateTime>>();
 
-    /// <summary>Skills a fighter's level-up lets the player choose from, by fighter id, and the level they were offered at.</summary>
+    /// <summary>Skills a fighter's level-up lets the player choose from, by fighter id, and the skill level they were offered at.</summary>
     public Dictionary<string, string[]> pendingSkillsToSelect = new Dictionary<string, string[]>();
-    public Dictionary<string, int> pendingSkillsLevel = new Dictionary<string, int>();
+    public int pendingSkillsLevel;
     /// <summary>When each merchant chest was last opened, by chest id.</summary>
     public Dictionary<string, DateTime> merchantChestOpeningTime = new Dictionary<string, DateTime>();
     /// <summary>Draws counted per loot table, by table id.</summary>
@@ -203,11 +203,98 @@ public class GameData
     public void AddPendingSkill(string _fighterId, string[] _skillIds, int _level)
     {
         pendingSkillsToSelect[_fighterId] = _skillIds;
-        pendingSkillsLevel[_fighterId] = _level;
+        pendingSkillsLevel = _level;
     }
 
     public void ResetLootTablesCounters()
     {
         lootTablesCounters.Clear();
+    }
+
+    public Dictionary<string, string[]> GetAllPendingSkills()
+    {
+        return pendingSkillsToSelect;
+    }
+
+    public string[] GetPendingSkills(string _fighterId)
+    {
+        string[] skills;
+        return pendingSkillsToSelect.TryGetValue(_fighterId, out skills) ? skills : null;
+    }
+
+    public int GetPendingSkillsLevel()
+    {
+        return pendingSkillsLevel;
+    }
+
+    public bool FighterHasPendingSkills(string _fighterId)
+    {
+        return pendingSkillsToSelect.ContainsKey(_fighterId);
+    }
+
+    public void RemovePendingSkills(string _fighterId)
+    {
+        pendingSkillsToSelect.Remove(_fighterId);
+    }
+
+    public void AddFighter(FighterData _fighter)
+    {
+        fighters.Add(_fighter);
+    }
+
+    public void RemoveFighter(FighterData _fighter)
+    {
+        fighters.Remove(_fighter);
+        RemovePendingSkills(_fighter.id);
+    }
+
+    /// <summary>The buildings made from the prefab of that name.</summary>
+    public BuildingData[] GetBuildingsByName(string _prefabName)
+    {
+        return buildings.Values.Where(b => b.originalPrefab == _prefabName).ToArray();
+    }
+
+    public int[] GetBuildingLevels(string _prefabName)
+    {
+        return GetBuildingsByName(_prefabName).Select(b => b.level).ToArray();
+    }
+
+    /// <summary>Level of the headquarters; 0 before it is built.</summary>
+    public int GetHqLevel()
+    {
+        int[] levels = GetBuildingLevels("Headquarters");
+        return levels.Length > 0 ? levels.Max() : 0;
+    }
+
+    public bool AddConsumableItem(ConsumableItemData _item, bool _isNew = false)
+    {
+        return inventoryConsumable.AddItem(_item, _isNew);
+    }
+
+    public void RemoveConsumableItem(ConsumableItemData _item, bool _canBeRecovered = true)
+    {
+        inventoryConsumable.RemoveItem(_item, _canBeRecovered);
+    }
+
+    public void RemoveArmoryItem(EquipableItemData _item, bool _canBeRecovered = true)
+    {
+        armory.RemoveItem(_item, _canBeRecovered);
+    }
+
+    public void RemoveArmoryItem(string _id)
+    {
+        armory.RemoveItem(_id);
+    }
+
+    public bool IsTutorialCompleted(Type _tutorialStage)
+    {
+        Tutorial.TutorialSaveInfo info;
+        return tutorialStages.TryGetValue(_tutorialStage, out info) && info.consumed;
+    }
+
+    /// <summary>The same, for a tutorial stage named by its class name.</summary>
+    public bool IsTutorialCompleted(string _tutorialStageName)
+    {
+        return tutorialStages.Any(stage => stage.Key.Name == _tutorialStageName && stage.Value.consumed);
     }
 }
