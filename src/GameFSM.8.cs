@@ -185,7 +185,7 @@ public partial class GameFSM : MonoBehaviour
 
 		public void InitializeNormalCombat(MatchSnapshot _matchSnapshot)
 		{
-			CombatManager.Instance.Initialize(matchSnapshot);
+			CombatManager.Instance.Initialize(matchSnapshot, false);
 		}
 
 		public void InitializedSinglePlayerEventCombat(SerializableLiveEvent _event, int _stageIndex)
