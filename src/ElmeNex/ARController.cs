@@ -15,6 +15,35 @@ namespace ElmeNex
         #endregion
 
 
+        #region Settings
+
+        /// <summary>Camera that renders the device's video and tracking.</summary>
+        public Camera trackingDataCamera;
+        /// <summary>Camera that renders the AR content over the video.</summary>
+        public Camera contentCamera;
+        public Transform arContentCameraParent;
+        /// <summary>Where the AR content is placed.</summary>
+        public Transform contentAnchor;
+        public Light directionalLight;
+        public ARPlane planeTemplate;
+        public Material drawARVideoMaterial;
+        public LayerMask trackingDataCameraCullingMask;
+        public LayerMask contentCameraCullingMask;
+        public Camera[] camerasToDisableWhenARStarts = new Camera[0];
+        public bool getLightEstimation;
+        /// <summary>The content moves to the first plane found without a touch.</summary>
+        public bool moveAutoWhenFirstPlaneIsFound;
+
+        private readonly Dictionary<string, ARPlane> generatedPlanes = new Dictionary<string, ARPlane>();
+        private Vector3 lastHitPosition;
+        private bool moveCameraToHitPosition;
+        private bool touchControlsEnabled;
+        private bool showPlanes;
+        private float originalLightIntensity;
+        private float originalLightTemperature;
+
+        #endregion
+
         #region Public Vars
 
         public bool IsARSessionCreated { get; private set; } = false;
