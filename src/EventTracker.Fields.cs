@@ -33,6 +33,20 @@ public partial class EventTracker : MonoBehaviour
         WorldMap
     }
 
+    /// <summary>Detail of a resource event, sent as its item id.</summary>
+    public static class ResourcesEventsSubTypes
+    {
+        public const string LevelUp = "LevelUp";
+        public const string Training = "Training";
+    }
+
+    /// <summary>Names of the analytics events of gladiator actions.</summary>
+    public static class DDNAEventNames
+    {
+        public const string gladiatorLevelUp = "gladiatorLevelUp";
+        public const string gladiatorTrain = "gladiatorTrain";
+    }
+
     /// <summary>Step of a tracked process (a tutorial, a purchase...).</summary>
     public enum ProcessStatus
     {
