@@ -44,6 +44,25 @@ public class GameData
     /// <summary>Draws counted per loot table, by table id.</summary>
     public Dictionary<string, int> lootTablesCounters = new Dictionary<string, int>();
 
+    public bool isStarterPackConsumed;
+    public bool isSpecialOfferSet;
+    public bool isSecurityOfferActivate;
+    public bool isClaimedAttributionGift;
+    /// <summary>Campaign ids of the special offers already consumed.</summary>
+    public List<string> specialOffersCampaingsIdConsumed = new List<string>();
+    public bool isOrbsRequestActive;
+    public DateTime orbsRequestDate;
+    public int hardCoinEarnedSinceLimiterReset;
+    public DateTime timeToInitHardCoinsLimier;
+    public bool isXenaAvailable;
+    /// <summary>Name of the boss match of the map's current boss.</summary>
+    public string currentBossLevel;
+    public string lastAvailableStoryMission;
+    /// <summary>Times the fighter and the combat AR tutorials were shown.</summary>
+    public int fighterArTutorialDone;
+    public int combatArTutorialDone;
+    public int clanLevel;
+
     public string clanName;
     public string bannerBase64;
     public Dictionary<string, int> saveGameStats = new Dictionary<string, int>();
@@ -296,5 +315,10 @@ public class GameData
     public bool IsTutorialCompleted(string _tutorialStageName)
     {
         return tutorialStages.Any(stage => stage.Key.Name == _tutorialStageName && stage.Value.consumed);
+    }
+
+    public bool IsXenaAvailable()
+    {
+        return isXenaAvailable;
     }
 }
