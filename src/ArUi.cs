@@ -1,8 +1,19 @@
 using UnityEngine;
+using UnityEngine.UI;
 using UnityEngine.XR.iOS;
 
 public partial class ArUi : MonoBehaviour
 {
+    private const string EXCESSIVE_MOTION_ERROR_KEY = "AR_EXCESSIVE_MOTION_ERROR";
+    private const string INSUFFICIENT_FEATURES_KEY = "AR_INSUFFICIENT_FEATURES_ERROR";
+
+    public RebornButton backButton;
+    public Text errorLabel;
+    public GameObject initializingParent;
+    public GameObject creatingPlanesParent;
+
+    protected ArFsm arFsm;
+
     /// <summary>
     /// The panel starts hidden, and the AR state machine shows it through ToggleUI.
     /// </summary>

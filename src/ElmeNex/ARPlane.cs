@@ -5,6 +5,18 @@ namespace ElmeNex
 {
     public partial class ARPlane : MonoBehaviour
     {
+        public SpriteRenderer planeSprite;
+        /// <summary>Optional texture laid over the plane, scaled to it.</summary>
+        public GameObject planeTexture;
+        /// <summary>Size of the plane texture at scale 1.</summary>
+        public float planeSize = 1f;
+        public Color selectionColor = Color.white;
+
+        public ARPlaneAnchor AnchorData { get; private set; }
+
+        private BoxCollider boxCollider;
+        private Color originalColor;
+
         private void Awake()
         {
             // The collider sits on the sprite's object and is sized with the sprite in
