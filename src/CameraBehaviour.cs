@@ -2,6 +2,16 @@ using UnityEngine;
 
 public partial class CameraBehaviour : MonoBehaviour
 {
+	/// <summary>Where the camera goes while the spin minigame is shown.</summary>
+	public Transform spinCameraPositon;
+
+	private Transform myTransform;
+	private Vector3 originalRotation;
+	private Vector3 lastPosition;
+	private DynamicRectCameraBounds dynamicBounds;
+	private float oldZoomProgress;
+	private bool tutorialLocked;
+
 	public static CameraBehaviour Instance { get; private set; }
 
 	public bool FollowOnBorders

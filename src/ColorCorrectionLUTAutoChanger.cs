@@ -4,6 +4,9 @@ using UnityEngine.SceneManagement;
 
 public partial class ColorCorrectionLUTAutoChanger : MonoBehaviour
 {
+    /// <summary>Colour-correction texture in Resources, by scene name.</summary>
+    private readonly System.Collections.Generic.Dictionary<string, string> sceneLUTs = new System.Collections.Generic.Dictionary<string, string>();
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void Awake()
     {

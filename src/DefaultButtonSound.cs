@@ -3,6 +3,12 @@ using UnityEngine.UI;
 
 public partial class DefaultButtonSound : MonoBehaviour
 {
+	/// <summary>The click played when a button has no sound of its own, loaded once.</summary>
+	private static AudioClip defaultAudioClip;
+	/// <summary>When a click sound last played, for all buttons: clicks closer than 0.1 s play once.</summary>
+	private static float lastReproduceSecond;
+	private float secondsOfDiference;
+
 	/// <summary>
 	/// Subscribes only while enabled; OnDisable removes the same handler, so re-enabling never
 	/// stacks duplicate listeners. A Button takes precedence: a Toggle on the same object is

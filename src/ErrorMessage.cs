@@ -5,6 +5,8 @@ using UnityEngine.UI;
 [RequireComponent(typeof(Text))]
 public partial class ErrorMessage : MonoBehaviour {
 
+    private Text txt;
+
     /// <summary>
     /// Caches the required Text so Show and Hide can drive its alpha and transform without repeated
     /// lookups.

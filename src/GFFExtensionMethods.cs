@@ -5,6 +5,28 @@ using UnityEngine;
 
 public static class GFFExtensionMethods
 {
+	/// <summary>Sets the graphic's colour alpha, keeping its colour.</summary>
+	public static void Alpha(this UnityEngine.UI.Graphic _graphic, float _alpha)
+	{
+		Color color = _graphic.color;
+		color.a = _alpha;
+		_graphic.color = color;
+	}
+
+	public static void SetLocalPositionX(this Transform _transform, float _x)
+	{
+		Vector3 position = _transform.localPosition;
+		position.x = _x;
+		_transform.localPosition = position;
+	}
+
+	public static void SetLocalPositionY(this Transform _transform, float _y)
+	{
+		Vector3 position = _transform.localPosition;
+		position.y = _y;
+		_transform.localPosition = position;
+	}
+
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static Vector3 Position3D(this HexCoord _hex)
 	{
