@@ -2,6 +2,18 @@ using UnityEngine;
 
 public partial class CameraScaleAndRotateModel : MonoBehaviour
 {
+    /// <summary>Squared finger movement in a frame that counts as full rotation speed.</summary>
+    private const float MAX_DELTA_POSITION_SQR_MAGNITUDE = 400f;
+
+    public float scaleFactorOnInit = 1f;
+    public float pinchSpeed = 1f;
+    public bool scaleEnabled = true;
+    public bool rotationEnabled = true;
+
+    private bool twoFingers;
+    private float pinchDistance;
+    private float pinchDistanceDelta;
+
 
     
     public bool IsPinching { get; private set; }

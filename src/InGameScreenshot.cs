@@ -10,6 +10,16 @@ public partial class InGameScreenshot : MonoBehaviour
 {
 	public static InGameScreenshot Instance { get; private set; }
 
+	/// <summary>Composes the cameras' renders into the screenshot; without it the last render is kept.</summary>
+	public Material m_composeScreenshotMaterial;
+
+	private string m_path;
+	private Camera m_arCameraWorldContent;
+	private Camera m_arCameraGameContent;
+	private Camera m_uiCamera;
+	private Camera m_objectRendererCamera;
+	private Camera m_frontUiCamera;
+
 	private void Awake()
 	{
 		Instance = this;
