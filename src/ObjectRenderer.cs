@@ -9,6 +9,21 @@ public partial class ObjectRenderer : MonoBehaviour
     private static readonly float RT_RES_MULTIPLIER_HIGHEND_DEVICES_HIGH_RES = 1.25f;
     private static readonly int SCREEN_WIDTH_IS_LOW_RES = 1280;
 
+    /// <summary>Parent of the rendered object.</summary>
+    public Transform anchor;
+    public GameObject floorPlane;
+    public Color m_clearFlagColor = new Color(0f, 0f, 0f, 0f);
+    /// <summary>Camera depth when the object is drawn straight to the screen.</summary>
+    public float m_depthForSkipRenterToTexture = 1f;
+    /// <summary>Image effects on the camera, switched off when the object is drawn straight to the screen.</summary>
+    public Behaviour m_antialiasingComponent;
+    public Behaviour m_beautifyComponent;
+    public Behaviour m_bloomOptimizedComponent;
+    public Behaviour m_amplifyColorEffectComponent;
+
+    private GameObject instantiatedObject;
+    private string thumbnailConfigId;
+
     public bool ShowPlane
     {
         get

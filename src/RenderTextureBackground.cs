@@ -12,6 +12,12 @@ public partial class RenderTextureBackground : MonoBehaviour
     /// </summary>
     static bool mainCameraHasRT = true;
 
+    /// <summary>Shows the blurred screen behind the window.</summary>
+    public RawImage imageRT;
+
+    private Camera mainCamera;
+    private RenderTexture screenRT;
+
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void WindowOpened(Texture _recycledTexture)
     {
