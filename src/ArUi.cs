@@ -4,8 +4,8 @@ using UnityEngine.XR.iOS;
 
 public partial class ArUi : MonoBehaviour
 {
-    private const string EXCESSIVE_MOTION_ERROR_KEY = "AR_EXCESSIVE_MOTION_ERROR";
-    private const string INSUFFICIENT_FEATURES_KEY = "AR_INSUFFICIENT_FEATURES_ERROR";
+    private static readonly string EXCESSIVE_MOTION_ERROR_KEY;
+    private static readonly string INSUFFICIENT_FEATURES_KEY;
 
     public RebornButton backButton;
     public Text errorLabel;

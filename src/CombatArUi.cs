@@ -3,6 +3,17 @@ using UnityEngine;
 
 public partial class CombatArUi : ArUi
 {
+    private const string SURRENDER_KEY = "_SURRENDER";
+
+    public RebornButton toCombatButton;
+    public RebornButton recordCombatButton;
+    /// <summary>Label of the back button, which surrenders during an AR combat.</summary>
+    public CustomLocalization backButtonLocalization;
+    public GameObject arPositionTutorialParent;
+    public GameObject arScaleTutorialParent;
+
+    private bool recordVideoIsAvailable;
+
     protected override void Awake()
     {
         base.Awake();

@@ -1,4 +1,18 @@
 using UnityEngine;using UnityEngine.UI;public partial class FighterArUi:ArUi{
+	public RebornButton captureButton;
+	public RebornButton nextPose;
+	public RebornButton prevoiusPose;
+	public GameObject poses;
+	public Text poseIndexText;
+	public Text totalPoses;
+	public GameObject tutorial;
+	public GameObject tutorialFirstStep;
+	public GameObject tutorialSecondStep;
+	public GameObject tutorialThirdStep;
+
+	private ARFighterCustomSceneOperations arFighterCustomOperations;
+	private int poseIndex;
+
 	/// <summary>
 	/// Hides the capture button, pose picker and tutorial until the tutorial finishes; TutorialEnd
 	/// is what reveals them.
