@@ -6,6 +6,17 @@ public partial class ARCombatCustomSceneOperations : ARCustomSceneOperations
 {
     private bool scaleTutorialCompleted, positionTutorialCompleted, combatStarted;
 
+    public Camera combatCamera;
+    public CameraScaleAndRotateModel scaleAndRotateHelper;
+    public GameObject[] objectsToDisableWhenAr = new GameObject[0];
+    public GameObject[] objectsToEnableWhenAr = new GameObject[0];
+
+    private CombatArUi combatArUi;
+    private NewCombatHud combatHud;
+    private ScreenResolutionChanger screenResolutionChanger;
+    private float originalShadowDistance;
+    private float originalShadowClipDistance;
+
     public override void Initialize(ArFsm _arFsm)
     {
         base.Initialize(_arFsm);
@@ -159,7 +170,7 @@ public partial class ARCombatCustomSceneOperations : ARCustomSceneOperations
         combatArUi.ShowPositionTutorial();
         // Removed in TutorialOnTouchHit only on a successful hit; if the session ends first it
         // stays subscribed.
-        ArController.OnTouchHit += TutorialOnTouchHit;
+        ARController.OnTouchHit += TutorialOnTouchHit;
 
         // Set by TutorialOnTouchHit after the first successful placement touch.
         while (!positionTutorialCompleted)
@@ -197,7 +208,7 @@ public partial class ARCombatCustomSceneOperations : ARCustomSceneOperations
     {
         if (_success)
         {
-            ArController.OnTouchHit -= TutorialOnTouchHit;
+            ARController.OnTouchHit -= TutorialOnTouchHit;
             positionTutorialCompleted = true;
         }
     }

@@ -7,6 +7,21 @@ using System.Collections.Generic;
 
 public partial class ARFighterCustomSceneOperations : ARCustomSceneOperations
 {
+	/// <summary>The fighter shown in AR, set before the AR experience starts.</summary>
+	[NonSerialized] public FighterData fighterData;
+	/// <summary>Animator states of the poses the player can pick.</summary>
+	public string[] posesNames = new string[0];
+	public float rotationSpeed = 1f;
+	public CameraScaleAndRotateModel scaleAndRotateHelper;
+	public Camera mainCamera;
+
+	private FighterArUi fighterArUi;
+	private GameObject fighterModel;
+	private ScreenResolutionChanger screenResolution;
+	private bool takingPhoto;
+	private bool tutorialStep1Complete;
+	private bool tutorialStep2Complete;
+
 	public override void Initialize(ArFsm _arFsm)
 	{
 		base.Initialize(_arFsm);

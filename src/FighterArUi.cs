@@ -11,7 +11,7 @@ using UnityEngine;using UnityEngine.UI;public partial class FighterArUi:ArUi{
 	public GameObject tutorialThirdStep;
 
 	private ARFighterCustomSceneOperations arFighterCustomOperations;
-	private int poseIndex;
+	public int poseIndex;
 
 	/// <summary>
 	/// Hides the capture button, pose picker and tutorial until the tutorial finishes; TutorialEnd
