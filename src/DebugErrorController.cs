@@ -1,9 +1,18 @@
 using System.Collections;
 using System.Runtime.CompilerServices;
 using UnityEngine;
+using UnityEngine.UI;
 
 public partial class DebugErrorController : MonoBehaviour
 {
+    /// <summary>Badge shown for a while when an error is logged, with the count of errors.</summary>
+    public Canvas canvas;
+    public Text counter;
+    public Image image;
+    public float timeVisible = 2f;
+
+    private int numberOfErrors;
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void Awake()
     {

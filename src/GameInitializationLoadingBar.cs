@@ -6,6 +6,8 @@ using UnityEngine.UI;
 /// Game initialization loading bar.
 /// </summary>
 public partial class GameInitializationLoadingBar : MonoBehaviour {
+    private Slider mySlider;
+
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void Awake()

@@ -5,6 +5,11 @@ using UnityEngine.UI;
 
 public partial class IntroEndsLogo : MonoBehaviour
 {
+	public Image background;
+	public Image logo;
+	public Text introSentence;
+	public Text touchToContinue;
+
 	public bool HasEnded { get; private set; }
 
 	private void Awake()

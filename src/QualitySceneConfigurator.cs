@@ -4,6 +4,16 @@ using BeautifyEffect;
 
 public partial class QualitySceneConfigurator : MonoBehaviour
 {
+    /// <summary>A material of the scene and the shader it takes at low quality.</summary>
+    [System.Serializable]
+    public class MaterialQuality
+    {
+        public Material materialReference;
+        public Shader lowQualityShader;
+    }
+
+    public MaterialQuality[] m_materialsQuality = new MaterialQuality[0];
+
 
     #region Unity Callbacks
     void Start()
