@@ -4,6 +4,9 @@ using UnityEngine.U2D;
 
 public partial class AtlasLoader : MonoBehaviour
 {
+    private static readonly string MAIN_ATLAS_PATH;
+    private static readonly string MAIN_ATLAS_VARIANT_PATH;
+
     #region Atlas paths
     static AtlasLoader()
     {

@@ -2,6 +2,10 @@ using UnityEngine;
 
 public partial class ClearCameraWithColor : MonoBehaviour
 {
+    public Material clearMaterial;
+
+    private Camera myCamera;
+
     private void Awake()
     {
         myCamera = GetComponent<Camera>();

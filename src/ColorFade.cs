@@ -5,6 +5,13 @@ using NaughtyAttributes;
 
 public partial class ColorFade : MonoBehaviour
 {
+    public Color initialColor = Color.white;
+    public float endAlpha;
+    /// <summary>Seconds of one fade.</summary>
+    public float time = 1f;
+
+    private Material cachedMaterial;
+
     void Start()
     {
         cachedMaterial = GetComponent<Renderer>().material;

@@ -2,6 +2,8 @@ using UnityEngine;
 
 public partial class CoroutineTextManager : MonoBehaviour
 {
+    private static CoroutineTextManager instance;
+
     public CoroutineTextManager Instance
     {
         get

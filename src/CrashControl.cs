@@ -3,6 +3,9 @@ using UnityEngine;
 
 public partial class CrashControl : MonoBehaviour
 {
+    private static CrashControl _instance;
+    private bool initCrashControl;
+
     public static CrashControl Instance => _instance;
 
     public bool lastGameCrashed { get;  protected set;}

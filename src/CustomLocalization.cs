@@ -5,6 +5,12 @@ using UnityEngine.UI;
 [RequireComponent(typeof(Text))]
 public partial class CustomLocalization : MonoBehaviour
 {
+    /// <summary>Localization key of the text; a fixed text keeps its key when set again.</summary>
+    public string key;
+    public bool isFixed;
+
+    private Text cachedText;
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void Awake()
     {

@@ -4,6 +4,9 @@ using AdvancedInspector;
 
 public partial class DecalDetection : MonoBehaviour
 {
+	private bool gcd;
+	private int numberOnDecalsDetected;
+
 	[InspectAttribute]
 	public bool AnyDectected
 	{

@@ -6,6 +6,11 @@ using UnityEngine.UI;
 
 public partial class FontCache : MonoBehaviour 
 {
+    /// <summary>Fonts whose glyphs are rendered once at start, so text never waits for them.</summary>
+    public Font[] fonts = new Font[0];
+    /// <summary>Extra sizes at which the digits are rendered.</summary>
+    public int[] m_bigFonts = new int[0];
+
     /// <summary>
     /// Each font renders every glyph at sizes 8 through 30, plus digits at the m_bigFonts sizes, so
     /// the glyphs are in the font texture before real text needs them.

@@ -2,6 +2,9 @@ using UnityEngine;
 
 public partial class HideObjectByPlatform : MonoBehaviour
 {
+	public bool hideIfAndroid;
+	public bool hideIfIOS;
+
 	/// <summary>
 	/// Runs once at load; objects hidden here stay inactive for that platform.
 	/// </summary>

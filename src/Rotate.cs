@@ -2,6 +2,8 @@ using UnityEngine;
 
 public partial class Rotate : MonoBehaviour
 {
+    private Vector3 angle;
+
     void Start()
     {
         // Cached once so the X and Z angles keep their starting values.

@@ -1,6 +1,9 @@
 using UnityEngine;
 
 public partial class SkyboxConfigurator : MonoBehaviour {
+	public Material gladiatorsSkyboxMaterial;
+	public Cubemap reflectionCube;
+
 
 	void Awake () 
 	{
