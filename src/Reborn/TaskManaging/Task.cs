@@ -20,10 +20,6 @@ namespace Reborn.TaskManaging {
 
         public event Action<Task<T>> OnTaskChange;
 
-        private AbstractEntity target;
-        private AbstractEntity source;
-        private TaskProperties<T> taskProperties;
-
         public Task() {
         }
 
