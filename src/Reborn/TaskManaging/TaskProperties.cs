@@ -8,6 +8,7 @@ namespace Reborn.TaskManaging
 		[MethodImpl(MethodImplOptions.NoInlining)]
         public string GetId()
 		{
+			// Returns the id field declared in another part of this partial class.
 			return id;
 		}
 	}
