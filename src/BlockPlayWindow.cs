@@ -5,6 +5,10 @@ using UnityEngine.UI;
 
 public partial class BlockPlayWindow : MonoBehaviour
 {
+	public Text title;
+	public Text msg;
+	public RebornButton restartButton;
+
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	private void Awake()
 	{

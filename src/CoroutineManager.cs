@@ -4,6 +4,8 @@ using UnityEngine;
 
 public partial class CoroutineManager : MonoBehaviour
 {
+    private static CoroutineManager instance;
+
     public static CoroutineManager Instance {
         [MethodImpl(MethodImplOptions.NoInlining)]
         get

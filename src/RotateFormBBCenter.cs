@@ -3,6 +3,15 @@ using UnityEngine;
 
 public partial class RotateFormBBCenter : MonoBehaviour
 {
+    /// <summary>The object turned around its bounds' centre.</summary>
+    public Transform target;
+    public Transform rotateCenter;
+    public Vector3 initialRotation;
+    /// <summary>Size the object is scaled to, in screen units.</summary>
+    public float desiredSizeOnScreen = 1f;
+
+    private Vector3 rotatePosition;
+
     /// <summary>
     /// Re-centres the target on rotateCenter first, then pushes it along z so its bounds fill
     /// desiredSizeOnScreen of the viewport height.

@@ -5,6 +5,8 @@ using UnityEngine.SceneManagement;
 
 public partial class SceneAndGameFSMStateChecker : MonoBehaviour
 {
+    private int numberOfErrors;
+
     /// <summary>
     /// Checks once per second from the start; repeated mismatches are counted rather than acted on
     /// at once.
