@@ -6,6 +6,10 @@ using Reborn.TaskManaging;
 
 public partial class DoNewVersionOperations : MonoBehaviour
 {
+	/// <summary>League events before and after the league change that an update migrates the divisions between.</summary>
+	public LeagueEvent oldLeagueEvent;
+	public LeagueEvent newLeagueEvent;
+
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public bool UpdateVersion(string _newVersion, string _oldVersion)
 	{
@@ -724,7 +728,7 @@ public partial class DoNewVersionOperations : MonoBehaviour
 		int division = user.GetDivision(true);
 		
 		// He is in the last division: adjust per max fame at the last division
-		if (division == newLeagueEvent.GetMaxDivisions())
+		if (division == newLeagueEvent.GetMaxDivisions(false))
 		{
 			int clampFame = GameFSM.Instance.GameVars.fameClampLeagueEvent;
 			if (user.GetFame() > clampFame)
