@@ -3,6 +3,9 @@ using UnityEngine.UI;
 
 public partial class DeveloperSceneInfoMessagePanel : MonoBehaviour
 {
+    public RebornButton close;
+    public Text messageText;
+
     public void Open(string message)
     {
         // The handler is attached on every open and removed on close, so each open is expected to
