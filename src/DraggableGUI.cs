@@ -5,6 +5,40 @@ using UnityEngine;
 
 [ExecuteInEditMode]
 public partial class DraggableGUI : MonoBehaviour {
+    /// <summary>Size and place of the window, as parts of the screen.</summary>
+    [System.Serializable]
+    public class Layout
+    {
+        public float xOffset;
+        public float yOffset;
+        public float wNorm = 0.3f;
+        public float hNorm = 0.5f;
+        public float dragBuffer = 20f;
+        public float titleScale = 1.5f;
+        public float toggleSize = 0.05f;
+    }
+
+    /// <summary>Every debug window open, for their drawing order.</summary>
+    protected static readonly List<DraggableGUI> allWindows = new List<DraggableGUI>();
+    private static GameObject dragObj;
+    private static int originalFontSize;
+
+    public string title;
+    public GUISkin skin;
+    public int fontSize = 14;
+    public Layout layout = new Layout();
+
+    private int depth;
+    private Vector2 offset;
+    private Rect currentRect;
+    private bool firstOpen = true;
+    private bool isDragging;
+    private Vector3 lastPos;
+    private bool isBlocked;
+    private bool isBlockingWindow;
+    private bool origCameraDrag;
+    private bool origCameraZoom;
+
     /// <summary>Called when a toggle drawn with DrawToggle changes; returns the state to keep.</summary>
     public delegate bool ToggleCallback(int _index, bool _state);
 
