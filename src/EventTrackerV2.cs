@@ -1,8 +1,7 @@
 using UnityEngine;
-using Stores;
+using DeltaDNA;
 using UnityEngine.Assertions;
 using System.Runtime.CompilerServices;
-using GeneraNeuron;
 using Firebase.Messaging;
 
 public partial class EventTracker : MonoBehaviour
@@ -52,6 +51,11 @@ public partial class EventTracker : MonoBehaviour
 
     public class DDNADesignEvent
     {
+        /// <summary>Records the event with the analytics service.</summary>
+        public DDNADesignEvent(GameEvent _gameEvent)
+        {
+            DDNA.Instance.RecordEvent(_gameEvent);
+        }
     }
     #endregion
 

@@ -1,4 +1,3 @@
-using DragonsHaven.Auth.Messages;
 using GameSparks.Api.Messages;
 using System;
 using System.Collections;
@@ -7,6 +6,7 @@ using System.Linq;
 using System.Security.Cryptography;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Debug = UnityEngine.Debug;
 
 public partial class GameFSM : MonoBehaviour 
 {
