@@ -7,6 +7,11 @@ using UnityEngine.UI;
 
 public partial class BanWindow : MonoBehaviour
 {
+	public Text title;
+	public Text msg;
+	public Text banReason;
+	public Button termsOfServiceButton;
+
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	private void Awake()
 	{

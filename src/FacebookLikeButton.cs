@@ -10,6 +10,7 @@ public partial class FacebookLikeButton : MonoBehaviour
 
 	#region Serialized Members
 	public RebornButton facebookLikeRebornButton;
+	public ChestRewardGenerator rewardGenerator;
 	#endregion
 
 	#region Private Members

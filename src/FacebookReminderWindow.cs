@@ -1,9 +1,13 @@
-using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;
 
 public partial class FacebookReminderWindow : GFFWindow
 {
+    public RebornButton connectFacebookButton;
+    public RebornButton closeButton;
+    public Text hcRewardText;
+    public int hcOnLoigIn;
+
     protected override void Awake()
     {
         base.Awake();

@@ -14,8 +14,6 @@ public abstract partial class FileDownloader<T,E> : ServerReacher
     /// </summary>
     public string sampleToReplace;
 
-    public float downloadTimeout = 10f;
-
     /// <summary>
     /// When a download fails, the saved copy (or else the bundled default) is used.
     /// </summary>

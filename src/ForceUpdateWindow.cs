@@ -1,9 +1,11 @@
-using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;
 
 public partial class ForceUpdateWindow : GFFWindow
 {
+    public RebornButton updateBtn;
+    public string androidUrl;
+
     /// <summary>
     /// Closing on a background click is turned off so the window can only be left by updating.
     /// </summary>

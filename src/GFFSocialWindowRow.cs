@@ -3,6 +3,9 @@ using UnityEngine.UI;
 
 public partial class GFFSocialWindowRow : MonoBehaviour
 {
+	public RebornButton button;
+	public string url;
+
 	public void Start()
 	{
         button.OnClickEvent += OnCliCkVisitButton;

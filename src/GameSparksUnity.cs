@@ -7,6 +7,8 @@ using GameSparks.Platforms;
 /// </summary>
 public partial class GameSparksUnity : MonoBehaviour
 {		
+	bool alreadtInitialized;
+
 	private void Awake ()
 	{
 		// Keeps this object alive across scene loads so the platform is set up only once.

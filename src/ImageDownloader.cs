@@ -8,6 +8,11 @@ public partial class ImageDownloader : ServerReacher
 {
     public static ImageDownloader Instance { get; private set; }
 
+    // Callbacks of the downloads under way, by image name.
+    Dictionary<string, System.Action<Texture2D>> pendingCallbacks = new Dictionary<string, System.Action<Texture2D>>();
+    Texture2D sharedImageSlot;
+    string lastSharedPath;
+
     /// <summary>
     /// Last ImageDownloader to wake becomes the static Instance.
     /// </summary>

@@ -9,7 +9,18 @@ public partial class LikeFacebookWindow : GFFWindow
     private static float DAYS_BETWEEN_OPENS_FIRST_TIME = 1;
     private static float DAYS_BETWEEN_OPENS = 7;
     private static float DAYS_BETWEEN_OPENS_DEVELOPER = 0.3f;
+    private static float DAYS_BETWEEN_OPENS_FIRST_TIME_DEVELOPER = 0.3f;
     private static string REWARD_MSG_KEY = "LIKE_FACEBOOK_WINDOW_REWARD_LINE2";
+
+    public Transform content;
+    public FacebookLikeButton facebookLikeButton;
+    public int hardcoinsReward;
+    public Text hardcoinsRewardLabel;
+    public Text rewardMsgLabel;
+    // Lets the window show whatever the save game says (developer check).
+    public bool testing;
+
+    bool isLiked;
 
     public bool CanShow()
     {

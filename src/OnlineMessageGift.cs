@@ -8,6 +8,15 @@ using UnityEngine.UI;
 /// is granted.
 /// </summary>
 public class OnlineMessageGift : OnlineMessageAbstract {
+	public RebornButton openGiftButton;
+	public GameObject chestGameObject;
+	public Thumbnail chestThumbnail;
+	public ChestRewardGenerator chestRewardGenerator;
+	public Image separator;
+	public GameObject descriptionLabelGameObject;
+
+	private bool isSetup;
+
 	public override void Initialize(OnlineMessage _onlineMessage) {
 		base.Initialize(_onlineMessage);
 

@@ -8,6 +8,18 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class OnlineMessageRestore : OnlineMessageAbstract {
+	public Text cityLevelText;
+	public Text levelText;
+	public Text fameText;
+	public Text prestigeText;
+	public Text powerText;
+	public Text dateText;
+	public Image prestigeImage;
+	public GameObject prestigeSpacing;
+	public GameObject[] hideWhenConsumed;
+	public RebornButton actionButton;
+
+	private OnlineMessageRecoveryData data;
 
 	public override void Initialize(OnlineMessage messageObj) {
 		base.Initialize(messageObj);

@@ -1,5 +1,9 @@
 using System;using VALVAVEL.Utils;using UnityEngine;
 public partial class RemoteSettingsController:MonoBehaviour{
+static RemoteSettingsController instace;
+[SerializeField] GameSettingsSO m_defaultSettings;
+GameSettingsSO m_liveSettings;
+[SerializeField] int m_secondsForFreeButtonToAppear;
 public static RemoteSettingsController Instance{get{return instace;}}public GameSettingsSO LiveSettings{get{return m_liveSettings;}set{m_liveSettings = value;}}public int SecondsForFreeButtonToAppear{get{return m_secondsForFreeButtonToAppear;}set{m_secondsForFreeButtonToAppear = value;}}void Awake(){instace = this;
 // The live settings start as a fresh instance, and Initialized fills each field from remote values
 // with the defaults as fallback.

@@ -9,6 +9,8 @@ public partial class ServerReacher : MonoBehaviour
 
     protected bool pingDone;
 
+    public float downloadTimeout = 10f;
+
     /// <summary>
     /// Waits only until the request finishes; the timeout argument is not applied here.
     /// </summary>

@@ -3,6 +3,9 @@ using UnityEngine.UI;
 
 public partial class SyncWindow : MonoBehaviour
 {
+    public Text title;
+    public Text msg;
+
     //====================================================================================================================
     /////////////////////////////////// M E T H O D S « U N I T Y » /////////////////////////////////////////
 

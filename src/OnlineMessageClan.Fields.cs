@@ -1,0 +1,10 @@
+public partial class OnlineMessageClan : OnlineMessageAbstract
+{
+	// Localization keys of the clan notices.
+	const string CLAN_ONLINE_MESSAGE_TITLE = "CLAN_ONLINE_MESSAGE_TITLE";
+	const string CLAN_ONLINE_MESSAGE_SOURCE = "CLAN_ONLINE_MESSAGE_SOURCE";
+	const string CLAN_ONLINE_MESSAGE_KICKED = "CLAN_ONLINE_MESSAGE_KICKED";
+	const string CLAN_ONLINE_MESSAGE_PROMOTE = "CLAN_ONLINE_MESSAGE_PROMOTE";
+	const string CLAN_ONLINE_MESSAGE_DEMOTE = "CLAN_ONLINE_MESSAGE_DEMOTE";
+	const string CLAN_ONLINE_MESSAGE_JOIN = "CLAN_ONLINE_MESSAGE_JOIN";
+}
