@@ -4,6 +4,11 @@ using UnityEngine.UI;
 
 public partial class EventCalendarDayComponent : MonoBehaviour 
 {
+	public Text MonthText;
+	public Text Day;
+	public Text WeekDay;
+	public Image dayImage;
+
 	/// <summary>
 	/// Month and day are shown as plain numbers; weekday uses the enum name.
 	/// </summary>

@@ -6,6 +6,13 @@ using UnityEngine.EventSystems;
 
 public partial class EventCalendarEventInfoComponent : MonoBehaviour 
 {
+	public Text EventTitle;
+	public Button CompleteEventButton;
+
+	string CachedEventID;
+	SerializableSinglePlayerEvent CachedEvent;
+	string CachedOfferID;
+
 	public static T[] GetAtPath<T>(string _path)
 	{
         var al = new ArrayList();

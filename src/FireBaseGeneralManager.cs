@@ -3,6 +3,10 @@ using UnityEngine;
 
 public partial class FireBaseGeneralManager : MonoBehaviour
 {
+    static FireBaseGeneralManager instance;
+    public FireBaseMessage fireBaseMessage;
+    DependencyStatus dependencyStatus;
+
     public static FireBaseGeneralManager Instance => instance;
     public FireBaseMessage GetFireBaseMessage => fireBaseMessage;
 

@@ -26,6 +26,9 @@ public partial class MaintenanceV2 : MonoBehaviour {
 	public Text editWarningText;
 	public Text readOnlyWarningText;
 
+	bool initStarted;
+	string userID;
+
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	void OnEnable()
 	{
