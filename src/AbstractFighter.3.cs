@@ -7,9 +7,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.Serialization;
 using Settworks.Hexagons;
 using GameSparks.Api.Responses;
-using DataRequests;
 
-[SelectionBase]
 public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 {
 
@@ -50,9 +48,9 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
                 }
             }
 
-            if (OnConditionControllerRemoved != null)
+            if (OnConditionRemoved != null)
             {
-                OnConditionControllerRemoved(_conditionController, newQuantity);
+                OnConditionRemoved(_conditionController, newQuantity);
             }
         }
     }

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
 using GameUnityEvent = UnityEngine.Events.UnityEvent;
-using FSM;
+using static FSM;
 using SceneType = SceneLoader.SceneType;
 using DeveloperMode;
 using Reborn.TaskManaging;
@@ -20,8 +20,7 @@ using GameSparks.Api.Responses;
 
 public partial class GameFSM : MonoBehaviour
 {
-    [Serializable]
-    public class DownloadContentState : CommonInitializationState
+    public partial class DownloadContentState : CommonInitializationState
     {
     }
 
@@ -329,7 +328,7 @@ public partial class GameFSM : MonoBehaviour
     }
 
     [Serializable]
-    public class CityState : GameState
+    public partial class CityState : GameState
     {
         public UserInfo UserInfo { get; private set; }
     }
