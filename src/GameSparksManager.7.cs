@@ -15,12 +15,6 @@ using UnityEngine.Rendering;
 
 public partial class GameSparksManager : MonoBehaviour
 {
-    private static GameSparksManager _instance;
-    public static GameSparksManager Instance
-    {
-        get { return _instance; }
-    }
-    
     public GameData liveData;
     
     public void GameSparksSignUp(string username, string pass, Action<RegistrationResponse> OnAddAccountComplete)

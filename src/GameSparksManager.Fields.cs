@@ -8,6 +8,12 @@ public partial class GameSparksManager : MonoBehaviour
 {
     const double MS_PER_DAY = 86400000.0;
 
+    private static GameSparksManager _instance;
+    public static GameSparksManager Instance
+    {
+        get { return _instance; }
+    }
+
     GameSparksUnity gameSparksUnity;
 
     /// <summary>

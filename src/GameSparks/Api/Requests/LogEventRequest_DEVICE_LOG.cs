@@ -2,6 +2,7 @@ using GameSparks.Core;
 using GameSparks.Api.Messages;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
+using GameSparks.RT;
 
 namespace GameSparks.Api.Requests{
 	/// <summary>
