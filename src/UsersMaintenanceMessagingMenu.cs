@@ -5,6 +5,8 @@ using UnityEngine;
 /// </summary>
 public partial class UsersMaintenanceMessagingMenu : MonoBehaviour
 {
+    public UnityEngine.UI.Button sendMessageButton;
+
     /// <summary>
     /// Set Start method
     /// </summary>        
