@@ -4,6 +4,10 @@ using UnityEngine.UI;
 
 public partial class OnlineMessageGiftResource : MonoBehaviour
 {
+    public ResourceTypes m_resourceType;
+    public Rarity m_rarity;
+    public Image m_icon;
+    public InputField m_quantityField;
     
     public void Start()
     {

@@ -3,6 +3,10 @@ using UnityEngine.UI;
 
 public partial class OnlineMessageNewMessageGiftTemplate : MonoBehaviour
 {
+    public InputField quantity;
+
+    int quantityInt;
+
     public void OnEnable()
     {
         quantity.onValueChanged.AddListener(OnValueChange);

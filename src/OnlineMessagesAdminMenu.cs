@@ -19,7 +19,7 @@ public partial class OnlineMessagesAdminMenu : MonoBehaviour
     public void Awake()
     {
         playerIds.onValueChanged.AddListener(OnPlayerdIdsValueChange);
-        quality.SetQuality(QualitySettingsConfigurator.QualitySelector.Quality5);
+        quality.SetQuality(QualitySettingsConfigurator.QualitySelector.Quality5, 1f);
 
         // Only the first instance becomes the singleton and wires the login, send and screen
         // buttons; later instances only add the listeners registered below this block.
@@ -195,7 +195,7 @@ public partial class OnlineMessagesAdminMenu : MonoBehaviour
         GFFOnlineManager.Instance.SendOnlineMessage(_message, _response =>
         {
             connectingWindow.SetActive(false);
-            responseWindow.Open(_response);
+            responseWindow.Open(_response, false);
         });
     }
 
@@ -341,7 +341,7 @@ public partial class OnlineMessagesAdminMenu : MonoBehaviour
                 succes = false;
                 // On an error the callback still runs, with succes false and a default offer, so
                 // callers must check the flag before building a gift.
-                responseWindow.Open(_response);
+                responseWindow.Open(_response, false);
             }
 
             if (_callback != null)

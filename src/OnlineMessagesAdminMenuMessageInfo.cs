@@ -2,6 +2,14 @@ using UnityEngine;
 
 public partial class OnlineMessagesAdminMenuMessageInfo :MonoBehaviour
 {
+    public UnityEngine.UI.Text title;
+    public UnityEngine.UI.Text message;
+    public UnityEngine.UI.Text source;
+    public UnityEngine.UI.Text type;
+    public UnityEngine.UI.Text target;
+    public UnityEngine.UI.Toggle push;
+    public UnityEngine.UI.Toggle auto;
+
     public void Start()
     {
         Hide();

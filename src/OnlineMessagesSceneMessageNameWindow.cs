@@ -2,6 +2,11 @@ using UnityEngine;
 
 public partial class OnlineMessagesSceneMessageNameWindow : MonoBehaviour
 {
+    public RebornButton acceptButton;
+    public UnityEngine.UI.InputField messageName;
+
+    OnlineMessageSceneNewMessageWindow caller;
+
     public void OnEnable()
     {
         acceptButton.OnClickEvent += Close;
