@@ -6,6 +6,11 @@ using Facebook.Unity;
 [ExecuteInEditMode]
 public partial class GSFacebookBugTest : MonoBehaviour
 {
+    public string m_fakeUniqueDeviceID;
+    public bool m_autoLoginFacebook;
+
+    IEnumerator m_coroutine;
+
     #region MONOBEHAVIOUR
     /// <summary>
     /// Draws a centred ID field with a half-width Login button below it; sizes scale with screen

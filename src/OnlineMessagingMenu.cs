@@ -9,6 +9,24 @@ using GameSparks.Api.Responses;
 #if GENERA_DEVELOPER_MODE
 public partial class OnlineMessagingMenu : MonoBehaviour
 {
+    public Dropdown messageTypeDropdown;
+    public Dropdown messageTargetDropdown;
+    public Toggle isScheduledToggle;
+    public Toggle hasToPushNotificationsToggle;
+    public Toggle hasToShowAutomaticallyToggle;
+    public InputField deliveryDate;
+    public InputField dateOfExpiry;
+    public InputField titleKey;
+    public InputField descriptionKey;
+    public InputField jsonBody;
+    public InputField playerIds;
+    public InputField groupId;
+    public InputField customTargetQuery;
+    public InputField magicWordText;
+    public Button sendMessageButton;
+
+    List<string> msgTypesStringList = new List<string>();
+    List<string> targetTypesStringList = new List<string>();
     
     private void Start()
     {
