@@ -447,19 +447,6 @@ public partial class GameSparksManager : MonoBehaviour
 
     #region GAMESPARKS HELPERS
 
-    public static TimeSpan MSToTimeSpan(int ms)
-    {
-        int seconds = ms / 1000;
-        // The whole part of the milliseconds is split into days, hours, minutes and seconds. For
-        // example 90061500 ms gives 1 day, 1 hour, 1 minute, 1 second and 500 ms.
-        int days = (int)Math.Floor((decimal)seconds / 86400);
-        int hours = (int)Math.Floor((decimal)(seconds % 86400) / 3600);
-        int minutes = (int)Math.Floor((decimal)(seconds % 3600) / 60);
-        seconds = seconds % 60;
-        ms = ms % 1000;
-
-        return new TimeSpan(days, hours, minutes, seconds, ms);
-    }
     #endregion   
     #region "LOADERS"
     public static void AddEvent(GameSparksManager.GameEvent eventData, Action<bool,string> callback, bool nonPlayer = false)

@@ -460,6 +460,14 @@ public partial class GameSparksManager : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Posts the bytes to the upload URL the response carries.
+	/// </summary>
+	protected void UploadFileTypeRequest(GetUploadUrlResponse response, byte[] fileData, string fileType, string filename)
+	{
+		StartCoroutine(DoUploadTextFile(fileData, fileType, response.Url, filename));
+	}
+
 	protected IEnumerator DoUploadTextFile(byte[] fileData, string fileType, string uploadUrl, string filename)
 	{
 		WWWForm postForm = new WWWForm();

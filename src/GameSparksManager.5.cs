@@ -8,6 +8,7 @@ using GameSparks.Api.Responses;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Messages;
 using GameSparks.RT;
+using Newtonsoft.Json.Linq;
 
 public partial class GameSparksManager : MonoBehaviour 
 {

@@ -22,6 +22,13 @@ public partial class GameSparksManager : MonoBehaviour
         return start;
     }
 
+    public static TimeSpan MSToTimeSpan(int timeInMilliSeconds)
+    {
+        // An int caps this at about 24.8 days; negative values give a negative span.
+        TimeSpan result = new TimeSpan(0, 0, 0, 0, timeInMilliSeconds);
+        return result;
+    }
+
  /// <summary>
  /// Only the listed keys are redirected, and only while live data exists and marks the player
  /// quarantined; any other key, or null, comes back unchanged.

@@ -11,7 +11,7 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogChallengeEventRequest_DELETE_TEAM_INFO : GSTypedRequest<LogChallengeEventRequest_DELETE_TEAM_INFO, LogChallengeEventResponse>
 	{
-		public LogChallengeEventRequest_DELETE_TEAM_INFO(GameSparksRT gameSparks) : 
+		public LogChallengeEventRequest_DELETE_TEAM_INFO(GameSparksRT gameSparks = null) : 
 				base(gameSparks)
 		{
             // AlwaysTrue returns true, so the event key is always added when the request is built.

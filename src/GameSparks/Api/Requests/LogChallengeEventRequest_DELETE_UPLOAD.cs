@@ -11,7 +11,7 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogChallengeEventRequest_DELETE_UPLOAD : GSTypedRequest<LogChallengeEventRequest_DELETE_UPLOAD, LogChallengeEventResponse>
 	{
-		public LogChallengeEventRequest_DELETE_UPLOAD(GameSparksRT gameSparks) : 
+		public LogChallengeEventRequest_DELETE_UPLOAD(GameSparksRT gameSparks = null) : 
 				base(gameSparks)
 		{
             if (AlwaysTrue())

@@ -11,7 +11,7 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogChallengeEventRequest_DELETE_USER_INFO : GSTypedRequest<LogChallengeEventRequest_DELETE_USER_INFO, LogChallengeEventResponse>
 	{
-		public LogChallengeEventRequest_DELETE_USER_INFO(GameSparksRT gameSparks) : 
+		public LogChallengeEventRequest_DELETE_USER_INFO(GameSparksRT gameSparks = null) : 
 				base(gameSparks)
 		{
             if (AlwaysTrue())

@@ -10,7 +10,7 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogChallengeEventRequest_DELIVER_DIRECT_MESSAGE : GSTypedRequest<LogChallengeEventRequest_DELIVER_DIRECT_MESSAGE, LogChallengeEventResponse>
 	{
-		public LogChallengeEventRequest_DELIVER_DIRECT_MESSAGE(GameSparksRT gameSparks) : 
+		public LogChallengeEventRequest_DELIVER_DIRECT_MESSAGE(GameSparksRT gameSparks = null) : 
 				base(gameSparks)
 		{
             if (AlwaysTrue())

@@ -10,7 +10,7 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogChallengeEventRequest_DEVICE_LOG : GSTypedRequest<LogChallengeEventRequest_DEVICE_LOG, LogChallengeEventResponse>
 	{
-		public LogChallengeEventRequest_DEVICE_LOG(GameSparksRT gameSparks) : 
+		public LogChallengeEventRequest_DEVICE_LOG(GameSparksRT gameSparks = null) : 
 				base(gameSparks)
 		{
             if (AlwaysTrue())

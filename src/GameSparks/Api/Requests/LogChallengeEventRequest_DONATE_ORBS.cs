@@ -11,7 +11,7 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogChallengeEventRequest_DONATE_ORBS : GSTypedRequest<LogChallengeEventRequest_DONATE_ORBS, LogChallengeEventResponse>
 	{
-		public LogChallengeEventRequest_DONATE_ORBS(GameSparksRT gameSparks) : 
+		public LogChallengeEventRequest_DONATE_ORBS(GameSparksRT gameSparks = null) : 
 				base(gameSparks)
 		{
             if (AlwaysTrue())

@@ -11,7 +11,7 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogChallengeEventRequest_DOWNLOAD_LOCALIZATION_DELTA : GSTypedRequest<LogChallengeEventRequest_DOWNLOAD_LOCALIZATION_DELTA, LogChallengeEventResponse>
 	{
-		public LogChallengeEventRequest_DOWNLOAD_LOCALIZATION_DELTA(GameSparksRT gameSparks) : 
+		public LogChallengeEventRequest_DOWNLOAD_LOCALIZATION_DELTA(GameSparksRT gameSparks = null) : 
 				base(gameSparks)
 		{
             if (AlwaysTrue())

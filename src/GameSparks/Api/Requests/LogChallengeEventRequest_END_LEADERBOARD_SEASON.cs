@@ -10,7 +10,7 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogChallengeEventRequest_END_LEADERBOARD_SEASON : GSTypedRequest<LogChallengeEventRequest_END_LEADERBOARD_SEASON, LogChallengeEventResponse>
 	{
-		public LogChallengeEventRequest_END_LEADERBOARD_SEASON(GameSparksRT gameSparks) : 
+		public LogChallengeEventRequest_END_LEADERBOARD_SEASON(GameSparksRT gameSparks = null) : 
 				base(gameSparks)
 		{
             if (AlwaysTrue())

@@ -11,7 +11,7 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogChallengeEventRequest_FILL_LEADERBOARD : GSTypedRequest<LogChallengeEventRequest_FILL_LEADERBOARD, LogChallengeEventResponse>
 	{
-		public LogChallengeEventRequest_FILL_LEADERBOARD(GameSparksRT gameSparks) : 
+		public LogChallengeEventRequest_FILL_LEADERBOARD(GameSparksRT gameSparks = null) : 
 				base(gameSparks)
 		{
             if (AlwaysTrue())

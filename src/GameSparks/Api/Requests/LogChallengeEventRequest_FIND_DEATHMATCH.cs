@@ -10,7 +10,7 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogChallengeEventRequest_FIND_DEATHMATCH : GSTypedRequest<LogChallengeEventRequest_FIND_DEATHMATCH, LogChallengeEventResponse>
 	{
-		public LogChallengeEventRequest_FIND_DEATHMATCH(GameSparksRT gameSparks) : 
+		public LogChallengeEventRequest_FIND_DEATHMATCH(GameSparksRT gameSparks = null) : 
 				base(gameSparks)
 		{
             if (AlwaysTrue())

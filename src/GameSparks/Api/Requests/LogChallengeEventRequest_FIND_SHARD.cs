@@ -10,7 +10,7 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogChallengeEventRequest_FIND_SHARD : GSTypedRequest<LogChallengeEventRequest_FIND_SHARD, LogChallengeEventResponse>
 	{
-		public LogChallengeEventRequest_FIND_SHARD(GameSparksRT gameSparks) : 
+		public LogChallengeEventRequest_FIND_SHARD(GameSparksRT gameSparks = null) : 
 				base(gameSparks)
 		{
             if (AlwaysTrue())

@@ -11,7 +11,7 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogEventRequest_DELETE_UPLOAD : GSTypedRequest<LogEventRequest_DELETE_UPLOAD, LogEventResponse>
 	{
-		public LogEventRequest_DELETE_UPLOAD(GameSparksRT gameSparks) : 
+		public LogEventRequest_DELETE_UPLOAD(GameSparksRT gameSparks = null) : 
 		        base(gameSparks)
 		{
             if (AlwaysTrue())

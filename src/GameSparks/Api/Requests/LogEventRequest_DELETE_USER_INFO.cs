@@ -10,7 +10,7 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogEventRequest_DELETE_USER_INFO : GSTypedRequest<LogEventRequest_DELETE_USER_INFO, LogEventResponse>
 	{
-		public LogEventRequest_DELETE_USER_INFO(GameSparksRT gameSparks) : 
+		public LogEventRequest_DELETE_USER_INFO(GameSparksRT gameSparks = null) : 
 		        base(gameSparks)
 		{
             if (AlwaysTrue())

@@ -10,7 +10,7 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogEventRequest_DELIVER_DIRECT_MESSAGE : GSTypedRequest<LogEventRequest_DELIVER_DIRECT_MESSAGE, LogEventResponse>
 	{
-		public LogEventRequest_DELIVER_DIRECT_MESSAGE(GameSparksRT gameSparks) : 
+		public LogEventRequest_DELIVER_DIRECT_MESSAGE(GameSparksRT gameSparks = null) : 
 		        base(gameSparks)
 		{
             if (AlwaysTrue())

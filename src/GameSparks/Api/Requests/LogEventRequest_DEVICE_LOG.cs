@@ -10,7 +10,7 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogEventRequest_DEVICE_LOG : GSTypedRequest<LogEventRequest_DEVICE_LOG, LogEventResponse>
 	{
-		public LogEventRequest_DEVICE_LOG(GameSparksRT gameSparks) : 
+		public LogEventRequest_DEVICE_LOG(GameSparksRT gameSparks = null) : 
 		        base(gameSparks)
 		{
             if (AlwaysTrue())

@@ -11,7 +11,7 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogEventRequest_DONATE_ORBS : GSTypedRequest<LogEventRequest_DONATE_ORBS, LogEventResponse>
 	{
-		public LogEventRequest_DONATE_ORBS(GameSparksRT gameSparks) : 
+		public LogEventRequest_DONATE_ORBS(GameSparksRT gameSparks = null) : 
 		        base(gameSparks)
 		{
             if (AlwaysTrue())

@@ -10,7 +10,7 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogEventRequest_DOWNLOAD_LOCALIZATION_DELTA : GSTypedRequest<LogEventRequest_DOWNLOAD_LOCALIZATION_DELTA, LogEventResponse>
 	{
-		public LogEventRequest_DOWNLOAD_LOCALIZATION_DELTA(GameSparksRT gameSparks) : 
+		public LogEventRequest_DOWNLOAD_LOCALIZATION_DELTA(GameSparksRT gameSparks = null) : 
 		        base(gameSparks)
 		{
             if (AlwaysTrue())

@@ -10,7 +10,7 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogEventRequest_END_LEADERBOARD_SEASON : GSTypedRequest<LogEventRequest_END_LEADERBOARD_SEASON, LogEventResponse>
 	{
-		public LogEventRequest_END_LEADERBOARD_SEASON(GameSparksRT gameSparks) : 
+		public LogEventRequest_END_LEADERBOARD_SEASON(GameSparksRT gameSparks = null) : 
 		        base(gameSparks)
 		{
             if (AlwaysTrue())

@@ -10,7 +10,7 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogEventRequest_FILL_LEADERBOARD : GSTypedRequest<LogEventRequest_FILL_LEADERBOARD, LogEventResponse>
 	{
-		public LogEventRequest_FILL_LEADERBOARD(GameSparksRT gameSparks) : 
+		public LogEventRequest_FILL_LEADERBOARD(GameSparksRT gameSparks = null) : 
 		        base(gameSparks)
 		{
             if (AlwaysTrue())

@@ -10,7 +10,7 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogEventRequest_FIND_DEATHMATCH : GSTypedRequest<LogEventRequest_FIND_DEATHMATCH, LogEventResponse>
 	{
-		public LogEventRequest_FIND_DEATHMATCH(GameSparksRT gameSparks) : 
+		public LogEventRequest_FIND_DEATHMATCH(GameSparksRT gameSparks = null) : 
 		        base(gameSparks)
 		{
             if (AlwaysTrue())

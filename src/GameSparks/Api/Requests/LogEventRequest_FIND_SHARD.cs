@@ -11,7 +11,7 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogEventRequest_FIND_SHARD : GSTypedRequest<LogEventRequest_FIND_SHARD, LogEventResponse>
 	{
-		public LogEventRequest_FIND_SHARD(GameSparksRT gameSparks) : 
+		public LogEventRequest_FIND_SHARD(GameSparksRT gameSparks = null) : 
 		        base(gameSparks)
 		{
             if (AlwaysTrue())

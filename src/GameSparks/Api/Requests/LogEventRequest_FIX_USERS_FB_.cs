@@ -10,7 +10,7 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogEventRequest_FIX_USERS_FB_ : GSTypedRequest<LogEventRequest_FIX_USERS_FB_, LogEventResponse>
 	{
-		public LogEventRequest_FIX_USERS_FB_(GameSparksRT gameSparks) : 
+		public LogEventRequest_FIX_USERS_FB_(GameSparksRT gameSparks = null) : 
 		        base(gameSparks)
 		{
             if (AlwaysTrue())
