@@ -2,6 +2,7 @@ using GameSparks.Core;
 using GameSparks.Api.Messages;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
+using GameSparks.RT;
 
 namespace GameSparks.Api.Requests{
 	/// <summary>
@@ -10,7 +11,7 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogChallengeEventRequest_DOWNLOAD_LOCALIZATION_DELTA : GSTypedRequest<LogChallengeEventRequest_DOWNLOAD_LOCALIZATION_DELTA, LogChallengeEventResponse>
 	{
-		public LogChallengeEventRequest_DOWNLOAD_LOCALIZATION_DELTA(GameSparksRT gameSparks) : 
+		public LogChallengeEventRequest_DOWNLOAD_LOCALIZATION_DELTA(GameSparksRT gameSparks = null) : 
 				base(gameSparks)
 		{
             if (AlwaysTrue())
