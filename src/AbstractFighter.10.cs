@@ -18,7 +18,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
     /// idleState.
     /// </summary>
     [System.Serializable]
-    public class PushedState : CommonFighterState
+    public partial class PushedState : CommonFighterState
     {
         public AttackResult LastAttackResult { get; private set; }
 
@@ -280,7 +280,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
     }
 
     [System.Serializable]
-    public class FleeState : CommonFighterState
+    public partial class FleeState : CommonFighterState
     {
         public override void Enter(Hashtable _parameters)
         {
@@ -381,7 +381,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
     }
 
     [System.Serializable]
-    public class StunnedState : CommonFighterState
+    public partial class StunnedState : CommonFighterState
     {
 
         #region MonoBehaviour Callbaks

@@ -408,7 +408,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 
 	}
 
-	public class CombatStatistics
+	public partial class CombatStatistics
 	{
 
 	}

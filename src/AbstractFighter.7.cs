@@ -516,7 +516,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
             if (myOwner.Fsm.GetCurrentState() == myOwner.fightingState)
             {
                 MonoBehaviour mono = ((MonoBehaviour)myOwner);
-                mono.StartCoroutine(ProcessAttacksCoroutine(attacksResults, targets[0]));
+                mono.StartCoroutine(AttackResultCoroutine(attacksResults, targets[0]));
 
             }
         }

@@ -17,6 +17,9 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
             MAX_TIME_WAITING = 2f;
         }
 
+        // Kept out of the build: it calls members no class of the game has (projectiles, element
+        // weaknesses, fighter teams); AttackResultCoroutine plays the attacks.
+#if PROCESS_ATTACKS_COROUTINE
         // Stays in this state while doing somenthing.
         private IEnumerator ProcessAttacksCoroutine(AttackResult[] _attackResults, AbstractFighter _firstTarget)
         {
@@ -183,6 +186,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
                 enemyAttacked.FreezeRot();
             }
         }
+#endif
 
         private bool Interrupted()
         {
@@ -202,9 +206,9 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
                 _attackResult.target.ChangeStateToPush(_attackResult);
 
                 FSM.ChangeStateHandler changeStateHandler = null;
-                changeStateHandler = (newState, oldState) =>
+                changeStateHandler = (oldState, newState) =>
                 {
-                    if (newState == (AbstractState)_attackResult.target.fightingState)
+                    if (newState == _attackResult.target.fightingState)
                     {
                         _attackResult.target.Fsm.OnStateChange -= changeStateHandler;
                         changeStateHandler = null;

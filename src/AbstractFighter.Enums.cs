@@ -22,6 +22,7 @@ public abstract partial class AbstractFighter
 
     public enum MEMORABLE_DEATHS
     {
-        None
+        None,
+        Execution
     }
 }
