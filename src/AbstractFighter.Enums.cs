@@ -25,4 +25,10 @@ public abstract partial class AbstractFighter
         None,
         Execution
     }
+
+    public enum AnimationSelectionParameters
+    {
+        HIT,
+        HIT_MOVE_THROUGH
+    }
 }

@@ -166,9 +166,9 @@ public abstract partial class AbstractFighter
 
     public partial class MovingState
     {
-        public ActiveSkillSO defaultMovementSkill;
-        public ActiveSkillSO forcedMovementSkill;
-        public ActiveSkillSO moveThroughSkill;
+        public MovementActionController.SerializableMovementAction defaultMovementSkill;
+        public ActionController.SerializableAction forcedMovementSkill;
+        public ActionController.SerializableAction moveThroughSkill;
         public float securityTime = 10f;
         private float timeCounter;
         private bool forceMovement;
@@ -177,7 +177,7 @@ public abstract partial class AbstractFighter
     public partial class FightingState
     {
         private static readonly float MAX_TIME_WAITING;
-        public ActiveSkillSO defaultHitAction;
+        public ActionController.SerializableAction defaultHitAction;
         public string blockAnimatorParameter = "block";
         public string openToCounter = "openToCounter";
         private ActionController attackAction;

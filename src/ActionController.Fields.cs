@@ -1,0 +1,25 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// The fields that ActionController's pieces and its subclasses read and write.
+/// </summary>
+public partial class ActionController
+{
+    public partial class SerializableAction
+    {
+        public ActionController actionController;
+        public string actionControllerResourcesPath;
+        public float value;
+    }
+
+    public AudioClip actionSound;
+    public string triggerName = "action";
+    public string animationSelectorParameter = "animationSelector";
+    public int animationSelectionIndex = DEFAULT_ANIM_INDEX;
+
+    protected Hashtable context;
+    protected Action endCallback;
+    protected bool hasFinished;
+}
