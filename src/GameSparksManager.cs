@@ -37,6 +37,14 @@ public partial class GameSparksManager : MonoBehaviour
     /// </summary>
     public void Awake()
     {
+        if (_instance != null)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        _instance = this;
+        DontDestroyOnLoad(gameObject);
+
         Dictionary<string, object> dic;
         GSData gsdata;
 
@@ -56,6 +64,7 @@ public partial class GameSparksManager : MonoBehaviour
         uploadCompleteErrorMessage = new UploadCompleteMessage(gsdata);
         getUploadErrorResponse = new GetUploadedResponse(gsdata);
         logEventErrorResponse = new LogEventResponse(gsdata);
+        getPropertyErrorResponse = new GetPropertyResponse(gsdata);
         // An empty payload gives a LogEventResponse with no error entry.
         logEventOkResponse = new LogEventResponse(new GSData());
 
@@ -102,6 +111,7 @@ public partial class GameSparksManager : MonoBehaviour
         ScriptMessage_ONLINE_MESSAGE_NO_PUSH.Listener = RecievedOnlineMessage;
         ScriptMessage_MATCH_FINISHED.Listener = RecievedOnlineMessage;
         ScriptMessage_CLAN_WAR_EVENT.Listener = RecievedClanWarEvent;
+        ScriptMessage_ORBS_DONATED.Listener = RecievedOrbsListener;
     }
 
     /// <summary>
@@ -128,6 +138,7 @@ public partial class GameSparksManager : MonoBehaviour
         ScriptMessage_ONLINE_MESSAGE_NO_PUSH.Listener -= RecievedOnlineMessage;
         ScriptMessage_MATCH_FINISHED.Listener -= RecievedOnlineMessage;
         ScriptMessage_CLAN_WAR_EVENT.Listener -= RecievedClanWarEvent;
+        ScriptMessage_ORBS_DONATED.Listener -= RecievedOrbsListener;
     }
 
     public bool IsAvailable { get { return GS.Available; } }
