@@ -2,6 +2,10 @@ using UnityEngine;
 
 public partial class AnimationEventFXContainer : MonoBehaviour
 {
+    public string anchorName;
+    public GameObject[] particles = new GameObject[0];
+    public AudioClip[] sounds = new AudioClip[0];
+
     public void Play(Transform _target)
     {
         // Without an anchor of that name under the target, nothing plays at all: neither particles

@@ -5,6 +5,50 @@ using UnityEngine;
 
 public partial class BlinkController : MonoBehaviour
 {
+    /// <summary>
+    /// A time drawn at random between min and max each time it is set.
+    /// </summary>
+    [System.Serializable]
+    public class RandomTime
+    {
+        public float min = 2f;
+        public float max = 5f;
+        public float value;
+
+        public float SetWithRandomValue()
+        {
+            value = Random.Range(min, max);
+            return value;
+        }
+    }
+
+    public bool testBlink;
+    public Transform upEyelidLeft;
+    public Transform upEyelidRight;
+    public Transform downEyelidLeft;
+    public Transform downEyelidRight;
+    public float openAngleUp;
+    public float closedAngleUp;
+    public float openAngleDown;
+    public float closedAngleDown;
+    public float eyelidSpeed = 600f;
+    public float timeEyesClosed = 0.1f;
+    public RandomTime timeWithoutBlink = new RandomTime();
+    private Quaternion originalRotationUp_L;
+    private Quaternion originalRotationUp_R;
+    private Quaternion originalRotationDown_L;
+    private Quaternion originalRotationDown_R;
+    private Quaternion targetRotationUp_L;
+    private Quaternion targetRotationUp_R;
+    private Quaternion targetRotationDown_L;
+    private Quaternion targetRotationDown_R;
+    private float currentAngleUp;
+    private float currentAngleDown;
+    private float targetAngleUp;
+    private float targetAngleDown;
+    private bool isInitialized;
+    private bool doBlink;
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void Awake()
     {

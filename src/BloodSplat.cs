@@ -3,6 +3,17 @@ using UnityEngine;
 public partial class BloodSplat : MonoBehaviour
 
 {
+    [System.Serializable]
+    public class SizeVariation
+    {
+        public float min = 1f;
+        public float max = 1f;
+    }
+
+    public GameObject[] bloodSplat = new GameObject[0];
+    public int bloodSplatQuantity;
+    public SizeVariation sizeVariation = new SizeVariation();
+
     void Start()
     {
         for (int i = 0; i < bloodSplatQuantity; i++)

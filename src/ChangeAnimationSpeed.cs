@@ -2,6 +2,9 @@ using UnityEngine;
 
 public partial class ChangeAnimationSpeed : MonoBehaviour
 {
+    public float Speed = 1f;
+    private Animation anim;
+
 	void Start()
 	{
 		anim = GetComponentInChildren<Animation>();

@@ -6,6 +6,19 @@ using UnityEngine;
 /// </summary>
 public partial class FighterIK : MonoBehaviour
 {
+    private static readonly int idleNormalHash = Animator.StringToHash("IdleNormal");
+    private static readonly int movementHash = Animator.StringToHash("Movement");
+    private static readonly int dodgeHash = Animator.StringToHash("Dodge");
+    // Body, head, eyes and clamp weights of the look-at.
+    public Vector4 weights = new Vector4(0.3f, 1f, 1f, 0.5f);
+    public AnimationCurve ikVerticalOffset = new AnimationCurve();
+    private Animator myAnimator;
+    private Transform selectedTarget;
+    private Vector3 lookAtPosition;
+    private Vector3 currentLookAtPosition;
+    private float currentWeight;
+    private float weightTarget;
+
     /// <summary>
     /// Starts disabled so OnAnimatorIK does no look-at work until SetTarget enables the component.
     /// </summary>

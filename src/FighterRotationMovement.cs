@@ -4,6 +4,11 @@ using UnityEngine;
 /// </summary>
 public partial class FighterRotationMovement : MonoBehaviour
 {
+    [SerializeField] private bool m_isDummy;
+    private Animator myAnimator;
+    private Vector3 lookAtPoint;
+    private System.Action onFinishLookAt;
+
 
     private void Awake()
     {

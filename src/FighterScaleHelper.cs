@@ -2,6 +2,11 @@ using UnityEngine;
 
 public partial class FighterScaleHelper : MonoBehaviour
 {
+    public float defaultScale = 1f;
+    private AbstractFighter fighter;
+    private bool bigEnemy;
+    private FloorMarksAndShadows floorAndMarks;
+
     public void Initialize(AbstractFighter _fighter)
     {
         Initialize(_fighter, defaultScale);

@@ -3,6 +3,8 @@ using UnityEngine;
 
 public partial class HipFollower : MonoBehaviour
 {
+    private Transform hip;
+
 	/// <summary>
 	/// Needs a parent with a direct child named "Hip". Until Init finds one, Update does nothing.
 	/// </summary>

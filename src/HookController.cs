@@ -3,6 +3,26 @@ using Settworks.Hexagons;
 
 public partial class HookController : MonoBehaviour
 {
+    public LineRenderer hookChain;
+    public LineRenderer hookChainShadowCaster;
+    public float grabTravelTime = 0.5f;
+    public AnimationCurve grabTravelCurve = new AnimationCurve();
+    public float waitingForPullTime = 0.2f;
+    public float returnTravelTime = 0.5f;
+    public AnimationCurve returnTravelCurve = new AnimationCurve();
+    private Transform hookHandAnchor;
+    private Transform hookOtherHandAnchor;
+    private Transform targetAttachAnchor;
+    private Vector3 originPosition;
+    private Vector3 targetPosition;
+    private Vector3 travelDirection;
+    private Vector3 offsetToAvoidIndeterministicBehaviour;
+    private HexCoord currentPoint;
+    private float timeCounter;
+    private bool grabbing;
+    private bool grabPositionReached;
+    private bool waitingForPull;
+
     public event System.Action OnPull;
     public event System.Action GrabPositionReached;
     public event System.Action ReturnPositionReached;

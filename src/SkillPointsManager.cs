@@ -2,7 +2,16 @@ using UnityEngine;
 
 public partial class SkillPointsManager : MonoBehaviour
 {
-	public delegate void HandleSkillPointsModified(int _newQuantity, int _oldQuantity, bool _silently);
+    public bool cheat;
+    public int maxSkillPoints = 10;
+    public int initialSkillPointsForeachFighter = 1;
+    public int minSkillPointsAtStart;
+    public int[] skillPointsToAddInRounds = new int[] { 0 };
+    public int pointsToAddWhenPlayerFighterIsKilled;
+    public int pointsToAddWhenEnemyFighterIsKilled;
+    private int playerFighters;
+
+    public delegate void HandleSkillPointsModified(int _newQuantity, int _oldQuantity, bool _silently);
 
 	public event SkillPointsManager.HandleSkillPointsModified OnPointsModified;
 

@@ -6,8 +6,12 @@ public partial class VisualModelsExtension : MonoBehaviour
     [System.Serializable]
     public partial class VisualBundle
     {
+        public string visualFighter;
+        public string modelPath;
     }
     #endregion
+
+    public VisualBundle[] models = new VisualBundle[0];
 
     #region GENERIC
     /// <summary>

@@ -2,6 +2,10 @@ using UnityEngine;
 
 public partial class WeaponUVAnim : MonoBehaviour
 {
+    public Vector2 speed;
+    private Vector2 currentOffset;
+    private Material material;
+
   void Start()
   {
     material = GetComponent<Renderer>().material;
