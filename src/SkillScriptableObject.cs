@@ -264,6 +264,7 @@ public partial class SkillScriptableObject : ScriptableObject
         [Tooltip("Max distance to apply skill. Targets outside this distance will not be valid. Skill reach. -1 == Infinite")]
         public float reach;
         public int turnsBetweenUses;
+        public ActionController.SerializableAction action;
         public DamageCondition.DamageConditionSerializable[] damageModifiers;
         public FighterStatModifierSO.SerializableFighterStatModifier[] statsModifiers;
         public int requiredSkillPoints;

@@ -7,6 +7,11 @@ using System.Collections.Generic;
 /// </summary>  
 public partial class SkinnedMeshCombiner : MonoBehaviour
 {
+    private const string SKIN_MESH_NAME = "CombinedSkinMesh";
+    public bool autoCombine;
+    private bool alreadyCombined;
+    private Mesh tempMesh;
+
     private void Awake()
     {
         if (autoCombine)

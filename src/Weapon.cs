@@ -2,6 +2,10 @@ using UnityEngine;
 
 public partial class Weapon : MonoBehaviour
 {
+    public bool debugInitialize;
+    private Transform hitPoint;
+    private WeaponFXController weaponFXController;
+
   private void Awake()
   {
     if( debugInitialize )

@@ -2,6 +2,16 @@ using UnityEngine;
 
 public partial class WeaponFXController : MonoBehaviour
 {
+    public GameObject particleOnHit;
+    public Color targetColor = Color.white;
+    public float colorAnimationTime = 0.4f;
+    public AnimationCurve colorChangeCurve = new AnimationCurve();
+    private Renderer myRenderer;
+    private Color originalColor;
+    private Weapon myWeapon;
+    private float currentAnimationTime;
+    private bool initialized;
+
   public void Initialize(Weapon weaponTarget)
   {
     myRenderer = GetComponent< Renderer >();

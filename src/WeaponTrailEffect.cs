@@ -3,6 +3,20 @@ using System.Collections;
 
 public partial class WeaponTrailEffect : MonoBehaviour
 {
+    public GameObject trailObjectReference;
+    public Color initialColor = Color.white;
+    public Vector3 initialScale = Vector3.one;
+    public Vector3 finalScale = Vector3.one;
+    public AnimationCurve alphaCurve = new AnimationCurve();
+    public float attackDelay;
+    public float timeOn = 0.5f;
+    public float forwardSpeed;
+    private Transform handAnchor;
+    private GameObject trailObject;
+    private SpriteRenderer trailRenderer;
+    private float startTime;
+    private float speed;
+
     public void Initialize(AnimationNotifier _notifier, Transform _handAnchor, Transform _hitPoint)
     {
         // Any missing reference leaves the effect unhooked, with no subscription and no trail
