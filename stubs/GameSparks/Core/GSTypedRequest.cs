@@ -1,7 +1,6 @@
 // Stand-in for the GameSparks SDK: GSTypedRequest, the base of every typed request, and GSRequest, an untyped one.
 using System;
 using System.Collections.Generic;
-using GameSparks.RT;
 
 namespace GameSparks.Core
 {
@@ -53,7 +52,7 @@ namespace GameSparks.Core
         /// <summary>Calls success with an answer that has no errors, else error.</summary>
         public void Send(Action<TResponse> success, Action<TResponse> error)
         {
-            request.BaseData["@class"] = "." + requestType;
+            request["@class"] = "." + requestType;
             GS.Send(request, answer =>
             {
                 TResponse response = (TResponse)BuildResponse(answer);
