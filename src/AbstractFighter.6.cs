@@ -169,7 +169,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
                         return;
                     }
 
-                    if (myOwner.MyAI.GetTargetCell(l_movementPoints, l_attackCost, l_stop, false, out selectedPoint, out l_priorityEnemy, out l_selectedEnemy, null))
+                    if (myOwner.MyAI.GetTargetCell(l_movementPoints, l_attackCost, l_stop, false, ref selectedPoint, ref l_priorityEnemy, ref l_selectedEnemy, null))
                     {
                         // An enemy chosen by the AI means attacking from the current cell, so no
                         // movement point is set.

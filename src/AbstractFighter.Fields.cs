@@ -92,7 +92,6 @@ public abstract partial class AbstractFighter
     public string animationSelectorDeathParameter = "animationSelectorDeath";
     public string animationMemorableDeathParameter = "memorableDeath";
     public string hitAnimatorParameter = "hit";
-    public GameObject stunnedParticles;
     #endregion
 
     #region Debug
@@ -186,6 +185,7 @@ public abstract partial class AbstractFighter
         private HexCoord selectedPointToAttack;
         private bool alreadyAttacking;
         private float securityTimer;
+        private AbstractFighter[] enemiesInRange;
         private int attackCounter;
     }
 
@@ -198,10 +198,13 @@ public abstract partial class AbstractFighter
         private Vector3 originalTargetPosition;
         private Vector3 targetPosition;
         private bool m_usePushWithDodgeCurve;
+        private GFFGridCell targetCell;
+        private HexCoord currentPoint;
     }
 
     public partial class StunnedState
     {
+        public GameObject stunnedParticles;
         private Transform stunParticlesTransform;
         private float currentStunTime;
     }
@@ -231,7 +234,15 @@ public abstract partial class AbstractFighter
 
     public partial class SowingResultsState
     {
+        private bool win;
+        private Vector3 position;
+        private Quaternion rotation;
         public string[] loseAnimations = new string[0];
+    }
+
+    public partial class FleeState
+    {
+        private AttackResult attackResult;
     }
 
     public partial class DissapearingState

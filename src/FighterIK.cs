@@ -138,7 +138,7 @@ public partial class FighterIK : MonoBehaviour
     /// </summary>
     /// <param name="_target"></param>
     /// <param name="_overrideCurrentLookAtPosition"></param>
-    public void SetTarget(Transform _target, bool _overrideCurrentLookAtPosition)
+    public void SetTarget(Transform _target, bool _overrideCurrentLookAtPosition = false)
     {
         enabled = true;
 

@@ -56,7 +56,7 @@ public partial class FighterRotationMovement : MonoBehaviour
     /// <param name="_point"></param>
     /// <param name="_inmediate"></param>
     /// <param name="_turnFinished"></param>
-    public void LookAtPoint(Vector3 _point, bool _inmediate, System.Action _turnFinished)
+    public void LookAtPoint(Vector3 _point, bool _inmediate = false, System.Action _turnFinished = null)
     {
         if (m_isDummy)
         {
