@@ -31,4 +31,24 @@ public abstract partial class AbstractFighter
         HIT,
         HIT_MOVE_THROUGH
     }
+
+    // Success counts of an attack (positive) and of a defence (negative) named in the result tables.
+    public enum AttackResults
+    {
+        NONE = 0,
+        ASSAULT = 1,
+        ATTACK_AIM = 2,
+        CHECK = 3,
+        STRIKE = 4,
+        SHIELD_RUN = 5
+    }
+
+    public enum DefenseResults
+    {
+        EVADE = -1,
+        DISARM_ATTEMPT = -2,
+        SHIELD_RUSH = -3,
+        AIM = -4,
+        REPOSITION = -5
+    }
 }

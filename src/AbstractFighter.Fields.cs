@@ -94,6 +94,9 @@ public abstract partial class AbstractFighter
     public string hitAnimatorParameter = "hit";
     #endregion
 
+    // Registered when a result table reaches its top result.
+    public DamageCondition.DamageConditionSerializable damageModifierOnCritic;
+
     #region Debug
     public int[] debugSucceses;
     public DamageCondition.DamageConditionSerializable[] debugDamageConditions = new DamageCondition.DamageConditionSerializable[0];

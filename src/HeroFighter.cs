@@ -2,6 +2,19 @@ using System;
 using UnityEngine;
 
 public partial class HeroFighter : AbstractFighter {
+    public AttackResponse attackResultResponse1 = new AttackResponse();
+    public AttackResponse attackResultResponse2 = new AttackResponse();
+    public AttackResponse attackResultResponse3 = new AttackResponse();
+    public AttackResponse attackResultResponse4 = new AttackResponse();
+    public AttackResponse attackResultResponse5 = new AttackResponse();
+    public AttackResponse attackResultResponseDefault = new AttackResponse();
+    public AttackResponse defenseResultResponse1 = new AttackResponse();
+    public AttackResponse defenseResultResponse2 = new AttackResponse();
+    public AttackResponse defenseResultResponse3 = new AttackResponse();
+    public AttackResponse defenseResultResponse4 = new AttackResponse();
+    public AttackResponse defenseResultResponse5 = new AttackResponse();
+    public AttackResponse defenseResultResponseDefault = new AttackResponse();
+
 
     /// <summary>
     /// Per-outcome tuning entry that ApplyDefenseResultTable copies onto an AttackResult; one
