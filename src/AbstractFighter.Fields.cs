@@ -56,8 +56,8 @@ public abstract partial class AbstractFighter
     private MEMORABLE_DEATHS m_memorableDeathReceiver;
     public CombatManager.AUTO_MODE autoMode { get; private set; }
 
-    private readonly List<ActiveSkillSO> activeSkills = new List<ActiveSkillSO>();
-    private readonly List<PassiveSkillSO> passiveSkills = new List<PassiveSkillSO>();
+    public readonly List<ActiveSkillSO> activeSkills = new List<ActiveSkillSO>();
+    public readonly List<PassiveSkillSO> passiveSkills = new List<PassiveSkillSO>();
     private readonly Dictionary<StatType, int> consumableStatPoints = new Dictionary<StatType, int>();
     private readonly Dictionary<FighterTypes, float> defenseMultipliersByType = new Dictionary<FighterTypes, float>();
     private readonly Dictionary<DamageTypes, List<DamageCondition.DamageConditionSerializable>> damageModifiers = new Dictionary<DamageTypes, List<DamageCondition.DamageConditionSerializable>>();

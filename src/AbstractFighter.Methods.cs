@@ -13,6 +13,24 @@ public abstract partial class AbstractFighter
         return MyGrid.GetPoint(MyTransform);
     }
 
+    public string GetFighterId()
+    {
+        return Data.id;
+    }
+
+    public bool HasData()
+    {
+        return Data != null;
+    }
+
+    /// <summary>
+    /// Fighters the AI leaves out of its targets: the dead.
+    /// </summary>
+    public bool Ignore()
+    {
+        return IsDead();
+    }
+
     public Transform GetHips()
     {
         return Hip;

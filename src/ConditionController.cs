@@ -2,6 +2,14 @@ using System;
 using UnityEngine;
 
 public partial class ConditionController : MonoBehaviour {
+    private DamageCondition.DamageConditionSerializable damageModifierValuePair;
+    private readonly List<AbstractDamageConditionAction> conditionActionsInstances = new List<AbstractDamageConditionAction>();
+    private GameObject instantiatedParticles;
+    private int timeToExpire;
+    private int turnsCounter;
+    private int stepsCounter;
+    private int originalFightersCount;
+
 
     /// <summary>
     /// One per fighter and damage type: a repeated condition of the same type is merged into the

@@ -5,6 +5,13 @@ using UnityEngine;
 
 public partial class NewFighterAI : MonoBehaviour
 {
+    public AIWeightsTableSO attackWeightsTable;
+    public AIWeightsTableSO fleeWeightsTable;
+    private HexPathNode[] m_selectTargetCandidatePoints;
+    private readonly List<AbstractFighter> m_priorityEnemies = new List<AbstractFighter>();
+    private static readonly HexCoord defaultPriorityPosition = new HexCoord(int.MinValue, int.MinValue);
+    private HexCoord priorityPosition = defaultPriorityPosition;
+
     /// <summary>
     /// Array of candidate slots for the fighter to be moved at.
     /// The candidate slots' array is calculated when the target cell is requested.

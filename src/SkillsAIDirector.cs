@@ -4,6 +4,18 @@ using UnityEngine;
 
 public partial class SkillsAIDirector : MonoBehaviour
 {
+    public SkillsAIEvaluator attackerEvaluator;
+    public SkillsAIEvaluator defenderEvaluator;
+    public Timer attackerTimer = new Timer();
+    public Timer defenderTimer = new Timer();
+    public int minTicksForTriggers = 1;
+    public int maxTicksForTriggers = 3;
+    public int ticksBetweenEvaluations = 1;
+    private int ticksBetweenEvaluationsCounter;
+    private bool playerIsAttacker;
+    private readonly Dictionary<SkillAIEvaluationTrigger, int> triggersEvaluationTicksPlayer = new Dictionary<SkillAIEvaluationTrigger, int>();
+    private readonly Dictionary<SkillAIEvaluationTrigger, int> triggersEvaluationTicksEnemy = new Dictionary<SkillAIEvaluationTrigger, int>();
+
     private static readonly float INITIAL_TIMER_MULTIPLIER = 0.5f;
     private static readonly string AI_DIRECTOR_SEED_ID = "SkillAIDirector";
     private static readonly string SEED_ID_ATTACKER_TIMER = "SkillsDirectorAttackerTimer";
@@ -12,6 +24,10 @@ public partial class SkillsAIDirector : MonoBehaviour
     [System.Serializable]
     public partial class Timer
     {
+    public int timerLengthMin = 4;
+    public int timerLengthMax = 10;
+    private string seedId;
+
         public int Counter {
             get;
             private set;

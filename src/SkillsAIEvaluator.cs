@@ -6,6 +6,13 @@ using System;
 using System.Runtime.CompilerServices;
 
 public partial class SkillsAIEvaluator : MonoBehaviour {
+    public bool debugLog;
+    public bool logInCombatLoggerToo;
+    private float difficulty;
+    private string seedID;
+    private SkillPointsManager skillPointsManager;
+    private SkillsManager skillsManager;
+
 
 	public static readonly string SEED_ID_FOR_ATTACKER = "SkillsAIEvaluatorAttacker";
 	public static readonly string SEED_ID_FOR_DEFENDER = "SkillsAIEvaluatorDefender";

@@ -14,6 +14,18 @@ using Settworks.Hexagons;
 /// </summary>
 public partial class SkillsManager : MonoBehaviour
 {
+    public AudioClip cantApplySkill;
+    public LayerMask playerGladiatorsMask;
+    public LayerMask enemyGladiatorsMask;
+    public LayerMask floorMask;
+    public float snapUmbral = 0.5f;
+    public AnimationCurve skillCostModifierByUses = new AnimationCurve();
+    private bool skillClickDragUpdate;
+    private SkillCombatInfo draggingSkillCombatInfo;
+    private readonly Dictionary<string, List<SkillRegistry>> playerSkills = new Dictionary<string, List<SkillRegistry>>();
+    private readonly Dictionary<string, ActionController> activeSkillsDuplicateList = new Dictionary<string, ActionController>();
+    private readonly Dictionary<string, PassiveActionController> passiveSkillsDuplicateList = new Dictionary<string, PassiveActionController>();
+
 
     #region Delegates
 
@@ -75,6 +87,15 @@ public partial class SkillsManager : MonoBehaviour
     /// </summary>
     public partial class SkillRegistry
     {
+        public ActiveSkillSO skill;
+        public int uses;
+        public int lastCost;
+
+        public SkillRegistry(ActiveSkillSO _skill)
+        {
+            skill = _skill;
+        }
+
     }
 
     #endregion
@@ -1033,11 +1054,11 @@ public partial class SkillsManager : MonoBehaviour
             if (stat == null) continue;
             if (_register)
             {
-                _target.MyStats.RegisterStatModifier(stat);
+                _target.MyStats.RegisterStatModifier(stat, 0);
             }
             else
             {
-                _target.MyStats.UnregisterStatModifier(stat);
+                _target.MyStats.UnregisterStatModifier(stat, 0);
             }
         }
 
