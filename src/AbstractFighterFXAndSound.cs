@@ -4,6 +4,19 @@ using UnityEngine;
 
 [RequireComponent(typeof(AudioSource))]
 public partial class AbstractFighterFXAndSound : MonoBehaviour {
+    public FXHitContainerBase fxContainer;
+    public float defaultPitchMultiplier = 1f;
+    public Color damgeColorTint = Color.red;
+    public Color recoverHealthColorTint = Color.green;
+    private AbstractFighter fighter;
+    private Weapon myWeapon;
+    private SkinnedMeshRenderer myRenderer;
+    private Transform hipsTransform;
+    private AudioSource pushLoopSound;
+    private GameObject pushedParticles;
+    private Vector3 lastPosition;
+    private bool doColorAnim;
+
 	#region UnityFunctions
 	void Start () {
 		fighter = GetComponent<AbstractFighter>();
