@@ -123,7 +123,7 @@ public partial class FighterManager : MonoBehaviour {
         }
     }
     [System.Serializable]
-    public class UnlockTypeIcon {
+    public partial class UnlockTypeIcon {
     }
     [System.Serializable]
     public partial class FighterStatus {
