@@ -639,7 +639,7 @@ public partial class BuildingSelectedButtons : MonoBehaviour
         {
             hardCoinButton.gameObject.SetActive(true);
 
-            if (_task.type == TaskTypes.BUILDING)
+            if (_task.type == TaskTypes.UPGRADE)
             {
                 Building building = _task.GetTarget() as Building;
                 if (building == null)
@@ -687,7 +687,7 @@ public partial class BuildingSelectedButtons : MonoBehaviour
         // construction closes the panel instead of being reconfigured.
         active.ChangeStatus(Status.CANCELLED, true);
 
-        if (active.type == TaskTypes.BUILDING)
+        if (active.type == TaskTypes.UPGRADE)
         {
             if (myBuilding.GetLevel() == 0)
             {
@@ -706,7 +706,7 @@ public partial class BuildingSelectedButtons : MonoBehaviour
         // rebuilds for any task.
         if (_task.GetSource() == myBuilding)
         {
-            if (_task.type == TaskTypes.BUILDING || _task.type == TaskTypes.HEALING || _task.type == TaskTypes.TRAINING || _task.type == TaskTypes.LEVELING_UP)
+            if (_task.type == TaskTypes.UPGRADE || _task.type == TaskTypes.HEALING || _task.type == TaskTypes.TRAINING || _task.type == TaskTypes.LEVELING_UP)
             {
                 DisableAllActiveIcons();
                 ConfigureButtons(myBuilding);
@@ -733,7 +733,7 @@ public partial class BuildingSelectedButtons : MonoBehaviour
         // sent with them.
         switch (activeTask.type)
         {
-            case TaskTypes.BUILDING:
+            case TaskTypes.UPGRADE:
                 if (activeTask.GetTarget() == null)
                 {
                     return;
@@ -770,7 +770,7 @@ public partial class BuildingSelectedButtons : MonoBehaviour
                 return;
             }
 
-            if (activeTask.type == TaskTypes.BUILDING)
+            if (activeTask.type == TaskTypes.UPGRADE)
             {
                 _amount = bar.GetSelectedTask().GetTarget().GetId();
             }

@@ -22,7 +22,7 @@ public partial class BuildingTaskProperty : GFFTaskProperty
 		if (_task == null)
 		    return;
 
-		if (_task.type == TaskTypes.BUILDING_UPGRADE) {
+		if (_task.type == TaskTypes.UPGRADE) {
 			Building building = _task.GetTarget () as Building;
 			if (building == null)
 				return;

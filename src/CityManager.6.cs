@@ -214,7 +214,7 @@ public partial class CityManager : MonoBehaviour {
 	{
 		switch(_task.type)
 		{
-			case TaskTypes.CONSTRUCTION:
+			case TaskTypes.UPGRADE:
 				// To call events.
 				Building _building = _task.GetTarget() as Building;
 

@@ -53,7 +53,7 @@ public partial class CityNPCsManager : MonoBehaviour
 
     void HandleonBuildingTask(Building _building, Reborn.TaskManaging.Task<TaskTypes> _task)
     {
-        if (_task.type == TaskTypes.Upgrade)
+        if (_task.type == TaskTypes.UPGRADE)
         {
             // A building starting at level 0 joins the tracked list so it can become a target.
             if (_building.GetLevel() == 0)

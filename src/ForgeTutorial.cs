@@ -414,7 +414,7 @@ public class ForgeTutorial : CityTutorial
         }
 
         // If The Complete Task Is From A Building
-        if (task.type == TaskTypes.BUILDING &&
+        if (task.type == TaskTypes.UPGRADE &&
             (_building = task.GetTarget() as Building) != null)
         {
             // If Completed Building Is The Forge

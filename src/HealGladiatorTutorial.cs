@@ -196,7 +196,7 @@ public class HealGladiatorTutorial : CityTutorial
         if (infirmaryBuilding == null)
             infirmaryBuilding = CityManager.Instance.FindBuilding(UniqueBuildingTypes.INFIRMARY);
 
-        if (_task.type == TaskTypes.UPGRADE_BUILDING)
+        if (_task.type == TaskTypes.UPGRADE)
         {
             if (_task.GetTarget() == infirmaryBuilding)
             {
@@ -279,7 +279,7 @@ public class HealGladiatorTutorial : CityTutorial
     /// <param name="_task"> The task completed.</param>
     private void HandleOnTaskComplete(Task<TaskTypes> _task)
     {
-        if (_task.type == TaskTypes.UPGRADE_BUILDING)
+        if (_task.type == TaskTypes.UPGRADE)
         {
             Building building = _task.GetTarget() as Building;
             // Matched by prefab name, then the building is looked up again through the manager.

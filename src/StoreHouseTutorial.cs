@@ -152,7 +152,7 @@ public class StoreHouseTutorial : CityTutorial
         if(levelUpWindowOpened)
             CityHud.Instance.levelUpWindow.OnClose -= HandleLevelUpOnClosed;
         
-        if(task.type == TaskTypes.BUILDING_CONSTRUCTION)
+        if(task.type == TaskTypes.UPGRADE)
         {						
             building = task.GetTarget() as Building;
 				

@@ -1,0 +1,5 @@
+/// <summary>Why a general bonus is given.</summary>
+public enum GeneralBonusReason
+{
+    VIPPLAYER
+}
