@@ -1,6 +1,5 @@
 using UnityEngine;
 using Unity;
-using Utils;
 using System.Runtime.CompilerServices;
 
 /// <summary>

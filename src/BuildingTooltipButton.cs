@@ -1,5 +1,4 @@
 using UnityEngine;
-using Neuron.Core.Meta;
 
 public partial class BuildingTooltipButton : GFFTooltipButton
 {

@@ -5,7 +5,6 @@ using Reborn.TaskManaging;
 using GameSparks.Core;
 using System;
 using Facebook.Unity;
-using BranchProvider;
 
 public class CityHud : ResourceHud
 {

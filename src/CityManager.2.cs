@@ -6,7 +6,6 @@ using System.Xml.Serialization;
 using GameSparks.Core;
 using ElmeNex.Neuron;
 using Facebook.Unity;
-using ElmeNex.Utils;
 using Reborn.TaskManaging;
 using UnityEngine;
 using UnityEngine.Advertisements;

@@ -33,8 +33,8 @@ public partial class CityManager : MonoBehaviour
         SaveGameManager.Instance.SaveGame();
 
         // Notificamos del aumento de XP
-        if (callbackHandler != null)
-            callbackHandler(_xp, GetCityLevel(), GetCityLevelProgress(), completedCityLevelUp, _source );
+        if (OnAddXp != null)
+            OnAddXp(_xp, GetCityLevel(), GetCityLevelProgress(), completedCityLevelUp, _source );
 
         // Si se completó la ciudad actualizamos logros
         if (completedCityLevelUp)
@@ -410,8 +410,8 @@ public partial class CityManager : MonoBehaviour
             }
 
             // Notificamos del cambio de fama
-            if (onChangeDivisionFame != null)
-                onChangeDivisionFame(oldDivision, newDivision);
+            if (OnDivisionChange != null)
+                OnDivisionChange(oldDivision, newDivision);
         }
 
         // Devolvemos la división actual

@@ -5,7 +5,6 @@ using Reborn;
 using Reborn.TaskManaging;
 using System;
 using System.Runtime.CompilerServices;
-using GFFReborn;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -52,7 +51,7 @@ public partial class CityManager : MonoBehaviour {
 	}
 
 	[Serializable]
-	public class SelectBuilding : CommonCityState
+	public partial class SelectBuilding : CommonCityState
 	{
 		private Building selectedBuilding;
 
@@ -77,11 +76,11 @@ public partial class CityManager : MonoBehaviour {
 
 			SelectedBuilding.ToggleSelected(true);
 
-			if(myOwner.OnBuildingSelected != null)
+			if(myOwner.OnSelectedBuilding != null)
 			{
-				myOwner.OnBuildingSelected(SelectedBuilding);
+				myOwner.OnSelectedBuilding(SelectedBuilding);
 
-				// The selection sound only plays when someone listens to OnBuildingSelected.
+				// The selection sound only plays when someone listens to OnSelectedBuilding.
 				SoundManager.Instance.Play2DSound(SelectedBuilding.selectedSound, SoundManager.SoundMangerAudiomixers.HUD);
 			}
 
@@ -228,8 +227,8 @@ public partial class CityManager : MonoBehaviour {
 				CacheCapacity();
 				RefreshAllStatues();
 
-				if(OnBuildingUpgradeComplete != null)
-					OnBuildingUpgradeComplete(_building);
+				if(OnBuildingLevelUp != null)
+					OnBuildingLevelUp(_building);
 
 				if(_building.isHeadQuarter)
 				{

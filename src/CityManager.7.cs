@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using FSM;
+using static FSM;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.EventSystems;
@@ -8,7 +8,6 @@ using UnityEngine.SceneManagement;
 
 public partial class CityManager : MonoBehaviour
 {
-    [Serializable]
     public partial class SelectBuilding : CommonCityState
     {
         #region State

@@ -6,14 +6,11 @@ using Random = UnityEngine.Random;
 using GameSparks.RT;
 using GameSparks.Api.Messages;
 using GameSparks.Api.Responses;
-using Reborn.Multiplayer;
 using UnityEngine.SceneManagement;
 using System;
 using UnityEngine.Rendering;
 
-using Reborn.Core;
 using TMPro;
-using static ErrorController;
 
 
 public partial class CityManager : MonoBehaviour

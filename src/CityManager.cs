@@ -2,20 +2,17 @@ using UnityEngine;
 
 public partial class CityManager : MonoBehaviour
 {
-	public delegate void AddedXpHandler(CityManager sender, BaseBuildable buildable);
+	public delegate void AddedXpHandler(int _xp, int _level, float _progress, bool _newLevel, Transform _source);
     /// <summary>
     /// Handlers receive both the old and the new division, so they can compare the two without
     /// keeping their own copy.
     /// </summary>
-    public delegate void DivisionChangeHandler(CityManager sender, Building hc, BaseDivision oldDivision, BaseDivision newDivision);
-    public delegate void BuildingHandler(CityManager sender, BaseBuildable building);
-    public delegate void UnselectHandler(CityManager sender);
-    public delegate void GladiatorHandler(CityManager sender, GladiatorDefinition gladiatorDefinition);
-    /// <summary>
-    /// Sale handlers get only the sender, not the fighter that was sold.
-    /// </summary>
-    public delegate void GladiatorRemovedHandler(CityManager sender);
-    public delegate void SelectedObstacleHandler();
+    public delegate void DivisionChangeHandler(int _oldDivision, int _newDivision);
+    public delegate void BuildingHandler(Building _building);
+    public delegate void UnselectHandler(Building _building, bool _toMoving);
+    public delegate void GladiatorHandler(CityFighter _gladiator);
+    public delegate void GladiatorRemovedHandler(FighterData _fighter);
+    public delegate void SelectedObstacleHandler(CityObstacle _obstacle);
     public delegate void Initialized();
 
     public event AddedXpHandler OnAddXp;

@@ -10,7 +10,7 @@ public class CustomizationTutorial : CityTutorial
 	/// </summary>
 	bool goDirectlyToStageTwo = false;
 
-	public override void Init(TutorialSaveInfo _savedData, Tutorial _t)
+	public override void Init(Tutorial.TutorialSaveInfo _savedData, Tutorial _t)
 	{
 		base.Init(_savedData, _t);
 

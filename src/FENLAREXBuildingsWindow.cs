@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-public partial class FENLAREXBuildingsWindow : FENLAREXGridWindow
+public partial class GFFBuildingsWindow : GFFGridWindow
 {
     #region Nested Classes
     [System.Serializable]

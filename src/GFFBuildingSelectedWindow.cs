@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Reborn.Cities;
 using Reborn.TaskManaging;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,13 +1,9 @@
 using System.Runtime.CompilerServices;
-using ReBornUnityAPI;
-using ReBornUnityAssets.GameScripts;
-using RebornExtensions.MonobehaviourExtensions;
 using Reborn.TaskManaging;
-using Reborn.UIElements;
 using UnityEngine;
 using UnityEngine.UI;
 
-public partial class GFFConstructionInfo : MonoBehaviour
+public partial class FENLAREXConstructionInfo : MonoBehaviour
 {
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	private void Awake()

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Facebook.Unity;
 using Reborn.TaskManaging;
-using Reborn.Saving;
 
 public partial class GFFMultiResourceButton : MonoBehaviour
 {

@@ -6,7 +6,6 @@ using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
 using Reborn;
-using Reborn.BattleMatchmaking;
 using GameSparks.RT;
 using System.Security.Cryptography;
 

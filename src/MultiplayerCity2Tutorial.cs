@@ -12,7 +12,7 @@ public class MultiplayerCity2Tutorial : CityTutorial
     private GFFResourcesCollection[] costOfCombat;
     private MultiplayerEventData multiplayerEventData;
 
-    public override void Init(TutorialSaveInfo _savedData, Tutorial _t)
+    public override void Init(Tutorial.TutorialSaveInfo _savedData, Tutorial _t)
     {
         base.Init(_savedData, _t);
         // The event is looked up by its type name; when absent, costOfCombat and

@@ -7,7 +7,7 @@ public class MultiplayerCity3Tutorial : CityTutorial
 {
 
     private bool win;
-    public override void Init(TutorialSaveInfo _savedData, Tutorial _t)
+    public override void Init(Tutorial.TutorialSaveInfo _savedData, Tutorial _t)
     {
         base.Init(_savedData, _t);
         MatchResult mr = MatchsFactory.Instance.LastMatchResult;

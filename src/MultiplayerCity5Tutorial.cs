@@ -3,7 +3,7 @@
 /// </summary>
 public class MultiplayerCity5Tutorial : CityTutorial
 {
-    public override void Init(TutorialSaveInfo _savedData, Tutorial _t)
+    public override void Init(Tutorial.TutorialSaveInfo _savedData, Tutorial _t)
     {
         base.Init(_savedData, _t);
         bool outdated = false;

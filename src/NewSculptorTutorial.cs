@@ -1,5 +1,4 @@
 using Reborn.TaskManaging;
-using Reborn.TaskManaging.Generics;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -13,7 +12,7 @@ public class NewSculptorTutorial : CityTutorial
 	/// Starts the tutorial only when a sculptor exists and some orb colour already holds more
 	/// statues than that sculptor allows; otherwise it is skipped.
 	/// </summary>
-	public override void Init(TutorialSaveInfo _savedData, Tutorial _t)
+	public override void Init(Tutorial.TutorialSaveInfo _savedData, Tutorial _t)
 	{
 		base.Init(_savedData, _t);
 		List<Sculptor> _entities = null;

@@ -6,7 +6,7 @@ using Reborn.TaskManaging;
 /// </summary>
 public class OrbsAdviceTutorial : CityTutorial
 {
-	public override void Init(TutorialSaveInfo _savedData, Tutorial _t)
+	public override void Init(Tutorial.TutorialSaveInfo _savedData, Tutorial _t)
 	{
 		base.Init(_savedData, _t);
 		// With orbs in hand and no sculptor built yet, the player is pointed at building one.

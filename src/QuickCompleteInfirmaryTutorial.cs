@@ -10,7 +10,7 @@ public class QuickCompleteInfirmaryTutorial : TutorialConsumableStage
 
 	protected bool hasStarted = false;
 
-	public override void Init (TutorialSaveInfo _savedData, Tutorial _t)
+	public override void Init (Tutorial.TutorialSaveInfo _savedData, Tutorial _t)
 	{
 		base.Init (_savedData, _t);
 		// Reset on every init so a loaded save never starts as already running.

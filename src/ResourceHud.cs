@@ -428,6 +428,18 @@ public abstract partial class ResourceHud : AbstractHud
     #endregion
 
     #region Canvas Management
+    /// <summary>
+    /// The HUD's layers, in the order of its children: floating icons behind and in front, then
+    /// windows, then the chat on top.
+    /// </summary>
+    public enum CanvasLayer
+    {
+        FLOATING_BACK,
+        FLOATING_FRONT,
+        WINDOWS,
+        CHAT
+    }
+
     public void ToggleCanvasLayer(CanvasLayer _layer, bool _toggle)
     {
         // The layer's enum value is used as the child index, so the order of children must match

@@ -1,5 +1,4 @@
 using Reborn.TaskManaging;
-using Reborn.TaskManaging.Generics;
 using UnityEngine;
 
 /// <summary>
@@ -8,7 +7,7 @@ using UnityEngine;
 public class SculptorStatueTutorial : CityTutorial
 {
 
-	public override void Init (TutorialSaveInfo _savedData, Tutorial _t)
+	public override void Init (Tutorial.TutorialSaveInfo _savedData, Tutorial _t)
 	{
 		base.Init(_savedData, _t);
 

@@ -1,5 +1,4 @@
 using Reborn.TaskManaging;
-using Reborn.TaskManaging.Generics;
 using UnityEngine;
 
 /// <summary>
@@ -7,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class SculptorTutorial : CityTutorial 
 {
-	public override void Init (TutorialSaveInfo _savedData, Tutorial _t)
+	public override void Init (Tutorial.TutorialSaveInfo _savedData, Tutorial _t)
 	{
 		bool _assinged = false;
 		System.Collections.Generic.List<Sculptor> _entities;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using Reborn.TaskManaging;
-using Reborn.Util.Coroutines;
-using RENVEVIA.General;
 using UnityEngine;
 using UnityEngine.UI;
 using GeneraNeuron;

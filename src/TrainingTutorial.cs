@@ -11,7 +11,7 @@ public class TrainingTutorial : CityTutorial
     public CampaignMatch missionCompletedCondition;
 
     #region Public
-    public override void Init(TutorialSaveInfo _savedData, Tutorial _t)
+    public override void Init(Tutorial.TutorialSaveInfo _savedData, Tutorial _t)
     {
         //Check if this tutorial can start
         if (enabled)
