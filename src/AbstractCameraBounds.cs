@@ -10,6 +10,11 @@ public abstract partial class AbstractCameraBounds : MonoBehaviour
 	/// Center of the camera bounds.
 	/// </summary>
 	public Vector3 BoundsCenter { get; private set; }
+
+	/// <summary>
+	/// The segments of the bounds' outline.
+	/// </summary>
+	public abstract List<BoundsSegment> GetBoundsSegments();
 	
 	/// <summary>
 	/// Class for handling a line.

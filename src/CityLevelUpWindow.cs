@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class CityLevelUpWindow : GFFWindow
 {
+    public delegate void LevelUpFinish();
     public event CityLevelUpWindow.LevelUpFinish OnLevelUpFinish;
 
     protected override void Awake()

@@ -9,6 +9,9 @@ public abstract partial class GridManager : MonoBehaviour
 
     }
 
+    /// <summary>Size in slots of an object placed on the grid.</summary>
+    protected abstract Vector2 GetSize(Transform t);
+
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     void Awake()
     {
@@ -370,7 +373,6 @@ public abstract partial class GridManager : MonoBehaviour
                     // start row to the far end of that blocker.
                     if (yOccupied == 0)
                     {
-                        // GetSize is defined elsewhere in this partial class.
                         Vector2 objectInWaySize = GetSize(objectInWay);
                         yOccupied = j - jFrom + (int)objectInWaySize.y;
                     }

@@ -536,6 +536,8 @@ public abstract partial class ResourcesManager<T> : MonoBehaviour where T : stru
             scrambledData.Add(_key, new ScrambledInt(_value));
         }
     }
+    protected abstract ResourcesOptions<T>[] GetResourceOptions();
+
     public ResourcesOptions<T> GetResourceOption(T _type)
     {
         ResourcesOptions<T> result = null;
