@@ -135,7 +135,7 @@ public partial class CityManager : MonoBehaviour
     private void OnDestroy()
     {
 
-        chd = null;
+        OnAddXp = null;
 
         GameFSM.SceneInitialized -= GameFSM_SceneInitialized;
         GameFSM.OnOnlineInitialized -= OnOnlineInitializedHanler;
@@ -288,9 +288,9 @@ public partial class CityManager : MonoBehaviour
 
         CacheCapacity();
 
-        if (chm != null)
+        if (OnEndedInitialization != null)
         {
-            chm();
+            OnEndedInitialization();
         }
         isSetup = true;
 
@@ -330,7 +330,7 @@ public partial class CityManager : MonoBehaviour
             {
                 GameFSM.gameData.isOrbsRequestActive = false;
 
-                GFFOnlineManager.Instance.GetMyCollectionEntry("orbRequests", cht);
+                GFFOnlineManager.Instance.GetMyCollectionEntry("orbRequests", OnDonateRequestFinished);
             }
         }
 

@@ -81,9 +81,9 @@ public partial class CityManager : MonoBehaviour
         public override void Exit(FSMState _nextState)
         {
             base.Exit(_nextState);
-            if (CityManager.Instance.chg != null)
+            if (CityManager.Instance.OnUnselectedBuilding != null)
             {
-                CityManager.Instance.chg(SelectedBuilding, (_nextState == myOwner.movingState));
+                CityManager.Instance.OnUnselectedBuilding(SelectedBuilding, (_nextState == myOwner.movingState));
             }
             myOwner.AttachBuildingArrows(null, false);
             myOwner.AttachBuildingGrid(null, false);
@@ -409,9 +409,9 @@ public partial class CityManager : MonoBehaviour
                 currentObstacle.SelectionAnimation();
                 myOwner.AttachObstacleGrid(currentObstacle);
 
-                if (myOwner.chk != null)
+                if (myOwner.OnSelectedObstacle != null)
                 {
-                    myOwner.chk(currentObstacle);
+                    myOwner.OnSelectedObstacle(currentObstacle);
                 }
             }
         }
@@ -426,16 +426,16 @@ public partial class CityManager : MonoBehaviour
         }
         
         /// <summary>
-        /// The grid is detached and chl runs on every exit, even after the early return to idle in
+        /// The grid is detached and OnUnselectedObstacle runs on every exit, even after the early return to idle in
         /// Enter, so the handler may get an obstacle that was never selected.
         /// </summary>
         public override void Exit(FSMState _nextState)
         {
             base.Exit(_nextState);
             myOwner.AttachObstacleGrid(currentObstacle, false);
-            if (myOwner.chl != null)
+            if (myOwner.OnUnselectedObstacle != null)
             {
-                myOwner.chl(currentObstacle);
+                myOwner.OnUnselectedObstacle(currentObstacle);
             }
         }
 
