@@ -2,6 +2,8 @@ using UnityEngine;
 
 [ExecuteInEditMode]
 public partial class DebugMenu : MonoBehaviour {
+    [SerializeField] private bool isActiveDebug;
+
     /// <summary>
     /// Read-only here, because no setter is exposed.
     /// </summary>

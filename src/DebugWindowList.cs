@@ -3,8 +3,12 @@ using UnityEngine;
 public partial class DebugWindowList : DraggableGUI{
     [System.Serializable]
     public class DebugWindowEntry{
-        
+        public string name;
+        /// <summary>Name of the window's object, or of its prefab in Resources.</summary>
+        public string prefab;
     }
+
+    public DebugWindowEntry[] listOfWindows = new DebugWindowEntry[0];
     public DebugWindowList (){
 
     }
