@@ -321,4 +321,15 @@ public class GameData
     {
         return isXenaAvailable;
     }
+
+    /// <summary>Replaces the player's data with serialized game data, saves it and restarts the game on it.</summary>
+    public static void DeserializeAndReload(string _serializedData)
+    {
+        GameData data = GFFSerializator<GameData>.Deserialize(_serializedData);
+        if (data == null)
+            return;
+        GameFSM.gameData = LocalSaveGame<GameData>.OverwriteData(data);
+        SaveGameManager.Instance.ForceLocalSave();
+        GameFSM.Instance.RestartGame();
+    }
 }

@@ -6,6 +6,20 @@ using UnityEngine.UI;
 
 
 public partial class PlayerDebugTool : DraggableGUI {
+    private bool isSetup;
+    private bool isWaiting;
+    private bool orderPush;
+    private string nameToSet;
+    private string fameStr;
+    private string powerStr;
+    private string hhStr;
+    private string mmStr;
+    private string ssStr;
+    private string deviceLog;
+    private string gameDataBase64;
+    private List<OnlineMessage> messages = new List<OnlineMessage>();
+    private Vector2 messageScroll;
+
     protected override void Init() {
 
         TimeSpan span = default(TimeSpan);

@@ -16,6 +16,8 @@ public partial class TimeManager : MonoBehaviour
     private DateTime initialUnbiasedDeviceTime;
     private DateTime initialServerTime;
     private bool isDevelopment;
+    /// <summary>Development builds only: seconds added to the server time, to try the game at another time.</summary>
+    public float devOffsetInSeconds;
 
     private bool m_IsInitialized = false;
     public bool IsInitialized { get { return m_IsInitialized; } private set { m_IsInitialized = value; } }
@@ -103,6 +105,8 @@ public partial class TimeManager : MonoBehaviour
             // server.
             t_time = GetUTCNow();
         }
+        if (isDevelopment)
+            t_time = t_time.AddSeconds(devOffsetInSeconds);
         return t_time;
     }
 
