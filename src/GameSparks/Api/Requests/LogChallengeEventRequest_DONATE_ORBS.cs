@@ -2,6 +2,7 @@ using GameSparks.Core;
 using GameSparks.Api.Messages;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
+using GameSparks.RT;
 
 namespace GameSparks.Api.Requests{
 	/// <summary>
@@ -10,7 +11,7 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogChallengeEventRequest_DONATE_ORBS : GSTypedRequest<LogChallengeEventRequest_DONATE_ORBS, LogChallengeEventResponse>
 	{
-		public LogChallengeEventRequest_DONATE_ORBS(GameSparksRT gameSparks) : 
+		public LogChallengeEventRequest_DONATE_ORBS(GameSparksRT gameSparks = null) : 
 				base(gameSparks)
 		{
             if (AlwaysTrue())

@@ -2,6 +2,7 @@ using GameSparks.Core;
 using GameSparks.Api.Messages;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
+using GameSparks.RT;
 
 namespace GameSparks.Api.Requests{
 	/// <summary>
@@ -9,7 +10,7 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogEventRequest_FILL_LEADERBOARD : GSTypedRequest<LogEventRequest_FILL_LEADERBOARD, LogEventResponse>
 	{
-		public LogEventRequest_FILL_LEADERBOARD(GameSparksRT gameSparks) : 
+		public LogEventRequest_FILL_LEADERBOARD(GameSparksRT gameSparks = null) : 
 		        base(gameSparks)
 		{
             if (AlwaysTrue())
