@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using NaughtyAttributes;
 
 
 public partial class ColorFade : MonoBehaviour

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Beautify.Universal;
 using UnityStandardAssets.ImageEffects;
 
 [RequireComponent (typeof (Camera))]
