@@ -2,6 +2,9 @@ using UnityEngine;
 
 public partial class ChangeVertexColorAwake : MonoBehaviour
 {
+	/// <summary>Colour the mesh's vertex colours are multiplied by.</summary>
+	public Color color = Color.white;
+
 	private void Awake()
 	{
 		Mesh mesh = GetComponent<MeshFilter>().mesh;

@@ -2,6 +2,8 @@ using UnityEngine;
 
 public partial class DisableReceiveShadows : MonoBehaviour
 {
+	public Renderer[] objects = new Renderer[0];
+
 	private void Start()
 	{
 		for (int i = 0; i < objects.Length; i++)

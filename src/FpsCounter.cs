@@ -3,6 +3,8 @@ using UnityEngine;
 public partial class FpsCounter : MonoBehaviour
 
 {
+	public bool dontDestroyOnload;
+
 	/// <summary>
 	/// Adds timeScale/deltaTime each frame; a deltaTime of 0.02 at scale 1 adds 50, so slow motion
 	/// lowers the reading.

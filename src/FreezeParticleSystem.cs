@@ -2,6 +2,9 @@ using UnityEngine;
 
 public partial class FreezeParticleSystem : MonoBehaviour
 {
+    /// <summary>Seconds into the effect at which it is held.</summary>
+    public float timeToFreeze;
+
     void Start()
     {
         var ps = GetComponent<ParticleSystem>();

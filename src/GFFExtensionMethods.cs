@@ -5,6 +5,14 @@ using UnityEngine;
 
 public static class GFFExtensionMethods
 {
+	/// <summary>The _length elements from _index on, as a new array.</summary>
+	public static T[] SubArray<T>(this T[] _data, int _index, int _length)
+	{
+		T[] result = new T[_length];
+		Array.Copy(_data, _index, result, 0, _length);
+		return result;
+	}
+
 	/// <summary>Sets the graphic's colour alpha, keeping its colour.</summary>
 	public static void Alpha(this UnityEngine.UI.Graphic _graphic, float _alpha)
 	{

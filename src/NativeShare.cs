@@ -5,6 +5,8 @@ using System.IO;
 
 public partial class NativeShare : MonoBehaviour
 {
+	private const string ScreenshotName = "screenshot.png";
+
 	public void ShareScreenshotWithText(string text, bool arMode)
 	{
 		string screenShotPath = GetSaveFolderRoot() + ScreenshotName;

@@ -10,6 +10,7 @@ public partial class QualitySceneConfigurator : MonoBehaviour
     {
         public Material materialReference;
         public Shader lowQualityShader;
+        public Shader highQualityShader;
     }
 
     public MaterialQuality[] m_materialsQuality = new MaterialQuality[0];

@@ -3,6 +3,9 @@ using UnityEngine.UI;
 using DG.Tweening;
 
 public partial class RenderTextureImage : MonoBehaviour {
+    /// <summary>A loading animation is shown until the texture is set.</summary>
+    public bool showLoading;
+
     public Image img { get; private set; }
     public RawImage rawImg { get; private set; }
 

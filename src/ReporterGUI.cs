@@ -2,6 +2,8 @@ using UnityEngine;
 
 public partial class ReporterGUI : MonoBehaviour
 {
+    private Reporter reporter;
+
     /// <summary>
     /// The Reporter must sit on this same GameObject.
     /// </summary>
