@@ -6,7 +6,6 @@ using System.Xml.Serialization;
 using GameSparks.Core;
 using ElmeNex.Neuron;
 using Facebook.Unity;
-using ElmeNex.Utils;
 using Reborn.TaskManaging;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -136,7 +135,7 @@ public partial class CityManager : MonoBehaviour
     private void OnDestroy()
     {
 
-        chd = null;
+        OnAddXp = null;
 
         GameFSM.SceneInitialized -= GameFSM_SceneInitialized;
         GameFSM.OnOnlineInitialized -= OnOnlineInitializedHanler;
@@ -289,9 +288,9 @@ public partial class CityManager : MonoBehaviour
 
         CacheCapacity();
 
-        if (chm != null)
+        if (OnEndedInitialization != null)
         {
-            chm();
+            OnEndedInitialization();
         }
         isSetup = true;
 
@@ -331,7 +330,7 @@ public partial class CityManager : MonoBehaviour
             {
                 GameFSM.gameData.isOrbsRequestActive = false;
 
-                GFFOnlineManager.Instance.GetMyCollectionEntry("orbRequests", cht);
+                GFFOnlineManager.Instance.GetMyCollectionEntry("orbRequests", OnDonateRequestFinished);
             }
         }
 

@@ -4,9 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using GeneraNeuron;
-using GeneraUtils;
-using Utils;
-using Helpers;
 
 using Random = UnityEngine.Random;
 
@@ -126,7 +123,7 @@ public partial class FighterManager : MonoBehaviour {
         }
     }
     [System.Serializable]
-    public class UnlockTypeIcon {
+    public partial class UnlockTypeIcon {
     }
     [System.Serializable]
     public partial class FighterStatus {

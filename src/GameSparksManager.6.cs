@@ -11,7 +11,7 @@ using UnityEngine;
 /// Thin client wrapper over hosted log events; every callback runs once, when the matching response
 /// arrives.
 /// </summary>
-public class GameSparksManager : MonoBehaviour
+public partial class GameSparksManager : MonoBehaviour
 {
     public static DateTime EpochToDateTime(long timeInEpoch)
     {

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Jalvidor;
 using DG.Tweening;
 
 public partial class MaintenanceV2 : MonoBehaviour {
@@ -26,6 +25,9 @@ public partial class MaintenanceV2 : MonoBehaviour {
 	public Toggle readOnlyToggle;
 	public Text editWarningText;
 	public Text readOnlyWarningText;
+
+	bool initStarted;
+	string userID;
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	void OnEnable()

@@ -7,6 +7,10 @@ public partial class ServerReacher : MonoBehaviour
 {
     public static bool serverReachable = true;
 
+    protected bool pingDone;
+
+    public float downloadTimeout = 10f;
+
     /// <summary>
     /// Waits only until the request finishes; the timeout argument is not applied here.
     /// </summary>

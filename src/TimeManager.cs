@@ -10,6 +10,15 @@ public partial class TimeManager : MonoBehaviour
 	private static TimeManager instance = null;
 	public static TimeManager Instance { get { return instance; } }
 
+    private const string TIME_FORMAT = "u";
+
+    private UnbiasedTime unbiasedTime;
+    private DateTime initialUnbiasedDeviceTime;
+    private DateTime initialServerTime;
+    private bool isDevelopment;
+    /// <summary>Development builds only: seconds added to the server time, to try the game at another time.</summary>
+    public float devOffsetInSeconds;
+
     private bool m_IsInitialized = false;
     public bool IsInitialized { get { return m_IsInitialized; } private set { m_IsInitialized = value; } }
     
@@ -96,6 +105,8 @@ public partial class TimeManager : MonoBehaviour
             // server.
             t_time = GetUTCNow();
         }
+        if (isDevelopment)
+            t_time = t_time.AddSeconds(devOffsetInSeconds);
         return t_time;
     }
 

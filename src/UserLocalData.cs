@@ -1,4 +1,3 @@
-using cslib.log;
 using System;
 using System.Collections.Generic;
 
@@ -30,7 +29,7 @@ public class UserLocalData {
 	public bool autoLoginFacebook;
 	public bool forceMultiplayerTutorial;
 	public bool hasBeenAskedAboutNotifications;
-	public UpdateInfo updateInfo = null;
+	public UpdateInfo updateInfo = new UpdateInfo();
 	public BanInfo banInfo;	
 	
 	public bool facebookLike;
