@@ -3,7 +3,7 @@ using DG.Tweening.Core;
 using UnityEngine;
 
 public partial class AnimationCameraListener : MonoBehaviour {
-    public DG.Tweening.Core.DOGetter<float> mGetter;
+    public DOGetter<float> mGetter;
     public float timeScaleChangeLength;
 
     #region Events

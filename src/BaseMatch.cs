@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 using System.Linq;
-using Chronos;
 
 /// <summary>
 /// Base class that represents a "Combat".
@@ -549,6 +548,16 @@ public abstract class BaseMatch : ScriptableObject
         public int combatPowerMean;
         public int playerPower;
         public int playerFame;
+
+        public PlayerCombatDataForFameAndXp() { }
+
+        public PlayerCombatDataForFameAndXp(int _combatPower, int _combatPowerMean, int _playerPower, int _playerFame)
+        {
+            combatPower = _combatPower;
+            combatPowerMean = _combatPowerMean;
+            playerPower = _playerPower;
+            playerFame = _playerFame;
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override string ToString()

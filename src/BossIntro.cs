@@ -29,7 +29,7 @@ public partial class BossIntro : MatchIntro
     public CameraNoiseAndShake noiseAndShake;
     public Vector3 targetOffset;
     public Vector3 targetPosition;
-    public GameObject touchToContinue;
+    public Text touchToContinue;
     public Tween touchToContinueTweener;
 
     public override void InitializeIntro()

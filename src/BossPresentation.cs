@@ -4,6 +4,8 @@ using UnityEngine.UI;
 
 public partial class BossPresentation : MonoBehaviour
 {
+    public AudioClip soundClip;
+
     public float animationTime;
     public Text bossName;
     public Ease easeType;

@@ -659,7 +659,13 @@ public partial class CombatDebugCamera : MonoBehaviour
         private static readonly float DEATH_DELAY = 1f;
 
         private float m_diedAt;
-        private AbstractFighter m_fighter;
+        public AbstractFighter m_fighter;
+
+        public FighterDeathContainer(AbstractFighter _fighter)
+        {
+            m_fighter = _fighter;
+            m_diedAt = Time.unscaledTime;
+        }
 
         public bool ShouldCameraIgnore()
         {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using RebornUI;
 
 public partial class CombatDialogContainer : MonoBehaviour
 {

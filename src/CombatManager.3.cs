@@ -396,8 +396,8 @@ public partial class CombatManager : MonoBehaviour
 	public void UploadDefensiveConfigurationAndExit()
 	{
 		//remove existing fighters' defensive configuration and replace them with current ones
-		//note we're passing in 'clearOnlyCurrentRound', in order to avoid removing existing fighters from the snapshot
-		MatchSnapshot.ClearFightersAndRounds( clearOnlyCurrentRound: true );
+		//the defensive configuration is the defending side of the snapshot
+		MatchSnapshot.ClearFightersAndRounds( false );
 		foreach( AbstractFighter _f in GetFighters( true ) )
 		{
 			if( !_f.HasData() )

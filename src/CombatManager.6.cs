@@ -105,7 +105,7 @@ public partial class CombatManager : MonoBehaviour
             // stored.
             if (!GameOver || _stopBattle)
             {
-                MatchResult.RoundResult _results = MatchsFactory.Instance.EndRound(myOwner, myOwner.MatchSnapshot, GameOver, Surrender);
+                MatchResult.RoundResult _results = MatchsFactory.Instance.EndRound(myOwner, myOwner.MatchSnapshot, GameOver, Surrender, null);
                 myOwner.RoundResults.Add(_results);
             }
 
@@ -168,7 +168,7 @@ public partial class CombatManager : MonoBehaviour
 
                 // Runs before the reset so a paused or slowed time scale does not carry over into
                 // the new round's setup.
-                myOwner.CombatTimeController.ChangeToState(CombatTimeController.CombatTimeControllerStates.NORMAL, ignorePauseState: true);
+                myOwner.CombatTimeController.ChangeToState(CombatTimeController.CombatTimeControllerStates.NORMAL, true);
                 myOwner.TurnsManager.Reset();
                 myOwner.Grid.ResetForNewRound();
                 myOwner.ToggleAutoMode(false);

@@ -93,12 +93,12 @@ public partial class CombatPowerUpManager : MonoBehaviour {
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public FENLAREXResourcesCollection GetPowerUpPrice (int _roundIndex, PowerUpTypes _powerUpType) {
+	public GFFResourcesCollection GetPowerUpPrice (int _roundIndex, PowerUpTypes _powerUpType) {
 		if (IsPowerUpFree (_roundIndex, _powerUpType)) {
 			// A null price means the power-up costs nothing.
 			return null;
 		}
-		FENLAREXResourcesCollection prices = new FENLAREXResourcesCollection (powerUpPriceWhenBuying.type, powerUpPriceWhenBuying.quantity);
+		GFFResourcesCollection prices = new GFFResourcesCollection (powerUpPriceWhenBuying.type, powerUpPriceWhenBuying.quantity);
 		return prices;
 	}
 

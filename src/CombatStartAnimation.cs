@@ -4,16 +4,19 @@ using DG.Tweening;
 
 public partial class CombatStartAnimation : MonoBehaviour
 {
+	public AudioClip swordSound;
+	public UnityEngine.UI.Text text;
+
 	public AudioClip battleStart;
 
 	public Action callback;
 	public AudioClip crowCombatStart;
-	public GameObject leftSword;
-	public GameObject ribbon;
-	public GameObject rightSword;
+	public UnityEngine.UI.Image leftSword;
+	public UnityEngine.UI.Image ribbon;
+	public UnityEngine.UI.Image rightSword;
 	public Sequence sequence;
-	public GameObject shield;
-	public GameObject swordGlow;
+	public UnityEngine.UI.Image shield;
+	public UnityEngine.UI.Image swordGlow;
 
 	private void Awake()
 	{

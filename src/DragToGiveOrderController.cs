@@ -1,7 +1,6 @@
 using DG.Tweening;
 using System;
 using System.Collections;
-using Settworks.Hexagons.FOV;
 using UnityEngine;
 using Settworks.Hexagons;
 

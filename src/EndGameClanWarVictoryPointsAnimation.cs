@@ -5,6 +5,9 @@ using System.Runtime.CompilerServices;
 
 public partial class EndGameClanWarVictoryPointsAnimation : EndGameWindowAnimationForMatchType
 {
+	public AudioClip appearSound;
+	public ParticleSystem appearParticles;
+
 	public Image capturePointIcon;
 	public GameObject capturePointParent;
 	public Text capturePointScoreLabel;

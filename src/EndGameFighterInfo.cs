@@ -5,6 +5,14 @@ using System;
 
 public partial class EndGameFighterInfo : MonoBehaviour
 {
+    public AudioClip appearSound;
+    public AudioClip levelUp;
+    public GameObject levelUpParent;
+    public AudioClip positiveSound;
+    public AudioClip negativeSound;
+    public ParticleSystem positiveParticles;
+    public ParticleSystem negativeParticles;
+
     public Color boosterColor;
     public Text fighterName;
     public GameObject healthParent;

@@ -4,8 +4,12 @@ using UnityEngine.UI;
 
 public partial class EndGameScoredEventsAnimation : EndGameWindowAnimationForMatchType
 {
+    public Image scoresBackground;
+    public AudioClip appearSound;
+    public ParticleSystem appearParticles;
+
     public float cupFadeInTime;
-    public GameObject cupImage;
+    public Image cupImage;
     public float cupScaleTime;
     public float delay;
     public Transform destinationAnchor;

@@ -5,6 +5,14 @@ using UnityEngine.UI;
 
 public partial class EndGameWindow : GFFWindow
 {
+	public CanvasGroup header;
+	public CanvasGroup footer;
+	public Transform leftSword;
+	public Transform rightSword;
+	public AudioClip swordSound;
+	public AudioClip appearSound;
+	public ParticleSystem positiveParticles;
+
 	public GameObject boosterParent;
 	public bool checkIfReplayAvailable;
 	public CustomAnimationsForMatchTypes[] custonAnimationsForMatchTypes;

@@ -8,6 +8,9 @@ using UnityStandardAssets.ImageEffects;
 
 public partial class FirstCombatIntroNoOrders : MatchIntro
 {
+    public AudioClip crowdYeah;
+    public Transform stunJumpPlayerPosition;
+
     public enum Step { Cut1, Cut2, Cut3, RotatingAroundFighter }
 
     public AnimationCameraListener animationCameraListner;
@@ -39,7 +42,7 @@ public partial class FirstCombatIntroNoOrders : MatchIntro
     public int subStepIndex;
     public string[] textKeys;
     public float timeToLaunchLogo;
-    public GameObject touchToContinue;
+    public Text touchToContinue;
     public Tutorial tutorial;
     public AudioClip winCombatIntro;
 

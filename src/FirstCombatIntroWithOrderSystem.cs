@@ -9,6 +9,9 @@ using Settworks.Hexagons;
 
 public partial class FirstCombatIntroWithOrderSystem : MatchIntro
 {
+    public float timeToLaunchLogo;
+    private bool lastStadingEnemyDead;
+
     public enum Step { Cut1, Cut2, Cut3, RotatingAroundFighter }
 
     public AnimationCameraListener animationCameraListner;
@@ -43,7 +46,7 @@ public partial class FirstCombatIntroWithOrderSystem : MatchIntro
     public AbstractFighter spear;
     public int subStepIndex;
     public string[] textKeys;
-    public GameObject touchToContinue;
+    public Text touchToContinue;
     public Tutorial tutorial;
     public AudioClip winCombatIntro;
 

@@ -209,6 +209,14 @@ public partial class MatchResult
     {
         public string name;
         public string id;
+
+        public UserInfo() { }
+
+        public UserInfo(MatchSnapshot.MatchPlayerInfo _playerInfo)
+        {
+            name = _playerInfo.name;
+            id = _playerInfo.id;
+        }
     }
 
     public class RoundResult
@@ -260,6 +268,14 @@ public partial class MatchResult
         }
 
         public string fighterId;
+
+        public FighterResult() { }
+
+        public FighterResult(string _fighterId)
+        {
+            fighterId = _fighterId;
+        }
+
         public int xp;
         public int level;
         public float currentLevelProgress;

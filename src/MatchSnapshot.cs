@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Stores;
 using System.Runtime.CompilerServices;
 
 public class MatchSnapshot
@@ -43,7 +42,7 @@ public class MatchSnapshot
     private BaseMatch match;
     
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public void AddFighter(FighterData _fighter, Vector3 _position, Quaternion _rotation, float _scale, int _round, bool _isPlayer)
+    public void AddFighter(FighterData _fighter, Vector3 _position, Quaternion _rotation, float _scale, int _round, bool _isPlayer = false)
     {
         Dictionary<string, FighterData> fighters = GetFightersCollection(_isPlayer);
         List<RoundSnapshot> roundsSnapshot = GetRoundSnapshotsCollection(_isPlayer);

@@ -2499,6 +2499,11 @@ public partial class MatchsFactory : MonoBehaviour
         public float scale;
 
         public FighterData FighterData { get; private set; }
+
+        public RandomGeneratedFighterInfo(FighterData _fighterData)
+        {
+            FighterData = _fighterData;
+        }
     }
 
     /// <summary>

@@ -172,7 +172,7 @@ public partial class NewCombatHud : MonoBehaviour
         // branch ran above.
         if (_skill.skillTarget == SkillTarget.SOME_ALLY || _skill.skillTarget == SkillTarget.ENEMY)
         {
-            CreateLineFeedback(_skill, _action.Target, _action.Executer);
+            CreateLineFeedback(_skill, _action.Target, _action.Executer, _skill.skillTarget == SkillTarget.SOME_ALLY);
         }
     }
 
@@ -261,7 +261,7 @@ public partial class NewCombatHud : MonoBehaviour
             // Every += here must be matched by -= in SetupFightersUIWhenCombatEnds. Otherwise a
             // later combat would fire the kill handler twice.
             f.MyLifeModule.OnKill += HandleFighterKilled;
-            CreateSkillsUiFeedbackGroup(f);
+            CreateSkillsUiFeedbackGroup(f, true);
         }
 
         ToggleCombatPanel(true, true);
@@ -320,7 +320,7 @@ public partial class NewCombatHud : MonoBehaviour
         foreach (var fighter in fighters)
         {
             fighter.MyLifeModule.OnKill += HandleFighterKilled;
-            CreateSkillsUiFeedbackGroup(fighter);
+            CreateSkillsUiFeedbackGroup(fighter, true);
         } 
         
         // Manejamos el posicionamiento del UI

@@ -3,7 +3,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
-using GeneraNeuron;
 
 public partial class NewCombatHud : MonoBehaviour
 {

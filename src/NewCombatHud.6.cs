@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using DG.Tweening;
-using Spine.Unity;
 using System.Linq;
 using Settworks.Hexagons;
 

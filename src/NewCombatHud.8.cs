@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using GeneraUtils;
 using static FSM;
 
 public partial class NewCombatHud : MonoBehaviour

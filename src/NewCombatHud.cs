@@ -332,7 +332,7 @@ public partial class NewCombatHud : MonoBehaviour
         {
             isSinglePlayerMode = true;
         }
-        CreateOrInitializeMarker(_fighter, isPlayerMarker: true, singlePlayerMode: isSinglePlayerMode);
+        CreateOrInitializeMarker(_fighter, true, isSinglePlayerMode);
 
         // Only fighters that are not the player's get the tooltip click handler.
         if (!_fighter.IsPlayer)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using GeneraUtils;
 using Newtonsoft.Json;
 using Settworks.Hexagons;
 using UnityEngine;
@@ -370,7 +369,7 @@ public partial class ReplayManager : MonoBehaviour
         int currentStepCount = CombatManager.Instance.TurnsManager.StepCount;
         // The order is re-registered against the target's current point and the current step
         // count, not the recorded ones.
-        CombatManager.Instance.SoftOrderSystem.RegisterOrder(OrderTargetType.Enemy, executerFighter, targetFighter.GetPoint(), currentStepCount);
+        CombatManager.Instance.SoftOrderSystem.RegisterOrder(OrderTargetType.Enemy, executerFighter, targetFighter.GetPoint(), currentStepCount, false);
     }
 
     private void OnAutoModeModifiedHandler(bool _auto)

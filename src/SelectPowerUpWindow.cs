@@ -7,6 +7,8 @@ using UnityEngine.UI;
 
 public partial class SelectPowerUpWindow : MonoBehaviour
 {
+    public AudioClip animationEndSound;
+
     public List<PowerUpInfo> powerUpInfoCopies = new List<PowerUpInfo>();
     public PowerUpInfo powerUpInfoTemplate;
     public CombatPowerUpManager.PowerUpDefinition[] powerUps;

@@ -293,7 +293,29 @@ public partial class SoftOrderSystem : MonoBehaviour
 		public float TimeStampInSecondsWhenAdded { get; private set; }
 		private HexCoord Location { get; set; }
 
-		public void RemoveOrder( bool orderOrderAdded )
+		public OrderData( SoftOrderSystem _softOrderSystem, AbstractFighter _fighter, AbstractFighter _enemy, int _stepCount )
+		{
+			softOrderSystem = _softOrderSystem;
+			Fighter = _fighter;
+			OrderType = OrderTargetType.Enemy;
+			Enemy = _enemy;
+			StepCount = _stepCount;
+			TimeStampInSecondsWhenAdded = Time.time;
+			// Detached again in RemoveOrder.
+			Fighter.OnPreAttack += FighterOnAttack;
+		}
+
+		public OrderData( SoftOrderSystem _softOrderSystem, AbstractFighter _fighter, HexCoord _location, int _stepCount )
+		{
+			softOrderSystem = _softOrderSystem;
+			Fighter = _fighter;
+			OrderType = OrderTargetType.Position;
+			Location = _location;
+			StepCount = _stepCount;
+			TimeStampInSecondsWhenAdded = Time.time;
+		}
+
+		public void RemoveOrder( bool orderOrderAdded = false )
 		{
 			// For enemy orders the attack hook is detached first, so a removed order stops
 			// counting fights.

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
-using GeneraUtils;
 using Settworks.Hexagons;
 using UnityEngine;
 

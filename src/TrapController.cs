@@ -31,14 +31,14 @@ public partial class TrapController : MonoBehaviour
 	[SerializeField]
 	protected SoundTypes.SoundType trapDisableSound = SoundTypes.SoundType.SFX_TRAP_DISABLED;
 	[SerializeField, Tooltip("Optimization Toggle, if true, tries to superpose animations")]
-	private bool canBeCombinedForOptimization = true;
+	public bool canBeCombinedForOptimization = true;
 	[SerializeField]
 	int particleOnEnable;
 
 
 	public bool whantEnable;
 
-	GFFGridCell cell;
+	protected GFFGridCell cell;
 	int turnCounter;
 	[SerializeField]
 	protected bool trapEnabled;
