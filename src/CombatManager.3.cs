@@ -88,7 +88,7 @@ public partial class CombatManager : MonoBehaviour
 
 			// Outside combat the fighter jumps straight to its game-state pose instead of playing
 			// the transition.
-			if( Fsm.CurrentState != combatState )
+			if( Fsm.GetCurrentState() != combatState )
 			{
 				_fighter.FighterAnimatorController.InstantActivateGameState();
 

@@ -7,8 +7,8 @@ public partial class EndGameWindow : GFFWindow
 {
 	public CanvasGroup header;
 	public CanvasGroup footer;
-	public Transform leftSword;
-	public Transform rightSword;
+	public Image leftSword;
+	public Image rightSword;
 	public AudioClip swordSound;
 	public AudioClip appearSound;
 	public ParticleSystem positiveParticles;
@@ -316,7 +316,7 @@ public partial class EndGameWindow : GFFWindow
 		// and is compatible with the current version.
 		if (!_result.IAmTheWinner() && _result.matchSnapshot.type == MatchTypes.MULTIPLAYER)
 		{
-			MatchResultsMatchedFighterData matchResultsSummary = GameFSM.gameData.GetMatchSummaryUsingMatchSnapshotId(_result.matchSnapshot.id);
+			MatchResultSummary matchResultsSummary = GameFSM.gameData.GetMatchSummaryUsingMatchSnapshotId(_result.matchSnapshot.id);
 			if (matchResultsSummary != null)
 			{
 				if (!matchResultsSummary.IsAvenged() && matchResultsSummary.IsCompatibleWithCurrentVersion())

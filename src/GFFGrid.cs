@@ -715,7 +715,7 @@ public partial class GFFGrid : MonoBehaviour
         return _nearestEnemy;
     }
 
-    public HexCoord GetValidTargetPointInStraightOrPerpendicularLine(HexCoord _who, AbstractFighter _attacker, HexCoord _startPoint, int _length, float degrees)
+    public HexCoord GetValidTargetPointInStraightOrPerpendicularLine(HexCoord _who, AbstractFighter _attacker, HexCoord _startPoint, int _length, float degrees = 0f)
     {
         float angle = 1;
         HexCoord dest;

@@ -40,7 +40,7 @@ public partial class GFFLabelManager : MonoBehaviour
 	/// Attack type picks the colour and key first; a critical then overrides the colour and fills
 	/// the key only when none was set.
 	/// </summary>
-	public void ShowDamageLabel(Transform _transform, float _damage, AttackTypes _attackType, bool _isCritic, DamageTypes _damageType = DamageTypes.NONE)
+	public void ShowDamageLabel(Transform _transform, float _damage, AttackTypes _attackType, bool _isCritic = false, DamageTypes _damageType = DamageTypes.NONE)
 	{
 		var _labelColor = Color.white;
 		var keyToTranslate = string.Empty;

@@ -84,7 +84,7 @@ public partial class MatchResult
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public Dictionary<string, FighterResult> GetAttackerFighterResults(int _roundIndex)
+    public Dictionary<string, FighterResult> GetAttackerFighterResults(int _roundIndex = 0)
     {
         RoundResult roundResult = GetRoundResult(_roundIndex);
         // The attacker is the snapshot's player side, so the attacker reads the winner
@@ -95,7 +95,7 @@ public partial class MatchResult
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public Dictionary<string, FighterResult> GetDefenderFighterResults(int _roundIndex)
+    public Dictionary<string, FighterResult> GetDefenderFighterResults(int _roundIndex = 0)
     {
         RoundResult roundResult = GetRoundResult(_roundIndex);
         if (winner.id == GetDefenderInfo().id)

@@ -420,7 +420,7 @@ public partial class NewCombatHud : MonoBehaviour
     public partial class ExploringState : FSMState
     {
         private NewCombatHud myOwner;
-        public GameObject toCombatButtonWithCosts;
+        public GFFMultiResourceButton toCombatButtonWithCosts;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init()
@@ -440,7 +440,7 @@ public partial class NewCombatHud : MonoBehaviour
             GFFResourcesCollection[] __combatCosts = CombatManager.Instance.MatchSnapshot.costs;
             // The cost button charges the match entry costs; PayButtonHandler receives whether the
             // payment went through.
-            toCombatButtonWithCosts.Initialize(__combatCosts, 0, PayButtonHandler, "TO_COMBAT");
+            toCombatButtonWithCosts.Initialize(__combatCosts, 0, PayButtonHandler, "TO_COMBAT", null);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

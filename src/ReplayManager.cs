@@ -164,7 +164,7 @@ public partial class ReplayManager : MonoBehaviour
     {
     }
 
-    public void IncrementTickCount(string _context)
+    public void IncrementTickCount(string _context = null)
     {
         if (IsPlaying)
         {

@@ -27,9 +27,9 @@ public partial class TrapController : MonoBehaviour
 	public GFFGridCell.CellTypes trapType;
 
 	[SerializeField]
-	protected SoundTypes.SoundType trapEnabledSound = SoundTypes.SoundType.SFX_TRAP_ENABLED;
+	protected AudioClip trapEnabledSound;
 	[SerializeField]
-	protected SoundTypes.SoundType trapDisableSound = SoundTypes.SoundType.SFX_TRAP_DISABLED;
+	protected AudioClip trapDisableSound;
 	[SerializeField, Tooltip("Optimization Toggle, if true, tries to superpose animations")]
 	public bool canBeCombinedForOptimization = true;
 	[SerializeField]
