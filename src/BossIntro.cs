@@ -67,7 +67,7 @@ public partial class BossIntro : MatchIntro
 
         //Use Prediatec Fights
         var match = CombatManager.Instance.BaseMatch as CampaignMatch;
-        if (match.mode == CampaignMode.DEFAULT)
+        if (match.mode == MatchMode.DEFAULT)
         {
             var mode = match.combatModeSO as DefaultCombatMode;
 

@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using System.Runtime.CompilerServices;
 
 public partial class FighterFloorMarksController : MonoBehaviour {
-	public PushMarks pushMarks;
+	public GameObject pushMarks;
 	public Color pushMarksColor;
 
 	public Transform footPrintParticlesTransform;

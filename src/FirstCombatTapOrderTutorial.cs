@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class FirstCombatTapOrderTutorial : TutorialConsumableStage
 {
-	private GameObject m_enemy2Arrow;
+	private TutorialArrow m_enemy2Arrow;
 	private FirstCombatIntroWithOrderSystem m_firstCombatIntroWithOrderSystem;
 	private SoftOrderSystem.OrderSystemMode m_originalOrderMode;
 	public AbstractFighter player;

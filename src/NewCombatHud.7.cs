@@ -32,9 +32,9 @@ public partial class NewCombatHud : MonoBehaviour {
     public ExploringState exploringState = new ExploringState();
     public Dictionary<AbstractFighter, FighterNameInfo> fighterNameInfoPool = new Dictionary<AbstractFighter, FighterNameInfo>();
     public FighterNameInfo fighterNameInfoPrefab;
-    public SkillCombatInfo fighterReferenceSkillsInfo;
+    public FighterSkillsInfo fighterReferenceSkillsInfo;
     public GameObject fightersInfoPanel;
-    public List<SkillCombatInfo> fighterSkillInfoCopies = new List<SkillCombatInfo>();
+    public List<FighterSkillsInfo> fighterSkillInfoCopies = new List<FighterSkillsInfo>();
     public Tooltip fighterTooltip;
     public FighterWorldMarker fighterWorldMarkerPrefab;
     public GameOverState gameOverState = new GameOverState();
