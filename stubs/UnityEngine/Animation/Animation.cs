@@ -54,7 +54,6 @@ namespace UnityEngine
         public void Stop() { }
         public void Stop(string name) { }
         public void Rewind() { }
-        public void Sample() { }
         public IEnumerator GetEnumerator() { return m_States.ToArray().GetEnumerator(); }
     }
 

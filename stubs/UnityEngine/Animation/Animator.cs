@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, AnimationClip> m_Overrides = new Dictionary<string, AnimationClip>();
         public AnimatorOverrideController() { }
-        public AnimatorOverrideController(RuntimeAnimatorController controller) { runtimeAnimatorController = controller; }
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public AnimationClip this[string name]
         {
@@ -64,12 +63,8 @@ namespace UnityEngine
         public float GetFloat(int id) { float v; return m_Floats.TryGetValue(id, out v) ? v : 0f; }
         public void SetInteger(string name, int value) { m_Ints[StringToHash(name)] = value; }
         public void SetInteger(int id, int value) { m_Ints[id] = value; }
-        public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
-        public int GetInteger(int id) { int v; return m_Ints.TryGetValue(id, out v) ? v : 0; }
         public void SetBool(string name, bool value) { m_Bools[StringToHash(name)] = value; }
         public void SetBool(int id, bool value) { m_Bools[id] = value; }
-        public bool GetBool(string name) { return GetBool(StringToHash(name)); }
-        public bool GetBool(int id) { bool v; return m_Bools.TryGetValue(id, out v) && v; }
         public void SetTrigger(string name) { m_Triggers.Add(StringToHash(name)); }
         public void SetTrigger(int id) { m_Triggers.Add(id); }
         public void ResetTrigger(string name) { m_Triggers.Remove(StringToHash(name)); }
@@ -82,7 +77,6 @@ namespace UnityEngine
         public void Play(int stateNameHash, int layer) { Play(stateNameHash, layer, 0f); }
         public void Play(int stateNameHash, int layer, float normalizedTime) { m_State = stateNameHash; }
         public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
-        public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName); }
         public void Rebind() { m_Triggers.Clear(); }
         public void Update(float deltaTime) { }
 

@@ -19,11 +19,7 @@ namespace UnityEngine
 
         public void Play() { m_Playing = true; }
         public void Play(ulong delay) { m_Playing = true; }
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
         public void Stop() { m_Playing = false; }
         public void Pause() { m_Playing = false; }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
     }
 }

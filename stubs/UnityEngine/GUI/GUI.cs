@@ -35,7 +35,6 @@ namespace UnityEngine
     public class RectOffset
     {
         public RectOffset() { }
-        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
         public int left { get; set; }
         public int right { get; set; }
         public int top { get; set; }
@@ -56,18 +55,6 @@ namespace UnityEngine
         public GUIStyle verticalScrollbar { get; set; } = new GUIStyle();
     }
 
-    public class GUIContent
-    {
-        public GUIContent() { text = ""; }
-        public GUIContent(string text) { this.text = text; }
-        public GUIContent(string text, string tooltip) { this.text = text; this.tooltip = tooltip; }
-        public GUIContent(Texture image) { this.image = image; text = ""; }
-        public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
-        public string text { get; set; }
-        public string tooltip { get; set; }
-        public Texture image { get; set; }
-        public static GUIContent none { get { return new GUIContent(""); } }
-    }
 
     public sealed class GUILayoutOption
     {
@@ -90,35 +77,17 @@ namespace UnityEngine
 
         public static void Label(Rect position, string text) { }
         public static void Label(Rect position, string text, GUIStyle style) { }
-        public static void Label(Rect position, GUIContent content) { }
-        public static void Label(Rect position, GUIContent content, GUIStyle style) { }
         public static void Label(Rect position, Texture image) { }
-        public static void Box(Rect position, string text) { }
-        public static void Box(Rect position, string text, GUIStyle style) { }
-        public static void Box(Rect position, GUIContent content) { }
-        public static void DrawTexture(Rect position, Texture image) { }
-        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
         public static bool Button(Rect position, string text) { return false; }
         public static bool Button(Rect position, string text, GUIStyle style) { return false; }
-        public static bool Button(Rect position, GUIContent content) { return false; }
-        public static bool Button(Rect position, GUIContent content, GUIStyle style) { return false; }
         public static bool Button(Rect position, Texture image) { return false; }
         public static bool Button(Rect position, Texture image, GUIStyle style) { return false; }
-        public static bool RepeatButton(Rect position, string text) { return false; }
         public static string TextField(Rect position, string text) { return text; }
         public static string TextField(Rect position, string text, GUIStyle style) { return text; }
         public static string TextField(Rect position, string text, int maxLength) { return text; }
-        public static string TextArea(Rect position, string text) { return text; }
-        public static bool Toggle(Rect position, bool value, string text) { return value; }
-        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
         public static void BeginGroup(Rect position) { }
-        public static void BeginGroup(Rect position, GUIStyle style) { }
         public static void EndGroup() { }
-        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) { return scrollPosition; }
         public static void EndScrollView() { }
-        public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) { return clientRect; }
-        public static void DragWindow() { }
-        public static void DragWindow(Rect position) { }
 
         public delegate void WindowFunction(int id);
     }
@@ -130,38 +99,21 @@ namespace UnityEngine
 
         public static void Label(string text, params GUILayoutOption[] options) { }
         public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
-        public static void Label(GUIContent content, params GUILayoutOption[] options) { }
-        public static void Label(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { }
         public static void Label(Texture image, params GUILayoutOption[] options) { }
         public static void Label(Texture image, GUIStyle style, params GUILayoutOption[] options) { }
-        public static void Box(string text, params GUILayoutOption[] options) { }
-        public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { }
-        public static void Box(Texture image, GUIStyle style, params GUILayoutOption[] options) { }
         public static bool Button(string text, params GUILayoutOption[] options) { return false; }
         public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return false; }
-        public static bool Button(GUIContent content, params GUILayoutOption[] options) { return false; }
-        public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return false; }
         public static bool Button(Texture image, params GUILayoutOption[] options) { return false; }
         public static bool Button(Texture image, GUIStyle style, params GUILayoutOption[] options) { return false; }
-        public static bool RepeatButton(string text, params GUILayoutOption[] options) { return false; }
         public static string TextField(string text, params GUILayoutOption[] options) { return text; }
         public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) { return text; }
         public static string TextField(string text, int maxLength, params GUILayoutOption[] options) { return text; }
-        public static string TextArea(string text, params GUILayoutOption[] options) { return text; }
-        public static string TextArea(string text, GUIStyle style, params GUILayoutOption[] options) { return text; }
-        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value; }
         public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) { return value; }
-        public static bool Toggle(bool value, GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return value; }
-        public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { return value; }
         public static void Space(float pixels) { }
         public static void FlexibleSpace() { }
         public static void BeginHorizontal(params GUILayoutOption[] options) { }
-        public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { }
-        public static void BeginHorizontal(string text, GUIStyle style, params GUILayoutOption[] options) { }
         public static void EndHorizontal() { }
         public static void BeginVertical(params GUILayoutOption[] options) { }
-        public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { }
-        public static void BeginVertical(string text, GUIStyle style, params GUILayoutOption[] options) { }
         public static void EndVertical() { }
         public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
         public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle style, params GUILayoutOption[] options) { return scrollPosition; }
@@ -169,10 +121,7 @@ namespace UnityEngine
         public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, params GUILayoutOption[] options) { return scrollPosition; }
         public static void EndScrollView() { }
         public static void BeginArea(Rect screenRect) { }
-        public static void BeginArea(Rect screenRect, GUIStyle style) { }
-        public static void BeginArea(Rect screenRect, string text) { }
         public static void EndArea() { }
-        public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options) { return screenRect; }
     }
 
     public enum ScaleMode { StretchToFill = 0 }
@@ -182,7 +131,6 @@ namespace UnityEngine
         public static Event current { get { return null; } }
         public EventType type { get; set; }
         public Vector2 mousePosition { get; set; }
-        public void Use() { }
     }
 
     public enum EventType { ScrollWheel = 6 }

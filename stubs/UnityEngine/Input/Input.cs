@@ -43,7 +43,6 @@ namespace UnityEngine
         public LocationServiceStatus status { get; private set; }
         public LocationInfo lastData { get { return new LocationInfo(); } }
         public void Start() { status = LocationServiceStatus.Failed; }
-        public void Start(float desiredAccuracyInMeters, float updateDistanceInMeters) { Start(); }
         public void Stop() { status = LocationServiceStatus.Stopped; }
     }
 

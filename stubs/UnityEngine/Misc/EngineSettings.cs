@@ -13,7 +13,6 @@ namespace UnityEngine
         public static int vSyncCount { get; set; } = 1;
         public static ShadowQuality shadows { get; set; }
         public static int GetQualityLevel() { return s_Level; }
-        public static void SetQualityLevel(int index) { s_Level = index; }
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) { s_Level = index; }
     }
 
@@ -36,10 +35,7 @@ namespace UnityEngine
     public static class Handheld
     {
         public static void Vibrate() { }
-        public static bool PlayFullScreenMovie(string path) { return false; }
-        public static bool PlayFullScreenMovie(string path, Color bgColor) { return false; }
         public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode) { return false; }
-        public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode) { return false; }
     }
 
     public enum FullScreenMovieControlMode { Full = 0, Hidden = 3 }
@@ -50,7 +46,6 @@ namespace UnityEngine
         public static Color color { get; set; } = Color.white;
         public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
         public static void DrawLine(Vector3 from, Vector3 to) { }
-        public static void DrawRay(Vector3 from, Vector3 direction) { }
         public static void DrawSphere(Vector3 center, float radius) { }
         public static void DrawCube(Vector3 center, Vector3 size) { }
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
@@ -64,10 +59,7 @@ namespace UnityEngine
         public static void LoadOrtho() { }
         public static void Begin(int mode) { }
         public static void End() { }
-        public static void Vertex(Vector3 v) { }
         public static void Vertex3(float x, float y, float z) { }
         public static void TexCoord2(float x, float y) { }
-        public static void Color(Color c) { }
-        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
     }
 }

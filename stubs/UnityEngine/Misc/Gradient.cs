@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public Color color;
         public float time;
-        public GradientColorKey(Color col, float time) { color = col; this.time = time; }
     }
 
     [Serializable]
@@ -16,7 +15,6 @@ namespace UnityEngine
     {
         public float alpha;
         public float time;
-        public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; }
     }
 
     public enum GradientMode { Fixed = 1 }
@@ -24,8 +22,8 @@ namespace UnityEngine
     [Serializable]
     public class Gradient
     {
-        GradientColorKey[] m_ColorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
-        GradientAlphaKey[] m_AlphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
+        GradientColorKey[] m_ColorKeys = { new GradientColorKey { color = Color.white, time = 0f }, new GradientColorKey { color = Color.white, time = 1f } };
+        GradientAlphaKey[] m_AlphaKeys = { new GradientAlphaKey { alpha = 1f, time = 0f }, new GradientAlphaKey { alpha = 1f, time = 1f } };
 
         public GradientColorKey[] colorKeys { get { return m_ColorKeys; } set { m_ColorKeys = value; } }
         public GradientMode mode { get; set; }

@@ -23,7 +23,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue) { return defaultValue; }
         public static int GetInt(string key) { return 0; }
         public static int GetInt(string key, int defaultValue) { return defaultValue; }
-        public static bool GetBool(string key) { return false; }
         public static bool GetBool(string key, bool defaultValue) { return defaultValue; }
         public static bool HasKey(string key) { return false; }
     }

@@ -18,9 +18,7 @@ namespace UnityEngine.Networking
         bool m_Sent;
 
         public UnityWebRequest() { method = kHttpVerbGET; }
-        public UnityWebRequest(string url) : this() { this.url = url; }
-        public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
-        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
+        UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
         {
             this.url = url;
             this.method = method;
@@ -54,8 +52,7 @@ namespace UnityEngine.Networking
         public void Dispose() { }
 
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null); }
-        public static UnityWebRequest Head(string uri) { return new UnityWebRequest(uri, kHttpVerbHEAD); }
-        public static UnityWebRequest Delete(string uri) { return new UnityWebRequest(uri, kHttpVerbDELETE); }
+        public static UnityWebRequest Delete(string uri) { return new UnityWebRequest(uri, kHttpVerbDELETE, null, null); }
         public static UnityWebRequest Post(string uri, string postData)
         {
             return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(Encoding.UTF8.GetBytes(postData ?? "")));
@@ -64,10 +61,7 @@ namespace UnityEngine.Networking
         {
             return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(formData != null ? formData.data : new byte[0]));
         }
-        public static UnityWebRequest Put(string uri, byte[] bodyData) { return new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData)); }
-        public static UnityWebRequest Put(string uri, string bodyData) { return Put(uri, Encoding.UTF8.GetBytes(bodyData ?? "")); }
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? ""); }
-        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s ?? ""); }
     }
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
@@ -90,13 +84,11 @@ namespace UnityEngine.Networking
     public sealed class DownloadHandlerTexture : DownloadHandler
     {
         public DownloadHandlerTexture() { }
-        public DownloadHandlerTexture(bool readable) { }
         public Texture2D texture { get { return null; } }
     }
 
     public sealed class DownloadHandlerFile : DownloadHandler
     {
-        public DownloadHandlerFile(string path) { }
     }
 
     public class UploadHandler : IDisposable

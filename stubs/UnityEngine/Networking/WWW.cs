@@ -9,9 +9,6 @@ namespace UnityEngine
     public class WWW : CustomYieldInstruction, IDisposable
     {
         public WWW(string url) { this.url = url; }
-        public WWW(string url, WWWForm form) { this.url = url; }
-        public WWW(string url, byte[] postData) { this.url = url; }
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers) { this.url = url; }
 
         public string url { get; private set; }
         public override bool keepWaiting { get { return false; } }
@@ -26,7 +23,6 @@ namespace UnityEngine
         public void Dispose() { }
 
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? ""); }
-        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s ?? ""); }
     }
 
     // Builds a url-encoded (or multipart, with binary fields) request body.
@@ -43,9 +39,7 @@ namespace UnityEngine
             m_FileNames.Add(null);
         }
         public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-        public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, "file.dat", null); }
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, null); }
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
+        public void AddBinaryData(string fieldName, byte[] contents, string fileName)
         {
             m_Multipart = true;
             m_Fields.Add(new KeyValuePair<string, byte[]>(fieldName, contents ?? new byte[0]));

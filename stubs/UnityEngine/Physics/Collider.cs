@@ -5,8 +5,6 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
-        public Vector3 ClosestPoint(Vector3 position) { return transform.position; }
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
     }
 
     public class BoxCollider : Collider

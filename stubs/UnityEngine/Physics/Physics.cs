@@ -15,19 +15,9 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default(RaycastHit); return false; }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default(RaycastHit); return false; }
-        public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return new RaycastHit[0]; }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) { return new RaycastHit[0]; }
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
-        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default(RaycastHit); return false; }
-        public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
         public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default(RaycastHit); return false; }
-        public static Collider[] OverlapSphere(Vector3 position, float radius) { return new Collider[0]; }
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) { return new Collider[0]; }
-        public static bool Linecast(Vector3 start, Vector3 end) { return false; }
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask) { return false; }
-        public static void IgnoreCollision(Collider collider1, Collider collider2) { }
-        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore) { }
     }
 
     public struct RaycastHit

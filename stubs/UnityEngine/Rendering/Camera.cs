@@ -79,17 +79,14 @@ namespace UnityEngine
         {
             return new Vector3(pixelWidth == 0 ? 0f : position.x / pixelWidth, pixelHeight == 0 ? 0f : position.y / pixelHeight, position.z);
         }
-        public Ray ViewportPointToRay(Vector3 position)
+        public Ray ScreenPointToRay(Vector3 position)
         {
+            Vector3 viewport = ScreenToViewportPoint(position);
             if (orthographic)
-            {
-                Vector3 start = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-                return new Ray(start, transform.forward);
-            }
-            Vector3 through = ViewportToWorldPoint(new Vector3(position.x, position.y, 1f));
+                return new Ray(ViewportToWorldPoint(new Vector3(viewport.x, viewport.y, nearClipPlane)), transform.forward);
+            Vector3 through = ViewportToWorldPoint(new Vector3(viewport.x, viewport.y, 1f));
             return new Ray(transform.position, through - transform.position);
         }
-        public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
     }
 
     public enum CameraClearFlags

@@ -43,7 +43,6 @@ namespace UnityEngine
         public void SetTextureScale(string name, Vector2 value) { m_Props[name + "_ST.scale"] = value; }
         public void EnableKeyword(string keyword) { m_Keywords.Add(keyword); }
         public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return m_Keywords.Contains(keyword); }
         public void CopyPropertiesFromMaterial(Material mat)
         {
             foreach (KeyValuePair<string, object> p in mat.m_Props) m_Props[p.Key] = p.Value;

@@ -26,8 +26,6 @@ namespace UnityEngine
         public void Simulate(float t) { time = t; }
         public void Simulate(float t, bool withChildren) { time = t; }
         public void Simulate(float t, bool withChildren, bool restart) { time = t; }
-        public bool IsAlive() { return m_Playing; }
-        public bool IsAlive(bool withChildren) { return m_Playing; }
 
         public struct Particle
         {
@@ -46,10 +44,10 @@ namespace UnityEngine
         {
             public float duration { get; set; } = 5f;
             public bool loop { get; set; } = true;
-            public MinMaxCurve startLifetime { get; set; } = new MinMaxCurve(5f);
-            public MinMaxCurve startSize { get; set; } = new MinMaxCurve(1f);
+            public MinMaxCurve startLifetime { get; set; } = 5f;
+            public MinMaxCurve startSize { get; set; } = 1f;
             public MinMaxCurve startRotation { get; set; }
-            public MinMaxGradient startColor { get; set; } = new MinMaxGradient(Color.white);
+            public MinMaxGradient startColor { get; set; } = Color.white;
             public bool playOnAwake { get; set; } = true;
         }
 
@@ -60,16 +58,14 @@ namespace UnityEngine
 
         public struct MinMaxCurve
         {
-            public MinMaxCurve(float constant) { this.constant = constant; }
             public float constant { get; set; }
-            public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
+            public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve { constant = constant }; }
         }
 
         public struct MinMaxGradient
         {
-            public MinMaxGradient(Color color) { this.color = color; }
             public Color color { get; set; }
-            public static implicit operator MinMaxGradient(Color color) { return new MinMaxGradient(color); }
+            public static implicit operator MinMaxGradient(Color color) { return new MinMaxGradient { color = color }; }
         }
     }
 }

@@ -77,7 +77,7 @@ namespace UnityEngine
     // A mesh's data is kept (nothing is uploaded or drawn); bounds are computed from the vertices.
     public sealed class Mesh : Object
     {
-        int[][] m_SubMeshes = { new int[0] };
+        internal int[][] m_SubMeshes = { new int[0] };
 
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public int[] triangles
@@ -110,7 +110,6 @@ namespace UnityEngine
             }
         }
         public void SetTriangles(int[] triangles, int submesh) { m_SubMeshes[submesh] = triangles ?? new int[0]; }
-        public int[] GetTriangles(int submesh) { return (int[])m_SubMeshes[submesh].Clone(); }
         public void Clear(bool keepVertexLayout) { Clear(); }
         public void Clear()
         {
@@ -140,7 +139,7 @@ namespace UnityEngine
                 foreach (Vector3 v in ci.mesh.vertices) verts.Add(useMatrices ? ci.transform.MultiplyPoint3x4(v) : v);
                 Vector2[] muv = ci.mesh.uv;
                 for (int i = 0; i < ci.mesh.vertexCount; i++) uvs.Add(i < muv.Length ? muv[i] : Vector2.zero);
-                int[] tris = ci.mesh.GetTriangles(Math.Min(ci.subMeshIndex, ci.mesh.subMeshCount - 1));
+                int[] tris = ci.mesh.m_SubMeshes[Math.Min(ci.subMeshIndex, ci.mesh.subMeshCount - 1)];
                 int[] moved = new int[tris.Length];
                 for (int i = 0; i < tris.Length; i++) moved[i] = tris[i] + offset;
                 if (mergeSubMeshes) merged.AddRange(moved); else subs.Add(moved);

@@ -24,6 +24,5 @@ namespace UnityEngine
         }
         public static void EnableKeyword(string keyword) { s_Keywords.Add(keyword); }
         public static void DisableKeyword(string keyword) { s_Keywords.Remove(keyword); }
-        public static bool IsKeywordEnabled(string keyword) { return s_Keywords.Contains(keyword); }
     }
 }

@@ -92,8 +92,6 @@ namespace UnityEngine
         public static RenderTexture active { get; set; }
         public bool Create() { return true; }
         public void Release() { }
-        public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) { return new RenderTexture(width, height, depthBuffer) { format = format }; }
         public static void ReleaseTemporary(RenderTexture temp) { }
     }

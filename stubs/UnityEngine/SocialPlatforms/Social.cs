@@ -16,7 +16,6 @@ namespace UnityEngine.SocialPlatforms
     {
         void Authenticate(Action<bool> callback);
         void Authenticate(Action<bool, string> callback);
-        void LoadFriends(Action<bool> callback);
         IUserProfile[] friends { get; }
         bool authenticated { get; }
         bool underage { get; }
@@ -46,7 +45,6 @@ namespace UnityEngine.SocialPlatforms
         {
             public void Authenticate(Action<bool> callback) { if (callback != null) callback(false); }
             public void Authenticate(Action<bool, string> callback) { if (callback != null) callback(false, "Not available"); }
-            public void LoadFriends(Action<bool> callback) { if (callback != null) callback(false); }
             public IUserProfile[] friends { get { return new IUserProfile[0]; } }
             public bool authenticated { get { return false; } }
             public bool underage { get { return false; } }

@@ -7,11 +7,6 @@ namespace UnityEngine.U2D
     public class SpriteAtlas : Object
     {
         readonly List<Sprite> m_Sprites = new List<Sprite>();
-        public Sprite GetSprite(string name)
-        {
-            foreach (Sprite s in m_Sprites) if (s.name == name) return s;
-            return null;
-        }
     }
 
     // Late-binding atlas requests: no atlas is left unloaded here, so none is ever asked for.

@@ -20,14 +20,13 @@ namespace UnityEngine.Video
         public RenderTexture targetTexture { get; set; }
         public VideoRenderMode renderMode { get; set; }
 
-        public void Prepare()
-        {
-            isPrepared = true;
-            if (prepareCompleted != null) prepareCompleted(this);
-        }
         public void Play()
         {
-            if (!isPrepared) Prepare();
+            if (!isPrepared)
+            {
+                isPrepared = true;
+                if (prepareCompleted != null) prepareCompleted(this);
+            }
             if (started != null) started(this);
             if (loopPointReached != null) loopPointReached(this);
         }
