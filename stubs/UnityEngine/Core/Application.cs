@@ -25,8 +25,8 @@ namespace UnityEngine
         // The backend is an in-process stand-in, so the device counts as connected.
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static string version { get; set; } = "1.0";
-        public static string identifier { get; set; } = "com.company.gladiators";
+        public static string version { get { return "1.0"; } }
+        public static string identifier { get { return "com.company.gladiators"; } }
 
         public static string persistentDataPath
         {

@@ -14,13 +14,19 @@
 //   string PersistentDataPath       the folder behind Application.persistentDataPath and PlayerPrefs; default
 //                                   "<program folder>/PersistentData"; created when first used.
 //   bool QuitRequested              Application.Quit() was called.
+//   void Pause(bool paused)         the player goes to the background (true) or comes back (false): every live
+//                                   script gets OnApplicationPause(paused), then OnApplicationFocus(!paused).
 //   void Reset()                    forgets every object, scene, coroutine, invoke, pending destroy, time,
 //                                   Time.timeScale, the PlayerPrefs held in memory (reread from the file)
 //                                   and the SceneManager events; keeps SceneBuilder, BuildScenes,
 //                                   FrameDeltaTime and PersistentDataPath.
-// A frame: pending scene loads, Start (scripts not started yet), Update, Invoke, coroutines,
-// LateUpdate, WaitForEndOfFrame coroutines, then the objects destroyed during the frame.
-// SceneManager.LoadScene called outside a frame loads at once (the Player's first scene).
+// A frame: pending scene loads and engine work (e.g. RemoteSettings), Start (scripts not started yet),
+// FixedUpdate (once), Update, Invoke, coroutines, LateUpdate, WaitForEndOfFrame coroutines, then the
+// objects destroyed during the frame. SceneManager.LoadScene called outside a frame loads at once (the
+// Player's first scene: set SceneBuilder, call SceneManager.LoadScene("Splash"), then RunFrames).
+// Files: Resources.Load reads "<repo>/src/Resources/<path>.<ext>" (and any other src/**/Resources folder), the
+// repo being the first folder above the program holding src/Assembly-CSharp.csproj; Application.dataPath
+// is that src folder. Nothing is ever written there.
 using System;
 using System.Collections.Generic;
 
@@ -81,6 +87,12 @@ namespace UnityEngine
             {
                 EngineState.InFrame = false;
             }
+        }
+
+        public static void Pause(bool paused)
+        {
+            EngineState.Broadcast("OnApplicationPause", paused);
+            EngineState.Broadcast("OnApplicationFocus", !paused);
         }
 
         public static void Reset()

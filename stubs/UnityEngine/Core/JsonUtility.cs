@@ -70,6 +70,7 @@ namespace UnityEngine
                         p.Readable = true;
                         p.Writable = true;
                         p.Ignored = false;
+                        if (f.FieldType == typeof(string)) p.ValueProvider = new EmptyForNull(p.ValueProvider);
                         props.Add(p);
                     }
                 }
@@ -81,6 +82,14 @@ namespace UnityEngine
                 // Unity objects and plain [Serializable] classes are field bags, even when they are enumerable.
                 if (typeof(Object).IsAssignableFrom(objectType)) return CreateObjectContract(objectType);
                 return base.CreateContract(objectType);
+            }
+
+            sealed class EmptyForNull : IValueProvider
+            {
+                readonly IValueProvider m_Inner;
+                internal EmptyForNull(IValueProvider inner) { m_Inner = inner; }
+                public object GetValue(object target) { return m_Inner.GetValue(target) ?? ""; }
+                public void SetValue(object target, object value) { m_Inner.SetValue(target, value); }
             }
 
             static bool Serialized(FieldInfo f)
