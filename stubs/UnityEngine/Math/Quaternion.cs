@@ -46,23 +46,26 @@ namespace UnityEngine
         {
             get
             {
-                Quaternion q = Normalize(this);
-                // Rotation matrix terms for the Y-X-Z order.
-                float sinX = 2f * (q.w * q.x - q.y * q.z);
-                float ex, ey, ez;
-                if (Math.Abs(sinX) >= 0.99999f)
+                // Rotation matrix terms for the Y-X-Z order, in double precision (near the poles the terms are tiny).
+                double n = Math.Sqrt((double)x * x + (double)y * y + (double)z * z + (double)w * w);
+                if (n < 1E-12) return Vector3.zero;
+                double qx = x / n, qy = y / n, qz = z / n, qw = w / n;
+                double sinX = 2.0 * (qw * qx - qy * qz);
+                double ex, ey, ez;
+                if (Math.Abs(sinX) >= 0.999999)
                 {
-                    ex = (float)(Math.Sign(sinX) * Math.PI / 2);
-                    ey = (float)Math.Atan2(-2f * (q.x * q.z - q.w * q.y), 1f - 2f * (q.y * q.y + q.z * q.z));
-                    ez = 0f;
+                    ex = Math.Sign(sinX) * Math.PI / 2;
+                    ey = Math.Atan2(2.0 * (qw * qy - qx * qz), 1.0 - 2.0 * (qy * qy + qz * qz));
+                    ez = 0.0;
                 }
                 else
                 {
-                    ex = (float)Math.Asin(sinX);
-                    ey = (float)Math.Atan2(2f * (q.x * q.z + q.w * q.y), 1f - 2f * (q.x * q.x + q.y * q.y));
-                    ez = (float)Math.Atan2(2f * (q.x * q.y + q.w * q.z), 1f - 2f * (q.x * q.x + q.z * q.z));
+                    ex = Math.Asin(sinX);
+                    ey = Math.Atan2(2.0 * (qx * qz + qw * qy), 1.0 - 2.0 * (qx * qx + qy * qy));
+                    ez = Math.Atan2(2.0 * (qx * qy + qw * qz), 1.0 - 2.0 * (qx * qx + qz * qz));
                 }
-                return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
+                const double toDeg = 180.0 / Math.PI;
+                return new Vector3(Wrap((float)(ex * toDeg)), Wrap((float)(ey * toDeg)), Wrap((float)(ez * toDeg)));
             }
             set { this = Euler(value); }
         }
