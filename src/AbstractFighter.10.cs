@@ -1,15 +1,13 @@
 using System;
 using System.Collections;
 using DG.Tweening;
-using FSM;
+using static FSM;
 using Settworks.Hexagons;
 using UnityEngine;
 using UnityEngine.Serialization;
 
-[SelectionBase]
 public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 {
-    [System.Serializable]
     public partial class FightingState : CommonFighterState
     {
     }
@@ -20,7 +18,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
     /// idleState.
     /// </summary>
     [System.Serializable]
-    public class PushedState : CommonFighterState
+    public partial class PushedState : CommonFighterState
     {
         public AttackResult LastAttackResult { get; private set; }
 
@@ -282,7 +280,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
     }
 
     [System.Serializable]
-    public class FleeState : CommonFighterState
+    public partial class FleeState : CommonFighterState
     {
         public override void Enter(Hashtable _parameters)
         {
@@ -383,7 +381,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
     }
 
     [System.Serializable]
-    public class StunnedState : CommonFighterState
+    public partial class StunnedState : CommonFighterState
     {
 
         #region MonoBehaviour Callbaks
@@ -432,7 +430,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
     }
 
     [System.Serializable]
-    public class ExecuteManualAction : CommonFighterState
+    public partial class ExecuteManualAction : CommonFighterState
     {
         public ActionController ActionController { get; private set; }
 

@@ -1,10 +1,16 @@
 using UnityEngine;
 using DG.Tweening;
-using NaughtyAttributes;
 
 
 public partial class ColorFade : MonoBehaviour
 {
+    public Color initialColor = Color.white;
+    public float endAlpha;
+    /// <summary>Seconds of one fade.</summary>
+    public float time = 1f;
+
+    private Material cachedMaterial;
+
     void Start()
     {
         cachedMaterial = GetComponent<Renderer>().material;

@@ -121,7 +121,7 @@ public partial class CombatManager : MonoBehaviour
 
 			tempFightersList.RemoveAt( _i );
 
-			OnFighterWithdraw?.Invoke( _fighter, _fighter.IsPlayer );
+			OnFighterRemoved?.Invoke( _fighter, _fighter.IsPlayer );
 
 			_fighter.MyAnimator.CrossFade( "ExitArena", 0.2f );
 			_fighter.GetComponent<FloorMarksAndShadows>().FadeOutShadows();
@@ -150,6 +150,7 @@ public partial class CombatManager : MonoBehaviour
 			// space; e.g. a margin of 1 on a fighter scaled 2 gives radius 0.5.
 			_obstacle.radius = placeFighterSecurityMargin / _scale;
 
+			StartCoroutine( UpdateNavMesh() );
 			StartCoroutine( UpdateVisibleMeshArea() );
 		}		
 	}
@@ -201,9 +202,9 @@ public partial class CombatManager : MonoBehaviour
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void Exit( EXIT_REASON _reason, bool _toLastScene = false, bool _returnMoney = false )
 	{
-		if( OnCombatFinished != null )
+		if( OnExit != null )
 		{
-			OnCombatFinished( _reason );
+			OnExit( _reason );
 		}
 
 		AchievementsManager.Instance.ToggleSaveGame( true );
@@ -305,9 +306,9 @@ public partial class CombatManager : MonoBehaviour
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void ExitAndFindNextMultiplayerEnemy()
 	{
-		if( OnCombatFinished != null )
+		if( OnExit != null )
 		{
-			OnCombatFinished( EXIT_REASON.FIND_NEXT );
+			OnExit( EXIT_REASON.FIND_NEXT );
 		}
 
 		RecordVideoManager.Instance.RecordCombatFinish( EXIT_REASON.FIND_NEXT );
@@ -320,10 +321,10 @@ public partial class CombatManager : MonoBehaviour
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void ExitAndRevengeThisCombat( MatchResultSummary _summary )
 	{
-		if( OnCombatFinished != null )
+		if( OnExit != null )
 		{
 			// Revenge and retry reuse the FIND_NEXT reason for listeners and recording.
-			OnCombatFinished( EXIT_REASON.FIND_NEXT );
+			OnExit( EXIT_REASON.FIND_NEXT );
 		}
 
 		RecordVideoManager.Instance.RecordCombatFinish( EXIT_REASON.FIND_NEXT );
@@ -334,9 +335,9 @@ public partial class CombatManager : MonoBehaviour
 	[MethodImpl( MethodImplOptions.NoInlining )]
 	public void Retry()
 	{
-		if( OnCombatFinished != null )
+		if( OnExit != null )
 		{
-			OnCombatFinished( EXIT_REASON.FIND_NEXT );
+			OnExit( EXIT_REASON.FIND_NEXT );
 		}
 
 		RecordVideoManager.Instance.RecordCombatFinish( EXIT_REASON.FIND_NEXT );
@@ -530,9 +531,9 @@ public partial class CombatManager : MonoBehaviour
 
 		combatStartedDate = DateTime.Now;
 
-		if( OnCombatStart != null )
+		if( OnCombatStarted != null )
 		{
-			OnCombatStart( this );
+			OnCombatStarted( this );
 		}
 
 		// Saving is switched off during the fight and switched back on in Exit.

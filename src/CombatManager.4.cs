@@ -9,7 +9,7 @@ public partial class CombatManager : MonoBehaviour
 	public class ModuleTypeAndPrefab
 	{
 		public CombatModule modulePrefab;
-		public MatchSnapshot.Type type;
+		public MatchTypes type;
 	}
 
 	public FighterClassRestrictionsSV GetFighterClassRestriction(FighterTypes _fighter)
@@ -108,9 +108,9 @@ public partial class CombatManager : MonoBehaviour
 
 		// The callback is told the evaluator's real state after the change, and only when the
 		// state actually changed.
-		if (_invoke && autoModeCallback != null)
+		if (_invoke && OnAutoModeModified != null)
 		{
-			autoModeCallback(skillsAIDirector.attackerEvaluator.IsEnabled());
+			OnAutoModeModified(skillsAIDirector.attackerEvaluator.IsEnabled());
 		}
 	}
 
@@ -429,7 +429,6 @@ public partial class CombatManager : MonoBehaviour
 	}
 
 
-	[Serializable]
 	public partial class IntroState : FSM.FSMState
 	{
 		public override void Init()

@@ -1,11 +1,10 @@
 using System;
 using System.Collections;
-using FSM;
+using static FSM;
 using UnityEngine;
 
 public partial class CombatManager : MonoBehaviour
 {
-	[Serializable]
 	public partial class CombatState : FSMState
 	{
         static readonly float INITIAL_DELAY = 1.4f;

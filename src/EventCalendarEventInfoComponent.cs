@@ -1,12 +1,18 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Fabric;
 using System;
 using System.Collections;
 using UnityEngine.EventSystems;
 
 public partial class EventCalendarEventInfoComponent : MonoBehaviour 
 {
+	public Text EventTitle;
+	public Button CompleteEventButton;
+
+	string CachedEventID;
+	SerializableSinglePlayerEvent CachedEvent;
+	string CachedOfferID;
+
 	public static T[] GetAtPath<T>(string _path)
 	{
         var al = new ArrayList();

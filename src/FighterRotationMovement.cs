@@ -4,6 +4,11 @@ using UnityEngine;
 /// </summary>
 public partial class FighterRotationMovement : MonoBehaviour
 {
+    [SerializeField] private bool m_isDummy;
+    private Animator myAnimator;
+    private Vector3 lookAtPoint;
+    private System.Action onFinishLookAt;
+
 
     private void Awake()
     {
@@ -51,7 +56,7 @@ public partial class FighterRotationMovement : MonoBehaviour
     /// <param name="_point"></param>
     /// <param name="_inmediate"></param>
     /// <param name="_turnFinished"></param>
-    public void LookAtPoint(Vector3 _point, bool _inmediate, System.Action _turnFinished)
+    public void LookAtPoint(Vector3 _point, bool _inmediate = false, System.Action _turnFinished = null)
     {
         if (m_isDummy)
         {

@@ -1,12 +1,11 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using FSM;
+using static FSM;
 using DG.Tweening;
 using System.Diagnostics;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
-using SUCKAT;
 #if UNITY_ANDROID
 using GooglePlayGames;
 #endif

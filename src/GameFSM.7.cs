@@ -6,22 +6,19 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
 using GameUnityEvent = UnityEngine.Events.UnityEvent;
-using FSM;
+using static FSM;
 using SceneType = SceneLoader.SceneType;
-using DeveloperMode;
 using Reborn.TaskManaging;
 using Random = UnityEngine.Random;
 using UnityEngine.Events;
 using Facebook.Unity;
 
-using Networking.Data.Live;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 
 public partial class GameFSM : MonoBehaviour
 {
-    [Serializable]
-    public class DownloadContentState : CommonInitializationState
+    public partial class DownloadContentState : CommonInitializationState
     {
     }
 
@@ -329,7 +326,7 @@ public partial class GameFSM : MonoBehaviour
     }
 
     [Serializable]
-    public class CityState : GameState
+    public partial class CityState : GameState
     {
         public UserInfo UserInfo { get; private set; }
     }

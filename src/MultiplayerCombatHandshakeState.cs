@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using static FSM;
 using UnityEngine;
 
 public partial class GameFSM : MonoBehaviour
@@ -108,7 +109,7 @@ public partial class GameFSM : MonoBehaviour
 			else
 			{
 				// Find new Enemies.
-				float powerMatchmakingValue = multiplayerEvent.GetTotalPower(matchDifficulty);
+				int powerMatchmakingValue = multiplayerEvent.GetTotalPower(matchDifficulty);
 				int playerFame = userSaveGame.GetUserInfo().GetFame(false);
 
 				// The list is exhausted or the search limit is hit, so the current batch is
@@ -287,6 +288,9 @@ public partial class GameFSM : MonoBehaviour
 			return enemiesCandidates[enemiesCandidatesIndex];
 		}
 
+		// A second DownloadEnemyInfo (rival's team through a backend retriever of another kind) stands
+		// beside the one in GameFSM.9.cs, which reads the rival from GFFOnlineManager; that one is built.
+#if HANDSHAKE_TEAM_RETRIEVER
 		private IEnumerator DownloadEnemyInfo(EnemyCandidate _enemyCandidate, string _eventId, int _retries = 0, string _idOfMatchResultSummaryIfRevenge = null)
 		{	
 			yield return enemiesTeamBackendRetriever.RetrieveEncryptedTeam(_enemyCandidate.UserId);
@@ -328,6 +332,7 @@ public partial class GameFSM : MonoBehaviour
 				StartCombat(_match);
 			}
 		}
+#endif
 
 		private void StartCombat(MatchSnapshot _matchSnapshot)
 		{

@@ -5,15 +5,13 @@ using ElmeNex;
 using Settworks.Hexagons;
 using System.Collections.Generic;
 using GameSparks.Core;
-using Com.FyberMonetization.Tools;
 using System;
 using System.Collections;
 using System.Runtime.CompilerServices;
-using FSM;
+using static FSM;
 
 public partial class NewCombatHud : MonoBehaviour
 {
-    [System.Serializable]
     public partial class BasePlaceFightersState : FSMState
     {
         /// <summary>
@@ -203,6 +201,14 @@ public partial class NewCombatHud : MonoBehaviour
     [System.Serializable]
     public partial class PlaceFightersState : BasePlaceFightersState
     {
+        public Button arButton;
+        public GameObject difficultybar;
+        private NewCombatHud myOwner;
+        public GameObject recordCombatButton;
+        public Text skillPointsLabel;
+        public GameObject skillPointsParent;
+        public Button toCombatButton;
+
         /// <summary>
         /// Hides every button up front; Enter decides which ones to show.
         /// </summary>
@@ -413,6 +419,9 @@ public partial class NewCombatHud : MonoBehaviour
     [System.Serializable]
     public partial class ExploringState : FSMState
     {
+        private NewCombatHud myOwner;
+        public GameObject toCombatButtonWithCosts;
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init()
         {
@@ -469,6 +478,8 @@ public partial class NewCombatHud : MonoBehaviour
     [Serializable]
     public partial class MultiplayerEventConfigState : BasePlaceFightersState
     {
+        public delegate void EnableSanveConfigButton();
+
         public event EnableSanveConfigButton OnSaveButtonActive;
     }
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using FSM;
+using static FSM;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
@@ -15,7 +15,6 @@ public partial class NewCombatHud : MonoBehaviour
 
     #region Combat State
 
-    [Serializable]
 	public partial class CombatState : FSMState
 	{
 		

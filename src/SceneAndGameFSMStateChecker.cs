@@ -1,10 +1,12 @@
 using System.Runtime.CompilerServices;
-using FSM;
+using static FSM;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
 public partial class SceneAndGameFSMStateChecker : MonoBehaviour
 {
+    private int numberOfErrors;
+
     /// <summary>
     /// Checks once per second from the start; repeated mismatches are counted rather than acted on
     /// at once.

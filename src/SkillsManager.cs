@@ -14,8 +14,27 @@ using Settworks.Hexagons;
 /// </summary>
 public partial class SkillsManager : MonoBehaviour
 {
+    public AudioClip cantApplySkill;
+    public LayerMask playerGladiatorsMask;
+    public LayerMask enemyGladiatorsMask;
+    public LayerMask floorMask;
+    public float snapUmbral = 0.5f;
+    public AnimationCurve skillCostModifierByUses = new AnimationCurve();
+    private bool skillClickDragUpdate;
+    private SkillCombatInfo draggingSkillCombatInfo;
+    private readonly Dictionary<string, List<SkillRegistry>> playerSkills = new Dictionary<string, List<SkillRegistry>>();
+    private readonly Dictionary<string, ActionController> activeSkillsDuplicateList = new Dictionary<string, ActionController>();
+    private readonly Dictionary<string, PassiveActionController> passiveSkillsDuplicateList = new Dictionary<string, PassiveActionController>();
+
 
     #region Delegates
+
+    public delegate void HandleSkillApplied(SkillScriptableObject _skill, ActionController _action, bool _isDuplicated, bool _interrupted, bool _inmediate);
+    public delegate void HandlePassiveSkillEvaluated(PassiveSkillSO _skill, AbstractFighter _executer, AbstractFighter[] _targets);
+    public delegate void HandlePassiveSkillApplied(PassiveSkillSO _skill, PassiveActionController _action, AbstractFighter _executer, AbstractFighter _target, bool _positive, string _readableEffect);
+    public delegate void HandleSkillCancelled(SkillScriptableObject _skill, ActionController _action);
+    public delegate void HandleFighterSelected(AbstractFighter _fighter);
+    public delegate void HandleActiveSkillActionCreated(ActionController _action);
 
     /// <summary>
     /// Called when skill is applied
@@ -68,6 +87,15 @@ public partial class SkillsManager : MonoBehaviour
     /// </summary>
     public partial class SkillRegistry
     {
+        public ActiveSkillSO skill;
+        public int uses;
+        public int lastCost;
+
+        public SkillRegistry(ActiveSkillSO _skill)
+        {
+            skill = _skill;
+        }
+
     }
 
     #endregion
@@ -1026,11 +1054,11 @@ public partial class SkillsManager : MonoBehaviour
             if (stat == null) continue;
             if (_register)
             {
-                _target.MyStats.RegisterStatModifier(stat);
+                _target.MyStats.RegisterStatModifier(stat, 0);
             }
             else
             {
-                _target.MyStats.UnregisterStatModifier(stat);
+                _target.MyStats.UnregisterStatModifier(stat, 0);
             }
         }
 

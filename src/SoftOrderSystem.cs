@@ -4,6 +4,19 @@ using UnityEngine;
 
 public partial class SoftOrderSystem : MonoBehaviour
 {
+	public bool allowPositionOrders;
+	public bool chooseNearestPlayerFighterOnTap;
+	private bool m_increaseCounters;
+	private OrderEndMode m_orderEndMode;
+	private Dictionary<AbstractFighter, OrderData> m_orders = new Dictionary<AbstractFighter, OrderData>();
+	private OrderSystemMode m_orderSystemMode;
+	private float m_timeInSecondsBetweenOrdersInSameFighter;
+
+	public enum OrderSystemMode { None, Drag, Tap, DragAndTap }
+
+	/// <summary>When a registered order stops being followed.</summary>
+	public enum OrderEndMode { EndOfTurn, NeverEnd, OrderFulfilled, UserControlled }
+
 
 	/// <summary>
 	/// Raised before the fighter's previous order is replaced, so handlers still see the old entry
@@ -270,6 +283,8 @@ public partial class SoftOrderSystem : MonoBehaviour
 
 	public partial class OrderData
 	{
+		public SoftOrderSystem softOrderSystem;
+
 		public AbstractFighter Fighter { get; private set; }
 		public OrderTargetType OrderType { get; private set; }
 		public AbstractFighter Enemy { get; private set; }

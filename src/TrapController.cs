@@ -3,6 +3,11 @@ using Settworks.Hexagons;
 
 public partial class TrapController : MonoBehaviour
 {
+	public float startDelay;
+	public int timeOff;
+	public int timeOn;
+	public float turnStartDelay;
+
 	[SerializeField, Tooltip("If true it will be enabled at scene init, if false will be always enabled")]
 	protected bool alwaysEnabled = false;
 	[SerializeField, Tooltip("If true it will be trigger the animation of the trap even if is not toggled")]
@@ -14,7 +19,7 @@ public partial class TrapController : MonoBehaviour
 	[SerializeField]
     public float damageModifier = 1;
     [SerializeField]
-    public GFFEnums.TrapDamageCondition damageCondition = GFFEnums.TrapDamageCondition.MAX;
+    public DamageCondition.DamageConditionSerializable damageCondition;
 
 	[SerializeField]
 	public GFFGridCell.CellTypes trapType;

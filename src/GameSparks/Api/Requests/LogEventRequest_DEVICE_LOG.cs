@@ -2,6 +2,7 @@ using GameSparks.Core;
 using GameSparks.Api.Messages;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
+using GameSparks.RT;
 
 namespace GameSparks.Api.Requests{
 	/// <summary>
@@ -9,7 +10,7 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogEventRequest_DEVICE_LOG : GSTypedRequest<LogEventRequest_DEVICE_LOG, LogEventResponse>
 	{
-		public LogEventRequest_DEVICE_LOG(GameSparksRT gameSparks) : 
+		public LogEventRequest_DEVICE_LOG(GameSparksRT gameSparks = null) : 
 		        base(gameSparks)
 		{
             if (AlwaysTrue())
