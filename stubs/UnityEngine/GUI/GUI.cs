@@ -53,6 +53,8 @@ namespace UnityEngine
         public GUIStyle toggle { get; set; } = new GUIStyle();
         public GUIStyle window { get; set; } = new GUIStyle();
         public GUIStyle verticalScrollbar { get; set; } = new GUIStyle();
+        // No custom styles here.
+        public GUIStyle FindStyle(string styleName) { return null; }
     }
 
 
@@ -78,6 +80,7 @@ namespace UnityEngine
         public static void Label(Rect position, string text) { }
         public static void Label(Rect position, string text, GUIStyle style) { }
         public static void Label(Rect position, Texture image) { }
+        public static void Label(Rect position, Texture image, GUIStyle style) { }
         public static bool Button(Rect position, string text) { return false; }
         public static bool Button(Rect position, string text, GUIStyle style) { return false; }
         public static bool Button(Rect position, Texture image) { return false; }

@@ -16,6 +16,7 @@ namespace UnityEngine
         public int cullingMask { get; set; } = -1;
         public bool allowHDR { get; set; }
         public RenderTexture targetTexture { get; set; }
+        public Matrix4x4 projectionMatrix { get; set; } = Matrix4x4.identity;
         public RenderTexture activeTexture { get { return targetTexture; } }
         public bool useOcclusionCulling { get; set; } = true;
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);

@@ -41,6 +41,7 @@ namespace UnityEngine
         public Texture GetTexture(string name) { return Get<Texture>(name, null); }
         public void SetTextureOffset(string name, Vector2 value) { m_Props[name + "_ST.offset"] = value; }
         public void SetTextureScale(string name, Vector2 value) { m_Props[name + "_ST.scale"] = value; }
+        public bool SetPass(int pass) { return true; }
         public void EnableKeyword(string keyword) { m_Keywords.Add(keyword); }
         public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
         public void CopyPropertiesFromMaterial(Material mat)

@@ -201,6 +201,7 @@ namespace UnityEngine
     {
         public Color color { get; set; } = Color.white;
         public float intensity { get; set; } = 1f;
+        public float colorTemperature { get; set; } = 6570f;
         public float range { get; set; } = 10f;
         public LightType type { get; set; } = LightType.Point;
         public LightShadows shadows { get; set; }

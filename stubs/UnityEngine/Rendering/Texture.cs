@@ -87,6 +87,7 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { }
         public int depth { get; set; }
         public bool useMipMap { get; set; }
+        public int antiAliasing { get; set; } = 1;
         public RenderTextureFormat format { get; set; }
         public void DiscardContents() { }
         public static RenderTexture active { get; set; }
