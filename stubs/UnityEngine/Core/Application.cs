@@ -11,10 +11,32 @@ namespace UnityEngine
         public static event LogCallback logMessageReceived;
         public static event LogCallback logMessageReceivedThreaded;
 
+        static bool s_Notifying;
+
+        // A listener that throws (or logs again) does not reach the caller of Debug.Log.
         internal static void Notify(string condition, string stackTrace, LogType type)
         {
-            if (logMessageReceived != null) logMessageReceived(condition, stackTrace, type);
-            if (logMessageReceivedThreaded != null) logMessageReceivedThreaded(condition, stackTrace, type);
+            if (s_Notifying) return;
+            s_Notifying = true;
+            try
+            {
+                if (logMessageReceived != null) logMessageReceived(condition, stackTrace, type);
+                if (logMessageReceivedThreaded != null) logMessageReceivedThreaded(condition, stackTrace, type);
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine("Exception in a log listener: " + e);
+            }
+            finally
+            {
+                s_Notifying = false;
+            }
+        }
+
+        internal static void ResetEvents()
+        {
+            logMessageReceived = null;
+            logMessageReceivedThreaded = null;
         }
 
         public static bool isEditor { get { return false; } }

@@ -13,7 +13,10 @@ namespace UnityEngine
             string text = message == null ? "Null" : message.ToString();
             string prefix = type == LogType.Log ? "" : type == LogType.Warning ? "Warning: " : type == LogType.Exception ? "Exception: " : type == LogType.Assert ? "Assert: " : "Error: ";
             (type == LogType.Log ? Console.Out : Console.Error).WriteLine(prefix + text);
-            Application.Notify(text, type == LogType.Exception ? Environment.StackTrace : "", type);
+            // Listeners get "Type: message" and the exception's own stack trace, as Unity hands them over.
+            Exception e = message as Exception;
+            if (e != null) Application.Notify(e.GetType().Name + ": " + e.Message, e.StackTrace ?? "", type);
+            else Application.Notify(text, "", type);
         }
 
         public static void Log(object message) { Write(LogType.Log, message, null); }

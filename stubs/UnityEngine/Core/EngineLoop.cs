@@ -18,7 +18,8 @@
 //                                   script gets OnApplicationPause(paused), then OnApplicationFocus(!paused).
 //   void Reset()                    forgets every object, scene, coroutine, invoke, pending destroy, time,
 //                                   Time.timeScale, the PlayerPrefs held in memory (reread from the file)
-//                                   and the SceneManager events; keeps SceneBuilder, BuildScenes,
+//                                   and the engine's static events (SceneManager, logMessageReceived,
+//                                   RemoteSettings, Camera.onPostRender); keeps SceneBuilder, BuildScenes,
 //                                   FrameDeltaTime and PersistentDataPath.
 // A frame: pending scene loads and engine work (e.g. RemoteSettings), Start (scripts not started yet),
 // FixedUpdate (once), Update, Invoke, coroutines, LateUpdate, WaitForEndOfFrame coroutines, then the
@@ -102,6 +103,9 @@ namespace UnityEngine
             QuitRequested = false;
             PlayerPrefs.Forget();
             SceneManagement.SceneManager.Reset();
+            Application.ResetEvents();
+            RemoteSettings.ResetEvents();
+            Camera.onPostRender = null;
         }
     }
 }

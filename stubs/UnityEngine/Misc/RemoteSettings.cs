@@ -11,6 +11,12 @@ namespace UnityEngine
         // (wasUpdatedFromServer, settingsChanged, serverResponse): no server, so false, false, 0.
         public static event Action<bool, bool, int> Completed;
 
+        internal static void ResetEvents()
+        {
+            Updated = null;
+            Completed = null;
+        }
+
         public static void ForceUpdate()
         {
             EngineState.NextFrame(() =>
