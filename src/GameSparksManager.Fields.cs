@@ -46,4 +46,12 @@ public partial class GameSparksManager : MonoBehaviour
     HashSet<string> missingEventIds = new HashSet<string>();
     string invalidEventId;
     int invalidEventIdRetryCount;
+
+    /// <summary>
+    /// The device attribute sent with player events: model and unique identifier.
+    /// </summary>
+    public static string getDeviceInfo()
+    {
+        return string.Format("{0} ({1})", SystemInfo.deviceModel, SystemInfo.deviceUniqueIdentifier);
+    }
 }
