@@ -260,9 +260,9 @@ public partial class GameSparksManager : MonoBehaviour
 						data = response.JSONBody[GSCheckLogEventSetup.logEventScriptData] as JObject;
 					}
 					
-					if (data != null && data.ContainsKey("data") && data["data"] is Dictionary<string, object>)
+					if (data != null && data.ContainsKey("data") && data["data"] is JObject)
 					{
-						var dataDict = data["data"] as Dictionary<string, object>;
+						var dataDict = ((JObject)data["data"]).ToObject<Dictionary<string, object>>();
 						if (dataDict.ContainsKey("reason") && dataDict["reason"] is string)
 						{
 							var reason = dataDict["reason"] as string;

@@ -25,7 +25,7 @@ public partial class GameSparksManager : MonoBehaviour
     List<T> toRet = null;
     try
     {
-      if (!GS.Authenticated || GS.GameSparksAvailable == false)
+      if (!GS.Authenticated || GS.Available == false)
       {
         callback(toRet, false);
         return;

@@ -401,8 +401,7 @@ public partial class GameSparksManager : MonoBehaviour
 
     public void MatchmakingRetrievePlayerByDifficulty(string _eventId, int _matchmakingValue, int _playerFame, int _numResults, bool filterOnlinePlayers, bool _useShield, Action<List<LeaderboardPlayerInfo>> _onFinished)
     {
-        // The swapped key is needed both for the request and for the later Contains checks that
-        // decide whether entries must be decrypted.
+        // The quarantine board is asked for when the player is quarantined.
         _eventId = GetQuarantineKeyIfRequired(_eventId);
         if (onlineActivated && GS.Available)
         {
@@ -411,36 +410,17 @@ public partial class GameSparksManager : MonoBehaviour
             long useShield = _useShield ? 1 : 0;
             new LogEventRequest_AROUND_DIFFICULTY_LEADERBOARD_REQUEST().Set_lbShortCode(_eventId).Set_numResults(_numResults).Set_matchmakingPower(_matchmakingValue).Set_playerFame(_playerFame).Set_useShield(useShield).Send((_response) =>
             {
-                List<LeaderboardPlayerInfo> _playerInfos = new List<LeaderboardPlayerInfo>();
+                List<LeaderboardPlayerInfo> _playerInfos = null;
                 // On a server error or missing script data the callback still runs, with an empty
                 // list rather than null; null is passed only when online is off or GS is
                 // unavailable.
-                if (!_response.HasErrors && _response.ScriptData != null)
+                if (!_response.HasErrors)
                 {
-                    int index = 0;
-                    List<GSData> data = _response.ScriptData.GetGSDataList("leaderboard");
-                    for (int i = 0; i < data.Count; i++)
-                    {
-                        string name = data[i].GetString("userName");
-                        // A 60-character name from a quarantined board is treated as encrypted and
-                        // decrypted with the event key; any other name is used as it stands.
-                        if (name.Length == 60 && _eventId.Contains(QUARANTINED_DATA_PREFIX)) name = DecryptStringWithKing(name, _eventId);
-                        long power = (long)data[i].GetInt("SCORE2");
-                        // A zero SCORE2 on a quarantined board means the power value is carried
-                        // encrypted in SCORE1 as a string, so it is decrypted from there instead.
-                        if (power == 0L && _eventId.Contains(QUARANTINED_DATA_PREFIX)) power = DecryptLongWithKing((string)data[i].GetString("SCORE1"), _eventId);
-                        LeaderboardPlayerInfo _playerInfo = new LeaderboardPlayerInfo
-                        (
-                            _name: name,
-                            _rank: index + 1,
-                            _power: power, 
-                            _plusData: data[i].GetInt("SCORE1").ToString(),
-                            _lastUpdated: DateTime.ParseExact(data[i].GetString("when"), "MMMM j, yyyy", null),
-                            _continent: data[i].GetString("COUNTRY") == null ? string.Empty : data[i].GetString("COUNTRY")
-                        );
-                        _playerInfos.Add(_playerInfo);
-                        index++;
-                    }
+                    _playerInfos = LeaderboardPlayerInfo.GetPlayers(_eventId, _response);
+                }
+                if (_playerInfos == null)
+                {
+                    _playerInfos = new List<LeaderboardPlayerInfo>();
                 }
                 _onFinished?.Invoke(_playerInfos);
             });

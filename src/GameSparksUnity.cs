@@ -7,7 +7,7 @@ using GameSparks.Platforms;
 /// </summary>
 public partial class GameSparksUnity : MonoBehaviour
 {		
-	bool alreadtInitialized;
+	public bool alreadtInitialized;
 
 	private void Awake ()
 	{

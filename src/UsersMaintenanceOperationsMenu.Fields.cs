@@ -29,4 +29,5 @@ public partial class UsersMaintenanceOperationsMenu : MonoBehaviour
 	CanvasGroup m_canvasGroup;
 	bool m_disabledButtons;
 	float m_enableButtonsAt;
+	int initCount;
 }
