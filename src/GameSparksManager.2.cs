@@ -501,9 +501,9 @@ public partial class GameSparksManager : MonoBehaviour
 				}
 				else
 				{
-                    // With no errors, downloading goes through LocalCloudManager and unzipStream
-                    // is not passed on; true is always sent.
-                    LocalCloudManager.Instance.DownloadFileAsync(response, true, _OnFinishedDownload).Forget();
+                    // With no errors, the file is fetched from the response's URL; unzipStream is
+                    // not passed on.
+                    StartCoroutine(DoFileDownload(response, _OnFinishedDownload));
                 }
 			});
 		}
