@@ -87,13 +87,12 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { }
         public int depth { get; set; }
         public bool useMipMap { get; set; }
+        public int antiAliasing { get; set; } = 1;
         public RenderTextureFormat format { get; set; }
         public void DiscardContents() { }
         public static RenderTexture active { get; set; }
         public bool Create() { return true; }
         public void Release() { }
-        public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) { return new RenderTexture(width, height, depthBuffer) { format = format }; }
         public static void ReleaseTemporary(RenderTexture temp) { }
     }
