@@ -5,15 +5,15 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public partial class TurnsManager:MonoBehaviour{
-    public bool automaticRecoverFromError;
-    public bool autoStepsIncrease;
+    public bool automaticRecoverFromError = true;
+    public bool autoStepsIncrease = true;
     public ITurnTarget lastStepTargetSkippedByError;
     public bool lockStep;
     public float maxIdleTime;
     public float stepEndDelay;
     public float timeCounter;
     public List<ITurnTarget> turnTargets = new List<ITurnTarget>();
-    public bool waitToEndOfStep;
+    public bool waitToEndOfStep = true;
 
 public delegate void TurnStartHandler();
 public delegate void TurnEndHandler();
