@@ -6,9 +6,9 @@ using Reborn.TaskManaging;
 /// Base for buildings that start tasks. It listens to the shared task manager and exposes quick
 /// completion and time bonuses.
 /// </summary>
-public abstract class ActionBuilding : Building
+public abstract partial class ActionBuilding : Building
 {
-	public class ActionError
+	public partial class ActionError
 	{
 	}
 

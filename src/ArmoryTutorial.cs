@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Tutorial step that walks the player through placing the armory.
 /// </summary>
-public class ArmoryTutorial : CityTutorial
+public partial class ArmoryTutorial : CityTutorial
 {
 	public int buildingConstructionTab;
 

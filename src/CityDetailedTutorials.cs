@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Reborn.TaskManaging;
 using Object = UnityEngine.Object;
-public class BuildInfirmaryTutorial : CityTutorial
+public partial class BuildInfirmaryTutorial : CityTutorial
 {
 	public int buildingConstructionTab;
 
@@ -259,7 +259,7 @@ public class BuildInfirmaryTutorial : CityTutorial
 		                CityHud.Instance.buildingSelectedButtons.hardCoinButton.buyHardButton, this, 75f);
 	}
 }
-public abstract class BuildingsCompletedTutorial : CityTutorial
+public abstract partial class BuildingsCompletedTutorial : CityTutorial
 {
 	private bool[] built;
 

@@ -3,7 +3,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Reborn.TaskManaging;
 
-public class CityFighter : AbstractEntity
+public partial class CityFighter : AbstractEntity
 {
 	private const string EQUIP_TRIGGER = "equip";
 	private const string LEVEL_UP_TRIGGER = "levelUp";

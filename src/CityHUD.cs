@@ -6,7 +6,7 @@ using GameSparks.Core;
 using System;
 using Facebook.Unity;
 
-public class CityHud : ResourceHud
+public partial class CityHud : ResourceHud
 {
     #region Variables
     public static CityHud Instance { get; private set; }

@@ -262,8 +262,8 @@ public partial class CityManager : MonoBehaviour {
         fighterEntities.Add(fighter);
         cityEntities.Add(_data.id, fighter);
 
-        if (onHiredEvent != null) {
-            onHiredEvent.Invoke(fighter);
+        if (OnGladiatorHired != null) {
+            OnGladiatorHired.Invoke(fighter);
         }
 
         fighter.RefreshStats();
@@ -342,8 +342,8 @@ public partial class CityManager : MonoBehaviour {
             Destroy(_fighter.gameObject);
         }
 
-        if (onFighterSellEvent != null) {
-            onFighterSellEvent.Invoke(_fighter.Data);
+        if (OnGladiatorSold != null) {
+            OnGladiatorSold.Invoke(_fighter.Data);
         }
 
         EventTracker.Instance.GladiatorSell(_fighter.Data, costs);

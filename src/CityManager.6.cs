@@ -31,7 +31,7 @@ public partial class CityManager : MonoBehaviour {
 	}
 
 	[Serializable]
-	public class IdleState : CommonCityState
+	public partial class IdleState : CommonCityState
 	{
 		public override void Enter(Hashtable _parameters)
 		{

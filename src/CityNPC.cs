@@ -355,7 +355,7 @@ public partial class CityNPC : MonoBehaviour
     }
 
     [System.Serializable]
-    public class MovingState : FSM.FSMState
+    public partial class MovingState : FSM.FSMState
     {
         #region Variables
 

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 using System.Runtime.CompilerServices;
 
-public class ConsumablesTutorial : CityTutorial
+public partial class ConsumablesTutorial : CityTutorial
 {
     private ConsumableItemData cachedRemovedConsumable;
 

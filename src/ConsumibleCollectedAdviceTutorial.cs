@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using System.Runtime.CompilerServices;
 
-public class ConsumibleCollectedAdviceTutorial : CityTutorial
+public partial class ConsumibleCollectedAdviceTutorial : CityTutorial
 {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void Init(Tutorial.TutorialSaveInfo _savedData, Tutorial _t)

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using DG.Tweening;
 
-public class CustomizationTutorial : CityTutorial
+public partial class CustomizationTutorial : CityTutorial
 {
 	/// <summary>
 	/// Set in Init when the statue step is already done, so the first pass of stage 0 jumps to

@@ -6,7 +6,7 @@ using UnityEngine.Events;
 /// Rectangle on the XZ plane whose size and centre blend between a min and a max setting by
 /// currentProgress.
 /// </summary>
-public class DynamicRectCameraBounds : AbstractCameraBounds
+public partial class DynamicRectCameraBounds : AbstractCameraBounds
 {
     public DynamicRectCameraBounds() : base() {}
 

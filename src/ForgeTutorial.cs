@@ -7,7 +7,7 @@ using Reborn.TaskManaging;
 /// <summary>
 /// Game Tutorial Forge Logic
 /// </summary>
-public class ForgeTutorial : CityTutorial
+public partial class ForgeTutorial : CityTutorial
 {
     // The base item for forge
     public EquipableItemData mainItem;

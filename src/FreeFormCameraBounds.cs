@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 
-public class FreeFormCameraBounds : AbstractCameraBounds
+public partial class FreeFormCameraBounds : AbstractCameraBounds
 {
     public FreeFormCameraBounds() : base() {}
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class GFFGridManager : GridManager
+public partial class GFFGridManager : GridManager
 {
 protected override Vector2 GetSize(Transform t) {
         // Building takes precedence. Any other transform is expected to carry a CityObstacle.

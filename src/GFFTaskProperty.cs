@@ -1,7 +1,7 @@
 using Reborn.TaskManaging;
 using UnityEngine;
 
-public abstract class GFFTaskProperty : TaskProperties<TaskTypes> {
+public abstract partial class GFFTaskProperty : TaskProperties<TaskTypes> {
     /// <summary>
     /// Plays the completion clip only when one is set; otherwise it does nothing.
     /// </summary>

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// Guides the player to equip a weapon from the armory on a non-hero fighter: residence, then its
 /// fighter list, then the chosen fighter, then the matching weapon slot.
 /// </summary>
-public class GearEquipTutorial : CityTutorial
+public partial class GearEquipTutorial : CityTutorial
 {
 	FighterData cachedFighter;
 

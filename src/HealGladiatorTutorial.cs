@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// Ask the player to search a free gladiator and heal it.
 /// </summary>
-public class HealGladiatorTutorial : CityTutorial
+public partial class HealGladiatorTutorial : CityTutorial
 {
     public override void Init(Tutorial.TutorialSaveInfo _savedData, Tutorial _t)
     {

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// Tutorial step that steers the player to the gladiator residence, then to a fighter, and shows
 /// that fighter's training bar dropping.
 /// </summary>
-public class LostTrainingTutorial : CityTutorial {
+public partial class LostTrainingTutorial : CityTutorial {
     public override void Init(global::Tutorial.TutorialSaveInfo _savedData, global::Tutorial _t) {
         base.Init(_savedData, _t);
         if (consumed) {

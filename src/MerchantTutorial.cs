@@ -7,7 +7,7 @@ using UnityEngine.Video;
 /// Tutorial that walks the player to the merchant, tops up one wood token type and guides a chest
 /// purchase; stages advance 0 to 7 through Resume, GoToStage or arrow callbacks.
 /// </summary>
-public class MerchantTutorial : CityTutorial {
+public partial class MerchantTutorial : CityTutorial {
     public int numberOfTokensToAdd;
     private ResourceTypes tokenAvailable;
 

@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// The tutorial for sculptor menu
 /// </summary>
-public class NewSculptorTutorial : CityTutorial 
+public partial class NewSculptorTutorial : CityTutorial 
 {
 	/// <summary>
 	/// Starts the tutorial only when a sculptor exists and some orb colour already holds more

@@ -4,7 +4,7 @@ using Reborn.TaskManaging;
 /// <summary>
 /// Tutorial to let the player know to go to engage the orbs.
 /// </summary>
-public class OrbsAdviceTutorial : CityTutorial
+public partial class OrbsAdviceTutorial : CityTutorial
 {
 	public override void Init(Tutorial.TutorialSaveInfo _savedData, Tutorial _t)
 	{

@@ -4,7 +4,7 @@ using Reborn.TaskManaging;
 /// <summary>
 /// Used when the user has taken too long to bring the challenge skulls, this tutorial is meant to introduce the concept of quicken healing times. Non-consumable tutorial.
 /// </summary>
-public class QuickCompleteInfirmaryTutorial : TutorialConsumableStage
+public partial class QuickCompleteInfirmaryTutorial : TutorialConsumableStage
 {
 	private Reborn.TaskManaging.Task<TaskTypes> cachedTask;
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 
-public class RectCameraBounds : AbstractCameraBounds
+public partial class RectCameraBounds : AbstractCameraBounds
 {
     public RectCameraBounds() : base() {}
 

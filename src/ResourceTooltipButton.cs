@@ -1,6 +1,6 @@
 /// <summary>
 /// Marker type that ResourceTooltip looks up on its target to read the resource type.
 /// </summary>
-public class ResourceTooltipButton : GFFTooltipButton
+public partial class ResourceTooltipButton : GFFTooltipButton
 {
 }

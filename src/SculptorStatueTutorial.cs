@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Tutorial that will appear the first time an user has a celestial orb of a type that he have never used before, this will redirect the user to a sculptor to create a statue of that orbcolor. Consumable a per-type basis
 /// </summary>
-public class SculptorStatueTutorial : CityTutorial
+public partial class SculptorStatueTutorial : CityTutorial
 {
 
 	public override void Init (Tutorial.TutorialSaveInfo _savedData, Tutorial _t)

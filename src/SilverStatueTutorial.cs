@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-public class SilverStatueTutorial : CityTutorial
+public partial class SilverStatueTutorial : CityTutorial
 {
     [SerializeField]
     StatueSO m_statueSO;

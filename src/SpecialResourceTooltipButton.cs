@@ -2,6 +2,6 @@
 /// Marker type carrying the resource type and description key that the special resource tooltip
 /// reads.
 /// </summary>
-public class SpecialResourceTooltipButton : GFFTooltipButton
+public partial class SpecialResourceTooltipButton : GFFTooltipButton
 {
 }

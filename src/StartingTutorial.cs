@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using GeneraNeuron;
 
-public class StartingTutorial : CityTutorial
+public partial class StartingTutorial : CityTutorial
 {
     [Serializable]
     public class BuildingPosition

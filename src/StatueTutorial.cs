@@ -5,7 +5,7 @@ using UnityEngine;
 /// Tutorial stage that walks the player from selecting the gladiator residence to hiring a first
 /// gladiator, then reports an achievement and ends.
 /// </summary>
-public class StatueTutorial : BuildingsCompletedTutorial
+public partial class StatueTutorial : BuildingsCompletedTutorial
 {
     public StatueSO statueToOpen;
 

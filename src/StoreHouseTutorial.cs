@@ -6,7 +6,7 @@ using Reborn.TaskManaging;
 /// Guided step that points the player to the storehouse, grants a free item and waits until it is
 /// used as a booster.
 /// </summary>
-public class StoreHouseTutorial : CityTutorial
+public partial class StoreHouseTutorial : CityTutorial
 {
 	public int buildingConstructionTab;
 	

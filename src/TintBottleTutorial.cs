@@ -4,7 +4,7 @@ using Reborn.TaskManaging;
 /// <summary>
 /// Guided step to the customization building, shown only when the player owns at least one tint.
 /// </summary>
-public class TintBottleTutorial : CityTutorial
+public partial class TintBottleTutorial : CityTutorial
 {
     
 	public override void Init(Tutorial.TutorialSaveInfo _savedData, Tutorial _t)

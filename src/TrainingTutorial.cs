@@ -6,7 +6,7 @@ using UnityEngine;
 /// Walks the player through training one fully healed gladiator, then offers a Facebook login if
 /// one is possible.
 /// </summary>
-public class TrainingTutorial : CityTutorial
+public partial class TrainingTutorial : CityTutorial
 {
     public CampaignMatch missionCompletedCondition;
 

@@ -1,0 +1,18 @@
+using DG.Tweening;
+using UnityEngine.AI;
+using UnityEngine.EventSystems;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Reborn.TaskManaging;
+
+public partial class ActionBuilding
+{
+    public partial class ActionError
+    {
+        public bool canDoAction;
+        public string errorMsg;
+    }
+}

@@ -1,0 +1,55 @@
+using DG.Tweening;
+using UnityEngine.AI;
+using UnityEngine.EventSystems;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Reborn.TaskManaging;
+
+public partial class BuildingSelectedButtons
+{
+    public HarvestIcon IconHarvest;
+    public GFFProgressBar bar;
+    public UnityEngine.GameObject barGO;
+    public PlaceBuildingsButtons bottom;
+    public UnityEngine.UI.Text buildingLevel;
+    public UnityEngine.UI.Text buildingName;
+    public RebornButton cancelButton;
+    public RebornButton claimStatueButton;
+    public UnityEngine.UI.Image claimStatueSprite;
+    public GFFBuyHardButton hardCoinButton;
+    public RebornButton hireGladiatorButton;
+    public UnityEngine.UI.Text hqRequiredText;
+    public RebornButton infoButton;
+    public RebornButton leftButton;
+    public string levelKey;
+    public SculptorStatue m_newStatue;
+    public Action m_onRemove;
+    public int m_statueIndex;
+    public List<SculptorStatue> m_statuesInCity;
+    public Building myBuilding;
+    public UnityEngine.UI.Text newBonusStatue;
+    public RebornButton placeStatueButton;
+    public RebornButton replaceButton;
+    public RebornButton rightButton;
+    public Sprite specialAlchemist;
+    public Sprite specialArmory;
+    public RebornButton specialButton;
+    public Sprite specialClanBuilding;
+    public Sprite specialCustomization;
+    public Sprite specialForge;
+    public Sprite specialGladiatorHouse;
+    public Sprite specialHeroesResidence;
+    public UnityEngine.UI.Image specialIcon;
+    public Sprite specialInfirmary;
+    public Sprite specialMerchant;
+    public Sprite specialSculptor;
+    public Sprite specialSeasonMerchant;
+    public Sprite specialSeasonMinigame;
+    public Sprite specialStoreHouse;
+    public Sprite specialTraining;
+    public PlaceBuildingsButtons top;
+    public RebornButton upgradeButton;
+}

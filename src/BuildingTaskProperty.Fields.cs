@@ -1,0 +1,22 @@
+using DG.Tweening;
+using UnityEngine.AI;
+using UnityEngine.EventSystems;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Reborn.TaskManaging;
+
+public partial class BuildingTaskProperty
+{
+    public BuildingTaskPropertyLevels[] levels;
+    public int[] maxAllowedForHQLevel;
+    public partial class BuildingTaskPropertyLevels
+    {
+        public int hqLevel;
+        public GFFResourcesCollection[] resources;
+        public int time;
+        public int xpGain;
+    }
+}

@@ -1,0 +1,17 @@
+using DG.Tweening;
+using UnityEngine.AI;
+using UnityEngine.EventSystems;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Reborn.TaskManaging;
+
+public partial class CityFighter
+{
+    public Animator animator;
+    public float checkTrainingCounter;
+    public bool checkTrainingLost;
+    public string id;
+}

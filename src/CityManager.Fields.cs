@@ -1,0 +1,87 @@
+using DG.Tweening;
+using UnityEngine.AI;
+using UnityEngine.EventSystems;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Reborn.TaskManaging;
+
+public partial class CityManager
+{
+    public IEnumerator autoWindowsCoroutine;
+    public Building[] availableBuildings;
+    public LayerMask buildingAndObstaclesSelectionMask;
+    public GameObject buildingReadyParticlesBig;
+    public GameObject buildingReadyParticlesSmall;
+    public List<Building> buildingsInsideCity;
+    public GameObject builingFinishParticlesBig;
+    public GameObject builingFinishParticlesSmall;
+    public ClanBannerCapture captureInstance;
+    public GameObject capturePrefab;
+    public GameObject carnivalInstantiatePrefab;
+    public CameraBehaviour cityCameraBehaviour;
+    public Camera cityCameraRT;
+    public ClanCityBanner3D cityClanBanner;
+    public GameData cityData;
+    public Dictionary<string, AbstractEntity> cityEntities;
+    public CitySkin citySkin;
+    public Shader debugBuildingShader;
+    public AudioClip defaultBuildingReadySound;
+    public Shader defaultBuildingShader;
+    public AudioClip defaultDeleteBuilding;
+    public AudioClip defaultUpgradeSound;
+    public Color equatorColor;
+    public EventSystem eventSystem;
+    public FighterStatsMonobehaviourWrapper exampleFighterStats;
+    public List<CityFighter> fighterEntities;
+    public Projector gridProjector;
+    public Color groundColor;
+    public Building headQuarter;
+    public string hqEntityId;
+    public IdleState idleState;
+    public bool isCityInitialized;
+    public bool isDebugShader;
+    public bool isSandy;
+    public bool isSetup;
+    public bool isSnowy;
+    public LeagueEvent leagueEvent;
+    public CityLevelUpRewardsSO levelUpRewards;
+    public SoundManager.SoundAsset mainMusic;
+    public MiniGameState minigameState;
+    public MovingBuildingArrows movingBuildingArrows;
+    public MovingBuildingGrid movingBuildingGrid;
+    public MovingState movingState;
+    public MovingBuildingGrid movingStatueGrid;
+    public GameObject removeBuildingParticles;
+    public GameObject removeObstacleParticles;
+    public AudioClip removeObstacleSound;
+    public ScreenResolutionChanger screenResolutionChanger;
+    public Transform seasonEventPlaceHolder;
+    public SelectBuilding selectBuildingState;
+    public SelectingObstacle selectObstacleState;
+    public Color skyColor;
+    public Shader snowBuildingShader;
+    public Texture snowBuildingTexture;
+    public GameObject snowDecorations;
+    public CityMaterialSwapGroup[] snowSwapGroups;
+    public Building[] specialBuildings;
+    public Building tempBuilding;
+    public GameObject updateSignboard;
+    public partial class CommonCityState
+    {
+        public CameraBehaviour cityCameraBehaviour;
+        public CityManager myOwner;
+    }
+    public partial class MovingState
+    {
+        public bool buttonTouched;
+        public AudioClip errorSound;
+        public int floorMask;
+        public bool isStatue;
+        public AudioClip movedSound;
+        public AudioClip okSound;
+        public Vector3 oldPosition;
+    }
+}

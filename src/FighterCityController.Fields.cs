@@ -1,0 +1,24 @@
+using DG.Tweening;
+using UnityEngine.AI;
+using UnityEngine.EventSystems;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Reborn.TaskManaging;
+
+public partial class FighterCityController
+{
+    public bool allowLookAt;
+    public bool alreadyTraining;
+    public AnimationNotifier animationNotifier;
+    public float currentWeight;
+    public SoundManager.SoundMangerAudiomixers defaultPitchMultiplier;
+    public FXHitContainerCity fxContainer;
+    public Vector4 ikWeights;
+    public Transform lookAtTarget;
+    public Animator myAnimator;
+    public CityFighter myCityFighter;
+    public Coroutine trainingCoroutine;
+}

@@ -1,0 +1,15 @@
+using DG.Tweening;
+using UnityEngine.AI;
+using UnityEngine.EventSystems;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Reborn.TaskManaging;
+
+public partial class SpecialResourceTooltipButton
+{
+    public string descriptionKey;
+    public ResourceTypes resourceType;
+}
