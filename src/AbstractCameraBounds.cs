@@ -21,6 +21,11 @@ public abstract partial class AbstractCameraBounds : MonoBehaviour
 	/// </summary>
 	public partial class BoundsSegment
 	{
+		public BoundsSegment(Vector3 _a, Vector3 _b)
+		{
+			ChangePoints(_a, _b);
+		}
+
 		/// <summary>
 		/// The direction of the line.
 		/// </summary>

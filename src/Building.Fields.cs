@@ -10,6 +10,9 @@ using Reborn.TaskManaging;
 
 public partial class Building
 {
+    public string descriptionKey;
+    public int minHQLevelToUse;
+    public Vector3 selectedButtonsTopOffset;
     public BuildingTaskProperty buildTaskPropertyDefault;
     public BuildingTaskProperty buildTaskPropertyTestB;
     public string cachedName;
@@ -32,10 +35,10 @@ public partial class Building
     public Vector3 selectedButtonsBottomOffset;
     public AudioClip selectedSound;
     public bool showOnlyWindowButton;
-    public TaskProperties<TaskTypes> taskPropertyDefault;
-    public TaskProperties<TaskTypes> taskPropertyTestB;
+    public GFFTaskProperty taskPropertyDefault;
+    public GFFTaskProperty taskPropertyTestB;
     public GameObject updateSignboard;
     public Warehouse wareHouse;
-    public float xSize;
-    public float ySize;
+    public int xSize;
+    public int ySize;
 }

@@ -15,6 +15,21 @@ public class BuildingData
     public bool upgrading;
     public BonusData.Group statuesBonuses;
 
+    public BuildingData()
+    {
+    }
+
+    /// <summary>
+    /// A new building's record, with a new unique id.
+    /// </summary>
+    public BuildingData(Vector3 _position, int _level, string _originalPrefab)
+    {
+        SetPosition(_position);
+        level = _level;
+        originalPrefab = _originalPrefab;
+        id = System.Guid.NewGuid().ToString();
+    }
+
     public Vector3 GetPosition()
     {
         return new Vector3((float)positionX, (float)positionY, (float)positionZ);

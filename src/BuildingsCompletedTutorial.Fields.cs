@@ -10,5 +10,5 @@ using Reborn.TaskManaging;
 
 public partial class BuildingsCompletedTutorial
 {
-    public string[] buildingsToWatch;
+    public Building[] buildingsToWatch;
 }

@@ -18,7 +18,7 @@ public partial class CityHud
     public GFFArmoryWindow armoryWindow;
     public Color bonusTextColor;
     public Dictionary<Building, FloatingLabel> bonusesLabels;
-    public GameObject buildButton;
+    public RebornButton buildButton;
     public BuildingSelectedButtons buildingSelectedButtons;
     public GFFBuildingSelectedWindow buildingSelectedWindow;
     public FENLAREXBuyHardWindow buyHardWindow;
@@ -63,11 +63,11 @@ public partial class CityHud
     public LikeFacebookWindow likeFacebookWindow;
     public Transform m_hudCanvasFront;
     public ManualTaskIcon manualTaskIcon;
-    public GameObject mapButton;
+    public RebornButton mapButton;
     public MerchantRewardPreviewWindow merchantPreviewWindow;
     public MerchantRewardsWindow merchantRewardsWindow;
     public MerchantWindow merchantWindow;
-    public GameObject multiplayerButton;
+    public RebornButton multiplayerButton;
     public MultiplayerEventDetailWindow multiplayerEventsDetailWindow;
     public MultiplayerEventsWindow multiplayerEventsWindow;
     public MultiplayerInfoWindow multiplayerInfoWindow;

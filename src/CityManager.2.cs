@@ -248,7 +248,7 @@ public partial class CityManager : MonoBehaviour
             }
             else
             {
-                building = InstantiateBuilding(keyValuePair.Value.originalPrefab, keyValuePair.Value.GetPosition());
+                building = InstantiateBuilding(keyValuePair.Value.originalPrefab, keyValuePair.Value.GetPosition(), false);
             }
 
             if (building != null)
@@ -261,7 +261,7 @@ public partial class CityManager : MonoBehaviour
                 }
 
                 building.InitializeBuilding(keyValuePair.Value);
-                AddBuilding(building);
+                AddBuilding(building, false);
                 buildingListForItegrityCheck.Add(building);
 
                 // The camera moves to the headquarters building, compared by original prefab name,

@@ -46,7 +46,7 @@ public partial class CityManager : MonoBehaviour {
 		{
 			base.Update();
 
-			myOwner.DoSelectionTest();
+			myOwner.DoSelectionTest(null);
 		}
 	}
 

@@ -374,7 +374,7 @@ public partial class CityManager : MonoBehaviour
             }
             CityHud.Instance.placeBuildingsButtons.Close();
 
-            myOwner.AttachBuildingGrid(null);
+            myOwner.AttachBuildingGrid(null, false);
             SelectedBuilding.Unload();
             SelectedBuilding = null;
         }
@@ -407,7 +407,7 @@ public partial class CityManager : MonoBehaviour
             } else
             {
                 currentObstacle.SelectionAnimation();
-                myOwner.AttachObstacleGrid(currentObstacle);
+                myOwner.AttachObstacleGrid(currentObstacle, true);
 
                 if (myOwner.OnSelectedObstacle != null)
                 {

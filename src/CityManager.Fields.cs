@@ -66,7 +66,15 @@ public partial class CityManager
     public Texture snowBuildingTexture;
     public GameObject snowDecorations;
     public CityMaterialSwapGroup[] snowSwapGroups;
-    public Building[] specialBuildings;
+    public List<SpecialBuilding> specialBuildings;
+
+    /// <summary>A building the city always places, at the position of a scene marker.</summary>
+    [Serializable]
+    public class SpecialBuilding
+    {
+        public Building building;
+        public Transform positioToBuild;
+    }
     public Building tempBuilding;
     public GameObject updateSignboard;
     public partial class CommonCityState

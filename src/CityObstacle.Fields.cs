@@ -13,6 +13,6 @@ public partial class CityObstacle
     public GFFResourcesCollection cost;
     public GFFResourcesCollection resource;
     public AudioClip woodObstacleSelected;
-    public float xSize;
-    public float ySize;
+    public int xSize;
+    public int ySize;
 }

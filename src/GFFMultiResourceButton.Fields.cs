@@ -20,7 +20,7 @@ public partial class GFFMultiResourceButton
     public bool isFree;
     public Color normalColor;
     public GFFResourceIconPair[] resourceIconPairs;
-    public int seconds;
+    public float seconds;
     public bool showWithZeroQuantity;
     public UnityEngine.UI.Text time;
     public string titleKey;

@@ -11,7 +11,7 @@ using Reborn.TaskManaging;
 public partial class ManualTaskIcon
 {
     public Building building;
-    public static List<ManualTaskIcon> buildingsids;
+    public static Dictionary<string, ManualTaskIcon> buildingsids;
     public RebornButton button_Level;
     public RebornButton button_Training;
     public RebornButton button_Upgrade;

@@ -10,8 +10,8 @@ using Reborn.TaskManaging;
 
 public partial class MovingBuildingGrid
 {
-    public int DISTANCE_PER_UNIT;
-    public int SIZE_PER_UNIT;
+    public float DISTANCE_PER_UNIT;
+    public float SIZE_PER_UNIT;
     public Transform bottom;
     public bool isAvailable;
     public UnityEngine.UI.Text line0;

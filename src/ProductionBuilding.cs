@@ -393,5 +393,7 @@ public partial class ProductionBuilding : Building
     [System.Serializable]
     public partial class ProductionBuildingLevel
     {
+        public int maxCapacity;
+        public float ratioPerSecond;
     }
 }

@@ -1,19 +1,12 @@
-using DG.Tweening;
-using UnityEngine.AI;
-using UnityEngine.EventSystems;
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.UI;
-using Reborn.TaskManaging;
+using ElmeNex.Core.Utils;
 
 public partial class ResourcesManager<T>
 {
-    public List<int> capacities;
-    public ElmeNex.Core.Utils.CryptedData<T> quantities;
+    public Dictionary<string, int> capacities;
+    public CryptedData<Dictionary<string, int>> quantities = new CryptedData<Dictionary<string, int>>(new Dictionary<string, int>());
     public bool registerPaymentFlag;
-    public List<ScrambledInt> scrambledData;
+    public Dictionary<string, ScrambledInt> scrambledData = new Dictionary<string, ScrambledInt>();
     public GFFResourcesStepEquation skipTimeCost;
     public GFFResourcesStepEquation skipTimeCostForChests;
 }

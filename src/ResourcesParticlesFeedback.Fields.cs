@@ -11,7 +11,7 @@ using Reborn.TaskManaging;
 public partial class ResourcesParticlesFeedback
 {
     public static Dictionary<string, int> RESOURCES_COUNTER_DICT;
-    public List<ActiveEffect> activeEffects;
+    protected List<ActiveEffect> activeEffects = new List<ActiveEffect>();
     public Canvas canvas;
     public ResourceParticlePair[] particlesCollection;
     public int particlesLayer;

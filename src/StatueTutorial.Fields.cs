@@ -10,7 +10,7 @@ using Reborn.TaskManaging;
 
 public partial class StatueTutorial
 {
-    public string[] buildingsToWatch;
+    public Building[] buildingsToWatch;
     public Building gladiatorResidence;
     public Tutorial myManager;
 }
