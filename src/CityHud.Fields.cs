@@ -24,7 +24,7 @@ public partial class CityHud
     public FENLAREXBuyHardWindow buyHardWindow;
     public GFFBuyHardWindow buyHardWindowWithBecomeVIP;
     public GFFBuySellWindow buyWindow;
-    public HudChatButton chatButton;
+    public UIClanChatButton chatButton;
     public CanvasLayer chatHud;
     public ClaimStatueWindow claimStatueWindow;
     public GFFClanRankingWindows clanRankingWindow;

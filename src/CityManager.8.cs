@@ -122,7 +122,7 @@ public partial class CityManager : MonoBehaviour
                 fighterUid = entry.Key;
                 break;
             }
-            CityEntity cityEntity = CityManager.Instance.GetEntity(fighterUid);
+            AbstractEntity cityEntity = CityManager.Instance.GetEntity(fighterUid);
             if (cityEntity != null) // If it's null is because gladiator was sold or if is mandatory tutorial. Nothing to do in either case.
             {
                 CityFighter cityFighter = cityEntity.GetComponent<CityFighter>();
