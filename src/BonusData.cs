@@ -18,6 +18,18 @@ public class BonusData
 
     public DateTime expirationDate;
 
+    public BonusData()
+    {
+    }
+
+    public BonusData(string _buildingId, BonusTypes _bonusType, int _randomIndex)
+    {
+        buildingId = _buildingId;
+        bonusType = _bonusType;
+        randomIndex = _randomIndex;
+        bonusId = GenerateBonusId(_buildingId, _bonusType, _randomIndex);
+    }
+
     /// <summary>
     /// Builds the id by joining the parts with underscores; a null property leaves a trailing
     /// underscore, e.g. "b1_Speed_2_".

@@ -106,10 +106,8 @@ public partial class CityHud
     public UnlockGladiatorClassWindow unlockNewClassWindow;
     public UpdateNewsWindow updateNewsWindow;
     public GFFUserFightersWindow userFightersWindow;
-    public Text[] userName;
     public Text userName3d;
     public UnityEngine.GameObject vipPlayer;
     public WriteTextWindow writeNameWindow;
-    public RadialXpBar xpBar;
     public YesNoWindow yesNoWindow;
 }

@@ -6,6 +6,13 @@ public class CityHudCanvasObjectCache
     private Transform m_originalParent;
     private int m_originalLayer;
 
+    public CityHudCanvasObjectCache(Transform _objectTransform)
+    {
+        m_objectTransform = _objectTransform;
+        m_originalParent = _objectTransform.parent;
+        m_originalLayer = _objectTransform.gameObject.layer;
+    }
+
     public void ReturnToOriginalParent()
     {
         // Does nothing if the object or its original parent was destroyed.

@@ -10,7 +10,7 @@ using Reborn.TaskManaging;
 
 public partial class CityManager
 {
-    public IEnumerator autoWindowsCoroutine;
+    public Coroutine autoWindowsCoroutine;
     public Building[] availableBuildings;
     public LayerMask buildingAndObstaclesSelectionMask;
     public GameObject buildingReadyParticlesBig;

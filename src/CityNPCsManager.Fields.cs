@@ -13,6 +13,6 @@ public partial class CityNPCsManager
     public List<Building> buildings;
     public int debugNPCs;
     public List<CityNPC> npcInstances;
-    public CityNPC[] npcPrefabs;
+    public GameObject[] npcPrefabs;
     public List<Building> selectedBuildings;
 }

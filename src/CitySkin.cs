@@ -2,9 +2,11 @@ using UnityEngine;
 
 
 /// <summary>
-/// Has no members, so adding it to an object has no behaviour of its own.
+/// A city look (prefab under the city): the snow texture and the material groups that the
+/// city's own snow groups take from it.
 /// </summary>
 public class CitySkin:MonoBehaviour
 {
-    
+    public Texture texture1;
+    public CityMaterialSwapGroup[] snowSwapGroups;
 }

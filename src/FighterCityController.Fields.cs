@@ -14,7 +14,7 @@ public partial class FighterCityController
     public bool alreadyTraining;
     public AnimationNotifier animationNotifier;
     public float currentWeight;
-    public SoundManager.SoundMangerAudiomixers defaultPitchMultiplier;
+    public float defaultPitchMultiplier = 1f;
     public FXHitContainerCity fxContainer;
     public Vector4 ikWeights;
     public Transform lookAtTarget;

@@ -10,5 +10,4 @@ using Reborn.TaskManaging;
 
 public partial class GFFGridManager
 {
-    public float squareSize;
 }

@@ -10,7 +10,6 @@ using Reborn.TaskManaging;
 
 public partial class GFFHeadquarterSelectedWindow
 {
-    public bool canCreateTask;
     public GFFUnlockHqBuilding defaultUnlockBuilding;
     public ScrollFitter scrollFitter;
     public UnityEngine.GameObject unlockGrp;

@@ -11,10 +11,7 @@ using Reborn.TaskManaging;
 public partial class RadialXpBar
 {
     public int currentLvl;
-    public int currentQuantity;
     public ExperienceModuleGeneric expModule;
-    public AudioClip increaseStep;
-    public UnityEngine.UI.Text label;
     public float lastAnimTime;
     public AudioClip levelUp;
     public int nextLvl;

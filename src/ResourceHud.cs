@@ -27,13 +27,13 @@ public abstract partial class ResourceHud : AbstractHud
     [SerializeField] private SpecialResourceSerializable[] seasonResources = null;
     [SerializeField] private CommonResourceSerializable[] commonResources = null;
 
-    [SerializeField] private GFFResourcesBar goldBar                         = null;
+    [SerializeField] public GFFResourcesBar goldBar                         = null;
     [SerializeField] private GFFResourcesBar woodBar                         = null;
     [SerializeField] private GFFResourcesBar ironBar                         = null;
     [SerializeField] private GFFResourcesBar stoneBar                        = null;
     [SerializeField] private GFFResourcesBar hardBar                         = null;
 
-    [SerializeField] private RebornButton addHardCoinsButton                 = null;
+    [SerializeField] public RebornButton addHardCoinsButton                 = null;
 
     [SerializeField] private GFFAchievementUnlocked achievementUnlockedPrefab = null;
 
@@ -43,7 +43,7 @@ public abstract partial class ResourceHud : AbstractHud
 
     #region Private Properties
 
-    private ResourcesParticlesFeedback particlesFeedback = null;
+    public ResourcesParticlesFeedback particlesFeedback = null;
 
     private bool feedbackRegistered = false;
     private bool firstTime          = true;

@@ -27,6 +27,24 @@ public partial class ResourcesParticlesFeedback
         public int particlesCount;
         public float resourcesStep;
         public ResourceTypes type;
+
+        /// <summary>
+        /// Takes a pooled copy of the resource's particles at the origin, flying to the target;
+        /// each particle carries an equal share of the quantity.
+        /// </summary>
+        public ActiveEffect(ResourceTypes _type, ParticleSystem _particlesPrefab, Vector3 _origin, RectTransform _target, int _particlesCount, int _resourcesQuantity, int _particlesLayer, Transform _parent)
+        {
+            type = _type;
+            origin = _origin;
+            destination = _target.position;
+            particlesCount = _particlesCount;
+            resourcesStep = _particlesCount > 0 ? (float)_resourcesQuantity / _particlesCount : _resourcesQuantity;
+            particles = PoolManager.Get<ParticleSystem>(_particlesPrefab.gameObject, _origin, Quaternion.identity);
+            particles.transform.SetParent(_parent, true);
+            particles.gameObject.layer = _particlesLayer;
+            particleArray = new ParticleSystem.Particle[Mathf.Max(1, _particlesCount)];
+            maxSqrDistanceToTarget = (destination - origin).sqrMagnitude;
+        }
     }
     public partial class ResourceParticlePair
     {

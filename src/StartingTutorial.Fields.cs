@@ -12,5 +12,5 @@ public partial class StartingTutorial
 {
     public Building buildingToBuild;
     public Building cachedBuilding;
-    public GameObject introPrefab;
+    public CityIntro introPrefab;
 }

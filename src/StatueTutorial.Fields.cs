@@ -10,7 +10,6 @@ using Reborn.TaskManaging;
 
 public partial class StatueTutorial
 {
-    public Building[] buildingsToWatch;
     public Building gladiatorResidence;
     public Tutorial myManager;
 }

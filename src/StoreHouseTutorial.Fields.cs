@@ -11,6 +11,6 @@ using Reborn.TaskManaging;
 public partial class StoreHouseTutorial
 {
     public Storehouse cachedStoreHouse;
-    public GameObject defaultItemPrefabIfEmpty;
+    public ConsumableItemPrefab defaultItemPrefabIfEmpty;
     public Storehouse storehouse;
 }
