@@ -89,7 +89,7 @@ public partial class BuildInfirmaryTutorial : CityTutorial
 				RaiseEvent(3);
 				// Grants the building's level cost so the player can afford it; the name suggests
 				// it is granted once across repeated stage entries.
-				AddResourcesOnce(buildingToBuild.GetLevelCosts());
+				AddResourcesOnce(buildingToBuild.GetLevelCosts(0));
 				GameFSM.tutorialHelper.ShowArrowUI(CityHud.Instance.constructionWindow.buttons[buildingConstructionTab], this);
 				break;
 			case 4:

@@ -8,6 +8,8 @@ public partial class GFFBuildingsWindow : GFFGridWindow
     [System.Serializable]
     public class BuildInfo
     {
+        public FENLAREXConstructionInfo predeterminateBuild;
+        public BuildingCategories buildCategory;
     }
     #endregion
     protected override void Awake()

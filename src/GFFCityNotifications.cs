@@ -307,7 +307,7 @@ public partial class GFFCityNotifications : MonoBehaviour {
         // fighter. In that case that fighter's window opens directly.
         if (fighterToEquip != null)
         {
-            CityHud.Instance.FighterWindow.OpenWithOwnedFighter(CityManager.Instance.GetEntity(fighterToEquip.id));
+            CityHud.Instance.FighterWindow.OpenWithOwnedFighter(CityManager.Instance.GetEntity(fighterToEquip.id) as CityFighter);
             return;
         }
         

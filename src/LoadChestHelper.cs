@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Places the reward chest of a window: Initialize makes the chest from its prefab under this
-/// object and hands it to the callback; Close removes it.
+/// Places the reward chest of a window: Initialize makes the chest from its prefab under the given
+/// parent (this object when none) and hands it to the callback; Close removes it.
 /// </summary>
 public class LoadChestHelper : MonoBehaviour
 {
@@ -11,11 +11,11 @@ public class LoadChestHelper : MonoBehaviour
 
     private ChestController chestInstance;
 
-    public void Initialize(Action<ChestController> _onChestLoaded)
+    public void Initialize(Action<ChestController> _onChestLoaded, Transform _parent)
     {
         Close();
         if (chestPrefab != null)
-            chestInstance = Instantiate(chestPrefab, transform);
+            chestInstance = Instantiate(chestPrefab, _parent != null ? _parent : transform);
         if (_onChestLoaded != null)
             _onChestLoaded(chestInstance);
     }

@@ -49,7 +49,7 @@ public partial class ResourcesParticlesFeedback
     public partial class ResourceParticlePair
     {
         public GFFResourcesBar bar;
-        public GameObject particles;
+        public ParticleSystem particles;
         public int referenceValue;
         public ResourceTypes type;
     }
