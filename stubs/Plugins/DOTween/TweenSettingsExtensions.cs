@@ -1,6 +1,4 @@
 // Stand-in for DOTween (DG.Tweening): the chained settings of a tween or sequence (ease, loops, delay, ids, callbacks, From, relative) and a sequence's Append/Join/Insert.
-using DG.Tweening.Core;
-
 namespace DG.Tweening
 {
     public static class TweenSettingsExtensions
@@ -44,12 +42,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate = false) where T : Tween
-        {
-            t.isIndependentUpdate = isIndependentUpdate;
-            return t;
-        }
-
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween
         {
             t.autoKill = autoKillOnCompletion;
@@ -66,12 +58,6 @@ namespace DG.Tweening
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween
         {
             t.onStart = action;
-            return t;
-        }
-
-        public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween
-        {
-            t.onPlay = action;
             return t;
         }
 
@@ -100,9 +86,9 @@ namespace DG.Tweening
         }
 
         // The target jumps to the given value at once and tweens back to where it was.
-        public static TweenerCore<TValue> From<TValue>(this TweenerCore<TValue> t, bool isRelative = false)
+        public static T From<T>(this T t) where T : Tweener
         {
-            t.SetFrom(isRelative || t.isRelative);
+            t.SetFrom(t.isRelative);
             return t;
         }
 
@@ -120,7 +106,7 @@ namespace DG.Tweening
 
         public static Sequence Insert(this Sequence s, float atPosition, Tween t)
         {
-            s.Add(atPosition, t);
+            s.Insert(atPosition, t);
             return s;
         }
 

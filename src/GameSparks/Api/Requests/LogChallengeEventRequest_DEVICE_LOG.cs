@@ -2,6 +2,7 @@ using GameSparks.Core;
 using GameSparks.Api.Messages;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
+using GameSparks.RT;
 
 namespace GameSparks.Api.Requests{
 	/// <summary>
@@ -9,7 +10,7 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogChallengeEventRequest_DEVICE_LOG : GSTypedRequest<LogChallengeEventRequest_DEVICE_LOG, LogChallengeEventResponse>
 	{
-		public LogChallengeEventRequest_DEVICE_LOG(GameSparksRT gameSparks) : 
+		public LogChallengeEventRequest_DEVICE_LOG(GameSparksRT gameSparks = null) : 
 				base(gameSparks)
 		{
             if (AlwaysTrue())
