@@ -10,6 +10,6 @@ using Reborn.TaskManaging;
 
 public partial class BuildingConfigurator
 {
-    public Dictionary<string, string[]> csvDictionary;
-    public Dictionary<string, string[]> csvDictionaryAllowed;
+    public Dictionary<string, string[]> csvDictionary = new Dictionary<string, string[]>();
+    public Dictionary<string, string[]> csvDictionaryAllowed = new Dictionary<string, string[]>();
 }

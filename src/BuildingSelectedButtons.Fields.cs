@@ -28,7 +28,7 @@ public partial class BuildingSelectedButtons
     public SculptorStatue m_newStatue;
     public Action m_onRemove;
     public int m_statueIndex;
-    public List<SculptorStatue> m_statuesInCity;
+    public List<SculptorStatue> m_statuesInCity = new List<SculptorStatue>();
     public Building myBuilding;
     public UnityEngine.UI.Text newBonusStatue;
     public RebornButton placeStatueButton;

@@ -17,7 +17,7 @@ public partial class CityHud
     public AndroidPermissionWindow androidPermissionWindow;
     public GFFArmoryWindow armoryWindow;
     public Color bonusTextColor;
-    public Dictionary<Building, FloatingLabel> bonusesLabels;
+    public Dictionary<Building, FloatingLabel> bonusesLabels = new Dictionary<Building, FloatingLabel>();
     public RebornButton buildButton;
     public BuildingSelectedButtons buildingSelectedButtons;
     public GFFBuildingSelectedWindow buildingSelectedWindow;
@@ -25,7 +25,7 @@ public partial class CityHud
     public GFFBuyHardWindow buyHardWindowWithBecomeVIP;
     public GFFBuySellWindow buyWindow;
     public UIClanChatButton chatButton;
-    public CanvasLayer chatHud;
+    public Transform chatHud;
     public ClaimStatueWindow claimStatueWindow;
     public GFFClanRankingWindows clanRankingWindow;
     public ClanWarsInfoWindow clanWarInfoWindow;

@@ -20,7 +20,7 @@ public partial class CityLevelUpWindow
     public int level;
     public UnityEngine.UI.Text levelText;
     public LoadChestHelper loadChesthelper;
-    public List<Transform> m_objectsForFrontCanvas;
+    public List<Transform> m_objectsForFrontCanvas = new List<Transform>();
     public GameObject medal;
     public Transform medalAnchor;
     public UnityEngine.CanvasGroup medalAndTitle;

@@ -9,7 +9,6 @@ using Facebook.Unity;
 using Reborn.TaskManaging;
 using UnityEngine;
 using UnityEngine.Advertisements;
-using UnityEngine.Profiling;
 using UnityEngine.Rendering;
 
 public partial class CityManager : MonoBehaviour

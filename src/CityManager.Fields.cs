@@ -15,7 +15,7 @@ public partial class CityManager
     public LayerMask buildingAndObstaclesSelectionMask;
     public GameObject buildingReadyParticlesBig;
     public GameObject buildingReadyParticlesSmall;
-    public List<Building> buildingsInsideCity;
+    public List<Building> buildingsInsideCity = new List<Building>();
     public GameObject builingFinishParticlesBig;
     public GameObject builingFinishParticlesSmall;
     public ClanBannerCapture captureInstance;
@@ -25,7 +25,7 @@ public partial class CityManager
     public Camera cityCameraRT;
     public ClanCityBanner3D cityClanBanner;
     public GameData cityData;
-    public Dictionary<string, AbstractEntity> cityEntities;
+    public Dictionary<string, AbstractEntity> cityEntities = new Dictionary<string, AbstractEntity>();
     public CitySkin citySkin;
     public Shader debugBuildingShader;
     public AudioClip defaultBuildingReadySound;
@@ -35,12 +35,12 @@ public partial class CityManager
     public Color equatorColor;
     public EventSystem eventSystem;
     public FighterStatsMonobehaviourWrapper exampleFighterStats;
-    public List<CityFighter> fighterEntities;
+    public List<CityFighter> fighterEntities = new List<CityFighter>();
     public Projector gridProjector;
     public Color groundColor;
     public Building headQuarter;
     public string hqEntityId;
-    public IdleState idleState;
+    public IdleState idleState = new IdleState();
     public bool isCityInitialized;
     public bool isDebugShader;
     public bool isSandy;
@@ -49,24 +49,24 @@ public partial class CityManager
     public LeagueEvent leagueEvent;
     public CityLevelUpRewardsSO levelUpRewards;
     public SoundManager.SoundAsset mainMusic;
-    public MiniGameState minigameState;
+    public MiniGameState minigameState = new MiniGameState();
     public MovingBuildingArrows movingBuildingArrows;
     public MovingBuildingGrid movingBuildingGrid;
-    public MovingState movingState;
+    public MovingState movingState = new MovingState();
     public MovingBuildingGrid movingStatueGrid;
     public GameObject removeBuildingParticles;
     public GameObject removeObstacleParticles;
     public AudioClip removeObstacleSound;
     public ScreenResolutionChanger screenResolutionChanger;
     public Transform seasonEventPlaceHolder;
-    public SelectBuilding selectBuildingState;
-    public SelectingObstacle selectObstacleState;
+    public SelectBuilding selectBuildingState = new SelectBuilding();
+    public SelectingObstacle selectObstacleState = new SelectingObstacle();
     public Color skyColor;
     public Shader snowBuildingShader;
     public Texture snowBuildingTexture;
     public GameObject snowDecorations;
     public CityMaterialSwapGroup[] snowSwapGroups;
-    public List<SpecialBuilding> specialBuildings;
+    public List<SpecialBuilding> specialBuildings = new List<SpecialBuilding>();
 
     /// <summary>A building the city always places, at the position of a scene marker.</summary>
     [Serializable]

@@ -10,9 +10,9 @@ using Reborn.TaskManaging;
 
 public partial class CityNPCsManager
 {
-    public List<Building> buildings;
+    public List<Building> buildings = new List<Building>();
     public int debugNPCs;
-    public List<CityNPC> npcInstances;
+    public List<CityNPC> npcInstances = new List<CityNPC>();
     public GameObject[] npcPrefabs;
-    public List<Building> selectedBuildings;
+    public List<Building> selectedBuildings = new List<Building>();
 }

@@ -17,5 +17,5 @@ public partial class DynamicRectCameraBounds
     public float minHeight;
     public Vector3 minReferencePosition;
     public float minWidth;
-    public List<BoundsSegment> segments;
+    public List<BoundsSegment> segments = new List<BoundsSegment>();
 }

@@ -32,7 +32,7 @@ public partial class GFFBuildingSelectedWindow
     public Building myBuilding;
     public BuildingPropertyRow referenceSlate;
     public Sprite residenceSp;
-    public List<BuildingPropertyRow> rowsList;
+    public List<BuildingPropertyRow> rowsList = new List<BuildingPropertyRow>();
     public Sprite sculptorSp;
     public Sprite stoneSp;
     public Sprite storehouseSp;

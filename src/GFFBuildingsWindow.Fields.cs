@@ -12,7 +12,7 @@ public partial class GFFBuildingsWindow
 {
     public Building[] availableBuildings;
     public UnityEngine.UI.Text bonusText;
-    public List<FENLAREXConstructionInfo> constructionsInfo;
+    public List<FENLAREXConstructionInfo> constructionsInfo = new List<FENLAREXConstructionInfo>();
     public Transform gridTransform;
     public BuildInfo[] tabsCategories;
 }

@@ -13,5 +13,5 @@ public partial class GFFHeadquarterSelectedWindow
     public GFFUnlockHqBuilding defaultUnlockBuilding;
     public ScrollFitter scrollFitter;
     public UnityEngine.GameObject unlockGrp;
-    public List<GFFUnlockHqBuilding> unlocksHqBuildings;
+    public List<GFFUnlockHqBuilding> unlocksHqBuildings = new List<GFFUnlockHqBuilding>();
 }

@@ -10,6 +10,6 @@ using Reborn.TaskManaging;
 
 public partial class NewSculptorTutorial
 {
-    public List<SculptorStatue> m_sculptorStatues;
+    public List<SculptorStatue> m_sculptorStatues = new List<SculptorStatue>();
     public Sculptor sculptorBuilding;
 }

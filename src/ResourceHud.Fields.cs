@@ -10,5 +10,5 @@ using Reborn.TaskManaging;
 
 public partial class ResourceHud
 {
-    public List<GameObject> m_objectsToDestroyOnExit;
+    public List<GameObject> m_objectsToDestroyOnExit = new List<GameObject>();
 }
