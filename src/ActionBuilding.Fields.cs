@@ -13,6 +13,7 @@ public partial class ActionBuilding
     public partial class ActionError
     {
         public bool canDoAction;
+        public string errorKey;
         public string errorMsg;
     }
 }

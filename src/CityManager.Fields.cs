@@ -25,6 +25,8 @@ public partial class CityManager
     public Camera cityCameraRT;
     public ClanCityBanner3D cityClanBanner;
     public GameData cityData;
+    public ArFsm arFsm;
+    public int gladiatorsAlive;
     public Dictionary<string, AbstractEntity> cityEntities = new Dictionary<string, AbstractEntity>();
     public CitySkin citySkin;
     public Shader debugBuildingShader;

@@ -11,4 +11,5 @@ using Reborn.TaskManaging;
 public partial class GFFTaskProperty
 {
     public AudioClip audioClipWhenCompleted;
+    public Sprite icon;
 }

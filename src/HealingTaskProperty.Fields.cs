@@ -16,3 +16,9 @@ public partial class HealingTaskProperty
         public float healingTime;
     }
 }
+
+public partial class HealingTaskProperty
+{
+    public HealingTaskPropertyLevels[] requirements;
+    public HealingTaskPropertyLevels[] heroRequirements;
+}

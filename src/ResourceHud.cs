@@ -162,6 +162,18 @@ public abstract partial class ResourceHud : AbstractHud
     }
 
     /// <summary>
+    /// Shows the resources manager's current quantities on the common bars.
+    /// </summary>
+    public void RefreshBars()
+    {
+        for (int i = 0; i < commonResources.Length; ++i)
+        {
+            CommonResourceSerializable resourceCommon = commonResources[i];
+            HandleOnResourcesModified(resourceCommon.type, 0, GFFResourcesManager.Instance.GetResource(resourceCommon.type), null);
+        }
+    }
+
+    /// <summary>
     /// Shows the common bars by unlock state and hides every special and season object.
     /// </summary>
     public void RestoreResources()

@@ -63,5 +63,6 @@ public enum ResourceTypes
     FEUD_MEDALS_BLUE,
     RWB_MEDALS,
     HARD,
-    GEMS
+    GEMS,
+    SOFT
 }

@@ -4,7 +4,11 @@ using System.Collections.Generic;
 public class TrainingLevelUpTraskProperty : GFFTaskProperty {
     [System.Serializable]
     public class TaskRequeriments {
+        public GFFResourcesCollection[] cost;
+        public float time;
     }
+
+    public TaskRequeriments[] requirements;
 
     override public void DoTaskAction(Reborn.TaskManaging.Task<TaskTypes> _task) {
         base.DoTaskAction(_task);

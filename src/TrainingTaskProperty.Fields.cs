@@ -18,3 +18,8 @@ public partial class TrainingTaskProperty
         public float minTime;
     }
 }
+
+public partial class TrainingTaskProperty
+{
+    public TaskBaseRequirements[] requirements;
+}
