@@ -130,7 +130,7 @@ public partial class BuildInfirmaryTutorial : CityTutorial
 					// Another building's running upgrade occupies the queue, so the stage waits
 					// for the paid speed-up answer; declining returns to stage 2.
 					if (_building.GetOriginalPrefabName() != buildingToBuild.GetOriginalPrefabName() &&
-					    _tasks[0].status == Status.RUNNING)
+					    _tasks[0].status == Status.PROGRESS)
 					{
 						CityHud.Instance.buyHardWindow.OnYesNoEvent += CityHud_Instance_buyHardWindow_OnYesNoEvent;
 						break;

@@ -36,7 +36,7 @@ public partial class HealingTaskProperty : GFFTaskProperty {
             // The tracking event is skipped when the source is not a Building, but healing still
             // happens.
             if (b != null)
-            	EventTracker.Instance.GladiatorActionDDNA(t_data, "gladiatorHeal", EventTracker.ProcessStatus.COMPLETE, _task.GetTimeInSecondsFromCreation(), b, 0, null, t_payment);
+            	EventTracker.Instance.GladiatorActionDDNA(t_data, "gladiatorHeal", EventTracker.ProcessStatus.COMPLETE, (float)_task.GetTimeInSecondsFromCreation(), b, 0, null, t_payment);
             
         
             // Always restores to full health, whatever health the task started from.

@@ -263,7 +263,7 @@ public partial class ManualTaskIcon : GFFUIFloat
 			{
 				continue;
 			}
-			task.ChangeStatus(Status.COMPLETED, setAsFinished: true);
+			task.ChangeStatus(Status.COMPLETED, true);
 			break;
 		}
 	}

@@ -32,7 +32,7 @@ public partial class TrainingTaskProperty : GFFTaskProperty {
               t_payment = GFFResourcesManager.Instance.GetLastPayment();
             Building b = _task.GetSource() as Building;
             if (b != null)
-                EventTracker.Instance.GladiatorActionDDNA(t_data, "gladiatorTrain", EventTracker.ProcessStatus.COMPLETE, _task.GetTimeInSecondsFromCreation(), b, 0, null, t_payment);
+                EventTracker.Instance.GladiatorActionDDNA(t_data, "gladiatorTrain", EventTracker.ProcessStatus.COMPLETE, (float)_task.GetTimeInSecondsFromCreation(), b, 0, null, t_payment);
 
             // Training stops rising at maxTraining, but the tracking event and save still happen.
             if (t_data.training < FighterManager.Instance.maxTraining) {
