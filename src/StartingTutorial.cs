@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using Reborn.TaskManaging;
+using SCG.General;
 using UnityEngine;
 using UnityEngine.UI;
 using GeneraNeuron;
