@@ -211,8 +211,8 @@ public partial class CityManager : MonoBehaviour
 
         yield return new WaitForSeconds(0.2f);
 
-        MGSB.Division divisionToCheck = CityManager.Instance.CheckDivisionChange();
-        MGSB.Division previousDivision = GameFSM.userSaveGame.GetUserInfo().GetDivision();
+        int divisionToCheck = CityManager.Instance.CheckDivisionChange();
+        int previousDivision = GameFSM.userSaveGame.GetUserInfo().GetDivision();
         bool showDivivisionChange = true;
         if (Tutorial.Instance != null && Tutorial.Instance.IsSomeTutorialActive())
         {
@@ -284,7 +284,7 @@ public partial class CityManager : MonoBehaviour
         if (GameFSM.Instance.IsExitting)
             yield break;
 
-        MGSB.Event liveEvent = LiveEventManager.Instance.currentEvent;
+        SerializableLiveEvent liveEvent = LiveEventManager.Instance.currentEvent;
 
         // "resaon" is declared only because the method needs an out argument; its value is not
         // read.
@@ -296,7 +296,7 @@ public partial class CityManager : MonoBehaviour
 
             if (showSinglePlayerEventInfoWindow)
             {
-                LiveEventData eventData = GameFSM.gameData.GetLiveEventData();
+                LiveEventData eventData = GameFSM.gameData.GetLiveEventData(liveEvent.GetEventDataID());
                 // An event counts as new when no saved data exists yet, or when the saved data
                 // marks it as new again.
                 if (eventData == null || (eventData != null && eventData.isNew)) // First time we saw this event or was recreated
