@@ -70,6 +70,16 @@ public abstract partial class ActionBuilding : Building
 		TaskManager<TaskTypes>.Instance.GetTask(_gladiator.GetCurrentTask().GetId()).ChangeStatus(Status.QUICK_COMPLETED, true);
 	}
 
+	public abstract int GetMaxGladiatorsHealing();
+
+	public abstract int GetMaxGladiatorsHealing(int _level);
+
+	public abstract ActionError CanDoAction(CityFighter _gladiator, string _context, bool _showErrors = true);
+
+	public abstract void DoAction(CityFighter _gladiator, string _context, Slider _taskBar = null);
+
+	public abstract void StartAction(CityFighter _gladiator, float _time, GFFResourcesCollection _cost, Slider _taskBar, bool _paidWithHardCoins, int _hardCoins, string _context, bool consumable = false);
+
 	public	int GetActiveActionsInThisBuilding(TaskTypes _taskType)
 	{
 		return TaskManager<TaskTypes>.Instance.CountActiveTasksFromSource(this, _taskType);

@@ -22,12 +22,13 @@ public class BonusData
     {
     }
 
-    public BonusData(string _buildingId, BonusTypes _bonusType, int _randomIndex)
+    public BonusData(string _buildingId, BonusTypes _bonusType, int _randomIndex, string _randomProperty = null)
     {
         buildingId = _buildingId;
         bonusType = _bonusType;
         randomIndex = _randomIndex;
-        bonusId = GenerateBonusId(_buildingId, _bonusType, _randomIndex);
+        randomProperty = _randomProperty;
+        bonusId = GenerateBonusId(_buildingId, _bonusType, _randomIndex, _randomProperty);
     }
 
     /// <summary>

@@ -1062,17 +1062,17 @@ public partial class CityHud : ResourceHud
     /// The parameter is passed straight to SetActive, so true shows the element and false hides it,
     /// whatever the method name says.
     /// </summary>
-    public void HideCityHud(bool _hide)
+    public void HideCityHud(bool _hide = false)
     {
         hud.SetActive(_hide);
     }
 
-    public void HideFloatingBack(bool _hide)
+    public void HideFloatingBack(bool _hide = false)
     {
         floatingBack.SetActive(_hide);
     }
 
-    public void HideFloatingFront(bool _hide)
+    public void HideFloatingFront(bool _hide = false)
     {
         floatingFront.SetActive(_hide);
     }

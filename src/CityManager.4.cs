@@ -320,7 +320,7 @@ public partial class CityManager : MonoBehaviour {
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public void SellGladiator(CityFighter _fighter, bool _destroyCityFighter) {
+    public void SellGladiator(CityFighter _fighter, bool _destroyCityFighter = true) {
         GFFResourcesCollection[] costs = FighterManager.Instance.GetFighterPrice(_fighter.Data, true);
 
         EventTracker.Instance.AddResources(costs, EventTracker.ResourcesEventsTypes.Sell, "Gladiator");
