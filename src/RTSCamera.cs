@@ -94,7 +94,7 @@ public class RTSCamera : MonoBehaviour
 	private float inertiaReduction;     // Inertia reduction per-frame.
 
 	// Variables for screen borders following.
-	private bool followMouse;   // Sets whether we want the camera to translate when the mouse hits the screen borders.
+	public bool followMouse;   // Sets whether we want the camera to translate when the mouse hits the screen borders.
 	private Rect normalizedFollowMouseBorder;   // Normalize rectangle for the screen borders.
 	private float followBorderSpeedMultiplier;  // Speed multiplier for moving the camera close to a map border.
 	private Camera cameraTarget;
