@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Reborn.TaskManaging;
 using Object = UnityEngine.Object;
-public class BuildInfirmaryTutorial : CityTutorial
+public partial class BuildInfirmaryTutorial : CityTutorial
 {
 	public int buildingConstructionTab;
 
@@ -89,7 +89,7 @@ public class BuildInfirmaryTutorial : CityTutorial
 				RaiseEvent(3);
 				// Grants the building's level cost so the player can afford it; the name suggests
 				// it is granted once across repeated stage entries.
-				AddResourcesOnce(buildingToBuild.GetLevelCosts());
+				AddResourcesOnce(buildingToBuild.GetLevelCosts(0));
 				GameFSM.tutorialHelper.ShowArrowUI(CityHud.Instance.constructionWindow.buttons[buildingConstructionTab], this);
 				break;
 			case 4:
@@ -130,7 +130,7 @@ public class BuildInfirmaryTutorial : CityTutorial
 					// Another building's running upgrade occupies the queue, so the stage waits
 					// for the paid speed-up answer; declining returns to stage 2.
 					if (_building.GetOriginalPrefabName() != buildingToBuild.GetOriginalPrefabName() &&
-					    _tasks[0].status == Status.RUNNING)
+					    _tasks[0].status == Status.PROGRESS)
 					{
 						CityHud.Instance.buyHardWindow.OnYesNoEvent += CityHud_Instance_buyHardWindow_OnYesNoEvent;
 						break;
@@ -259,7 +259,7 @@ public class BuildInfirmaryTutorial : CityTutorial
 		                CityHud.Instance.buildingSelectedButtons.hardCoinButton.buyHardButton, this, 75f);
 	}
 }
-public abstract class BuildingsCompletedTutorial : CityTutorial
+public abstract partial class BuildingsCompletedTutorial : CityTutorial
 {
 	private bool[] built;
 

@@ -9,7 +9,6 @@ using Facebook.Unity;
 using Reborn.TaskManaging;
 using UnityEngine;
 using UnityEngine.Advertisements;
-using UnityEngine.Profiling;
 using UnityEngine.Rendering;
 
 public partial class CityManager : MonoBehaviour
@@ -248,7 +247,7 @@ public partial class CityManager : MonoBehaviour
             }
             else
             {
-                building = InstantiateBuilding(keyValuePair.Value.originalPrefab, keyValuePair.Value.GetPosition());
+                building = InstantiateBuilding(keyValuePair.Value.originalPrefab, keyValuePair.Value.GetPosition(), false);
             }
 
             if (building != null)
@@ -261,7 +260,7 @@ public partial class CityManager : MonoBehaviour
                 }
 
                 building.InitializeBuilding(keyValuePair.Value);
-                AddBuilding(building);
+                AddBuilding(building, false);
                 buildingListForItegrityCheck.Add(building);
 
                 // The camera moves to the headquarters building, compared by original prefab name,

@@ -2,11 +2,12 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using Reborn.TaskManaging;
+using SCG.General;
 using UnityEngine;
 using UnityEngine.UI;
 using GeneraNeuron;
 
-public class StartingTutorial : CityTutorial
+public partial class StartingTutorial : CityTutorial
 {
     [Serializable]
     public class BuildingPosition
