@@ -51,4 +51,14 @@ public abstract partial class AbstractFighter
         AIM = -4,
         REPOSITION = -5
     }
+
+    // Values are the animator's selector integers; 0 lets the animator pick a random front attack.
+    public enum ATTACK_ANIMATIONS
+    {
+        FrontRange1,
+        FrontRange2,
+        Back,
+        Ground,
+        Run
+    }
 }

@@ -10,6 +10,16 @@ using Settworks.Hexagons;
 /// </summary>
 public class DodgeActionController : ActionController
 {
+    private static readonly float DEFAULT_TARGET_UMBRAL;
+    public float movementSpeed = 4f;
+    private readonly int movementTagHash = Animator.StringToHash("Movement");
+    private readonly int movementTransitionHash = Animator.StringToHash("Movement");
+    private GFFGrid grid;
+    private HexPathNode[] path;
+    private int pathIndex;
+    private HexCoord currentPoint;
+    private bool waitingMoving;
+
     #region Variables and Properties
 
     public new Settworks.Hexagons.HexCoord TargetHextPoint { get; set; }

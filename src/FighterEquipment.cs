@@ -4,9 +4,24 @@ using UnityEngine;
 
 public partial class FighterEquipment : MonoBehaviour
 {
+    public ArmorConfigLvl[] armorLevels = new ArmorConfigLvl[0];
+    public Transform helmetAnchor;
+    public Transform leftArmAnchor;
+    public Transform rightArmAnchor;
+    [SerializeField] private Transform[] m_specialCharacterWeaponAnchors;
+    public ParticleSystem auraParticles;
+    public float weaponSizeScaler = 1f;
+    public EquipableItemPrefab debugWepon;
+    public Weapon manualAssignedWeapon;
+    private ParticleSystem particlesInstance;
+    private readonly Dictionary<SlotType, EquipableItem> slots = new Dictionary<SlotType, EquipableItem>();
+
     [Serializable]
     public partial class ArmorConfigLvl
     {
+    public GameObject[] objectsToActivate = new GameObject[0];
+    public GameObject[] objectsToDeactivate = new GameObject[0];
+
         public void Set(bool _active)
         {
             foreach (var gameObject in objectsToActivate)

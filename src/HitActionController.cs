@@ -4,6 +4,15 @@ using Settworks.Hexagons;
 
 public partial class HitActionController : ActionController
 {
+    private static readonly string seedID;
+    private static readonly int NUMBER_RANDOM_ANIMATIONS;
+    private static readonly float ATTACK_WITH_JUMP_DISTANCE;
+    public int forcedAnimationSelection = -1;
+    public string randomAnimationSelectorParameter = "randomAnimationSelector";
+    public string memorableDeathExecuterParamater = "memorableDeathExecuter";
+    private static bool runAttackFlag;
+    private Vector3 targetPositionWhenAttackWithRun;
+
 	static HitActionController()
 	{
 		seedID = "AnimatorRandomAnimSelector";

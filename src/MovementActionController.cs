@@ -5,6 +5,18 @@ using Settworks.Hexagons;
 
 public class MovementActionController : ActionController
 {
+    public float movementSpeed = 1f;
+    public float dodgeSpeedModifier = 1f;
+    public int maxDodges = 1;
+    public string dodgeTriggerName = "dodge";
+    public string animatorMoveBoolName = "move";
+    private readonly int movementTagHash = Animator.StringToHash("Movement");
+    private readonly int movementTransitionHash = Animator.StringToHash("Movement");
+    private int pathIndex;
+    private int dodgeCounter;
+    private bool dodging;
+    private bool waitingMoving;
+
     public HexCoord TargetHextPoint { get; set; }
     public bool EnoughtMovementPoints { get; private set; }
     public bool ThereIsPath { get; private set; }
@@ -364,6 +376,8 @@ public class MovementActionController : ActionController
 
 public class MovementIncreaseAction : ModifyConsumablePointsAction
 {
+    public DamageTypes damageConditionToRemove = DamageTypes.NONE;
+
     public override void StartExecutingAction(System.Action _callback)
     {
         Dictionary<DamageTypes, List<ConditionController>> _damageConditions = Target.GetAllDamageConditionControllers();
