@@ -66,6 +66,7 @@ public abstract partial class AbstractFighter
     private float currentDamageMultiplier = 1f;
     private float startStepDelayVolatil;
     private bool skipMyTurnVolatil;
+    public bool resetAttackerAttackPointsWhenBlock;
 
     // Counters of the damage conditions active on the fighter.
     private int damageConditionStunCount;

@@ -164,7 +164,7 @@ public partial class ActionController : MonoBehaviour {
 		Executer.MyAnimator.SetInteger (Executer.animationSelectionIdleParamater, idleIndex);
 	}
 
-	protected virtual void Refresh(bool _positiveChange)
+	protected virtual void Refresh(bool _positiveChange = true)
 	{
 		if (OnRefresh != null) {
 			OnRefresh(this, _positiveChange);

@@ -489,7 +489,7 @@ public partial class FighterData
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public int GetSkillLevel(string _id, bool _passive, bool _human = true)
+	public int GetSkillLevel(string _id, bool _passive = false, bool _human = true)
 	{
 		bool exist = SkillExist(_id, _passive);
 		if (!exist)

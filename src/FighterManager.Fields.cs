@@ -49,11 +49,11 @@ public partial class FighterManager
     public string[] maleNames = new string[0];
     public string[] femaleNames = new string[0];
     public string[] randomSurnames = new string[0];
-    public float powerMetalevelBase = 1f;
-    public float powerMetalevelForEnemyOneHand = 1f;
-    public float powerMetalevelForEnemyTwoHands = 1f;
-    public float powerMetalevelForEnemySpear = 1f;
-    public float powerMetalevelForEnemyDual = 1f;
+    public AnimationCurve powerMetalevelBase = new AnimationCurve();
+    public AnimationCurve powerMetalevelForEnemyOneHand = new AnimationCurve();
+    public AnimationCurve powerMetalevelForEnemyTwoHands = new AnimationCurve();
+    public AnimationCurve powerMetalevelForEnemySpear = new AnimationCurve();
+    public AnimationCurve powerMetalevelForEnemyDual = new AnimationCurve();
     public int maxTraining = MAX_TRAINING_LEVEL;
     public int skillsToChoose = 2;
     public bool autoLevelUp;

@@ -6,6 +6,13 @@ using UnityEngine;
 public partial class FighterStats {
 	[Serializable]
 	public partial class StatEntry {
+        public StatEntry(float _baseValue, FighterStatSO _stat)
+        {
+            BaseValue = _baseValue;
+            Stat = _stat;
+            Clean();
+        }
+
 		public float Additive { get; private set; }
 
 		public float Multiplier { get; private set; }
@@ -105,6 +112,13 @@ public partial class FighterStats {
 
 	[Serializable]
 	public partial class DamageReductionEntry {
+        public DamageReductionEntry(float _baseChance, DamageReductionModifierSO _damageReduction)
+        {
+            BaseChance = _baseChance;
+            DamageReduction = _damageReduction;
+            Clean();
+        }
+
 		public float ChanceMultiplier { get; private set; }
 
 		public float BaseChance { get; private set; }

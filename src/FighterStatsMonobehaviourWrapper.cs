@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Empty MonoBehaviour; it has no fields or methods of its own.
+/// Carries a fighter's stats on its stats prefab.
 /// </summary>
 public class FighterStatsMonobehaviourWrapper : MonoBehaviour
 {
+    public FighterStats fighterStats;
 }
