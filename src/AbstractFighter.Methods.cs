@@ -13,6 +13,11 @@ public abstract partial class AbstractFighter
         return MyGrid.GetPoint(MyTransform);
     }
 
+    public HexCoord GetPoint(Vector3 _offset)
+    {
+        return MyGrid.GetPoint(MyTransform.position + _offset);
+    }
+
     public string GetFighterId()
     {
         return Data.id;

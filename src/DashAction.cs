@@ -8,6 +8,25 @@ using Settworks.Hexagons;
 
 public class DashAction : ActionController
 {
+    private static readonly string SEED_ID = "DashAction";
+    public bool CanInterrupted = true;
+    public bool requireEnemyTarget;
+    public bool returnToPosition;
+    public bool endActionWhenReturnToPosition;
+    public float minDistanceForDisplacement;
+    public float movementTime = 0.5f;
+    public bool goThroughEnemies;
+    protected HexCoord validTargetPoint;
+    protected GFFGridCell validTargetCell;
+    protected HexCoord previousPoint;
+    protected Vector3 offsetToAvoidIndeterministicBehaviour;
+    protected Vector3 originalPosition;
+    protected Vector3 originalHitPosition;
+    protected Transform enemyToLookAt;
+    protected bool goToCord;
+    protected bool preRotated;
+    protected bool returnToPositionCompleted;
+
 
     protected static readonly float IN_AIR_ROTATION_SPEED = 40.0f;
 	

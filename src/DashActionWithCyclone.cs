@@ -8,6 +8,14 @@ using UnityEngine.UI;
 /// </summary>
 public class DashActionWithCyclone : DashAction
 {
+    public float damageMultiplier = 1f;
+    public int pushedCells = 1;
+    public float distanceHitCheck = 1f;
+    public bool endWhenMovementEnds;
+    [SerializeField] private TeleportAction m_teleportAction;
+    private readonly System.Collections.Generic.List<AbstractFighter> enemiedPushed = new System.Collections.Generic.List<AbstractFighter>();
+    private readonly System.Collections.Generic.List<GFFGridCell> targetsGridCell = new System.Collections.Generic.List<GFFGridCell>();
+
     public override void StartExecutingAction(System.Action _callback)
     {
         base.StartExecutingAction(_callback);

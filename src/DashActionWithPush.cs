@@ -9,6 +9,10 @@ using UnityEngine.UI;
 /// </summary>
 public class DashActionWithPush : DashAction
 {
+    public float damageMultiplier = 1f;
+    public ChargeActionController chargeAction;
+    private bool pushEnded;
+
     public override void StartExecutingAction(System.Action _callback)
     {
         base.StartExecutingAction(_callback);

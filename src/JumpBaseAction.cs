@@ -6,6 +6,21 @@ using System.Collections.Generic;
 
 public partial class JumpBaseAction : ActionController
 {
+    public bool endsWithAttack;
+    public bool isAreaAttack;
+    [SerializeField] protected bool m_avoidRotation;
+    public int minDistanceForDisplacement = 1;
+    protected HexCoord validTargetPoint;
+    protected GFFGridCell validTargetCell;
+    protected HexCoord previousPoint;
+    protected Vector3 offsetToAvoidIndeterministicBehaviour;
+    protected Vector3 originalPosition;
+    protected AbstractFighter enemyToLookAt;
+    protected float movementTime;
+    protected float timeCounter;
+    protected bool goToCord;
+    protected bool speedModifierPositive;
+
     private static readonly float IN_AIR_ROTATION_SPEED = 40f;
 
     public override void StartExecutingAction(Action _callback)
