@@ -4,6 +4,19 @@ using UnityEngine;
 
 public partial class HookActionController : ActionController
 {
+    public HookController hookControllerPrefab;
+    public AudioClip launchHookSound;
+    public AudioClip pullHoookSound;
+    public bool hasFinalHit;
+    private HookController hookController;
+    private GameObject leftHandItem;
+    private GameObject rightHandItem;
+    private float timeCounter;
+    private int skillHitCounter;
+    private bool hasHookReturned;
+    private bool hitDone;
+    private bool itemsRestored;
+
     public HookActionController()
     {
     }

@@ -8,6 +8,23 @@ using Settworks.Hexagons;
 /// </summary>
 public class MoveThroughActionController : ActionController
 {
+    public AbstractFighter.AnimationSelectionParameters moveThroughSelectorValue = AbstractFighter.AnimationSelectionParameters.HIT_MOVE_THROUGH;
+    public string animatorMoveBoolName = "move";
+    public float totalTime = 1f;
+    public AnimationCurve traslationCurve = new AnimationCurve();
+    public bool withHit;
+    private readonly int movementTagHash = Animator.StringToHash("Movement");
+    private readonly int movementTransitionHash = Animator.StringToHash("Movement");
+    private HexCoord currentPoint;
+    private HexCoord originalPoint;
+    private HexCoord previousPoint;
+    private HexCoord originalExecuterPoint;
+    private Quaternion originalRotation;
+    private Quaternion targetRotation;
+    private float timeCounter;
+    private bool enemyHitGround;
+    private bool waitingMoving;
+
     public HexCoord TargetHextPoint { get; set; }
     public bool EnoughtMovementPoints { get; private set; }
     public bool ThereIsPath { get; private set; }

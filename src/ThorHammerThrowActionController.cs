@@ -5,6 +5,28 @@ using UnityEngine;
 
 public partial class ThorHammerThrowActionController : ActionController
 {
+    private static readonly Vector3 ENEMY_POSITION_VERTICAL_OFFSET;
+    [SerializeField] private ThrowableHammer m_hammerPrefab;
+    [SerializeField] private GameObject m_lightningParticles;
+    [SerializeField] private AudioClip m_throwSound;
+    [SerializeField] private AudioClip m_hitSound;
+    [SerializeField] private AudioClip m_grabSound;
+    [SerializeField] private float m_minTimeFlying = 0.5f;
+    [SerializeField] private float m_maxTimeFlying = 1f;
+    [SerializeField] private float m_referenceTimeFlying = 1f;
+    [SerializeField] private float m_healthUmbralForAIWhenOneEnemy = 0.3f;
+    private readonly int m_animatorSpeedModifierHash = Animator.StringToHash("speedModifier");
+    private readonly System.Collections.Generic.List<AbstractFighter> m_attackedEnemies = new System.Collections.Generic.List<AbstractFighter>();
+    private ThrowableHammer m_hammerInstance;
+    private WeaponFXController m_hammerFXController;
+    private GameObject m_fighterOriginalWeapon;
+    private Transform m_weaponAnchor;
+    private HitActionController m_meleeAttackAction;
+    private Coroutine delayedEndCoroutine;
+    private float m_flyingTime;
+    private bool m_meleeMode;
+    private bool canBeInterrupted;
+
     static ThorHammerThrowActionController()
     {
         ENEMY_POSITION_VERTICAL_OFFSET = new Vector3(0f, 2f, 0f);
