@@ -8,6 +8,25 @@ using UnityEngine.UI;
 
 public partial class ChakramActionController : ActionController
 {
+    [SerializeField] private ThrowableChakram m_chakramPrefab;
+    [SerializeField] private GameObject m_chakramReturnGrabParticles;
+    [SerializeField] private AudioClip m_throwSound;
+    [SerializeField] private AudioClip m_hitSound;
+    [SerializeField] private AudioClip m_grabSound;
+    [SerializeField] private float m_damageReductionAfterFirstHit = 1f;
+    [SerializeField] private float m_enemyHealthUmbralForAI = 0.3f;
+    [SerializeField] private int m_maxTargetsLimit = 3;
+    [SerializeField] private float m_minFlyingTime = 0.5f;
+    [SerializeField] private float m_maxFlyingTime = 2f;
+    [SerializeField] private float m_referenceTimeFlying = 1f;
+    [SerializeField] private float m_referenceDistanceInMeters = 5f;
+    private ThrowableChakram m_chakramInstance;
+    private List<AbstractFighter> m_enemiesInsideAttackArea;
+    private List<Vector3> m_enemiesPositions;
+    private GameObject m_fighterOriginalWeapon;
+    private Transform m_weaponAnchor;
+    private bool m_canBeInterrupted;
+
     private static readonly int ANIMATOR_SPEED_MODIFIER_HASH = Animator.StringToHash("skillSpeedMod");
     private static readonly Vector3 ENEMY_POSITION_VERTICAL_OFFSET = new Vector3(0f, 1.5f, 0f);
 

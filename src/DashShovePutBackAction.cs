@@ -8,6 +8,24 @@ using UnityEngine;
 /// </summary>
 public class DashShovePutBackAction : DashActionWithShove
 {
+    public int pushedCells = 1;
+    public float enemyThrowTime = 0.5f;
+    public AnimationCurve flyMovementCurve = new AnimationCurve();
+    public string hitMoveThroughSpeedMod = "hitMoveThroughSpeed";
+    public bool rotateAtTheEnd;
+    private HexCoord originalTargetPoint;
+    private Vector3 originalTargetPosition;
+    private Vector3 originalExecuterPosition;
+    private Vector3 executerMovementFinalPosition;
+    private float originalTargetAnimatorSpeed;
+    private float timeCounter;
+    private int hitsCounter;
+    private bool moving;
+    private bool rotating;
+    private bool throwingEnemy;
+    private bool enemyThrowed;
+    private bool placingToThrowEnemy;
+
     public override string DoErrorsCheckBeforeApply()
     {
         string returnValue = base.DoErrorsCheckBeforeApply();

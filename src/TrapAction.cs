@@ -4,6 +4,16 @@ using Settworks.Hexagons;
 
 public partial class TrapAction : ActionController
 {
+    [SerializeField] private SkillTrapController m_trapPrefab;
+    [SerializeField] private GameObject m_throwParticles;
+    [SerializeField] private GameObject m_trapFallParticles;
+    [SerializeField] private AudioClip m_trapSound;
+    private Settworks.Hexagons.HexCoord m_targetPositionHexCoord;
+    private Vector3 m_originalForward;
+    private Transform m_weapon;
+    private int m_animationEventCounter;
+    private bool m_isValidPosition;
+
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public override string DoErrorsCheckBeforeApply()
     {
