@@ -14,6 +14,14 @@ public partial class ActionController
         public float value;
     }
 
+    // Weights an action gives the AI for a target (0: not valid).
+    public enum EvaluateResult
+    {
+        VALID = 1,
+        HIGHER = 2,
+        VERY_HIGH = 3
+    }
+
     public AudioClip actionSound;
     public string triggerName = "action";
     public string animationSelectorParameter = "animationSelector";

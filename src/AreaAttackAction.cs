@@ -8,6 +8,12 @@ using UnityEngine;
 /// </summary>
 public class AreaAttackAction : JumpBaseAction
 {
+    public bool actionValueIsPushCells;
+    public bool groundTargets;
+    public float damageMultiplier = 1f;
+    private int expectedPushes;
+    private int expectedEnemysGrounded;
+
     /// <summary>
     /// Marks the jump as an area attack, so it hits every adjacent enemy rather than only the
     /// chosen target.

@@ -8,6 +8,18 @@ using UnityEngine;
 
 public partial class ModifyNextAttackReceivedAction : ActionController
 {
+    public AttackTypes[] triggerAttackTypes = new AttackTypes[0];
+    public AttackTypes newAttackType;
+    public float damageMultiplier = 1f;
+    public bool consumeOnlyWhenValidAttack;
+    public bool modifyIfStuned;
+    public bool resetPushedCells;
+    public bool resetFleePoints;
+    public bool resetDamageModifier;
+    public bool showSkillLabelInNextReceivedAttack;
+    public ActiveSkillSO skillToCheckError;
+    private int attacksCounter;
+
     #region ActionController overrides
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -6,6 +6,14 @@ using UnityEngine;
 /// </summary>
 public partial class PassiveAreaActionHelper : MonoBehaviour
 {
+    public AbstractFighter Executer { get; private set; }
+    public PassiveSkillSO Skill { get; private set; }
+    private int m_skillLevel;
+    private float skillArea;
+    private bool skillApplyToAllies;
+    private HexCoord cachedPosition;
+    private SkillsManager skillsManager;
+
     private void Initialize(int level)
     {
         // Allow the skill to be applied to allies in case the skill target is correct.
