@@ -9,6 +9,15 @@ using UnityEngine;
 /// </summary>
 public class DashActionWithShove : DashAction
 {
+    public int pushedCells = 1;
+    public float distanceHitCheck = 1f;
+    public bool endWhenMovementEnds;
+    [SerializeField] private float m_endActionDelay;
+    [SerializeField] private TeleportAction m_teleportAction;
+    private Coroutine m_coroutine;
+    private readonly System.Collections.Generic.List<AbstractFighter> enemiedPushed = new System.Collections.Generic.List<AbstractFighter>();
+    private readonly System.Collections.Generic.List<GFFGridCell> targetsGridCell = new System.Collections.Generic.List<GFFGridCell>();
+
     public override void StartExecutingAction(Action _callback)
     {
         base.StartExecutingAction(_callback);

@@ -3,6 +3,11 @@ using UnityEngine.UI;
 
 public partial class LeirsPowerPassiveAction : PassiveActionController
 {
+    [SerializeField] private GameObject m_lightningParticle;
+    [SerializeField] private AudioClip m_lightningSound;
+    [SerializeField] private Sprite m_skillReadyIcon;
+    private int m_skillsUsedCount;
+
     public override void StartExecutingAction(System.Action _callback)
     {
         ParticleSystemManager.Instance.CacheParticleSystem(m_lightningParticle);

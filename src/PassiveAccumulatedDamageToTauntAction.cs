@@ -7,6 +7,11 @@ using UnityEngine;
 /// </summary>
 public partial class PassiveAccumulatedDamageToTauntAction : PassiveActionController
 {
+    [SerializeField] private ActiveSkillSO m_tauntSkill;
+    private int percentajeToApply;
+    private float m_totalDamageToAdded;
+    private bool m_attackApplied;
+
     /// <summary>
     /// Start the execution of an action.
     /// </summary>

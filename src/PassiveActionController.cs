@@ -6,6 +6,9 @@ using UnityEngine;
 /// </summary>
 public class PassiveActionController : ActionController
 {
+    protected SkillUiFeedback m_assignedUIFeedback;
+    protected bool refreshed;
+
     // The passive skill this action belongs to.
     public PassiveSkillSO PassiveSkillSO { get; set; }
 

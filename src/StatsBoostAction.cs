@@ -1,5 +1,11 @@
 public partial class StatsBoostAction : ActionController
 {
+    public bool useFixedTurns;
+    public int fixedTurns;
+    private int turnsCounter;
+    private int stepsCounter;
+    private int originalFightersCount;
+
 	public override void InitializeAction(SerializableAction _action, int level, AbstractFighter _executer,
 		AbstractFighter _target, UnityEngine.Vector3 _targetPosition = default)
 	{
