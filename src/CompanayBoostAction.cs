@@ -7,6 +7,10 @@ using UnityEngine;
 /// </summary>
 public class CompanayBoostAction : PassiveActionController
 {
+    public FighterStatSO stat;
+    public bool alliesIncreaseEffect;
+    private float finalValue;
+
 	public override void StartExecutingAction(Action _callback)
 	{
 		base.StartExecutingAction(_callback);

@@ -7,6 +7,15 @@ using UnityEngine;
 /// </summary>
 public class ForceMoveActionController : ActionController
 {
+    private static readonly float DEFAULT_TARGET_UMBRAL;
+    private static readonly float UMBRAL_TO_WALK_BACKWARDS;
+    public float movementSpeed = 4f;
+    public string animatorMoveBoolName = "move";
+    public string movementAnimatorTag = "Movement";
+    private int movementTagHash;
+    private bool walkForwards = true;
+    private bool waitingMoving;
+
     static ForceMoveActionController()
     {
         DEFAULT_TARGET_UMBRAL = 0.1f;

@@ -4,6 +4,11 @@ using Settworks.Hexagons;
 
 public partial class JumpWithPushAction : JumpBaseAction
 {
+    public float damageMultiplier = 1f;
+    private Quaternion originalRotation;
+    private Quaternion targetRotation;
+    private bool pushEnded;
+
 
     public override string DoErrorsCheckBeforeApply()
     {

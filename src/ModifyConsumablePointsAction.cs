@@ -4,6 +4,12 @@ using UnityEngine;
 
 public class ModifyConsumablePointsAction : ActionController
 {
+    public FighterStatModifierSO.SerializableFighterStatModifier statModifier;
+    private Coroutine goToSelectingTargetCoroutine;
+    private bool movementDone;
+    private bool attackDone;
+    private bool statRegistered;
+
 	public override void StartExecutingAction(System.Action _callback)
 	{
 		base.StartExecutingAction(_callback);

@@ -5,6 +5,12 @@ using UnityEngine;
 /// damage is applied when it collides.
 /// </summary>
 public class ThrowActionController : ActionController {
+    public string throwablePrefabName;
+    public bool interruptEnemyStep;
+    public float healthUmbralForAIWeightWheninterruptEnemyStep = 0.3f;
+    private Transform weaponAnchor;
+    private bool canBeInterrupted;
+
 
     public GameObject originalThrowablePrefab;
     ThrowableObject newThrowable;
