@@ -10,6 +10,10 @@ using UnityEngine;
 /// </summary>
 public class AreaBoostAction : PassiveActionController
 {
+    public StatType statTypeToModify;
+    public StackSkillMultiplicatorTable stackMultiplicator;
+    private TurnsManager turnManager;
+
     public AreaBoostAction() { }
 
     public override void StartExecutingAction(System.Action _callback)

@@ -8,6 +8,10 @@ using UnityEngine;
 /// </summary>
 public partial class CantBePushedAction : StatsBoostAction
 {
+    public DamageConditionResistancePassiveAction conditionsResistanceAction;
+    public SurroundedAIAddon surroundedAddonHelper;
+    private DamageConditionResistancePassiveAction conditionsResistanceActionInstance;
+
     private static int RADIUS = 2;
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -3,6 +3,10 @@ using UnityEngine;
 
 public class FighterDiesBoostAction : PassiveActionController
 {
+    public FighterStatSO stat;
+    public bool boostWhenAllyDie;
+    private int deadCounter;
+
 	public override void StartExecutingAction(Action _callback)
 	{
 		base.StartExecutingAction(_callback);

@@ -444,7 +444,7 @@ public partial class FighterStats {
         }
     }
 
-    public void ModifyStat( StatType _statType, float _quantity, bool _isAdditive, bool _overwrite = false )
+    public void ModifyStat( StatType _statType, float _quantity, bool _isAdditive = false, bool _overwrite = false )
     {
         if ( !CommonStatChecks(_statType) )
         {  

@@ -3,6 +3,11 @@ using UnityEngine;
 
 public partial class HitBoostAction : PassiveActionController
 {
+    public FighterStatSO stat;
+    public bool boostOnDamageReceived;
+    public float clampMaxValue = float.MaxValue;
+    private int attacksCounter;
+
     public override void StartExecutingAction(System.Action _callback)
     {
         base.StartExecutingAction(_callback);

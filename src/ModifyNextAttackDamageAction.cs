@@ -3,6 +3,8 @@ using UnityEngine;
 
 public class ModifyNextAttackDamageAction : StatsBoostAction
 {
+    public int stepsLength = 1;
+
 	public override void StartExecutingAction(System.Action _callback)
 	{
 		base.StartExecutingAction(_callback);

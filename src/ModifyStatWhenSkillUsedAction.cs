@@ -2,6 +2,11 @@ using UnityEngine;
 
 public partial class ModifyStatWhenSkillUsedAction : PassiveActionController
 {
+    [SerializeField] private FighterStatSO m_stat;
+    [SerializeField] private bool m_useWithAllies;
+    [SerializeField] private float m_clampMaxValue = float.MaxValue;
+    private int skillsCounter;
+
     public override void StartExecutingAction(System.Action _callback)
     {
         base.StartExecutingAction(_callback);

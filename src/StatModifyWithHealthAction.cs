@@ -1,6 +1,10 @@
 using UnityEngine;
 
 public class StatModifyWithHealthAction : PassiveActionController {
+    public FighterStatSO stat;
+    public AnimationCurve inverseMultiplierForHealth = new AnimationCurve();
+    private float currentValue;
+
 
     public override void InitializeAction(ActionController.SerializableAction _action, int level, AbstractFighter _executer, AbstractFighter _target, Vector3 _targetPosition = default(Vector3))
     {

@@ -2,8 +2,8 @@ public partial class StatsBoostAction : ActionController
 {
     public bool useFixedTurns;
     public int fixedTurns;
-    private int turnsCounter;
-    private int stepsCounter;
+    protected int turnsCounter;
+    protected int stepsCounter;
     private int originalFightersCount;
 
 	public override void InitializeAction(SerializableAction _action, int level, AbstractFighter _executer,

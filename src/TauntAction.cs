@@ -7,6 +7,11 @@ using UnityEngine;
 /// </summary>
 public class TauntAction : StatsBoostAction
 {
+    public GameObject enemySelectedMarker;
+    public float healthToDiscardThisSkillForAI = 0.3f;
+    public float nornalizedHealthDiffToIgnoreThisSkillForAI = 0.2f;
+    private GameObject enemySelectedMarkerInstance;
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void StartExecutingAction(System.Action _callback)
     {

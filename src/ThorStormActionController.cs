@@ -8,6 +8,10 @@ using System;
 /// then the action ends a fixed delay after damage lands.
 /// </summary>
 public class ThorStormActionController : ActionController {
+    private Coroutine delayedInvokeCoroutine;
+    private Coroutine delayedDamageCoroutine;
+    private Coroutine delayedEndCoroutine;
+
     [SerializeField] private float m_invokeDelay;
     [SerializeField] private float m_attackDelay;
     [SerializeField] private float m_delayToEndActionAfterDamage;
