@@ -7,6 +7,8 @@ using UnityEngine;
 /// </summary>
 public class AddHealthPassiveAction : PassiveActionController
 {
+    public GameObject specialParticleSystem;
+
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public override void StartExecutingAction(Action _callback)
     {

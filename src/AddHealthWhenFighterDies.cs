@@ -3,6 +3,8 @@ using UnityEngine;
 
 public partial class AddHealthWhenFighterDies : PassiveActionController
 {
+    public bool allies = true;
+
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public override void StartExecutingAction(Action _callback) {
         base.StartExecutingAction(_callback);

@@ -3,6 +3,13 @@ using UnityEngine;
 
 public partial class ApplyConditionOnAttackReceivedPassiveAction : PassiveActionController
 {
+    [SerializeField] private DamageCondition.DamageConditionSerializable m_damageConditionToApply;
+    [SerializeField] private System.Collections.Generic.List<AttackTypes> m_attackTypesFilter = new System.Collections.Generic.List<AttackTypes>();
+    [SerializeField] private GameObject m_particles;
+    [SerializeField] private SlotType m_slotToSpawnParticles;
+    private DamageCondition.DamageConditionSerializable m_modifiedDamageCondition;
+    private AbstractFighter.AttackResult lastAttackedResult;
+
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     private void Awake()
     {

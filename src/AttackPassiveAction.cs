@@ -8,6 +8,9 @@ using UnityEngine;
 /// </summary>
 public class AttackPassiveAction : PassiveActionController
 {
+    public AttackTypes attackTypeFilter = AttackTypes.ALL;
+    public FighterTypes attackerTypeFilter = FighterTypes.ALL;
+
     public override void StartExecutingAction(System.Action _callback)
     {
         base.StartExecutingAction(_callback);

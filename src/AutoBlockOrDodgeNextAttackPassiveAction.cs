@@ -4,6 +4,10 @@ using UnityEngine.UI;
 
 public partial class AutoBlockOrDodgeNextAttackPassiveAction : PassiveActionController
 {
+    [SerializeField] private bool m_dodge;
+    [SerializeField] private Sprite m_skillReadyIcon;
+    private int m_attacksReceived;
+
 	/// <summary>
 	/// Raised after the received attack has been turned into a block or dodge, carrying the already
 	/// modified result.

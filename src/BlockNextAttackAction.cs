@@ -6,6 +6,8 @@ using UnityEngine;
 /// </summary>
 public class BlockNextAttackAction : ModifyNextAttackReceivedAction
 {
+    private bool originalResetAttackPointsValue;
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void StartExecutingAction(System.Action _callback)
     {

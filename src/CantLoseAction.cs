@@ -3,6 +3,8 @@ using UnityEngine;
 
 public partial class CantLoseAction : PassiveActionController
 {
+    public AnimationCurve damageReductionbyLifePercentage = new AnimationCurve();
+
 	public override void StartExecutingAction(Action _callback)
 	{
 		base.StartExecutingAction(_callback);

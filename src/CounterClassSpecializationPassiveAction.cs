@@ -3,6 +3,8 @@ using UnityEngine;
 
 public class CounterClassSpecializationPassiveAction : PassiveActionController
 {
+    public FighterTypes increaseDefenseAgainst;
+
 	public override void StartExecutingAction(Action _callback)
 	{
 		base.StartExecutingAction(_callback);

@@ -2,6 +2,9 @@ using System;
 
 public class DamageConditionResistancePassiveAction : PassiveActionController
 {
+    public DamageReductionModifierSO.DamageReductionModifierSV[] damageReductions = new DamageReductionModifierSO.DamageReductionModifierSV[0];
+    public bool ignoreActionValue;
+
 	public override void StartExecutingAction(Action _callback)
 	{
 		base.StartExecutingAction(_callback);

@@ -8,6 +8,8 @@ using Settworks.Hexagons;
 /// </summary>
 public class DodgeTrapAction : StatsBoostAction
 {
+    [SerializeField] private int m_aiRadiusCheck = 1;
+
     public override void StartExecutingAction(System.Action _callback = null)
     {
         base.StartExecutingAction(_callback);

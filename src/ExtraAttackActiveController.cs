@@ -7,6 +7,8 @@ using UnityEngine;
 /// </summary>
 public class ExtraAttackActiveController : ModifyConsumablePointsAction
 {
+    private int attacksCounter;
+
     public override void InitializeAction(ActionController.SerializableAction _action, int level, AbstractFighter _executer, AbstractFighter _target, Vector3 _targetPosition = default(UnityEngine.Vector3))
     {
         base.InitializeAction(_action, level, _executer, _target, _targetPosition);

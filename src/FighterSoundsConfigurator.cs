@@ -3,6 +3,12 @@ using UnityEngine;
 
 public partial class FighterSoundsConfigurator : MonoBehaviour
 {
+    public string soundsPath = "Sounds/";
+    public string combatSoundsFolderName;
+    public string combatSoundsContainer;
+    public string citySoundsFolderName;
+    public string citySoundsContainer;
+
     public void LoadCombatSounds (UnityEngine.Object _abstractFXSounds)
     {
         // The cast throws InvalidCastException when the object is not an

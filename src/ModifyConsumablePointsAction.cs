@@ -7,7 +7,7 @@ public class ModifyConsumablePointsAction : ActionController
     public FighterStatModifierSO.SerializableFighterStatModifier statModifier;
     private Coroutine goToSelectingTargetCoroutine;
     private bool movementDone;
-    private bool attackDone;
+    protected bool attackDone;
     private bool statRegistered;
 
 	public override void StartExecutingAction(System.Action _callback)

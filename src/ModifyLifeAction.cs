@@ -3,6 +3,9 @@ using UnityEngine;
 
 public class ModifyLifeAction : ActionController
 {
+    public GameObject specialParticleSystem;
+    public float discardLifeForAI = 1f;
+
     public override string DoErrorsCheckBeforeApply()
     {
         if(Target.MyLifeModule.LifeIsMax() == true)
