@@ -3,6 +3,23 @@ using UnityEngine;
 
 public partial class FighterVisualAspectConfigurator : MonoBehaviour
 {
+    public string[] hairs = new string[0];
+    public string[] beards = new string[0];
+    public string eyebrows;
+    public string[] tattooTextures = new string[0];
+    public float hairChance = 0.5f;
+    public float beardChance = 0.5f;
+    public float tattooChances = 0.5f;
+    public Color[] baseColorsForRandom = new Color[0];
+    public Color[] baseColorForRandomHair = new Color[0];
+    public SkinHSLScriptableObject[] possibleSkinHSLColors = new SkinHSLScriptableObject[0];
+    public SkinConfigScriptableObject[] fixedSkinConfigs = new SkinConfigScriptableObject[0];
+    public SkinConfigScriptableObject[] premiumSkinConfigs = new SkinConfigScriptableObject[0];
+    public string maskTexture;
+    public string customizationDiffuseTextureResourcesPath;
+    public SkinManager.SkinConfig skinConfig;
+    private Material originalMaterial;
+
 	
 	/// <summary>
 	/// Builds a new config into the skinConfig field and returns it. beardChance, hairChance and
