@@ -51,6 +51,7 @@ public partial class FighterData
 	public DateTime trainingLostDate;
 	public int heroNumberOfPackagesPayed;
 	public bool isTrainingBoosterActive;
+	public SkinManager.SavableSkinConfig savableSkinConfig;
 
 	[JsonIgnore] public int ArmorLevel
 	{

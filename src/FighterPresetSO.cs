@@ -17,6 +17,14 @@ public class FighterPresetSO : ScriptableObject
 	public FighterTypes type;
 	public bool setPrefabs;
 	public string visualPrefab;
+	public EquipableItemPrefab rightSlotItem;
+	public EquipableItemPrefab[] rightSlotRandomItems;
+	public EquipableItemPrefab leftSlotItem;
+	public EquipableItemPrefab[] leftSlotRandomItems;
+	public EquipableItemPrefab helmetSlot;
+	public EquipableItemPrefab[] helmetSlotRandomItems;
+	public EquipableItemPrefab utility1Slot;
+	public EquipableItemPrefab utility2Slot;
 
 	public string combatPrefab;
 
