@@ -23,6 +23,11 @@ public abstract partial class AbstractFighter
         return Data.id;
     }
 
+    public string GetFighterName()
+    {
+        return Data.name;
+    }
+
     public bool HasData()
     {
         return Data != null;

@@ -1,11 +1,16 @@
 using Settworks.Hexagons;
 using UnityEngine;
+using static GFFGridCell;
 
 /// <summary>
 /// Executes the charge action, which is a high damage attack that occur a small dash forward.
 /// </summary>
 public class ChargeActionController : ActionController
 {
+    public float damageMultiplier = 1f;
+    public float lifeUmbral1ForSkillAI = 0.5f;
+    public float lifeUmbral2ForSkillAI = 0.25f;
+
     /// <summary>
     /// Starts the charge. It enables to snap and hit the enemy if it collides.
     /// </summary>

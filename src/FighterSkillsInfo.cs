@@ -4,6 +4,10 @@ using System.Runtime.CompilerServices;
 #region Skills Classes
 public partial class FighterSkillsInfo : MonoBehaviour
 {
+    public UnityEngine.UI.Text fighterName;
+    public SkillCombatInfo skillCombatInfo;
+    private readonly System.Collections.Generic.List<SkillCombatInfo> skillCombatInfoCopies = new System.Collections.Generic.List<SkillCombatInfo>();
+
 	//Minimum amount of skills allowed in the enenmy WC
 	static int MIN_SKILLS;
 

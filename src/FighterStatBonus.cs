@@ -2,6 +2,9 @@ using UnityEngine;
 
 public partial class FighterStatBonus : MonoBehaviour
 {
+    public UnityEngine.UI.Image classIcon;
+    public UnityEngine.UI.Text quantityText;
+
     public void Initialize(FighterStatSO _stat, float _bonus)
     {
         // Needs an object tagged HudCamera carrying NewCombatHud, which supplies the shared bonus

@@ -5,6 +5,8 @@ using Settworks.Hexagons;
 
 public class ModifyConditionActionController : ActionController
 {
+    [SerializeField] private GameObject m_reduceConditionParticles;
+
 	public override string DoErrorsCheckBeforeApply()
 	{
 		// Rejects the skill before it runs when the target has nothing to shorten, so the

@@ -1,6 +1,8 @@
 using UnityEngine;
 
 public partial class StandAloneVisualFighterConfiguration : MonoBehaviour {
+    public SkinConfigScriptableObject fixedConfig;
+
     private void Start()
     {
         UpdateFixedConfig();

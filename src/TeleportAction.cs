@@ -59,7 +59,7 @@ public class TeleportAction : JumpBaseAction
         Vector3 position = Vector3.zero;
 
         TurnsManager turnsManager = CombatManager.Instance.TurnsManager;
-        FENLAREXGrid grid = CombatManager.Instance.Grid;
+        GFFGrid grid = CombatManager.Instance.Grid;
 
         //Check if even needing to move
         bool needToFlee = false;
@@ -159,14 +159,14 @@ public class TeleportAction : JumpBaseAction
                 // This takes the hex one step directly behind the enemy, turned 180 degrees from
                 // where it faces. The first such hex that is in the grid, open, a normal cell and
                 // within reach is chosen.
-                HexCoord directionHex = FENLAREXGrid.GetHexForwardPoint(enemy.transform, enemy.GetPoint(), 180f, 1.0f);
+                HexCoord directionHex = GFFGrid.GetHexForwardPoint(enemy.transform, enemy.GetPoint(), 180f, 1.0f);
 
                 if (!grid.IsInsideGrid(directionHex))
                     continue;
 
-                FENLAREXGridCell cell = grid.GetCell(directionHex);
+                GFFGridCell cell = grid.GetCell(directionHex);
 
-                if (!cell.IsAccessible(null) || cell.celltype != CellType.NORMAL)
+                if (!cell.IsAccessible(null) || cell.celltype != GFFGridCell.CellTypes.NORMAL)
                     continue;
 
                 int distToExecuter = HexCoord.Distance(directionHex, _executer.GetPoint());

@@ -1,6 +1,8 @@
 using UnityEngine;
 public class WeaponSpecializationPassiveAction : PassiveActionController
 {
+    public EquipableSubType applyForSubtype;
+
 
 
     public override void StartExecutingAction(System.Action _callback)
