@@ -1,3 +1,4 @@
+using System.Collections;
 using Settworks.Hexagons;
 using UnityEngine;
 
@@ -39,6 +40,24 @@ public abstract partial class AbstractFighter
     public bool Ignore()
     {
         return IsDead();
+    }
+
+    public Vector3 GetHeadPoint()
+    {
+        return headTransform.position;
+    }
+
+    /// <summary>
+    /// Delay before this fighter's next step starts; it is used once.
+    /// </summary>
+    public void SetDelayWhenStepStarts(float _delay)
+    {
+        startStepDelayVolatil = _delay;
+    }
+
+    public void ToShowingResults(bool _win, Vector3 _position, Quaternion _rotation)
+    {
+        Fsm.ChangeState(showingResultsState, new Hashtable { { "win", _win }, { "position", _position }, { "rotation", _rotation } });
     }
 
     public Transform GetHips()
