@@ -5,6 +5,8 @@ using GeneraNeuron;
 
 public partial class Blackboard : MonoBehaviour
 {
+    private static Blackboard instance;
+
     public static Blackboard Instance
     {
         [MethodImpl(MethodImplOptions.NoInlining)]

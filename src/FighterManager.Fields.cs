@@ -43,6 +43,7 @@ public partial class FighterManager
     public AutoHelmetLootTable helmetsLootTable;
     public AutoEquipableLootTable utils1LootTable;
     public AutoEquipableLootTable utils2LootTable;
+    [SerializeField] private EloConfiguration.EloStatWeight[] m_eloStatWeights;
     public FighterStatSO[] statsForAI = new FighterStatSO[0];
     public AnimationCurve saveRollChancesByPowerDifference = new AnimationCurve();
     public Sprite allFightersSprite;

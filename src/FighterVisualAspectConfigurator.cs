@@ -3,6 +3,7 @@ using UnityEngine;
 
 public partial class FighterVisualAspectConfigurator : MonoBehaviour
 {
+    public Avatar avatar;
     public string[] hairs = new string[0];
     public string[] beards = new string[0];
     public string eyebrows;

@@ -7,6 +7,8 @@ using Settworks.Hexagons;
 /// </summary>
 public partial class ReflectDamageAction : PassiveActionController
 {
+    public float percentOfDamageReflected = 1f;
+
     /// <summary>
     /// Start the execution of an action.
     /// </summary>

@@ -2,6 +2,8 @@ using System.Runtime.CompilerServices;
 
 public class TauntAcumulatedDamageAction : TauntAction
 {
+    public PassiveSkillSO accumulateDamageSkill;
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void StartExecutingAction(System.Action _callback)
     {

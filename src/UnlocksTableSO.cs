@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds no fields of its own; only the asset type is defined here.
+/// The unlocks a fighter gets at each meta level.
 /// </summary>
 public class UnlocksTableSO : ScriptableObject
 {
+    public FighterManager.UnlockInfo[] unlocks = new FighterManager.UnlockInfo[0];
 }
