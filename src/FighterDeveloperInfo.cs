@@ -4,6 +4,13 @@ using UnityEngine.UI;
 
 public partial class FighterDeveloperInfo : MonoBehaviour
 {
+    public FighterStatsMonobehaviourWrapper exampleStats;
+    public Text nameText;
+    public Text levelAndRank;
+    public Button openFighterDeveloperWindow;
+    public Thumbnail thumbnail;
+    private FighterData fighter;
+
     public void Initialize(FighterData _fighter, DeveloperMenu _developerMenu)
     {
         // Hero names are localization keys; other fighter names are shown as stored.

@@ -87,6 +87,8 @@ public partial class FighterManager
         public string cityPrefab;
         public string combatPrefab;
         public bool isFemale;
+        public List<StaticLootItem> availableActiveSkills = new List<StaticLootItem>();
+        public List<StaticLootItem> availablePassiveSkills = new List<StaticLootItem>();
         public RarityVisualConfigs[] raritySkinConfigs = new RarityVisualConfigs[0];
 
         public partial class RarityVisualConfigs

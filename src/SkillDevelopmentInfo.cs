@@ -5,6 +5,15 @@ using System.Collections.Generic;
 
 public partial class SkillDevelopmentInfo : MonoBehaviour
 {
+    public UnlockTypes unlockType;
+    public Image skillIcon;
+    public Text nameLabel;
+    public Text descriptionLabel;
+    public Dropdown levelDropdown;
+    public Button selectSkillButton;
+    public Button cleanSkill;
+    private bool canSelect;
+
     /// <summary>
     /// Fills this slot with the skill picked by unlockType. Listeners added here stay until Close,
     /// so call Close before initializing the slot again.

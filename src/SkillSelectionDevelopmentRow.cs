@@ -5,6 +5,13 @@ using UnityEngine.EventSystems;
 
 public partial class SkillSelectionDevelopmentRow : MonoBehaviour
 {
+    private static SkillSelectionDevelopmentRow currentSelected;
+    public Button button;
+    public Image background;
+    public Image icon;
+    public Text nameLabel;
+    public Text descriptionLabel;
+
     public void Initialize(SkillScriptableObject _skill)
     {
         icon.sprite = _skill.spriteIcon;

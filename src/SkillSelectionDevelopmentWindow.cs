@@ -4,6 +4,13 @@ using UnityEngine.UI;
 
 public partial class SkillSelectionDevelopmentWindow : MonoBehaviour
 {
+    public SkillSelectionDevelopmentRow skillRowTemplate;
+    public Button selectButton;
+    public Button unselectButton;
+    public Button closeButton;
+    private SkillScriptableObject selectedSkill;
+    private readonly List<SkillSelectionDevelopmentRow> createdRows = new List<SkillSelectionDevelopmentRow>();
+
     /// <summary>
     /// Fills the list with the skills of one kind that the fighter's character may use, and wires
     /// the buttons for the slot at the given level.
