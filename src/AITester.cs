@@ -2,6 +2,10 @@ using Settworks.Hexagons;
 using UnityEngine;
 
 public partial class AITester : MonoBehaviour {
+    public AbstractFighter fighter;
+    public bool flee;
+    private GFFGrid grid;
+
   private void Awake() {
     grid = FindObjectOfType<GFFGrid>();
     fighter.GetComponent<NewFighterAI>().Initialize(grid);

@@ -3,6 +3,10 @@ using UnityEngine.UI;
 
 public partial class FighterSelectorTest : MonoBehaviour
 {
+    public Text fighterName;
+    public Text rank;
+    public Text lvl;
+
     public void Initialize(FighterData _fighter)
     {
         // Hero names are localization keys, while other fighters show their name as is.

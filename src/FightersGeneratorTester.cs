@@ -5,6 +5,13 @@ using System.Collections.Generic;
 
 public partial class FightersGeneratorTester : MonoBehaviour
 {
+    public FighterGenerationInput[] fighterGenerationInput = new FighterGenerationInput[0];
+    public Vector3 position1;
+    public Vector3 position2;
+    public bool useIncrmentPower;
+    public bool enemies = true;
+    public string posePurchase;
+
 	private void Update()
 	{
 		if (Input.GetKeyDown(KeyCode.Space)) {
@@ -51,5 +58,9 @@ public partial class FightersGeneratorTester : MonoBehaviour
 	}
 
 	[System.Serializable]
-	public partial class FighterGenerationInput { }
+	public partial class FighterGenerationInput {
+		public FighterTypes type;
+		public int power;
+		public FighterPresetSO fighterPreset;
+	}
 }

@@ -4,6 +4,10 @@ using AdvancedInspector;
 
 public partial class WeaponRandomChooserTest : MonoBehaviour
 {
+    public AnimationCurve curve = new AnimationCurve();
+    public float evaluatedWeaponPower;
+    public float levelPower = 1f;
+
     [Inspect]
     void EvaluateCurve()
     {
