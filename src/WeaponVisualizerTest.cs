@@ -2,6 +2,32 @@ using UnityEngine;
 using UnityEngine.UI;
 public partial class WeaponVisualizerTest : MonoBehaviour 
 {
+    public Transform anchor;
+    public Transform fighterAnchor;
+    public float rotationSpeed = 30f;
+    public bool autoEquipOnWeaponChange;
+    public Text weaponName;
+    public GameObject checkOk;
+    public GameObject checkWrong;
+    public GameObject visualModel;
+    public GameObject cityInfo;
+    public Material woodMaterialPreset;
+    public Material rustMaterialPreset;
+    public Material silverMaterialPreset;
+    public Material goldMaterialPreset;
+    private Material originalMaterialPreset;
+    private GameObject[] shields;
+    private GameObject[] oneHand;
+    private GameObject[] twoHands;
+    private GameObject[] spears;
+    private GameObject[] dual;
+    private GameObject[] weapons = new GameObject[0];
+    private int currentWeapon;
+    private GameObject instantiatedWeapon;
+    private GameObject currentFighter;
+    private GameObject leftWepaonInstance;
+    private GameObject rightWepaonInstance;
+
     void Start () 
     {
         shields = Resources.LoadAll<GameObject>("Weapons/Shield");
