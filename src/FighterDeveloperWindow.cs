@@ -6,6 +6,50 @@ using System;
 
 public partial class FighterDeveloperWindow : MonoBehaviour
 {
+    private static FighterDeveloperWindow instance;
+    public Transform fighterAnchor;
+    public InputField fighterName;
+    public Text levelRankLabel;
+    public Text powerLabel;
+    public Text pendingSkills;
+    public Text rarity;
+    public Dropdown rarityDropdown;
+    public Dropdown rankDropdown;
+    public Dropdown levelDropdown;
+    public Dropdown initialRankDropDown;
+    public Slider healthBar;
+    public Slider trainingBar;
+    public Slider xpBar;
+    public Button closeButton;
+    public Button changeLevelButton;
+    public Button fillSkills;
+    public Button clearSkills;
+    public Button fillItems;
+    public Button setSkillsLevel;
+    public Button removeFighterButton;
+    public GameObject slots;
+    public Thumbnail slot1Th;
+    public Thumbnail slot2Th;
+    public Thumbnail slot3Th;
+    public Thumbnail slot4Th;
+    public Thumbnail slot5Th;
+    public Button rightSlotButton;
+    public Button leftSlotButton;
+    public Button helmetSlotButton;
+    public Button util1SlotButton;
+    public Button util2SlotButton;
+    public GameObject leftSlotLocked;
+    public GameObject helmetSlotLocked;
+    public GameObject util1SlotLocked;
+    public GameObject util2SlotLocked;
+    public SkillDevelopmentInfo activeSkill1;
+    public SkillDevelopmentInfo activeSkill2;
+    public SkillDevelopmentInfo passiveSkill1;
+    public SkillDevelopmentInfo passiveSkill2;
+    public SkillDevelopmentInfo passiveSkill3;
+    public ItemsDeveloperWindow itemsWindow;
+    private CityFighter myCityFighter;
+
 	#region Fields
 
 	public FighterData MyFighterData { get; private set; }
