@@ -119,7 +119,11 @@ public partial class DamageCondition : ScriptableObject
 
 	public DamageTypes damageType;
 
+	public GameObject damageParticles;
+
 	public bool particleAttachToHead;
+
+	public AbstractDamageConditionAction[] actions;
 
 	public bool cancelOnAttacked;
 

@@ -140,7 +140,7 @@ public partial class FighterManager : MonoBehaviour {
         }
     }
     [System.Serializable]
-    public class StatsModifiersByRarity {
+    public partial class StatsModifiersByRarity {
     }
     public partial class FighterGenerationOverrideFields {
         public bool OverrideName() { return !string.IsNullOrEmpty(fighterName); }

@@ -44,6 +44,7 @@ public partial class FighterManager
     public AutoEquipableLootTable utils1LootTable;
     public AutoEquipableLootTable utils2LootTable;
     [SerializeField] private EloConfiguration.EloStatWeight[] m_eloStatWeights;
+    public StatsModifiersByRarity[] modifiersByRarity = new StatsModifiersByRarity[0];
     public FighterStatSO[] statsForAI = new FighterStatSO[0];
     public AnimationCurve saveRollChancesByPowerDifference = new AnimationCurve();
     public Sprite allFightersSprite;
@@ -119,6 +120,19 @@ public partial class FighterManager
     public partial class FighterStatus
     {
         public TaskTypes taskType;
+    }
+
+    public partial class FighterGenerationOverrideFields
+    {
+        public string fighterName;
+        public ActiveSkillSO.ActiveSkillSOSerializable[] activeSkills;
+        public PassiveSkillSO.PassiveSkillSOSerializable[] passiveSkills;
+        public SkinConfigScriptableObject skinConfigColorOverride;
+    }
+
+    public partial class StatsModifiersByRarity
+    {
+        public FighterStatModifierSO.SerializableFighterStatModifier[] modifiers = new FighterStatModifierSO.SerializableFighterStatModifier[0];
     }
 }
 

@@ -91,7 +91,7 @@ public partial class JumpBaseAction : ActionController
 
     private void AnimationNotifier_OnSkillTickIncrease()
     {
-        CombatManager.Instance.ReplayManager.IncrementTickCount();
+        CombatManager.Instance.ReplayManager.IncrementTickCount(null);
     }
 
     private void Executer_OnAttackReceived(AbstractFighter _other, AttackTypes _attackType, float _totalDamage)
@@ -234,7 +234,7 @@ public partial class JumpBaseAction : ActionController
                 HexCoord point = Executer.GetPoint(offsetToAvoidIndeterministicBehaviour);
                 if (point != previousPoint)
                 {
-                    CombatManager.Instance.ReplayManager.IncrementTickCount();
+                    CombatManager.Instance.ReplayManager.IncrementTickCount(null);
                     previousPoint = point;
                 }
             }

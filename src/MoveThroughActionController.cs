@@ -124,7 +124,7 @@ public class MoveThroughActionController : ActionController
         // One replay tick per cell entered, not per frame.
         if (currentPoint != previousPoint)
         {
-            CombatManager.Instance.ReplayManager.IncrementTickCount();
+            CombatManager.Instance.ReplayManager.IncrementTickCount(null);
             previousPoint = currentPoint;
         }
 

@@ -176,7 +176,7 @@ public class MovementActionController : ActionController
             nextPoint = PathEndsReached(pathIndex) ? currentPathPoint : path[pathIndex].Location;
             ReserveCells();
 
-            CombatManager.Instance.ReplayManager.IncrementTickCount();
+            CombatManager.Instance.ReplayManager.IncrementTickCount(null);
             ThereIsPath = !PathEndsReached(pathIndex);
 
             // The action ends when points run out or the path ends; reaching zero points counts as
@@ -192,7 +192,7 @@ public class MovementActionController : ActionController
         // tick on each reached node.
         if (currentPoint != previousPoint)
         {
-            CombatManager.Instance.ReplayManager.IncrementTickCount();
+            CombatManager.Instance.ReplayManager.IncrementTickCount(null);
             previousPoint = currentPoint;
         }
     }
