@@ -6,9 +6,9 @@ using Reborn.TaskManaging;
 /// Base for buildings that start tasks. It listens to the shared task manager and exposes quick
 /// completion and time bonuses.
 /// </summary>
-public abstract class ActionBuilding : Building
+public abstract partial class ActionBuilding : Building
 {
-	public class ActionError
+	public partial class ActionError
 	{
 	}
 
@@ -69,6 +69,16 @@ public abstract class ActionBuilding : Building
 		// silent no-op.
 		TaskManager<TaskTypes>.Instance.GetTask(_gladiator.GetCurrentTask().GetId()).ChangeStatus(Status.QUICK_COMPLETED, true);
 	}
+
+	public abstract int GetMaxGladiatorsHealing();
+
+	public abstract int GetMaxGladiatorsHealing(int _level);
+
+	public abstract ActionError CanDoAction(CityFighter _gladiator, string _context, bool _showErrors = true);
+
+	public abstract void DoAction(CityFighter _gladiator, string _context, Slider _taskBar = null);
+
+	public abstract void StartAction(CityFighter _gladiator, float _time, GFFResourcesCollection _cost, Slider _taskBar, bool _paidWithHardCoins, int _hardCoins, string _context, bool consumable = false);
 
 	public	int GetActiveActionsInThisBuilding(TaskTypes _taskType)
 	{
