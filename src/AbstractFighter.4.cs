@@ -241,7 +241,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public HIT_ANIMATIONS GetHitAnimation(AbstractFighter _target, AttackTypes _type, int _pushedCells)
+    public HIT_ANIMATIONS GetHitAnimation(AbstractFighter _target, AttackTypes _type, int _pushedCells = 0)
     {
         HIT_ANIMATIONS animation = HIT_ANIMATIONS.Front;
         if (_target.IsGrounded())

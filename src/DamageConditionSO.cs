@@ -6,6 +6,15 @@ public partial class DamageCondition : ScriptableObject
 	[Serializable]
 	public partial class DamageConditionSerializable
 	{
+		public DamageConditionSerializable()
+		{
+		}
+
+		public DamageConditionSerializable(DamageCondition _damageCondition)
+		{
+			damageCondition = _damageCondition;
+		}
+
 		public DamageCondition damageCondition;
 
 		public float time;

@@ -77,6 +77,15 @@ public partial class FighterData
 	/// </summary>
 	public static readonly float ARMOR_LVL_INCREMENTS = 5;
 
+	public FighterData()
+	{
+	}
+
+	public FighterData(LevelData _lvlData)
+	{
+		lvlData = _lvlData;
+	}
+
 	public int skillGenerationSeed;
 
 	public bool fixedSkillsGenerated;

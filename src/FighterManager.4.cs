@@ -46,7 +46,7 @@ public partial class FighterManager : MonoBehaviour
         return result;
     }
 
-    public LevelData GetLevelData(int _rank, int _lvl) {
+    public LevelData GetLevelData(int _rank, int _lvl = 0) {
         LevelData data = new LevelData();
 
         // Both inputs are clamped first, so metaLvl always falls between 0 and MAX_RANKS_PLAYER *

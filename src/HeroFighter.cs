@@ -27,7 +27,7 @@ public partial class HeroFighter : AbstractFighter {
 
         public int pushedCells;
         public int fleePoints;
-        public int damageModifierOnCritic;
+        public DamageCondition.DamageConditionSerializable damageModifierOnCritic;
         /// <summary>
         /// When true, fleePoints is added to the value already on the result; when false, it
         /// replaces it.

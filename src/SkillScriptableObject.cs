@@ -115,7 +115,7 @@ public partial class SkillScriptableObject : ScriptableObject
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public string GetLocalizedDescriptionWithValues(int _level)
+    public string GetLocalizedDescriptionWithValues(int _level = 0)
     {
         // Clamps in both directions, but levels must be non-null and non-empty, otherwise the last
         // index is -1 and the lookup throws.

@@ -507,7 +507,7 @@ public partial class SkillsAIDirector : MonoBehaviour
         int maxSeedValue = Mathf.FloorToInt(maxTicksForTriggers * multiplier);
         // All trigger countdowns for both sides draw from the shared director stream, so the order
         // of calls decides the values.
-        int newTicksValue = CombatRandom.Range(AI_DIRECTOR_SEED_ID, minSeedValue, maxSeedValue); //Forcing this value for self managed randomness
+        int newTicksValue = CombatRandom.Range(AI_DIRECTOR_SEED_ID, minSeedValue, maxSeedValue, "TicksForNextEvaluation"); //Forcing this value for self managed randomness
 
         triggers[_trigger] = newTicksValue;
         return triggers[_trigger];

@@ -135,7 +135,7 @@ public partial class SkillsAIEvaluator : MonoBehaviour {
 				Log ("Using "+bestApplyInfo.activeSkill.name+" executer: "+ bestApplyInfo.executer.name + 
 					" target: "+ bestApplyInfo.target.name + " weight: "+ bestApplyInfo.weight+"\n"+
 					"bestPosition:"+bestApplyInfo.position.ToString(), true);
-				ret = skillsManager.ApplyActiveSkill (bestApplyInfo.activeSkill, bestApplyInfo.executer, bestApplyInfo.target, bestApplyInfo.position);
+				ret = skillsManager.ApplyActiveSkill (bestApplyInfo.activeSkill, bestApplyInfo.executer, bestApplyInfo.target, bestApplyInfo.position, true);
 				if (ret) {
 					break;
 				} else {
