@@ -306,9 +306,9 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
                     myOwner.otherFightersDoingActions.Add(_attackResult.attacker);
 
                 FSM.ChangeStateHandler stateCHangeHandler = null;
-                stateCHangeHandler = (newState, oldState) =>
+                stateCHangeHandler = (oldState, newState) =>
                 {
-                    if (newState == (AbstractState)_attackResult.attacker.fightingState)
+                    if (newState == _attackResult.attacker.fightingState)
                     {
                         _attackResult.attacker.Fsm.OnStateChange -= stateCHangeHandler;
 
