@@ -1,3 +1,4 @@
+using System.Collections;
 using Settworks.Hexagons;
 using UnityEngine;
 
@@ -13,9 +14,19 @@ public abstract partial class AbstractFighter
         return MyGrid.GetPoint(MyTransform);
     }
 
+    public HexCoord GetPoint(Vector3 _offset)
+    {
+        return MyGrid.GetPoint(MyTransform.position + _offset);
+    }
+
     public string GetFighterId()
     {
         return Data.id;
+    }
+
+    public string GetFighterName()
+    {
+        return Data.name;
     }
 
     public bool HasData()
@@ -29,6 +40,24 @@ public abstract partial class AbstractFighter
     public bool Ignore()
     {
         return IsDead();
+    }
+
+    public Vector3 GetHeadPoint()
+    {
+        return headTransform.position;
+    }
+
+    /// <summary>
+    /// Delay before this fighter's next step starts; it is used once.
+    /// </summary>
+    public void SetDelayWhenStepStarts(float _delay)
+    {
+        startStepDelayVolatil = _delay;
+    }
+
+    public void ToShowingResults(bool _win, Vector3 _position, Quaternion _rotation)
+    {
+        Fsm.ChangeState(showingResultsState, new Hashtable { { "win", _win }, { "position", _position }, { "rotation", _rotation } });
     }
 
     public Transform GetHips()
