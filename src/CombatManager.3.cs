@@ -27,6 +27,7 @@ public partial class CombatManager : MonoBehaviour
 			_fighter.StartFighter();
 			_fighter.FighterMovementAI.OnDestination();
 
+			OnFighterAdded?.Invoke( _fighter, _fighter.IsPlayer );
 			_callback?.Invoke( _fighter );
 		};
 

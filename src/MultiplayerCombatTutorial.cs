@@ -43,7 +43,7 @@ public class MultiplayerCombatTutorial : TutorialConsumableStage
 				GFFWindow.CloseAll(null);
 				ShowDialog(0); // Introduction para anunciar el objetivo del tutorial.
 				
-				combatHud.multiplayerEventConfigState.OnSaveButtonActive += DiableSaveButton;
+				combatHud.multiplayerEventConfigState.OnFightersReady += DiableSaveButton;
 				CombatManager.Instance.OnFighterAdded += CheckFighterForContinue;
 				CombatManager.Instance.OnFighterRemoved += CheckFighterForContinue;
 				
@@ -67,7 +67,7 @@ public class MultiplayerCombatTutorial : TutorialConsumableStage
 		// owned. Removals are checked too, so the count can also be reached by removing fighters.
 		if (fighters.Length == GameFSM.gameData.fighters.Count || fighters.Length == 3)
 		{
-			combatHud.multiplayerEventConfigState.OnSaveButtonActive -= DiableSaveButton;
+			combatHud.multiplayerEventConfigState.OnFightersReady -= DiableSaveButton;
 			CombatManager.Instance.OnFighterAdded -= CheckFighterForContinue;
 			CombatManager.Instance.OnFighterRemoved -= CheckFighterForContinue;
 			Resume();

@@ -478,9 +478,6 @@ public partial class NewCombatHud : MonoBehaviour
     [Serializable]
     public partial class MultiplayerEventConfigState : BasePlaceFightersState
     {
-        public delegate void EnableSanveConfigButton();
-
-        public event EnableSanveConfigButton OnSaveButtonActive;
     }
 
 }
