@@ -121,7 +121,7 @@ public partial class CombatFighterInfo : MonoBehaviour {
             if (i > 1) break;
 
             SkillScriptableObject currentSkillSo =
-                FighterManager.Instance.LoadSkill(fighterInitialActiveSkill.Key);
+                FighterManager.Instance.LoadSkill(fighterInitialActiveSkill.Key, false);
 
             if (!currentSkillSo) continue;
 

@@ -56,7 +56,7 @@ public class FighterOrder : MonoBehaviour
         if (m_orderSystem.HasOrder(m_myFighter, out order) && order.Enemy == enemy) 
             return;
 
-        m_myFighter.MyAI.SetPriorityEnemy(enemy);
+        m_myFighter.MyAI.SetPriorityEnemy(enemy, false);
         immediateChange = m_myFighter.IsMyTurn();
         bool interruptedInTurn = CombatManager.Instance.TurnsManager.Interrupted;        
 

@@ -144,14 +144,14 @@ public partial class NewCombatHud : MonoBehaviour
         // GetReadableEffect must return text that float.Parse accepts, or this throws.
         if (_skill.requireSkillUiFeedback && !_duplicated)
         {
-            float skillValue = float.Parse(_action.GetReadableEffect());
+            float skillValue = float.Parse(_action.GetReadableEffect(true));
 
             var uiFeedback = CreateSkillUiFeedback(_skill, _action.Target, _action.Executer, skillValue, true, false);
             if (uiFeedback != null)
             {
                 // This keeps the shown value in step each time the action refreshes. The handler
                 // is attached only once, at creation.
-                _action.OnRefresh += (_, __) => uiFeedback.Refresh(float.Parse(_action.GetReadableEffect()), true, false);
+                _action.OnRefresh += (_, __) => uiFeedback.Refresh(float.Parse(_action.GetReadableEffect(true)), true, false);
             }
         }
         else
@@ -159,7 +159,7 @@ public partial class NewCombatHud : MonoBehaviour
             // The icon is shown over the executer only when the skill hits another fighter and is
             // either an enemy skill or a single-target ally skill (area <= 0).
             bool oneEnemyToMany = _action.Executer != _action.Target && _skill.skillTarget == SkillTarget.ENEMY;
-            bool alliesToExecuter = _action.Executer != _action.Target && _skill.skillTarget == SkillTarget.SOME_ALLY && _skill.GetArea() <= 0;
+            bool alliesToExecuter = _action.Executer != _action.Target && _skill.skillTarget == SkillTarget.SOME_ALLY && _skill.GetArea(0) <= 0;
             bool showFeedback = oneEnemyToMany || alliesToExecuter;
 
             if (showFeedback)
@@ -195,7 +195,7 @@ public partial class NewCombatHud : MonoBehaviour
                 // When the action finishes, the feedback shows the final effect for the result,
                 // positive or negative. Refreshes always redraw it as positive.
                 _action.OnActionFinishes += (action, result) => uiFeedback.Refresh(float.Parse(_action.GetReadableEffect(result)), result, isPercentage);
-                _action.OnRefresh += (_, __) => uiFeedback.Refresh(float.Parse(_action.GetReadableEffect()), true, isPercentage);
+                _action.OnRefresh += (_, __) => uiFeedback.Refresh(float.Parse(_action.GetReadableEffect(true)), true, isPercentage);
             }
         }
     }

@@ -335,7 +335,7 @@ public partial class ReplayManager : MonoBehaviour
         float.TryParse(_replayAction.parameters["positionY"], out positionY);
         float.TryParse(_replayAction.parameters["positionZ"], out positionZ);
         var targetPosition  = new Vector3(positionX, positionY, positionZ);
-        var skillToExecute  = (ActiveSkillSO)FighterManager.Instance.LoadSkill(skillId);
+        var skillToExecute  = (ActiveSkillSO)FighterManager.Instance.LoadSkill(skillId, false);
         var executerFighter = SearchFighter(executerId);
         var targetFighter   = SearchFighter(targetId);
 
