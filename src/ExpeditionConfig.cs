@@ -13,11 +13,7 @@ public class ExpeditionConfig : ScriptableObject
         {
             if (instance == null)
             {
-                instance = Resources.Load<ExpeditionConfig>("ExpeditionConfig");
-                if (instance == null)
-                {
-                    instance = CreateInstance<ExpeditionConfig>();
-                }
+                instance = CreateInstance<ExpeditionConfig>();
             }
             return instance;
         }
