@@ -40,7 +40,7 @@ public partial class CityNPC : MonoBehaviour
     [SerializeField]
     private GameObject hammer;
     [SerializeField]
-    private string hammerHit;
+    private AudioClip hammerHit;
 
     [SerializeField]
     private string buildAnimName;

@@ -46,8 +46,8 @@ public partial class GFFCityNotifications : MonoBehaviour {
             GameFSM.gameData.armory.OnItemRemoved += UpdateArmoryNotifications;
             GameFSM.gameData.armory.OnItemRemoved += WeaponNotifications_ItemRemoved;
             Forge.OnItemForged += Forge_OnItemForged;
-            FighterManager.Instance.OnAddExpHandler += UpdateGladiatorLevelNotification;
-            FighterManager.Instance.OnHealthModified += UpdateInfirmaryNotifications;
+            FighterManager.Instance.OnFighterExpEvent += UpdateGladiatorLevelNotification;
+            FighterManager.Instance.OnFighterDamageEvent += UpdateInfirmaryNotifications;
 
             // Get the weapons Notification by clearing the volatile weapon list every time an armory opens or a secondary item is viewed
             CityHud.Instance.armoryWindow.OnArmoryOpen += ClearVolatileArmory;
@@ -95,8 +95,8 @@ public partial class GFFCityNotifications : MonoBehaviour {
         // unsubscribing from it.
         if (FighterManager.Instance != null)
         {
-            FighterManager.Instance.OnAddExpHandler -= UpdateGladiatorLevelNotification;
-            FighterManager.Instance.OnHealthModified -= UpdateInfirmaryNotifications;
+            FighterManager.Instance.OnFighterExpEvent -= UpdateGladiatorLevelNotification;
+            FighterManager.Instance.OnFighterDamageEvent -= UpdateInfirmaryNotifications;
         }
 
         if (CityHud.Instance != null)
@@ -422,7 +422,7 @@ public partial class GFFCityNotifications : MonoBehaviour {
     }
 
     /// <summary>
-    /// The parameters only match the OnHealthModified signature and are not read.
+    /// The parameters only match the OnFighterDamageEvent signature and are not read.
     /// </summary>
     public void UpdateInfirmaryNotifications(FighterData _fighter = null, float _newHealth = 0f)
     {

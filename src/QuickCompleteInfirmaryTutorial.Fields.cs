@@ -10,5 +10,4 @@ using Reborn.TaskManaging;
 
 public partial class QuickCompleteInfirmaryTutorial
 {
-    public Tutorial myManager;
 }

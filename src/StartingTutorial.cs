@@ -5,7 +5,6 @@ using Reborn.TaskManaging;
 using SCG.General;
 using UnityEngine;
 using UnityEngine.UI;
-using GeneraNeuron;
 
 public partial class StartingTutorial : CityTutorial
 {

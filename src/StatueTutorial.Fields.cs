@@ -11,5 +11,4 @@ using Reborn.TaskManaging;
 public partial class StatueTutorial
 {
     public Building gladiatorResidence;
-    public Tutorial myManager;
 }
