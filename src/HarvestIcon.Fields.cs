@@ -15,7 +15,6 @@ public partial class HarvestIcon
     public bool disableIfNoMinimum;
     public bool floating;
     public Image icon;
-    public float m_nextClick;
     public Color maxReachedCol;
     public Color minumReachedCol;
     public RebornButton myButton;

@@ -298,9 +298,9 @@ public partial class HarvestIcon : GFFUIFloat
 
   public void HarvestIconClicked (GameObject _source)
   {
-    // Clicks are ignored until m_nextClick in unscaled time, so pausing or time scale does not
+    // Clicks are ignored until NextClick in unscaled time, so pausing or time scale does not
     // stretch the delay.
-    if(Time.unscaledTime < m_nextClick) return;
+    if(Time.unscaledTime < NextClick) return;
 
 
     bool limitReached = productionBuilding.IsMinimumCapacityReached();

@@ -202,7 +202,7 @@ public partial class ManualTaskIcon : GFFUIFloat
 	private void HandleOnClickTraining(GameObject _source)
 	{
 		// Clicks before the shared next-click time are ignored.
-		if (!(Time.unscaledTime < GFFUIFloat.m_nextClick))
+		if (!(Time.unscaledTime < GFFUIFloat.NextClick))
 		{
 			CompleteTasks(TaskTypes.TRAINING);
 		}
@@ -210,7 +210,7 @@ public partial class ManualTaskIcon : GFFUIFloat
 
 	private void HandleOnClickLevel(GameObject _source)
 	{
-		if (!(Time.unscaledTime < GFFUIFloat.m_nextClick))
+		if (!(Time.unscaledTime < GFFUIFloat.NextClick))
 		{
 			CompleteTasks(TaskTypes.LEVELING_UP);
 		}
@@ -218,7 +218,7 @@ public partial class ManualTaskIcon : GFFUIFloat
 
 	private void HandleOnClickUpgrade(GameObject _source)
 	{
-		if (!(Time.unscaledTime < GFFUIFloat.m_nextClick))
+		if (!(Time.unscaledTime < GFFUIFloat.NextClick))
 		{
 			CompleteTasks(TaskTypes.UPGRADE);
 		}
@@ -226,7 +226,7 @@ public partial class ManualTaskIcon : GFFUIFloat
 
 	private void HandleOnClickSculptorTask(GameObject _source)
 	{
-		if (Time.unscaledTime < GFFUIFloat.m_nextClick)
+		if (Time.unscaledTime < GFFUIFloat.NextClick)
 		{
 			return;
 		}
