@@ -11,6 +11,12 @@ namespace UnityEngine
         // (wasUpdatedFromServer, settingsChanged, serverResponse): no server, so false, false, 0.
         public static event Action<bool, bool, int> Completed;
 
+        internal static void ResetEvents()
+        {
+            Updated = null;
+            Completed = null;
+        }
+
         public static void ForceUpdate()
         {
             EngineState.NextFrame(() =>
@@ -23,7 +29,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue) { return defaultValue; }
         public static int GetInt(string key) { return 0; }
         public static int GetInt(string key, int defaultValue) { return defaultValue; }
-        public static bool GetBool(string key) { return false; }
         public static bool GetBool(string key, bool defaultValue) { return defaultValue; }
         public static bool HasKey(string key) { return false; }
     }
