@@ -52,12 +52,12 @@ namespace DG.Tweening
             }, endValue, duration);
         }
 
-        public static TweenerCore<float> DOLocalMoveY(this Transform target, float endValue, float duration)
+        public static TweenerCore<float> DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
             return Float(target, () => target.localPosition.y, y =>
             {
                 Vector3 p = target.localPosition;
-                p.y = y;
+                p.y = snapping ? Mathf.Round(y) : y;
                 target.localPosition = p;
             }, endValue, duration);
         }

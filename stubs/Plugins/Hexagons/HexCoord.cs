@@ -43,6 +43,12 @@ namespace Settworks.Hexagons
             return (Math.Abs(dq) + Math.Abs(dr) + Math.Abs(dq + dr)) / 2;
         }
 
+        // The length of this coordinate as a vector: its distance from the origin in hex steps.
+        public int AxialLength()
+        {
+            return Distance(this, origin);
+        }
+
         // The six neighbours, counter-clockwise, starting at direction `first`.
         public IEnumerable<HexCoord> Neighbors(int first = 0)
         {
