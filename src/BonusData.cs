@@ -18,6 +18,19 @@ public class BonusData
 
     public DateTime expirationDate;
 
+    public BonusData()
+    {
+    }
+
+    public BonusData(string _buildingId, BonusTypes _bonusType, int _randomIndex, string _randomProperty = null)
+    {
+        buildingId = _buildingId;
+        bonusType = _bonusType;
+        randomIndex = _randomIndex;
+        randomProperty = _randomProperty;
+        bonusId = GenerateBonusId(_buildingId, _bonusType, _randomIndex, _randomProperty);
+    }
+
     /// <summary>
     /// Builds the id by joining the parts with underscores; a null property leaves a trailing
     /// underscore, e.g. "b1_Speed_2_".

@@ -4,8 +4,10 @@ using UnityEngine.UI;
 
 public partial class BossPresentation : MonoBehaviour
 {
+    public AudioClip soundClip;
+
     public float animationTime;
-    public string bossName;
+    public Text bossName;
     public Ease easeType;
     public Transform parent;
 

@@ -10,10 +10,17 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 public partial class NewCombatHud : MonoBehaviour {
-    public GameObject achievementUnlockedPrefab;
+    public Color bonusColor;
+    public LeagueEvent leagueEvent;
+    public CustomLocalization surrenderButtonText;
+
+    public FSM Fsm { get; private set; }
+    private static readonly float SKILLS_UI_FEEDBACK_GROUP_Y_OFFSET_COMBAT;
+
+    public GFFAchievementUnlocked achievementUnlockedPrefab;
     public RebornButton addHardCoinsButton;
     public ApplyingSkillState applyingSkillState = new ApplyingSkillState();
-    public GameObject autoButton;
+    public RebornButton autoButton;
     public BossPresentation bossPresentation;
     public GFFBuyHardWindow buyHardWindow;
     public CombatChestRewardsWindow chestRewardsWindow;
@@ -25,13 +32,13 @@ public partial class NewCombatHud : MonoBehaviour {
     public ExploringState exploringState = new ExploringState();
     public Dictionary<AbstractFighter, FighterNameInfo> fighterNameInfoPool = new Dictionary<AbstractFighter, FighterNameInfo>();
     public FighterNameInfo fighterNameInfoPrefab;
-    public SkillCombatInfo fighterReferenceSkillsInfo;
+    public FighterSkillsInfo fighterReferenceSkillsInfo;
     public GameObject fightersInfoPanel;
-    public List<SkillCombatInfo> fighterSkillInfoCopies = new List<SkillCombatInfo>();
+    public List<FighterSkillsInfo> fighterSkillInfoCopies = new List<FighterSkillsInfo>();
     public Tooltip fighterTooltip;
     public FighterWorldMarker fighterWorldMarkerPrefab;
     public GameOverState gameOverState = new GameOverState();
-    public GameObject hardCoinsBar;
+    public GFFResourcesBar hardCoinsBar;
     public IntroState introState = new IntroState();
     private DragToGiveOrderController m_giveOrderControllerUi;
     public MultiChestsRewardsWindow multiChestsRewardsWindow;
@@ -50,18 +57,18 @@ public partial class NewCombatHud : MonoBehaviour {
     public Text skillPointsText;
     public SkillsUiFeedbackGroup skillsUIFeedbackGroupPrefab;
     public Dictionary<AbstractFighter, SkillsUiFeedbackGroup> skillsUiFeedbackGroups = new Dictionary<AbstractFighter, SkillsUiFeedbackGroup>();
-    public GameObject speedButton;
+    public RebornButton speedButton;
     public CombatToggle speedButtonToggle;
     public CombatStartAnimation startAnimation;
-    public GameObject surrenderButton;
-    public GameObject tacticViewText;
+    public RebornButton surrenderButton;
+    public TacticTextController tacticViewText;
     public Dictionary<AbstractFighter, FighterWorldMarker> worldMarkersPool = new Dictionary<AbstractFighter, FighterWorldMarker>();
 
     public partial class ApplyingSkillState: FSMState {
         public float area;
         public bool executerSelected;
         public GameObject executerSelectedParticles;
-        public Transform fingerMarker;
+        public FighterWorldMarker fingerMarker;
         public SkillLineController lineController;
         private NewCombatHud myOwner;
         public SkillScriptableObject skill;
@@ -318,7 +325,7 @@ public partial class NewCombatHud : MonoBehaviour {
         public Text playerNameLabel;
         public GameObject playerWinnerCup;
         public GameObject replayPanel;
-        public GameObject startReplay;
+        public RebornButton startReplay;
 
         public override void Init() {
             base.Init();

@@ -2,6 +2,9 @@ using UnityEngine;
 
 public partial class SkillTrapController : TrapController
 {
+    public GameObject m_instanciateParticles;
+    public MaterialPropertyBlock m_materialPropertyBlock;
+
     private AbstractFighter m_executer;
     private AbstractFighter m_fighterTrapped;
     private bool m_fireFriend;
@@ -9,7 +12,7 @@ public partial class SkillTrapController : TrapController
     private bool m_interruptEnemyStep;
     private GameObject m_particlesWhenShowTrapToEnemies;
     private bool m_trapHasBeenDetected;
-    private GameObject m_trapVisualMesh;
+    private Renderer m_trapVisualMesh;
 
     public AbstractFighter Executer { get { return m_executer; } }
 

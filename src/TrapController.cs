@@ -3,6 +3,8 @@ using Settworks.Hexagons;
 
 public partial class TrapController : MonoBehaviour
 {
+	public bool useEndInBorderForPositioning;
+
 	public float startDelay;
 	public int timeOff;
 	public int timeOn;
@@ -25,18 +27,18 @@ public partial class TrapController : MonoBehaviour
 	public GFFGridCell.CellTypes trapType;
 
 	[SerializeField]
-	protected SoundTypes.SoundType trapEnabledSound = SoundTypes.SoundType.SFX_TRAP_ENABLED;
+	protected AudioClip trapEnabledSound;
 	[SerializeField]
-	protected SoundTypes.SoundType trapDisableSound = SoundTypes.SoundType.SFX_TRAP_DISABLED;
+	protected AudioClip trapDisableSound;
 	[SerializeField, Tooltip("Optimization Toggle, if true, tries to superpose animations")]
-	private bool canBeCombinedForOptimization = true;
+	public bool canBeCombinedForOptimization = true;
 	[SerializeField]
 	int particleOnEnable;
 
 
 	public bool whantEnable;
 
-	GFFGridCell cell;
+	protected GFFGridCell cell;
 	int turnCounter;
 	[SerializeField]
 	protected bool trapEnabled;
