@@ -11,5 +11,5 @@ using Reborn.TaskManaging;
 public partial class ArmoryTaskProperty
 {
     public bool isConsumableStorage;
-    public int[] maxItemsAllowed;
+    public int[] maxItemsAllowed = new int[0];
 }

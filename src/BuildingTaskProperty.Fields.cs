@@ -10,12 +10,12 @@ using Reborn.TaskManaging;
 
 public partial class BuildingTaskProperty
 {
-    public BuildingTaskPropertyLevels[] levels;
-    public int[] maxAllowedForHQLevel;
+    public BuildingTaskPropertyLevels[] levels = new BuildingTaskPropertyLevels[0];
+    public int[] maxAllowedForHQLevel = new int[0];
     public partial class BuildingTaskPropertyLevels
     {
         public int hqLevel;
-        public GFFResourcesCollection[] resources;
+        public GFFResourcesCollection[] resources = new GFFResourcesCollection[0];
         public int time;
         public int xpGain;
     }

@@ -10,5 +10,5 @@ using Reborn.TaskManaging;
 
 public partial class BuildingsCompletedTutorial
 {
-    public Building[] buildingsToWatch;
+    public Building[] buildingsToWatch = new Building[0];
 }

@@ -21,7 +21,7 @@ public partial class CityHud
     public RebornButton buildButton;
     public BuildingSelectedButtons buildingSelectedButtons;
     public GFFBuildingSelectedWindow buildingSelectedWindow;
-    public FENLAREXBuyHardWindow buyHardWindow;
+    public GFFBuyHardWindow buyHardWindow;
     public GFFBuyHardWindow buyHardWindowWithBecomeVIP;
     public GFFBuySellWindow buyWindow;
     public UIClanChatButton chatButton;

@@ -67,7 +67,7 @@ public partial class CityManager
     public Shader snowBuildingShader;
     public Texture snowBuildingTexture;
     public GameObject snowDecorations;
-    public CityMaterialSwapGroup[] snowSwapGroups;
+    public CityMaterialSwapGroup[] snowSwapGroups = new CityMaterialSwapGroup[0];
     public List<SpecialBuilding> specialBuildings = new List<SpecialBuilding>();
 
     /// <summary>A building the city always places, at the position of a scene marker.</summary>

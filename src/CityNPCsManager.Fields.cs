@@ -13,6 +13,6 @@ public partial class CityNPCsManager
     public List<Building> buildings = new List<Building>();
     public int debugNPCs;
     public List<CityNPC> npcInstances = new List<CityNPC>();
-    public GameObject[] npcPrefabs;
+    public GameObject[] npcPrefabs = new GameObject[0];
     public List<Building> selectedBuildings = new List<Building>();
 }

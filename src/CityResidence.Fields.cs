@@ -10,5 +10,5 @@ using Reborn.TaskManaging;
 
 public partial class CityResidence
 {
-    public float[] buildTimeModLevels;
+    public float[] buildTimeModLevels = new float[0];
 }

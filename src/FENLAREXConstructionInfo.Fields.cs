@@ -27,7 +27,7 @@ public partial class FENLAREXConstructionInfo
     public string keyMaxReached;
     public string keyOF;
     public Text labelHqRequired;
-    public GFFResourcesCollection[] resourceCollection;
+    public GFFResourcesCollection[] resourceCollection = new GFFResourcesCollection[0];
     public GFFResourceIconPair stone;
     public BuildingTooltipButton tooltip;
     public GFFResourceIconPair wood;

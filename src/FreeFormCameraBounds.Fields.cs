@@ -10,5 +10,5 @@ using Reborn.TaskManaging;
 
 public partial class FreeFormCameraBounds
 {
-    public Transform[] boundTransforms;
+    public Transform[] boundTransforms = new Transform[0];
 }

@@ -10,7 +10,7 @@ using Reborn.TaskManaging;
 
 public partial class GFFBuildingSelectedWindow
 {
-    public GFFResourcesCollection[] buildCosts;
+    public GFFResourcesCollection[] buildCosts = new GFFResourcesCollection[0];
     public UnityEngine.UI.RawImage buildingImg;
     public bool canCreateTask;
     public UnityEngine.UI.Text canUpgradeError;

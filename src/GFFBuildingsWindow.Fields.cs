@@ -14,5 +14,5 @@ public partial class GFFBuildingsWindow
     public UnityEngine.UI.Text bonusText;
     public List<FENLAREXConstructionInfo> constructionsInfo = new List<FENLAREXConstructionInfo>();
     public Transform gridTransform;
-    public BuildInfo[] tabsCategories;
+    public BuildInfo[] tabsCategories = new BuildInfo[0];
 }

@@ -19,7 +19,7 @@ public partial class GFFMultiResourceButton
     public Color hardColor;
     public bool isFree;
     public Color normalColor;
-    public GFFResourceIconPair[] resourceIconPairs;
+    public GFFResourceIconPair[] resourceIconPairs = new GFFResourceIconPair[0];
     public float seconds;
     public bool showWithZeroQuantity;
     public UnityEngine.UI.Text time;

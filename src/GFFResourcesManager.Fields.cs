@@ -10,6 +10,6 @@ using Reborn.TaskManaging;
 
 public partial class GFFResourcesManager
 {
-    public ResourcesOptions<ResourceTypes>[] resourceOptions;
+    public ResourcesOptions<ResourceTypes>[] resourceOptions = new ResourcesOptions<ResourceTypes>[0];
     public GFFResourcesDefinition resourcesDefinition;
 }

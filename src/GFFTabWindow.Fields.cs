@@ -12,7 +12,7 @@ public partial class GFFTabWindow
 {
     public RebornButton activeButton;
     public GFFContainedWindow activeWindow;
-    public RebornButton[] buttons;
+    public RebornButton[] buttons = new RebornButton[0];
     public Color colorForSelectedButtons;
-    public GFFContainedWindow[] windows;
+    public GFFContainedWindow[] windows = new GFFContainedWindow[0];
 }

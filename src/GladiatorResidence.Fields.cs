@@ -11,5 +11,5 @@ using Reborn.TaskManaging;
 public partial class GladiatorResidence
 {
     public static int AVAILABLE_GLADIATORS_TO_HIRE;
-    public int[] maxGladiatorsAllowed;
+    public int[] maxGladiatorsAllowed = new int[0];
 }

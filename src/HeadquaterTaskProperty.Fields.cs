@@ -10,5 +10,5 @@ using Reborn.TaskManaging;
 
 public partial class HeadquaterTaskProperty
 {
-    public int[] neededCityLevels;
+    public int[] neededCityLevels = new int[0];
 }

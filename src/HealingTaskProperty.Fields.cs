@@ -19,6 +19,6 @@ public partial class HealingTaskProperty
 
 public partial class HealingTaskProperty
 {
-    public HealingTaskPropertyLevels[] requirements;
-    public HealingTaskPropertyLevels[] heroRequirements;
+    public HealingTaskPropertyLevels[] requirements = new HealingTaskPropertyLevels[0];
+    public HealingTaskPropertyLevels[] heroRequirements = new HealingTaskPropertyLevels[0];
 }

@@ -11,7 +11,7 @@ using Reborn.TaskManaging;
 public partial class MovingBuildingArrows
 {
     public float arrowSize;
-    public Transform[] arrows;
+    public Transform[] arrows = new Transform[0];
     public Building myBuilding;
     public Vector3 offset;
     public Transform originalTr;

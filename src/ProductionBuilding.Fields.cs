@@ -14,6 +14,6 @@ public partial class ProductionBuilding
     public bool maximumReached;
     public float minimumProgress;
     public bool minimumReached;
-    public ProductionBuildingLevel[] productionLevels;
+    public ProductionBuildingLevel[] productionLevels = new ProductionBuildingLevel[0];
     public ResourceTypes resource;
 }

@@ -23,9 +23,9 @@ public abstract partial class ResourceHud : AbstractHud
 
     #region Private Serialized Fields
 
-    [SerializeField] private SpecialResourceSerializable[] specialResources = null;
-    [SerializeField] private SpecialResourceSerializable[] seasonResources = null;
-    [SerializeField] private CommonResourceSerializable[] commonResources = null;
+    [SerializeField] private SpecialResourceSerializable[] specialResources = new SpecialResourceSerializable[0];
+    [SerializeField] private SpecialResourceSerializable[] seasonResources = new SpecialResourceSerializable[0];
+    [SerializeField] private CommonResourceSerializable[] commonResources = new CommonResourceSerializable[0];
 
     [SerializeField] public GFFResourcesBar goldBar                         = null;
     [SerializeField] private GFFResourcesBar woodBar                         = null;

@@ -13,7 +13,7 @@ public partial class ResourcesParticlesFeedback
     public static Dictionary<string, int> RESOURCES_COUNTER_DICT;
     protected List<ActiveEffect> activeEffects = new List<ActiveEffect>();
     public Canvas canvas;
-    public ResourceParticlePair[] particlesCollection;
+    public ResourceParticlePair[] particlesCollection = new ResourceParticlePair[0];
     public int particlesLayer;
     public float speed;
     public AnimationCurve speedCurve;

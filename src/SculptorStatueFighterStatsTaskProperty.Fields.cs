@@ -10,5 +10,5 @@ using Reborn.TaskManaging;
 
 public partial class SculptorStatueFighterStatsTaskProperty
 {
-    public FighterStatSO[] possibleCombatStats;
+    public FighterStatSO[] possibleCombatStats = new FighterStatSO[0];
 }

@@ -10,5 +10,5 @@ using Reborn.TaskManaging;
 
 public partial class SculptorStatueTaskProperty
 {
-    public OrbCollection[] orbCost;
+    public OrbCollection orbCost;
 }

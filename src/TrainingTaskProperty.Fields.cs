@@ -21,5 +21,5 @@ public partial class TrainingTaskProperty
 
 public partial class TrainingTaskProperty
 {
-    public TaskBaseRequirements[] requirements;
+    public TaskBaseRequirements[] requirements = new TaskBaseRequirements[0];
 }

@@ -10,9 +10,9 @@ using Reborn.TaskManaging;
 
 public partial class Warehouse
 {
-    public WarehouseLevels[] storageLevels;
+    public WarehouseLevels[] storageLevels = new WarehouseLevels[0];
     public partial class WarehouseLevels
     {
-        public GFFResourcesCollection[] resources;
+        public GFFResourcesCollection[] resources = new GFFResourcesCollection[0];
     }
 }
