@@ -133,7 +133,7 @@ public partial class CameraBehaviour : MonoBehaviour
 		return RtsCamera.IsMoving;
 	}
 
-	public void GoTo(Vector3 _target, float _zoom, bool _smooth, float _transitionSmooth = 1f)
+	public void GoTo(Vector3 _target, float _zoom = 0.5f, bool _smooth = true, float _transitionSmooth = 1f)
 	{
 		if (_smooth)
 		{

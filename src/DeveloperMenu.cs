@@ -14,6 +14,12 @@ public class DeveloperMenu : MonoBehaviour
     public static bool GodModeEnabled;
     public static bool VideoMode;
 
+    public FighterDeveloperWindow fighterDeveloperWindow;
+    /// <summary>The panel listing the player's fighters, one FighterDeveloperInfo row each.</summary>
+    public GFFWindow heroesPanel;
+    public FighterDeveloperInfo fighterDeveloperInfoPrefab;
+    public Transform fighterDeveloperInfosParent;
+
     void Awake()
     {
         instance = this;
@@ -30,6 +36,19 @@ public class DeveloperMenu : MonoBehaviour
     {
         GameFSM.Instance.EnableSaveGame = SaveGameEnabled;
         GameFSM.Instance.enableTutorial = TutorialEnabled;
+    }
+
+    /// <summary>Rebuilds the fighters' rows from the saved game's fighters.</summary>
+    public void RefreshFightersInfos()
+    {
+        foreach (FighterDeveloperInfo info in fighterDeveloperInfosParent.GetComponentsInChildren<FighterDeveloperInfo>(true))
+            Destroy(info.gameObject);
+
+        foreach (FighterData fighter in GameFSM.gameData.fighters)
+        {
+            FighterDeveloperInfo info = Instantiate(fighterDeveloperInfoPrefab, fighterDeveloperInfosParent);
+            info.Initialize(fighter, this);
+        }
     }
 
     public void ToCity()

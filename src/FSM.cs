@@ -18,6 +18,12 @@ public class FSM : MonoBehaviour
     private readonly List<FSMState> states = new List<FSMState>();
     private FSMState currentState;
     private FSMState previousState;
+    private float stateEnterTime;
+
+    public FSMState CurrentState
+    {
+        get { return currentState; }
+    }
 
     public static FSM CreateFSM(MonoBehaviour _owner)
     {
@@ -48,6 +54,7 @@ public class FSM : MonoBehaviour
 
         previousState = oldState;
         currentState = _nextState;
+        stateEnterTime = Time.time;
 
         if (_nextState != null)
             _nextState.Enter(_parameters ?? new Hashtable());
@@ -64,6 +71,17 @@ public class FSM : MonoBehaviour
     public FSMState GetPreviousState()
     {
         return previousState;
+    }
+
+    public List<FSMState> GetStates()
+    {
+        return states;
+    }
+
+    /// <summary>Seconds since the current state was entered.</summary>
+    public float GetTimeInCurrentState()
+    {
+        return Time.time - stateEnterTime;
     }
 
     public void Update()
@@ -83,6 +101,8 @@ public class FSM : MonoBehaviour
     {
         [NonSerialized] public MonoBehaviour owner;
         [NonSerialized] public FSM fsm;
+        /// <summary>The state a machine that picks its own first state enters first.</summary>
+        public bool initialState;
 
         public virtual void Init()
         {

@@ -33,27 +33,18 @@ public class GFFSerializator<T> where T : new() {
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public static T Deserialize(byte[] _object, TypeNameHandling? _typeNameHandling = null) {
         var str = System.Text.Encoding.UTF8.GetString(_object);
-        return GFFSerializator<T>.Deserialize(str, _typeNameHandling);
+        // Without a type name handling the default settings are used.
+        return _typeNameHandling.HasValue ? GFFSerializator<T>.Deserialize(str, _typeNameHandling.Value) : GFFSerializator<T>.Deserialize(str, (JsonSerializerSettings)null);
 
     }
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public static T Deserialize(string _object, TypeNameHandling? _typeNameHandling = null) {
-        JsonSerializerSettings _settings;
-        if (!_typeNameHandling.HasValue)
-        {
-            _settings = GFFSerializationSettings.Instance.DefaultSerializerSettings;
-        } else
-        {
-            // The HasValue check always succeeds in this branch, so the All fallback is never
-            // used.
-            _settings = GFFSerializationSettings.Instance.CreateSelializerSettings(!_typeNameHandling.HasValue ? TypeNameHandling.All : _typeNameHandling.Value);
-        }
-        
+    public static T Deserialize(string _object, TypeNameHandling _typeNameHandling) {
+        JsonSerializerSettings _settings = GFFSerializationSettings.Instance.CreateSelializerSettings(_typeNameHandling);
         return GFFSerializator<T>.Deserialize(_object, _settings);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public static T Deserialize(string _object, JsonSerializerSettings _settings)
+    public static T Deserialize(string _object, JsonSerializerSettings _settings = null)
     {
         if (_settings == null)
         {

@@ -174,7 +174,7 @@ public partial class GameFSM : MonoBehaviour {
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public void ToggleSkipInitializationWhenReturningFromBackground(bool _toggle)
+    public void ToggleSkipInitializationWhenReturningFromBackground(bool _toggle = false)
     {
         skipInitializationAfterBackground = _toggle;
     }
@@ -352,10 +352,11 @@ public partial class GameFSM : MonoBehaviour {
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public void LoginWithFacebook(Action<bool> _loginFinishedCallback) {
+    public void LoginWithFacebook(Action<bool> _loginFinishedCallback = null) {
         FacebookLogin.Instance.LogIn((ILoginResult _loginResult) => {
             UnityEngine.Debug.LogWarning($"ERROR ON FB_LOGIN: {_loginResult.Error}");
-            _loginFinishedCallback(!string.IsNullOrEmpty(_loginResult.Error));
+            if (_loginFinishedCallback != null)
+                _loginFinishedCallback(string.IsNullOrEmpty(_loginResult.Error));
         });
     }
 
@@ -372,7 +373,7 @@ public partial class GameFSM : MonoBehaviour {
     }
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public void DoOverwrite(UserInfo _onlineUserInfo, GameData _onlineGameData, OnlineTaskManagerData _onlineTaskManagerData) {
+	public void DoOverwrite(UserInfo _onlineUserInfo, GameData _onlineGameData, OnlineTaskManagerData _onlineTaskManagerData = null) {
         gameData = LocalSaveGame<GameData>.OverwriteData(_onlineGameData);
         userSaveGame.GetUserInfo().Initialize(_onlineUserInfo);
 

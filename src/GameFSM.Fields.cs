@@ -354,10 +354,18 @@ public partial class GameFSM : MonoBehaviour
         private bool solvingSaveGameConflictWithFacebook;
     }
 
+    public partial class CityState
+    {
+        /// <summary>Developer switch: the city is built with no obstacle, whatever the save holds.</summary>
+        public bool removeAllObstacles;
+    }
+
     public partial class DownloadContentState
     {
         public CSVDownloader localizationDownloader;
         private Coroutine downloadContentCoroutine;
+        /// <summary>Set by SinglePlayerEventsManager once every event image download has started.</summary>
+        public bool allSinglePlayerEventsImagesDownloaded;
     }
 
     public partial class GraphicsConfigurationState
@@ -401,6 +409,8 @@ public partial class GameFSM : MonoBehaviour
         public MatchSnapshot matchSnapshot;
         private MatchResult matchResultReplay;
         private SerializableLiveEvent singlePlayerEvent;
+        /// <summary>The result of the last combat played, set when its results are shown.</summary>
+        public MatchResult lastCombatResult;
     }
 
     public partial class RestartState

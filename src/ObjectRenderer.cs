@@ -67,9 +67,9 @@ public partial class ObjectRenderer : MonoBehaviour
         return Cam.targetTexture;
     }
 
-    public Texture OpenInstantiated(GameObject _go, string _configId, int _width, int _height, float _fov, float _near, float _far, bool _autoIncreaseSharpeness = true, bool skipRenterToTexture = false)
+    public Texture OpenInstantiated(GameObject _go, string _configId, int _width, int _height, float _fov = 15f, float _near = 1f, float _far = 30f, bool _autoIncreaseSharpeness = true, bool ignoreSnapshotSize = false)
     {
-        SetCameraAttributes(_fov, _near, _far, skipRenterToTexture);
+        SetCameraAttributes(_fov, _near, _far, ignoreSnapshotSize);
 
         RenderTexture result = null;
         instantiatedObject = _go;
@@ -104,7 +104,7 @@ public partial class ObjectRenderer : MonoBehaviour
 
         result = null;
 
-        if (!skipRenterToTexture)
+        if (!ignoreSnapshotSize)
             result = CreateRenderTexture(_width, _height, _autoIncreaseSharpeness);
         else if (Cam.targetTexture != null)
             CleanRenderTexture();
@@ -114,7 +114,7 @@ public partial class ObjectRenderer : MonoBehaviour
         return result;
     }
 
-    public Texture OpenInstantiated(GameObject _go, Vector3 _offsetPos, Vector3 _offsetRot, int _width, int _height, float _fov, float _near, float _far, Vector3 _size = default(Vector3))
+    public Texture OpenInstantiated(GameObject _go, Vector3 _offsetPos, Vector3 _offsetRot, int _width, int _height, float _fov = 15f, float _near = 1f, float _far = 30f, Vector3 _size = default(Vector3))
     {
         SetCameraAttributes(_fov, _near, _far);
 
@@ -170,7 +170,7 @@ public partial class ObjectRenderer : MonoBehaviour
         Cam.allowHDR = !skipRenterToTexture && QualitySettingsConfigurator.Instance.UseHDR;
     }
 
-    public RenderTexture CreateRenderTexture(int _width, int _height, bool _autoIncreaseSharpeness)
+    public RenderTexture CreateRenderTexture(int _width, int _height, bool _autoIncreaseSharpeness = true)
     {
         int renderTextureWidth = _width;
         int renderTextureHeight = _height;

@@ -93,6 +93,12 @@ public class SaveGameManager : MonoBehaviour
 
     #region STATE
 
+    /// <summary>The save format this manager writes and reads.</summary>
+    public static SaveGameManagerVersion SavedVersion
+    {
+        get { return SaveGameManagerVersion.V3; }
+    }
+
     private bool isActive;
     private bool canSave = true;
     private bool trashTmpMessages;

@@ -47,6 +47,18 @@ public partial class SmartCoroutine
     private bool isKilled;
 
     /// <summary>
+    /// Wraps _coroutine; starts it at once unless _start is false.
+    /// </summary>
+    public SmartCoroutine(IEnumerator _coroutine, bool _start = true)
+    {
+        mainCoroutine = _coroutine;
+        if (_start)
+        {
+            Start();
+        }
+    }
+
+    /// <summary>
     /// Starts the coroutine on the CoroutineManager.
     /// </summary>
     public virtual void Start()
@@ -171,7 +183,7 @@ public partial class SmartCoroutine
             if (!coroutine.isRunning)
             {
                 // A child that is already running is skipped, not awaited.
-                yield return CoroutineManager.Instance.StartCoroutine(coroutine.DoWork());
+                yield return CoroutineManager.Instance.StartCoroutine(coroutine.StartAsCoroutine());
             }
         }
     }

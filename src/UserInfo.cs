@@ -629,6 +629,36 @@ private set
     }
 
     /// <summary>
+    /// The player's record as the "updateMe" event sends it: the same keys the login response
+    /// reads back, each multiplayer event as its own JSON.
+    /// </summary>
+    public string getUpdateMEText()
+    {
+        Dictionary<string, string> events = new Dictionary<string, string>();
+        foreach (KeyValuePair<string, MultiplayerEvent> pair in GetMultiplayerEvents())
+            events[pair.Key] = MultiplayerEvent.ToJSON(pair.Value);
+
+        Dictionary<string, object> player = new Dictionary<string, object>
+        {
+            { "playerPower", GetPlayerPower() },
+            { "XP", GetXp() },
+            { "level", GetLevel() },
+            { "fame", GetFame() },
+            { "prestige", GetPrestige() },
+            { "nationality", nationality },
+            { "deviceName", GetDeviceName() },
+            { "customUserName", GetUserName() },
+            { "division", GetDivision() },
+            { "country", GetCountry() },
+            { "gameDataUploadId", gameDataUploadId },
+            { "seasonIndex", seasonIndex },
+            { "multiplayerAttackSeasonIndex", multiplayerAttackSeasonIndex },
+            { "multiplayerEvents", events }
+        };
+        return Newtonsoft.Json.JsonConvert.SerializeObject(player);
+    }
+
+    /// <summary>
     /// Copies public fields matched by name, and only where the destination type can hold the
     /// source value. Properties and non-public fields are skipped. Reference-typed fields, such as
     /// the CryptedData fields and the event dictionary, end up shared between both objects rather

@@ -51,6 +51,12 @@ public class UserLocalData {
 	public UserInfo GetUserInfo() {
 		return user;
 	}
+
+	/// <summary>Forgets the multiplayer events the user took part in and their sync dates, so they sync again from the start.</summary>
+	public void ResetMultiplayer() {
+		if (user != null)
+			user.GetMultiplayerEvents().Clear();
+	}
     
     /// <summary>
     /// Custom credentials are used only when a developer user name is set, and never for null or
