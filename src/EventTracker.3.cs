@@ -468,7 +468,7 @@ public partial class EventTracker : MonoBehaviour
 
         int hardCoinReward = 0;
         // The PvP summary is looked up by the snapshot id of the replayed match.
-        PVPMatchSummary summary = GameFSM.gameData.GetMatchSummaryUsingMatchSnapshotId(_result.matchSnapshot.id);
+        MatchResultSummary summary = GameFSM.gameData.GetMatchSummaryUsingMatchSnapshotId(_result.matchSnapshot.id);
         if (summary != null)
         {
             hardCoinReward = MatchsFactory.Instance.GetHardsCoindsForOnlineMatchs(summary);

@@ -7,7 +7,7 @@ using System.Linq;
 /// stages, progress and the task save, written by SaveGameManager as "GameData".
 /// </summary>
 [Serializable]
-public class GameData
+public partial class GameData
 {
     public static readonly string NAME = "GameData";
 
@@ -20,7 +20,7 @@ public class GameData
     public Dictionary<Type, Tutorial.TutorialSaveInfo> tutorialStages = new Dictionary<Type, Tutorial.TutorialSaveInfo>();
     public Inventory<EquipableItemData> armory = new Inventory<EquipableItemData>();
     public Inventory<ConsumableItemData> inventoryConsumable = new Inventory<ConsumableItemData>();
-    public GameProgress progress = new GameProgress();
+    public GameProgress progress = new GameProgress { campaignProgress = new Dictionary<string, GameProgress.CampaignProgress>() };
     public OnlineTaskManagerData taskSaveGame;
 
     public Dictionary<string, int> resources = new Dictionary<string, int>();
