@@ -6,6 +6,10 @@ using UnityEngine;
 [Serializable]
 public partial class MatchResult
 {
+    public int diamondsWon;
+    public int hardCoinsWon;
+    public int playerRanking;
+
     public ReplayManager.ReplayMatchInfo replayInfo;
 
     /// <summary>
@@ -80,7 +84,7 @@ public partial class MatchResult
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public Dictionary<string, FighterResult> GetAttackerFighterResults(int _roundIndex)
+    public Dictionary<string, FighterResult> GetAttackerFighterResults(int _roundIndex = 0)
     {
         RoundResult roundResult = GetRoundResult(_roundIndex);
         // The attacker is the snapshot's player side, so the attacker reads the winner
@@ -91,7 +95,7 @@ public partial class MatchResult
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public Dictionary<string, FighterResult> GetDefenderFighterResults(int _roundIndex)
+    public Dictionary<string, FighterResult> GetDefenderFighterResults(int _roundIndex = 0)
     {
         RoundResult roundResult = GetRoundResult(_roundIndex);
         if (winner.id == GetDefenderInfo().id)
@@ -205,6 +209,14 @@ public partial class MatchResult
     {
         public string name;
         public string id;
+
+        public UserInfo() { }
+
+        public UserInfo(MatchSnapshot.MatchPlayerInfo _playerInfo)
+        {
+            name = _playerInfo.name;
+            id = _playerInfo.id;
+        }
     }
 
     public class RoundResult
@@ -251,10 +263,19 @@ public partial class MatchResult
         {
             Normal,
             PowerDifferenceClamped,
-            LevelClamped
+            LevelClamped,
+            LevelIncremented
         }
 
         public string fighterId;
+
+        public FighterResult() { }
+
+        public FighterResult(string _fighterId)
+        {
+            fighterId = _fighterId;
+        }
+
         public int xp;
         public int level;
         public float currentLevelProgress;

@@ -1,13 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using GeneraUtils;
 using Newtonsoft.Json;
 using Settworks.Hexagons;
 using UnityEngine;
 
 public partial class ReplayManager : MonoBehaviour
 {
+    public enum ActionTypes { NONE, SKILL, ORDER, AUTO_ON, AUTO_OFF, SURRENDER }
+
     public bool auto;
     public bool debug;
     public bool debugSaveReplay;
@@ -27,6 +28,13 @@ public partial class ReplayManager : MonoBehaviour
     {
         public partial class ReplayAction
         {
+            public ActionTypes actionType;
+            public Dictionary<string, string> parameters = new Dictionary<string, string>();
+            public Dictionary<string, Vector3> attackerPositions = new Dictionary<string, Vector3>();
+            public Dictionary<string, Vector3> attackerRotations = new Dictionary<string, Vector3>();
+            public Dictionary<string, Vector3> defenderPositions = new Dictionary<string, Vector3>();
+            public Dictionary<string, Vector3> defenderRotations = new Dictionary<string, Vector3>();
+
             /// <summary>
             /// Sync data exists only on skill actions that captured fighter transforms, because
             /// GenerateSyncDataForAction fills it.
@@ -36,6 +44,11 @@ public partial class ReplayManager : MonoBehaviour
 
         public partial class ReplayVerificationInfo
         {
+            public Dictionary<string, Vector2> attackersFinalPosition = new Dictionary<string, Vector2>();
+            public Dictionary<string, Vector2> defendersFinalPosition = new Dictionary<string, Vector2>();
+            public Dictionary<string, int> attackersFinalLife = new Dictionary<string, int>();
+            public Dictionary<string, int> defendersFinalLife = new Dictionary<string, int>();
+
             public void RecordFighter(AbstractFighter _fighter, bool _attacker)
             {
                 var fighterId = GetFighterId(_fighter);
@@ -151,7 +164,7 @@ public partial class ReplayManager : MonoBehaviour
     {
     }
 
-    public void IncrementTickCount(string _context)
+    public void IncrementTickCount(string _context = null)
     {
         if (IsPlaying)
         {
@@ -322,7 +335,7 @@ public partial class ReplayManager : MonoBehaviour
         float.TryParse(_replayAction.parameters["positionY"], out positionY);
         float.TryParse(_replayAction.parameters["positionZ"], out positionZ);
         var targetPosition  = new Vector3(positionX, positionY, positionZ);
-        var skillToExecute  = (ActiveSkillSO)FighterManager.Instance.LoadSkill(skillId);
+        var skillToExecute  = (ActiveSkillSO)FighterManager.Instance.LoadSkill(skillId, false);
         var executerFighter = SearchFighter(executerId);
         var targetFighter   = SearchFighter(targetId);
 
@@ -356,7 +369,7 @@ public partial class ReplayManager : MonoBehaviour
         int currentStepCount = CombatManager.Instance.TurnsManager.StepCount;
         // The order is re-registered against the target's current point and the current step
         // count, not the recorded ones.
-        CombatManager.Instance.SoftOrderSystem.RegisterOrder(OrderTargetType.Enemy, executerFighter, targetFighter.GetPoint(), currentStepCount);
+        CombatManager.Instance.SoftOrderSystem.RegisterOrder(OrderTargetType.Enemy, executerFighter, targetFighter.GetPoint(), currentStepCount, false);
     }
 
     private void OnAutoModeModifiedHandler(bool _auto)
