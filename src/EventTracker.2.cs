@@ -227,7 +227,7 @@ public partial class EventTracker : MonoBehaviour
         gameEvent.AddParam("objectType", _newFighter.type);
         gameEvent.AddParam("processTime", 0);
         gameEvent.AddParam("gladiatorRarity", (int) _newFighter.rarity);
-        string skillAtIndex = _newFighter.GetSkillAtIndex(0);
+        string skillAtIndex = _newFighter.GetSkillAtIndex(0, false);
         if (!string.IsNullOrEmpty(skillAtIndex))
         {
             gameEvent.AddParam("player1ActiveSkill1Name", skillAtIndex);

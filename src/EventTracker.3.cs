@@ -240,7 +240,7 @@ public partial class EventTracker : MonoBehaviour
         ddnaEvent.AddParam("resourceStoreWood", woodp);
         int numGlsBusy = FighterManager.Instance.GetNumberOfAvailableFighters();
         int numGlsHurt = FighterManager.Instance.GetNumberOfHurtGladiators();
-        List<Reborn.TaskManaging.Task<TaskTypes>> upgradingTasks = TaskManager.Instance.GetActiveTasks(TaskTypes.UPGRADE);
+        List<Reborn.TaskManaging.Task<TaskTypes>> upgradingTasks = Reborn.TaskManaging.TaskManager<TaskTypes>.Instance.GetActiveTasks(TaskTypes.UPGRADE);
         // True as soon as at least one UPGRADE task is active.
         bool busyUnderConstruction = upgradingTasks.Count > 0;
         ddnaEvent.AddParam("numGladiatorBusy", numGlsBusy);

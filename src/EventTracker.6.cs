@@ -441,7 +441,7 @@ public partial class EventTracker : MonoBehaviour
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-	private void FillOrbCostsForDDNA(ref GameEvent _GameEvent, OrbCollection[] _costs)
+	private void FillOrbCostsForDDNA(ref GameEvent _GameEvent, OrbCollection[] _costs = null)
     {
         int quantity = 0;
         if (_costs != null)

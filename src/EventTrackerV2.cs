@@ -1,6 +1,5 @@
 using UnityEngine;
 using DeltaDNA;
-using UnityEngine.Assertions;
 using System.Runtime.CompilerServices;
 using Firebase.Messaging;
 

@@ -81,12 +81,12 @@ namespace Newtonsoft.Json.Converters
             object final = null;
             if (reader.TokenType == JsonToken.Integer)
             {
-                var castValue = new ElmeNex.Core.Utils.CryptedData<int>();
+                var castValue = new ElmeNex.Core.Utils.CryptedData<int>(0);
                 castValue.StoredValue = Int32.Parse(reader.Value.ToString());
                 final = castValue;
             }else if (reader.TokenType == JsonToken.Float)
             {
-                var castValue = new ElmeNex.Core.Utils.CryptedData<float>();
+                var castValue = new ElmeNex.Core.Utils.CryptedData<float>(0f);
                 castValue.StoredValue = float.Parse(reader.Value.ToString());
                 final = castValue;
             }else {
