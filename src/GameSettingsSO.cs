@@ -116,6 +116,12 @@ public class GameSettingsSO : ScriptableObject
     [SerializeField] private string m_offer2InApp3 = "";
     [SerializeField] private bool m_offer2ShowDuration = false;
     [SerializeField] private bool m_offer2MultiPurchase = false;
+
+    /// <summary>
+    /// Features the live settings unlock for this user; none unless the settings list them.
+    /// </summary>
+    [Header("Unlocked Features")]
+    [SerializeField] private System.Collections.Generic.List<UnlockedFeature> m_unlockedFeatures = new System.Collections.Generic.List<UnlockedFeature>();
     #endregion
 
     #region Properties
@@ -182,6 +188,11 @@ public class GameSettingsSO : ScriptableObject
 
     public string FtueStartDate { get => m_ftueStartDate; set => m_ftueStartDate = value; }
     public string TargetingStartDate { get => m_targetingStartDate; set => m_targetingStartDate = value; }
+
+    public bool UnlockedFeaturesIfInitialSetup(UnlockedFeature _feature)
+    {
+        return m_unlockedFeatures.Contains(_feature);
+    }
 
 
     #endregion

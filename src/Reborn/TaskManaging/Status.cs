@@ -9,6 +9,7 @@ namespace Reborn.TaskManaging
         WAITING_MANUAL_COMPLETE,
         COMPLETED,
         QUICK_COMPLETED,
-        CANCELLED
+        CANCELLED,
+        DONE
     }
 }
