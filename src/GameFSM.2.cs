@@ -624,10 +624,10 @@ public partial class GameFSM : MonoBehaviour {
         userInfo.CreateMultiplayerEventIfNeeded(newMultiplayerEventData);
 
         GFFOnlineManager.Instance.GetServerTime((DateTime? _dateTime) => {
-            MultiplayerEventSchedule eventSchedule = multiplayerEvent.schedule;
+            DateTime? eventStartDate = multiplayerEvent.GetStartDate();
             // Nothing is uploaded before the event starts, and the completion callback is not
-            // called in that case. When no server time is returned, the upload goes ahead.
-            if (_dateTime.HasValue && _dateTime.Value < eventSchedule.StartDateTime)
+            // called in that case. When no server time (or no start date) is known, the upload goes ahead.
+            if (_dateTime.HasValue && eventStartDate.HasValue && _dateTime.Value < eventStartDate.Value)
                 return;
 
             GFFLogHelper.Log($"Saving Event to Multiplayer Engine => {newMultiplayerEventData.eventId}");

@@ -325,7 +325,7 @@ public class LocalNotificationsManager : MonoBehaviour
 		{
 			if (GFFOnlineManager.Instance != null)
 			{
-				GFFOnlineManager.Instance.InitializePushNotifications(token);
+				GFFOnlineManager.Instance.InitializePushNotifications(token, null);
 			}
 		}
 	}
