@@ -117,7 +117,7 @@ public partial class EventTracker : MonoBehaviour
         ddnaEvent.AddParam("roundsNum", _matchSnapshot.maxRounds);
         // Only campaign snapshots are loaded as CampaignMatch, since the path and mission indexes
         // exist only there.
-        if (_matchSnapshot.type == MatchSnapshot.GetMatchTypeForBaseMatchType(BaseMatch.Type.CAMPAIGN))
+        if (_matchSnapshot.type == MatchTypes.CAMPAIGN)
         {
             CampaignMatch campaign = _matchSnapshot.LoadBaseMatch<CampaignMatch>();
             // missionNum is the sum of the path index and the mission index, e.g. path 2, mission
@@ -179,7 +179,7 @@ public partial class EventTracker : MonoBehaviour
         ddnaEvent.AddParam("missionID", GetMissionIdFromMatchSnapshot(_snapshot));
         ddnaEvent.AddParam("missionName", _snapshot.missionNameKey);
         ddnaEvent.AddParam("rarityCards", _rarityCards);
-        if (_snapshot.type == MatchSnapshot.GetMatchTypeForBaseMatchType(BaseMatch.Type.CAMPAIGN))
+        if (_snapshot.type == MatchTypes.CAMPAIGN)
         {
             CampaignMatch campaign = _snapshot.LoadBaseMatch<CampaignMatch>();
             ddnaEvent.AddParam("missionNum", campaign.PathIndex + campaign.MissionIndex);

@@ -95,6 +95,11 @@ public class SoundManager : MonoBehaviour
         return Play2DSound(_clip, false, 1f, 1f, audioMixer, false);
     }
 
+    public AudioSource Play2DSound(AudioClip _clip, bool _loop)
+    {
+        return Play2DSound(_clip, _loop, 1f, 1f, SoundMangerAudiomixers.NONE_CATEGORY, false);
+    }
+
     public AudioSource Play2DSound(AudioClip _clip, float _pitch, SoundMangerAudiomixers _audioMixer)
     {
         return Play2DSound(_clip, false, 1f, _pitch, _audioMixer, false);
