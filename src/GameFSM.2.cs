@@ -174,7 +174,7 @@ public partial class GameFSM : MonoBehaviour {
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public void ToggleSkipInitializationWhenReturningFromBackground(bool _toggle)
+    public void ToggleSkipInitializationWhenReturningFromBackground(bool _toggle = false)
     {
         skipInitializationAfterBackground = _toggle;
     }
@@ -352,10 +352,11 @@ public partial class GameFSM : MonoBehaviour {
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public void LoginWithFacebook(Action<bool> _loginFinishedCallback) {
+    public void LoginWithFacebook(Action<bool> _loginFinishedCallback = null) {
         FacebookLogin.Instance.LogIn((ILoginResult _loginResult) => {
             UnityEngine.Debug.LogWarning($"ERROR ON FB_LOGIN: {_loginResult.Error}");
-            _loginFinishedCallback(!string.IsNullOrEmpty(_loginResult.Error));
+            if (_loginFinishedCallback != null)
+                _loginFinishedCallback(string.IsNullOrEmpty(_loginResult.Error));
         });
     }
 
@@ -372,7 +373,7 @@ public partial class GameFSM : MonoBehaviour {
     }
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public void DoOverwrite(UserInfo _onlineUserInfo, GameData _onlineGameData, OnlineTaskManagerData _onlineTaskManagerData) {
+	public void DoOverwrite(UserInfo _onlineUserInfo, GameData _onlineGameData, OnlineTaskManagerData _onlineTaskManagerData = null) {
         gameData = LocalSaveGame<GameData>.OverwriteData(_onlineGameData);
         userSaveGame.GetUserInfo().Initialize(_onlineUserInfo);
 
@@ -623,10 +624,10 @@ public partial class GameFSM : MonoBehaviour {
         userInfo.CreateMultiplayerEventIfNeeded(newMultiplayerEventData);
 
         GFFOnlineManager.Instance.GetServerTime((DateTime? _dateTime) => {
-            MultiplayerEventSchedule eventSchedule = multiplayerEvent.schedule;
+            DateTime? eventStartDate = multiplayerEvent.GetStartDate();
             // Nothing is uploaded before the event starts, and the completion callback is not
-            // called in that case. When no server time is returned, the upload goes ahead.
-            if (_dateTime.HasValue && _dateTime.Value < eventSchedule.StartDateTime)
+            // called in that case. When no server time (or no start date) is known, the upload goes ahead.
+            if (_dateTime.HasValue && eventStartDate.HasValue && _dateTime.Value < eventStartDate.Value)
                 return;
 
             GFFLogHelper.Log($"Saving Event to Multiplayer Engine => {newMultiplayerEventData.eventId}");
