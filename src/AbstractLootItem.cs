@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// An empty base type. It only marks loot components.
+/// Base type of loot components: each one tells the rarity of what it gives.
 /// </summary>
 public abstract class AbstractLootItem : MonoBehaviour
 {
+    public abstract Rarity GetRarity();
 }

@@ -1,4 +1,3 @@
-using Raven;
 using UnityEngine;
 
 public class CampaignMapMission : MapMission

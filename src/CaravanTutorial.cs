@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class CaravanTutorial : TutorialConsumableStage
 {
-    public override void Init(TutorialSaveInfo _savedData, Tutorial _t)
+    public override void Init(Tutorial.TutorialSaveInfo _savedData, Tutorial _t)
     {
         base.Init(_savedData, _t);
 

@@ -1,4 +1,3 @@
-using GeneraNeuron.GeneraUtils;
 
 
 using UnityEngine;

@@ -3,6 +3,8 @@ using UnityEngine;
 
 public class ConsumableReward : RewardSO
 {
+    public ConsumableItemPrefab itemPrefab;
+
 	private static readonly string STOREHOUSE_FULL_ERROR_KEY = "STOREHOUSE_FULL_ERROR";
     private static bool reserveSpace = false;
 
@@ -79,4 +81,9 @@ public class ConsumableReward : RewardSO
         GameFSM.gameData.ClearConsumableReservedSlots();
     }
 
+
+    public override AudioClip GetAudioClip()
+    {
+        return GFFConsumableItemManager.Instance.GetSoundForRarity(itemPrefab.GetRarity());
+    }
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class DialogAfterLevelUpTutorial : TutorialConsumableStage
 {
-    public override void Init(TutorialSaveInfo _savedData, Tutorial _t)
+    public override void Init(Tutorial.TutorialSaveInfo _savedData, Tutorial _t)
     {
         base.Init(_savedData, _t);
         // Before the level up tutorial is done this stays idle and is checked again on the next

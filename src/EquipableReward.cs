@@ -2,6 +2,8 @@ using UnityEngine;
 
 public class EquipableReward : RewardSO
 {
+    public EquipableItemPrefab itemPrefab;
+
 	private static readonly string ARMORY_FULL_ERROR_KEY = "ARMORY_FULL_ERROR";
     private static bool reserveSpace = false;
 
@@ -89,5 +91,10 @@ public class EquipableReward : RewardSO
     {
         reserveSpace = _toggle;
         GameFSM.gameData.ClearArmoryReservedSlots();
+    }
+
+    public override AudioClip GetAudioClip()
+    {
+        return GFFEquipableItemManager.Instance.GetSoundForRarity(itemPrefab.GetRarity());
     }
 }

@@ -9,7 +9,7 @@ public class FirstHardChallengeTutorial : TutorialConsumableStage
     private bool existingChallenges = false;
     private bool newChallenges = false;
 
-    public override void Init(TutorialSaveInfo _savedData, Tutorial _t)
+    public override void Init(Tutorial.TutorialSaveInfo _savedData, Tutorial _t)
     {
         base.Init(_savedData, _t);
 

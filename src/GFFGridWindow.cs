@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using ReBornUnityAPI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,3 @@
-using GeneraNeuron.Localization;
-using GeneraUtils.Runtime.Base;
-using GeneraUtils.Runtime.Entities.Components;
 using Reborn.TaskManaging;
 using System.Collections.Generic;
 using UnityEngine;

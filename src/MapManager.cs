@@ -5,8 +5,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using DeltaDNA;
-using StlClasses;
-using Stores;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 

@@ -1,11 +1,10 @@
 using System;
 using DG.Tweening;
-using FSM;
+using static FSM;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Game;
-using GameProgress;
+using static GameProgress;
 using UnityEngine.UI;
 
 [Serializable]

@@ -43,5 +43,7 @@ public partial class ScrapPackLootItem : DynamicCurveLootItem
     [Serializable]
     public class ScarpPackChancesQuantity
     {
+        public float weight;
+        public int quantity;
     }
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RadicalCore;
 
 public class StatueRewardInfo : ChestRewardInfo
 {

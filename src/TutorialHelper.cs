@@ -4,7 +4,6 @@ using System.Collections;
 using JetBrains.Annotations;
 using System;
 using System.Collections.Generic;
-using Stores;
 
 #region Progression consumabes
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RadicalCore;
 
 public partial class WorldMapRewardsWindow : GFFWindow
 {

@@ -24,11 +24,9 @@ public partial class WriteTextWindow : GFFWindow
                 textToSet = _textValidator(newText);
             }
 
-            // This writes the raw field text, so the validator's result does not reach the
-            // targets.
             foreach (var textToModify in textsToModify)
             {
-                textToModify.text = this.inputText.text;
+                textToModify.text = textToSet;
                 textToModify.ArabicFix();
             }
         };

@@ -1,0 +1,6 @@
+/// <summary>
+/// Loot table of auto-generated scrap items.
+/// </summary>
+public partial class AutoScrapLootTable : GenericLootTable<AutoDynamicLootItem>
+{
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public partial class GFFAchievementInfo
+{
+    public enum States
+    {
+        complete,
+        incomplete,
+        totallyComplete
+    }
+}

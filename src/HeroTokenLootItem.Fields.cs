@@ -1,0 +1,11 @@
+public partial class HeroTokenLootItem
+{
+    public enum type
+    {
+        ANY_TOKEN,
+        MINOTAUR_TOKEN,
+        XENA_TOKEN
+    }
+
+    public type tokenType;
+}

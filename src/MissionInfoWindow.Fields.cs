@@ -1,0 +1,4 @@
+public abstract partial class MissionInfoWindow
+{
+    protected abstract MatchSnapshot GenerateMatchSnapshot(MatchDifficulties _difficulty);
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class RebornButton
+{
+    public delegate void SourceDelegate(GameObject _source);
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class ScrollWithSnap
+{
+    public delegate void ScrollIndexChange(int _index);
+}

@@ -1,0 +1,6 @@
+using System;
+
+public partial class Tutorial
+{
+    public delegate void TutorialCompleteDelegate(Type _stage);
+}

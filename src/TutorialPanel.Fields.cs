@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public partial class TutorialPanel
+{
+    public enum PanelTypes
+    {
+        CHARACTER_GENERAL,
+        COMBAT_TEXT
+    }
+}

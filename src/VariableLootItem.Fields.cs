@@ -1,0 +1,5 @@
+public partial class VariableLootItem
+{
+    public bool zeroBased;
+    public float[] chances;
+}
