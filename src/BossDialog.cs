@@ -4,6 +4,6 @@ using UnityEngine.UI;
 /// <summary>
 /// Uses all Dialog behaviour unchanged.
 /// </summary>
-public class BossDialog : Dialog
+public partial class BossDialog : Dialog
 {
 }

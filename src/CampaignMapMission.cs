@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class CampaignMapMission : MapMission
+public partial class CampaignMapMission : MapMission
 {
     /// <summary>
     /// Returns null when the mission is not a CampaignMatch, so callers must check the result.

@@ -1,4 +1,8 @@
 using UnityEngine;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.UI;
 
 public partial class Dialog
 {
@@ -14,4 +18,15 @@ public partial class Dialog
         LOWER_LEFT,
         LOWER_RIGHT
     }
+}
+
+partial class Dialog
+{
+    public Vector2 arrowOffsetCorrection;
+    public Image backgroundParent;
+    public DialogPosition dialogPosition;
+    public bool followTransform;
+    public float offsetFollowDistance;
+    public Image pointer;
+    public Transform transformToFollow;
 }

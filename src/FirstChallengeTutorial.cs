@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class FirstChallengeTutorial : TutorialConsumableStage
+public partial class FirstChallengeTutorial : TutorialConsumableStage
 {
     /// <summary>
     /// Set in Init and read in stage 0 to decide whether to resume at once or wait for map

@@ -1,4 +1,8 @@
 using UnityEngine;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.UI;
 
 public partial class GFFAchievementInfo
 {
@@ -8,4 +12,19 @@ public partial class GFFAchievementInfo
         incomplete,
         totallyComplete
     }
+}
+
+partial class GFFAchievementInfo
+{
+    public RebornButton btnReclaim;
+    public string desc;
+    public GameObject goComplete;
+    public GameObject goIncomplete;
+    public Text howMany;
+    public AchievementMission myMission;
+    public Text revenue;
+    public GameObject shine;
+    public GameObject sliderHowMany;
+    public Image[] stars;
+    public States states;
 }

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Defines the <see cref="GFFProgressBar" />.
 /// </summary>
-public class GFFProgressBar : GFFUIFloat
+public partial class GFFProgressBar : GFFUIFloat
 {
     /// <summary>
     /// Defines the TaskSwitchHandler.

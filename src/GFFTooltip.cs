@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// Tooltip panel that scales in on show and out on hide, and closes when a first or second touch
 /// begins.
 /// </summary>
-public class GFFTooltip : Tooltip
+public partial class GFFTooltip : Tooltip
 {
 	protected void Awake()
 	{

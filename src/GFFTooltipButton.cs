@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 
-public class GFFTooltipButton : ToolTipAnchor
+public partial class GFFTooltipButton : ToolTipAnchor
 {
 	private void Awake()
 	{

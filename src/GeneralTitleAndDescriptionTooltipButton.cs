@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Marker on targets whose title and description keys the general tooltip reads.
 /// </summary>
-public class GeneralTitleAndDescriptionTooltipButton : GFFTooltipButton
+public partial class GeneralTitleAndDescriptionTooltipButton : GFFTooltipButton
 {
 
 }

@@ -1,5 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
+using System;
+using System.Collections;
+using UnityEngine.UI;
 
 public abstract partial class GenericLootTable<T>
 {

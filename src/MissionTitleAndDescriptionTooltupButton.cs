@@ -1,7 +1,7 @@
 using UnityEngine;
 
 
-public class MissionTitleAndDescriptionTooltupButton : GeneralTitleAndDescriptionTooltipButton
+public partial class MissionTitleAndDescriptionTooltupButton : GeneralTitleAndDescriptionTooltipButton
 {
 	public void Initialize(MatchMode _mode)
 	{

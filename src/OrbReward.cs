@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class OrbReward : RewardSO
+public partial class OrbReward : RewardSO
 {
     public override Sprite GetSprite()
     {

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Shows an orb reward: localized orb name, "+quantity" and the orb pack texture as thumbnail.
 /// </summary>
-public class OrbRewardInfo : ChestRewardInfo
+public partial class OrbRewardInfo : ChestRewardInfo
 {
     public override void Initialize(RewardCollection _reward, bool _showThumbnailOnInitialize, bool _checkForErrors)
     {

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class RandomMapMission : MapMission
+public partial class RandomMapMission : MapMission
 {
     public RandomMatchSnapshot RandomMatchSnapshot { get; set; }
     // 0.. N

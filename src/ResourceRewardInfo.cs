@@ -4,7 +4,7 @@ using UnityEngine;
 /// Shows a resource reward: the name looked up by "_" plus the resource type, "+quantity" and the
 /// resource icon.
 /// </summary>
-public class ResourceRewardInfo : ChestRewardInfo
+public partial class ResourceRewardInfo : ChestRewardInfo
 {
     public override void Initialize(RewardCollection _reward, bool _showThumbnailOnInitialize, bool _checkForErrors)
     {

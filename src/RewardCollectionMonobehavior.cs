@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class RewardCollectionMonobehavior : AbstractLootItem
+public partial class RewardCollectionMonobehavior : AbstractLootItem
 {
     public RewardCollection reward;
 

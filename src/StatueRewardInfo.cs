@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class StatueRewardInfo : ChestRewardInfo
+public partial class StatueRewardInfo : ChestRewardInfo
 {
 
     #region Public Methods

@@ -1,5 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
+using System;
+using System.Collections;
+using UnityEngine.UI;
 
 public partial class ToolTipManager
 {
@@ -15,4 +18,12 @@ public partial class ToolTipManager
         BottomCenter,
         BottomRight
     }
+}
+
+partial class ToolTipManager
+{
+    public RectTransform arrow;
+    public Canvas canvas;
+    public static ToolTipManager instance;
+    public Dictionary<Tooltip, Tooltip> pool = new Dictionary<Tooltip, Tooltip>();
 }

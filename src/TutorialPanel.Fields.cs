@@ -1,4 +1,8 @@
 using UnityEngine;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.UI;
 
 public partial class TutorialPanel
 {
@@ -7,4 +11,14 @@ public partial class TutorialPanel
         CHARACTER_GENERAL,
         COMBAT_TEXT
     }
+}
+
+partial class TutorialPanel
+{
+    public Image[] characterImgs;
+    public int characterIndex;
+    public Text[] characterText;
+    public GameObject footer;
+    public RebornButton[] nextButton;
+    public Text text;
 }

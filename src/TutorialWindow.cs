@@ -1,7 +1,7 @@
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
-public class TutorialWindow : GFFWindow
+public partial class TutorialWindow : GFFWindow
 {
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public TutorialWindow()

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class UnlockTooltip : GFFTooltip
+public partial class UnlockTooltip : GFFTooltip
 {
     /// <summary>
     /// Assumes the target carries a BuildingTooltipButton with a building; either being null

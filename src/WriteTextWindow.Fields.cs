@@ -1,6 +1,21 @@
 using UnityEngine;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.UI;
 
 public partial class WriteTextWindow
 {
     public delegate string TextValidator(string _text);
+}
+
+partial class WriteTextWindow
+{
+    public CanvasGroup canvasGroup;
+    public Transform contentParent;
+    public Text inputText;
+    public float NextClick;
+    public RebornButton okButton;
+    public Text[] textsToModify;
+    public Text title;
 }

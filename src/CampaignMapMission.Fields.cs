@@ -1,0 +1,12 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class CampaignMapMission
+{
+    public bool isAvailable;
+    public CampaignMatch mission;
+    public CampaignMissionButton uiBtn;
+}

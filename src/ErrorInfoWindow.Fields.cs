@@ -1,0 +1,12 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class ErrorInfoWindow
+{
+    public bool closeIfBackgroundIsClicked;
+    public Text msgLabel;
+    public Text titleLabel;
+}

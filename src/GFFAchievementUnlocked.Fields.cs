@@ -1,0 +1,12 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class GFFAchievementUnlocked
+{
+    private ParticleSystem m_animator;
+    public RectTransform myRectTransform;
+    public AudioClip sound;
+}

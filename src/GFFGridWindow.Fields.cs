@@ -1,0 +1,13 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class GFFGridWindow
+{
+    public RebornButton activeButton;
+    public RebornButton[] buttons;
+    public Color colorForSelectedButtons;
+    public int lastButtonIndex;
+}

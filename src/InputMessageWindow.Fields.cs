@@ -1,0 +1,13 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class InputMessageWindow
+{
+    public RebornButton cancelButton;
+    public string defaultMessageLocalizationKey;
+    public Text message;
+    public RebornButton sendButton;
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class MissionPath
+{
+    public CampaignMapMission[] campaignMissions;
+    public MissionChestInMap[] missionChests;
+    public IEnumerable<MapMission> otherMissions;
+    public List<RandomMapMission> randomMissions = new List<RandomMapMission>();
+    public List<RandomMapMission> singlePlayerEvents = new List<RandomMapMission>();
+}

@@ -1,0 +1,12 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class OrbRewardInfo
+{
+    public Text nameTxt;
+    public Thumbnail thumbnail;
+    public Text value;
+}

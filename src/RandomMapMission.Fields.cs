@@ -1,0 +1,12 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class RandomMapMission
+{
+    public BaseMatch mission;
+    public string missionLevel;
+    public GameObject uiBtn;
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class ResourceRewardInfo
+{
+    public AudioClip appearSound;
+    public Text nameTxt;
+    public Thumbnail thumbnail;
+    public Text value;
+}

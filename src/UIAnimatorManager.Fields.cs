@@ -1,0 +1,16 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class UIAnimatorManager
+{
+    private Animator m_animator;
+    private float m_animatorSleepAt;
+    private bool m_animatorSleepSoon;
+    private Graphic m_graphic;
+    private bool m_hasTVClips;
+    private bool m_isSetup;
+    private bool m_isTV;
+}

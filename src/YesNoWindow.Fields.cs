@@ -1,0 +1,15 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class YesNoWindow
+{
+    public Text body;
+    public bool closeIfBackgroundIsClicked;
+    public GameObject instancedBackground;
+    public RebornButton noButton;
+    public Text title;
+    public RebornButton yesButton;
+}
