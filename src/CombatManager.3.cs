@@ -27,6 +27,7 @@ public partial class CombatManager : MonoBehaviour
 			_fighter.StartFighter();
 			_fighter.FighterMovementAI.OnDestination();
 
+			OnFighterAdded?.Invoke( _fighter, _fighter.IsPlayer );
 			_callback?.Invoke( _fighter );
 		};
 
@@ -88,7 +89,7 @@ public partial class CombatManager : MonoBehaviour
 
 			// Outside combat the fighter jumps straight to its game-state pose instead of playing
 			// the transition.
-			if( Fsm.CurrentState != combatState )
+			if( Fsm.GetCurrentState() != combatState )
 			{
 				_fighter.FighterAnimatorController.InstantActivateGameState();
 
@@ -396,8 +397,8 @@ public partial class CombatManager : MonoBehaviour
 	public void UploadDefensiveConfigurationAndExit()
 	{
 		//remove existing fighters' defensive configuration and replace them with current ones
-		//note we're passing in 'clearOnlyCurrentRound', in order to avoid removing existing fighters from the snapshot
-		MatchSnapshot.ClearFightersAndRounds( clearOnlyCurrentRound: true );
+		//the defensive configuration is the defending side of the snapshot
+		MatchSnapshot.ClearFightersAndRounds( false );
 		foreach( AbstractFighter _f in GetFighters( true ) )
 		{
 			if( !_f.HasData() )

@@ -5,6 +5,10 @@ using UnityEngine;
 
 public partial class GFFGrid : MonoBehaviour
 {
+    private static readonly bool PERMISSIVE;
+    private static readonly bool UNIFORM_ON_ENTRY = false;
+    private static readonly int SEXTANT_ANGLE;
+
     public HexCoord[] bounds;
     public GameObject cell;
     public LayerMask clickLayer;
@@ -711,7 +715,7 @@ public partial class GFFGrid : MonoBehaviour
         return _nearestEnemy;
     }
 
-    public HexCoord GetValidTargetPointInStraightOrPerpendicularLine(HexCoord _who, AbstractFighter _attacker, HexCoord _startPoint, int _length, float degrees)
+    public HexCoord GetValidTargetPointInStraightOrPerpendicularLine(HexCoord _who, AbstractFighter _attacker, HexCoord _startPoint, int _length, float degrees = 0f)
     {
         float angle = 1;
         HexCoord dest;

@@ -144,14 +144,14 @@ public partial class NewCombatHud : MonoBehaviour
         // GetReadableEffect must return text that float.Parse accepts, or this throws.
         if (_skill.requireSkillUiFeedback && !_duplicated)
         {
-            float skillValue = float.Parse(_action.GetReadableEffect());
+            float skillValue = float.Parse(_action.GetReadableEffect(true));
 
             var uiFeedback = CreateSkillUiFeedback(_skill, _action.Target, _action.Executer, skillValue, true, false);
             if (uiFeedback != null)
             {
                 // This keeps the shown value in step each time the action refreshes. The handler
                 // is attached only once, at creation.
-                _action.OnRefresh += (_, __) => uiFeedback.UpdateValue(float.Parse(_action.GetReadableEffect()), true, false);
+                _action.OnRefresh += (_, __) => uiFeedback.Refresh(float.Parse(_action.GetReadableEffect(true)), true, false);
             }
         }
         else
@@ -159,7 +159,7 @@ public partial class NewCombatHud : MonoBehaviour
             // The icon is shown over the executer only when the skill hits another fighter and is
             // either an enemy skill or a single-target ally skill (area <= 0).
             bool oneEnemyToMany = _action.Executer != _action.Target && _skill.skillTarget == SkillTarget.ENEMY;
-            bool alliesToExecuter = _action.Executer != _action.Target && _skill.skillTarget == SkillTarget.SOME_ALLY && _skill.GetArea() <= 0;
+            bool alliesToExecuter = _action.Executer != _action.Target && _skill.skillTarget == SkillTarget.SOME_ALLY && _skill.GetArea(0) <= 0;
             bool showFeedback = oneEnemyToMany || alliesToExecuter;
 
             if (showFeedback)
@@ -172,7 +172,7 @@ public partial class NewCombatHud : MonoBehaviour
         // branch ran above.
         if (_skill.skillTarget == SkillTarget.SOME_ALLY || _skill.skillTarget == SkillTarget.ENEMY)
         {
-            CreateLineFeedback(_skill, _action.Target, _action.Executer);
+            CreateLineFeedback(_skill, _action.Target, _action.Executer, _skill.skillTarget == SkillTarget.SOME_ALLY);
         }
     }
 
@@ -194,8 +194,8 @@ public partial class NewCombatHud : MonoBehaviour
             {
                 // When the action finishes, the feedback shows the final effect for the result,
                 // positive or negative. Refreshes always redraw it as positive.
-                _action.OnActionFinishes += (action, result) => uiFeedback.UpdateValue(float.Parse(_action.GetReadableEffect(result)), result, isPercentage);
-                _action.OnRefresh += (_, __) => uiFeedback.UpdateValue(float.Parse(_action.GetReadableEffect()), true, isPercentage);
+                _action.OnActionFinishes += (action, result) => uiFeedback.Refresh(float.Parse(_action.GetReadableEffect(result)), result, isPercentage);
+                _action.OnRefresh += (_, __) => uiFeedback.Refresh(float.Parse(_action.GetReadableEffect(true)), true, isPercentage);
             }
         }
     }
@@ -215,7 +215,7 @@ public partial class NewCombatHud : MonoBehaviour
         {
             // The feedback follows the condition's remaining time. When the condition is removed,
             // the feedback is told to tear itself down through SendMessage.
-            _condition.OnUpdated += (condition, __) => uiFeedback.UpdateValue(condition.GetTime(), true);
+            _condition.OnUpdated += (condition, __) => uiFeedback.Refresh(condition.GetTime(), true, false);
             _condition.OnRemoved += (_) => uiFeedback.SendMessage("OnDestroy");
         }
     }
@@ -261,7 +261,7 @@ public partial class NewCombatHud : MonoBehaviour
             // Every += here must be matched by -= in SetupFightersUIWhenCombatEnds. Otherwise a
             // later combat would fire the kill handler twice.
             f.MyLifeModule.OnKill += HandleFighterKilled;
-            CreateSkillsUiFeedbackGroup(f);
+            CreateSkillsUiFeedbackGroup(f, true);
         }
 
         ToggleCombatPanel(true, true);
@@ -320,7 +320,7 @@ public partial class NewCombatHud : MonoBehaviour
         foreach (var fighter in fighters)
         {
             fighter.MyLifeModule.OnKill += HandleFighterKilled;
-            CreateSkillsUiFeedbackGroup(fighter);
+            CreateSkillsUiFeedbackGroup(fighter, true);
         } 
         
         // Manejamos el posicionamiento del UI
