@@ -100,7 +100,7 @@ public partial class AchievementsManager : MonoBehaviour
         return achievements.Find(x => x != null && x.name == _name);
     }
 
-    public void IncreaseValue(string _name, float _value)
+    public void IncreaseValue(string _name, float _value = 1)
     {
         AchievementMission mission = Find(_name);
         if (!achievementsSystemEnabled || mission == null)

@@ -11,3 +11,8 @@ partial class ApplyRewardsErrorsWindow
     public RebornButton notNow;
     public Text referenceErrorText;
 }
+
+partial class ApplyRewardsErrorsWindow
+{
+    private Action<bool> claimResultCallback;
+}

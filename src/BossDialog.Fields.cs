@@ -6,5 +6,5 @@ using UnityEngine.UI;
 
 partial class BossDialog
 {
-    public string bossName;
+    public Text bossName;
 }

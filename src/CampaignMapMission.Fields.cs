@@ -8,5 +8,4 @@ partial class CampaignMapMission
 {
     public bool isAvailable;
     public CampaignMatch mission;
-    public CampaignMissionButton uiBtn;
 }

@@ -7,13 +7,12 @@ using UnityEngine.UI;
 partial class CampaignMissionButton
 {
     public GameObject bossSpecialIcon;
-    public Button btn;
     public GameObject centerStarImg;
     public Sprite completedFlag;
-    public Image flagImg;
+    public SpriteRenderer flagImg;
     public Sprite lastMissionFlag;
     public GameObject leftStarImg;
-    public GameObject levelTxt;
+    public EasyFontTextMesh levelTxt;
     public GameObject lockImg;
     public Sprite normalFlag;
     public Material originalButtonMaterial;

@@ -6,10 +6,10 @@ using UnityEngine.UI;
 
 partial class CampaignMissionWindow
 {
-    public List<MissionWindowDifficulty> difficultyButtons = new List<MissionWindowDifficulty>();
+    public MissionWindowDifficulty[] difficultyButtons;
     public Image flagImage;
     public Sprite[] flags;
-    public string levelNameTxt;
+    public Text levelNameTxt;
     public Text normalBaseLvlTxt;
     public MatchDifficulties selectedDifficulty;
     public MapMission selectedMission;

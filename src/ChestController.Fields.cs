@@ -14,7 +14,7 @@ partial class ChestController
     public AudioClip hitSound;
     public string idleAnimationName;
     public AudioClip idleSound;
-    public SoundMangerAudiomixers mixerToOutputSound;
+    public SoundManager.SoundMangerAudiomixers mixerToOutputSound;
     public bool muteChestSound;
     public bool openAutomatically;
     public GameObject openChestparticles;

@@ -6,5 +6,5 @@ using UnityEngine.UI;
 
 partial class ChestRewardGenerator
 {
-    public GameObject defaultTable;
+    public static GameObject defaultTable;
 }

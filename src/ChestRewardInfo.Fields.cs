@@ -27,6 +27,17 @@ partial class ChestRewardInfo
 {
     partial class FxsOptionsForRarities
     {
-        public GameObject particles;
+        public ParticleSystem particles;
+    }
+}
+
+partial class ChestRewardInfo
+{
+    partial class FxsOptionsForRarities
+    {
+        public ParticleSystem specialParticles;
+        public bool appearAnimation;
+        public bool animationBeforeOpen;
+        public Rarity rarity;
     }
 }

@@ -117,7 +117,7 @@ public partial class ChestRewardsWindow : MonoBehaviour
 	/// id. With _quick false, cards that have an appear animation flip instead of simply popping
 	/// in.
 	/// </summary>
-	public virtual void OpenAndShowAll(RewardsRegistry _rewardsRegistry, string _from, float _delay, bool _quick = true)
+	public virtual void OpenAndShowAll(RewardsRegistry _rewardsRegistry, string _from, float _delay = 0f, bool _quick = true)
 	{
 		CommonOpen (_rewardsRegistry, _from);
 

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 partial class CounterCombatWindowModule
 {
     public GameObject errorMsg;
-    public GameObject fighterCounterForAll;
+    public FighterQuantityCounter fighterCounterForAll;
     public GameObject gladiatorsCountersGameObject;
     public SerializableChainedMatch match;
     public FighterQuantityCounter referenceFighterCounter;

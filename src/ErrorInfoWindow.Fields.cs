@@ -10,3 +10,8 @@ partial class ErrorInfoWindow
     public Text msgLabel;
     public Text titleLabel;
 }
+
+partial class ErrorInfoWindow
+{
+    public Action closedCallback;
+}

@@ -6,5 +6,5 @@ using UnityEngine.UI;
 
 partial class FirstChallengeTutorial
 {
-    public GameObject challengeMapButton;
+    public RandomMissionButton challengeMapButton;
 }

@@ -8,7 +8,7 @@ partial class FixUIPositionToWorldPoint
 {
     public Canvas canvas;
     public RectTransform myRectTransform;
-    public float originalScale;
+    public Vector3 originalScale;
     public Transform tempAnchor;
     public Camera uiCamera;
     public Vector3 worldAnchorPoint;

@@ -17,14 +17,14 @@ public partial class GFFAchievementInfo
 partial class GFFAchievementInfo
 {
     public RebornButton btnReclaim;
-    public string desc;
+    public Text desc;
     public GameObject goComplete;
     public GameObject goIncomplete;
     public Text howMany;
     public AchievementMission myMission;
     public Text revenue;
     public GameObject shine;
-    public GameObject sliderHowMany;
+    public Slider sliderHowMany;
     public Image[] stars;
     public States states;
 }

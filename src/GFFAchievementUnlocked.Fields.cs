@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 partial class GFFAchievementUnlocked
 {
-    private ParticleSystem m_animator;
+    private Animator m_animator;
     public RectTransform myRectTransform;
     public AudioClip sound;
 }

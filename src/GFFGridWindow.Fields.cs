@@ -11,3 +11,10 @@ partial class GFFGridWindow
     public Color colorForSelectedButtons;
     public int lastButtonIndex;
 }
+
+partial class GFFGridWindow
+{
+    public abstract void LoadGrid(int _category);
+    
+    public abstract void CleanGrid();
+}

@@ -13,6 +13,6 @@ partial class GFFProgressBar
     public Text qty1;
     public Text qty2;
     public AbstractEntity source;
-    public Button taskSwitchButton;
+    public RebornButton taskSwitchButton;
     public Text textLabel;
 }

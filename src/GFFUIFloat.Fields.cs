@@ -14,7 +14,7 @@ partial class GFFUIFloat
     public RectTransform myRectTransform;
     public Vector2 offset2D;
     public Vector3 offset3D;
-    public float originalScale;
+    public Vector3 originalScale;
     public Transform target;
     public Camera uiCamera;
     public AnimationCurve zoomModifier;

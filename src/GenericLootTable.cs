@@ -10,7 +10,7 @@ public abstract partial class GenericLootTable<T> : MonoBehaviour where T : Gene
     /// computed, so higher levels score like level 50.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public virtual T RandomItem(RandomItemOptions _options,float _lootMetaLevel = -1f,Predicate<GenericLootInfo> _filter = null,bool reduceChance = true)
+    public virtual T RandomItem(RandomItemOptions _options = null,float _lootMetaLevel = -1f,Predicate<GenericLootInfo> _filter = null,bool reduceChance = true)
     {
         if (_lootMetaLevel > 50.0f)
             _lootMetaLevel = 50.0f;

@@ -8,6 +8,11 @@ partial class InputMessageWindow
 {
     public RebornButton cancelButton;
     public string defaultMessageLocalizationKey;
-    public Text message;
+    public InputField message;
     public RebornButton sendButton;
+}
+
+partial class InputMessageWindow
+{
+    private Action<bool, string> callback;
 }

@@ -85,7 +85,7 @@ partial class MapManager
         public Coroutine coroutine;
         public bool generatingBoss;
         public bool hasFinished;
-        private int m_safetyTimer;
+        private float m_safetyTimer;
         private MapManager myOwner;
         public MapBossInfo pendingBossToShowDialog;
     }
@@ -94,7 +94,7 @@ partial class MapManager
 {
     partial class MapManagerGenerateSinglePlayerEventState
     {
-        private const bool MOVE_CAMERA_TO_THE_EVENT = true;
+        private bool MOVE_CAMERA_TO_THE_EVENT = true;
         public SerializableLiveEvent currentEvent;
         public bool firstInit;
         public GameData gameData;
@@ -113,4 +113,12 @@ partial class MapManager
         public MapProgress currentProgress;
         private MapManager myOwner;
     }
+}
+
+partial class MapManager
+{
+    public double hoursToGenerateRandomMissions;
+    public int[] randomMissionCount;
+    public int secondsToOutdateHardChallenges;
+    public int secondsToOutdateEpicChallenges;
 }

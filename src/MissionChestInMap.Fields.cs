@@ -8,8 +8,13 @@ partial class MissionChestInMap
 {
     public ChestController chest;
     public RewardCollection[] fixedRewards;
-    public GameObject mapMission;
+    public MapMission mapMission;
     public string pathId;
     public RandomReward[] randomRewards;
     public RewardsRegistry rewardsRegistry;
+}
+
+partial class MissionChestInMap
+{
+    public int lootMetaLevel;
 }

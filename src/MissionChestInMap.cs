@@ -63,7 +63,7 @@ public partial class MissionChestInMap : MonoBehaviour
             GameFSM.gameData.CampaignProgressClaimChest("Default", pathId, mapMission.mission.GetName());
             rewardsRegistry = new RewardsRegistry();
             rewardsRegistry.RegisterFixedRewardsHelper(fixedRewards);
-            rewardsRegistry.RegisterRandomRewardsHelper(randomRewards);
+            rewardsRegistry.RegisterRandomRewardsHelper(randomRewards, lootMetaLevel);
             rewardsRegistry.StoreInPendingRewards();
             EventTracker.Instance.FillRewards("mapChestOpened", "MissionChest", rewardsRegistry);
             // Opened-event and deactivation wait for the chest's open event plus 0.4 s.

@@ -11,11 +11,11 @@ public abstract partial class MissionInfoWindow
 
 partial class MissionInfoWindow
 {
-    public GFFBuyHardButton costButton;
+    public GFFMultiResourceButton costButton;
     public CounterCombatWindowModule counters;
     public CounterCombatWindowModule countersModule;
     public GameObject countersPlaceHolder;
-    public Button exploreBtn;
+    public RebornButton exploreBtn;
     public RewardsModuleWorldMapMission rewards;
     public RewardsModuleWorldMapMission rewardsModule;
     public GameObject rewardsPlaceHolder;

@@ -9,6 +9,6 @@ partial class MissionPath
     public CampaignMapMission[] campaignMissions;
     public MissionChestInMap[] missionChests;
     public IEnumerable<MapMission> otherMissions;
-    public List<RandomMapMission> randomMissions = new List<RandomMapMission>();
+    public RandomMapMission[] randomMissions;
     public List<RandomMapMission> singlePlayerEvents = new List<RandomMapMission>();
 }

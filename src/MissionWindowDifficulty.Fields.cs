@@ -10,6 +10,6 @@ partial class MissionWindowDifficulty
     public MatchDifficulties difficulty;
     public GameObject[] dots;
     public Text power;
-    public Button rebornButton;
+    public RebornButton rebornButton;
     public GameObject selectedBackground;
 }

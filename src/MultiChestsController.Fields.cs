@@ -17,10 +17,15 @@ partial class MultiChestsController
     public ChestController[] chests;
     public int initialKeys;
     public int lootMetalevel;
-    public IEnumerable<RewardCollectionMonobehavior> matchRewards;
-    public RewardCollectionMonobehavior[] pendingRewards;
+    public List<RewardCollectionMonobehavior> matchRewards = new List<RewardCollectionMonobehavior>();
+    public List<RewardCollectionMonobehavior> pendingRewards = new List<RewardCollectionMonobehavior>();
     public RewardsRarityWeightsSO rewardsRarityWeights;
     public RandomReward startTable;
     public int usedKeys;
     public bool videoWatched;
+}
+
+partial class MultiChestsController
+{
+    public int[] buyKeysHardCoinCost;
 }

@@ -21,7 +21,7 @@ partial class MultiChestsRewardsWindow
     public RebornButton giveUpButton;
     public Text hardCoinsText;
     public Camera hudCamera;
-    public ChestKey[] keys;
+    public List<ChestKey> keys = new List<ChestKey>();
     public Tween keysPanelAnimation;
     public RectTransform lowerTr;
     public Camera mainCamera;
@@ -29,8 +29,8 @@ partial class MultiChestsRewardsWindow
     public RebornButton nextButton;
     public Text nextButtonText;
     public ChestRewardInfo orbRewardInfo;
-    public List<KeyValuePair<Rarity, List<RewardCollection>>> orderedRarityCards = new List<KeyValuePair<Rarity, List<RewardCollection>>>();
-    public RarityCard[] rarityCards;
+    public Dictionary<Rarity, List<RewardCollection>> orderedRarityCards = new Dictionary<Rarity, List<RewardCollection>>();
+    public List<RarityCard> rarityCards = new List<RarityCard>();
     public ChestKey referenceKey;
     public RarityCard referenceRarityCard;
     public ChestRewardInfo resourceRewardInfo;
@@ -41,5 +41,5 @@ partial class MultiChestsRewardsWindow
     public GameObject userIsVIPPlate;
     public ChestKey VIPReferenceKey;
     public bool watchingVideo;
-    public Button watchVideo;
+    public RebornButton watchVideo;
 }

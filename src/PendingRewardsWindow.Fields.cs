@@ -7,13 +7,12 @@ using UnityEngine.UI;
 partial class PendingRewardsWindow
 {
     public RebornButton areaToClickAndOpenChest;
-    public GameObject chestControllerInstance;
+    public ChestController chestControllerInstance;
     public RewardsWindowLoadAndRenderChestHelper chestLoaderHelper;
     public ChestController chestprefab;
     public ChestRewardsWindow chestRewardsWindowInstance;
     public ChestRewardsWindow chestRewardsWindowPrefab;
-    public bool closeIfBackgroundIsClicked;
-    private List<GameObject> m_objectsForFrontCanvas = new List<GameObject>();
+    private List<Transform> m_objectsForFrontCanvas = new List<Transform>();
     public RewardsRegistry rewardsRegistry;
     public Transform rewardsWindowAnchor;
     public GameObject touchToOpenMsg;

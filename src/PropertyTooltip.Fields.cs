@@ -6,5 +6,5 @@ using UnityEngine.UI;
 
 partial class PropertyTooltip
 {
-    public string infoDesc;
+    public Text infoDesc;
 }

@@ -8,5 +8,4 @@ partial class RandomMapMission
 {
     public BaseMatch mission;
     public string missionLevel;
-    public GameObject uiBtn;
 }

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 partial class RandomMissionButton
 {
-    public Text power;
+    public EasyFontTextMesh power;
     public RandomMapMission randomMapMission;
-    public Text timeLeftLabel;
+    public EasyFontTextMesh timeLeftLabel;
 }

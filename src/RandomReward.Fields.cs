@@ -8,3 +8,11 @@ partial class RandomReward
 {
     public GameObject table;
 }
+
+partial class RandomReward
+{
+    public RewardCollectionMonobehavior GetReward(int _lootMetaLevel)
+    {
+        return GetReward(_lootMetaLevel, RandomItemOptions.DEFAULT);
+    }
+}

@@ -12,3 +12,12 @@ partial class RateWindow
     public RebornButton rateBtn;
     public bool testing;
 }
+
+partial class RateWindow
+{
+    private static float DAYS_BETWEEN_OPENS_FIRST_TIME;
+    private static float DAYS_BETWEEN_OPENS;
+    private static float DAYS_BETWEEN_OPENS_DEVELOPER;
+    private static string STORE_URL;
+    private static int MAX_TIMES_TO_SHOW;
+}

@@ -8,7 +8,7 @@ using Object = UnityEngine.Object;
 /// instance.
 /// </summary>
 [Serializable]
-public class RewardCollection
+public partial class RewardCollection
 {
     /// <summary>
     /// Not written to JSON. After deserializing, call LoadAndIni to restore it from a path.

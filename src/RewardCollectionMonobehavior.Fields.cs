@@ -6,5 +6,5 @@ using UnityEngine.UI;
 
 partial class RewardCollectionMonobehavior
 {
-    public List<KeyValuePair<string, Dictionary<string, int>>> reductionRegistry = new List<KeyValuePair<string, Dictionary<string, int>>>();
+    public Dictionary<string, Dictionary<string, int>> reductionRegistry = new Dictionary<string, Dictionary<string, int>>();
 }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class RewardsRegistry
+public partial class RewardsRegistry
 {
     /// <summary>
     /// Rewards grouped first by the runtime type of their RewardSO, then by the RewardSO asset
@@ -383,7 +383,7 @@ public class RewardsRegistry
     /// Serializable snapshot of a registry. Each reward asset is stored by its resource path, not
     /// by reference.
     /// </summary>
-    public class SaveableRegistry
+    public partial class SaveableRegistry
     {
         public string id;
         public string analitycsId;

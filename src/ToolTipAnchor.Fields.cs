@@ -8,5 +8,5 @@ partial class ToolTipAnchor
 {
     public Vector2 offset;
     public Tooltip tooltip;
-    public TOOLTIP_POSITION tooltipAnchor;
+    public ToolTipManager.TOOLTIP_POSITION tooltipAnchor;
 }

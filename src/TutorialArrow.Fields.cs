@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 partial class TutorialArrow
 {
-    public GameObject arrow;
+    public Image arrow;
     public RebornButton button;
     public RectTransform cached;
     public Camera hudCamera;

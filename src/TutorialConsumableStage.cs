@@ -26,7 +26,7 @@ public abstract partial class TutorialConsumableStage : ScriptableObject
         protected set => currentStage = value;
     }
 
-    protected abstract void UpdateStages();
+    protected virtual void UpdateStages() { }
 
     // Virtual methods
     /// <summary>
@@ -102,9 +102,9 @@ public abstract partial class TutorialConsumableStage : ScriptableObject
     /// <summary>
     /// Envia um evento de step do tutorial
     /// </summary>
-    protected void RaiseEvent(int _index)
+    protected void RaiseEvent(uint _index)
     {
-        EventTracker.Instance.TutorialStepEvent(GetType().ToString(), _index, false);
+        EventTracker.Instance.TutorialStepEvent(GetType().ToString(), (int)_index, false);
     }
     protected void GoToStage(int _stage)
     {

@@ -19,6 +19,6 @@ partial class TutorialPanel
     public int characterIndex;
     public Text[] characterText;
     public GameObject footer;
-    public RebornButton[] nextButton;
+    public RebornButton nextButton;
     public Text text;
 }

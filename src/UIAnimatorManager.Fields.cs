@@ -14,3 +14,8 @@ partial class UIAnimatorManager
     private bool m_isSetup;
     private bool m_isTV;
 }
+
+partial class UIAnimatorManager
+{
+    private Action m_callback;
+}

@@ -13,3 +13,8 @@ partial class UpdateNewsWindow
     public RebornButton moreInfo;
     public string moreInfoUrl;
 }
+
+partial class UpdateNewsWindow
+{
+    public string id;
+}

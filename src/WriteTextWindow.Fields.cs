@@ -13,7 +13,7 @@ partial class WriteTextWindow
 {
     public CanvasGroup canvasGroup;
     public Transform contentParent;
-    public Text inputText;
+    public InputField inputText;
     public float NextClick;
     public RebornButton okButton;
     public Text[] textsToModify;

@@ -13,3 +13,8 @@ partial class YesNoWindow
     public Text title;
     public RebornButton yesButton;
 }
+
+partial class YesNoWindow
+{
+    private Action<bool> buyCallback;
+}
