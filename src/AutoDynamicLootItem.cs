@@ -4,4 +4,5 @@
 /// </summary>
 public partial class AutoDynamicLootItem : DynamicCurveLootItem
 {
+    public float baseLootWeight;
 }

@@ -7,5 +7,4 @@ using UnityEngine.UI;
 partial class CampaignMapMission
 {
     public bool isAvailable;
-    public CampaignMatch mission;
 }

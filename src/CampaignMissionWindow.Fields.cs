@@ -11,7 +11,5 @@ partial class CampaignMissionWindow
     public Sprite[] flags;
     public Text levelNameTxt;
     public Text normalBaseLvlTxt;
-    public MatchDifficulties selectedDifficulty;
-    public MapMission selectedMission;
     public Image[] stars;
 }

@@ -19,7 +19,7 @@ public class CaravanTutorial : TutorialConsumableStage
             {
                 Skip();
             }
-            else if (MapManager.Instance.paths[0].campaignMissions[MapManager.Instance.paths[0].campaignMissions.Length - 1].uiBtn.leftStarImg.gameObject.activeInHierarchy && (MapManager.Instance.paths[1].isUnlocked == false))
+            else if (((CampaignMissionButton)MapManager.Instance.paths[0].campaignMissions[MapManager.Instance.paths[0].campaignMissions.Length - 1].uiBtn).leftStarImg.gameObject.activeInHierarchy && (MapManager.Instance.paths[1].isUnlocked == false))
             {
                 StartTutorial(false);
             }

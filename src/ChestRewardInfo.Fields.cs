@@ -16,7 +16,7 @@ partial class ChestRewardInfo
     public Image[] imagesToChangeMaterial;
     public Image[] imagesToTintWithRarityColor;
     public bool initialized;
-    public Tween itemCoroutine;
+    public SmartCoroutine itemCoroutine;
     public GameObject[] objectsToDisableWhenHide;
     public FxsOptionsForRarities selectedFxsOptions;
     public Animation specialAnimation;

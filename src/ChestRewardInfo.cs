@@ -21,7 +21,7 @@ public partial class ChestRewardInfo : MonoBehaviour
         specialAnimation = GetComponent<Animation>();
     }
 
-    public virtual void Initialize(RewardCollection _reward, bool _showThumbnailOnInitialize, bool _checkForErrors)
+    public virtual void Initialize(RewardCollection _reward, bool _showThumbnailOnInitialize = true, bool _checkForErrors = false)
     {
         Reward = _reward;
 

@@ -76,7 +76,7 @@ public partial class ConsumableRewardInfo : ChestRewardInfo
         // only when the item has been created.
         itemCoroutine = GFFConsumableItemManager.Instance.CreateItemAsync(itemData, delegate(ConsumableItem obj)
         {
-            thumbnail.TakeSnapshot(itemData.objPath, obj.gameObject, THUMBNAIL_ID, false, size: size);
+            thumbnail.TakeSnapshot(itemData.objPath, obj.gameObject, THUMBNAIL_ID, false, _frameSize: size);
         });
     }
 

@@ -8,12 +8,10 @@ partial class EquipableItemRewardInfo
 {
     public Image fighterTypeIcon;
     public List<GameObject> forgeWildCardsObjectsToDisabled = new List<GameObject>();
-    public Coroutine itemCoroutine;
     public Text level;
     public StatDetail mainStatDetail;
     public Text nameTxt;
     public Text rank;
     public Image[] rarityImgs;
-    public GameObject thumbnail;
     public Text value;
 }

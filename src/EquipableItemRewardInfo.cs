@@ -83,7 +83,7 @@ public partial class EquipableItemRewardInfo : ChestRewardInfo
             else
             {
                 // 3D items are rendered into the thumbnail at the pixel size measured above.
-                thumbnail.TakeSnapshot(itemData.objPath, obj.gameObject, THUMBNAIL_ID, false, size: size);
+                thumbnail.TakeSnapshot(itemData.objPath, obj.gameObject, THUMBNAIL_ID, false, _frameSize: size);
             }
      
         });

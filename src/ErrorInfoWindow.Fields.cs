@@ -6,7 +6,6 @@ using UnityEngine.UI;
 
 partial class ErrorInfoWindow
 {
-    public bool closeIfBackgroundIsClicked;
     public Text msgLabel;
     public Text titleLabel;
 }

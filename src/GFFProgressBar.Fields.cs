@@ -6,7 +6,6 @@ using UnityEngine.UI;
 
 partial class GFFProgressBar
 {
-    public bool floating;
     public Image icon1;
     public Image icon2;
     public Slider mySlider;

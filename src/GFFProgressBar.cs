@@ -190,7 +190,7 @@ public partial class GFFProgressBar : GFFUIFloat
     {
         // A task that finished while the bar was closed is flushed before reopening, so the bar
         // does not show a done task.
-        if (selectedTask != null && selectedTask.status == Status.DONE)
+        if (selectedTask != null && selectedTask.status == Status.COMPLETED)
         {
             TaskFinished(selectedTask);
         }

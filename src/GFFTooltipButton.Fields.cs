@@ -8,7 +8,6 @@ partial class GFFTooltipButton
 {
     public RebornButton btn;
     public float secondsToEnable;
-    public Tooltip tooltip;
     public bool tooltipEnabled;
     public AudioClip tooltipSound;
 }

@@ -14,13 +14,13 @@ public partial class MapBossInfo : MonoBehaviour
         CampaignMatch campaignMatch = _match as CampaignMatch;
 
         // Match is assigned before the boss search, so it is set even when this returns false.
-        if (_match.type == MatchType.CAMPAIGN)
+        if (_match.type == MatchTypes.CAMPAIGN)
         {
             Match = _match;
 
             FighterPresetSO fighterPreset = null;
 
-            if (campaignMatch.mode == CampaignMatch.Mode.Default)
+            if (campaignMatch.mode == MatchMode.DEFAULT)
             {
                 // A Default campaign match is assumed to carry a DefaultCombatMode; any other type
                 // makes combatModeSO null here.
@@ -39,7 +39,7 @@ public partial class MapBossInfo : MonoBehaviour
 
             if (fighterPreset != null)
             {
-                FighterData cityfighterData = FighterManager.Instance.GenerateAIFighterData(fighterPreset.type, 0, 0, false, 1f, fighterPreset);
+                FighterData cityfighterData = FighterManager.Instance.GenerateAIFighterData(fighterPreset.type, 0, 0, false, 1f, fighterPreset, true);
                 FighterManager.Instance.InstantiateAsyncFighter(cityfighterData.id, cityfighterData, true, true, (_newFighter, _fighterData) =>
                 {
                     cityfighter = _newFighter.GetComponent<CityFighter>();

@@ -94,7 +94,7 @@ partial class MapManager
 {
     partial class MapManagerGenerateSinglePlayerEventState
     {
-        private bool MOVE_CAMERA_TO_THE_EVENT = true;
+        private static bool MOVE_CAMERA_TO_THE_EVENT;
         public SerializableLiveEvent currentEvent;
         public bool firstInit;
         public GameData gameData;

@@ -10,5 +10,5 @@ partial class MissionPath
     public MissionChestInMap[] missionChests;
     public IEnumerable<MapMission> otherMissions;
     public RandomMapMission[] randomMissions;
-    public List<RandomMapMission> singlePlayerEvents = new List<RandomMapMission>();
+    public RandomMapMission[] singlePlayerEvents;
 }

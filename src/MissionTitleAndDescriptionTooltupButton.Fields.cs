@@ -9,7 +9,6 @@ partial class MissionTitleAndDescriptionTooltupButton
     public string chainedDesc;
     public string chainedTitle;
     public Tooltip chainedTooltip;
-    public string descriptionKey;
     public string hordeDesc;
     public string hordeTitle;
     public Tooltip hordeTooltip;
@@ -23,6 +22,4 @@ partial class MissionTitleAndDescriptionTooltupButton
     public string survivalDesc;
     public string survivalTitle;
     public Tooltip survivalTooltip;
-    public string titleKey;
-    public Tooltip tooltip;
 }

@@ -117,7 +117,7 @@ public partial class MultiChestsRewardsWindow : GFFWindow
 
         // The retain cap is checked when reading the coin total shown on open; later updates come
         // from the resources-modified event.
-        hardCoinsText.text = GFFResourcesManager.Instance.GetResource(ResourceTypes.HARD_COIN, _checkRetainCap: true).ToString();
+        hardCoinsText.text = GFFResourcesManager.Instance.GetResource(ResourceTypes.HARD_COIN, true).ToString();
         buyMoreKeysParentOriginalPosition = buyMoreKeysParent.localPosition;
 
         ToggleExitButtons(false);
@@ -202,7 +202,7 @@ public partial class MultiChestsRewardsWindow : GFFWindow
             buyKeysCount++;
             ExtraKeysAdquired(false, true);
             bool enoughTimeToWatchVideoAdvert = !VideoAlreadyWatched && GFFAdsManager.Instance.IsVideoAvailable();
-            EventTracker.Instance.KeysPurchased(CombatManager.Instance, _buyWithVideo: false, _buyWithResources: true, rarityCards.Count, enoughTimeToWatchVideoAdvert);
+            EventTracker.Instance.KeysPurchased(CombatManager.Instance, _watchVideo: false, _hardCoin: true, rarityCards.Count, enoughTimeToWatchVideoAdvert);
             EventTracker.Instance.RemoveResource(ResourceTypes.HARD_COIN, buyMoreKeys.TotalHardCost, EventTracker.ResourcesEventsTypes.Combat, "Multichest");
 
             buyMoreKeys.Initialize("GET_MORE_KEYS",
@@ -224,7 +224,7 @@ public partial class MultiChestsRewardsWindow : GFFWindow
         {
             ExtraKeysAdquired(true, false);
             bool enoughTimeToWatchVideoAdvert = !VideoAlreadyWatched && GFFAdsManager.Instance.IsVideoAvailable();
-            EventTracker.Instance.KeysPurchased(CombatManager.Instance, _buyWithVideo: true, _buyWithResources: false, rarityCards.Count, enoughTimeToWatchVideoAdvert);
+            EventTracker.Instance.KeysPurchased(CombatManager.Instance, _watchVideo: true, _hardCoin: false, rarityCards.Count, enoughTimeToWatchVideoAdvert);
 
             VideoAlreadyWatched = true;
         }
@@ -477,7 +477,7 @@ public partial class MultiChestsRewardsWindow : GFFWindow
                 {
                     Dbg.LogError("instancing the card, something went wrong, more precise: " + e);
                     Dbg.LogError("Rarity: " + _reward.rarity);
-                    Dbg.LogError("Amount: " + _reward.unityAmount);
+                    Dbg.LogError("Amount: " + _reward.quantity);
                 }
             }
         }
@@ -566,7 +566,7 @@ public partial class MultiChestsRewardsWindow : GFFWindow
         if (multiChestController.UsedKeys <= 3)
         {
             bool addVideoButton = !VideoAlreadyWatched && GFFAdsManager.Instance.IsVideoAvailable();
-            EventTracker.Instance.KeysPurchased(CombatManager.Instance, _buyWithVideo: false, _buyWithResources: false, rarityCards.Count, addVideoButton);
+            EventTracker.Instance.KeysPurchased(CombatManager.Instance, _watchVideo: false, _hardCoin: false, rarityCards.Count, addVideoButton);
         }
 
         multiChestController.TryToClaimRewards(true);

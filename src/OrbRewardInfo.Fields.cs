@@ -7,6 +7,5 @@ using UnityEngine.UI;
 partial class OrbRewardInfo
 {
     public Text nameTxt;
-    public Thumbnail thumbnail;
     public Text value;
 }

@@ -6,6 +6,5 @@ using UnityEngine.UI;
 
 partial class RandomMapMission
 {
-    public BaseMatch mission;
     public string missionLevel;
 }

@@ -11,5 +11,4 @@ partial class RandomMissionWindow
     public Image[] difficultyIcons;
     public Text levelNameTxt;
     public Text power;
-    public RandomMapMission selectedMission;
 }

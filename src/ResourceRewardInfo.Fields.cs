@@ -6,8 +6,6 @@ using UnityEngine.UI;
 
 partial class ResourceRewardInfo
 {
-    public AudioClip appearSound;
     public Text nameTxt;
-    public Thumbnail thumbnail;
     public Text value;
 }

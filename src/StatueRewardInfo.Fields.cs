@@ -7,6 +7,5 @@ using UnityEngine.UI;
 partial class StatueRewardInfo
 {
     public Text nameTxt;
-    public Thumbnail thumbnail;
     public Text value;
 }

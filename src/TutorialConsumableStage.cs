@@ -126,7 +126,7 @@ public abstract partial class TutorialConsumableStage : ScriptableObject
                 continue;
             var _type = _resources[i].type;
             int _diff = GFFResourcesManager.Instance.GetResourceDiff(_resources[i].type, _resources[i].quantity);
-            GFFResourcesManager.Instance.TryAdd(_type, -_diff, ignorePotionCharges: true);
+            GFFResourcesManager.Instance.TryAdd(_type, -_diff);
         }
     }
 
@@ -136,7 +136,7 @@ public abstract partial class TutorialConsumableStage : ScriptableObject
         if (!hasAddedResources)
         {
             foreach (var r in _resources)
-                GameFSM.Instance.prefabs.resourcesManager.TryAdd(r.type, r.quantity, forceType: true, ignorePotionCharges: true);
+                GameFSM.Instance.prefabs.resourcesManager.TryAdd(r.type, r.quantity);
             hasAddedResources = true;
         }
     }

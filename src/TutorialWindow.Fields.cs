@@ -6,5 +6,4 @@ using UnityEngine.UI;
 
 partial class TutorialWindow
 {
-    public bool closeIfBackgroundIsClicked;
 }

@@ -8,7 +8,6 @@ partial class WorldMapRewardsWindow
 {
     public ChestRewardsWindow chestRewardsWindowInstance;
     public ChestRewardsWindow chestRewardsWindowPrefab;
-    public bool closeIfBackgroundIsClicked;
     public RewardsRegistry rewardsRegistry;
     public Transform rewardsWindowAnchor;
 }

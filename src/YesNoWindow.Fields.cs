@@ -7,8 +7,6 @@ using UnityEngine.UI;
 partial class YesNoWindow
 {
     public Text body;
-    public bool closeIfBackgroundIsClicked;
-    public GameObject instancedBackground;
     public RebornButton noButton;
     public Text title;
     public RebornButton yesButton;
