@@ -5,7 +5,7 @@ using UnityEngine;
 /*
 Class representing a campaign match
 */
-public class CampaignMatch : BaseMatch
+public partial class CampaignMatch : BaseMatch
 {
     public string campaignId;
     /*

@@ -4,7 +4,7 @@ using UnityEngine;
 public partial class ChestRewardGenerator : MonoBehaviour
 {
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-	public RewardsRegistry GenerateReward(ChestReward.ChestRewardInfo _chestRewardInfo, int _lootMetalevel, string _chestPath, bool _storeReward, bool _reducesChances = true)
+	public RewardsRegistry GenerateReward(ChestReward.ChestRewardInfo _chestRewardInfo, int _lootMetalevel, string _chestPath = "", bool _storeReward = false, bool _reducesChances = true)
 	{
 		bool flag = false;
 		RewardsRegistry rewardsRegistry = new RewardsRegistry();

@@ -19,3 +19,8 @@ partial class GFFUIFloat
     public Camera uiCamera;
     public AnimationCurve zoomModifier;
 }
+
+partial class GFFUIFloat
+{
+    protected static float m_nextClick;
+}

@@ -31,3 +31,9 @@ partial class MapHud
     public WorldMapRewardsWindow worldMapRewardsWindow;
     public YesNoWindow yesONoWindow;
 }
+
+partial class MapHud
+{
+    public GameObject hud;
+    public GameObject resources;
+}
