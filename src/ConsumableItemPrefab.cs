@@ -2,6 +2,7 @@ using UnityEngine;
 
 public abstract partial class ConsumableItemPrefab : GenericItemPrefab
 {
+	public delegate void ConsumedUsedHandler(ConsumableType _type, CityFighter _fighter);
 	public static event ConsumedUsedHandler OnConsumableUsed;
 
 	#region functions

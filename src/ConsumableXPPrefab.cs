@@ -1,7 +1,3 @@
-using DragonsGoldStrategyGame.Utils;
-using DragonsGoldStrategyGame;
-using DragonsGoldStrategyGame.Events;
-using DragonsGoldStrategyGame.Tutorials;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 using DG.Tweening;

@@ -1,6 +1,5 @@
 using System;
 using DG.Tweening;
-using RebornUI;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;

@@ -69,5 +69,6 @@ public partial class CustomizationSelectWindow : GFFGladiatorsActionWindow
 
     //Initialized Event
 
+    public delegate void InitializedHandler();
     public event InitializedHandler OnInitialize;
 }

@@ -6,6 +6,8 @@ using UnityEngine.UI;
 
 public partial class CustomizationWindow : GFFWindow
 {
+	public enum UIMode { None, ShopMode, FreeMode }
+
 	public event OnCloseHandler OnTutorialStageFinished;
 	public FSM Fsm { get; private set; }
 

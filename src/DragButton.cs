@@ -8,6 +8,7 @@ public partial class DragButton : MonoBehaviour, IPointerDownHandler, IPointerUp
     /// button's GameObject as sender.
     /// </summary>
     public event PressDelegate OnPointerPressEvent;
+    public delegate void DragDelegate(GameObject _source, Vector2 _delta);
     public event DragDelegate OnDragEvent;
 
     /// <summary>

@@ -1,14 +1,13 @@
 using UnityEngine;
 using UnityEngine.UI;
-using RarityWithGem = ArmoryController.RarityWithGem;
 
-public partial class FENLAREXSlotArmory : FENLAREXItemSlotBase
+public partial class GFFSlotArmory : GFFItemSlotBase
 {
 	/// <summary>
 	/// Sets up the slot for an armory item; isRecover picks whether the button recovers or sells
 	/// it, and the price shown is the item's sell value either way.
 	/// </summary>
-	public void Initialize(EquipableItemData _item, FENLAREXArmoryWindow _armoryWindow, bool isRecover)
+	public void Initialize(EquipableItemData _item, GFFArmoryWindow _armoryWindow, bool isRecover)
 	{
 		base.Initialize(_item);
 

@@ -6,6 +6,7 @@ using DG.Tweening;
 
 public partial class FighterDetailConsumableSelect : GFFConsumableSlotBase
 {
+	public delegate void OnItemInfo(ConsumableItemData _item);
 	public static event OnItemInfo onItemInfo;
 
 	public int Type { get; private set; }

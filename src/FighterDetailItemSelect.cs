@@ -4,8 +4,10 @@ using UnityEngine.UI;
 
 public partial class FighterDetailItemSelect : GFFItemSlotBase
 {
+	public delegate void OnSelectItem(EquipableItemData _item, SlotType _slot);
 	public static event OnSelectItem onSelectItem;
 
+	public delegate void OnItemInfo(EquipableItemData _item);
 	public static event OnItemInfo onItemInfo;
 
 	/// <summary>

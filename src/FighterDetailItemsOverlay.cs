@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class FighterDetailItemsOverlay : MonoBehaviour
 {
+	public delegate void EquipableTypeHandler(EquipableType _type);
 	public static event EquipableTypeHandler OnWeaponsViewed;
 
 	private void OnEnable()

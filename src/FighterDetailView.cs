@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using DG.Tweening;
 using Reborn.TaskManaging;
-using HCP.Science;
 
 public partial class FighterDetailView : MonoBehaviour {
 

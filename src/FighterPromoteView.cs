@@ -1,5 +1,4 @@
 using DG.Tweening;
-using GeneraCore.DataManagement;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Game;
 using Reborn.TaskManaging;
 using UnityEngine;
 using UnityEngine.UI;
@@ -254,6 +253,7 @@ public partial class FighterWindow : GFFWindow {
         public FighterViewState() {
         }
 
+        public delegate void InitializedHandler();
         public event InitializedHandler OnInitialize;
 
         public override void Init() {

@@ -3,6 +3,7 @@ using UnityEngine;
 
 public partial class Forge : Building
 {
+    public delegate void ForgeDelegate(EquipableItemData _item, List<EquipableItemData> _secondaryItems);
     public static event ForgeDelegate OnItemForged;
 
     public void ForgeWeapon(EquipableItemData _mainWeapon, List<EquipableItemData> _secondaryWeapons)

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Plugin.GeneraUtils;
 
 public partial class GFFConsumableItemManager : ItemManager<ConsumableItem, ConsumableItemData, ConsumableItemPrefab, ConsumableItemDefinition>
 {

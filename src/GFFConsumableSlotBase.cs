@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DragonsGoldStrategyGame.Utils;
-using DragonsGoldStrategyGame;
 using DG.Tweening;
-using DragonsGoldStrategyGame.Managers.Languages;
 /// <summary>
 /// Main base class for all our consumable item slot! It contains the basic behaviours for all the "slots" in the inventory section! This particular version is for fighter-consumable items
 /// </summary>

@@ -3,6 +3,8 @@ using UnityEngine;
 using System.Linq;
 
 public partial class GFFEquipableItemManager : ItemManager<EquipableItem, EquipableItemData, EquipableItemPrefab, EquipableItemDefinition> {
+    public enum Skin { NONE, NORMAL, GOLD, SILVER, BRONZE, RUST, WOOD, DAMASCUS, CHEAP }
+
 
     public static GFFEquipableItemManager Instance { get; private set; }
 

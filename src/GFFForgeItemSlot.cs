@@ -1,5 +1,4 @@
 using DG.Tweening;
-using GeneraUtils.DesignPatterns;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

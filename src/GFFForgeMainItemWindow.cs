@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using GeneraUtils.DesignPatterns;
 using UnityEngine;
 
 public class GFFForgeMainItemWindow : GFFForgeItemBaseWindow

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Fights;
 using DG.Tweening;
 using Reborn.TaskManaging;
 using System.Collections.Generic;

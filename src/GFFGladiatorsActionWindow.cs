@@ -3,11 +3,12 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using I2.Loc;
 using System.Linq;
 
 public partial class GFFGladiatorsActionWindow : GFFWindow
 {
+	public enum SORTING { POWER, HEALTH, XP, NAME }
+
 
 	public virtual void Open(Building _building, CityFighter _highlightFighter = null, string _fromWhere = "")
 	{

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using GeneraNeuron.Logic.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -7,6 +7,7 @@ using DG.Tweening;
 public partial class GFFItemWindow : GFFWindow
 {
     // EVENTS
+    public delegate void OnCloseDelegate(GameObject _source);
     public event OnCloseDelegate OnCloseItemWindow;
 
     // PROPERTIES

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
-using RebornIAP;
 using BeautifyEffect;
 using GameSparks.Api.Responses;
 using UnityStandardAssets.ImageEffects;
@@ -598,6 +597,8 @@ public partial class GladiatorPresentationWindow : GFFWindow
   [Serializable]
   public partial class GladiatorPresentationWindowIdleState : FSM.FSMState
   {
+    public enum PresentationProgress { NONE, OPEN_STATUE_STATE, FIRST_PART_STATE, SELECT_SKILL_STATE, ADD_OR_RETIRE_STATE, SELECT_NAME_STATE, SHOW_OFF_STATE, FINISHED }
+
     static GladiatorPresentationWindowIdleState()
     {
       FINISH_PARAM_NAME = "Finish";

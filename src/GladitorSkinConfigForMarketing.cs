@@ -1,5 +1,5 @@
 using UnityEngine;
-using SkinManager;
+using static SkinManager;
 
 
 public partial class GladitorSkinConfigForMarketing : MonoBehaviour

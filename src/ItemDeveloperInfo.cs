@@ -1,4 +1,3 @@
-using Jalvidor;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

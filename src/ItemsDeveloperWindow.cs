@@ -1,4 +1,3 @@
-using Jalvidor;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,9 +1,7 @@
 using UnityEngine;
-using SmoothMoves;
 using System.Collections;
 using System;
 using DG.Tweening;
-using BravoExtensions;
 
 public partial class MerchantRewardsWindow : GFFWindow
 {

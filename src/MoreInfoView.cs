@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using Assets.Scripts.CaltaVia;
-using Reborn.UI.DataReadOuts;
 using Reborn.TaskManaging;
 
 public partial class MoreInfoView : MonoBehaviour

@@ -4,6 +4,9 @@ using UnityEngine;
 
 public partial class OrbManager : MonoBehaviour
 {
+	public enum OrbColor { NONE, BLUE, GREEN, ORANGE, PINK }
+	public enum OrbSize { NONE, SMALL, MEDIUM, BIG }
+
 	public delegate void OrbModifyHandler(string key, int currentValue, int valueDiff, UnityEngine.Transform source);
 	public event OrbModifyHandler OnOrbsModified;
 

@@ -1,4 +1,3 @@
-using Assets.Scripts.CaltaVia.DOTweenAddons;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;

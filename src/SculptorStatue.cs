@@ -7,9 +7,7 @@ using GameSparks.Core;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using UnityEngine.Internal;
 using Facebook.Unity;
-using DarkTonic.MasterAudio;
 using SimpleJSON;
 
 public partial class SculptorStatue : Building

@@ -5,11 +5,9 @@ using System;
 using System.Linq;
 using GameSparks.Api.Responses;
 using GameSparks.Core;
-using RebornNetworking;
 using UnityEngine.Analytics;
 using Facebook.Unity;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI.Extensions;
 
 public partial class UnlockGladiatorClassWindow : GFFWindow
 {

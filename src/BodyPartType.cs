@@ -1,0 +1,9 @@
+public enum BodyPartType
+{
+    None,
+    Hair,
+    Beard,
+    Skin,
+    Tattoo,
+    Armor
+}

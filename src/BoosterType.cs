@@ -1,0 +1,7 @@
+public enum BoosterType
+{
+    HEALING,
+    TRAINING,
+    XP,
+    HEALTH = HEALING
+}

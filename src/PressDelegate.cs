@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public delegate void PressDelegate(GameObject _source, bool _pressed);

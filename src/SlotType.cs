@@ -1,0 +1,10 @@
+public enum SlotType
+{
+    None,
+    RightWeapon,
+    LeftWeapon,
+    Head,
+    Generic,
+    Utility1,
+    Utility2
+}

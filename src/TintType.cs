@@ -1,0 +1,8 @@
+public enum TintType
+{
+    None,
+    Basic,
+    Medium,
+    Premium,
+    Skin
+}
