@@ -3,6 +3,8 @@ using UnityEngine;
 
 public partial class ConsumableBoosterPrefab : ConsumableItemPrefab
 {
+	public ConsumableBooster consumableDef;
+
 	#region functions
 	public override void CopyInfo(GenericItemDefinition _info)
 	{

@@ -2,6 +2,11 @@ using UnityEngine;
 
 public partial class ConsumableHealingPrefab : ConsumableItemPrefab
 {
+	protected const string ERROR_MAX_HEALTH = "ERROR_MAX_HEALTH";
+	protected const string ERROR_HEALING = "ERROR_HEALING";
+
+	public ConsumableHealing consumableDef;
+
 	#region functions
 
 	public override void CopyInfo(GenericItemDefinition _from)

@@ -20,6 +20,22 @@ public partial class ConsumableItemDefinition : GenericItemDefinition
     {
     }
 
+    public ConsumableItemDefinition(ConsumableItemDefinition _from)
+    {
+        model = _from.model;
+        is2D = _from.is2D;
+        itemName = _from.itemName;
+        itemDescriptionKey = _from.itemDescriptionKey;
+        itemKey = _from.itemKey;
+        slotType = _from.slotType;
+        type = _from.type;
+        value = _from.value;
+        valueColor = _from.valueColor;
+        rarity = _from.rarity;
+        lootMetalevel = _from.lootMetalevel;
+        sellPrice = _from.sellPrice;
+    }
+
     public virtual string GetLocalizedDescription()
     {
         return null;

@@ -15,6 +15,8 @@ public abstract partial class ConsumableItemPrefab : GenericItemPrefab
 		return this.GetConsumableItemDefinition ().rarity;
 	}
 
+	public abstract ConsumableItemDefinition GetConsumableItemDefinition();
+
 	public virtual void UseConsumable(CityFighter _fighter = null)
 	{
 	}

@@ -7,6 +7,10 @@ using Reborn.TaskManaging;
 
 public class ConsumableTrainingPrefab : ConsumableItemPrefab
 {
+    protected const string ERROR_MAX_TRAINING = "ERROR_MAX_TRAINING";
+
+    public ConsumableTraining consumableDef;
+
     #region INITIALIZATION
 
     public override void CopyInfo(GenericItemDefinition _info)

@@ -6,6 +6,10 @@ using UnityEngine.UI;
 
 public class ConsumableXPPrefab : ConsumableItemPrefab
 {
+    protected const string ERROR_XP = "ERROR_XP";
+
+    public ConsumableXP consumableDef;
+
     #region INITIALIZATION
 
     public override void CopyInfo(GenericItemDefinition _info)

@@ -5,6 +5,8 @@ using UnityEngine;
 [Serializable]
 public partial class EquipableItemPrefab : GenericItemPrefab
 {
+    public EquipableItemDefinition equipmentInfo;
+
     /// <summary>
     /// The cast throws if the definition is not an EquipableItemDefinition.
     /// </summary>

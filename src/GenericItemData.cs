@@ -5,4 +5,14 @@ public partial class GenericItemData
 {
     public string id;
     public string objPath;
+
+    public GenericItemData()
+    {
+    }
+
+    public GenericItemData(string _objPath)
+    {
+        id = Guid.NewGuid().ToString();
+        objPath = _objPath;
+    }
 }

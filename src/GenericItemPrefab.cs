@@ -5,4 +5,13 @@ using UnityEngine;
 /// </summary>
 public abstract class GenericItemPrefab : AbstractLootItem
 {
+    public string infoPrefabPath;
+
+    public bool overrideCSV;
+
+    public abstract void CopyInfo(GenericItemDefinition _info);
+
+    public abstract GenericItemDefinition GetItemDefinition();
+
+    public abstract Rarity GetRarity();
 }

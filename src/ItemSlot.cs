@@ -11,7 +11,7 @@ public class ItemSlot<T> where T : GenericItemData
 	{
 	}
 
-	public ItemSlot(SlotType _type, T _itemData)
+	public ItemSlot(SlotType _type, T _itemData = null)
 	{
 		type = _type;
 		itemData = _itemData;
