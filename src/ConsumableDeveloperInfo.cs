@@ -16,14 +16,14 @@ public partial class ConsumableDeveloperInfo : MonoBehaviour
 		// path.
 		addConsumable.OnClickEvent += AddConsumable_OnClickEvent;
 		this.consumable = new ConsumableItemData(_item.infoPrefabPath);
-		ConsumableItemPrefab itemPrefabObjectData = FENLAREXConsumableItemManager.Instance.GetItemPrefabObjectData(this.consumable.objPath);
+		ConsumableItemPrefab itemPrefabObjectData = GFFConsumableItemManager.Instance.GetItemPrefabObjectData(this.consumable.objPath);
 		if (itemPrefabObjectData == null)
 		{
 			base.gameObject.SetActive(false);
 			return;
 		}
 		this.ShowIcon();
-		bg.color = FENLAREXConsumableItemManager.Instance.GetColorForRarity(itemPrefabObjectData.GetConsumableItemDefinition().rarity);
+		bg.color = GFFConsumableItemManager.Instance.GetColorForRarity(itemPrefabObjectData.GetConsumableItemDefinition().rarity);
 		ConsumableItemDefinition consumableItemDefinition = itemPrefabObjectData.GetConsumableItemDefinition();
 		description.text = consumableItemDefinition.GetLocalizedDescription();
 		description.ArabicFix();
@@ -35,7 +35,7 @@ public partial class ConsumableDeveloperInfo : MonoBehaviour
 	{
 		// The icon arrives asynchronously, possibly after Initialize returns; a null result leaves
 		// the icon as it was.
-		FENLAREXConsumableItemManager.Instance.CreateItemAsync(this.consumable, delegate(ConsumableItem obj)
+		GFFConsumableItemManager.Instance.CreateItemAsync(this.consumable, delegate(ConsumableItem obj)
 		{
 			if (obj == null)
 			{

@@ -11,12 +11,12 @@ public partial class ConsumableDeveloperWindow : MonoBehaviour
 		// The template is enabled while cloning so the copies start active, then hidden again so
 		// it never shows as a row itself.
 		template.gameObject.SetActive(true);
-		for (int num = 0; num < FENLAREXConsumableItemManager.Instance.consumableList.Length; num++)
+		for (int num = 0; num < GFFConsumableItemManager.Instance.consumableList.Length; num++)
 		{
 			// One row per entry in consumableList, placed beside the template under its parent.
 			ConsumableDeveloperInfo consumableDeveloperInfo = UnityEngine.Object.Instantiate(template);
 			consumableDeveloperInfo.transform.SetParent(template.transform.parent, false);
-			consumableDeveloperInfo.Initialize(FENLAREXConsumableItemManager.Instance.consumableList[num]);
+			consumableDeveloperInfo.Initialize(GFFConsumableItemManager.Instance.consumableList[num]);
 			createdConsumables.Add(consumableDeveloperInfo.gameObject);
 		}
 		template.gameObject.SetActive(false);

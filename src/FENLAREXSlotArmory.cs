@@ -74,7 +74,7 @@ public partial class GFFSlotArmory : GFFItemSlotBase
 		GameFSM.gameData.RemoveArmoryItem(this.Item.id);
 		this.armoryWindow.OnClickSell(this);
 
-		FENLAREXResourcesManager.Instance.TryAdd(ResourceTypes.GOLD, price, null, false, true, true);
+		GFFResourcesManager.Instance.TryAdd(ResourceTypes.GOLD, price, null, false, true, true);
 		EventTracker.Instance.AddResource(ResourceTypes.GOLD, price, EventTracker.ResourcesEventsTypes.Sell, "Weapon");
 
 		EventTracker.Instance.ItemActioned("Item Sold",
@@ -91,6 +91,6 @@ public partial class GFFSlotArmory : GFFItemSlotBase
 		this.armoryWindow.OnClickRecover(this);
 
 		// Recovering costs the same gold that selling the item pays out.
-		FENLAREXResourcesManager.Instance.TrySubstract(new FENLAREXResourcesCollection(ResourceTypes.GOLD, price), null);
+		GFFResourcesManager.Instance.TrySubstract(new GFFResourcesCollection(ResourceTypes.GOLD, price), null);
 	}
 }

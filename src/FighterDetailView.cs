@@ -812,7 +812,7 @@ public partial class FighterDetailView : MonoBehaviour {
 	/// </summary>
 	private void SetStats(bool _animate = false)
 	{
-		StatEntry _entry;
+		FighterStats.StatEntry _entry;
 
 		if(_animate)
 		{
@@ -905,7 +905,7 @@ public partial class FighterDetailView : MonoBehaviour {
 		}
 	}
 
-	private void SetStatWithBonus(StatEntry _statEntry, Text _statText)
+	private void SetStatWithBonus(FighterStats.StatEntry _statEntry, Text _statText)
 	{
 		if(fighterStatsBonuses.ContainsKey(_statEntry.Stat.statType))
 		{

@@ -208,6 +208,8 @@ public abstract partial class GFFForgeItemBaseWindow : GFFWindow
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
+    public abstract void OnSelectedItemClick(GFFForgeItemBase _item, EquipableItemData _itemData);
+
     public virtual void CleanGrid()
     {
         for (int i = 0; i < slots.Count; i++)

@@ -11,6 +11,10 @@ public abstract partial class GFFGladiatorActionInfo : GFFSlotUI
 
 	}
 
+	protected abstract void InitializeData();
+
+	protected abstract void DoAction();
+
 	/// <summary>
 	/// Binds this entry to one fighter and building and subscribes to task events; every
 	/// subscription made here must be undone by Remove before the entry is destroyed.

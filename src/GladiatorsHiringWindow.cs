@@ -14,12 +14,12 @@ public class GladiatorsHiringWindow : GFFWindow, IScrollIndex
     private RebornText maxGladiators;
     
     [SerializeField]
-    private List<GladiatorStatue> statues;
+    private List<StatueSO> statues;
     
     [SerializeField]
     private List<Sprite> statueIcons;
 
-    private GladiatorStatue currentStatue;
+    private StatueSO currentStatue;
     
     [SerializeField]
     private bool openAlwaysinTheSameStatue = false;
@@ -40,7 +40,7 @@ public class GladiatorsHiringWindow : GFFWindow, IScrollIndex
     private RectTransform scrollContent;
 
     [SerializeField]
-    private GladiatorHiringButton hardButton;
+    private GFFBuyHardButton hardButton;
 
     [SerializeField]
     private RebornText statsText;
@@ -49,7 +49,7 @@ public class GladiatorsHiringWindow : GFFWindow, IScrollIndex
     private Image openStatueImage;
 
     [SerializeField]
-    private List<GladiatorTypeUnlockIcon> gladiatorsType;
+    private List<GladiatorUnlockedUI> gladiatorsType;
     
     [SerializeField]
     private FighterTypeUnlockSO fighterTypesUnlocks;

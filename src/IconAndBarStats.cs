@@ -2,7 +2,7 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class IconAndBarStats : MonoBehaviour
+public class FighterStat : MonoBehaviour
 {
     [SerializeField]
     private Image icon;

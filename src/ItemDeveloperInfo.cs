@@ -1,3 +1,4 @@
+using Jalvidor;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -12,7 +13,7 @@ public class ItemDeveloperInfo : MonoBehaviour {
 	public Text metalevelLabel;
 	public Image backgroundImage;
 
-	public CreateThumbnail thumbnail;
+	public Thumbnail thumbnail;
 	public Button selectItemButton;
 	public Button addItemToArmory;
 

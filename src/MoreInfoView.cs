@@ -12,7 +12,7 @@ public partial class MoreInfoView : MonoBehaviour
 	/// before Open or ReOpen.
 	/// </summary>
 	private FighterWindow parent;
-	private FENLAREXResourcesCollection[] hiringCosts;
+	private GFFResourcesCollection[] hiringCosts;
 
 	public void Setup(FighterWindow _parent)
 	{
@@ -20,7 +20,7 @@ public partial class MoreInfoView : MonoBehaviour
 
 		// The prefab field is replaced by its own instance here, so from then on it refers to the
 		// live button under hireBtnAnchor; calling Setup twice would clone the instance again.
-		multiResourceHireBtnPrefab = Instantiate<FENLAREXMultiResourceButton>(multiResourceHireBtnPrefab);
+		multiResourceHireBtnPrefab = Instantiate<GFFMultiResourceButton>(multiResourceHireBtnPrefab);
 		multiResourceHireBtnPrefab.transform.SetParent(hireBtnAnchor, false);
 		multiResourceHireBtnPrefab.transform.localPosition = Vector3.zero;
 		((RectTransform)multiResourceHireBtnPrefab.transform).anchoredPosition = Vector2.zero;
@@ -30,7 +30,7 @@ public partial class MoreInfoView : MonoBehaviour
 	/// Adds one row per extra stat on every call, so Close must run between two Opens or rows pile
 	/// up.
 	/// </summary>
-	public void Open(CityFighter _fighter, FENLAREXResourcesCollection[] _hiringCosts)
+	public void Open(CityFighter _fighter, GFFResourcesCollection[] _hiringCosts)
 	{
 		base.gameObject.SetActive(true);
 		this.hiringCosts = _hiringCosts;
@@ -208,8 +208,8 @@ public partial class MoreInfoView : MonoBehaviour
 		{
 			// Not enough resources: the buy window shows what is missing and calls GladiatorHired
 			// with its result.
-			ResourcesCollection<ResourceTypes>[] resourcesDiff = FENLAREXResourcesManager.Instance.GetResourcesDiff(hiringCosts);
-			FENLAREXBuyHardWindow.Instance.Open(RebornLocalization.Get("HIRE_GLADIATOR_DESCRIPTION", new string[] { fighter.Data.name }), GladiatorHired, null, resourcesDiff);
+			ResourcesCollection<ResourceTypes>[] resourcesDiff = GFFResourcesManager.Instance.GetResourcesDiff(hiringCosts);
+			GFFBuyHardWindow.Instance.Open(RebornLocalization.Get("HIRE_GLADIATOR_DESCRIPTION", new string[] { fighter.Data.name }), GladiatorHired, null, resourcesDiff);
 		}
 	}
 

@@ -4,6 +4,13 @@ using UnityEngine.UI;
 
 public class PreviewGladiatorWindow : GFFWindow
 {
+    [System.Serializable]
+    public class StatInfo
+    {
+        public Text statDesc;
+        public Image statImage;
+    }
+
     [SerializeField] FighterStat lifeBar;
     [SerializeField] FighterStat speedBar;
     [SerializeField] FighterStat attackBar;

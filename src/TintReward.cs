@@ -17,6 +17,13 @@ public class TintReward : RewardSO
         public TintType tintType;
 
         public InventoryItem() { }
+
+        public InventoryItem(InventoryItem _from)
+        {
+            key = _from.key;
+            uses = _from.uses;
+            tintType = _from.tintType;
+        }
     }
 
     /// <summary>

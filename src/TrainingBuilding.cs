@@ -285,7 +285,7 @@ public partial class TrainingBuilding : ActionBuilding
         // its error once.
         if (ae.canDoAction || (canPromote && GetMaxGladiatorLevel() >= _gladiator.GetLevel(false)))
         {
-            FENLAREXResourcesCollection cost = null;
+            GFFResourcesCollection cost = null;
             if (canPromote)
             {
                 cost = GetLevelingUpCost(_gladiator, 0);
@@ -304,7 +304,7 @@ public partial class TrainingBuilding : ActionBuilding
                 time = GetTrainingTime(_gladiator);
             }
 
-            ResourcesCollection<ResourceTypes> resourcesDiff = FENLAREXResourcesManager.Instance.GetResourcesDiff(cost);
+            ResourcesCollection<ResourceTypes> resourcesDiff = GFFResourcesManager.Instance.GetResourcesDiff(cost);
             int hardCost = 0;
 
             // All positive differences mean the player owns everything. Otherwise the buy window
@@ -327,25 +327,25 @@ public partial class TrainingBuilding : ActionBuilding
                 }
 
                 string buyWindowMsg = RebornLocalization.Get("BUY_RESOURCES_MESSAGE_TRAINING", nameMsg);
-                FENLAREXBuyHardWindow.Instance.Open(buyWindowMsg, (bool paid) =>
+                GFFBuyHardWindow.Instance.Open(buyWindowMsg, (bool paid) =>
                 {
                     if (paid)
                     {
-                        StartAction(_gladiator, time, cost, _taskBar, true, FENLAREXBuyHardWindow.Instance.hardButton.TotalHardCost, _context);
+                        StartAction(_gladiator, time, cost, _taskBar, true, GFFBuyHardWindow.Instance.hardButton.TotalHardCost, _context);
                     }
                 }, null, resourcesDiff);
                 // Read right after opening the window, before the player answers, so the OPEN
                 // event logs the quoted price even if the purchase is declined.
-                hardCost = FENLAREXBuyHardWindow.Instance.hardButton.TotalHardCost;
+                hardCost = GFFBuyHardWindow.Instance.hardButton.TotalHardCost;
             }
 
             if (canPromote)
             {
-                EventTracker.Instance.GladiatorActionDDNA(_gladiator.Data, EventTracker.DDNAEventNames.gladiatorLevelUp, EventTracker.ProcessStatus.OPEN, time, this, hardCost, null, new FENLAREXResourcesCollection[] { cost }, null);
+                EventTracker.Instance.GladiatorActionDDNA(_gladiator.Data, EventTracker.DDNAEventNames.gladiatorLevelUp, EventTracker.ProcessStatus.OPEN, time, this, hardCost, null, new GFFResourcesCollection[] { cost }, null);
             }
             else
             {
-                EventTracker.Instance.GladiatorActionDDNA(_gladiator.Data, EventTracker.DDNAEventNames.gladiatorTrain, EventTracker.ProcessStatus.OPEN, time, this, hardCost, null, new FENLAREXResourcesCollection[] { cost }, null);
+                EventTracker.Instance.GladiatorActionDDNA(_gladiator.Data, EventTracker.DDNAEventNames.gladiatorTrain, EventTracker.ProcessStatus.OPEN, time, this, hardCost, null, new GFFResourcesCollection[] { cost }, null);
             }
            
         }
@@ -400,14 +400,14 @@ public partial class TrainingBuilding : ActionBuilding
         }
     }
 
-    public override void StartAction(CityFighter _gladiator, float _time, FENLAREXResourcesCollection _cost, Slider _taskBar, bool _paidWithHardCoins, int _hardCoins, string _context, bool consumable = false)
+    public override void StartAction(CityFighter _gladiator, float _time, GFFResourcesCollection _cost, Slider _taskBar, bool _paidWithHardCoins, int _hardCoins, string _context, bool consumable = false)
     {
         trainingTaskProperty = taskProperty as TrainingTaskProperty;
 
         // Resources are subtracted before the capacity check, so if the building is already full
         // the cost is taken and no task starts. Only TRAINING tasks are counted here, while
         // CanDoAction counts TRAINING and LEVELING_UP together.
-        FENLAREXResourcesManager.Instance.TrySubstract(_cost, transform);
+        GFFResourcesManager.Instance.TrySubstract(_cost, transform);
 
         if (GetActiveActionsInThisBuilding(TaskTypes.TRAINING) >= GetMaxGladiatorsHealing())
         {
@@ -440,18 +440,18 @@ public partial class TrainingBuilding : ActionBuilding
         {
             currentActionTask = TaskManager<TaskTypes>.Instance.CreateTask(currentGladiator, _time, TaskTypes.LEVELING_UP, false, trainingLevelUpTaskProperty, false, this);
             EventTracker.Instance.RemoveResource(_cost.type, _cost.quantity, EventTracker.ResourcesEventsTypes.Gladiator, EventTracker.ResourcesEventsSubTypes.LevelUp);
-            EventTracker.Instance.GladiatorActionDDNA(_gladiator.Data, EventTracker.DDNAEventNames.gladiatorLevelUp, EventTracker.ProcessStatus.START, _time, this, _hardCoins, null, new FENLAREXResourcesCollection[] { _cost }, null);
+            EventTracker.Instance.GladiatorActionDDNA(_gladiator.Data, EventTracker.DDNAEventNames.gladiatorLevelUp, EventTracker.ProcessStatus.START, _time, this, _hardCoins, null, new GFFResourcesCollection[] { _cost }, null);
         }
         else
         {
             currentActionTask = TaskManager<TaskTypes>.Instance.CreateTask(currentGladiator, _time, TaskTypes.TRAINING, false, trainingTaskProperty, false, this);
             EventTracker.Instance.RemoveResource(_cost.type, _cost.quantity, EventTracker.ResourcesEventsTypes.Gladiator, EventTracker.ResourcesEventsSubTypes.Training);
-            EventTracker.Instance.GladiatorActionDDNA(_gladiator.Data, EventTracker.DDNAEventNames.gladiatorTrain, EventTracker.ProcessStatus.START, _time, this, _hardCoins, null, new FENLAREXResourcesCollection[] { _cost }, null);
+            EventTracker.Instance.GladiatorActionDDNA(_gladiator.Data, EventTracker.DDNAEventNames.gladiatorTrain, EventTracker.ProcessStatus.START, _time, this, _hardCoins, null, new GFFResourcesCollection[] { _cost }, null);
         }
 
         if (_taskBar != null)
         {
-            _taskBar.GetComponent<FENLAREXProgressBar>().InitBar(this, currentActionTask);
+            _taskBar.GetComponent<GFFProgressBar>().InitBar(this, currentActionTask);
         }
 
         InstantiateGladiatorForTrain(_gladiator);
@@ -460,7 +460,7 @@ public partial class TrainingBuilding : ActionBuilding
         // so it matches what the window charged.
         if (_paidWithHardCoins)
         {
-            int hardCost = FENLAREXBuyHardWindow.Instance.hardButton.TotalHardCost;
+            int hardCost = GFFBuyHardWindow.Instance.hardButton.TotalHardCost;
             if (canPromote)
             {
                 EventTracker.Instance.RemoveResource(ResourceTypes.HARD_COIN, hardCost, EventTracker.ResourcesEventsTypes.Gladiator, EventTracker.ResourcesEventsSubTypes.LevelUp);
@@ -485,14 +485,14 @@ public partial class TrainingBuilding : ActionBuilding
         return time * timeBonusReduction;
     }
 
-    public FENLAREXResourcesCollection GetTrainingCost(CityFighter _gladiator)
+    public GFFResourcesCollection GetTrainingCost(CityFighter _gladiator)
     {
         int metaLevel = _gladiator.Data.GetMetaLevel(false);
         TrainingTaskProperty.TaskBaseRequirements[] req = ((TrainingTaskProperty)taskProperty).requirements;
         return req[metaLevel].GetTaskCost(_gladiator.Data.training);
     }
 
-    public FENLAREXResourcesCollection GetLevelingUpCost(CityFighter _gladiator, int _levelOffset = 0)
+    public GFFResourcesCollection GetLevelingUpCost(CityFighter _gladiator, int _levelOffset = 0)
     {
         if (_gladiator.Data.type != FighterTypes.HERO)
         {
