@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class Armory : Building
+public partial class Armory : Building
 {
 		protected override	void Start()
 	{

@@ -305,7 +305,7 @@ public partial class CustomizationWindow : GFFWindow
 	}
 
 	[Serializable]
-	public class InitState : CustomizationAbstractState
+	public partial class InitState : CustomizationAbstractState
 	{
 		public override void Enter(Hashtable parameters = null)
 		{
@@ -314,7 +314,7 @@ public partial class CustomizationWindow : GFFWindow
 		}
 	}
 	[Serializable]
-	public class SetColorState : CustomizationAbstractState
+	public partial class SetColorState : CustomizationAbstractState
 	{
 		public override void Enter(Hashtable parameters = null)
 		{
@@ -323,7 +323,7 @@ public partial class CustomizationWindow : GFFWindow
 		}
 	}
 	[Serializable]
-	public class SelectedColorState : CustomizationAbstractState
+	public partial class SelectedColorState : CustomizationAbstractState
 	{
 		public override void Enter(Hashtable parameters = null)
 		{
@@ -332,7 +332,7 @@ public partial class CustomizationWindow : GFFWindow
 		}
 	}
 	[Serializable]
-	public class SetStyleState : CustomizationAbstractState
+	public partial class SetStyleState : CustomizationAbstractState
 	{
 		public override void Enter(Hashtable parameters = null)
 		{
@@ -341,7 +341,7 @@ public partial class CustomizationWindow : GFFWindow
 		}
 	}
 	[Serializable]
-	public class SelectedStyleState : CustomizationAbstractState
+	public partial class SelectedStyleState : CustomizationAbstractState
 	{
 		public override void Enter(Hashtable parameters = null)
 		{

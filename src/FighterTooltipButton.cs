@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Marker component on targets that open a fighter tooltip.
 /// </summary>
-public class FighterTooltipButton : GFFTooltipButton
+public partial class FighterTooltipButton : GFFTooltipButton
 {
 
 }

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// <summary>
 /// GFF armory window. This class controls the armory UI, loading, selling and recovering items.
 /// </summary>
-public class GFFArmoryWindow : GFFGridWindow
+public partial class GFFArmoryWindow : GFFGridWindow
 {
     public delegate void VoidDelegate();
 

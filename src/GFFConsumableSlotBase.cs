@@ -4,7 +4,7 @@ using DG.Tweening;
 /// <summary>
 /// Main base class for all our consumable item slot! It contains the basic behaviours for all the "slots" in the inventory section! This particular version is for fighter-consumable items
 /// </summary>
-public class GFFConsumableSlotBase : GFFSlotUI
+public partial class GFFConsumableSlotBase : GFFSlotUI
 {
     public ConsumableItemData Item { get; protected set; }
 

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 /// <summary>
 /// GFF empty slot.
 /// </summary>
-public class GFFEmptySlot : GFFSlotUI
+public partial class GFFEmptySlot : GFFSlotUI
 {
     /// <summary>
     /// Lock image and text are shown only when isLocked is true; the text is set in both cases.

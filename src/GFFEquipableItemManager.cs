@@ -60,7 +60,7 @@ public partial class GFFEquipableItemManager : ItemManager<EquipableItem, Equipa
     }
 
     [System.Serializable]
-    public class SkinTypeMaterialForUtils {
+    public partial class SkinTypeMaterialForUtils {
         public Skin skin;
 
         public GameObject[] prefabsToChange;

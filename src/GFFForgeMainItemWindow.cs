@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 
-public class GFFForgeMainItemWindow : GFFForgeItemBaseWindow
+public partial class GFFForgeMainItemWindow : GFFForgeItemBaseWindow
 {
     public delegate void OnItemClicDelegate(EquipableItemData _fighterData);
 

@@ -2,7 +2,7 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class GFFForgeSecondaryItem : GFFForgeItemBase
+public partial class GFFForgeSecondaryItem : GFFForgeItemBase
 {
     /// <summary>
     /// Also hides the selection marker.

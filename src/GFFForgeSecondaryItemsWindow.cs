@@ -6,7 +6,7 @@ using System;
 /// <summary>
 /// Window for picking up to four secondary weapons to merge into the main weapon.
 /// </summary>
-public class GFFForgeSecondaryItemsWindow : GFFForgeItemBaseWindow
+public partial class GFFForgeSecondaryItemsWindow : GFFForgeItemBaseWindow
 {
     public delegate void OnBackClicDelegate(List<EquipableItemData> _items);
 

@@ -898,7 +898,7 @@ public partial class GFFForgeWindow : GFFWindow
     /// Result state.
     /// </summary>
     [Serializable]
-    public class ForgeResultState : CommonForgeState
+    public partial class ForgeResultState : CommonForgeState
     {
         /// <summary>
         /// Called before entering the state.

@@ -6,7 +6,7 @@ using UnityEngine;
 /// This is a list entry for the customization window; its action opens customization for that
 /// gladiator.
 /// </summary>
-public class GFFGladiatorCustomizationInfo : GFFGladiatorActionInfo
+public partial class GFFGladiatorCustomizationInfo : GFFGladiatorActionInfo
 {
     //InitializeData
 

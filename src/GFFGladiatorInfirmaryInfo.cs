@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// Row for one fighter in the infirmary list; healing state is recomputed from the fighter's active
 /// HEALING tasks on every UpdateStatus.
 /// </summary>
-public class GFFGladiatorInfirmaryInfo : GFFGladiatorActionInfo {
+public partial class GFFGladiatorInfirmaryInfo : GFFGladiatorActionInfo {
 
 	/// <summary>
 	/// Subscribe on enable and unsubscribe on disable so a pooled or hidden row never stacks

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// Row for one fighter in the training list; when CAN_LEVEL_UP is set it switches between training
 /// and level-up or promotion.
 /// </summary>
-public class GFFGladiatorTrainingInfo : GFFGladiatorActionInfo {
+public partial class GFFGladiatorTrainingInfo : GFFGladiatorActionInfo {
 
 	protected override void InitializeData(){
 		TrainingBuilding training;

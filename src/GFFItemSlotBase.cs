@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// Inventory slot for one equipable item; Initialize fills it, CleanItem empties it, DisableWeapon
 /// greys it out and Reset undoes that.
 /// </summary>
-public class GFFItemSlotBase : GFFSlotUI
+public partial class GFFItemSlotBase : GFFSlotUI
 {
     public EquipableItemData Item { get; protected set; }
 

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Defines no behaviour of its own.
 /// </summary>
-public class GFFSlotUI : MonoBehaviour
+public partial class GFFSlotUI : MonoBehaviour
 {
 	
 }

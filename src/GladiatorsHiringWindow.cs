@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 
-public class GladiatorsHiringWindow : GFFWindow, IScrollIndex
+public partial class GladiatorsHiringWindow : GFFWindow, IScrollIndex
 {
     [SerializeField]
     private RebornText availableStatues;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
-public class HeroFigtherSO : ScriptableObject
+public partial class HeroFigtherSO : ScriptableObject
 {
 	public FighterTypes figtherType;
 

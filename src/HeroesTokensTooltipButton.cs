@@ -2,7 +2,7 @@ using UnityEngine;
 using GameSparks.Api.Responses;
 
 
-public class HeroesTokensTooltipButton : GeneralTitleAndDescriptionTooltipButton
+public partial class HeroesTokensTooltipButton : GeneralTitleAndDescriptionTooltipButton
 {
 	public void Initialize(HeroFigtherSO _hero)
 	{

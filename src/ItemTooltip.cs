@@ -2,7 +2,7 @@ using UnityEngine;
 using DG.Tweening;
 
 
-public class ItemTooltip : GFFTooltip
+public partial class ItemTooltip : GFFTooltip
 {
 	public override Tooltip Show(RectTransform _target, Vector2 _offset, ToolTipManager.TOOLTIP_POSITION _toolTipPosition, System.Action _doAnimation)
 	{

@@ -1,7 +1,7 @@
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
-public class SkinHSLScriptableObject : ScriptableObject
+public partial class SkinHSLScriptableObject : ScriptableObject
 {
   /// <summary>
   /// Create this through ScriptableObject.CreateInstance or as an asset, not with new.

@@ -1,0 +1,17 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class BoosterSelectorEntry
+{
+    public RebornButton addConsumable;
+    public GameObject added;
+    public Image bg;
+    public ConsumableItemData consumable;
+    public Text description;
+    public Image icon;
+    public bool isAdded;
+    public SmartCoroutine itemCoroutine;
+    public BoosterSelectorWindow window;
+}

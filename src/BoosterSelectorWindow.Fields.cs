@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class BoosterSelectorWindow
+{
+    public RebornButton addConsumablesButton;
+    public List<ConsumableItemData> addedConsumables;
+    public OfferEntryBoosterConfigurator caller;
+    public RebornButton close;
+    public GameObject template;
+    public Text title;
+}

@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class CustomizationSelectWindow
+{
+    public Button closeButton;
+    public Image instancedBackground;
+}

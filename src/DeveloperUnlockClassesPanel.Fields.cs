@@ -1,0 +1,12 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class DeveloperUnlockClassesPanel
+{
+    public RebornButton close;
+    public FighterTypeUnlockSO fighterTypesUnlocks;
+    public RebornButton getSavings;
+    public Text savingsQuantity;
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class FighterDetailConsumablesOverlay
+{
+    public RebornButton closeBtn;
+    public GameObject defaultItem;
+    public Text itemTypeTxt;
+    public List<FighterDetailConsumableSelect> itemsList;
+    public RectTransform scrollRect;
+    public RectTransform tr;
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class FighterDetailItemsOverlay
+{
+    public RebornButton closeBtn;
+    public int cont;
+    public GameObject defaultItem;
+    public FighterTypes fighterType;
+    public Text itemTypeTxt;
+    public List<FighterDetailItemSelect> itemsList;
+    public ScrollFitter scrollFitter;
+    public RectTransform scrollRect;
+    public SlotType slot;
+    public RectTransform tr;
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class FighterEvolutionView
+{
+    public Transform BaseParent;
+    public Image InitialRankImageType;
+    public Text InitialRankText;
+    public List<GameObject> SliderElements;
+    public FighterData fighter;
+    public SkillsRevealController m_skillsRevealController;
+    public GameObject thumbnailComponentHero;
+    public List<UIFighterThumbnailEvolutionComponent> thumbnailsComponents;
+}

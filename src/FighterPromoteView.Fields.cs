@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class FighterPromoteView
+{
+    public GameObject GFFBuyHardWindow;
+    public Slider NextRangeSlider;
+    public Text NextRangeText;
+    public Text PrevRangeText;
+    public Slider RangeSlider;
+    public GameObject SliderGroup;
+    public bool active;
+    public RebornButton buyHardButton;
+    public RebornButton continueButton;
+    public Text currentLevelTxt;
+    public GameObject defaultStatRow;
+    public GameObject defaultUnlockInfo;
+    public CityFighter fighter;
+    public Image fighterClassImg;
+    public Text fighterDescriptionTxt;
+    public Image fighterImg;
+    public Text fighterNameTxt;
+    public GameObject heroPackageBar;
+    public RebornButton heroesPackagesButton;
+    public bool isPromotion;
+    public bool levelUpAnimation;
+    public AudioClip levelUpClip;
+    public Image levelUpDarkBackground;
+    public AudioClip levelUpParticlesClip;
+    public GameObject levelUpParticlesPrefab;
+    public Image levelUptext;
+    public Text levelingUpRemainingTime;
+    public GameObject multiResourcesButtonInstance;
+    public bool newFighter;
+    public Text nextLevelTxt;
+    public FighterWindow parent;
+    public Text power1;
+    public Text power2;
+    public GameObject powerGroup;
+    public Text rank;
+    public List<PromoteStatRow> rowList;
+    public bool skillAlreadySelected;
+    public SkillSelectionWindow skillSelectionView;
+    public StatType[] statsToShow;
+    public TrainingBuilding trainingBuilding;
+    public Reborn.TaskManaging.Task<TaskTypes> trainingToLevelUpTask;
+    public List<PromoteUnlockInfo> unlocksList;
+    public GameObject unlocksParent;
+}

@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class FighterTooltip
+{
+    public Image classIcon;
+    public GameObject equipementContent;
+    public GameObject equipementTitle;
+    public FighterData fighterData;
+    public Dictionary<StatType, float> fighterStatBonus;
+    public List<GameObject> garbage;
+    public GameObject leftSlot;
+    public FighterStatSO[] mainStats;
+    public Text nameLabel;
+    public int power;
+    public Text powerLabel;
+    public Text rankAndLevel;
+    public GameObject rightSlot;
+    public GameObject skillInfoTemplate;
+    public Transform skillsContent;
+    public GameObject skillsHeader;
+    public GameObject statDetailTemplate;
+    public FighterStats stats;
+}

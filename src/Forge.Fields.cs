@@ -1,0 +1,11 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class Forge
+{
+    public bool isTutorial;
+    public bool[] legendaryForgeAvailable;
+    public int[] maxWeaponForgeMetalevel;
+}

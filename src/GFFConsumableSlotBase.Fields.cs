@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class GFFConsumableSlotBase
+{
+    public Sprite emptySlot;
+    public SmartCoroutine itemCoroutine;
+}

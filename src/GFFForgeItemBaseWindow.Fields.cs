@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class GFFForgeItemBaseWindow
+{
+    public int avaibleWeapons;
+    public RebornButton backButton;
+    public RebornButton closeAllButton;
+    public GFFForgeWindow forgeWindow;
+    public int index;
+    public Image instancedBackground;
+    public RectTransform scrollRect;
+    public GameObject template;
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class GFFForgeItemForgedWindowInfoBar
+{
+    public GameObject costTemplate;
+    public Text currentLevel;
+    public Slider expBar;
+    public Slider expGainedBar;
+    public Forge forgeBuilding;
+    public List<GameObject> garbage;
+    public GameObject infoBar;
+    public Text nextLevel;
+    public Image nextLevelImage;
+    public List<EquipableItemData> secondaryItems;
+    public GameObject separator;
+}

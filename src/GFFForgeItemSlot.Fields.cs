@@ -1,0 +1,22 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class GFFForgeItemSlot
+{
+    public Image background;
+    public Image border;
+    public GameObject content;
+    public GameObject cross;
+    public Sprite emptySlot;
+    public Image icon;
+    public RebornButton infoButton;
+    public GameObject isEspecial;
+    public EquipableItemData item;
+    public SmartCoroutine itemCoroutine;
+    public EquipableItemPrefab itemInfoPrefab;
+    public Image itemSelectedBorder;
+    public Image statImg;
+    public Text value;
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class GFFGladiatorActionInfo
+{
+    public RebornButton actionButton;
+    public Image bgImg;
+    public Image classImg;
+    public Material disabledMat;
+    public Text disabledTxt;
+    public CityFighter gladiator;
+    public Image gladiatorBg;
+    public Text gladiatorLevelTxt;
+    public Text gladiatorNameTxt;
+    public int goldCost;
+    public RebornButton hardButton;
+    public Image heroBg;
+    public Thumbnail iconGladiator;
+    public List<MaskableGraphic> imagesToDisable;
+    public GameObject levelUpBadge;
+    public Building myBuilding;
+    public GFFGladiatorsActionWindow myWindow;
+    public Material originalThumbnailImageMaterial;
+    public Image timeAndMoneyBackground;
+}

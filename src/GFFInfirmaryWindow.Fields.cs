@@ -1,0 +1,12 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class GFFInfirmaryWindow
+{
+    public RebornButton VIPAdvert;
+    public Text VIPAdvertLabel;
+    public GameObject VIPEnabled;
+    public Text capacityText;
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class GFFSculptorStatueInfo
+{
+    public Image border;
+    public Material disabledMaterial;
+    public GameObject orbCost;
+    public SculptorStatue sculptorStatue;
+    public Text statueDescription;
+    public Image statueImage;
+    public Text statueTitle;
+    public Text timeCost;
+}

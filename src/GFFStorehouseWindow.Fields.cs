@@ -1,0 +1,20 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class GFFStorehouseWindow
+{
+    public GameObject boosterConflictWindow;
+    public RebornButton buttons;
+    public Text capacity;
+    public GameObject emptyPrefab;
+    public GameObject filledTemplate;
+    public int itemsToShowThumbnailInOpen;
+    public int lastLevelIdx;
+    public Building myBuilding;
+    public RectTransform scrollRect;
+    public List<GFFSlotUI> slots;
+    public Storehouse storeHouse;
+    public Text storehouseLevel;
+}

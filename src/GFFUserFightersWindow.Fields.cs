@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class GFFUserFightersWindow
+{
+    public GladiatorHouse gladiatorHouse;
+    public List<AvailableGladiatorInfo> gladiatorsInfoArray;
+}

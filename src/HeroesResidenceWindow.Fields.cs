@@ -1,0 +1,11 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class HeroesResidenceWindow
+{
+    public List<GameObject> garbage;
+    public List<HeroFigtherSO> heroes;
+    public GameObject template;
+}

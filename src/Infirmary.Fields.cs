@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class Infirmary
+{
+    public GameObject GFFBuyHardWindow;
+    public CityFighter currentGladiator;
+    public ParticleSystem healParticles;
+    public int[] maxGladiatorsHealing;
+    public float[] timeFactor;
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class MerchantRewardGenerator
+{
+    public string chestNameKey;
+    public string chestPrefabPath;
+    public MerchantChestRewardsSO.ChestSize chestQuality;
+    public GFFResourcesCollection[] cost;
+    public Vector3 previewWindowModelScale;
+}

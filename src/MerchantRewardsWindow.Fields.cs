@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class MerchantRewardsWindow
+{
+    public RebornButton areaToClickAndOpenChest;
+    public ChestController chestControllerInstance;
+    public bool chestRewardWindowIsOpen;
+    public GameObject chestRewardsWindowInstance;
+    public GameObject chestRewardsWindowPrefab;
+    public bool closeIfBackgroundIsClicked;
+    public Coroutine enableTouchToOpenMsgCoroutine;
+    public System.DateTime openRewardAnimationInterruptedDate;
+    public DG.Tweening.Core.TweenerCore<Vector3> quantityCardTween;
+    public Text rewardsLeftLabel;
+    public RewardsRegistry rewardsRegistry;
+    public Transform rewardsWindowAnchor;
+    public bool skipNextReward;
+    public GameObject touchToOpenMsg;
+    public bool waitingShake;
+}

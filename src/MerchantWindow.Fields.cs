@@ -1,0 +1,11 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class MerchantWindow
+{
+    public RebornButton buyHardCoins;
+    public Button closeButton;
+    public RectTransform scroolContent;
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class SkinTester
+{
+    public UnityEngine.Object currentGladiator;
+    public bool enableFixedConfigAutoUpdate;
+    public GameObject helmet;
+    public Color[] helmetColorToTest;
+    public Material instantiatedSkinMaterial;
+    public int lastHelmetColor;
+    public GameObject originalGladiator;
+}

@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class TrainingBuilding
+{
+    public GameObject GFFBuyHardWindow;
+    public bool alreadyRotated;
+    public string asyncId;
+    public Reborn.TaskManaging.Task<TaskTypes> currentActionTask;
+    public UnityEngine.Object currentAttchedFighter;
+    public AbstractEntity currentGladiator;
+    public Transform fighterAnchor;
+    public AudioClip hitAudioClip;
+    public ParticleSystem hitParticles;
+    public int[] maxGladiatorLevelLevels;
+    public int[] maxGladiators;
+    public Transform particlesAnchor;
+    public GladiatorThumbnail thumbnailInstance;
+    public float[] timeFactor;
+    public Reborn.TaskManaging.TaskProperties<T> trainingLevelUpTaskPropertyDefault;
+    public Reborn.TaskManaging.TaskProperties<T> trainingLevelUpTaskPropertyTestB;
+    public Reborn.TaskManaging.TaskProperties<TaskTypes> trainingTaskProperty;
+    public FighterTypes type;
+}

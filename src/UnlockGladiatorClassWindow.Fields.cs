@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class UnlockGladiatorClassWindow
+{
+    public FighterTypeUnlockSO fighterUnlockTable;
+    public Text gladiatorClass;
+    public Image gladiatorImage;
+    public BravoShopItem[] listOfShopItems;
+    public StatueSO m_freeStatueForUnlocks;
+    public RebornButton unlockByInAppButton;
+}

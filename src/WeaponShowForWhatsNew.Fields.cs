@@ -1,0 +1,11 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class WeaponShowForWhatsNew
+{
+    public Material materialToChangeTo;
+    public bool rotate;
+    public Vector3 rotateSpeed;
+}
