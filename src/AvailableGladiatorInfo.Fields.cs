@@ -5,9 +5,12 @@ using UnityEngine.UI;
 
 public partial class AvailableGladiatorInfo
 {
+    public Sprite trainingSp;
+    public Sprite restingSp;
+    public Sprite healingSp;
     public GameObject availableGrp;
     public RebornButton btn;
-    public Sprite emptySlot;
+    public GFFEmptySlot emptySlot;
     public Slider expSlider;
     public CityFighter fighter;
     public Image gladiatorClassImg;

@@ -5,5 +5,5 @@ using UnityEngine.UI;
 
 public partial class ColorSlot
 {
-    public GameObject m_item;
+    public UICustomizationItem m_item;
 }

@@ -5,7 +5,8 @@ using UnityEngine.UI;
 
 public partial class CustomizationDetailView
 {
+    public FighterData m_currentFighter;
     public RenderTexture m_backup;
-    public Thumbnail m_fighterImg;
+    public RenderTextureImage m_fighterImg;
     public CustomizationWindow m_parent;
 }

@@ -12,7 +12,7 @@ public partial class CustomizationWindow
     public GameObject m_basicColors;
     public int m_beardIndex;
     public string[] m_beardStyles;
-    public UICustomizationItem[] m_costItems;
+    public List<UICustomizationItem> m_costItems;
     public Text m_costText;
     public TintReward[] m_currentSpecialOffer;
     public Button m_debugGroup;
@@ -22,7 +22,7 @@ public partial class CustomizationWindow
     public Text m_fighterName;
     public int m_hairIndex;
     public string[] m_hairStyles;
-    public GameObject m_highlightApply;
+    public HighLightsStats m_highlightApply;
     public GameObject[] m_highlightInventory;
     public Button m_inventoryGroup;
     public GameObject m_inventoryTemplate;
@@ -49,7 +49,7 @@ public partial class CustomizationWindow
     public GameObject m_resetPartButton;
     public Button m_rootGroup;
     public bool m_saveOnClose;
-    public GameObject m_scrollRect;
+    public ScrollRect m_scrollRect;
     public int m_selectedColorSlot;
     public Toggle m_selectedColorToggle;
     public BodyPartType m_selectedPart;
@@ -58,12 +58,12 @@ public partial class CustomizationWindow
     public Toggle m_selectedToggle;
     public bool m_showDebugGroup;
     public GameObject m_skinColors;
-    public GameObject m_slotGroup;
+    public ToggleGroup m_slotGroup;
     public GameObject[] m_styleChangeUI;
     public int m_styleCount;
     public Text m_styleCounterText;
     public Image m_styleImage;
-    public Sprite m_styleSprites;
+    public Sprite[] m_styleSprites;
     public int m_tattooIndex;
     public Toggle[] m_toggleBlock;
     public Button[] m_toggleBlockSmall;

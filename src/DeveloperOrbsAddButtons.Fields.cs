@@ -8,5 +8,5 @@ public partial class DeveloperOrbsAddButtons
     public OrbManager.OrbColor color;
     public Text resourceQuantity;
     public OrbManager.OrbSize size;
-    public Text valueToAddInput;
+    public InputField valueToAddInput;
 }

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class FighterDetailItemsOverlay
 {
+    public int thumbnailsToShowOnOpen;
     public RebornButton closeBtn;
     public int cont;
     public GameObject defaultItem;

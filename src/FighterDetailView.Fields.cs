@@ -5,7 +5,9 @@ using UnityEngine.UI;
 
 public partial class FighterDetailView
 {
-    public GameObject GFFBuySellWindow;
+    public GameObject skillsGrp;
+    public SkinnedMeshRenderer currentFighterRenderer;
+    public DG.Tweening.Ease animationsEase;
     public float animationFadeTime;
     public RebornButton arButton;
     public Text armorTxt;
@@ -15,7 +17,7 @@ public partial class FighterDetailView
     public AudioClip consumableHealthClip;
     public GameObject consumableHealthParticles;
     public Slider consumableHealthSlider;
-    public GameObject consumableOverlay;
+    public FighterDetailConsumablesOverlay consumableOverlay;
     public Text consumableSliderHealthTxt;
     public Text consumableSliderXPTxt;
     public AudioClip consumableTrainingClip;
@@ -25,7 +27,7 @@ public partial class FighterDetailView
     public Slider consumableXPSlider;
     public RebornButton consumablesBtn;
     public Image consumablesGroup;
-    public Slider consumablesTrainingSlider;
+    public TrainingProgressSlider consumablesTrainingSlider;
     public Dictionary<string, SmartCoroutine> coroutinesDict;
     public float currentPower;
     public Text damageTxt;
@@ -34,7 +36,7 @@ public partial class FighterDetailView
     public Button evolutionBtn;
     public Slider expSlider;
     public WeaponCatchingTypes fighterCatching;
-    public Image fighterImg;
+    public RenderTextureImage fighterImg;
     public GameObject gladiatorTraining;
     public RebornButton healBtn;
     public GameObject healTaskMsg;
@@ -44,13 +46,13 @@ public partial class FighterDetailView
     public FighterDetailSlot helmetItem;
     public GameObject heroTraining;
     public RebornButton inputName;
-    public GameObject itemsOverlay;
+    public FighterDetailItemsOverlay itemsOverlay;
     public RebornButton leftBtn;
     public FighterDetailSlot leftItem;
     public Text levelTxt;
     public Text levelUpTaskMsg;
     public Text levelUpTaskTime;
-    public T levelUpTweener;
+    public DG.Tweening.Tween levelUpTweener;
     public Reborn.TaskManaging.Task<TaskTypes> levelingUpTask;
     public GameObject maxLevelReached;
     public Button moreStatsBtn;
@@ -77,7 +79,7 @@ public partial class FighterDetailView
     public RebornButton trainBtn;
     public Text trainTaskMsg;
     public Text trainTaskTime;
-    public Slider trainingSlider;
+    public TrainingProgressSlider trainingSlider;
     public Reborn.TaskManaging.Task<TaskTypes> trainingTask;
     public bool useAnimations;
     public FighterDetailSlot utility0Item;

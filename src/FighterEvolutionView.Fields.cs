@@ -11,6 +11,6 @@ public partial class FighterEvolutionView
     public List<GameObject> SliderElements;
     public FighterData fighter;
     public SkillsRevealController m_skillsRevealController;
-    public GameObject thumbnailComponentHero;
+    public UIFighterThumbnailEvolutionComponent thumbnailComponentHero;
     public List<UIFighterThumbnailEvolutionComponent> thumbnailsComponents;
 }

@@ -5,14 +5,14 @@ using UnityEngine.UI;
 
 public partial class FighterPromoteView
 {
-    public GameObject GFFBuyHardWindow;
+    public Vector3 originalLevelUpTextPosition;
     public Slider NextRangeSlider;
     public Text NextRangeText;
     public Text PrevRangeText;
     public Slider RangeSlider;
     public GameObject SliderGroup;
     public bool active;
-    public RebornButton buyHardButton;
+    public GFFBuyHardButton buyHardButton;
     public RebornButton continueButton;
     public Text currentLevelTxt;
     public GameObject defaultStatRow;
@@ -20,9 +20,9 @@ public partial class FighterPromoteView
     public CityFighter fighter;
     public Image fighterClassImg;
     public Text fighterDescriptionTxt;
-    public Image fighterImg;
+    public RenderTextureImage fighterImg;
     public Text fighterNameTxt;
-    public GameObject heroPackageBar;
+    public FighterPromoteViewHeroPackageBar heroPackageBar;
     public RebornButton heroesPackagesButton;
     public bool isPromotion;
     public bool levelUpAnimation;
@@ -32,7 +32,7 @@ public partial class FighterPromoteView
     public GameObject levelUpParticlesPrefab;
     public Image levelUptext;
     public Text levelingUpRemainingTime;
-    public GameObject multiResourcesButtonInstance;
+    public GFFMultiResourceButton multiResourcesButtonInstance;
     public bool newFighter;
     public Text nextLevelTxt;
     public FighterWindow parent;

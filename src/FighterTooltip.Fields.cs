@@ -11,13 +11,13 @@ public partial class FighterTooltip
     public FighterData fighterData;
     public Dictionary<StatType, float> fighterStatBonus;
     public List<GameObject> garbage;
-    public GameObject leftSlot;
+    public FighterDetailSlot leftSlot;
     public FighterStatSO[] mainStats;
     public Text nameLabel;
     public int power;
     public Text powerLabel;
     public Text rankAndLevel;
-    public GameObject rightSlot;
+    public FighterDetailSlot rightSlot;
     public GameObject skillInfoTemplate;
     public Transform skillsContent;
     public GameObject skillsHeader;

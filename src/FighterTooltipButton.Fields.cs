@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class FighterTooltipButton
 {
+    public FighterStats fighterStats;
     public FighterData fighterData;
     public Dictionary<StatType, float> fighterStatBonus;
     public int power;

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class FighterWindow
 {
+    public Button customizationButton;
     public static string FIGHTER_THUMBNAIL_CONFIG_ID;
     public RebornButton backBtn;
     public FighterWindow.FighterEvolutionState evolutionState;
@@ -23,23 +24,23 @@ public partial class FighterWindow
 
     public partial class FighterEvolutionState
     {
-        public GameObject evolutionView;
+        public FighterEvolutionView evolutionView;
     }
 
     public partial class FighterViewState
     {
         public CityFighter fighter;
-        public GameObject fighterView;
+        public FighterDetailView fighterView;
     }
 
     public partial class MoreInfoViewState
     {
-        public GameObject moreInfoView;
+        public MoreInfoView moreInfoView;
     }
 
     public partial class PromoteViewState
     {
         public bool isPromotion;
-        public GameObject promoteView;
+        public FighterPromoteView promoteView;
     }
 }

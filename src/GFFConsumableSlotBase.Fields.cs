@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class GFFConsumableSlotBase
 {
+    public ConsumableItemPrefab itemInfoPrefab;
     public Sprite emptySlot;
     public SmartCoroutine itemCoroutine;
 }

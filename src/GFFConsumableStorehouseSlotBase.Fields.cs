@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class GFFConsumableStorehouseSlotBase
 {
+    public ConsumableItemPrefab itemInfoPrefab;
     public GameObject BoosterButtonSection;
     public GameObject BoosterTimeSection;
     public GameObject ConsumableButtonSection;

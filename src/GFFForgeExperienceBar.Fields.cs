@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class GFFForgeExperienceBar
 {
+    public Color colorForMaxLevel;
     public Text currentExp;
     public Slider exp;
     public Slider expToGain;

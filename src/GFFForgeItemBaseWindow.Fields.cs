@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class GFFForgeItemBaseWindow
 {
+    public int itemsToShowThumbnailInOpen;
     public int avaibleWeapons;
     public RebornButton backButton;
     public RebornButton closeAllButton;

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class GFFForgeItemForgedWindowInfoBar
 {
+    public GFFResourcesCollection[] costs;
     public GameObject costTemplate;
     public Text currentLevel;
     public Slider expBar;

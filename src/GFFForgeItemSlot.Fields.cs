@@ -10,7 +10,7 @@ public partial class GFFForgeItemSlot
     public GameObject content;
     public GameObject cross;
     public Sprite emptySlot;
-    public Image icon;
+    public Thumbnail icon;
     public RebornButton infoButton;
     public GameObject isEspecial;
     public EquipableItemData item;

@@ -5,15 +5,35 @@ using UnityEngine.UI;
 
 public partial class GFFForgeWindow
 {
+    public Image typeOfWeapon;
+    public GameObject separatorStats;
+    public GameObject separatorLevel;
+    public GameObject selecSecondaryMessage;
+    public List<EquipableItemData> secondaryItemsToForge;
+    public GameObject plusExpToSumTxt;
+    public int oldItemLevel;
+    public Text nextLevelStat;
+    public GameObject nextLevelExperience;
+    public Text nextLevel;
+    public GameObject maxLevelReach;
+    public GameObject mainItemInfo;
+    public GameObject initialMessage;
+    public AudioClip forgeSound;
+    public string forgeButtonLocalization;
+    public GameObject expToSum;
+    public GameObject expBarGameObject;
+    public Text currentExpNextLevelExp;
+    public Text actualLevelStat;
+    public Text actualLevel;
     public List<RebornButton> cachedBtns;
     public Forge forgeBuilding;
-    public RebornButton forgeButton;
+    public GFFMultiResourceButton forgeButton;
     public GFFForgeWindow.ForgeResultState forgeResultState;
     public GFFForgeWindow.ForgeState forgeState;
-    public Button forgedItem1Button;
-    public Button forgedItem2Button;
-    public Button forgedItem3Button;
-    public Button forgedItem4Button;
+    public RebornButton forgedItem1Button;
+    public RebornButton forgedItem2Button;
+    public RebornButton forgedItem3Button;
+    public RebornButton forgedItem4Button;
     public FSM fsm;
     public bool isTutorial;
     public RebornButton mainItemButton;
@@ -47,12 +67,12 @@ public partial class GFFForgeWindow
         public GFFForgeWindow myOwner;
         public ParticleSystem percentageOfArrowParticles;
         public float percentageOfMainParticlesToStartSequence;
-        public Image[] secondaryFilled;
+        public List<Image> secondaryFilled;
         public int secondaryItemsAvailable;
         public int secondaryItemsUsed;
         public Material secondaryMaterial;
         public ParticleSystem[] secondaryParticles;
-        public ParticleSystem[] secondaryParticlesArrow;
+        public List<ParticleSystem> secondaryParticlesArrow;
         public List<EquipableItemData> secondaryWeapons;
         public float secondsToAlphaMain;
         public float secondsToMainFilled;
@@ -61,7 +81,8 @@ public partial class GFFForgeWindow
 
     public partial class SelectSecondaryItemsState
     {
-        public GameObject GFFBuyHardWindow;
+        public int nextWeaponStats;
+        public GFFResourcesCollection[] costForForge;
         public int nextWeaponLevel;
     }
 }

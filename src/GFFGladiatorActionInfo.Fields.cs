@@ -15,7 +15,7 @@ public partial class GFFGladiatorActionInfo
     public Text gladiatorLevelTxt;
     public Text gladiatorNameTxt;
     public int goldCost;
-    public RebornButton hardButton;
+    public GFFBuyHardButton hardButton;
     public Image heroBg;
     public Thumbnail iconGladiator;
     public List<MaskableGraphic> imagesToDisable;

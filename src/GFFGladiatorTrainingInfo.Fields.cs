@@ -7,7 +7,7 @@ public partial class GFFGladiatorTrainingInfo
 {
     public bool CAN_LEVEL_UP;
     public GameObject TrainingBar;
-    public GameObject TrainingProgress;
+    public TrainingProgressSlider TrainingProgress;
     public GameObject canTrainGrp;
     public Image clock;
     public Material disabledMat;

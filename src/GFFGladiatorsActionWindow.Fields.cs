@@ -5,6 +5,10 @@ using UnityEngine.UI;
 
 public partial class GFFGladiatorsActionWindow
 {
+    public AudioClip startSound;
+    public ParticleSystem startParticles;
+    public AudioClip endSound;
+    public ParticleSystem endParticles;
     public Text bonusText;
     public GameObject defaultInfo;
     public string fromWhere;

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class GFFItemSlotBase
 {
+    public EquipableItemPrefab itemInfoPrefab;
     public RebornButton btn;
     public Sprite emptySlot;
     public Image forgeIcon;

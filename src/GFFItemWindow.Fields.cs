@@ -19,7 +19,7 @@ public partial class GFFItemWindow
     public EquipableItemData item;
     public ConsumableItemData itemConsumable;
     public SmartCoroutine itemCoroutine;
-    public Image itemImg;
+    public RenderTextureImage itemImg;
     public Text itemNameTxt;
     public EquipableItemPrefab itemPrefab;
     public ConsumableItemPrefab itemPrefabConsumable;

@@ -13,8 +13,8 @@ public partial class GFFSculptorDeployWindow
     public RebornButton m_claimButton;
     public Text m_compatibleBuildingTitle;
     public bool m_overLimitInDevelop;
-    public RebornButton m_quickBuildButton;
-    public AbstractEntity m_sculptor;
+    public GFFBuyHardButton m_quickBuildButton;
+    public Sculptor m_sculptor;
     public SculptorStatue m_sculptorStatue;
     public List<SculptorStatue> m_sculptures;
     public GameObject m_specialPropertyDescription;

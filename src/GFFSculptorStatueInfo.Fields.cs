@@ -7,7 +7,7 @@ public partial class GFFSculptorStatueInfo
 {
     public Image border;
     public Material disabledMaterial;
-    public GameObject orbCost;
+    public GFFOrbIconPair orbCost;
     public SculptorStatue sculptorStatue;
     public Text statueDescription;
     public Image statueImage;

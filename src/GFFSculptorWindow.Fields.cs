@@ -10,5 +10,5 @@ public partial class GFFSculptorWindow
     public GFFOrbIconPair orbPairTemplate;
     public OrbsDefinition orbsDefinition;
     public GFFSculptorRow rowTemplate;
-    public Building sculptorBuilding;
+    public Sculptor sculptorBuilding;
 }

@@ -10,13 +10,12 @@ public partial class GFFSlotUI
     public GameObject content;
     public GameObject cross;
     public Image disabledText;
-    public Image icon;
+    public Thumbnail icon;
     public MaskableGraphic[] imagesToChangeMaterial;
     public RebornButton infoButton;
     public GameObject isEspecial;
-    public ConsumableItemPrefab itemInfoPrefab;
     public Image itemSelectedBorder;
-    public GameObject level;
+    public Text level;
     public Image levelBox;
     public bool showThumbnailAlways;
     public Image statImg;

@@ -5,7 +5,8 @@ using UnityEngine.UI;
 
 public partial class GFFStorehouseWindow
 {
-    public GameObject boosterConflictWindow;
+    public Transform gridTransform;
+    public GFFStorehouseConflictWindow boosterConflictWindow;
     public RebornButton buttons;
     public Text capacity;
     public GameObject emptyPrefab;

@@ -5,6 +5,6 @@ using UnityEngine.UI;
 
 public partial class GFFUserFightersWindow
 {
-    public GladiatorHouse gladiatorHouse;
+    public GladiatorResidence gladiatorHouse;
     public List<AvailableGladiatorInfo> gladiatorsInfoArray;
 }

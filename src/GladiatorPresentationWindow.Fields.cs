@@ -5,6 +5,12 @@ using UnityEngine.UI;
 
 public partial class GladiatorPresentationWindow
 {
+    public Behaviour thumbnailImageShadowEffect;
+    public CanvasGroup statsCanvasGroup;
+    public GameObject skillsParent;
+    public CanvasGroup skillsCanvasGroup;
+    public GameObject rightContent;
+    public Transform[] m_objectsToFrontCanvas;
     public static string FIGHTER_THUMBNAIL_CONFIG_ID;
     public static StatType[] MAIN_STATS;
     public GladiatorPresentationWindow.GladiatorPresentationWindowAddOrRetireState addOrRetireState;
@@ -25,7 +31,7 @@ public partial class GladiatorPresentationWindow
     public bool m_openAgainButtonDisabled;
     public bool nameConfigured;
     public GladiatorPresentationWindow.GladiatorPresentationWindowIdleState nextStateSelector;
-    public Transform openStatueParent;
+    public GameObject openStatueParent;
     public GladiatorPresentationWindow.GladiatorPresentationWindowOpenStatueState openStatueState;
     public bool powerConfigured;
     public Text powerLabel;
@@ -33,7 +39,7 @@ public partial class GladiatorPresentationWindow
     public Text rankAndLevelLabel;
     public GladiatorPresentationWindow.GladiatorPresentationWindowSelectNameState selectNameState;
     public GladiatorPresentationWindow.GladiatorPresentationWindowSelectSkillState selectSkillState;
-    public Transform showFighterParent;
+    public GameObject showFighterParent;
     public GladiatorPresentationWindow.GladiatorPresentationWindowShowOffState showOffState;
     public SkillsRevealController skillsRevealController;
     public bool snapshotTaked;
@@ -44,11 +50,10 @@ public partial class GladiatorPresentationWindow
 
     public partial class GladiatorPresentationWindowAddOrRetireState
     {
-        public GameObject GFFBuySellWindow;
         public RebornButton evolutionButton;
         public RebornButton hireFighterButton;
         public GladiatorPresentationWindow myOwner;
-        public RebornButton reopenButton;
+        public GFFMultiResourceButton reopenButton;
         public RebornButton retireFighterButton;
     }
 
@@ -72,11 +77,11 @@ public partial class GladiatorPresentationWindow
         public Material originalBottomBloodMaterial;
         public Material originalTopBloodMaterial;
         public Image renderTextureImage;
-        public ParticleSystem sequence;
+        public DG.Tweening.Sequence sequence;
         public AudioClip skiilAppearsSound;
         public ParticleSystem starAppearParticles;
         public Transform starsAnimationAnchor;
-        public Image starsGroupParent;
+        public CanvasGroup starsGroupParent;
         public Coroutine startAnimationCoroutine;
         public float timeCounterToExit;
         public Material topBloodMaterial;
@@ -94,8 +99,8 @@ public partial class GladiatorPresentationWindow
     {
         public Image darkBackground;
         public float delayBeforeExit;
-        public UnityEngine.Object instantiatedOpenParticles;
-        public UnityEngine.Object instantiatedStatue;
+        public GameObject instantiatedOpenParticles;
+        public GameObject instantiatedStatue;
         public GladiatorPresentationWindow myOwner;
         public Color objectRendererCameraOriginalBackgroundColor;
         public Coroutine openStatueAnimationCoroutine;

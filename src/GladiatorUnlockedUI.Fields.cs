@@ -5,14 +5,13 @@ using UnityEngine.UI;
 
 public partial class GladiatorUnlockedUI
 {
-    public GameObject GFFBuyHardWindow;
     public RebornButton buttonInfoGladiator;
     public Text comingSoonText;
     public Color disabledFullBodyColor;
     public Material disabledMaterial;
     public Image fighterImage;
     public FighterTypeUnlockSO fighterUnlockTable;
-    public RebornButton getItHeroButton;
+    public GFFMultiResourceButton getItHeroButton;
     public HeroFigtherSO hero;
     public Image heroResourceImage;
     public Text heroResourceText;
@@ -25,5 +24,5 @@ public partial class GladiatorUnlockedUI
     public Image lockedImage;
     public bool showHqLevel;
     public RebornButton unlockButton;
-    public RebornButton unlockHeroButton;
+    public GFFMultiResourceButton unlockHeroButton;
 }

@@ -5,15 +5,19 @@ using UnityEngine.UI;
 
 public partial class HeroesResidenceTemplate
 {
-    public GameObject GFFBuyHardWindow;
+    public Sprite trainingSp;
+    public Sprite restingSp;
+    public Color resourceWhenYouHaveCapacity;
+    public Color resourceWhenYouDontHaveCapacity;
+    public Sprite healingSp;
     public Image background;
     public RebornButton button;
     public bool canPreview;
     public GameObject comingSoon;
-    public Image[] disableImagesWhenLocked;
+    public List<Image> disableImagesWhenLocked;
     public Slider expSlider;
     public Image fullBody;
-    public RebornButton getItButton;
+    public GFFMultiResourceButton getItButton;
     public Slider healthSlider;
     public HeroFigtherSO hero;
     public Text heroNameLock;
@@ -36,6 +40,6 @@ public partial class HeroesResidenceTemplate
     public GameObject stats;
     public Image statusImg;
     public Text statusTxt;
-    public RebornButton unlockButton;
+    public GFFMultiResourceButton unlockButton;
     public GameObject unlockGameObject;
 }

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 
 public partial class Infirmary
 {
-    public GameObject GFFBuyHardWindow;
     public CityFighter currentGladiator;
     public ParticleSystem healParticles;
     public int[] maxGladiatorsHealing;

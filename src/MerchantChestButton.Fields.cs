@@ -6,12 +6,12 @@ using UnityEngine.UI;
 public partial class MerchantChestButton
 {
     public bool alwaysShowMerchantPreviewWindow;
-    public RebornButton buyHardButton;
+    public GFFBuyHardButton buyHardButton;
     public RebornButton chestButton;
     public MerchantRewardGenerator chestRewardGenerator;
     public string consumbleOfferId;
     public Text offerLabel;
-    public GameObject price;
+    public GFFResourceIconPair price;
     public GameObject timer;
     public Text timerTxt;
     public bool waitingToBuyAgain;

@@ -5,5 +5,5 @@ using UnityEngine.UI;
 
 public partial class MerchantChestColumn
 {
-    public RebornButton chestButtons;
+    public List<MerchantChestButton> chestButtons;
 }

@@ -5,18 +5,17 @@ using UnityEngine.UI;
 
 public partial class MerchantRewardPreviewWindow
 {
-    public GameObject GFFBuyHardWindow;
     public Sprite TESTSPRITE;
-    public RebornButton buyButton;
+    public GFFMultiResourceButton buyButton;
     public GameObject chestInstance;
     public Text chestItemsValue;
     public Text chestLevelValue;
-    public GameObject chestRenderTexture;
+    public RenderTextureImage chestRenderTexture;
     public MerchantRewardGenerator chestRewardGenerator;
     public Button closeButton;
     public List<GameObject> garbage;
     public GameObject guaranteeItemsTemplate;
     public System.Action onChestBoughtCallback;
     public Image rarityChancesImage;
-    public Text rarityChancesText;
+    public RebornText rarityChancesText;
 }

@@ -8,8 +8,8 @@ public partial class MerchantRewardsWindow
     public RebornButton areaToClickAndOpenChest;
     public ChestController chestControllerInstance;
     public bool chestRewardWindowIsOpen;
-    public GameObject chestRewardsWindowInstance;
-    public GameObject chestRewardsWindowPrefab;
+    public ChestRewardsWindow chestRewardsWindowInstance;
+    public ChestRewardsWindow chestRewardsWindowPrefab;
     public bool closeIfBackgroundIsClicked;
     public Coroutine enableTouchToOpenMsgCoroutine;
     public System.DateTime openRewardAnimationInterruptedDate;

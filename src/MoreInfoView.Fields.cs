@@ -5,17 +5,16 @@ using UnityEngine.UI;
 
 public partial class MoreInfoView
 {
-    public GameObject GFFBuyHardWindow;
     public Text armorValueTxt;
     public Text attackValueTxt;
     public Image classImg;
     public Text damageValueTxt;
-    public GameObject defaultRow;
+    public FighterDetailRow defaultRow;
     public Text defenseValueTxt;
     public List<FighterDetailRow> detailRowsList;
     public CityFighter fighter;
     public Text fighterDescriptionText;
-    public Image fighterImg;
+    public RenderTextureImage fighterImg;
     public Text fighterNameTxt;
     public Text healthValueTxt;
     public Transform hireBtnAnchor;

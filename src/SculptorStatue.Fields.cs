@@ -8,7 +8,7 @@ public partial class SculptorStatue
     public static int POSSIBLE_VALUES_COUNT;
     public static string STATUES_ICONS_PATH;
     public bool additiveBonus;
-    public Building[] adjacentBuildings;
+    public List<Building> adjacentBuildings;
     public bool bonusIsGlobal;
     public BonusTypes bonusType;
     public Building[] compatibleBuildings;

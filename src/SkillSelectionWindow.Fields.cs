@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public partial class SkillSelectionWindow
 {
-    public Image canvasGroup;
+    public CanvasGroup canvasGroup;
     public Transform contentParent;
     public GameObject[] m_gameObjectsToEnableInPreview;
     public RebornButton m_previewModeCloseButton;
@@ -15,5 +15,5 @@ public partial class SkillSelectionWindow
     public int skillLevel;
     public bool skillSelected;
     public Transform targetSkillAnchor;
-    public Text title;
+    public RebornText title;
 }

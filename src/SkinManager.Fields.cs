@@ -13,6 +13,7 @@ public partial class SkinManager
 
     public partial class SavableSkinConfig
     {
+        public Texture skinTexture;
         public Color beardColor1;
         public Color beardColor2;
         public string beardName;

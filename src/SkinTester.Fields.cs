@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public partial class SkinTester
 {
-    public UnityEngine.Object currentGladiator;
+    public GameObject currentGladiator;
     public bool enableFixedConfigAutoUpdate;
     public GameObject helmet;
     public Color[] helmetColorToTest;

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class TestStatues
 {
+    public FighterTypes selectedFighterType;
     public int dual_female;
     public FighterTypeUnlockSO fighterTypeUnlockTable;
     public int numberOfIterations;

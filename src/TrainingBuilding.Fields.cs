@@ -5,14 +5,13 @@ using UnityEngine.UI;
 
 public partial class TrainingBuilding
 {
-    public GameObject GFFBuyHardWindow;
     public bool alreadyRotated;
     public string asyncId;
     public Reborn.TaskManaging.Task<TaskTypes> currentActionTask;
-    public UnityEngine.Object currentAttchedFighter;
+    public GameObject currentAttchedFighter;
     public AbstractEntity currentGladiator;
     public Transform fighterAnchor;
-    public AudioClip hitAudioClip;
+    public AudioClip[] hitAudioClip;
     public ParticleSystem hitParticles;
     public int[] maxGladiatorLevelLevels;
     public int[] maxGladiators;

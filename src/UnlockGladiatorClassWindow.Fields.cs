@@ -8,7 +8,7 @@ public partial class UnlockGladiatorClassWindow
     public FighterTypeUnlockSO fighterUnlockTable;
     public Text gladiatorClass;
     public Image gladiatorImage;
-    public BravoShopItem[] listOfShopItems;
+    public List<BravoShopItem> listOfShopItems;
     public StatueSO m_freeStatueForUnlocks;
     public RebornButton unlockByInAppButton;
 }
