@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// Unlock rules: unlockContent lists fighters per group and rarity, unlockGroups holds each group's
 /// HQ level and in-app purchase data.
 /// </summary>
-public class FighterTypeUnlockSO : ScriptableObject
+public partial class FighterTypeUnlockSO : ScriptableObject
 {
     public enum UnlockGroup
     {
@@ -28,7 +28,7 @@ public class FighterTypeUnlockSO : ScriptableObject
     public UnlockGroupSerializableContent[] unlockGroups;
 
 	[System.Serializable]
-	public class SerializableContent
+	public partial class SerializableContent
 	{
         public string visualPrefab;
         public UnlockGroup unlockGroup;

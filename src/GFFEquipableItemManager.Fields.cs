@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class GFFEquipableItemManager
 {
+    public NewOffersScrollWeaponsSO scrollWeaponsSo;
     public Material cheapHelmetMaterial;
     public Material damascusMaterial;
     public Dictionary<string, EquipableItemPrefab> directAccesItemList;

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class GFFForgeItemBaseWindow
 {
+    public List<GFFForgeItemBase> slots;
     public int itemsToShowThumbnailInOpen;
     public int avaibleWeapons;
     public RebornButton backButton;
@@ -13,5 +14,5 @@ public partial class GFFForgeItemBaseWindow
     public int index;
     public Image instancedBackground;
     public RectTransform scrollRect;
-    public GameObject template;
+    public GFFForgeItemBase template;
 }

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class GFFForgeSecondaryItemsWindow
 {
+    public GFFForgeItemForgedWindowInfoBar bar;
     public Forge forgeBuilding;
     public EquipableItemData mainItem;
     public List<EquipableItemData> selectedItems;

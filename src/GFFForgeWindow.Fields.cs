@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class GFFForgeWindow
 {
+    public List<GFFItemSlotBase> forgedItems;
     public Image typeOfWeapon;
     public GameObject separatorStats;
     public GameObject separatorLevel;

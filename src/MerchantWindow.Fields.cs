@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class MerchantWindow
 {
+    public List<MerchantChestColumn> chestColumns;
     public RebornButton buyHardCoins;
     public Button closeButton;
     public RectTransform scroolContent;
