@@ -656,8 +656,16 @@ public partial class CombatDebugCamera : MonoBehaviour
 
     public partial class FighterDeathContainer
     {
+        private static readonly float DEATH_DELAY = 1f;
+
         private float m_diedAt;
-        private bool m_fighter;
+        public AbstractFighter m_fighter;
+
+        public FighterDeathContainer(AbstractFighter _fighter)
+        {
+            m_fighter = _fighter;
+            m_diedAt = Time.unscaledTime;
+        }
 
         public bool ShouldCameraIgnore()
         {

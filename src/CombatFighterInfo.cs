@@ -3,6 +3,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public partial class CombatFighterInfo : MonoBehaviour {
+    public static CombatFighterInfo CurrentSelected;
+    private static readonly string THUMBNAIL_CONFIG_ID;
+
     public enum STATE { NON_PLACED, WAITING_TO_BE_PLACED, BEING_PLACED, ALREADY_PLACED, MAXIMUM_REACHED, NOT_AVAILABLE, DEAD }
 
     public AbstractFighter alreadyAddedFighter;
@@ -18,10 +21,10 @@ public partial class CombatFighterInfo : MonoBehaviour {
     public Thumbnail fighterThumbnail;
     public FighterClassRestrictionsSV generalQuantityRestriction;
     public MaskableGraphic[] graphicsToDisableIfBusy;
-    public GameObject hardButton;
+    public GFFBuyHardButton hardButton;
     public GameObject healthAndPower;
     public bool isBusy;
-    public GameObject life;
+    public Slider life;
     public GameObject lockIcon;
     private Infirmary m_infirmaryBuild;
     public Color maxCapacityColor;
@@ -31,7 +34,7 @@ public partial class CombatFighterInfo : MonoBehaviour {
     public SkillPreviewInfo skillPreviewSlot1;
     public SkillPreviewInfo skillPreviewSlot2;
     public STATE state;
-    public GameObject status;
+    public FighterStatusUI status;
     public FighterTooltipButton tooltipButton;
 
     #region Variables (public)
@@ -118,7 +121,7 @@ public partial class CombatFighterInfo : MonoBehaviour {
             if (i > 1) break;
 
             SkillScriptableObject currentSkillSo =
-                FighterManager.Instance.LoadSkill(fighterInitialActiveSkill.Key);
+                FighterManager.Instance.LoadSkill(fighterInitialActiveSkill.Key, false);
 
             if (!currentSkillSo) continue;
 

@@ -43,17 +43,19 @@ public partial class FighterManager
     public AutoHelmetLootTable helmetsLootTable;
     public AutoEquipableLootTable utils1LootTable;
     public AutoEquipableLootTable utils2LootTable;
+    [SerializeField] private EloConfiguration.EloStatWeight[] m_eloStatWeights;
+    public StatsModifiersByRarity[] modifiersByRarity = new StatsModifiersByRarity[0];
     public FighterStatSO[] statsForAI = new FighterStatSO[0];
     public AnimationCurve saveRollChancesByPowerDifference = new AnimationCurve();
     public Sprite allFightersSprite;
     public string[] maleNames = new string[0];
     public string[] femaleNames = new string[0];
     public string[] randomSurnames = new string[0];
-    public float powerMetalevelBase = 1f;
-    public float powerMetalevelForEnemyOneHand = 1f;
-    public float powerMetalevelForEnemyTwoHands = 1f;
-    public float powerMetalevelForEnemySpear = 1f;
-    public float powerMetalevelForEnemyDual = 1f;
+    public AnimationCurve powerMetalevelBase = new AnimationCurve();
+    public AnimationCurve powerMetalevelForEnemyOneHand = new AnimationCurve();
+    public AnimationCurve powerMetalevelForEnemyTwoHands = new AnimationCurve();
+    public AnimationCurve powerMetalevelForEnemySpear = new AnimationCurve();
+    public AnimationCurve powerMetalevelForEnemyDual = new AnimationCurve();
     public int maxTraining = MAX_TRAINING_LEVEL;
     public int skillsToChoose = 2;
     public bool autoLevelUp;
@@ -86,6 +88,8 @@ public partial class FighterManager
         public string cityPrefab;
         public string combatPrefab;
         public bool isFemale;
+        public List<StaticLootItem> availableActiveSkills = new List<StaticLootItem>();
+        public List<StaticLootItem> availablePassiveSkills = new List<StaticLootItem>();
         public RarityVisualConfigs[] raritySkinConfigs = new RarityVisualConfigs[0];
 
         public partial class RarityVisualConfigs
@@ -116,6 +120,19 @@ public partial class FighterManager
     public partial class FighterStatus
     {
         public TaskTypes taskType;
+    }
+
+    public partial class FighterGenerationOverrideFields
+    {
+        public string fighterName;
+        public ActiveSkillSO.ActiveSkillSOSerializable[] activeSkills;
+        public PassiveSkillSO.PassiveSkillSOSerializable[] passiveSkills;
+        public SkinConfigScriptableObject skinConfigColorOverride;
+    }
+
+    public partial class StatsModifiersByRarity
+    {
+        public FighterStatModifierSO.SerializableFighterStatModifier[] modifiers = new FighterStatModifierSO.SerializableFighterStatModifier[0];
     }
 }
 
