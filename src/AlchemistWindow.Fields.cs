@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class AlchemistWindow
 {
+    public List<AlchemistResourceBar> resources;
     public Color greenColor;
     public Alchemist m_building;
     public RebornButton m_convertButton;

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class AvailableGladiatorInfo
 {
+    public BetterWeaponAvailableBadge weaponBadge;
     public Sprite trainingSp;
     public Sprite restingSp;
     public Sprite healingSp;

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class BoosterSelectorWindow
 {
+    public List<GameObject> createdConsumables = new List<GameObject>();
     public RebornButton addConsumablesButton;
     public List<ConsumableItemData> addedConsumables;
     public OfferEntryBoosterConfigurator caller;

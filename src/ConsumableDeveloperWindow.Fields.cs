@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class ConsumableDeveloperWindow
 {
+    public List<GameObject> createdConsumables = new List<GameObject>();
     public RebornButton close;
     public GameObject template;
 }

@@ -5,6 +5,16 @@ using UnityEngine.UI;
 
 public partial class CustomizationWindow
 {
+    public List<GameObject> m_specialOfferItemsList = new List<GameObject>();
+    public List<TintReward> m_realTintCost = new List<TintReward>();
+    public TintsRewardManager m_tintManager;
+    public Dictionary<string, ColorSlot> m_inventoryDict = new Dictionary<string, ColorSlot>();
+    public List<ColorSlot> m_inventory = new List<ColorSlot>();
+    public List<FighterManager.CharacterInfo> m_prefabVariants = new List<FighterManager.CharacterInfo>();
+    public Dictionary<string, TintReward.InventoryItem> m_itemsOwned = new Dictionary<string, TintReward.InventoryItem>();
+    public GameObject[] m_offerInventory2;
+    public GameObject[] m_offerInventory;
+    public CustomizationDetailView m_customizationDetailView;
     public string fighterAsyncId;
     public CustomizationWindow.InitState initState;
     public Button m_applyButton;

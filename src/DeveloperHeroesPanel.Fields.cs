@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class DeveloperHeroesPanel
 {
+    public HeroFightersUnlocks heroes;
     public List<GameObject> garbage;
     public GameObject template;
 }

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class DeveloperUnlockClassesPanel
 {
+    public GladiatorUnlockedUI[] unlocks;
     public RebornButton close;
     public FighterTypeUnlockSO fighterTypesUnlocks;
     public RebornButton getSavings;

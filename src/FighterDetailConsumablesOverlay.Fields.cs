@@ -5,6 +5,8 @@ using UnityEngine.UI;
 
 public partial class FighterDetailConsumablesOverlay
 {
+    public int thumbnailsToShowOnOpen;
+    public static event Action onOpenClose;
     public RebornButton closeBtn;
     public GameObject defaultItem;
     public Text itemTypeTxt;

@@ -5,6 +5,8 @@ using UnityEngine.UI;
 
 public partial class FighterDetailItemsOverlay
 {
+    public event OpenCloseHandler onOpenClose;
+    public delegate void OpenCloseHandler(bool _isOpened, SlotType _slot);
     public int thumbnailsToShowOnOpen;
     public RebornButton closeBtn;
     public int cont;

@@ -5,6 +5,14 @@ using UnityEngine.UI;
 
 public partial class FighterDetailView
 {
+    public BetterWeaponAvailableBadge betterUtility1;
+    public BetterWeaponAvailableBadge betterUtility0;
+    public BetterWeaponAvailableBadge betterRight;
+    public BetterWeaponAvailableBadge betterLeft;
+    public BetterWeaponAvailableBadge betterHelmet;
+    public event Action onConsumableUsed;
+    public Dictionary<StatType, float> fighterStatsBonuses;
+    public bool consumablesIntroAnimation;
     public GameObject skillsGrp;
     public SkinnedMeshRenderer currentFighterRenderer;
     public DG.Tweening.Ease animationsEase;

@@ -48,7 +48,7 @@ public partial class FighterDetailView : MonoBehaviour {
 		inputName.OnClickEvent += HandleChangeNameClick;
 		FighterDetailSlot.onSlotTouch += OnSlotTouch;
 		FighterDetailItemSelect.onSelectItem += OnEquipItemWrapper;
-		FighterDetailItemsOverlay.onOpenClose += OnOpenCloseOverlay;
+		itemsOverlay.onOpenClose += OnOpenCloseOverlay;
 
 		if(DeveloperMenu.DeveloperMenuEnabled || Debug.isDebugBuild){
 
@@ -68,7 +68,7 @@ public partial class FighterDetailView : MonoBehaviour {
 		inputName.OnClickEvent -= HandleChangeNameClick;
 		FighterDetailSlot.onSlotTouch -= OnSlotTouch;
 		FighterDetailItemSelect.onSelectItem -= OnEquipItemWrapper;
-		FighterDetailItemsOverlay.onOpenClose -= OnOpenCloseOverlay;
+		itemsOverlay.onOpenClose -= OnOpenCloseOverlay;
 
 		if(DeveloperMenu.DeveloperMenuEnabled || Debug.isDebugBuild){
 

@@ -5,6 +5,9 @@ using UnityEngine.UI;
 
 public partial class FighterEvolutionView
 {
+    public UIFighterFinalBaseRank FinalRankBase;
+    public UIFighterUnlockItemComponent ContentUnlock;
+    public UIFighterUnlockItemComponent RankUpUnlock;
     public Transform BaseParent;
     public Image InitialRankImageType;
     public Text InitialRankText;

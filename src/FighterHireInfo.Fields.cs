@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class FighterHireInfo
 {
+    public Image[] rarityImgs;
     public RebornButton btn;
     public Image classImg;
     public Material disabledMaterial;

@@ -5,6 +5,9 @@ using UnityEngine.UI;
 
 public partial class FighterPromoteViewHeroPackageBar
 {
+    public Color levelNotReach;
+    public Color levelReachv2;
+    public Color levelReachv1;
     public Text currentLevelText;
     public GameObject firsElement;
     public List<GameObject> garbage;

@@ -5,6 +5,9 @@ using UnityEngine.UI;
 
 public partial class FighterTooltip
 {
+    public FighterDetailSlot util2Slot;
+    public FighterDetailSlot util1Slot;
+    public FighterDetailSlot helmetSlot;
     public Image classIcon;
     public GameObject equipementContent;
     public GameObject equipementTitle;

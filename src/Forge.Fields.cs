@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class Forge
 {
+    public ForgeWeaponSO forgeWeaponsScriptable;
     public bool isTutorial;
     public bool[] legendaryForgeAvailable;
     public int[] maxWeaponForgeMetalevel;

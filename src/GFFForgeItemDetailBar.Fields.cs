@@ -5,6 +5,9 @@ using UnityEngine.UI;
 
 public partial class GFFForgeItemDetailBar
 {
+    public Color levelNotReach;
+    public Color levelReachv2;
+    public Color levelReachv1;
     public GameObject currentLevel;
     public Text currentLevelText;
     public GameObject firsElement;

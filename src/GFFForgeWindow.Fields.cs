@@ -82,6 +82,7 @@ public partial class GFFForgeWindow
 
     public partial class SelectSecondaryItemsState
     {
+        public string hardCoinNeededWhenForgeLocalization;
         public int nextWeaponStats;
         public GFFResourcesCollection[] costForForge;
         public int nextWeaponLevel;

@@ -5,6 +5,9 @@ using UnityEngine.UI;
 
 public partial class GFFItemWindow
 {
+    public ForgeWeaponSO scriptableWeaponsData;
+    public GFFForgeExperienceBar expBar;
+    public GFFForgeItemDetailBar forgeBar;
     public List<RebornButton> cachedBtns;
     public Text consumableDescTxT;
     public Text consumableNameTxt;

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class GFFSculptorStatueInfo
 {
+    public float saturation;
     public Image border;
     public Material disabledMaterial;
     public GFFOrbIconPair orbCost;

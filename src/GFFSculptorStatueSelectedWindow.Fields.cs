@@ -5,8 +5,9 @@ using UnityEngine.UI;
 
 public partial class GFFSculptorStatueSelectedWindow
 {
+    public List<Text> buildingNameTexts = new List<Text>();
     public Text bonus;
-    public GameObject compatibleBuildingNameTemplate;
+    public Text compatibleBuildingNameTemplate;
     public Transform compatibleBuildingsParent;
     public Text description;
     public Text specialProperty;

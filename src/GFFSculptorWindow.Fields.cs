@@ -5,6 +5,8 @@ using UnityEngine.UI;
 
 public partial class GFFSculptorWindow
 {
+    public List<GFFOrbIconPair> orbIconPairs = new List<GFFOrbIconPair>();
+    public List<GFFSculptorRow> instancedRows = new List<GFFSculptorRow>();
     public Color m_colorMaxNotReached;
     public Color m_colorMaxReached;
     public GFFOrbIconPair orbPairTemplate;

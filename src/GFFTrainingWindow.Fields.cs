@@ -5,5 +5,6 @@ using UnityEngine.UI;
 
 public partial class GFFTrainingWindow
 {
+    public GFFEmptySlot emptyInfo;
     public Image classImg;
 }

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class GladiatorPresentationWindow
 {
+    public GameObject[] stars;
     public Behaviour thumbnailImageShadowEffect;
     public CanvasGroup statsCanvasGroup;
     public GameObject skillsParent;
@@ -59,6 +60,7 @@ public partial class GladiatorPresentationWindow
 
     public partial class GladiatorPresentationWindowFirstPartState
     {
+        public AudioClip[] starAppearSounds;
         public static string ALPHA_CUT_SHADER_PARAM_NAME;
         public static string FIGHTER_THUMBNAIL_CONFIG_ID;
         public Material bottomBloodMaterial;

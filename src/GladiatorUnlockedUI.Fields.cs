@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class GladiatorUnlockedUI
 {
+    public HeroesTokensTooltipButton heroResourceTooltip;
     public RebornButton buttonInfoGladiator;
     public Text comingSoonText;
     public Color disabledFullBodyColor;

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class HeroesResidenceTemplate
 {
+    public DeveloperMenu developerMenu;
     public Sprite trainingSp;
     public Sprite restingSp;
     public Color resourceWhenYouHaveCapacity;

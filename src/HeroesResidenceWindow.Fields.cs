@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class HeroesResidenceWindow
 {
+    public List<GameObject> comingSoonTemplates;
     public List<GameObject> garbage;
     public List<HeroFigtherSO> heroes;
     public GameObject template;

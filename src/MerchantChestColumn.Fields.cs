@@ -5,5 +5,6 @@ using UnityEngine.UI;
 
 public partial class MerchantChestColumn
 {
+    public List<MerchantResourcesBarUpdate> resources;
     public List<MerchantChestButton> chestButtons;
 }

@@ -5,6 +5,10 @@ using UnityEngine.UI;
 
 public partial class MerchantRewardGenerator
 {
+    public MerchantChestRewardsSO chestInfoScriptable;
+    public MerchantChestRewardsSO.ChestSize chestQualityMessage;
+    public KindOfChest kindOfChest;
+    public enum KindOfChest { HARDCOINS, CHALLENGE, MULTIPLAYER }
     public string chestNameKey;
     public string chestPrefabPath;
     public MerchantChestRewardsSO.ChestSize chestQuality;

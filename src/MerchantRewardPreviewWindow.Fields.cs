@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class MerchantRewardPreviewWindow
 {
+    public RebornText chestNameKey;
     public Sprite TESTSPRITE;
     public GFFMultiResourceButton buyButton;
     public GameObject chestInstance;

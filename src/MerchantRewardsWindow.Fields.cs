@@ -5,6 +5,9 @@ using UnityEngine.UI;
 
 public partial class MerchantRewardsWindow
 {
+    public DG.Tweening.Tween touchToopenMsgFadeTween;
+    public RewardsWindowLoadAndRenderChestHelper chestLoaderHelper;
+    public List<Transform> m_objectsForFrontCanvas = new List<Transform>();
     public RebornButton areaToClickAndOpenChest;
     public ChestController chestControllerInstance;
     public bool chestRewardWindowIsOpen;

@@ -5,7 +5,8 @@ using UnityEngine.UI;
 
 public partial class OrbitalObject
 {
-    public Transform ObjectRotatePivot;
+    public enum ObjectRotatePivot { CENTER_OF_MASS, PIVOT, BOUNDS }
+    public ObjectRotatePivot rotateCenter;
     public DragButton _btn;
     public bool autoRotation;
     public Vector3 cachedCenter;

@@ -5,13 +5,14 @@ using UnityEngine.UI;
 
 public partial class SkillSelectionWindow
 {
+    public List<SkillInfo> skillInfoCopies = new List<SkillInfo>();
     public CanvasGroup canvasGroup;
     public Transform contentParent;
     public GameObject[] m_gameObjectsToEnableInPreview;
     public RebornButton m_previewModeCloseButton;
     public GameObject m_previewUserIsVIP;
     public AudioClip openWindowSound;
-    public GameObject originalSkillInfo;
+    public SkillInfo originalSkillInfo;
     public int skillLevel;
     public bool skillSelected;
     public Transform targetSkillAnchor;

@@ -5,6 +5,8 @@ using UnityEngine.UI;
 
 public partial class SkinManager
 {
+    public Gamelogic.Colors.PaletteGenerator colorPalleteTatoo;
+    public Color[] testMaskColors;
     public static SkinManager instance;
     public float mask2AngleOffset;
     public float mask3AngleOffset;

@@ -245,7 +245,7 @@ public partial class SkinManager : MonoBehaviour
 
         // Only NORMAL-skinned helmets get recoloured. Reading renderer.material makes a
         // per-renderer material copy, so the shared asset stays untouched.
-        if (_helmet != null && _helmet.itemPrefab.equipmentInfo.skin == Skin.NORMAL)
+        if (_helmet != null && _helmet.itemPrefab.equipmentInfo.skin == GFFEquipableItemManager.Skin.NORMAL)
         {
             if (_helmet.GetComponent<MeshRenderer>() != null)
                 helmetMaterial = _helmet.GetComponent<MeshRenderer>().material;

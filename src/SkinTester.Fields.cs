@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class SkinTester
 {
+    public SkinConfigScriptableObject fixedConfig;
     public GameObject currentGladiator;
     public bool enableFixedConfigAutoUpdate;
     public GameObject helmet;

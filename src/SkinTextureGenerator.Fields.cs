@@ -5,5 +5,6 @@ using UnityEngine.UI;
 
 public partial class SkinTextureGenerator
 {
+    public Material rtMaterialAndroid;
     public Material instantiateRTMaterial;
 }
