@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class FighterDetailConsumablesOverlay
 {
+    public int cont;
     public int thumbnailsToShowOnOpen;
     public static event Action onOpenClose;
     public RebornButton closeBtn;

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class GFFForgeItemForgedWindowInfoBar
 {
+    public RebornButton nextButton;
     public GFFForgeExperienceBar experienceBar;
     public GFFResourcesCollection[] costs;
     public GameObject costTemplate;

@@ -5,6 +5,10 @@ using UnityEngine.UI;
 
 public partial class GFFForgeWindow
 {
+    public GFFItemSlotBase mainItem;
+    public GFFForgeExperienceBar experienceBar;
+    public Slider expGainedBar;
+    public Slider expBar;
     public List<GFFItemSlotBase> forgedItems;
     public Image typeOfWeapon;
     public GameObject separatorStats;

@@ -5,6 +5,8 @@ using UnityEngine.UI;
 
 public partial class GladiatorPresentationWindow
 {
+    public GameObject[] passiveSkillsSlots;
+    public GameObject[] activeSkillsSlots;
     public GameObject[] stars;
     public Behaviour thumbnailImageShadowEffect;
     public CanvasGroup statsCanvasGroup;

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class MerchantRewardGenerator
 {
+    public int hoursToOpen;
     public MerchantChestRewardsSO chestInfoScriptable;
     public MerchantChestRewardsSO.ChestSize chestQualityMessage;
     public KindOfChest kindOfChest;

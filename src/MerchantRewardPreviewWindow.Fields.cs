@@ -5,6 +5,8 @@ using UnityEngine.UI;
 
 public partial class MerchantRewardPreviewWindow
 {
+    public RarityChancesInfo[] rarityChancesInfo;
+    [Serializable] public class RarityChancesInfo { public Sprite icon; public string infoKey; }
     public RebornText chestNameKey;
     public Sprite TESTSPRITE;
     public GFFMultiResourceButton buyButton;

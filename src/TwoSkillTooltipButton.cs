@@ -1,6 +1,6 @@
 /// <summary>
 /// Marker component looked up by the two-skill tooltip to find the fighter's data.
 /// </summary>
-public class TwoSkillTooltipButton : GFFTooltipButton
+public partial class TwoSkillTooltipButton : GFFTooltipButton
 {
 }
