@@ -10,7 +10,7 @@ public partial class BoosterSelectorEntry
     public Image bg;
     public ConsumableItemData consumable;
     public Text description;
-    public ThumbnailManager icon;
+    public Thumbnail icon;
     public bool isAdded;
     public SmartCoroutine itemCoroutine;
     public BoosterSelectorWindow window;

@@ -10,6 +10,6 @@ public partial class BoosterSelectorWindow
     public List<ConsumableItemData> addedConsumables;
     public OfferEntryBoosterConfigurator caller;
     public RebornButton close;
-    public GameObject template;
+    public BoosterSelectorEntry template;
     public Text title;
 }

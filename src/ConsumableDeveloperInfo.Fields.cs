@@ -10,5 +10,5 @@ public partial class ConsumableDeveloperInfo
     public GameObject booster;
     public ConsumableItemData consumable;
     public Text description;
-    public ThumbnailManager icon;
+    public Thumbnail icon;
 }

@@ -7,5 +7,5 @@ public partial class ConsumableDeveloperWindow
 {
     public List<GameObject> createdConsumables = new List<GameObject>();
     public RebornButton close;
-    public GameObject template;
+    public ConsumableDeveloperInfo template;
 }

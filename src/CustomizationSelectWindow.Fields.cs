@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class CustomizationSelectWindow
 {
+    public GameObject defaultInfo;
     public GFFEmptySlot emptyInfo;
     public Button closeButton;
     public Image instancedBackground;

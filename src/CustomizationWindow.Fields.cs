@@ -75,8 +75,8 @@ public partial class CustomizationWindow
     public Image m_styleImage;
     public Sprite[] m_styleSprites;
     public int m_tattooIndex;
-    public Toggle[] m_toggleBlock;
-    public Button[] m_toggleBlockSmall;
+    public ColorSlot[] m_toggleBlock;
+    public ColorSlot[] m_toggleBlockSmall;
     public int m_variantIndex;
     public Text m_wildcardCost;
     public int m_wildcardsRequired;

@@ -7,5 +7,5 @@ public partial class DeveloperHeroesPanel
 {
     public HeroFightersUnlocks heroes;
     public List<GameObject> garbage;
-    public GameObject template;
+    public HeroesResidenceTemplate template;
 }

@@ -9,7 +9,7 @@ public partial class FighterDetailConsumablesOverlay
     public int thumbnailsToShowOnOpen;
     public static event Action onOpenClose;
     public RebornButton closeBtn;
-    public GameObject defaultItem;
+    public FighterDetailConsumableSelect defaultItem;
     public Text itemTypeTxt;
     public List<FighterDetailConsumableSelect> itemsList;
     public RectTransform scrollRect;

@@ -10,7 +10,7 @@ public partial class FighterDetailItemsOverlay
     public int thumbnailsToShowOnOpen;
     public RebornButton closeBtn;
     public int cont;
-    public GameObject defaultItem;
+    public FighterDetailItemSelect defaultItem;
     public FighterTypes fighterType;
     public Text itemTypeTxt;
     public List<FighterDetailItemSelect> itemsList;

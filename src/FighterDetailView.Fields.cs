@@ -29,7 +29,7 @@ public partial class FighterDetailView
     public Text consumableSliderHealthTxt;
     public Text consumableSliderXPTxt;
     public AudioClip consumableTrainingClip;
-    public ParticleSystem consumableTrainingParticles;
+    public GameObject consumableTrainingParticles;
     public AudioClip consumableXPClip;
     public GameObject consumableXPParticles;
     public Slider consumableXPSlider;

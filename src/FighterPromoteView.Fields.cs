@@ -15,8 +15,8 @@ public partial class FighterPromoteView
     public GFFBuyHardButton buyHardButton;
     public RebornButton continueButton;
     public Text currentLevelTxt;
-    public GameObject defaultStatRow;
-    public GameObject defaultUnlockInfo;
+    public PromoteStatRow defaultStatRow;
+    public PromoteUnlockInfo defaultUnlockInfo;
     public CityFighter fighter;
     public Image fighterClassImg;
     public Text fighterDescriptionTxt;
@@ -29,7 +29,7 @@ public partial class FighterPromoteView
     public AudioClip levelUpClip;
     public Image levelUpDarkBackground;
     public AudioClip levelUpParticlesClip;
-    public GameObject levelUpParticlesPrefab;
+    public ParticleSystem levelUpParticlesPrefab;
     public Image levelUptext;
     public Text levelingUpRemainingTime;
     public GFFMultiResourceButton multiResourcesButtonInstance;

@@ -21,9 +21,9 @@ public partial class FighterTooltip
     public Text powerLabel;
     public Text rankAndLevel;
     public FighterDetailSlot rightSlot;
-    public GameObject skillInfoTemplate;
+    public SkillInfo skillInfoTemplate;
     public Transform skillsContent;
     public GameObject skillsHeader;
-    public GameObject statDetailTemplate;
+    public StatDetail statDetailTemplate;
     public FighterStats stats;
 }

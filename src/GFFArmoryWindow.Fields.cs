@@ -9,8 +9,8 @@ public partial class GFFArmoryWindow
     public Text armoryLevel;
     public RebornButton buttons;
     public Text capacity;
-    public GameObject emptyPrefab;
-    public GameObject filledTemplate;
+    public GFFEmptySlot emptyPrefab;
+    public GFFSlotArmory filledTemplate;
     public Transform gridTransform;
     public int itemsToShowThumbnailInOpen;
     public int lastLevelIdx;

@@ -16,7 +16,7 @@ public partial class GFFForgeItemSlot
     public EquipableItemData item;
     public SmartCoroutine itemCoroutine;
     public EquipableItemPrefab itemInfoPrefab;
-    public Image itemSelectedBorder;
+    public Sprite itemSelectedBorder;
     public Image statImg;
     public Text value;
 }

@@ -11,12 +11,12 @@ public partial class GFFGladiatorActionInfo
     public Material disabledMat;
     public Text disabledTxt;
     public CityFighter gladiator;
-    public Image gladiatorBg;
+    public Sprite gladiatorBg;
     public Text gladiatorLevelTxt;
     public Text gladiatorNameTxt;
     public int goldCost;
     public GFFBuyHardButton hardButton;
-    public Image heroBg;
+    public Sprite heroBg;
     public Thumbnail iconGladiator;
     public List<MaskableGraphic> imagesToDisable;
     public GameObject levelUpBadge;

@@ -10,7 +10,7 @@ public partial class GFFGladiatorInfirmaryInfo
     public GameObject clockImg;
     public Material disabledMatForThumbnails;
     public Text goldToHealTxt;
-    public GameObject healingBar;
+    public Slider healingBar;
     public GameObject healingGrp;
     public Slider lifeBar;
     public Text lifePercentTxt;

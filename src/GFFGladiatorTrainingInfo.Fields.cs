@@ -6,7 +6,7 @@ using UnityEngine.UI;
 public partial class GFFGladiatorTrainingInfo
 {
     public bool CAN_LEVEL_UP;
-    public GameObject TrainingBar;
+    public Slider TrainingBar;
     public TrainingProgressSlider TrainingProgress;
     public GameObject canTrainGrp;
     public Image clock;

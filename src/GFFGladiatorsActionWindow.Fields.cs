@@ -6,11 +6,10 @@ using UnityEngine.UI;
 public partial class GFFGladiatorsActionWindow
 {
     public AudioClip startSound;
-    public ParticleSystem startParticles;
+    public GameObject startParticles;
     public AudioClip endSound;
-    public ParticleSystem endParticles;
+    public GameObject endParticles;
     public Text bonusText;
-    public GameObject defaultInfo;
     public string fromWhere;
     public List<GFFSlotUI> gladiatorListInfo;
     public CityFighter highlightFighter;

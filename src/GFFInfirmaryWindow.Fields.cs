@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class GFFInfirmaryWindow
 {
+    public GameObject defaultInfo;
     public GFFEmptySlot emptyInfo;
     public RebornButton VIPAdvert;
     public Text VIPAdvertLabel;

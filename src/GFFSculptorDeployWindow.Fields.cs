@@ -17,7 +17,7 @@ public partial class GFFSculptorDeployWindow
     public Sculptor m_sculptor;
     public SculptorStatue m_sculptorStatue;
     public List<SculptorStatue> m_sculptures;
-    public GameObject m_specialPropertyDescription;
+    public Text m_specialPropertyDescription;
     public Image m_specialPropertyIcon;
     public Text m_specialPropertyText;
     public Text m_statueBonus;

@@ -14,7 +14,7 @@ public partial class GFFSlotUI
     public MaskableGraphic[] imagesToChangeMaterial;
     public RebornButton infoButton;
     public GameObject isEspecial;
-    public Image itemSelectedBorder;
+    public Sprite itemSelectedBorder;
     public Text level;
     public Image levelBox;
     public bool showThumbnailAlways;

@@ -9,8 +9,8 @@ public partial class GFFStorehouseWindow
     public GFFStorehouseConflictWindow boosterConflictWindow;
     public RebornButton buttons;
     public Text capacity;
-    public GameObject emptyPrefab;
-    public GameObject filledTemplate;
+    public GFFEmptySlot emptyPrefab;
+    public GFFConsumableStorehouseSlotBase filledTemplate;
     public int itemsToShowThumbnailInOpen;
     public int lastLevelIdx;
     public Building myBuilding;

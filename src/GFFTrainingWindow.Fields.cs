@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class GFFTrainingWindow
 {
+    public GameObject defaultInfo;
     public GFFEmptySlot emptyInfo;
     public Image classImg;
 }

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class GFFUserFightersWindow
 {
+    public AvailableGladiatorInfo defaultInfo;
     public GladiatorResidence gladiatorHouse;
     public List<AvailableGladiatorInfo> gladiatorsInfoArray;
 }

@@ -47,7 +47,7 @@ public partial class GladiatorPresentationWindow
     public SkillsRevealController skillsRevealController;
     public bool snapshotTaked;
     public bool starsConfigured;
-    public GameObject statTemplate;
+    public StatDetail statTemplate;
     public bool statsConfigured;
     public StatueSO statue;
 
@@ -83,7 +83,7 @@ public partial class GladiatorPresentationWindow
         public Image renderTextureImage;
         public DG.Tweening.Sequence sequence;
         public AudioClip skiilAppearsSound;
-        public ParticleSystem starAppearParticles;
+        public GameObject starAppearParticles;
         public Transform starsAnimationAnchor;
         public CanvasGroup starsGroupParent;
         public Coroutine startAnimationCoroutine;
@@ -103,7 +103,7 @@ public partial class GladiatorPresentationWindow
     {
         public Image darkBackground;
         public float delayBeforeExit;
-        public GameObject instantiatedOpenParticles;
+        public ParticleSystem instantiatedOpenParticles;
         public GameObject instantiatedStatue;
         public GladiatorPresentationWindow myOwner;
         public Color objectRendererCameraOriginalBackgroundColor;

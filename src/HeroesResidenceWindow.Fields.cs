@@ -8,5 +8,5 @@ public partial class HeroesResidenceWindow
     public List<GameObject> comingSoonTemplates;
     public List<GameObject> garbage;
     public List<HeroFigtherSO> heroes;
-    public GameObject template;
+    public HeroesResidenceTemplate template;
 }

@@ -17,7 +17,7 @@ public partial class MerchantRewardPreviewWindow
     public MerchantRewardGenerator chestRewardGenerator;
     public Button closeButton;
     public List<GameObject> garbage;
-    public GameObject guaranteeItemsTemplate;
+    public GuaranteeItemsInModule guaranteeItemsTemplate;
     public System.Action onChestBoughtCallback;
     public Image rarityChancesImage;
     public RebornText rarityChancesText;

@@ -12,7 +12,7 @@ public partial class TrainingBuilding
     public AbstractEntity currentGladiator;
     public Transform fighterAnchor;
     public AudioClip[] hitAudioClip;
-    public ParticleSystem hitParticles;
+    public GameObject hitParticles;
     public int[] maxGladiatorLevelLevels;
     public int[] maxGladiators;
     public Transform particlesAnchor;
