@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class BoosterSelectorEntry
 {
+    public new Text name;
     public RebornButton addConsumable;
     public GameObject added;
     public Image bg;

@@ -89,7 +89,7 @@ public partial class CustomizationDetailView : MonoBehaviour
     /// m_headMode guards both branches, so repeated calls with the same value never apply the
     /// offset twice.
     /// </summary>
-    public void FocusHead(bool focusOnHead)
+    public void FocusHead(bool focusOnHead = true)
     {
         if(m_parent == null) return;
         if(m_parent.FighterGO==null) return;

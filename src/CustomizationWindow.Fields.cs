@@ -12,8 +12,8 @@ public partial class CustomizationWindow
     public List<ColorSlot> m_inventory = new List<ColorSlot>();
     public List<FighterManager.CharacterInfo> m_prefabVariants = new List<FighterManager.CharacterInfo>();
     public Dictionary<string, TintReward.InventoryItem> m_itemsOwned = new Dictionary<string, TintReward.InventoryItem>();
-    public GameObject[] m_offerInventory2;
-    public GameObject[] m_offerInventory;
+    public ColorSlot[] m_offerInventory2;
+    public ColorSlot[] m_offerInventory;
     public CustomizationDetailView m_customizationDetailView;
     public string fighterAsyncId;
     public CustomizationWindow.InitState initState;

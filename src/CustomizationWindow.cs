@@ -865,7 +865,7 @@ public partial class CustomizationWindow : GFFWindow
 		WriteTextWindow writeNameWindow = CityHud.Instance.OpenWriteTextWindow(Fighter.name, "NAME_FIGHTER_TITLE",
 			FighterManager.FIGHTER_NAME_MAX_LENGH, null, new Text[] { m_fighterName });
 		// The handler removes itself after the first name, so it never runs twice.
-		WriteTextWindow.OnWriteNameEndDelegate writenameEnds = null;
+		WriteTextWindow.WriteNameEndHandler writenameEnds = null;
 		writenameEnds = (modifiedName =>
 		{
 			// Both copies are renamed so the rename never counts as an unapplied change.

@@ -64,7 +64,7 @@ public partial class FighterDetailItemsOverlay : MonoBehaviour
 		this.AddItems(_slot, _previousItem, _fighterStats, _fighterData, _currentPower);
 	}
 
-	public void Close(bool _animate)
+	public void Close(bool _animate = true)
 	{
 		if(!this.gameObject.activeSelf)
 		{

@@ -11,14 +11,14 @@ public partial class FighterDetailSlot : MonoBehaviour
     [SerializeField] private GameObject unlockedGrp;
     [SerializeField] private GameObject lockedGrp;
     [SerializeField] private Image defaultItemImg;
-    [SerializeField] private RebornButton btn;
+    [SerializeField] public RebornButton btn;
     [SerializeField] private Image selectedImg;
     [SerializeField] private Thumbnail itemThumbnail;
     [SerializeField] private SlotType slotType;
 
     public bool IsLocked { get; private set; }
 
-    public void Initialize(EquipableItemData _item, int _unlockAtLvl, bool _unlocked = true)
+    public void Initialize(EquipableItemData _item, int _unlockAtLvl = 0, bool _unlocked = true)
     {
         // A locked slot leaves the stored item untouched, so a previous item is kept until the
         // slot is initialized unlocked.

@@ -23,7 +23,7 @@ public partial class FighterPromoteView
     public RenderTextureImage fighterImg;
     public Text fighterNameTxt;
     public FighterPromoteViewHeroPackageBar heroPackageBar;
-    public RebornButton heroesPackagesButton;
+    public GFFMultiResourceButton heroesPackagesButton;
     public bool isPromotion;
     public bool levelUpAnimation;
     public AudioClip levelUpClip;

@@ -301,7 +301,7 @@ public partial class FighterPromoteView : MonoBehaviour
         // and unsubscribes itself so it runs once.
         parent.closeButton.interactable = true;
         parent.ToggleCloseIfBackgroundClicked(parent.closeButton.interactable);
-        CityHud.Instance.writeNameWindow.OnWriteNameEnd -= new WriteTextWindow.ro(HandleOnWriteNameEnd);
+        CityHud.Instance.writeNameWindow.OnWriteNameEnd -= new WriteTextWindow.WriteNameEndHandler(HandleOnWriteNameEnd);
     }
 
     private void ContinueButton_OnClickEvent(GameObject _source)
@@ -402,7 +402,7 @@ public partial class FighterPromoteView : MonoBehaviour
         }
 
         // The name handler is removed here too, in case the view closes before naming finishes.
-        CityHud.Instance.writeNameWindow.OnWriteNameEnd -= new WriteTextWindow.ro(HandleOnWriteNameEnd);
+        CityHud.Instance.writeNameWindow.OnWriteNameEnd -= new WriteTextWindow.WriteNameEndHandler(HandleOnWriteNameEnd);
 
         foreach (PromoteStatRow statRow in rowList)
         {
@@ -509,7 +509,7 @@ public partial class FighterPromoteView : MonoBehaviour
             promoteAnimation.AppendCallback(() =>
             {
                 parent.OpenFighterWriteNameView(fighter.Data, new Text[] { fighterNameTxt });
-                CityHud.Instance.writeNameWindow.OnWriteNameEnd += new WriteTextWindow.ro(HandleOnWriteNameEnd);
+                CityHud.Instance.writeNameWindow.OnWriteNameEnd += new WriteTextWindow.WriteNameEndHandler(HandleOnWriteNameEnd);
             });
         }
 

@@ -72,7 +72,7 @@ public partial class FighterWindow : GFFWindow {
         WriteTextWindow writeNameWindow = CityHud.Instance.OpenWriteTextWindow(_fighter.name, "NAME_FIGHTER_TITLE", FighterManager.FIGHTER_NAME_MAX_LENGH, null, _textsToModify);
         // Declared before assignment so the handler can unsubscribe itself; it runs once and
         // leaves no handler on the shared write window.
-        WriteTextWindow.ro writenameEnds = null;
+        WriteTextWindow.WriteNameEndHandler writenameEnds = null;
         writenameEnds = _newName => {
             _fighter.SetFighterName(_newName);
             writeNameWindow.OnWriteNameEnd -= writenameEnds;
@@ -99,7 +99,7 @@ public partial class FighterWindow : GFFWindow {
         backBtn.gameObject.SetActive( _show );
     }
 
-    public override void Close(bool _withAnimation) {
+    public override void Close(bool _withAnimation = true) {
         base.Close( _withAnimation );
 
         RemoveFighter();

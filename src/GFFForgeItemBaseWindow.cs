@@ -289,7 +289,7 @@ public abstract partial class GFFForgeItemBaseWindow : GFFWindow
     /// <param name="_canSelected"> AbbleToBeSelected </param>
     /// <param name="_canForge"> CanForgeThisItem </param>
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public void InsertItemsInGrid(EquipableItemData _item, bool _canSelected, bool _canForge, bool _equiped, bool _showLockedStyle, string _error = null)
+    public void InsertItemsInGrid(EquipableItemData _item, bool _canSelected, bool _canForge, bool _equiped = false, bool _showLockedStyle = false, string _error = null)
     {
         GFFForgeItemBase _itemSlot;
         if (index >= slots.Count)

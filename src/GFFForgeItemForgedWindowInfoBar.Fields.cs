@@ -8,7 +8,7 @@ public partial class GFFForgeItemForgedWindowInfoBar
     public RebornButton nextButton;
     public GFFForgeExperienceBar experienceBar;
     public GFFResourcesCollection[] costs;
-    public GameObject costTemplate;
+    public GFFResourceIconPair costTemplate;
     public Text currentLevel;
     public Slider expBar;
     public Slider expGainedBar;

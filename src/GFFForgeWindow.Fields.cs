@@ -70,7 +70,7 @@ public partial class GFFForgeWindow
         public ParticleSystem mainParticles;
         public EquipableItemData mainWeapon;
         public GFFForgeWindow myOwner;
-        public ParticleSystem percentageOfArrowParticles;
+        public float percentageOfArrowParticles;
         public float percentageOfMainParticlesToStartSequence;
         public List<Image> secondaryFilled;
         public int secondaryItemsAvailable;

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class GladiatorPresentationWindow
 {
+    public NativeShare NativeShare;
     public GameObject[] passiveSkillsSlots;
     public GameObject[] activeSkillsSlots;
     public GameObject[] stars;

@@ -56,7 +56,7 @@ public class Inventory<T> where T : GenericItemData
     /// </summary>
     /// <param name="_startingSlots">Slot types we want to have</param>
     /// <param name="_enableOverflow">If true, an inventory without free space can actually have unlimited extra space. If false, the items will be lost when inventory's full</param>
-    public void Init(Dictionary<SlotType, int> _startingSlots, bool _enableOverflow)
+    public void Init(Dictionary<SlotType, int> _startingSlots, bool _enableOverflow = false)
     {
         // Treating an empty list like null means a serialized but empty inventory is rebuilt,
         // while one that already has slots keeps them and ignores _startingSlots.

@@ -6,5 +6,5 @@ using UnityEngine.UI;
 public partial class RarityStars
 {
     public GameObject dash;
-    public GameObject[] rarityStars;
+    public Image[] rarityStars;
 }

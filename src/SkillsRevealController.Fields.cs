@@ -9,7 +9,7 @@ public partial class SkillsRevealController
     public FighterDetailSkill[] m_allSkillSlots;
     public FighterData m_fighterData;
     public FighterDetailSkill[] m_passiveSkillSlots;
-    public RebornButton m_revealHardButton;
+    public GFFBuyHardButton m_revealHardButton;
     public RebornButton m_revealVIPAdButton;
     public FighterDetailSkillsReveal[] m_skillRevealSlots;
     public GameObject m_userIsVIP;

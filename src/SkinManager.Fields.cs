@@ -36,7 +36,7 @@ public partial class SkinManager
         public Vector4 helmetColor3;
         public Vector4 helmetColor4;
         public SkinManager.SkinHSLConfig skinHSLConfig;
-        public GameObject skinHSLScriptableObject;
+        public SkinHSLScriptableObject skinHSLScriptableObject;
         public float smoothnessModifier;
         public string tattooName;
     }
@@ -62,7 +62,7 @@ public partial class SkinManager
         public Color helmetColor3;
         public Color helmetColor4;
         public SkinManager.SkinHSLConfig skinHSLConfig;
-        public GameObject skinHSLScriptableObject;
+        public SkinHSLScriptableObject skinHSLScriptableObject;
         public Texture skinTexture;
         public float smoothnessModifier;
         public string tattooName;

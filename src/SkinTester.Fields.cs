@@ -9,7 +9,7 @@ public partial class SkinTester
     public GameObject currentGladiator;
     public bool enableFixedConfigAutoUpdate;
     public GameObject helmet;
-    public Color[] helmetColorToTest;
+    public HelmetColorsScriptableObject[] helmetColorToTest;
     public Material instantiatedSkinMaterial;
     public int lastHelmetColor;
     public GameObject originalGladiator;

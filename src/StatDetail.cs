@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 public partial class StatDetail : MonoBehaviour
 {
-    public void Initialize(Sprite _sprite, StatType _statType, float _value, bool _showPercentage)
+    public void Initialize(Sprite _sprite, StatType _statType, float _value, bool _showPercentage = false)
     {
         statType = _statType;
         statImg.sprite = _sprite;
