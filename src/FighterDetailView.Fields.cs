@@ -41,7 +41,7 @@ public partial class FighterDetailView
     public Text damageTxt;
     public RebornButton debugFillExp;
     public Text defenseTxt;
-    public Button evolutionBtn;
+    public RebornButton evolutionBtn;
     public Slider expSlider;
     public WeaponCatchingTypes fighterCatching;
     public RenderTextureImage fighterImg;
@@ -63,7 +63,7 @@ public partial class FighterDetailView
     public DG.Tweening.Tween levelUpTweener;
     public Reborn.TaskManaging.Task<TaskTypes> levelingUpTask;
     public GameObject maxLevelReached;
-    public Button moreStatsBtn;
+    public RebornButton moreStatsBtn;
     public Text movementTxt;
     public Text nameTxt;
     public FighterWindow parent;

@@ -10,5 +10,5 @@ public partial class UnlockGladiatorClassWindow
     public Image gladiatorImage;
     public List<BravoShopItem> listOfShopItems;
     public StatueSO m_freeStatueForUnlocks;
-    public GladiatorHeroesShopItemButton unlockByInAppButton;
+    public UnlockNewClassByInAppButton unlockByInAppButton;
 }

@@ -7,5 +7,5 @@ public partial class WeaponShowForWhatsNew
 {
     public Material materialToChangeTo;
     public bool rotate;
-    public Vector3 rotateSpeed;
+    public float rotateSpeed;
 }
