@@ -9,7 +9,7 @@ public partial class GFFConsumableStorehouseSlotBase
     public GameObject BoosterButtonSection;
     public GameObject BoosterTimeSection;
     public GameObject ConsumableButtonSection;
-    public string ERROR_TRY_USE_CONSUMABLE;
+    protected const string ERROR_TRY_USE_CONSUMABLE = "ERROR_TRY_USE_CONSUMABLE";
     public bool IsSelected;
     public Image boosterBackGroundImage;
     public Text boosterTime;
