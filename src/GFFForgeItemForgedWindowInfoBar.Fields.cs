@@ -13,7 +13,7 @@ public partial class GFFForgeItemForgedWindowInfoBar
     public Slider expBar;
     public Slider expGainedBar;
     public Forge forgeBuilding;
-    public List<GameObject> garbage;
+    public List<GFFResourceIconPair> garbage;
     public GameObject infoBar;
     public Text nextLevel;
     public Image nextLevelImage;

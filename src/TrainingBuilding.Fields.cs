@@ -18,8 +18,8 @@ public partial class TrainingBuilding
     public Transform particlesAnchor;
     public GladiatorThumbnail thumbnailInstance;
     public float[] timeFactor;
-    public Reborn.TaskManaging.TaskProperties<T> trainingLevelUpTaskPropertyDefault;
-    public Reborn.TaskManaging.TaskProperties<T> trainingLevelUpTaskPropertyTestB;
+    public TrainingLevelUpTraskProperty trainingLevelUpTaskPropertyDefault;
+    public TrainingLevelUpTraskProperty trainingLevelUpTaskPropertyTestB;
     public Reborn.TaskManaging.TaskProperties<TaskTypes> trainingTaskProperty;
     public FighterTypes type;
 }
