@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class FighterDetailItemsOverlay : MonoBehaviour
 {
+	public delegate void EquipableTypeHandler(EquipableType _type);
 	public static event EquipableTypeHandler OnWeaponsViewed;
 
 	private void OnEnable()
@@ -63,7 +64,7 @@ public partial class FighterDetailItemsOverlay : MonoBehaviour
 		this.AddItems(_slot, _previousItem, _fighterStats, _fighterData, _currentPower);
 	}
 
-	public void Close(bool _animate)
+	public void Close(bool _animate = true)
 	{
 		if(!this.gameObject.activeSelf)
 		{

@@ -1,9 +1,8 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using GeneraUtils.DesignPatterns;
 using UnityEngine;
 
-public class GFFForgeMainItemWindow : GFFForgeItemBaseWindow
+public partial class GFFForgeMainItemWindow : GFFForgeItemBaseWindow
 {
     public delegate void OnItemClicDelegate(EquipableItemData _fighterData);
 

@@ -13,7 +13,7 @@ public class ItemDeveloperInfo : MonoBehaviour {
 	public Text metalevelLabel;
 	public Image backgroundImage;
 
-	public CreateThumbnail thumbnail;
+	public Thumbnail thumbnail;
 	public Button selectItemButton;
 	public Button addItemToArmory;
 

@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class FighterPromoteViewHeroPackageBar
+{
+    public Color levelNotReach;
+    public Color levelReachv2;
+    public Color levelReachv1;
+    public Text currentLevelText;
+    public GameObject firsElement;
+    public List<GameObject> garbage;
+    public GameObject template;
+}
