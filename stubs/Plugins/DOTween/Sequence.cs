@@ -72,6 +72,7 @@ namespace DG.Tweening
             float p = loopType == LoopType.Yoyo && loop % 2 == 1 ? duration - position : position;
             float time = duration > 0f ? EaseCurves.Evaluate(ease, p / duration) * duration : 0f;
             bool forward = time >= lastTime;
+            bool fire = forward && nestedCallbacks;
             foreach (Item item in items.ToArray())
             {
                 if (!active)
@@ -82,9 +83,9 @@ namespace DG.Tweening
                     // Not reached yet, or finished and passed: left as it is.
                     if (!item.tween.started && local < 0f || forward && item.tween.complete && local >= item.tween.FullDuration)
                         continue;
-                    item.tween.Goto(local, forward);
+                    item.tween.Goto(local, fire);
                 }
-                else if (forward && item.at <= time && item.at > lastTime)
+                else if (fire && item.at <= time && item.at > lastTime)
                 {
                     Fire(item.callback);
                 }

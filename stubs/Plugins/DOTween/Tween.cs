@@ -39,6 +39,11 @@ namespace DG.Tweening
         private float elapsed;
         private int loopIndex;
 
+        // Whether the callbacks inside a sequence fire as it is moved now (off while it is
+        // completed without them).
+        internal bool nestedCallbacks = true;
+        private bool muteNested;
+
         // Captures the start values (a tweener reads its target here).
         internal abstract void Startup();
 
@@ -102,6 +107,7 @@ namespace DG.Tweening
                 position = time - loop * duration;
             }
             bool forward = time >= elapsed;
+            nestedCallbacks = fireCallbacks && !muteNested;
             // Loops passed over in one step are finished first, so their ends are applied and
             // their step callbacks fire in order.
             while (forward && loopIndex < loop)
@@ -168,12 +174,15 @@ namespace DG.Tweening
         {
         }
 
-        internal void CompleteNow()
+        // The tween's own callbacks fire; those inside a sequence only withCallbacks.
+        internal void CompleteNow(bool withCallbacks = true)
         {
             if (!active || complete || PlayedLoops < 0)
                 return;
             delayElapsed = delay;
+            muteNested = !withCallbacks;
             Goto(FullDuration, true);
+            muteNested = false;
         }
 
         internal static void Fire(TweenCallback callback)

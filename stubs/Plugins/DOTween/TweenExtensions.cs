@@ -11,11 +11,12 @@ namespace DG.Tweening
                 t.Kill(complete);
         }
 
-        // Jumps to the end, firing the callbacks on the way; an endless loop is left as it is.
-        public static void Complete(this Tween t)
+        // Jumps to the end, firing the tween's own callbacks (and, withCallbacks, those inside a
+        // sequence); an endless loop is left as it is.
+        public static void Complete(this Tween t, bool withCallbacks = false)
         {
             if (t != null)
-                t.CompleteNow();
+                t.CompleteNow(withCallbacks);
         }
 
         public static T Play<T>(this T t) where T : Tween
