@@ -1,7 +1,6 @@
 using UnityEngine;
-using RadicalCore;
 
-public class StatueRewardInfo : ChestRewardInfo
+public partial class StatueRewardInfo : ChestRewardInfo
 {
 
     #region Public Methods
