@@ -782,7 +782,7 @@ public partial class GFFOnlineManager : MonoBehaviour
     /// Tokens can be obtained from Apple or Google in addition to configuring the push config in the portal.
     /// </summary>
     /// <param name="token">The device push token from Apple or Google</param>
-    public void InitializePushNotifications(string token, Action<GameSparks.Api.Responses.PushRegistrationResponse> _onComplete)
+    public void InitializePushNotifications(string token, Action<GameSparks.Api.Responses.PushRegistrationResponse> _onComplete = null)
     {
         if (!InternetAvailable)
         {
@@ -825,7 +825,7 @@ public partial class GFFOnlineManager : MonoBehaviour
         onlineManagerImpl.DeleteEntryFromLeaderboard(_targetPlayerId, _leaderboardId, _onCompleted);
     }
 
-    public void SubtractShield(string _targetPlayerId, float _hours, Action<GameSparks.Api.Responses.LogEventResponse> _onComplete)
+    public void SubtractShield(string _targetPlayerId, float _hours = -1f, Action<GameSparks.Api.Responses.LogEventResponse> _onComplete = null)
     {
         if (!InternetAvailable)
         {
@@ -840,7 +840,7 @@ public partial class GFFOnlineManager : MonoBehaviour
     /// <summary>
     /// Called when the player begins an attack on someone else, or a defender logs in. Adds a brief shield to the affected defender. 
     /// </summary>
-    public void AddBriefShield(string _defenderId, Action<GameSparks.Api.Responses.LogEventResponse> _onComplete)
+    public void AddBriefShield(string _defenderId, Action<GameSparks.Api.Responses.LogEventResponse> _onComplete = null)
     {
         if (!InternetAvailable)
         {
@@ -1792,7 +1792,7 @@ public partial class GFFOnlineManager : MonoBehaviour
         });
     }
 
-    UserInfo ConvertGSToUserInfo(GameSparks.Core.GSData player)
+    public UserInfo ConvertGSToUserInfo(GameSparks.Core.GSData player)
     {
         UserInfo saveGame = player != null ? new UserInfo() : null;
 
@@ -2085,6 +2085,15 @@ public partial class GFFOnlineManager : MonoBehaviour
         }
 
         onlineManagerImpl.UploadUserInfo(userInfo, _OnRequestCompleted, maintenancePlayerId);
+    }
+
+    /// <summary>
+    /// Uploads the player's info, which carries the multiplayer events just saved (their sync
+    /// dates as the caller's format names them).
+    /// </summary>
+    public void UploadFormattedData(MPEDataPairFormat _format)
+    {
+        UploadUserInfo(GameFSM.userSaveGame.GetUserInfo(), null);
     }
 
     public void DownloadUserInfo(Action<UserInfo, bool> _OnRequestCompleted, string playerId = null)

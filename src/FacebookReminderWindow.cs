@@ -59,7 +59,7 @@ public partial class FacebookReminderWindow : GFFWindow
     /// </summary>
     private void OnClickFacebookButton(GameObject _source)
     {
-        GameFSM.Instance.LoginWithFacebook();
+        GameFSM.Instance.LoginWithFacebook(_logged => { });
         GFFResourcesManager.Instance.TryAdd(ResourceTypes.HARD_COIN, hcOnLoigIn);
 
         Close(true);

@@ -617,7 +617,7 @@ public partial class GameSparksManager : MonoBehaviour
 		request.Send(delegate(LogEventResponse response)
 		{
 			bool obj = false;
-			if (response.IsSuccess())
+			if (!response.HasErrors)
 			{
 				obj = true;
 			}

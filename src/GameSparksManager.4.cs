@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using System;
 using GameSparks.Api.Messages;
-using GameSparks.Api.Messages.ScriptDataField;
 using UnityEngine;
 
 public partial class GameSparksManager : MonoBehaviour
@@ -511,7 +510,7 @@ public partial class GameSparksManager : MonoBehaviour
 
 				if (response.BaseData.ContainsKey("logs"))
 				{
-					GSDataList gsLogDataList = response.BaseData.GetGSDataList("logs");
+					List<GSData> gsLogDataList = response.BaseData.GetGSDataList("logs");
 					List<EventLog> logs = new List<EventLog>();
 
 					for (int i = 0; i < gsLogDataList.Count; i++)
@@ -519,7 +518,7 @@ public partial class GameSparksManager : MonoBehaviour
 						GSData gsLog = gsLogDataList[i];
 						var _log = gsLog.GetString("log");
 						// Timestamps are read as long, since they can exceed the int range.
-						var eventDate = gsLog.GetNumberAsLong("ts");
+						var eventDate = (long)gsLog.GetLong("ts");
 
 						EventLog eventLog = new EventLog(_log, eventDate);
 
@@ -556,7 +555,7 @@ public partial class GameSparksManager : MonoBehaviour
 				{
 					List<Clan> clanList = new List<Clan>();
 
-					GSDataList gsClanList = response.BaseData.GetGSDataList("list");
+					List<GSData> gsClanList = response.BaseData.GetGSDataList("list");
 
 					foreach (GSData gsClan in gsClanList)
 					{
@@ -621,7 +620,7 @@ public partial class GameSparksManager : MonoBehaviour
 					clanList.Add(firstClan);
 				}
 
-				GSDataList gsClanList = _response.Data;
+				List<GSData> gsClanList = _response.BaseData.GetGSDataList("data");
 
 				foreach (GSData gsClan in gsClanList)
 				{
@@ -666,7 +665,7 @@ public partial class GameSparksManager : MonoBehaviour
 					clanList.Add(firstClan);
 				}
 
-				GSDataList gsClanList = _response.Data;
+				List<GSData> gsClanList = _response.BaseData.GetGSDataList("data");
 
 				foreach (GSData gsClan in gsClanList)
 				{
@@ -732,7 +731,7 @@ public partial class GameSparksManager : MonoBehaviour
 
 			if (!_response.HasErrors)
 			{
-				GSDataList gsClanChatList = _response.BaseData.GetGSDataList("teamChatMessages");
+				List<GSData> gsClanChatList = _response.BaseData.GetGSDataList("teamChatMessages");
 
 				foreach (GSData gsClanChat in gsClanChatList)
 				{

@@ -969,18 +969,20 @@ public partial class GameSparksManager : MonoBehaviour
 						{
 							foreach (var item in data)
 							{
-								var idata = item as Dictionary<string, object>;
-								if (idata != null)
+								if (item != null)
 								{
-									// Each entry must carry "data", "details" and "senderLevel".
-									// The fileSize and timestamp values become null unless they
-									// arrive as strings.
-									var tiled = new GeneraUtils.TiledMap.TiledMapData(idata["data"] as Dictionary<string, object>);
-									var details = (Dictionary<string, object>)idata["details"];
-									reply.Add(new OnlineMessageRecoveryData(tiled, (int)idata["senderLevel"],
-									                                        details["senderFbscopedId"] as string, details["senderPlayerId"] as string,
-									                                        idata["fileSize"] as string, idata["timestamp"] as string,
-                                                                            details["senderFbName"] as string));
+									// Each entry holds what SendRecoverySnapshot sent for the player.
+									OnlineMessageRecoveryData recoveryData = new OnlineMessageRecoveryData();
+									recoveryData.PlayerID = targetPlayerId;
+									recoveryData.Base64 = item.GetString("gameData");
+									recoveryData.HqLevel = item.GetInt("level") ?? 0;
+									recoveryData.Fame = item.GetInt("fame") ?? 0;
+									recoveryData.Prestige = item.GetInt("prestige") ?? 0;
+									recoveryData.Power = item.GetInt("power") ?? 0;
+									recoveryData.Progress = item.GetInt("progress") ?? 0;
+									recoveryData.CityLevel = item.GetInt("cityLevel") ?? 0;
+									recoveryData.Timestamp = item.GetLong("timestamp") ?? 0;
+									reply.Add(recoveryData);
 								}
 							}
 						}

@@ -93,7 +93,7 @@ public partial class GameSparksManager : MonoBehaviour
               switch (gameSparksType)
               {
                 case "OnlineMessage":
-                  OnlineMessage message = GFFSerializator<OnlineMessage>.Deserialize(extra, null);
+                  OnlineMessage message = GFFSerializator<OnlineMessage>.Deserialize(extra);
                   message.id = id;
                   message.actionPerformed = consumedRetVal;
                   message.seen = seenRetVal;

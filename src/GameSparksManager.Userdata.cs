@@ -95,6 +95,14 @@ public partial class GameSparksManager : MonoBehaviour {
         }
     }
 
+    /// <summary>
+    /// The int a custom event answers under "response" in its script data (0 when it is missing).
+    /// </summary>
+    int GetIntResponseFromGSData(GSData data)
+    {
+        return data != null ? data.GetInt("response") ?? 0 : 0;
+    }
+
     public UpdateInfo ReadUpdateInfoFromGSData(GSData data)
     {
         UpdateInfo tempInfo = new UpdateInfo();

@@ -190,9 +190,9 @@ public partial class GameSparksManager : MonoBehaviour
             new GameSparks.Api.Requests.AuthenticationRequest().SetUserName(username).SetScriptData(gSRequestData).SetPassword(password).Send((_response) =>
             {
                 ServerTimedAuthenticationResponse _serverTimedAuthenticationResponse;
-                // The response is re-parsed from its JSON so callers get the
+                // The response's data is wrapped so callers get the
                 // ServerTimedAuthenticationResponse type.
-                _serverTimedAuthenticationResponse = new ServerTimedAuthenticationResponse(_response.JSONString);
+                _serverTimedAuthenticationResponse = new ServerTimedAuthenticationResponse(_response.BaseData);
                 
                 if (_OnAuthenticationResponse != null)
                     _OnAuthenticationResponse(_serverTimedAuthenticationResponse);
@@ -232,7 +232,7 @@ public partial class GameSparksManager : MonoBehaviour
                 new GameSparks.Api.Requests.FacebookConnectRequest().SetSwitchIfPossible(true).SetScriptData(gSRequestData).SetDoNotLinkToCurrentPlayer(false).SetAccessToken(accessToken).Send((_response) =>
                 { 
                     if (_OnCompleted != null)
-                        _OnCompleted(new ServerTimedAuthenticationResponse(_response.JSONString));
+                        _OnCompleted(new ServerTimedAuthenticationResponse(_response.BaseData));
                 });
             }
             else

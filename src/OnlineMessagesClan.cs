@@ -13,7 +13,7 @@ public class OnlineMessageClanAction
     public string clanName;
     public string clanMemberDoAction;
 
-    public enum ActionType { KICK, PROMOTE, DEMOTE, JOIN }
+    public enum ActionType { KICK, PROMOTE, DEMOTE, JOIN, CLEAR_CLAN_WAR_DATA_DUE_MEMBER_LEAVE }
     public ActionType actionType;
 }
 

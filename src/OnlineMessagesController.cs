@@ -506,7 +506,7 @@ public partial class OnlineMessagesController : MonoBehaviour
                 for (int i = 0; i < length; i++)
                 {
                     OnlineMessage message = null;
-                    try { message = GFFSerializator<OnlineMessage>.Deserialize(messages[i], null); }
+                    try { message = GFFSerializator<OnlineMessage>.Deserialize(messages[i]); }
                     catch (Exception) { }
                     if (message != null) TryRegisterNewOnlineMessage(message);
                 }

@@ -50,8 +50,11 @@ public static class ScriptDataUtils
         return summaries;
     }
 
-    public static bool IsSuccess(this LogEventResponse _response)
+    /// <summary>
+    /// The player info a LOAD_USER_INFO reply's script data holds, read as the admin calls read it.
+    /// </summary>
+    public static UserInfo GetUserInfoConvert(this GSData _scriptData)
     {
-        return !_response.HasErrors;
+        return GFFOnlineManager.Instance.ConvertGSToUserInfo(_scriptData);
     }
 }

@@ -578,7 +578,7 @@ public partial class UsersMaintenanceOperationsMenu : MonoBehaviour, IRefreshCon
 					// on the target account rather than on the source player.
 					fromPlayeUserInfo.SetUserId(toPlayerId);
 
-					GameFSM.Instance.DoOverwrite(fromPlayeUserInfo, fromPlayerGameData);
+					GameFSM.Instance.DoOverwrite(fromPlayeUserInfo, fromPlayerGameData, null);
 				}
 
 				// Uploading pushes the overwritten local data to the target account; the loop

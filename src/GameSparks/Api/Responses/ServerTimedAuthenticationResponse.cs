@@ -12,11 +12,5 @@ namespace GameSparks.Api.Responses
 		public ServerTimedAuthenticationResponse (GSData gsData) : base(gsData){
 
 		}
-
-		/// <summary>
-		/// Re-reads a response from its JSON.
-		/// </summary>
-		public ServerTimedAuthenticationResponse (string json) : base(new GSData(GSJson.From(json))){
-		}
 	}
 }
