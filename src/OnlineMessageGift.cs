@@ -72,7 +72,8 @@ public class OnlineMessageGift : OnlineMessageAbstract {
 						// at claim time rather than when the message was sent.
 						var rewards = chestRewardGenerator.GenerateReward(
 							giftsContent.chestReward,
-							GameFSM.gameData.GetFightersTweakedMetalevel()
+							GameFSM.gameData.GetFightersTweakedMetalevel(),
+							giftsContent.chestModelPath, false
 						);
 						wrapper.Merge(fighters);
 						wrapper.Merge(rewards);
@@ -122,7 +123,7 @@ public class OnlineMessageGift : OnlineMessageAbstract {
 				Destroy(obj);
 				return;
 			}
-			chestThumbnail.TakeSnapshot(obj.name, obj);
+			chestThumbnail.TakeSnapshot(obj.name, obj, "DEFAULT");
 		}));
 	}
 }
