@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class FirstChallengeTutorial : TutorialConsumableStage
+public partial class FirstChallengeTutorial : TutorialConsumableStage
 {
     /// <summary>
     /// Set in Init and read in stage 0 to decide whether to resume at once or wait for map
@@ -9,7 +9,7 @@ public class FirstChallengeTutorial : TutorialConsumableStage
     private bool existingChallenges = false;
     private bool newChallenges = false;
 
-    public override void Init(TutorialSaveInfo _savedData, Tutorial _t)
+    public override void Init(Tutorial.TutorialSaveInfo _savedData, Tutorial _t)
     {
         base.Init(_savedData, _t);
 
