@@ -243,6 +243,9 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
             AnimationNotifier animationNotifier = _attackResult.attacker.GetComponent<AnimationNotifier>();
 
             bool isMemorableDeath = CombatManager.Instance.CheckMemorableDeath(_attackResult);
+            // Kept out of the build: the memorable-death reaction calls members no class of the
+            // game has (reactions, per-type damage, visual damage test); the block plays as usual.
+#if MEMORABLE_DEATH_REACTION
             if (isMemorableDeath == true)
             {
                 var memorableAction = ActionController.CreateNewActionController<ActionController>(defaultHitAction, 0, _attackResult.attacker, _attackResult.target);
@@ -255,6 +258,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
                 });
             }
             else
+#endif
             {
                 if (_attackResult.damageModifier > 0)
                     _attackResult.target.MyAnimator.SetTrigger(openToCounter);
@@ -327,7 +331,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 
         private void ProcessDodgeAndDoDamage(AttackResult _attackResult, System.Action _dodgeEndsCallback)
         {
-            HexCoord finalHexPlace = _attackResult.attacker.MyTransform.GetHexForwardPoint(_attackResult.target.GetPoint());
+            HexCoord finalHexPlace = GFFGrid.GetHexForwardPoint(_attackResult.attacker.MyTransform, _attackResult.target.GetPoint());
 
             var newDodgeAction = ActionController.CreateNewActionController<DodgeActionController>(_attackResult.target.fightingState.dodgeAction, 0, _attackResult.target, _attackResult.target, finalHexPlace.Position3D());
             newDodgeAction.StartExecutingAction(() =>

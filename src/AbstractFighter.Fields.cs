@@ -181,6 +181,7 @@ public abstract partial class AbstractFighter
     {
         private static readonly float MAX_TIME_WAITING;
         public ActionController.SerializableAction defaultHitAction;
+        public ActionController.SerializableAction dodgeAction;
         public string blockAnimatorParameter = "block";
         public string openToCounter = "openToCounter";
         private ActionController attackAction;
@@ -195,7 +196,7 @@ public abstract partial class AbstractFighter
 
     public partial class PushedState
     {
-        private const string TARGET_CELL_PARAM = "targetCell";
+        private const string TARGET_CELL_PARAM = "TargetCell";
         private const float SNAP_OFFSET_WHEN_WALL_BORDER = 1f;
         private float pushAngle;
         private float pushedTime;

@@ -19,6 +19,14 @@ public abstract partial class AbstractFighter
         return MyGrid.GetPoint(MyTransform.position + _offset);
     }
 
+    /// <summary>
+    /// The cell right behind this fighter.
+    /// </summary>
+    public HexCoord GetBack()
+    {
+        return GFFGrid.GetHexForwardPoint(MyTransform, GetPoint(), 180f);
+    }
+
     public string GetFighterId()
     {
         return Data.id;

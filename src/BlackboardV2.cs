@@ -1,7 +1,5 @@
 using UnityEngine;
-using Stores;
 using System.Runtime.CompilerServices;
-using GeneraNeuron;
 
 public partial class Blackboard : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using GeneraNeuron;
 using Settworks.Hexagons;
 using System;
 using System.Collections;

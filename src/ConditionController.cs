@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public partial class ConditionController : MonoBehaviour {
-    private DamageCondition.DamageConditionSerializable damageModifierValuePair;
+    public DamageCondition.DamageConditionSerializable damageModifierValuePair;
     private readonly List<AbstractDamageConditionAction> conditionActionsInstances = new List<AbstractDamageConditionAction>();
     private GameObject instantiatedParticles;
     private int timeToExpire;

@@ -620,7 +620,7 @@ public partial class FighterData
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public string GetSkillAtIndex(int _index, bool _passive)
+	public string GetSkillAtIndex(int _index, bool _passive = false)
 	{
 		Dictionary<string, int> skills = GetSkillList(_passive);
 

@@ -48,6 +48,7 @@ public partial class FighterDeveloperWindow : MonoBehaviour
     public SkillDevelopmentInfo passiveSkill2;
     public SkillDevelopmentInfo passiveSkill3;
     public ItemsDeveloperWindow itemsWindow;
+    public SkillSelectionDevelopmentWindow skillsWindow;
     private CityFighter myCityFighter;
 
 	#region Fields
@@ -172,8 +173,8 @@ public partial class FighterDeveloperWindow : MonoBehaviour
         powerLabel.text = myCityFighter.GladiatorStats.GetPower().ToString();
 
 		// Force ui update
-		rankDropdown.value = _fighter.GetCurrentRank(ignoreHeroHack: false);
-		levelDropdown.value = _fighter.GetRelativeLevel(ignoreHeroHack: false);
+		rankDropdown.value = _fighter.GetCurrentRank();
+		levelDropdown.value = _fighter.GetRelativeLevel();
 		initialRankDropDown.value = _fighter.initialRank;
 
 		//Listeners
@@ -211,7 +212,7 @@ public partial class FighterDeveloperWindow : MonoBehaviour
             FighterData fd = MyFighterData;
             MyFighterData.inventory = new Inventory<EquipableItemData>();
             MyFighterData.InitializeInventory();
-            FighterManager.Instance.RandomCustomizationForFighterData(ref fd, false, true, false);
+            FighterManager.Instance.RandomCustomizationForFighterData(ref fd, false, true, false, false);
 
             // Reset closes this window, which removes the very listener that is running, and then
             // reopens the window so the refreshed items are shown.
@@ -329,7 +330,7 @@ public partial class FighterDeveloperWindow : MonoBehaviour
                                                                             }
                                                                             else
                                                                             {
-                                                                                _slotTh.TakeSnapshot(fighterItem.objPath + "_Inventory", obj.gameObject);
+                                                                                _slotTh.TakeSnapshot(fighterItem.objPath + "_Inventory", obj.gameObject, "DEFAULT_SLOT");
                                                                             }                                                                        
                                                                     },
 		                                                            true);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Linq;
-using Kryz.CharacterStats;
 
 using System;
 using System.Runtime.CompilerServices;
@@ -14,7 +13,7 @@ public partial class FighterManager : MonoBehaviour
 {
     #region Fighter generation
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public FighterData GenerateAIFighterData(FighterTypes _type, int _metalevelReference, int _powerOrMetaLevel, bool _isMetaLevel, float _powerMultiplier, FighterPresetSO _preset, bool _isAI, int initialRank = 0, FighterGenerationOverrideFields _overrideInfo = null) 
+    public FighterData GenerateAIFighterData(FighterTypes _type, int _metalevelReference, int _powerOrMetaLevel, bool _isMetaLevel, float _powerMultiplier = 1f, FighterPresetSO _preset = null, bool _isAI = true, int initialRank = 0, FighterGenerationOverrideFields _overrideInfo = null) 
     {
         FighterTypes type = FighterTypes.ALL;
         int metalevel = 0;

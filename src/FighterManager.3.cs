@@ -286,7 +286,7 @@ public partial class FighterManager : MonoBehaviour
                 && equipmentOptions.generateHelmetItem)
             {
                 EquipableItemPrefab item = GetGuaranteeHelmet
-                    (helmetsLootTable, r => fighterDataForLambda.IsItemUsableByFighter(r.itemIndentity),
+                    (helmetsLootTable, r => fighterDataForLambda.CanEquip(r.GetComponent<EquipableItemPrefab>()),
                         lootMetaLevel, helmetRarityOptions);
                 if (item != null)
                 {
@@ -300,7 +300,7 @@ public partial class FighterManager : MonoBehaviour
                 && equipmentOptions.generateUtil1Item)
             {
                 EquipableItemPrefab item = GetGuaranteeItem(utils1LootTable,
-                    r => fighterDataForLambda.IsItemUsableByFighter(r.itemIndentity), lootMetaLevel, utilRarityOptions);
+                    r => fighterDataForLambda.CanEquip(r.GetComponent<EquipableItemPrefab>()), lootMetaLevel, utilRarityOptions);
                 if (item != null)
                 {
                     _fighterData.AddItem(new EquipableItemData(item.infoPrefabPath), SlotType.Utility1,
@@ -313,7 +313,7 @@ public partial class FighterManager : MonoBehaviour
                 && equipmentOptions.generateUtil2Item)
             {
                 EquipableItemPrefab item = GetGuaranteeItem(utils2LootTable,
-                    r => fighterDataForLambda.IsItemUsableByFighter(r.itemIndentity), lootMetaLevel, utilRarityOptions2);
+                    r => fighterDataForLambda.CanEquip(r.GetComponent<EquipableItemPrefab>()), lootMetaLevel, utilRarityOptions2);
                 if (item != null)
                 {
                     _fighterData.AddItem(new EquipableItemData(item.infoPrefabPath), SlotType.Utility2,
@@ -416,6 +416,15 @@ public partial class FighterManager : MonoBehaviour
 
             _fighter.LevelUpSkill(skillInstance.ID(), _passive, skillLvl);
         }
+    }
+
+    /// <summary>
+    ///     Random fighters leave out the looks of classes still coming soon.
+    /// </summary>
+    private bool ShouldRemoveFighterPrefab(CharacterInfo _info)
+    {
+        FighterTypeUnlockSO.SerializableContent unlock = fighterTypeUnlockTable.SearchFighterUnlock(_info.visualPrefab);
+        return unlock != null && fighterTypeUnlockTable.IsComingSoon(unlock.unlockGroup);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Stores;
 using UnityEngine;
 using static FighterData;
 
@@ -206,7 +205,7 @@ public partial class FighterManager : MonoBehaviour
         return availableFighters;
     }
 
-    public int GetNumberOfHurtGladiators(float _healthUmbral) {
+    public int GetNumberOfHurtGladiators(float _healthUmbral = 1f) {
         int _hurtGladiators = 0;
         foreach(FighterData fighter in GameFSM.gameData.fighters) {
             TaskTypes fighterTask = GetFighterCurrentTask(fighter);

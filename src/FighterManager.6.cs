@@ -204,7 +204,7 @@ public partial class FighterManager : MonoBehaviour
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public int GetUnlockLevel(int _initialRank, UnlockTypes _type, int _value)
+    public int GetUnlockLevel(int _initialRank, UnlockTypes _type, int _value = 0)
     {
         int unlockMetaLevel = -1;
 
@@ -323,7 +323,7 @@ public partial class FighterManager : MonoBehaviour
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public SkillScriptableObject LoadSkill(string _skillScriptableObjectName, bool _passive)
+    public SkillScriptableObject LoadSkill(string _skillScriptableObjectName, bool _passive = false)
     {
         string path = string.Empty;
         if (_passive)

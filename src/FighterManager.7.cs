@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using GeneraNeuron;
 
 using Random = UnityEngine.Random;
 
@@ -143,6 +142,12 @@ public partial class FighterManager : MonoBehaviour {
     public partial class StatsModifiersByRarity {
     }
     public partial class FighterGenerationOverrideFields {
+        public FighterGenerationOverrideFields(CombatLevelPreset.FighterPosition _position) {
+            fighterName = _position.nameOverride;
+            activeSkills = _position.activeSkills;
+            passiveSkills = _position.passiveSkills;
+            skinConfigColorOverride = _position.skinColorConfigOverride;
+        }
         public bool OverrideName() { return !string.IsNullOrEmpty(fighterName); }
         public bool OverrideActiveSkills() { return activeSkills != null && activeSkills.Length > 0; }
         public bool OverridePassvieSkills() { return passiveSkills != null && passiveSkills.Length > 0; }
@@ -151,6 +156,7 @@ public partial class FighterManager : MonoBehaviour {
 
     [System.Serializable]
     private class FighterCostRarity {
+        public int[] costPerMetalevel = new int[0];
     }
 
     public void CheckXenaStatus() {

@@ -45,6 +45,11 @@ public partial class FighterManager
     public AutoEquipableLootTable utils2LootTable;
     [SerializeField] private EloConfiguration.EloStatWeight[] m_eloStatWeights;
     public StatsModifiersByRarity[] modifiersByRarity = new StatsModifiersByRarity[0];
+    public FighterStatus[] fightersStatus = new FighterStatus[0];
+    // Hard-coin price of a fighter by rarity index.
+    [SerializeField] private FighterCostRarity[] fighterCostsByRarity = new FighterCostRarity[0];
+    // Cached by GetPlayerItemRarities for bot generation.
+    private Rarity[] playerAverageRarities;
     public FighterStatSO[] statsForAI = new FighterStatSO[0];
     public AnimationCurve saveRollChancesByPowerDifference = new AnimationCurve();
     public Sprite allFightersSprite;
@@ -87,6 +92,7 @@ public partial class FighterManager
         public string visualPrefab;
         public string cityPrefab;
         public string combatPrefab;
+        public string descriptionKey;
         public bool isFemale;
         public List<StaticLootItem> availableActiveSkills = new List<StaticLootItem>();
         public List<StaticLootItem> availablePassiveSkills = new List<StaticLootItem>();
@@ -120,6 +126,8 @@ public partial class FighterManager
     public partial class FighterStatus
     {
         public TaskTypes taskType;
+        public Sprite icon;
+        public string key;
     }
 
     public partial class FighterGenerationOverrideFields

@@ -4,7 +4,7 @@ using Settworks.Hexagons;
 
 public partial class HitActionController : ActionController
 {
-    private static readonly string seedID;
+    public static readonly string seedID;
     private static readonly int NUMBER_RANDOM_ANIMATIONS;
     private static readonly float ATTACK_WITH_JUMP_DISTANCE;
     public int forcedAnimationSelection = -1;

@@ -171,7 +171,7 @@ public partial class HookActionController : ActionController
         {
             Target.Fx.OnHitBlocked(true);
             hookController.AttachToTarget(Target.GetHips());
-            Target.ApplyDamage(Executer, AttackTypes.SKILL);
+            Target.ApplyDamage(Executer, AttackTypes.SKILL, 0f);
         }
     }
 

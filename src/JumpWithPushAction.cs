@@ -5,6 +5,9 @@ using Settworks.Hexagons;
 public partial class JumpWithPushAction : JumpBaseAction
 {
     public float damageMultiplier = 1f;
+    // Executer health fractions under which the AI weighs this jump higher.
+    [SerializeField] private float m_thresold_01 = 0.5f;
+    [SerializeField] private float m_thresold_02 = 0.25f;
     private Quaternion originalRotation;
     private Quaternion targetRotation;
     private bool pushEnded;
@@ -74,7 +77,7 @@ public partial class JumpWithPushAction : JumpBaseAction
             // face its own back cell, so the push direction is fixed before the push state starts.
             Target.GetComponent<FighterRotationMovement>().LookAtPoint(this.originalPosition, true);
             Target.GetComponent<FighterRotationMovement>().LookAtPoint(Target.GetBack().Position3D(), true);
-            Target.ChangeStateToPush(attackResult, arrivalPosition);
+            Target.ChangeStateToPush(attackResult, arrivalPosition, 0f, true);
 
             // EndAction is held back until the target's state changes; see the handler.
             Target.Fsm.OnStateChange += Target_Fsm_OnStateChange;
@@ -159,7 +162,7 @@ public partial class JumpWithPushAction : JumpBaseAction
             if (CombatManager.Instance.Grid.IsInsideGrid(calculatedPoint))
             {
                 GFFGridCell gffGridCell = CombatManager.Instance.Grid.GetCell(calculatedPoint);
-                if (gffGridCell.celltype != GFFGridCell.CellType.VOID)
+                if (gffGridCell.celltype != GFFGridCell.CellTypes.NONE)
                 {
                     if (gffGridCell.AssignedTrap is SkillTrapController skillTrap
                         && skillTrap && skillTrap.Executer != _executer)

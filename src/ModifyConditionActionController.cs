@@ -97,7 +97,7 @@ public class ModifyConditionActionController : ActionController
 						continue;
 					}
 					
-					int turnsRemaining = condCon.GetTurns();
+					int turnsRemaining = (int)condCon.GetTurns();
 					// Counts conditions that still have turns left; possibleOptions stays zero
 					// when none do.
 					if(turnsRemaining > 0)

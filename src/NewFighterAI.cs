@@ -27,7 +27,7 @@ public partial class NewFighterAI : MonoBehaviour
     /// </summary>
     private AbstractFighter myAbstractFighter;
     private GFFGrid myGrid;
-    private static string seedID;
+    public static string seedID;
 
     /// <summary>
     /// Sets up the AI with the fighter it controls and the grid it moves on.

@@ -11,6 +11,10 @@ public class ParticleSystemManager : MonoBehaviour
 
     private readonly Dictionary<GameObject, GameObject> cachedParticles = new Dictionary<GameObject, GameObject>();
 
+    // Effects named by index (a trap's particleOnEnable), set in the inspector.
+    [SerializeField]
+    private GameObject[] particlesByIndex = new GameObject[0];
+
     public static ParticleSystemManager Instance
     {
         get
@@ -37,6 +41,24 @@ public class ParticleSystemManager : MonoBehaviour
         cachedParticles[_particlesPrefab] = cached;
     }
 
+    public void CacheParticleSystem(ParticleSystem _particles, bool _keepAcrossScenes = true)
+    {
+        if (_particles != null)
+            CacheParticleSystem(_particles.gameObject, _keepAcrossScenes);
+    }
+
+    public void CacheParticleSystem(ParticleSystem[] _particles, bool _keepAcrossScenes = true)
+    {
+        foreach (ParticleSystem particles in _particles)
+            CacheParticleSystem(particles, _keepAcrossScenes);
+    }
+
+    public void Emit(int _particlesIndex, Vector3 _position, bool _keepAcrossScenes = true)
+    {
+        if (_particlesIndex >= 0 && _particlesIndex < particlesByIndex.Length)
+            Play(particlesByIndex[_particlesIndex], _position, _keepAcrossScenes);
+    }
+
     public void Emit(GameObject _particlesPrefab, Vector3 _position, bool _keepAcrossScenes = true)
     {
         Play(_particlesPrefab, _position, _keepAcrossScenes);
@@ -50,6 +72,18 @@ public class ParticleSystemManager : MonoBehaviour
     public void Play(GameObject _particlesPrefab, Vector3 _position, bool _keepAcrossScenes = true)
     {
         Play(_particlesPrefab, _position, Vector3.zero, _keepAcrossScenes);
+    }
+
+    public void Play(ParticleSystem _particles, Vector3 _position, bool _keepAcrossScenes = true)
+    {
+        if (_particles != null)
+            Play(_particles.gameObject, _position, _keepAcrossScenes);
+    }
+
+    public void Play(ParticleSystem[] _particles, Vector3 _position, bool _keepAcrossScenes = true)
+    {
+        foreach (ParticleSystem particles in _particles)
+            Play(particles, _position, _keepAcrossScenes);
     }
 
     /// <summary>

@@ -3,6 +3,10 @@ using UnityEngine;
 
 public partial class SandAttackAction : ActionController
 {
+	public string dustParticlesResourcesFolder;
+	// Cells around the target that the sand reaches.
+	public int attackRadius = 1;
+
 	public override void StartExecutingAction(System.Action _callback)
 	{
 		base.StartExecutingAction(_callback);

@@ -17,9 +17,9 @@ public partial class SkillsAIDirector : MonoBehaviour
     private readonly Dictionary<SkillAIEvaluationTrigger, int> triggersEvaluationTicksEnemy = new Dictionary<SkillAIEvaluationTrigger, int>();
 
     private static readonly float INITIAL_TIMER_MULTIPLIER = 0.5f;
-    private static readonly string AI_DIRECTOR_SEED_ID = "SkillAIDirector";
-    private static readonly string SEED_ID_ATTACKER_TIMER = "SkillsDirectorAttackerTimer";
-    private static readonly string SEED_ID_DEFENDER_TIMER = "SkillsDirectorDefenderTimer";
+    public static readonly string AI_DIRECTOR_SEED_ID = "SkillAIDirector";
+    public static readonly string SEED_ID_ATTACKER_TIMER = "SkillsDirectorAttackerTimer";
+    public static readonly string SEED_ID_DEFENDER_TIMER = "SkillsDirectorDefenderTimer";
 
     [System.Serializable]
     public partial class Timer
@@ -516,7 +516,7 @@ public partial class SkillsAIDirector : MonoBehaviour
     /// <summary>
     /// Returns the ticks counters for all triggers on this faction
     /// </summary>
-    public Dictionary<SkillAIEvaluationTrigger, int> GetTriggerDates(bool _isPlayer)
+    public Dictionary<SkillAIEvaluationTrigger, int> GetTriggerDates(bool _isPlayer = true)
     {
         // These are the live dictionaries, so changes made through them affect later evaluations.
         return _isPlayer ? triggersEvaluationTicksPlayer : triggersEvaluationTicksEnemy;

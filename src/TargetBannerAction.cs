@@ -51,7 +51,7 @@ public class TargetBannerAction : ActionController
         var bannerInstance = InstantiateBanner();
 
         SetPriorityTargetOnEnemies(bannerInstance);
-        PlayActionAnim(useTransitionTime: false);
+        PlayActionAnim(false);
 
         // Events are subscribed after the banner exists because the callbacks compare against and
         // use it.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using NaughtyAttributes;
 using AdvancedInspector;
 
 public partial class WeaponRandomChooserTest : MonoBehaviour
