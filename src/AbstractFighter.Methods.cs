@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using Settworks.Hexagons;
 using UnityEngine;
 
@@ -25,6 +26,46 @@ public abstract partial class AbstractFighter
     public HexCoord GetBack()
     {
         return GFFGrid.GetHexForwardPoint(MyTransform, GetPoint(), 180f);
+    }
+
+    public IEnumerable<HexCoord> GetNeighbours()
+    {
+        return GetPoint().Neighbors();
+    }
+
+    /// <summary>
+    /// Power of an AI enemy as missions rate it: its stats' real power, without class modifiers,
+    /// as its stats were generated from the mission's power.
+    /// </summary>
+    public float GetEnemyMissionPower()
+    {
+        return MyStats.GetPowerFloat(true);
+    }
+
+    /// <summary>
+    /// Survivors start the next round idle on their cell.
+    /// </summary>
+    public void ResetForNextRound()
+    {
+        ChangeStateToIdle();
+        MyGrid.Snap(MyTransform);
+        desiredFixedPosition = MyTransform.position;
+    }
+
+    /// <summary>
+    /// The fighter enters the arena, celebrating when asked; _callback runs once it stands there.
+    /// </summary>
+    public void ArenaEnterAnimation(System.Action _callback, bool _celebration)
+    {
+        if (_celebration)
+            AddedToArenaCelebration();
+        if (_callback != null)
+            _callback();
+    }
+
+    public void AddedToArenaCelebration()
+    {
+        MyAnimator.SetTrigger("win");
     }
 
     public string GetFighterId()

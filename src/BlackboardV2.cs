@@ -5,6 +5,14 @@ public partial class Blackboard : MonoBehaviour
 {
     private static Blackboard instance;
 
+    // Render texture format of thumbnails that keep their alpha.
+    public static RenderTextureFormat androidAlphaRTFormat = RenderTextureFormat.ARGB32;
+
+    // Where each scene's camera stood when it was last left.
+    public Vector3 cityCamPos;
+    public Vector3 mapCamPos;
+    public Vector3 clanWarsMapCamPos;
+
     public static Blackboard Instance
     {
         [MethodImpl(MethodImplOptions.NoInlining)]

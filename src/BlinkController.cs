@@ -23,6 +23,8 @@ public partial class BlinkController : MonoBehaviour
     }
 
     public bool testBlink;
+    // Keeps the controller on in thumbnails that do not blink, so the lids still take their open pose.
+    public bool setStartPositionInThumbnails;
     public Transform upEyelidLeft;
     public Transform upEyelidRight;
     public Transform downEyelidLeft;

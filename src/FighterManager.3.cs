@@ -476,9 +476,9 @@ public partial class FighterManager : MonoBehaviour
 
         SetTotalExp(_data, totalExperience);
 
-        if (OnFighterExpEvent != null)
+        if (OnAddExpHandler != null)
         {
-            OnFighterExpEvent(_data, _exp);
+            OnAddExpHandler(_data, _exp);
         }
     }
 
@@ -680,9 +680,9 @@ public partial class FighterManager : MonoBehaviour
             _data.normalizedHealth = 0;
         }
 
-        if (OnFighterDamageEvent != null)
+        if (OnHealthModified != null)
         {
-            OnFighterDamageEvent(_data, _data.normalizedHealth);
+            OnHealthModified(_data, _data.normalizedHealth);
         }
     }
 

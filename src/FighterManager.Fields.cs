@@ -13,7 +13,7 @@ public partial class FighterManager
     private static readonly float MAX_UNIT_FOR_NOT_INCREASE_RANK;
     private static readonly float MIN_UNIT_FOR_INCREASE_RANK_SPECIAL;
     public static readonly int FIGHTER_NAME_MAX_LENGH;
-    private static readonly float fighterPowerDifferenceBetweenLevels;
+    public static readonly float fighterPowerDifferenceBetweenLevels;
     public static readonly int LEVELS_PER_RANK;
     public static readonly int MAX_RANKS_PLAYER;
     public static readonly int MAX_RANKS_WITH_OFFSET;
@@ -22,13 +22,9 @@ public partial class FighterManager
     public static readonly int MAX_RARITY_LEVEL;
     private static readonly string[] MERGE_IGNORE_METHODS;
 
-    public delegate void FighterExpHandler(FighterData _data, int _exp);
     public delegate void FighterLevelUpHandler(FighterData.LevelData _levelData, int _totalExperience, bool _silently);
-    public delegate void FighterDamageHandler(FighterData _data, float _normalizedHealth);
 
-    public event FighterExpHandler OnFighterExpEvent;
     public event FighterLevelUpHandler OnFighterLevelUpEvent;
-    public event FighterDamageHandler OnFighterDamageEvent;
 
     public GladiatorClass[] gladiatorTypesArray = new GladiatorClass[0];
     public HeroFightersUnlocks heroesUnlocks;

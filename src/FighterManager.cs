@@ -8,10 +8,10 @@ using UnityEngine.Purchasing.Security;
 
 public partial class FighterManager : MonoBehaviour {
 
-    public delegate void OnAddExp(int levels);
+    public delegate void OnAddExp(FighterData _data, int _exp);
     public event OnAddExp OnAddExpHandler;
 
-    public delegate void HealthModified(float deltaHP);
+    public delegate void HealthModified(FighterData _data, float _normalizedHealth);
     public event HealthModified OnHealthModified;
 
     private static FighterManager instance;

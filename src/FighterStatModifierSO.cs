@@ -12,6 +12,18 @@ public class FighterStatModifierSO : ScriptableObject
 
 		public float baseValue;
 
+		// Kept for deserialization, which builds the modifier before filling its fields.
+		public SerializableFighterStatModifier()
+		{
+		}
+
+		public SerializableFighterStatModifier(FighterStatModifierSO _statModifier, float _baseValue, bool _isAdditive = true)
+		{
+			statModifier = _statModifier;
+			baseValue = _baseValue;
+			isAdditive = _isAdditive;
+		}
+
 		public StatType GetStatType()
 		{
 			return statModifier.fighterStat.statType;

@@ -1,8 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Carries no state or behaviour of its own.
+/// Set on a helmet: whether wearing it hides the fighter's hair and beard.
 /// </summary>
 public class HelmetBools : MonoBehaviour
 {
+    public bool hideHair;
+    public bool hideBeard;
 }
