@@ -117,7 +117,7 @@ public partial class EventTracker : MonoBehaviour
         ddnaEvent.AddParam("roundsNum", _matchSnapshot.maxRounds);
         // Only campaign snapshots are loaded as CampaignMatch, since the path and mission indexes
         // exist only there.
-        if (_matchSnapshot.type == MatchSnapshot.GetMatchTypeForBaseMatchType(BaseMatch.Type.CAMPAIGN))
+        if (_matchSnapshot.type == MatchTypes.CAMPAIGN)
         {
             CampaignMatch campaign = _matchSnapshot.LoadBaseMatch<CampaignMatch>();
             // missionNum is the sum of the path index and the mission index, e.g. path 2, mission
@@ -179,7 +179,7 @@ public partial class EventTracker : MonoBehaviour
         ddnaEvent.AddParam("missionID", GetMissionIdFromMatchSnapshot(_snapshot));
         ddnaEvent.AddParam("missionName", _snapshot.missionNameKey);
         ddnaEvent.AddParam("rarityCards", _rarityCards);
-        if (_snapshot.type == MatchSnapshot.GetMatchTypeForBaseMatchType(BaseMatch.Type.CAMPAIGN))
+        if (_snapshot.type == MatchTypes.CAMPAIGN)
         {
             CampaignMatch campaign = _snapshot.LoadBaseMatch<CampaignMatch>();
             ddnaEvent.AddParam("missionNum", campaign.PathIndex + campaign.MissionIndex);
@@ -240,7 +240,7 @@ public partial class EventTracker : MonoBehaviour
         ddnaEvent.AddParam("resourceStoreWood", woodp);
         int numGlsBusy = FighterManager.Instance.GetNumberOfAvailableFighters();
         int numGlsHurt = FighterManager.Instance.GetNumberOfHurtGladiators();
-        List<Reborn.TaskManaging.Task<TaskTypes>> upgradingTasks = TaskManager.Instance.GetActiveTasks(TaskTypes.UPGRADE);
+        List<Reborn.TaskManaging.Task<TaskTypes>> upgradingTasks = Reborn.TaskManaging.TaskManager<TaskTypes>.Instance.GetActiveTasks(TaskTypes.UPGRADE);
         // True as soon as at least one UPGRADE task is active.
         bool busyUnderConstruction = upgradingTasks.Count > 0;
         ddnaEvent.AddParam("numGladiatorBusy", numGlsBusy);
@@ -468,7 +468,7 @@ public partial class EventTracker : MonoBehaviour
 
         int hardCoinReward = 0;
         // The PvP summary is looked up by the snapshot id of the replayed match.
-        PVPMatchSummary summary = GameFSM.gameData.GetMatchSummaryUsingMatchSnapshotId(_result.matchSnapshot.id);
+        MatchResultSummary summary = GameFSM.gameData.GetMatchSummaryUsingMatchSnapshotId(_result.matchSnapshot.id);
         if (summary != null)
         {
             hardCoinReward = MatchsFactory.Instance.GetHardsCoindsForOnlineMatchs(summary);
