@@ -476,9 +476,9 @@ public partial class FighterManager : MonoBehaviour
 
         SetTotalExp(_data, totalExperience);
 
-        if (OnAddExpHandler != null)
+        if (OnFighterExpEvent != null)
         {
-            OnAddExpHandler(_data, _exp);
+            OnFighterExpEvent(_data, _exp);
         }
     }
 
@@ -680,9 +680,9 @@ public partial class FighterManager : MonoBehaviour
             _data.normalizedHealth = 0;
         }
 
-        if (OnHealthModified != null)
+        if (OnFighterDamageEvent != null)
         {
-            OnHealthModified(_data, _data.normalizedHealth);
+            OnFighterDamageEvent(_data, _data.normalizedHealth);
         }
     }
 

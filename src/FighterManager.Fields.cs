@@ -22,9 +22,13 @@ public partial class FighterManager
     public static readonly int MAX_RARITY_LEVEL;
     private static readonly string[] MERGE_IGNORE_METHODS;
 
+    public delegate void FighterExpHandler(FighterData _data, int _exp);
     public delegate void FighterLevelUpHandler(FighterData.LevelData _levelData, int _totalExperience, bool _silently);
+    public delegate void FighterDamageHandler(FighterData _data, float _normalizedHealth);
 
+    public event FighterExpHandler OnFighterExpEvent;
     public event FighterLevelUpHandler OnFighterLevelUpEvent;
+    public event FighterDamageHandler OnFighterDamageEvent;
 
     public GladiatorClass[] gladiatorTypesArray = new GladiatorClass[0];
     public HeroFightersUnlocks heroesUnlocks;

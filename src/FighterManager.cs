@@ -8,10 +8,10 @@ using UnityEngine.Purchasing.Security;
 
 public partial class FighterManager : MonoBehaviour {
 
-    public delegate void OnAddExp(FighterData _data, int _exp);
+    public delegate void OnAddExp(int levels);
     public event OnAddExp OnAddExpHandler;
 
-    public delegate void HealthModified(FighterData _data, float _normalizedHealth);
+    public delegate void HealthModified(float deltaHP);
     public event HealthModified OnHealthModified;
 
     private static FighterManager instance;
@@ -68,7 +68,7 @@ public partial class FighterManager : MonoBehaviour {
         FighterTypes type = FighterTypes.ALL;
         FighterTypeUnlockSO.UnlockGroup group = FighterTypeUnlockSO.UnlockGroup.NONE;
 
-        StatueSO.FighterUnlockState newFighterUnlock =  _statue.GetUnlockGroupContent(_hqLevel);
+        FighterTypeUnlockSO.UnlockGroupSerializableContent newFighterUnlock =  _statue.GetUnlockGroupContent(_hqLevel);
         if (newFighterUnlock == null)
         {
             // An explicit _fighterTypes list replaces the HQ-level lookup. An empty list leaves
