@@ -2,6 +2,7 @@ using UnityEngine;
 
 public abstract partial class ConsumableItemPrefab : GenericItemPrefab
 {
+	public delegate void ConsumedUsedHandler(ConsumableType _type, CityFighter _fighter);
 	public static event ConsumedUsedHandler OnConsumableUsed;
 
 	#region functions
@@ -13,6 +14,8 @@ public abstract partial class ConsumableItemPrefab : GenericItemPrefab
 	{
 		return this.GetConsumableItemDefinition ().rarity;
 	}
+
+	public abstract ConsumableItemDefinition GetConsumableItemDefinition();
 
 	public virtual void UseConsumable(CityFighter _fighter = null)
 	{

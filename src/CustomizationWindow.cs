@@ -6,6 +6,8 @@ using UnityEngine.UI;
 
 public partial class CustomizationWindow : GFFWindow
 {
+	public enum UIMode { None, ShopMode, FreeMode }
+
 	public event OnCloseHandler OnTutorialStageFinished;
 	public FSM Fsm { get; private set; }
 
@@ -303,7 +305,7 @@ public partial class CustomizationWindow : GFFWindow
 	}
 
 	[Serializable]
-	public class InitState : CustomizationAbstractState
+	public partial class InitState : CustomizationAbstractState
 	{
 		public override void Enter(Hashtable parameters = null)
 		{
@@ -312,7 +314,7 @@ public partial class CustomizationWindow : GFFWindow
 		}
 	}
 	[Serializable]
-	public class SetColorState : CustomizationAbstractState
+	public partial class SetColorState : CustomizationAbstractState
 	{
 		public override void Enter(Hashtable parameters = null)
 		{
@@ -321,7 +323,7 @@ public partial class CustomizationWindow : GFFWindow
 		}
 	}
 	[Serializable]
-	public class SelectedColorState : CustomizationAbstractState
+	public partial class SelectedColorState : CustomizationAbstractState
 	{
 		public override void Enter(Hashtable parameters = null)
 		{
@@ -330,7 +332,7 @@ public partial class CustomizationWindow : GFFWindow
 		}
 	}
 	[Serializable]
-	public class SetStyleState : CustomizationAbstractState
+	public partial class SetStyleState : CustomizationAbstractState
 	{
 		public override void Enter(Hashtable parameters = null)
 		{
@@ -339,7 +341,7 @@ public partial class CustomizationWindow : GFFWindow
 		}
 	}
 	[Serializable]
-	public class SelectedStyleState : CustomizationAbstractState
+	public partial class SelectedStyleState : CustomizationAbstractState
 	{
 		public override void Enter(Hashtable parameters = null)
 		{
@@ -863,7 +865,7 @@ public partial class CustomizationWindow : GFFWindow
 		WriteTextWindow writeNameWindow = CityHud.Instance.OpenWriteTextWindow(Fighter.name, "NAME_FIGHTER_TITLE",
 			FighterManager.FIGHTER_NAME_MAX_LENGH, null, new Text[] { m_fighterName });
 		// The handler removes itself after the first name, so it never runs twice.
-		WriteTextWindow.OnWriteNameEndDelegate writenameEnds = null;
+		WriteTextWindow.WriteNameEndHandler writenameEnds = null;
 		writenameEnds = (modifiedName =>
 		{
 			// Both copies are renamed so the rename never counts as an unapplied change.
