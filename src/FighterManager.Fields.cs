@@ -13,7 +13,7 @@ public partial class FighterManager
     private static readonly float MAX_UNIT_FOR_NOT_INCREASE_RANK;
     private static readonly float MIN_UNIT_FOR_INCREASE_RANK_SPECIAL;
     public static readonly int FIGHTER_NAME_MAX_LENGH;
-    private static readonly float fighterPowerDifferenceBetweenLevels;
+    public static readonly float fighterPowerDifferenceBetweenLevels;
     public static readonly int LEVELS_PER_RANK;
     public static readonly int MAX_RANKS_PLAYER;
     public static readonly int MAX_RANKS_WITH_OFFSET;
@@ -45,6 +45,11 @@ public partial class FighterManager
     public AutoEquipableLootTable utils2LootTable;
     [SerializeField] private EloConfiguration.EloStatWeight[] m_eloStatWeights;
     public StatsModifiersByRarity[] modifiersByRarity = new StatsModifiersByRarity[0];
+    public FighterStatus[] fightersStatus = new FighterStatus[0];
+    // Hard-coin price of a fighter by rarity index.
+    [SerializeField] private FighterCostRarity[] fighterCostsByRarity = new FighterCostRarity[0];
+    // Cached by GetPlayerItemRarities for bot generation.
+    private Rarity[] playerAverageRarities;
     public FighterStatSO[] statsForAI = new FighterStatSO[0];
     public AnimationCurve saveRollChancesByPowerDifference = new AnimationCurve();
     public Sprite allFightersSprite;
@@ -87,6 +92,7 @@ public partial class FighterManager
         public string visualPrefab;
         public string cityPrefab;
         public string combatPrefab;
+        public string descriptionKey;
         public bool isFemale;
         public List<StaticLootItem> availableActiveSkills = new List<StaticLootItem>();
         public List<StaticLootItem> availablePassiveSkills = new List<StaticLootItem>();
@@ -120,6 +126,8 @@ public partial class FighterManager
     public partial class FighterStatus
     {
         public TaskTypes taskType;
+        public Sprite icon;
+        public string key;
     }
 
     public partial class FighterGenerationOverrideFields

@@ -68,7 +68,7 @@ public partial class FighterManager : MonoBehaviour {
         FighterTypes type = FighterTypes.ALL;
         FighterTypeUnlockSO.UnlockGroup group = FighterTypeUnlockSO.UnlockGroup.NONE;
 
-        StatueSO.FighterUnlockState newFighterUnlock =  _statue.GetUnlockGroupContent(_hqLevel);
+        FighterTypeUnlockSO.UnlockGroupSerializableContent newFighterUnlock =  _statue.GetUnlockGroupContent(_hqLevel);
         if (newFighterUnlock == null)
         {
             // An explicit _fighterTypes list replaces the HQ-level lookup. An empty list leaves
