@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
-public partial class BoostFighterContent : MonoBehaviour {
+public partial class GladiatorOffersWindowBoost : MonoBehaviour {
     
     /// <summary>
     /// Each subscription here is matched by an unsubscribe in OnDisable. This stops handlers piling

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public partial class BuyHardWindowConstructionBecomeVIP : FENLAREXBuyHardWindow
+public partial class BuyHardWindowConstructionBecomeVIP : GFFBuyHardWindow
 {
 	/// <summary>
 	/// The click handler is added on enable and removed on disable, so repeated opening never adds

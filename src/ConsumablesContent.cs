@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Consumables content.
 /// </summary>
-public partial class ConsumablesContent : MonoBehaviour
+public partial class GladiatorOffersWindowConsumables : MonoBehaviour
 {
 	/// <summary>
 	/// Open.

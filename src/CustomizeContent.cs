@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Customize content.
 /// </summary>
-public partial class CustomizeContent : MonoBehaviour
+public partial class GladiatorOffersWindowCustomize : MonoBehaviour
 {
 	/// <summary>
 	/// Open.

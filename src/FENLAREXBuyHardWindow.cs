@@ -4,14 +4,14 @@ using Reborn.TaskManaging;
 using UnityEngine;
 using UnityEngine.UI;
 
-public partial class FENLAREXBuyHardWindow : FENLAREXWindow
+public partial class GFFBuyHardWindow : GFFWindow
 {
     #region Events
     public event Action<bool> OnYesNoEvent;
     #endregion
 
     #region Properties
-    public static FENLAREXBuyHardWindow Instance
+    public static GFFBuyHardWindow Instance
     {
         get
         {

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-public partial class FENLAREXBuySellWindow : FENLAREXWindow
+public partial class GFFBuySellWindow : GFFWindow
 {
     #region Methods
 
@@ -30,7 +30,7 @@ public partial class FENLAREXBuySellWindow : FENLAREXWindow
     #endregion
 
     #region Public
-    public void Open(string _title, string _message, string _context, FENLAREXResourcesCollection _cost, Action<bool, int> _callback,
+    public void Open(string _title, string _message, string _context, GFFResourcesCollection _cost, Action<bool, int> _callback,
                      bool _isBuying)
     {
         base.Open();
@@ -57,7 +57,7 @@ public partial class FENLAREXBuySellWindow : FENLAREXWindow
     #region Public
 
     #region Properties
-    public static FENLAREXBuySellWindow Instance { get; private set; }
+    public static GFFBuySellWindow Instance { get; private set; }
     #endregion
     #endregion
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Forge content.
 /// </summary>
-public partial class ForgeContent : MonoBehaviour
+public partial class GladiatorOffersWindowForge : MonoBehaviour
 {
 	/// <summary>
 	/// Open.

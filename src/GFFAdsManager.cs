@@ -5,7 +5,6 @@ using System;
 using UnityEngine.SceneManagement;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using ProceduralImage;
 using DG.Tweening;
 using GameSparks.Api;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-public partial class GameOfferColumnFeaturedItem : MonoBehaviour
+public partial class GameOfferWindowContentFeatured : MonoBehaviour
 {
     /// <summary>
     /// Fills one featured column entry. Boosters show a duration section; other consumables hide

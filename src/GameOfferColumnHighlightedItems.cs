@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public partial class GameOfferColumnHighlightedItems : MonoBehaviour
+public partial class GameOfferWindowHighlightedItems : MonoBehaviour
 {
     /// <summary>
     /// The column counts guaranteed statues plus one gem entry. With nothing to show, the column

@@ -11,7 +11,7 @@ public partial class GameOfferThreeOfferColumn:MonoBehaviour {
     public GladiatorHeroesShopItemButton buyButton; 
     public bool isStarterPack; 
 
-    private bool alredyShow; 
+    private List<ChestReward.ItemOrLootTable> alredyShow = new List<ChestReward.ItemOrLootTable>(); 
 
     /// <summary>
     /// Fills one offer column: builds the reward up front so purchase handlers only hand it out,

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using GeneraNeuron.Registers;
 
 public partial class GameOfferWindow: MonoBehaviour {
     public delegate void OnClose();

@@ -2,7 +2,7 @@ using UnityEngine.UI;
 using UnityEngine;
 using System.Collections.Generic;
 
-public partial class GameOfferWindowContentWithScroll:MonoBehaviour {
+public partial class GameOfferWindowContentRandomized:MonoBehaviour {
 
     /// <summary>
     /// Adds one reward tile per bundle entry to the scroll; entries found in _exceptions are left

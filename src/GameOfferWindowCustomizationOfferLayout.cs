@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI; 
 using I2.Loc; 
 using DG.Tweening;
-using GeneraNeuron;
 
 public partial class GameOfferWindowCustomizationOfferLayout:GameOfferWindowLayoutBase {
     public override void Open(GameOffer _offer, string _titleKey, bool _openFromStore = false) {

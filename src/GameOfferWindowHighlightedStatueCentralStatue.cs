@@ -2,7 +2,7 @@ using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
 
-using ChestReward;
+using static ChestReward;
 
 public partial class GameOfferWindowHighlightedStatueCentralStatue : MonoBehaviour
 {

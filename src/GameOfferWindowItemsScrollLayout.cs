@@ -1,8 +1,7 @@
 using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
-using Balancy.Data.SmartObjects;
-using ChestReward;
+using static ChestReward;
 
 public partial class GameOfferWindowItemsScrollLayout : GameOfferWindowLayoutBase
 {

@@ -1,5 +1,4 @@
-using Balancy.Data.SmartObjects;
-using ChestReward;
+using static ChestReward;
 using Reborn.TaskManaging;
 using TMPro;
 using UnityEngine;
@@ -11,7 +10,7 @@ using System.Linq;
 
 public partial class GameOfferWindowLayoutBase : MonoBehaviour
 {
-    public event OnClose OnCloseWindow;
+    public event GameOfferWindow.OnClose OnCloseWindow;
 
     /// <summary>
     /// Handlers subscribe on enable and unsubscribe on disable, so a hidden window never reacts to

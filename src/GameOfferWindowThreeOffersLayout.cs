@@ -7,7 +7,7 @@ public partial class GameOfferWindowThreeOffersLayout : MonoBehaviour
 		/// <summary>
 		/// Raised at the end of every Close, after the shop window has been told to close.
 		/// </summary>
-		public event GameOfferWindowThreeOffersLayout.OnClose OnCloseWindow;
+		public event GameOfferWindow.OnClose OnCloseWindow;
 
 		public void OnEnable()
 		{

@@ -3,7 +3,7 @@ using UnityEngine;
 using Reborn.TaskManaging;
 using UnityEngine.UI;
 
-public partial class GameOffersButton : MonoBehaviour
+public partial class RewardButton : MonoBehaviour
 {
     /// <summary>
     /// Raised on every click before the shop window opens, whether the offer is a special offer or

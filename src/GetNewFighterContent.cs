@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Get new fighter content.
 /// </summary>
-public partial class GetNewFighterContent : MonoBehaviour
+public partial class GladiatorOffersWindowGetGladiator : MonoBehaviour
 {
 	/// <summary>
 	/// Open.

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class GladiatorNewOffersSO : ScriptableObject
+public class NewOffersScriptableObject : ScriptableObject
 {
     public List<GladiatorOfferStructure> offers;
 

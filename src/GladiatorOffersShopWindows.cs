@@ -20,10 +20,10 @@ public partial class GladiatorOffersShopWindows : MonoBehaviour
     [SerializeField] GladiatorOffersWindowConsumables m_consumablesContent;
     [SerializeField] GladiatorOffersWindowForge m_forgeContent;
     [SerializeField] NewOffersScriptableObject m_offersSo;
-    [SerializeField] NewOffersWindow m_offersContent;
+    [SerializeField] GameOfferWindow m_offersContent;
     [SerializeField] List<GladiatorOffersWindowTap> m_taps;
-    [SerializeField] GladiatorOfferStructure m_currentOffer;
-    [SerializeField] SubscriptionConfirmationWindow m_subscriptionConfirmationWindow;
+    [SerializeField] GameOffer m_currentOffer;
+    [SerializeField] YesNoWindow m_subscriptionConfirmationWindow;
     #endregion
 
     #region Action

@@ -4,9 +4,6 @@ using UnityEngine.UI;
 using UnityEngine.Purchasing;
 using DG.Tweening;
 using System.Linq;
-using UPR;
-using DefaultNamespace.Tournament;
-using Endurance;
 
 public partial class GladiatorShopWindows : MonoBehaviour
 {

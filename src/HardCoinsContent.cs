@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public partial class HardCoinsContent : MonoBehaviour
+public partial class GladiatorOffersWindowHardCoins : MonoBehaviour
 {
  
     /// <summary>

@@ -1,14 +1,8 @@
 using System;
 using System.Collections;
-using Reborn.Cities;
 using UnityEngine;
 using UnityEngine.UI;
-using Chests.Rewards;
-using GFFUtils;
-using Reborn.Core;
-using Reborn.Localization;
 using Reborn.TaskManaging;
-using VIP;
 
 /// <summary>
 /// Shows the daily VIP chest: unlocked when the stored open time has passed, otherwise locked with
@@ -26,7 +20,7 @@ public class MerchantFreeChestVIPController : MonoBehaviour
 
 	private States m_currentState;
 	private ChestController m_chest;
-	private RewardGenerator m_rewardGenerator = new RewardGenerator();
+	private ChestRewardGenerator m_rewardGenerator = new ChestRewardGenerator();
 
 	void Awake ()
 	{

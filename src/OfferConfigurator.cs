@@ -9,7 +9,7 @@ public partial class OfferConfigurator : MonoBehaviour
     /// Raised on every layout switch and whenever any of the three templates reports a change, so
     /// listeners see one stream for the whole offer.
     /// </summary>
-    public event SomethingChange OnSomethingChange;
+    public event OfferConfiguratorTemplate.SomethingChange OnSomethingChange;
 
     /// <summary>
     /// Each enable starts from fresh properties whose expiry is ten days after the server time, so

@@ -1,4 +1,4 @@
-using GameOfferContent;
+using static GameOfferContent;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -8,7 +8,7 @@ public partial class OfferEntryConfigurator : MonoBehaviour
     /// <summary>
     /// Raised whenever any row changes, a row is added or removed, or the list is cleared.
     /// </summary>
-    public event SomethingChange OnSomethingChange;
+    public event OfferEntry.SomethingChange OnSomethingChange;
 
 
     /// <summary>

@@ -15,12 +15,10 @@ using GameSparks.Api.Messages;
 using GameSparks.Api.Responses;
 using GameSparks.Api.Requests;
 
-using Reborn.Telemetry;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using ChestReward;
+using static ChestReward;
 using static ChestReward.ChestRewardInfo;
-using static ChestReward.ChestRewardInfoEntry;
 
 [Serializable]
 public class OnlineOfferDefinition : CollectionEntry 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using DRAVOLIN;
-using OldMoatGames;
-using cslib.log;
 
 public class SeasonEventConfigurator : ScriptableObject  {
 

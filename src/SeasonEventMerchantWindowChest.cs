@@ -3,13 +3,13 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-[RequireComponent(typeof(User_Resources))]
+[RequireComponent(typeof(MerchantResourcesBarUpdate))]
 public class SeasonEventMerchantWindowChest : MonoBehaviour
 {
 	[Header("Components")]
-	public User_Resources 	userResources 	= null	;
+	public MerchantResourcesBarUpdate 	userResources 	= null	;
 	public RebornButton		buyButton 		= null	;
-	public BuyButton		openButton 		= null	;
+	public GFFMultiResourceButton	openButton 		= null	;
 	public OpenChest		chest 			= null	;
 	public Thumbnail		thumbnail 		= null	;
 
@@ -17,7 +17,7 @@ public class SeasonEventMerchantWindowChest : MonoBehaviour
 	public SeasonEventMerchantWindow.ChestType	type 			= SeasonEventMerchantWindow.ChestType.NAN	;
 	public GFFResourcesCollection[]				costToOpen		= null										;
 	public GFFResourcesCollection[]				resourcesToBuy	= null										;
-	public ResourcesIcon						buyResource 	= null										;
+	public GFFResourceIconPair						buyResource 	= null										;
 	public SeasonEventMerchantWindow			window			= null										;
 	public string								chestPath		= null										;
 	public string								chestContent	= null										;
@@ -57,7 +57,7 @@ public class SeasonEventMerchantWindowChest : MonoBehaviour
 		userResources.UpdateResourceValues();
 
 		// Rebuilt on every resource change so the button reflects whether the player can now pay.
-		openButton.Initialize( costToOpen, 10000000, OnClickOpenButton, "_GET_IT" );
+		openButton.Initialize( costToOpen, 10000000, OnClickOpenButton, "_GET_IT", null );
 		buyResource.Set( resourcesToBuy[0].quantity, GFFResourcesManager.Instance.GetResourceIcon( resourcesToBuy[0].type ).sprite );
 
 		CreateRender( chestPath );
@@ -77,13 +77,13 @@ public class SeasonEventMerchantWindowChest : MonoBehaviour
 	private void UpdateResources( ResourceTypes _resource, int _oldQuantity, int _newQuantity, Transform _source )
 	{
 		userResources.UpdateResourceValues();
-		openButton.Initialize( costToOpen, 10000000, OnClickOpenButton, "_GET_IT" );
+		openButton.Initialize( costToOpen, 10000000, OnClickOpenButton, "_GET_IT", null );
 	}
 
 	public void UptadeResourcesInfo()
 	{
 		userResources.UpdateResourceValues();
-		openButton.Initialize( costToOpen, 10000000, OnClickOpenButton, "_GET_IT" );
+		openButton.Initialize( costToOpen, 10000000, OnClickOpenButton, "_GET_IT", null );
 	}
 
 	private void OnClickBuyButton( GameObject _source )

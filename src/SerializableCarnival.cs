@@ -1,7 +1,6 @@
 using UnityEngine;
 using Newtonsoft.Json;
 
-using CarnivalLogic;
 
 [System.Serializable]
 public class SerializableCarnival : CollectionEntry

@@ -62,18 +62,18 @@ public class SerializableSeasonEvent : CollectionEntry
     [Header("Season Event Info")]
     public Theme theme;
     public string scenario;
-    public FENLAREXResourcesCollection[] extraFixedRewardsAllMatches;
-    public FENLAREXResourcesCollection[] extraFixedRewardsSeasonEventMatches;
+    public GFFResourcesCollection[] extraFixedRewardsAllMatches;
+    public GFFResourcesCollection[] extraFixedRewardsSeasonEventMatches;
     public int dailyCombats;
     public int hoursToResetDaylyCombats;
 
     [Header("Chest")]
     public ChestReward.ChestRewardInfo smallChestContent;
-    public FENLAREXResourcesCollection[] smallChestOpenCost;
-    public FENLAREXResourcesCollection[] smallChestResourcesToBuy;
+    public GFFResourcesCollection[] smallChestOpenCost;
+    public GFFResourcesCollection[] smallChestResourcesToBuy;
     public ChestReward.ChestRewardInfo specialChestContent;
-    public FENLAREXResourcesCollection[] specialChestOpenCost;
-    public FENLAREXResourcesCollection[] specialChestResourcesToBuy;
+    public GFFResourcesCollection[] specialChestOpenCost;
+    public GFFResourcesCollection[] specialChestResourcesToBuy;
 
     [JsonIgnore]
     public SkinConfigScriptableObject[] FighterSkinColorsOverride { get; private set; }
@@ -265,13 +265,13 @@ public class SerializableSeasonEvent : CollectionEntry
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public FENLAREXResourcesCollection[] GetSmallChestOpenCost()
+    public GFFResourcesCollection[] GetSmallChestOpenCost()
     {
         return smallChestOpenCost;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public FENLAREXResourcesCollection[] GetSmallChestResourcesToBuy()
+    public GFFResourcesCollection[] GetSmallChestResourcesToBuy()
     {
         return smallChestResourcesToBuy;
     }
@@ -290,13 +290,13 @@ public class SerializableSeasonEvent : CollectionEntry
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public FENLAREXResourcesCollection[] GetSpecialChestOpenCost()
+    public GFFResourcesCollection[] GetSpecialChestOpenCost()
     {
         return specialChestOpenCost;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public FENLAREXResourcesCollection[] GetSpecialChestResourcesToBuy()
+    public GFFResourcesCollection[] GetSpecialChestResourcesToBuy()
     {
         return specialChestResourcesToBuy;
     }
@@ -308,13 +308,13 @@ public class SerializableSeasonEvent : CollectionEntry
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public FENLAREXResourcesCollection[] GetFixedRewardForAllTheCombats()
+    public GFFResourcesCollection[] GetFixedRewardForAllTheCombats()
     {
         return extraFixedRewardsAllMatches;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public FENLAREXResourcesCollection[] GetFixedRewardForSeasonEventCombats()
+    public GFFResourcesCollection[] GetFixedRewardForSeasonEventCombats()
     {
         return extraFixedRewardsSeasonEventMatches;
     }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using VirtualItems;
 
 public partial class ShopOfferRewardsModule : MonoBehaviour
 {

@@ -1,10 +1,8 @@
 using System;
 using DG.Tweening;
 using Reborn.TaskManaging;
-using RebornTuple;
 using UnityEngine;
 using UnityEngine.UI;
-using RadicalCore;
 
 public partial class SinglePlayerEventInfoWindow : GFFWindow
 {

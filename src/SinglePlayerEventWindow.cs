@@ -41,7 +41,7 @@ public class SinglePlayerEventWindow : GFFWindow
     public Text title;
     public Tooltip tooltip;
 
-    public BuyButton combatButton;
+    public GFFMultiResourceButton combatButton;
     public RewardButton specialOfferButton;
 
     public GameObject previewTimer;

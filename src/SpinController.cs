@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ChestReward;
+using static ChestReward;
 
 public partial class SpinController : MonoBehaviour
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public partial class StageInfoWindow : FENLAREXWindow
+public partial class StageInfoWindow : GFFWindow
 {
     public event OnStageInfoWindowOpen OnOpen;
 
@@ -39,7 +39,7 @@ public partial class StageInfoWindow : FENLAREXWindow
         if (backButton != null)
             backButton.OnClickEvent += OnBackButtonClicked;
         else if (combatButton != null)
-            combatButton.Initialize((FENLAREXResourcesCollection[])null, 0.0f, OnAttackPaidCallback, "WORLD_MAP_ATTACK", null);
+            combatButton.Initialize((GFFResourcesCollection[])null, 0.0f, OnAttackPaidCallback, "WORLD_MAP_ATTACK", null);
     }
 
     /// <summary>
@@ -135,7 +135,7 @@ public partial class StageInfoWindow : FENLAREXWindow
             if (_usableResources != null)
             {
                 var diff = FENLAREXResourcesManager.Instance.GetResourcesDiff(_usableResources[0] as ResourcesCollection<ResourceTypes>);
-                FENLAREXBuyHardWindow.Instance.Open("BUY_RESOURCES_TO_COMBAT", GoToCombatWithHardCoins, diff);
+                GFFBuyHardWindow.Instance.Open("BUY_RESOURCES_TO_COMBAT", GoToCombatWithHardCoins, diff);
             }
         }
     }
@@ -176,7 +176,7 @@ public partial class StageInfoWindow : FENLAREXWindow
     {
         if (_paid)
         {
-            var toll = FENLAREXBuyHardWindow.Instance.hardButton.TotalHardCost;  
+            var toll = GFFBuyHardWindow.Instance.hardButton.TotalHardCost;  
             EventTracker.Instance.RemoveResource(ResourceTypes.HARD_COIN, toll, EventTracker.ResourcesEventsTypes.Combat, "Start");
             GoToCombat(_paid, true);
         }
@@ -304,9 +304,9 @@ public partial class StageInfoWindow : FENLAREXWindow
     /// Returns null when the stage has no configured match; otherwise the NORMAL difficulty costs,
     /// of which callers use only index 0.
     /// </summary>
-    public FENLAREXResourcesCollection[] GetStageCost()
+    public GFFResourcesCollection[] GetStageCost()
     {
-        FENLAREXResourcesCollection[] _toll = null;
+        GFFResourcesCollection[] _toll = null;
         BaseMatch configuredMatch;
 
         configuredMatch = match.GetConfiguredMatch(numberOfStage);

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Purchasing;
 
-public partial class VipContent : MonoBehaviour
+public partial class GladiatorOffersWindowVip : MonoBehaviour
 {
     //---------------------------------------------------------------
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -1,0 +1,11 @@
+/// <summary>
+/// Mode of a chained match.
+/// </summary>
+public enum ChainedType
+{
+    CHAINED,
+    SURVIVAL,
+    HORDE,
+    SEASON,
+    BRANCHING
+}

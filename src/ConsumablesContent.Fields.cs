@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public partial class GladiatorOffersWindowConsumables
+{
+    private enum State
+    {
+        NONE,
+        HEALTH,
+        EXP,
+        TRAINING
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class RewardButton
+{
+    public delegate void OpenStore();
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public partial class GladiatorOffersShopWindows
+{
+    public enum WindowStates
+    {
+        NONE,
+        GETGLADIATOR,
+        BOOSTGLADIATOR,
+        HARDCOINS,
+        VIP,
+        CUSTOMIZATION,
+        CONSUMABLES,
+        FORGE,
+        OFFERS
+    }
+}

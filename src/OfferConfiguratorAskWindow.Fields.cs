@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class OfferConfiguratorAskWindow
+{
+    public delegate void ClickYes(bool _yes);
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The chest shown in a season merchant chest panel.
+/// </summary>
+public class OpenChest : MonoBehaviour
+{
+}

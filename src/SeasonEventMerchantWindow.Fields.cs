@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public partial class SeasonEventMerchantWindow
+{
+    public enum ChestType
+    {
+        NAN,
+        SMALL_CHEST,
+        SPECIAL_CHEST
+    }
+}

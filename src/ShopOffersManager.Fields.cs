@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class ShopOffersManager
+{
+    public delegate void OfferConfigure();
+}

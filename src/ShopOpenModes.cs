@@ -1,0 +1,10 @@
+/// <summary>
+/// What ShopManager.OpenShopWindows shows.
+/// </summary>
+public enum ShopOpenModes
+{
+    REGULAR,
+    VIP,
+    GEMS,
+    OFFER
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class StageInfoWindow
+{
+    public delegate void OnStageInfoWindowOpen();
+}
