@@ -1,3 +1,6 @@
+using UnityEngine.UI;
+using System.Collections.Generic;
+using System;
 using UnityEngine;
 
 public partial class BravoShopItem
@@ -9,4 +12,28 @@ public partial class BravoShopItem
         AMAZON,
         BAZAAR
     }
+
+    public bool canBePurchased;
+
+    public bool consumable;
+
+    public string includeInThisTab;
+
+    public string inGameItemName;
+
+    public bool isHardCoinsPayment;
+
+    public bool isNewOffer;
+
+    public bool isOffer;
+
+    public bool isSubcription;
+
+    public string premiumAmazonProductId;
+
+    public string premiumAndroidProductId;
+
+    public string premiumBazaarProductId;
+
+    public string premiumItunesProductId;
 }

@@ -57,7 +57,7 @@ public partial class GFFBuyHardWindow : GFFWindow
         messageTxt.ArabicFix();
         for (int i = 0; i < _neededResources.Length; i++)
         {
-            ResourcesOptions<ResourceTypes> optionRequired = FENLAREXResourcesManager.Instance.GetResourceOption(_neededResources[i].type);
+            ResourcesOptions<ResourceTypes> optionRequired = GFFResourcesManager.Instance.GetResourceOption(_neededResources[i].type);
             if (!optionRequired.isConvertible && _neededResources[i].quantity < 0)
             {
                 paid = false;
@@ -127,7 +127,7 @@ public partial class GFFBuyHardWindow : GFFWindow
 
         buyCallback = _buyCallback;
 
-        ResourcesOptions<ResourceTypes> optionRequired = FENLAREXResourcesManager.Instance.GetResourceOption(_neededResources.type);
+        ResourcesOptions<ResourceTypes> optionRequired = GFFResourcesManager.Instance.GetResourceOption(_neededResources.type);
         // Here any non-convertible resource fails, whatever its quantity.
         if (!optionRequired.isConvertible)
         {
@@ -181,11 +181,11 @@ public partial class GFFBuyHardWindow : GFFWindow
         base.Close(_withAnimation);
 
         hardButton.buyHardButton.OnClickEvent -= HardButton_buyHardButton_OnClickEvent;
-        foreach (FENLAREXResourceIconPair pair in createdPairs)
+        foreach (GFFResourceIconPair pair in createdPairs)
         {
             Destroy(pair.gameObject);
         }
-        createdPairs = new List<FENLAREXResourceIconPair>();
+        createdPairs = new List<GFFResourceIconPair>();
 
         neededResources = new List<ResourcesCollection<ResourceTypes>>();
 
@@ -212,9 +212,9 @@ public partial class GFFBuyHardWindow : GFFWindow
     {
         if (_resource.quantity != 0)
         {
-            FENLAREXResourceIconPair iconPair = Instantiate<FENLAREXResourceIconPair>(referenceIconQuantityPair);
+            GFFResourceIconPair iconPair = Instantiate<GFFResourceIconPair>(referenceIconQuantityPair);
             iconPair.transform.SetParent(referenceIconQuantityPair.transform.parent, false);
-            iconPair.SetResource(_resource, FENLAREXResourcesManager.Instance.GetResourceIcon(_resource.type).sprite);
+            iconPair.SetResource(_resource, GFFResourcesManager.Instance.GetResourceIcon(_resource.type).sprite);
             createdPairs.Add(iconPair);
         }
     }
@@ -223,7 +223,7 @@ public partial class GFFBuyHardWindow : GFFWindow
     {
         if(amount > 0)
         {
-            FENLAREXResourceIconPair iconPair = Instantiate<FENLAREXResourceIconPair>(referenceIconQuantityPair);
+            GFFResourceIconPair iconPair = Instantiate<GFFResourceIconPair>(referenceIconQuantityPair);
             iconPair.transform.SetParent(referenceIconQuantityPair.transform.parent, false);
             iconPair.Set(amount, sprite);
             createdPairs.Add(iconPair);
@@ -240,7 +240,7 @@ public partial class GFFBuyHardWindow : GFFWindow
 			{
 				// The paid resources are added as positive amounts. autoConvert is false so
 				// nothing gets converted again.
-				FENLAREXResourcesManager.Instance.TryAdd(resource.type, Math.Abs(resource.quantity), autoConvert: false);
+				GFFResourcesManager.Instance.TryAdd(resource.type, Math.Abs(resource.quantity), autoConvert: false);
 			}
 		}
 

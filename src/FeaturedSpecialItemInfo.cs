@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class FeaturedSpecialItemInfo : UIScrollerItem
+public partial class FeaturedSpecialItemInfo : UIScrollerItem
 {
     #region PUBLIC METHODS
     public void SetManager(GameOfferItemsScroll _manager)

@@ -4,7 +4,7 @@ using System;
 /// <summary>
 /// New version of the shop manager
 /// </summary>
-public class GFFShopManager : ShopManager
+public partial class GFFShopManager : ShopManager
 {
     /// <summary>
 	/// Do the rewarding processes for the specified _item and _verificationMsg.

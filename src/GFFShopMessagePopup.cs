@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Message popup with animtion for gfflows
 /// </summary>
-public class GFFShopMessagePopup : BravoShopMessagePopup
+public partial class GFFShopMessagePopup : BravoShopMessagePopup
 {
     /// <summary>
     /// Open the PopUp with animation

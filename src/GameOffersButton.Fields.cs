@@ -1,6 +1,17 @@
+using UnityEngine.UI;
+using System.Collections.Generic;
+using System;
 using UnityEngine;
 
 public partial class RewardButton
 {
     public delegate void OpenStore();
+
+    public RebornButton button;
+
+    public GameOffer currentOffer;
+
+    public GameObject[] gameObjetsToDeactivateDurinTutorials;
+
+    public Text timer;
 }

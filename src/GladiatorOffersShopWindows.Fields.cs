@@ -1,3 +1,6 @@
+using UnityEngine.UI;
+using System.Collections.Generic;
+using System;
 using UnityEngine;
 
 public partial class GladiatorOffersShopWindows
@@ -14,4 +17,6 @@ public partial class GladiatorOffersShopWindows
         FORGE,
         OFFERS
     }
+
+    public GladiatorOffersShopWindows.WindowStates currentState;
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Component with no members; adding it to an object gives it no behaviour.
 /// </summary>
-public class GuaranteeItemsInModule : MonoBehaviour
+public partial class GuaranteeItemsInModule : MonoBehaviour
 {
 
 }

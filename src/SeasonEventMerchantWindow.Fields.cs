@@ -1,3 +1,6 @@
+using UnityEngine.UI;
+using System.Collections.Generic;
+using System;
 using UnityEngine;
 
 public partial class SeasonEventMerchantWindow
@@ -8,4 +11,16 @@ public partial class SeasonEventMerchantWindow
         SMALL_CHEST,
         SPECIAL_CHEST
     }
+
+    public Image eventBackground;
+
+    public int LOOT_TABLE_CURVE_MAX_CLAMP;
+
+    public int LOOT_TABLE_CURVE_MIN_CLAMP;
+
+    public bool runThumbanails;
+
+    public Text time;
+
+    public Text weaponsRank;
 }

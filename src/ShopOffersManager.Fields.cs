@@ -1,6 +1,29 @@
+using UnityEngine.UI;
+using System.Collections.Generic;
+using System;
 using UnityEngine;
 
 public partial class ShopOffersManager
 {
     public delegate void OfferConfigure();
+
+    private static Dictionary<string, int> dayOfTheWeekDictionary;
+
+    private static ShopOffersManager instance;
+
+    public string m_bougthOfferConsumeCampaingId;
+
+    public ChestReward.ChestRewardInfo m_bougthOfferContent;
+
+    public string m_bougthOfferId;
+
+    public GameOffer m_currentSpecialOffer;
+
+    public GameOffer m_currentStarterPack;
+
+    public DayOfWeek[] m_daysOfTheWeek;
+
+    public ChestRewardGenerator m_rewardGenerator;
+
+    public List<OnlineOfferDefinition> m_totalOffers;
 }

@@ -1,3 +1,6 @@
+using UnityEngine.UI;
+using System.Collections.Generic;
+using System;
 using UnityEngine;
 
 public partial class SpinCharacterController
@@ -10,4 +13,12 @@ public partial class SpinCharacterController
         END_MINIGAME,
         SWIPE_TUTO
     }
+
+    public float autoCloseTime;
+
+    public Animator CharacterAnimator;
+
+    public DialogManager dialogManager;
+
+    public bool isEnable;
 }

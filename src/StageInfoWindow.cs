@@ -134,7 +134,7 @@ public partial class StageInfoWindow : GFFWindow
             var _usableResources = GetStageCost();
             if (_usableResources != null)
             {
-                var diff = FENLAREXResourcesManager.Instance.GetResourcesDiff(_usableResources[0] as ResourcesCollection<ResourceTypes>);
+                var diff = GFFResourcesManager.Instance.GetResourcesDiff(_usableResources[0] as ResourcesCollection<ResourceTypes>);
                 GFFBuyHardWindow.Instance.Open("BUY_RESOURCES_TO_COMBAT", GoToCombatWithHardCoins, diff);
             }
         }
@@ -155,7 +155,7 @@ public partial class StageInfoWindow : GFFWindow
             if (_cost != null)
             {
                 var _con = _cost[0];
-                FENLAREXResourcesManager.Instance.TrySubstract(_con, null);
+                GFFResourcesManager.Instance.TrySubstract(_con, null);
                 if (!_hard)
                 {
                     EventTracker.Instance.RemoveResource(_con.type, _con.quantity, EventTracker.ResourcesEventsTypes.Combat, "Start");

@@ -1,0 +1,11 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class BoostFighterContentOffer
+{
+    public Text m_containsText;
+
+    public Text m_expBooksText;
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class BravoShopItemButton
+{
+    public bool disabledIfBuyed;
+
+    public bool disabledSubscriptionsInAndroid;
+
+    public Text nameText;
+
+    public Text priceText;
+
+    public Text rewardText;
+
+    public bool sendAnalitycsWhenTryToBuy;
+
+    public BravoShopItem shopItem;
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class ConsumablesContentOffer
+{
+    public Text m_boostesQuantity;
+
+    public Text m_consumablesQuantity;
+
+    public Text m_containsText;
+
+    public Text m_quantity;
+}

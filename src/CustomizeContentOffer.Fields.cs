@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class CustomizeContentOffer
+{
+    public Text m_numberOfWildcards;
+
+    public Text m_numberOfWildcardsInContent;
+
+    public Text m_numberOfWildcardsInContentWithGraphic;
+}

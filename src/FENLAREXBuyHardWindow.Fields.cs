@@ -1,0 +1,29 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class GFFBuyHardWindow
+{
+    public List<Reborn.TaskManaging.Task<TaskTypes>> activeTasks;
+
+    public Action<bool> buyCallback;
+
+    public List<GFFResourceIconPair> createdPairs;
+
+    public GFFBuyHardButton hardButton;
+
+    private static GFFBuyHardWindow m_instance;
+
+    public string messageKey;
+
+    public Text messageTxt;
+
+    public List<ResourcesCollection<ResourceTypes>> neededResources;
+
+    public bool paid;
+
+    public GFFResourceIconPair referenceIconQuantityPair;
+
+    public bool skipCallingCallback;
+}

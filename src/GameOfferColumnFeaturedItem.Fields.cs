@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class GameOfferWindowContentFeatured
+{
+    public Text boosterDuration;
+
+    public Image consumableTypeImage;
+
+    public Text itemQuantityText;
+
+    public Thumbnail itemThumbnail;
+
+    public Image itemTypeImage;
+
+    public Image itemValueText;
+
+    public Image[] rarityStars;
+
+    public GameObject TimeSection;
+}

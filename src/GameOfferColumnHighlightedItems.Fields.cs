@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class GameOfferWindowHighlightedItems
+{
+    public Transform currentScroll;
+
+    public GameObject gemsPrefab;
+
+    public Text gemsQuantity;
+}

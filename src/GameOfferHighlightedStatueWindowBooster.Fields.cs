@@ -1,0 +1,27 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class GameOfferHighlightedStatueWindowBooster
+{
+    public Text boosteDuration;
+
+    public GradientV2 boosterArrowsGradient;
+
+    public GradientV2 boosterGradient;
+
+    public Thumbnail boosterThumbnail;
+
+    public Text boosterTitle;
+
+    public Image boosterTypeImage;
+
+    public Image boosterValue;
+
+    public Color[] bottomColorForGradientByRarity;
+
+    public Text gemsQuantityText;
+
+    public Color[] topColorForGradientByRarity;
+}

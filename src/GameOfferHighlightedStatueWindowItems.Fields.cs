@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class GameOfferHighlightedStatueWindowItems
+{
+    public Color[] bottomColorForGradientByRarity;
+
+    public Vector3 highlightedItem1Rotation;
+
+    public Vector3 highlightedItem1Scale;
+
+    public Vector3 highlightedItem2Rotation;
+
+    public Vector3 highlightedItem2Scale;
+
+    public RandomItemOptions itemForPathOptions;
+
+    public ChestReward.ChestRewardInfo items;
+
+    public Color[] topColorForGradientByRarity;
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class GameOfferInsideShopColumn
+{
+    public RebornButton button;
+
+    public GameOffer offer;
+
+    public Text timer;
+}

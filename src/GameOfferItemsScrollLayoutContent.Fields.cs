@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class GameOfferItemsScrollLayoutContent
+{
+    public GameObject guaranteeContent;
+
+    public Text hardCoinsQuantity;
+
+    public List<ChestReward.ItemOrLootTable> itemsShown;
+
+    public ChestReward.ChestRewardInfo offerContent;
+
+    public GameObject plus;
+
+    public Text statueQuantity;
+}

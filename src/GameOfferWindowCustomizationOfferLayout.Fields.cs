@@ -1,0 +1,11 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class GameOfferWindowCustomizationOfferLayout
+{
+    public Text customizationWildCardText;
+
+    public Text hardCoinsText;
+}

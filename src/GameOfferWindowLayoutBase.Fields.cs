@@ -1,0 +1,27 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class GameOfferWindowLayoutBase
+{
+    public RebornButton closeButton;
+
+    public ChestRewardInfo contentToCreateReward;
+
+    public GameOffer currentOffer;
+
+    public ChestRewardInfo offerContent;
+
+    public string offerIdToAnalitycs;
+
+    public bool openFromStore;
+
+    public RewardsRegistry reward;
+
+    public GameObject timer;
+
+    public Text timerText;
+
+    public Text titleText;
+}

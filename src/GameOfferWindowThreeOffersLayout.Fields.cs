@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class GameOfferWindowThreeOffersLayout
+{
+    public RebornButton closeButton;
+
+    public GameOffer currentOffer;
+
+    public Image eventBackground;
+
+    public bool openFromStore;
+
+    public GameObject timer;
+
+    public Text timerText;
+
+    public Text titleText;
+}

@@ -1,0 +1,29 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class OfferConfigurator
+{
+    public RebornButton backgroundButton;
+
+    public GameObject bgGameObject;
+
+    public Slider bgOffer;
+
+    public string bgPath;
+
+    public GameOfferContent.GameOffersWindowLayout currentLayout;
+
+    public Text discount;
+
+    public Image discountBg;
+
+    public GameObject discountGameObject;
+
+    public int discountValue;
+
+    public Slider layout;
+
+    public RebornButton layoutButton;
+}

@@ -1,0 +1,31 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class OfferConfiguratorTemplate
+{
+    public Image bg;
+
+    public Image customizationWildCardBg;
+
+    public Text customizationWildCardQuantity;
+
+    public string FORGESTONE_PATH;
+
+    public Text forgeStoneQuantity;
+
+    public Image forgeStonesBg;
+
+    public GameObject forgeStonesError;
+
+    public Image hardCoinsBg;
+
+    public Text hardCoinsQuantity;
+
+    public string ITEMS_PATH;
+
+    public GameOfferContent.GameOffersWindowLayout layout;
+
+    public RebornButton resetButton;
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class OfferEntry
+{
+    public Image image;
+
+    public Text quantity;
+
+    public RebornButton removeButton;
+
+    public Slider value;
+}

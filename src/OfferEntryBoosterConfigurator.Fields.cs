@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class OfferEntryBoosterConfigurator
+{
+    public RebornButton addConsumables;
+
+    public List<ConsumableItemData> addedConsumables;
+
+    public Image bg;
+
+    public RebornButton clearAll;
+
+    public bool dontActiveButtons;
+
+    public GameObject error;
+
+    public bool isBooster;
+
+    public bool isHighlighted;
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class OfferEntryConfigurator
+{
+    public RebornButton addButton;
+
+    public Image bg;
+
+    public RebornButton clearAllButton;
+
+    public GameObject error;
+
+    public OfferEntry[] items;
+}

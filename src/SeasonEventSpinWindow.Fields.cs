@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class SeasonEventSpinWindow
+{
+    public Button collectButton;
+
+    public RebornButton finishButton;
+
+    public List<SpinRewardsComponent> rewardsComponentList;
+
+    public Transform rewardsContent;
+
+    public List<SpinRoundComponent> roundsComponentList;
+
+    public Transform roundsContent;
+
+    public Image selectedRewardImage;
+
+    public ParticleSystem specialRoundFinishedParticle;
+
+    public Text specialRoundNumber;
+
+    public Text specialSuperRoundNumber;
+
+    public SpinCharacterController spinCharacterController;
+
+    public int spinCost;
+
+    public Image spinCostTextX;
+
+    public SpinMinigameFsm spinMinigameFsm;
+
+    public GameObject tutorialHand;
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class SinglePlayerEventInfoWindow
+{
+    public GameObject completedTimer;
+
+    public Text descriptionText;
+
+    public string EVENT_COMPLETED_KEY;
+
+    public Image eventBackground;
+
+    public GameObject liveTimer;
+
+    public RebornButton nextButton;
+
+    public GameObject previewTimer;
+
+    public GameObject seasonCompletedTimer;
+
+    public Text textToShowTimer;
+
+    public Text title;
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class SinglePlayerEventsCityButton
+{
+    public RebornButton button;
+
+    public Text currentTimer;
+
+    public GameObject locked;
+
+    public GameObject shineBg;
+
+    public DateTime time;
+
+    public GameObject timerLiveGameObject;
+
+    public GameObject timerPreviewGameObject;
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class SinglePlayerEventsCityTimer
+{
+    public bool alreadyConfigured;
+
+    public bool liveEventTimeAlreadyInstantiated;
+
+    public SinglePlayerEventsCityButton spEventCityButton;
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class SinglePlayerEventsManager
+{
+    public List<SerializableSinglePlayerEvent> activeEvents;
+
+    public IEnumerable<SerializableSinglePlayerEvent> allEvents;
+
+    public SinglePlayerEventConfigurator developmentSinglePlayerEvent;
+
+    public int donwloadedImagesCount;
+
+    public List<SerializableSinglePlayerEvent> finishedEvents;
+
+    public int heroTokensToHardCoinsConversion;
+
+    public List<SerializableSinglePlayerEvent> manuallyRegisteredEvents;
+
+    public SerializableSinglePlayerEvent[] previewEvents;
+
+    public SinglePlayerEventConfigurator singlePlayerEventConfigurator;
+
+    public float timeCounter;
+}
