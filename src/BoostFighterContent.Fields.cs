@@ -24,4 +24,22 @@ public partial class GladiatorOffersWindowBoost
     public RebornButton m_twoHandsButton;
 
     public GameObject m_twoHandsGlow;
+
+    public GameObject m_dualTable;
+
+    public GameObject m_generalTable;
+
+    public GameOfferItemsScroll m_itemsScroll;
+
+    public GameObject m_spearTable;
+
+    public GameObject m_swordAndShieldTable;
+
+    public GameObject m_twoHandsTable;
+
+    public BoostFighterContentOffer offer1;
+
+    public BoostFighterContentOffer offer2;
+
+    public BoostFighterContentOffer offer3;
 }

@@ -8,4 +8,12 @@ public partial class BoostFighterContentOffer
     public Text m_containsText;
 
     public Text m_expBooksText;
+
+    public List<GameObject> garbage;
+
+    public BravoShopItemButton m_buybutton;
+
+    public GuaranteeItemsInModule m_itemsGuaranteeTemplate;
+
+    public Sprite m_multicolorItems;
 }

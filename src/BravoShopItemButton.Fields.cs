@@ -18,4 +18,8 @@ public partial class BravoShopItemButton
     public bool sendAnalitycsWhenTryToBuy;
 
     public BravoShopItem shopItem;
+
+    public RebornButton buyButton;
+
+    public Image offerSp;
 }

@@ -20,4 +20,12 @@ public partial class ChainedCombatWindowFrame
     public GameObject finalGuaranteePlaceHolder;
 
     public string finalGuaranteeTitle;
+
+    public ChainedModule chainedModule;
+
+    public ChainedModule chainedModulePrefab;
+
+    public GameObject chainedScrollPlaceHolder;
+
+    public GuaranteeRewardsModule guaranteeRewardsPrefab;
 }

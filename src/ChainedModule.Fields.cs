@@ -14,4 +14,22 @@ public partial class ChainedModule
     public int currentStage;
 
     public float[] stagesPosition;
+
+    public ChainedModuleScrollBar barTemplate;
+
+    public ChainedModuleScrollStage checkpointTemplate;
+
+    public ChainedModuleArrowBar finalBar;
+
+    public List<GameObject> garbage;
+
+    public ChainedModuleScrollBar roundTemplate;
+
+    public ChainedModuleScrollStage stageTemplate;
+
+    public float START_SPACE;
+
+    public float START_WIDTH;
+
+    public ChainedModuleArrowBar startBar;
 }

@@ -22,4 +22,24 @@ public partial class ChainedModuleScrollStage
     public RebornButton stageButton;
 
     public int stageNumber;
+
+    public Image arrow;
+
+    public Image barBg;
+
+    public Image blueBg;
+
+    public Image checkImage;
+
+    public Sprite defaultShield;
+
+    public Sprite disabledChest;
+
+    public Sprite enabledChest;
+
+    public Sprite hordeShield;
+
+    public Sprite roundsShield;
+
+    public Sprite survivalShield;
 }

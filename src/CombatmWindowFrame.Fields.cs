@@ -8,4 +8,10 @@ public partial class CombatmWindowFrame
     public GameObject guaranteeRewardPlaceHolder;
 
     public string guaranteeTitleKey;
+
+    public GameObject countersPlaceHolder;
+
+    public GameObject fixedRewardPlaceHolder;
+
+    public GuaranteeRewardsModule guaranteeRewardsModule;
 }

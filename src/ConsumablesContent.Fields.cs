@@ -32,4 +32,10 @@ public partial class GladiatorOffersWindowConsumables
     public GameObject m_trainGlow;
 
     public RebornButton m_trainTap;
+
+    public ConsumablesContentOffer m_offer1;
+
+    public ConsumablesContentOffer m_offer2;
+
+    public ConsumablesContentOffer m_offer3;
 }

@@ -12,4 +12,12 @@ public partial class ConsumablesContentOffer
     public Text m_containsText;
 
     public Text m_quantity;
+
+    public Image m_expBg;
+
+    public Image m_healthBg;
+
+    public BravoShopItemButton m_shopButton;
+
+    public Image m_trainBg;
 }

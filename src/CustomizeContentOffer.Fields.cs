@@ -10,4 +10,6 @@ public partial class CustomizeContentOffer
     public Text m_numberOfWildcardsInContent;
 
     public Text m_numberOfWildcardsInContentWithGraphic;
+
+    public BravoShopItemButton m_shopButton;
 }

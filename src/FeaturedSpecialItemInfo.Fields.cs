@@ -6,4 +6,6 @@ using UnityEngine.UI;
 public partial class FeaturedSpecialItemInfo
 {
     public GameOfferItemsScroll manager;
+
+    public Thumbnail itemThumbnail;
 }

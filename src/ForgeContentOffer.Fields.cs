@@ -10,4 +10,6 @@ public partial class ForgeContentOffer
     public Text m_numberOfForgeStonesInContentWithGraphic;
 
     public Text m_numberOfForgeWildcardsInContent;
+
+    public BravoShopItemButton m_shopButton;
 }

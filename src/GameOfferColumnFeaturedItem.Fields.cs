@@ -20,4 +20,22 @@ public partial class GameOfferWindowContentFeatured
     public Image[] rarityStars;
 
     public GameObject TimeSection;
+
+    public Sprite boosterSprite;
+
+    public Sprite consumableSprite;
+
+    public Sprite healingSprite;
+
+    public Color healthColor;
+
+    public Color starColorOff;
+
+    public Color starColorOn;
+
+    public Sprite trainingSprite;
+
+    public Color xpColor;
+
+    public Sprite xpSprite;
 }

@@ -10,4 +10,10 @@ public partial class GameOfferWindowHighlightedItems
     public GameObject gemsPrefab;
 
     public Text gemsQuantity;
+
+    public int cont;
+
+    public List<GameObject> garbage;
+
+    public GameOfferWindowHighlightedStatueCentralStatue statueTemplate;
 }

@@ -24,4 +24,16 @@ public partial class GameOfferHighlightedStatueWindowBooster
     public Text gemsQuantityText;
 
     public Color[] topColorForGradientByRarity;
+
+    public List<GameObject> garbage;
+
+    public Sprite healthBooster;
+
+    public Color healthTextColor;
+
+    public Sprite trainingBooster;
+
+    public Sprite xpBooster;
+
+    public Color xpTextColor;
 }

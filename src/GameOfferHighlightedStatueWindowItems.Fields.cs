@@ -20,4 +20,12 @@ public partial class GameOfferHighlightedStatueWindowItems
     public ChestReward.ChestRewardInfo items;
 
     public Color[] topColorForGradientByRarity;
+
+    public GradientV2[] coloredhighlightedItemsGradient;
+
+    public List<GameObject> garbage;
+
+    public GameOfferItemsCounter guaranteeItems;
+
+    public List<string> itemsPath;
 }

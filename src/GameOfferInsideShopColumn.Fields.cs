@@ -10,4 +10,6 @@ public partial class GameOfferInsideShopColumn
     public GameOffer offer;
 
     public Text timer;
+
+    public Text desc;
 }

@@ -6,4 +6,10 @@ using UnityEngine.UI;
 public partial class GameOfferItemsCounter
 {
     public Text chestInfo;
+
+    public List<GameObject> garbage;
+
+    public GuaranteeItemsInModule itemsGuaranteeTemplate;
+
+    public Sprite multicolorItems;
 }

@@ -28,4 +28,6 @@ public partial class GameOfferItemsScroll
     public FighterTypes typeOfWeapons;
 
     public bool useReferencedWeapons;
+
+    public List<GameObject> alredyCreatedObject;
 }

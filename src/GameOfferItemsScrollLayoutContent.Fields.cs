@@ -16,4 +16,18 @@ public partial class GameOfferItemsScrollLayoutContent
     public GameObject plus;
 
     public Text statueQuantity;
+
+    public GameOfferWindowContentRandomized content;
+
+    public GameOfferWindowContentRandomized contenWithGems;
+
+    public List<GameObject> garbage;
+
+    public GameOfferItemsCounter guaranteeItems;
+
+    public Image helmetImage;
+
+    public GameOfferHighlightedStatueWindowBooster highlightedBooster;
+
+    public GameOfferWindowHighlightedStatueCentralStatue highlightedStatue;
 }

@@ -12,4 +12,6 @@ public partial class GameOfferThreeOfferColumn
     public string offerId;
 
     public RewardsRegistry reward;
+
+    public ChestRewardGenerator rewardGenerator;
 }

@@ -10,4 +10,24 @@ public partial class GameOfferWindowContentRandomized
     public Text contentGemsValue;
 
     public Transform contentScrollParent;
+
+    public ShopOfferRewardsModule boosterReward;
+
+    public ShopOfferRewardsModule consumableReward;
+
+    public Sprite[] contentStatuesSprites;
+
+    public ShopOfferRewardsModule customizationWildCardReward;
+
+    public ShopOfferRewardsModule equipableReward;
+
+    public ShopOfferRewardsModule forgeStoneReward;
+
+    public ShopOfferRewardsModule forgeWildCardReward;
+
+    public List<GameObject> garbage;
+
+    public ShopOfferRewardsModule resourceReward;
+
+    public ShopOfferRewardsModule statueReward;
 }

@@ -8,4 +8,6 @@ public partial class GameOfferWindowCustomizationOfferLayout
     public Text customizationWildCardText;
 
     public Text hardCoinsText;
+
+    public ChestReward.ChestRewardInfo contentToCreateReward;
 }

@@ -16,4 +16,10 @@ public partial class GameOfferWindowHighlightedStatueCentralStatue
     public Text quantityText;
 
     public Color[] topColorForGradientByRarity;
+
+    public GradientV2[] coloredStatueGradient;
+
+    public Text highlightedStatueDesc;
+
+    public Sprite[] statuesSprites;
 }

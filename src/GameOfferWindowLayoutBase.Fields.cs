@@ -24,4 +24,10 @@ public partial class GameOfferWindowLayoutBase
     public Text timerText;
 
     public Text titleText;
+
+    public GladiatorHeroesShopItemButton buyButton;
+
+    public List<ChestReward.ItemOrLootTable> itemsShown;
+
+    public ChestRewardGenerator rewardGenerator;
 }

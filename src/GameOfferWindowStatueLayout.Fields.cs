@@ -6,4 +6,14 @@ using UnityEngine.UI;
 public partial class GameOfferWindowStatueLayout
 {
     public Text savingPercentageText;
+
+    public GameOfferWindowContentRandomized content;
+
+    public GameOffer currentOffer;
+
+    public GameOfferHighlightedStatueWindowBooster highlightedBooster;
+
+    public GameOfferHighlightedStatueWindowItems highlighteditems;
+
+    public GameOfferWindowHighlightedStatueCentralStatue highlightedStatue;
 }

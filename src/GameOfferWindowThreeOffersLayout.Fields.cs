@@ -18,4 +18,10 @@ public partial class GameOfferWindowThreeOffersLayout
     public Text timerText;
 
     public Text titleText;
+
+    public GameOfferThreeOfferColumn offer1;
+
+    public GameOfferThreeOfferColumn offer2;
+
+    public GameOfferThreeOfferColumn offer3;
 }

@@ -28,4 +28,10 @@ public partial class GameOfferWindowUnlockClassOfferLayout
     public Image ssFemale;
 
     public GameObject ssFemaleImage;
+
+    public GameOfferWindowContentRandomized content;
+
+    public GameOfferHighlightedStatueWindowBooster highlightedBooster;
+
+    public GameOfferHighlightedStatueWindowItems highlighteditems;
 }

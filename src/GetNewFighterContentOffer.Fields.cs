@@ -16,4 +16,8 @@ public partial class GetNewFighterContentOffer
     public Text m_weaponsText;
 
     public Image statueImage;
+
+    public BravoShopItemButton m_buybutton;
+
+    public Sprite[] statues;
 }

@@ -18,4 +18,6 @@ public partial class GladiatorHeroesShopItemButton
     public Text rewardText;
 
     public BravoShopItem shopItem;
+
+    public Image offerSp;
 }

@@ -12,4 +12,22 @@ public partial class GladiatorShopWindows
     public RebornButton closeBtn;
 
     public List<BravoShopItemButton> shopItemsBtn;
+
+    public Image backgroundBlack;
+
+    public GameOfferWindow offerWindow;
+
+    public BravoShopRestoreButton restoreButton;
+
+    public Camera shopCamera;
+
+    public GameObject shopGrp;
+
+    public GameOfferInsideShopColumn specialOfferColumn;
+
+    public GameOfferInsideShopColumn starterPackColumn;
+
+    public YesNoWindow subscriptionConfirmationWindow;
+
+    public SubscriptionInfoWindow subscriptionInfoWindow;
 }

@@ -16,4 +16,14 @@ public partial class GladiatorOffersWindowHardCoins
     public Text m_pack5_gems;
 
     public Text m_savings_percentaje;
+
+    public BravoShopItemButton m_pack1;
+
+    public BravoShopItemButton m_pack2;
+
+    public BravoShopItemButton m_pack3;
+
+    public BravoShopItemButton m_pack4;
+
+    public BravoShopItemButton m_pack5;
 }

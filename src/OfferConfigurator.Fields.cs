@@ -26,4 +26,20 @@ public partial class OfferConfigurator
     public Slider layout;
 
     public RebornButton layoutButton;
+
+    public Color invalidColor;
+
+    public GameOffer offer;
+
+    public Color regularColor;
+
+    public OfferConfiguratorSelectWindow selectWindow;
+
+    public OfferConfiguratorTemplate template1;
+
+    public OfferConfiguratorTemplate template2;
+
+    public OfferConfiguratorTemplate template3;
+
+    public Color validColor;
 }

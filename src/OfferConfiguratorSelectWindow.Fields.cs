@@ -12,4 +12,8 @@ public partial class OfferConfiguratorSelectWindow
     public RebornButton selectButton;
 
     public OffersConfiguratorSelectTemplate template;
+
+    public List<OffersConfiguratorSelectTemplate> createdRows;
+
+    public OffersConfiguratorSelectTemplate selectedRow;
 }

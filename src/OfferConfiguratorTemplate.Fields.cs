@@ -28,4 +28,20 @@ public partial class OfferConfiguratorTemplate
     public GameOfferContent.GameOffersWindowLayout layout;
 
     public RebornButton resetButton;
+
+    public OfferEntryBoosterConfigurator boosters;
+
+    public OfferEntryBoosterConfigurator consumables;
+
+    public OfferEntryBoosterConfigurator highlighterBooster;
+
+    public Color invalidColor;
+
+    public OfferEntryConfigurator items;
+
+    public Color regularColor;
+
+    public OfferEntryConfigurator statues;
+
+    public Color validColor;
 }

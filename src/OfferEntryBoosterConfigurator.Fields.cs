@@ -20,4 +20,12 @@ public partial class OfferEntryBoosterConfigurator
     public bool isBooster;
 
     public bool isHighlighted;
+
+    public Color invalidColor;
+
+    public Color regularColor;
+
+    public OfferEntryBooster template;
+
+    public Color validColor;
 }

@@ -14,4 +14,12 @@ public partial class OfferEntryConfigurator
     public GameObject error;
 
     public OfferEntry[] items;
+
+    public Color invalidColor;
+
+    public Color regularColor;
+
+    public OfferEntry template;
+
+    public Color validColor;
 }

@@ -12,4 +12,6 @@ public partial class OffersConfiguratorSelectTemplate
     public RebornButton button;
 
     public int index;
+
+    public Image selected;
 }

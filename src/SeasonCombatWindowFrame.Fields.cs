@@ -18,4 +18,16 @@ public partial class SeasonCombatWindowFrame
     public SerializableLiveEvent liveEvent;
 
     public Text totalCombats;
+
+    public string DAILY_COMBATS_FINISH_KEY;
+
+    public string DAILY_COMBATS_RESET_KEY;
+
+    public CustomLocalization dailyCombatsText;
+
+    public CustomLocalization eventDescription;
+
+    public List<GameObject> garbage;
+
+    public CustomLocalization itemsName;
 }

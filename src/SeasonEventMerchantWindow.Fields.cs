@@ -23,4 +23,12 @@ public partial class SeasonEventMerchantWindow
     public Text time;
 
     public Text weaponsRank;
+
+    public SeasonEventMerchantWindowChest[] chests;
+
+    public List<GameObject> garbage;
+
+    public ChestRewardGenerator rewardGenerator;
+
+    public string[] weapons;
 }

@@ -34,4 +34,22 @@ public partial class SeasonEventSpinWindow
     public SpinMinigameFsm spinMinigameFsm;
 
     public GameObject tutorialHand;
+
+    public AudioClip confettiSound;
+
+    public YesNoWindow miniGameYesNoWindow;
+
+    public GFFBuyHardButton retryButton;
+
+    public int[] retryCosts;
+
+    public AudioClip rewardAnimationClip;
+
+    public SpinRoundComponent specialRoundsComponent;
+
+    public SpinRewardsComponent spinRewardTemplate;
+
+    public SpinRoundComponent spinRoundComponent;
+
+    public GFFMultiResourceButton startSpinButton;
 }

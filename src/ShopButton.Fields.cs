@@ -6,4 +6,6 @@ using UnityEngine.UI;
 public partial class ShopButton
 {
     public RebornButton m_shopButton;
+
+    public GFFResourcesBar m_resourceBar;
 }

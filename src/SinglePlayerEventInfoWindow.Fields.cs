@@ -24,4 +24,16 @@ public partial class SinglePlayerEventInfoWindow
     public Text textToShowTimer;
 
     public Text title;
+
+    public string eventCompletedDateValue;
+
+    public string eventCompletedSeasonDateValue;
+
+    public string eventLiveDateValue;
+
+    public string eventPreviewDateValue;
+
+    public SerializableLiveEvent liveEvent;
+
+    public RewardButton specialOfferButton;
 }

@@ -6,4 +6,6 @@ using UnityEngine.UI;
 public partial class SinglePlayerEventTitleModule
 {
     public Text m_title;
+
+    public MissionTitleAndDescriptionTooltupButton m_tooltip;
 }

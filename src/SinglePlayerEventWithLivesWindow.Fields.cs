@@ -28,4 +28,18 @@ public partial class SinglePlayerEventWithLivesWindow
     public GameObject m_previewTimer;
 
     public SinglePlayerEventMissionButton m_singlePlayerEventMissionButton;
+
+    public ChainedModule m_chainedModule;
+
+    public GFFMultiResourceButton m_combatButton;
+
+    public GFFMultiResourceButton m_continueButton;
+
+    public SinglePlayerEventLivesModule m_livesModule;
+
+    public RewardButton m_offersButton;
+
+    public SinglePlayerEventRewardsScrollModule m_rewards;
+
+    public SinglePlayerEventTitleModule m_titleModule;
 }

@@ -18,4 +18,12 @@ public partial class SinglePlayerEventsCityButton
     public GameObject timerLiveGameObject;
 
     public GameObject timerPreviewGameObject;
+
+    public SerializableLiveEvent liveEvent;
+
+    public string liveKey;
+
+    public CustomLocalization localization;
+
+    public string previewKey;
 }

@@ -10,4 +10,10 @@ public partial class SinglePlayerEventsCityTimer
     public bool liveEventTimeAlreadyInstantiated;
 
     public SinglePlayerEventsCityButton spEventCityButton;
+
+    public GameObject cityButton;
+
+    public GameObject MultiplayerButton;
+
+    public Transform placeHolder;
 }

@@ -8,4 +8,6 @@ public partial class SpinArrowController
     public Animation arrowAnimation;
 
     public bool detectCollision;
+
+    public AudioClip arrowSound;
 }

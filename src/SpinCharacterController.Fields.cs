@@ -21,4 +21,12 @@ public partial class SpinCharacterController
     public DialogManager dialogManager;
 
     public bool isEnable;
+
+    public AudioClip buttonClip;
+
+    public Dialog currentDialog;
+
+    public Transform dialogPivot;
+
+    public Dialog dialogPrefab;
 }

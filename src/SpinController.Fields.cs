@@ -22,4 +22,10 @@ public partial class SpinController
     public SpinPieceGlow spinPieceGlowTemplate;
 
     public SpinPiece spinPieceTemplate;
+
+    public AnimationCurve deadReductionChancesByRetry;
+
+    public ChestRewardGenerator rewardGenerator;
+
+    public GameObject separator;
 }

@@ -18,4 +18,12 @@ public partial class SpinMinigameFsm
     public RewardsRegistry rewardsRegistryCollected;
 
     public ParticleSystem spinAnimation;
+
+    public AudioClip awningSound;
+
+    public AudioClip failSound;
+
+    public SpinController spinController;
+
+    public AudioClip winSound;
 }

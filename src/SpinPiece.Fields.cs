@@ -24,4 +24,50 @@ public partial class SpinPiece
     public RewardCollection rewardCollection;
 
     public float sumRoundWeight;
+
+    public Color consumableColor;
+
+    public Sprite consumableSprite;
+
+    public Sprite deadSprite;
+
+    public Color deathColor;
+
+    public Color goldColor;
+
+    public Color hardCoindColor;
+
+    public Color ironColor;
+
+    public Color itemColor;
+
+    public Sprite itemSprite;
+
+    public Color normalKeyColor;
+
+    public Sprite normalKeySprite;
+
+    public Color orbsColor;
+
+    public Image prizeTypeImageContent;
+
+    public Color specialKeyColor;
+
+    public Sprite specialKeySprite;
+
+    public Color statueColor;
+
+    public Sprite statueGoldSprite;
+
+    public Sprite statueMarbleSprite;
+
+    public Sprite statueSilverSprite;
+
+    public Sprite statueWoodSprite;
+
+    public Color stoneColor;
+
+    public int totalPieces;
+
+    public Color woodColor;
 }

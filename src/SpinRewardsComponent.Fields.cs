@@ -10,4 +10,18 @@ public partial class SpinRewardsComponent
     public ParticleSystem particleEffect;
 
     public Image rewardImage;
+
+    public AudioClip appearSound;
+
+    public Sprite consumableSprite;
+
+    public Sprite itemSprite;
+
+    public Sprite statueGoldSprite;
+
+    public Sprite statueMarbleSprite;
+
+    public Sprite statueSilverSprite;
+
+    public Sprite statueWoodSprite;
 }

@@ -8,4 +8,8 @@ public partial class SpinRoundComponent
     public int roundIndex;
 
     public Text roundNumber;
+
+    public Image checkImage;
+
+    public Image indicator;
 }

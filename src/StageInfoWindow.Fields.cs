@@ -22,4 +22,28 @@ public partial class StageInfoWindow
     public int numberOfStage;
 
     public Text title;
+
+    public ChainedCombatWindowFrame chainedCombatFrame;
+
+    public Sprite chainedShield;
+
+    public GFFMultiResourceButton combatButton;
+
+    public CombatmWindowFrame combatFrame;
+
+    public Sprite combatsShield;
+
+    public Sprite defaultShield;
+
+    public GameObject framePlaceHolder;
+
+    public List<GameObject> garbage;
+
+    public Sprite hordeShield;
+
+    public Sprite survivorShield;
+
+    public AudioClip toCombatAudioClip;
+
+    public MissionTitleAndDescriptionTooltupButton tooltip;
 }

@@ -1,0 +1,9 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class ChainedModuleArrowBar
+{
+    public Image blueImg;
+}

@@ -1,0 +1,11 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class ChainedModuleScrollBar
+{
+    public Image arrow;
+
+    public Image blueBgprev;
+}

@@ -1,0 +1,11 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class TestWindows
+{
+    public List<Transform> chestPlaceHolder;
+
+    public List<Transform> singlePlayerPlaceHolders;
+}
