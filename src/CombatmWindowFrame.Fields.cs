@@ -14,4 +14,8 @@ public partial class CombatmWindowFrame
     public GameObject fixedRewardPlaceHolder;
 
     public GuaranteeRewardsModule guaranteeRewardsModule;
+
+    public CounterCombatWindowModule countersModule;
+
+    public RewardsModuleWorldMapMission rewardsModule;
 }

@@ -16,4 +16,10 @@ public partial class GameOfferWindowHighlightedItems
     public List<GameObject> garbage;
 
     public GameOfferWindowHighlightedStatueCentralStatue statueTemplate;
+
+    public Rarity minRarity;
+
+    public Transform scroll2ItemsOrLess;
+
+    public Transform scroll3ItemsOrMore;
 }

@@ -28,4 +28,8 @@ public partial class GameOfferHighlightedStatueWindowItems
     public GameOfferItemsCounter guaranteeItems;
 
     public List<string> itemsPath;
+
+    public List<Thumbnail> highlightedItemsThumbnails;
+
+    public RandomReward randomReward;
 }

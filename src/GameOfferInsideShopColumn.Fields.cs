@@ -12,4 +12,12 @@ public partial class GameOfferInsideShopColumn
     public Text timer;
 
     public Text desc;
+
+    public enum ETypeOfOffer
+    {
+        SpecialOffer,
+        StarterPack
+    }
+
+    public ETypeOfOffer typeOfOffer;
 }

@@ -30,4 +30,8 @@ public partial class GameOfferItemsScroll
     public bool useReferencedWeapons;
 
     public List<GameObject> alredyCreatedObject;
+
+    public List<FeaturedSpecialItemInfo> specialItem;
+
+    public RandomReward randomReward;
 }

@@ -14,4 +14,12 @@ public partial class RewardButton
     public GameObject[] gameObjetsToDeactivateDurinTutorials;
 
     public Text timer;
+
+    public enum OfferType
+    {
+        SPECIAL_OFFER,
+        STARTER_PACK
+    }
+
+    public OfferType typeOfOffer;
 }

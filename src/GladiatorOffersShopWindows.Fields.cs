@@ -19,4 +19,6 @@ public partial class GladiatorOffersShopWindows
     }
 
     public GladiatorOffersShopWindows.WindowStates currentState;
+
+    [SerializeField] RenderTextureBackground m_background;
 }

@@ -30,4 +30,8 @@ public partial class GladiatorShopWindows
     public YesNoWindow subscriptionConfirmationWindow;
 
     public SubscriptionInfoWindow subscriptionInfoWindow;
+
+    public RenderTextureBackground background;
+
+    public Texture reclycling;
 }

@@ -182,7 +182,7 @@ public partial class LiveEventContentDownloader : MonoBehaviour
 
                 // Every matches type other than Fixed takes the random path, so a new type added
                 // to the enum would be loaded as random matches.
-                if (liveEvent.GetLiveMatchesType() == LiveEventMatchesType.Fixed)
+                if (liveEvent.GetLiveMatchesType() == LiveMatchesType.FIXED)
                 {
                     GetLiveMatchesFixed(liveEvent.GetLiveMatchesId(), delegate (SerializableLiveMatchesFixed liveMatches)
                     {

@@ -12,4 +12,12 @@ public partial class OfferEntry
     public RebornButton removeButton;
 
     public Slider value;
+
+    public enum EntryType
+    {
+        item,
+        statue
+    }
+
+    public EntryType type;
 }

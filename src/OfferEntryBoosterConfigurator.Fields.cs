@@ -28,4 +28,8 @@ public partial class OfferEntryBoosterConfigurator
     public OfferEntryBooster template;
 
     public Color validColor;
+
+    public List<OfferEntryBooster> createdConsumbales;
+
+    public BoosterSelectorWindow window;
 }

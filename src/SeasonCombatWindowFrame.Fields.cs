@@ -30,4 +30,6 @@ public partial class SeasonCombatWindowFrame
     public List<GameObject> garbage;
 
     public CustomLocalization itemsName;
+
+    public SeasonEventMerchantWindowWeapons weaponTemplate;
 }

@@ -31,4 +31,6 @@ public partial class SeasonEventMerchantWindow
     public ChestRewardGenerator rewardGenerator;
 
     public string[] weapons;
+
+    public SeasonEventMerchantWindowWeapons weaponTemplate;
 }

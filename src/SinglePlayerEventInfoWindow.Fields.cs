@@ -36,4 +36,6 @@ public partial class SinglePlayerEventInfoWindow
     public SerializableLiveEvent liveEvent;
 
     public RewardButton specialOfferButton;
+
+    private WindowMode windowMode;
 }

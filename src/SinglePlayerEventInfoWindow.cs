@@ -1,4 +1,5 @@
 using System;
+using static SinglePlayerEventWindow;
 using DG.Tweening;
 using Reborn.TaskManaging;
 using UnityEngine;

@@ -10,4 +10,6 @@ public partial class SinglePlayerEventRewardsByCombat
     public GameObject m_earnedCheck;
 
     public Text m_title;
+
+    public GameOfferWindowContentRandomized m_rewards;
 }

@@ -42,4 +42,16 @@ public partial class SinglePlayerEventWithLivesWindow
     public SinglePlayerEventRewardsScrollModule m_rewards;
 
     public SinglePlayerEventTitleModule m_titleModule;
+
+    public enum WindowMode
+    {
+        Preview,
+        PreJoin,
+        InProgress,
+        NeedToContinue,
+        NeedToContinueAndClaimReward,
+        ClaimReward
+    }
+
+    private WindowMode m_windowMode;
 }

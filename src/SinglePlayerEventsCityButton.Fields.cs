@@ -26,4 +26,8 @@ public partial class SinglePlayerEventsCityButton
     public CustomLocalization localization;
 
     public string previewKey;
+
+    public Text timerLive;
+
+    public Text timerPreview;
 }

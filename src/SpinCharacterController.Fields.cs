@@ -29,4 +29,6 @@ public partial class SpinCharacterController
     public Transform dialogPivot;
 
     public Dialog dialogPrefab;
+
+    public static event Action OnButtonPressed;
 }

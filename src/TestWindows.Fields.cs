@@ -8,4 +8,8 @@ public partial class TestWindows
     public List<Transform> chestPlaceHolder;
 
     public List<Transform> singlePlayerPlaceHolders;
+
+    public GameObject chest;
+
+    public GameObject singlePlayerEvent;
 }
