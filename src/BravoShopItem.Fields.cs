@@ -36,4 +36,6 @@ public partial class BravoShopItem
     public string premiumBazaarProductId;
 
     public string premiumItunesProductId;
+
+    public bool hasUniqueId;
 }

@@ -32,4 +32,12 @@ public partial class ChainedModule
     public float START_WIDTH;
 
     public ChainedModuleArrowBar startBar;
+
+    private static int BAR_WIDTH;
+
+    private static int CHECKPOINT_WIDTH;
+
+    private static int ROUND_BAR_WIDTH;
+
+    private static int STAGE_WIDTH;
 }

@@ -16,7 +16,7 @@ public partial class GameOfferWindowStatueLayout : GameOfferWindowLayoutBase
     this.highlightedStatue.Initialize(this.offerContent.guaranteeStatues[this.GetBetterStatueIndexAndAddedToProcessList()]);
     // STATUE layout shows the full reward grid; any other layout shows only hard coins plus the
     // single best booster.
-    if (this.currentOffer.content.windowLayout == GameOffer.BannerWindowLayout.STATUE)
+    if (this.currentOffer.content.windowLayout == GameOfferContent.GameOffersWindowLayout.HIGHLITEDSTATUECONTENT)
     {
       this.content.gameObject.SetActive(true);
       this.highlightedBooster.gameObject.SetActive(false);

@@ -44,4 +44,16 @@ public partial class OfferConfiguratorTemplate
     public OfferEntryConfigurator statues;
 
     public Color validColor;
+
+    private const string STATUE_BASE_PATH = "Statues/";
+
+    private const string STATUE_EQUIPPED_PATH = "Fighter_Statue_Equiped";
+
+    private const string STATUE_GOLD_PATH = "Fighter_Statue_Gold";
+
+    private const string STATUE_SILVER_PATH = "Fighter_Statue_Silver";
+
+    private const string STATUE_MARBLE_PATH = "Fighter_Statue_Marble";
+
+    private const string STATUE_WOOD_PATH = "Fighter_Statue_Wood";
 }
