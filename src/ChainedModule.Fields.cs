@@ -13,7 +13,7 @@ public partial class ChainedModule
 
     public int currentStage;
 
-    public float[] stagesPosition;
+    public List<float> stagesPosition;
 
     public ChainedModuleScrollBar barTemplate;
 

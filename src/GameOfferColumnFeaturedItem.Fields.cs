@@ -15,7 +15,7 @@ public partial class GameOfferWindowContentFeatured
 
     public Image itemTypeImage;
 
-    public Image itemValueText;
+    public Text itemValueText;
 
     public Image[] rarityStars;
 

@@ -17,7 +17,7 @@ public partial class GameOfferHighlightedStatueWindowBooster
 
     public Image boosterTypeImage;
 
-    public Image boosterValue;
+    public Text boosterValue;
 
     public Color[] bottomColorForGradientByRarity;
 

@@ -21,7 +21,7 @@ public partial class GameOfferItemsScroll
 
     public bool refreshContent;
 
-    public GameObject[] scrolls;
+    public List<GameObject> scrolls;
 
     public int testRewardMetalevel;
 

@@ -7,11 +7,11 @@ public partial class GameOfferWindowLayoutBase
 {
     public RebornButton closeButton;
 
-    public ChestRewardInfo contentToCreateReward;
+    public ChestReward.ChestRewardInfo contentToCreateReward;
 
     public GameOffer currentOffer;
 
-    public ChestRewardInfo offerContent;
+    public ChestReward.ChestRewardInfo offerContent;
 
     public string offerIdToAnalitycs;
 

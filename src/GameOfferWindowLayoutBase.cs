@@ -50,7 +50,7 @@ public partial class GameOfferWindowLayoutBase : MonoBehaviour
         offerIdToAnalitycs = _offer.properties.id;
         currentOffer = _offer;
 
-        offerContent = new ChestRewardInfo();
+        offerContent = new ChestReward.ChestRewardInfo();
         offerContent = currentOffer.content.offer1;
 
         SetContentToCreateReward(currentOffer.content.offer1, 1);
@@ -98,7 +98,7 @@ public partial class GameOfferWindowLayoutBase : MonoBehaviour
             OnCloseWindow();
     }
 
-    public void SetContentToCreateReward(ChestRewardInfo content, int index)
+    public void SetContentToCreateReward(ChestReward.ChestRewardInfo content, int index)
     {
         contentToCreateReward = content;
         // E.g. offer id "abc" with index 1 gives "abc_1".

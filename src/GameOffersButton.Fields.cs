@@ -11,7 +11,7 @@ public partial class RewardButton
 
     public GameOffer currentOffer;
 
-    public GameObject[] gameObjetsToDeactivateDurinTutorials;
+    public List<GameObject> gameObjetsToDeactivateDurinTutorials;
 
     public Text timer;
 

@@ -11,7 +11,7 @@ public partial class HardCoinsSavingsButton
 
     public DG.Tweening.Tweener labelAlphaTweener;
 
-    public Image labelInfo;
+    public Text labelInfo;
 
     public DG.Tweening.Tweener labelMoveTweener;
 

@@ -9,13 +9,13 @@ public partial class OfferConfigurator
 
     public GameObject bgGameObject;
 
-    public Slider bgOffer;
+    public Dropdown bgOffer;
 
     public string bgPath;
 
     public GameOfferContent.GameOffersWindowLayout currentLayout;
 
-    public Text discount;
+    public InputField discount;
 
     public Image discountBg;
 
@@ -23,7 +23,7 @@ public partial class OfferConfigurator
 
     public int discountValue;
 
-    public Slider layout;
+    public Dropdown layout;
 
     public RebornButton layoutButton;
 

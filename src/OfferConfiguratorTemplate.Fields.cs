@@ -9,11 +9,11 @@ public partial class OfferConfiguratorTemplate
 
     public Image customizationWildCardBg;
 
-    public Text customizationWildCardQuantity;
+    public InputField customizationWildCardQuantity;
 
     public string FORGESTONE_PATH;
 
-    public Text forgeStoneQuantity;
+    public InputField forgeStoneQuantity;
 
     public Image forgeStonesBg;
 
@@ -21,7 +21,7 @@ public partial class OfferConfiguratorTemplate
 
     public Image hardCoinsBg;
 
-    public Text hardCoinsQuantity;
+    public InputField hardCoinsQuantity;
 
     public string ITEMS_PATH;
 

@@ -7,11 +7,11 @@ public partial class OfferEntry
 {
     public Image image;
 
-    public Text quantity;
+    public InputField quantity;
 
     public RebornButton removeButton;
 
-    public Slider value;
+    public Dropdown value;
 
     public enum EntryType
     {

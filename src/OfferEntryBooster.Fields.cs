@@ -7,7 +7,7 @@ public partial class OfferEntryBooster
 {
     public Text boostername;
 
-    public Text quantity;
+    public InputField quantity;
 
     public RebornButton removeButton;
 }

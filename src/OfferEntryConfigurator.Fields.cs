@@ -13,7 +13,7 @@ public partial class OfferEntryConfigurator
 
     public GameObject error;
 
-    public OfferEntry[] items;
+    public List<OfferEntry> items;
 
     public Color invalidColor;
 

@@ -23,5 +23,5 @@ public partial class OffersConfiguratorGamesparksToggle
 
     public RectTransform thumbTr;
 
-    public Image toggleTxt;
+    public Text toggleTxt;
 }

@@ -69,11 +69,11 @@ public class OnlineOfferDefinition : CollectionEntry
 
         public string inAppId;
 
-        public ChestRewardInfo featuredRewards;
+        public ChestReward.ChestRewardInfo featuredRewards;
 
-        public ChestRewardInfo highlightRewards;
+        public ChestReward.ChestRewardInfo highlightRewards;
 
-        public ChestRewardInfo randomRewards;
+        public ChestReward.ChestRewardInfo randomRewards;
 
         public bool IsValid()
         {

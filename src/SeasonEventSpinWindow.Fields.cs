@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public partial class SeasonEventSpinWindow
 {
-    public Button collectButton;
+    public RebornButton collectButton;
 
     public RebornButton finishButton;
 

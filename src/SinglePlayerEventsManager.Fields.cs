@@ -7,7 +7,7 @@ public partial class SinglePlayerEventsManager
 {
     public List<SerializableSinglePlayerEvent> activeEvents;
 
-    public IEnumerable<SerializableSinglePlayerEvent> allEvents;
+    public List<SerializableSinglePlayerEvent> allEvents;
 
     public SinglePlayerEventConfigurator developmentSinglePlayerEvent;
 
@@ -19,7 +19,7 @@ public partial class SinglePlayerEventsManager
 
     public List<SerializableSinglePlayerEvent> manuallyRegisteredEvents;
 
-    public SerializableSinglePlayerEvent[] previewEvents;
+    public List<SerializableSinglePlayerEvent> previewEvents;
 
     public SinglePlayerEventConfigurator singlePlayerEventConfigurator;
 

@@ -110,7 +110,7 @@ public partial class SpinController : MonoBehaviour
     {
         string itemOrLootTable = _prize.itemOrLootTable;
 
-        ChestRewardInfo chestRewardInfo = new ChestRewardInfo();
+        ChestReward.ChestRewardInfo chestRewardInfo = new ChestReward.ChestRewardInfo();
 
         /// construimos la info de recompensa
         ItemOrLootTable chestReward = new ItemOrLootTable();
