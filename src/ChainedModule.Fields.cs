@@ -7,7 +7,7 @@ public partial class ChainedModule
 {
     public bool calledFromMainWindow;
 
-    public int cont;
+    public float cont;
 
     public int currentRound;
 

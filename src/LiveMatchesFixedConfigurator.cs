@@ -44,7 +44,7 @@ public partial class LiveMatchesFixedConfigurator : ScriptableObject
 		// Consecutive stage counts must be set before any stage is built, because the random-match
 		// difficulty lookup reads consecutiveStages and indexInSequence from each stage.
 		fixedMatches.GetChainedMatch().CountAndSetConsecutiveStages();
-		var stagesLength = fixedMatches.GetChainedMatch().GetStagesCount();
+		var stagesLength = fixedMatches.GetChainedMatch().GetStagesCount(false, 99999);
 		// Every stage gets a slot here, including a CHAINED stage or an unknown mode, whose slot
 		// stays null while the stage still counts as successful.
 		fixedMatches.GetChainedMatch().configuredBaseMatches = new BaseMatch[stagesLength];

@@ -20,7 +20,7 @@ public class SeasonEventMerchantWindowChest : MonoBehaviour
 	public GFFResourceIconPair						buyResource 	= null										;
 	public SeasonEventMerchantWindow			window			= null										;
 	public string								chestPath		= null										;
-	public string								chestContent	= null										;
+	public ChestReward.ChestRewardInfo				chestContent	= null										;
 
 	public void Initialize( SerializableCarnival _event, SeasonEventMerchantWindow _window )
 	{

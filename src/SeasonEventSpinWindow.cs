@@ -405,7 +405,7 @@ public partial class SeasonEventSpinWindow : GFFWindow
     private void ConfigureStartSpinButton()
     {
         GFFResourcesCollection[] coll = { new GFFResourcesCollection(LiveEventManager.Instance.GetResourceTypeForCarnivalResource(CarnivalResources.Ticket), spinCost) };
-        startSpinButton.Initialize(coll, 0f, StartSpinTry, "SPIN_WHEEL");
+        startSpinButton.Initialize(coll, 0f, StartSpinTry, "SPIN_WHEEL", null);
         startSpinButton.resourceIconPairs[0].gameObject.SetActive(true);
         startSpinButton.gameObject.SetActive(true);
         // The cost text turns red when the player cannot afford a spin; the button stays clickable

@@ -33,7 +33,7 @@ public abstract partial class ShopManager
 
     public List<BravoShopItem> ShopItems;
 
-    public UnityEngine.Purchasing.IStoreController unityStoreController;
+    public static UnityEngine.Purchasing.IStoreController unityStoreController;
 
     public UnityEngine.Purchasing.IExtensionProvider unityStoreExtensionProvider;
 }

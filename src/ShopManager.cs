@@ -284,7 +284,7 @@ public abstract partial class ShopManager : MonoBehaviour, IStoreListener
 
 	protected void ApplyRegularPurchase(PurchaseEventArgs args, string receipt, BravoShopItem item, string signature, string transactionId, InAppValidator.ValidationResponses validationResponse)
 	{
-		GameFSM.Instance.ToggleSkipInitializationWhenReturningFromBackground();
+		GameFSM.Instance.ToggleSkipInitializationWhenReturningFromBackground(false);
 
 		if(unityStoreController != null)
 		{
@@ -317,7 +317,7 @@ public abstract partial class ShopManager : MonoBehaviour, IStoreListener
 
 	protected void ApplySubscriptionPurchase(PurchaseEventArgs args, string receipt, BravoShopItem item, string signature, DateTime expirationDate, string transactionId, InAppValidator.ValidationResponses validationResponse)
 	{
-		GameFSM.Instance.ToggleSkipInitializationWhenReturningFromBackground();
+		GameFSM.Instance.ToggleSkipInitializationWhenReturningFromBackground(false);
 
 		if(unityStoreController != null)
 		{
@@ -337,7 +337,7 @@ public abstract partial class ShopManager : MonoBehaviour, IStoreListener
 
 	protected void PurchaseFailed(Product product, PurchaseFailureReason failureReason)
 	{
-		GameFSM.Instance.ToggleSkipInitializationWhenReturningFromBackground();
+		GameFSM.Instance.ToggleSkipInitializationWhenReturningFromBackground(false);
 
 		PendingTransactions = false;
 

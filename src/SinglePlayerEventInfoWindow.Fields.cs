@@ -25,13 +25,13 @@ public partial class SinglePlayerEventInfoWindow
 
     public Text title;
 
-    public string eventCompletedDateValue;
+    public Text eventCompletedDateValue;
 
-    public string eventCompletedSeasonDateValue;
+    public Text eventCompletedSeasonDateValue;
 
-    public string eventLiveDateValue;
+    public Text eventLiveDateValue;
 
-    public string eventPreviewDateValue;
+    public Text eventPreviewDateValue;
 
     public SerializableLiveEvent liveEvent;
 

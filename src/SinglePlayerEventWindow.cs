@@ -39,7 +39,7 @@ public class SinglePlayerEventWindow : GFFWindow
     public SeasonCombatWindowFrame seasonWithoutCarnivalClone;
 
     public Text title;
-    public Tooltip tooltip;
+    public MissionTitleAndDescriptionTooltupButton tooltip;
 
     public GFFMultiResourceButton combatButton;
     public RewardButton specialOfferButton;

@@ -219,13 +219,13 @@ public partial class SinglePlayerEventWithLivesWindow : GFFWindow
     void InitializeCombatButton()
 	{
 		m_combatButton.gameObject.SetActive(true);
-		m_combatButton.Initialize (GetCombatCost (), 0f, OnAttackPaidCallback, "WORLD_MAP_ATTACK");
+		m_combatButton.Initialize (GetCombatCost (), 0f, OnAttackPaidCallback, "WORLD_MAP_ATTACK", null);
 	}
 
 	void InitializeContinueButton() 
 	{
 		m_continueButton.gameObject.SetActive(true);
-		m_continueButton.Initialize (GetContinueCost (), 0f, OnContinuePay, "SINGLE_PLAYER_EVENTS_DEATHS_CONTINUE");
+		m_continueButton.Initialize (GetContinueCost (), 0f, OnContinuePay, "SINGLE_PLAYER_EVENTS_DEATHS_CONTINUE", null);
 	}
 
     void SetTimer()

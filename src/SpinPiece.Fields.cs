@@ -19,7 +19,7 @@ public partial class SpinPiece
 
     public Image prizeTypeImage;
 
-    public int realPieceWeight;
+    public float realPieceWeight;
 
     public RewardCollection rewardCollection;
 
