@@ -8,6 +8,9 @@ using UnityStandardAssets.ImageEffects;
 
 public partial class FirstCombatIntroNoOrders : MatchIntro
 {
+    public AudioClip crowdYeah;
+    public Transform stunJumpPlayerPosition;
+
     public enum Step { Cut1, Cut2, Cut3, RotatingAroundFighter }
 
     public AnimationCameraListener animationCameraListner;
@@ -20,26 +23,26 @@ public partial class FirstCombatIntroNoOrders : MatchIntro
     public Step currentStep;
     public float cut3Started;
     public Dialog dialog;
-    public GameObject dialogInstance;
+    public CombatDialogContainer dialogInstance;
     public Animator dofAnimator;
     public GameObject dofHelperAnchor;
     public FxPro fxPro;
     public AbstractFighter hulk;
     public Vector3 initialEnemy1Offset;
     public float initialFov;
-    public GameObject introEndsLogo;
+    public IntroEndsLogo introEndsLogo;
     public AbstractFighter mindundi;
     public Transform mindundiFinalPosition;
     public NewCombatHud newCombatHud;
     public float originalFov;
     public AbstractFighter playerFighter;
-    public Transform playerFighterPosition;
+    public CombatLevelPreset.FighterPosition playerFighterPosition;
     public AudioClip showLogo;
     public AbstractFighter spear;
     public int subStepIndex;
     public string[] textKeys;
     public float timeToLaunchLogo;
-    public GameObject touchToContinue;
+    public Text touchToContinue;
     public Tutorial tutorial;
     public AudioClip winCombatIntro;
 

@@ -3,6 +3,19 @@ using System.Collections.Generic;
 
 public partial class GFFLabelManager : MonoBehaviour
 {
+	public FloatingLabelManager labelManger;
+	public float animTime;
+	public Color defaultColor;
+	public Color criticColor;
+	public Color backColor;
+	public Color blockColor;
+	public Color wallColor;
+	public Color trapColor;
+	public Color absorbedColor;
+	public Color addHealthColor;
+	public Color conditionToMyselfColor;
+	public Color conditionToOtherColor;
+
 	public Dictionary<string, List<Sprite>> nextImageForLabelRegistry = new Dictionary<string, List<Sprite>>();
 
 	public enum NextLabelImageType { DAMAGE, LIFE }
@@ -27,7 +40,7 @@ public partial class GFFLabelManager : MonoBehaviour
 	/// Attack type picks the colour and key first; a critical then overrides the colour and fills
 	/// the key only when none was set.
 	/// </summary>
-	public void ShowDamageLabel(Transform _transform, float _damage, AttackTypes _attackType, bool _isCritic, DamageTypes _damageType = DamageTypes.NONE)
+	public void ShowDamageLabel(Transform _transform, float _damage, AttackTypes _attackType, bool _isCritic = false, DamageTypes _damageType = DamageTypes.NONE)
 	{
 		var _labelColor = Color.white;
 		var keyToTranslate = string.Empty;
