@@ -7,7 +7,7 @@ public partial class ChainedModule
 {
     public bool calledFromMainWindow;
 
-    public float cont;
+    public int cont;
 
     public int currentRound;
 
@@ -27,9 +27,9 @@ public partial class ChainedModule
 
     public ChainedModuleScrollStage stageTemplate;
 
-    public float START_SPACE;
+    public int START_SPACE;
 
-    public float START_WIDTH;
+    public int START_WIDTH;
 
     public ChainedModuleArrowBar startBar;
 

@@ -29,7 +29,7 @@ public partial class GameOfferItemsScroll
 
     public bool useReferencedWeapons;
 
-    public List<GameObject> alredyCreatedObject;
+    public List<string> alredyCreatedObject;
 
     public List<FeaturedSpecialItemInfo> specialItem;
 

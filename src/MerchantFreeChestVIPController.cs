@@ -159,7 +159,7 @@ public class MerchantFreeChestVIPController : MonoBehaviour
 		if (GameFSM.Instance.isSpectator)
 			return;
 
-		m_timeLeftLabel.Text = Task<TaskTypes>.GetFormatedDate(timeLeft);
+		m_timeLeftLabel.text = Task<TaskTypes>.GetFormatedDate(timeLeft);
 	}
 
 	RewardsRegistry GenerateRewardAndCollectChest ()

@@ -25,7 +25,7 @@ public abstract partial class ShopManager
 
     public InAppValidator m_inAppValidator;
 
-    public bool m_skipServerValidation;
+    private bool m_skipServerValidation;
 
     public bool PendingRestoration;
 

@@ -92,7 +92,7 @@ public class SinglePlayerEventWindow : GFFWindow
             eventData.SetHqLevelForThisEvent(GameFSM.gameData.GetHqLevel());
         }
 
-        title.text = liveEvent.GetTitleKey().Get();
+        title.text = RebornLocalization.Get(liveEvent.GetTitleKey());
         title.ArabicFix();
 
         // Descargamos imagen

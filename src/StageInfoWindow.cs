@@ -127,7 +127,7 @@ public partial class StageInfoWindow : GFFWindow
         if (_paid)
         {
             GoToCombat(true, false);
-            SoundManager.Instance.Play2DSound(toCombatAudioClip, false);
+            SoundManager.Instance.Play2DSound(toCombatAudioClip);
         }
         else
         {
