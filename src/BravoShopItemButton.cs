@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.Purchasing;
 
 /// <summary>
 /// Store item button. This script is attached to each button present in the item.

@@ -86,7 +86,7 @@ public partial class StageInfoWindow : GFFWindow
         var frame = Instantiate(chainedCombatFrame);
         frame.transform.SetParent(framePlaceHolder.transform, false);
         frame.transform.localPosition = new Vector3(0f, 0f, 0f);
-        frame.Initialize(match);
+        frame.Initialize(match, LiveEventManager.Instance.currentEvent.GetEventDataID());
         garbage.Add(frame.gameObject);
     }
 
