@@ -9,7 +9,7 @@ public partial class BoostFighterContentOffer
 
     public Text m_expBooksText;
 
-    public List<GameObject> garbage;
+    public List<GameObject> garbage = new List<GameObject>();
 
     public BravoShopItemButton m_buybutton;
 

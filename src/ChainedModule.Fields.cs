@@ -13,7 +13,7 @@ public partial class ChainedModule
 
     public int currentStage;
 
-    public List<float> stagesPosition;
+    public List<float> stagesPosition = new List<float>();
 
     public ChainedModuleScrollBar barTemplate;
 
@@ -21,7 +21,7 @@ public partial class ChainedModule
 
     public ChainedModuleArrowBar finalBar;
 
-    public List<GameObject> garbage;
+    public List<GameObject> garbage = new List<GameObject>();
 
     public ChainedModuleScrollBar roundTemplate;
 

@@ -5,11 +5,11 @@ using UnityEngine.UI;
 
 public partial class GFFBuyHardWindow
 {
-    public List<Reborn.TaskManaging.Task<TaskTypes>> activeTasks;
+    public List<Reborn.TaskManaging.Task<TaskTypes>> activeTasks = new List<Reborn.TaskManaging.Task<TaskTypes>>();
 
     public Action<bool> buyCallback;
 
-    public List<GFFResourceIconPair> createdPairs;
+    public List<GFFResourceIconPair> createdPairs = new List<GFFResourceIconPair>();
 
     public GFFBuyHardButton hardButton;
 
@@ -19,7 +19,7 @@ public partial class GFFBuyHardWindow
 
     public Text messageTxt;
 
-    public List<ResourcesCollection<ResourceTypes>> neededResources;
+    public List<ResourcesCollection<ResourceTypes>> neededResources = new List<ResourcesCollection<ResourceTypes>>();
 
     public bool paid;
 

@@ -13,7 +13,7 @@ public partial class GameOfferWindowHighlightedItems
 
     public int cont;
 
-    public List<GameObject> garbage;
+    public List<GameObject> garbage = new List<GameObject>();
 
     public GameOfferWindowHighlightedStatueCentralStatue statueTemplate;
 

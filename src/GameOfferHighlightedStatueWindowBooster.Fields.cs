@@ -25,7 +25,7 @@ public partial class GameOfferHighlightedStatueWindowBooster
 
     public Color[] topColorForGradientByRarity;
 
-    public List<GameObject> garbage;
+    public List<GameObject> garbage = new List<GameObject>();
 
     public Sprite healthBooster;
 

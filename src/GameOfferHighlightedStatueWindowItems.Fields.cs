@@ -23,13 +23,13 @@ public partial class GameOfferHighlightedStatueWindowItems
 
     public GradientV2[] coloredhighlightedItemsGradient;
 
-    public List<GameObject> garbage;
+    public List<GameObject> garbage = new List<GameObject>();
 
     public GameOfferItemsCounter guaranteeItems;
 
-    public List<string> itemsPath;
+    public List<string> itemsPath = new List<string>();
 
-    public List<Thumbnail> highlightedItemsThumbnails;
+    public List<Thumbnail> highlightedItemsThumbnails = new List<Thumbnail>();
 
     public RandomReward randomReward;
 }

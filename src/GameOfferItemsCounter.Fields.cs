@@ -7,7 +7,7 @@ public partial class GameOfferItemsCounter
 {
     public Text chestInfo;
 
-    public List<GameObject> garbage;
+    public List<GameObject> garbage = new List<GameObject>();
 
     public GuaranteeItemsInModule itemsGuaranteeTemplate;
 

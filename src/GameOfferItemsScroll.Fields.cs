@@ -9,9 +9,9 @@ public partial class GameOfferItemsScroll
 
     public RandomItemOptions itemForPathOptions;
 
-    public List<EquipableItemData> itemsData;
+    public List<EquipableItemData> itemsData = new List<EquipableItemData>();
 
-    public List<string> itemsPaths;
+    public List<string> itemsPaths = new List<string>();
 
     public int numberOfDiferentsItems;
 
@@ -21,7 +21,7 @@ public partial class GameOfferItemsScroll
 
     public bool refreshContent;
 
-    public List<GameObject> scrolls;
+    public List<GameObject> scrolls = new List<GameObject>();
 
     public int testRewardMetalevel;
 
@@ -29,9 +29,9 @@ public partial class GameOfferItemsScroll
 
     public bool useReferencedWeapons;
 
-    public List<string> alredyCreatedObject;
+    public List<string> alredyCreatedObject = new List<string>();
 
-    public List<FeaturedSpecialItemInfo> specialItem;
+    public List<FeaturedSpecialItemInfo> specialItem = new List<FeaturedSpecialItemInfo>();
 
     public RandomReward randomReward;
 }

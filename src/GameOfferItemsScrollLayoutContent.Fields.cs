@@ -9,7 +9,7 @@ public partial class GameOfferItemsScrollLayoutContent
 
     public Text hardCoinsQuantity;
 
-    public List<ChestReward.ItemOrLootTable> itemsShown;
+    public List<ChestReward.ItemOrLootTable> itemsShown = new List<ChestReward.ItemOrLootTable>();
 
     public ChestReward.ChestRewardInfo offerContent;
 
@@ -21,7 +21,7 @@ public partial class GameOfferItemsScrollLayoutContent
 
     public GameOfferWindowContentRandomized contenWithGems;
 
-    public List<GameObject> garbage;
+    public List<GameObject> garbage = new List<GameObject>();
 
     public GameOfferItemsCounter guaranteeItems;
 

@@ -25,7 +25,7 @@ public partial class GameOfferWindowContentRandomized
 
     public ShopOfferRewardsModule forgeWildCardReward;
 
-    public List<GameObject> garbage;
+    public List<GameObject> garbage = new List<GameObject>();
 
     public ShopOfferRewardsModule resourceReward;
 

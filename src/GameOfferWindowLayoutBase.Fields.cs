@@ -27,7 +27,7 @@ public partial class GameOfferWindowLayoutBase
 
     public GladiatorHeroesShopItemButton buyButton;
 
-    public List<ChestReward.ItemOrLootTable> itemsShown;
+    public List<ChestReward.ItemOrLootTable> itemsShown = new List<ChestReward.ItemOrLootTable>();
 
     public ChestRewardGenerator rewardGenerator;
 }

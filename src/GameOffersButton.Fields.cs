@@ -11,7 +11,7 @@ public partial class RewardButton
 
     public GameOffer currentOffer;
 
-    public List<GameObject> gameObjetsToDeactivateDurinTutorials;
+    public List<GameObject> gameObjetsToDeactivateDurinTutorials = new List<GameObject>();
 
     public Text timer;
 

@@ -11,7 +11,7 @@ public partial class GladiatorShopWindows
 
     public RebornButton closeBtn;
 
-    public List<BravoShopItemButton> shopItemsBtn;
+    public List<BravoShopItemButton> shopItemsBtn = new List<BravoShopItemButton>();
 
     public Image backgroundBlack;
 

@@ -13,7 +13,7 @@ public partial class OfferConfiguratorSelectWindow
 
     public OffersConfiguratorSelectTemplate template;
 
-    public List<OffersConfiguratorSelectTemplate> createdRows;
+    public List<OffersConfiguratorSelectTemplate> createdRows = new List<OffersConfiguratorSelectTemplate>();
 
     public OffersConfiguratorSelectTemplate selectedRow;
 }

@@ -7,7 +7,7 @@ public partial class OfferEntryBoosterConfigurator
 {
     public RebornButton addConsumables;
 
-    public List<ConsumableItemData> addedConsumables;
+    public List<ConsumableItemData> addedConsumables = new List<ConsumableItemData>();
 
     public Image bg;
 
@@ -29,7 +29,7 @@ public partial class OfferEntryBoosterConfigurator
 
     public Color validColor;
 
-    public List<OfferEntryBooster> createdConsumbales;
+    public List<OfferEntryBooster> createdConsumbales = new List<OfferEntryBooster>();
 
     public BoosterSelectorWindow window;
 }

@@ -13,7 +13,7 @@ public partial class OfferEntryConfigurator
 
     public GameObject error;
 
-    public List<OfferEntry> items;
+    public List<OfferEntry> items = new List<OfferEntry>();
 
     public Color invalidColor;
 

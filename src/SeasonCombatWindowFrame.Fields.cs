@@ -27,7 +27,7 @@ public partial class SeasonCombatWindowFrame
 
     public CustomLocalization eventDescription;
 
-    public List<GameObject> garbage;
+    public List<GameObject> garbage = new List<GameObject>();
 
     public CustomLocalization itemsName;
 

@@ -26,7 +26,7 @@ public partial class SeasonEventMerchantWindow
 
     public SeasonEventMerchantWindowChest[] chests;
 
-    public List<GameObject> garbage;
+    public List<GameObject> garbage = new List<GameObject>();
 
     public ChestRewardGenerator rewardGenerator;
 

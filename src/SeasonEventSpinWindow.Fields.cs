@@ -9,11 +9,11 @@ public partial class SeasonEventSpinWindow
 
     public RebornButton finishButton;
 
-    public List<SpinRewardsComponent> rewardsComponentList;
+    public List<SpinRewardsComponent> rewardsComponentList = new List<SpinRewardsComponent>();
 
     public Transform rewardsContent;
 
-    public List<SpinRoundComponent> roundsComponentList;
+    public List<SpinRoundComponent> roundsComponentList = new List<SpinRoundComponent>();
 
     public Transform roundsContent;
 

@@ -31,7 +31,7 @@ public abstract partial class ShopManager
 
     public GenericMesageWindows purchaseInfoPanel;
 
-    public List<BravoShopItem> ShopItems;
+    public List<BravoShopItem> ShopItems = new List<BravoShopItem>();
 
     public static UnityEngine.Purchasing.IStoreController unityStoreController;
 

@@ -21,9 +21,9 @@ public partial class ShopOffersManager
 
     public GameOffer m_currentStarterPack;
 
-    public DayOfWeek[] m_daysOfTheWeek;
+    private DayOfWeek[] m_daysOfTheWeek = { DayOfWeek.Monday, DayOfWeek.Tuesday, DayOfWeek.Wednesday, DayOfWeek.Thursday, DayOfWeek.Friday, DayOfWeek.Saturday, DayOfWeek.Sunday };
 
     public ChestRewardGenerator m_rewardGenerator;
 
-    public List<OnlineOfferDefinition> m_totalOffers;
+    public List<OnlineOfferDefinition> m_totalOffers = new List<OnlineOfferDefinition>();
 }

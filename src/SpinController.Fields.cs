@@ -13,11 +13,11 @@ public partial class SpinController
 
     public int roundRetries;
 
-    public List<SpinPieceGlow> roundSpinGlowPieces;
+    public List<SpinPieceGlow> roundSpinGlowPieces = new List<SpinPieceGlow>();
 
-    public List<SpinPiece> roundSpinPieces;
+    public List<SpinPiece> roundSpinPieces = new List<SpinPiece>();
 
-    public List<GameObject> separatorList;
+    public List<GameObject> separatorList = new List<GameObject>();
 
     public SpinPieceGlow spinPieceGlowTemplate;
 

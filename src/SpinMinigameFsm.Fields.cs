@@ -13,7 +13,7 @@ public partial class SpinMinigameFsm
 
     public FSM fsm;
 
-    public List<RewardCollection> rewardsCollected;
+    public List<RewardCollection> rewardsCollected = new List<RewardCollection>();
 
     public RewardsRegistry rewardsRegistryCollected;
 

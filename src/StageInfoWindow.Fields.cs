@@ -37,7 +37,7 @@ public partial class StageInfoWindow
 
     public GameObject framePlaceHolder;
 
-    public List<GameObject> garbage;
+    public List<GameObject> garbage = new List<GameObject>();
 
     public Sprite hordeShield;
 

@@ -5,9 +5,9 @@ using UnityEngine.UI;
 
 public partial class TestWindows
 {
-    public List<Transform> chestPlaceHolder;
+    public List<Transform> chestPlaceHolder = new List<Transform>();
 
-    public List<Transform> singlePlayerPlaceHolders;
+    public List<Transform> singlePlayerPlaceHolders = new List<Transform>();
 
     public GameObject chest;
 
