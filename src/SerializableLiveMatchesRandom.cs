@@ -37,7 +37,7 @@ public class SerializableLiveMatchesRandom : SerializableLiveMatches
         if (liveEvent != null)
         {
             int currentDay = GetCurrentDayIndex(liveEvent);
-            LiveEventData liveEventData = GameFSM.gameData.GetLiveEventData();
+            LiveEventData liveEventData = GameFSM.gameData.GetLiveEventData(liveEvent.GetEventDataID());
 
             if (liveEventData != null)
             {

@@ -536,7 +536,7 @@ public partial class SinglePlayerEventWithLivesWindow : GFFWindow
 	{
 		MapHud.Instance.worldMapRewardsWindow.OnClose -= OnCollectRewardAndRejoin;
 		// Restarts the event with a full set of lives so the player can replay after collecting.
-		GameFSM.gameData.GetLiveEventData ().RestartEvent(m_liveEvent.GetLiveAttemps());
+		GameFSM.gameData.GetLiveEventData (m_liveEvent.GetEventDataID()).RestartEvent(m_liveEvent.GetLiveAttemps());
 
 		GameFSM.Instance.StartCoroutine(OpenWindow());
 	}
