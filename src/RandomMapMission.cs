@@ -1,7 +1,6 @@
-using Raven;
 using UnityEngine;
 
-public class RandomMapMission : MapMission
+public partial class RandomMapMission : MapMission
 {
     public RandomMatchSnapshot RandomMatchSnapshot { get; set; }
     // 0.. N
