@@ -32,4 +32,6 @@ public partial class SinglePlayerEventMissionButton
     public Material survival;
 
     public GameObject time;
+
+    public EasyFontTextMesh timeLeftLabel;
 }
