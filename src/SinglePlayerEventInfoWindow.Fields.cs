@@ -37,5 +37,5 @@ public partial class SinglePlayerEventInfoWindow
 
     public RewardButton specialOfferButton;
 
-    private WindowMode windowMode;
+    private SinglePlayerEventWindow.WindowMode windowMode;
 }
