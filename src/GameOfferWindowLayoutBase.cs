@@ -1,5 +1,4 @@
-using Balancy.Data.SmartObjects;
-using ChestReward;
+using static ChestReward;
 using Reborn.TaskManaging;
 using TMPro;
 using UnityEngine;
@@ -11,7 +10,7 @@ using System.Linq;
 
 public partial class GameOfferWindowLayoutBase : MonoBehaviour
 {
-    public event OnClose OnCloseWindow;
+    public event GameOfferWindow.OnClose OnCloseWindow;
 
     /// <summary>
     /// Handlers subscribe on enable and unsubscribe on disable, so a hidden window never reacts to
@@ -51,7 +50,7 @@ public partial class GameOfferWindowLayoutBase : MonoBehaviour
         offerIdToAnalitycs = _offer.properties.id;
         currentOffer = _offer;
 
-        offerContent = new ChestRewardInfo();
+        offerContent = new ChestReward.ChestRewardInfo();
         offerContent = currentOffer.content.offer1;
 
         SetContentToCreateReward(currentOffer.content.offer1, 1);
@@ -99,7 +98,7 @@ public partial class GameOfferWindowLayoutBase : MonoBehaviour
             OnCloseWindow();
     }
 
-    public void SetContentToCreateReward(ChestRewardInfo content, int index)
+    public void SetContentToCreateReward(ChestReward.ChestRewardInfo content, int index)
     {
         contentToCreateReward = content;
         // E.g. offer id "abc" with index 1 gives "abc_1".

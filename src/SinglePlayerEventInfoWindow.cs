@@ -1,10 +1,9 @@
 using System;
+using static SinglePlayerEventWindow;
 using DG.Tweening;
 using Reborn.TaskManaging;
-using RebornTuple;
 using UnityEngine;
 using UnityEngine.UI;
-using RadicalCore;
 
 public partial class SinglePlayerEventInfoWindow : GFFWindow
 {

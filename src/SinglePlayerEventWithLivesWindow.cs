@@ -219,13 +219,13 @@ public partial class SinglePlayerEventWithLivesWindow : GFFWindow
     void InitializeCombatButton()
 	{
 		m_combatButton.gameObject.SetActive(true);
-		m_combatButton.Initialize (GetCombatCost (), 0f, OnAttackPaidCallback, "WORLD_MAP_ATTACK");
+		m_combatButton.Initialize (GetCombatCost (), 0f, OnAttackPaidCallback, "WORLD_MAP_ATTACK", null);
 	}
 
 	void InitializeContinueButton() 
 	{
 		m_continueButton.gameObject.SetActive(true);
-		m_continueButton.Initialize (GetContinueCost (), 0f, OnContinuePay, "SINGLE_PLAYER_EVENTS_DEATHS_CONTINUE");
+		m_continueButton.Initialize (GetContinueCost (), 0f, OnContinuePay, "SINGLE_PLAYER_EVENTS_DEATHS_CONTINUE", null);
 	}
 
     void SetTimer()
@@ -536,7 +536,7 @@ public partial class SinglePlayerEventWithLivesWindow : GFFWindow
 	{
 		MapHud.Instance.worldMapRewardsWindow.OnClose -= OnCollectRewardAndRejoin;
 		// Restarts the event with a full set of lives so the player can replay after collecting.
-		GameFSM.gameData.GetLiveEventData ().RestartEvent(m_liveEvent.GetLiveAttemps());
+		GameFSM.gameData.GetLiveEventData (m_liveEvent.GetEventDataID()).RestartEvent(m_liveEvent.GetLiveAttemps());
 
 		GameFSM.Instance.StartCoroutine(OpenWindow());
 	}

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public partial class StageInfoWindow : FENLAREXWindow
+public partial class StageInfoWindow : GFFWindow
 {
     public event OnStageInfoWindowOpen OnOpen;
 
@@ -39,7 +39,7 @@ public partial class StageInfoWindow : FENLAREXWindow
         if (backButton != null)
             backButton.OnClickEvent += OnBackButtonClicked;
         else if (combatButton != null)
-            combatButton.Initialize((FENLAREXResourcesCollection[])null, 0.0f, OnAttackPaidCallback, "WORLD_MAP_ATTACK", null);
+            combatButton.Initialize((GFFResourcesCollection[])null, 0.0f, OnAttackPaidCallback, "WORLD_MAP_ATTACK", null);
     }
 
     /// <summary>
@@ -86,7 +86,7 @@ public partial class StageInfoWindow : FENLAREXWindow
         var frame = Instantiate(chainedCombatFrame);
         frame.transform.SetParent(framePlaceHolder.transform, false);
         frame.transform.localPosition = new Vector3(0f, 0f, 0f);
-        frame.Initialize(match);
+        frame.Initialize(match, LiveEventManager.Instance.currentEvent.GetEventDataID());
         garbage.Add(frame.gameObject);
     }
 
@@ -127,15 +127,15 @@ public partial class StageInfoWindow : FENLAREXWindow
         if (_paid)
         {
             GoToCombat(true, false);
-            SoundManager.Instance.Play2DSound(toCombatAudioClip, false);
+            SoundManager.Instance.Play2DSound(toCombatAudioClip);
         }
         else
         {
             var _usableResources = GetStageCost();
             if (_usableResources != null)
             {
-                var diff = FENLAREXResourcesManager.Instance.GetResourcesDiff(_usableResources[0] as ResourcesCollection<ResourceTypes>);
-                FENLAREXBuyHardWindow.Instance.Open("BUY_RESOURCES_TO_COMBAT", GoToCombatWithHardCoins, diff);
+                var diff = GFFResourcesManager.Instance.GetResourcesDiff(_usableResources[0] as ResourcesCollection<ResourceTypes>);
+                GFFBuyHardWindow.Instance.Open("BUY_RESOURCES_TO_COMBAT", GoToCombatWithHardCoins, diff);
             }
         }
     }
@@ -155,7 +155,7 @@ public partial class StageInfoWindow : FENLAREXWindow
             if (_cost != null)
             {
                 var _con = _cost[0];
-                FENLAREXResourcesManager.Instance.TrySubstract(_con, null);
+                GFFResourcesManager.Instance.TrySubstract(_con, null);
                 if (!_hard)
                 {
                     EventTracker.Instance.RemoveResource(_con.type, _con.quantity, EventTracker.ResourcesEventsTypes.Combat, "Start");
@@ -176,7 +176,7 @@ public partial class StageInfoWindow : FENLAREXWindow
     {
         if (_paid)
         {
-            var toll = FENLAREXBuyHardWindow.Instance.hardButton.TotalHardCost;  
+            var toll = GFFBuyHardWindow.Instance.hardButton.TotalHardCost;  
             EventTracker.Instance.RemoveResource(ResourceTypes.HARD_COIN, toll, EventTracker.ResourcesEventsTypes.Combat, "Start");
             GoToCombat(_paid, true);
         }
@@ -304,9 +304,9 @@ public partial class StageInfoWindow : FENLAREXWindow
     /// Returns null when the stage has no configured match; otherwise the NORMAL difficulty costs,
     /// of which callers use only index 0.
     /// </summary>
-    public FENLAREXResourcesCollection[] GetStageCost()
+    public GFFResourcesCollection[] GetStageCost()
     {
-        FENLAREXResourcesCollection[] _toll = null;
+        GFFResourcesCollection[] _toll = null;
         BaseMatch configuredMatch;
 
         configuredMatch = match.GetConfiguredMatch(numberOfStage);

@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class GameOfferWindowStatueLayout
+{
+    public Text savingPercentageText;
+
+    public GameOfferWindowContentRandomized content;
+
+    public GameOffer currentOffer;
+
+    public GameOfferHighlightedStatueWindowBooster highlightedBooster;
+
+    public GameOfferHighlightedStatueWindowItems highlighteditems;
+
+    public GameOfferWindowHighlightedStatueCentralStatue highlightedStatue;
+}
