@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using clan;
-using ObserverPanelAndClanObserver;
    
 
 public partial class ClanBannerCapture : MonoBehaviour {

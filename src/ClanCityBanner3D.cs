@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ObserverPanelAndClanObserver;
 public partial class ClanCityBanner3D : MonoBehaviour
 {
 	void OnEnable()

@@ -42,7 +42,7 @@ public partial class ClanWarsInfoWindow : GFFWindow
 	private RebornButton viewLastWarInfo2Button = null;
 
 	[SerializeField]
-	private ClanWarsTutorial tutorial = null;
+	private ClanWarsTutorialComponent tutorial = null;
 
 	private bool checkWarCooldown;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using SecuredData; 
 public partial class ClanWarsManager
 {
 	public void GetCapturePointDetailInfo(int _index, Action<bool> _callback)

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using SecuredData;
 
 public partial class ClanWarsManager
 {

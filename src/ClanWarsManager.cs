@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using SecuredData;
 
 public partial class ClanWarsManager : MonoBehaviour 
 {
@@ -673,7 +672,7 @@ public partial class ClanWarsManager : MonoBehaviour
 		ClanWarsCapturePoint _updatedArena = UpdateCapturePointScore(_arenaIndex, _score, TimeManager.Instance.GetServerTime());
 		UpdateCapturePointHeat(_arenaIndex, _heat1, _heat2);
 
-		if (_updatedArena.Owner == CapturePointOwner.NEUTRAL)
+		if (_updatedArena.Owner == CapturePointOwner.NONE)
 		{
 			if (_previousOwner == CapturePointOwner.MYTEAM)
 			{

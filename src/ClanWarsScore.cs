@@ -2,7 +2,7 @@ using Reborn.TaskManaging;
 using UnityEngine;
 using UnityEngine.UI;
 
-public partial class ClanWarsScore : MonoBehaviour
+public partial class ScoreSection : MonoBehaviour
 {
 
 	#region Editor fields
@@ -14,7 +14,7 @@ public partial class ClanWarsScore : MonoBehaviour
 	private RebornButton enemyTeamGoToClanButton;
 
 	[SerializeField]
-	private AvatarWidget enemyFlag;
+	private UIClanBanner enemyFlag;
 
 	[SerializeField]
 	private Text enemyName;
@@ -26,7 +26,7 @@ public partial class ClanWarsScore : MonoBehaviour
 	private Text enemyCurrentScoreAdd;
 
 	[SerializeField]
-	private AvatarWidget myTeamFlag;
+	private UIClanBanner myTeamFlag;
 
 	[SerializeField]
 	private Text myTeamName;
@@ -365,7 +365,7 @@ public partial class ClanWarsScore : MonoBehaviour
 	void GoToClanWindowWithEnemyClanInWar()
 	{
 		// The window opens only on a successful lookup, using the first clan returned.
-		FENLAREXOnlineManager.Instance.FindClanById(ClanWarsManager.Instance.EnemyTeam.teamId, (clans, succes) =>
+		GFFOnlineManager.Instance.FindClanById(ClanWarsManager.Instance.EnemyTeam.teamId, (clans, succes) =>
 		{
 			if (succes == true)
 			{
@@ -393,7 +393,7 @@ public partial class ClanWarsScore : MonoBehaviour
 			_tergetId = GameFSM.gameData.previousClanWarsData.GetTeamData(true).teamId;
 		}
 
-		FENLAREXOnlineManager.Instance.FindClanById(_tergetId, (clans, succes) =>
+		GFFOnlineManager.Instance.FindClanById(_tergetId, (clans, succes) =>
 		{
 			if (succes == true)
 			{

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 
-public partial class ClanWarsTeamScoreInfo : MonoBehaviour
+public partial class TeamScore : MonoBehaviour
 {
     //*******************************************************************************************
     //* Public methods.

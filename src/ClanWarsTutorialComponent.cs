@@ -1,4 +1,3 @@
-using RebornUI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -7,10 +7,10 @@ using UnityEngine.UI;
 public class ClanWindowCreateContent : ClanWindowBaseContent
 {
 	[SerializeField]
-	private ClanFlag flag;
+	private UIClanBanner flag;
 
 	[SerializeField]
-	private ClanFlagEditor flagEditor;
+	private ClanFlagEditorWindow flagEditor;
 
 	[SerializeField]
 	private GameObject createClanWindow;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Unity.Collections;
 using System;
 
 public partial class ClanWindowJoinClanTemplate : MonoBehaviour 

@@ -5,6 +5,10 @@ using UnityEngine.UI;
 
 public partial class ClanWindowOrbContentOrbsBonusBar : MonoBehaviour
 {
+    public delegate void OnClickActivateBonus(ResourceTypes _type, int _level);
+
+    public delegate void OnClickDeactivateBonus(string _bonusId);
+
     public event OnClickActivateBonus OnClickActivate;
 
     public event OnClickDeactivateBonus OnClickDeactivate;

@@ -4,9 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 using System;
-using RebornReflection;
 using Facebook.Unity;
 
 public partial class GFFRankingWindow : GFFWindow

@@ -1,4 +1,3 @@
-using I2.Loc;
 public partial class MultiplayerEventDetailWindowDescriptionModule : MultiplayerEventDetailWindowModuleBase
 {
 	public override void Initialize(MultiplayerEvent _event, LeagueEvent _leagueEvent = null, MultiplayerEventDetailWindow _window = null)

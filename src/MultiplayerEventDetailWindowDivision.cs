@@ -1,4 +1,3 @@
-using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;
 public partial class MultiplayerEventDetailWindowDivision : MonoBehaviour

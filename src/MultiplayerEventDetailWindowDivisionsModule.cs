@@ -1,4 +1,3 @@
-using I2.Loc;
 public partial class MultiplayerEventDetailWindowDivisionsModule : MultiplayerEventDetailWindowModuleBase
 {
 	public override void Initialize(MultiplayerEvent _event, LeagueEvent _leagueEvent, MultiplayerEventDetailWindow _window = null)

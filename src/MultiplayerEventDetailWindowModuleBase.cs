@@ -1,4 +1,3 @@
-using Brirario.Data;
 using UnityEngine;
 
 public class MultiplayerEventDetailWindowModuleBase : MonoBehaviour

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Reborn.TaskManaging;
-using Rewards;
 
 public partial class MultiplayerEventDetailWindowSpecialEventModule : MultiplayerEventDetailWindowModuleBase
 {

@@ -1,5 +1,4 @@
 using System;
-using Brirario.Data;
 using Reborn.TaskManaging;
 using UnityEngine;
 using UnityEngine.UI;

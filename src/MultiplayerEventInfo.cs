@@ -22,10 +22,10 @@ public class MultiplayerEventInfo : MonoBehaviour
 	public Image eventPoster;
 
 	[SerializeField]
-	public CustomText eventNameLabel;
+	public RebornText eventNameLabel;
 
 	[SerializeField]
-	public ResourcesCostButton enterCombatButton;
+	public GFFMultiResourceButton enterCombatButton;
 
 	[SerializeField]
 	public RebornButton configureButton;
@@ -55,7 +55,7 @@ public class MultiplayerEventInfo : MonoBehaviour
 	public GameObject errorGameObject;
 
 	[SerializeField]
-	public CustomText error;
+	public RebornText error;
 
 	private RebornButton posterButton;
 
@@ -184,7 +184,7 @@ public class MultiplayerEventInfo : MonoBehaviour
 		errorGameObject.SetActive(value: false);
 		passwordProtectedButton.gameObject.SetActive(value: false);
 		bool internetAvailable = GFFOnlineManager.Instance.IsReady();
-		ResourcesCollection<ResourceTypes>[] costs = multiplayerEvent.GetCosts(GetDifficulty());
+		GFFResourcesCollection[] costs = multiplayerEvent.GetCosts(GetDifficulty());
 		// internetAvailable is read once here, so a click uses the connection state from when the
 		// button was set up, not from the moment of the click.
 		enterCombatButton.Initialize(costs, 0f, delegate(bool _paid)
@@ -210,7 +210,7 @@ public class MultiplayerEventInfo : MonoBehaviour
 					enterCombatAction(multiplayerEvent, _paidWithHardCoins, GetDifficulty());
 				}, null, resourcesDiff);
 			}
-		}, "FIND_COMBAT");
+		}, "FIND_COMBAT", null);
 	}
 
 	public void HasError(string _key)

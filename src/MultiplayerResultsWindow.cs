@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public partial class MultiplayerResultsWindow : FENLAREXWindow
+public partial class MultiplayerResultsWindow : GFFWindow
 {
 	/// <summary>
 	/// Shows either the freshly processed results together with the fame summary, or the stored log

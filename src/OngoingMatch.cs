@@ -6,8 +6,6 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 using Reborn;
-using AppEvents;
-using Prometheus.Automation;
 using Newtonsoft.Json;
 using GameSparks.Core;
 using GameSparks.Api.Requests;

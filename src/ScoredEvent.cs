@@ -5,10 +5,6 @@ using UnityEngine.UI;
 using TMPro;
 
 using Reborn;
-using AppEvents;
-using Automation;
-using ChestReward;
-using Prometheus.Automation;
 
 public class ScoredEvent : MultiplayerEvent
 {

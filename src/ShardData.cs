@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using Core.Extensions;
 using GameSparks.Api.Messages;
 using GameSparks.Api.Responses;
 using GameSparks.Api.Requests;

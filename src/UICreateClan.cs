@@ -52,7 +52,7 @@ public partial class UICreateClan : MonoBehaviour
 
 		if (Clan.Current == null)
 		{
-			FENLAREXOnlineManager.Instance.CreateClan(clanName, description, bannerBase64, isOpen, minFame, language, (teamId, success) =>
+			GFFOnlineManager.Instance.CreateClan(clanName, description, bannerBase64, isOpen, minFame, language, (teamId, success) =>
 			{
 				// Both callbacks re-enable the button whatever the result, so a failed request can
 				// be retried.
@@ -63,7 +63,7 @@ public partial class UICreateClan : MonoBehaviour
 		}
 		else
 		{
-			FENLAREXOnlineManager.Instance.ModifyClanData(Clan.Current.teamId, clanName, description, bannerBase64, isOpen, minFame, language, (success) =>
+			GFFOnlineManager.Instance.ModifyClanData(Clan.Current.teamId, clanName, description, bannerBase64, isOpen, minFame, language, (success) =>
 			{
 				createButton.interactable = true;
 				createButtonText.color = new Color(createButtonText.color.r, createButtonText.color.g, createButtonText.color.b, 1f);

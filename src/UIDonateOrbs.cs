@@ -2,7 +2,6 @@ using DG.Tweening;
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using UnityEngine.Profiling;
 using GameSparks.Core;
 using GameSparks.Api.Messages;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GeneraUI.TabFramework;
 using UnityEngine;
 using UnityEngine.UI;
 

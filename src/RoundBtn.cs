@@ -1,0 +1,6 @@
+/// <summary>
+/// A round button of the clan tooltips; it clicks like any RebornButton.
+/// </summary>
+public class RoundBtn : RebornButton
+{
+}
