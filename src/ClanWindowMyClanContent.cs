@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class ClanWindowMyClanContent : ClanWindowBaseContent
+public partial class ClanWindowMyClanContent : ClanWindowBaseContent
 {
     public void Initialize(ClanWindow _mainWindow, bool _isSimplified, Clan _clan = null)
     {

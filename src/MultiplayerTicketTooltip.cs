@@ -1,7 +1,7 @@
 using UnityEngine;
 
 
-public class MultiplayerTicketTooltip : GFFTooltip
+public partial class MultiplayerTicketTooltip : GFFTooltip
 {
 	public override Tooltip Show(RectTransform _target, Vector2 _offset, ToolTipManager.TOOLTIP_POSITION _toolTipPosition, System.Action _doAnimation)
 	{

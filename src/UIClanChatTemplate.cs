@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-public class UIClanChatTemplate : UIScrollerItem
+public partial class UIClanChatTemplate : UIScrollerItem
 {
 	protected override void OnIndexChanged(int index)
 	{

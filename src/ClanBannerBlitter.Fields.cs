@@ -1,0 +1,18 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+static partial class ClanBannerBlitter
+{
+    public static Texture2D swatchesTex;
+}
+partial class ClanBannerBlitter
+{
+    partial class BlitData
+    {
+        public Texture maskTexture;
+        public Texture texture;
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class ClanBannerCapture
+{
+    public string bannerBase64;
+    public IEnumerator coroutine;
+}

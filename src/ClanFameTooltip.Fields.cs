@@ -1,0 +1,12 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class ClanFameTooltip
+{
+    public Text BaseFame;
+    public Text clanWarFame;
+    public Text totalFame;
+}

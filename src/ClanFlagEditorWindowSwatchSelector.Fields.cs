@@ -1,0 +1,14 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class ClanFlagEditorWindowSwatchSelector
+{
+    public int index;
+    public RebornButton nextColor;
+    public RebornButton previousColor;
+    public Text totalCount;
+    public ClanFlagEditorWindow window;
+}

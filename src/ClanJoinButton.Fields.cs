@@ -1,0 +1,20 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class ClanJoinButton
+{
+    public Clan clanData;
+    public bool isPlayerClan;
+    public RebornButton joinButton;
+    public ClanWindow mainWindow;
+}
+
+partial class ClanJoinButton
+{
+    public Color notMinimumRequiremtsColor;
+    public Color pendingColor;
+    public Color sendRequestColor;
+}

@@ -1,0 +1,12 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class ClanLevelTooltip
+{
+    public Text currentExp;
+    public Text level;
+    public Text nextLevelExp;
+}

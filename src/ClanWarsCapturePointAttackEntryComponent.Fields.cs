@@ -1,0 +1,23 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class ClanWarsCapturePointAttackEntryComponent
+{
+    public Text attackAmount;
+    public string attackerName;
+    public Image backgrounfImage;
+    public Text indexText;
+    public Text score;
+}
+
+partial class ClanWarsCapturePointAttackEntryComponent
+{
+    public Color enemyColor;
+    public Color myTeamColor;
+    public Color noParColor;
+    public Color parColor;
+    public Color playerParColor;
+}

@@ -1,0 +1,12 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class ClanWarsCapturePointBattleHistoricComponent
+{
+    public ClanWarsCapturePointAttackEntryComponent attackEntryTemplate;
+    public List<ClanWarsCapturePointAttackEntryComponent> attackEntryTemplateList = new List<ClanWarsCapturePointAttackEntryComponent>();
+    public Transform entriesFather;
+}

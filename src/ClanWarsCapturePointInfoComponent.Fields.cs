@@ -1,0 +1,22 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class ClanWarsCapturePointInfoComponent
+{
+    public Text amountOfPointsPerSample;
+    public Image difficultyImage;
+    public Text fameQuatity;
+    public Image rewardImage;
+    public Text rewardQuatity;
+    public Text xpQuatity;
+}
+
+partial class ClanWarsCapturePointInfoComponent
+{
+    public Sprite epicDifficultySprite;
+    public Sprite hardDifficultySprite;
+    public Sprite regularDifficultySprite;
+}

@@ -1,0 +1,32 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class ClanWarsCapturePointScoreComponent
+{
+    public Text enemyClampText;
+    public Slider enemyDeadZoneSlider;
+    public Text enemyDeadZoneText;
+    public Text enemyName;
+    public Slider enemySlider;
+    public Text myteamClampText;
+    public Slider myTeamDeadZoneSlider;
+    public Text myTeamDeadZoneText;
+    public Text myteamName;
+    public Slider myTeamSlider;
+    public Text optionalLabelForLatestUserScore;
+    public Sequence scoreAnimationSeq;
+    public Image swordsBackground;
+}
+
+partial class ClanWarsCapturePointScoreComponent
+{
+    public Color colorTextLessThanDeadZone;
+    public Color colorTextMoreThanDeadZone;
+    public Color enemyOwnTheCapturePoint;
+    public Color myTeamOwnTheCapturePoint;
+    public Color noOneOwnTheCapturePoint;
+    public Color userLastScoreLabelColor;
+}

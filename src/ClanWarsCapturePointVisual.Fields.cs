@@ -1,0 +1,22 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class ClanWarsCapturePointVisual
+{
+    public ClanWarsCapturePointVisualModel activeModel;
+    public RebornButton btn;
+    public ClanWarsCapturePoint capturePoint;
+    public bool checkCooldown;
+    public ClanWarsMap map;
+    public CapturePointOwner owner;
+}
+
+partial class ClanWarsCapturePointVisual
+{
+    public Color enemyColor;
+    public Color myClanColor;
+    public Color neutralColor;
+}

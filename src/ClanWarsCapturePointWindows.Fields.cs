@@ -1,0 +1,32 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class ClanWarsCapturePointWindows
+{
+    public RebornButton actionButton;
+    public string actionButtonText;
+    public ClanWarsCapturePoint cachedCapturePoint;
+    public bool cancelOrders;
+    public bool canCombat;
+    public bool canGiveOrders;
+    public string combatError;
+    public GameObject content;
+    public GameObject cooldownSection;
+    public Text cooldownTime;
+    public string giveOrdersButtonText;
+    public GameObject giveOrdersCooldown;
+    public Text giveOrdersCooldownText;
+    public string giveOrdersError;
+    public GameObject loading;
+    public RebornButton playButton;
+    public string titleText;
+}
+
+partial class ClanWarsCapturePointWindows
+{
+    public Color combatButtonActivateColor;
+    public Color deActivateButtonColor;
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class ClanWarsDynamicScoreCounter
+{
+    public bool isMyTeam;
+    public int lastScore;
+    public Text myText;
+    public float timeToChange;
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class ClanWarsPreviousInfoWindows
+{
+    public bool closingAll;
+    public ClanWarsData lastWarData;
+    public RebornButton lastWarRanking;
+    public bool openedFromClanWindow;
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class ClanWarsRewardSection
+{
+    public Text bronzeRewardText;
+    public Text fameRewardText;
+    public Text goldRewardText;
+    public Text silverRewardText;
+    public Text xpRewardText;
+}

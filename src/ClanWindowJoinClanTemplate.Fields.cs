@@ -1,0 +1,28 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class ClanWindowJoinClanTemplate
+{
+    public Image background;
+    public string CLAN_PERSMISSION_ANYONE;
+    public string CLAN_PERSMISSION_REQUEST;
+    public RebornButton clanButton;
+    public Clan clanData;
+    public Text clanFame;
+    public string clanMasterName;
+    public Text clanMembers;
+    public string clanName;
+    public Text clanPower;
+    public string description;
+    public string kindOfClan;
+    public ClanWindow mainWindow;
+}
+
+partial class ClanWindowJoinClanTemplate
+{
+    public Color noParColor;
+    public Color parColor;
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class ClanWindowJoinContent
+{
+    public int currentPageSize;
+    public bool isFilteredList;
+    public RebornButton nextButton;
+    public GameObject noClansMessage;
+    public RebornButton prevButton;
+    public string prevSearch;
+    public RebornButton searchButton;
+    public Text searchField;
+    public string searchResultText;
+    public int skipAmount;
+}

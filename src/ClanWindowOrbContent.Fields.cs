@@ -1,0 +1,14 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class ClanWindowOrbContent
+{
+    public ClanBuilding building;
+    public List<ClanMessage> chatHistory = new List<ClanMessage>();
+    public bool checkClanHistoryForTheAskButton;
+    public bool hasChat;
+    public int maxRequestOrbs;
+}

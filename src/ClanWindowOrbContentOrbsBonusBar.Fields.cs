@@ -1,0 +1,22 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class ClanWindowOrbContentOrbsBonusBar
+{
+    public Text bonusReaminingValue;
+    public Text bonusValue;
+    public ClanBuilding building;
+    public bool canActivateBonus;
+    public Text description;
+    public string descriptionKey;
+    public bool isABonusActive;
+    public int levelOfBonus;
+    private BonusData m_bonusData;
+    private RebornButton m_deactivateBonusButton;
+    public ClanWindowOrbContent orbsContent;
+    public ResourceTypes orbsType;
+    public Text quantity;
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class ClanWindowPerkTemplate
+{
+    private int m_LevelToUnlock;
+    private Text m_perkDesc;
+    private Image m_perkIcon;
+    private Text m_perkName;
+    private Text m_unlockText;
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class ClanWindowPerksContent
+{
+    private Text m_autoHealing;
+    private Text m_clanLevel;
+    private Text m_clanName;
+    private UIClanBanner m_flag;
+    private Text m_orbsDonationLimit;
+    private Text m_orbsRequestLimit;
+    private Text m_orbsRequestTime;
+    private ClanWindowPerkTemplate m_perkTemplate;
+    private Text m_trainingTimeReduction;
+}
+
+partial class ClanWindowPerksContent
+{
+    private Color m_colorForActivePerk;
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class ClansWindowOrbContentGeneralBarAndResources
+{
+    public LayoutElement blueOrbs;
+    public Text blueText;
+    public LayoutElement greenOrbs;
+    public Text greenText;
+    public LayoutElement orangeOrbs;
+    public Text orangeText;
+    public LayoutElement pinkOrbs;
+    public Text pinkText;
+    public Text storage;
+}

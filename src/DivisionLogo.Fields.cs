@@ -1,0 +1,12 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class DivisionLogo
+{
+    public Text divisionName;
+    public Text divisionNumber;
+    public Image divisonLogo;
+}

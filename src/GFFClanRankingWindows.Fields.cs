@@ -1,0 +1,38 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class GFFClanRankingWindows
+{
+    public Text clanPrize1;
+    public Text clanPrize2;
+    public Text clanPrize3;
+    public OnlineClanSeasonEndSO clanRewards;
+    public Color colorActiveUser;
+    public Color colorImpar;
+    public Color colorPar;
+    public bool comingFromClanWinow;
+    public Text error;
+    public GameObject errorContent;
+    public Text expirationDateString;
+    public RebornButton globalButton;
+    public bool isCleaning;
+    public bool isGettingLeaderBoard;
+    public GameObject leaguePrizesComponent;
+    public Image loading;
+    public RebornButton localButton;
+    public int PAGE_SIZE;
+    public Text previousButtonText;
+    public GameObject previousLeagueComponent;
+    public bool previousRankingVisible;
+    public UIClanOverview row;
+    public string userCountry;
+    public RebornButton viewPreviousRankingButton;
+}
+
+partial class GFFClanRankingWindows
+{
+    public Sprite buttonEnableSprite;
+}

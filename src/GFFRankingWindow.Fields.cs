@@ -1,0 +1,30 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class GFFRankingWindow
+{
+    public Text error;
+    public GameObject errorContent;
+    public GameObject facebookContent;
+    public GameObject friendsCommingSoon;
+    public RebornButton globalButton;
+    public bool isCleaning;
+    public bool isGettingLeaderBoard;
+    public Image loading;
+    public RebornButton localButton;
+    public string multiplayerEventLocalName;
+    public string multiplayerEventName;
+    public long numberOfUsersInLeaderBoards;
+    public Sprite rankingRowScoreImage;
+    public RebornButton socialButton;
+    public string userCountry;
+    public _LeaderboardData userData;
+}
+
+partial class GFFRankingWindow
+{
+    public Sprite buttonEnableSprite;
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class MultiplayerEventClanWarInfo
+{
+    public bool canCombat;
+    public string CLAN_WARS_MUST_HAVE_CLAN_ERROR;
+    public string GO_TO_CLAN_WARS_BUTTON_COMBAT;
+    public string GO_TO_CLAN_WARS_BUTTON_NO_COMBAT;
+    public Text goToClanWarsButtonText;
+    public RebornButton goToClanWarSceneButton;
+    private GameObject m_hasClanGroup;
+    private Text m_leagueText;
+    private Text m_levelText;
+    private GameObject m_noClanGroup;
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class MultiplayerEventDetailWindow
+{
+    public MultiplayerEventsLayouts[] layouts;
+    public LeagueEvent leagueEvent;
+    public MultiplayerEvent multiplayerEvent;
+}
+partial class MultiplayerEventDetailWindow
+{
+    partial class MultiplayerEventsLayouts
+    {
+        public Transform[] anchors;
+    }
+}
+
+partial class MultiplayerEventDetailWindow
+{
+    partial class MultiplayerEventsLayouts
+    {
+        public string multiplayerEvent;
+    }
+}

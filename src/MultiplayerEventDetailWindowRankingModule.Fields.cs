@@ -1,0 +1,18 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class MultiplayerEventDetailWindowRankingModule
+{
+    public Text clanNameLabel;
+    public Text clanPosition;
+    public RebornButton clanRanking;
+    public LeagueEvent leagueEvent;
+    public MultiplayerEvent multiplayerEvent;
+    public Text nameLabel;
+    public Text position;
+    public bool useDinamicShield;
+    public MultiplayerEventDetailWindow window;
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class MultiplayerEventDetailWindowSpecialEventModule
+{
+    public Text lossesValue;
+    public MultiplayerEvent multiplayerEvent;
+    public MultiplayerEventData multiplayerEventData;
+    public Text progressValue;
+    public Text scoreValue;
+    public Text timerValue;
+    public Text winsValue;
+}

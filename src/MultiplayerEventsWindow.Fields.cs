@@ -1,0 +1,18 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class MultiplayerEventsWindow
+{
+    public GameObject comingSoonEvent;
+    public MultiplayerEventInfo defaultEventInfoTemplate;
+    public bool hidden;
+    public bool waitingForRequestResponse;
+}
+
+partial class MultiplayerEventsWindow
+{
+    public bool enableComingSoonEvent;
+}

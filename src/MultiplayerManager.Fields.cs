@@ -1,0 +1,22 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class MultiplayerManager
+{
+    private IEnumerator m_coroutine;
+    private int m_elo;
+    private EloConfiguration m_eloConfiguration;
+    private static MultiplayerManager m_instance;
+    private bool m_isCoroutineRunning;
+    private List<ShardRowData> m_leaderboard = new List<ShardRowData>();
+    private int m_minPointsToWinPrize;
+    private MultiplayerPrize[] m_rewards;
+    private int m_score;
+    private string m_season;
+    private DateTime m_seasonEnd;
+    private bool m_seasonHasEnded;
+    private int m_seasonRanking;
+}

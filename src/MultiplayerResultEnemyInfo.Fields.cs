@@ -1,0 +1,13 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class MultiplayerResultEnemyInfo
+{
+    public string asyncIdDetail;
+    public Image classIcon;
+    public Thumbnail thumbnail;
+    public GameObject thumbnailBackground;
+}

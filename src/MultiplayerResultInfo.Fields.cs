@@ -1,0 +1,29 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class MultiplayerResultInfo
+{
+    public RebornButton claimRewardsButton;
+    public Text dateAgoLabel;
+    public MatchResult detailedResult;
+    public MultiplayerResultEnemyInfo[] enemyInfos;
+    public Text fameLabel;
+    public Text fameOffset;
+    public Text hardCoinsQuantityLabel;
+    public MatchResultSummary resultSummary;
+    public Text revengeText;
+    public ScrollAutoHideElement thumbnailParentAutoHide;
+    public Text userLevelLabel;
+    public Text userNameLabel;
+    public Text userPowerLabel;
+    public Text wonOrLostTitle;
+}
+
+partial class MultiplayerResultInfo
+{
+    public Color loserTitleColor;
+    public Color winnerTitleColor;
+}

@@ -1,0 +1,11 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class MultiplayerRewardRow
+{
+    private Text m_amountLabel;
+    private bool m_showPlusSymbol;
+}

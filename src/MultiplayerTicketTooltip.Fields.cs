@@ -1,0 +1,11 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class MultiplayerTicketTooltip
+{
+    public Text descriptionLabel;
+    public Text resouerceTitle;
+}

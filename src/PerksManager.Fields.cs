@@ -1,0 +1,20 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class PerksManager
+{
+    public static PerksManager _instance;
+    public int clanLevelForced;
+    public bool forceClanLevel;
+    public Perk[] perks;
+}
+partial class PerksManager
+{
+    partial class PerkData
+    {
+        public Perk perk;
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class TeamScore
+{
+    public Text arenasAmount;
+    public bool isMyTeam;
+    public Text pointPerMinute;
+    public Text teamName;
+}

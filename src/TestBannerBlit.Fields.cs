@@ -1,0 +1,12 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class TestBannerBlit
+{
+    public Shader shader;
+    public Texture2D swatch;
+    public BlitData[] testData;
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class UIClanBanner
+{
+    public ClanBanner bannerData;
+    public UIBannerImage flagImage;
+    public UIBannerImage iconImage;
+    public int swatchCount;
+}

@@ -1,0 +1,42 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class UIClanChat
+{
+    public CanvasGroup chatCanvasGroup;
+    public InputField chatInput;
+    public Clan clanData;
+    public string clanId;
+    public Text clanName;
+    public RebornButton closeButton;
+    public bool dateUpdateRequired;
+    public RebornButton downButton;
+    public int downTargetIndex;
+    public Vector3[] fourCornerArray;
+    public bool hasClan;
+    public bool hasHistory;
+    public int[] importantMessages;
+    public bool isBusy;
+    public bool isFirstBuild;
+    public bool isRegistered;
+    public bool isSetup;
+    public int PAGE_SIZE;
+    public int realMessageCount;
+    public List<ClanMessage> scrollerMessages = new List<ClanMessage>();
+    public UIScrollRect scrollRect;
+    public RectTransform scrollRectTransform;
+    public Image sendIcon;
+    public RebornButton upButton;
+    public int upTargetIndex;
+}
+
+partial class UIClanChat
+{
+    public UIDonateOrbs donatePanel;
+    public UIOrbRequest[] orbRequests;
+    public int SHORT_THRESHOLD;
+    public UIClanChatTemplate[] visibleMessages;
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class UIClanOverview
+{
+    public Clan clanData;
+    public bool disableClanVisit;
+    public bool isClanMaster;
+    public bool isSetup;
+    public int rowCount;
+    public bool useCurrentClan;
+}

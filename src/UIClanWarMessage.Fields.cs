@@ -1,0 +1,12 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class UIClanWarMessage
+{
+    public Text bodyText;
+    public string CLAN_WARS_MUST_HAVE_CLAN_ERROR;
+    public string messageId;
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class UICreateClan
+{
+    public string bannerBase64;
+    public GameObject cancelButtonRoot;
+    public string clanName;
+    public Button createButton;
+    public Text createButtonText;
+    public Text descriptionInput;
+    public bool hasClan;
+    public bool isSetup;
+    public Text nameInput;
+}

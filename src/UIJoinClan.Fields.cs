@@ -1,0 +1,14 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class UIJoinClan
+{
+    public int currentPageSize;
+    public bool hasSearched;
+    public bool isSetup;
+    public int rowCount;
+    public int skipAmount;
+}
