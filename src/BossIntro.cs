@@ -29,7 +29,7 @@ public partial class BossIntro : MatchIntro
     public CameraNoiseAndShake noiseAndShake;
     public Vector3 targetOffset;
     public Vector3 targetPosition;
-    public GameObject touchToContinue;
+    public Text touchToContinue;
     public Tween touchToContinueTweener;
 
     public override void InitializeIntro()
@@ -67,7 +67,7 @@ public partial class BossIntro : MatchIntro
 
         //Use Prediatec Fights
         var match = CombatManager.Instance.BaseMatch as CampaignMatch;
-        if (match.mode == CampaignMode.DEFAULT)
+        if (match.mode == MatchMode.DEFAULT)
         {
             var mode = match.combatModeSO as DefaultCombatMode;
 

@@ -5,12 +5,20 @@ using UnityEngine.UI;
 
 public partial class EndGameWindow : GFFWindow
 {
+	public CanvasGroup header;
+	public CanvasGroup footer;
+	public Image leftSword;
+	public Image rightSword;
+	public AudioClip swordSound;
+	public AudioClip appearSound;
+	public ParticleSystem positiveParticles;
+
 	public GameObject boosterParent;
 	public bool checkIfReplayAvailable;
 	public CustomAnimationsForMatchTypes[] custonAnimationsForMatchTypes;
 	public EndGameFighterInfo defaultFighterInfo;
 	public int delayBetweenFighters;
-	public GameObject endGameRoundsResultsScroll;
+	public EndGameRoundsResultsScroll endGameRoundsResultsScroll;
 	public GameObject fame;
 	public AudioClip fameAudioClip;
 	public Text fameText;
@@ -27,8 +35,8 @@ public partial class EndGameWindow : GFFWindow
 	public AudioClip loserShieldAppearSound;
 	public Text loserText;
 	public GFFResourceIconPair resourceIconpair;
-	public GameObject revengeButton;
-	public GameObject shareRecordingButton;
+	public RebornButton revengeButton;
+	public RebornButton shareRecordingButton;
 	public RebornButton skipBtn;
 	public Image winnerGlow;
 	public AudioClip winnerJingle;
@@ -308,7 +316,7 @@ public partial class EndGameWindow : GFFWindow
 		// and is compatible with the current version.
 		if (!_result.IAmTheWinner() && _result.matchSnapshot.type == MatchTypes.MULTIPLAYER)
 		{
-			MatchResultsMatchedFighterData matchResultsSummary = GameFSM.gameData.GetMatchSummaryUsingMatchSnapshotId(_result.matchSnapshot.id);
+			MatchResultSummary matchResultsSummary = GameFSM.gameData.GetMatchSummaryUsingMatchSnapshotId(_result.matchSnapshot.id);
 			if (matchResultsSummary != null)
 			{
 				if (!matchResultsSummary.IsAvenged() && matchResultsSummary.IsCompatibleWithCurrentVersion())

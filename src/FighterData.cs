@@ -51,6 +51,7 @@ public partial class FighterData
 	public DateTime trainingLostDate;
 	public int heroNumberOfPackagesPayed;
 	public bool isTrainingBoosterActive;
+	public SkinManager.SavableSkinConfig savableSkinConfig;
 
 	[JsonIgnore] public int ArmorLevel
 	{
@@ -75,6 +76,15 @@ public partial class FighterData
 	/// Relative levels per armor step, used by CalculateArmorLvl.
 	/// </summary>
 	public static readonly float ARMOR_LVL_INCREMENTS = 5;
+
+	public FighterData()
+	{
+	}
+
+	public FighterData(LevelData _lvlData)
+	{
+		lvlData = _lvlData;
+	}
 
 	public int skillGenerationSeed;
 
@@ -489,7 +499,7 @@ public partial class FighterData
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public int GetSkillLevel(string _id, bool _passive, bool _human = true)
+	public int GetSkillLevel(string _id, bool _passive = false, bool _human = true)
 	{
 		bool exist = SkillExist(_id, _passive);
 		if (!exist)

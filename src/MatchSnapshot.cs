@@ -1,11 +1,15 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Stores;
 using System.Runtime.CompilerServices;
 
 public class MatchSnapshot
 {
+    public uint seed;
+    public MatchPlayerInfo opponentInfo;
+    public string idOfMatchResultSummaryIfRevenge;
+    public bool IsChainedMatch => mode == MatchMode.CHAINED;
+
     public string id;
     public string missionNameKey;
     public string baseMatchName;
@@ -38,7 +42,7 @@ public class MatchSnapshot
     private BaseMatch match;
     
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public void AddFighter(FighterData _fighter, Vector3 _position, Quaternion _rotation, float _scale, int _round, bool _isPlayer)
+    public void AddFighter(FighterData _fighter, Vector3 _position, Quaternion _rotation, float _scale, int _round, bool _isPlayer = false)
     {
         Dictionary<string, FighterData> fighters = GetFightersCollection(_isPlayer);
         List<RoundSnapshot> roundsSnapshot = GetRoundSnapshotsCollection(_isPlayer);

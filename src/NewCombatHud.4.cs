@@ -201,13 +201,13 @@ public partial class NewCombatHud : MonoBehaviour
     [System.Serializable]
     public partial class PlaceFightersState : BasePlaceFightersState
     {
-        public Button arButton;
-        public GameObject difficultybar;
+        public RebornButton arButton;
+        public DifficultyBar difficultybar;
         private NewCombatHud myOwner;
-        public GameObject recordCombatButton;
+        public RebornButton recordCombatButton;
         public Text skillPointsLabel;
         public GameObject skillPointsParent;
-        public Button toCombatButton;
+        public RebornButton toCombatButton;
 
         /// <summary>
         /// Hides every button up front; Enter decides which ones to show.
@@ -420,7 +420,7 @@ public partial class NewCombatHud : MonoBehaviour
     public partial class ExploringState : FSMState
     {
         private NewCombatHud myOwner;
-        public GameObject toCombatButtonWithCosts;
+        public GFFMultiResourceButton toCombatButtonWithCosts;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init()
@@ -440,7 +440,7 @@ public partial class NewCombatHud : MonoBehaviour
             GFFResourcesCollection[] __combatCosts = CombatManager.Instance.MatchSnapshot.costs;
             // The cost button charges the match entry costs; PayButtonHandler receives whether the
             // payment went through.
-            toCombatButtonWithCosts.Initialize(__combatCosts, 0, PayButtonHandler, "TO_COMBAT");
+            toCombatButtonWithCosts.Initialize(__combatCosts, 0, PayButtonHandler, "TO_COMBAT", null);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -478,9 +478,6 @@ public partial class NewCombatHud : MonoBehaviour
     [Serializable]
     public partial class MultiplayerEventConfigState : BasePlaceFightersState
     {
-        public delegate void EnableSanveConfigButton();
-
-        public event EnableSanveConfigButton OnSaveButtonActive;
     }
 
 }

@@ -7,13 +7,15 @@ using UnityEngine.UI;
 
 public partial class SelectPowerUpWindow : MonoBehaviour
 {
+    public AudioClip animationEndSound;
+
     public List<PowerUpInfo> powerUpInfoCopies = new List<PowerUpInfo>();
     public PowerUpInfo powerUpInfoTemplate;
     public CombatPowerUpManager.PowerUpDefinition[] powerUps;
     public CombatPowerUpManager powerUpsManager;
     public int roundIndex;
     public GameObject swords;
-    public GameObject toCombatButton;
+    public RebornButton toCombatButton;
 
     public event Action<CombatPowerUpManager.PowerUpDefinition> OnPowerUpPurchase;
     public event Action OnCombatButtonClicked;
