@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Text;
+using GameSparks.Core;
 
 /// <summary>
 /// Holds one clan's server data, plus the static state for the player's own clan and member entry.
@@ -514,6 +515,75 @@ public class Clan
 	public bool quarantine;
 
 	public DateTime nextWar;
+
+	public int memberCount;
+
+	public int role;
+
+	public bool was_kicked;
+
+	public List<EventLog> clanEventLogs;
+
+	public Clan()
+	{
+		members = new List<ClanMember>();
+	}
+
+	public Clan(string _teamId, string _teamName, string _ownerId, string _ownerName, string _bannerBase64, string _description, string _language, int _minFame, bool _isOpen, int _totalFame, int _totalPower, int _leaderboardRank, int _totalPrestige, ClanWarState _clanWarState, int _xp, int _level, float _activity, float _longitude, int _matchmakingPower, int _weightedPower, int _clanBattlesWins, int _clanWarFame)
+	{
+		teamId = _teamId;
+		teamName = _teamName;
+		ownerId = _ownerId;
+		ownerName = _ownerName;
+		members = new List<ClanMember>();
+		bannerBase64 = _bannerBase64;
+		description = _description;
+		language = _language;
+		minFame = _minFame;
+		isOpen = _isOpen;
+		totalFame = _totalFame;
+		totalPower = _totalPower;
+		leaderboardRank = _leaderboardRank;
+		totalPrestige = _totalPrestige;
+		clanWarState = _clanWarState;
+		xp = _xp;
+		level = _level;
+		activity = _activity;
+		longitude = _longitude;
+		matchmakingPower = _matchmakingPower;
+		weightedPower = _weightedPower;
+		clanBattlesWins = _clanBattlesWins;
+		clanWarFame = _clanWarFame;
+	}
+
+	/// <summary>
+	/// Reads a GameSparks team: its id, name, owner and members (the owner is the clan master).
+	/// </summary>
+	public Clan(GSData _team) : this()
+	{
+		if (_team == null)
+		{
+			return;
+		}
+		teamId = _team.GetString("teamId");
+		teamName = _team.GetString("teamName");
+		GSData owner = _team.GetGSData("owner");
+		if (owner != null)
+		{
+			ownerId = owner.GetString("id");
+			ownerName = owner.GetString("displayName");
+		}
+		List<GSData> teamMembers = _team.GetGSDataList("members");
+		if (teamMembers != null)
+		{
+			foreach (GSData member in teamMembers)
+			{
+				string id = member.GetString("id");
+				members.Add(new ClanMember(id, member.GetString("displayName"), member.GetBoolean("online") ?? false, id == ownerId ? ClanRole.ClanMaster : ClanRole.None, 0, 0, 0, 0, 0f, false));
+			}
+		}
+		memberCount = members.Count;
+	}
 
 	private static Clan current;
 

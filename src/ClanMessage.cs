@@ -34,6 +34,16 @@ public partial class ClanMessage {
 	private DateTime time;
 	private object	extraData;
     private bool    isSimpleText;
+	public int sql_id;
+
+	public ClanMessage(string _playerName, string _message, string _playerId, string _messageId) {
+		playerName=_playerName;
+		playerId=_playerId;
+		messageId=_messageId;
+		time=DateTime.UtcNow;
+		messageRaw=_message;
+		Setup();
+	}
 
 	public MessageType Type {
 		get {

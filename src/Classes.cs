@@ -27,8 +27,8 @@ public class ClanWarDetails
 		public int deadZone, clamp;
 		public int compatVersion;
 		public int tier;
-		public List<WarTeamData> teams;
-		public List<WarArenaData> arenas;
+		public List<WarTeamData> teams = new List<WarTeamData>();
+		public List<WarArenaData> arenas = new List<WarArenaData>();
 
 		public int yourXP = 0;
 		public int yourFame = 0;
@@ -61,7 +61,7 @@ public class ClanWarDetails
 		public int totalPrestige;
 		public int memberCount;
 		public int xp;
-		public List<WarOrder> orders;
+		public List<WarOrder> orders = new List<WarOrder>();
 
 		public override string ToString()
 		{
@@ -85,7 +85,7 @@ public class ClanWarDetails
 		public long lastEventSeen;
 		public DateTime nextAttack;
 		public DateTime lastStateChange;
-		public List<WarAttackerEntry> attackers;
+		public List<WarAttackerEntry> attackers = new List<WarAttackerEntry>();
 
 		public override string ToString()
 		{
@@ -195,6 +195,19 @@ public partial class OrbDonation
 	public int amount;
 	public long timestamp;
 	public string id;
+	public OrbManager.OrbColor orbColor;
+
+	public OrbDonation()
+	{
+	}
+
+	public OrbDonation(string _messageId, string _orbColor, int _orbsDonated, int _totalOrbs)
+	{
+		id = _messageId;
+		amount = _orbsDonated;
+		if (!string.IsNullOrEmpty(_orbColor) && Enum.IsDefined(typeof(OrbManager.OrbColor), _orbColor.ToUpper()))
+			orbColor = (OrbManager.OrbColor)Enum.Parse(typeof(OrbManager.OrbColor), _orbColor.ToUpper());
+	}
 	
 	/// <summary>
 	/// The callback may get false without any server call: when timestamp is zero or negative, or
@@ -235,6 +248,17 @@ public class OrbRequest
 	public int totalDonated;
 	public int totalRequested;
 	public DateTime time;
+	public OrbManager.OrbColor orbColor;
+
+	public OrbRequest(string _playerId, string _playerName, string _customMessage, int _totalDonated, int _totalRequested, DateTime _time)
+	{
+		playerId = _playerId;
+		playerName = _playerName;
+		customMessage = _customMessage;
+		totalDonated = _totalDonated;
+		totalRequested = _totalRequested;
+		time = _time;
+	}
 
 	/// <summary>
 	/// Base cap plus a perk bonus scaled on the base. For example, a bonusValue of 0.5 gives 5 +

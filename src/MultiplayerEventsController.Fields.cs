@@ -6,6 +6,6 @@ using UnityEngine.UI;
 
 partial class MultiplayerEventsController
 {
-    public MultiplayerEventsController Instance;
+    public static MultiplayerEventsController Instance;
     public int maxResultsSummariesLogLength;
 }

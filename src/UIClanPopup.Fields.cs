@@ -7,5 +7,5 @@ using UnityEngine.UI;
 partial class UIClanPopup
 {
     public bool hasClan;
-    public bool skipNextRefresh;
+    public static bool skipNextRefresh;
 }

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 partial class VisitCityManager
 {
-    public VisitCityManager instance;
+    public static VisitCityManager instance;
     public bool isVisiting;
 }
 
