@@ -9,3 +9,9 @@ partial class ClanBannerCapture
     public string bannerBase64;
     public IEnumerator coroutine;
 }
+
+partial class ClanBannerCapture
+{
+    public UIClanBanner banner;
+    public Camera cam;
+}

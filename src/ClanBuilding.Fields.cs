@@ -23,3 +23,12 @@ partial class ClanBuilding
 {
     public int[] orbsActivationCostByLevel;
 }
+
+partial class ClanBuilding
+{
+    partial class DonationsParameters
+    {
+        public ResourceTypes associatedResource;
+        public FighterStatSO[] fighterStats;
+    }
+}

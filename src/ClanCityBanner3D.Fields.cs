@@ -8,3 +8,8 @@ partial class ClanCityBanner3D
 {
     public bool lastState;
 }
+
+partial class ClanCityBanner3D
+{
+    public GameObject[] clanBannersModels;
+}

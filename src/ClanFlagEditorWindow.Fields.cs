@@ -13,3 +13,15 @@ partial class ClanFlagEditorWindow
     public bool isSetup;
     public RebornButton saveChangesButton;
 }
+
+partial class ClanFlagEditorWindow
+{
+    public ClanFlagEditorWindowSwatchSelector logoMainColor;
+    public ClanFlagEditorWindowSwatchSelector logoModel;
+    public ClanFlagEditorWindowSwatchSelector logoSecondayColor;
+    public ClanFlagEditorWindowSwatchSelector patternMainColor;
+    public ClanFlagEditorWindowSwatchSelector patternModel;
+    public ClanFlagEditorWindowSwatchSelector patternSecondayColor;
+    public ClanFlagEditorWindowSwatchSelector patternTrimColor;
+    public ClanFlagEditorWindowSwatchSelector shape;
+}

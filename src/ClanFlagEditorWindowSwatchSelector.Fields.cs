@@ -12,3 +12,8 @@ partial class ClanFlagEditorWindowSwatchSelector
     public Text totalCount;
     public ClanFlagEditorWindow window;
 }
+
+partial class ClanFlagEditorWindowSwatchSelector
+{
+    public UISwatch swatch;
+}

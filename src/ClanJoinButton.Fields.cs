@@ -18,3 +18,10 @@ partial class ClanJoinButton
     public Color pendingColor;
     public Color sendRequestColor;
 }
+
+partial class ClanJoinButton
+{
+    public RebornText joinButtonText;
+    public Color joinColor;
+    public joinButtonStates joinState;
+}

@@ -8,3 +8,8 @@ partial class ClanLevelComponent
 {
     public Text levelNumber;
 }
+
+partial class ClanLevelComponent
+{
+    public Slider clanExpSlider;
+}

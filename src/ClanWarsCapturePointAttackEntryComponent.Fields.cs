@@ -21,3 +21,8 @@ partial class ClanWarsCapturePointAttackEntryComponent
     public Color parColor;
     public Color playerParColor;
 }
+
+partial class ClanWarsCapturePointAttackEntryComponent
+{
+    public UIClanBanner flag;
+}

@@ -10,3 +10,8 @@ partial class ClanWarsCapturePointBattleHistoricComponent
     public List<ClanWarsCapturePointAttackEntryComponent> attackEntryTemplateList = new List<ClanWarsCapturePointAttackEntryComponent>();
     public Transform entriesFather;
 }
+
+partial class ClanWarsCapturePointBattleHistoricComponent
+{
+    public GameObject error;
+}

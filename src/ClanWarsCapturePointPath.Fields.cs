@@ -16,3 +16,8 @@ partial class ClanWarsCapturePointPath
     public ClanWarsCapturePointVisual pointA;
     public ClanWarsCapturePointVisual pointB;
 }
+
+partial class ClanWarsCapturePointPath
+{
+    public LineRenderer pathLineRenderer;
+}

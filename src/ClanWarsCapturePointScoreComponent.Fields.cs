@@ -30,3 +30,13 @@ partial class ClanWarsCapturePointScoreComponent
     public Color noOneOwnTheCapturePoint;
     public Color userLastScoreLabelColor;
 }
+
+partial class ClanWarsCapturePointScoreComponent
+{
+    public Image enemyBackground;
+    public UIClanBanner enemyFlag;
+    public Image enemyLaurel;
+    public Image myTeamBackground;
+    public UIClanBanner myteamFlag;
+    public Image myTeamLaurel;
+}

@@ -20,3 +20,10 @@ partial class ClanWarsCapturePointVisual
     public Color myClanColor;
     public Color neutralColor;
 }
+
+partial class ClanWarsCapturePointVisual
+{
+    public Image enemyFlag;
+    public Image myFlag;
+    public ClanWarsCapturePointPath[] paths;
+}

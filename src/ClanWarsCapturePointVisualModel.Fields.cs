@@ -16,3 +16,8 @@ partial class ClanWarsCapturePointVisualModel
     public Material canBeAttackedMaterial;
     public Material isMineMaterial;
 }
+
+partial class ClanWarsCapturePointVisualModel
+{
+    public MeshRenderer coloredMeshRenderer;
+}

@@ -30,3 +30,13 @@ partial class ClanWarsCapturePointWindows
     public Color combatButtonActivateColor;
     public Color deActivateButtonColor;
 }
+
+partial class ClanWarsCapturePointWindows
+{
+    public ClanWarsCapturePointBattleHistoricComponent battleHistoricComponent;
+    public Color cancelYourOrderColor;
+    public ClanWarsCapturePointInfoComponent capturePointInfo;
+    public Color giveOrderActivateColor;
+    public RebornButton giveOrdersButton;
+    public ClanWarsCapturePointScoreComponent scoreComponent;
+}

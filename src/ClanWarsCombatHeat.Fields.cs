@@ -8,3 +8,8 @@ partial class ClanWarsCombatHeat
 {
     public ParticleSystem[] arenaFightParticlesPool;
 }
+
+partial class ClanWarsCombatHeat
+{
+    public ParticleSystem arenaFightParticlesPrefab;
+}

@@ -21,3 +21,9 @@ partial class ClanWarsHud
     public UIClanChat uiClanChat;
     public ClanBannerCapture yourBannerCapture;
 }
+
+partial class ClanWarsHud
+{
+    public ClanWarsMaxRewardsSection rewards;
+    public ScoreSection score;
+}

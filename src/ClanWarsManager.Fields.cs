@@ -57,3 +57,9 @@ partial class ClanWarsManager
     public float clanWarDurationInHoursDeveloper;
     public float clanWarPreviewDurationInHoursDeveloper;
 }
+
+partial class ClanWarsManager
+{
+    public int matchmakingMaxPowerDelta;
+    public int matchmakingMaxPowerDeltaDevelopment;
+}

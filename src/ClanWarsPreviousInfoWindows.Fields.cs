@@ -11,3 +11,9 @@ partial class ClanWarsPreviousInfoWindows
     public RebornButton lastWarRanking;
     public bool openedFromClanWindow;
 }
+
+partial class ClanWarsPreviousInfoWindows
+{
+    public ClanWarsLastWarInfoSection lastWarInfo;
+    public ClanWarsTutorialComponent tutorialComponent;
+}

@@ -8,3 +8,9 @@ partial class ClanWarsPreviousResultRankingWindow
 {
     public Text clanName;
 }
+
+partial class ClanWarsPreviousResultRankingWindow
+{
+    public UIClanBanner clanFlag;
+    public ClanWarsTeamPreviousPlayerScoreInfo teamRanking;
+}

@@ -9,3 +9,8 @@ partial class ClanWarsScene
     public ClanWarsMap clanWarsMap;
     public ClanWarsGraph graph;
 }
+
+partial class ClanWarsScene
+{
+    public ScreenResolutionChanger screenResolutionChanger;
+}

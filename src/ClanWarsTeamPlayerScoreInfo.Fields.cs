@@ -9,3 +9,8 @@ partial class ClanWarsTeamPlayerScoreInfo
     public List<ClanWarsPlayerScoreInfo> cachedListPlayerScore = new List<ClanWarsPlayerScoreInfo>();
     public Transform content;
 }
+
+partial class ClanWarsTeamPlayerScoreInfo
+{
+    public ClanWarsPlayerScoreInfo playerScoreTemplate;
+}

@@ -8,3 +8,8 @@ partial class ClanWindow
 {
     public bool clanBuilding;
 }
+
+partial class ClanWindow
+{
+    public WindowState windowState;
+}

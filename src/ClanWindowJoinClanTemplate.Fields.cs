@@ -26,3 +26,9 @@ partial class ClanWindowJoinClanTemplate
     public Color noParColor;
     public Color parColor;
 }
+
+partial class ClanWindowJoinClanTemplate
+{
+    public UIClanBanner clanBanner;
+    public ClanJoinButton joinButton;
+}

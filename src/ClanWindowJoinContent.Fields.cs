@@ -17,3 +17,9 @@ partial class ClanWindowJoinContent
     public string searchResultText;
     public int skipAmount;
 }
+
+partial class ClanWindowJoinContent
+{
+    public List<GameObject> rows = new List<GameObject>();
+    public ClanWindowJoinClanTemplate rowTemplate;
+}

@@ -38,3 +38,12 @@ partial class ClanWindowMyClanContent
 {
     public Color clanWithWarFameColor;
 }
+
+partial class ClanWindowMyClanContent
+{
+    public ClanFameTooltip clanFameTooltip;
+    public ClanLevelTooltip clanLevelTooltip;
+    public ClanWindowMyClanMemberTemplate clanMemberTemplate;
+    public RebornButton clanWarsPreviousResult;
+    public ClanJoinButton joinButton;
+}

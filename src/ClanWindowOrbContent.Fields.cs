@@ -12,3 +12,10 @@ partial class ClanWindowOrbContent
     public bool hasChat;
     public int maxRequestOrbs;
 }
+
+partial class ClanWindowOrbContent
+{
+    public RebornButton askClanButton;
+    public List<ClanWindowOrbContentOrbsBonusBar> bonusBars = new List<ClanWindowOrbContentOrbsBonusBar>();
+    public ClansWindowOrbContentGeneralBarAndResources storehouseBar;
+}

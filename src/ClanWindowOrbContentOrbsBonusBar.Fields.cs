@@ -20,3 +20,15 @@ partial class ClanWindowOrbContentOrbsBonusBar
     public ResourceTypes orbsType;
     public Text quantity;
 }
+
+partial class ClanWindowOrbContentOrbsBonusBar
+{
+    public RebornButton activateButton;
+    public Color completeLevel;
+    public Color filledLevel;
+    public GameObject[] glows;
+    public Slider[] levelSliders;
+    public GameObject[] levelTxt;
+    public Color noBuildingLevel;
+    public GameObject[] percentageText;
+}

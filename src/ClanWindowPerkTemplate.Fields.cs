@@ -12,3 +12,11 @@ partial class ClanWindowPerkTemplate
     private Text m_perkName;
     private Text m_unlockText;
 }
+
+partial class ClanWindowPerkTemplate
+{
+    private Material m_disabledMaterial;
+    private Graphic[] m_graphicsToDisable;
+    private GameObject m_perkLocked;
+    private Image[] m_stars;
+}

@@ -21,3 +21,10 @@ partial class ClanWindowPerksContent
 {
     private Color m_colorForActivePerk;
 }
+
+partial class ClanWindowPerksContent
+{
+    public List<Text> allValuesText = new List<Text>();
+    public List<ClanWindowPerkTemplate> elements = new List<ClanWindowPerkTemplate>();
+    private Color m_colorForInactivePerk;
+}

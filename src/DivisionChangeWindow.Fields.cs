@@ -31,3 +31,10 @@ partial class DivisionChangeWindow
     public Color promoteRaysColor;
     public Vector3 titleOriginalPos;
 }
+
+partial class DivisionChangeWindow
+{
+    public GameObject glowParticleDemoting;
+    public GameObject glowParticlePromoting;
+    public GameObject instancedBackground;
+}

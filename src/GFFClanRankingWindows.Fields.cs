@@ -36,3 +36,11 @@ partial class GFFClanRankingWindows
 {
     public Sprite buttonEnableSprite;
 }
+
+partial class GFFClanRankingWindows
+{
+    public Sprite buttonDisableSprite;
+    public RebornButton[] buttons;
+    public List<GameObject> garbage = new List<GameObject>();
+    public GameObject leagueTimeComponent;
+}

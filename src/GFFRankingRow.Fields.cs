@@ -19,3 +19,12 @@ partial class GFFRankingRow
     public Image scoreImage;
     public string userID;
 }
+
+partial class GFFRankingRow
+{
+    public DivisionLogo divisionImage;
+    public LeagueEvent league;
+    public PlayerOptionsTooltip optionsTooltip;
+    public Image profileFacebookBorder;
+    public Image profileImage;
+}

@@ -28,3 +28,12 @@ partial class GFFRankingWindow
 {
     public Sprite buttonEnableSprite;
 }
+
+partial class GFFRankingWindow
+{
+    public Sprite buttonDisableSprite;
+    public RebornButton[] buttons;
+    public RebornButton facebookSignIn;
+    public List<GameObject> garbage = new List<GameObject>();
+    public GFFRankingRow row;
+}

@@ -25,3 +25,16 @@ partial class MultiplayerEventDetailWindow
         public string multiplayerEvent;
     }
 }
+
+partial class MultiplayerEventDetailWindow
+{
+    public RebornText eventTitle;
+    public List<GameObject> garbage = new List<GameObject>();
+}
+partial class MultiplayerEventDetailWindow
+{
+    partial class MultiplayerEventsLayouts
+    {
+        public MultiplayerEventDetailWindowModuleBase[] multiplayerLayoutModule;
+    }
+}

@@ -10,3 +10,13 @@ partial class MultiplayerEventDetailWindowCurrentTeamModule
     public Text rewardChangeTeam;
     public Text totalPower;
 }
+
+partial class MultiplayerEventDetailWindowCurrentTeamModule
+{
+    public RebornButton changeBlue;
+    public RebornButton changeOrange;
+    public Image exclamationOutDatedInfo;
+    public MultiplayerEventDetailWindowFighterInfo[] fightersInfo;
+    public Image OutDatedInfo;
+    public FighterStatsMonobehaviourWrapper referenceStats;
+}

@@ -8,3 +8,8 @@ partial class MultiplayerEventDetailWindowDivision
 {
     public Text fame;
 }
+
+partial class MultiplayerEventDetailWindowDivision
+{
+    public DivisionLogo logo;
+}

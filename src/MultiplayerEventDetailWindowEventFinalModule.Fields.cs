@@ -13,3 +13,10 @@ partial class MultiplayerEventDetailWindowEventFinalModule
     public GameObject scenario;
     public GameObject timer;
 }
+
+partial class MultiplayerEventDetailWindowEventFinalModule
+{
+    public Transform leftAnchor;
+    public Transform middleAnchor;
+    public Transform rigthAnchor;
+}

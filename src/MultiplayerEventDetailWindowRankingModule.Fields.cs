@@ -16,3 +16,12 @@ partial class MultiplayerEventDetailWindowRankingModule
     public bool useDinamicShield;
     public MultiplayerEventDetailWindow window;
 }
+
+partial class MultiplayerEventDetailWindowRankingModule
+{
+    public UIClanBanner clanLogo;
+    public DivisionLogo divisionLogo;
+    public Image emptyClanImage;
+    public Sprite fixedIcon;
+    public RebornButton ranking;
+}

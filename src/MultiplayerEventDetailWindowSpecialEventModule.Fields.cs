@@ -14,3 +14,10 @@ partial class MultiplayerEventDetailWindowSpecialEventModule
     public Text timerValue;
     public Text winsValue;
 }
+
+partial class MultiplayerEventDetailWindowSpecialEventModule
+{
+    public MultiplayerEventDetailWindowSpecialEventModuleBar bar;
+    public RebornText eventState;
+    public DateTime? serverTime;
+}

@@ -43,3 +43,12 @@ partial class MultiplayerEventInfoWithDifficulty
 {
     private int m_minScore;
 }
+
+partial class MultiplayerEventInfoWithDifficulty
+{
+    private Text m_errorMessage;
+    private Image m_progressBar;
+    private Image m_progressBar2;
+    private MultiplayerRewardRow[] m_rewards;
+    private List<MultiplayerRow> m_rows = new List<MultiplayerRow>();
+}

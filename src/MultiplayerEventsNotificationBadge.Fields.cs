@@ -8,3 +8,8 @@ partial class MultiplayerEventsNotificationBadge
 {
     public Text quantityLabel;
 }
+
+partial class MultiplayerEventsNotificationBadge
+{
+    public GameObject badget;
+}

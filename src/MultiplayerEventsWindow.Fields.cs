@@ -16,3 +16,11 @@ partial class MultiplayerEventsWindow
 {
     public bool enableComingSoonEvent;
 }
+
+partial class MultiplayerEventsWindow
+{
+    public MultiplayerEventsInfoPrefabs[] customMultiplayerEventInfoPrefabs;
+    public List<GameObject> garbage = new List<GameObject>();
+    private List<MultiplayerEventInfo> m_panels = new List<MultiplayerEventInfo>();
+    public GameObject syncronizingParent;
+}

@@ -11,3 +11,8 @@ partial class MultiplayerResultEnemyInfo
     public Thumbnail thumbnail;
     public GameObject thumbnailBackground;
 }
+
+partial class MultiplayerResultEnemyInfo
+{
+    public GameObject lockedState;
+}

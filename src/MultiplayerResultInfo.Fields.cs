@@ -27,3 +27,12 @@ partial class MultiplayerResultInfo
     public Color loserTitleColor;
     public Color winnerTitleColor;
 }
+
+partial class MultiplayerResultInfo
+{
+    public GameObject claimedRewardsButton;
+    public GameObject gameOffsetGroup;
+    public GameObject noRewardButton;
+    public RebornButton replayButton;
+    public RebornButton revengeButton;
+}

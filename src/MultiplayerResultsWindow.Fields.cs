@@ -12,3 +12,13 @@ partial class MultiplayerResultsWindow
     public Transform oldResultsSeparator;
     public ScrollRect scroll;
 }
+
+partial class MultiplayerResultsWindow
+{
+    public GameObject fameParent;
+    public List<MultiplayerResultInfo> garbage = new List<MultiplayerResultInfo>();
+    public MultiplayerResultInfo multiplayerResultInfoTemplate;
+    public Color negativeFameColor;
+    public GameObject noResultsError;
+    public Color positiveFameColor;
+}

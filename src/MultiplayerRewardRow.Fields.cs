@@ -9,3 +9,9 @@ partial class MultiplayerRewardRow
     private Text m_amountLabel;
     private bool m_showPlusSymbol;
 }
+
+partial class MultiplayerRewardRow
+{
+    private Image m_hardCoinsIcon;
+    private Image m_resourceIcon;
+}

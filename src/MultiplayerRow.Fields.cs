@@ -24,3 +24,10 @@ partial class MultiplayerRow
     private Color m_originalCol;
     private Color m_playerColor;
 }
+
+partial class MultiplayerRow
+{
+    private Image m_prizeDivider;
+    private MultiplayerRewardRow[] m_rewards;
+    private Color m_zerbaStripe;
+}

@@ -9,3 +9,9 @@ partial class OnGoingMatchController
     public CombatManager combatManager;
     public bool isFinished;
 }
+
+partial class OnGoingMatchController
+{
+    public List<BaseMatch> concreteMatchsExceptions = new List<BaseMatch>();
+    public List<MatchTypes> matchTypeExceptions = new List<MatchTypes>();
+}

@@ -8,3 +8,9 @@ partial class OnlineDifficulty
 {
     public MatchDifficulties difficulty;
 }
+
+partial class OnlineDifficulty
+{
+    public RebornButton rebornButton;
+    public GameObject selectedBackground;
+}

@@ -11,3 +11,9 @@ partial class TeamScore
     public Text pointPerMinute;
     public Text teamName;
 }
+
+partial class TeamScore
+{
+    public GameObject flagLaurel;
+    public UIClanBanner teamFlag;
+}

@@ -10,3 +10,9 @@ partial class TestBannerBlit
     public Texture2D swatch;
     public BlitData[] testData;
 }
+
+partial class TestBannerBlit
+{
+    public RawImage linkedImage;
+    public RawImage target;
+}

@@ -22,3 +22,10 @@ partial class UIClan
     public string[] defaultBanners;
     public Sprite[] roleIcons;
 }
+
+partial class UIClan
+{
+    public int bannerShapeCount;
+    public UIClanPopup clanPopup;
+    public UIClanOverview myClanPanel;
+}

@@ -11,3 +11,8 @@ partial class UIClanBanner
     public UIBannerImage iconImage;
     public int swatchCount;
 }
+
+partial class UIClanBanner
+{
+    public ClanLevelComponent level;
+}

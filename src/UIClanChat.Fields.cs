@@ -40,3 +40,9 @@ partial class UIClanChat
     public int SHORT_THRESHOLD;
     public UIClanChatTemplate[] visibleMessages;
 }
+
+partial class UIClanChat
+{
+    public Image blockInput;
+    public RebornButton sendButton;
+}

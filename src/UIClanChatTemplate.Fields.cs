@@ -8,3 +8,11 @@ partial class UIClanChatTemplate
 {
     public ChatSimpleMessage simpleMessage;
 }
+
+partial class UIClanChatTemplate
+{
+    public UIClanWarMessage clanWarMessage;
+    public UIClanWarMessage clanWarStarted;
+    public UIClanMember joinRequest;
+    public UIOrbRequest orbRequest;
+}

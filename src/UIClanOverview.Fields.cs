@@ -13,3 +13,8 @@ partial class UIClanOverview
     public int rowCount;
     public bool useCurrentClan;
 }
+
+partial class UIClanOverview
+{
+    public List<GameObject> rows = new List<GameObject>();
+}

@@ -10,3 +10,9 @@ partial class UIClanWarMessage
     public string CLAN_WARS_MUST_HAVE_CLAN_ERROR;
     public string messageId;
 }
+
+partial class UIClanWarMessage
+{
+    public RebornButton actionButton;
+    public UIClanBanner enemyBanner;
+}

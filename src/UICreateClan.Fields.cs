@@ -16,3 +16,12 @@ partial class UICreateClan
     public bool isSetup;
     public Text nameInput;
 }
+
+partial class UICreateClan
+{
+    public GameObject bannerEditPanel;
+    public UIClanBanner clanBanner;
+    public Dropdown languageDropdown;
+    public Dropdown minFameDropdown;
+    public Dropdown permissionDropdown;
+}

@@ -27,3 +27,8 @@ partial class UIDonateOrbs
 {
     public string currentOrbsDonationId;
 }
+
+partial class UIDonateOrbs
+{
+    public RebornButton donateButton;
+}

@@ -12,3 +12,8 @@ partial class UIJoinClan
     public int rowCount;
     public int skipAmount;
 }
+
+partial class UIJoinClan
+{
+    public List<GameObject> rows = new List<GameObject>();
+}

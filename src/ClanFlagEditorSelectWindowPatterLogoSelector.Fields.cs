@@ -1,0 +1,11 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class ClanFlagEditorSelectWindowPatterLogoSelector
+{
+    public List<GameObject> garbage = new List<GameObject>();
+    public ClanFlagEditorWindowPatterLogo template;
+}

@@ -1,0 +1,12 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class ClanWarsRankingWindow
+{
+    public ClanWarsTeamPlayerScoreInfo enemyTeamRanking;
+    public ClanWarsTeamPlayerScoreInfo myTeamRanking;
+    public ScoreSection score;
+}

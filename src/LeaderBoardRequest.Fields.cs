@@ -1,0 +1,10 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class LeaderBoardRequest
+{
+    public GameObject rankingWindow;
+}

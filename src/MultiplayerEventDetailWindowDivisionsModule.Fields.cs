@@ -1,0 +1,12 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+partial class MultiplayerEventDetailWindowDivisionsModule
+{
+    public MultiplayerEventDetailWindowDivision[] divisions;
+    public Image[] divisionsBackground;
+    public Color userActualDivision;
+}
