@@ -8,6 +8,15 @@ using UnityEngine;
 [Serializable]
 public class ClanBanner
 {
+	public ClanBanner()
+	{
+	}
+
+	public ClanBanner(string base64Str)
+	{
+		Setup(base64Str);
+	}
+
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public string ToBase64()
 	{

@@ -31,10 +31,10 @@ public class ClanChatOrbsTemplate : MonoBehaviour
     [SerializeField]
     private Material disabled;
 
-    private OrbColor type = OrbColor.NONE;
-    private OrbSize size = OrbSize.NONE;
-    private int quantity = 0;
-    private bool isFull = false;
+    public OrbColor type = OrbColor.NONE;
+    public OrbSize size = OrbSize.NONE;
+    public int quantity = 0;
+    public bool isFull = false;
     private bool isDonate = false;
 
     private bool showErrorNoDonations = false;

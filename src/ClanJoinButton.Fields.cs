@@ -6,6 +6,8 @@ using UnityEngine.UI;
 
 partial class ClanJoinButton
 {
+    public enum joinButtonStates { YOURCLAN, HASCLAN, JOIN, SENDREQUEST, NOTREQUIREMENTS, PENDING }
+
     public Clan clanData;
     public bool isPlayerClan;
     public RebornButton joinButton;

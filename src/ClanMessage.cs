@@ -36,6 +36,9 @@ public partial class ClanMessage {
     private bool    isSimpleText;
 	public int sql_id;
 
+	public ClanMessage() {
+	}
+
 	public ClanMessage(string _playerName, string _message, string _playerId, string _messageId) {
 		playerName=_playerName;
 		playerId=_playerId;

@@ -20,6 +20,14 @@ public class ClanWarArenaConfig {
 	public float multiplier1;
 	public float multiplier2;
 
+	public ClanWarArenaConfig(int _arenaIndex) {
+		arenaIndex = _arenaIndex;
+		deadZone1 = deadZone2 = DEFAULT_DEAD_ZONE;
+		clamp1 = clamp2 = DEFAULT_CLAMP;
+		fame1 = fame2 = DEFAULT_FAME;
+		multiplier1 = multiplier2 = 1f;
+	}
+
 	/// <summary>
 	/// The short keys are the names this config is written under; renaming a key changes how the
 	/// data is stored. Calling this again builds a new dictionary each time.

@@ -40,6 +40,19 @@ public partial class ClanWarsCapturePoint {
         public RewardCollection reward;
         public FighterClassRestrictionsSV[] classRestrictions;
         public int clanFameReward;
+
+        public TeamCapturePointOptions (CapturePointOwner _owner, int _combatIndex, float _multiplier, float _difficulty, int _deadZone, int _scoreClamp, bool _isBase, RewardCollection _reward, FighterClassRestrictionsSV[] _classRestrictions, int _clanFameReward) {
+            owner = _owner;
+            combatIndex = _combatIndex;
+            multiplier = _multiplier;
+            difficulty = _difficulty;
+            deadZone = _deadZone;
+            scoreClamp = _scoreClamp;
+            isBase = _isBase;
+            reward = _reward;
+            classRestrictions = _classRestrictions;
+            clanFameReward = _clanFameReward;
+        }
     }
     public DateTime ConqueredDate { get; private set; }
     public TeamCapturePointOptions MyTeamOptions { get; private set; }

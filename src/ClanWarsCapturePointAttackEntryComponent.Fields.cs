@@ -7,7 +7,7 @@ using UnityEngine.UI;
 partial class ClanWarsCapturePointAttackEntryComponent
 {
     public Text attackAmount;
-    public string attackerName;
+    public Text attackerName;
     public Image backgrounfImage;
     public Text indexText;
     public Text score;

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 partial class ClanWarsCapturePointWindows
 {
     public RebornButton actionButton;
-    public string actionButtonText;
+    public Text actionButtonText;
     public ClanWarsCapturePoint cachedCapturePoint;
     public bool cancelOrders;
     public bool canCombat;
@@ -16,13 +16,13 @@ partial class ClanWarsCapturePointWindows
     public GameObject content;
     public GameObject cooldownSection;
     public Text cooldownTime;
-    public string giveOrdersButtonText;
+    public Text giveOrdersButtonText;
     public GameObject giveOrdersCooldown;
     public Text giveOrdersCooldownText;
     public string giveOrdersError;
     public GameObject loading;
     public RebornButton playButton;
-    public string titleText;
+    public Text titleText;
 }
 
 partial class ClanWarsCapturePointWindows

@@ -6,7 +6,9 @@ using UnityEngine.UI;
 
 partial class ClanWindow
 {
-    public bool clanBuilding;
+    public enum WindowState { NONE, FINDCLANSTATE, FINDCLANSTATEASMEMBER, CREATESTATE, EDITSTATE, MYCLANSTATE, MYCLANSTATEASVISITOR, CLANWARSVISITOR, ORBSSTATE, PERKSSTATE }
+
+    public ClanBuilding clanBuilding;
 }
 
 partial class ClanWindow

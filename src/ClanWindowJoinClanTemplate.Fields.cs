@@ -12,12 +12,12 @@ partial class ClanWindowJoinClanTemplate
     public RebornButton clanButton;
     public Clan clanData;
     public Text clanFame;
-    public string clanMasterName;
+    public Text clanMasterName;
     public Text clanMembers;
-    public string clanName;
+    public Text clanName;
     public Text clanPower;
-    public string description;
-    public string kindOfClan;
+    public Text description;
+    public Text kindOfClan;
     public ClanWindow mainWindow;
 }
 

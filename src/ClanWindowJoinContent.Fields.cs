@@ -14,7 +14,7 @@ partial class ClanWindowJoinContent
     public string prevSearch;
     public RebornButton searchButton;
     public Text searchField;
-    public string searchResultText;
+    public Text searchResultText;
     public int skipAmount;
 }
 

@@ -381,7 +381,7 @@ public partial class ClanWindowMyClanContent : ClanWindowBaseContent
     void OnReceiveClanMessage(ClanMessage _message)
     {
         // Chat messages are ignored; any other clan event reloads the whole own-clan view.
-        if (_message.SubType != ClanMessageSubType.Chat)
+        if (_message.SubType != ClanMessage.MessageSubType.None)
         {
             mainWindow.MyClanState();
         }        

@@ -6,6 +6,7 @@ using UnityEngine.UI;
 
 partial class GFFClanRankingWindows
 {
+    private static string LOCAL_LEADERBOARD_SUFIX;
     public Text clanPrize1;
     public Text clanPrize2;
     public Text clanPrize3;

@@ -16,7 +16,7 @@ partial class MultiplayerEventInfoWithDifficulty
     private bool m_finishScoreBar;
     private static int m_lastRanking;
     private int m_lastScore;
-    private MultiplayerEventDetailWindow m_leagueEvent;
+    private LeagueEvent m_leagueEvent;
     private Image m_leagueIcon;
     private Text m_leagueText;
     private float m_nextUpdate;

@@ -6,7 +6,8 @@ using UnityEngine.UI;
 
 partial class MultiplayerManager
 {
-    private IEnumerator m_coroutine;
+    private Coroutine m_coroutine;
+    private static Action m_onRefresh;
     private int m_elo;
     private EloConfiguration m_eloConfiguration;
     private static MultiplayerManager m_instance;

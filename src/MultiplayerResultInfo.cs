@@ -174,7 +174,7 @@ public partial class MultiplayerResultInfo : MonoBehaviour
 
 	private void RevengeButton_OnClickEvent(GameObject _source)
 	{
-		FENLAREXWindow.CloseAll(null);
+		GFFWindow.CloseAll(null);
 		GameFSM.Instance.GoToRevengeCombat(resultSummary);
 	}
 
@@ -185,7 +185,7 @@ public partial class MultiplayerResultInfo : MonoBehaviour
 		{
 			return;
 		}
-		FENLAREXWindow.CloseAll(null);
+		GFFWindow.CloseAll(null);
 		EventTracker.Instance.ReplayStartedEvent(detailedResult);
 		GameFSM.Instance.GoToCombatReplay(detailedResult);
 	}

@@ -14,7 +14,7 @@ public partial class MultiplayerRewardRow : MonoBehaviour
 		{
 			return;
 		}
-		FENLAREXResourcesIcons resourceIcon = FENLAREXResourcesManager.Instance.GetResourceIcon(resourceType);
+		GFFResourcesIcons resourceIcon = GFFResourcesManager.Instance.GetResourceIcon(resourceType);
 		// When no sprite is found, the icon keeps whatever sprite it already had.
 		if (resourceIcon != null && resourceIcon.sprite != null)
 		{

@@ -160,5 +160,12 @@ public partial class PerksManager : MonoBehaviour
 
     public partial class PerkData
     {
+        public Perk.Data data;
+
+        public PerkData(Perk _perk, Perk.Data _data)
+        {
+            perk = _perk;
+            data = _data;
+        }
     }
 }

@@ -9,4 +9,12 @@ public class TeamMemberWarScore
     public string member;
     public float score;
     public int attackCount;
+
+    public TeamMemberWarScore(string _id, string _member, float _score, int _attackCount)
+    {
+        id = _id;
+        member = _member;
+        score = _score;
+        attackCount = _attackCount;
+    }
 }

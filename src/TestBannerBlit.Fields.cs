@@ -8,7 +8,7 @@ partial class TestBannerBlit
 {
     public Shader shader;
     public Texture2D swatch;
-    public BlitData[] testData;
+    public ClanBannerBlitter.BlitData[] testData;
 }
 
 partial class TestBannerBlit

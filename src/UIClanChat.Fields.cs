@@ -18,7 +18,7 @@ partial class UIClanChat
     public Vector3[] fourCornerArray;
     public bool hasClan;
     public bool hasHistory;
-    public int[] importantMessages;
+    public List<int> importantMessages = new List<int>();
     public bool isBusy;
     public bool isFirstBuild;
     public bool isRegistered;
