@@ -6,6 +6,7 @@ using UnityEngine.UI;
 
 partial class ClanWarsCapturePointInfoComponent
 {
+    public FighterQuantityCounter[] counters;
     public Text amountOfPointsPerSample;
     public Image difficultyImage;
     public Text fameQuatity;

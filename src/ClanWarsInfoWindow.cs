@@ -222,12 +222,12 @@ public partial class ClanWarsInfoWindow : GFFWindow
 
 	private void ViewLastWarInfo2Button_OnClickEvent(GameObject _source)
 	{
-		CityHud.Instance.pastClanWarInfoWindow.Open(onlyMyClan: false);
+		CityHud.Instance.pastClanWarInfoWindow.Open(_openedFromClanWindow: false);
 	}
 
 	private void ViewLastWarInfoButton_OnClickEvent(GameObject _source)
 	{
-		CityHud.Instance.pastClanWarInfoWindow.Open(onlyMyClan: false);
+		CityHud.Instance.pastClanWarInfoWindow.Open(_openedFromClanWindow: false);
 	}
 
 	private void CheckWarCooldown()

@@ -616,8 +616,8 @@ public partial class ClanWarsManager : MonoBehaviour
 			}
 		}
 
-		float myTeamNewScore = _clanWarsData.GetScore(isMyTeam: true) + myTeamPoints;  
-		float enemyTeamNewScore = _clanWarsData.GetScore(isMyTeam: false) + enemyTeamPoints;
+		float myTeamNewScore = _clanWarsData.GetScore(_myTeam: true) + myTeamPoints;  
+		float enemyTeamNewScore = _clanWarsData.GetScore(_myTeam: false) + enemyTeamPoints;
 
 		MyTeamScore = (int)myTeamNewScore;
 		EnemyTeamScore = (int)enemyTeamNewScore;

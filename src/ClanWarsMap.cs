@@ -48,7 +48,7 @@ public class ClanWarsMap : MonoBehaviour
             capturePointVisual.RefreshVisual(capturePoint, this);
             // Any positive score taken since the last look plays the score effect; consuming it
             // keeps the effect from replaying on the next Initialize.
-            int diffScore = capturePoint.GetLatestScoreAndConsume(600f);
+            int diffScore = capturePoint.GetLatestScoreAndConsume(600f, true, false);
             if (diffScore > 0)
             {
                 // One delayed effect per scoring point, so several scoring points fire their

@@ -6,6 +6,7 @@ using UnityEngine.UI;
 
 partial class DivisionLogo
 {
+    public string divisionNamekey;
     public Text divisionName;
     public Text divisionNumber;
     public Image divisonLogo;

@@ -89,6 +89,20 @@ public abstract class MultiplayerEvent : BaseMatch
 	}
 
 
+	/// <summary>
+	/// Loads the event asset named by the board entry's event type and fills it with the entry's
+	/// server data.
+	/// </summary>
+	public static T LoadEvent<T>(MultiplayerEventBoardEntry _multiplayerEventBoardEntry) where T: MultiplayerEvent
+	{
+		T result = LoadEvent<T>(_multiplayerEventBoardEntry.eventType);
+		if (result != null)
+		{
+			result.UpdateWithMultiplayerEventBoardEntry(_multiplayerEventBoardEntry);
+		}
+		return result;
+	}
+
 	static string GetLocalTableIdFromMatchmakingTableId(string _matchmakingTableID)
 	{
 		return _matchmakingTableID + LOCAL_TABLES_STRING;

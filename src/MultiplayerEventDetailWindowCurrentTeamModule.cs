@@ -29,7 +29,7 @@ public partial class MultiplayerEventDetailWindowCurrentTeamModule : Multiplayer
 		{
 			for (int i = 0; i < fightersInfo.Length; i++)
 			{
-				fightersInfo[i].Toggle(isOn: false);
+				fightersInfo[i].Toggle(_toggle: false);
 				fightersInfo[i].fighterName.text = string.Empty;
 				fightersInfo[i].DisabledFigther();
 			}
@@ -58,7 +58,7 @@ public partial class MultiplayerEventDetailWindowCurrentTeamModule : Multiplayer
 		{
 			for (int k = j; k < fightersInfo.Length; k++)
 			{
-				fightersInfo[k].Toggle(isOn: false);
+				fightersInfo[k].Toggle(_toggle: false);
 				fightersInfo[k].DisabledFigther();
 			}
 		}
