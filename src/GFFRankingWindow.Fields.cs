@@ -21,7 +21,7 @@ partial class GFFRankingWindow
     public Sprite rankingRowScoreImage;
     public RebornButton socialButton;
     public string userCountry;
-    public _LeaderboardData userData;
+    public GameSparks.Api.Responses.LeaderboardDataResponse._LeaderboardData userData;
 }
 
 partial class GFFRankingWindow

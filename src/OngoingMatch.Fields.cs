@@ -6,5 +6,5 @@ using UnityEngine.UI;
 
 partial class OngoingMatch
 {
-    public CombatSimulatorData combatSimulatorData;
+    public CombatSimulator.CombatSimulatorData combatSimulatorData;
 }
