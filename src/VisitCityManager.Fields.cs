@@ -8,6 +8,10 @@ partial class VisitCityManager
 {
     public static VisitCityManager instance;
     public bool isVisiting;
+    // Which of the visited city's buildings may be opened.
+    public bool viewFighters;
+    public bool viewStorehouse;
+    public bool viewArmory;
 }
 
 partial class VisitCityManager
