@@ -9,7 +9,7 @@ partial class ChatSimpleMessage
     public GameObject bg;
     public int estimatedHeight;
     public Text message;
-    public string MESSAGE_AGO_KEY;
+    public const string MESSAGE_AGO_KEY = "MESSAGE_AGO_KEY";
     public GameObject nameGameObject;
     public Text playerName;
     public DateTime receivedTime;

@@ -6,11 +6,11 @@ using UnityEngine.UI;
 
 partial class ClanWarsTutorialComponent
 {
-    public string CLAN_WARS_CALCULATE_TUTORIAL;
-    public string CLAN_WARS_END_TUTORIAL;
-    public string CLAN_WARS_INWAR_TUTORIAL;
-    public string CLAN_WARS_PREVIEW_TUTORIAL;
-    public string CLAN_WARS_SEARCH_TUTORIAL;
+    public const string CLAN_WARS_CALCULATE_TUTORIAL = "CLAN_WARS_CALCULATE_TUTORIAL";
+    public const string CLAN_WARS_END_TUTORIAL = "CLAN_WARS_END_TUTORIAL";
+    public const string CLAN_WARS_INWAR_TUTORIAL = "CLAN_WARS_INWAR_TUTORIAL";
+    public const string CLAN_WARS_PREVIEW_TUTORIAL = "CLAN_WARS_PREVIEW_TUTORIAL";
+    public const string CLAN_WARS_SEARCH_TUTORIAL = "CLAN_WARS_SEARCH_TUTORIAL";
     public Text infoText;
     public RebornButton stateCalculateButton;
     public GameObject stateCalculateSelector;

@@ -7,8 +7,8 @@ using UnityEngine.UI;
 partial class ClanWindowJoinClanTemplate
 {
     public Image background;
-    public string CLAN_PERSMISSION_ANYONE;
-    public string CLAN_PERSMISSION_REQUEST;
+    public const string CLAN_PERSMISSION_ANYONE = "CLAN_PERSMISSION_ANYONE";
+    public const string CLAN_PERSMISSION_REQUEST = "CLAN_PERSMISSION_REQUEST";
     public RebornButton clanButton;
     public Clan clanData;
     public Text clanFame;

@@ -7,8 +7,8 @@ using UnityEngine.UI;
 partial class ClanWindowMyClanContent
 {
     public RebornButton bannerButtonTooltip;
-    public string CLAN_PERSMISSION_ANYONE;
-    public string CLAN_PERSMISSION_REQUEST;
+    public const string CLAN_PERSMISSION_ANYONE = "CLAN_PERSMISSION_ANYONE";
+    public const string CLAN_PERSMISSION_REQUEST = "CLAN_PERSMISSION_REQUEST";
     public Text clanBattleWins;
     public Text clanCurrentFame;
     public Clan clanData;

@@ -24,7 +24,7 @@ partial class GFFClanRankingWindows
     public GameObject leaguePrizesComponent;
     public Image loading;
     public RebornButton localButton;
-    public int PAGE_SIZE;
+    public int PAGE_SIZE = 50;
     public Text previousButtonText;
     public GameObject previousLeagueComponent;
     public bool previousRankingVisible;

@@ -7,9 +7,9 @@ using UnityEngine.UI;
 partial class MultiplayerEventClanWarInfo
 {
     public bool canCombat;
-    public string CLAN_WARS_MUST_HAVE_CLAN_ERROR;
-    public string GO_TO_CLAN_WARS_BUTTON_COMBAT;
-    public string GO_TO_CLAN_WARS_BUTTON_NO_COMBAT;
+    public const string CLAN_WARS_MUST_HAVE_CLAN_ERROR = "CLAN_WARS_MUST_HAVE_CLAN_ERROR";
+    public const string GO_TO_CLAN_WARS_BUTTON_COMBAT = "GO_TO_CLAN_WARS_BUTTON_COMBAT";
+    public const string GO_TO_CLAN_WARS_BUTTON_NO_COMBAT = "GO_TO_CLAN_WARS_BUTTON_NO_COMBAT";
     public Text goToClanWarsButtonText;
     public RebornButton goToClanWarSceneButton;
     private GameObject m_hasClanGroup;

@@ -6,8 +6,8 @@ using UnityEngine.UI;
 
 partial class ScoreSection
 {
-    public string CLAN_WAR_END;
-    public string CLAN_WAR_TIME_END_TITLE;
-    public string CLAN_WAR_TIME_START_TITLE;
+    public const string CLAN_WAR_END = "CLAN_WAR_END";
+    public const string CLAN_WAR_TIME_END_TITLE = "CLAN_WAR_TIME_END_TITLE";
+    public const string CLAN_WAR_TIME_START_TITLE = "CLAN_WAR_TIME_START_TITLE";
     public bool isPreviousWar;
 }

@@ -23,7 +23,7 @@ partial class UIClanChat
     public bool isFirstBuild;
     public bool isRegistered;
     public bool isSetup;
-    public int PAGE_SIZE;
+    public int PAGE_SIZE = 50;
     public int realMessageCount;
     public List<ClanMessage> scrollerMessages = new List<ClanMessage>();
     public UIScrollRect scrollRect;

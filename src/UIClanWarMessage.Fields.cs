@@ -7,7 +7,7 @@ using UnityEngine.UI;
 partial class UIClanWarMessage
 {
     public Text bodyText;
-    public string CLAN_WARS_MUST_HAVE_CLAN_ERROR;
+    public const string CLAN_WARS_MUST_HAVE_CLAN_ERROR = "CLAN_WARS_MUST_HAVE_CLAN_ERROR";
     public string messageId;
 }
 
