@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ChatSimpleMessage
+public partial class ChatSimpleMessage
 {
     public GameObject bg;
     public int estimatedHeight;

@@ -8,7 +8,7 @@ static partial class ClanBannerBlitter
 {
     public static Texture2D swatchesTex;
 }
-partial class ClanBannerBlitter
+public partial class ClanBannerBlitter
 {
     partial class BlitData
     {

@@ -4,13 +4,13 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanBannerCapture
+public partial class ClanBannerCapture
 {
     public string bannerBase64;
     public IEnumerator coroutine;
 }
 
-partial class ClanBannerCapture
+public partial class ClanBannerCapture
 {
     public UIClanBanner banner;
     public Camera cam;

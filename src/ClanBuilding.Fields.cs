@@ -4,12 +4,12 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanBuilding
+public partial class ClanBuilding
 {
     public DonationsParameters[] donationsParametersTable;
     public int[] maxCapacityForLevel;
 }
-partial class ClanBuilding
+public partial class ClanBuilding
 {
     partial class DonationsParameters
     {
@@ -19,12 +19,12 @@ partial class ClanBuilding
     }
 }
 
-partial class ClanBuilding
+public partial class ClanBuilding
 {
     public int[] orbsActivationCostByLevel;
 }
 
-partial class ClanBuilding
+public partial class ClanBuilding
 {
     partial class DonationsParameters
     {

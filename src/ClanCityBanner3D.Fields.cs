@@ -4,12 +4,12 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanCityBanner3D
+public partial class ClanCityBanner3D
 {
     public bool lastState;
 }
 
-partial class ClanCityBanner3D
+public partial class ClanCityBanner3D
 {
     public GameObject[] clanBannersModels;
 }

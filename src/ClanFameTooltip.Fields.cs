@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanFameTooltip
+public partial class ClanFameTooltip
 {
     public Text BaseFame;
     public Text clanWarFame;

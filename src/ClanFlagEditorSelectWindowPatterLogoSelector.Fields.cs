@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanFlagEditorSelectWindowPatterLogoSelector
+public partial class ClanFlagEditorSelectWindowPatterLogoSelector
 {
     public List<GameObject> garbage = new List<GameObject>();
     public ClanFlagEditorWindowPatterLogo template;

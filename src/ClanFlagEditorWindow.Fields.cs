@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanFlagEditorWindow
+public partial class ClanFlagEditorWindow
 {
     public ClanBanner bannerData;
     public RebornButton cancelButton;
@@ -14,7 +14,7 @@ partial class ClanFlagEditorWindow
     public RebornButton saveChangesButton;
 }
 
-partial class ClanFlagEditorWindow
+public partial class ClanFlagEditorWindow
 {
     public ClanFlagEditorWindowSwatchSelector logoMainColor;
     public ClanFlagEditorWindowSwatchSelector logoModel;

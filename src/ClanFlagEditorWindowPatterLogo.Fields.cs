@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanFlagEditorWindowPatterLogo
+public partial class ClanFlagEditorWindowPatterLogo
 {
     public RebornButton button;
     public Image image;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanFlagEditorWindowSwatchSelector
+public partial class ClanFlagEditorWindowSwatchSelector
 {
     public int index;
     public RebornButton nextColor;
@@ -13,7 +13,7 @@ partial class ClanFlagEditorWindowSwatchSelector
     public ClanFlagEditorWindow window;
 }
 
-partial class ClanFlagEditorWindowSwatchSelector
+public partial class ClanFlagEditorWindowSwatchSelector
 {
     public UISwatch swatch;
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanJoinButton
+public partial class ClanJoinButton
 {
     public enum joinButtonStates { YOURCLAN, HASCLAN, JOIN, SENDREQUEST, NOTREQUIREMENTS, PENDING }
 
@@ -14,14 +14,14 @@ partial class ClanJoinButton
     public ClanWindow mainWindow;
 }
 
-partial class ClanJoinButton
+public partial class ClanJoinButton
 {
     public Color notMinimumRequiremtsColor;
     public Color pendingColor;
     public Color sendRequestColor;
 }
 
-partial class ClanJoinButton
+public partial class ClanJoinButton
 {
     public RebornText joinButtonText;
     public Color joinColor;

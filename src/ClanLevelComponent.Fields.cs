@@ -4,12 +4,12 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanLevelComponent
+public partial class ClanLevelComponent
 {
     public Text levelNumber;
 }
 
-partial class ClanLevelComponent
+public partial class ClanLevelComponent
 {
     public Slider clanExpSlider;
 }

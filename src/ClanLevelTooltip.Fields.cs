@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanLevelTooltip
+public partial class ClanLevelTooltip
 {
     public Text currentExp;
     public Text level;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanMemberTooltip
+public partial class ClanMemberTooltip
 {
     public int currentIndex;
 }

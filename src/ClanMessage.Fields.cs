@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanMessage
+public partial class ClanMessage
 {
     public GameObject chatObj;
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanOptionsTooltip
+public partial class ClanOptionsTooltip
 {
     public float offset;
     public Clan userClan;

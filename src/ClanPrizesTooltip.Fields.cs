@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanPrizesTooltip
+public partial class ClanPrizesTooltip
 {
     public Text clamptext;
     public OnlineClanSeasonEndSO clanRewards;

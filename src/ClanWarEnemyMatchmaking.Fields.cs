@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWarEnemyMatchmaking
+public partial class ClanWarEnemyMatchmaking
 {
     public bool matchmakingRunning;
     public ClanWarMultiplayerEvent multiplayerEvent;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWarsCalculateWarSection
+public partial class ClanWarsCalculateWarSection
 {
     public ScoreSection score;
 }

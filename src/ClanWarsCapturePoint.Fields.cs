@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWarsCapturePoint
+public partial class ClanWarsCapturePoint
 {
     public ClanWarsGraph graph;
 }

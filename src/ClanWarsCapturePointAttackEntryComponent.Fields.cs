@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWarsCapturePointAttackEntryComponent
+public partial class ClanWarsCapturePointAttackEntryComponent
 {
     public Text attackAmount;
     public Text attackerName;
@@ -13,7 +13,7 @@ partial class ClanWarsCapturePointAttackEntryComponent
     public Text score;
 }
 
-partial class ClanWarsCapturePointAttackEntryComponent
+public partial class ClanWarsCapturePointAttackEntryComponent
 {
     public Color enemyColor;
     public Color myTeamColor;
@@ -22,7 +22,7 @@ partial class ClanWarsCapturePointAttackEntryComponent
     public Color playerParColor;
 }
 
-partial class ClanWarsCapturePointAttackEntryComponent
+public partial class ClanWarsCapturePointAttackEntryComponent
 {
     public UIClanBanner flag;
 }

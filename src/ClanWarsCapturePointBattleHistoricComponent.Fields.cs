@@ -4,14 +4,14 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWarsCapturePointBattleHistoricComponent
+public partial class ClanWarsCapturePointBattleHistoricComponent
 {
     public ClanWarsCapturePointAttackEntryComponent attackEntryTemplate;
     public List<ClanWarsCapturePointAttackEntryComponent> attackEntryTemplateList = new List<ClanWarsCapturePointAttackEntryComponent>();
     public Transform entriesFather;
 }
 
-partial class ClanWarsCapturePointBattleHistoricComponent
+public partial class ClanWarsCapturePointBattleHistoricComponent
 {
     public GameObject error;
 }

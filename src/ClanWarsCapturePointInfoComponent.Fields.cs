@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWarsCapturePointInfoComponent
+public partial class ClanWarsCapturePointInfoComponent
 {
     public FighterQuantityCounter[] counters;
     public Text amountOfPointsPerSample;
@@ -15,7 +15,7 @@ partial class ClanWarsCapturePointInfoComponent
     public Text xpQuatity;
 }
 
-partial class ClanWarsCapturePointInfoComponent
+public partial class ClanWarsCapturePointInfoComponent
 {
     public Sprite epicDifficultySprite;
     public Sprite hardDifficultySprite;

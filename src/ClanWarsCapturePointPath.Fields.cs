@@ -4,20 +4,20 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWarsCapturePointPath
+public partial class ClanWarsCapturePointPath
 {
     public Color canAttackColor;
     public Color myClanColor;
     public Color neutralColor;
 }
 
-partial class ClanWarsCapturePointPath
+public partial class ClanWarsCapturePointPath
 {
     public ClanWarsCapturePointVisual pointA;
     public ClanWarsCapturePointVisual pointB;
 }
 
-partial class ClanWarsCapturePointPath
+public partial class ClanWarsCapturePointPath
 {
     public LineRenderer pathLineRenderer;
 }

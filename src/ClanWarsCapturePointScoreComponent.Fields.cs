@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWarsCapturePointScoreComponent
+public partial class ClanWarsCapturePointScoreComponent
 {
     public Text enemyClampText;
     public Slider enemyDeadZoneSlider;
@@ -22,7 +22,7 @@ partial class ClanWarsCapturePointScoreComponent
     public Image swordsBackground;
 }
 
-partial class ClanWarsCapturePointScoreComponent
+public partial class ClanWarsCapturePointScoreComponent
 {
     public Color colorTextLessThanDeadZone;
     public Color colorTextMoreThanDeadZone;
@@ -32,7 +32,7 @@ partial class ClanWarsCapturePointScoreComponent
     public Color userLastScoreLabelColor;
 }
 
-partial class ClanWarsCapturePointScoreComponent
+public partial class ClanWarsCapturePointScoreComponent
 {
     public Image enemyBackground;
     public UIClanBanner enemyFlag;

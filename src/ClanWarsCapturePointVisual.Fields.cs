@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWarsCapturePointVisual
+public partial class ClanWarsCapturePointVisual
 {
     public ClanWarsCapturePointVisualModel activeModel;
     public RebornButton btn;
@@ -14,14 +14,14 @@ partial class ClanWarsCapturePointVisual
     public CapturePointOwner owner;
 }
 
-partial class ClanWarsCapturePointVisual
+public partial class ClanWarsCapturePointVisual
 {
     public Color enemyColor;
     public Color myClanColor;
     public Color neutralColor;
 }
 
-partial class ClanWarsCapturePointVisual
+public partial class ClanWarsCapturePointVisual
 {
     public Image enemyFlag;
     public Image myFlag;

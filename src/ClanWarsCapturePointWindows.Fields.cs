@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWarsCapturePointWindows
+public partial class ClanWarsCapturePointWindows
 {
     public RebornButton actionButton;
     public Text actionButtonText;
@@ -25,13 +25,13 @@ partial class ClanWarsCapturePointWindows
     public Text titleText;
 }
 
-partial class ClanWarsCapturePointWindows
+public partial class ClanWarsCapturePointWindows
 {
     public Color combatButtonActivateColor;
     public Color deActivateButtonColor;
 }
 
-partial class ClanWarsCapturePointWindows
+public partial class ClanWarsCapturePointWindows
 {
     public ClanWarsCapturePointBattleHistoricComponent battleHistoricComponent;
     public Color cancelYourOrderColor;

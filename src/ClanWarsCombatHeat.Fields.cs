@@ -4,12 +4,12 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWarsCombatHeat
+public partial class ClanWarsCombatHeat
 {
     public ParticleSystem[] arenaFightParticlesPool;
 }
 
-partial class ClanWarsCombatHeat
+public partial class ClanWarsCombatHeat
 {
     public ParticleSystem arenaFightParticlesPrefab;
 }

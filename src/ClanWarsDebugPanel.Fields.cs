@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWarsDebugPanel
+public partial class ClanWarsDebugPanel
 {
     public Text index;
     public Text pointsToAdd;

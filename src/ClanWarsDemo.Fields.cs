@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWarsDemo
+public partial class ClanWarsDemo
 {
     public string arenaStr;
     public string arenaStr2;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWarsDynamicScoreCounter
+public partial class ClanWarsDynamicScoreCounter
 {
     public bool isMyTeam;
     public int lastScore;

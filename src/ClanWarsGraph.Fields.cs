@@ -4,12 +4,12 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWarsGraph
+public partial class ClanWarsGraph
 {
     public ClanWarsCapturePoint[] clanWarsCapturePoints;
 }
 
-partial class ClanWarsGraph
+public partial class ClanWarsGraph
 {
     public string graphId;
 }

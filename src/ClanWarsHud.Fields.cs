@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWarsHud
+public partial class ClanWarsHud
 {
     public ClanWarsCapturePointWindows capturePointWindow;
     public UIClanChatButton chatButton;
@@ -22,7 +22,7 @@ partial class ClanWarsHud
     public ClanBannerCapture yourBannerCapture;
 }
 
-partial class ClanWarsHud
+public partial class ClanWarsHud
 {
     public ClanWarsMaxRewardsSection rewards;
     public ScoreSection score;

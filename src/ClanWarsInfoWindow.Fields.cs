@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWarsInfoWindow
+public partial class ClanWarsInfoWindow
 {
     public ClanWarsRewardSection cachedRewardSectionInstance;
     public ClanWarsInfoStateSection cachedWarInfoSectionInstance;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWarsLastWarInfoSection
+public partial class ClanWarsLastWarInfoSection
 {
     public int DRAW_XP_REWARD;
 }

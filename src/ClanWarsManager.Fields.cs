@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWarsManager
+public partial class ClanWarsManager
 {
     // Share of the full reward a losing or drawing clan gets (10 tokens * 0.25 shows 3).
     public const float PERCENTAGE_OF_REWARD_WHEN_LOSS = 0.25f;
@@ -52,13 +52,13 @@ partial class ClanWarsManager
     public float timeToUpdateScore;
 }
 
-partial class ClanWarsManager
+public partial class ClanWarsManager
 {
     public float clanWarDurationInHoursDeveloper;
     public float clanWarPreviewDurationInHoursDeveloper;
 }
 
-partial class ClanWarsManager
+public partial class ClanWarsManager
 {
     public int matchmakingMaxPowerDelta;
     public int matchmakingMaxPowerDeltaDevelopment;

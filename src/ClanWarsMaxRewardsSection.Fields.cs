@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWarsMaxRewardsSection
+public partial class ClanWarsMaxRewardsSection
 {
     public Text bronzeRewardText;
     public Text goldRewardText;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWarsPlayerScoreInfo
+public partial class ClanWarsPlayerScoreInfo
 {
     public Image backGoundImage;
     public Text numberOfCombats;
@@ -13,7 +13,7 @@ partial class ClanWarsPlayerScoreInfo
     public Text score;
 }
 
-partial class ClanWarsPlayerScoreInfo
+public partial class ClanWarsPlayerScoreInfo
 {
     public Color noParColor;
     public Color parColor;

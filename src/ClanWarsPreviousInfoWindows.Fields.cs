@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWarsPreviousInfoWindows
+public partial class ClanWarsPreviousInfoWindows
 {
     public bool closingAll;
     public ClanWarsData lastWarData;
@@ -12,7 +12,7 @@ partial class ClanWarsPreviousInfoWindows
     public bool openedFromClanWindow;
 }
 
-partial class ClanWarsPreviousInfoWindows
+public partial class ClanWarsPreviousInfoWindows
 {
     public ClanWarsLastWarInfoSection lastWarInfo;
     public ClanWarsTutorialComponent tutorialComponent;

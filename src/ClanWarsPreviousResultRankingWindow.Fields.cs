@@ -4,12 +4,12 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWarsPreviousResultRankingWindow
+public partial class ClanWarsPreviousResultRankingWindow
 {
     public Text clanName;
 }
 
-partial class ClanWarsPreviousResultRankingWindow
+public partial class ClanWarsPreviousResultRankingWindow
 {
     public UIClanBanner clanFlag;
     public ClanWarsTeamPreviousPlayerScoreInfo teamRanking;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWarsRankingWindow
+public partial class ClanWarsRankingWindow
 {
     public ClanWarsTeamPlayerScoreInfo enemyTeamRanking;
     public ClanWarsTeamPlayerScoreInfo myTeamRanking;

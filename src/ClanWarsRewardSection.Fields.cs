@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWarsRewardSection
+public partial class ClanWarsRewardSection
 {
     public Text bronzeRewardText;
     public Text fameRewardText;

@@ -4,13 +4,13 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWarsScene
+public partial class ClanWarsScene
 {
     public ClanWarsMap clanWarsMap;
     public ClanWarsGraph graph;
 }
 
-partial class ClanWarsScene
+public partial class ClanWarsScene
 {
     public ScreenResolutionChanger screenResolutionChanger;
 }

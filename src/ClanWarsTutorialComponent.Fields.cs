@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWarsTutorialComponent
+public partial class ClanWarsTutorialComponent
 {
     public const string CLAN_WARS_CALCULATE_TUTORIAL = "CLAN_WARS_CALCULATE_TUTORIAL";
     public const string CLAN_WARS_END_TUTORIAL = "CLAN_WARS_END_TUTORIAL";

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWindowJoinClanTemplate
+public partial class ClanWindowJoinClanTemplate
 {
     public Image background;
     public const string CLAN_PERSMISSION_ANYONE = "CLAN_PERSMISSION_ANYONE";
@@ -21,13 +21,13 @@ partial class ClanWindowJoinClanTemplate
     public ClanWindow mainWindow;
 }
 
-partial class ClanWindowJoinClanTemplate
+public partial class ClanWindowJoinClanTemplate
 {
     public Color noParColor;
     public Color parColor;
 }
 
-partial class ClanWindowJoinClanTemplate
+public partial class ClanWindowJoinClanTemplate
 {
     public UIClanBanner clanBanner;
     public ClanJoinButton joinButton;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWindowJoinContent
+public partial class ClanWindowJoinContent
 {
     public int currentPageSize;
     public bool isFilteredList;
@@ -18,7 +18,7 @@ partial class ClanWindowJoinContent
     public int skipAmount;
 }
 
-partial class ClanWindowJoinContent
+public partial class ClanWindowJoinContent
 {
     public List<GameObject> rows = new List<GameObject>();
     public ClanWindowJoinClanTemplate rowTemplate;

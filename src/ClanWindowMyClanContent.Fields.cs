@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWindowMyClanContent
+public partial class ClanWindowMyClanContent
 {
     public RebornButton bannerButtonTooltip;
     public const string CLAN_PERSMISSION_ANYONE = "CLAN_PERSMISSION_ANYONE";
@@ -34,12 +34,12 @@ partial class ClanWindowMyClanContent
     public RebornButton visitorBackButton;
 }
 
-partial class ClanWindowMyClanContent
+public partial class ClanWindowMyClanContent
 {
     public Color clanWithWarFameColor;
 }
 
-partial class ClanWindowMyClanContent
+public partial class ClanWindowMyClanContent
 {
     public ClanFameTooltip clanFameTooltip;
     public ClanLevelTooltip clanLevelTooltip;

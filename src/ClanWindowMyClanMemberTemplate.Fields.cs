@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWindowMyClanMemberTemplate
+public partial class ClanWindowMyClanMemberTemplate
 {
     public Image background;
     public ClanMemberTooltip clanMemberTooltip;
@@ -22,7 +22,7 @@ partial class ClanWindowMyClanMemberTemplate
     public Text roleText;
 }
 
-partial class ClanWindowMyClanMemberTemplate
+public partial class ClanWindowMyClanMemberTemplate
 {
     public Color isPlayerColor;
     public Color noPlayerColor;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWindowOrbContent
+public partial class ClanWindowOrbContent
 {
     public ClanBuilding building;
     public List<ClanMessage> chatHistory = new List<ClanMessage>();
@@ -13,7 +13,7 @@ partial class ClanWindowOrbContent
     public int maxRequestOrbs;
 }
 
-partial class ClanWindowOrbContent
+public partial class ClanWindowOrbContent
 {
     public RebornButton askClanButton;
     public List<ClanWindowOrbContentOrbsBonusBar> bonusBars = new List<ClanWindowOrbContentOrbsBonusBar>();

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWindowOrbContentOrbsBonusBar
+public partial class ClanWindowOrbContentOrbsBonusBar
 {
     public Text bonusReaminingValue;
     public Text bonusValue;
@@ -21,7 +21,7 @@ partial class ClanWindowOrbContentOrbsBonusBar
     public Text quantity;
 }
 
-partial class ClanWindowOrbContentOrbsBonusBar
+public partial class ClanWindowOrbContentOrbsBonusBar
 {
     public RebornButton activateButton;
     public Color completeLevel;

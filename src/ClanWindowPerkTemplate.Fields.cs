@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWindowPerkTemplate
+public partial class ClanWindowPerkTemplate
 {
     private int m_LevelToUnlock;
     private Text m_perkDesc;
@@ -13,7 +13,7 @@ partial class ClanWindowPerkTemplate
     private Text m_unlockText;
 }
 
-partial class ClanWindowPerkTemplate
+public partial class ClanWindowPerkTemplate
 {
     private Material m_disabledMaterial;
     private Graphic[] m_graphicsToDisable;

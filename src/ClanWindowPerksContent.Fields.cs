@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClanWindowPerksContent
+public partial class ClanWindowPerksContent
 {
     private Text m_autoHealing;
     private Text m_clanLevel;
@@ -17,12 +17,12 @@ partial class ClanWindowPerksContent
     private Text m_trainingTimeReduction;
 }
 
-partial class ClanWindowPerksContent
+public partial class ClanWindowPerksContent
 {
     private Color m_colorForActivePerk;
 }
 
-partial class ClanWindowPerksContent
+public partial class ClanWindowPerksContent
 {
     public List<Text> allValuesText = new List<Text>();
     public List<ClanWindowPerkTemplate> elements = new List<ClanWindowPerkTemplate>();

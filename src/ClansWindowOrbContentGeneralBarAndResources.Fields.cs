@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ClansWindowOrbContentGeneralBarAndResources
+public partial class ClansWindowOrbContentGeneralBarAndResources
 {
     public LayoutElement blueOrbs;
     public Text blueText;

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class DivisionChangeWindow
+public partial class DivisionChangeWindow
 {
     public bool closeIfBackgroundIsClicked;
     public Image divisionImage;
@@ -25,7 +25,7 @@ partial class DivisionChangeWindow
     public Image yellowRays;
 }
 
-partial class DivisionChangeWindow
+public partial class DivisionChangeWindow
 {
     public Color demoteRaysColor;
     public Vector3 medalOriginalPos;
@@ -33,7 +33,7 @@ partial class DivisionChangeWindow
     public Vector3 titleOriginalPos;
 }
 
-partial class DivisionChangeWindow
+public partial class DivisionChangeWindow
 {
     public GameObject glowParticleDemoting;
     public GameObject glowParticlePromoting;

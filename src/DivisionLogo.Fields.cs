@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class DivisionLogo
+public partial class DivisionLogo
 {
     public string divisionNamekey;
     public Text divisionName;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class GFFClanRankingWindows
+public partial class GFFClanRankingWindows
 {
     private static string LOCAL_LEADERBOARD_SUFIX;
     public Text clanPrize1;
@@ -33,12 +33,12 @@ partial class GFFClanRankingWindows
     public RebornButton viewPreviousRankingButton;
 }
 
-partial class GFFClanRankingWindows
+public partial class GFFClanRankingWindows
 {
     public Sprite buttonEnableSprite;
 }
 
-partial class GFFClanRankingWindows
+public partial class GFFClanRankingWindows
 {
     public Sprite buttonDisableSprite;
     public RebornButton[] buttons;

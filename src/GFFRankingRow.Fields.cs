@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class GFFRankingRow
+public partial class GFFRankingRow
 {
     public Color colorActiveUser;
     public Color colorImpar;
@@ -20,7 +20,7 @@ partial class GFFRankingRow
     public string userID;
 }
 
-partial class GFFRankingRow
+public partial class GFFRankingRow
 {
     public DivisionLogo divisionImage;
     public LeagueEvent league;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class GFFRankingWindow
+public partial class GFFRankingWindow
 {
     public Text error;
     public GameObject errorContent;
@@ -24,12 +24,12 @@ partial class GFFRankingWindow
     public GameSparks.Api.Responses.LeaderboardDataResponse._LeaderboardData userData;
 }
 
-partial class GFFRankingWindow
+public partial class GFFRankingWindow
 {
     public Sprite buttonEnableSprite;
 }
 
-partial class GFFRankingWindow
+public partial class GFFRankingWindow
 {
     public Sprite buttonDisableSprite;
     public RebornButton[] buttons;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class LeaderBoardRequest
+public partial class LeaderBoardRequest
 {
     public GameObject rankingWindow;
 }

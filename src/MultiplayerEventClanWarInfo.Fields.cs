@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class MultiplayerEventClanWarInfo
+public partial class MultiplayerEventClanWarInfo
 {
     public bool canCombat;
     public const string CLAN_WARS_MUST_HAVE_CLAN_ERROR = "CLAN_WARS_MUST_HAVE_CLAN_ERROR";

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class MultiplayerEventDataDeveloperInfo
+public partial class MultiplayerEventDataDeveloperInfo
 {
     public Button createMultiplayerEventDataButton;
     public Button deleteDefensiveConfig;

@@ -4,13 +4,13 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class MultiplayerEventDetailWindow
+public partial class MultiplayerEventDetailWindow
 {
     public MultiplayerEventsLayouts[] layouts;
     public LeagueEvent leagueEvent;
     public MultiplayerEvent multiplayerEvent;
 }
-partial class MultiplayerEventDetailWindow
+public partial class MultiplayerEventDetailWindow
 {
     partial class MultiplayerEventsLayouts
     {
@@ -18,7 +18,7 @@ partial class MultiplayerEventDetailWindow
     }
 }
 
-partial class MultiplayerEventDetailWindow
+public partial class MultiplayerEventDetailWindow
 {
     partial class MultiplayerEventsLayouts
     {
@@ -26,12 +26,12 @@ partial class MultiplayerEventDetailWindow
     }
 }
 
-partial class MultiplayerEventDetailWindow
+public partial class MultiplayerEventDetailWindow
 {
     public RebornText eventTitle;
     public List<GameObject> garbage = new List<GameObject>();
 }
-partial class MultiplayerEventDetailWindow
+public partial class MultiplayerEventDetailWindow
 {
     partial class MultiplayerEventsLayouts
     {

@@ -4,14 +4,14 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class MultiplayerEventDetailWindowCurrentTeamModule
+public partial class MultiplayerEventDetailWindowCurrentTeamModule
 {
     public MultiplayerEvent multiplayerEvent;
     public Text rewardChangeTeam;
     public Text totalPower;
 }
 
-partial class MultiplayerEventDetailWindowCurrentTeamModule
+public partial class MultiplayerEventDetailWindowCurrentTeamModule
 {
     public RebornButton changeBlue;
     public RebornButton changeOrange;

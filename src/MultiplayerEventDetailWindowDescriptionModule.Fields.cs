@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class MultiplayerEventDetailWindowDescriptionModule
+public partial class MultiplayerEventDetailWindowDescriptionModule
 {
     public RebornText eventInformation;
 }

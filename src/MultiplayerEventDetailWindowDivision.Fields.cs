@@ -4,12 +4,12 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class MultiplayerEventDetailWindowDivision
+public partial class MultiplayerEventDetailWindowDivision
 {
     public Text fame;
 }
 
-partial class MultiplayerEventDetailWindowDivision
+public partial class MultiplayerEventDetailWindowDivision
 {
     public DivisionLogo logo;
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class MultiplayerEventDetailWindowDivisionsModule
+public partial class MultiplayerEventDetailWindowDivisionsModule
 {
     public MultiplayerEventDetailWindowDivision[] divisions;
     public Image[] divisionsBackground;

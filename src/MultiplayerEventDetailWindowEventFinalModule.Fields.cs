@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class MultiplayerEventDetailWindowEventFinalModule
+public partial class MultiplayerEventDetailWindowEventFinalModule
 {
     public Image currentArenaImg;
     public Text currentArenaTxt;
@@ -14,7 +14,7 @@ partial class MultiplayerEventDetailWindowEventFinalModule
     public GameObject timer;
 }
 
-partial class MultiplayerEventDetailWindowEventFinalModule
+public partial class MultiplayerEventDetailWindowEventFinalModule
 {
     public Transform leftAnchor;
     public Transform middleAnchor;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class MultiplayerEventDetailWindowFighterInfo
+public partial class MultiplayerEventDetailWindowFighterInfo
 {
     public Text fighterName;
     public List<CityFighter> gladiators = new List<CityFighter>();

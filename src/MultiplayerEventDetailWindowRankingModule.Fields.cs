@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class MultiplayerEventDetailWindowRankingModule
+public partial class MultiplayerEventDetailWindowRankingModule
 {
     public Text clanNameLabel;
     public Text clanPosition;
@@ -17,7 +17,7 @@ partial class MultiplayerEventDetailWindowRankingModule
     public MultiplayerEventDetailWindow window;
 }
 
-partial class MultiplayerEventDetailWindowRankingModule
+public partial class MultiplayerEventDetailWindowRankingModule
 {
     public UIClanBanner clanLogo;
     public DivisionLogo divisionLogo;

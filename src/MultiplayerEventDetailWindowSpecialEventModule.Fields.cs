@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class MultiplayerEventDetailWindowSpecialEventModule
+public partial class MultiplayerEventDetailWindowSpecialEventModule
 {
     public Text lossesValue;
     public MultiplayerEvent multiplayerEvent;
@@ -15,7 +15,7 @@ partial class MultiplayerEventDetailWindowSpecialEventModule
     public Text winsValue;
 }
 
-partial class MultiplayerEventDetailWindowSpecialEventModule
+public partial class MultiplayerEventDetailWindowSpecialEventModule
 {
     public MultiplayerEventDetailWindowSpecialEventModuleBar bar;
     public RebornText eventState;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class MultiplayerEventDetailWindowSpecialEventModuleBar
+public partial class MultiplayerEventDetailWindowSpecialEventModuleBar
 {
     public Color combatPlayed;
     public List<GameObject> garbage = new List<GameObject>();

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class MultiplayerEventDetailWindowsClanTournamentTimerModule
+public partial class MultiplayerEventDetailWindowsClanTournamentTimerModule
 {
     public Text currentSeasonTimer;
 }

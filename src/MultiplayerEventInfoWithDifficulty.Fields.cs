@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class MultiplayerEventInfoWithDifficulty
+public partial class MultiplayerEventInfoWithDifficulty
 {
     private Text m_claimButtonText;
     private Coroutine m_coroutine;
@@ -39,12 +39,12 @@ partial class MultiplayerEventInfoWithDifficulty
     private bool m_updateScoreBar;
 }
 
-partial class MultiplayerEventInfoWithDifficulty
+public partial class MultiplayerEventInfoWithDifficulty
 {
     private int m_minScore;
 }
 
-partial class MultiplayerEventInfoWithDifficulty
+public partial class MultiplayerEventInfoWithDifficulty
 {
     private Text m_errorMessage;
     private Image m_progressBar;

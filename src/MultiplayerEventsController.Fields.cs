@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class MultiplayerEventsController
+public partial class MultiplayerEventsController
 {
     public static MultiplayerEventsController Instance;
     public int maxResultsSummariesLogLength;

@@ -4,12 +4,12 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class MultiplayerEventsNotificationBadge
+public partial class MultiplayerEventsNotificationBadge
 {
     public Text quantityLabel;
 }
 
-partial class MultiplayerEventsNotificationBadge
+public partial class MultiplayerEventsNotificationBadge
 {
     public GameObject badget;
 }

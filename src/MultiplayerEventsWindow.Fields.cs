@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class MultiplayerEventsWindow
+public partial class MultiplayerEventsWindow
 {
     public GameObject comingSoonEvent;
     public MultiplayerEventInfo defaultEventInfoTemplate;
@@ -12,12 +12,12 @@ partial class MultiplayerEventsWindow
     public bool waitingForRequestResponse;
 }
 
-partial class MultiplayerEventsWindow
+public partial class MultiplayerEventsWindow
 {
     public bool enableComingSoonEvent;
 }
 
-partial class MultiplayerEventsWindow
+public partial class MultiplayerEventsWindow
 {
     public MultiplayerEventsInfoPrefabs[] customMultiplayerEventInfoPrefabs;
     public List<GameObject> garbage = new List<GameObject>();

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class MultiplayerManager
+public partial class MultiplayerManager
 {
     private Coroutine m_coroutine;
     private static Action m_onRefresh;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class MultiplayerResultEnemyInfo
+public partial class MultiplayerResultEnemyInfo
 {
     public string asyncIdDetail;
     public Image classIcon;
@@ -12,7 +12,7 @@ partial class MultiplayerResultEnemyInfo
     public GameObject thumbnailBackground;
 }
 
-partial class MultiplayerResultEnemyInfo
+public partial class MultiplayerResultEnemyInfo
 {
     public GameObject lockedState;
 }

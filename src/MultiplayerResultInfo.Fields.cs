@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class MultiplayerResultInfo
+public partial class MultiplayerResultInfo
 {
     public RebornButton claimRewardsButton;
     public Text dateAgoLabel;
@@ -22,13 +22,13 @@ partial class MultiplayerResultInfo
     public Text wonOrLostTitle;
 }
 
-partial class MultiplayerResultInfo
+public partial class MultiplayerResultInfo
 {
     public Color loserTitleColor;
     public Color winnerTitleColor;
 }
 
-partial class MultiplayerResultInfo
+public partial class MultiplayerResultInfo
 {
     public GameObject claimedRewardsButton;
     public GameObject gameOffsetGroup;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class MultiplayerResultsWindow
+public partial class MultiplayerResultsWindow
 {
     public Text currentFameLabel;
     public Text fameDifferenceLabel;
@@ -13,7 +13,7 @@ partial class MultiplayerResultsWindow
     public ScrollRect scroll;
 }
 
-partial class MultiplayerResultsWindow
+public partial class MultiplayerResultsWindow
 {
     public GameObject fameParent;
     public List<MultiplayerResultInfo> garbage = new List<MultiplayerResultInfo>();

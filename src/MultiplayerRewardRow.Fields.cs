@@ -4,13 +4,13 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class MultiplayerRewardRow
+public partial class MultiplayerRewardRow
 {
     private Text m_amountLabel;
     private bool m_showPlusSymbol;
 }
 
-partial class MultiplayerRewardRow
+public partial class MultiplayerRewardRow
 {
     private Image m_hardCoinsIcon;
     private Image m_resourceIcon;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class MultiplayerRow
+public partial class MultiplayerRow
 {
     private Coroutine m_animCoroutine;
     private bool m_animRewards;
@@ -19,13 +19,13 @@ partial class MultiplayerRow
     private Text m_score;
 }
 
-partial class MultiplayerRow
+public partial class MultiplayerRow
 {
     private Color m_originalCol;
     private Color m_playerColor;
 }
 
-partial class MultiplayerRow
+public partial class MultiplayerRow
 {
     private Image m_prizeDivider;
     private MultiplayerRewardRow[] m_rewards;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class MultiplayerTicketTooltip
+public partial class MultiplayerTicketTooltip
 {
     public Text descriptionLabel;
     public Text resouerceTitle;

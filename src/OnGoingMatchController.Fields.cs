@@ -4,13 +4,13 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class OnGoingMatchController
+public partial class OnGoingMatchController
 {
     public CombatManager combatManager;
     public bool isFinished;
 }
 
-partial class OnGoingMatchController
+public partial class OnGoingMatchController
 {
     public List<BaseMatch> concreteMatchsExceptions = new List<BaseMatch>();
     public List<MatchTypes> matchTypeExceptions = new List<MatchTypes>();

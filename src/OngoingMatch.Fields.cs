@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class OngoingMatch
+public partial class OngoingMatch
 {
     public CombatSimulator.CombatSimulatorData combatSimulatorData;
 }

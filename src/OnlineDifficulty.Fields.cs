@@ -4,12 +4,12 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class OnlineDifficulty
+public partial class OnlineDifficulty
 {
     public MatchDifficulties difficulty;
 }
 
-partial class OnlineDifficulty
+public partial class OnlineDifficulty
 {
     public RebornButton rebornButton;
     public GameObject selectedBackground;

@@ -4,14 +4,14 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class PerksManager
+public partial class PerksManager
 {
     public static PerksManager _instance;
     public int clanLevelForced;
     public bool forceClanLevel;
     public Perk[] perks;
 }
-partial class PerksManager
+public partial class PerksManager
 {
     partial class PerkData
     {

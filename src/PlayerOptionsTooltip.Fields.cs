@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class PlayerOptionsTooltip
+public partial class PlayerOptionsTooltip
 {
     public float offset;
     public Clan userClan;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ScoreSection
+public partial class ScoreSection
 {
     public const string CLAN_WAR_END = "CLAN_WAR_END";
     public const string CLAN_WAR_TIME_END_TITLE = "CLAN_WAR_TIME_END_TITLE";

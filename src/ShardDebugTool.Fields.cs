@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class ShardDebugTool
+public partial class ShardDebugTool
 {
     private string m_eloStr;
     private string m_scoreStr;

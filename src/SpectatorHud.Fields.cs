@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class SpectatorHud
+public partial class SpectatorHud
 {
     public RebornButton goBackButton;
     public RebornButton viewGladiatorsButton;

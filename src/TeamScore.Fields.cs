@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class TeamScore
+public partial class TeamScore
 {
     public Text arenasAmount;
     public bool isMyTeam;
@@ -12,7 +12,7 @@ partial class TeamScore
     public Text teamName;
 }
 
-partial class TeamScore
+public partial class TeamScore
 {
     public GameObject flagLaurel;
     public UIClanBanner teamFlag;

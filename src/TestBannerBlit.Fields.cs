@@ -4,14 +4,14 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class TestBannerBlit
+public partial class TestBannerBlit
 {
     public Shader shader;
     public Texture2D swatch;
     public ClanBannerBlitter.BlitData[] testData;
 }
 
-partial class TestBannerBlit
+public partial class TestBannerBlit
 {
     public RawImage linkedImage;
     public RawImage target;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class UIChatDebugPanel
+public partial class UIChatDebugPanel
 {
     public Dropdown orbAmountDropdown;
     public Dropdown orbColorDropdown;

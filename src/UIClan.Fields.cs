@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class UIClan
+public partial class UIClan
 {
     public static int bannerIndex;
     public bool hasClan;
@@ -13,7 +13,7 @@ partial class UIClan
     public static bool refreshIsRunning;
 }
 
-partial class UIClan
+public partial class UIClan
 {
     public Sprite[] bannerFrames;
     public Sprite[] bannerIcons;
@@ -23,7 +23,7 @@ partial class UIClan
     public Sprite[] roleIcons;
 }
 
-partial class UIClan
+public partial class UIClan
 {
     public int bannerShapeCount;
     public UIClanPopup clanPopup;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class UIClanBanner
+public partial class UIClanBanner
 {
     public ClanBanner bannerData;
     public UIBannerImage flagImage;
@@ -12,7 +12,7 @@ partial class UIClanBanner
     public int swatchCount;
 }
 
-partial class UIClanBanner
+public partial class UIClanBanner
 {
     public ClanLevelComponent level;
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class UIClanButton
+public partial class UIClanButton
 {
     public Button clanButton;
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class UIClanChat
+public partial class UIClanChat
 {
     public CanvasGroup chatCanvasGroup;
     public InputField chatInput;
@@ -33,7 +33,7 @@ partial class UIClanChat
     public int upTargetIndex;
 }
 
-partial class UIClanChat
+public partial class UIClanChat
 {
     public UIDonateOrbs donatePanel;
     public UIOrbRequest[] orbRequests;
@@ -41,7 +41,7 @@ partial class UIClanChat
     public UIClanChatTemplate[] visibleMessages;
 }
 
-partial class UIClanChat
+public partial class UIClanChat
 {
     public Image blockInput;
     public RebornButton sendButton;

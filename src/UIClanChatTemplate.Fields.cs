@@ -4,12 +4,12 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class UIClanChatTemplate
+public partial class UIClanChatTemplate
 {
     public ChatSimpleMessage simpleMessage;
 }
 
-partial class UIClanChatTemplate
+public partial class UIClanChatTemplate
 {
     public UIClanWarMessage clanWarMessage;
     public UIClanWarMessage clanWarStarted;

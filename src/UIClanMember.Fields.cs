@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class UIClanMember
+public partial class UIClanMember
 {
     public Button acceptButton;
     public GameObject buttonPanel;

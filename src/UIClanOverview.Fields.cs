@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class UIClanOverview
+public partial class UIClanOverview
 {
     public Clan clanData;
     public bool disableClanVisit;
@@ -14,7 +14,7 @@ partial class UIClanOverview
     public bool useCurrentClan;
 }
 
-partial class UIClanOverview
+public partial class UIClanOverview
 {
     public List<GameObject> rows = new List<GameObject>();
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class UIClanPopup
+public partial class UIClanPopup
 {
     public bool hasClan;
     public static bool skipNextRefresh;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class UICreateClan
+public partial class UICreateClan
 {
     public string bannerBase64;
     public GameObject cancelButtonRoot;
@@ -17,7 +17,7 @@ partial class UICreateClan
     public Text nameInput;
 }
 
-partial class UICreateClan
+public partial class UICreateClan
 {
     public GameObject bannerEditPanel;
     public UIClanBanner clanBanner;

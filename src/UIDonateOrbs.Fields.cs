@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class UIDonateOrbs
+public partial class UIDonateOrbs
 {
     public int blueOrbsDonated;
     public RebornButton closeButton;
@@ -23,12 +23,12 @@ partial class UIDonateOrbs
     public UIOrbRequest uiOrbRequest;
 }
 
-partial class UIDonateOrbs
+public partial class UIDonateOrbs
 {
     public string currentOrbsDonationId;
 }
 
-partial class UIDonateOrbs
+public partial class UIDonateOrbs
 {
     public RebornButton donateButton;
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class UIJoinClan
+public partial class UIJoinClan
 {
     public int currentPageSize;
     public bool hasSearched;
@@ -13,7 +13,7 @@ partial class UIJoinClan
     public int skipAmount;
 }
 
-partial class UIJoinClan
+public partial class UIJoinClan
 {
     public List<GameObject> rows = new List<GameObject>();
 }

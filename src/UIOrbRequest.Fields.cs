@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class UIOrbRequest
+public partial class UIOrbRequest
 {
     public bool firstRefresh;
     public bool isYourRequest;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-partial class VisitCityManager
+public partial class VisitCityManager
 {
     public static VisitCityManager instance;
     public bool isVisiting;
@@ -14,7 +14,7 @@ partial class VisitCityManager
     public bool viewArmory;
 }
 
-partial class VisitCityManager
+public partial class VisitCityManager
 {
     public IEnumerator coroutine;
 }
