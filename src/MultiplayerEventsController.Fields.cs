@@ -7,5 +7,5 @@ using UnityEngine.UI;
 public partial class MultiplayerEventsController
 {
     public static MultiplayerEventsController Instance;
-    public int maxResultsSummariesLogLength;
+    public int maxResultsSummariesLogLength = 50;
 }
