@@ -1,7 +1,3 @@
-using DragonsGoldStrategyGame.Utils;
-using DragonsGoldStrategyGame;
-using DragonsGoldStrategyGame.Events;
-using DragonsGoldStrategyGame.Tutorials;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 using DG.Tweening;
@@ -11,6 +7,10 @@ using Reborn.TaskManaging;
 
 public class ConsumableTrainingPrefab : ConsumableItemPrefab
 {
+    protected const string ERROR_MAX_TRAINING = "ERROR_MAX_TRAINING";
+
+    public ConsumableTraining consumableDef;
+
     #region INITIALIZATION
 
     public override void CopyInfo(GenericItemDefinition _info)

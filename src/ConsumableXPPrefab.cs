@@ -1,7 +1,3 @@
-using DragonsGoldStrategyGame.Utils;
-using DragonsGoldStrategyGame;
-using DragonsGoldStrategyGame.Events;
-using DragonsGoldStrategyGame.Tutorials;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 using DG.Tweening;
@@ -10,6 +6,10 @@ using UnityEngine.UI;
 
 public class ConsumableXPPrefab : ConsumableItemPrefab
 {
+    protected const string ERROR_XP = "ERROR_XP";
+
+    public ConsumableXP consumableDef;
+
     #region INITIALIZATION
 
     public override void CopyInfo(GenericItemDefinition _info)

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using DG.Tweening;
 using Reborn.TaskManaging;
-using HCP.Science;
 
 public partial class FighterDetailView : MonoBehaviour {
 
@@ -49,7 +48,7 @@ public partial class FighterDetailView : MonoBehaviour {
 		inputName.OnClickEvent += HandleChangeNameClick;
 		FighterDetailSlot.onSlotTouch += OnSlotTouch;
 		FighterDetailItemSelect.onSelectItem += OnEquipItemWrapper;
-		FighterDetailItemsOverlay.onOpenClose += OnOpenCloseOverlay;
+		itemsOverlay.onOpenClose += OnOpenCloseOverlay;
 
 		if(DeveloperMenu.DeveloperMenuEnabled || Debug.isDebugBuild){
 
@@ -69,7 +68,7 @@ public partial class FighterDetailView : MonoBehaviour {
 		inputName.OnClickEvent -= HandleChangeNameClick;
 		FighterDetailSlot.onSlotTouch -= OnSlotTouch;
 		FighterDetailItemSelect.onSelectItem -= OnEquipItemWrapper;
-		FighterDetailItemsOverlay.onOpenClose -= OnOpenCloseOverlay;
+		itemsOverlay.onOpenClose -= OnOpenCloseOverlay;
 
 		if(DeveloperMenu.DeveloperMenuEnabled || Debug.isDebugBuild){
 
@@ -813,7 +812,7 @@ public partial class FighterDetailView : MonoBehaviour {
 	/// </summary>
 	private void SetStats(bool _animate = false)
 	{
-		StatEntry _entry;
+		FighterStats.StatEntry _entry;
 
 		if(_animate)
 		{
@@ -906,7 +905,7 @@ public partial class FighterDetailView : MonoBehaviour {
 		}
 	}
 
-	private void SetStatWithBonus(StatEntry _statEntry, Text _statText)
+	private void SetStatWithBonus(FighterStats.StatEntry _statEntry, Text _statText)
 	{
 		if(fighterStatsBonuses.ContainsKey(_statEntry.Stat.statType))
 		{

@@ -1,6 +1,3 @@
-using GeneraNeuron.Localization;
-using GeneraUtils.Runtime.Base;
-using GeneraUtils.Runtime.Entities.Components;
 using Reborn.TaskManaging;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,7 +6,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Defines the <see cref="GFFProgressBar" />.
 /// </summary>
-public class GFFProgressBar : GFFUIFloat
+public partial class GFFProgressBar : GFFUIFloat
 {
     /// <summary>
     /// Defines the TaskSwitchHandler.
@@ -193,7 +190,7 @@ public class GFFProgressBar : GFFUIFloat
     {
         // A task that finished while the bar was closed is flushed before reopening, so the bar
         // does not show a done task.
-        if (selectedTask != null && selectedTask.status == Status.DONE)
+        if (selectedTask != null && selectedTask.status == Status.COMPLETED)
         {
             TaskFinished(selectedTask);
         }

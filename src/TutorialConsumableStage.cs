@@ -26,7 +26,7 @@ public abstract partial class TutorialConsumableStage : ScriptableObject
         protected set => currentStage = value;
     }
 
-    protected abstract void UpdateStages();
+    protected virtual void UpdateStages() { }
 
     // Virtual methods
     /// <summary>
@@ -102,9 +102,9 @@ public abstract partial class TutorialConsumableStage : ScriptableObject
     /// <summary>
     /// Envia um evento de step do tutorial
     /// </summary>
-    protected void RaiseEvent(int _index)
+    protected void RaiseEvent(uint _index)
     {
-        EventTracker.Instance.TutorialStepEvent(GetType().ToString(), _index, false);
+        EventTracker.Instance.TutorialStepEvent(GetType().ToString(), (int)_index, false);
     }
     protected void GoToStage(int _stage)
     {
@@ -126,7 +126,7 @@ public abstract partial class TutorialConsumableStage : ScriptableObject
                 continue;
             var _type = _resources[i].type;
             int _diff = GFFResourcesManager.Instance.GetResourceDiff(_resources[i].type, _resources[i].quantity);
-            GFFResourcesManager.Instance.TryAdd(_type, -_diff, ignorePotionCharges: true);
+            GFFResourcesManager.Instance.TryAdd(_type, -_diff);
         }
     }
 
@@ -136,7 +136,7 @@ public abstract partial class TutorialConsumableStage : ScriptableObject
         if (!hasAddedResources)
         {
             foreach (var r in _resources)
-                GameFSM.Instance.prefabs.resourcesManager.TryAdd(r.type, r.quantity, forceType: true, ignorePotionCharges: true);
+                GameFSM.Instance.prefabs.resourcesManager.TryAdd(r.type, r.quantity);
             hasAddedResources = true;
         }
     }
