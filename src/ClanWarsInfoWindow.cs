@@ -42,7 +42,7 @@ public partial class ClanWarsInfoWindow : GFFWindow
 	private RebornButton viewLastWarInfo2Button = null;
 
 	[SerializeField]
-	private ClanWarsTutorial tutorial = null;
+	private ClanWarsTutorialComponent tutorial = null;
 
 	private bool checkWarCooldown;
 
@@ -222,12 +222,12 @@ public partial class ClanWarsInfoWindow : GFFWindow
 
 	private void ViewLastWarInfo2Button_OnClickEvent(GameObject _source)
 	{
-		CityHud.Instance.pastClanWarInfoWindow.Open(onlyMyClan: false);
+		CityHud.Instance.pastClanWarInfoWindow.Open(_openedFromClanWindow: false);
 	}
 
 	private void ViewLastWarInfoButton_OnClickEvent(GameObject _source)
 	{
-		CityHud.Instance.pastClanWarInfoWindow.Open(onlyMyClan: false);
+		CityHud.Instance.pastClanWarInfoWindow.Open(_openedFromClanWindow: false);
 	}
 
 	private void CheckWarCooldown()

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using SecuredData;
 
 public partial class ClanWarsManager : MonoBehaviour 
 {
@@ -617,8 +616,8 @@ public partial class ClanWarsManager : MonoBehaviour
 			}
 		}
 
-		float myTeamNewScore = _clanWarsData.GetScore(isMyTeam: true) + myTeamPoints;  
-		float enemyTeamNewScore = _clanWarsData.GetScore(isMyTeam: false) + enemyTeamPoints;
+		float myTeamNewScore = _clanWarsData.GetScore(_myTeam: true) + myTeamPoints;  
+		float enemyTeamNewScore = _clanWarsData.GetScore(_myTeam: false) + enemyTeamPoints;
 
 		MyTeamScore = (int)myTeamNewScore;
 		EnemyTeamScore = (int)enemyTeamNewScore;
@@ -673,7 +672,7 @@ public partial class ClanWarsManager : MonoBehaviour
 		ClanWarsCapturePoint _updatedArena = UpdateCapturePointScore(_arenaIndex, _score, TimeManager.Instance.GetServerTime());
 		UpdateCapturePointHeat(_arenaIndex, _heat1, _heat2);
 
-		if (_updatedArena.Owner == CapturePointOwner.NEUTRAL)
+		if (_updatedArena.Owner == CapturePointOwner.NONE)
 		{
 			if (_previousOwner == CapturePointOwner.MYTEAM)
 			{
