@@ -389,7 +389,7 @@ public partial class CityManager : MonoBehaviour
                                              {
                                                  if (paid)
                                                  {
-                                                     AddSculptorStatue(_newStatue);
+                                                     AddSculptorStatue(_newStatue, true);
                                                  }
                                              },
                                              activeTasks,

@@ -494,11 +494,11 @@ public partial class EventTracker : MonoBehaviour
     public bool CanBuild()
     {
         bool isTraining = false;
-        // Building is blocked while any active task is a TRAINING task in READY status; tasks in
+        // Building is blocked while any active task is a TRAINING task in progress; tasks in
         // other statuses never block it.
         foreach (var task in GameFSM.TaskSaveGame.activeTasks)
         {
-            if (task.Value.status != TaskStatus.READY)
+            if (task.Value.status != Status.PROGRESS)
                 continue;
 
             if (task.Value.type != TaskTypes.TRAINING)

@@ -117,7 +117,7 @@ public partial class EventTracker : MonoBehaviour
 
         // Outside a war, userScore is still sent as 0, but rivalScore and rivalClanID are left
         // out; rivalClanID also needs a known enemy team.
-        if (ClanWarsManager.Instance.ClanWarState != ClanWarState.NO_WAR) {
+        if (ClanWarsManager.Instance.ClanWarState != ClanWarState.None) {
             _GameEvent.AddParam("rivalScore", ClanWarsManager.Instance.EnemyTeamScore);
             lUserScore = ClanWarsManager.Instance.MyTeamScore;
 

@@ -34,7 +34,7 @@ public partial class FighterCityController : MonoBehaviour
 
 	private void HandleOnAttackStart(float _value)
 	{
-		SoundManager.Instance.Play3DSound(fxContainer.GetSoundClip(fxContainer.attackStart),
+		SoundManager.Instance.Play3DSound(fxContainer.GetSoundClip(fxContainer.soundFxAttackStart),
 		transform.position, Random.Range(0.8f, 1.2f), SoundManager.SoundMangerAudiomixers.Sfx);
 	}
 
@@ -121,7 +121,7 @@ public partial class FighterCityController : MonoBehaviour
 			if (Random.Range(0f, 1f) > 0.7f)
 			{
 				SoundManager.Instance.Play3DSound(fxContainer.GetSoundClip(
-				fxContainer.attackStart),transform.position, Random.Range(0.8f,1.15f), 
+				fxContainer.soundFxAttackStart),transform.position, Random.Range(0.8f,1.15f), 
 				SoundManager.SoundMangerAudiomixers.Sfx);
 			}
 

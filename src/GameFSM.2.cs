@@ -632,6 +632,7 @@ public partial class GameFSM : MonoBehaviour {
 
             GFFLogHelper.Log($"Saving Event to Multiplayer Engine => {newMultiplayerEventData.eventId}");
 
+#if MULTIPLAYER_EVENT_MISSIONS // another program's event missions and rankings: nothing in the project has them
             foreach (GfMissionData _missionInfo in newMultiplayerEventData.missionsInfo) {
                 bool isNewMission = (oldEventData == null) || oldEventData.SearchMission(_missionInfo.id) == null;
                 if ((!multiplayerEvent.CheckIfMissionIsValid(newMultiplayerEventData, _missionInfo) || !userInfo.IsUserEligibleEvent(newMultiplayerEventData)) && isNewMission)
@@ -639,6 +640,7 @@ public partial class GameFSM : MonoBehaviour {
             }
 
             MultiplayerEvent.SetRankingForMultiplayerEventData(newMultiplayerEventData);
+#endif
             GFFOnlineManager.Instance.UploadFormattedData(MPEDataPairFormat.milliseconds);
 
             _onCompleted(true);

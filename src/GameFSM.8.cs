@@ -158,7 +158,7 @@ public partial class GameFSM : MonoBehaviour
 				else
 				{
 					matchSnapshot = MatchsFactory.Instance.GenerateDefaultDevelopmentMatch(MatchDifficulties.NORMAL);
-					MatchsFactory.Instance.CompleteSnapshotWithCombatMode(MatchsFactory.Instance.defaultDevelopmentMatch, ref matchSnapshot, _considerRandomCorrectPortalMacroSlotDisabling: false);
+					MatchsFactory.Instance.CompleteSnapshotWithCombatMode(MatchsFactory.Instance.defaultDevelopmentMatch, ref matchSnapshot, false);
 					// The generated default match is kept in exampleMatch. Later test entries with
 					// testMatch set then reuse it.
 					exampleMatch = matchSnapshot.LoadBaseMatch<DevelopmentMatch>();

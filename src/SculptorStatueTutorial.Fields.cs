@@ -10,5 +10,5 @@ using Reborn.TaskManaging;
 
 public partial class SculptorStatueTutorial
 {
-    public Color orbColor;
+    public OrbManager.OrbColor orbColor;
 }
