@@ -49,6 +49,8 @@ namespace UnityEngine
         public Vector3 rootPosition { get { return transform.position; } set { } }
         public Quaternion rootRotation { get { return transform.rotation; } set { } }
         public Quaternion targetRotation { get { return transform.rotation; } }
+        public Vector3 bodyPosition { get { return transform.position; } set { } }
+        public bool isHuman { get { return avatar != null && avatar.isHuman; } }
         public Vector3 velocity { get { return Vector3.zero; } }
         public AnimatorCullingMode cullingMode { get; set; }
         public bool isInitialized { get { return true; } }

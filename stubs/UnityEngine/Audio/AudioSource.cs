@@ -13,6 +13,7 @@ namespace UnityEngine
         public bool playOnAwake { get; set; } = true;
         public float time { get; set; }
         public float spatialBlend { get; set; }
+        public float maxDistance { get; set; } = 500f;
         public int priority { get; set; } = 128;
         // Nothing is heard: a looping clip "plays" until stopped, a single one ends at once.
         public bool isPlaying { get { return m_Playing && loop; } }

@@ -169,6 +169,8 @@ namespace UnityEngine
         public static Rendering.GraphicsTier activeTier { get; set; } = Rendering.GraphicsTier.Tier3;
         public static void Blit(Texture source, RenderTexture dest) { }
         public static void Blit(Texture source, RenderTexture dest, Material mat) { }
+        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
+        public static void Blit(Texture source, RenderTexture dest, Vector2 scale, Vector2 offset) { }
     }
 
     public sealed class MaterialPropertyBlock
@@ -194,7 +196,17 @@ namespace UnityEngine
     public sealed class TrailRenderer : Renderer
     {
         public float time { get; set; } = 5f;
+        public bool autodestruct { get; set; }
         public void Clear() { }
+    }
+
+    // The line's points are kept; nothing is drawn.
+    public sealed class LineRenderer : Renderer
+    {
+        Vector3[] m_Positions = new Vector3[2];
+        public Color startColor { get; set; } = Color.white;
+        public Color endColor { get; set; } = Color.white;
+        public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
     }
 
     public sealed class Light : Behaviour

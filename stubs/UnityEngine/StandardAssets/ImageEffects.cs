@@ -22,4 +22,8 @@ namespace UnityStandardAssets.ImageEffects
     public class BlurOptimized : UnityEngine.MonoBehaviour
     {
     }
+
+    public class ScreenSpaceAmbientOcclusion : UnityEngine.MonoBehaviour
+    {
+    }
 }

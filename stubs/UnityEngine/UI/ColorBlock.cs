@@ -4,6 +4,7 @@ namespace UnityEngine.UI
     public struct ColorBlock
     {
         public Color disabledColor { get; set; }
+        public float colorMultiplier { get; set; }
 
         public static ColorBlock defaultColorBlock
         {
@@ -11,6 +12,7 @@ namespace UnityEngine.UI
             {
                 var block = new ColorBlock();
                 block.disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f);
+                block.colorMultiplier = 1f;
                 return block;
             }
         }

@@ -22,6 +22,12 @@ namespace UnityEngine.UI
             set { m_Material = value; }
         }
 
+        static Material s_DefaultGraphicMaterial;
+        public static Material defaultGraphicMaterial
+        {
+            get { return s_DefaultGraphicMaterial ?? (s_DefaultGraphicMaterial = new Material(Shader.Find("UI/Default"))); }
+        }
+
         public virtual Texture mainTexture
         {
             get { return null; }
