@@ -17,7 +17,9 @@ public partial class AdminDBMenu : MonoBehaviour
     public Dropdown multiplayerEventDropdown;
     public Text selectedEventInfo;
     public MultiplayerEventDataDeveloperInfo multiplayerEventDataInfo;
+#if GENERA_DEVELOPER_MODE
     public PlayerMatchmakingDeveloperRow playerMatchmakingDeveloperRowTemplate;
+#endif
 
     MultiplayerEvent[] multiplayerEvents;
 }

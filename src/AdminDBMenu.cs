@@ -176,6 +176,8 @@ public partial class AdminDBMenu: MonoBehaviour
     /// -----------------------------------
     private void Matchmaking()
     {
+        // The rows exist only in developer builds (PlayerMatchmakingDeveloperRow is GENERA_DEVELOPER_MODE code).
+#if GENERA_DEVELOPER_MODE
         MultiplayerEvent currentEvent = GetCurrentEvent();
 
         // Clears rows from the previous search and keeps only the template, which is reused for
@@ -211,6 +213,7 @@ public partial class AdminDBMenu: MonoBehaviour
                 playerMatchmakingDeveloperRowTemplate.gameObject.SetActive(false);
 
             });
+#endif
     }
 
     /// -----------------------------------

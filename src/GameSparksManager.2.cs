@@ -246,6 +246,8 @@ public partial class GameSparksManager : MonoBehaviour
 						GSData scriptData2 = response.ScriptData;
 						ScriptDataUtils.GetCombatSimulationData(scriptData2, out result);
 
+						// Kept out of the build: another program's per-side stats (combatPlayerA/B, player/enemy start values) that no class of the game has.
+#if ONGOING_MATCH_START_STATS
 						if (result != null)
 						{
 							for (int i = 0; i < result.Count; i++)
@@ -274,6 +276,7 @@ public partial class GameSparksManager : MonoBehaviour
 								result[i].combatPlayerB.combatPower = res.combatSimulationData.enemyStartCombatPower;
 							}
 						}
+#endif
 
 						_onComplete(response, result);
 				}

@@ -232,6 +232,8 @@ public partial class GameSparksManager : MonoBehaviour
 		new LogEventRequest_CLAN_WARS_GET_DETAILS()
 			.Set_teamId(teamId)
 			.Set_lastEventSeen(lastEventSeen)
+			// Kept out of the build: another program's reading (ClanWarDetails from GSData or a reason string; changed/hasErrors flags); the game reads it as ClanWarEndGame does.
+#if CLAN_WARS_GSDATA_MODEL
 			.Send(response =>
 			{
 				ClanWarDetails details = null;
@@ -283,6 +285,9 @@ public partial class GameSparksManager : MonoBehaviour
 				if (callback != null)
 					callback(details, changed, hasErrors);
 			});
+#else
+			.Send(response => ReadClanWarDetails(response, callback));
+#endif
 	}
 	
 	public void ClanWarsGetArenaDetails(string teamId, int arenaIndex, long lastEventSeen, Action<ClanWarDetails.WarArenaData, bool> callback)
@@ -291,6 +296,8 @@ public partial class GameSparksManager : MonoBehaviour
 			.Set_teamId(teamId)
 			.Set_arenaIndex(arenaIndex)
 			.Set_lastEventSeen(lastEventSeen)
+			// Kept out of the build: another program's reading (WarArenaData from GSData; a hasErrors flag); the game reads it as UpgradeClanWarArena does.
+#if CLAN_WARS_GSDATA_MODEL
 			.Send(response =>
 			{
 				ClanWarDetails.WarArenaData arenaData = null;
@@ -310,6 +317,9 @@ public partial class GameSparksManager : MonoBehaviour
 				if (callback != null)
 					callback(arenaData, hasErrors);
 			});
+#else
+			.Send(response => ReadClanWarArena(response, callback));
+#endif
 	}
 	
 	public void ClanWarsGetParticipationDetails(string teamId, long lastEventSeen, Action<List<ClanWarDetails.WarAttackerEntry>, long, bool> callback)
@@ -317,6 +327,8 @@ public partial class GameSparksManager : MonoBehaviour
 		new LogEventRequest_CLAN_WARS_GET_PARTICIPATION_DETAILS()
 			.Set_teamId(teamId)
 			.Set_lastEventSeen(lastEventSeen)
+			// Kept out of the build: another program's reading (WarAttackerEntry from a dictionary; a hasErrors flag); the game reads it as ClanWarGetAttackers does.
+#if CLAN_WARS_GSDATA_MODEL
 			.Send(response =>
 			{
 				List<ClanWarDetails.WarAttackerEntry> attackers = null;
@@ -346,6 +358,9 @@ public partial class GameSparksManager : MonoBehaviour
 				if (callback != null)
 					callback(attackers, topAttackerHeat, hasErrors);
 			});
+#else
+			.Send(response => ReadClanWarAttackers(response, callback));
+#endif
 	}
 	
 	public void ClanWarsGetMatchHistory(string teamId, int entryCount, int offset, Action<List<ClanWarHistory>, bool> callback)
@@ -365,6 +380,8 @@ public partial class GameSparksManager : MonoBehaviour
 					var dataList = response.ScriptData.GetGSDataList("data");
 					
 					clanWarHistories = new List<ClanWarHistory>();
+					// Kept out of the build: another program's war record (four-argument ClanWarHistory of ClanWarTeamDetails, BarracksScore); the game's ClanWarHistory holds teams and attackers.
+#if CLAN_WARS_GSDATA_MODEL
 					
 					if (dataList != null)
 					{
@@ -530,6 +547,7 @@ public partial class GameSparksManager : MonoBehaviour
 							}
 						}
 					}
+#endif
 				}
 				else
 				{
@@ -538,7 +556,7 @@ public partial class GameSparksManager : MonoBehaviour
 				}
 				
 				if (callback != null)
-					callback(clanWarHistories, hasErrors);
+					callback(clanWarHistories, !hasErrors);
 			});
 	}
 	
@@ -676,7 +694,7 @@ public partial class GameSparksManager : MonoBehaviour
 					{
 						foreach (var playerData in playerArray)
 						{
-							players.Add(new ClanWarDetails.WarPlayer(playerData as Dictionary<string, object>)); 
+							players.Add(new ClanWarDetails.WarPlayer { id = playerData.GetString("id"), playerPower = playerData.GetInt("playerPower") ?? 0 }); 
 						}
 					}
 				}
@@ -687,7 +705,7 @@ public partial class GameSparksManager : MonoBehaviour
 				}
 				
 				if (callback != null)
-					callback(players, hasErrors);
+					callback(players, !hasErrors);
 			});
 	}
 	

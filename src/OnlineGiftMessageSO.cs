@@ -109,7 +109,7 @@ public class OnlineGiftMessageSO : OnlineMessagesSO
         {
             // Quantity is passed through unchecked, so zero or negative values reach the payload
             // as entered.
-            GiftManager.Gift g = new GiftManager.Gift(gifts[i].giftType.ToString(), GetGiftType(gifts[i].name), gifts[i].quantity);
+            GiftManager.Gift g = new GiftManager.Gift { type = gifts[i].giftType.ToString(), name = GetGiftType(gifts[i].name), quantity = gifts[i].quantity };
             content.Add(g);
         }
 
