@@ -43,7 +43,7 @@ public partial class ConsumableDeveloperInfo : MonoBehaviour
 			}
 			if (!obj.itemPrefab.GetConsumableItemDefinition().is2D)
 			{
-				this.icon.TakeSnapshot(this.consumable.objPath + "_Inventory", obj.gameObject);
+				this.icon.TakeSnapshot(this.consumable.objPath + "_Inventory", obj.gameObject, "DEFAULT");
 			}
 			else
 			{

@@ -427,7 +427,7 @@ public partial class FighterDetailView : MonoBehaviour {
 		                               RebornLocalization.Get("SELL_GLADIATOR_DESCRITIPTION", CurrentFighter.Data.name),
 		                               "Sell Gladiator",
 		                               prices[0],
-		                               OnFighterSold);
+		                               OnFighterSold, false);
 	}
 	
 	/// <summary>
@@ -566,7 +566,7 @@ public partial class FighterDetailView : MonoBehaviour {
 	
 	private void ShowGladiator()
 	{
-		fighterImg.Remove();
+		fighterImg.Remove(true);
 		
 		parent.InstantiateAndRenderFighter(CurrentFighter.Data, fighterImg.transform as RectTransform, (go, tex) => {
 

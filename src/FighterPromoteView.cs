@@ -610,7 +610,7 @@ public partial class FighterPromoteView : MonoBehaviour
             }
             else
             {
-                buyHardButton.Initialize(trainingToLevelUpTask.GetRemainingTime(), string.Empty, "Promote Window Quick Complete", HardButtonPaid);
+                buyHardButton.Initialize((float)trainingToLevelUpTask.GetRemainingTime(), string.Empty, "Promote Window Quick Complete", HardButtonPaid);
             }
             UpdateLevelingUpText();
         }
@@ -698,7 +698,7 @@ public partial class FighterPromoteView : MonoBehaviour
 
             float levelTime = trainingBuilding.GetLevelingUpTime(fighter, -1);
 
-            EventTracker.Instance.GladiatorActionDDNA(fighter.Data, "gladiatorLevelUp", EventTracker.ProcessStatus.COMPLETE, levelTime, trainingBuilding, 0, (GFFResourcesCollection[])null, new GFFResourcesCollection[] { resource }, _skill);
+            EventTracker.Instance.GladiatorActionDDNA(fighter.Data, "gladiatorLevelUp", EventTracker.ProcessStatus.COMPLETE, levelTime, trainingBuilding, 0, null, new GFFResourcesCollection[] { resource }, _skill);
         }
     }
 
@@ -725,7 +725,7 @@ public partial class FighterPromoteView : MonoBehaviour
 
         multiResourcesButtonInstance.gameObject.SetActive(true);
 
-        multiResourcesButtonInstance.Initialize(new GFFResourcesCollection[]{resourceCost}, levelTime, TrainingPaid, "TRAINING_TO_LEVEL_UP");
+        multiResourcesButtonInstance.Initialize(new GFFResourcesCollection[]{resourceCost}, levelTime, TrainingPaid, "TRAINING_TO_LEVEL_UP", null);
 
         // The button reads "promote" when the next step is a rank promotion, otherwise "level up".
         string rankOrPromote = !fighter.Data.CanPromote() ? "LEVEL_UP" : "_PROMOTE";
@@ -738,7 +738,7 @@ public partial class FighterPromoteView : MonoBehaviour
     {
         GFFResourcesCollection[] packageCost = FighterManager.Instance.heroesUnlocks.GetCurrentPackageCost(fighter.Data.GetMetaLevel(false));
 
-        heroesPackagesButton.Initialize(packageCost, 0.0f, OnPayPackage, "_BUY_STATUE");
+        heroesPackagesButton.Initialize(packageCost, 0.0f, OnPayPackage, "_BUY_STATUE", null);
 
         heroPackageBar.gameObject.SetActive(true); 
         heroesPackagesButton.gameObject.SetActive(true);

@@ -102,7 +102,7 @@ public partial class GFFConsumableSlotBase : GFFSlotUI
                 else
                 {
                     // item prefab can be prefab for shards or consumable###
-                    icon.TakeSnapshot(Item.objPath + "_Inventory", obj.gameObject);
+                    icon.TakeSnapshot(Item.objPath + "_Inventory", obj.gameObject, "DEFAULT");
                 }
             }
         });
@@ -197,7 +197,7 @@ public partial class GFFConsumableSlotBase : GFFSlotUI
             else
             {
                 // item prefab can be prefab for shards or consumable###
-                icon.TakeSnapshot(Item.objPath + "_Inventory", obj.gameObject);
+                icon.TakeSnapshot(Item.objPath + "_Inventory", obj.gameObject, "DEFAULT");
             }
         }
     }

@@ -69,7 +69,7 @@ public partial class GFFForgeItemSlot : MonoBehaviour
                 }
                 else
                 {
-                    icon.TakeSnapshot(item.objPath + "_Inventory", obj.gameObject);
+                    icon.TakeSnapshot(item.objPath + "_Inventory", obj.gameObject, "DEFAULT");
                 }
             }
         });

@@ -86,7 +86,7 @@ public partial class GFFForgeSecondaryItemsWindow : GFFForgeItemBaseWindow
                     {
                         OnMaxWeaponLevelReached();
                     }
-                    ErrorMessageManager.Instance.ShowError(RebornLocalization.Get("FORGE_MAX_LEVEL_WITH_SELECTED_WEAPONS"), showAsPopup: false);
+                    ErrorMessageManager.Instance.ShowError(RebornLocalization.Get("FORGE_MAX_LEVEL_WITH_SELECTED_WEAPONS"));
                 }
                 else
                 {

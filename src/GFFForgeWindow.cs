@@ -207,7 +207,7 @@ public partial class GFFForgeWindow : GFFWindow
             myOwner.forgeButton.Initialize(new GFFResourcesCollection[] { new GFFResourcesCollection(ResourceTypes.GOLD, 0) },
                                               0.0f,
                                               myOwner.selectSecondaryItemState.OnForgeButtonClicked,
-                                              myOwner.forgeButtonLocalization);
+                                              myOwner.forgeButtonLocalization, null);
             myOwner.forgeButton.Toggle(false);
             myOwner.forgeButton.gameObject.SetActive(true);
             myOwner.mainItem.CleanItem();
@@ -582,7 +582,7 @@ public partial class GFFForgeWindow : GFFWindow
             myOwner.forgeButton.Initialize(new GFFResourcesCollection[] { new GFFResourcesCollection(ResourceTypes.GOLD, 0) },
                                          0.0f,
                                          myOwner.selectSecondaryItemState.OnForgeButtonClicked,
-                                               myOwner.forgeButtonLocalization);
+                                               myOwner.forgeButtonLocalization, null);
             myOwner.forgeButton.Toggle(false);
             myOwner.forgeButton.gameObject.SetActive(true);
             myOwner.mainItemInfo.SetActive(true);
@@ -653,7 +653,7 @@ public partial class GFFForgeWindow : GFFWindow
             myOwner.forgeButton.Initialize(costForForge,
                                               0.0f,
                                               OnForgeButtonClicked,
-                                              myOwner.forgeButtonLocalization);
+                                              myOwner.forgeButtonLocalization, null);
             myOwner.forgeButton.gameObject.SetActive(true);
             myOwner.forgeButton.Toggle(true);
 

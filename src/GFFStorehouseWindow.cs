@@ -178,7 +178,7 @@ public partial class GFFStorehouseWindow : GFFGridWindow
 			// Exact type match, so a subclass of the slot base keeps its icon.
 			if (slots[0].GetType() == typeof(GFFConsumableStorehouseSlotBase))
 			{
-				((GFFConsumableStorehouseSlotBase)slots[0]).icon.Remove();
+				((GFFConsumableStorehouseSlotBase)slots[0]).icon.Remove(false);
 			}
 			Destroy(slots[0].gameObject);
 			slots.RemoveAt(0);

@@ -13,5 +13,5 @@ public abstract class GenericItemPrefab : AbstractLootItem
 
     public abstract GenericItemDefinition GetItemDefinition();
 
-    public abstract Rarity GetRarity();
+    public abstract override Rarity GetRarity();
 }

@@ -57,7 +57,7 @@ public partial class GladiatorPresentationWindow
         public RebornButton evolutionButton;
         public RebornButton hireFighterButton;
         public GladiatorPresentationWindow myOwner;
-        public GFFMultiResourceButton reopenButton;
+        public GFFBuyHardButton reopenButton;
         public RebornButton retireFighterButton;
     }
 

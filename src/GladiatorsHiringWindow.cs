@@ -40,7 +40,7 @@ public partial class GladiatorsHiringWindow : GFFWindow, IScrollIndex
     private RectTransform scrollContent;
 
     [SerializeField]
-    private GFFBuyHardButton hardButton;
+    public GFFBuyHardButton hardButton;
 
     [SerializeField]
     private RebornText statsText;

@@ -176,8 +176,8 @@ public partial class HeroesResidenceTemplate : MonoBehaviour
 		comingSoon.gameObject.SetActive(false);
 		stats.SetActive (false);
 
-		unlockButton.Initialize (hero.costToUnlockByResources, 0, OnHeroUnlock, "UNLOCK_HERO");
-		getItButton.Initialize (hero.costToUnlockByResources, 0, OnHeroUnlock, "GET_HERO_NOW");
+		unlockButton.Initialize (hero.costToUnlockByResources, 0, OnHeroUnlock, "UNLOCK_HERO", null);
+		getItButton.Initialize (hero.costToUnlockByResources, 0, OnHeroUnlock, "GET_HERO_NOW", null);
 
 		// Only the first entry of the cost list drives the affordability check, the colour and the
 		// "have/need" label; further cost entries are ignored here. An empty cost list throws.

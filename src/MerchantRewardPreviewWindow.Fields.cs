@@ -21,4 +21,6 @@ public partial class MerchantRewardPreviewWindow
     public System.Action onChestBoughtCallback;
     public Image rarityChancesImage;
     public RebornText rarityChancesText;
+    public string BUY_WITH_HARD_COINS_MESSAGE;
+    public string RENDER_TO_TEXTURE_CONFIG;
 }

@@ -36,7 +36,7 @@ public partial class MerchantRewardPreviewWindow : GFFWindow
 		EventTracker.Instance.OpenMerchantPreviewWindow(chestCost[0].type.ToString(), num, chestRewardGenerator.GetChestNameKey());
 		if (!_isInOffer)
 		{
-			buyButton.Initialize(chestCost, 0f, OnHandledClickButton, "BUY");
+			buyButton.Initialize(chestCost, 0f, OnHandledClickButton, "BUY", null);
 		}
 		else
 		{

@@ -175,7 +175,7 @@ public partial class MoreInfoView : MonoBehaviour
 
 	private void ShowGladiator()
 	{
-		fighterImg.Remove();
+		fighterImg.Remove(true);
 		// The callback may run later, so the image is only shown and wired once the render texture
 		// is ready.
 		parent.InstantiateAndRenderFighter(fighter.Data, fighterImg.transform as RectTransform, delegate (GameObject go, Texture tex)

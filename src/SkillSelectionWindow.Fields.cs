@@ -15,6 +15,7 @@ public partial class SkillSelectionWindow
     public SkillInfo originalSkillInfo;
     public int skillLevel;
     public bool skillSelected;
+    public AudioClip skillSelectedSound;
     public Transform targetSkillAnchor;
     public RebornText title;
 }

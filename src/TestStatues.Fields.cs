@@ -16,4 +16,5 @@ public partial class TestStatues
     public int th_dumb;
     public int th_female;
     public int th_male;
+    public int testHqLevel;
 }

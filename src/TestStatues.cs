@@ -10,7 +10,7 @@ public partial class TestStatues : MonoBehaviour
 		// is not an UnlockGroup name makes Enum.Parse throw. The unlock list is fetched again on
 		// every call.
 		System.Predicate<GenericLootInfo> _predicate = (GenericLootInfo _lootInfo) => {
-			var unlocked = fighterTypeUnlockTable.GetUnlocksGroups(testHqLevel);
+			var unlocked = fighterTypeUnlockTable.GetUnlocksGroups(testHqLevel, true);
 			var check = (FighterTypeUnlockSO.UnlockGroup)System.Enum.Parse(typeof(FighterTypeUnlockSO.UnlockGroup), _lootInfo.ID);
 			return unlocked.Contains(check);
 		};

@@ -389,7 +389,7 @@ public partial class TrainingBuilding : ActionBuilding
             FighterManager.Instance.InstantiateAsyncFighter(asyncId, _fighter.Data, true, true, delegate (GameObject go, FighterData data)
             {
                 thumbnailInstance =
-                    CityHud.Instance.CreateGladiatorThumbnail(this, _fighter.Data.id + "_FULL", _fighter.Data.name, go, ThumbnailController.THUMB_WINDOW_TYPE.FIGHTER_WINDOW_3D);
+                    CityHud.Instance.CreateGladiatorThumbnail(this, _fighter.Data.id + "_FULL", _fighter.Data.name, go, "FIGHTER_WINDOW_3D");
 
             },
             null,

@@ -8,6 +8,6 @@ public partial class UIFighterThumbnailEvolutionComponent
     public Thumbnail FighterThumbnail;
     public Text LevelText;
     public Text RankText;
-    public string fighteLevelPoseIndex;
+    public int fighteLevelPoseIndex;
     public Image heroThumbnail;
 }
