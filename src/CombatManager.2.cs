@@ -498,16 +498,7 @@ public partial class CombatManager : MonoBehaviour
 			float initHealth = MatchSnapshot.type == MatchTypes.MULTIPLAYER_EVENT_CONFIG ? 1 : fData.normalizedHealth;
 			bool regenerationOverTime = !(MatchSnapshot.type == MatchTypes.MULTIPLAYER_EVENT_CONFIG);
 
-			InstantiateAndInitializeFighter(fData, fPos, fRot, scale, _isAttacker, initHealth, regenerationOverTime, (_fighter) =>
-			{
-				listOfFighters.Add(_fighter);
-
-				fightersToLoad--;
-				if (fightersToLoad <= 0)
-				{
-					_callback.Invoke(listOfFighters.ToArray());
-				}
-			});
+			InstantiateAndInitializeFighter(fData, fPos, fRot, scale, _isAttacker, initHealth, regenerationOverTime, CreateFighterLoadedHandler(listOfFighters, fightersToLoad, _callback));
 		}
 	}
 }

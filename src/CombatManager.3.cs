@@ -14,22 +14,7 @@ public partial class CombatManager : MonoBehaviour
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	void InstantiateAndInitializeFighter( FighterData _fightersData, Vector3 _position, Quaternion _orientation, float _scale, bool _isAttacker, float _lifeProgress, bool _clampMaxHealth, Action<AbstractFighter> _callback )
 	{
-		System.Action<GameObject, FighterData> _onLoadHandler = ( GameObject _gameObject, FighterData _data ) =>
-		{
-			_gameObject.transform.SetPositionAndRotation( _position, _orientation );
-
-			AbstractFighter _fighter = _gameObject.GetComponentInChildren<AbstractFighter>();
-			_fighter.IsPlayer = _isAttacker;
-			_fighter.Scale = _scale;
-			_fighter.Data.normalizedHealth = _lifeProgress;
-			_fighter.Data.combatCardInfo.life = Mathf.RoundToInt( _fighter.Data.initialHealth );
-
-			_fighter.StartFighter();
-			_fighter.FighterMovementAI.OnDestination();
-
-			OnFighterAdded?.Invoke( _fighter, _fighter.IsPlayer );
-			_callback?.Invoke( _fighter );
-		};
+		System.Action<GameObject, FighterData> _onLoadHandler = CreateFighterInstantiatedHandler( _position, _orientation, _scale, _isAttacker, _lifeProgress, _clampMaxHealth, _callback );
 
 		Dictionary<StatType, float> _fighterStatBonus = null;
 		if( _isAttacker )
@@ -83,25 +68,7 @@ public partial class CombatManager : MonoBehaviour
 		// Blocks CanStartCombat until the asynchronous load callback clears the flag; the flag
 		// stays set if loading never calls back.
 		instantiatingPlayerFighter = true;
-		InstantiateAndInitializeFighter( _newFighterData, _position, _orientation, 1f, _isPlayer, lifeProgress, clampHealth, ( AbstractFighter _fighter ) =>
-		{
-			tempFightersList.Add( _fighter );
-
-			// Outside combat the fighter jumps straight to its game-state pose instead of playing
-			// the transition.
-			if( Fsm.GetCurrentState() != combatState )
-			{
-				_fighter.FighterAnimatorController.InstantActivateGameState();
-
-				if( _celebration )
-				{
-					_fighter.FighterAnimationController.PlayIdleCelebrationAnimation();
-				}
-			}
-
-			_fighterAddedCallback?.Invoke( _fighter );
-			instantiatingPlayerFighter = false;
-		} );
+		InstantiateAndInitializeFighter( _newFighterData, _position, _orientation, 1f, _isPlayer, lifeProgress, clampHealth, CreateFighterAddedHandler( _fighterAddedCallback, _celebration ) );
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -168,8 +135,7 @@ public partial class CombatManager : MonoBehaviour
 		//remove the fighters' obstacles
 		foreach( AbstractFighter _f in fighters )
 		{
-			// Only fighters that came from combat state lose their obstacle here.
-			if( _f.HasData() && _f.FighterMovementAI.cameFromCombatState == true )
+			if( _f.HasData() )
 			{
 				NavMeshObstacle _obstacle = _f.GetComponent<NavMeshObstacle>();
 				if( _obstacle != null )
@@ -288,7 +254,7 @@ public partial class CombatManager : MonoBehaviour
 			SaveGameManager.Instance.SaveGameSoftWithUpload( "Match Ended" );
 			GameFSM.Instance.ReturnToPreviousScene();
 		}
-		else if( DeveloperMenu.DeveloperMenuEnabled && GameFSM.Instance.loadingState.PreviousScene == nameof( GameState.DeveloperScene ) )
+		else if( DeveloperMenu.DeveloperMenuEnabled && GameFSM.Instance.loadingState.PreviousScene == "DeveloperScene" )
 		{
 			GameFSM.Instance.ReturnToPreviousScene();
 		}
@@ -316,7 +282,7 @@ public partial class CombatManager : MonoBehaviour
 
 		// This cast assumes BaseMatch is a MultiplayerEvent and throws otherwise.
 		MultiplayerEvent _multiplayerEvent = ( MultiplayerEvent )BaseMatch;
-		GameFSM.Instance.GoToMultiplayerCombat( _multiplayerEvent, MatchSnapshot.difficulty, summary: null, opponentSnapshot: null, createPopUpIfNotEnoughMoney: false );
+		GameFSM.Instance.GoToMultiplayerCombat( _multiplayerEvent, MatchSnapshot.difficulty, null, null, false );
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

@@ -48,7 +48,7 @@ public partial class FighterStatusUI : MonoBehaviour
             foreach (var _task in m_tasks){
                 // Only the first open task aimed at this fighter is taken; any later matches are
                 // ignored.
-                if (_task.Value.targetId == _fighterData.id && _task.Value.status == TaskStatus.OPEN)
+                if (_task.Value.targetId == _fighterData.id && _task.Value.status == Status.PROGRESS)
                 {
                     m_task = _task.Value;
                     break;

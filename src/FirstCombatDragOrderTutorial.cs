@@ -86,7 +86,7 @@ public class FirstCombatDragOrderTutorial : TutorialConsumableStage
             case 1:
                 Destroy(m_skillLineController.gameObject);
 
-                GameFSM.tutorialHelper.EndArrowAndResume(skipCurrentStage:true);
+                GameFSM.tutorialHelper.EndArrowAndResume(resume:true);
                 GameFSM.tutorialHelper.EndTutorialDialog();
 
                 CombatManager.Instance.SoftOrderSystem.ChangeMode(originalOrderSystemMode);
@@ -106,7 +106,7 @@ public class FirstCombatDragOrderTutorial : TutorialConsumableStage
         if (order.Enemy.name == m_enemyNameForTutorial)
         {
             SoftOrderSystem.NewOrderRegistered -= SoftOrderSystemOnNewOrderRegistered;
-            GoToStage(stage: 1);
+            GoToStage(_stage: 1);
         }
         else
         {

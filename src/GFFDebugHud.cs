@@ -98,7 +98,7 @@ public partial class GFFDebugHud : MonoBehaviour
 
         playerSkillsTimer.text = CombatManager.Instance.skillsAIDirector.attackerTimer.Counter.ToString("00.00");
         
-        foreach (var skillTriggerTimes in CombatManager.Instance.skillsAIDirector.GetTriggerDates()) _skillTriggerTimerString += string.Format("{0} Ticks: {1} \n", skillTriggerTimes.Key, skillTriggerTimes.Value);
+        foreach (var skillTriggerTimes in CombatManager.Instance.skillsAIDirector.GetTriggerDates(true)) _skillTriggerTimerString += string.Format("{0} Ticks: {1} \n", skillTriggerTimes.Key, skillTriggerTimes.Value);
 
         playerSkillTriggerTimers.text = _skillTriggerTimerString;
 

@@ -80,7 +80,7 @@ public class MultiplayerCombatModule : CombatModule
         // Protection is added only for a human opponent, and only when the event asks for it.
         if ((CombatManager.Instance.MatchSnapshot.enemyInfo.isHuman == true) && (multiplayerEvent.briefShieldWhenEnemyPreviewed == true))
         {
-            GFFOnlineManager.Instance.AddBriefShield(CombatManager.Instance.MatchSnapshot.enemyInfo.id);
+            GFFOnlineManager.Instance.AddBriefShield(CombatManager.Instance.MatchSnapshot.enemyInfo.id, null);
 
             CombatManager.Instance.OnExit += CombatManager_Instance_OnExit;
         }
@@ -96,7 +96,7 @@ public class MultiplayerCombatModule : CombatModule
             {
                 if (multiplayerEvent.briefShieldWhenEnemyPreviewed == true)
                 {
-                    GFFOnlineManager.Instance.SubtractShield(CombatManager.Instance.MatchSnapshot.enemyInfo.id);
+                    GFFOnlineManager.Instance.SubtractShield(CombatManager.Instance.MatchSnapshot.enemyInfo.id, -1f, null);
                 }
             }
         }

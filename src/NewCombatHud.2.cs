@@ -192,9 +192,9 @@ public partial class NewCombatHud : MonoBehaviour
             _action.SetUIFeedback(uiFeedback);
             if (uiFeedback != null)
             {
-                // When the action finishes, the feedback shows the final effect for the result,
-                // positive or negative. Refreshes always redraw it as positive.
-                _action.OnActionFinishes += (action, result) => uiFeedback.Refresh(float.Parse(_action.GetReadableEffect(result)), result, isPercentage);
+                // When the action finishes, the feedback shows the final effect on the side the skill
+                // was applied with. Refreshes always redraw it as positive.
+                _action.OnActionFinishes += (action) => uiFeedback.Refresh(float.Parse(_action.GetReadableEffect(_positive)), _positive, isPercentage);
                 _action.OnRefresh += (_, __) => uiFeedback.Refresh(float.Parse(_action.GetReadableEffect(true)), true, isPercentage);
             }
         }

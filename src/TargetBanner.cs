@@ -80,7 +80,7 @@ public class TargetBanner : MonoBehaviour
     {
         m_fighter = GetComponent<AbstractFighter>();
         m_fighter.OnAttackReceived += OnAttackReceived;
-        ParticleSystemManager.Instance.CacheParticleSystem(m_bannerTouchGroundParticles);
+        ParticleSystemManager.Instance.CacheParticleSystem(m_bannerTouchGroundParticles.gameObject);
     }
 
     private void OnDestroy()
@@ -136,7 +136,7 @@ public class TargetBanner : MonoBehaviour
         Destroyed?.Invoke(this);
 
         //play banner destroyed particle and sound
-        ParticleSystemManager.Instance.Play(m_bannerDestroyedParticles, transform.position + Vector3.up * .6f);
+        ParticleSystemManager.Instance.Play(m_bannerDestroyedParticles.gameObject, transform.position + Vector3.up * .6f);
         SoundManager.Instance.Play3DSound(m_bannerDestroyedSound, transform.position);
 
         //play banner destroyed animations
@@ -160,7 +160,7 @@ public class TargetBanner : MonoBehaviour
 
         m_initialized = true;
         Fighter.InitializeAsBanner(CombatManager.Instance.Grid);
-        ParticleSystemManager.Instance.CacheParticleSystem(m_bannerDestroyedParticles);
+        ParticleSystemManager.Instance.CacheParticleSystem(m_bannerDestroyedParticles.gameObject);
 
         var combatHud = CombatManager.Instance.GetCombatHud();
         // The marker only shows the 2-unit area flash; the default fighter marker is hidden and
@@ -215,7 +215,7 @@ public class TargetBanner : MonoBehaviour
         yield return new WaitForSeconds(delay);
         
         m_fadeInAndOut = true;
-        ParticleSystemManager.Instance.Play(m_bannerTouchGroundParticles, transform.position);
+        ParticleSystemManager.Instance.Play(m_bannerTouchGroundParticles.gameObject, transform.position);
         SoundManager.Instance.Play3DSound(m_bannerTouchGroundSound, transform.position);
     }
 

@@ -33,7 +33,7 @@ public partial class TrapController : MonoBehaviour
 	[SerializeField, Tooltip("Optimization Toggle, if true, tries to superpose animations")]
 	public bool canBeCombinedForOptimization = true;
 	[SerializeField]
-	int particleOnEnable;
+	GameObject particleOnEnable;
 
 
 	public bool whantEnable;
