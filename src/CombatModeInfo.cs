@@ -52,7 +52,7 @@ public partial class CombatModeInfo : MonoBehaviour
         
 
         // Chained Match
-        if (_chainedMatch != null && _chainedMatch.chainedType == (int)ChainedType.BRANCHING )
+        if (_chainedMatch != null && _chainedMatch.chainedType == ChainedType.BRANCHING )
         {
             int currentMatchNumber = 0;
             if (_match.mode == MatchMode.ROUNDS)

@@ -10,6 +10,7 @@ public partial class FirstCombatIntroNoOrders : MatchIntro
 {
     public AudioClip crowdYeah;
     public Transform stunJumpPlayerPosition;
+    public Transform stunJumpCameraPosition;
 
     public enum Step { Cut1, Cut2, Cut3, RotatingAroundFighter }
 

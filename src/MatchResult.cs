@@ -6,10 +6,6 @@ using UnityEngine;
 [Serializable]
 public partial class MatchResult
 {
-    public int diamondsWon;
-    public int hardCoinsWon;
-    public int playerRanking;
-
     public ReplayManager.ReplayMatchInfo replayInfo;
 
     /// <summary>

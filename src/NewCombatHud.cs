@@ -436,22 +436,11 @@ public partial class NewCombatHud : MonoBehaviour
         yield return new WaitForSeconds(_delay);
         
 
-        // Diamonds and hard coins are shown only when the player finished first; for any other
-        // ranking both amounts are shown as 0, while the chest rewards are always shown.
-        if (_matchResult.playerRanking == 1)
-        {
-            chestRewardsWindow.Open(_matchResult.diamondsWon, _matchResult.hardCoinsWon, _chest.chestRewardAmounts);
-        }
-        else
-        {
-            chestRewardsWindow.Open(0, 0, _chest.chestRewardAmounts);
-        }
+        chestRewardsWindow.Open(_matchResult);
 
         // Keeps the generic popups layer free of input blocking so the rewards window can be
         // clicked.
         InputManager.KeepPathInUnblockedLayer("GenericPopups");
-
-        _chest.LoadCinematic(false);
     }
 
     /// <summary>
@@ -477,16 +466,7 @@ public partial class NewCombatHud : MonoBehaviour
     {
         yield return new WaitForSeconds(_delay);
 
-        if (_matchResult.playerRanking == 1)
-        {
-            multiChestsRewardsWindow.Open(_matchResult.diamondsWon, _matchResult.hardCoinsWon, _multiChestController.chestRewardAmounts);
-        }
-        else
-        {
-            multiChestsRewardsWindow.Open(0, 0, _multiChestController.chestRewardAmounts);
-        }
-
-        _multiChestController.LoadCinematic(false);
+        multiChestsRewardsWindow.Open(_matchResult, _multiChestController);
     }
 
     /// <summary>
