@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class ClanWindowMyClanContent : ClanWindowBaseContent
+public partial class ClanWindowMyClanContent : ClanWindowBaseContent
 {
     public void Initialize(ClanWindow _mainWindow, bool _isSimplified, Clan _clan = null)
     {
@@ -381,7 +381,7 @@ public class ClanWindowMyClanContent : ClanWindowBaseContent
     void OnReceiveClanMessage(ClanMessage _message)
     {
         // Chat messages are ignored; any other clan event reloads the whole own-clan view.
-        if (_message.SubType != ClanMessageSubType.Chat)
+        if (_message.SubType != ClanMessage.MessageSubType.None)
         {
             mainWindow.MyClanState();
         }        

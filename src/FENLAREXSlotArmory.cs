@@ -1,14 +1,13 @@
 using UnityEngine;
 using UnityEngine.UI;
-using RarityWithGem = ArmoryController.RarityWithGem;
 
-public partial class FENLAREXSlotArmory : FENLAREXItemSlotBase
+public partial class GFFSlotArmory : GFFItemSlotBase
 {
 	/// <summary>
 	/// Sets up the slot for an armory item; isRecover picks whether the button recovers or sells
 	/// it, and the price shown is the item's sell value either way.
 	/// </summary>
-	public void Initialize(EquipableItemData _item, FENLAREXArmoryWindow _armoryWindow, bool isRecover)
+	public void Initialize(EquipableItemData _item, GFFArmoryWindow _armoryWindow, bool isRecover)
 	{
 		base.Initialize(_item);
 
@@ -75,7 +74,7 @@ public partial class FENLAREXSlotArmory : FENLAREXItemSlotBase
 		GameFSM.gameData.RemoveArmoryItem(this.Item.id);
 		this.armoryWindow.OnClickSell(this);
 
-		FENLAREXResourcesManager.Instance.TryAdd(ResourceTypes.GOLD, price, null, false, true, true);
+		GFFResourcesManager.Instance.TryAdd(ResourceTypes.GOLD, price, null, false, true, true);
 		EventTracker.Instance.AddResource(ResourceTypes.GOLD, price, EventTracker.ResourcesEventsTypes.Sell, "Weapon");
 
 		EventTracker.Instance.ItemActioned("Item Sold",
@@ -92,6 +91,6 @@ public partial class FENLAREXSlotArmory : FENLAREXItemSlotBase
 		this.armoryWindow.OnClickRecover(this);
 
 		// Recovering costs the same gold that selling the item pays out.
-		FENLAREXResourcesManager.Instance.TrySubstract(new FENLAREXResourcesCollection(ResourceTypes.GOLD, price), null);
+		GFFResourcesManager.Instance.TrySubstract(new GFFResourcesCollection(ResourceTypes.GOLD, price), null);
 	}
 }

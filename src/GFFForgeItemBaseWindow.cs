@@ -208,6 +208,8 @@ public abstract partial class GFFForgeItemBaseWindow : GFFWindow
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
+    public abstract void OnSelectedItemClick(GFFForgeItemBase _item, EquipableItemData _itemData);
+
     public virtual void CleanGrid()
     {
         for (int i = 0; i < slots.Count; i++)
@@ -287,7 +289,7 @@ public abstract partial class GFFForgeItemBaseWindow : GFFWindow
     /// <param name="_canSelected"> AbbleToBeSelected </param>
     /// <param name="_canForge"> CanForgeThisItem </param>
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public void InsertItemsInGrid(EquipableItemData _item, bool _canSelected, bool _canForge, bool _equiped, bool _showLockedStyle, string _error = null)
+    public void InsertItemsInGrid(EquipableItemData _item, bool _canSelected, bool _canForge, bool _equiped = false, bool _showLockedStyle = false, string _error = null)
     {
         GFFForgeItemBase _itemSlot;
         if (index >= slots.Count)

@@ -15,12 +15,10 @@ using GameSparks.Api.Messages;
 using GameSparks.Api.Responses;
 using GameSparks.Api.Requests;
 
-using Reborn.Telemetry;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using ChestReward;
+using static ChestReward;
 using static ChestReward.ChestRewardInfo;
-using static ChestReward.ChestRewardInfoEntry;
 
 [Serializable]
 public class OnlineOfferDefinition : CollectionEntry 
@@ -71,11 +69,11 @@ public class OnlineOfferDefinition : CollectionEntry
 
         public string inAppId;
 
-        public ChestRewardInfo featuredRewards;
+        public ChestReward.ChestRewardInfo featuredRewards;
 
-        public ChestRewardInfo highlightRewards;
+        public ChestReward.ChestRewardInfo highlightRewards;
 
-        public ChestRewardInfo randomRewards;
+        public ChestReward.ChestRewardInfo randomRewards;
 
         public bool IsValid()
         {

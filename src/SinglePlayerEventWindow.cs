@@ -39,9 +39,9 @@ public class SinglePlayerEventWindow : GFFWindow
     public SeasonCombatWindowFrame seasonWithoutCarnivalClone;
 
     public Text title;
-    public Tooltip tooltip;
+    public MissionTitleAndDescriptionTooltupButton tooltip;
 
-    public BuyButton combatButton;
+    public GFFMultiResourceButton combatButton;
     public RewardButton specialOfferButton;
 
     public GameObject previewTimer;
@@ -92,7 +92,7 @@ public class SinglePlayerEventWindow : GFFWindow
             eventData.SetHqLevelForThisEvent(GameFSM.gameData.GetHqLevel());
         }
 
-        title.text = liveEvent.GetTitleKey().Get();
+        title.text = RebornLocalization.Get(liveEvent.GetTitleKey());
         title.ArabicFix();
 
         // Descargamos imagen
