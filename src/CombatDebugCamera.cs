@@ -96,25 +96,6 @@ public partial class CombatDebugCamera : MonoBehaviour
         Fsm.ChangeState(applySkillState);
     }
 
-    /// <summary>
-    /// Points the combat camera at the attacker; with no target it keeps following the current one.
-    /// </summary>
-    public void SwitchToAttackerCamera(Transform _target, bool _instant = true)
-    {
-        if (_target != null)
-        {
-            combatState.target = _target;
-        }
-    }
-
-    /// <summary>
-    /// Sends the camera back to the state it starts in.
-    /// </summary>
-    public void RestartCameras()
-    {
-        Fsm.ChangeState(chooseFightersState);
-    }
-
     #region States
 
     // Camera intro. Moves camera smoothly towards initial position in the scene.

@@ -54,11 +54,6 @@ public partial class CombatManager : MonoBehaviour
 	public ScreenResolutionChanger screenResolutionChanger;
 	public CombatModule defaultModule;
 	public List<ModuleTypeAndPrefab> moduleTypesAndPrefabs = new List<ModuleTypeAndPrefab>();
-
-	public Center center;
-	public Transform leaderFighterTransform;
-	public Transform allyFighterTransform;
-	public Transform enemyFighterTransform;
 	#endregion
 
 	#region Runtime
@@ -89,32 +84,7 @@ public partial class CombatManager : MonoBehaviour
 
 	private DateTime combatStartedDate;
 	private DateTime combatEndDate;
-
-	public int NumRounds => MatchSnapshot.maxRounds;
 	#endregion
-
-	/// <summary>
-	/// Groups the fighters under the side transforms that Center frames: the player's first
-	/// fighter leads, the rest of the player's side are allies, the others defend.
-	/// </summary>
-	void SplitFighters()
-	{
-		AbstractFighter[] _fighters = GetFighters();
-		bool _leaderSet = false;
-		for (int i = 0; i < _fighters.Length; i++)
-		{
-			AbstractFighter _fighter = _fighters[i];
-			if (_fighter.IsPlayer)
-			{
-				_fighter.transform.SetParent(_leaderSet ? allyFighterTransform : leaderFighterTransform, true);
-				_leaderSet = true;
-			}
-			else
-			{
-				_fighter.transform.SetParent(enemyFighterTransform, true);
-			}
-		}
-	}
 
 	/// <summary>
 	/// The fighters hit by one attack, each once, in the order of the results.
@@ -122,15 +92,6 @@ public partial class CombatManager : MonoBehaviour
 	public IEnumerable<AbstractFighter> GetAttackedFightersEnumerableByAttackResultsArray(AbstractFighter.AttackResult[] _attackResults)
 	{
 		return _attackResults.Where(_result => _result.target != null).Select(_result => _result.target).Distinct();
-	}
-
-	/// <summary>
-	/// A chained stage frames its round intro one frame after the fighters are placed.
-	/// </summary>
-	IEnumerator RoundIntroductionForChainedMatches()
-	{
-		yield return null;
-		Center.Instance.ScreenCenter.CenterBattleIntro();
 	}
 
 	public partial class IntroState

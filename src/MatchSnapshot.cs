@@ -8,7 +8,6 @@ public class MatchSnapshot
     public uint seed;
     public MatchPlayerInfo opponentInfo;
     public string idOfMatchResultSummaryIfRevenge;
-    public bool IsChainedMatch => mode == MatchMode.CHAINED;
 
     public string id;
     public string missionNameKey;
