@@ -338,6 +338,16 @@ public partial class CombatManager : MonoBehaviour
 		StartCoroutine(RemoveDeadFighters(true));               
 
 		CombatManager.Instance.CombatPaused = false;
+#if FOREIGN_CAMERA_RIG // another program's camera rig and fighter groups (Center, leader/ally/defender transforms, SwitchToAttackerCamera, RestartCameras): nothing in the project has them
+		center.SetLeaderTransform(leaderFighterTransform);
+		center.SetAllyFightersTransform(allyFighterTransform);
+		center.SetDefenderFightersTransform(enemyFighterTransform);
+		CombatCamera.SwitchToAttackerCamera(null, false);
+
+		CombatCamera.SwitchToAttackerCamera(null);
+
+		CombatCamera.RestartCameras();
+#endif
 	}
 
 	IEnumerator FightersInitializationForNewRound(bool _createNewEnemies)
@@ -353,10 +363,55 @@ public partial class CombatManager : MonoBehaviour
 
 		yield return new WaitWhile(() => !fightersLoaded);
 
+#if FOREIGN_GOD_MODE // another program's expedition god mode, chained-match manager and sort order system: nothing in the project has them
+		bool userHasGodMode = Debug.isDebugBuild ||
+		                      RemoteSettingsController.Instance.LiveSettings.UnlockedFeaturesIfInitialSetup(UnlockedFeature.GOD);
+
+		bool replayIsChained = ReplayMatchResult != null && ReplayMatchResult.matchSnapshot.IsChainedMatch;
+		bool isGodModeReplayContext = userHasGodMode && (ChainedMatchManager.Instance.IsLastBattle || replayIsChained);
+
+		if (isGodModeReplayContext)
+		{
+			if (!DeveloperMenu.GodModeEnabled)
+			{
+				// The life multiplier is applied only on the last round, or on any round of a
+				// chained replay, and only while the developer god mode is off.
+				if (RoundIndex == NumRounds - 1 || replayIsChained)
+				{
+					for (int i = 0; i < enemyFighterTransform.childCount; i++)
+					{
+						var child = enemyFighterTransform.GetChild(i);
+						var fighter = child.GetComponent<AbstractFighter>();
+						// Only the maximum life value is scaled, so a multiplier of 2 raises a
+						// maximum of 100 to 200.
+						fighter.MyLifeModule.maxValue *= ExpeditionConfig.Instance.godMultiplier;
+					}
+				}
+			}
+		}
+
+		SortOrderSystem.Instance.UpdateVisibleOrder();
+#endif
 		              
 		StartCoroutine(RemoveDeadFighters(_createNewEnemies));               
 
 		CombatManager.Instance.CombatPaused = false;
+#if FOREIGN_CAMERA_RIG // another program's camera rig and fighter groups (Center, leader/ally/defender transforms, SwitchToAttackerCamera, RestartCameras): nothing in the project has them
+		SplitFighters();
+
+		center.SetLeaderTransform(leaderFighterTransform);
+		center.SetAllyFightersTransform(allyFighterTransform);
+		center.SetDefenderFightersTransform(enemyFighterTransform);
+
+		if (ChainedMatchManager.Instance.IsActive || MatchSnapshot.IsChainedMatch)
+		{
+			StartCoroutine(RoundIntroductionForChainedMatches());
+		}
+		else
+		{
+			Center.Instance.ScreenCenter.CenterBattleIntro();
+		}
+#endif
 	}
 
 	/// <summary>

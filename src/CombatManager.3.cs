@@ -14,7 +14,26 @@ public partial class CombatManager : MonoBehaviour
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	void InstantiateAndInitializeFighter( FighterData _fightersData, Vector3 _position, Quaternion _orientation, float _scale, bool _isAttacker, float _lifeProgress, bool _clampMaxHealth, Action<AbstractFighter> _callback )
 	{
+#if FOREIGN_FIGHTER_SETUP // another program's fighter set-up (Scale, StartFighter, FighterMovementAI, combatCardInfo): nothing in the project has them
+		System.Action<GameObject, FighterData> _onLoadHandler = ( GameObject _gameObject, FighterData _data ) =>
+		{
+			_gameObject.transform.SetPositionAndRotation( _position, _orientation );
+
+			AbstractFighter _fighter = _gameObject.GetComponentInChildren<AbstractFighter>();
+			_fighter.IsPlayer = _isAttacker;
+			_fighter.Scale = _scale;
+			_fighter.Data.normalizedHealth = _lifeProgress;
+			_fighter.Data.combatCardInfo.life = Mathf.RoundToInt( _fighter.Data.initialHealth );
+
+			_fighter.StartFighter();
+			_fighter.FighterMovementAI.OnDestination();
+
+			OnFighterAdded?.Invoke( _fighter, _fighter.IsPlayer );
+			_callback?.Invoke( _fighter );
+		};
+#else
 		System.Action<GameObject, FighterData> _onLoadHandler = CreateFighterInstantiatedHandler( _position, _orientation, _scale, _isAttacker, _lifeProgress, _clampMaxHealth, _callback );
+#endif
 
 		Dictionary<StatType, float> _fighterStatBonus = null;
 		if( _isAttacker )
@@ -68,7 +87,29 @@ public partial class CombatManager : MonoBehaviour
 		// Blocks CanStartCombat until the asynchronous load callback clears the flag; the flag
 		// stays set if loading never calls back.
 		instantiatingPlayerFighter = true;
+#if FOREIGN_FIGHTER_SETUP // another program's animator and animation controllers: nothing in the project has them
+		InstantiateAndInitializeFighter( _newFighterData, _position, _orientation, 1f, _isPlayer, lifeProgress, clampHealth, ( AbstractFighter _fighter ) =>
+		{
+			tempFightersList.Add( _fighter );
+
+			// Outside combat the fighter jumps straight to its game-state pose instead of playing
+			// the transition.
+			if( Fsm.GetCurrentState() != combatState )
+			{
+				_fighter.FighterAnimatorController.InstantActivateGameState();
+
+				if( _celebration )
+				{
+					_fighter.FighterAnimationController.PlayIdleCelebrationAnimation();
+				}
+			}
+
+			_fighterAddedCallback?.Invoke( _fighter );
+			instantiatingPlayerFighter = false;
+		} );
+#else
 		InstantiateAndInitializeFighter( _newFighterData, _position, _orientation, 1f, _isPlayer, lifeProgress, clampHealth, CreateFighterAddedHandler( _fighterAddedCallback, _celebration ) );
+#endif
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -135,7 +176,12 @@ public partial class CombatManager : MonoBehaviour
 		//remove the fighters' obstacles
 		foreach( AbstractFighter _f in fighters )
 		{
+#if FOREIGN_FIGHTER_SETUP // another program's movement AI: nothing in the project has it
+			// Only fighters that came from combat state lose their obstacle here.
+			if( _f.HasData() && _f.FighterMovementAI.cameFromCombatState == true )
+#else
 			if( _f.HasData() )
+#endif
 			{
 				NavMeshObstacle _obstacle = _f.GetComponent<NavMeshObstacle>();
 				if( _obstacle != null )

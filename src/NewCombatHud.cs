@@ -436,11 +436,28 @@ public partial class NewCombatHud : MonoBehaviour
         yield return new WaitForSeconds(_delay);
         
 
+#if FOREIGN_CHEST_REWARDS // another program's ranking, diamonds and chest cinematic: nothing in the project has them
+        // Diamonds and hard coins are shown only when the player finished first; for any other
+        // ranking both amounts are shown as 0, while the chest rewards are always shown.
+        if (_matchResult.playerRanking == 1)
+        {
+            chestRewardsWindow.Open(_matchResult.diamondsWon, _matchResult.hardCoinsWon, _chest.chestRewardAmounts);
+        }
+        else
+        {
+            chestRewardsWindow.Open(0, 0, _chest.chestRewardAmounts);
+        }
+#else
         chestRewardsWindow.Open(_matchResult);
+#endif
 
         // Keeps the generic popups layer free of input blocking so the rewards window can be
         // clicked.
         InputManager.KeepPathInUnblockedLayer("GenericPopups");
+#if FOREIGN_CHEST_REWARDS
+
+        _chest.LoadCinematic(false);
+#endif
     }
 
     /// <summary>
@@ -466,7 +483,20 @@ public partial class NewCombatHud : MonoBehaviour
     {
         yield return new WaitForSeconds(_delay);
 
+#if FOREIGN_CHEST_REWARDS // another program's ranking, diamonds and chest cinematic: nothing in the project has them
+        if (_matchResult.playerRanking == 1)
+        {
+            multiChestsRewardsWindow.Open(_matchResult.diamondsWon, _matchResult.hardCoinsWon, _multiChestController.chestRewardAmounts);
+        }
+        else
+        {
+            multiChestsRewardsWindow.Open(0, 0, _multiChestController.chestRewardAmounts);
+        }
+
+        _multiChestController.LoadCinematic(false);
+#else
         multiChestsRewardsWindow.Open(_matchResult, _multiChestController);
+#endif
     }
 
     /// <summary>
