@@ -315,7 +315,7 @@ public partial class CombatManager : MonoBehaviour
 		bool fightersLoaded = false;
 		// Seeds are set before any fighter is created, so randomness used while the fighters spawn
 		// already draws from the seeded streams.
-		CombatManager.Instance.SetSeeds(MatchSnapshot.seed);
+		CombatManager.Instance.SetSeeds((uint)MatchSnapshot.randomSeed);
 
 		IsRoundRetry = false;
 

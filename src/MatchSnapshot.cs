@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 
 public class MatchSnapshot
 {
-    public uint seed;
     public MatchPlayerInfo opponentInfo;
     public string idOfMatchResultSummaryIfRevenge;
 
