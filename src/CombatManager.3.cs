@@ -14,6 +14,7 @@ public partial class CombatManager : MonoBehaviour
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	void InstantiateAndInitializeFighter( FighterData _fightersData, Vector3 _position, Quaternion _orientation, float _scale, bool _isAttacker, float _lifeProgress, bool _clampMaxHealth, Action<AbstractFighter> _callback )
 	{
+#if FOREIGN_FIGHTER_SETUP // another program's fighter set-up (Scale, StartFighter, FighterMovementAI, combatCardInfo): nothing in the project has them
 		System.Action<GameObject, FighterData> _onLoadHandler = ( GameObject _gameObject, FighterData _data ) =>
 		{
 			_gameObject.transform.SetPositionAndRotation( _position, _orientation );
@@ -30,6 +31,9 @@ public partial class CombatManager : MonoBehaviour
 			OnFighterAdded?.Invoke( _fighter, _fighter.IsPlayer );
 			_callback?.Invoke( _fighter );
 		};
+#else
+		System.Action<GameObject, FighterData> _onLoadHandler = CreateFighterInstantiatedHandler( _position, _orientation, _scale, _isAttacker, _lifeProgress, _clampMaxHealth, _callback );
+#endif
 
 		Dictionary<StatType, float> _fighterStatBonus = null;
 		if( _isAttacker )
@@ -83,6 +87,7 @@ public partial class CombatManager : MonoBehaviour
 		// Blocks CanStartCombat until the asynchronous load callback clears the flag; the flag
 		// stays set if loading never calls back.
 		instantiatingPlayerFighter = true;
+#if FOREIGN_FIGHTER_SETUP // another program's animator and animation controllers: nothing in the project has them
 		InstantiateAndInitializeFighter( _newFighterData, _position, _orientation, 1f, _isPlayer, lifeProgress, clampHealth, ( AbstractFighter _fighter ) =>
 		{
 			tempFightersList.Add( _fighter );
@@ -102,6 +107,9 @@ public partial class CombatManager : MonoBehaviour
 			_fighterAddedCallback?.Invoke( _fighter );
 			instantiatingPlayerFighter = false;
 		} );
+#else
+		InstantiateAndInitializeFighter( _newFighterData, _position, _orientation, 1f, _isPlayer, lifeProgress, clampHealth, CreateFighterAddedHandler( _fighterAddedCallback, _celebration ) );
+#endif
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -168,8 +176,12 @@ public partial class CombatManager : MonoBehaviour
 		//remove the fighters' obstacles
 		foreach( AbstractFighter _f in fighters )
 		{
+#if FOREIGN_FIGHTER_SETUP // another program's movement AI: nothing in the project has it
 			// Only fighters that came from combat state lose their obstacle here.
 			if( _f.HasData() && _f.FighterMovementAI.cameFromCombatState == true )
+#else
+			if( _f.HasData() )
+#endif
 			{
 				NavMeshObstacle _obstacle = _f.GetComponent<NavMeshObstacle>();
 				if( _obstacle != null )
@@ -288,7 +300,7 @@ public partial class CombatManager : MonoBehaviour
 			SaveGameManager.Instance.SaveGameSoftWithUpload( "Match Ended" );
 			GameFSM.Instance.ReturnToPreviousScene();
 		}
-		else if( DeveloperMenu.DeveloperMenuEnabled && GameFSM.Instance.loadingState.PreviousScene == nameof( GameState.DeveloperScene ) )
+		else if( DeveloperMenu.DeveloperMenuEnabled && GameFSM.Instance.loadingState.PreviousScene == "DeveloperScene" )
 		{
 			GameFSM.Instance.ReturnToPreviousScene();
 		}
@@ -316,7 +328,7 @@ public partial class CombatManager : MonoBehaviour
 
 		// This cast assumes BaseMatch is a MultiplayerEvent and throws otherwise.
 		MultiplayerEvent _multiplayerEvent = ( MultiplayerEvent )BaseMatch;
-		GameFSM.Instance.GoToMultiplayerCombat( _multiplayerEvent, MatchSnapshot.difficulty, summary: null, opponentSnapshot: null, createPopUpIfNotEnoughMoney: false );
+		GameFSM.Instance.GoToMultiplayerCombat( _multiplayerEvent, MatchSnapshot.difficulty, null, null, false );
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
