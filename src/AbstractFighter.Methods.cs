@@ -91,9 +91,10 @@ public abstract partial class AbstractFighter
         return IsDead();
     }
 
-    public Vector3 GetHeadPoint()
+    /// <summary>The head's point in the world, or in the fighter's own space when _local.</summary>
+    public Vector3 GetHeadPoint(bool _local = false)
     {
-        return headTransform.position;
+        return _local ? transform.InverseTransformPoint(headTransform.position) : headTransform.position;
     }
 
     /// <summary>

@@ -39,12 +39,12 @@ public partial class ChestRewardsWindow : MonoBehaviour
 
 	private float timeBetweenRewards;
 	[SerializeField]
-	private float quickAppearTime = 0.4f;
+	public float quickAppearTime = 0.4f;
 	private Sequence currentSequence;
 	private Sequence canvasGroupSequence;
 	[SerializeField]
 	private RectTransform oneByOneCardSpawnPoint;
-	private float oneByOneMoveTime = 0.25f;
+	public float oneByOneMoveTime = 0.25f;
 
 	private bool currentAnimationIsSpecial;
 	private bool animationSkipped;

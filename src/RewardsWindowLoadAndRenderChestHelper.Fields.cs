@@ -8,5 +8,5 @@ partial class RewardsWindowLoadAndRenderChestHelper
 {
     public ChestController defaultChest;
     public string RENDER_TO_TEXTURE_CONFIG;
-    public GameObject renderTextureImageForChest;
+    public RenderTextureImage renderTextureImageForChest;
 }

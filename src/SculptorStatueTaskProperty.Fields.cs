@@ -11,4 +11,6 @@ using Reborn.TaskManaging;
 public partial class SculptorStatueTaskProperty
 {
     public OrbCollection orbCost;
+    public float timeInSeconds;
+    public int maxOfSameType;
 }
