@@ -141,7 +141,7 @@ public partial class ClanWarsHud : MonoBehaviour
 		else
 		{
 			if(clanWarEnded.IsOpened)
-				clanWarEnded.Close();
+				clanWarEnded.Close(true);
 		}
 	}
 

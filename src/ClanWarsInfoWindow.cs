@@ -67,7 +67,7 @@ public partial class ClanWarsInfoWindow : GFFWindow
 		if (!GFFOnlineManager.Instance.IsReady())
 		{
 			string errorMessage = RebornLocalization.Get("MP_BUTTON_CONNECTION_ERROR");
-			ErrorMessageManager.Instance.ShowError(errorMessage, openIfClosed: true);
+			ErrorMessageManager.Instance.ShowError(errorMessage, true);
 			return;
 		}
 		base.Open();

@@ -805,7 +805,7 @@ public partial class ClanWarsManager : MonoBehaviour
 				OnlineMessageClanAction action = GFFSerializator<OnlineMessageClanAction>.Deserialize(_message.body, Newtonsoft.Json.TypeNameHandling.None);
 				switch(action.actionType)
 				{
-				case OnlineMessageClanAction.ActionTypes.CLEAR_CLAN_WAR_DATA_DUE_MEMBER_LEAVE:
+				case OnlineMessageClanAction.ActionType.CLEAR_CLAN_WAR_DATA_DUE_MEMBER_LEAVE:
 				{
 					ResetAndCleanClanWar();
 					break;

@@ -62,7 +62,7 @@ public partial class GFFBuyHardWindow : GFFWindow
             {
                 paid = false;
                 Close(false);
-                ErrorMessageManager.Instance.ShowError(RebornLocalization.Get("ERROR_NOT_ENOUGH_RESOURCES_AND_CANT_CHAGE_FOR_HARD_COINS", RebornLocalization.Get(string.Format("_{0}", optionRequired.type.ToString()).ToUpper())), captureTouches: true);
+                ErrorMessageManager.Instance.ShowError(RebornLocalization.Get("ERROR_NOT_ENOUGH_RESOURCES_AND_CANT_CHAGE_FOR_HARD_COINS", RebornLocalization.Get(string.Format("_{0}", optionRequired.type.ToString()).ToUpper())), true);
                 return;
             }
         }
@@ -133,7 +133,7 @@ public partial class GFFBuyHardWindow : GFFWindow
         {
             paid = false;
             Close(false);
-            ErrorMessageManager.Instance.ShowError(RebornLocalization.Get("ERROR_NOT_ENOUGH_RESOURCES_AND_CANT_CHAGE_FOR_HARD_COINS", string.Format("_{0}", optionRequired.type.ToString()).ToUpper()), captureTouches: true);
+            ErrorMessageManager.Instance.ShowError(RebornLocalization.Get("ERROR_NOT_ENOUGH_RESOURCES_AND_CANT_CHAGE_FOR_HARD_COINS", string.Format("_{0}", optionRequired.type.ToString()).ToUpper()), true);
             return;
         }
 
@@ -238,9 +238,8 @@ public partial class GFFBuyHardWindow : GFFWindow
 		{
 			foreach (ResourcesCollection<ResourceTypes> resource in neededResources)
 			{
-				// The paid resources are added as positive amounts. autoConvert is false so
-				// nothing gets converted again.
-				GFFResourcesManager.Instance.TryAdd(resource.type, Math.Abs(resource.quantity), autoConvert: false);
+				// The paid resources are added as positive amounts.
+				GFFResourcesManager.Instance.TryAdd(resource.type, Math.Abs(resource.quantity));
 			}
 		}
 

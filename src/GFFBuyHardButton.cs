@@ -136,7 +136,7 @@ public partial class GFFBuyHardButton : MonoBehaviour {
 			foreach (Task<TaskTypes> taskT in _activeTasks)
 			{
 				// Only busy tasks add their remaining time to the cost; others count as zero.
-				if (taskT.status == TaskManager.TaskStatus.BUSY)
+				if (taskT.status == Status.PROGRESS)
 					this.FinishOtherTasksCost += GFFResourcesManager.Instance.ConvertToHardCoin((float)taskT.GetRemainingSeconds ());
 			}
 		}

@@ -1,7 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using I2.Loc;
 using System.Collections.Generic;
 
 public partial class GameOfferThreeOfferColumn:MonoBehaviour {

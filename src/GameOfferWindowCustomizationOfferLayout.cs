@@ -1,6 +1,5 @@
 using UnityEngine; 
 using UnityEngine.UI; 
-using I2.Loc; 
 using DG.Tweening;
 
 public partial class GameOfferWindowCustomizationOfferLayout:GameOfferWindowLayoutBase {

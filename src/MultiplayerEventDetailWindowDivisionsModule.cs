@@ -10,9 +10,9 @@ public partial class MultiplayerEventDetailWindowDivisionsModule : MultiplayerEv
 			divisions[i].Initialize(_leagueEvent, i, divisionInfo.fameToAscendDivision.ToString(), divisionInfo.divisionNameKey);
 			divisions[i].SetFameToAscension(i, _leagueEvent);
 		}
-		int division = GameFSM.userSaveGame.GetUserInfo().GetDivision(checkMax: false);
+		int division = GameFSM.userSaveGame.GetUserInfo().GetDivision(false);
 		// The player's division is used directly as an index, so it must be below the number of
-		// backgrounds; checkMax is false.
+		// backgrounds.
 		divisionsBackground[division].color = userActualDivision;
 	}
 }

@@ -197,7 +197,7 @@ public class MultiplayerEventInfo : MonoBehaviour
 				}
 				else
 				{
-					ErrorMessageManager.Instance.ShowError(RebornLocalization.Get("MP_BUTTON_CONNECTION_ERROR"), _appendToExisting: true);
+					ErrorMessageManager.Instance.ShowError(RebornLocalization.Get("MP_BUTTON_CONNECTION_ERROR"), true);
 				}
 			}
 			else
@@ -306,7 +306,7 @@ public class MultiplayerEventInfo : MonoBehaviour
 		CityHud.Instance.writeNameWindow.OnWriteNameEnd -= PasswordEntered;
 		if (!multiplayerEvent.IsPasswordValid(_newPassword))
 		{
-			ErrorMessageManager.Instance.ShowError(RebornLocalization.Get(INVALID_PASSWORD_ERROR_KEY), _appendToExisting: true);
+			ErrorMessageManager.Instance.ShowError(RebornLocalization.Get(INVALID_PASSWORD_ERROR_KEY), true);
 			return;
 		}
 		// The data record is created only after a valid password, and the game is saved so the

@@ -367,7 +367,7 @@ public partial class MultiplayerEventsController : MonoBehaviour
 
                         //try save
                         if (GameFSM.Instance.EnableSaveGame)
-                            SaveGameManager.Instance.SaveFile(detailedMatchResult, CONVERSION_MODE, useBatch: true, _matchResultUploadId);
+                            SaveGameManager.Instance.SaveFile(detailedMatchResult, CONVERSION_MODE, true, _matchResultUploadId);
 
                         _onSuccess?.Invoke(detailedMatchResult);
                     }
@@ -386,7 +386,7 @@ public partial class MultiplayerEventsController : MonoBehaviour
             ClaimOnlineMatchReward(_matchResultSummary);
 
         GameFSM.gameData.RemoveMatchSummary(_matchResultSummary.GetId());
-        LocalSaveGame<MatchResult>.Delete(_matchResultSummary.uploadId, deleteBackupData: false);
+        LocalSaveGame<MatchResult>.Delete(_matchResultSummary.uploadId, false);
     }
 
     //  CHECKING MATCH RESULTS FROM SERVER

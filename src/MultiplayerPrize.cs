@@ -53,7 +53,10 @@ public void AwardPrize(bool silent = false)
         {
             CityHud.Instance.OpenPendingGiftsRewardsWindow(registry);
             CityHud.Instance.RefreshBars();
+            // Kept out of the build: an event bus of another framework that nothing in the game has or listens to.
+#if HF_EVENTS_MANAGER
             HFEventsManager.RaiseEvent(new ResourcesChangedEvent());
+#endif
         }
     }
 

@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using DarkTonic.MasterAudio;
 using DG.Tweening;
 using GameSparks.Api.Messages;
 using GameSparks.Api.Requests;

@@ -418,8 +418,8 @@ public partial class ShopOffersManager : MonoBehaviour
            chestReward,
            playerLevel,
            chestModelPath,
-           calculateStarpackPrice: false,
-           forceIndividualAwards : true);
+           false,
+           true);
 
         return rewardEvent;
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Diagnostics;
+using UnityEngine.Purchasing;
 
 namespace BazaarManager
 {
