@@ -121,6 +121,17 @@ public class ClanWarDetails
 	{
 		public string id;
 		public int playerPower;
+
+		public WarPlayer()
+		{
+		}
+
+		public WarPlayer(Dictionary<string, object> _data)
+		{
+			GameSparks.Core.GSData data = new GameSparks.Core.GSData(_data);
+			id = data.GetString("id");
+			playerPower = data.GetInt("playerPower") ?? 0;
+		}
 		
 		public override string ToString()
 		{
