@@ -315,7 +315,7 @@ public partial class CombatManager : MonoBehaviour
 		bool fightersLoaded = false;
 		// Seeds are set before any fighter is created, so randomness used while the fighters spawn
 		// already draws from the seeded streams.
-		CombatManager.Instance.SetSeeds(MatchSnapshot.seed);
+		CombatManager.Instance.SetSeeds((uint)MatchSnapshot.randomSeed);
 
 		IsRoundRetry = false;
 
@@ -338,6 +338,7 @@ public partial class CombatManager : MonoBehaviour
 		StartCoroutine(RemoveDeadFighters(true));               
 
 		CombatManager.Instance.CombatPaused = false;
+#if FOREIGN_CAMERA_RIG // another program's camera rig and fighter groups (Center, leader/ally/defender transforms, SwitchToAttackerCamera, RestartCameras): nothing in the project has them
 		center.SetLeaderTransform(leaderFighterTransform);
 		center.SetAllyFightersTransform(allyFighterTransform);
 		center.SetDefenderFightersTransform(enemyFighterTransform);
@@ -346,6 +347,7 @@ public partial class CombatManager : MonoBehaviour
 		CombatCamera.SwitchToAttackerCamera(null);
 
 		CombatCamera.RestartCameras();
+#endif
 	}
 
 	IEnumerator FightersInitializationForNewRound(bool _createNewEnemies)
@@ -361,6 +363,7 @@ public partial class CombatManager : MonoBehaviour
 
 		yield return new WaitWhile(() => !fightersLoaded);
 
+#if FOREIGN_GOD_MODE // another program's expedition god mode, chained-match manager and sort order system: nothing in the project has them
 		bool userHasGodMode = Debug.isDebugBuild ||
 		                      RemoteSettingsController.Instance.LiveSettings.UnlockedFeaturesIfInitialSetup(UnlockedFeature.GOD);
 
@@ -388,11 +391,12 @@ public partial class CombatManager : MonoBehaviour
 		}
 
 		SortOrderSystem.Instance.UpdateVisibleOrder();
+#endif
 		              
 		StartCoroutine(RemoveDeadFighters(_createNewEnemies));               
 
 		CombatManager.Instance.CombatPaused = false;
-
+#if FOREIGN_CAMERA_RIG // another program's camera rig and fighter groups (Center, leader/ally/defender transforms, SwitchToAttackerCamera, RestartCameras): nothing in the project has them
 		SplitFighters();
 
 		center.SetLeaderTransform(leaderFighterTransform);
@@ -407,6 +411,7 @@ public partial class CombatManager : MonoBehaviour
 		{
 			Center.Instance.ScreenCenter.CenterBattleIntro();
 		}
+#endif
 	}
 
 	/// <summary>
@@ -498,16 +503,7 @@ public partial class CombatManager : MonoBehaviour
 			float initHealth = MatchSnapshot.type == MatchTypes.MULTIPLAYER_EVENT_CONFIG ? 1 : fData.normalizedHealth;
 			bool regenerationOverTime = !(MatchSnapshot.type == MatchTypes.MULTIPLAYER_EVENT_CONFIG);
 
-			InstantiateAndInitializeFighter(fData, fPos, fRot, scale, _isAttacker, initHealth, regenerationOverTime, (_fighter) =>
-			{
-				listOfFighters.Add(_fighter);
-
-				fightersToLoad--;
-				if (fightersToLoad <= 0)
-				{
-					_callback.Invoke(listOfFighters.ToArray());
-				}
-			});
+			InstantiateAndInitializeFighter(fData, fPos, fRot, scale, _isAttacker, initHealth, regenerationOverTime, CreateFighterLoadedHandler(listOfFighters, fightersToLoad, _callback));
 		}
 	}
 }
