@@ -19,73 +19,6 @@ public class ClanWarDetails
 	public int reward1, reward2, reward3;
 	public ExtraData extraData;
 
-	public ClanWarDetails()
-	{
-	}
-
-	/// <summary>
-	/// Reads a CLAN_WARS_GET_DETAILS reply's script data: the war under "details", its teams and
-	/// arenas under "extraData" (only then is the snapshot detailed).
-	/// </summary>
-	public ClanWarDetails(GameSparks.Core.GSData _scriptData)
-	{
-		GameSparks.Core.GSData data = _scriptData.GetGSData("details") ?? _scriptData;
-		yourScore = data.GetInt("yourScore") ?? 0;
-		enemyScore = data.GetInt("enemyScore") ?? 0;
-		timeLeft = GameSparksManager.MSToTimeSpan(data.GetInt("timeLeft") ?? 0);
-		lastHeartbeat = GameSparksManager.EpochToDateTime(data.GetLong("lastHeartbeat") ?? 0L);
-		isParticipant = data.GetBoolean("isParticipant") ?? false;
-		xp = data.GetInt("xp") ?? 0;
-		fame = data.GetInt("fame") ?? 0;
-		reward1 = data.GetInt("reward1") ?? 0;
-		reward2 = data.GetInt("reward2") ?? 0;
-		reward3 = data.GetInt("reward3") ?? 0;
-		GameSparks.Core.GSData extra = data.GetGSData("extraData");
-		isDetailed = extra != null;
-		if (extra == null)
-			return;
-		extraData = new ExtraData();
-		extraData.ownerTeamId = extra.GetString("ownerTeamId");
-		extraData.warStartedAt = GameSparksManager.EpochToDateTime(extra.GetLong("warStartedAt") ?? 0L);
-		extraData.lastEventEpoch = extra.GetLong("lastEventEpoch") ?? 0L;
-		extraData.deadZone = extra.GetInt("deadZone") ?? 0;
-		extraData.clamp = extra.GetInt("clamp") ?? 0;
-		extraData.compatVersion = extra.GetInt("compatVersion") ?? 0;
-		extraData.tier = extra.GetInt("tier") ?? 0;
-		extraData.yourXP = extra.GetInt("yourXP") ?? 0;
-		extraData.yourFame = extra.GetInt("yourFame") ?? 0;
-		extraData.maxXP = extra.GetInt("maxXP") ?? 0;
-		extraData.maxFame = extra.GetInt("maxFame") ?? 0;
-		extraData.endDate = GameSparksManager.EpochToDateTime(extra.GetLong("endDate") ?? 0L);
-		foreach (GameSparks.Core.GSData team in extra.GetGSDataList("teams") ?? new List<GameSparks.Core.GSData>())
-		{
-			WarTeamData teamData = new WarTeamData();
-			teamData.teamId = team.GetString("teamId");
-			teamData.teamName = team.GetString("teamName");
-			teamData.warPoints = team.GetInt("warPoints") ?? 0;
-			teamData.bannerBase64 = team.GetString("bannerBase64");
-			teamData.totalRank = team.GetInt("totalRank") ?? 0;
-			teamData.totalPrestige = team.GetInt("totalPrestige") ?? 0;
-			teamData.memberCount = team.GetInt("memberCount") ?? 0;
-			teamData.xp = team.GetInt("xp") ?? 0;
-			foreach (GameSparks.Core.GSData order in team.GetGSDataList("orders") ?? new List<GameSparks.Core.GSData>())
-			{
-				WarOrder warOrder = new WarOrder();
-				warOrder.playerId = order.GetString("playerId");
-				warOrder.orderType = order.GetInt("orderType") ?? 0;
-				warOrder.targetIndex = order.GetInt("targetIndex") ?? 0;
-				warOrder.extraData = order.GetString("extraData");
-				warOrder.time = GameSparksManager.EpochToDateTime(order.GetLong("time") ?? 0L);
-				teamData.orders.Add(warOrder);
-			}
-			extraData.teams.Add(teamData);
-		}
-		foreach (GameSparks.Core.GSData arena in extra.GetGSDataList("arenas") ?? new List<GameSparks.Core.GSData>())
-		{
-			extraData.arenas.Add(new WarArenaData(arena));
-		}
-	}
-
 	public class ExtraData
 	{
 		public string ownerTeamId;
@@ -154,37 +87,6 @@ public class ClanWarDetails
 		public DateTime lastStateChange;
 		public List<WarAttackerEntry> attackers = new List<WarAttackerEntry>();
 
-		public WarArenaData()
-		{
-		}
-
-		/// <summary>
-		/// Reads one arena of a reply's script data; its attackers under "attackers".
-		/// </summary>
-		public WarArenaData(GameSparks.Core.GSData _data)
-		{
-			score = _data.GetInt("score") ?? 0;
-			multiplier = _data.GetFloat("multiplier") ?? 0f;
-			multiplier1 = _data.GetFloat("multiplier1") ?? 0f;
-			multiplier2 = _data.GetFloat("multiplier2") ?? 0f;
-			deadZone1 = _data.GetInt("deadZone1") ?? 0;
-			deadZone2 = _data.GetInt("deadZone2") ?? 0;
-			clamp1 = _data.GetInt("clamp1") ?? 0;
-			clamp2 = _data.GetInt("clamp2") ?? 0;
-			fame = _data.GetInt("fame") ?? 0;
-			fame1 = _data.GetInt("fame1") ?? 0;
-			fame2 = _data.GetInt("fame2") ?? 0;
-			heat1 = _data.GetFloat("heat1") ?? 0f;
-			heat2 = _data.GetFloat("heat2") ?? 0f;
-			lastEventSeen = _data.GetLong("lastEventSeen") ?? 0L;
-			nextAttack = GameSparksManager.EpochToDateTime(_data.GetLong("nextAttack") ?? 0L);
-			lastStateChange = GameSparksManager.EpochToDateTime(_data.GetLong("lastStateChange") ?? 0L);
-			foreach (GameSparks.Core.GSData attacker in _data.GetGSDataList("attackers") ?? new List<GameSparks.Core.GSData>())
-			{
-				attackers.Add(new WarAttackerEntry(attacker));
-			}
-		}
-
 		public override string ToString()
 		{
 			string str = string.Format("[WarArenaData]: score={0}, yourMultiplier={1}, multiplier1={2}, multiplier2={3}, deadZone1={4}, deadZone2={5}, clamp1={6}, clamp2={7}, nextAttack={8}, lastStateChange={9}, lastEvent={10}",
@@ -208,21 +110,6 @@ public class ClanWarDetails
 		public int state;
 		public bool isYourTeam;
 
-		public WarAttackerEntry()
-		{
-		}
-
-		public WarAttackerEntry(Dictionary<string, object> _data)
-		{
-			GameSparks.Core.GSData data = new GameSparks.Core.GSData(_data);
-			id = data.GetString("id");
-			name = data.GetString("name");
-			score = data.GetInt("score") ?? 0;
-			attackCount = data.GetInt("attackCount") ?? 0;
-			state = data.GetInt("state") ?? 0;
-			isYourTeam = data.GetBoolean("isYourTeam") ?? false;
-		}
-
 		public override string ToString()
 		{
 			return string.Format("[ArenaAttackEntry]: {0}, {1}, score={2}, attacks={3}",
@@ -234,17 +121,6 @@ public class ClanWarDetails
 	{
 		public string id;
 		public int playerPower;
-
-		public WarPlayer()
-		{
-		}
-
-		public WarPlayer(Dictionary<string, object> _data)
-		{
-			GameSparks.Core.GSData data = new GameSparks.Core.GSData(_data);
-			id = data.GetString("id");
-			playerPower = data.GetInt("playerPower") ?? 0;
-		}
 		
 		public override string ToString()
 		{
