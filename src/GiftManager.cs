@@ -111,17 +111,6 @@ public class GiftManager : MonoBehaviour
         public string name;
         public int quantity;
 
-        public Gift()
-        {
-        }
-
-        public Gift(string _type, string _name, int _quantity)
-        {
-            type = _type;
-            name = _name;
-            quantity = _quantity;
-        }
-
         public override string ToString()
         {
             return string.Format("[Gift] Type: {0} Name:{1} Quantity:{2}", type, name, quantity);
