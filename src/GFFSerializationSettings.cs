@@ -28,10 +28,15 @@ public class GFFSerializationSettings
 
     #region ATTRIBUTES
     /// <summary>
-    /// Nothing shown assigns this field, so DefaultSerializerSettings returns null until it is set
-    /// elsewhere; Json.NET then uses its own defaults.
+    /// The settings with the game's converters and type names (OnlineTaskManagerDataConverter reads
+    /// "$type"), so that what is saved with them (CryptedData, ScrambledInt, task data) reads back.
     /// </summary>
     protected JsonSerializerSettings serializerSettings;
+
+    private GFFSerializationSettings()
+    {
+        serializerSettings = CreateSelializerSettings(TypeNameHandling.All);
+    }
 
     public JsonSerializerSettings DefaultSerializerSettings {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
