@@ -24,9 +24,9 @@ public partial class GameData
     public OnlineTaskManagerData taskSaveGame;
 
     public Dictionary<string, int> resources = new Dictionary<string, int>();
-    public Dictionary<string, ScrambledInt> scrambledData;
+    public Dictionary<string, ScrambledInt> scrambledData = new Dictionary<string, ScrambledInt>();
     public Dictionary<string, int> orbs = new Dictionary<string, int>();
-    public Dictionary<string, ScrambledInt> scrambledOrbs;
+    public Dictionary<string, ScrambledInt> scrambledOrbs = new Dictionary<string, ScrambledInt>();
 
     /// <summary>Id of the user the data belongs to, set when it is sent as a snapshot.</summary>
     public string userId;

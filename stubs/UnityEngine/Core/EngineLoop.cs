@@ -14,6 +14,8 @@
 //   string PersistentDataPath       the folder behind Application.persistentDataPath and PlayerPrefs; default
 //                                   "<program folder>/PersistentData"; created when first used.
 //   bool QuitRequested              Application.Quit() was called.
+//   GameObject CreatePrefab(name)   a prefab asset, as a scene's fields point at: in no scene, its scripts never
+//                                   wake; Object.Instantiate makes live copies of it.
 //   void Pause(bool paused)         the player goes to the background (true) or comes back (false): every live
 //                                   script gets OnApplicationPause(paused), then OnApplicationFocus(!paused).
 //   void Reset()                    forgets every object, scene, coroutine, invoke, pending destroy, time,
@@ -54,6 +56,11 @@ namespace UnityEngine
                 s_PersistentDataPath = value;
                 PlayerPrefs.Forget();
             }
+        }
+
+        public static GameObject CreatePrefab(string name)
+        {
+            return GameObject.CreateAsset(name);
         }
 
         public static bool RunFrames(int maxFrames, Func<bool> until = null)

@@ -97,6 +97,7 @@ namespace UnityEngine
                 foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (t != null && GetComponent(t) == null) AddComponent(t);
             Component c = (Component)Activator.CreateInstance(componentType, true);
+            if (c is MonoBehaviour) SerializedDefaults.Fill(c);
             Attach(c);
             if (!IsAsset && activeInHierarchy) Lifecycle.Awaken(c);
             return c;

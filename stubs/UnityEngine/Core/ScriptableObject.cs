@@ -9,6 +9,7 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type)
         {
             ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
+            SerializedDefaults.Fill(so);
             so.Awaken();
             return so;
         }
