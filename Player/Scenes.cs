@@ -13,6 +13,8 @@ public static class Scenes
         "eventSystem", "qualitySettingsConfigurator", "shop", "shopOffers", "liveEventManager", "m_remoteSettingsController",
         "matchsFactory", "crashControl", "blockPlayWindow", "forceUpdateWindow", "banWindow", "taskManager", "neuron",
         "uniAndroidPermission", "gladiatorManager", "itemManager", "consumableManager", "skinManager", "gameSparksUnity",
+        "cityExperienceModule", "fighterExperienceModule", "fighterExperienceModuleOld", "fighterExperienceModuleHero",
+        "clanExperienceModule",
     };
 
     public static readonly string[] BuildOrder = { "Splash", "City", "WorldMap", "ClanWarsMap" };
@@ -32,7 +34,9 @@ public static class Scenes
     {
         GameObject root = new GameObject("GameFSM");
         root.AddComponent<SaveGameManager>();
-        root.AddComponent<DoNewVersionOperations>();
+        DoNewVersionOperations versions = root.AddComponent<DoNewVersionOperations>();
+        versions.oldLeagueEvent = ScriptableObject.CreateInstance<LeagueEvent>();
+        versions.newLeagueEvent = ScriptableObject.CreateInstance<LeagueEvent>();
         root.AddComponent<LocalNotificationsManager>();
         root.AddComponent<HelpShiftManager>();
         root.AddComponent<SoundManager>();
@@ -50,6 +54,7 @@ public static class Scenes
             field.SetValue(game.prefabs, EngineLoop.CreatePrefab(name).AddComponent(field.FieldType));
         }
         game.prefabs.timeManager.gameObject.AddComponent<UnbiasedTime>();
+        game.prefabs.itemManager.forgeWildCardItem = EngineLoop.CreatePrefab("forgeWildCardItem").AddComponent<EquipableItemPrefab>();
         game.prefabs.onlineManager.gameObject.AddComponent<InternetConnectionChecker>();
         game.prefabs.onlineManager.gameObject.AddComponent<GameSparksManager>();
         game.prefabs.resourcesManager.gameObject.AddComponent<OrbManager>();
