@@ -11,6 +11,8 @@ public static class Program
     public static int Main(string[] args)
     {
         bool reached = Boot(Console.WriteLine);
+        if (GameFSM.Instance != null && GameFSM.Instance.fsm != null)
+            Console.WriteLine("last state: " + GameFSM.Instance.fsm.GetCurrentState().GetType().Name);
         Console.WriteLine(reached ? "The game is in the city." : "The game did not reach the city.");
         return reached ? 0 : 1;
     }

@@ -26,6 +26,47 @@ public static class Scenes
             case "Splash":
                 Splash();
                 break;
+            case "PerformanceSceneAndroid":
+                new GameObject("FPSQualityAutoSetting").AddComponent<FPSQualityAutoSetting>();
+                break;
+        }
+    }
+
+    /// <summary>A child object of _parent holding a new T.</summary>
+    static T Child<T>(Component _parent) where T : Component
+    {
+        GameObject child = new GameObject(typeof(T).Name);
+        child.transform.SetParent(_parent.transform);
+        return child.AddComponent<T>();
+    }
+
+    /// <summary>
+    /// A window's art, as its prefab holds it: each of its serialized references to a component or object that
+    /// is still empty gets a child object of that kind, filled the same way down to _depth levels.
+    /// </summary>
+    static void Art(Component _window, int _depth = 2)
+    {
+        for (Type type = _window.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+        {
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), true)) || field.GetValue(_window) as UnityEngine.Object != null)
+                    continue;
+                if (field.FieldType == typeof(GameObject) || field.FieldType == typeof(RectTransform) || field.FieldType == typeof(Transform))
+                {
+                    GameObject child = new GameObject(field.Name);
+                    child.transform.SetParent(_window.transform);
+                    field.SetValue(_window, field.FieldType == typeof(GameObject) ? (object)child : child.transform);
+                }
+                else if (typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract && _depth > 0)
+                {
+                    GameObject child = new GameObject(field.Name);
+                    child.transform.SetParent(_window.transform);
+                    Component part = child.AddComponent(field.FieldType);
+                    field.SetValue(_window, part);
+                    if (part is MonoBehaviour) Art(part, _depth - 1);
+                }
+            }
         }
     }
 
@@ -35,8 +76,8 @@ public static class Scenes
         GameObject root = new GameObject("GameFSM");
         root.AddComponent<SaveGameManager>();
         DoNewVersionOperations versions = root.AddComponent<DoNewVersionOperations>();
-        versions.oldLeagueEvent = ScriptableObject.CreateInstance<LeagueEvent>();
         versions.newLeagueEvent = ScriptableObject.CreateInstance<LeagueEvent>();
+        versions.newLeagueEvent.divisions = new[] { new LeagueEvent.DivisionInfo() };
         root.AddComponent<LocalNotificationsManager>();
         root.AddComponent<HelpShiftManager>();
         root.AddComponent<SoundManager>();
@@ -46,6 +87,8 @@ public static class Scenes
         game.compatibilityVersion = 1;
         game.enableSaveGame = true;
         game.loadingState.isLoadingState = true;
+        game.downloadContentState.localizationDownloader = root.AddComponent<CSVDownloader>();
+        game.downloadContentState.localizationDownloader.fileBundles.Add(new CSVBundle { name = "localization" });
 
         // The manager prefabs the scene points at: one prefab asset a field, holding that component.
         foreach (string name in Managers)
@@ -56,6 +99,11 @@ public static class Scenes
         game.prefabs.timeManager.gameObject.AddComponent<UnbiasedTime>();
         game.prefabs.itemManager.forgeWildCardItem = EngineLoop.CreatePrefab("forgeWildCardItem").AddComponent<EquipableItemPrefab>();
         game.prefabs.onlineManager.gameObject.AddComponent<InternetConnectionChecker>();
+        game.prefabs.onlineManager.conflictWindow = Child<SaveGameConflictWindow>(game.prefabs.onlineManager);
+        game.prefabs.onlineManager.socialConflictWindow = Child<SaveGameSocialConflictWindow>(game.prefabs.onlineManager);
+        foreach (Component window in new Component[] { game.prefabs.onlineManager.conflictWindow, game.prefabs.onlineManager.socialConflictWindow,
+                 game.prefabs.blockPlayWindow, game.prefabs.forceUpdateWindow, game.prefabs.banWindow })
+            Art(window);
         game.prefabs.onlineManager.gameObject.AddComponent<GameSparksManager>();
         game.prefabs.resourcesManager.gameObject.AddComponent<OrbManager>();
         game.prefabs.thumbnailManager.gameObject.AddComponent<Camera>();
