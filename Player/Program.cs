@@ -26,18 +26,24 @@ public static class Program
         SceneManager.sceneLoaded += (scene, mode) => _print("scene: " + scene.name);
         SceneManager.LoadScene("Splash");
 
+        // The boot resets its step counter before it enters its first state: from there on, every state is told.
         FSM watched = null;
-        return EngineLoop.RunFrames(MaxFrames, () =>
+        Action watch = () =>
         {
             GameFSM game = GameFSM.Instance;
-            if (game == null || game.fsm == null)
-                return false;
-            if (watched != game.fsm)
-            {
-                watched = game.fsm;
-                watched.OnStateChange += (oldState, newState) => _print("state: " + newState.GetType().Name);
-            }
-            return game.fsm.GetCurrentState() == game.cityState;
+            if (game == null || game.fsm == null || watched == game.fsm)
+                return;
+            watched = game.fsm;
+            // A state's change is told once its Enter has returned, so a step that goes straight on to the next
+            // is told after it: each line names the state left and the one entered.
+            watched.OnStateChange += (oldState, newState) =>
+                _print("state: " + (oldState == null ? "-" : oldState.GetType().Name) + " -> " + newState.GetType().Name);
+        };
+        GameFSM.OnInitializationProgressChange += progress => watch();
+        return EngineLoop.RunFrames(MaxFrames, () =>
+        {
+            watch();
+            return watched != null && watched.GetCurrentState() == GameFSM.Instance.cityState;
         });
     }
 }

@@ -14,7 +14,8 @@ public static class Scenes
         "matchsFactory", "crashControl", "blockPlayWindow", "forceUpdateWindow", "banWindow", "taskManager", "neuron",
         "uniAndroidPermission", "gladiatorManager", "itemManager", "consumableManager", "skinManager", "gameSparksUnity",
         "cityExperienceModule", "fighterExperienceModule", "fighterExperienceModuleOld", "fighterExperienceModuleHero",
-        "clanExperienceModule",
+        "clanExperienceModule", "clanWarsManager", "multiplayerEventsController", "perksManager", "boosterManager",
+        "chestRewardGenerator", "hardCoinsSavingsController", "singlePlayerEventsManager", "giftManager", "onlineMessagesController",
     };
 
     public static readonly string[] BuildOrder = { "Splash", "City", "WorldMap", "ClanWarsMap" };
