@@ -1,0 +1,113 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+// The scenes' root objects, as the Unity player would create them from the scene files: the real classes with
+// the components their scripts fetch, and their serialized fields set. No art: what is not set stays empty.
+public static class Scenes
+{
+    static readonly string[] Managers =
+    {
+        "timeManager", "resourcesManager", "thumbnailManager", "achievementsManager", "onlineManager", "eventTracker",
+        "eventSystem", "qualitySettingsConfigurator", "shop", "shopOffers", "liveEventManager", "m_remoteSettingsController",
+        "matchsFactory", "crashControl", "blockPlayWindow", "forceUpdateWindow", "banWindow", "taskManager", "neuron",
+        "uniAndroidPermission", "gladiatorManager", "itemManager", "consumableManager", "skinManager", "gameSparksUnity",
+        "cityExperienceModule", "fighterExperienceModule", "fighterExperienceModuleOld", "fighterExperienceModuleHero",
+        "clanExperienceModule", "clanWarsManager", "multiplayerEventsController", "perksManager", "boosterManager",
+        "chestRewardGenerator", "hardCoinsSavingsController", "singlePlayerEventsManager", "giftManager", "onlineMessagesController",
+    };
+
+    public static readonly string[] BuildOrder = { "Splash", "City", "WorldMap", "ClanWarsMap" };
+
+    public static void Build(string _scene)
+    {
+        switch (_scene)
+        {
+            case "Splash":
+                Splash();
+                break;
+            case "PerformanceSceneAndroid":
+                new GameObject("FPSQualityAutoSetting").AddComponent<FPSQualityAutoSetting>();
+                break;
+        }
+    }
+
+    /// <summary>A child object of _parent holding a new T.</summary>
+    static T Child<T>(Component _parent) where T : Component
+    {
+        GameObject child = new GameObject(typeof(T).Name);
+        child.transform.SetParent(_parent.transform);
+        return child.AddComponent<T>();
+    }
+
+    /// <summary>
+    /// A window's art, as its prefab holds it: each of its serialized references to a component or object that
+    /// is still empty gets a child object of that kind, filled the same way down to _depth levels.
+    /// </summary>
+    static void Art(Component _window, int _depth = 2)
+    {
+        for (Type type = _window.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+        {
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), true)) || field.GetValue(_window) as UnityEngine.Object != null)
+                    continue;
+                if (field.FieldType == typeof(GameObject) || field.FieldType == typeof(RectTransform) || field.FieldType == typeof(Transform))
+                {
+                    GameObject child = new GameObject(field.Name);
+                    child.transform.SetParent(_window.transform);
+                    field.SetValue(_window, field.FieldType == typeof(GameObject) ? (object)child : child.transform);
+                }
+                else if (typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract && _depth > 0)
+                {
+                    GameObject child = new GameObject(field.Name);
+                    child.transform.SetParent(_window.transform);
+                    Component part = child.AddComponent(field.FieldType);
+                    field.SetValue(_window, part);
+                    if (part is MonoBehaviour) Art(part, _depth - 1);
+                }
+            }
+        }
+    }
+
+    /// <summary>The first scene: the GameFSM object and the prefabs its fields point at.</summary>
+    static void Splash()
+    {
+        GameObject root = new GameObject("GameFSM");
+        root.AddComponent<SaveGameManager>();
+        DoNewVersionOperations versions = root.AddComponent<DoNewVersionOperations>();
+        versions.newLeagueEvent = ScriptableObject.CreateInstance<LeagueEvent>();
+        versions.newLeagueEvent.divisions = new[] { new LeagueEvent.DivisionInfo() };
+        root.AddComponent<LocalNotificationsManager>();
+        root.AddComponent<HelpShiftManager>();
+        root.AddComponent<SoundManager>();
+        GameFSM game = root.AddComponent<GameFSM>();
+        game.gamePWD = "save-games-key";
+        game.gameVersion = "1.0.0";
+        game.compatibilityVersion = 1;
+        game.enableSaveGame = true;
+        game.loadingState.isLoadingState = true;
+        game.downloadContentState.localizationDownloader = root.AddComponent<CSVDownloader>();
+        game.downloadContentState.localizationDownloader.fileBundles.Add(new CSVBundle { name = "localization" });
+
+        // The manager prefabs the scene points at: one prefab asset a field, holding that component.
+        foreach (string name in Managers)
+        {
+            FieldInfo field = typeof(PrefabForInstantiate).GetField(name);
+            field.SetValue(game.prefabs, EngineLoop.CreatePrefab(name).AddComponent(field.FieldType));
+        }
+        game.prefabs.timeManager.gameObject.AddComponent<UnbiasedTime>();
+        game.prefabs.itemManager.forgeWildCardItem = EngineLoop.CreatePrefab("forgeWildCardItem").AddComponent<EquipableItemPrefab>();
+        game.prefabs.onlineManager.gameObject.AddComponent<InternetConnectionChecker>();
+        game.prefabs.onlineManager.conflictWindow = Child<SaveGameConflictWindow>(game.prefabs.onlineManager);
+        game.prefabs.onlineManager.socialConflictWindow = Child<SaveGameSocialConflictWindow>(game.prefabs.onlineManager);
+        foreach (Component window in new Component[] { game.prefabs.onlineManager.conflictWindow, game.prefabs.onlineManager.socialConflictWindow,
+                 game.prefabs.blockPlayWindow, game.prefabs.forceUpdateWindow, game.prefabs.banWindow })
+            Art(window);
+        game.prefabs.onlineManager.gameObject.AddComponent<GameSparksManager>();
+        game.prefabs.resourcesManager.gameObject.AddComponent<OrbManager>();
+        game.prefabs.thumbnailManager.gameObject.AddComponent<Camera>();
+        game.prefabs.thumbnailManager.gameObject.AddComponent<ThumbnailsCache>();
+    }
+}
