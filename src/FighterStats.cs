@@ -205,6 +205,13 @@ public partial class FighterStats {
 	private float progress;
 	private float metaLevelTweak;
 
+	public FighterStats( ) {
+		statEntries = new Dictionary<StatType, StatEntry>();
+		damageReductionEntries = new Dictionary<DamageTypes, DamageReductionEntry>();
+		level = -1;
+		progress = -1.0f;
+	}
+
 	static readonly StatType[] STATS_FOR_POWER = { StatType.ATTACK, StatType.DEFENSE, StatType.ARMOR, StatType.HEALTH, StatType.DAMAGE };
 
 	static readonly Dictionary<StatType, float> statentryInitialBaseValues = new Dictionary<StatType, float> {
