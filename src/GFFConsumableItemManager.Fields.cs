@@ -6,5 +6,5 @@ using UnityEngine.UI;
 public partial class GFFConsumableItemManager
 {
     public ConsumableItemPrefab[] consumableList;
-    public Dictionary<string, ConsumableItemPrefab> directAccesItemList;
+    public Dictionary<string, ConsumableItemPrefab> directAccesItemList = new Dictionary<string, ConsumableItemPrefab>();
 }

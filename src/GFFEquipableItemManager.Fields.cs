@@ -8,7 +8,7 @@ public partial class GFFEquipableItemManager
     public NewOffersScrollWeaponsSO scrollWeaponsSo;
     public Material cheapHelmetMaterial;
     public Material damascusMaterial;
-    public Dictionary<string, EquipableItemPrefab> directAccesItemList;
+    public Dictionary<string, EquipableItemPrefab> directAccesItemList = new Dictionary<string, EquipableItemPrefab>();
     public ForgeWeaponSO forgeWeaponDataScriptable;
     public EquipableItemPrefab forgeWildCardItem;
     public Material goldMaterial;
