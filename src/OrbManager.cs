@@ -229,10 +229,10 @@ public partial class OrbManager : MonoBehaviour
 		else
 			GetQuantities().Add(_orb, _quantity);
 
-		// A new scrambled entry is seeded from the plain count, which already includes _quantity,
-		// and the Add below adds it again.
+		// A new scrambled entry is seeded from the count before the change; the Add below adds
+		// _quantity.
 		if (!scrambledData.ContainsKey(_orb))
-		    scrambledData.Add(_orb, new ScrambledInt(quantities.ContainsKey(_orb) ? quantities[_orb] : 0));
+		    scrambledData.Add(_orb, new ScrambledInt(currentValue));
 		scrambledData[_orb].Add(_quantity);
 
 		// currentValue is the count before the change, 0 for a new key.
@@ -261,7 +261,7 @@ public partial class OrbManager : MonoBehaviour
 			GetQuantities()[_resource] -= _quantity;
 
 			if (!scrambledData.ContainsKey(_resource))
-			    scrambledData.Add(_resource, new ScrambledInt(quantities.ContainsKey(_resource) ? quantities[_resource] : 0));
+			    scrambledData.Add(_resource, new ScrambledInt(currentValue));
 		    scrambledData[_resource].Subtract(_quantity);
 
             if (OnOrbsModified != null) OnOrbsModified(_resource, currentValue, _quantity, _source);
