@@ -105,7 +105,7 @@ public abstract partial class ShopManager : MonoBehaviour, IStoreListener
 		foreach(var item in ShopItems)
 		{
 			var productId = string.Empty;
-#if UNITY_ANDROID
+#if !UNITY_IPHONE
 				productId = item.premiumAndroidProductId;
 #elif UNITY_IPHONE
 			productId = item.iosProductId;
@@ -135,7 +135,7 @@ public abstract partial class ShopManager : MonoBehaviour, IStoreListener
 		foreach(var item in ShopItems)
 		{
 			var productId = string.Empty;
-#if UNITY_ANDROID || UNITY_WP_8_1 || UNITY_WSA
+#if !UNITY_IPHONE
 			productId = item.premiumAndroidProductId;
 #elif UNITY_IPHONE
 			productId = item.iosProductId;
