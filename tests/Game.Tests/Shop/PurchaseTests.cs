@@ -6,7 +6,7 @@ using Xunit;
 public class PurchaseTests
 {
     // The shop as the game object carries it: GFFShopManager with its InAppValidator, a coin pack on sale.
-    static GFFShopManager Shop(out BravoShopItem pack)
+    internal static GFFShopManager Shop(out BravoShopItem pack)
     {
         Engine.Fresh();
         UnityPurchasing.TestPurchasableProductIds.Clear();
