@@ -253,11 +253,10 @@ public class AchievementMission : ScriptableObject
 				AchievementsManager.Instance.SavedData.pendingRewards[achievementUniqueId] = _difficulty;
 			}
 			// Lowers the quantity to exactly the reached target, so extra progress never carries
-			// into the next level while a reward waits. This re-enters SetCurrentQuantity while
-			// lockedDifficulty is still -1, so that call passes the lock check again and re-enters
-			// LockMission.
-			SetCurrentQuantity (GetTargetQuantity (_difficulty));   
+			// into the next level while a reward waits. Locked first, so that this call does not
+			// lock again.
 			lockedDifficulty = _difficulty;
+			SetCurrentQuantity (GetTargetQuantity (_difficulty));   
 		} 
 		else{
 			if (this.isAchievement && GetRewardAt (_difficulty) != null) {

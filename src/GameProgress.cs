@@ -271,15 +271,15 @@ public class GameProgress
 
 	public class CampaignProgress
 	{
-		public Dictionary<string, PathProgress> pathProgress;
+		public Dictionary<string, PathProgress> pathProgress = new Dictionary<string, PathProgress>();
 		/// <summary>
 		/// The public fields below are the stored node names; renaming any of them drops existing
 		/// saved values.
 		/// </summary>
 		public int chestsToPick;
-		public List<string> chestsPositions;
+		public List<string> chestsPositions = new List<string>();
 		public DateTime lastPicked;
-		public List<RandomMatchSnapshot> randonMatchs;
+		public List<RandomMatchSnapshot> randonMatchs = new List<RandomMatchSnapshot>();
 		public DateTime generateRandomMatchsDate;
 
 		/// <summary>
@@ -402,8 +402,8 @@ public class GameProgress
 
 		public class PathProgress
 		{
-			public Dictionary<string, CampaignResultData> missionsData;
-			public List<string> claimedMissionChests;
+			public Dictionary<string, CampaignResultData> missionsData = new Dictionary<string, CampaignResultData>();
+			public List<string> claimedMissionChests = new List<string>();
 
 			public bool IsMissionPlayed(string _missionId)
 			{
