@@ -73,3 +73,31 @@ public class CoreServicesTests
         Assert.Equal("NO_SUCH_KEY", RebornLocalization.Get("NO_SUCH_KEY"));
     }
 }
+
+public class DependentRandomTests
+{
+    [Fact]
+    public void ADependentDrawKeepsItsAverageChanceButNeverMissesLongerThanItsRisingChanceAllows()
+    {
+        Engine.Fresh();
+        DRAVOLIN.DependentRandom.seedID = null;
+        string key = "test-" + Guid.NewGuid();
+        float step = DRAVOLIN.DeltaDataProvider.GetDeltaData(0.25f);
+        int longestAllowed = (int)Math.Ceiling(1f / step) - 1;
+
+        int hits = 0, misses = 0, longest = 0;
+        for (int i = 0; i < 4000; i++)
+        {
+            if (DRAVOLIN.Singleton<DRAVOLIN.DependentRandom>.instance.IsProcked(key, 0.25f, false))
+            {
+                hits++;
+                misses = 0;
+            }
+            else
+                longest = Math.Max(longest, ++misses);
+        }
+
+        Assert.InRange(hits / 4000f, 0.22f, 0.28f);
+        Assert.InRange(longest, 1, longestAllowed);
+    }
+}
