@@ -79,9 +79,16 @@ public partial class FighterData
 
 	public FighterData()
 	{
+		inventory = new Inventory<EquipableItemData>();
+		activeSkills = new Dictionary<string, int>();
+		passiveSkills = new Dictionary<string, int>();
+		fixedActiveSkills = new List<string>();
+		fixedPassiveSkills = new List<string>();
+		unlocks = new Dictionary<UnlockTypes, int>();
+		newUnlocks = new List<UnlockTypes>();
 	}
 
-	public FighterData(LevelData _lvlData)
+	public FighterData(LevelData _lvlData) : this()
 	{
 		lvlData = _lvlData;
 	}
