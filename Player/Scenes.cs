@@ -1,10 +1,10 @@
 using System;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 // The scenes' root objects, as the Unity player would create them from the scene files: the real classes with
-// the components their scripts fetch, and their serialized fields set. No art: what is not set stays empty.
+// the components their scripts fetch, and their serialized fields set. Art is blank: a window's empty references
+// get plain child objects (Art), and what no script fetches stays empty.
 public static class Scenes
 {
     static readonly string[] Managers =
@@ -53,20 +53,19 @@ public static class Scenes
             {
                 if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), true)) || field.GetValue(_window) as UnityEngine.Object != null)
                     continue;
-                if (field.FieldType == typeof(GameObject) || field.FieldType == typeof(RectTransform) || field.FieldType == typeof(Transform))
+                bool plain = field.FieldType == typeof(GameObject) || field.FieldType == typeof(RectTransform) || field.FieldType == typeof(Transform);
+                if (!plain && !(typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract && _depth > 0))
+                    continue;
+                GameObject child = new GameObject(field.Name);
+                child.transform.SetParent(_window.transform);
+                if (plain)
                 {
-                    GameObject child = new GameObject(field.Name);
-                    child.transform.SetParent(_window.transform);
                     field.SetValue(_window, field.FieldType == typeof(GameObject) ? (object)child : child.transform);
+                    continue;
                 }
-                else if (typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract && _depth > 0)
-                {
-                    GameObject child = new GameObject(field.Name);
-                    child.transform.SetParent(_window.transform);
-                    Component part = child.AddComponent(field.FieldType);
-                    field.SetValue(_window, part);
-                    if (part is MonoBehaviour) Art(part, _depth - 1);
-                }
+                Component part = child.AddComponent(field.FieldType);
+                field.SetValue(_window, part);
+                if (part is MonoBehaviour) Art(part, _depth - 1);
             }
         }
     }
