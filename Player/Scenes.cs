@@ -5,7 +5,7 @@ using UnityEngine;
 // The scenes' root objects, as the Unity player would create them from the scene files: the real classes with
 // the components their scripts fetch, and their serialized fields set. Art is blank: a window's empty references
 // get plain child objects (Art), and what no script fetches stays empty.
-public static class Scenes
+public static partial class Scenes
 {
     static readonly string[] Managers =
     {
@@ -30,13 +30,30 @@ public static class Scenes
             case "PerformanceSceneAndroid":
                 new GameObject("FPSQualityAutoSetting").AddComponent<FPSQualityAutoSetting>();
                 break;
+            case "City":
+                City();
+                break;
+            default:
+                if (_scene.StartsWith("Battle"))
+                    Arena(_scene);
+                break;
         }
     }
 
-    /// <summary>A child object of _parent holding a new T.</summary>
+    /// <summary>The City scene's root objects (CityScene.cs).</summary>
+    static partial void City();
+
+    /// <summary>A combat arena's root objects (ArenaScene.cs).</summary>
+    static partial void Arena(string _scene);
+
+    /// <summary>The first combat's match, on the Splash scene's GameFSM (ArenaScene.cs).</summary>
+    static partial void FirstCombat(GameFSM _game);
+
+    /// <summary>A child object of _parent holding a new T, hidden until the game shows it.</summary>
     static T Child<T>(Component _parent) where T : Component
     {
         GameObject child = new GameObject(typeof(T).Name);
+        child.SetActive(false);
         child.transform.SetParent(_parent.transform);
         return child.AddComponent<T>();
     }
@@ -47,6 +64,8 @@ public static class Scenes
     /// </summary>
     static void Art(Component _window, int _depth = 2)
     {
+        if (_window is GFFWindow window && window.background == null)
+            window.background = EngineLoop.CreatePrefab("background").AddComponent<RebornButton>().gameObject;
         for (Type type = _window.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
         {
             foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -89,6 +108,7 @@ public static class Scenes
         game.loadingState.isLoadingState = true;
         game.downloadContentState.localizationDownloader = root.AddComponent<CSVDownloader>();
         game.downloadContentState.localizationDownloader.fileBundles.Add(new CSVBundle { name = "localization" });
+        FirstCombat(game);
 
         // The manager prefabs the scene points at: one prefab asset a field, holding that component.
         foreach (string name in Managers)
