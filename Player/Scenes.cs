@@ -33,6 +33,10 @@ public static partial class Scenes
             case "City":
                 City();
                 break;
+            case "WorldMap":
+            case "ClanWarsMap":
+                Map(_scene);
+                break;
             default:
                 if (_scene.StartsWith("Battle"))
                     Arena(_scene);
@@ -42,6 +46,9 @@ public static partial class Scenes
 
     /// <summary>The City scene's root objects (CityScene.cs).</summary>
     static partial void City();
+
+    /// <summary>The WorldMap and ClanWarsMap scenes' root objects (MapScenes.cs).</summary>
+    static partial void Map(string _scene);
 
     /// <summary>A combat arena's root objects (ArenaScene.cs).</summary>
     static partial void Arena(string _scene);
