@@ -10,15 +10,18 @@ public static class Program
 
     public static int Main(string[] args)
     {
-        bool reached = Boot(Console.WriteLine);
-        if (GameFSM.Instance != null && GameFSM.Instance.fsm != null)
+        FSM.FSMState state = Boot(Console.WriteLine);
+        if (state == null && GameFSM.Instance != null && GameFSM.Instance.fsm != null)
             Console.WriteLine("last state: " + GameFSM.Instance.fsm.GetCurrentState().GetType().Name);
-        Console.WriteLine(reached ? "The game is in the city." : "The game did not reach the city.");
-        return reached ? 0 : 1;
+        Console.WriteLine(state == null ? "The game did not reach a game state." : "The game is in " + state.GetType().Name + ".");
+        return state != null ? 0 : 1;
     }
 
-    /// <summary>Loads the Splash scene and runs frames until GameFSM is in its city state; tells each state it enters.</summary>
-    public static bool Boot(Action<string> _print)
+    /// <summary>
+    /// Loads the Splash scene and runs frames until GameFSM is in the game state its boot chose (the city, or the
+    /// first combat on a first start) and the game is saved; tells each state it enters. Null if none was reached.
+    /// </summary>
+    public static FSM.FSMState Boot(Action<string> _print)
     {
         EngineLoop.SceneBuilder = Scenes.Build;
         EngineLoop.BuildScenes.Clear();
@@ -40,10 +43,16 @@ public static class Program
                 _print("state: " + (oldState == null ? "-" : oldState.GetType().Name) + " -> " + newState.GetType().Name);
         };
         GameFSM.OnInitializationProgressChange += progress => watch();
-        return EngineLoop.RunFrames(MaxFrames, () =>
+        FSM.FSMState reached = null;
+        EngineLoop.RunFrames(MaxFrames, () =>
         {
             watch();
-            return watched != null && watched.GetCurrentState() == GameFSM.Instance.cityState;
+            FSM.FSMState state = watched == null ? null : watched.GetCurrentState();
+            if (state == GameFSM.Instance.cityState || state == GameFSM.Instance.combatState)
+                reached = state;
+            return reached != null;
         });
+        EngineLoop.RunFrames(MaxFrames, () => SaveGameManager.Instance == null || !SaveGameManager.Instance.IsSaving);
+        return reached;
     }
 }
