@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -6,6 +7,7 @@ using UnityEngine;
 public static partial class Scenes
 {
     const string FirstCombatMatch = "Matches/CampaignMatches/CampaignMatch_0_0-0/CampaignMatch_0_0-0";
+    const string FirstCombatEnemies = "Matches/CampaignMatches/CampaignMatch_0_0-0/FirstCombatEnemies";
 
     /// <summary>The first combat: its match (loaded as the combat loads it again) and the scripted intro.</summary>
     static partial void FirstCombat(GameFSM _game)
@@ -13,7 +15,9 @@ public static partial class Scenes
         CampaignMatch match = (CampaignMatch)Resources.Load<BaseMatch>(FirstCombatMatch);
         DefaultCombatMode mode = ScriptableObject.CreateInstance<DefaultCombatMode>();
         mode.trapsPreset = ScriptableObject.CreateInstance<ScenarioTrapPreset>();
+        mode.enemiesPreset = Resources.Load<CombatLevelPreset>(FirstCombatEnemies);
         match.combatModeSO = mode;
+        match.intro = FirstCombatIntro();
         _game.firstCombatMatch = match;
 
         FighterStatsMonobehaviourWrapper stats = EngineLoop.CreatePrefab("exampleFighterStats").AddComponent<FighterStatsMonobehaviourWrapper>();
@@ -21,10 +25,77 @@ public static partial class Scenes
         SetField(_game.prefabs.matchsFactory, "exampleFighterStats", stats);
         _game.prefabs.matchsFactory.costDifficultyMultipliers = new[] { 1f };
         _game.prefabs.matchsFactory.powerMultForNormal = 1f;
+
+        // The fighter classes of the first combat's fighters: one look and one stats prefab each.
+        FighterManager fighters = _game.prefabs.gladiatorManager;
+        fighters.maleNames = new[] { "Marcus" };
+        fighters.randomSurnames = new[] { "Varro" };
+        fighters.fighterTypeUnlockTable = ScriptableObject.CreateInstance<FighterTypeUnlockSO>();
+        fighters.gladiatorTypesArray = new[] { FighterTypes.SWORD_SHIELD, FighterTypes.DUAL_WEAPON, FighterTypes.TWO_HANDED, FighterTypes.SPEAR }
+            .Select(type => new FighterManager.GladiatorClass
+            {
+                gladiatorType = type,
+                statsWrapper = stats,
+                prefabsCollection = new[] { new FighterManager.CharacterInfo { visualPrefab = "Gladiator", cityPrefab = "Gladiator", combatPrefab = "Gladiator" } },
+            }).ToArray();
     }
 
+    /// <summary>The first combat's scripted intro prefab: its camera marks, the player's fighter and the prompts it shows.</summary>
+    static MatchIntro FirstCombatIntro()
+    {
+        FirstCombatIntroWithOrderSystem intro = EngineLoop.CreatePrefab("FirstCombatIntro").AddComponent<FirstCombatIntroWithOrderSystem>();
+        intro.cameraAnchor = Mark(intro, "cameraAnchor");
+        intro.cameraInitialPosition = Mark(intro, "cameraInitialPosition");
+        intro.finalCameraPosition1 = Mark(intro, "finalCameraPosition1");
+        intro.finalCameraPosition2 = Mark(intro, "finalCameraPosition2");
+        intro.mindundiFinalPosition = Mark(intro, "mindundiFinalPosition");
+        intro.dofAnimator = Mark(intro, "dofAnimator").gameObject.AddComponent<Animator>();
+        intro.confetti = Mark(intro, "confetti").gameObject;
+        intro.touchToContinue = EngineLoop.CreatePrefab("touchToContinue").AddComponent<UnityEngine.UI.Text>();
+        intro.introEndsLogo = EngineLoop.CreatePrefab("introEndsLogo").AddComponent<IntroEndsLogo>();
+        intro.dialog = EngineLoop.CreatePrefab("dialog").AddComponent<Dialog>();
+        intro.textKeys = new[] { "FIRST_COMBAT_INTRO_1", "FIRST_COMBAT_INTRO_2" };
+        intro.playerFighterPosition = new CombatLevelPreset.FighterPosition { type = FighterTypes.SWORD_SHIELD, orientation = Quaternion.identity, fighterScale = 1f };
+        intro.timeToLaunchLogo = 2f;
+        intro.initialFov = 30f;
+        return intro;
+    }
+
+    /// <summary>A plain child object of _parent, a place the scene marks.</summary>
+    static Transform Mark(Component _parent, string _name)
+    {
+        Transform mark = new GameObject(_name).transform;
+        mark.SetParent(_parent.transform);
+        return mark;
+    }
+
+    /// <summary>An arena: its camera, grid, order and skill systems, the HUD, the tutorial and the CombatManager.</summary>
     static partial void Arena(string _scene)
     {
+        GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
+        camera.AddComponent<Camera>();
+        camera.AddComponent<CameraNoiseAndShake>();
+        camera.AddComponent<CombatDebugCamera>();
+        new GameObject("Grid").AddComponent<GFFGrid>();
+        new GameObject("SoftOrderSystem").AddComponent<SoftOrderSystem>();
+        new GameObject("SkillsManager").AddComponent<SkillsManager>();
+        new GameObject("TurnsManager").AddComponent<TurnsManager>();
+        new GameObject("NewCombatHud").AddComponent<NewCombatHud>();
+
+        GameObject root = new GameObject("CombatManager");
+        root.SetActive(false);
+        root.AddComponent<CombatTimeController>();
+        root.AddComponent<ReplayManager>();
+        CombatManager combat = root.AddComponent<CombatManager>();
+        combat.screenResolutionChanger = EngineLoop.CreatePrefab("ScreenResolutionChanger").AddComponent<ScreenResolutionChanger>();
+        combat.defaultModule = EngineLoop.CreatePrefab("DefaultCombatModule").AddComponent<DefaultCombatModule>();
+        root.SetActive(true);
+
+        new GameObject("IntroCameraAnchor") { tag = CombatDebugCamera.INTRO_CAMERA_ANCHOR_NAME };
+        Tutorial tutorial = new GameObject("Tutorial").AddComponent<Tutorial>();
+        if (_scene == GameFSM.Instance.firstCombatMatch.scene)
+            tutorial.stages.AddRange(new TutorialConsumableStage[] { ScriptableObject.CreateInstance<AddHealthTutorial>(),
+                ScriptableObject.CreateInstance<FirstCombatDragOrderTutorial>(), ScriptableObject.CreateInstance<FirstCombatTapOrderTutorial>() });
     }
 
     /// <summary>A serialized private field, as the scene file sets it.</summary>

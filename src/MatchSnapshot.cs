@@ -35,7 +35,7 @@ public class MatchSnapshot
     public int stageIndex;
     public int maxRounds;
     public int trapsIndex;
-    public List<ScenarioTrapPreset.TrapConfig> trapsConfis;
+    public List<ScenarioTrapPreset.TrapConfig> trapsConfis = new List<ScenarioTrapPreset.TrapConfig>();
     public float m_eloModifier;
     private BaseMatch match;
     
