@@ -31,6 +31,10 @@ public static partial class Scenes
         fighters.maleNames = new[] { "Marcus" };
         fighters.randomSurnames = new[] { "Varro" };
         fighters.fighterTypeUnlockTable = ScriptableObject.CreateInstance<FighterTypeUnlockSO>();
+        fighters.weaponsLootTable = EngineLoop.CreatePrefab("weaponsLootTable").AddComponent<AutoEquipableLootTable>();
+        fighters.helmetsLootTable = EngineLoop.CreatePrefab("helmetsLootTable").AddComponent<AutoHelmetLootTable>();
+        fighters.utils1LootTable = EngineLoop.CreatePrefab("utils1LootTable").AddComponent<AutoEquipableLootTable>();
+        fighters.utils2LootTable = EngineLoop.CreatePrefab("utils2LootTable").AddComponent<AutoEquipableLootTable>();
         fighters.gladiatorTypesArray = new[] { FighterTypes.SWORD_SHIELD, FighterTypes.DUAL_WEAPON, FighterTypes.TWO_HANDED, FighterTypes.SPEAR }
             .Select(type => new FighterManager.GladiatorClass
             {

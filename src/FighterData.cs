@@ -91,6 +91,7 @@ public partial class FighterData
 	public FighterData(LevelData _lvlData) : this()
 	{
 		lvlData = _lvlData;
+		id = Guid.NewGuid().ToString();
 	}
 
 	public int skillGenerationSeed;

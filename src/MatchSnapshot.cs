@@ -250,8 +250,8 @@ public class MatchSnapshot
         public string clanName;
         public string clanBanner;
         public int clanXP;
-        public Dictionary<string, FighterData> fighters;
-        public List<RoundSnapshot> rounds;
+        public Dictionary<string, FighterData> fighters = new Dictionary<string, FighterData>();
+        public List<RoundSnapshot> rounds = new List<RoundSnapshot>();
         public Dictionary<StatType, float> fighterStatBonus;
         public string clanDonationBonusId;
         public ResourceTypes clanDonationResource;

@@ -9,10 +9,10 @@ public class RoundSnapshot
     public int roundPower;
     public int roundMetalevel;
 
-    public List<string> fightersIds;
-    public List<Vector3> positions;
-    public List<Quaternion> rotations;
-    public List<float> scales;
+    public List<string> fightersIds = new List<string>();
+    public List<Vector3> positions = new List<Vector3>();
+    public List<Quaternion> rotations = new List<Quaternion>();
+    public List<float> scales = new List<float>();
 
     public void UpdatePower(int _power)
     {
