@@ -80,7 +80,12 @@ public static partial class Scenes
         camera.AddComponent<Camera>();
         camera.AddComponent<CameraNoiseAndShake>();
         camera.AddComponent<CombatDebugCamera>();
-        new GameObject("Grid").AddComponent<GFFGrid>();
+        GFFGridCell cell = EngineLoop.CreatePrefab("Cell").AddComponent<GFFGridCell>();
+        cell.cellText = cell.gameObject.AddComponent<UnityEngine.UI.Text>();
+        GameObject grid = new GameObject("Grid");
+        grid.SetActive(false);
+        grid.AddComponent<GFFGrid>().cell = cell.gameObject;
+        grid.SetActive(true);
         new GameObject("SoftOrderSystem").AddComponent<SoftOrderSystem>();
         new GameObject("SkillsManager").AddComponent<SkillsManager>();
         new GameObject("TurnsManager").AddComponent<TurnsManager>();
@@ -92,6 +97,7 @@ public static partial class Scenes
         root.AddComponent<ReplayManager>();
         CombatManager combat = root.AddComponent<CombatManager>();
         combat.screenResolutionChanger = EngineLoop.CreatePrefab("ScreenResolutionChanger").AddComponent<ScreenResolutionChanger>();
+        combat.screenResolutionChanger.gameObject.AddComponent<Camera>();
         combat.defaultModule = EngineLoop.CreatePrefab("DefaultCombatModule").AddComponent<DefaultCombatModule>();
         root.SetActive(true);
 
