@@ -82,7 +82,7 @@ public static partial class Scenes
                 bool plain = field.FieldType == typeof(GameObject) || field.FieldType == typeof(RectTransform) || field.FieldType == typeof(Transform);
                 if (!plain && !(typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract && _depth > 0))
                     continue;
-                GameObject child = new GameObject(field.Name);
+                GameObject child = field.FieldType == typeof(RectTransform) ? new GameObject(field.Name, typeof(RectTransform)) : new GameObject(field.Name);
                 child.transform.SetParent(_window.transform);
                 if (plain)
                 {
@@ -115,7 +115,6 @@ public static partial class Scenes
         game.loadingState.isLoadingState = true;
         game.downloadContentState.localizationDownloader = root.AddComponent<CSVDownloader>();
         game.downloadContentState.localizationDownloader.fileBundles.Add(new CSVBundle { name = "localization" });
-        FirstCombat(game);
 
         // The manager prefabs the scene points at: one prefab asset a field, holding that component.
         foreach (string name in Managers)
@@ -135,5 +134,6 @@ public static partial class Scenes
         game.prefabs.resourcesManager.gameObject.AddComponent<OrbManager>();
         game.prefabs.thumbnailManager.gameObject.AddComponent<Camera>();
         game.prefabs.thumbnailManager.gameObject.AddComponent<ThumbnailsCache>();
+        FirstCombat(game);
     }
 }
