@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 using Xunit;
 
 public class BootTests
@@ -8,7 +9,7 @@ public class BootTests
     {
         Engine.Fresh();
         var told = new List<string>();
-        Program.Boot(told.Add);
+        FSM.FSMState reached = Program.Boot(told.Add);
 
         Assert.Equal(new[]
         {
@@ -21,6 +22,12 @@ public class BootTests
             "state: CheckCanPlayState -> DownloadContentState",
             "state: OnlineInitState -> CheckCanPlayState",
             "state: DownloadContentState -> FinalInitCallBeforePlayingState",
+            "state: FinalInitCallBeforePlayingState -> LoadingState",
+            "scene: Battle_Arena_1",
+            "state: LoadingState -> CombatState",
         }, told);
+        // A first start opens with the first combat, and the game is saved on the way.
+        Assert.Same(GameFSM.Instance.combatState, reached);
+        Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, "GameData_root.enc")));
     }
 }
