@@ -304,6 +304,7 @@ public partial class PrefabForInstantiate
 			// Here the component's own name is set, which in Unity renames its GameObject, the
 			// same as gameObject.name.
 			qualitySettingsConfigurator.name = "QualitySettingsConfigurator";
+			qualitySettingsConfigurator.transform.SetParent(_gameFsm.transform);
 		}
 		if (atlasLoader != null && Object.FindObjectOfType<AtlasLoader>() == null)
 		{

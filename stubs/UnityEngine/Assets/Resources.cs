@@ -5,6 +5,8 @@
 // silent AudioClip; "<path>.json" also loads as a ScriptableObject (its serialized fields, with an optional
 // "$type" naming the class) or as a prefab: either {"name", "tag", "layer", "active", "components": [{"$type", fields...}],
 // "children": [same shape]} or, for Load<SomeComponent>, that component's fields alone. A missing asset loads as null.
+// Add(path, asset): an asset made in code (a prefab the Player builds, as the project's asset holds it) that Load
+// answers for that path, before any file.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,11 +20,17 @@ namespace UnityEngine
         static readonly string[] ImageExtensions = { ".png", ".jpg", ".jpeg", ".tga", ".psd", ".bmp", ".gif" };
         static readonly string[] AudioExtensions = { ".wav", ".mp3", ".ogg", ".aif", ".aiff" };
         static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
+        static readonly Dictionary<string, Object> s_Made = new Dictionary<string, Object>();
+
+        public static void Add(string path, Object asset) { s_Made[path] = asset; }
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type systemTypeInstance)
         {
+            Object made;
+            if (s_Made.TryGetValue(path, out made) && made != null)
+                return made is GameObject && typeof(Component).IsAssignableFrom(systemTypeInstance) ? ((GameObject)made).GetComponent(systemTypeInstance) : systemTypeInstance.IsInstanceOfType(made) ? made : null;
             string file = FindFile(path, systemTypeInstance);
             if (file == null) return null;
             string key = file + "|" + systemTypeInstance.FullName;
