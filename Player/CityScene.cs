@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 // The City scene's root objects: the city's camera, grid, manager, NPCs and the HUD factory, whose "CityHud"
 // prefab (the HUD's canvas layers and its windows, art blank) the scene's assets hold.
@@ -14,13 +13,15 @@ public static partial class Scenes
 
         GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
         camera.AddComponent<Camera>();
-        camera.AddComponent<RectCameraBounds>().width = camera.GetComponent<RectCameraBounds>().height = 100f;
+        RectCameraBounds bounds = camera.AddComponent<RectCameraBounds>();
+        bounds.referencePosition = new Vector3(20f, 0f, 20f);
+        bounds.width = bounds.height = 40f;
         camera.AddComponent<RTSCamera>();
         camera.AddComponent<CameraBehaviour>();
 
         GFFGridManager grid = new GameObject("Grid").AddComponent<GFFGridManager>();
         grid.squareSize = 1f;
-        grid.bounds = new Bounds(new Vector3(20f, 0f, 20f), new Vector3(40f, 0f, 40f));
+        grid.bounds = new Bounds(bounds.referencePosition, new Vector3(40f, 0f, 40f));
 
         GameObject root = new GameObject("CityManager");
         root.SetActive(false);
