@@ -14,6 +14,8 @@ public static class Program
         if (state == null && GameFSM.Instance != null && GameFSM.Instance.fsm != null)
             Console.WriteLine("last state: " + GameFSM.Instance.fsm.GetCurrentState().GetType().Name);
         Console.WriteLine(state == null ? "The game did not reach a game state." : "The game is in " + state.GetType().Name + ".");
+        // The program ends as the player quits: every script hears OnApplicationQuit.
+        Application.Quit();
         return state != null ? 0 : 1;
     }
 

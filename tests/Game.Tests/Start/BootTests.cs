@@ -31,3 +31,31 @@ public class BootTests
         Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, "GameData_root.enc")));
     }
 }
+
+public class SecondStartTests
+{
+    [Fact]
+    public void AStartAfterTheFirstCombatLoadsTheSaveAndBootsToTheCity()
+    {
+        Engine.Fresh();
+        Program.Boot(_ => { });
+        // The player leaves the first combat, as its results window does in a frame; the game goes to the city and saves.
+        CombatManager.Instance.StartCoroutine(LeaveTheCombat());
+        Assert.True(EngineLoop.RunFrames(300, () => GameFSM.Instance.fsm.GetCurrentState() == GameFSM.Instance.cityState));
+        string userId = GameFSM.userSaveGame.GetUserInfo().GetUserId();
+
+        EngineLoop.Reset();
+        var told = new List<string>();
+        FSM.FSMState reached = Program.Boot(told.Add);
+
+        Assert.Same(GameFSM.Instance.cityState, reached);
+        Assert.Contains("scene: City", told);
+        Assert.Equal(userId, GameFSM.userSaveGame.GetUserInfo().GetUserId());
+    }
+
+    static System.Collections.IEnumerator LeaveTheCombat()
+    {
+        yield return null;
+        CombatManager.Instance.Exit(CombatManager.EXIT_REASON.MATCH_ENDED);
+    }
+}
