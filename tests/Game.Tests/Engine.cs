@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -7,12 +8,25 @@ using Xunit;
 
 public static class Engine
 {
-    /// <summary>Forgets every object, scene and timer, and points the persistent data at a new empty folder.</summary>
+    // The game fixes its save folder when it first saves or loads (LocalSaveGame), once a run of the program:
+    // the tests share one folder, emptied for each.
+    static readonly string Folder = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
+
+    /// <summary>Forgets every object, scene and timer, and empties the persistent data.</summary>
     public static void Fresh()
     {
+        if (Directory.Exists(Folder))
+            Directory.Delete(Folder, true);
+        Directory.CreateDirectory(Folder);
+        EngineLoop.PersistentDataPath = Folder;
+        NextStart();
+    }
+
+    /// <summary>As the program starting again on the same persistent data: the engine and the saves it had loaded are forgotten.</summary>
+    public static void NextStart()
+    {
         EngineLoop.Reset();
-        string dir = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
-        Directory.CreateDirectory(dir);
-        EngineLoop.PersistentDataPath = dir;
+        foreach (Type saved in new[] { typeof(GameData), typeof(UserLocalData), typeof(OnlineTaskManagerData), typeof(UserAnalyticsData), typeof(MatchResult) })
+            typeof(LocalSaveGame<>).MakeGenericType(saved).GetProperty("LoadedSaveGame").SetValue(null, null);
     }
 }

@@ -1,5 +1,5 @@
-using System.Collections.Generic;
 using UnityEngine;
+using System.Collections.Generic;
 using Xunit;
 
 public class BootTests
@@ -28,7 +28,7 @@ public class BootTests
         }, told);
         // A first start opens with the first combat, and the game is saved on the way.
         Assert.Same(GameFSM.Instance.combatState, reached);
-        Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, "GameData_root.enc")));
+        Assert.True(System.IO.File.Exists(LocalSaveGame<GameData>.GetCompleteAndUniquePath(typeof(GameData).ToString(), ConversionMode.CompressedAndEncrypted, false, false)));
     }
 }
 
@@ -44,7 +44,7 @@ public class SecondStartTests
         Assert.True(EngineLoop.RunFrames(300, () => GameFSM.Instance.fsm.GetCurrentState() == GameFSM.Instance.cityState));
         string userId = GameFSM.userSaveGame.GetUserInfo().GetUserId();
 
-        EngineLoop.Reset();
+        Engine.NextStart();
         var told = new List<string>();
         FSM.FSMState reached = Program.Boot(told.Add);
 
