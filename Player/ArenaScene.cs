@@ -73,39 +73,77 @@ public static partial class Scenes
         return mark;
     }
 
-    /// <summary>An arena: its camera, grid, order and skill systems, the HUD, the tutorial and the CombatManager.</summary>
+    /// <summary>
+    /// An arena: its camera, grid, order and skill systems, the CombatManager, the HUD and the tutorial. They are
+    /// made under one inactive holder and woken together, as a scene's objects are (each Awake finds the others),
+    /// then stand at the root.
+    /// </summary>
     static partial void Arena(string _scene)
     {
-        GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
+        Transform scene = new GameObject(_scene).transform;
+        scene.gameObject.SetActive(false);
+        GameObject camera = Root(scene, "Main Camera");
+        camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
         camera.AddComponent<CameraNoiseAndShake>();
         camera.AddComponent<CombatDebugCamera>();
         GFFGridCell cell = EngineLoop.CreatePrefab("Cell").AddComponent<GFFGridCell>();
         cell.cellText = cell.gameObject.AddComponent<UnityEngine.UI.Text>();
-        GameObject grid = new GameObject("Grid");
-        grid.SetActive(false);
-        grid.AddComponent<GFFGrid>().cell = cell.gameObject;
-        grid.SetActive(true);
-        new GameObject("SoftOrderSystem").AddComponent<SoftOrderSystem>();
-        new GameObject("SkillsManager").AddComponent<SkillsManager>();
-        new GameObject("TurnsManager").AddComponent<TurnsManager>();
-        new GameObject("NewCombatHud").AddComponent<NewCombatHud>();
+        cell.spriteRenderer = Mark(cell, "Sprite").gameObject.AddComponent<SpriteRenderer>();
+        GFFGrid grid = Root(scene, "Grid").AddComponent<GFFGrid>();
+        grid.cell = cell.gameObject;
+        grid.width = 8;
+        grid.height = 12;
+        Root(scene, "SoftOrderSystem").AddComponent<SoftOrderSystem>();
+        Root(scene, "SkillsManager").AddComponent<SkillsManager>();
+        Root(scene, "TurnsManager").AddComponent<TurnsManager>();
 
-        GameObject root = new GameObject("CombatManager");
-        root.SetActive(false);
+        GameObject root = Root(scene, "CombatManager");
         root.AddComponent<CombatTimeController>();
         root.AddComponent<ReplayManager>();
         CombatManager combat = root.AddComponent<CombatManager>();
         combat.screenResolutionChanger = EngineLoop.CreatePrefab("ScreenResolutionChanger").AddComponent<ScreenResolutionChanger>();
         combat.screenResolutionChanger.gameObject.AddComponent<Camera>();
+        combat.screenResolutionChanger.renderMaterial = new Material(Shader.Find("Unlit/Texture"));
         combat.defaultModule = EngineLoop.CreatePrefab("DefaultCombatModule").AddComponent<DefaultCombatModule>();
-        root.SetActive(true);
+        NewCombatHud hud = Root(scene, "NewCombatHud").AddComponent<NewCombatHud>();
+        Art(hud, 3);
+        foreach (FieldInfo field in typeof(NewCombatHud).GetFields().Where(field => typeof(FSM.FSMState).IsAssignableFrom(field.FieldType)))
+            StateArt(hud, field.GetValue(hud));
 
-        new GameObject("IntroCameraAnchor") { tag = CombatDebugCamera.INTRO_CAMERA_ANCHOR_NAME };
-        Tutorial tutorial = new GameObject("Tutorial").AddComponent<Tutorial>();
+        Root(scene, "IntroCameraAnchor").tag = CombatDebugCamera.INTRO_CAMERA_ANCHOR_NAME;
+        Tutorial tutorial = Root(scene, "Tutorial").AddComponent<Tutorial>();
         if (_scene == GameFSM.Instance.firstCombatMatch.scene)
             tutorial.stages.AddRange(new TutorialConsumableStage[] { ScriptableObject.CreateInstance<AddHealthTutorial>(),
                 ScriptableObject.CreateInstance<FirstCombatDragOrderTutorial>(), ScriptableObject.CreateInstance<FirstCombatTapOrderTutorial>() });
+        scene.gameObject.SetActive(true);
+        foreach (Transform child in scene.Cast<Transform>().ToArray())
+            child.SetParent(null);
+        Object.Destroy(scene.gameObject);
+    }
+
+    /// <summary>A scene's root object, made under the holder _scene until the scene wakes.</summary>
+    static GameObject Root(Transform _scene, string _name)
+    {
+        GameObject root = new GameObject(_name);
+        root.transform.SetParent(_scene);
+        return root;
+    }
+
+    /// <summary>A window's state object's art: each of its empty public references to a component or object gets a child of _window.</summary>
+    static void StateArt(Component _window, object _state)
+    {
+        foreach (FieldInfo field in _state.GetType().GetFields().Where(field => field.GetValue(_state) as Object == null))
+        {
+            if (field.FieldType == typeof(GameObject))
+                field.SetValue(_state, Mark(_window, field.Name).gameObject);
+            else if (typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract && field.FieldType != typeof(Transform))
+            {
+                Component part = Mark(_window, field.Name).gameObject.AddComponent(field.FieldType);
+                field.SetValue(_state, part);
+                if (part is MonoBehaviour) Art(part, 1);
+            }
+        }
     }
 
     /// <summary>A serialized private field, as the scene file sets it.</summary>
