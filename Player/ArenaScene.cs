@@ -106,8 +106,20 @@ public static partial class Scenes
         combat.screenResolutionChanger.gameObject.AddComponent<Camera>();
         combat.screenResolutionChanger.renderMaterial = new Material(Shader.Find("Unlit/Texture"));
         combat.defaultModule = EngineLoop.CreatePrefab("DefaultCombatModule").AddComponent<DefaultCombatModule>();
+        combat.skillPointsManagerPlayer = root.AddComponent<SkillPointsManager>();
+        combat.skillPointsManagerEnemy = root.AddComponent<SkillPointsManager>();
+        combat.skillsAIDirector = root.AddComponent<SkillsAIDirector>();
         NewCombatHud hud = Root(scene, "NewCombatHud").AddComponent<NewCombatHud>();
+        foreach (string name in HudPrefabs)
+        {
+            FieldInfo field = typeof(NewCombatHud).GetField(name);
+            field.SetValue(hud, Prefab(field.FieldType));
+        }
+        hud.applyingSkillState.fingerMarker = hud.fighterWorldMarkerPrefab;
+        hud.applyingSkillState.lineController = hud.skillLineControllerPrefab;
         Art(hud, 3);
+        foreach (SkillCombatInfo skill in hud.GetComponentsInChildren<SkillCombatInfo>(true))
+            skill.imagesToChangeToBlackAndWhite = new[] { Mark(skill, "icon").gameObject.AddComponent<UnityEngine.UI.Image>() };
         foreach (FieldInfo field in typeof(NewCombatHud).GetFields().Where(field => typeof(FSM.FSMState).IsAssignableFrom(field.FieldType)))
             StateArt(hud, field.GetValue(hud));
 
@@ -128,6 +140,30 @@ public static partial class Scenes
         GameObject root = new GameObject(_name);
         root.transform.SetParent(_scene);
         return root;
+    }
+
+    /// <summary>The HUD's references to prefabs it instantiates.</summary>
+    static readonly string[] HudPrefabs =
+    {
+        "endGameWindow", "chestRewardsWindow", "multiChestsRewardsWindow", "bossPresentation", "buyHardWindow", "errorInfoWindow",
+        "selectPowerUpWindow", "achievementUnlockedPrefab", "fighterNameInfoPrefab", "fighterWorldMarkerPrefab",
+        "skillLineControllerPrefab", "skillsUIFeedbackGroupPrefab",
+    };
+
+    /// <summary>A prefab asset holding a _type and its art, with what its scripts fetch from it.</summary>
+    static Component Prefab(System.Type _type)
+    {
+        Component prefab = EngineLoop.CreatePrefab(_type.Name).AddComponent(_type);
+        Art(prefab);
+        if (prefab is SkillLineController)
+            prefab.gameObject.AddComponent<SpriteRenderer>();
+        if (prefab is FighterWorldMarker marker)
+            foreach (FighterWorldMarker.VarsForFighterSide side in new[] { marker.friendlyVars, marker.enemyVars, marker.neutralVars })
+            {
+                StateArt(marker, side);
+                side.aurea.sharedMaterial = new Material(Shader.Find("Sprites/Default"));
+            }
+        return prefab;
     }
 
     /// <summary>A window's state object's art: each of its empty public references to a component or object gets a child of _window.</summary>
