@@ -21,7 +21,11 @@ public static partial class Scenes
         _game.firstCombatMatch = match;
 
         FighterStatsMonobehaviourWrapper stats = EngineLoop.CreatePrefab("exampleFighterStats").AddComponent<FighterStatsMonobehaviourWrapper>();
-        stats.fighterStats = new FighterStats { baseStats = new FighterStatSO.SerializableFighterStat[0] };
+        stats.fighterStats = new FighterStats
+        {
+            baseStats = BaseStats.Select(stat => new FighterStatSO.SerializableFighterStat { stat = Stat(stat.Key), defaultValue = stat.Value, modiferByClass = 1f }).ToArray(),
+            baseDamageReductions = new DamageReductionModifierSO.DamageReductionModifierSV[0],
+        };
         SetField(_game.prefabs.matchsFactory, "exampleFighterStats", stats);
         _game.prefabs.matchsFactory.costDifficultyMultipliers = new[] { 1f };
         _game.prefabs.matchsFactory.powerMultForNormal = 1f;
@@ -35,13 +39,33 @@ public static partial class Scenes
         fighters.helmetsLootTable = EngineLoop.CreatePrefab("helmetsLootTable").AddComponent<AutoHelmetLootTable>();
         fighters.utils1LootTable = EngineLoop.CreatePrefab("utils1LootTable").AddComponent<AutoEquipableLootTable>();
         fighters.utils2LootTable = EngineLoop.CreatePrefab("utils2LootTable").AddComponent<AutoEquipableLootTable>();
+        // The combat prefab (Resources Fighters/Combat/<name>) holds the class's fighter script.
         fighters.gladiatorTypesArray = new[] { FighterTypes.SWORD_SHIELD, FighterTypes.DUAL_WEAPON, FighterTypes.TWO_HANDED, FighterTypes.SPEAR }
-            .Select(type => new FighterManager.GladiatorClass
+            .Zip(new[] { "ShieldFighter", "DualFighter", "TwoHandFighter", "SpearFighter" }, (type, combat) => new FighterManager.GladiatorClass
             {
                 gladiatorType = type,
                 statsWrapper = stats,
-                prefabsCollection = new[] { new FighterManager.CharacterInfo { visualPrefab = "Gladiator", cityPrefab = "Gladiator", combatPrefab = "Gladiator" } },
+                prefabsCollection = new[] { new FighterManager.CharacterInfo { visualPrefab = "Gladiator", cityPrefab = "Gladiator", combatPrefab = combat } },
             }).ToArray();
+    }
+
+    /// <summary>A fighter class's base stats, each stat's value at every level.</summary>
+    static readonly System.Collections.Generic.Dictionary<StatType, float> BaseStats = new System.Collections.Generic.Dictionary<StatType, float>
+    {
+        { StatType.ATTACK, 100f }, { StatType.DEFENSE, 100f }, { StatType.ARMOR, 50f }, { StatType.HEALTH, 500f }, { StatType.DAMAGE, 100f },
+        { StatType.INITIATIVE, 1f }, { StatType.MOVEMENT_POINTS, 3f }, { StatType.ATTACK_POINTS, 1f }, { StatType.ACTION_POINTS, 1f },
+        { StatType.ATTACK_RANGE, 1f }, { StatType.ATTACK_RADIUS, 1f }, { StatType.ATTACK_DISTANCE, 1f }, { StatType.NEAR_ENEMY_MOVEMENT_COST, 1f },
+        { StatType.PUSH_MULTIPLIER, 1f }, { StatType.CRITICAL_CHANCES, 0f }, { StatType.CRITICAL_DAMAGE_MULTIPLIER, 1.5f },
+        { StatType.BACK_DEFENSE_MULTIPLIER, 1f }, { StatType.COUNTER_DAMAGE_MULTIPLIER, 1f },
+    };
+
+    /// <summary>A stat asset of _type with no levels (its fighters take their default value).</summary>
+    static FighterStatSO Stat(StatType _type)
+    {
+        FighterStatSO stat = ScriptableObject.CreateInstance<FighterStatSO>();
+        stat.name = _type.ToString();
+        stat.statType = _type;
+        return stat;
     }
 
     /// <summary>The first combat's scripted intro prefab: its camera marks, the player's fighter and the prompts it shows.</summary>
@@ -118,10 +142,9 @@ public static partial class Scenes
         hud.applyingSkillState.fingerMarker = hud.fighterWorldMarkerPrefab;
         hud.applyingSkillState.lineController = hud.skillLineControllerPrefab;
         Art(hud, 3);
-        foreach (SkillCombatInfo skill in hud.GetComponentsInChildren<SkillCombatInfo>(true))
-            skill.imagesToChangeToBlackAndWhite = new[] { Mark(skill, "icon").gameObject.AddComponent<UnityEngine.UI.Image>() };
         foreach (FieldInfo field in typeof(NewCombatHud).GetFields().Where(field => typeof(FSM.FSMState).IsAssignableFrom(field.FieldType)))
             StateArt(hud, field.GetValue(hud));
+        SkillIcons(hud);
 
         Root(scene, "IntroCameraAnchor").tag = CombatDebugCamera.INTRO_CAMERA_ANCHOR_NAME;
         Tutorial tutorial = Root(scene, "Tutorial").AddComponent<Tutorial>();
@@ -155,6 +178,7 @@ public static partial class Scenes
     {
         Component prefab = EngineLoop.CreatePrefab(_type.Name).AddComponent(_type);
         Art(prefab);
+        SkillIcons(prefab);
         if (prefab is SkillLineController)
             prefab.gameObject.AddComponent<SpriteRenderer>();
         if (prefab is FighterWorldMarker marker)
@@ -164,6 +188,13 @@ public static partial class Scenes
                 side.aurea.sharedMaterial = new Material(Shader.Find("Sprites/Default"));
             }
         return prefab;
+    }
+
+    /// <summary>The skill buttons under _window: the images they grey out.</summary>
+    static void SkillIcons(Component _window)
+    {
+        foreach (SkillCombatInfo skill in _window.GetComponentsInChildren<SkillCombatInfo>(true))
+            skill.imagesToChangeToBlackAndWhite = new[] { Mark(skill, "icon").gameObject.AddComponent<UnityEngine.UI.Image>() };
     }
 
     /// <summary>A window's state object's art: each of its empty public references to a component or object gets a child of _window.</summary>
