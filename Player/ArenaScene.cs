@@ -39,6 +39,12 @@ public static partial class Scenes
         fighters.helmetsLootTable = EngineLoop.CreatePrefab("helmetsLootTable").AddComponent<AutoHelmetLootTable>();
         fighters.utils1LootTable = EngineLoop.CreatePrefab("utils1LootTable").AddComponent<AutoEquipableLootTable>();
         fighters.utils2LootTable = EngineLoop.CreatePrefab("utils2LootTable").AddComponent<AutoEquipableLootTable>();
+        _game.prefabs.skinManager.colorPalleteTatoo = _game.prefabs.skinManager.gameObject.AddComponent<Gamelogic.Colors.PaletteGenerator>();
+        _game.prefabs.skinManager.gameObject.AddComponent<SkinTextureGenerator>().rtMaterialAndroid = new Material(Shader.Find("Hidden/SkinHSL"));
+        // The look's skin colours and skin material, assets its prefab file (Resources Fighters/Visual/Gladiator) can't name.
+        GameObject look = (GameObject)Resources.Load(fighters.GetVisualPrefabPath("Gladiator"));
+        look.GetComponent<FighterVisualAspectConfigurator>().possibleSkinHSLColors = new[] { ScriptableObject.CreateInstance<SkinHSLScriptableObject>() };
+        look.GetComponentInChildren<SkinnedMeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { mainTexture = new Texture2D(4, 4) };
         // The combat prefab (Resources Fighters/Combat/<name>) holds the class's fighter script.
         fighters.gladiatorTypesArray = new[] { FighterTypes.SWORD_SHIELD, FighterTypes.DUAL_WEAPON, FighterTypes.TWO_HANDED, FighterTypes.SPEAR }
             .Zip(new[] { "ShieldFighter", "DualFighter", "TwoHandFighter", "SpearFighter" }, (type, combat) => new FighterManager.GladiatorClass
