@@ -44,7 +44,10 @@ public static partial class Scenes
         // The look's skin colours and skin material, assets its prefab file (Resources Fighters/Visual/Gladiator) can't name.
         GameObject look = (GameObject)Resources.Load(fighters.GetVisualPrefabPath("Gladiator"));
         look.GetComponent<FighterVisualAspectConfigurator>().possibleSkinHSLColors = new[] { ScriptableObject.CreateInstance<SkinHSLScriptableObject>() };
-        look.GetComponentInChildren<SkinnedMeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { mainTexture = new Texture2D(4, 4) };
+        look.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { name = "Gladiator" };
+        SkinnedMeshRenderer skin = look.GetComponentInChildren<SkinnedMeshRenderer>();
+        skin.sharedMesh = new Mesh();
+        skin.sharedMaterial = new Material(Shader.Find("Standard")) { mainTexture = new Texture2D(4, 4) };
         // The combat prefab (Resources Fighters/Combat/<name>) holds the class's fighter script.
         fighters.gladiatorTypesArray = new[] { FighterTypes.SWORD_SHIELD, FighterTypes.DUAL_WEAPON, FighterTypes.TWO_HANDED, FighterTypes.SPEAR }
             .Zip(new[] { "ShieldFighter", "DualFighter", "TwoHandFighter", "SpearFighter" }, (type, combat) => new FighterManager.GladiatorClass
