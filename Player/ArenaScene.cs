@@ -21,7 +21,11 @@ public static partial class Scenes
         _game.firstCombatMatch = match;
 
         FighterStatsMonobehaviourWrapper stats = EngineLoop.CreatePrefab("exampleFighterStats").AddComponent<FighterStatsMonobehaviourWrapper>();
-        stats.fighterStats = new FighterStats { baseStats = new FighterStatSO.SerializableFighterStat[0] };
+        stats.fighterStats = new FighterStats
+        {
+            baseStats = BaseStats.Select(stat => new FighterStatSO.SerializableFighterStat { stat = Stat(stat.Key), defaultValue = stat.Value, modiferByClass = 1f }).ToArray(),
+            baseDamageReductions = new DamageReductionModifierSO.DamageReductionModifierSV[0],
+        };
         SetField(_game.prefabs.matchsFactory, "exampleFighterStats", stats);
         _game.prefabs.matchsFactory.costDifficultyMultipliers = new[] { 1f };
         _game.prefabs.matchsFactory.powerMultForNormal = 1f;
@@ -35,13 +39,42 @@ public static partial class Scenes
         fighters.helmetsLootTable = EngineLoop.CreatePrefab("helmetsLootTable").AddComponent<AutoHelmetLootTable>();
         fighters.utils1LootTable = EngineLoop.CreatePrefab("utils1LootTable").AddComponent<AutoEquipableLootTable>();
         fighters.utils2LootTable = EngineLoop.CreatePrefab("utils2LootTable").AddComponent<AutoEquipableLootTable>();
+        _game.prefabs.skinManager.colorPalleteTatoo = _game.prefabs.skinManager.gameObject.AddComponent<Gamelogic.Colors.PaletteGenerator>();
+        _game.prefabs.skinManager.gameObject.AddComponent<SkinTextureGenerator>().rtMaterialAndroid = new Material(Shader.Find("Hidden/SkinHSL"));
+        // The look's skin colours and skin material, assets its prefab file (Resources Fighters/Visual/Gladiator) can't name.
+        GameObject look = (GameObject)Resources.Load(fighters.GetVisualPrefabPath("Gladiator"));
+        look.GetComponent<FighterVisualAspectConfigurator>().possibleSkinHSLColors = new[] { ScriptableObject.CreateInstance<SkinHSLScriptableObject>() };
+        look.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { name = "Gladiator" };
+        SkinnedMeshRenderer skin = look.GetComponentInChildren<SkinnedMeshRenderer>();
+        skin.sharedMesh = new Mesh();
+        skin.sharedMaterial = new Material(Shader.Find("Standard")) { mainTexture = new Texture2D(4, 4) };
+        // The combat prefab (Resources Fighters/Combat/<name>) holds the class's fighter script.
         fighters.gladiatorTypesArray = new[] { FighterTypes.SWORD_SHIELD, FighterTypes.DUAL_WEAPON, FighterTypes.TWO_HANDED, FighterTypes.SPEAR }
-            .Select(type => new FighterManager.GladiatorClass
+            .Zip(new[] { "ShieldFighter", "DualFighter", "TwoHandFighter", "SpearFighter" }, (type, combat) => new FighterManager.GladiatorClass
             {
                 gladiatorType = type,
                 statsWrapper = stats,
-                prefabsCollection = new[] { new FighterManager.CharacterInfo { visualPrefab = "Gladiator", cityPrefab = "Gladiator", combatPrefab = "Gladiator" } },
+                prefabsCollection = new[] { new FighterManager.CharacterInfo { visualPrefab = "Gladiator", cityPrefab = "Gladiator", combatPrefab = combat } },
             }).ToArray();
+    }
+
+    /// <summary>A fighter class's base stats, each stat's value at every level.</summary>
+    static readonly System.Collections.Generic.Dictionary<StatType, float> BaseStats = new System.Collections.Generic.Dictionary<StatType, float>
+    {
+        { StatType.ATTACK, 100f }, { StatType.DEFENSE, 100f }, { StatType.ARMOR, 50f }, { StatType.HEALTH, 500f }, { StatType.DAMAGE, 100f },
+        { StatType.INITIATIVE, 1f }, { StatType.MOVEMENT_POINTS, 3f }, { StatType.ATTACK_POINTS, 1f }, { StatType.ACTION_POINTS, 1f },
+        { StatType.ATTACK_RANGE, 1f }, { StatType.ATTACK_RADIUS, 1f }, { StatType.ATTACK_DISTANCE, 1f }, { StatType.NEAR_ENEMY_MOVEMENT_COST, 1f },
+        { StatType.PUSH_MULTIPLIER, 1f }, { StatType.CRITICAL_CHANCES, 0f }, { StatType.CRITICAL_DAMAGE_MULTIPLIER, 1.5f },
+        { StatType.BACK_DEFENSE_MULTIPLIER, 1f }, { StatType.COUNTER_DAMAGE_MULTIPLIER, 1f },
+    };
+
+    /// <summary>A stat asset of _type with no levels (its fighters take their default value).</summary>
+    static FighterStatSO Stat(StatType _type)
+    {
+        FighterStatSO stat = ScriptableObject.CreateInstance<FighterStatSO>();
+        stat.name = _type.ToString();
+        stat.statType = _type;
+        return stat;
     }
 
     /// <summary>The first combat's scripted intro prefab: its camera marks, the player's fighter and the prompts it shows.</summary>
@@ -73,39 +106,120 @@ public static partial class Scenes
         return mark;
     }
 
-    /// <summary>An arena: its camera, grid, order and skill systems, the HUD, the tutorial and the CombatManager.</summary>
+    /// <summary>
+    /// An arena: its camera, grid, order and skill systems, the CombatManager, the HUD and the tutorial. They are
+    /// made under one inactive holder and woken together, as a scene's objects are (each Awake finds the others),
+    /// then stand at the root.
+    /// </summary>
     static partial void Arena(string _scene)
     {
-        GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
+        Transform scene = new GameObject(_scene).transform;
+        scene.gameObject.SetActive(false);
+        GameObject camera = Root(scene, "Main Camera");
+        camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
         camera.AddComponent<CameraNoiseAndShake>();
         camera.AddComponent<CombatDebugCamera>();
         GFFGridCell cell = EngineLoop.CreatePrefab("Cell").AddComponent<GFFGridCell>();
         cell.cellText = cell.gameObject.AddComponent<UnityEngine.UI.Text>();
-        GameObject grid = new GameObject("Grid");
-        grid.SetActive(false);
-        grid.AddComponent<GFFGrid>().cell = cell.gameObject;
-        grid.SetActive(true);
-        new GameObject("SoftOrderSystem").AddComponent<SoftOrderSystem>();
-        new GameObject("SkillsManager").AddComponent<SkillsManager>();
-        new GameObject("TurnsManager").AddComponent<TurnsManager>();
-        new GameObject("NewCombatHud").AddComponent<NewCombatHud>();
+        cell.spriteRenderer = Mark(cell, "Sprite").gameObject.AddComponent<SpriteRenderer>();
+        GFFGrid grid = Root(scene, "Grid").AddComponent<GFFGrid>();
+        grid.cell = cell.gameObject;
+        grid.width = 8;
+        grid.height = 12;
+        Root(scene, "SoftOrderSystem").AddComponent<SoftOrderSystem>();
+        Root(scene, "SkillsManager").AddComponent<SkillsManager>();
+        Root(scene, "TurnsManager").AddComponent<TurnsManager>();
 
-        GameObject root = new GameObject("CombatManager");
-        root.SetActive(false);
+        GameObject root = Root(scene, "CombatManager");
         root.AddComponent<CombatTimeController>();
         root.AddComponent<ReplayManager>();
         CombatManager combat = root.AddComponent<CombatManager>();
         combat.screenResolutionChanger = EngineLoop.CreatePrefab("ScreenResolutionChanger").AddComponent<ScreenResolutionChanger>();
         combat.screenResolutionChanger.gameObject.AddComponent<Camera>();
+        combat.screenResolutionChanger.renderMaterial = new Material(Shader.Find("Unlit/Texture"));
         combat.defaultModule = EngineLoop.CreatePrefab("DefaultCombatModule").AddComponent<DefaultCombatModule>();
-        root.SetActive(true);
+        combat.skillPointsManagerPlayer = root.AddComponent<SkillPointsManager>();
+        combat.skillPointsManagerEnemy = root.AddComponent<SkillPointsManager>();
+        combat.skillsAIDirector = root.AddComponent<SkillsAIDirector>();
+        NewCombatHud hud = Root(scene, "NewCombatHud").AddComponent<NewCombatHud>();
+        foreach (string name in HudPrefabs)
+        {
+            FieldInfo field = typeof(NewCombatHud).GetField(name);
+            field.SetValue(hud, Prefab(field.FieldType));
+        }
+        hud.applyingSkillState.fingerMarker = hud.fighterWorldMarkerPrefab;
+        hud.applyingSkillState.lineController = hud.skillLineControllerPrefab;
+        Art(hud, 3);
+        foreach (FieldInfo field in typeof(NewCombatHud).GetFields().Where(field => typeof(FSM.FSMState).IsAssignableFrom(field.FieldType)))
+            StateArt(hud, field.GetValue(hud));
+        SkillIcons(hud);
 
-        new GameObject("IntroCameraAnchor") { tag = CombatDebugCamera.INTRO_CAMERA_ANCHOR_NAME };
-        Tutorial tutorial = new GameObject("Tutorial").AddComponent<Tutorial>();
+        Root(scene, "IntroCameraAnchor").tag = CombatDebugCamera.INTRO_CAMERA_ANCHOR_NAME;
+        Tutorial tutorial = Root(scene, "Tutorial").AddComponent<Tutorial>();
         if (_scene == GameFSM.Instance.firstCombatMatch.scene)
             tutorial.stages.AddRange(new TutorialConsumableStage[] { ScriptableObject.CreateInstance<AddHealthTutorial>(),
                 ScriptableObject.CreateInstance<FirstCombatDragOrderTutorial>(), ScriptableObject.CreateInstance<FirstCombatTapOrderTutorial>() });
+        scene.gameObject.SetActive(true);
+        foreach (Transform child in scene.Cast<Transform>().ToArray())
+            child.SetParent(null);
+        Object.Destroy(scene.gameObject);
+    }
+
+    /// <summary>A scene's root object, made under the holder _scene until the scene wakes.</summary>
+    static GameObject Root(Transform _scene, string _name)
+    {
+        GameObject root = new GameObject(_name);
+        root.transform.SetParent(_scene);
+        return root;
+    }
+
+    /// <summary>The HUD's references to prefabs it instantiates.</summary>
+    static readonly string[] HudPrefabs =
+    {
+        "endGameWindow", "chestRewardsWindow", "multiChestsRewardsWindow", "bossPresentation", "buyHardWindow", "errorInfoWindow",
+        "selectPowerUpWindow", "achievementUnlockedPrefab", "fighterNameInfoPrefab", "fighterWorldMarkerPrefab",
+        "skillLineControllerPrefab", "skillsUIFeedbackGroupPrefab",
+    };
+
+    /// <summary>A prefab asset holding a _type and its art, with what its scripts fetch from it.</summary>
+    static Component Prefab(System.Type _type)
+    {
+        Component prefab = EngineLoop.CreatePrefab(_type.Name).AddComponent(_type);
+        Art(prefab);
+        SkillIcons(prefab);
+        if (prefab is SkillLineController)
+            prefab.gameObject.AddComponent<SpriteRenderer>();
+        if (prefab is FighterWorldMarker marker)
+            foreach (FighterWorldMarker.VarsForFighterSide side in new[] { marker.friendlyVars, marker.enemyVars, marker.neutralVars })
+            {
+                StateArt(marker, side);
+                side.aurea.sharedMaterial = new Material(Shader.Find("Sprites/Default"));
+            }
+        return prefab;
+    }
+
+    /// <summary>The skill buttons under _window: the images they grey out.</summary>
+    static void SkillIcons(Component _window)
+    {
+        foreach (SkillCombatInfo skill in _window.GetComponentsInChildren<SkillCombatInfo>(true))
+            skill.imagesToChangeToBlackAndWhite = new[] { Mark(skill, "icon").gameObject.AddComponent<UnityEngine.UI.Image>() };
+    }
+
+    /// <summary>A window's state object's art: each of its empty public references to a component or object gets a child of _window.</summary>
+    static void StateArt(Component _window, object _state)
+    {
+        foreach (FieldInfo field in _state.GetType().GetFields().Where(field => field.GetValue(_state) as Object == null))
+        {
+            if (field.FieldType == typeof(GameObject))
+                field.SetValue(_state, Mark(_window, field.Name).gameObject);
+            else if (typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract && field.FieldType != typeof(Transform))
+            {
+                Component part = Mark(_window, field.Name).gameObject.AddComponent(field.FieldType);
+                field.SetValue(_state, part);
+                if (part is MonoBehaviour) Art(part, 1);
+            }
+        }
     }
 
     /// <summary>A serialized private field, as the scene file sets it.</summary>
