@@ -48,9 +48,16 @@ public static partial class Scenes
         SkinnedMeshRenderer skin = look.GetComponentInChildren<SkinnedMeshRenderer>();
         skin.sharedMesh = new Mesh();
         skin.sharedMaterial = new Material(Shader.Find("Standard")) { mainTexture = new Texture2D(4, 4) };
-        // The combat prefab (Resources Fighters/Combat/<name>) holds the class's fighter script.
+        // The combat prefab (Resources Fighters/Combat/<name>) holds the class's fighter script and its push curves.
+        CurveScriptableObject push = Resources.Load<CurveScriptableObject>("Fighters/Curves/PushCurve");
+        string[] combats = { "ShieldFighter", "DualFighter", "TwoHandFighter", "SpearFighter" };
+        foreach (string combat in combats)
+        {
+            AbstractFighter fighter = ((GameObject)Resources.Load(fighters.GetCombatPrefabPath(combat))).GetComponent<AbstractFighter>();
+            fighter.pushCurve = fighter.pushWithDodgeCurve = push;
+        }
         fighters.gladiatorTypesArray = new[] { FighterTypes.SWORD_SHIELD, FighterTypes.DUAL_WEAPON, FighterTypes.TWO_HANDED, FighterTypes.SPEAR }
-            .Zip(new[] { "ShieldFighter", "DualFighter", "TwoHandFighter", "SpearFighter" }, (type, combat) => new FighterManager.GladiatorClass
+            .Zip(combats, (type, combat) => new FighterManager.GladiatorClass
             {
                 gladiatorType = type,
                 statsWrapper = stats,
@@ -143,6 +150,8 @@ public static partial class Scenes
         combat.skillPointsManagerEnemy = root.AddComponent<SkillPointsManager>();
         combat.skillsAIDirector = root.AddComponent<SkillsAIDirector>();
         NewCombatHud hud = Root(scene, "NewCombatHud").AddComponent<NewCombatHud>();
+        hud.tag = "HudCamera";
+        hud.gameObject.AddComponent<Canvas>().worldCamera = Root(scene, "HudCamera").AddComponent<Camera>();
         foreach (string name in HudPrefabs)
         {
             FieldInfo field = typeof(NewCombatHud).GetField(name);
@@ -182,20 +191,28 @@ public static partial class Scenes
         "skillLineControllerPrefab", "skillsUIFeedbackGroupPrefab",
     };
 
-    /// <summary>A prefab asset holding a _type and its art, with what its scripts fetch from it.</summary>
+    /// <summary>A prefab asset holding a _type and its art (a HUD's UI, but for the world marks), with what its scripts fetch from it.</summary>
     static Component Prefab(System.Type _type)
     {
         Component prefab = EngineLoop.CreatePrefab(_type.Name).AddComponent(_type);
+        if (!(prefab is FighterWorldMarker || prefab is SkillLineController))
+            prefab.gameObject.AddComponent<RectTransform>();
         Art(prefab);
         SkillIcons(prefab);
         if (prefab is SkillLineController)
             prefab.gameObject.AddComponent<SpriteRenderer>();
         if (prefab is FighterWorldMarker marker)
+        {
+            marker.lifeBar.gameObject.AddComponent<RectTransform>();
+            marker.lifeBar.gameObject.AddComponent<CanvasGroup>();
+            foreach (UnityEngine.UI.Slider slider in marker.lifeBar.GetComponentsInChildren<UnityEngine.UI.Slider>(true))
+                slider.image = Mark(slider, "image").gameObject.AddComponent<UnityEngine.UI.Image>();
             foreach (FighterWorldMarker.VarsForFighterSide side in new[] { marker.friendlyVars, marker.enemyVars, marker.neutralVars })
             {
                 StateArt(marker, side);
                 side.aurea.sharedMaterial = new Material(Shader.Find("Sprites/Default"));
             }
+        }
         return prefab;
     }
 

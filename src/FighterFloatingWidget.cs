@@ -5,7 +5,7 @@ public partial class FighterFloatingWidget : MonoBehaviour
 	public Camera camera2D;
 	public Camera camera3D;
 	public bool eye;
-	public string hudCameraTag;
+	public string hudCameraTag = "HudCamera";
 	public RectTransform myRectTransform;
 	public Vector3 offset;
 	public AbstractFighter target;
