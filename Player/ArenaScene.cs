@@ -138,10 +138,16 @@ public static partial class Scenes
         Root(scene, "SkillsManager").AddComponent<SkillsManager>();
         Root(scene, "TurnsManager").AddComponent<TurnsManager>();
 
+        GameObject dragArea = Root(scene, "DragFighterArea");
+        dragArea.tag = "DragFighterArea";
+        dragArea.AddComponent<MeshFilter>();
+        dragArea.AddComponent<MeshRenderer>();
+        dragArea.AddComponent<DragFighterAreaColorByScene>();
         GameObject root = Root(scene, "CombatManager");
         root.AddComponent<CombatTimeController>();
         root.AddComponent<ReplayManager>();
         CombatManager combat = root.AddComponent<CombatManager>();
+        combat.dragFighterAreaTag = dragArea.tag;
         combat.screenResolutionChanger = EngineLoop.CreatePrefab("ScreenResolutionChanger").AddComponent<ScreenResolutionChanger>();
         combat.screenResolutionChanger.gameObject.AddComponent<Camera>();
         combat.screenResolutionChanger.renderMaterial = new Material(Shader.Find("Unlit/Texture"));

@@ -335,9 +335,11 @@ public partial class CombatManager : MonoBehaviour
 		// calls back at once.
 		yield return new WaitWhile(() => !fightersLoaded);
 		              
-		StartCoroutine(RemoveDeadFighters(true));               
+		// The intro takes every fighter, the enemies' too: it starts once they are all in.
+		yield return StartCoroutine(RemoveDeadFighters(true));               
 
 		CombatManager.Instance.CombatPaused = false;
+		Fsm.ChangeState(introState);
 #if FOREIGN_CAMERA_RIG // another program's camera rig and fighter groups (Center, leader/ally/defender transforms, SwitchToAttackerCamera, RestartCameras): nothing in the project has them
 		center.SetLeaderTransform(leaderFighterTransform);
 		center.SetAllyFightersTransform(allyFighterTransform);
