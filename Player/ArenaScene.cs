@@ -48,6 +48,12 @@ public static partial class Scenes
         SkinnedMeshRenderer skin = look.GetComponentInChildren<SkinnedMeshRenderer>();
         skin.sharedMesh = new Mesh();
         skin.sharedMaterial = new Material(Shader.Find("Standard")) { mainTexture = new Texture2D(4, 4) };
+        // The look's combat sounds (Resources Sounds/<folder><container>, named in its prefab file): a silent clip each.
+        FXHitContainerCombat sounds = EngineLoop.CreatePrefab("CombatSounds").AddComponent<FXHitContainerCombat>();
+        foreach (FieldInfo field in typeof(FXHitContainerBase).GetFields().Where(field => field.FieldType == typeof(AudioClip[])))
+            field.SetValue(sounds, new[] { AudioClip.Create(field.Name, 0, 1, 44100, false) });
+        FighterSoundsConfigurator configurator = look.GetComponent<FighterSoundsConfigurator>();
+        Resources.Add(configurator.soundsPath + configurator.combatSoundsFolderName + configurator.combatSoundsContainer, sounds.gameObject);
         // The combat prefab (Resources Fighters/Combat/<name>) holds the class's fighter script and its push curves.
         CurveScriptableObject push = Resources.Load<CurveScriptableObject>("Fighters/Curves/PushCurve");
         string[] combats = { "ShieldFighter", "DualFighter", "TwoHandFighter", "SpearFighter" };
@@ -97,6 +103,7 @@ public static partial class Scenes
         intro.confetti = Mark(intro, "confetti").gameObject;
         intro.touchToContinue = EngineLoop.CreatePrefab("touchToContinue").AddComponent<UnityEngine.UI.Text>();
         intro.introEndsLogo = EngineLoop.CreatePrefab("introEndsLogo").AddComponent<IntroEndsLogo>();
+        Art(intro.introEndsLogo);
         intro.dialog = EngineLoop.CreatePrefab("dialog").AddComponent<Dialog>();
         intro.textKeys = new[] { "FIRST_COMBAT_INTRO_1", "FIRST_COMBAT_INTRO_2" };
         intro.playerFighterPosition = new CombatLevelPreset.FighterPosition { type = FighterTypes.SWORD_SHIELD, orientation = Quaternion.identity, fighterScale = 1f };
