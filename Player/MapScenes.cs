@@ -1,0 +1,111 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+// The world map's root objects: its camera, its HUD and the MapManager with the campaign's paths, each path's
+// missions pointing at the campaign matches shipped under Resources (Matches/CampaignMatches).
+public static partial class Scenes
+{
+    static readonly int[] PathMissions = { 3, 3 };
+
+    static partial void Map(string _scene)
+    {
+        if (_scene != "WorldMap")
+            return;
+
+        GameObject camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        camera.AddComponent<RTSCamera>();
+        camera.AddComponent<CameraBehaviour>();
+
+        GameObject hud = new GameObject("MapHud");
+        hud.SetActive(false);
+        MapHud mapHud = hud.AddComponent<MapHud>();
+        foreach (string layer in Enum.GetNames(typeof(ResourceHud.CanvasLayer)))
+            new GameObject(layer).transform.SetParent(hud.transform);
+        // The windows and templates the HUD makes its copies from are prefabs; the rest is the HUD's own art.
+        mapHud.bossMapDialogPrefab = Prefab<BossDialog>("bossMapDialogPrefab");
+        mapHud.buyHardWindow = Prefab<GFFBuyHardWindow>("buyHardWindow");
+        mapHud.campaignMissionWindow = Prefab<CampaignMissionWindow>("campaignMissionWindow");
+        mapHud.randomMissionWindow = Prefab<RandomMissionWindow>("randomMissionWindow");
+        mapHud.hardCoinsSavingsWindow = Prefab<HardCoinsSavingsWindow>("hardCoinsSavingsWindow");
+        mapHud.singlePlayerEventWindow = Prefab<SinglePlayerEventWindow>("singlePlayerEventWindow");
+        mapHud.singlePlayerEventWithLivesWindow = Prefab<SinglePlayerEventWithLivesWindow>("singlePlayerEventWithLivesWindow");
+        // The button the window is opened for is no art of it.
+        UnityEngine.Object.DestroyImmediate(mapHud.singlePlayerEventWithLivesWindow.m_singlePlayerEventMissionButton.gameObject);
+        mapHud.stageInfoWindow = Prefab<StageInfoWindow>("stageInfoWindow");
+        mapHud.uiClanChat = Prefab<UIClanChat>("uiClanChat");
+        mapHud.worldMapRewardsWindow = Prefab<WorldMapRewardsWindow>("worldMapRewardsWindow");
+        mapHud.yesONoWindow = Prefab<YesNoWindow>("yesONoWindow");
+        foreach (string field in new[] { "achievementUnlockedPrefab", "floatingTextPrefab" })
+        {
+            FieldInfo prefab = typeof(ResourceHud).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic);
+            prefab.SetValue(mapHud, Prefab(field, prefab.FieldType));
+        }
+        mapHud.xpBar = Child<Image>(mapHud).gameObject.AddComponent<RadialXpBar>();
+        Art(mapHud);
+        hud.SetActive(true);
+
+        GameObject root = new GameObject("MapManager");
+        root.SetActive(false);
+        MapManager map = root.AddComponent<MapManager>();
+        map.screenResolutionChanger = EngineLoop.CreatePrefab("screenResolutionChanger").AddComponent<ScreenResolutionChanger>();
+        map.screenResolutionChanger.gameObject.AddComponent<Camera>();
+        map.screenResolutionChanger.renderMaterial = new Material((Shader)null);
+        map.idleState.initialState = true;
+        map.randomMissionCount = new[] { 1, 2, 3 };
+        map.generateNormalChallenges.challengeDificulty = MatchDifficulties.NORMAL;
+        map.generateHardChallenges.challengeDificulty = MatchDifficulties.HARD;
+        map.generateEpicChallenges.challengeDificulty = MatchDifficulties.EPIC;
+        MapManager.MapManagerGenerateAndUnlockPathsState paths = map.generateAndUnlockPathsState;
+        paths.caravan = EngineLoop.CreatePrefab("Caravan").AddComponent<Caravan>();
+        paths.caravan.travelDistanceLevels = new[] { 1 };
+        paths.campaignMissionPrefab = EngineLoop.CreatePrefab("campaignMissionPrefab").AddComponent<CampaignMissionButton>();
+        Art(paths.campaignMissionPrefab);
+        paths.caravanUpgradePrefab = EngineLoop.CreatePrefab("caravanUpgradePrefab").AddComponent<CaravanUpgradeButton>();
+        Art(paths.caravanUpgradePrefab);
+        paths.chestCount = new[] { 1 };
+
+        map.paths = new MissionPath[PathMissions.Length];
+        for (int p = 0; p < PathMissions.Length; p++)
+        {
+            MissionPath path = map.paths[p] = new MissionPath { id = "Path " + p, availableAtCaravanDistance = p };
+            Transform pathRoot = new GameObject(path.id).transform;
+            pathRoot.SetParent(root.transform);
+            path.missionsParent = new GameObject("Missions").transform;
+            path.missionsParent.SetParent(pathRoot);
+            path.cloudsParent = new GameObject("Clouds").transform;
+            path.cloudsParent.SetParent(pathRoot);
+            path.caravanTransform = new GameObject("Caravan").transform;
+            path.caravanTransform.SetParent(pathRoot);
+            path.otherMissions = new MapMission[0];
+            path.campaignMissions = new CampaignMapMission[PathMissions[p]];
+            for (int m = 0; m < PathMissions[p]; m++)
+            {
+                string name = string.Format("CampaignMatch_0_{0}-{1}", p, m);
+                CampaignMapMission mission = path.campaignMissions[m] = new GameObject(name).AddComponent<CampaignMapMission>();
+                mission.transform.SetParent(path.missionsParent);
+                mission.mission = Resources.Load<CampaignMatch>("Matches/CampaignMatches/" + name + "/" + name);
+            }
+        }
+        root.SetActive(true);
+    }
+
+    /// <summary>A prefab asset holding a new _type and its art.</summary>
+    static Component Prefab(string _name, Type _type)
+    {
+        Component prefab = EngineLoop.CreatePrefab(_name).AddComponent(_type);
+        Art(prefab, 4);
+        // A window makes its background copy when it wakes.
+        if (prefab is GFFWindow window)
+            window.instancedBackground = null;
+        return prefab;
+    }
+
+    static T Prefab<T>(string _name) where T : Component
+    {
+        return (T)Prefab(_name, typeof(T));
+    }
+}
