@@ -45,6 +45,9 @@ public static partial class Scenes
             prefab.SetValue(mapHud, Prefab(field, prefab.FieldType));
         }
         mapHud.xpBar = Child<Image>(mapHud).gameObject.AddComponent<RadialXpBar>();
+        Art(mapHud.xpBar);
+        mapHud.leagueEvent = ScriptableObject.CreateInstance<LeagueEvent>();
+        mapHud.leagueEvent.divisions = new[] { new LeagueEvent.DivisionInfo() };
         Art(mapHud);
         hud.SetActive(true);
 
@@ -56,16 +59,19 @@ public static partial class Scenes
         map.screenResolutionChanger.renderMaterial = new Material((Shader)null);
         map.idleState.initialState = true;
         map.randomMissionCount = new[] { 1, 2, 3 };
+        map.hoursToGenerateRandomMissions = 1;
+        map.normalChallengesToUnlockHard = 5;
+        map.hardChallengesToUnlockEpic = 3;
         map.generateNormalChallenges.challengeDificulty = MatchDifficulties.NORMAL;
         map.generateHardChallenges.challengeDificulty = MatchDifficulties.HARD;
         map.generateEpicChallenges.challengeDificulty = MatchDifficulties.EPIC;
         MapManager.MapManagerGenerateAndUnlockPathsState paths = map.generateAndUnlockPathsState;
         paths.caravan = EngineLoop.CreatePrefab("Caravan").AddComponent<Caravan>();
         paths.caravan.travelDistanceLevels = new[] { 1 };
-        paths.campaignMissionPrefab = EngineLoop.CreatePrefab("campaignMissionPrefab").AddComponent<CampaignMissionButton>();
+        // The map's 3D buttons: a RebornButton with the script that sets it up.
+        paths.campaignMissionPrefab = Prefab<RebornButton>("campaignMissionPrefab").gameObject.AddComponent<CampaignMissionButton>();
         Art(paths.campaignMissionPrefab);
-        paths.caravanUpgradePrefab = EngineLoop.CreatePrefab("caravanUpgradePrefab").AddComponent<CaravanUpgradeButton>();
-        Art(paths.caravanUpgradePrefab);
+        paths.caravanUpgradePrefab = Prefab<RebornButton>("caravanUpgradePrefab").gameObject.AddComponent<CaravanUpgradeButton>();
         paths.chestCount = new[] { 1 };
 
         map.paths = new MissionPath[PathMissions.Length];
@@ -81,6 +87,10 @@ public static partial class Scenes
             path.caravanTransform = new GameObject("Caravan").transform;
             path.caravanTransform.SetParent(pathRoot);
             path.otherMissions = new MapMission[0];
+            path.chestSpawnPoints = new Transform[0];
+            path.missionChests = new MissionChestInMap[0];
+            path.randomMissions = new RandomMapMission[0];
+            path.singlePlayerEvents = new RandomMapMission[0];
             path.campaignMissions = new CampaignMapMission[PathMissions[p]];
             for (int m = 0; m < PathMissions[p]; m++)
             {

@@ -58,24 +58,23 @@ public partial class MapManager : MonoBehaviour {
 		CameraBehaviour.Instance.Initialize(Blackboard.Instance.mapCamPos);
 		SoundManager.Instance.PlayMusic(music);
 
-		// The first call only builds the FSM and returns without entering any state. Only later
-		// calls run Init on every state and enter the one flagged initialState.
+		// The first call builds the FSM, whose AddFSMState runs each state's Init; later calls run
+		// Init on every state again. Each call then enters the state flagged initialState.
 		if (!isSetup) {
 			Fsm = FSM.CreateFSM(this);
 			Fsm.AddFSMState(new FSM.FSMState[] { idleState, generateAndUnlockPathsState, showBossState, generateNormalChallenges, generateHardChallenges, generateEpicChallenges, generateSinglePlayerEvents, consumeLastChallengeState });
 			isSetup = true;
-			return;
+		}
+		else {
+			// Every state's Init must run before the first ChangeState, because the Enter methods act
+			// on data that Init prepared.
+			foreach (FSM.FSMState state in Fsm.GetStates())
+				state.Init();
 		}
 
 		List<FSM.FSMState> states = Fsm.GetStates ();
 		int numStates = states.Count;
 		int i;
-		// Every state's Init must run before the first ChangeState, because the Enter methods act
-		// on data that Init prepared.
-		for(i=0; i<numStates; i++){
-			states[i].Init();
-		}
-		
 		for(i=0; i<numStates; i++){
 			if(states[i].initialState){
 				Fsm.ChangeState(states[i], null);
