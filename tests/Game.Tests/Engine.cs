@@ -29,4 +29,16 @@ public static class Engine
         foreach (Type saved in new[] { typeof(GameData), typeof(UserLocalData), typeof(OnlineTaskManagerData), typeof(UserAnalyticsData), typeof(MatchResult) })
             typeof(LocalSaveGame<>).MakeGenericType(saved).GetProperty("LoadedSaveGame").SetValue(null, null);
     }
+
+    /// <summary>Makes _call in the next frame, as a button's click does.</summary>
+    public static void InAFrame(Action _call)
+    {
+        GameFSM.Instance.StartCoroutine(Call(_call));
+    }
+
+    static System.Collections.IEnumerator Call(Action _call)
+    {
+        yield return null;
+        _call();
+    }
 }

@@ -40,7 +40,7 @@ public class SecondStartTests
         Engine.Fresh();
         Program.Boot(_ => { });
         // The player leaves the first combat, as its results window does in a frame; the game goes to the city and saves.
-        CombatManager.Instance.StartCoroutine(LeaveTheCombat());
+        Engine.InAFrame(() => CombatManager.Instance.Exit(CombatManager.EXIT_REASON.MATCH_ENDED));
         Assert.True(EngineLoop.RunFrames(300, () => GameFSM.Instance.fsm.GetCurrentState() == GameFSM.Instance.cityState));
         string userId = GameFSM.userSaveGame.GetUserInfo().GetUserId();
 
@@ -51,11 +51,5 @@ public class SecondStartTests
         Assert.Same(GameFSM.Instance.cityState, reached);
         Assert.Contains("scene: City", told);
         Assert.Equal(userId, GameFSM.userSaveGame.GetUserInfo().GetUserId());
-    }
-
-    static System.Collections.IEnumerator LeaveTheCombat()
-    {
-        yield return null;
-        CombatManager.Instance.Exit(CombatManager.EXIT_REASON.MATCH_ENDED);
     }
 }
