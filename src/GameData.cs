@@ -158,7 +158,7 @@ public partial class GameData
     public LiveEventData GetLiveEventData(string _eventId)
     {
         LiveEventData data;
-        return liveEvents.TryGetValue(_eventId, out data) ? data : null;
+        return _eventId != null && liveEvents.TryGetValue(_eventId, out data) ? data : null;
     }
 
     public bool IsJoinedToSinglePlayerEvent(string _eventId)
