@@ -41,13 +41,23 @@ public static partial class Scenes
         city.gridProjector = new GameObject("GridProjector").AddComponent<Projector>();
         city.capturePrefab = EngineLoop.CreatePrefab("ClanBannerCapture");
         Art(city.capturePrefab.AddComponent<ClanBannerCapture>());
-        city.headQuarter = EngineLoop.CreatePrefab("Headquarter").AddComponent<Building>();
+        city.headQuarter = Resources.Load<Building>("Buildings/Logic/Headquarters");
+        city.updateSignboard = EngineLoop.CreatePrefab("UpdateSignboard");
         root.SetActive(true);
 
         GameObject npcs = new GameObject("CityNPCsManager");
         npcs.AddComponent<Gamelogic.Colors.PaletteGenerator>();
         npcs.AddComponent<CityNPCsManager>();
         new GameObject("CityHudFactory").AddComponent<CityHudFactory>();
+
+        // The city's tutorial: its first stage gives a new city its first buildings and has the residence built.
+        StartingTutorial starting = ScriptableObject.CreateInstance<StartingTutorial>();
+        starting.startingBuildings = new[] { new StartingTutorial.BuildingPosition { building = city.headQuarter, position = bounds.referencePosition } };
+        starting.startingResources = new[] { new GFFResourcesCollection { type = ResourceTypes.GOLD, quantity = 300 }, new GFFResourcesCollection { type = ResourceTypes.WOOD, quantity = 200 } };
+        starting.buildingToBuild = Resources.Load<Building>("Buildings/Logic/GladiatorResidence");
+        starting.introPrefab = EngineLoop.CreatePrefab("CityIntro").AddComponent<CityIntro>();
+        starting.introPrefab.cameraPathAnimator = starting.introPrefab.gameObject.AddComponent<CameraPathAnimator>();
+        new GameObject("Tutorial").AddComponent<Tutorial>().stages.Add(starting);
     }
 
     /// <summary>The HUD prefab: its four canvas layers (CanvasLayer's order) first, then its art, hidden until shown.</summary>
@@ -60,10 +70,20 @@ public static partial class Scenes
             child.AddComponent<CanvasGroup>();
             child.transform.SetParent(prefab.transform);
         }
-        prefab.AddComponent<ResourcesParticlesFeedback>();
+        prefab.AddComponent<Canvas>();
+        ResourcesParticlesFeedback feedback = prefab.AddComponent<ResourcesParticlesFeedback>();
         CityHud hud = prefab.AddComponent<CityHud>();
         hud.leagueEvent = _league;
         Art(hud);
+        hud.progressBarPrefab.gameObject.AddComponent<RectTransform>();
+        // The particles that fly to each resource bar (the XP bar included) as resources and XP come.
+        ParticleSystem particles = EngineLoop.CreatePrefab("ResourceParticles").AddComponent<ParticleSystem>();
+        particles.gameObject.AddComponent<ParticleSystemRenderer>();
+        GFFResourcesBar[] bars = prefab.GetComponentsInChildren<GFFResourcesBar>(true);
+        foreach (GFFResourcesBar bar in bars)
+            bar.gameObject.AddComponent<RectTransform>();
+        feedback.particlesCollection = System.Array.ConvertAll(bars,
+            bar => new ResourcesParticlesFeedback.ResourceParticlePair { type = bar is RadialXpBar ? ResourceTypes.XP : bar.type, bar = bar, particles = particles });
         for (int i = 4; i < prefab.transform.childCount; i++)
             prefab.transform.GetChild(i).gameObject.SetActive(false);
         return prefab;

@@ -83,7 +83,7 @@ public class RTSCamera : MonoBehaviour
 	private float smooth;
 
 	// Variables for transition control.
-	private AnimationCurve transitionCurve; // Time curve on which to evaluate transitions.
+	private AnimationCurve transitionCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f); // Time curve on which to evaluate transitions.
 	private float transitionTime;   // The amount of time a given transition lasts.
 	private float transitionT;  // Counter controlling the transition process.
 	private Vector3 transitionOriginalPosition; // Transition starting point in 3D space.

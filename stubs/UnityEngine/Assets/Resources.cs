@@ -5,6 +5,8 @@
 // silent AudioClip; "<path>.json" also loads as a ScriptableObject (its serialized fields, with an optional
 // "$type" naming the class) or as a prefab: either {"name", "tag", "layer", "active", "components": [{"$type", fields...}],
 // "children": [same shape]} or, for Load<SomeComponent>, that component's fields alone. A missing asset loads as null.
+// In a prefab, a field holding an object takes a string: the path of an object in the prefab ("." its root, "A/B" a
+// child), giving that object or its component of the field's type, else an asset path Load answers.
 // Add(path, asset): an asset made in code (a prefab the Player builds, as the project's asset holds it) that Load
 // answers for that path, before any file.
 using System;
@@ -189,6 +191,7 @@ namespace UnityEngine
             if (o["components"] is JArray)
             {
                 GameObject prefab = BuildPrefab(o, name, null);
+                Link(o, prefab, prefab);
                 if (type == typeof(GameObject) || type == typeof(Object)) return prefab;
                 return prefab.GetComponent(type);
             }
@@ -264,6 +267,28 @@ namespace UnityEngine
             if (children != null)
                 foreach (JToken child in children) BuildPrefab((JObject)child, name, go.transform);
             return go;
+        }
+
+        // The prefab's object references, set once all its objects are made.
+        static void Link(JObject o, GameObject go, GameObject root)
+        {
+            foreach (JToken c in (JArray)o["components"])
+            {
+                Type type = FindType((string)c["$type"] ?? "");
+                Component comp = type == null ? null : go.GetComponent(type);
+                if (comp == null) continue;
+                foreach (JProperty p in ((JObject)c).Properties())
+                {
+                    System.Reflection.FieldInfo f = comp.GetType().GetField(p.Name);
+                    if (f == null || p.Value.Type != JTokenType.String || !typeof(Object).IsAssignableFrom(f.FieldType)) continue;
+                    string path = (string)p.Value;
+                    Transform t = path == "." ? root.transform : root.transform.Find(path);
+                    f.SetValue(comp, t == null ? Load(path, f.FieldType) : f.FieldType == typeof(GameObject) ? t.gameObject : (Object)t.GetComponent(f.FieldType));
+                }
+            }
+            JArray children = o["children"] as JArray;
+            if (children != null)
+                for (int k = 0; k < children.Count; k++) Link((JObject)children[k], go.transform.GetChild(k).gameObject, root);
         }
     }
 
