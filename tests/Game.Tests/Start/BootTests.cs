@@ -51,5 +51,8 @@ public class SecondStartTests
         Assert.Same(GameFSM.Instance.cityState, reached);
         Assert.Contains("scene: City", told);
         Assert.Equal(userId, GameFSM.userSaveGame.GetUserInfo().GetUserId());
+        // The headquarters the city's first visit built stands again, from the save.
+        Assert.Single(CityManager.Instance.buildingsInsideCity);
+        Assert.Equal(1, CityManager.GetHqLevel());
     }
 }
