@@ -14,6 +14,10 @@ public static partial class Scenes
         if (_scene != "WorldMap")
             return;
 
+        // The resources manager's icons (a field of its prefab, which the Splash scene makes) name the costs shown here.
+        if (GFFResourcesManager.Instance.resourcesDefinition == null)
+            GFFResourcesManager.Instance.resourcesDefinition = Resources.Load<GFFResourcesDefinition>("ResourcesDefinition");
+
         GameObject camera = new GameObject("Main Camera");
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
@@ -28,7 +32,18 @@ public static partial class Scenes
         // The windows and templates the HUD makes its copies from are prefabs; the rest is the HUD's own art.
         mapHud.bossMapDialogPrefab = Prefab<BossDialog>("bossMapDialogPrefab");
         mapHud.buyHardWindow = Prefab<GFFBuyHardWindow>("buyHardWindow");
-        mapHud.campaignMissionWindow = Prefab<CampaignMissionWindow>("campaignMissionWindow");
+        CampaignMissionWindow missionWindow = Prefab<CampaignMissionWindow>("campaignMissionWindow");
+        mapHud.campaignMissionWindow = missionWindow;
+        // The mission window's lists: its cost's icon, its three stars and flags, a button a difficulty.
+        GFFMultiResourceButton cost = missionWindow.costButton;
+        cost.resourceIconPairs = new[] { Part<GFFResourceIconPair>(Part<Image>(cost, "costs"), "cost") };
+        cost.buyButton.Button.targetGraphic = cost.buyButton.gameObject.AddComponent<Image>();
+        missionWindow.stars = new[] { Part<Image>(missionWindow, "star"), Part<Image>(missionWindow, "star"), Part<Image>(missionWindow, "star") };
+        missionWindow.flags = new Sprite[3];
+        MatchDifficulties[] difficulties = { MatchDifficulties.NORMAL, MatchDifficulties.HARD, MatchDifficulties.EPIC };
+        missionWindow.difficultyButtons = Array.ConvertAll(difficulties, difficulty => Part<MissionWindowDifficulty>(missionWindow, difficulty.ToString()));
+        foreach (MissionWindowDifficulty button in missionWindow.difficultyButtons)
+            button.difficulty = (MatchDifficulties)Enum.Parse(typeof(MatchDifficulties), button.name);
         mapHud.randomMissionWindow = Prefab<RandomMissionWindow>("randomMissionWindow");
         mapHud.hardCoinsSavingsWindow = Prefab<HardCoinsSavingsWindow>("hardCoinsSavingsWindow");
         mapHud.singlePlayerEventWindow = Prefab<SinglePlayerEventWindow>("singlePlayerEventWindow");
@@ -97,7 +112,18 @@ public static partial class Scenes
                 string name = string.Format("CampaignMatch_0_{0}-{1}", p, m);
                 CampaignMapMission mission = path.campaignMissions[m] = new GameObject(name).AddComponent<CampaignMapMission>();
                 mission.transform.SetParent(path.missionsParent);
-                mission.mission = Resources.Load<CampaignMatch>("Matches/CampaignMatches/" + name + "/" + name);
+                // The match asset the combat loads again; its combat mode and enemies are assets its JSON can't name
+                // (the first mission's are the first combat's).
+                string folder = "Matches/CampaignMatches/" + name + "/";
+                CampaignMatch match = (CampaignMatch)Resources.Load<BaseMatch>(folder + name);
+                if (match.combatModeSO == null)
+                {
+                    DefaultCombatMode mode = ScriptableObject.CreateInstance<DefaultCombatMode>();
+                    mode.trapsPreset = ScriptableObject.CreateInstance<ScenarioTrapPreset>();
+                    mode.enemiesPreset = Resources.Load<CombatLevelPreset>(folder + "Enemies");
+                    match.combatModeSO = mode;
+                }
+                mission.mission = match;
             }
         }
         root.SetActive(true);
@@ -112,6 +138,17 @@ public static partial class Scenes
         if (prefab is GFFWindow window)
             window.instancedBackground = null;
         return prefab;
+    }
+
+    /// <summary>A child of _parent holding a new T and its art.</summary>
+    static T Part<T>(Component _parent, string _name) where T : Component
+    {
+        GameObject child = new GameObject(_name);
+        child.transform.SetParent(_parent.transform);
+        T part = child.AddComponent<T>();
+        if (part is MonoBehaviour)
+            Art(part);
+        return part;
     }
 
     static T Prefab<T>(string _name) where T : Component
