@@ -34,16 +34,20 @@ public static partial class Scenes
         mapHud.buyHardWindow = Prefab<GFFBuyHardWindow>("buyHardWindow");
         CampaignMissionWindow missionWindow = Prefab<CampaignMissionWindow>("campaignMissionWindow");
         mapHud.campaignMissionWindow = missionWindow;
-        // The mission window's lists: its cost's icon, its three stars and flags, a button a difficulty.
+        // The mission window's lists: its cost's icon (in a box), its three stars and flags, a button a difficulty; no
+        // difficulty is selected yet.
         GFFMultiResourceButton cost = missionWindow.costButton;
         cost.resourceIconPairs = new[] { Part<GFFResourceIconPair>(Part<Image>(cost, "costs"), "cost") };
         cost.buyButton.Button.targetGraphic = cost.buyButton.gameObject.AddComponent<Image>();
+        // The cost's time shows in a box of its own, which the button hides when there is no time.
+        cost.time.transform.SetParent(Part<Image>(cost, "timeBox").transform);
         missionWindow.stars = new[] { Part<Image>(missionWindow, "star"), Part<Image>(missionWindow, "star"), Part<Image>(missionWindow, "star") };
         missionWindow.flags = new Sprite[3];
+        missionWindow.selectedDifficulty = MatchDifficulties.NONE;
         MatchDifficulties[] difficulties = { MatchDifficulties.NORMAL, MatchDifficulties.HARD, MatchDifficulties.EPIC };
         missionWindow.difficultyButtons = Array.ConvertAll(difficulties, difficulty => Part<MissionWindowDifficulty>(missionWindow, difficulty.ToString()));
-        foreach (MissionWindowDifficulty button in missionWindow.difficultyButtons)
-            button.difficulty = (MatchDifficulties)Enum.Parse(typeof(MatchDifficulties), button.name);
+        for (int d = 0; d < difficulties.Length; d++)
+            missionWindow.difficultyButtons[d].difficulty = difficulties[d];
         mapHud.randomMissionWindow = Prefab<RandomMissionWindow>("randomMissionWindow");
         mapHud.hardCoinsSavingsWindow = Prefab<HardCoinsSavingsWindow>("hardCoinsSavingsWindow");
         mapHud.singlePlayerEventWindow = Prefab<SinglePlayerEventWindow>("singlePlayerEventWindow");
