@@ -14,10 +14,6 @@ public static partial class Scenes
         if (_scene != "WorldMap")
             return;
 
-        // The resources manager's icons (a field of its prefab, which the Splash scene makes) name the costs shown here.
-        if (GFFResourcesManager.Instance.resourcesDefinition == null)
-            GFFResourcesManager.Instance.resourcesDefinition = Resources.Load<GFFResourcesDefinition>("ResourcesDefinition");
-
         GameObject camera = new GameObject("Main Camera");
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();

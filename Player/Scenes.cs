@@ -132,6 +132,7 @@ public static partial class Scenes
             Art(window);
         game.prefabs.onlineManager.gameObject.AddComponent<GameSparksManager>();
         game.prefabs.resourcesManager.gameObject.AddComponent<OrbManager>();
+        game.prefabs.resourcesManager.resourcesDefinition = Resources.Load<GFFResourcesDefinition>("ResourcesDefinition");
         game.prefabs.thumbnailManager.gameObject.AddComponent<Camera>();
         game.prefabs.thumbnailManager.gameObject.AddComponent<ThumbnailsCache>();
         FirstCombat(game);

@@ -64,8 +64,7 @@ public class CampaignProgressTests
         GameFSM.gameData = new GameData();
         GameFSM.userSaveGame = new UserLocalData();
         GameFSM.userSaveGame.SetUserInfo(new UserInfo { userID = new CryptedData<string>("me") });
-        // As the world map does for a new player: a fresh campaign, its first path unlocked, and
-        // its first mission given one star (NORMAL open).
+        // As the world map does for a new player: a fresh campaign with its first path unlocked.
         GameFSM.gameData.SetCampaignProgress(MapManager.DEFAULT_CAMPAIGN_ID, new GameProgress.CampaignProgress());
         GameFSM.gameData.UnlockCampaignPathIfNeeded(MapManager.DEFAULT_CAMPAIGN_ID, "Path 0");
         CampaignMatch match = ScriptableObject.CreateInstance<CampaignMatch>();
@@ -73,19 +72,18 @@ public class CampaignProgressTests
         match.campaignId = MapManager.DEFAULT_CAMPAIGN_ID;
         match.pathId = "Path 0";
         GameProgress progress = GameFSM.gameData.progress;
-        Assert.Equal(GameProgress.CampaignMissionState.DISABLED, progress.IsDifficultyUnlocked(match, MatchDifficulties.NORMAL));
-        progress.SetCampaignResultStars(match.campaignId, match.pathId, match.GetName(), 1);
         Assert.Equal(GameProgress.CampaignMissionState.AVAILABLE, progress.IsDifficultyUnlocked(match, MatchDifficulties.NORMAL));
+        Assert.Equal(GameProgress.CampaignMissionState.DISABLED, progress.IsDifficultyUnlocked(match, MatchDifficulties.HARD));
 
         match.DoSavegameOperationsWhenMatchEnds(Result("foe", MatchDifficulties.NORMAL));
         Assert.False(match.IsAlreadyPlayed(MatchDifficulties.NORMAL));
 
         match.DoSavegameOperationsWhenMatchEnds(Result("me", MatchDifficulties.HARD));
         match.DoSavegameOperationsWhenMatchEnds(Result("me", MatchDifficulties.NORMAL));
-        Assert.Equal(3, match.GetResultsData().stars);
+        Assert.Equal(2, match.GetResultsData().stars);
         Assert.Equal(GameProgress.CampaignMissionState.ALREADY_PLAYED, progress.IsDifficultyUnlocked(match, MatchDifficulties.HARD));
         Assert.Equal(GameProgress.CampaignMissionState.AVAILABLE, progress.IsDifficultyUnlocked(match, MatchDifficulties.EPIC));
-        Assert.Equal(GameProgress.CampaignMissionState.DISABLED, progress.IsDifficultyUnlocked(match, MatchDifficulties.VERY_EPIC));
+        Assert.Equal(GameProgress.CampaignMissionState.DISABLED, progress.IsDifficultyUnlocked(match, MatchDifficulties.HERO));
         Assert.True(match.IsAlreadyPlayed(MatchDifficulties.HARD));
     }
 }
