@@ -11,6 +11,14 @@ public static partial class Scenes
         if (Resources.Load("CityHud") == null)
             Resources.Add("CityHud", CityHudPrefab(league));
 
+        // The resources manager's icons and options (fields of its prefab, which the Splash scene makes): the costs'
+        // icons and the city's base storage, which the starting tutorial fills for the first building.
+        if (GFFResourcesManager.Instance.resourcesDefinition == null)
+            GFFResourcesManager.Instance.resourcesDefinition = Resources.Load<GFFResourcesDefinition>("ResourcesDefinition");
+        if (GFFResourcesManager.Instance.resourceOptions.Length == 0)
+            GFFResourcesManager.Instance.resourceOptions = System.Array.ConvertAll(new[] { ResourceTypes.GOLD, ResourceTypes.WOOD, ResourceTypes.STONE, ResourceTypes.IRON },
+                type => (ResourcesOptions<ResourceTypes>)new GFFResourceOptions { type = type, initialCapacity = 1000 });
+
         GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
         camera.AddComponent<Camera>();
         RectCameraBounds bounds = camera.AddComponent<RectCameraBounds>();
@@ -38,6 +46,8 @@ public static partial class Scenes
         }
         city.movingBuildingGrid = EngineLoop.CreatePrefab("MovingBuildingGrid").AddComponent<MovingBuildingGrid>();
         city.movingStatueGrid = EngineLoop.CreatePrefab("MovingStatueGrid").AddComponent<MovingBuildingGrid>();
+        Art(city.movingBuildingGrid);
+        Art(city.movingStatueGrid);
         city.gridProjector = new GameObject("GridProjector").AddComponent<Projector>();
         city.capturePrefab = EngineLoop.CreatePrefab("ClanBannerCapture");
         Art(city.capturePrefab.AddComponent<ClanBannerCapture>());
@@ -55,9 +65,51 @@ public static partial class Scenes
         starting.startingBuildings = new[] { new StartingTutorial.BuildingPosition { building = city.headQuarter, position = bounds.referencePosition } };
         starting.startingResources = new[] { new GFFResourcesCollection { type = ResourceTypes.GOLD, quantity = 300 }, new GFFResourcesCollection { type = ResourceTypes.WOOD, quantity = 200 } };
         starting.buildingToBuild = Resources.Load<Building>("Buildings/Logic/GladiatorResidence");
+        starting.buildingConstructionTab = 1;
         starting.introPrefab = EngineLoop.CreatePrefab("CityIntro").AddComponent<CityIntro>();
         starting.introPrefab.cameraPathAnimator = starting.introPrefab.gameObject.AddComponent<CameraPathAnimator>();
+        // Its dialogs: after the intro, before the naming and before the build button is shown.
+        starting.dialogs = System.Array.ConvertAll(new[] { "STARTING_TUTORIAL_WELCOME", "STARTING_TUTORIAL_NAME_CITY", "STARTING_TUTORIAL_BUILD" },
+            key => new TutorialConsumableStage.DialogBundle { key = key });
+        if (Resources.Load("Tutorial/TutorialPanel") == null)
+            Resources.Add("Tutorial/TutorialPanel", TutorialPanelPrefab());
         new GameObject("Tutorial").AddComponent<Tutorial>().stages.Add(starting);
+    }
+
+    /// <summary>The tutorial's dialog panel: a character's portrait and text, and its next button.</summary>
+    static GameObject TutorialPanelPrefab()
+    {
+        GameObject prefab = EngineLoop.CreatePrefab("TutorialPanel");
+        prefab.AddComponent<RectTransform>();
+        TutorialPanel panel = prefab.AddComponent<TutorialPanel>();
+        Art(panel);
+        panel.characterImgs = new[] { Child<UnityEngine.UI.Image>(panel) };
+        panel.characterText = new[] { Child<UnityEngine.UI.Text>(panel) };
+        return prefab;
+    }
+
+    /// <summary>
+    /// The build window's tabs (a button each, with its count of buildings to build) and the entry it lists a
+    /// building with.
+    /// </summary>
+    static void ConstructionWindow(GFFBuildingsWindow _window)
+    {
+        _window.activeButton = null;
+        FENLAREXConstructionInfo entry = EngineLoop.CreatePrefab("ConstructionInfo").AddComponent<FENLAREXConstructionInfo>();
+        Art(entry);
+        entry.buildButton.gameObject.AddComponent<RectTransform>();
+        BuildingCategories[] categories = { BuildingCategories.NONE, BuildingCategories.GLADIATORS };
+        _window.tabsCategories = System.Array.ConvertAll(categories, category => new GFFBuildingsWindow.BuildInfo { predeterminateBuild = entry, buildCategory = category });
+        _window.buttons = System.Array.ConvertAll(categories, category =>
+        {
+            GameObject tab = new GameObject(category.ToString(), typeof(RectTransform));
+            tab.transform.SetParent(_window.transform);
+            tab.AddComponent<UnityEngine.UI.Image>();
+            AvailableBuildingsIcon icon = Child<AvailableBuildingsIcon>(tab.transform);
+            icon.category = category;
+            Art(icon);
+            return tab.AddComponent<RebornButton>();
+        });
     }
 
     /// <summary>The HUD prefab: its four canvas layers (CanvasLayer's order) first, then its art, hidden until shown.</summary>
@@ -76,6 +128,9 @@ public static partial class Scenes
         hud.leagueEvent = _league;
         Art(hud);
         hud.progressBarPrefab.gameObject.AddComponent<RectTransform>();
+        hud.writeNameWindow.gameObject.AddComponent<CanvasGroup>();
+        hud.buildButton.gameObject.AddComponent<RectTransform>();
+        ConstructionWindow(hud.constructionWindow);
         // The particles that fly to each resource bar (the XP bar included) as resources and XP come.
         ParticleSystem particles = EngineLoop.CreatePrefab("ResourceParticles").AddComponent<ParticleSystem>();
         particles.gameObject.AddComponent<ParticleSystemRenderer>();
@@ -86,6 +141,14 @@ public static partial class Scenes
             bar => new ResourcesParticlesFeedback.ResourceParticlePair { type = bar is RadialXpBar ? ResourceTypes.XP : bar.type, bar = bar, particles = particles });
         for (int i = 4; i < prefab.transform.childCount; i++)
             prefab.transform.GetChild(i).gameObject.SetActive(false);
+        // The windows and panels the city's start opens are prefabs of their own, active: each hides itself as it wakes.
+        hud.placeBuildingsButtons.gameObject.AddComponent<RectTransform>();
+        hud.placeBuildingsButtons.okButton.gameObject.AddComponent<RectTransform>();
+        foreach (MonoBehaviour window in new MonoBehaviour[] { hud.writeNameWindow, hud.constructionWindow, hud.placeBuildingsButtons })
+        {
+            window.transform.SetParent(EngineLoop.CreatePrefab(window.name).transform);
+            window.gameObject.SetActive(true);
+        }
         return prefab;
     }
 }
