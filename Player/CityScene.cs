@@ -27,9 +27,13 @@ public static partial class Scenes
         camera.AddComponent<RTSCamera>();
         camera.AddComponent<CameraBehaviour>();
 
-        GFFGridManager grid = new GameObject("Grid").AddComponent<GFFGridManager>();
+        // The grid makes its slots as it wakes, from its size.
+        GameObject gridObject = new GameObject("Grid");
+        gridObject.SetActive(false);
+        GFFGridManager grid = gridObject.AddComponent<GFFGridManager>();
         grid.squareSize = 1f;
         grid.bounds = new Bounds(bounds.referencePosition, new Vector3(40f, 0f, 40f));
+        gridObject.SetActive(true);
 
         GameObject root = new GameObject("CityManager");
         root.SetActive(false);
