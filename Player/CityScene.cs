@@ -11,14 +11,6 @@ public static partial class Scenes
         if (Resources.Load("CityHud") == null)
             Resources.Add("CityHud", CityHudPrefab(league));
 
-        // The resources manager's icons and options (fields of its prefab, which the Splash scene makes): the costs'
-        // icons and the city's base storage, which the starting tutorial fills for the first building.
-        if (GFFResourcesManager.Instance.resourcesDefinition == null)
-            GFFResourcesManager.Instance.resourcesDefinition = Resources.Load<GFFResourcesDefinition>("ResourcesDefinition");
-        if (GFFResourcesManager.Instance.resourceOptions.Length == 0)
-            GFFResourcesManager.Instance.resourceOptions = System.Array.ConvertAll(new[] { ResourceTypes.GOLD, ResourceTypes.WOOD, ResourceTypes.STONE, ResourceTypes.IRON },
-                type => (ResourcesOptions<ResourceTypes>)new GFFResourceOptions { type = type, initialCapacity = 1000 });
-
         GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
         camera.AddComponent<Camera>();
         RectCameraBounds bounds = camera.AddComponent<RectCameraBounds>();

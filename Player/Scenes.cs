@@ -132,7 +132,10 @@ public static partial class Scenes
             Art(window);
         game.prefabs.onlineManager.gameObject.AddComponent<GameSparksManager>();
         game.prefabs.resourcesManager.gameObject.AddComponent<OrbManager>();
+        // The resources' icons, and the city's base storage, which the starting tutorial fills for the first building.
         game.prefabs.resourcesManager.resourcesDefinition = Resources.Load<GFFResourcesDefinition>("ResourcesDefinition");
+        game.prefabs.resourcesManager.resourceOptions = Array.ConvertAll(new[] { ResourceTypes.GOLD, ResourceTypes.WOOD, ResourceTypes.STONE, ResourceTypes.IRON },
+            type => (ResourcesOptions<ResourceTypes>)new GFFResourceOptions { type = type, initialCapacity = 1000 });
         game.prefabs.thumbnailManager.gameObject.AddComponent<Camera>();
         game.prefabs.thumbnailManager.gameObject.AddComponent<ThumbnailsCache>();
         FirstCombat(game);
