@@ -143,6 +143,9 @@ public static partial class Scenes
         grid.height = 12;
         Root(scene, "SoftOrderSystem").AddComponent<SoftOrderSystem>();
         Root(scene, "SkillsManager").AddComponent<SkillsManager>();
+        BattleArenaSounds sounds = Root(scene, "BattleArenaSounds").AddComponent<BattleArenaSounds>();
+        sounds.crowd = Mark(sounds, "crowd").gameObject;
+        sounds.enterJingle = AudioClip.Create("enterJingle", 0, 1, 44100, false);
         Root(scene, "TurnsManager").AddComponent<TurnsManager>();
 
         GameObject dragArea = Root(scene, "DragFighterArea");
@@ -153,6 +156,7 @@ public static partial class Scenes
         GameObject root = Root(scene, "CombatManager");
         root.AddComponent<CombatTimeController>();
         root.AddComponent<ReplayManager>();
+        root.AddComponent<RecordVideoManager>();
         CombatManager combat = root.AddComponent<CombatManager>();
         combat.dragFighterAreaTag = dragArea.tag;
         combat.screenResolutionChanger = EngineLoop.CreatePrefab("ScreenResolutionChanger").AddComponent<ScreenResolutionChanger>();
@@ -172,6 +176,11 @@ public static partial class Scenes
         }
         hud.applyingSkillState.fingerMarker = hud.fighterWorldMarkerPrefab;
         hud.applyingSkillState.lineController = hud.skillLineControllerPrefab;
+        // The HUD's drag-to-order controller: its drag state's finger marker and order lines.
+        DragToGiveOrderController drag = hud.gameObject.AddComponent<DragToGiveOrderController>();
+        object dragState = typeof(DragToGiveOrderController).GetField("m_dragToGiveOrderState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(drag);
+        SetField(dragState, "fingerMarker", hud.fighterWorldMarkerPrefab);
+        SetField(dragState, "lineController", hud.skillLineControllerPrefab);
         Art(hud, 3);
         foreach (FieldInfo field in typeof(NewCombatHud).GetFields().Where(field => typeof(FSM.FSMState).IsAssignableFrom(field.FieldType)))
             StateArt(hud, field.GetValue(hud));

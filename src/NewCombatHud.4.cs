@@ -216,6 +216,7 @@ public partial class NewCombatHud : MonoBehaviour
         public override void Init()
         {
             base.Init();
+            myOwner = owner as NewCombatHud;
             recordCombatButton.gameObject.SetActive(false);
             toCombatButton.gameObject.SetActive(false);
             difficultybar.gameObject.SetActive(false);

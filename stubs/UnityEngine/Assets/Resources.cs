@@ -3,7 +3,7 @@
 // An asset is the file "<Resources folder>/<path>.<ext>": text (.txt .json .bytes .csv .xml ...) loads as a
 // TextAsset; images (.png .jpg ...) as a blank Texture2D of the image's size (or a Sprite of it); sounds as a
 // silent AudioClip; "<path>.json" also loads as a ScriptableObject (its serialized fields, with an optional
-// "$type" naming the class) or as a prefab: either {"name", "tag", "layer", "active", "components": [{"$type", fields...}],
+// "$type" naming the class; a field holding an asset takes that asset's path) or as a prefab: either {"name", "tag", "layer", "active", "components": [{"$type", fields...}],
 // "children": [same shape]} or, for Load<SomeComponent>, that component's fields alone. A missing asset loads as null.
 // In a prefab, a field holding an object takes a string: the path of an object in the prefab ("." its root, "A/B" a
 // child), giving that object or its component of the field's type, else an asset path Load answers.
@@ -201,6 +201,12 @@ namespace UnityEngine
             {
                 ScriptableObject so = (ScriptableObject)Activator.CreateInstance(concrete, true);
                 JsonUtility.FromJsonOverwrite(json, so);
+                // A reference to another asset: its path, as in a prefab.
+                foreach (JProperty p in o.Properties())
+                {
+                    System.Reflection.FieldInfo f = concrete.GetField(p.Name);
+                    if (f != null && p.Value.Type == JTokenType.String && typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(so, Load((string)p.Value, f.FieldType));
+                }
                 so.Awaken();
                 return so;
             }
