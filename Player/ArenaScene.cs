@@ -137,6 +137,7 @@ public static partial class Scenes
         GFFGridCell cell = EngineLoop.CreatePrefab("Cell").AddComponent<GFFGridCell>();
         cell.cellText = cell.gameObject.AddComponent<UnityEngine.UI.Text>();
         cell.spriteRenderer = Mark(cell, "Sprite").gameObject.AddComponent<SpriteRenderer>();
+        cell.celltype = GFFGridCell.CellTypes.NORMAL;
         GFFGrid grid = Root(scene, "Grid").AddComponent<GFFGrid>();
         grid.cell = cell.gameObject;
         grid.width = 8;
@@ -176,6 +177,7 @@ public static partial class Scenes
         }
         hud.applyingSkillState.fingerMarker = hud.fighterWorldMarkerPrefab;
         hud.applyingSkillState.lineController = hud.skillLineControllerPrefab;
+        hud.placeFightersState.firstTime = true;
         // The HUD's drag-to-order controller: its drag state's finger marker and order lines.
         DragToGiveOrderController drag = hud.gameObject.AddComponent<DragToGiveOrderController>();
         object dragState = typeof(DragToGiveOrderController).GetField("m_dragToGiveOrderState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(drag);
@@ -185,6 +187,19 @@ public static partial class Scenes
         foreach (FieldInfo field in typeof(NewCombatHud).GetFields().Where(field => typeof(FSM.FSMState).IsAssignableFrom(field.FieldType)))
             StateArt(hud, field.GetValue(hud));
         SkillIcons(hud);
+        // The placement list's fighter card: its parts' own art too.
+        CombatFighterInfo card = hud.placeFightersState.referenceFighterInfo;
+        foreach (MonoBehaviour part in card.GetComponentsInChildren<MonoBehaviour>(true).Where(part => part != card))
+            Art(part, 1);
+        card.fighterThumbnail.gameObject.AddComponent<RectTransform>();
+        card.fighterThumbnail.gameObject.AddComponent<ScrollAutoHideElement>();
+        // The list's scroll view holds its content and the card the list copies.
+        NewCombatHud.PlaceFightersState place = hud.placeFightersState;
+        Transform scroll = new GameObject("scroll", typeof(RectTransform)).transform;
+        scroll.SetParent(hud.transform);
+        scroll.gameObject.AddComponent<UnityEngine.UI.ScrollRect>().content = place.scrollContent;
+        place.scrollContent.SetParent(scroll);
+        card.transform.SetParent(place.scrollContent);
 
         Root(scene, "IntroCameraAnchor").tag = CombatDebugCamera.INTRO_CAMERA_ANCHOR_NAME;
         Tutorial tutorial = Root(scene, "Tutorial").AddComponent<Tutorial>();
