@@ -193,8 +193,10 @@ public static partial class Scenes
             Art(part, 1);
         card.fighterThumbnail.gameObject.AddComponent<RectTransform>();
         card.fighterThumbnail.gameObject.AddComponent<ScrollAutoHideElement>();
-        // The list's scroll view holds its content and the card the list copies.
         NewCombatHud.PlaceFightersState place = hud.placeFightersState;
+        place.difficultybar.gameObject.AddComponent<UnityEngine.UI.Slider>();
+        Art(place.difficultybar, 1);
+        // The list's scroll view holds its content and the card the list copies.
         Transform scroll = new GameObject("scroll", typeof(RectTransform)).transform;
         scroll.SetParent(hud.transform);
         scroll.gameObject.AddComponent<UnityEngine.UI.ScrollRect>().content = place.scrollContent;

@@ -156,7 +156,10 @@ namespace UnityEngine
             Type type = v.GetType();
             if (v is IList && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return CopyList((IList)v, map);
             if (!type.IsDefined(typeof(SerializableAttribute), false) || v is Delegate || s_Depth >= 10) return v;
-            object copy = s_Clone.Invoke(v, null);
+            // A new object of the class (its unserialized fields keep their own initial values, as a runtime
+            // UnityEvent listener list is not copied), else a member-wise clone.
+            ConstructorInfo ctor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+            object copy = ctor != null ? ctor.Invoke(null) : s_Clone.Invoke(v, null);
             s_Depth++;
             try { CopyMembers(v, copy, type, map); }
             finally { s_Depth--; }
