@@ -158,6 +158,8 @@ public static partial class Scenes
         root.AddComponent<CombatTimeController>();
         root.AddComponent<ReplayManager>();
         root.AddComponent<RecordVideoManager>();
+        root.AddComponent<CombatLogger>();
+        root.AddComponent<OnGoingMatchController>();
         CombatManager combat = root.AddComponent<CombatManager>();
         combat.dragFighterAreaTag = dragArea.tag;
         combat.screenResolutionChanger = EngineLoop.CreatePrefab("ScreenResolutionChanger").AddComponent<ScreenResolutionChanger>();
@@ -193,6 +195,7 @@ public static partial class Scenes
             Art(part, 1);
         card.fighterThumbnail.gameObject.AddComponent<RectTransform>();
         card.fighterThumbnail.gameObject.AddComponent<ScrollAutoHideElement>();
+        hud.startAnimation.gameObject.AddComponent<CanvasGroup>();
         NewCombatHud.PlaceFightersState place = hud.placeFightersState;
         place.difficultybar.gameObject.AddComponent<UnityEngine.UI.Slider>();
         Art(place.difficultybar, 1);
