@@ -169,6 +169,8 @@ public static partial class Scenes
         combat.skillPointsManagerPlayer = root.AddComponent<SkillPointsManager>();
         combat.skillPointsManagerEnemy = root.AddComponent<SkillPointsManager>();
         combat.skillsAIDirector = root.AddComponent<SkillsAIDirector>();
+        combat.skillsAIDirector.attackerEvaluator = root.AddComponent<SkillsAIEvaluator>();
+        combat.skillsAIDirector.defenderEvaluator = root.AddComponent<SkillsAIEvaluator>();
         NewCombatHud hud = Root(scene, "NewCombatHud").AddComponent<NewCombatHud>();
         hud.tag = "HudCamera";
         hud.gameObject.AddComponent<Canvas>().worldCamera = Root(scene, "HudCamera").AddComponent<Camera>();
