@@ -137,12 +137,16 @@ public static partial class Scenes
         GFFGridCell cell = EngineLoop.CreatePrefab("Cell").AddComponent<GFFGridCell>();
         cell.cellText = cell.gameObject.AddComponent<UnityEngine.UI.Text>();
         cell.spriteRenderer = Mark(cell, "Sprite").gameObject.AddComponent<SpriteRenderer>();
+        cell.celltype = GFFGridCell.CellTypes.NORMAL;
         GFFGrid grid = Root(scene, "Grid").AddComponent<GFFGrid>();
         grid.cell = cell.gameObject;
         grid.width = 8;
         grid.height = 12;
         Root(scene, "SoftOrderSystem").AddComponent<SoftOrderSystem>();
         Root(scene, "SkillsManager").AddComponent<SkillsManager>();
+        BattleArenaSounds sounds = Root(scene, "BattleArenaSounds").AddComponent<BattleArenaSounds>();
+        sounds.crowd = Mark(sounds, "crowd").gameObject;
+        sounds.enterJingle = AudioClip.Create("enterJingle", 0, 1, 44100, false);
         Root(scene, "TurnsManager").AddComponent<TurnsManager>();
 
         GameObject dragArea = Root(scene, "DragFighterArea");
@@ -153,6 +157,9 @@ public static partial class Scenes
         GameObject root = Root(scene, "CombatManager");
         root.AddComponent<CombatTimeController>();
         root.AddComponent<ReplayManager>();
+        root.AddComponent<RecordVideoManager>();
+        root.AddComponent<CombatLogger>();
+        root.AddComponent<OnGoingMatchController>();
         CombatManager combat = root.AddComponent<CombatManager>();
         combat.dragFighterAreaTag = dragArea.tag;
         combat.screenResolutionChanger = EngineLoop.CreatePrefab("ScreenResolutionChanger").AddComponent<ScreenResolutionChanger>();
@@ -162,6 +169,8 @@ public static partial class Scenes
         combat.skillPointsManagerPlayer = root.AddComponent<SkillPointsManager>();
         combat.skillPointsManagerEnemy = root.AddComponent<SkillPointsManager>();
         combat.skillsAIDirector = root.AddComponent<SkillsAIDirector>();
+        combat.skillsAIDirector.attackerEvaluator = root.AddComponent<SkillsAIEvaluator>();
+        combat.skillsAIDirector.defenderEvaluator = root.AddComponent<SkillsAIEvaluator>();
         NewCombatHud hud = Root(scene, "NewCombatHud").AddComponent<NewCombatHud>();
         hud.tag = "HudCamera";
         hud.gameObject.AddComponent<Canvas>().worldCamera = Root(scene, "HudCamera").AddComponent<Camera>();
@@ -172,10 +181,32 @@ public static partial class Scenes
         }
         hud.applyingSkillState.fingerMarker = hud.fighterWorldMarkerPrefab;
         hud.applyingSkillState.lineController = hud.skillLineControllerPrefab;
+        hud.placeFightersState.firstTime = true;
+        // The HUD's drag-to-order controller: its drag state's finger marker and order lines.
+        DragToGiveOrderController drag = hud.gameObject.AddComponent<DragToGiveOrderController>();
+        object dragState = typeof(DragToGiveOrderController).GetField("m_dragToGiveOrderState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(drag);
+        SetField(dragState, "fingerMarker", hud.fighterWorldMarkerPrefab);
+        SetField(dragState, "lineController", hud.skillLineControllerPrefab);
         Art(hud, 3);
         foreach (FieldInfo field in typeof(NewCombatHud).GetFields().Where(field => typeof(FSM.FSMState).IsAssignableFrom(field.FieldType)))
             StateArt(hud, field.GetValue(hud));
         SkillIcons(hud);
+        // The placement list's fighter card: its parts' own art too.
+        CombatFighterInfo card = hud.placeFightersState.referenceFighterInfo;
+        foreach (MonoBehaviour part in card.GetComponentsInChildren<MonoBehaviour>(true).Where(part => part != card))
+            Art(part, 1);
+        card.fighterThumbnail.gameObject.AddComponent<RectTransform>();
+        card.fighterThumbnail.gameObject.AddComponent<ScrollAutoHideElement>();
+        hud.startAnimation.gameObject.AddComponent<CanvasGroup>();
+        NewCombatHud.PlaceFightersState place = hud.placeFightersState;
+        place.difficultybar.gameObject.AddComponent<UnityEngine.UI.Slider>();
+        Art(place.difficultybar, 1);
+        // The list's scroll view holds its content and the card the list copies.
+        Transform scroll = new GameObject("scroll", typeof(RectTransform)).transform;
+        scroll.SetParent(hud.transform);
+        scroll.gameObject.AddComponent<UnityEngine.UI.ScrollRect>().content = place.scrollContent;
+        place.scrollContent.SetParent(scroll);
+        card.transform.SetParent(place.scrollContent);
 
         Root(scene, "IntroCameraAnchor").tag = CombatDebugCamera.INTRO_CAMERA_ANCHOR_NAME;
         Tutorial tutorial = Root(scene, "Tutorial").AddComponent<Tutorial>();
