@@ -44,7 +44,7 @@ public static partial class Scenes
         // The look's skin colours and skin material, assets its prefab file (Resources Fighters/Visual/Gladiator) can't name.
         GameObject look = (GameObject)Resources.Load(fighters.GetVisualPrefabPath("Gladiator"));
         look.GetComponent<FighterVisualAspectConfigurator>().possibleSkinHSLColors = new[] { ScriptableObject.CreateInstance<SkinHSLScriptableObject>() };
-        look.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { name = "Gladiator" };
+        look.GetComponent<Animator>().runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Fighters/Animators/Gladiator");
         SkinnedMeshRenderer skin = look.GetComponentInChildren<SkinnedMeshRenderer>();
         skin.sharedMesh = new Mesh();
         skin.sharedMaterial = new Material(Shader.Find("Standard")) { mainTexture = new Texture2D(4, 4) };
@@ -161,6 +161,8 @@ public static partial class Scenes
         root.AddComponent<CombatLogger>();
         root.AddComponent<OnGoingMatchController>();
         CombatManager combat = root.AddComponent<CombatManager>();
+        // Every fighter fights on its own (the player gives orders and skills).
+        combat.autoMode = CombatManager.AUTO_MODE.FULL_AUTO;
         combat.dragFighterAreaTag = dragArea.tag;
         combat.screenResolutionChanger = EngineLoop.CreatePrefab("ScreenResolutionChanger").AddComponent<ScreenResolutionChanger>();
         combat.screenResolutionChanger.gameObject.AddComponent<Camera>();

@@ -425,6 +425,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
         }
 
         desiredFixedPosition = MyTransform.position;
+        Fsm.ChangeState(selectingTarget, null);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

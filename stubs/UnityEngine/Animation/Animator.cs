@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Animator, no playback; parameters, triggers and the played state are kept.
+// Stand-in for the Unity engine: Animator, playing its controller's states (AnimatorGraph.cs): time, transitions, clip events.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -6,6 +6,8 @@ namespace UnityEngine
     public class RuntimeAnimatorController : Object
     {
         public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+        // The states and transitions, as a controller asset holds them (null: none, nothing plays).
+        internal AnimatorGraph graph;
     }
 
     public sealed class AnimatorOverrideController : RuntimeAnimatorController
@@ -40,6 +42,12 @@ namespace UnityEngine
         readonly Dictionary<int, bool> m_Bools = new Dictionary<int, bool>();
         readonly HashSet<int> m_Triggers = new HashSet<int>();
         int m_State;
+        AnimatorGraph.State m_Playing;
+        float m_Time;
+        bool m_Entered;
+        static readonly List<Animator> s_Live = new List<Animator>();
+
+        public Animator() { s_Live.Add(this); }
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public Avatar avatar { get; set; }
@@ -51,7 +59,8 @@ namespace UnityEngine
         public Quaternion targetRotation { get { return transform.rotation; } }
         public Vector3 bodyPosition { get { return transform.position; } set { } }
         public bool isHuman { get { return avatar != null && avatar.isHuman; } }
-        public Vector3 velocity { get { return Vector3.zero; } }
+        // The root's motion: the playing state's speed along the fighter's facing.
+        public Vector3 velocity { get { return m_Playing == null ? Vector3.zero : transform.forward * (m_Playing.rootSpeed * speed); } }
         public AnimatorCullingMode cullingMode { get; set; }
         public bool isInitialized { get { return true; } }
         public bool hasBoundPlayables { get { return false; } }
@@ -77,13 +86,90 @@ namespace UnityEngine
         public void Play(string stateName, int layer, float normalizedTime) { Play(StringToHash(stateName), layer, normalizedTime); }
         public void Play(int stateNameHash) { Play(stateNameHash, -1, 0f); }
         public void Play(int stateNameHash, int layer) { Play(stateNameHash, layer, 0f); }
-        public void Play(int stateNameHash, int layer, float normalizedTime) { m_State = stateNameHash; }
+        public void Play(int stateNameHash, int layer, float normalizedTime)
+        {
+            m_State = stateNameHash;
+            AnimatorGraph graph = Graph();
+            Enter(graph == null ? null : graph.Find(stateNameHash), normalizedTime);
+        }
         public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
-        public void Rebind() { m_Triggers.Clear(); }
-        public void Update(float deltaTime) { }
+        public void Rebind() { m_Triggers.Clear(); m_Playing = null; m_State = 0; }
+        public void Update(float deltaTime) { Advance(deltaTime); }
 
-        // No playback: the state last played is reported, already at its end.
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(m_State); }
+        // A state of no controller is reported already at its end.
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            if (m_Playing == null) return new AnimatorStateInfo(m_State);
+            return new AnimatorStateInfo(m_State, m_Playing.tagHash, m_Time / m_Playing.length, m_Playing.length, m_Playing.loop);
+        }
+
+        // The base controller's graph (an override controller plays its base's states).
+        AnimatorGraph Graph()
+        {
+            RuntimeAnimatorController c = runtimeAnimatorController;
+            while (c is AnimatorOverrideController) c = ((AnimatorOverrideController)c).runtimeAnimatorController;
+            return c == null ? null : c.graph;
+        }
+
+        void Enter(AnimatorGraph.State state, float normalizedTime)
+        {
+            m_Playing = state;
+            if (state == null) return;
+            m_State = state.hash;
+            m_Time = normalizedTime * state.length;
+            m_Entered = true;
+        }
+
+        // A frame of the controller: time goes on, the clip's events crossed are sent to the object's scripts,
+        // then the first transition whose conditions hold (any state's first) is taken.
+        void Advance(float deltaTime)
+        {
+            AnimatorGraph graph = Graph();
+            if (graph == null) return;
+            // Nothing played yet: the default state; a state the controller lacks plays nothing.
+            if (m_Playing == null || graph.Find(m_Playing.hash) != m_Playing)
+                Enter(graph.Find(m_State == 0 ? graph.defaultHash : m_State), 0f);
+            if (m_Playing == null) return;
+            AnimatorGraph.State playing = m_Playing;
+            float from = m_Entered ? m_Time - 1e-5f : m_Time;
+            m_Entered = false;
+            m_Time += deltaTime * speed;
+            foreach (AnimationEvent e in playing.clip.events)
+                for (float at = e.time; at <= m_Time; at += playing.length)
+                {
+                    if (at > from) gameObject.SendMessage(e.functionName, null, SendMessageOptions.DontRequireReceiver);
+                    if (!playing.loop || playing.length <= 0f || m_Playing != playing) break;
+                }
+            if (m_Playing != playing) return;
+            AnimatorGraph.Transition taken = graph.Take(graph.anyState, this, playing) ?? graph.Take(playing.transitions, this, playing);
+            if (taken != null) Enter(graph.Find(taken.toHash), 0f);
+        }
+
+        // Whether a transition's condition holds; a trigger it uses is consumed when the transition is taken.
+        internal bool Holds(AnimatorGraph.Condition c)
+        {
+            switch (c.mode)
+            {
+                case '!': bool b; return !(m_Bools.TryGetValue(c.hash, out b) && b);
+                case '=': return Number(c.hash) == c.value;
+                case '#': return Number(c.hash) != c.value;
+                case '>': return Number(c.hash) > c.value;
+                case '<': return Number(c.hash) < c.value;
+                default: bool v; return m_Triggers.Contains(c.hash) || m_Bools.TryGetValue(c.hash, out v) && v;
+            }
+        }
+        internal void Consume(AnimatorGraph.Condition c) { m_Triggers.Remove(c.hash); }
+        float Number(int hash) { int i; return m_Ints.TryGetValue(hash, out i) ? i : GetFloat(hash); }
+
+        // Every live animator of an active object plays a frame (the engine's frame loop calls this after the scripts' Update).
+        internal static void RunFrame(float deltaTime)
+        {
+            foreach (Animator a in s_Live.ToArray())
+            {
+                if (a == null) { s_Live.Remove(a); continue; }
+                if (a.enabled && a.gameObject.activeInHierarchy && !a.gameObject.IsAsset) a.Advance(deltaTime);
+            }
+        }
         public bool IsInTransition(int layerIndex) { return false; }
 
         // No IK or target matching is solved: the requests are accepted and change nothing.
@@ -101,27 +187,33 @@ namespace UnityEngine
             return null;
         }
         public AnimatorTransitionInfo GetAnimatorTransitionInfo(int layerIndex) { return new AnimatorTransitionInfo(); }
-        // The state's clip, as a blank placeholder (no events, no length).
+        // The state's clip (a blank placeholder for a state of no controller).
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
         {
-            return new[] { new AnimatorClipInfo(new AnimationClip()) };
+            return new[] { new AnimatorClipInfo(m_Playing != null ? m_Playing.clip : new AnimationClip()) };
         }
     }
 
     public struct AnimatorStateInfo
     {
-        readonly int m_Hash;
-        internal AnimatorStateInfo(int hash) { m_Hash = hash; }
+        readonly int m_Hash, m_Tag;
+        readonly float m_Time, m_Length;
+        readonly bool m_Loop;
+        internal AnimatorStateInfo(int hash) : this(hash, 0, 1f, 0f, false) { }
+        internal AnimatorStateInfo(int hash, int tag, float normalizedTime, float length, bool loop)
+        {
+            m_Hash = hash; m_Tag = tag; m_Time = normalizedTime; m_Length = length; m_Loop = loop;
+        }
         public int shortNameHash { get { return m_Hash; } }
         public int fullPathHash { get { return m_Hash; } }
-        public int tagHash { get { return 0; } }
+        public int tagHash { get { return m_Tag; } }
         [System.Obsolete] public int nameHash { get { return m_Hash; } }
-        public float normalizedTime { get { return 1f; } }
-        public float length { get { return 0f; } }
+        public float normalizedTime { get { return m_Time; } }
+        public float length { get { return m_Length; } }
         public float speed { get { return 1f; } }
-        public bool loop { get { return false; } }
+        public bool loop { get { return m_Loop; } }
         public bool IsName(string name) { return Animator.StringToHash(name) == m_Hash; }
-        public bool IsTag(string tag) { return false; }
+        public bool IsTag(string tag) { return Animator.StringToHash(tag) == m_Tag; }
     }
 
     public enum AvatarTarget { Root = 0 }
@@ -162,7 +254,7 @@ namespace UnityEngine
 
     public enum AnimatorCullingMode { AlwaysAnimate = 0 }
 
-    // Attached to animator states: the animator never plays, so it is never called.
+    // Attached to animator states: the stand-in's controllers attach none, so it is never called.
     public abstract class StateMachineBehaviour : ScriptableObject
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }

@@ -2,7 +2,7 @@
 //
 // An asset is the file "<Resources folder>/<path>.<ext>": text (.txt .json .bytes .csv .xml ...) loads as a
 // TextAsset; images (.png .jpg ...) as a blank Texture2D of the image's size (or a Sprite of it); sounds as a
-// silent AudioClip; "<path>.json" also loads as a ScriptableObject (its serialized fields, with an optional
+// silent AudioClip; "<path>.json" also loads as a RuntimeAnimatorController (Animation/AnimatorGraph.cs), a ScriptableObject (its serialized fields, with an optional
 // "$type" naming the class; a field holding an asset takes that asset's path) or as a prefab: either {"name", "tag", "layer", "active", "components": [{"$type", fields...}],
 // "children": [same shape]} or, for Load<SomeComponent>, that component's fields alone. A missing asset loads as null.
 // In a prefab, a field holding an object takes a string: the path of an object in the prefab ("." its root, "A/B" a
@@ -145,6 +145,7 @@ namespace UnityEngine
             if (typeof(TextAsset).IsAssignableFrom(type)) return text ? "text" : null;
             if (type == typeof(Sprite) || typeof(Texture).IsAssignableFrom(type)) return image ? "image" : null;
             if (type == typeof(AudioClip)) return audio ? "audio" : null;
+            if (type == typeof(RuntimeAnimatorController)) return ext == ".json" ? "json" : null;
             if (ext == ".json" && (typeof(ScriptableObject).IsAssignableFrom(type) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) || type.IsInterface))
                 return "json";
             return null;
@@ -195,6 +196,7 @@ namespace UnityEngine
                 if (type == typeof(GameObject) || type == typeof(Object)) return prefab;
                 return prefab.GetComponent(type);
             }
+            if (type == typeof(RuntimeAnimatorController)) return AnimatorGraph.Read(o);
             Type concrete = Named(o, type);
             if (concrete == null) return type == typeof(Object) ? new TextAsset(json) : null;
             if (typeof(ScriptableObject).IsAssignableFrom(concrete))

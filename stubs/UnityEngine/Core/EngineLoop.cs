@@ -24,7 +24,7 @@
 //                                   RemoteSettings, Camera.onPostRender); keeps SceneBuilder, BuildScenes,
 //                                   FrameDeltaTime and PersistentDataPath.
 // A frame: pending scene loads and engine work (e.g. RemoteSettings), Start (scripts not started yet),
-// FixedUpdate (once), Update, Invoke, coroutines, LateUpdate, WaitForEndOfFrame coroutines, then the
+// FixedUpdate (once), Update, Invoke, coroutines, the animators (their clips' events), LateUpdate, WaitForEndOfFrame coroutines, then the
 // objects destroyed during the frame. SceneManager.LoadScene called outside a frame loads at once (the
 // Player's first scene: set SceneBuilder, call SceneManager.LoadScene("Splash"), then RunFrames).
 // Files: Resources.Load reads "<repo>/src/Resources/<path>.<ext>" (and any other src/**/Resources folder), the
@@ -87,6 +87,7 @@ namespace UnityEngine
                 EngineState.RunMessage("Update");
                 Invoker.Run();
                 Coroutines.Resume(false);
+                Animator.RunFrame(Time.deltaTime);
                 EngineState.RunMessage("LateUpdate");
                 Coroutines.Resume(true);
                 EngineState.RunDestroyQueue();
