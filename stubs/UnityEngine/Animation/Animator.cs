@@ -75,6 +75,7 @@ namespace UnityEngine
         public void SetInteger(string name, int value) { m_Ints[StringToHash(name)] = value; }
         public void SetInteger(int id, int value) { m_Ints[id] = value; }
         public void SetBool(string name, bool value) { m_Bools[StringToHash(name)] = value; }
+        public bool GetBool(string name) { bool v; return m_Bools.TryGetValue(StringToHash(name), out v) && v; }
         public void SetBool(int id, bool value) { m_Bools[id] = value; }
         public void SetTrigger(string name) { m_Triggers.Add(StringToHash(name)); }
         public void SetTrigger(int id) { m_Triggers.Add(id); }
@@ -88,8 +89,10 @@ namespace UnityEngine
         public void Play(int stateNameHash, int layer) { Play(stateNameHash, layer, 0f); }
         public void Play(int stateNameHash, int layer, float normalizedTime)
         {
-            m_State = stateNameHash;
+            // A state the controller lacks is not played (the animator goes on as it was).
             AnimatorGraph graph = Graph();
+            if (graph != null && graph.Find(stateNameHash) == null) return;
+            m_State = stateNameHash;
             Enter(graph == null ? null : graph.Find(stateNameHash), normalizedTime);
         }
         public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
@@ -126,9 +129,9 @@ namespace UnityEngine
         {
             AnimatorGraph graph = Graph();
             if (graph == null) return;
-            // Nothing played yet: the default state; a state the controller lacks plays nothing.
+            // Nothing played yet (or a state the controller lacks): the default state.
             if (m_Playing == null || graph.Find(m_Playing.hash) != m_Playing)
-                Enter(graph.Find(m_State == 0 ? graph.defaultHash : m_State), 0f);
+                Enter(graph.Find(m_State) ?? graph.Find(graph.defaultHash), 0f);
             if (m_Playing == null) return;
             AnimatorGraph.State playing = m_Playing;
             float from = m_Entered ? m_Time - 1e-5f : m_Time;
