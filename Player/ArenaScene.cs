@@ -52,6 +52,9 @@ public static partial class Scenes
         FXHitContainerCombat sounds = EngineLoop.CreatePrefab("CombatSounds").AddComponent<FXHitContainerCombat>();
         foreach (FieldInfo field in typeof(FXHitContainerBase).GetFields().Where(field => field.FieldType == typeof(AudioClip[])))
             field.SetValue(sounds, new[] { AudioClip.Create(field.Name, 0, 1, 44100, false) });
+        // Its particles: a blank particle prefab each.
+        foreach (FieldInfo field in typeof(FXHitContainerBase).GetFields().Where(field => field.FieldType == typeof(GameObject)))
+            field.SetValue(sounds, EngineLoop.CreatePrefab(field.Name).AddComponent<ParticleSystem>().gameObject);
         FighterSoundsConfigurator configurator = look.GetComponent<FighterSoundsConfigurator>();
         Resources.Add(configurator.soundsPath + configurator.combatSoundsFolderName + configurator.combatSoundsContainer, sounds.gameObject);
         // The combat prefab (Resources Fighters/Combat/<name>) holds the class's fighter script and its push curves.
@@ -147,7 +150,8 @@ public static partial class Scenes
         BattleArenaSounds sounds = Root(scene, "BattleArenaSounds").AddComponent<BattleArenaSounds>();
         sounds.crowd = Mark(sounds, "crowd").gameObject;
         sounds.enterJingle = AudioClip.Create("enterJingle", 0, 1, 44100, false);
-        Root(scene, "TurnsManager").AddComponent<TurnsManager>();
+        // A step whose fighter stays idle this long (seconds) is ended for it.
+        Root(scene, "TurnsManager").AddComponent<TurnsManager>().maxIdleTime = 10f;
 
         GameObject dragArea = Root(scene, "DragFighterArea");
         dragArea.tag = "DragFighterArea";
@@ -209,6 +213,15 @@ public static partial class Scenes
         scroll.gameObject.AddComponent<UnityEngine.UI.ScrollRect>().content = place.scrollContent;
         place.scrollContent.SetParent(scroll);
         card.transform.SetParent(place.scrollContent);
+
+        // The floating damage labels: their manager on a HUD canvas and the label it copies.
+        FloatingLabelManager labels = Root(scene, "FloatingLabelManager").AddComponent<FloatingLabelManager>();
+        labels.canvas = labels.gameObject.AddComponent<Canvas>();
+        labels.canvas.renderMode = RenderMode.ScreenSpaceCamera;
+        labels.canvas.worldCamera = hud.GetComponent<Canvas>().worldCamera;
+        labels.floatingLabel = (FloatingLabel)Prefab(typeof(FloatingLabel));
+        labels.floatingLabel.icons = new UnityEngine.UI.Image[0];
+        Root(scene, "GFFLabelManager").AddComponent<GFFLabelManager>();
 
         Root(scene, "IntroCameraAnchor").tag = CombatDebugCamera.INTRO_CAMERA_ANCHOR_NAME;
         Tutorial tutorial = Root(scene, "Tutorial").AddComponent<Tutorial>();
