@@ -27,6 +27,11 @@ public static partial class Scenes
             baseDamageReductions = new DamageReductionModifierSO.DamageReductionModifierSV[0],
         };
         SetField(_game.prefabs.matchsFactory, "exampleFighterStats", stats);
+        // The healing costs the event tracker reads when a combat ends (the infirmary's healing task), by meta level.
+        HealingTaskProperty healing = EngineLoop.CreatePrefab("HealingTaskProperty").AddComponent<HealingTaskProperty>();
+        healing.requirements = healing.heroRequirements = Enumerable.Range(1, 10)
+            .Select(level => new HealingTaskProperty.HealingTaskPropertyLevels { cost = new GFFResourcesCollection(ResourceTypes.SOFT, 10 * level) }).ToArray();
+        _game.prefabs.eventTracker.healingTaskProperty = healing;
         _game.prefabs.matchsFactory.costDifficultyMultipliers = new[] { 1f };
         _game.prefabs.matchsFactory.powerMultForNormal = 1f;
 

@@ -19,7 +19,7 @@ public partial class MatchResult
     public int totalLoserFame;
     public MatchSnapshot matchSnapshot;
 
-    public RewardsRegistry.SaveableRegistry fixedRewardsRegistry;
+    public RewardsRegistry.SaveableRegistry fixedRewardsRegistry = new RewardsRegistry.SaveableRegistry(new RewardsRegistry());
     public RewardsRegistry.SaveableRegistry randomRewardsRegistry;
 
     private RewardsRegistry loadedFixedRewardsRegistry;
@@ -222,8 +222,8 @@ public partial class MatchResult
         public UserInfo loser;
         public int winnerFame;
         public int loserFame;
-        public Dictionary<string, FighterResult> winnerFightersResults;
-        public Dictionary<string, FighterResult> loserFighterResults;
+        public Dictionary<string, FighterResult> winnerFightersResults = new Dictionary<string, FighterResult>();
+        public Dictionary<string, FighterResult> loserFighterResults = new Dictionary<string, FighterResult>();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddFighterResults(FighterResult _fighterResult, bool _win)
