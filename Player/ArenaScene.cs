@@ -39,7 +39,12 @@ public static partial class Scenes
         FighterManager fighters = _game.prefabs.gladiatorManager;
         fighters.maleNames = new[] { "Marcus" };
         fighters.randomSurnames = new[] { "Varro" };
+        // Power to meta level + 1: one meta level every 1000 power.
+        fighters.powerMetalevelBase = fighters.powerMetalevelForEnemyOneHand = fighters.powerMetalevelForEnemyTwoHands =
+            fighters.powerMetalevelForEnemySpear = fighters.powerMetalevelForEnemyDual = AnimationCurve.Linear(0f, 1f, 10000f, 11f);
         fighters.fighterTypeUnlockTable = ScriptableObject.CreateInstance<FighterTypeUnlockSO>();
+        fighters.commonUnlocksTable = ScriptableObject.CreateInstance<UnlocksTableSO>();
+        fighters.unlocksTables = new[] { ScriptableObject.CreateInstance<UnlocksTableSO>() };
         fighters.weaponsLootTable = EngineLoop.CreatePrefab("weaponsLootTable").AddComponent<AutoEquipableLootTable>();
         fighters.helmetsLootTable = EngineLoop.CreatePrefab("helmetsLootTable").AddComponent<AutoHelmetLootTable>();
         fighters.utils1LootTable = EngineLoop.CreatePrefab("utils1LootTable").AddComponent<AutoEquipableLootTable>();
