@@ -44,6 +44,8 @@ public static partial class Scenes
         city.movingStatueGrid = EngineLoop.CreatePrefab("MovingStatueGrid").AddComponent<MovingBuildingGrid>();
         Art(city.movingBuildingGrid);
         Art(city.movingStatueGrid);
+        // The transform a grid goes back under is the city's, set as the city wakes, not art.
+        city.movingBuildingGrid.originalTr = city.movingStatueGrid.originalTr = null;
         city.gridProjector = new GameObject("GridProjector").AddComponent<Projector>();
         city.capturePrefab = EngineLoop.CreatePrefab("ClanBannerCapture");
         Art(city.capturePrefab.AddComponent<ClanBannerCapture>());
