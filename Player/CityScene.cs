@@ -51,6 +51,9 @@ public static partial class Scenes
         Art(city.capturePrefab.AddComponent<ClanBannerCapture>());
         city.headQuarter = Resources.Load<Building>("Buildings/Logic/Headquarters");
         city.updateSignboard = EngineLoop.CreatePrefab("UpdateSignboard");
+        // The effect a building shows when its task waits to be completed.
+        city.buildingReadyParticlesBig = city.buildingReadyParticlesSmall = EngineLoop.CreatePrefab("BuildingReadyParticles");
+        city.buildingReadyParticlesSmall.AddComponent<ParticleSystem>();
         root.SetActive(true);
 
         GameObject npcs = new GameObject("CityNPCsManager");
@@ -128,6 +131,7 @@ public static partial class Scenes
         hud.progressBarPrefab.gameObject.AddComponent<RectTransform>();
         hud.writeNameWindow.gameObject.AddComponent<CanvasGroup>();
         hud.buildButton.gameObject.AddComponent<RectTransform>();
+        hud.manualTaskIcon.gameObject.AddComponent<RectTransform>();
         ConstructionWindow(hud.constructionWindow);
         // The particles that fly to each resource bar (the XP bar included) as resources and XP come.
         ParticleSystem particles = EngineLoop.CreatePrefab("ResourceParticles").AddComponent<ParticleSystem>();
