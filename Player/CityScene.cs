@@ -58,7 +58,7 @@ public static partial class Scenes
 
         GameObject npcs = new GameObject("CityNPCsManager");
         npcs.AddComponent<Gamelogic.Colors.PaletteGenerator>();
-        npcs.AddComponent<CityNPCsManager>();
+        npcs.AddComponent<CityNPCsManager>().npcPrefabs = new[] { CityNPCPrefab() };
         new GameObject("CityHudFactory").AddComponent<CityHudFactory>();
 
         // The city's tutorial: its first stage gives a new city its first buildings and has the residence built.
@@ -75,6 +75,22 @@ public static partial class Scenes
         if (Resources.Load("Tutorial/TutorialPanel") == null)
             Resources.Add("Tutorial/TutorialPanel", TutorialPanelPrefab());
         new GameObject("Tutorial").AddComponent<Tutorial>().stages.Add(starting);
+    }
+
+    /// <summary>The city's builder: it walks (agent, animator) to a building being built, hammer in hand; its body takes a palette colour.</summary>
+    static GameObject CityNPCPrefab()
+    {
+        GameObject prefab = EngineLoop.CreatePrefab("CityNPC");
+        prefab.AddComponent<UnityEngine.AI.NavMeshAgent>();
+        prefab.AddComponent<Animator>();
+        prefab.AddComponent<FloorMarksAndShadows>();
+        GameObject hammer = new GameObject("hammer");
+        hammer.transform.SetParent(prefab.transform);
+        SetField(prefab.AddComponent<CityNPC>(), "hammer", hammer);
+        GameObject body = new GameObject("body");
+        body.transform.SetParent(prefab.transform);
+        body.AddComponent<SkinnedMeshRenderer>().sharedMaterial = new Material((Shader)null);
+        return prefab;
     }
 
     /// <summary>The tutorial's dialog panel: a character's portrait and text, and its next button.</summary>
