@@ -2,8 +2,8 @@
 //
 // An asset is the file "<Resources folder>/<path>.<ext>": text (.txt .json .bytes .csv .xml ...) loads as a
 // TextAsset; images (.png .jpg ...) as a blank Texture2D of the image's size (or a Sprite of it); sounds as a
-// silent AudioClip; "<path>.json" also loads as a ScriptableObject (its serialized fields, with an optional
-// "$type" naming the class) or as a prefab: either {"name", "tag", "layer", "active", "components": [{"$type", fields...}],
+// silent AudioClip; "<path>.json" also loads as a RuntimeAnimatorController (Animation/AnimatorGraph.cs), a ScriptableObject (its serialized fields, with an optional
+// "$type" naming the class; a field holding an asset takes that asset's path) or as a prefab: either {"name", "tag", "layer", "active", "components": [{"$type", fields...}],
 // "children": [same shape]} or, for Load<SomeComponent>, that component's fields alone. A missing asset loads as null.
 // In a prefab, a field holding an object takes a string: the path of an object in the prefab ("." its root, "A/B" a
 // child), giving that object or its component of the field's type, else an asset path Load answers.
@@ -145,6 +145,7 @@ namespace UnityEngine
             if (typeof(TextAsset).IsAssignableFrom(type)) return text ? "text" : null;
             if (type == typeof(Sprite) || typeof(Texture).IsAssignableFrom(type)) return image ? "image" : null;
             if (type == typeof(AudioClip)) return audio ? "audio" : null;
+            if (type == typeof(RuntimeAnimatorController)) return ext == ".json" ? "json" : null;
             if (ext == ".json" && (typeof(ScriptableObject).IsAssignableFrom(type) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) || type.IsInterface))
                 return "json";
             return null;
@@ -195,12 +196,19 @@ namespace UnityEngine
                 if (type == typeof(GameObject) || type == typeof(Object)) return prefab;
                 return prefab.GetComponent(type);
             }
+            if (type == typeof(RuntimeAnimatorController)) return AnimatorGraph.Read(o);
             Type concrete = Named(o, type);
             if (concrete == null) return type == typeof(Object) ? new TextAsset(json) : null;
             if (typeof(ScriptableObject).IsAssignableFrom(concrete))
             {
                 ScriptableObject so = (ScriptableObject)Activator.CreateInstance(concrete, true);
                 JsonUtility.FromJsonOverwrite(json, so);
+                // A reference to another asset: its path, as in a prefab.
+                foreach (JProperty p in o.Properties())
+                {
+                    System.Reflection.FieldInfo f = concrete.GetField(p.Name);
+                    if (f != null && p.Value.Type == JTokenType.String && typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(so, Load((string)p.Value, f.FieldType));
+                }
                 so.Awaken();
                 return so;
             }
