@@ -44,16 +44,21 @@ public static partial class Scenes
         city.movingStatueGrid = EngineLoop.CreatePrefab("MovingStatueGrid").AddComponent<MovingBuildingGrid>();
         Art(city.movingBuildingGrid);
         Art(city.movingStatueGrid);
+        // The transform a grid goes back under is the city's, set as the city wakes, not art.
+        city.movingBuildingGrid.originalTr = city.movingStatueGrid.originalTr = null;
         city.gridProjector = new GameObject("GridProjector").AddComponent<Projector>();
         city.capturePrefab = EngineLoop.CreatePrefab("ClanBannerCapture");
         Art(city.capturePrefab.AddComponent<ClanBannerCapture>());
         city.headQuarter = Resources.Load<Building>("Buildings/Logic/Headquarters");
         city.updateSignboard = EngineLoop.CreatePrefab("UpdateSignboard");
+        // The effect a building shows when its task waits to be completed.
+        city.buildingReadyParticlesBig = city.buildingReadyParticlesSmall = EngineLoop.CreatePrefab("BuildingReadyParticles");
+        city.buildingReadyParticlesSmall.AddComponent<ParticleSystem>();
         root.SetActive(true);
 
         GameObject npcs = new GameObject("CityNPCsManager");
         npcs.AddComponent<Gamelogic.Colors.PaletteGenerator>();
-        npcs.AddComponent<CityNPCsManager>();
+        npcs.AddComponent<CityNPCsManager>().npcPrefabs = new[] { CityNPCPrefab() };
         new GameObject("CityHudFactory").AddComponent<CityHudFactory>();
 
         // The city's tutorial: its first stage gives a new city its first buildings and has the residence built.
@@ -70,6 +75,22 @@ public static partial class Scenes
         if (Resources.Load("Tutorial/TutorialPanel") == null)
             Resources.Add("Tutorial/TutorialPanel", TutorialPanelPrefab());
         new GameObject("Tutorial").AddComponent<Tutorial>().stages.Add(starting);
+    }
+
+    /// <summary>The city's builder: it walks (agent, animator) to a building being built, hammer in hand; its body takes a palette colour.</summary>
+    static GameObject CityNPCPrefab()
+    {
+        GameObject prefab = EngineLoop.CreatePrefab("CityNPC");
+        prefab.AddComponent<UnityEngine.AI.NavMeshAgent>();
+        prefab.AddComponent<Animator>();
+        prefab.AddComponent<FloorMarksAndShadows>();
+        GameObject hammer = new GameObject("hammer");
+        hammer.transform.SetParent(prefab.transform);
+        SetField(prefab.AddComponent<CityNPC>(), "hammer", hammer);
+        GameObject body = new GameObject("body");
+        body.transform.SetParent(prefab.transform);
+        body.AddComponent<SkinnedMeshRenderer>().sharedMaterial = new Material((Shader)null);
+        return prefab;
     }
 
     /// <summary>The tutorial's dialog panel: a character's portrait and text, and its next button.</summary>
@@ -126,6 +147,7 @@ public static partial class Scenes
         hud.progressBarPrefab.gameObject.AddComponent<RectTransform>();
         hud.writeNameWindow.gameObject.AddComponent<CanvasGroup>();
         hud.buildButton.gameObject.AddComponent<RectTransform>();
+        hud.manualTaskIcon.gameObject.AddComponent<RectTransform>();
         ConstructionWindow(hud.constructionWindow);
         // The particles that fly to each resource bar (the XP bar included) as resources and XP come.
         ParticleSystem particles = EngineLoop.CreatePrefab("ResourceParticles").AddComponent<ParticleSystem>();
