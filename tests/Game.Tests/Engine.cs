@@ -15,16 +15,24 @@ public static class Engine
     /// <summary>Forgets every object, scene and timer, and empties the persistent data.</summary>
     public static void Fresh()
     {
-        if (Directory.Exists(Folder))
-            Directory.Delete(Folder, true);
         Directory.CreateDirectory(Folder);
         EngineLoop.PersistentDataPath = Folder;
         NextStart();
+        Directory.Delete(Folder, true);
+        Directory.CreateDirectory(Folder);
+        EngineLoop.Reset();
     }
 
-    /// <summary>As the program starting again on the same persistent data: the engine and the saves it had loaded are forgotten.</summary>
+    /// <summary>
+    /// As the program quitting and starting again on the same persistent data: the player quits, its objects are
+    /// destroyed (so none stays listening to the game's static events), and the engine and the saves loaded are forgotten.
+    /// </summary>
     public static void NextStart()
     {
+        Application.Quit();
+        foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>())
+            if (root != null && root.parent == null)
+                UnityEngine.Object.DestroyImmediate(root.gameObject);
         EngineLoop.Reset();
         foreach (Type saved in new[] { typeof(GameData), typeof(UserLocalData), typeof(OnlineTaskManagerData), typeof(UserAnalyticsData), typeof(MatchResult) })
             typeof(LocalSaveGame<>).MakeGenericType(saved).GetProperty("LoadedSaveGame").SetValue(null, null);
@@ -40,5 +48,14 @@ public static class Engine
     {
         yield return null;
         _call();
+    }
+
+    /// <summary>A first start whose player leaves the first combat as its results window does: the game goes on to the city.</summary>
+    public static void ToTheCityPastTheFirstCombat()
+    {
+        Fresh();
+        Program.Boot(_ => { });
+        InAFrame(() => CombatManager.Instance.Exit(CombatManager.EXIT_REASON.MATCH_ENDED));
+        Assert.True(EngineLoop.RunFrames(300, () => GameFSM.Instance.fsm.GetCurrentState() == GameFSM.Instance.cityState));
     }
 }

@@ -104,7 +104,8 @@ namespace UnityEngine
         {
             if (go.m_Destroyed) return;
             bool live = !go.IsAsset;
-            if (live && go.activeInHierarchy) Lifecycle.ActivationChanged(go, false);
+            // The tree goes inactive first, so every script in it gets OnDisable.
+            if (live && go.activeInHierarchy) { go.m_ActiveSelf = false; Lifecycle.ActivationChanged(go, false); }
             Transform parent = go.transform.m_Parent;
             if (parent != null) parent.m_Children.Remove(go.transform);
             go.transform.m_Parent = null;

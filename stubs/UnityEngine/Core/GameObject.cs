@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> m_Components = new List<Component>();
         internal Transform m_Transform;
-        bool m_ActiveSelf = true;
+        internal bool m_ActiveSelf = true;
         string m_Tag = "Untagged";
         internal int m_SceneHandle;
         // A prefab or loaded asset tree (flag on its root): in no scene, never awoken, never updated.

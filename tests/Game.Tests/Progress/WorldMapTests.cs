@@ -4,17 +4,12 @@ using Xunit;
 
 public class WorldMapTests
 {
-    // A start past the first combat, in the city with the first combat's gladiator, then to the map.
+    // A start past the first combat, in the city (with a gladiator), then to the map.
     static void ToTheMap(bool _withGladiator)
     {
-        Engine.Fresh();
-        Program.Boot(_ => { });
-        EngineLoop.RunFrames(300, () => CombatManager.Instance.GetFighters(true).Length > 0);
-        FighterData gladiator = CombatManager.Instance.GetFighters(true)[0].Data;
-        Engine.InAFrame(() => CombatManager.Instance.Exit(CombatManager.EXIT_REASON.MATCH_ENDED));
-        Assert.True(EngineLoop.RunFrames(300, () => GameFSM.Instance.fsm.GetCurrentState() == GameFSM.Instance.cityState));
+        Engine.ToTheCityPastTheFirstCombat();
         if (_withGladiator)
-            GameFSM.gameData.AddFighter(gladiator);
+            GameFSM.gameData.AddFighter(FighterManager.Instance.GenerateAIFighterData(FighterTypes.SWORD_SHIELD, 0, 1, false, 1f, null, false));
 
         Engine.InAFrame(() => GameFSM.Instance.GoToMapScene());
         Assert.True(EngineLoop.RunFrames(300, () => GameFSM.Instance.fsm.GetCurrentState() == GameFSM.Instance.mapState));

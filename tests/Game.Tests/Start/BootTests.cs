@@ -37,11 +37,7 @@ public class SecondStartTests
     [Fact]
     public void AStartAfterTheFirstCombatLoadsTheSaveAndBootsToTheCity()
     {
-        Engine.Fresh();
-        Program.Boot(_ => { });
-        // The player leaves the first combat, as its results window does in a frame; the game goes to the city and saves.
-        Engine.InAFrame(() => CombatManager.Instance.Exit(CombatManager.EXIT_REASON.MATCH_ENDED));
-        Assert.True(EngineLoop.RunFrames(300, () => GameFSM.Instance.fsm.GetCurrentState() == GameFSM.Instance.cityState));
+        Engine.ToTheCityPastTheFirstCombat();
         string userId = GameFSM.userSaveGame.GetUserInfo().GetUserId();
 
         Engine.NextStart();
