@@ -13,10 +13,7 @@ public static partial class Scenes
     static partial void FirstCombat(GameFSM _game)
     {
         CampaignMatch match = (CampaignMatch)Resources.Load<BaseMatch>(FirstCombatMatch);
-        DefaultCombatMode mode = ScriptableObject.CreateInstance<DefaultCombatMode>();
-        mode.trapsPreset = ScriptableObject.CreateInstance<ScenarioTrapPreset>();
-        mode.enemiesPreset = Resources.Load<CombatLevelPreset>(FirstCombatEnemies);
-        match.combatModeSO = mode;
+        match.combatModeSO = DefaultMode(FirstCombatEnemies);
         match.intro = FirstCombatIntro();
         _game.firstCombatMatch = match;
 
@@ -82,6 +79,15 @@ public static partial class Scenes
                 statsWrapper = stats,
                 prefabsCollection = new[] { new FighterManager.CharacterInfo { visualPrefab = "Gladiator", cityPrefab = "Gladiator", combatPrefab = combat } },
             }).ToArray();
+    }
+
+    /// <summary>A match's default combat mode, an asset its JSON can't name: no traps, the enemies of the preset at _enemies.</summary>
+    static DefaultCombatMode DefaultMode(string _enemies)
+    {
+        DefaultCombatMode mode = ScriptableObject.CreateInstance<DefaultCombatMode>();
+        mode.trapsPreset = ScriptableObject.CreateInstance<ScenarioTrapPreset>();
+        mode.enemiesPreset = Resources.Load<CombatLevelPreset>(_enemies);
+        return mode;
     }
 
     /// <summary>A fighter class's base stats, each stat's value at every level.</summary>
@@ -247,9 +253,7 @@ public static partial class Scenes
     /// <summary>A scene's root object, made under the holder _scene until the scene wakes.</summary>
     static GameObject Root(Transform _scene, string _name)
     {
-        GameObject root = new GameObject(_name);
-        root.transform.SetParent(_scene);
-        return root;
+        return Mark(_scene, _name).gameObject;
     }
 
     /// <summary>The HUD's references to prefabs it instantiates.</summary>

@@ -36,10 +36,7 @@ public static partial class Scenes
         city.movingBuildingArrows = EngineLoop.CreatePrefab("MovingBuildingArrows").AddComponent<MovingBuildingArrows>();
         city.movingBuildingArrows.arrows = new Transform[4];
         for (int i = 0; i < 4; i++)
-        {
-            city.movingBuildingArrows.arrows[i] = new GameObject("arrow").transform;
-            city.movingBuildingArrows.arrows[i].SetParent(city.movingBuildingArrows.transform);
-        }
+            city.movingBuildingArrows.arrows[i] = Mark(city.movingBuildingArrows, "arrow");
         city.movingBuildingGrid = EngineLoop.CreatePrefab("MovingBuildingGrid").AddComponent<MovingBuildingGrid>();
         city.movingStatueGrid = EngineLoop.CreatePrefab("MovingStatueGrid").AddComponent<MovingBuildingGrid>();
         Art(city.movingBuildingGrid);
@@ -134,11 +131,7 @@ public static partial class Scenes
     {
         GameObject prefab = EngineLoop.CreatePrefab("CityHud");
         foreach (string layer in new[] { "FLOATING_BACK", "FLOATING_FRONT", "WINDOWS", "CHAT" })
-        {
-            GameObject child = new GameObject(layer);
-            child.AddComponent<CanvasGroup>();
-            child.transform.SetParent(prefab.transform);
-        }
+            Mark(prefab.transform, layer).gameObject.AddComponent<CanvasGroup>();
         prefab.AddComponent<Canvas>();
         ResourcesParticlesFeedback feedback = prefab.AddComponent<ResourcesParticlesFeedback>();
         CityHud hud = prefab.AddComponent<CityHud>();

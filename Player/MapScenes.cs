@@ -24,7 +24,7 @@ public static partial class Scenes
         hud.SetActive(false);
         MapHud mapHud = hud.AddComponent<MapHud>();
         foreach (string layer in Enum.GetNames(typeof(ResourceHud.CanvasLayer)))
-            new GameObject(layer).transform.SetParent(hud.transform);
+            Mark(hud.transform, layer);
         // The windows and templates the HUD makes its copies from are prefabs; the rest is the HUD's own art.
         mapHud.bossMapDialogPrefab = Prefab<BossDialog>("bossMapDialogPrefab");
         mapHud.buyHardWindow = Prefab<GFFBuyHardWindow>("buyHardWindow");
@@ -93,14 +93,10 @@ public static partial class Scenes
         for (int p = 0; p < PathMissions.Length; p++)
         {
             MissionPath path = map.paths[p] = new MissionPath { id = "Path " + p, availableAtCaravanDistance = p };
-            Transform pathRoot = new GameObject(path.id).transform;
-            pathRoot.SetParent(root.transform);
-            path.missionsParent = new GameObject("Missions").transform;
-            path.missionsParent.SetParent(pathRoot);
-            path.cloudsParent = new GameObject("Clouds").transform;
-            path.cloudsParent.SetParent(pathRoot);
-            path.caravanTransform = new GameObject("Caravan").transform;
-            path.caravanTransform.SetParent(pathRoot);
+            Transform pathRoot = Mark(root.transform, path.id);
+            path.missionsParent = Mark(pathRoot, "Missions");
+            path.cloudsParent = Mark(pathRoot, "Clouds");
+            path.caravanTransform = Mark(pathRoot, "Caravan");
             path.otherMissions = new MapMission[0];
             path.chestSpawnPoints = new Transform[0];
             path.missionChests = new MissionChestInMap[0];
@@ -110,19 +106,13 @@ public static partial class Scenes
             for (int m = 0; m < PathMissions[p]; m++)
             {
                 string name = string.Format("CampaignMatch_0_{0}-{1}", p, m);
-                CampaignMapMission mission = path.campaignMissions[m] = new GameObject(name).AddComponent<CampaignMapMission>();
-                mission.transform.SetParent(path.missionsParent);
+                CampaignMapMission mission = path.campaignMissions[m] = Mark(path.missionsParent, name).gameObject.AddComponent<CampaignMapMission>();
                 // The match asset the combat loads again; its combat mode and enemies are assets its JSON can't name
                 // (the first mission's are the first combat's).
                 string folder = "Matches/CampaignMatches/" + name + "/";
                 CampaignMatch match = (CampaignMatch)Resources.Load<BaseMatch>(folder + name);
                 if (match.combatModeSO == null)
-                {
-                    DefaultCombatMode mode = ScriptableObject.CreateInstance<DefaultCombatMode>();
-                    mode.trapsPreset = ScriptableObject.CreateInstance<ScenarioTrapPreset>();
-                    mode.enemiesPreset = Resources.Load<CombatLevelPreset>(folder + "Enemies");
-                    match.combatModeSO = mode;
-                }
+                    match.combatModeSO = DefaultMode(folder + "Enemies");
                 mission.mission = match;
             }
         }
@@ -143,9 +133,7 @@ public static partial class Scenes
     /// <summary>A child of _parent holding a new T and its art.</summary>
     static T Part<T>(Component _parent, string _name) where T : Component
     {
-        GameObject child = new GameObject(_name);
-        child.transform.SetParent(_parent.transform);
-        T part = child.AddComponent<T>();
+        T part = Mark(_parent, _name).gameObject.AddComponent<T>();
         if (part is MonoBehaviour)
             Art(part);
         return part;

@@ -20,7 +20,6 @@ public static class Engine
         NextStart();
         Directory.Delete(Folder, true);
         Directory.CreateDirectory(Folder);
-        EngineLoop.Reset();
     }
 
     /// <summary>
