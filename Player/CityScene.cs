@@ -53,6 +53,10 @@ public static partial class Scenes
         city.buildingReadyParticlesSmall.AddComponent<ParticleSystem>();
         root.SetActive(true);
 
+        // The camera that draws a building's (or a fighter's) preview into a window.
+        GameObject preview = new GameObject("ObjectRenderer");
+        Art(preview.AddComponent<ObjectRenderer>());
+
         GameObject npcs = new GameObject("CityNPCsManager");
         npcs.AddComponent<Gamelogic.Colors.PaletteGenerator>();
         npcs.AddComponent<CityNPCsManager>().npcPrefabs = new[] { CityNPCPrefab() };
@@ -130,6 +134,7 @@ public static partial class Scenes
     static GameObject CityHudPrefab(LeagueEvent _league)
     {
         GameObject prefab = EngineLoop.CreatePrefab("CityHud");
+        prefab.AddComponent<RectTransform>();
         foreach (string layer in new[] { "FLOATING_BACK", "FLOATING_FRONT", "WINDOWS", "CHAT" })
             Mark(prefab.transform, layer).gameObject.AddComponent<CanvasGroup>();
         prefab.AddComponent<Canvas>();
@@ -137,29 +142,17 @@ public static partial class Scenes
         CityHud hud = prefab.AddComponent<CityHud>();
         hud.leagueEvent = _league;
         Art(hud);
-        hud.progressBarPrefab.gameObject.AddComponent<RectTransform>();
         hud.writeNameWindow.gameObject.AddComponent<CanvasGroup>();
-        hud.buildButton.gameObject.AddComponent<RectTransform>();
-        hud.manualTaskIcon.gameObject.AddComponent<RectTransform>();
         ConstructionWindow(hud.constructionWindow);
         // The particles that fly to each resource bar (the XP bar included) as resources and XP come.
         ParticleSystem particles = EngineLoop.CreatePrefab("ResourceParticles").AddComponent<ParticleSystem>();
         particles.gameObject.AddComponent<ParticleSystemRenderer>();
         GFFResourcesBar[] bars = prefab.GetComponentsInChildren<GFFResourcesBar>(true);
-        foreach (GFFResourcesBar bar in bars)
-            bar.gameObject.AddComponent<RectTransform>();
         feedback.particlesCollection = System.Array.ConvertAll(bars,
             bar => new ResourcesParticlesFeedback.ResourceParticlePair { type = bar is RadialXpBar ? ResourceTypes.XP : bar.type, bar = bar, particles = particles });
         for (int i = 4; i < prefab.transform.childCount; i++)
             prefab.transform.GetChild(i).gameObject.SetActive(false);
-        // The windows and panels the city's start opens are prefabs of their own, active: each hides itself as it wakes.
-        hud.placeBuildingsButtons.gameObject.AddComponent<RectTransform>();
-        hud.placeBuildingsButtons.okButton.gameObject.AddComponent<RectTransform>();
-        foreach (MonoBehaviour window in new MonoBehaviour[] { hud.writeNameWindow, hud.constructionWindow, hud.placeBuildingsButtons })
-        {
-            window.transform.SetParent(EngineLoop.CreatePrefab(window.name).transform);
-            window.gameObject.SetActive(true);
-        }
+        CityWindows(hud);
         return prefab;
     }
 }

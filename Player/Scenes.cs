@@ -59,7 +59,7 @@ public static partial class Scenes
     /// <summary>A child object of _parent holding a new T, hidden until the game shows it.</summary>
     static T Child<T>(Component _parent) where T : Component
     {
-        GameObject child = new GameObject(typeof(T).Name);
+        GameObject child = _parent.transform is RectTransform ? new GameObject(typeof(T).Name, typeof(RectTransform)) : new GameObject(typeof(T).Name);
         child.SetActive(false);
         child.transform.SetParent(_parent.transform);
         return child.AddComponent<T>();
@@ -82,7 +82,8 @@ public static partial class Scenes
                 bool plain = field.FieldType == typeof(GameObject) || field.FieldType == typeof(RectTransform) || field.FieldType == typeof(Transform);
                 if (!plain && !(typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract && _depth > 0))
                     continue;
-                GameObject child = field.FieldType == typeof(RectTransform) ? new GameObject(field.Name, typeof(RectTransform)) : new GameObject(field.Name);
+                // A UI object's parts are UI objects, with a rect.
+                GameObject child = field.FieldType == typeof(RectTransform) || _window.transform is RectTransform ? new GameObject(field.Name, typeof(RectTransform)) : new GameObject(field.Name);
                 child.transform.SetParent(_window.transform);
                 if (plain)
                 {
