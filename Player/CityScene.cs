@@ -56,7 +56,11 @@ public static partial class Scenes
         GameObject npcs = new GameObject("CityNPCsManager");
         npcs.AddComponent<Gamelogic.Colors.PaletteGenerator>();
         npcs.AddComponent<CityNPCsManager>().npcPrefabs = new[] { CityNPCPrefab() };
-        new GameObject("CityHudFactory").AddComponent<CityHudFactory>();
+        // The factory holds the city's name sign, a text in the world that the city's naming writes.
+        GameObject factory = new GameObject("CityHudFactory");
+        factory.SetActive(false);
+        factory.AddComponent<CityHudFactory>().m_userName3d = new GameObject("CityNameSign").AddComponent<UnityEngine.UI.Text>();
+        factory.SetActive(true);
 
         // The city's tutorial: its first stage gives a new city its first buildings and has the residence built.
         StartingTutorial starting = ScriptableObject.CreateInstance<StartingTutorial>();

@@ -4,7 +4,8 @@ using UnityEngine.SceneManagement;
 
 // The start: does the Unity player's part. It builds the first scene ("Splash") and each scene the game loads
 // (Scenes), then runs the engine stand-in's frame loop, printing each boot step and game state GameFSM enters.
-public static class Program
+// Once the game is in its game state, it reads the player's commands from standard input, one a line (Commands.cs).
+public static partial class Program
 {
     const int MaxFrames = 30 * 60 * 5;
 
@@ -14,7 +15,10 @@ public static class Program
         if (state == null && GameFSM.Instance != null && GameFSM.Instance.fsm != null)
             Console.WriteLine("last state: " + GameFSM.Instance.fsm.GetCurrentState().GetType().Name);
         Console.WriteLine(state == null ? "The game did not reach a game state." : "The game is in " + state.GetType().Name + ".");
-        // The program ends as the player quits: every script hears OnApplicationQuit.
+        string line;
+        while (state != null && !EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
+            Command(line, Console.WriteLine);
+        // The end of the input: the program ends as the player quits, every script hears OnApplicationQuit.
         Application.Quit();
         return state != null ? 0 : 1;
     }

@@ -4,8 +4,11 @@ using UnityEngine;
 
 public class UnbiasedTime : MonoBehaviour
 {
+    /// <summary>How far the device's clock has gone on past the real one: the time the player waited (the Player's `wait`).</summary>
+    public static TimeSpan Waited;
+
     public DateTime UtcNow()
     {
-        return DateTime.UtcNow;
+        return DateTime.UtcNow + Waited;
     }
 }

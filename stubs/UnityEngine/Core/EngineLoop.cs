@@ -18,11 +18,12 @@
 //                                   wake; Object.Instantiate makes live copies of it.
 //   void Pause(bool paused)         the player goes to the background (true) or comes back (false): every live
 //                                   script gets OnApplicationPause(paused), then OnApplicationFocus(!paused).
-//   void Reset()                    forgets every object, scene, coroutine, invoke, pending destroy, time,
+//   void Reset()                    forgets every object, scene, coroutine, invoke, pending destroy, time, the finger,
 //                                   Time.timeScale, the PlayerPrefs held in memory (reread from the file)
 //                                   and the engine's static events (SceneManager, logMessageReceived,
 //                                   RemoteSettings, Camera.onPostRender); keeps SceneBuilder, BuildScenes,
 //                                   FrameDeltaTime and PersistentDataPath.
+// Input.Finger puts the device's finger on the screen for the next frame (see Input).
 // A frame: pending scene loads and engine work (e.g. RemoteSettings), Start (scripts not started yet),
 // FixedUpdate (once), Update, Invoke, coroutines, the animators (their clips' events), LateUpdate, WaitForEndOfFrame coroutines, then the
 // objects destroyed during the frame. SceneManager.LoadScene called outside a frame loads at once (the
@@ -91,6 +92,7 @@ namespace UnityEngine
                 EngineState.RunMessage("LateUpdate");
                 Coroutines.Resume(true);
                 EngineState.RunDestroyQueue();
+                Input.EndFrame();
             }
             finally
             {
@@ -108,6 +110,7 @@ namespace UnityEngine
         {
             EngineState.Clear();
             Time.Reset();
+            Input.Reset();
             QuitRequested = false;
             PlayerPrefs.Forget();
             SceneManagement.SceneManager.Reset();

@@ -13,7 +13,7 @@ namespace UnityEngine.EventSystems
         EndDrag
     }
 
-    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IDragHandler
+    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IDragHandler, IEndDragHandler
     {
         [Serializable]
         public class TriggerEvent : UnityEvent<BaseEventData> { }
@@ -60,6 +60,11 @@ namespace UnityEngine.EventSystems
         public virtual void OnDrag(PointerEventData eventData)
         {
             Execute(EventTriggerType.Drag, eventData);
+        }
+
+        public virtual void OnEndDrag(PointerEventData eventData)
+        {
+            Execute(EventTriggerType.EndDrag, eventData);
         }
     }
 }

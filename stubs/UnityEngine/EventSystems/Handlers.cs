@@ -23,6 +23,11 @@ namespace UnityEngine.EventSystems
         void OnDrag(PointerEventData eventData);
     }
 
+    public interface IEndDragHandler : IEventSystemHandler
+    {
+        void OnEndDrag(PointerEventData eventData);
+    }
+
     public interface ICancelHandler : IEventSystemHandler
     {
         void OnCancel(BaseEventData eventData);

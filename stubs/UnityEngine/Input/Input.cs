@@ -1,22 +1,68 @@
-// Stand-in for the Unity engine: Input, a device with no touches, no mouse buttons and no keys held.
+// Stand-in for the Unity engine: Input, a touch screen with one finger and no keys held. The Player (a stand-in for
+// the device) puts the finger down, moves and lifts it for the next frame (Finger); Input reports it for that frame,
+// as Unity does with mouse simulation on: a touch that began is the left mouse button going down, one that ended it
+// going up, and the mouse position stays at the last touch. The screen draws nothing, so the device also says which
+// UI object is drawn under the finger (the EventSystem's raycasts read it).
 namespace UnityEngine
 {
     public static class Input
     {
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        static Touch? s_Touch;
+        static Vector3 s_MousePosition;
+
+        /// <summary>The UI object drawn under the finger, if any.</summary>
+        public static GameObject drawnUnderFinger { get; private set; }
+
+        /// <summary>For the next frame: the finger goes down (Began), moves (Moved) or is lifted (Ended) at _position over _drawn.</summary>
+        public static void Finger(TouchPhase _phase, Vector2 _position, GameObject _drawn)
+        {
+            Vector2 delta = s_Touch.HasValue && _phase != TouchPhase.Began ? _position - s_Touch.Value.position : Vector2.zero;
+            s_Touch = new Touch { phase = _phase, position = _position, deltaPosition = delta, deltaTime = Time.deltaTime, pressure = 1f };
+            s_MousePosition = _position;
+            drawnUnderFinger = _drawn;
+        }
+
+        // At the end of a frame a held finger stands still, a lifted one is gone.
+        internal static void EndFrame()
+        {
+            if (!s_Touch.HasValue) return;
+            Touch touch = s_Touch.Value;
+            if (touch.phase == TouchPhase.Ended)
+                s_Touch = null;
+            else
+            {
+                touch.phase = TouchPhase.Stationary;
+                touch.deltaPosition = Vector2.zero;
+                s_Touch = touch;
+            }
+        }
+
+        internal static void Reset()
+        {
+            s_Touch = null;
+            s_MousePosition = Vector3.zero;
+            drawnUnderFinger = null;
+        }
+
+        public static Vector3 mousePosition { get { return s_MousePosition; } }
         public static Vector2 mouseScrollDelta { get { return Vector2.zero; } }
-        public static int touchCount { get { return 0; } }
-        public static Touch[] touches { get { return new Touch[0]; } }
+        public static int touchCount { get { return s_Touch.HasValue ? 1 : 0; } }
+        public static Touch[] touches { get { return s_Touch.HasValue ? new[] { s_Touch.Value } : new Touch[0]; } }
         public static bool touchPressureSupported { get { return false; } }
         public static bool simulateMouseWithTouches { get; set; } = true;
         public static Vector3 acceleration { get { return Vector3.zero; } }
 
         public static LocationService location { get; } = new LocationService();
 
-        public static Touch GetTouch(int index) { throw new UnityException("Index out of bounds."); }
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
+        public static Touch GetTouch(int index)
+        {
+            if (index != 0 || !s_Touch.HasValue) throw new UnityException("Index out of bounds.");
+            return s_Touch.Value;
+        }
+        static bool Left(int button, TouchPhase phase) { return button == 0 && s_Touch.HasValue && s_Touch.Value.phase == phase; }
+        public static bool GetMouseButton(int button) { return button == 0 && s_Touch.HasValue && s_Touch.Value.phase != TouchPhase.Ended; }
+        public static bool GetMouseButtonDown(int button) { return Left(button, TouchPhase.Began); }
+        public static bool GetMouseButtonUp(int button) { return Left(button, TouchPhase.Ended); }
         public static bool GetKey(KeyCode key) { return false; }
         public static bool GetKey(string name) { return false; }
         public static bool GetKeyDown(KeyCode key) { return false; }

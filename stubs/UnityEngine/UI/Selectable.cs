@@ -1,9 +1,10 @@
-// Stand-in for Unity UI: Selectable, the base of interactive controls; interactable, target graphic and colours are kept.
+// Stand-in for Unity UI: Selectable, the base of interactive controls; interactable, target graphic and colours are kept;
+// a pointer down selects it while it is interactable (a canvas group above it may forbid that).
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Selectable : UIBehaviour
+    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         public enum Transition
         {
@@ -48,7 +49,21 @@ namespace UnityEngine.UI
 
         public virtual bool IsInteractable()
         {
+            for (Transform t = transform; m_Interactable && t != null; t = t.parent)
+            {
+                CanvasGroup group = t.GetComponent<CanvasGroup>();
+                if (group != null && group.enabled && (!group.interactable || group.ignoreParentGroups))
+                    return group.interactable;
+            }
             return m_Interactable;
         }
+
+        public virtual void OnPointerDown(PointerEventData eventData)
+        {
+            if (IsInteractable() && EventSystem.current != null)
+                EventSystem.current.SetSelectedGameObject(gameObject);
+        }
+
+        public virtual void OnPointerUp(PointerEventData eventData) { }
     }
 }

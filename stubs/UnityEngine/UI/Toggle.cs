@@ -1,10 +1,12 @@
-// Stand-in for Unity UI: Toggle; isOn is kept and a change calls onValueChanged, switching the others of its group off.
+// Stand-in for Unity UI: Toggle; isOn is kept and a change calls onValueChanged, switching the others of its group off;
+// a click flips it while it is active and interactable.
 using System;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Toggle : Selectable
+    public class Toggle : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class ToggleEvent : UnityEvent<bool> { }
@@ -45,6 +47,12 @@ namespace UnityEngine.UI
                 if (m_IsOn)
                     m_Group.NotifyToggleOn(this);
             }
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsActive() && IsInteractable())
+                isOn = !isOn;
         }
 
         private void Set(bool value)

@@ -1,0 +1,279 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+// The device's touch screen, as the Player stands in for it: the player's typed commands become the finger's
+// touches (Input and the EventSystem see them, frame by frame), `wait` moves the device's clock on, and `screen`
+// tells what the screen shows. An object is named by its path from its scene's root ("(Clone)" left out), or the
+// end of that path.
+public static partial class Program
+{
+    // After each command the game goes on for a second, so that it answers the touch.
+    const int FramesAfterCommand = 30;
+    const int DragFrames = 10;
+    const int MaxWaitFrames = 600;
+    const string Usage = "Commands: tap [NAME], drag NAME TO, type NAME TEXT, wait SECONDS, screen.";
+
+    /// <summary>Runs one typed command, echoed first, and the frames it takes.</summary>
+    public static void Command(string _line, Action<string> _print)
+    {
+        _print("> " + _line);
+        string[] words = _line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+            return;
+        string rest = words.Length > 1 ? words[1].Trim() : "";
+        string[] two = rest.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+        switch (words[0])
+        {
+            case "tap":
+                Vector2 middle = new Vector2(Screen.width / 2f, Screen.height / 2f);
+                if (rest.Length == 0)
+                    Touch(middle, null, middle, null);
+                else
+                    Tap(rest, _print);
+                break;
+            case "drag":
+                if (two.Length < 2)
+                    _print("drag takes two names: drag NAME TO.");
+                else
+                    Drag(two[0], two[1].Trim(), _print);
+                break;
+            case "type":
+                if (two.Length < 1)
+                    _print("type takes a name and the text: type NAME TEXT.");
+                else
+                    Type(two[0], two.Length > 1 ? two[1] : "", _print);
+                break;
+            case "wait":
+                float seconds;
+                if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) || seconds < 0f)
+                    _print("wait takes seconds: wait 60.");
+                else
+                    Wait(seconds);
+                return;
+            case "screen":
+                ShowScreen(_print);
+                return;
+            default:
+                _print("Unknown command \"" + words[0] + "\". " + Usage);
+                return;
+        }
+        EngineLoop.RunFrames(FramesAfterCommand);
+    }
+
+    static void Tap(string _name, Action<string> _print)
+    {
+        GameObject target = Find(_name, _print);
+        Vector2 point;
+        if (target != null && OnScreen(target, _print, out point))
+            Touch(point, Drawn(target), point, Drawn(target));
+    }
+
+    static void Drag(string _name, string _to, Action<string> _print)
+    {
+        GameObject from = Find(_name, _print), to = from == null ? null : Find(_to, _print);
+        Vector2 start, end;
+        if (to != null && OnScreen(from, _print, out start) && OnScreen(to, _print, out end))
+            Touch(start, Drawn(from), end, Drawn(to));
+    }
+
+    static void Type(string _name, string _text, Action<string> _print)
+    {
+        GameObject target = Find(_name, _print);
+        if (target == null)
+            return;
+        InputField field = target.GetComponent<InputField>();
+        if (field == null)
+        {
+            _print(Path(target.transform) + " is not an input field.");
+            return;
+        }
+        Vector2 point;
+        if (!OnScreen(target, _print, out point))
+            return;
+        // The field is touched and the keyboard comes up; the text is typed and the keyboard's done ends the edit.
+        Touch(point, target, point, target);
+        field.ActivateInputField();
+        field.text = _text;
+        field.DeactivateInputField();
+    }
+
+    /// <summary>The finger goes down at _from, moves to _to (if elsewhere) and is lifted there, a frame a step.</summary>
+    static void Touch(Vector2 _from, GameObject _fromDrawn, Vector2 _to, GameObject _toDrawn)
+    {
+        Input.Finger(TouchPhase.Began, _from, _fromDrawn);
+        EngineLoop.RunFrames(1);
+        for (int i = 1; _from != _to && i <= DragFrames; i++)
+        {
+            Input.Finger(TouchPhase.Moved, Vector2.Lerp(_from, _to, (float)i / DragFrames), i == DragFrames ? _toDrawn : _fromDrawn);
+            EngineLoop.RunFrames(1);
+        }
+        Input.Finger(TouchPhase.Ended, _to, _toDrawn);
+        EngineLoop.RunFrames(1);
+    }
+
+    /// <summary>The device's clock and the game's time go on by _seconds, over at most MaxWaitFrames frames.</summary>
+    static void Wait(float _seconds)
+    {
+        int frames = Math.Max(1, Math.Min(MaxWaitFrames, (int)Math.Ceiling(_seconds / EngineLoop.FrameDeltaTime)));
+        float frameTime = EngineLoop.FrameDeltaTime;
+        EngineLoop.FrameDeltaTime = _seconds / frames;
+        try
+        {
+            for (int i = 0; i < frames; i++)
+            {
+                UnbiasedTime.Waited += TimeSpan.FromSeconds(_seconds / frames);
+                EngineLoop.RunFrames(1);
+            }
+        }
+        finally
+        {
+            EngineLoop.FrameDeltaTime = frameTime;
+        }
+    }
+
+    /// <summary>Each active object that takes a touch, by path, and each active text with what it says.</summary>
+    static void ShowScreen(Action<string> _print)
+    {
+        int told = 0;
+        foreach (Transform shown in Shown())
+        {
+            if (TakesTouch(shown))
+                _print("  touch " + Path(shown));
+            string said = Said(shown);
+            if (said != null)
+                _print("  text  " + Path(shown) + ": \"" + said.Replace("\n", " / ") + "\"");
+            told += TakesTouch(shown) || said != null ? 1 : 0;
+        }
+        if (told == 0)
+            _print("  nothing takes a touch or says anything.");
+    }
+
+    static string Said(Transform _shown)
+    {
+        InputField field = _shown.GetComponent<InputField>();
+        if (field != null && field.isActiveAndEnabled)
+            return field.text;
+        Text text = _shown.GetComponent<Text>();
+        if (text != null && text.isActiveAndEnabled && !string.IsNullOrEmpty(text.text))
+            return text.text;
+        TMPro.TMP_Text tmp = _shown.GetComponent<TMPro.TMP_Text>();
+        return tmp != null && tmp.isActiveAndEnabled && !string.IsNullOrEmpty(tmp.text) ? tmp.text : null;
+    }
+
+    /// <summary>An enabled collider, or an enabled handler of the EventSystem's events on a control that is not greyed out.</summary>
+    static bool TakesTouch(Transform _shown)
+    {
+        Selectable control = _shown.GetComponent<Selectable>();
+        if (control != null && control.isActiveAndEnabled && !control.IsInteractable())
+            return false;
+        return _shown.GetComponents<Component>().Any(part => part is Collider collider ? collider.enabled
+            : part is IEventSystemHandler && (!(part is Behaviour behaviour) || behaviour.isActiveAndEnabled));
+    }
+
+    /// <summary>The active objects of the scenes, each root's tree in order.</summary>
+    static List<Transform> Shown()
+    {
+        List<Transform> shown = new List<Transform>();
+        Action<Transform> add = null;
+        add = each =>
+        {
+            shown.Add(each);
+            foreach (Transform child in each)
+                if (child.gameObject.activeSelf)
+                    add(child);
+        };
+        foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(each => each.parent == null))
+            add(root);
+        return shown;
+    }
+
+    static string Path(Transform _shown)
+    {
+        string name = _shown.name.Replace("(Clone)", "");
+        return _shown.parent == null ? name : Path(_shown.parent) + "/" + name;
+    }
+
+    /// <summary>The one active object _name names (preferring those that take a touch), or null, said so with the candidates.</summary>
+    static GameObject Find(string _name, Action<string> _print)
+    {
+        List<Transform> shown = Shown();
+        List<Transform> found = shown.Where(each => Path(each) == _name || Path(each).EndsWith("/" + _name)).ToList();
+        if (found.Count > 1 && found.Any(TakesTouch))
+            found = found.Where(TakesTouch).ToList();
+        if (found.Count == 1)
+            return found[0].gameObject;
+        if (found.Count > 1)
+            _print("\"" + _name + "\" names " + found.Count + " active objects: " + string.Join(", ", found.Select(Path)) + ". Nothing is touched.");
+        else
+        {
+            string last = _name.Split('/').Last().ToLowerInvariant();
+            List<string> near = shown.Where(each => TakesTouch(each) && Near(last, each.name.Replace("(Clone)", "").ToLowerInvariant())).Select(Path).ToList();
+            _print("No active object is named \"" + _name + "\"; nothing is touched." + (near.Count > 0 ? " Did you mean " + string.Join(", ", near) + "?" : " `screen` lists what takes a touch."));
+        }
+        return null;
+    }
+
+    // Two names a slip apart: one holds the other, or a few letters differ (edit distance).
+    static bool Near(string _a, string _b)
+    {
+        if (_a.Contains(_b) || _b.Contains(_a))
+            return true;
+        int[] row = Enumerable.Range(0, _b.Length + 1).ToArray();
+        for (int i = 1; i <= _a.Length; i++)
+        {
+            int diagonal = row[0];
+            row[0] = i;
+            for (int j = 1; j <= _b.Length; j++)
+            {
+                int above = row[j];
+                row[j] = Math.Min(Math.Min(row[j] + 1, row[j - 1] + 1), diagonal + (_a[i - 1] == _b[j - 1] ? 0 : 1));
+                diagonal = above;
+            }
+        }
+        return row[_b.Length] <= Math.Max(1, _a.Length / 4);
+    }
+
+    /// <summary>What the device draws under the finger on _target: the object itself, unless its collider is for the physics raycasts to find.</summary>
+    static GameObject Drawn(GameObject _target)
+    {
+        return _target.GetComponent<Collider>() == null ? _target : null;
+    }
+
+    /// <summary>
+    /// The screen point where _target is seen: a UI object's place on its canvas, another where the main camera sees
+    /// it (the middle of its collider), as the screen shows the main camera's picture whatever texture it renders to.
+    /// False, and said so, for a world object the camera does not see.
+    /// </summary>
+    static bool OnScreen(GameObject _target, Action<string> _print, out Vector2 _point)
+    {
+        Canvas canvas = _target.GetComponentInParent<Canvas>();
+        Collider collider = _target.GetComponent<Collider>();
+        Camera camera = Camera.main;
+        if (canvas != null && collider == null || camera == null)
+        {
+            RectTransform rect = _target.transform as RectTransform;
+            Vector3 world = rect != null ? rect.TransformPoint(rect.rect.center) : _target.transform.position;
+            Canvas root = canvas == null ? null : canvas.rootCanvas;
+            if (root != null && root.renderMode == RenderMode.ScreenSpaceCamera && root.worldCamera != null)
+                world = root.worldCamera.WorldToScreenPoint(world);
+            _point = OnTheGlass(world);
+            return true;
+        }
+        Vector3 seen = camera.WorldToViewportPoint(collider != null ? collider.bounds.center : _target.transform.position);
+        _point = OnTheGlass(new Vector2(seen.x * Screen.width, seen.y * Screen.height));
+        if (seen.z > 0f && seen.x >= 0f && seen.x <= 1f && seen.y >= 0f && seen.y <= 1f || collider == null)
+            return true;
+        _print(Path(_target.transform) + " is not on the screen: the camera does not see it. Nothing is touched.");
+        return false;
+    }
+
+    static Vector2 OnTheGlass(Vector2 _point)
+    {
+        return new Vector2(Mathf.Clamp(_point.x, 0f, Screen.width - 1), Mathf.Clamp(_point.y, 0f, Screen.height - 1));
+    }
+}
