@@ -11,13 +11,22 @@ public static partial class Scenes
         if (Resources.Load("CityHud") == null)
             Resources.Add("CityHud", CityHudPrefab(league));
 
+        // The camera looks down on the city at an angle, between 10 and 40 units back from what it shows.
         GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
+        camera.transform.rotation = Quaternion.Euler(50f, 45f, 0f);
         camera.AddComponent<Camera>();
         RectCameraBounds bounds = camera.AddComponent<RectCameraBounds>();
         bounds.referencePosition = new Vector3(20f, 0f, 20f);
         bounds.width = bounds.height = 40f;
-        camera.AddComponent<RTSCamera>();
+        RTSCamera rts = camera.AddComponent<RTSCamera>();
+        SetField(rts, "layerMask", (LayerMask)FloorLayer);
+        SetField(rts, "minZoom", 10f);
+        SetField(rts, "maxZoom", 40f);
         camera.AddComponent<CameraBehaviour>();
+        // The ground: the camera and a moved building find their place on it.
+        GameObject floor = new GameObject("Floor") { layer = LayerMask.NameToLayer("Floor") };
+        floor.transform.position = bounds.referencePosition;
+        floor.AddComponent<BoxCollider>().size = new Vector3(40f, 0f, 40f);
 
         // The grid makes its slots as it wakes, from its size.
         GameObject gridObject = new GameObject("Grid");
@@ -30,6 +39,9 @@ public static partial class Scenes
         GameObject root = new GameObject("CityManager");
         root.SetActive(false);
         CityManager city = root.AddComponent<CityManager>();
+        // Buildings and obstacles stand on the default layer.
+        city.buildingAndObstaclesSelectionMask = 1 << 0;
+        city.movingState.floorMask = FloorLayer;
         city.screenResolutionChanger = EngineLoop.CreatePrefab("ScreenResolutionChanger").AddComponent<ScreenResolutionChanger>();
         city.screenResolutionChanger.gameObject.AddComponent<Camera>();
         city.screenResolutionChanger.renderMaterial = new Material((Shader)null);
@@ -81,6 +93,8 @@ public static partial class Scenes
             Resources.Add("Tutorial/TutorialPanel", TutorialPanelPrefab());
         new GameObject("Tutorial").AddComponent<Tutorial>().stages.Add(starting);
     }
+
+    static int FloorLayer { get { return 1 << LayerMask.NameToLayer("Floor"); } }
 
     /// <summary>The city's builder: it walks (agent, animator) to a building being built, hammer in hand; its body takes a palette colour.</summary>
     static GameObject CityNPCPrefab()

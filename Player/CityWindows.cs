@@ -27,6 +27,10 @@ public static partial class Scenes
             UnityEngine.Object.DestroyImmediate(window.multiResourcesButtonInstance.gameObject);
             UnityEngine.Object.DestroyImmediate(window.hardButtonInstance.gameObject);
         }
+        // A building a window or icon points at is the city's, set as it opens: no art.
+        foreach (Component root in new Component[] { _hud, _hud.constructionWindow.tabsCategories[0].predeterminateBuild })
+            foreach (Building building in root.GetComponentsInChildren<Building>(true))
+                UnityEngine.Object.DestroyImmediate(building.gameObject);
         // The windows and panels are prefabs of their own, active: each hides itself as it wakes.
         foreach (MonoBehaviour window in new MonoBehaviour[] { _hud.writeNameWindow, _hud.constructionWindow, _hud.placeBuildingsButtons }.Concat(windows))
         {
