@@ -11,22 +11,13 @@ public static partial class Scenes
         if (Resources.Load("CityHud") == null)
             Resources.Add("CityHud", CityHudPrefab(league));
 
-        // The camera looks down on the city at an angle, between 10 and 40 units back from what it shows.
         GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
-        camera.transform.rotation = Quaternion.Euler(50f, 45f, 0f);
         camera.AddComponent<Camera>();
         RectCameraBounds bounds = camera.AddComponent<RectCameraBounds>();
         bounds.referencePosition = new Vector3(20f, 0f, 20f);
         bounds.width = bounds.height = 40f;
-        RTSCamera rts = camera.AddComponent<RTSCamera>();
-        SetField(rts, "layerMask", (LayerMask)FloorLayer);
-        SetField(rts, "minZoom", 10f);
-        SetField(rts, "maxZoom", 40f);
+        camera.AddComponent<RTSCamera>();
         camera.AddComponent<CameraBehaviour>();
-        // The ground: the camera and a moved building find their place on it.
-        GameObject floor = new GameObject("Floor") { layer = LayerMask.NameToLayer("Floor") };
-        floor.transform.position = bounds.referencePosition;
-        floor.AddComponent<BoxCollider>().size = new Vector3(40f, 0f, 40f);
 
         // The grid makes its slots as it wakes, from its size.
         GameObject gridObject = new GameObject("Grid");
@@ -36,12 +27,14 @@ public static partial class Scenes
         grid.bounds = new Bounds(bounds.referencePosition, new Vector3(40f, 0f, 40f));
         gridObject.SetActive(true);
 
+        // The obstacles around the headquarters: two trees and a rock, each paid to clear and giving what it holds.
+        Obstacle("Tree", new Vector3(26f, 0f, 20f), ResourceTypes.GOLD, 50, ResourceTypes.WOOD, 40);
+        Obstacle("Tree", new Vector3(20f, 0f, 26f), ResourceTypes.GOLD, 50, ResourceTypes.WOOD, 40);
+        Obstacle("Rock", new Vector3(14f, 0f, 20f), ResourceTypes.WOOD, 100, ResourceTypes.HARD_COIN, 20);
+
         GameObject root = new GameObject("CityManager");
         root.SetActive(false);
         CityManager city = root.AddComponent<CityManager>();
-        // Buildings and obstacles stand on the default layer.
-        city.buildingAndObstaclesSelectionMask = 1 << 0;
-        city.movingState.floorMask = FloorLayer;
         city.screenResolutionChanger = EngineLoop.CreatePrefab("ScreenResolutionChanger").AddComponent<ScreenResolutionChanger>();
         city.screenResolutionChanger.gameObject.AddComponent<Camera>();
         city.screenResolutionChanger.renderMaterial = new Material((Shader)null);
@@ -94,7 +87,16 @@ public static partial class Scenes
         new GameObject("Tutorial").AddComponent<Tutorial>().stages.Add(starting);
     }
 
-    static int FloorLayer { get { return 1 << LayerMask.NameToLayer("Floor"); } }
+    static void Obstacle(string _name, Vector3 _position, ResourceTypes _costType, int _cost, ResourceTypes _resourceType, int _resource)
+    {
+        GameObject obstacle = new GameObject(_name) { tag = "CityObstacle" };
+        obstacle.transform.position = _position;
+        obstacle.AddComponent<BoxCollider>();
+        CityObstacle city = obstacle.AddComponent<CityObstacle>();
+        city.xSize = city.ySize = 1;
+        city.cost = new GFFResourcesCollection { type = _costType, quantity = _cost };
+        city.resource = new GFFResourcesCollection { type = _resourceType, quantity = _resource };
+    }
 
     /// <summary>The city's builder: it walks (agent, animator) to a building being built, hammer in hand; its body takes a palette colour.</summary>
     static GameObject CityNPCPrefab()

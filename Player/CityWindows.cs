@@ -39,6 +39,22 @@ public static partial class Scenes
         }
     }
 
+    /// <summary>
+    /// The hard coins' prices, on the resources manager prefab: of a wait (a minute 1, an hour 20, a day 200) and of
+    /// the resources missing for a purchase (100 for 1, 1000 for 5).
+    /// </summary>
+    static void CityEconomy(GFFResourcesManager _manager)
+    {
+        _manager.skipTimeCost = new GFFResourcesStepEquation { steps = Steps(60, 1, 3600, 20, 86400, 200) };
+        foreach (ResourcesOptions<ResourceTypes> option in _manager.resourceOptions)
+            option.hardCoinConversion = new ResourcesHCStepEquation { steps = Steps(100, 1, 1000, 5) };
+    }
+
+    static ResourcesHCStepEquation.Step[] Steps(params float[] _pairs)
+    {
+        return Enumerable.Range(0, _pairs.Length / 2).Select(i => new ResourcesHCStepEquation.Step { xValue = _pairs[2 * i], gems = _pairs[2 * i + 1] }).ToArray();
+    }
+
     /// <summary>A UI prefab holding a T, its art blank.</summary>
     static T UIPrefab<T>(string _name) where T : MonoBehaviour
     {

@@ -137,6 +137,7 @@ public static partial class Scenes
         game.prefabs.resourcesManager.resourcesDefinition = Resources.Load<GFFResourcesDefinition>("ResourcesDefinition");
         game.prefabs.resourcesManager.resourceOptions = Array.ConvertAll(new[] { ResourceTypes.GOLD, ResourceTypes.WOOD, ResourceTypes.STONE, ResourceTypes.IRON },
             type => (ResourcesOptions<ResourceTypes>)new GFFResourceOptions { type = type, initialCapacity = 1000 });
+        CityEconomy(game.prefabs.resourcesManager);
         game.prefabs.thumbnailManager.gameObject.AddComponent<Camera>();
         game.prefabs.thumbnailManager.gameObject.AddComponent<ThumbnailsCache>();
         FirstCombat(game);
