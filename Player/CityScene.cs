@@ -12,6 +12,7 @@ public static partial class Scenes
             Resources.Add("CityHud", CityHudPrefab(league));
 
         GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
+        camera.transform.SetPositionAndRotation(CityCameraPosition, CityCameraRotation);
         camera.AddComponent<Camera>();
         RectCameraBounds bounds = camera.AddComponent<RectCameraBounds>();
         bounds.referencePosition = new Vector3(20f, 0f, 20f);
@@ -52,15 +53,12 @@ public static partial class Scenes
         city.buildingReadyParticlesBig = city.buildingReadyParticlesSmall = EngineLoop.CreatePrefab("BuildingReadyParticles");
         city.buildingReadyParticlesSmall.AddComponent<ParticleSystem>();
         root.SetActive(true);
+        CityTouches(city, grid.bounds);
 
         GameObject npcs = new GameObject("CityNPCsManager");
         npcs.AddComponent<Gamelogic.Colors.PaletteGenerator>();
         npcs.AddComponent<CityNPCsManager>().npcPrefabs = new[] { CityNPCPrefab() };
-        // The factory holds the city's name sign, a text in the world that the city's naming writes.
-        GameObject factory = new GameObject("CityHudFactory");
-        factory.SetActive(false);
-        factory.AddComponent<CityHudFactory>().m_userName3d = new GameObject("CityNameSign").AddComponent<UnityEngine.UI.Text>();
-        factory.SetActive(true);
+        HudFactoryWithNameSign();
 
         // The city's tutorial: its first stage gives a new city its first buildings and has the residence built.
         StartingTutorial starting = ScriptableObject.CreateInstance<StartingTutorial>();
