@@ -21,6 +21,12 @@ public static partial class Scenes
         }
         foreach (MonoBehaviour window in windows)
             ArtDeep(window, 3);
+        // A harvest icon is itself the button that collects.
+        foreach (HarvestIcon icon in new[] { _hud.harvestIcon, _hud.buildingSelectedButtons.IconHarvest })
+        {
+            UnityEngine.Object.DestroyImmediate(icon.myButton.gameObject);
+            icon.gameObject.AddComponent<RebornButton>();
+        }
         // What a window makes as it opens is not art.
         foreach (GFFBuildingSelectedWindow window in new[] { _hud.buildingSelectedWindow, _hud.headquarterSelectedWindow })
         {
@@ -47,7 +53,10 @@ public static partial class Scenes
     {
         _manager.skipTimeCost = new GFFResourcesStepEquation { steps = Steps(60, 1, 3600, 20, 86400, 200) };
         foreach (ResourcesOptions<ResourceTypes> option in _manager.resourceOptions)
+        {
             option.hardCoinConversion = new ResourcesHCStepEquation { steps = Steps(100, 1, 1000, 5) };
+            option.isConvertible = true;
+        }
     }
 
     static ResourcesHCStepEquation.Step[] Steps(params float[] _pairs)

@@ -202,11 +202,16 @@ public static partial class Program
     static GameObject Find(string _name, Action<string> _print)
     {
         List<Transform> shown = Shown();
-        List<Transform> found = shown.Where(each => Path(each) == _name || Path(each).EndsWith("/" + _name)).ToList();
+        // NAME#N: the Nth of the objects NAME names, in the order `screen` lists them (a list's entries).
+        int hash = _name.LastIndexOf('#'), nth;
+        if (hash < 1 || !int.TryParse(_name.Substring(hash + 1), out nth))
+            nth = 0;
+        string name = nth > 0 ? _name.Substring(0, hash) : _name;
+        List<Transform> found = shown.Where(each => Path(each) == name || Path(each).EndsWith("/" + name)).ToList();
         if (found.Count > 1 && found.Any(TakesTouch))
             found = found.Where(TakesTouch).ToList();
-        if (found.Count == 1)
-            return found[0].gameObject;
+        if (nth == 0 && found.Count == 1 || nth > 0 && nth <= found.Count)
+            return found[Math.Max(nth, 1) - 1].gameObject;
         if (found.Count > 1)
             _print("\"" + _name + "\" names " + found.Count + " active objects: " + string.Join(", ", found.Select(Path)) + ". Nothing is touched.");
         else

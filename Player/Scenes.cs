@@ -82,8 +82,10 @@ public static partial class Scenes
                 bool plain = field.FieldType == typeof(GameObject) || field.FieldType == typeof(RectTransform) || field.FieldType == typeof(Transform);
                 if (!plain && !(typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract && _depth > 0))
                     continue;
-                // A UI object's parts are UI objects, with a rect.
+                // A UI object's parts are UI objects, with a rect, on the UI layer.
                 GameObject child = field.FieldType == typeof(RectTransform) || _window.transform is RectTransform ? new GameObject(field.Name, typeof(RectTransform)) : new GameObject(field.Name);
+                if (child.transform is RectTransform)
+                    child.layer = LayerMask.NameToLayer("UI");
                 child.transform.SetParent(_window.transform);
                 if (plain)
                 {

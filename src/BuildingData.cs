@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -13,7 +14,7 @@ public class BuildingData
     public string originalPrefab;
     public string id;
     public bool upgrading;
-    public BonusData.Group statuesBonuses;
+    public BonusData.Group statuesBonuses = new BonusData.Group { bonuses = new Dictionary<BonusTypes, List<string>>() };
 
     public BuildingData()
     {
