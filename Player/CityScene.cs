@@ -162,6 +162,7 @@ public static partial class Scenes
         Art(hud);
         hud.writeNameWindow.gameObject.AddComponent<CanvasGroup>();
         ConstructionWindow(hud.constructionWindow);
+        HudBars(hud);
         // The particles that fly to each resource bar (the XP bar included) as resources and XP come.
         ParticleSystem particles = EngineLoop.CreatePrefab("ResourceParticles").AddComponent<ParticleSystem>();
         particles.gameObject.AddComponent<ParticleSystemRenderer>();

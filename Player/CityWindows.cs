@@ -9,6 +9,12 @@ public static partial class Scenes
 {
     static void CityWindows(CityHud _hud)
     {
+        // The HUD's canvas is drawn by its own (flat) camera: a floating panel stands where the city's camera shows its building.
+        _hud.tag = "HudCamera";
+        Canvas canvas = _hud.GetComponent<Canvas>();
+        canvas.renderMode = RenderMode.ScreenSpaceCamera;
+        canvas.worldCamera = _hud.hudCamera;
+        _hud.hudCamera.orthographic = true;
         MonoBehaviour[] windows = { _hud.buildingSelectedButtons, _hud.obstacleSelectedButtons, _hud.buildingSelectedWindow, _hud.headquarterSelectedWindow,
             _hud.buyHardWindow, _hud.yesNoWindow, _hud.buyWindow, _hud.levelUpWindow, _hud.alchemisWindow, _hud.optionWindow };
         // A building's window: the buttons it makes (pay in resources, pay in hard coins) are prefabs of their own.
@@ -16,17 +22,32 @@ public static partial class Scenes
         {
             UnityEngine.Object.DestroyImmediate(window.multiResourcesButtonPrefab.gameObject);
             UnityEngine.Object.DestroyImmediate(window.hardButtonPrefab.gameObject);
-            window.multiResourcesButtonPrefab = UIPrefab<GFFMultiResourceButton>("MultiResourceButton");
+            window.multiResourcesButtonPrefab = MultiResourceButton();
             window.hardButtonPrefab = UIPrefab<GFFBuyHardButton>("BuyHardButton");
         }
         foreach (MonoBehaviour window in windows)
             ArtDeep(window, 3);
-        // A harvest icon is itself the button that collects.
-        foreach (HarvestIcon icon in new[] { _hud.harvestIcon, _hud.buildingSelectedButtons.IconHarvest })
+        // These are themselves the button they take as they wake (an obstacle's panel, a harvest icon, a price).
+        OwnButton(_hud.obstacleSelectedButtons, _hud.obstacleSelectedButtons.btn);
+        OwnButton(_hud.harvestIcon, _hud.harvestIcon.myButton);
+        OwnButton(_hud.buildingSelectedButtons.IconHarvest, _hud.buildingSelectedButtons.IconHarvest.myButton);
+        OwnButton(_hud.buyWindow.resourcesButton, _hud.buyWindow.resourcesButton.uiButton);
+        // What follows a building or an obstacle on the screen.
+        foreach (GFFUIFloat widget in new GFFUIFloat[] { _hud.progressBarPrefab, _hud.harvestIcon, _hud.manualTaskIcon, _hud.placeBuildingsButtons,
+                 _hud.obstacleSelectedButtons, _hud.buildingSelectedButtons.top, _hud.buildingSelectedButtons.bottom })
+            widget.floating = true;
+        // The selected building's panel: its own buttons, and a speed-up that asks before it pays.
+        foreach (PlaceBuildingsButtons anchor in new[] { _hud.buildingSelectedButtons.top, _hud.buildingSelectedButtons.bottom })
         {
-            UnityEngine.Object.DestroyImmediate(icon.myButton.gameObject);
-            icon.gameObject.AddComponent<RebornButton>();
+            anchor.okButton.gameObject.SetActive(false);
+            anchor.noButton.gameObject.SetActive(false);
         }
+        _hud.buildingSelectedButtons.hardCoinButton.launchConfirmationWindow = true;
+        _hud.buildingSelectedButtons.hardCoinButton.buyHardTitleKey = "SPEED_UP_TITLE";
+        _hud.buildingSelectedButtons.hardCoinButton.buyHardMessageKey = "SPEED_UP_MESSAGE";
+        // An obstacle's panel asks with its texts.
+        _hud.obstacleSelectedButtons.buyTitleKey = "REMOVE_OBSTACLE_TITLE";
+        _hud.obstacleSelectedButtons.buyMessageKey = "REMOVE_OBSTACLE_MESSAGE";
         // What a window makes as it opens is not art.
         foreach (GFFBuildingSelectedWindow window in new[] { _hud.buildingSelectedWindow, _hud.headquarterSelectedWindow })
         {
@@ -62,6 +83,40 @@ public static partial class Scenes
     static ResourcesHCStepEquation.Step[] Steps(params float[] _pairs)
     {
         return Enumerable.Range(0, _pairs.Length / 2).Select(i => new ResourcesHCStepEquation.Step { xValue = _pairs[2 * i], gems = _pairs[2 * i + 1] }).ToArray();
+    }
+
+    /// <summary>Each resource bar of the HUD shows its resource.</summary>
+    static void HudBars(CityHud _hud)
+    {
+        foreach (ResourceTypes type in new[] { ResourceTypes.GOLD, ResourceTypes.WOOD, ResourceTypes.IRON, ResourceTypes.STONE, ResourceTypes.HARD_COIN })
+        {
+            string bar = type == ResourceTypes.HARD_COIN ? "hardBar" : type.ToString().ToLowerInvariant() + "Bar";
+            ((GFFResourcesBar)typeof(ResourceHud).GetField(bar, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(_hud)).type = type;
+        }
+    }
+
+    /// <summary>A pay-in-resources button: its slots for the costs, on one background, and its button's image.</summary>
+    static GFFMultiResourceButton MultiResourceButton()
+    {
+        GFFMultiResourceButton button = UIPrefab<GFFMultiResourceButton>("MultiResourceButton");
+        Transform slots = Mark(button, "resources");
+        slots.gameObject.AddComponent<RectTransform>();
+        slots.gameObject.AddComponent<UnityEngine.UI.Image>();
+        button.resourceIconPairs = new GFFResourceIconPair[4];
+        for (int i = 0; i < button.resourceIconPairs.Length; i++)
+        {
+            button.resourceIconPairs[i] = Child<GFFResourceIconPair>(slots);
+            button.resourceIconPairs[i].gameObject.SetActive(true);
+            ArtDeep(button.resourceIconPairs[i], 1);
+        }
+        button.buyButton.Button.targetGraphic = button.buyButton.gameObject.AddComponent<UnityEngine.UI.Image>();
+        return button;
+    }
+
+    static void OwnButton(MonoBehaviour _part, RebornButton _art)
+    {
+        UnityEngine.Object.DestroyImmediate(_art.gameObject);
+        _part.gameObject.AddComponent<RebornButton>();
     }
 
     /// <summary>A UI prefab holding a T, its art blank.</summary>

@@ -180,6 +180,9 @@ public partial class GFFBuyHardButton : MonoBehaviour {
     [MethodImpl(MethodImplOptions.NoInlining)]
     void ConfirmationWindowCallback(bool _paid, int _hardCoins)
     {
+		// Confirmed, the hard coins are paid as without a confirmation.
+		if (_paid)
+			GFFResourcesManager.Instance.TrySubstract(new GFFResourcesCollection(ResourceTypes.HARD_COIN, this.TotalHardCost), this.buyHardButton.transform);
 		buyCallback.Invoke (_paid);
 	}
 		

@@ -256,7 +256,7 @@ public partial class ProductionBuilding : Building
             return 0;
         }
 
-        return Mathf.RoundToInt(productionLevels[_level].maxCapacity + productionLevels[_level].maxCapacity);
+        return productionLevels[_level].maxCapacity;
     }
 
     public float GetProductionRatioInSeconds()

@@ -44,6 +44,8 @@ public partial class ResourcesParticlesFeedback
             particles.gameObject.layer = _particlesLayer;
             particleArray = new ParticleSystem.Particle[Mathf.Max(1, _particlesCount)];
             maxSqrDistanceToTarget = (destination - origin).sqrMagnitude;
+            // Counted in flight until it lands (Update), when the last effect of a resource sets its bar right.
+            RESOURCES_COUNTER_DICT[_type.ToString()]++;
         }
     }
     public partial class ResourceParticlePair
