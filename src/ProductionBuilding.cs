@@ -346,9 +346,9 @@ public partial class ProductionBuilding : Building
 
     private void HandleOnTaskComplete(Task<TaskTypes> _task)
     {
-        if (_task.type == TaskTypes.PRODUCTION && _task.GetTarget() == this)
+        if ((_task.type == TaskTypes.PRODUCTION || _task.type == TaskTypes.UPGRADE) && _task.GetTarget() == this)
         {
-            // Restarts production from empty once a fill cycle finishes.
+            // Restarts production from empty once a fill cycle finishes, and (resumes) it once a build or upgrade ends.
             StartToProduce(0);
         }
     }
