@@ -136,20 +136,21 @@ public static partial class Program
         }
     }
 
-    /// <summary>Each active object that takes a touch, by path, and each active text with what it says.</summary>
+    /// <summary>Each active object that takes a touch, by path, and each active text with what it says; a line that repeats is told once, with its count.</summary>
     static void ShowScreen(Action<string> _print)
     {
-        int told = 0;
+        List<string> lines = new List<string>();
         foreach (Transform shown in Shown())
         {
             if (TakesTouch(shown))
-                _print("  touch " + Path(shown));
+                lines.Add("  touch " + Path(shown));
             string said = Said(shown);
             if (said != null)
-                _print("  text  " + Path(shown) + ": \"" + said.Replace("\n", " / ") + "\"");
-            told += TakesTouch(shown) || said != null ? 1 : 0;
+                lines.Add("  text  " + Path(shown) + ": \"" + said.Replace("\n", " / ") + "\"");
         }
-        if (told == 0)
+        foreach (IGrouping<string, string> line in lines.GroupBy(line => line))
+            _print(line.Key + (line.Count() > 1 ? " (" + line.Count() + " of them)" : ""));
+        if (lines.Count == 0)
             _print("  nothing takes a touch or says anything.");
     }
 
