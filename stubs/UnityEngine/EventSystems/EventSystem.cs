@@ -89,7 +89,8 @@ namespace UnityEngine.EventSystems
                 Execute<IPointerClickHandler>(m_Pressed, h => h.OnPointerClick(pointer));
             if (m_Dragging)
                 Execute<IEndDragHandler>(m_Dragged, h => h.OnEndDrag(pointer));
-            m_Pressed = m_Dragged = null;
+            // The lifted finger's pointer is gone: it is over nothing.
+            m_Over = m_Pressed = m_Dragged = null;
             m_Dragging = false;
         }
 
@@ -172,7 +173,7 @@ namespace UnityEngine.EventSystems
             return true;
         }
 
-        /// <summary>Whether the last touch was over an object that takes events.</summary>
+        /// <summary>Whether the finger on the screen is over an object that takes events.</summary>
         public bool IsPointerOverGameObject()
         {
             return m_Over != null;
