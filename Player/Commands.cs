@@ -26,7 +26,6 @@ public static partial class Program
         if (words.Length == 0)
             return;
         string rest = words.Length > 1 ? words[1].Trim() : "";
-        string[] two = rest.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
         switch (words[0])
         {
             case "tap":
@@ -34,19 +33,21 @@ public static partial class Program
                 if (rest.Length == 0)
                     Touch(middle, null, middle, null);
                 else
-                    Tap(rest, _print);
+                    Tap(rest.Trim('"'), _print);
                 break;
             case "drag":
-                if (two.Length < 2)
-                    _print("drag takes two names: drag NAME TO.");
+                string from = Word(ref rest), to = Word(ref rest);
+                if (to.Length == 0)
+                    _print("drag takes two names: drag NAME TO (a name with spaces in quotes).");
                 else
-                    Drag(two[0], two[1].Trim(), _print);
+                    Drag(from, to, _print);
                 break;
             case "type":
-                if (two.Length < 1)
+                string field = Word(ref rest);
+                if (field.Length == 0)
                     _print("type takes a name and the text: type NAME TEXT.");
                 else
-                    Type(two[0], two.Length > 1 ? two[1] : "", _print);
+                    Type(field, rest, _print);
                 break;
             case "wait":
                 float seconds;
@@ -63,6 +64,17 @@ public static partial class Program
                 return;
         }
         EngineLoop.RunFrames(FramesAfterCommand);
+    }
+
+    /// <summary>The first word of _rest, or its first name in quotes; _rest keeps what follows.</summary>
+    static string Word(ref string _rest)
+    {
+        int end = _rest.StartsWith("\"") ? _rest.IndexOf('"', 1) : _rest.IndexOf(' ');
+        if (end < 0)
+            end = _rest.Length;
+        string word = _rest.Substring(0, end).Trim('"');
+        _rest = _rest.Substring(Math.Min(end + 1, _rest.Length)).Trim();
+        return word;
     }
 
     static void Tap(string _name, Action<string> _print)
