@@ -45,7 +45,8 @@ public static partial class Scenes
         city.movingBuildingGrid.originalTr = city.movingStatueGrid.originalTr = null;
         city.gridProjector = new GameObject("GridProjector").AddComponent<Projector>();
         city.capturePrefab = EngineLoop.CreatePrefab("ClanBannerCapture");
-        Art(city.capturePrefab.AddComponent<ClanBannerCapture>());
+        Art(city.capturePrefab.AddComponent<ClanBannerCapture>(), 3);
+        foreach (UIBannerImage image in city.capturePrefab.GetComponentsInChildren<UIBannerImage>(true)) (image.material = new Material((Shader)null)).SetTexture("_Swatch", new Texture2D(1, 1));
         city.headQuarter = Resources.Load<Building>("Buildings/Logic/Headquarters");
         city.updateSignboard = EngineLoop.CreatePrefab("UpdateSignboard");
         // The effect a building shows when its task waits to be completed.
@@ -137,6 +138,7 @@ public static partial class Scenes
         CityHud hud = prefab.AddComponent<CityHud>();
         hud.leagueEvent = _league;
         Art(hud);
+        hud.uiClan.bannerIcons = hud.uiClan.bannerPatterns = new Sprite[1];
         hud.progressBarPrefab.gameObject.AddComponent<RectTransform>();
         hud.writeNameWindow.gameObject.AddComponent<CanvasGroup>();
         hud.buildButton.gameObject.AddComponent<RectTransform>();

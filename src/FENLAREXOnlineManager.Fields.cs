@@ -32,7 +32,7 @@ public partial class GFFOnlineManager : MonoBehaviour
 
     GameSparksManager onlineManagerImpl;
 
-    bool onlineActivated;
+    bool onlineActivated = true;
 
     LoginTypeEnum loginType = LoginTypeEnum.None;
 

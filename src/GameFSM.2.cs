@@ -514,8 +514,8 @@ public partial class GameFSM : MonoBehaviour {
 	private IEnumerator LoadUserInfoBootstrapCoroutine(Action<UserInfo, bool> _onFinished, int _retries) {
         bool _idIsCorrect = false;
 
-        // Gives up after three attempts, numbered 0 to 2, and reports null.
-        if (_retries >= 3) {
+        // Gives up after three attempts, numbered 0 to 2, or when this user has no upload to load, and reports null.
+        if (_retries >= 3 || !userSaveGame.user.RebornCloudGameSaveFileId.ContainsKey(userSaveGame.user.lastUploadId ?? "")) {
             if (_onFinished != null)
                 _onFinished(null, _idIsCorrect);
 

@@ -203,6 +203,7 @@ public partial class GameFSM : MonoBehaviour {
 							if(_loginResult){ 
 								if(m_debugBoot) Debug.Log ("["+Time.time+"]["+myOwner+"] GameFSM:OnlineInit: login Finished and without errores.");
 								loginSucceded = true; 
+								userId = _userId;
 							}else{
 								loginSucceded = false; 
 							}
@@ -210,6 +211,8 @@ public partial class GameFSM : MonoBehaviour {
 							// that drives the save conflict handling below.
 							userSwitched = _userSwitched;
 							newUser = _newUser;
+							maintenance = _maintenance;
+							banned = _banned;
 							if(m_debugBoot) Debug.Log ("["+Time.time+"]["+myOwner+"] GameFSM:Login: Login finished: "+loginSucceded);
 							if(loginSucceded){
 								SaveGameManager.userSwitched = userSwitched; 
@@ -240,12 +243,11 @@ public partial class GameFSM : MonoBehaviour {
 			if(!GFFOnlineManager.PerformingMaintenance){
 				bool deviceRegFinished = false;
 				bool deviceRegSuccess = false;
-				// The callback also carries the maintenance and ban flags that are applied to the
-				// user once conflicts are settled.
-				GFFOnlineManager.Instance.RegisterUserDevice(GameFSM.Instance.DeviceIdentifier, (bool _success, bool _maintenance, bool _banned) => {
+				// The callback carries whether the account plays on several devices and whether this one changed.
+				GFFOnlineManager.Instance.RegisterUserDevice(GameFSM.Instance.DeviceIdentifier, (bool _multiDevice, bool _deviceChanged, bool _success) => {
 					deviceRegSuccess = _success;
-					maintenance = _maintenance;
-					banned = _banned;
+					GameFSM.Instance.MultiDeviceMode = _multiDevice;
+					GameFSM.Instance.HasDeviceChanged = _deviceChanged;
 					deviceRegFinished = true;
 				});
 				timeOutCounter = 0;

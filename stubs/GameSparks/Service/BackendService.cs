@@ -8,6 +8,7 @@ using GameSparks.Core;
 namespace GameSparks.Service
 {
     /// <summary>
+    /// Each request answered is logged on one line: its class, and a custom event's key.
     /// Sign-ins (authentication, registration, device and Facebook) answer with a player id made from the
     /// user name (the same name, the same id) and a display name from the request; custom events answer with
     /// no error and empty script data; leaderboards with no entries; any other request with no error and no data.
@@ -20,6 +21,7 @@ namespace GameSparks.Service
         public static GSObject Answer(GSData request)
         {
             string type = (request.GetString("@class") ?? "").TrimStart('.');
+            UnityEngine.Debug.Log("GameSparks request: " + type + (request.ContainsKey("eventKey") ? " " + request.GetString("eventKey") : ""));
             var answer = new Dictionary<string, object>();
 
             switch (type)

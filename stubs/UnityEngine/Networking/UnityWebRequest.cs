@@ -1,10 +1,34 @@
-// Stand-in for the Unity engine: UnityWebRequest; there is no network, so every request fails at once as offline.
+// Stand-in for the Unity engine: UnityWebRequest, answered at once from this machine's folder of the game's own hosts (WebHosts).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text;
 
 namespace UnityEngine.Networking
 {
+    /// <summary>
+    /// The web as this machine serves it: a url's host is a folder of Folder (set by the Player), its path a file in
+    /// it. A host with no folder (or no Folder) cannot be resolved, as offline; a file the host lacks is a 404.
+    /// </summary>
+    public static class WebHosts
+    {
+        public static string Folder { get; set; }
+
+        /// <summary>The file's bytes, or null with the error (and the HTTP code, 0 when the host is not reached).</summary>
+        internal static byte[] Fetch(string url, out string error, out long code)
+        {
+            Uri uri;
+            error = UnityWebRequest.OfflineError;
+            code = 0;
+            if (Folder == null || !Uri.TryCreate(url ?? "", UriKind.Absolute, out uri) || uri.Host == "" || !Directory.Exists(Path.Combine(Folder, uri.Host)))
+                return null;
+            string file = Path.Combine(Folder, uri.Host, Uri.UnescapeDataString(uri.AbsolutePath).TrimStart('/'));
+            code = File.Exists(file) ? 200 : 404;
+            error = code == 200 ? null : "HTTP/1.1 404 Not Found";
+            return code == 200 ? File.ReadAllBytes(file) : null;
+        }
+    }
+
     public class UnityWebRequest : IDisposable
     {
         public const string kHttpVerbGET = "GET";
@@ -16,6 +40,8 @@ namespace UnityEngine.Networking
 
         readonly Dictionary<string, string> m_Headers = new Dictionary<string, string>();
         bool m_Sent;
+        string m_Error;
+        long m_Code;
 
         public UnityWebRequest() { method = kHttpVerbGET; }
         UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
@@ -33,10 +59,10 @@ namespace UnityEngine.Networking
         public UploadHandler uploadHandler { get; set; }
 
         public bool isDone { get { return m_Sent; } }
-        public bool isNetworkError { get { return m_Sent; } }
-        public bool isHttpError { get { return false; } }
-        public string error { get { return m_Sent ? OfflineError : null; } }
-        public long responseCode { get { return 0; } }
+        public bool isNetworkError { get { return m_Sent && m_Code == 0; } }
+        public bool isHttpError { get { return m_Code >= 400; } }
+        public string error { get { return m_Error; } }
+        public long responseCode { get { return m_Code; } }
 
         public void SetRequestHeader(string name, string value) { m_Headers[name] = value; }
 
@@ -44,6 +70,7 @@ namespace UnityEngine.Networking
         {
             m_Sent = true;
             if (downloadHandler == null) downloadHandler = new DownloadHandlerBuffer();
+            downloadHandler.data = WebHosts.Fetch(url, out m_Error, out m_Code) ?? new byte[0];
             UnityWebRequestAsyncOperation op = new UnityWebRequestAsyncOperation(this);
             op.Complete();
             return op;
@@ -72,9 +99,9 @@ namespace UnityEngine.Networking
 
     public class DownloadHandler : IDisposable
     {
-        // Nothing was received.
-        public byte[] data { get { return new byte[0]; } }
-        public string text { get { return ""; } }
+        byte[] m_Data = new byte[0];
+        public byte[] data { get { return m_Data; } internal set { m_Data = value; } }
+        public string text { get { return Encoding.UTF8.GetString(m_Data); } }
         public bool isDone { get { return true; } }
         public void Dispose() { }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: WWW and WWWForm; there is no network, so a WWW is done at once with an offline error.
+// Stand-in for the Unity engine: WWW and WWWForm; a WWW is done on the next frame, answered as UnityWebRequest is (WebHosts).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,15 +8,24 @@ namespace UnityEngine
 {
     public class WWW : CustomYieldInstruction, IDisposable
     {
-        public WWW(string url) { this.url = url; }
+        readonly byte[] m_Bytes;
+        readonly string m_Error;
+        readonly int m_Frame = Time.frameCount;
+
+        public WWW(string url)
+        {
+            this.url = url;
+            long code;
+            m_Bytes = Networking.WebHosts.Fetch(url, out m_Error, out code) ?? new byte[0];
+        }
 
         public string url { get; private set; }
-        public override bool keepWaiting { get { return false; } }
-        public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
-        public string error { get { return Networking.UnityWebRequest.OfflineError; } }
-        public string text { get { return ""; } }
-        public byte[] bytes { get { return new byte[0]; } }
+        public override bool keepWaiting { get { return !isDone; } }
+        public bool isDone { get { return Time.frameCount > m_Frame; } }
+        public float progress { get { return isDone ? 1f : 0f; } }
+        public string error { get { return m_Error; } }
+        public string text { get { return Encoding.UTF8.GetString(m_Bytes); } }
+        public byte[] bytes { get { return m_Bytes; } }
         public Texture2D texture { get { return new Texture2D(2, 2); } }
         public AudioClip GetAudioClip() { return AudioClip.Create("", 0, 1, 44100, false); }
         public void LoadImageIntoTexture(Texture2D texture) { }

@@ -1,9 +1,10 @@
 using System.Collections.Generic;
-using System.Reflection;
+using System.IO;
 using GameSparks.Api.Messages;
 using GameSparks.Api.Responses;
 using GameSparks.Core;
 using UnityEngine;
+using UnityEngine.Networking;
 using Xunit;
 
 // The online manager as the game wires it: one object holding GFFOnlineManager, its InternetConnectionChecker
@@ -28,6 +29,8 @@ public class OnlineManagerTests
         GameFSM.userSaveGame.SetUserInfo(new UserInfo());
         GameFSM.userSaveGame.user.userID = new ElmeNex.Core.Utils.CryptedData<string>(string.Empty);
 
+        // The device is online when the game's host answers the connection check.
+        WebHosts.Folder = internet ? Path.Combine(Application.dataPath, "Web") : null;
         new GameObject("GameSparksUnity").AddComponent<GameSparksUnity>();
         GameObject online = new GameObject("OnlineManager");
         InternetConnectionChecker checker = online.AddComponent<InternetConnectionChecker>();
@@ -36,12 +39,6 @@ public class OnlineManagerTests
         manager.internetConnectionChecker = checker;
         manager.OnlineActivated = true;
         EngineLoop.RunFrames(2);
-        if (internet)
-        {
-            // The engine stand-in has no network: the device being online is what the last check would have found.
-            typeof(InternetConnectionChecker).GetField("currentConnectionStatus", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(checker, InternetConnectionChecker.CONNECTION_STATUS.CONNECTED);
-        }
 
         bool? initialized = null;
         manager.Init(result => initialized = result);
