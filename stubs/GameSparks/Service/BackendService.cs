@@ -11,7 +11,7 @@ namespace GameSparks.Service
     /// Each request answered is logged on one line: its class, and a custom event's key.
     /// Sign-ins (authentication, registration, device and Facebook) answer with a player id made from the
     /// user name (the same name, the same id) and a display name from the request; custom events answer with
-    /// no error and empty script data; leaderboards with no entries; any other request with no error and no data.
+    /// no error and empty script data; leaderboards and collections with no entries; any other request with no error and no data.
     /// </summary>
     internal static class BackendService
     {
@@ -49,6 +49,9 @@ namespace GameSparks.Service
                     {
                         answer["@class"] = type.StartsWith("LogEvent") ? ".LogEventResponse" : ".LogChallengeEventResponse";
                         answer["scriptData"] = new Dictionary<string, object>();
+                        // A collection holds no entries, as a leaderboard: its query answers an empty list.
+                        if (request.GetString("eventKey") == "GET_COLLECTION")
+                            answer["scriptData"] = new Dictionary<string, object> { { "result", new List<object>() } };
                     }
                     else
                         answer["@class"] = "." + type.Replace("Request", "Response");
