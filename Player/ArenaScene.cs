@@ -90,6 +90,10 @@ public static partial class Scenes
         return mode;
     }
 
+    /// <summary>Where an arena's camera stands and looks, as its scene places it.</summary>
+    static readonly Vector3 CameraPosition = new Vector3(0f, 14f, -9f);
+    static readonly Quaternion CameraRotation = Quaternion.Euler(55f, 0f, 0f);
+
     /// <summary>A fighter class's base stats, each stat's value at every level.</summary>
     static readonly System.Collections.Generic.Dictionary<StatType, float> BaseStats = new System.Collections.Generic.Dictionary<StatType, float>
     {
@@ -115,6 +119,7 @@ public static partial class Scenes
         FirstCombatIntroWithOrderSystem intro = EngineLoop.CreatePrefab("FirstCombatIntro").AddComponent<FirstCombatIntroWithOrderSystem>();
         intro.cameraAnchor = Mark(intro, "cameraAnchor");
         intro.cameraInitialPosition = Mark(intro, "cameraInitialPosition");
+        intro.cameraInitialPosition.SetPositionAndRotation(CameraPosition, CameraRotation);
         intro.finalCameraPosition1 = Mark(intro, "finalCameraPosition1");
         intro.finalCameraPosition2 = Mark(intro, "finalCameraPosition2");
         intro.mindundiFinalPosition = Mark(intro, "mindundiFinalPosition");
@@ -123,10 +128,20 @@ public static partial class Scenes
         intro.touchToContinue = EngineLoop.CreatePrefab("touchToContinue").AddComponent<UnityEngine.UI.Text>();
         intro.introEndsLogo = EngineLoop.CreatePrefab("introEndsLogo").AddComponent<IntroEndsLogo>();
         Art(intro.introEndsLogo);
+        intro.cameraController = Resources.Load<RuntimeAnimatorController>("Matches/CampaignMatches/CampaignMatch_0_0-0/IntroCamera");
         intro.dialog = EngineLoop.CreatePrefab("dialog").AddComponent<Dialog>();
+        Art(intro.dialog.gameObject.AddComponent<CombatDialogContainer>());
+        Art(intro.dialog);
+        UI(intro.dialog);
         intro.textKeys = new[] { "FIRST_COMBAT_INTRO_1", "FIRST_COMBAT_INTRO_2" };
-        intro.playerFighterPosition = new CombatLevelPreset.FighterPosition { type = FighterTypes.SWORD_SHIELD, orientation = Quaternion.identity, fighterScale = 1f };
+        // The player's fighter: its two skills, a heal for an ally and a strike at an enemy, which the tutorial teaches.
+        FighterPresetSO preset = ScriptableObject.CreateInstance<FighterPresetSO>();
+        preset.setActiveSkills = true;
+        preset.activeSkills = new[] { "Heal", "Strike" }.Select(skill => new ActiveSkillSO.ActiveSkillSOSerializable { skill = Resources.Load<ActiveSkillSO>("Skills/Active/" + skill) }).ToArray();
+        intro.playerFighterPosition = new CombatLevelPreset.FighterPosition { type = FighterTypes.SWORD_SHIELD, orientation = Quaternion.identity, fighterScale = 1f, fighterPreset = preset };
         intro.timeToLaunchLogo = 2f;
+        // The player's fighter stands placed by the intro: the combat starts as it ends.
+        intro.startCombatWhenEnds = true;
         intro.initialFov = 30f;
         return intro;
     }
@@ -150,6 +165,9 @@ public static partial class Scenes
         scene.gameObject.SetActive(false);
         GameObject camera = Root(scene, "Main Camera");
         camera.tag = "MainCamera";
+        // Above the arena's near side, looking down at its middle.
+        camera.transform.position = CameraPosition;
+        camera.transform.rotation = CameraRotation;
         camera.AddComponent<Camera>();
         camera.AddComponent<CameraNoiseAndShake>();
         camera.AddComponent<CombatDebugCamera>();
@@ -157,12 +175,22 @@ public static partial class Scenes
         cell.cellText = cell.gameObject.AddComponent<UnityEngine.UI.Text>();
         cell.spriteRenderer = Mark(cell, "Sprite").gameObject.AddComponent<SpriteRenderer>();
         cell.celltype = GFFGridCell.CellTypes.NORMAL;
+        // The arena's floor, on the layer the grid's and the skills' touches are cast at.
+        GameObject floor = Root(scene, "Floor");
+        floor.layer = LayerMask.NameToLayer("Floor");
+        BoxCollider ground = floor.AddComponent<BoxCollider>();
+        ground.center = Vector3.down * 0.5f;
+        ground.size = new Vector3(40f, 1f, 40f);
         GFFGrid grid = Root(scene, "Grid").AddComponent<GFFGrid>();
+        grid.clickLayer = 1 << floor.layer;
         grid.cell = cell.gameObject;
         grid.width = 8;
         grid.height = 12;
         Root(scene, "SoftOrderSystem").AddComponent<SoftOrderSystem>();
-        Root(scene, "SkillsManager").AddComponent<SkillsManager>();
+        SkillsManager skills = Root(scene, "SkillsManager").AddComponent<SkillsManager>();
+        skills.playerGladiatorsMask = 1 << LayerMask.NameToLayer("Player");
+        skills.enemyGladiatorsMask = 1 << LayerMask.NameToLayer("Enemy");
+        skills.floorMask = grid.clickLayer;
         BattleArenaSounds sounds = Root(scene, "BattleArenaSounds").AddComponent<BattleArenaSounds>();
         sounds.crowd = Mark(sounds, "crowd").gameObject;
         sounds.enterJingle = AudioClip.Create("enterJingle", 0, 1, 44100, false);
@@ -229,6 +257,7 @@ public static partial class Scenes
         scroll.gameObject.AddComponent<UnityEngine.UI.ScrollRect>().content = place.scrollContent;
         place.scrollContent.SetParent(scroll);
         card.transform.SetParent(place.scrollContent);
+        UI(hud);
 
         // The floating damage labels: their manager on a HUD canvas and the label it copies.
         FloatingLabelManager labels = Root(scene, "FloatingLabelManager").AddComponent<FloatingLabelManager>();
@@ -242,12 +271,49 @@ public static partial class Scenes
         Root(scene, "IntroCameraAnchor").tag = CombatDebugCamera.INTRO_CAMERA_ANCHOR_NAME;
         Tutorial tutorial = Root(scene, "Tutorial").AddComponent<Tutorial>();
         if (_scene == GameFSM.Instance.firstCombatMatch.scene)
-            tutorial.stages.AddRange(new TutorialConsumableStage[] { ScriptableObject.CreateInstance<AddHealthTutorial>(),
-                ScriptableObject.CreateInstance<FirstCombatDragOrderTutorial>(), ScriptableObject.CreateInstance<FirstCombatTapOrderTutorial>() });
+            FirstCombatTutorial(tutorial, hud);
         scene.gameObject.SetActive(true);
         foreach (Transform child in scene.Cast<Transform>().ToArray())
             child.SetParent(null);
         Object.Destroy(scene.gameObject);
+    }
+
+    /// <summary>
+    /// The first combat's lessons, their texts shown in the combat's text panel: heal the player's fighter, drag an
+    /// order onto the spear, then a tap order and a strike at an enemy.
+    /// </summary>
+    static void FirstCombatTutorial(Tutorial _tutorial, NewCombatHud _hud)
+    {
+        if (Resources.Load("Tutorial/TutorialCombatPanel") == null)
+        {
+            GameObject panel = TutorialPanelPrefab();
+            panel.name = "TutorialCombatPanel";
+            Resources.Add("Tutorial/TutorialCombatPanel", panel);
+        }
+        AddHealthTutorial heal = ScriptableObject.CreateInstance<AddHealthTutorial>();
+        heal.skillToActive = Resources.Load<ActiveSkillSO>("Skills/Active/Heal");
+        heal.dialogs = Texts("FIRST_COMBAT_HEAL_SKILL", "FIRST_COMBAT_HEAL_TARGET");
+        FirstCombatDragOrderTutorial drag = ScriptableObject.CreateInstance<FirstCombatDragOrderTutorial>();
+        drag.dialogs = Texts("FIRST_COMBAT_DRAG_ORDER");
+        SetField(drag, "m_enemyNameForTutorial", "Intro Spear");
+        SetField(drag, "m_dragLineController", _hud.skillLineControllerPrefab);
+        FirstCombatTapOrderTutorial tap = ScriptableObject.CreateInstance<FirstCombatTapOrderTutorial>();
+        tap.skillToActive = Resources.Load<ActiveSkillSO>("Skills/Active/Strike");
+        tap.dialogs = Texts("FIRST_COMBAT_TAP_TO_MOVE", "FIRST_COMBAT_TAP_ORDER", "FIRST_COMBAT_STRIKE_SKILL", "FIRST_COMBAT_STRIKE_TARGET");
+        _tutorial.stages.AddRange(new TutorialConsumableStage[] { heal, drag, tap });
+    }
+
+    /// <summary>Dialogs of text alone, one a key.</summary>
+    static TutorialConsumableStage.DialogBundle[] Texts(params string[] _keys)
+    {
+        return _keys.Select(key => new TutorialConsumableStage.DialogBundle { key = key, isOnlyText = true }).ToArray();
+    }
+
+    /// <summary>A canvas's objects are UI objects: each under _canvas gets its RectTransform.</summary>
+    static void UI(Component _canvas)
+    {
+        foreach (Transform part in _canvas.GetComponentsInChildren<Transform>(true))
+            part.gameObject.AddComponent<RectTransform>();
     }
 
     /// <summary>A scene's root object, made under the holder _scene until the scene wakes.</summary>
@@ -289,11 +355,14 @@ public static partial class Scenes
         return prefab;
     }
 
-    /// <summary>The skill buttons under _window: the images they grey out.</summary>
+    /// <summary>The skill buttons under _window: the images they grey out, and their tooltip.</summary>
     static void SkillIcons(Component _window)
     {
         foreach (SkillCombatInfo skill in _window.GetComponentsInChildren<SkillCombatInfo>(true))
+        {
             skill.imagesToChangeToBlackAndWhite = new[] { Mark(skill, "icon").gameObject.AddComponent<UnityEngine.UI.Image>() };
+            Art(skill.gameObject.AddComponent<SkillTooltipButton>(), 1);
+        }
     }
 
     /// <summary>A window's state object's art: each of its empty public references to a component or object gets a child of _window.</summary>

@@ -116,11 +116,15 @@ namespace UnityEngine
 
         void Enter(AnimatorGraph.State state, float normalizedTime)
         {
+            AnimatorGraph.State left = m_Playing;
+            if (left != null)
+                foreach (StateMachineBehaviour b in left.behaviours) b.OnStateExit(this, GetCurrentAnimatorStateInfo(0), 0);
             m_Playing = state;
             if (state == null) return;
             m_State = state.hash;
             m_Time = normalizedTime * state.length;
             m_Entered = true;
+            foreach (StateMachineBehaviour b in state.behaviours) b.OnStateEnter(this, GetCurrentAnimatorStateInfo(0), 0);
         }
 
         // A frame of the controller: time goes on, the clip's events crossed are sent to the object's scripts,
@@ -143,6 +147,8 @@ namespace UnityEngine
                     if (at > from) gameObject.SendMessage(e.functionName, null, SendMessageOptions.DontRequireReceiver);
                     if (!playing.loop || playing.length <= 0f || m_Playing != playing) break;
                 }
+            if (m_Playing != playing) return;
+            foreach (StateMachineBehaviour b in playing.behaviours) b.OnStateUpdate(this, GetCurrentAnimatorStateInfo(0), 0);
             if (m_Playing != playing) return;
             AnimatorGraph.Transition taken = graph.Take(graph.anyState, this, playing) ?? graph.Take(playing.transitions, this, playing);
             if (taken != null) Enter(graph.Find(taken.toHash), 0f);
@@ -257,7 +263,7 @@ namespace UnityEngine
 
     public enum AnimatorCullingMode { AlwaysAnimate = 0 }
 
-    // Attached to animator states: the stand-in's controllers attach none, so it is never called.
+    // Attached to animator states (a controller's "behaviours"): told as its state is entered, played and left.
     public abstract class StateMachineBehaviour : ScriptableObject
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }

@@ -2,7 +2,8 @@
 //
 // {"defaultState": "Idle",
 //  "states": [{"name", "tag", "length" (seconds), "loop", "rootSpeed" (the root's motion forward, units a second),
-//              "events": [{"time" (seconds), "functionName"}], "transitions": [transition]}],
+//              "events": [{"time" (seconds), "functionName"}], "transitions": [transition],
+//              "behaviours": [{"$type" (a StateMachineBehaviour class), fields...}]}],
 //  "anyState": [transition]}
 // transition: {"to": state, "exitTime": normalized time it waits for (none: it does not wait), "conditions": [...]};
 // a condition is "p" (trigger set or bool true), "!p" (bool false), "p=3", "p!=3", "p>0.5", "p<0.5" (int or float).
@@ -23,6 +24,7 @@ namespace UnityEngine
             internal bool loop;
             internal AnimationClip clip;
             internal Transition[] transitions;
+            internal StateMachineBehaviour[] behaviours;
         }
 
         readonly Dictionary<int, State> m_States = new Dictionary<int, State>();
@@ -66,6 +68,14 @@ namespace UnityEngine
                     rootSpeed = (float?)s["rootSpeed"] ?? 0f,
                     transitions = Transitions(s["transitions"]),
                 };
+                List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
+                foreach (JObject b in (JArray)s["behaviours"] ?? new JArray())
+                {
+                    StateMachineBehaviour behaviour = (StateMachineBehaviour)ScriptableObject.CreateInstance(Resources.FindType((string)b["$type"]));
+                    JsonUtility.FromJsonOverwrite(b.ToString(), behaviour);
+                    behaviours.Add(behaviour);
+                }
+                state.behaviours = behaviours.ToArray();
                 List<AnimationEvent> events = new List<AnimationEvent>();
                 foreach (JObject e in (JArray)s["events"] ?? new JArray())
                     events.Add(new AnimationEvent { time = (float)e["time"], functionName = (string)e["functionName"] });

@@ -38,6 +38,9 @@ namespace UnityEngine
             string key = file + "|" + systemTypeInstance.FullName;
             Object cached;
             if (s_Cache.TryGetValue(key, out cached) && cached != null) return cached;
+            // One asset a file, whatever type it was first asked for as.
+            foreach (KeyValuePair<string, Object> p in s_Cache)
+                if (p.Key.StartsWith(file + "|", StringComparison.Ordinal) && systemTypeInstance.IsInstanceOfType(p.Value) && p.Value != null) return p.Value;
             Object asset = LoadFile(file, systemTypeInstance);
             if (asset != null) s_Cache[key] = asset;
             return asset;
