@@ -42,6 +42,10 @@ public static partial class Scenes
         fighters.fighterTypeUnlockTable = ScriptableObject.CreateInstance<FighterTypeUnlockSO>();
         fighters.commonUnlocksTable = ScriptableObject.CreateInstance<UnlocksTableSO>();
         fighters.unlocksTables = new[] { ScriptableObject.CreateInstance<UnlocksTableSO>() };
+        // The AI's fighters have less health than the player's (the first combat's enemies fall to a blow or two).
+        FighterStatSO aiHealth = Stat(StatType.HEALTH);
+        aiHealth.levels = new[] { new FighterStatSO.Level { minValue = 60f, maxValue = 60f } };
+        fighters.statsForAI = new[] { aiHealth };
         fighters.weaponsLootTable = EngineLoop.CreatePrefab("weaponsLootTable").AddComponent<AutoEquipableLootTable>();
         fighters.helmetsLootTable = EngineLoop.CreatePrefab("helmetsLootTable").AddComponent<AutoHelmetLootTable>();
         fighters.utils1LootTable = EngineLoop.CreatePrefab("utils1LootTable").AddComponent<AutoEquipableLootTable>();
@@ -97,8 +101,8 @@ public static partial class Scenes
     /// <summary>A fighter class's base stats, each stat's value at every level.</summary>
     static readonly System.Collections.Generic.Dictionary<StatType, float> BaseStats = new System.Collections.Generic.Dictionary<StatType, float>
     {
-        { StatType.ATTACK, 100f }, { StatType.DEFENSE, 100f }, { StatType.ARMOR, 50f }, { StatType.HEALTH, 500f }, { StatType.DAMAGE, 100f },
-        { StatType.INITIATIVE, 1f }, { StatType.MOVEMENT_POINTS, 3f }, { StatType.ATTACK_POINTS, 1f }, { StatType.ACTION_POINTS, 1f },
+        { StatType.ATTACK, 100f }, { StatType.DEFENSE, 100f }, { StatType.ARMOR, 50f }, { StatType.HEALTH, 500f }, { StatType.DAMAGE, 160f },
+        { StatType.INITIATIVE, 1f }, { StatType.MOVEMENT_POINTS, 3f }, { StatType.ATTACK_POINTS, 2f }, { StatType.ACTION_POINTS, 1f },
         { StatType.ATTACK_RANGE, 1f }, { StatType.ATTACK_RADIUS, 1f }, { StatType.ATTACK_DISTANCE, 1f }, { StatType.NEAR_ENEMY_MOVEMENT_COST, 1f },
         { StatType.PUSH_MULTIPLIER, 1f }, { StatType.CRITICAL_CHANCES, 0f }, { StatType.CRITICAL_DAMAGE_MULTIPLIER, 1.5f },
         { StatType.BACK_DEFENSE_MULTIPLIER, 1f }, { StatType.COUNTER_DAMAGE_MULTIPLIER, 1f },
@@ -175,14 +179,13 @@ public static partial class Scenes
         cell.cellText = cell.gameObject.AddComponent<UnityEngine.UI.Text>();
         cell.spriteRenderer = Mark(cell, "Sprite").gameObject.AddComponent<SpriteRenderer>();
         cell.celltype = GFFGridCell.CellTypes.NORMAL;
-        // The arena's floor, on the layer the grid's and the skills' touches are cast at.
-        GameObject floor = Root(scene, "Floor");
-        floor.layer = LayerMask.NameToLayer("Floor");
-        BoxCollider ground = floor.AddComponent<BoxCollider>();
-        ground.center = Vector3.down * 0.5f;
-        ground.size = new Vector3(40f, 1f, 40f);
+        // The grid's floor, on the layer the grid's, the orders' and the skills' touches are cast at.
         GFFGrid grid = Root(scene, "Grid").AddComponent<GFFGrid>();
-        grid.clickLayer = 1 << floor.layer;
+        grid.gameObject.layer = LayerMask.NameToLayer("Floor");
+        BoxCollider floor = grid.gameObject.AddComponent<BoxCollider>();
+        floor.center = Vector3.down * 0.5f;
+        floor.size = new Vector3(40f, 1f, 40f);
+        grid.clickLayer = 1 << grid.gameObject.layer;
         grid.cell = cell.gameObject;
         grid.width = 8;
         grid.height = 12;
@@ -218,6 +221,8 @@ public static partial class Scenes
         combat.defaultModule = EngineLoop.CreatePrefab("DefaultCombatModule").AddComponent<DefaultCombatModule>();
         combat.skillPointsManagerPlayer = root.AddComponent<SkillPointsManager>();
         combat.skillPointsManagerEnemy = root.AddComponent<SkillPointsManager>();
+        // A side earns a skill point for each enemy it fells.
+        combat.skillPointsManagerPlayer.pointsToAddWhenEnemyFighterIsKilled = combat.skillPointsManagerEnemy.pointsToAddWhenEnemyFighterIsKilled = 1;
         combat.skillsAIDirector = root.AddComponent<SkillsAIDirector>();
         combat.skillsAIDirector.attackerEvaluator = root.AddComponent<SkillsAIEvaluator>();
         combat.skillsAIDirector.defenderEvaluator = root.AddComponent<SkillsAIEvaluator>();
@@ -295,7 +300,7 @@ public static partial class Scenes
         heal.dialogs = Texts("FIRST_COMBAT_HEAL_SKILL", "FIRST_COMBAT_HEAL_TARGET");
         FirstCombatDragOrderTutorial drag = ScriptableObject.CreateInstance<FirstCombatDragOrderTutorial>();
         drag.dialogs = Texts("FIRST_COMBAT_DRAG_ORDER");
-        SetField(drag, "m_enemyNameForTutorial", "Intro Spear");
+        SetField(drag, "m_enemyNameForTutorial", "Gladiator Intro Spear");
         SetField(drag, "m_dragLineController", _hud.skillLineControllerPrefab);
         FirstCombatTapOrderTutorial tap = ScriptableObject.CreateInstance<FirstCombatTapOrderTutorial>();
         tap.skillToActive = Resources.Load<ActiveSkillSO>("Skills/Active/Strike");
@@ -336,10 +341,12 @@ public static partial class Scenes
         Component prefab = EngineLoop.CreatePrefab(_type.Name).AddComponent(_type);
         if (!(prefab is FighterWorldMarker || prefab is SkillLineController))
             prefab.gameObject.AddComponent<RectTransform>();
-        Art(prefab);
+        // A marker's life bar holds the example of a condition it shows; a line's markers are the fighters' it joins.
+        if (!(prefab is SkillLineController))
+            Art(prefab, prefab is FighterWorldMarker ? 3 : 2);
         SkillIcons(prefab);
         if (prefab is SkillLineController)
-            prefab.gameObject.AddComponent<SpriteRenderer>();
+            prefab.gameObject.AddComponent<SpriteRenderer>().sharedMaterial = new Material(Shader.Find("Sprites/Default"));
         if (prefab is FighterWorldMarker marker)
         {
             marker.lifeBar.gameObject.AddComponent<RectTransform>();

@@ -7,10 +7,7 @@ public class CombatStats
     public bool speedModeUsed = false;
     
     public int skillUsesCounter = 0;
-    /// <summary>
-    /// Must be assigned before the first IncreaseSkillUses call.
-    /// </summary>
-    public Dictionary<ActiveSkillSO, int> activeSkillsUses;
+    public Dictionary<ActiveSkillSO, int> activeSkillsUses = new Dictionary<ActiveSkillSO, int>();
 
     /// <summary>
     /// Counts uses per skill and in total; a repeated skill increments its existing entry.

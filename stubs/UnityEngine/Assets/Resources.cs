@@ -237,6 +237,7 @@ namespace UnityEngine
             return asked.IsAbstract || asked.IsInterface || asked == typeof(Object) ? null : asked;
         }
 
+        // A class by its full name, else the first one of that short name.
         static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
         internal static Type FindType(string name)
         {
@@ -248,8 +249,8 @@ namespace UnityEngine
                 try { types = a.GetTypes(); }
                 catch (System.Reflection.ReflectionTypeLoadException e) { types = e.Types; }
                 foreach (Type t in types)
-                    if (t != null && (t.FullName == name || t.Name == name)) { found = t; break; }
-                if (found != null) break;
+                    if (t != null && (t.FullName == name || t.Name == name && found == null)) { found = t; if (t.FullName == name) break; }
+                if (found != null && found.FullName == name) break;
             }
             s_Types[name] = found;
             return found;
