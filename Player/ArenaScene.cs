@@ -129,9 +129,11 @@ public static partial class Scenes
         intro.mindundiFinalPosition = Mark(intro, "mindundiFinalPosition");
         intro.dofAnimator = Mark(intro, "dofAnimator").gameObject.AddComponent<Animator>();
         intro.confetti = Mark(intro, "confetti").gameObject;
-        intro.touchToContinue = EngineLoop.CreatePrefab("touchToContinue").AddComponent<UnityEngine.UI.Text>();
+        intro.touchToContinue = Label(EngineLoop.CreatePrefab("touchToContinue"), "TOUCH_TO_CONTINUE");
         intro.introEndsLogo = EngineLoop.CreatePrefab("introEndsLogo").AddComponent<IntroEndsLogo>();
         Art(intro.introEndsLogo);
+        Label(intro.introEndsLogo.introSentence.gameObject, "FIRST_COMBAT_VICTORY");
+        Label(intro.introEndsLogo.touchToContinue.gameObject, "TOUCH_TO_CONTINUE");
         intro.cameraController = Resources.Load<RuntimeAnimatorController>("Matches/CampaignMatches/CampaignMatch_0_0-0/IntroCamera");
         intro.dialog = EngineLoop.CreatePrefab("dialog").AddComponent<Dialog>();
         Art(intro.dialog.gameObject.AddComponent<CombatDialogContainer>());
@@ -148,6 +150,13 @@ public static partial class Scenes
         intro.startCombatWhenEnds = true;
         intro.initialFov = 30f;
         return intro;
+    }
+
+    /// <summary>A text on _object that says what _key names in the player's language.</summary>
+    static UnityEngine.UI.Text Label(GameObject _object, string _key)
+    {
+        _object.AddComponent<CustomLocalization>().key = _key;
+        return _object.GetComponent<UnityEngine.UI.Text>();
     }
 
     /// <summary>A plain child object of _parent, a place the scene marks.</summary>

@@ -26,7 +26,10 @@ public static partial class Program
         if (words.Length == 0)
             return;
         string rest = words.Length > 1 ? words[1].Trim() : "";
-        string[] two = rest.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+        // A name with spaces (a fighter's) is quoted: drag "Gladiator A" "Gladiator B".
+        string[] two = rest.StartsWith("\"") && rest.IndexOf('"', 1) > 0
+            ? new[] { rest.Substring(1, rest.IndexOf('"', 1) - 1), rest.Substring(rest.IndexOf('"', 1) + 1).Trim().Trim('"') }
+            : rest.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
         switch (words[0])
         {
             case "tap":
