@@ -8,9 +8,10 @@ using GameSparks.Core;
 namespace GameSparks.Service
 {
     /// <summary>
+    /// Each request answered is logged on one line: its class, and a custom event's key.
     /// Sign-ins (authentication, registration, device and Facebook) answer with a player id made from the
     /// user name (the same name, the same id) and a display name from the request; custom events answer with
-    /// no error and empty script data; leaderboards with no entries; any other request with no error and no data.
+    /// no error and empty script data; leaderboards and collections with no entries; any other request with no error and no data.
     /// </summary>
     internal static class BackendService
     {
@@ -20,6 +21,7 @@ namespace GameSparks.Service
         public static GSObject Answer(GSData request)
         {
             string type = (request.GetString("@class") ?? "").TrimStart('.');
+            UnityEngine.Debug.Log("GameSparks request: " + type + (request.ContainsKey("eventKey") ? " " + request.GetString("eventKey") : ""));
             var answer = new Dictionary<string, object>();
 
             switch (type)
@@ -47,6 +49,9 @@ namespace GameSparks.Service
                     {
                         answer["@class"] = type.StartsWith("LogEvent") ? ".LogEventResponse" : ".LogChallengeEventResponse";
                         answer["scriptData"] = new Dictionary<string, object>();
+                        // A collection holds no entries, as a leaderboard: its query answers an empty list.
+                        if (request.GetString("eventKey") == "GET_COLLECTION")
+                            answer["scriptData"] = new Dictionary<string, object> { { "result", new List<object>() } };
                     }
                     else
                         answer["@class"] = "." + type.Replace("Request", "Response");
