@@ -29,6 +29,8 @@ public static partial class Program
     /// </summary>
     public static FSM.FSMState Boot(Action<string> _print)
     {
+        // The device's clock is the real one again, as at each start of the program.
+        UnbiasedTime.Waited = TimeSpan.Zero;
         EngineLoop.SceneBuilder = Scenes.Build;
         EngineLoop.BuildScenes.Clear();
         EngineLoop.BuildScenes.AddRange(Scenes.BuildOrder);
