@@ -1,4 +1,4 @@
-// Stand-in for the GameSparks SDK: messages (the in-process service pushes none, so no listener is ever called by it).
+// Stand-in for the GameSparks SDK: messages (the in-process service pushes only an upload's failure).
 using System;
 using System.Collections.Generic;
 using GameSparks.Core;

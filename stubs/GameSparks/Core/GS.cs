@@ -77,6 +77,15 @@ namespace GameSparks.Core
                 deliver();
         }
 
+        /// <summary>Tells a pushed message to its listeners on the platform's next frame (at once with no platform).</summary>
+        internal static void Push(GameSparks.Api.Messages.GSMessage message)
+        {
+            if (platform != null)
+                pending.Add(message.NotifyListeners);
+            else
+                message.NotifyListeners();
+        }
+
         /// <summary>Forgets the signed-in player.</summary>
         public static void Reset()
         {

@@ -11,7 +11,8 @@ namespace GameSparks.Service
     /// Each request answered is logged on one line: its class, and a custom event's key.
     /// Sign-ins (authentication, registration, device and Facebook) answer with a player id made from the
     /// user name (the same name, the same id) and a display name from the request; custom events answer with
-    /// no error and empty script data; leaderboards and collections with no entries; any other request with no error and no data.
+    /// no error and empty script data; leaderboards and collections with no entries;
+    /// an upload is told failed (the service keeps no files); any other request with no error and no data.
     /// </summary>
     internal static class BackendService
     {
@@ -37,6 +38,12 @@ namespace GameSparks.Service
                     break;
                 case "FacebookConnectRequest":
                     SignIn(answer, "AuthenticationResponse", "facebook:" + request.GetString("accessToken"), null, null);
+                    break;
+                case "GetUploadUrlRequest":
+                    // The service keeps no files: the upload that follows is told failed, on the next frame.
+                    answer["@class"] = ".GetUploadUrlResponse";
+                    GS.Push(new GameSparks.Api.Messages.UploadCompleteMessage(new GSData(new Dictionary<string, object>
+                        { { "@class", ".UploadCompleteMessage" }, { "error", new Dictionary<string, object> { { "upload", "NOT_STORED" } } } })));
                     break;
                 case "LeaderboardDataRequest":
                 case "AroundMeLeaderboardRequest":

@@ -36,6 +36,21 @@ public class OnlineBootTests
     }
 
     [Fact]
+    public void ASaveWhoseUploadTheServiceDoesNotKeepEndsAtOnceKeepsTheLastOnlineWriteAndRetriesLater()
+    {
+        FSM.FSMState reached;
+        Start(null, out reached);
+        DateTime lastOnlineWrite = GameFSM.userSaveGame.GetUserInfo().GetLastTimeWriteOnlineUtc();
+
+        SaveGameManager.Instance.SaveGameAndUpload("test");
+        Assert.True(SaveGameManager.Instance.IsSaving);
+        Assert.True(EngineLoop.RunFrames(5, () => !SaveGameManager.Instance.IsSaving));
+
+        Assert.Equal(lastOnlineWrite, GameFSM.userSaveGame.GetUserInfo().GetLastTimeWriteOnlineUtc());
+        Assert.True(SaveGameManager.Instance.SecondsLeftToUpload > 0);
+    }
+
+    [Fact]
     public void WithTheGamesHostUnreachableTheBootGoesOnOffline()
     {
         string empty = Path.Combine(Path.GetTempPath(), "game-tests-no-web");
