@@ -192,7 +192,7 @@ public partial class ManualTaskIcon : GFFUIFloat
 		{
 			return;
 		}
-		// Selecting the building completes one waiting task of any type except a statue.
+		// Selecting the building completes one waiting task of any type except a statue or a production.
 		if (_isSelected && _building == building && GetManualCompletedTask().Count > 0)
 		{
 			CompleteTasks();
@@ -247,8 +247,8 @@ public partial class ManualTaskIcon : GFFUIFloat
 	}
 
 	/// <summary>
-	/// NONE means any type. At most one matching task is completed per call, and statue tasks are
-	/// always skipped.
+	/// NONE means any type. At most one matching task is completed per call, and statue and
+	/// production tasks are always skipped.
 	/// </summary>
 	private void CompleteTasks(TaskTypes _type = TaskTypes.NONE)
 	{
@@ -259,7 +259,8 @@ public partial class ManualTaskIcon : GFFUIFloat
 			{
 				continue;
 			}
-			if (task.status != Status.WAITING_MANUAL_COMPLETE || task.type == TaskTypes.BUILDING_STATUE)
+			// A full production waits to be collected, not completed (that would start it again empty).
+			if (task.status != Status.WAITING_MANUAL_COMPLETE || task.type == TaskTypes.BUILDING_STATUE || task.type == TaskTypes.PRODUCTION)
 			{
 				continue;
 			}
