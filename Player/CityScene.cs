@@ -40,6 +40,8 @@ public static partial class Scenes
         city.screenResolutionChanger.gameObject.AddComponent<Camera>();
         city.screenResolutionChanger.renderMaterial = new Material((Shader)null);
         city.movingBuildingArrows = EngineLoop.CreatePrefab("MovingBuildingArrows").AddComponent<MovingBuildingArrows>();
+        // The four arrows stand two units out from a selected building's sides: a building is moved by dragging it.
+        city.movingBuildingArrows.arrowSize = 2f;
         city.movingBuildingArrows.arrows = new Transform[4];
         for (int i = 0; i < 4; i++)
             city.movingBuildingArrows.arrows[i] = Mark(city.movingBuildingArrows, "arrow");

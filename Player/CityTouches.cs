@@ -22,8 +22,8 @@ public static partial class Scenes
         RTSCamera camera = Camera.main.GetComponent<RTSCamera>();
         SetField(camera, "layerMask", (LayerMask)_city.movingState.floorMask);
         // How far back from what it looks at the camera stands, zoomed in and out (its inspector's values).
-        SetField(camera, "minZoom", 10f);
-        SetField(camera, "maxZoom", 40f);
+        SetField(camera, "minZoom", 5f);
+        SetField(camera, "maxZoom", 20f);
         _city.buildingAndObstaclesSelectionMask = 1 << LayerMask.NameToLayer("Default");
     }
 

@@ -17,8 +17,11 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center { get; set; }
-        public Vector3 size { get; set; } = Vector3.one;
+        // Serialized as Unity does (a prefab's data names them).
+        [SerializeField] Vector3 m_Center;
+        [SerializeField] Vector3 m_Size = Vector3.one;
+        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+        public Vector3 size { get { return m_Size; } set { m_Size = value; } }
 
         public override Bounds bounds
         {
