@@ -60,6 +60,7 @@ public static partial class Scenes
         // The effect a building shows when its task waits to be completed.
         city.buildingReadyParticlesBig = city.buildingReadyParticlesSmall = EngineLoop.CreatePrefab("BuildingReadyParticles");
         city.buildingReadyParticlesSmall.AddComponent<ParticleSystem>();
+        city.levelUpRewards = CityLevelUpRewards();
         root.SetActive(true);
         CityTouches(city, grid.bounds);
 

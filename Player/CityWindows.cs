@@ -113,6 +113,21 @@ public static partial class Scenes
         return button;
     }
 
+    /// <summary>What a city level gives: 200 gold and 10 hard coins each.</summary>
+    static CityLevelUpRewardsSO CityLevelUpRewards()
+    {
+        CityLevelUpRewardsSO rewards = ScriptableObject.CreateInstance<CityLevelUpRewardsSO>();
+        RewardCollection[] fixedRewards = Array.ConvertAll(new[] { ResourceTypes.GOLD, ResourceTypes.HARD_COIN }, type =>
+        {
+            ResourceReward reward = ScriptableObject.CreateInstance<ResourceReward>();
+            reward.resourceType = type;
+            reward.key = "_" + type;
+            return new RewardCollection { rewardType = reward, quantity = type == ResourceTypes.GOLD ? 200 : 10 };
+        });
+        rewards.levels = new[] { new CityLevelUpRewardsSO.Level { fixedRewards = new RewardCollection.FixedRewardArray { array = fixedRewards }, randomRewards = new RandomReward.RandomRewardArray() } };
+        return rewards;
+    }
+
     static void OwnButton(MonoBehaviour _part, RebornButton _art)
     {
         UnityEngine.Object.DestroyImmediate(_art.gameObject);
