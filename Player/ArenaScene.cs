@@ -6,8 +6,8 @@ using UnityEngine;
 // scene files (see Scenes.cs).
 public static partial class Scenes
 {
-    const string FirstCombatMatch = "Matches/CampaignMatches/CampaignMatch_0_0-0/CampaignMatch_0_0-0";
-    const string FirstCombatEnemies = "Matches/CampaignMatches/CampaignMatch_0_0-0/FirstCombatEnemies";
+    const string FirstCombatMatch = "Matches/CampaignMatches/FirstCombat/FirstCombat";
+    const string FirstCombatEnemies = "Matches/CampaignMatches/FirstCombat/Enemies";
 
     /// <summary>The first combat: its match (loaded as the combat loads it again) and the scripted intro.</summary>
     static partial void FirstCombat(GameFSM _game)
@@ -134,7 +134,7 @@ public static partial class Scenes
         Art(intro.introEndsLogo);
         Label(intro.introEndsLogo.introSentence.gameObject, "FIRST_COMBAT_VICTORY");
         Label(intro.introEndsLogo.touchToContinue.gameObject, "TOUCH_TO_CONTINUE");
-        intro.cameraController = Resources.Load<RuntimeAnimatorController>("Matches/CampaignMatches/CampaignMatch_0_0-0/IntroCamera");
+        intro.cameraController = Resources.Load<RuntimeAnimatorController>("Matches/CampaignMatches/FirstCombat/IntroCamera");
         intro.dialog = EngineLoop.CreatePrefab("dialog").AddComponent<Dialog>();
         Art(intro.dialog.gameObject.AddComponent<CombatDialogContainer>());
         Art(intro.dialog);
@@ -198,6 +198,12 @@ public static partial class Scenes
         grid.cell = cell.gameObject;
         grid.width = 8;
         grid.height = 12;
+        // The floor's art: a blank tile over each of the grid's cells (which stay hidden), named as its cell.
+        Transform tiles = Root(scene, "Floor").transform;
+        foreach (Settworks.Hexagons.HexCoord point in Settworks.Hexagons.HexKit.WithinRect(
+                     Settworks.Hexagons.HexCoord.AtOffset(Mathf.FloorToInt(grid.width / -2f), Mathf.FloorToInt(grid.height / -2f)),
+                     Settworks.Hexagons.HexCoord.AtOffset(Mathf.FloorToInt(grid.width / 2f), Mathf.FloorToInt(grid.height / 2f)), false))
+            Mark(tiles, "Cell" + point).position = point.Position3D();
         Root(scene, "SoftOrderSystem").AddComponent<SoftOrderSystem>();
         SkillsManager skills = Root(scene, "SkillsManager").AddComponent<SkillsManager>();
         skills.playerGladiatorsMask = 1 << LayerMask.NameToLayer("Player");
@@ -262,6 +268,7 @@ public static partial class Scenes
         card.fighterThumbnail.gameObject.AddComponent<RectTransform>();
         card.fighterThumbnail.gameObject.AddComponent<ScrollAutoHideElement>();
         hud.startAnimation.gameObject.AddComponent<CanvasGroup>();
+        EndGameWindowArt(hud.endGameWindow);
         NewCombatHud.PlaceFightersState place = hud.placeFightersState;
         place.difficultybar.gameObject.AddComponent<UnityEngine.UI.Slider>();
         Art(place.difficultybar, 1);
@@ -270,6 +277,9 @@ public static partial class Scenes
         scroll.SetParent(hud.transform);
         scroll.gameObject.AddComponent<UnityEngine.UI.ScrollRect>().content = place.scrollContent;
         place.scrollContent.SetParent(scroll);
+        // The class counters stand in their panel.
+        place.referenceFighterCounter.transform.SetParent(place.fighterCountersParent.transform);
+        place.generalFighterCounter.transform.SetParent(place.fighterCountersParent.transform);
         card.transform.SetParent(place.scrollContent);
         UI(hud);
 
@@ -323,6 +333,14 @@ public static partial class Scenes
         return _keys.Select(key => new TutorialConsumableStage.DialogBundle { key = key, isOnlyText = true }).ToArray();
     }
 
+    /// <summary>The results window's panels: the fixed rewards fade in as a group, their entries copied in their panel.</summary>
+    static void EndGameWindowArt(EndGameWindow _window)
+    {
+        _window.fixedRewardsParent.AddComponent<CanvasGroup>();
+        _window.resourceIconpair.transform.SetParent(_window.fixedRewardsParent.transform);
+        Label(Mark(_window.skipBtn, "label").gameObject, "_SKIP");
+    }
+
     /// <summary>A canvas's objects are UI objects: each under _canvas gets its RectTransform.</summary>
     static void UI(Component _canvas)
     {
@@ -350,6 +368,9 @@ public static partial class Scenes
         Component prefab = EngineLoop.CreatePrefab(_type.Name).AddComponent(_type);
         if (!(prefab is FighterWorldMarker || prefab is SkillLineController))
             prefab.gameObject.AddComponent<RectTransform>();
+        // Its sounds: a silent clip each.
+        foreach (FieldInfo field in _type.GetFields().Where(field => field.FieldType == typeof(AudioClip) && field.GetValue(prefab) == null))
+            field.SetValue(prefab, AudioClip.Create(field.Name, 0, 1, 44100, false));
         // A marker's life bar holds the example of a condition it shows; a line's markers are the fighters' it joins.
         if (!(prefab is SkillLineController))
             Art(prefab, prefab is FighterWorldMarker ? 3 : 2);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,12 +17,18 @@ public static partial class Scenes
 
         GameObject camera = new GameObject("Main Camera");
         camera.tag = "MainCamera";
+        // Above the map's near edge, looking down over its paths.
+        camera.transform.SetPositionAndRotation(new Vector3(4f, 18f, -8f), Quaternion.Euler(55f, 0f, 0f));
         camera.AddComponent<Camera>();
         camera.AddComponent<RTSCamera>();
         camera.AddComponent<CameraBehaviour>();
 
-        GameObject hud = new GameObject("MapHud");
-        hud.SetActive(false);
+        // The HUD's canvas, where the error messages show: the root the HUD keeps across scenes and hides outside the map.
+        GameObject canvas = new GameObject("MapCanvas");
+        canvas.SetActive(false);
+        canvas.AddComponent<Canvas>();
+        canvas.tag = "HudCamera";
+        GameObject hud = Mark(canvas.transform, "MapHud").gameObject;
         MapHud mapHud = hud.AddComponent<MapHud>();
         foreach (string layer in Enum.GetNames(typeof(ResourceHud.CanvasLayer)))
             Mark(hud.transform, layer);
@@ -64,7 +71,7 @@ public static partial class Scenes
         mapHud.leagueEvent = ScriptableObject.CreateInstance<LeagueEvent>();
         mapHud.leagueEvent.divisions = new[] { new LeagueEvent.DivisionInfo() };
         Art(mapHud);
-        hud.SetActive(true);
+        canvas.SetActive(true);
 
         GameObject root = new GameObject("MapManager");
         root.SetActive(false);
@@ -84,9 +91,8 @@ public static partial class Scenes
         paths.caravan = EngineLoop.CreatePrefab("Caravan").AddComponent<Caravan>();
         paths.caravan.travelDistanceLevels = new[] { 1 };
         // The map's 3D buttons: a RebornButton with the script that sets it up.
-        paths.campaignMissionPrefab = Prefab<RebornButton>("campaignMissionPrefab").gameObject.AddComponent<CampaignMissionButton>();
-        Art(paths.campaignMissionPrefab);
-        paths.caravanUpgradePrefab = Prefab<RebornButton>("caravanUpgradePrefab").gameObject.AddComponent<CaravanUpgradeButton>();
+        paths.campaignMissionPrefab = MapButton<CampaignMissionButton>("campaignMissionPrefab");
+        paths.caravanUpgradePrefab = MapButton<CaravanUpgradeButton>("caravanUpgradePrefab");
         paths.chestCount = new[] { 1 };
 
         map.paths = new MissionPath[PathMissions.Length];
@@ -97,6 +103,7 @@ public static partial class Scenes
             path.missionsParent = Mark(pathRoot, "Missions");
             path.cloudsParent = Mark(pathRoot, "Clouds");
             path.caravanTransform = Mark(pathRoot, "Caravan");
+            path.caravanTransform.position = new Vector3(-4f, 0f, p * 6f);
             path.otherMissions = new MapMission[0];
             path.chestSpawnPoints = new Transform[0];
             path.missionChests = new MissionChestInMap[0];
@@ -107,6 +114,8 @@ public static partial class Scenes
             {
                 string name = string.Format("CampaignMatch_0_{0}-{1}", p, m);
                 CampaignMapMission mission = path.campaignMissions[m] = Mark(path.missionsParent, name).gameObject.AddComponent<CampaignMapMission>();
+                // A path's missions in a row, the paths one behind the other.
+                mission.transform.position = new Vector3(m * 4f, 0f, p * 6f);
                 // The match asset the combat loads again; its combat mode and enemies are assets its JSON can't name
                 // (the first mission's are the first combat's).
                 string folder = "Matches/CampaignMatches/" + name + "/";
@@ -117,6 +126,20 @@ public static partial class Scenes
             }
         }
         root.SetActive(true);
+    }
+
+    /// <summary>A 3D button of the map: a RebornButton the map camera's touches hit, with the script that sets it up and its art.</summary>
+    static T MapButton<T>(string _name) where T : Component
+    {
+        RebornButton button = EngineLoop.CreatePrefab(_name).AddComponent<RebornButton>();
+        button.gameObject.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
+        T script = button.gameObject.AddComponent<T>();
+        // The script's button is the one it stands on.
+        foreach (FieldInfo field in typeof(T).GetFields().Where(field => field.FieldType == typeof(RebornButton)))
+            field.SetValue(script, button);
+        Art(button);
+        Art(script);
+        return script;
     }
 
     /// <summary>A prefab asset holding a new _type and its art.</summary>

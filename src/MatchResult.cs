@@ -20,7 +20,7 @@ public partial class MatchResult
     public MatchSnapshot matchSnapshot;
 
     public RewardsRegistry.SaveableRegistry fixedRewardsRegistry = new RewardsRegistry.SaveableRegistry(new RewardsRegistry());
-    public RewardsRegistry.SaveableRegistry randomRewardsRegistry;
+    public RewardsRegistry.SaveableRegistry randomRewardsRegistry = new RewardsRegistry.SaveableRegistry(new RewardsRegistry());
 
     private RewardsRegistry loadedFixedRewardsRegistry;
     private RewardsRegistry loadedRandomRewardsRegistry;

@@ -1897,7 +1897,8 @@ public partial class MatchsFactory : MonoBehaviour
 
         if (giveFixedRewards)
         {
-            RewardsRegistry allFixedRewards = matchSnapshot.LoadAllFixedRewards();
+            // A match with no fixed rewards has none to load: its result holds an empty registry.
+            RewardsRegistry allFixedRewards = matchSnapshot.LoadAllFixedRewards() ?? new RewardsRegistry();
             // All fixed rewards, season ones included, go on the result even for an already played
             // match. Claiming below happens only on a first play.
             _matchResult.SetFixedsRewards(new RewardsRegistry.SaveableRegistry(allFixedRewards));

@@ -164,6 +164,8 @@ namespace UnityEngine.SceneManagement
                 s_Creation = mode == LoadSceneMode.Single ? handle : creation;
             }
             if (op != null) op.Complete();
+            // The legacy message: every active script hears the level loaded, by its build index.
+            if (mode == LoadSceneMode.Single) EngineState.Broadcast("OnLevelWasLoaded", scene.buildIndex);
             if (sceneLoaded != null) sceneLoaded(scene, mode);
             if (mode == LoadSceneMode.Single && activeSceneChanged != null) activeSceneChanged(old, scene);
         }
