@@ -12,6 +12,7 @@ public static partial class Scenes
             Resources.Add("CityHud", CityHudPrefab(league));
 
         GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
+        camera.transform.SetPositionAndRotation(CityCameraPosition, CityCameraRotation);
         camera.AddComponent<Camera>();
         RectCameraBounds bounds = camera.AddComponent<RectCameraBounds>();
         bounds.referencePosition = new Vector3(20f, 0f, 20f);
@@ -45,22 +46,20 @@ public static partial class Scenes
         city.movingBuildingGrid.originalTr = city.movingStatueGrid.originalTr = null;
         city.gridProjector = new GameObject("GridProjector").AddComponent<Projector>();
         city.capturePrefab = EngineLoop.CreatePrefab("ClanBannerCapture");
-        Art(city.capturePrefab.AddComponent<ClanBannerCapture>());
+        Art(city.capturePrefab.AddComponent<ClanBannerCapture>(), 3);
+        foreach (UIBannerImage image in city.capturePrefab.GetComponentsInChildren<UIBannerImage>(true)) (image.material = new Material((Shader)null)).SetTexture("_Swatch", new Texture2D(1, 1));
         city.headQuarter = Resources.Load<Building>("Buildings/Logic/Headquarters");
         city.updateSignboard = EngineLoop.CreatePrefab("UpdateSignboard");
         // The effect a building shows when its task waits to be completed.
         city.buildingReadyParticlesBig = city.buildingReadyParticlesSmall = EngineLoop.CreatePrefab("BuildingReadyParticles");
         city.buildingReadyParticlesSmall.AddComponent<ParticleSystem>();
         root.SetActive(true);
+        CityTouches(city, grid.bounds);
 
         GameObject npcs = new GameObject("CityNPCsManager");
         npcs.AddComponent<Gamelogic.Colors.PaletteGenerator>();
         npcs.AddComponent<CityNPCsManager>().npcPrefabs = new[] { CityNPCPrefab() };
-        // The factory holds the city's name sign, a text in the world that the city's naming writes.
-        GameObject factory = new GameObject("CityHudFactory");
-        factory.SetActive(false);
-        factory.AddComponent<CityHudFactory>().m_userName3d = new GameObject("CityNameSign").AddComponent<UnityEngine.UI.Text>();
-        factory.SetActive(true);
+        HudFactoryWithNameSign();
 
         // The city's tutorial: its first stage gives a new city its first buildings and has the residence built.
         StartingTutorial starting = ScriptableObject.CreateInstance<StartingTutorial>();
@@ -141,6 +140,7 @@ public static partial class Scenes
         CityHud hud = prefab.AddComponent<CityHud>();
         hud.leagueEvent = _league;
         Art(hud);
+        hud.uiClan.bannerIcons = hud.uiClan.bannerPatterns = new Sprite[1];
         hud.progressBarPrefab.gameObject.AddComponent<RectTransform>();
         hud.writeNameWindow.gameObject.AddComponent<CanvasGroup>();
         hud.buildButton.gameObject.AddComponent<RectTransform>();
