@@ -30,6 +30,12 @@ public static partial class Scenes
             .Select(level => new HealingTaskProperty.HealingTaskPropertyLevels { cost = new GFFResourcesCollection(ResourceTypes.SOFT, 10 * level) }).ToArray();
         _game.prefabs.eventTracker.healingTaskProperty = healing;
         _game.prefabs.matchsFactory.costDifficultyMultipliers = new[] { 1f };
+        // A match's xp and fame by the power gap (in levels, the player's side minus the other): more against a
+        // stronger side, less against a weaker one; a lost match gives half the xp.
+        _game.prefabs.matchsFactory.powerDifferenceFactorCurve = AnimationCurve.Linear(0f, 1f, 1f, 1f);
+        _game.prefabs.matchsFactory.xpModiferByCombatDifficulty = new AnimationCurve(new Keyframe(-2f, 2f), new Keyframe(0f, 1f), new Keyframe(2f, 0.25f));
+        _game.prefabs.matchsFactory.fameModiferByCombatDifficulty = new AnimationCurve(new Keyframe(-2f, 2f), new Keyframe(0f, 1f), new Keyframe(2f, 0.5f));
+        _game.prefabs.matchsFactory.loseExpMultiplier = 0.5f;
         _game.prefabs.matchsFactory.powerMultForNormal = 1f;
 
         // The fighter classes of the first combat's fighters: one look and one stats prefab each.
@@ -39,6 +45,8 @@ public static partial class Scenes
         // Power to meta level + 1: one meta level every 1000 power.
         fighters.powerMetalevelBase = fighters.powerMetalevelForEnemyOneHand = fighters.powerMetalevelForEnemyTwoHands =
             fighters.powerMetalevelForEnemySpear = fighters.powerMetalevelForEnemyDual = AnimationCurve.Linear(0f, 1f, 10000f, 11f);
+        // How long a fighter's training lasts before it starts to fall, by meta level.
+        fighters.trainingLossTimes = Resources.Load<TrainingLossTimes>("Fighters/TrainingLossTimes");
         fighters.fighterTypeUnlockTable = ScriptableObject.CreateInstance<FighterTypeUnlockSO>();
         fighters.commonUnlocksTable = ScriptableObject.CreateInstance<UnlocksTableSO>();
         fighters.unlocksTables = new[] { ScriptableObject.CreateInstance<UnlocksTableSO>() };
@@ -368,12 +376,15 @@ public static partial class Scenes
         Component prefab = EngineLoop.CreatePrefab(_type.Name).AddComponent(_type);
         if (!(prefab is FighterWorldMarker || prefab is SkillLineController))
             prefab.gameObject.AddComponent<RectTransform>();
-        // Its sounds: a silent clip each.
-        foreach (FieldInfo field in _type.GetFields().Where(field => field.FieldType == typeof(AudioClip) && field.GetValue(prefab) == null))
-            field.SetValue(prefab, AudioClip.Create(field.Name, 0, 1, 44100, false));
         // A marker's life bar holds the example of a condition it shows; a line's markers are the fighters' it joins.
         if (!(prefab is SkillLineController))
             Art(prefab, prefab is FighterWorldMarker ? 3 : 2);
+        // Its parts' sounds: a silent clip each; a UI prefab's objects are UI objects.
+        foreach (MonoBehaviour part in prefab.GetComponentsInChildren<MonoBehaviour>(true))
+            foreach (FieldInfo field in part.GetType().GetFields().Where(field => field.FieldType == typeof(AudioClip) && field.GetValue(part) == null))
+                field.SetValue(part, AudioClip.Create(field.Name, 0, 1, 44100, false));
+        if (!(prefab is FighterWorldMarker || prefab is SkillLineController))
+            UI(prefab);
         SkillIcons(prefab);
         if (prefab is SkillLineController)
             prefab.gameObject.AddComponent<SpriteRenderer>().sharedMaterial = new Material(Shader.Find("Sprites/Default"));

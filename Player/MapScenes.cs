@@ -133,6 +133,8 @@ public static partial class Scenes
     {
         RebornButton button = EngineLoop.CreatePrefab(_name).AddComponent<RebornButton>();
         button.gameObject.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
+        // It faces the camera.
+        button.gameObject.AddComponent<Billboard>();
         T script = button.gameObject.AddComponent<T>();
         // The script's button is the one it stands on.
         foreach (FieldInfo field in typeof(T).GetFields().Where(field => field.FieldType == typeof(RebornButton)))

@@ -452,7 +452,7 @@ public partial class CombatManager : MonoBehaviour
 				{
 					continue;
 				}
-				MatchSnapshot.AddFighter( _f.Data, _f.transform.position, _f.transform.rotation, 1, RoundIndex );
+				MatchSnapshot.AddFighter( _f.Data, _f.transform.position, _f.transform.rotation, 1, RoundIndex, true );
 				_power += _f.InitialPower;
 			}
 

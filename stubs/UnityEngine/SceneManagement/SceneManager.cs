@@ -164,8 +164,12 @@ namespace UnityEngine.SceneManagement
                 s_Creation = mode == LoadSceneMode.Single ? handle : creation;
             }
             if (op != null) op.Complete();
-            // The legacy message: every active script hears the level loaded, by its build index.
-            if (mode == LoadSceneMode.Single) EngineState.Broadcast("OnLevelWasLoaded", scene.buildIndex);
+            // The legacy message: every script hears the level loaded, by its build index (a hidden one too, which
+            // may show itself again for its scene).
+            if (mode == LoadSceneMode.Single)
+                foreach (MonoBehaviour mb in EngineState.Behaviours.ToArray())
+                    if (!mb.m_Destroyed && !mb.m_GameObject.IsAsset && Lifecycle.Find(mb.GetType(), "OnLevelWasLoaded", true) != null)
+                        Lifecycle.CallWith(mb, "OnLevelWasLoaded", scene.buildIndex);
             if (sceneLoaded != null) sceneLoaded(scene, mode);
             if (mode == LoadSceneMode.Single && activeSceneChanged != null) activeSceneChanged(old, scene);
         }
