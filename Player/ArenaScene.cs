@@ -36,6 +36,8 @@ public static partial class Scenes
         _game.prefabs.matchsFactory.xpModiferByCombatDifficulty = new AnimationCurve(new Keyframe(-2f, 2f), new Keyframe(0f, 1f), new Keyframe(2f, 0.25f));
         _game.prefabs.matchsFactory.fameModiferByCombatDifficulty = new AnimationCurve(new Keyframe(-2f, 2f), new Keyframe(0f, 1f), new Keyframe(2f, 0.5f));
         _game.prefabs.matchsFactory.loseExpMultiplier = 0.5f;
+        // A fighter hurt in a combat keeps its health after it, and a felled one a tenth.
+        _game.prefabs.matchsFactory.lifeAfterCombatCurve = AnimationCurve.Linear(0f, 0.1f, 1f, 1f);
         _game.prefabs.matchsFactory.powerMultForNormal = 1f;
 
         // The fighter classes of the first combat's fighters: one look and one stats prefab each.
@@ -50,9 +52,9 @@ public static partial class Scenes
         fighters.fighterTypeUnlockTable = ScriptableObject.CreateInstance<FighterTypeUnlockSO>();
         fighters.commonUnlocksTable = ScriptableObject.CreateInstance<UnlocksTableSO>();
         fighters.unlocksTables = new[] { ScriptableObject.CreateInstance<UnlocksTableSO>() };
-        // The AI's fighters have less health than the player's (the first combat's enemies fall to a blow or two).
+        // The AI's fighters have less health than the player's (a blow or two fells them).
         FighterStatSO aiHealth = Stat(StatType.HEALTH);
-        aiHealth.levels = new[] { new FighterStatSO.Level { minValue = 60f, maxValue = 60f } };
+        aiHealth.levels = new[] { new FighterStatSO.Level { minValue = 100f, maxValue = 100f } };
         fighters.statsForAI = new[] { aiHealth };
         fighters.weaponsLootTable = EngineLoop.CreatePrefab("weaponsLootTable").AddComponent<AutoEquipableLootTable>();
         fighters.helmetsLootTable = EngineLoop.CreatePrefab("helmetsLootTable").AddComponent<AutoHelmetLootTable>();
@@ -285,9 +287,14 @@ public static partial class Scenes
         scroll.SetParent(hud.transform);
         scroll.gameObject.AddComponent<UnityEngine.UI.ScrollRect>().content = place.scrollContent;
         place.scrollContent.SetParent(scroll);
-        // The class counters stand in their panel.
+        // The class counters stand in their panel; the placement's list, counters, bonuses and buttons in the
+        // fighters' panel, which the placement shows; the surrender button holds its text.
         place.referenceFighterCounter.transform.SetParent(place.fighterCountersParent.transform);
         place.generalFighterCounter.transform.SetParent(place.fighterCountersParent.transform);
+        foreach (Component part in new Component[] { scroll, place.fighterCountersParent.transform, place.statBonusesParent.transform, place.toCombatButton,
+                     place.difficultybar, place.recordCombatButton, place.arButton })
+            part.transform.SetParent(hud.fightersInfoPanel.transform);
+        hud.surrenderButtonText.transform.SetParent(hud.surrenderButton.transform);
         card.transform.SetParent(place.scrollContent);
         UI(hud);
 
@@ -341,11 +348,14 @@ public static partial class Scenes
         return _keys.Select(key => new TutorialConsumableStage.DialogBundle { key = key, isOnlyText = true }).ToArray();
     }
 
-    /// <summary>The results window's panels: the fixed rewards fade in as a group, their entries copied in their panel.</summary>
+    /// <summary>The results window's panels: the fixed rewards fade in as a group, their entries copied in their panel, and its skip button's text.</summary>
     static void EndGameWindowArt(EndGameWindow _window)
     {
         _window.fixedRewardsParent.AddComponent<CanvasGroup>();
         _window.resourceIconpair.transform.SetParent(_window.fixedRewardsParent.transform);
+        // Each reward, the fame too, fades in as a group.
+        _window.resourceIconpair.gameObject.AddComponent<CanvasGroup>();
+        _window.fame.AddComponent<CanvasGroup>();
         Label(Mark(_window.skipBtn, "label").gameObject, "_SKIP");
     }
 
@@ -416,7 +426,8 @@ public static partial class Scenes
     /// <summary>A window's state object's art: each of its empty public references to a component or object gets a child of _window.</summary>
     static void StateArt(Component _window, object _state)
     {
-        foreach (FieldInfo field in _state.GetType().GetFields().Where(field => field.GetValue(_state) as Object == null))
+        // (The skill button a state is entered for is the player's, not its art.)
+        foreach (FieldInfo field in _state.GetType().GetFields().Where(field => field.GetValue(_state) as Object == null && field.FieldType != typeof(SkillCombatInfo)))
         {
             if (field.FieldType == typeof(GameObject))
                 field.SetValue(_state, Mark(_window, field.Name).gameObject);
