@@ -142,6 +142,7 @@ public static partial class Scenes
         hud.buildButton.gameObject.AddComponent<RectTransform>();
         hud.manualTaskIcon.gameObject.AddComponent<RectTransform>();
         ConstructionWindow(hud.constructionWindow);
+        ItemWindows(hud);
         // The particles that fly to each resource bar (the XP bar included) as resources and XP come.
         ParticleSystem particles = EngineLoop.CreatePrefab("ResourceParticles").AddComponent<ParticleSystem>();
         particles.gameObject.AddComponent<ParticleSystemRenderer>();

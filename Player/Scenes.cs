@@ -15,7 +15,7 @@ public static partial class Scenes
         "uniAndroidPermission", "gladiatorManager", "itemManager", "consumableManager", "skinManager", "gameSparksUnity",
         "cityExperienceModule", "fighterExperienceModule", "fighterExperienceModuleOld", "fighterExperienceModuleHero",
         "clanExperienceModule", "clanWarsManager", "multiplayerEventsController", "perksManager", "boosterManager",
-        "chestRewardGenerator", "hardCoinsSavingsController", "singlePlayerEventsManager", "giftManager", "onlineMessagesController",
+        "chestRewardGenerator", "hardCoinsSavingsController", "singlePlayerEventsManager", "giftManager", "onlineMessagesController", "visitCityManager",
     };
 
     public static readonly string[] BuildOrder = { "Splash", "City", "WorldMap", "ClanWarsMap" };
@@ -77,7 +77,9 @@ public static partial class Scenes
         {
             foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), true)) || field.GetValue(_window) as UnityEngine.Object != null)
+                // A reference to the city's buildings or fighters is set as the window opens, not art.
+                if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), true)) || field.GetValue(_window) as UnityEngine.Object != null
+                    || typeof(AbstractEntity).IsAssignableFrom(field.FieldType))
                     continue;
                 bool plain = field.FieldType == typeof(GameObject) || field.FieldType == typeof(RectTransform) || field.FieldType == typeof(Transform);
                 if (!plain && !(typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract && _depth > 0))
@@ -123,7 +125,8 @@ public static partial class Scenes
             field.SetValue(game.prefabs, EngineLoop.CreatePrefab(name).AddComponent(field.FieldType));
         }
         game.prefabs.timeManager.gameObject.AddComponent<UnbiasedTime>();
-        game.prefabs.itemManager.forgeWildCardItem = EngineLoop.CreatePrefab("forgeWildCardItem").AddComponent<EquipableItemPrefab>();
+        game.prefabs.itemManager.forgeWildCardItem = Resources.Load<EquipableItemPrefab>("EquipableItems/SCRAP/ForgeWildCard");
+        ItemManagers(game.prefabs);
         game.prefabs.onlineManager.gameObject.AddComponent<InternetConnectionChecker>();
         game.prefabs.onlineManager.conflictWindow = Child<SaveGameConflictWindow>(game.prefabs.onlineManager);
         game.prefabs.onlineManager.socialConflictWindow = Child<SaveGameSocialConflictWindow>(game.prefabs.onlineManager);

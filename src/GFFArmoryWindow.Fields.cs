@@ -7,7 +7,6 @@ public partial class GFFArmoryWindow
 {
     public Armory armory;
     public Text armoryLevel;
-    public RebornButton[] buttons;
     public Text capacity;
     public GFFEmptySlot emptyPrefab;
     public GFFSlotArmory filledTemplate;

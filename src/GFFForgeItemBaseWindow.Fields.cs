@@ -12,7 +12,6 @@ public partial class GFFForgeItemBaseWindow
     public RebornButton closeAllButton;
     public GFFForgeWindow forgeWindow;
     public int index;
-    public Image instancedBackground;
     public RectTransform scrollRect;
     public GFFForgeItemBase template;
 }

@@ -56,7 +56,6 @@ public partial class GFFForgeWindow
 
     public partial class ForgeResultState
     {
-        public GFFForgeWindow myOwner;
     }
 
     public partial class ForgeState
@@ -69,7 +68,6 @@ public partial class GFFForgeWindow
         public Material mainMaterial;
         public ParticleSystem mainParticles;
         public EquipableItemData mainWeapon;
-        public GFFForgeWindow myOwner;
         public float percentageOfArrowParticles;
         public float percentageOfMainParticlesToStartSequence;
         public List<Image> secondaryFilled;

@@ -7,7 +7,6 @@ public partial class GFFStorehouseWindow
 {
     public Transform gridTransform;
     public GFFStorehouseConflictWindow boosterConflictWindow;
-    public RebornButton[] buttons;
     public Text capacity;
     public GFFEmptySlot emptyPrefab;
     public GFFConsumableStorehouseSlotBase filledTemplate;

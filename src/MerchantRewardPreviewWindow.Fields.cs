@@ -15,7 +15,6 @@ public partial class MerchantRewardPreviewWindow
     public Text chestLevelValue;
     public RenderTextureImage chestRenderTexture;
     public MerchantRewardGenerator chestRewardGenerator;
-    public Button closeButton;
     public List<GameObject> garbage;
     public GuaranteeItemsInModule guaranteeItemsTemplate;
     public System.Action onChestBoughtCallback;

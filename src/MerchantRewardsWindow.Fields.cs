@@ -13,7 +13,6 @@ public partial class MerchantRewardsWindow
     public bool chestRewardWindowIsOpen;
     public ChestRewardsWindow chestRewardsWindowInstance;
     public ChestRewardsWindow chestRewardsWindowPrefab;
-    public bool closeIfBackgroundIsClicked;
     public Coroutine enableTouchToOpenMsgCoroutine;
     public System.DateTime openRewardAnimationInterruptedDate;
     public DG.Tweening.Core.TweenerCore<Vector3> quantityCardTween;

@@ -7,6 +7,5 @@ public partial class MerchantWindow
 {
     public List<MerchantChestColumn> chestColumns;
     public RebornButton buyHardCoins;
-    public Button closeButton;
     public RectTransform scroolContent;
 }

@@ -204,11 +204,7 @@ namespace UnityEngine
                 ScriptableObject so = (ScriptableObject)Activator.CreateInstance(concrete, true);
                 JsonUtility.FromJsonOverwrite(json, so);
                 // A reference to another asset: its path, as in a prefab.
-                foreach (JProperty p in o.Properties())
-                {
-                    System.Reflection.FieldInfo f = concrete.GetField(p.Name);
-                    if (f != null && p.Value.Type == JTokenType.String && typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(so, Load((string)p.Value, f.FieldType));
-                }
+                Refs(o, so, null);
                 so.Awaken();
                 return so;
             }
@@ -217,6 +213,7 @@ namespace UnityEngine
                 GameObject prefab = GameObject.CreateAsset(name);
                 Component c = prefab.AddComponent(concrete);
                 JsonUtility.FromJsonOverwrite(json, c);
+                Refs(o, c, null);
                 return c;
             }
             return null;
@@ -284,19 +281,53 @@ namespace UnityEngine
             {
                 Type type = FindType((string)c["$type"] ?? "");
                 Component comp = type == null ? null : go.GetComponent(type);
-                if (comp == null) continue;
-                foreach (JProperty p in ((JObject)c).Properties())
-                {
-                    System.Reflection.FieldInfo f = comp.GetType().GetField(p.Name);
-                    if (f == null || p.Value.Type != JTokenType.String || !typeof(Object).IsAssignableFrom(f.FieldType)) continue;
-                    string path = (string)p.Value;
-                    Transform t = path == "." ? root.transform : root.transform.Find(path);
-                    f.SetValue(comp, t == null ? Load(path, f.FieldType) : f.FieldType == typeof(GameObject) ? t.gameObject : (Object)t.GetComponent(f.FieldType));
-                }
+                if (comp != null) Refs((JObject)c, comp, root.transform);
             }
             JArray children = o["children"] as JArray;
             if (children != null)
                 for (int k = 0; k < children.Count; k++) Link((JObject)children[k], go.transform.GetChild(k).gameObject, root);
+        }
+
+        // The object references of a component or asset, in its fields and in the plain serialized classes and
+        // lists it holds: a string naming a part of the prefab (root given) or an asset path.
+        static void Refs(JObject o, object target, Transform root)
+        {
+            foreach (JProperty p in o.Properties())
+            {
+                System.Reflection.FieldInfo f = null;
+                for (Type t = target.GetType(); f == null && t != null; t = t.BaseType)
+                    f = t.GetField(p.Name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+                if (f == null) continue;
+                object value = f.GetValue(target);
+                if (p.Value.Type == JTokenType.String && typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(target, Ref((string)p.Value, f.FieldType, root));
+                else if (p.Value is JArray && JsonUtility.ObjectElement(f.FieldType) != null)
+                {
+                    // A list of references: made here, as JsonUtility holds no object reference.
+                    Type element = JsonUtility.ObjectElement(f.FieldType);
+                    System.Collections.IList list = f.FieldType.IsArray ? (System.Collections.IList)Array.CreateInstance(element, ((JArray)p.Value).Count) : (System.Collections.IList)Activator.CreateInstance(f.FieldType);
+                    for (int i = 0; i < ((JArray)p.Value).Count; i++)
+                    {
+                        Object item = Ref((string)p.Value[i], element, root);
+                        if (f.FieldType.IsArray) list[i] = item;
+                        else list.Add(item);
+                    }
+                    f.SetValue(target, list);
+                }
+                else if (p.Value is JArray && value is System.Collections.IList)
+                {
+                    System.Collections.IList list = (System.Collections.IList)value;
+                    JArray items = (JArray)p.Value;
+                    for (int i = 0; i < items.Count && i < list.Count; i++)
+                        if (items[i] is JObject && list[i] != null && !(list[i] is Object)) Refs((JObject)items[i], list[i], root);
+                }
+                else if (p.Value is JObject && value != null && !(value is Object)) Refs((JObject)p.Value, value, root);
+            }
+        }
+
+        static Object Ref(string path, Type type, Transform root)
+        {
+            Transform t = root == null ? null : path == "." ? root : root.Find(path);
+            return t == null ? Load(path, type) : type == typeof(GameObject) ? t.gameObject : (Object)t.GetComponent(type);
         }
     }
 

@@ -126,7 +126,9 @@ namespace UnityEngine
                     if (f.IsLiteral || f.IsInitOnly && !f.FieldType.IsValueType) continue;
                     object v = f.GetValue(from);
                     Type ft = f.FieldType;
-                    if (v == null || ft.IsValueType || v is string || v is Delegate) { if (!f.IsInitOnly) f.SetValue(to, v); continue; }
+                    // An event's or delegate's subscribers are not serialized: a copy starts with none, as in Unity.
+                    if (v is Delegate) continue;
+                    if (v == null || ft.IsValueType || v is string) { if (!f.IsInitOnly) f.SetValue(to, v); continue; }
                     if (v is Object) { f.SetValue(to, Remap((Object)v, map)); continue; }
                     if (v is Array || v is IList && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
                     {

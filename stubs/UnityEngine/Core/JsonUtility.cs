@@ -52,6 +52,13 @@ namespace UnityEngine
             }
         }
 
+        // The element type of an array or list of engine objects (which JSON holds as references), else null.
+        internal static Type ObjectElement(Type type)
+        {
+            Type element = type.IsArray ? type.GetElementType() : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
+            return element != null && typeof(Object).IsAssignableFrom(element) ? element : null;
+        }
+
         // Unity serializes fields only: public or [SerializeField], not [NonSerialized], static or readonly,
         // and not of a type it cannot hold (dictionaries, delegates, engine object references).
         sealed class UnityFieldsResolver : DefaultContractResolver
@@ -97,7 +104,7 @@ namespace UnityEngine
                 if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
                 if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) return false;
                 Type ft = f.FieldType;
-                if (typeof(Object).IsAssignableFrom(ft) || typeof(Delegate).IsAssignableFrom(ft)) return false;
+                if (typeof(Object).IsAssignableFrom(ft) || typeof(Delegate).IsAssignableFrom(ft) || ObjectElement(ft) != null) return false;
                 if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(Dictionary<,>)) return false;
                 return true;
             }

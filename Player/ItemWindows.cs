@@ -1,0 +1,187 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+// The item windows of the city's HUD prefab (armory, storehouse, forge, merchant, an item's details) with their
+// entries, buttons and inner prefabs, art blank; and the item managers' settings on the Splash scene's prefabs.
+public static partial class Scenes
+{
+    /// <summary>The item managers' colours and sounds by rarity, one a rarity (art: white, silent).</summary>
+    static void ItemManagers(PrefabForInstantiate _prefabs)
+    {
+        _prefabs.itemManager.colorsByRarity = _prefabs.consumableManager.colorsByRarity = new[] { Color.white, Color.white, Color.white, Color.white, Color.white, Color.white };
+        _prefabs.itemManager.soundsByRarity = _prefabs.consumableManager.soundsByRarity = new AudioClip[6];
+        _prefabs.itemManager.forgeWeaponDataScriptable = Resources.Load<ForgeWeaponSO>("ForgeWeaponsData");
+    }
+
+    /// <summary>The item windows, each a prefab of its own, active: a window hides itself as it wakes.</summary>
+    static void ItemWindows(CityHud _hud)
+    {
+        ArmoryWindow(_hud.armoryWindow);
+        StorehouseWindow(_hud.storehouseWindow);
+        ItemWindow(_hud.itemDetailInfoWindow);
+        foreach (GFFWindow window in new GFFWindow[] { _hud.armoryWindow, _hud.storehouseWindow, _hud.itemDetailInfoWindow })
+            window.transform.SetParent(EngineLoop.CreatePrefab(window.name).transform);
+        // The camera that renders an item's model into the windows' pictures, on the windows' layer.
+        ObjectRenderer renderer = Widget<Camera>(_hud.transform.Find("WINDOWS"), "ObjectRenderer").gameObject.AddComponent<ObjectRenderer>();
+        renderer.anchor = Mark(renderer, "anchor");
+        renderer.floorPlane = Mark(renderer, "floorPlane").gameObject;
+    }
+
+    /// <summary>A forge bar: one coloured segment a forge level, the first standing, the others copied.</summary>
+    static void ForgeBar(GFFForgeItemDetailBar _bar)
+    {
+        _bar.firsElement.AddComponent<GradientV2>();
+        _bar.template.AddComponent<GradientV2>();
+    }
+
+    /// <summary>Five stars, one lit a rarity.</summary>
+    static void Stars(RarityStars _stars)
+    {
+        _stars.gameObject.AddComponent<RectTransform>();
+        _stars.rarityStars = new Image[5];
+        for (int i = 0; i < 5; i++)
+            _stars.rarityStars[i] = Widget<Image>(_stars, "star");
+    }
+
+    /// <summary>A part of _parent named _name holding a T, as a UI object.</summary>
+    static T Widget<T>(Component _parent, string _name) where T : Component
+    {
+        GameObject part = new GameObject(_name, typeof(RectTransform));
+        part.transform.SetParent(_parent.transform);
+        return typeof(T) == typeof(RectTransform) ? part.GetComponent<T>() : part.AddComponent<T>();
+    }
+
+    /// <summary>A button the player touches, named _name: its image, and a Button that a RebornButton reports.</summary>
+    static RebornButton Button(Component _parent, string _name)
+    {
+        RebornButton button = Widget<RebornButton>(_parent, _name);
+        button.gameObject.AddComponent<Image>();
+        return button;
+    }
+
+    /// <summary>A grid window's tabs, one button a category (the active one is chosen as it opens).</summary>
+    static RebornButton[] Tabs(GFFGridWindow _window, params string[] _names)
+    {
+        Object.DestroyImmediate(_window.activeButton.gameObject);
+        _window.activeButton = null;
+        return System.Array.ConvertAll(_names, name => Button(_window, name));
+    }
+
+    /// <summary>A rendered picture's frame: its loading image and the raw image the picture shows in.</summary>
+    static void Frame(Component _picture)
+    {
+        _picture.gameObject.AddComponent<RectTransform>();
+        Widget<Image>(_picture, "loading");
+        Widget<RawImage>(_picture, "picture");
+    }
+
+    /// <summary>A thumbnail's frame, hidden as it scrolls away.</summary>
+    static void Thumb(Thumbnail _icon, ScrollRect _scroll)
+    {
+        Frame(_icon);
+        if (_scroll != null)
+            _icon.gameObject.AddComponent<ScrollAutoHideElement>().scroll = _scroll;
+    }
+
+    /// <summary>An item's slot in a grid: its texts, images, info button and thumbnail (the item it shows is set at run time).</summary>
+    static void ItemSlot(GFFSlotUI _slot, ScrollRect _scroll)
+    {
+        Art(_slot, 1);
+        foreach (GenericItemPrefab shown in _slot.GetComponentsInChildren<GenericItemPrefab>(true))
+            Object.DestroyImmediate(shown.gameObject);
+        Thumb(_slot.icon, _scroll);
+        _slot.infoButton.gameObject.AddComponent<Image>();
+        _slot.disabledText.gameObject.AddComponent<CustomLocalization>();
+    }
+
+    /// <summary>An empty slot of a grid, locked or not: a prefab of its own.</summary>
+    static GFFEmptySlot EmptySlot(string _name)
+    {
+        GFFEmptySlot empty = EngineLoop.CreatePrefab(_name).AddComponent<GFFEmptySlot>();
+        Art(empty, 1);
+        Thumb(empty.icon, null);
+        return empty;
+    }
+
+    /// <summary>The armory: its two tabs (items, items to recover), its scrolled grid and the slot it fills per item.</summary>
+    static void ArmoryWindow(GFFArmoryWindow _window)
+    {
+        _window.buttons = Tabs(_window, "ITEMS", "RECOVER");
+        ScrollRect scroll = Widget<ScrollRect>(_window, "scroll");
+        _window.scrollRect.SetParent(scroll.transform);
+        _window.gridTransform.SetParent(_window.scrollRect);
+        _window.capacity.gameObject.AddComponent<CustomLocalization>().key = "ARMORY_CAPACITY";
+        _window.emptyPrefab = EmptySlot("ArmoryEmptySlot");
+        _window.filledTemplate.armoryWindow = _window;
+        ItemSlot(_window.filledTemplate, scroll);
+        _window.filledTemplate.transform.SetParent(_window.gridTransform);
+        _window.filledTemplate.gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// The storehouse: its two tabs, its scrolled grid, the slot it fills per consumable (a booster's sell and use
+    /// buttons, a consumable's sell button) and the window that asks before a booster replaces an active one.
+    /// </summary>
+    static void StorehouseWindow(GFFStorehouseWindow _window)
+    {
+        _window.buttons = Tabs(_window, "ITEMS", "RECOVER");
+        ScrollRect scroll = _window.scrollRect.gameObject.AddComponent<ScrollRect>();
+        _window.gridTransform.SetParent(_window.scrollRect);
+        _window.capacity.gameObject.AddComponent<CustomLocalization>().key = "STOREHOUSE_CAPACITY";
+        _window.emptyPrefab = EmptySlot("StorehouseEmptySlot");
+        GFFConsumableStorehouseSlotBase slot = _window.filledTemplate;
+        ItemSlot(slot, scroll);
+        slot.boosterBackGroundImage.gameObject.AddComponent<RectTransform>();
+        foreach (Component part in new Component[] { slot.useButton, slot.sellBoosterButton, slot.cosumanbleBoosterPrice })
+            part.transform.SetParent(slot.BoosterButtonSection.transform);
+        foreach (Component part in new Component[] { slot.sellButton, slot.tryUseConsumableButton, slot.cosumanblePrice })
+            part.transform.SetParent(slot.ConsumableButtonSection.transform);
+        slot.transform.SetParent(_window.gridTransform);
+        slot.gameObject.SetActive(false);
+
+        GFFStorehouseConflictWindow conflict = _window.boosterConflictWindow;
+        Art(conflict, 1);
+        Call(Button(conflict, "useBoosterButton"), conflict, "UseBooster");
+        Call(Button(conflict, "cancelButton"), conflict, "Close");
+        conflict.gameObject.SetActive(false);
+    }
+
+    /// <summary>A button that calls _method on _target, as its prefab says.</summary>
+    static void Call(RebornButton _button, MonoBehaviour _target, string _method)
+    {
+        PrefabCall call = _button.gameObject.AddComponent<PrefabCall>();
+        call.target = _target;
+        call.method = _method;
+    }
+
+    /// <summary>An item's details: its texts, stat rows, rarity stars, forge bars and lock button.</summary>
+    static void ItemWindow(GFFItemWindow _window)
+    {
+        Art(_window, 2);
+        _window.scriptableWeaponsData = Resources.Load<ForgeWeaponSO>("ForgeWeaponsData");
+        _window.starsBaseWidth = new int[6];
+        foreach (MonoBehaviour part in new MonoBehaviour[] { _window.defaultStatDetail, _window.maxStatDetail, _window.expBar, _window.forgeBar })
+            Art(part, 1);
+        _window.maxStatDetail.transform.SetParent(_window.maxLevelGroup.transform);
+        ForgeBar(_window.forgeBar);
+        Stars(_window.rarityStars);
+        Stars(_window.rarityStarsConsumable);
+        Frame(_window.itemImg);
+    }
+}
+
+/// <summary>
+/// A button's call that its prefab holds (a persistent listener): the button calls the method of that name on its
+/// target, with its parameters' default values, in the prefab and in each copy of it.
+/// </summary>
+public class PrefabCall : MonoBehaviour
+{
+    public MonoBehaviour target;
+    public string method;
+
+    void Awake()
+    {
+        System.Reflection.MethodInfo call = target.GetType().GetMethod(method);
+        GetComponent<Button>().onClick.AddListener(() => call.Invoke(target, System.Array.ConvertAll(call.GetParameters(), parameter => parameter.DefaultValue)));
+    }
+}
