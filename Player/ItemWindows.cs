@@ -21,10 +21,6 @@ public static partial class Scenes
         ItemWindow(_hud.itemDetailInfoWindow);
         foreach (GFFWindow window in new GFFWindow[] { _hud.armoryWindow, _hud.storehouseWindow, _hud.itemDetailInfoWindow })
             window.transform.SetParent(EngineLoop.CreatePrefab(window.name).transform);
-        // The camera that renders an item's model into the windows' pictures, on the windows' layer.
-        ObjectRenderer renderer = Widget<Camera>(_hud.transform.Find("WINDOWS"), "ObjectRenderer").gameObject.AddComponent<ObjectRenderer>();
-        renderer.anchor = Mark(renderer, "anchor");
-        renderer.floorPlane = Mark(renderer, "floorPlane").gameObject;
     }
 
     /// <summary>A forge bar: one coloured segment a forge level, the first standing, the others copied.</summary>
