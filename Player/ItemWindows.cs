@@ -19,8 +19,75 @@ public static partial class Scenes
         ArmoryWindow(_hud.armoryWindow);
         StorehouseWindow(_hud.storehouseWindow);
         ItemWindow(_hud.itemDetailInfoWindow);
-        foreach (GFFWindow window in new GFFWindow[] { _hud.armoryWindow, _hud.storehouseWindow, _hud.itemDetailInfoWindow })
+        ForgeWindows(_hud.forgeWindow, _hud.forgeMainItemWindow, _hud.forgeSecondaryItemWindow);
+        foreach (GFFWindow window in new GFFWindow[] { _hud.armoryWindow, _hud.storehouseWindow, _hud.itemDetailInfoWindow, _hud.forgeWindow, _hud.forgeMainItemWindow, _hud.forgeSecondaryItemWindow })
             window.transform.SetParent(EngineLoop.CreatePrefab(window.name).transform);
+        // The boosters' icon on the HUD, shown while one is active: the booster's tooltip is held on it.
+        _hud.activeBoostersComponent.gameObject.AddComponent<RebornButton>().gameObject.AddComponent<GFFTooltipButton>();
+    }
+
+    /// <summary>A button that pays resources: its title, time, and an icon and quantity a resource (gold, forge stones).</summary>
+    static void CostButton(GFFMultiResourceButton _button)
+    {
+        Art(_button, 1);
+        _button.buyButton.Button.targetGraphic = _button.buyButton.gameObject.AddComponent<Image>();
+        Image costs = Widget<Image>(_button.buyButton, "costs");
+        _button.resourceIconPairs = new[] { Widget<GFFResourceIconPair>(costs, "cost"), Widget<GFFResourceIconPair>(costs, "cost") };
+        foreach (GFFResourceIconPair pair in _button.resourceIconPairs)
+            Art(pair, 1);
+    }
+
+    /// <summary>
+    /// The forge: the main item's slot and button, four secondary slots with their buttons, the experience bars, the
+    /// forge button; the forging's art (fills, particles, materials, a slot each); the main and secondary item lists,
+    /// each a scrolled grid of the slot it copies per item (a secondary one marks itself chosen) and its info bar.
+    /// </summary>
+    static void ForgeWindows(GFFForgeWindow _forge, GFFForgeMainItemWindow _main, GFFForgeSecondaryItemsWindow _secondary)
+    {
+        ArtDeep(_forge, 2);
+        ItemSlot(_forge.mainItem, null);
+        _forge.mainItemButton.transform.SetParent(_forge.mainItem.transform);
+        RebornButton[] buttons = { _forge.forgedItem1Button, _forge.forgedItem2Button, _forge.forgedItem3Button, _forge.forgedItem4Button };
+        _forge.forgedItems = new System.Collections.Generic.List<GFFItemSlotBase>();
+        for (int i = 0; i < buttons.Length; i++)
+        {
+            GFFItemSlotBase slot = Widget<GFFItemSlotBase>(_forge, "forgedItem" + (i + 1));
+            ItemSlot(slot, null);
+            buttons[i].transform.SetParent(slot.transform);
+            _forge.forgedItems.Add(slot);
+        }
+        CostButton(_forge.forgeButton);
+        _forge.forgeButton.buyButton.name = "forgeButton";
+        GFFForgeWindow.ForgeState forging = _forge.forgeState;
+        forging.mainFilled = Widget<Image>(_forge, "mainFilled");
+        forging.mainMaterial = new Material((Shader)null);
+        forging.secondaryMaterial = new Material((Shader)null);
+        forging.mainParticles = Widget<ParticleSystem>(_forge, "mainParticles");
+        forging.secondaryFilled = new System.Collections.Generic.List<Image>();
+        forging.secondaryParticles = new ParticleSystem[4];
+        forging.secondaryParticlesArrow = new System.Collections.Generic.List<ParticleSystem>();
+        for (int i = 0; i < 4; i++)
+        {
+            forging.secondaryFilled.Add(Widget<Image>(_forge.forgedItems[i], "filled"));
+            forging.secondaryParticles[i] = Widget<ParticleSystem>(_forge.forgedItems[i], "particles");
+            forging.secondaryParticlesArrow.Add(Widget<ParticleSystem>(_forge.forgedItems[i], "arrowParticles"));
+        }
+        foreach (GFFForgeItemBaseWindow list in new GFFForgeItemBaseWindow[] { _main, _secondary })
+        {
+            Art(list, 1);
+            // The forge that opens a list is handed over as it opens.
+            Object.DestroyImmediate(list.forgeWindow.gameObject);
+            list.forgeWindow = null;
+            ScrollRect scroll = Widget<ScrollRect>(list, "scroll");
+            list.scrollRect.SetParent(scroll.transform);
+            Object.DestroyImmediate(list.template.gameObject);
+            list.template = list == _main ? Widget<GFFForgeItemBase>(list.scrollRect, "item") : Widget<GFFForgeSecondaryItem>(list.scrollRect, "item");
+            ItemSlot(list.template, scroll);
+            list.template.notSelectable.AddComponent<Text>().gameObject.AddComponent<CustomLocalization>();
+            list.template.gameObject.SetActive(false);
+        }
+        ArtDeep(_secondary.bar, 2);
+        _secondary.bar.costTemplate.transform.SetParent(_secondary.bar.infoBar.transform);
     }
 
     /// <summary>A forge bar: one coloured segment a forge level, the first standing, the others copied.</summary>
@@ -51,7 +118,7 @@ public static partial class Scenes
     static RebornButton Button(Component _parent, string _name)
     {
         RebornButton button = Widget<RebornButton>(_parent, _name);
-        button.gameObject.AddComponent<Image>();
+        button.Button.targetGraphic = button.gameObject.AddComponent<Image>();
         return button;
     }
 
