@@ -160,6 +160,7 @@ public static partial class Scenes
             window.transform.SetParent(EngineLoop.CreatePrefab(window.name).transform);
             window.gameObject.SetActive(true);
         }
+        ShopHud(hud);
         return prefab;
     }
 }

@@ -1,0 +1,80 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+// The shop's and rewards' objects: on the Splash scene's GameFSM, the shop manager's catalog (src/Resources/Shop),
+// its purchase message and the shop windows; in the city HUD prefab, the windows of the shop and rewards jobs with
+// the entries and buttons their prefabs hold. Art is blank.
+public static partial class Scenes
+{
+    /// <summary>The Splash scene's shop prefabs: the catalog and purchase message of the shop manager, the shop windows.</summary>
+    static void ShopPrefabs(GameFSM _game)
+    {
+        GFFShopManager shop = _game.prefabs.shop;
+        shop.gameObject.AddComponent<InAppValidator>();
+        shop.ShopItems = new List<BravoShopItem>(Resources.Load<GameObject>("Shop/ShopItems").GetComponentsInChildren<BravoShopItem>(true));
+        shop.purchaseInfoPanel = EngineLoop.CreatePrefab("PurchaseInfoWindow").AddComponent<GenericMesageWindows>();
+        Art(shop.purchaseInfoPanel);
+        shop.purchaseInfoPanel.AutocloseTime = 3f;
+        _game.prefabs.shopWindows = ShopWindowsPrefab(shop.ShopItems);
+    }
+
+    /// <summary>
+    /// The shop: its backdrops, camera, close buttons, the offer window with its layouts, the subscription windows and
+    /// a button for each product of the catalog, whose buy button calls the entry's Buy.
+    /// </summary>
+    static GladiatorShopWindows ShopWindowsPrefab(List<BravoShopItem> _items)
+    {
+        GladiatorShopWindows windows = EngineLoop.CreatePrefab("GladiatorShopWindow").AddComponent<GladiatorShopWindows>();
+        Art(windows);
+        foreach (GameOfferWindowLayoutBase layout in windows.offerWindow.GetComponentsInChildren<GameOfferWindowLayoutBase>(true))
+        {
+            Art(layout);
+            Unset(layout, "rewardGenerator");
+        }
+        Art(windows.offerWindow.threeOffersLayout);
+        // The shop each of them answers to is handed over as it opens.
+        Unset(windows.offerWindow, "shopWindow");
+        Unset(windows.subscriptionInfoWindow, "m_shopWindow");
+        Unset(windows.subscriptionConfirmationWindow, "instancedBackground");
+        Label(windows.subscriptionConfirmationWindow.yesButton, "_YES");
+        Label(windows.subscriptionConfirmationWindow.noButton, "_NO");
+        windows.background.gameObject.AddComponent<RebornButton>();
+        // Hidden until the shop opens an offer or the subscription.
+        foreach (Component hidden in new Component[] { windows.offerWindow, windows.subscriptionInfoWindow, windows.subscriptionConfirmationWindow })
+            hidden.gameObject.SetActive(false);
+        windows.subscriptionInfoWindow.subscriptionShopItem = _items.Find(item => item.isSubcription);
+        foreach (BravoShopItem item in _items)
+        {
+            BravoShopItemButton entry = new GameObject(item.name).AddComponent<BravoShopItemButton>();
+            entry.transform.SetParent(windows.shopGrp.transform);
+            Art(entry);
+            entry.shopItem = item;
+            entry.buyButton.OnClickEvent += _source => _source.GetComponentInParent<BravoShopItemButton>().Buy();
+            windows.shopItemsBtn.Add(entry);
+        }
+        return windows;
+    }
+
+    /// <summary>The city HUD's shop and rewards parts, shown as the HUD's art has them.</summary>
+    static void ShopHud(CityHud _hud)
+    {
+        _hud.addHardCoinsButton.gameObject.SetActive(true);
+    }
+
+    /// <summary>A button's localized label.</summary>
+    static void Label(RebornButton _button, string _key)
+    {
+        GameObject label = new GameObject("label");
+        label.transform.SetParent(_button.transform);
+        label.AddComponent<CustomLocalization>().key = _key;
+    }
+
+    /// <summary>A reference that the game sets as it runs, not the prefab: Art's placeholder for it goes.</summary>
+    static void Unset(Component _owner, string _field)
+    {
+        System.Reflection.FieldInfo field = _owner.GetType().GetField(_field);
+        object art = field.GetValue(_owner);
+        Object.DestroyImmediate(art as GameObject ?? ((Component)art).gameObject);
+        field.SetValue(_owner, null);
+    }
+}
