@@ -39,9 +39,9 @@ public static partial class Scenes
         Label(windows.subscriptionConfirmationWindow.yesButton, "_YES");
         Label(windows.subscriptionConfirmationWindow.noButton, "_NO");
         windows.background.gameObject.AddComponent<RebornButton>();
-        // Hidden until the shop opens an offer or the subscription.
-        foreach (Component hidden in new Component[] { windows.offerWindow, windows.subscriptionInfoWindow, windows.subscriptionConfirmationWindow })
-            hidden.gameObject.SetActive(false);
+        // Hidden until the shop opens an offer or the subscription (the confirmation, a window, hides itself as it wakes).
+        windows.offerWindow.gameObject.SetActive(false);
+        windows.subscriptionInfoWindow.gameObject.SetActive(false);
         windows.subscriptionInfoWindow.subscriptionShopItem = _items.Find(item => item.isSubcription);
         foreach (BravoShopItem item in _items)
         {

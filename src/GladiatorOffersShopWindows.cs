@@ -119,9 +119,9 @@ public partial class GladiatorOffersShopWindows : MonoBehaviour
         UnityEngine.Purchasing.Product prod = ShopManager.Instance.GetShopInfoProductById(productId);
         string body = RebornLocalization.Get("CONFIRM_SUBSCRIPTION_BODY_GOOGLE", new string[] { prod.metadata.localizedPriceString });
 
-        CustomLocalization languageYes = m_subscriptionConfirmationWindow.yesButton.GetComponentInChildren<CustomLocalization>();
+        CustomLocalization languageYes = m_subscriptionConfirmationWindow.yesButton.GetComponentInChildren<CustomLocalization>(true);
         languageYes.SetKey("_SUBSCRIBE");
-        CustomLocalization languageNo = m_subscriptionConfirmationWindow.noButton.GetComponentInChildren<CustomLocalization>();
+        CustomLocalization languageNo = m_subscriptionConfirmationWindow.noButton.GetComponentInChildren<CustomLocalization>(true);
         languageNo.SetKey("_CANCEL");
 
         // The item is bought only when the player confirms. Cancel does nothing.

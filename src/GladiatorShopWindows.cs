@@ -179,10 +179,10 @@ public partial class GladiatorShopWindows : MonoBehaviour
         // the product lookup fails.
         _popupText = RebornLocalization.Get("CONFIRM_SUBSCRIPTION_BODY_GOOGLE", _product.metadata.localizedPriceString);
 
-        CustomLocalization _yesLanguageItem = subscriptionConfirmationWindow.yesButton.GetComponentInChildren<CustomLocalization>();
+        CustomLocalization _yesLanguageItem = subscriptionConfirmationWindow.yesButton.GetComponentInChildren<CustomLocalization>(true);
         _yesLanguageItem.SetKey("_SUBSCRIBE");
 
-        CustomLocalization _noLanguageItem = subscriptionConfirmationWindow.noButton.GetComponentInChildren<CustomLocalization>();
+        CustomLocalization _noLanguageItem = subscriptionConfirmationWindow.noButton.GetComponentInChildren<CustomLocalization>(true);
         _noLanguageItem.SetKey("_CANCEL");
 
         // Subscription confirmation
