@@ -138,7 +138,7 @@ public static partial class Scenes
             type => (ResourcesOptions<ResourceTypes>)new GFFResourceOptions { type = type, initialCapacity = 1000 });
         game.prefabs.thumbnailManager.gameObject.AddComponent<Camera>();
         game.prefabs.thumbnailManager.gameObject.AddComponent<ThumbnailsCache>();
-        ShopPrefabs(game);
         FirstCombat(game);
+        ShopPrefabs(game);
     }
 }

@@ -16,6 +16,17 @@ public static partial class Scenes
         Art(shop.purchaseInfoPanel);
         shop.purchaseInfoPanel.AutocloseTime = 3f;
         _game.prefabs.shopWindows = ShopWindowsPrefab(shop.ShopItems);
+
+        // Hard coins: a resource without a storage cap, its rewards added to the piggy bank (a tenth of them, when the
+        // remote settings' defaults switch the piggy bank on).
+        GFFResourcesManager resources = _game.prefabs.resourcesManager;
+        resources.resourceOptions = new List<ResourcesOptions<ResourceTypes>>(resources.resourceOptions) { new GFFResourceOptions { type = ResourceTypes.HARD_COIN } }.ToArray();
+        SetField(_game.prefabs.m_remoteSettingsController, "m_defaultSettings", Resources.Load<GameSettingsSO>("GameSettings"));
+        HardCoinsSavingsController savings = _game.prefabs.hardCoinsSavingsController;
+        savings.addSavingsWhenEarn = savings.addSavingsWhenSpend = true;
+        savings.percentajeToAddToTheSavingsNormalized = 0.1f;
+
+        _game.prefabs.achievementsManager.achievements = new List<AchievementMission>(Resources.LoadAll<AchievementMission>("Achievements"));
     }
 
     /// <summary>
@@ -58,7 +69,29 @@ public static partial class Scenes
     /// <summary>The city HUD's shop and rewards parts, shown as the HUD's art has them.</summary>
     static void ShopHud(CityHud _hud)
     {
-        _hud.addHardCoinsButton.gameObject.SetActive(true);
+        // Shown: the shop's button; the offers' and piggy bank's buttons, which hide themselves while they have nothing.
+        foreach (Component button in new Component[] { _hud.addHardCoinsButton, _hud.starterPackButton, _hud.specialOfferButton, _hud.hardCoinsSavingsButton })
+            button.gameObject.SetActive(true);
+        _hud.vipPlayer.AddComponent<VipPlayerHUDComponent>();
+
+        // The message that pops up as an achievement is reached: a UI object with its animator.
+        ((Component)typeof(ResourceHud).GetField("achievementUnlockedPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(_hud)).gameObject.AddComponent<RectTransform>();
+
+        // The flag's menu: its toggle and its buttons (the achievements log, the messages, settings, ranking, results).
+        FlagBehaviour flag = new GameObject("Flag", typeof(RectTransform)).AddComponent<FlagBehaviour>();
+        flag.transform.SetParent(_hud.transform);
+        Art(flag);
+
+        // The achievements window lists a copy of its entry for each achievement.
+        GFFAchievementWindow achievements = _hud.achievementWindow;
+        achievements.gridAchievement = achievements.gridAchievement.gameObject.AddComponent<RectTransform>();
+        Object.DestroyImmediate(achievements.predeterminateAchievement);
+        GFFAchievementInfo entry = Child<GFFAchievementInfo>(achievements.gridAchievement);
+        entry.name = "achievement";
+        entry.gameObject.SetActive(true);
+        Art(entry);
+        entry.stars = new[] { Child<UnityEngine.UI.Image>(entry), Child<UnityEngine.UI.Image>(entry), Child<UnityEngine.UI.Image>(entry) };
+        achievements.predeterminateAchievement = entry.gameObject;
     }
 
     /// <summary>A button's localized label.</summary>

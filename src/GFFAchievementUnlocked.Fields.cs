@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 partial class GFFAchievementUnlocked
 {
-    private Animator m_animator;
+    [SerializeField] private Animator m_animator;
     public RectTransform myRectTransform;
     public AudioClip sound;
 }

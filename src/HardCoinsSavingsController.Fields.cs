@@ -13,5 +13,5 @@ public partial class HardCoinsSavingsController
 
     public static HardCoinsSavingsController Instance { get; private set; }
 
-    public int percentajeToAddToTheSavingsNormalized;
+    public float percentajeToAddToTheSavingsNormalized;
 }

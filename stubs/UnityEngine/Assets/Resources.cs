@@ -3,7 +3,7 @@
 // An asset is the file "<Resources folder>/<path>.<ext>": text (.txt .json .bytes .csv .xml ...) loads as a
 // TextAsset; images (.png .jpg ...) as a blank Texture2D of the image's size (or a Sprite of it); sounds as a
 // silent AudioClip; "<path>.json" also loads as a RuntimeAnimatorController (Animation/AnimatorGraph.cs), a ScriptableObject (its serialized fields, with an optional
-// "$type" naming the class; a field holding an asset takes that asset's path) or as a prefab: either {"name", "tag", "layer", "active", "components": [{"$type", fields...}],
+// "$type" naming the class; a field holding an asset, in it or in its plain objects and lists, takes that asset's path) or as a prefab: either {"name", "tag", "layer", "active", "components": [{"$type", fields...}],
 // "children": [same shape]} or, for Load<SomeComponent>, that component's fields alone. A missing asset loads as null.
 // In a prefab, a field holding an object takes a string: the path of an object in the prefab ("." its root, "A/B" a
 // child), giving that object or its component of the field's type, else an asset path Load answers.
@@ -203,12 +203,7 @@ namespace UnityEngine
             {
                 ScriptableObject so = (ScriptableObject)Activator.CreateInstance(concrete, true);
                 JsonUtility.FromJsonOverwrite(json, so);
-                // A reference to another asset: its path, as in a prefab.
-                foreach (JProperty p in o.Properties())
-                {
-                    System.Reflection.FieldInfo f = concrete.GetField(p.Name);
-                    if (f != null && p.Value.Type == JTokenType.String && typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(so, Load((string)p.Value, f.FieldType));
-                }
+                LinkAssets(o, so);
                 so.Awaken();
                 return so;
             }
@@ -220,6 +215,21 @@ namespace UnityEngine
                 return c;
             }
             return null;
+        }
+
+        // A reference to another asset: its path, as in a prefab; also inside the asset's plain objects and lists.
+        static void LinkAssets(JObject o, object target)
+        {
+            foreach (JProperty p in o.Properties())
+            {
+                System.Reflection.FieldInfo f = target.GetType().GetField(p.Name);
+                object value = f == null ? null : f.GetValue(target);
+                if (f != null && p.Value.Type == JTokenType.String && typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(target, Load((string)p.Value, f.FieldType));
+                else if (p.Value is JObject && value != null && !(value is Object)) LinkAssets((JObject)p.Value, value);
+                else if (p.Value is JArray && value is System.Collections.IList)
+                    for (int i = 0; i < ((JArray)p.Value).Count && i < ((System.Collections.IList)value).Count; i++)
+                        if (p.Value[i] is JObject && ((System.Collections.IList)value)[i] != null) LinkAssets((JObject)p.Value[i], ((System.Collections.IList)value)[i]);
+            }
         }
 
         // The class named by "$type", else the type asked for when it can be made.
