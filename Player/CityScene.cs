@@ -12,6 +12,7 @@ public static partial class Scenes
             Resources.Add("CityHud", CityHudPrefab(league));
 
         GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
+        camera.transform.SetPositionAndRotation(CityCameraPosition, CityCameraRotation);
         camera.AddComponent<Camera>();
         RectCameraBounds bounds = camera.AddComponent<RectCameraBounds>();
         bounds.referencePosition = new Vector3(20f, 0f, 20f);
@@ -26,6 +27,11 @@ public static partial class Scenes
         grid.squareSize = 1f;
         grid.bounds = new Bounds(bounds.referencePosition, new Vector3(40f, 0f, 40f));
         gridObject.SetActive(true);
+
+        // The obstacles around the headquarters: two trees and a rock, each paid to clear and giving what it holds.
+        Obstacle("Tree", new Vector3(26f, 0f, 20f), ResourceTypes.GOLD, 50, ResourceTypes.WOOD, 40);
+        Obstacle("Tree", new Vector3(20f, 0f, 26f), ResourceTypes.GOLD, 50, ResourceTypes.WOOD, 40);
+        Obstacle("Rock", new Vector3(14f, 0f, 20f), ResourceTypes.WOOD, 100, ResourceTypes.HARD_COIN, 20);
 
         GameObject root = new GameObject("CityManager");
         root.SetActive(false);
@@ -52,15 +58,16 @@ public static partial class Scenes
         city.buildingReadyParticlesBig = city.buildingReadyParticlesSmall = EngineLoop.CreatePrefab("BuildingReadyParticles");
         city.buildingReadyParticlesSmall.AddComponent<ParticleSystem>();
         root.SetActive(true);
+        CityTouches(city, grid.bounds);
+
+        // The camera that draws a building's (or a fighter's) preview into a window.
+        GameObject preview = new GameObject("ObjectRenderer");
+        Art(preview.AddComponent<ObjectRenderer>());
 
         GameObject npcs = new GameObject("CityNPCsManager");
         npcs.AddComponent<Gamelogic.Colors.PaletteGenerator>();
         npcs.AddComponent<CityNPCsManager>().npcPrefabs = new[] { CityNPCPrefab() };
-        // The factory holds the city's name sign, a text in the world that the city's naming writes.
-        GameObject factory = new GameObject("CityHudFactory");
-        factory.SetActive(false);
-        factory.AddComponent<CityHudFactory>().m_userName3d = new GameObject("CityNameSign").AddComponent<UnityEngine.UI.Text>();
-        factory.SetActive(true);
+        HudFactoryWithNameSign();
 
         // The city's tutorial: its first stage gives a new city its first buildings and has the residence built.
         StartingTutorial starting = ScriptableObject.CreateInstance<StartingTutorial>();
@@ -76,6 +83,17 @@ public static partial class Scenes
         if (Resources.Load("Tutorial/TutorialPanel") == null)
             Resources.Add("Tutorial/TutorialPanel", TutorialPanelPrefab());
         new GameObject("Tutorial").AddComponent<Tutorial>().stages.Add(starting);
+    }
+
+    static void Obstacle(string _name, Vector3 _position, ResourceTypes _costType, int _cost, ResourceTypes _resourceType, int _resource)
+    {
+        GameObject obstacle = new GameObject(_name) { tag = "CityObstacle" };
+        obstacle.transform.position = _position;
+        obstacle.AddComponent<BoxCollider>();
+        CityObstacle city = obstacle.AddComponent<CityObstacle>();
+        city.xSize = city.ySize = 1;
+        city.cost = new GFFResourcesCollection { type = _costType, quantity = _cost };
+        city.resource = new GFFResourcesCollection { type = _resourceType, quantity = _resource };
     }
 
     /// <summary>The city's builder: it walks (agent, animator) to a building being built, hammer in hand; its body takes a palette colour.</summary>
@@ -134,6 +152,7 @@ public static partial class Scenes
     static GameObject CityHudPrefab(LeagueEvent _league)
     {
         GameObject prefab = EngineLoop.CreatePrefab("CityHud");
+        prefab.AddComponent<RectTransform>();
         foreach (string layer in new[] { "FLOATING_BACK", "FLOATING_FRONT", "WINDOWS", "CHAT" })
             Mark(prefab.transform, layer).gameObject.AddComponent<CanvasGroup>();
         prefab.AddComponent<Canvas>();
@@ -141,29 +160,17 @@ public static partial class Scenes
         CityHud hud = prefab.AddComponent<CityHud>();
         hud.leagueEvent = _league;
         Art(hud);
-        hud.progressBarPrefab.gameObject.AddComponent<RectTransform>();
         hud.writeNameWindow.gameObject.AddComponent<CanvasGroup>();
-        hud.buildButton.gameObject.AddComponent<RectTransform>();
-        hud.manualTaskIcon.gameObject.AddComponent<RectTransform>();
         ConstructionWindow(hud.constructionWindow);
         // The particles that fly to each resource bar (the XP bar included) as resources and XP come.
         ParticleSystem particles = EngineLoop.CreatePrefab("ResourceParticles").AddComponent<ParticleSystem>();
         particles.gameObject.AddComponent<ParticleSystemRenderer>();
         GFFResourcesBar[] bars = prefab.GetComponentsInChildren<GFFResourcesBar>(true);
-        foreach (GFFResourcesBar bar in bars)
-            bar.gameObject.AddComponent<RectTransform>();
         feedback.particlesCollection = System.Array.ConvertAll(bars,
             bar => new ResourcesParticlesFeedback.ResourceParticlePair { type = bar is RadialXpBar ? ResourceTypes.XP : bar.type, bar = bar, particles = particles });
         for (int i = 4; i < prefab.transform.childCount; i++)
             prefab.transform.GetChild(i).gameObject.SetActive(false);
-        // The windows and panels the city's start opens are prefabs of their own, active: each hides itself as it wakes.
-        hud.placeBuildingsButtons.gameObject.AddComponent<RectTransform>();
-        hud.placeBuildingsButtons.okButton.gameObject.AddComponent<RectTransform>();
-        foreach (MonoBehaviour window in new MonoBehaviour[] { hud.writeNameWindow, hud.constructionWindow, hud.placeBuildingsButtons })
-        {
-            window.transform.SetParent(EngineLoop.CreatePrefab(window.name).transform);
-            window.gameObject.SetActive(true);
-        }
+        CityWindows(hud);
         ShopHud(hud);
         return prefab;
     }
