@@ -66,13 +66,22 @@ public static partial class Scenes
         return windows;
     }
 
-    /// <summary>The city HUD's shop and rewards parts, shown as the HUD's art has them.</summary>
+    /// <summary>
+    /// The city HUD's shop and rewards parts: the shop's, offers' and piggy bank's buttons, the VIP mark, the flag's
+    /// menu, and the windows of the shop and rewards jobs, prefabs of their own as the city's windows are.
+    /// </summary>
     static void ShopHud(CityHud _hud)
     {
         // Shown: the shop's button; the offers' and piggy bank's buttons, which hide themselves while they have nothing.
         foreach (Component button in new Component[] { _hud.addHardCoinsButton, _hud.starterPackButton, _hud.specialOfferButton, _hud.hardCoinsSavingsButton })
             button.gameObject.SetActive(true);
         _hud.vipPlayer.AddComponent<VipPlayerHUDComponent>();
+        // Each resource bar shows its resource (the particles of a reward fly to it), the hard coins' too.
+        Dictionary<string, ResourceTypes> bars = new Dictionary<string, ResourceTypes> { { "hardBar", ResourceTypes.HARD_COIN },
+            { "goldBar", ResourceTypes.GOLD }, { "woodBar", ResourceTypes.WOOD }, { "stoneBar", ResourceTypes.STONE }, { "ironBar", ResourceTypes.IRON } };
+        foreach (ResourcesParticlesFeedback.ResourceParticlePair pair in _hud.GetComponent<ResourcesParticlesFeedback>().particlesCollection)
+            if (bars.ContainsKey(pair.bar.name))
+                pair.type = pair.bar.type = bars[pair.bar.name];
 
         // The message that pops up as an achievement is reached: a UI object with its animator.
         ((Component)typeof(ResourceHud).GetField("achievementUnlockedPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(_hud)).gameObject.AddComponent<RectTransform>();
@@ -82,9 +91,17 @@ public static partial class Scenes
         flag.transform.SetParent(_hud.transform);
         Art(flag);
 
+        // The hard-coin payment that also offers VIP is a window of that kind.
+        Object.DestroyImmediate(_hud.buyHardWindowWithBecomeVIP.gameObject);
+        _hud.buyHardWindowWithBecomeVIP = new GameObject("buyHardWindowWithBecomeVIP", typeof(RectTransform)).AddComponent<BuyHardWindowConstructionBecomeVIP>();
+        _hud.buyHardWindowWithBecomeVIP.transform.SetParent(_hud.transform);
+
+        MonoBehaviour[] windows = { _hud.achievementWindow, _hud.hardCoinsSavingsWindow, _hud.buyHardWindowWithBecomeVIP, _hud.freeChestForVIPAdvertWindow };
+        foreach (MonoBehaviour window in windows)
+            ArtDeep(window, 3);
+
         // The achievements window lists a copy of its entry for each achievement.
         GFFAchievementWindow achievements = _hud.achievementWindow;
-        achievements.gridAchievement = achievements.gridAchievement.gameObject.AddComponent<RectTransform>();
         Object.DestroyImmediate(achievements.predeterminateAchievement);
         GFFAchievementInfo entry = Child<GFFAchievementInfo>(achievements.gridAchievement);
         entry.name = "achievement";
@@ -92,6 +109,12 @@ public static partial class Scenes
         Art(entry);
         entry.stars = new[] { Child<UnityEngine.UI.Image>(entry), Child<UnityEngine.UI.Image>(entry), Child<UnityEngine.UI.Image>(entry) };
         achievements.predeterminateAchievement = entry.gameObject;
+
+        foreach (MonoBehaviour window in windows)
+        {
+            window.transform.SetParent(EngineLoop.CreatePrefab(window.name).transform);
+            window.gameObject.SetActive(true);
+        }
     }
 
     /// <summary>A button's localized label.</summary>

@@ -30,7 +30,8 @@ public partial class ResourcesParticlesFeedback
 
         /// <summary>
         /// Takes a pooled copy of the resource's particles at the origin, flying to the target;
-        /// each particle carries an equal share of the quantity.
+        /// each particle carries an equal share of the quantity. Counted among its resource's effects
+        /// under way, so that the last one to end sets the bar to the resource's amount.
         /// </summary>
         public ActiveEffect(ResourceTypes _type, ParticleSystem _particlesPrefab, Vector3 _origin, RectTransform _target, int _particlesCount, int _resourcesQuantity, int _particlesLayer, Transform _parent)
         {
@@ -44,6 +45,7 @@ public partial class ResourcesParticlesFeedback
             particles.gameObject.layer = _particlesLayer;
             particleArray = new ParticleSystem.Particle[Mathf.Max(1, _particlesCount)];
             maxSqrDistanceToTarget = (destination - origin).sqrMagnitude;
+            RESOURCES_COUNTER_DICT[_type.ToString()]++;
         }
     }
     public partial class ResourceParticlePair
