@@ -141,6 +141,7 @@ public static partial class Scenes
         game.prefabs.thumbnailManager.gameObject.AddComponent<Camera>();
         game.prefabs.thumbnailManager.gameObject.AddComponent<ThumbnailsCache>();
         FirstCombat(game);
+        Online(game);
         ShopPrefabs(game);
     }
 }

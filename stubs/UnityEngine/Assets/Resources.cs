@@ -38,6 +38,9 @@ namespace UnityEngine
             string key = file + "|" + systemTypeInstance.FullName;
             Object cached;
             if (s_Cache.TryGetValue(key, out cached) && cached != null) return cached;
+            // One asset a file, whatever type it was first asked for as.
+            foreach (KeyValuePair<string, Object> p in s_Cache)
+                if (p.Key.StartsWith(file + "|", StringComparison.Ordinal) && systemTypeInstance.IsInstanceOfType(p.Value) && p.Value != null) return p.Value;
             Object asset = LoadFile(file, systemTypeInstance);
             if (asset != null) s_Cache[key] = asset;
             return asset;
@@ -244,6 +247,7 @@ namespace UnityEngine
             return asked.IsAbstract || asked.IsInterface || asked == typeof(Object) ? null : asked;
         }
 
+        // A class by its full name, else the first one of that short name.
         static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
         internal static Type FindType(string name)
         {
@@ -255,8 +259,8 @@ namespace UnityEngine
                 try { types = a.GetTypes(); }
                 catch (System.Reflection.ReflectionTypeLoadException e) { types = e.Types; }
                 foreach (Type t in types)
-                    if (t != null && (t.FullName == name || t.Name == name)) { found = t; break; }
-                if (found != null) break;
+                    if (t != null && (t.FullName == name || t.Name == name && found == null)) { found = t; if (t.FullName == name) break; }
+                if (found != null && found.FullName == name) break;
             }
             s_Types[name] = found;
             return found;
