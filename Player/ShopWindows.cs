@@ -87,14 +87,15 @@ public static partial class Scenes
         ((Component)typeof(ResourceHud).GetField("achievementUnlockedPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(_hud)).gameObject.AddComponent<RectTransform>();
 
         // The flag's menu: its toggle and its buttons (the achievements log, the messages, settings, ranking, results).
-        FlagBehaviour flag = new GameObject("Flag", typeof(RectTransform)).AddComponent<FlagBehaviour>();
-        flag.transform.SetParent(_hud.transform);
-        Art(flag);
+        GameObject flagObject = new GameObject("Flag", typeof(RectTransform));
+        flagObject.transform.SetParent(_hud.transform);
+        Art(flagObject.AddComponent<FlagBehaviour>());
 
         // The hard-coin payment that also offers VIP is a window of that kind.
         Object.DestroyImmediate(_hud.buyHardWindowWithBecomeVIP.gameObject);
-        _hud.buyHardWindowWithBecomeVIP = new GameObject("buyHardWindowWithBecomeVIP", typeof(RectTransform)).AddComponent<BuyHardWindowConstructionBecomeVIP>();
-        _hud.buyHardWindowWithBecomeVIP.transform.SetParent(_hud.transform);
+        GameObject becomeVip = new GameObject("buyHardWindowWithBecomeVIP", typeof(RectTransform));
+        becomeVip.transform.SetParent(_hud.transform);
+        _hud.buyHardWindowWithBecomeVIP = becomeVip.AddComponent<BuyHardWindowConstructionBecomeVIP>();
 
         MonoBehaviour[] windows = { _hud.achievementWindow, _hud.hardCoinsSavingsWindow, _hud.buyHardWindowWithBecomeVIP, _hud.freeChestForVIPAdvertWindow };
         foreach (MonoBehaviour window in windows)
@@ -112,6 +113,10 @@ public static partial class Scenes
 
         foreach (MonoBehaviour window in windows)
         {
+            // A window makes its backdrop as it wakes.
+            foreach (GFFWindow part in window.GetComponentsInChildren<GFFWindow>(true))
+                if (part.instancedBackground != null)
+                    Unset(part, "instancedBackground");
             window.transform.SetParent(EngineLoop.CreatePrefab(window.name).transform);
             window.gameObject.SetActive(true);
         }
