@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 // The shop's and rewards' objects: on the Splash scene's GameFSM, the shop manager's catalog (src/Resources/Shop),
 // its purchase message and the shop windows; in the city HUD prefab, the windows of the shop and rewards jobs with
@@ -25,6 +26,10 @@ public static partial class Scenes
         HardCoinsSavingsController savings = _game.prefabs.hardCoinsSavingsController;
         savings.addSavingsWhenEarn = savings.addSavingsWhenSpend = true;
         savings.percentajeToAddToTheSavingsNormalized = 0.1f;
+
+        // A reward's card takes its rarity's colour.
+        if (_game.prefabs.itemManager.colorsByRarity.Length == 0)
+            _game.prefabs.itemManager.colorsByRarity = new[] { Color.white, Color.white, Color.white, Color.white, Color.white, Color.white };
 
         _game.prefabs.achievementsManager.achievements = new List<AchievementMission>(Resources.LoadAll<AchievementMission>("Achievements"));
     }
@@ -92,14 +97,36 @@ public static partial class Scenes
         Art(flagObject.AddComponent<FlagBehaviour>());
 
         // The hard-coin payment that also offers VIP is a window of that kind.
-        Object.DestroyImmediate(_hud.buyHardWindowWithBecomeVIP.gameObject);
-        GameObject becomeVip = new GameObject("buyHardWindowWithBecomeVIP", typeof(RectTransform));
-        becomeVip.transform.SetParent(_hud.transform);
-        _hud.buyHardWindowWithBecomeVIP = becomeVip.AddComponent<BuyHardWindowConstructionBecomeVIP>();
+        _hud.buyHardWindowWithBecomeVIP = Replace<BuyHardWindowConstructionBecomeVIP>(_hud.buyHardWindowWithBecomeVIP);
 
-        MonoBehaviour[] windows = { _hud.achievementWindow, _hud.hardCoinsSavingsWindow, _hud.buyHardWindowWithBecomeVIP, _hud.freeChestForVIPAdvertWindow };
+        // The gifts' pending rewards window is the one that also shows the gift's message.
+        _hud.pendingGiftRewardsWindow = Replace<PendingGiftRewardsWindow>(_hud.pendingGiftRewardsWindow);
+
+        // The notifications beside the HUD: the pending rewards' and gifts' buttons among them.
+        GameObject notifications = new GameObject("Notifications", typeof(RectTransform));
+        notifications.transform.SetParent(_hud.transform);
+        Art(notifications.AddComponent<GFFCityNotifications>());
+
+        MonoBehaviour[] windows = { _hud.achievementWindow, _hud.hardCoinsSavingsWindow, _hud.buyHardWindowWithBecomeVIP, _hud.freeChestForVIPAdvertWindow,
+            _hud.pendingRewardsWindow, _hud.pendingGiftRewardsWindow };
         foreach (MonoBehaviour window in windows)
             ArtDeep(window, 3);
+
+        // A pending reward's window: its chest, touched open, then the chest's rewards to claim.
+        ChestController chest = Resources.Load<ChestController>("Chests/Chest");
+        chest.GetComponentInChildren<Animator>(true).runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Chests/ChestAnimator");
+        ChestRewardsWindow rewards = ChestRewardsWindowPrefab();
+        foreach (PendingRewardsWindow pending in new[] { _hud.pendingRewardsWindow, _hud.pendingGiftRewardsWindow })
+        {
+            foreach (string made in new[] { "chestControllerInstance", "chestRewardsWindowInstance", "chestprefab", "chestRewardsWindowPrefab" })
+                Unset(pending, made);
+            Unset(pending.chestLoaderHelper, "defaultChest");
+            pending.chestprefab = pending.chestLoaderHelper.defaultChest = chest;
+            pending.chestRewardsWindowPrefab = rewards;
+            // The chest is drawn into a raw image, a loading ring shown until it is.
+            foreach (System.Type part in new[] { typeof(Image), typeof(RawImage) })
+                new GameObject(part.Name, typeof(RectTransform), part).transform.SetParent(pending.chestLoaderHelper.renderTextureImageForChest.transform);
+        }
 
         // The achievements window lists a copy of its entry for each achievement.
         GFFAchievementWindow achievements = _hud.achievementWindow;
@@ -122,6 +149,49 @@ public static partial class Scenes
         }
     }
 
+    /// <summary>The chests' rewards window: a card for each reward, in a scroll, and its claim and not-now buttons.</summary>
+    static ChestRewardsWindow ChestRewardsWindowPrefab()
+    {
+        GameObject prefab = EngineLoop.CreatePrefab("ChestRewardsWindow");
+        prefab.AddComponent<RectTransform>();
+        ChestRewardsWindow window = prefab.AddComponent<ChestRewardsWindow>();
+        ArtDeep(window, 3);
+        window.showClaimButtons = true;
+        ScrollRect scroll = (ScrollRect)Field(window, "scroll");
+        GameObject content = new GameObject("content", typeof(RectTransform));
+        content.transform.SetParent(scroll.transform);
+        scroll.content = (RectTransform)content.transform;
+        // The errors' window and a card of each kind of reward are prefabs of their own that the window copies.
+        ((Component)Field(window, "errorsWindow")).transform.SetParent(EngineLoop.CreatePrefab("errorsWindow").transform);
+        System.Type[] cards = { typeof(ResourceRewardInfo), typeof(OrbRewardInfo), typeof(EquipableItemRewardInfo), typeof(StatueRewardInfo), typeof(ConsumableRewardInfo), typeof(TintRewardInfo) };
+        foreach (System.Type card in cards)
+        {
+            string field = card == typeof(EquipableItemRewardInfo) ? "equipableRewardInfo" : char.ToLower(card.Name[0]) + card.Name.Substring(1);
+            Object.DestroyImmediate(((Component)Field(window, field)).gameObject);
+            GameObject cardPrefab = EngineLoop.CreatePrefab(card.Name);
+            cardPrefab.AddComponent<RectTransform>();
+            ChestRewardInfo info = (ChestRewardInfo)cardPrefab.AddComponent(card);
+            ArtDeep(info, 2);
+            window.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(window, info);
+        }
+        return window;
+    }
+
+    /// <summary>A serialized field of _owner, private ones too.</summary>
+    static object Field(object _owner, string _field)
+    {
+        return _owner.GetType().GetField(_field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(_owner);
+    }
+
+    /// <summary>A HUD part of a kind more precise than its field's, in its place.</summary>
+    static T Replace<T>(Component _made) where T : Component
+    {
+        GameObject part = new GameObject(_made.name, typeof(RectTransform));
+        part.transform.SetParent(_made.transform.parent);
+        Object.DestroyImmediate(_made.gameObject);
+        return part.AddComponent<T>();
+    }
+
     /// <summary>A button's localized label.</summary>
     static void Label(RebornButton _button, string _key)
     {
@@ -135,7 +205,8 @@ public static partial class Scenes
     {
         System.Reflection.FieldInfo field = _owner.GetType().GetField(_field);
         object art = field.GetValue(_owner);
-        Object.DestroyImmediate(art as GameObject ?? ((Component)art).gameObject);
+        if (art != null)
+            Object.DestroyImmediate(art as GameObject ?? ((Component)art).gameObject);
         field.SetValue(_owner, null);
     }
 }
