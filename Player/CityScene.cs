@@ -174,6 +174,7 @@ public static partial class Scenes
         for (int i = 4; i < prefab.transform.childCount; i++)
             prefab.transform.GetChild(i).gameObject.SetActive(false);
         CityWindows(hud);
+        ShopHud(hud);
         return prefab;
     }
 }

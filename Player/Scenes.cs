@@ -145,5 +145,6 @@ public static partial class Scenes
         game.prefabs.thumbnailManager.gameObject.AddComponent<ThumbnailsCache>();
         FirstCombat(game);
         Online(game);
+        ShopPrefabs(game);
     }
 }
