@@ -165,6 +165,7 @@ public static partial class Scenes
         hud.writeNameWindow.gameObject.AddComponent<CanvasGroup>();
         ConstructionWindow(hud.constructionWindow);
         HudBars(hud);
+        ItemWindows(hud);
         // The particles that fly to each resource bar (the XP bar included) as resources and XP come.
         ParticleSystem particles = EngineLoop.CreatePrefab("ResourceParticles").AddComponent<ParticleSystem>();
         particles.gameObject.AddComponent<ParticleSystemRenderer>();
@@ -174,6 +175,7 @@ public static partial class Scenes
         for (int i = 4; i < prefab.transform.childCount; i++)
             prefab.transform.GetChild(i).gameObject.SetActive(false);
         CityWindows(hud);
+        ShopHud(hud);
         return prefab;
     }
 }
