@@ -46,6 +46,7 @@ public static partial class Scenes
         city.gridProjector = new GameObject("GridProjector").AddComponent<Projector>();
         city.capturePrefab = EngineLoop.CreatePrefab("ClanBannerCapture");
         Art(city.capturePrefab.AddComponent<ClanBannerCapture>());
+        ClanBannerArt(city.capturePrefab.transform);
         city.headQuarter = Resources.Load<Building>("Buildings/Logic/Headquarters");
         city.updateSignboard = EngineLoop.CreatePrefab("UpdateSignboard");
         // The effect a building shows when its task waits to be completed.
@@ -160,6 +161,7 @@ public static partial class Scenes
             window.transform.SetParent(EngineLoop.CreatePrefab(window.name).transform);
             window.gameObject.SetActive(true);
         }
+        ClanWindows(hud);
         return prefab;
     }
 }

@@ -15,7 +15,7 @@ public partial class ClanWindowOrbContentOrbsBonusBar
     public bool isABonusActive;
     public int levelOfBonus;
     private BonusData m_bonusData;
-    private RebornButton m_deactivateBonusButton;
+    [SerializeField] private RebornButton m_deactivateBonusButton;
     public ClanWindowOrbContent orbsContent;
     public ResourceTypes orbsType;
     public Text quantity;

@@ -555,7 +555,7 @@ public partial class GameSparksManager : MonoBehaviour
 				{
 					List<Clan> clanList = new List<Clan>();
 
-					List<GSData> gsClanList = response.BaseData.GetGSDataList("list");
+					List<GSData> gsClanList = response.BaseData.GetGSDataList("list") ?? new List<GSData>();
 
 					foreach (GSData gsClan in gsClanList)
 					{

@@ -1,0 +1,212 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+// The city HUD's clan windows as its prefab holds them (art blank): the clan building's window with its tabs and
+// contents (find and join, create and the banner editor, orbs), the banners' parts, the chat panel. A banner draws
+// its swatch indices through the banner material's swatch strip, whose height is the number of colours.
+public static partial class Scenes
+{
+    const int BannerColours = 8, BannerShapes = 4, BannerPatterns = 4, BannerIcons = 4;
+
+    static Texture2D swatchStrip;
+
+    static void ClanWindows(CityHud _hud)
+    {
+        UIClanArt(_hud.uiClan);
+        ClanWindow window = _hud.clanWindow;
+        // Each tab's button stands on the tab that the window shows and hides.
+        Get<RebornButton>(window, "joinButton").transform.SetParent(Get<Image>(window, "joinButtonTab").transform);
+        Get<Text>(window, "joinButtonTabTex").transform.SetParent(Get<Image>(window, "joinButtonTab").transform);
+        Get<RebornButton>(window, "myClanButton").transform.SetParent(Get<Image>(window, "myClanTab").transform);
+        Get<RebornButton>(window, "createButton").transform.SetParent(Get<Image>(window, "createButtonTab").transform);
+        Get<Image>(window, "orbsTab").transform.SetParent(Get<RebornButton>(window, "orbsButton").transform);
+        Get<Image>(window, "perksTab").transform.SetParent(Get<RebornButton>(window, "perksButton").transform);
+        Get<GameObject>(window, "error").SetActive(false);
+        foreach (ClanWindowBaseContent placeholder in window.GetComponentsInChildren<ClanWindowBaseContent>(true))
+            UnityEngine.Object.DestroyImmediate(placeholder.gameObject);
+        SetField(window, "joinContentPrefab", JoinContent());
+        SetField(window, "createContentPrefab", CreateContent());
+        SetField(window, "orbsContentPrefab", OrbsContent());
+        ClanBannerArt(_hud);
+        // The windows are prefabs of their own, active: each hides itself as it wakes.
+        foreach (MonoBehaviour clanWindow in new MonoBehaviour[] { window })
+        {
+            clanWindow.transform.SetParent(EngineLoop.CreatePrefab(clanWindow.name).transform);
+            clanWindow.gameObject.SetActive(true);
+        }
+    }
+
+    /// <summary>The banners' parts: their shapes, patterns, icons and role icons (blank), and the default banners.</summary>
+    static void UIClanArt(UIClan _clan)
+    {
+        Func<int, Sprite[]> sprites = count => Array.ConvertAll(new Sprite[count], _ => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero));
+        _clan.bannerShapeCount = BannerShapes;
+        _clan.bannerPatterns = sprites(BannerPatterns);
+        _clan.bannerIcons = sprites(BannerIcons);
+        _clan.bannerFrames = sprites(1);
+        _clan.roleIcons = sprites(Enum.GetValues(typeof(ClanRole)).Length);
+        _clan.debugBannerIndex = -1;
+        _clan.defaultBanners = new[]
+        {
+            new ClanBanner { pattern = 1, icon = 2, patternSwatch1 = 1, patternSwatch2 = 2, trimSwatch = 3, iconSwatch1 = 4, iconSwatch2 = 5 }.ToBase64(),
+            new ClanBanner { shape = 1, pattern = 2, icon = 1, patternSwatch1 = 6, patternSwatch2 = 7, trimSwatch = 0, iconSwatch1 = 1, iconSwatch2 = 2 }.ToBase64(),
+        };
+    }
+
+    /// <summary>The banner images under _root draw with the banner material, whose swatch strip holds the colours.</summary>
+    static void ClanBannerArt(Component _root)
+    {
+        Material banner = new Material((Shader)null);
+        banner.SetTexture("_Swatch", SwatchStrip());
+        foreach (UIBannerImage image in _root.GetComponentsInChildren<UIBannerImage>(true))
+            image.material = banner;
+        foreach (ClanLevelComponent level in _root.GetComponentsInChildren<ClanLevelComponent>(true))
+            Art(level, 1);
+    }
+
+    static Texture2D SwatchStrip()
+    {
+        return swatchStrip ?? (swatchStrip = new Texture2D(1, BannerColours));
+    }
+
+    /// <summary>The find and join content: the search field and buttons, and the row a found clan is listed with.</summary>
+    static ClanWindowBaseContent JoinContent()
+    {
+        ClanWindowJoinContent content = Content<ClanWindowJoinContent>();
+        // The search field's text is the input field's.
+        InputField search = UI<InputField>(content, "searchInput");
+        content.searchField.transform.SetParent(search.transform);
+        search.textComponent = content.searchField;
+                content.rowTemplate.joinButton.joinButton.gameObject.AddComponent<Image>();
+        return content;
+    }
+
+    /// <summary>The create content: name, description, the three dropdowns, the banner and its editor.</summary>
+    static ClanWindowBaseContent CreateContent()
+    {
+        ClanWindowCreateContent content = Content<ClanWindowCreateContent>();
+        Dropdown(Get<RebornDropdown>(content, "permissionDropdown"), "CLAN_PERSMISSION_ANYONE", "CLAN_PERSMISSION_REQUEST");
+        Dropdown(Get<RebornDropdown>(content, "minFameDropdown"), "0", "400", "800", "1500", "3000", "6000", "10000", "18000");
+        Dropdown(Get<RebornDropdown>(content, "languageDropdown"), "EN", "FR", "DE", "ES", "PT", "IT", "NL", "RU", "JA", "CH", "KO", "TK", "AR");
+        foreach (string field in new[] { "nameInput", "descriptionInput" })
+            Get<InputField>(content, field).textComponent = UI<Text>(Get<InputField>(content, field), "text");
+        ClanFlagEditorWindow editor = Get<ClanFlagEditorWindow>(content, "flagEditor");
+        Selector(editor, "shape", BannerShapes, false);
+        Selector(editor, "patternModel", BannerPatterns, false);
+        Selector(editor, "logoModel", BannerIcons, false);
+        foreach (string field in new[] { "patternMainColor", "patternSecondayColor", "patternTrimColor", "logoMainColor", "logoSecondayColor" })
+            Selector(editor, field, BannerColours, true);
+        return content;
+    }
+
+    /// <summary>A dropdown's caption and its options, as the prefab lists them.</summary>
+    static void Dropdown(Dropdown _dropdown, params string[] _options)
+    {
+        _dropdown.captionText = UI<Text>(_dropdown, "caption");
+        _dropdown.AddOptions(new System.Collections.Generic.List<string>(_options));
+    }
+
+    /// <summary>
+    /// One of the banner editor's selectors: its swatch (a dropdown of _count choices, a colour strip for colours),
+    /// the next and previous buttons and the count.
+    /// </summary>
+    static void Selector(ClanFlagEditorWindow _editor, string _field, int _count, bool _colour)
+    {
+        ClanFlagEditorWindowSwatchSelector selector = Get<ClanFlagEditorWindowSwatchSelector>(_editor, _field);
+        selector.swatch.AddOptions(new System.Collections.Generic.List<string>(new string[_count]));
+        if (_colour)
+            (UI<RawImage>(selector.swatch, "strip")).texture = SwatchStrip();
+        selector.swatch.targetGraphic = _colour ? (Graphic)selector.swatch.GetComponentInChildren<RawImage>(true) : UI<Image>(selector.swatch, "image");
+    }
+
+    /// <summary>The orbs content: a bonus bar for each orb colour and the storage bar.</summary>
+    static ClanWindowBaseContent OrbsContent()
+    {
+        ClanWindowOrbContent content = Content<ClanWindowOrbContent>();
+        foreach (ResourceTypes orb in new[] { ResourceTypes.CLAN_BLUE_ORB, ResourceTypes.CLAN_GREEN_ORB, ResourceTypes.CLAN_ORANGE_ORB, ResourceTypes.CLAN_PINK_ORB })
+        {
+            ClanWindowOrbContentOrbsBonusBar bar = UI<ClanWindowOrbContentOrbsBonusBar>(content, orb.ToString());
+            ClanArt(bar, 1);
+            // The bonus's time left shows on a panel of its own.
+            bar.bonusReaminingValue.transform.SetParent(UI<RectTransform>(bar, "remaining"));
+            bar.orbsType = orb;
+            bar.descriptionKey = "_ORBS_CLAN_DESCRIPTION" + orb.ToString().Replace("CLAN", "").Replace("_ORB", "");
+            bar.glows = new GameObject[5];
+            bar.levelSliders = new Slider[5];
+            bar.levelTxt = new GameObject[5];
+            bar.percentageText = new GameObject[5];
+            for (int i = 0; i < 5; i++)
+            {
+                bar.levelSliders[i] = UI<Slider>(bar, "level" + (i + 1));
+                bar.levelSliders[i].fillRect = UI<Image>(bar.levelSliders[i], "fill").rectTransform;
+                bar.glows[i] = UI<Image>(bar.levelSliders[i], "glow").gameObject;
+                bar.levelTxt[i] = UI<Text>(bar.levelSliders[i], "locked").gameObject;
+                bar.percentageText[i] = UI<Text>(bar.levelSliders[i], "percentage").gameObject;
+            }
+            content.bonusBars.Add(bar);
+        }
+        // The storage bar's colours share its width.
+        content.storehouseBar.gameObject.AddComponent<RectTransform>();
+                return content;
+    }
+
+    /// <summary>A clan window's content prefab and its art.</summary>
+    static T Content<T>() where T : ClanWindowBaseContent
+    {
+        GameObject prefab = EngineLoop.CreatePrefab(typeof(T).Name);
+        prefab.AddComponent<RectTransform>();
+        T content = prefab.AddComponent<T>();
+        ClanArt(content, 3);
+        ClanBannerArt(content);
+        return content;
+    }
+
+    /// <summary>
+    /// Art for a clan part: as Art, but a reference to a window, a window's content, a building or a part that holds
+    /// this one is handed in by the game as it runs, not held by the prefab: it stays empty.
+    /// </summary>
+    static void ClanArt(Component _part, int _depth = 2, params Type[] _holders)
+    {
+        Type[] holders = new Type[_holders.Length + 1];
+        _holders.CopyTo(holders, 0);
+        holders[_holders.Length] = _part.GetType();
+        Func<Type, bool> handedIn = type => typeof(GFFWindow).IsAssignableFrom(type) || typeof(ClanWindowBaseContent).IsAssignableFrom(type)
+            || typeof(AbstractEntity).IsAssignableFrom(type) || Array.Exists(holders, holder => type.IsAssignableFrom(holder));
+        var fields = new System.Collections.Generic.List<FieldInfo>();
+        for (Type type = _part.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+            fields.AddRange(type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly));
+        fields.RemoveAll(field => field.GetValue(_part) as UnityEngine.Object != null || !typeof(Component).IsAssignableFrom(field.FieldType));
+        GameObject placeholders = EngineLoop.CreatePrefab("handed in");
+        foreach (FieldInfo field in fields.FindAll(field => handedIn(field.FieldType)))
+            field.SetValue(_part, placeholders.AddComponent(field.FieldType));
+        Art(_part, 1);
+        foreach (FieldInfo field in fields)
+        {
+            if (handedIn(field.FieldType))
+                field.SetValue(_part, null);
+            else if (_depth > 1 && field.GetValue(_part) is MonoBehaviour part)
+                ClanArt(part, _depth - 1, holders);
+        }
+    }
+
+    /// <summary>A UI child of _parent: a RectTransform named _name holding T.</summary>
+    static T UI<T>(Component _parent, string _name) where T : Component
+    {
+        GameObject part = new GameObject(_name, typeof(RectTransform));
+        part.transform.SetParent(_parent.transform);
+        return part.AddComponent<T>();
+    }
+
+    static T Get<T>(object _target, string _field)
+    {
+        for (Type type = _target.GetType(); type != null; type = type.BaseType)
+        {
+            FieldInfo field = type.GetField(_field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+            if (field != null)
+                return (T)field.GetValue(_target);
+        }
+        throw new MissingFieldException(_target.GetType().Name, _field);
+    }
+}
