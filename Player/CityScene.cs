@@ -52,7 +52,7 @@ public static partial class Scenes
         city.gridProjector = new GameObject("GridProjector").AddComponent<Projector>();
         city.capturePrefab = EngineLoop.CreatePrefab("ClanBannerCapture");
         Art(city.capturePrefab.AddComponent<ClanBannerCapture>());
-        ClanBannerArt(city.capturePrefab.transform);
+        ClanBannerCaptureArt(city.capturePrefab.GetComponent<ClanBannerCapture>());
         city.headQuarter = Resources.Load<Building>("Buildings/Logic/Headquarters");
         city.updateSignboard = EngineLoop.CreatePrefab("UpdateSignboard");
         // The effect a building shows when its task waits to be completed.

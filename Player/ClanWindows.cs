@@ -30,6 +30,11 @@ public static partial class Scenes
         SetField(window, "createContentPrefab", CreateContent());
         SetField(window, "orbsContentPrefab", OrbsContent());
         ClanBannerArt(_hud);
+        // The chat panel, on the HUD's chat layer: its input's text, and the donation panel, closed.
+        _hud.chatHud.gameObject.SetActive(true);
+        _hud.uiClanChat.chatInput.textComponent = UI<Text>(_hud.uiClanChat.chatInput, "text");
+        ClanArt(_hud.uiClanChat.donatePanel, 1);
+        _hud.uiClanChat.donatePanel.gameObject.SetActive(false);
         // The windows are prefabs of their own, active: each hides itself as it wakes.
         foreach (MonoBehaviour clanWindow in new MonoBehaviour[] { window })
         {
@@ -64,6 +69,13 @@ public static partial class Scenes
             image.material = banner;
         foreach (ClanLevelComponent level in _root.GetComponentsInChildren<ClanLevelComponent>(true))
             Art(level, 1);
+    }
+
+    /// <summary>The city's banner capture: a flag drawn into the 3D banner's texture, with no level.</summary>
+    static void ClanBannerCaptureArt(ClanBannerCapture _capture)
+    {
+        UnityEngine.Object.DestroyImmediate(_capture.banner.level.gameObject);
+        ClanBannerArt(_capture);
     }
 
     static Texture2D SwatchStrip()
