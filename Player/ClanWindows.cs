@@ -71,13 +71,6 @@ public static partial class Scenes
             Art(level, 1);
     }
 
-    /// <summary>The city's banner capture: a flag drawn into the 3D banner's texture, with no level.</summary>
-    static void ClanBannerCaptureArt(ClanBannerCapture _capture)
-    {
-        UnityEngine.Object.DestroyImmediate(_capture.banner.level.gameObject);
-        ClanBannerArt(_capture);
-    }
-
     static Texture2D SwatchStrip()
     {
         return swatchStrip ?? (swatchStrip = new Texture2D(1, BannerColours));
