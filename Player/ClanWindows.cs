@@ -68,7 +68,10 @@ public static partial class Scenes
         foreach (UIBannerImage image in _root.GetComponentsInChildren<UIBannerImage>(true))
             image.material = banner;
         foreach (ClanLevelComponent level in _root.GetComponentsInChildren<ClanLevelComponent>(true))
+        {
             Art(level, 1);
+            level.clanExpSlider.interactable = false;
+        }
     }
 
     static Texture2D SwatchStrip()
@@ -137,7 +140,7 @@ public static partial class Scenes
             // The bonus's time left shows on a panel of its own.
             bar.bonusReaminingValue.transform.SetParent(UI<RectTransform>(bar, "remaining"));
             bar.orbsType = orb;
-            bar.descriptionKey = "_ORBS_CLAN_DESCRIPTION" + orb.ToString().Replace("CLAN", "").Replace("_ORB", "");
+            bar.descriptionKey = "_ORBS_CLAN_TITLE" + orb.ToString().Replace("CLAN", "").Replace("_ORB", "");
             bar.glows = new GameObject[5];
             bar.levelSliders = new Slider[5];
             bar.levelTxt = new GameObject[5];
@@ -145,6 +148,7 @@ public static partial class Scenes
             for (int i = 0; i < 5; i++)
             {
                 bar.levelSliders[i] = UI<Slider>(bar, "level" + (i + 1));
+                bar.levelSliders[i].interactable = false;
                 bar.levelSliders[i].fillRect = UI<Image>(bar.levelSliders[i], "fill").rectTransform;
                 bar.glows[i] = UI<Image>(bar.levelSliders[i], "glow").gameObject;
                 bar.levelTxt[i] = UI<Text>(bar.levelSliders[i], "locked").gameObject;
