@@ -176,6 +176,7 @@ public static partial class Scenes
             prefab.transform.GetChild(i).gameObject.SetActive(false);
         CityWindows(hud);
         ShopHud(hud);
+        ClanWindows(hud);
         return prefab;
     }
 }
