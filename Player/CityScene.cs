@@ -72,6 +72,7 @@ public static partial class Scenes
         if (Resources.Load("Tutorial/TutorialPanel") == null)
             Resources.Add("Tutorial/TutorialPanel", TutorialPanelPrefab());
         new GameObject("Tutorial").AddComponent<Tutorial>().stages.Add(starting);
+        GladiatorsCity(city, starting);
     }
 
     /// <summary>The city's builder: it walks (agent, animator) to a building being built, hammer in hand; its body takes a palette colour.</summary>
@@ -160,6 +161,7 @@ public static partial class Scenes
             window.transform.SetParent(EngineLoop.CreatePrefab(window.name).transform);
             window.gameObject.SetActive(true);
         }
+        GladiatorWindows(hud);
         return prefab;
     }
 }

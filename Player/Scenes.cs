@@ -139,5 +139,6 @@ public static partial class Scenes
         game.prefabs.thumbnailManager.gameObject.AddComponent<Camera>();
         game.prefabs.thumbnailManager.gameObject.AddComponent<ThumbnailsCache>();
         FirstCombat(game);
+        Gladiators(game);
     }
 }

@@ -66,7 +66,7 @@ public partial class FighterManager
     public bool autoLevelUp;
     public bool clampExp = true;
     private bool generatedTwoFirstSkills;
-    private SkillScriptableObject[] firstTwoSkills;
+    [SerializeField] private SkillScriptableObject[] firstTwoSkills;
 
     public enum RaritySkinConfigs
     {

@@ -158,16 +158,16 @@ public partial class FighterManager : MonoBehaviour {
         }
 
         // When the statue grants a new unlock group, entries still NOT_UNLOCKED are dropped from
-        // the list. They then stay eligible in the draw below.
+        // the list, and so from the draw below.
         if (newFighterUnlock != null)
             unlockedFighters.RemoveAll((item) => { return item.state == FighterTypeUnlockSO.SerializableContent.State.NOT_UNLOCKED; });
 
        
-        // The predicate keeps only loot items whose ID is not in unlockedFighters. Entries in that
-        // list are excluded from the draw.
+        // The predicate keeps only loot items whose ID is in unlockedFighters: the looks of the
+        // class, rarity and group chosen above.
         Predicate<GenericLootInfo> iLootInfoPredicate2 = (item) =>
         {
-            return !unlockedFighters.Exists((itemAux) =>
+            return unlockedFighters.Exists((itemAux) =>
             {
                 return item.ID.Equals(itemAux.ID);
             });
@@ -186,7 +186,7 @@ public partial class FighterManager : MonoBehaviour {
         // If the class has no CharacterInfo for the drawn ID, the method returns null.
         if (characterInfo != null)
         {
-            fighter = new FighterData();
+            fighter = new FighterData(new FighterData.LevelData());
             fighter.InitializeInventory();
             fighter.rarity = rarity;
             fighter.type = type;

@@ -9,6 +9,6 @@ public partial class FighterTypeUnlockSO
     {
         public string ID { get { return visualPrefab; } }
         public State state;
-        public enum State { NOT_UNLOCKED }
+        public enum State { UNLOCKED, NOT_UNLOCKED }
     }
 }
