@@ -11,7 +11,7 @@ public static partial class Scenes
     {
         // The hiring window: the statues it shows in turn (their icons blank) and a card for each class's unlock group.
         GladiatorsHiringWindow hiring = _hud.gladiatorHiringWindow;
-        Deepen(hiring, 2);
+        ArtDeep(hiring, 3);
         SetField(hiring, "statues", new System.Collections.Generic.List<StatueSO> { Resources.Load<StatueSO>("Statues/BronzeStatue") });
         SetField(hiring, "statueIcons", new System.Collections.Generic.List<Sprite> { null });
         FighterTypeUnlockSO unlocks = Resources.Load<FighterTypeUnlockSO>("Fighters/FighterTypeUnlocks");
@@ -21,7 +21,7 @@ public static partial class Scenes
         // The presentation of a new gladiator: its steps (states) and their parts, five rarity stars, its skill slots.
         GladiatorPresentationWindow presentation = _hud.gladiatorPresentationWindow;
         presentation.gameObject.AddComponent<CanvasGroup>();
-        Deepen(presentation, 3);
+        ArtDeep(presentation, 4);
         States(presentation);
         presentation.stars = Enumerable.Range(0, 5).Select(i => Mark(Mark(presentation, "star" + i), "on").gameObject.AddComponent<UnityEngine.UI.Image>().transform.parent.gameObject).ToArray();
         presentation.firstPartState.starAppearSounds = presentation.stars.Select(star => AudioClip.Create(star.name, 0, 1, 44100, false)).ToArray();
@@ -34,32 +34,16 @@ public static partial class Scenes
             faded.gameObject.AddComponent<CanvasGroup>();
         presentation.firstPartState.originalTopBloodMaterial = presentation.firstPartState.originalBottomBloodMaterial = new Material((Shader)null);
 
-        // The camera that renders a 3D object (a gladiator, a statue) into a window: its anchor and floor.
-        ObjectRenderer objectRenderer = Mark(_hud, "ObjectRenderer").gameObject.AddComponent<ObjectRenderer>();
-        objectRenderer.gameObject.AddComponent<Camera>();
-        Art(objectRenderer);
-
         // The HUD's front canvas, where the presentation brings the windows it shows over itself (naming, skills).
         _hud.m_hudCanvasFront.gameObject.SetActive(true);
 
-        // Each window is active in the prefab: it hides itself as it wakes, until it is opened.
+        // The windows are prefabs of their own, active: each hides itself as it wakes, until it is opened.
         foreach (GFFWindow window in new GFFWindow[] { hiring, presentation })
         {
             Rects(window.transform);
+            window.transform.SetParent(EngineLoop.CreatePrefab(window.name).transform);
             window.gameObject.SetActive(true);
         }
-    }
-
-    /// <summary>
-    /// A window's art to _depth levels, its parts that the HUD's art already made included: each script under it gets
-    /// the art it lacks.
-    /// </summary>
-    static void Deepen(Component _window, int _depth)
-    {
-        Art(_window, _depth);
-        if (_depth > 0)
-            foreach (MonoBehaviour part in _window.GetComponentsInChildren<MonoBehaviour>(true).Where(part => part.transform.parent == _window.transform))
-                Deepen(part, _depth - 1);
     }
 
     /// <summary>A window's steps (its FSM states, serialized in the window): each made, and its parts given art under the window.</summary>
@@ -92,7 +76,7 @@ public static partial class Scenes
     static T Card<T>(Component _window, string _name) where T : MonoBehaviour
     {
         T card = Mark(_window, _name).gameObject.AddComponent<T>();
-        Deepen(card, 2);
+        ArtDeep(card, 3);
         return card;
     }
 
