@@ -34,12 +34,36 @@ public static partial class Scenes
             faded.gameObject.AddComponent<CanvasGroup>();
         presentation.firstPartState.originalTopBloodMaterial = presentation.firstPartState.originalBottomBloodMaterial = new Material((Shader)null);
 
+        // A gladiator's window: its views (states), each down to the parts their scripts fill.
+        FighterWindow fighter = _hud.FighterWindow;
+        ArtDeep(fighter, 2);
+        States(fighter, 4);
+        Group(fighter.fighterView.fighterView.cantPromoteError);
+
+        // The residence's list of gladiators: the entry it copies for each gladiator or empty place.
+        GFFUserFightersWindow residence = _hud.userFightersWindow;
+        ArtDeep(residence, 4);
+        List(residence.scroll, residence.defaultInfo);
+        residence.defaultInfo.gladiatorThumb.gameObject.AddComponent<ScrollAutoHideElement>();
+        // A gladiator's place shows its parts, an empty place its own.
+        AvailableGladiatorInfo entry = residence.defaultInfo;
+        foreach (Component part in new Component[] { entry.weaponBadge, entry.expSlider, entry.gladiatorClassImg, entry.gladiatorNameTxt, entry.gladiatorThumb,
+                 entry.healthSlider, entry.levelUpBadge.transform, entry.powerTxt, entry.rankLvlTxt, entry.statusImg, entry.statusTxt })
+            part.transform.SetParent(entry.availableGrp.transform);
+        // Only an action building's list (infirmary, training) tells its building's bonus.
+        Object.DestroyImmediate(residence.bonusText.gameObject);
+
+        // The HUD's canvas is seen by its own camera, which the thumbnails measure their frames with.
+        _hud.tag = "HudCamera";
+        _hud.GetComponent<Canvas>().worldCamera = _hud.hudCamera;
+
         // The HUD's front canvas, where the presentation brings the windows it shows over itself (naming, skills).
         _hud.m_hudCanvasFront.gameObject.SetActive(true);
 
         // The windows are prefabs of their own, active: each hides itself as it wakes, until it is opened.
-        foreach (GFFWindow window in new GFFWindow[] { hiring, presentation })
+        foreach (GFFWindow window in new GFFWindow[] { hiring, presentation, fighter, residence })
         {
+            Widgets(window);
             Rects(window.transform);
             window.transform.SetParent(EngineLoop.CreatePrefab(window.name).transform);
             window.gameObject.SetActive(true);
@@ -47,7 +71,7 @@ public static partial class Scenes
     }
 
     /// <summary>A window's steps (its FSM states, serialized in the window): each made, and its parts given art under the window.</summary>
-    static void States(Component _window)
+    static void States(Component _window, int _depth = 1)
     {
         foreach (System.Reflection.FieldInfo field in _window.GetType().GetFields().Where(field => typeof(FSM.FSMState).IsAssignableFrom(field.FieldType)))
         {
@@ -58,9 +82,47 @@ public static partial class Scenes
             foreach (System.Reflection.FieldInfo owner in state.GetType().GetFields().Where(owner => owner.FieldType.IsInstanceOfType(_window)))
                 owner.SetValue(state, _window);
             StateArt(_window, state);
+            foreach (System.Reflection.FieldInfo part in state.GetType().GetFields().Where(part => part.GetValue(state) is MonoBehaviour && !part.FieldType.IsInstanceOfType(_window)))
+                ArtDeep((MonoBehaviour)part.GetValue(state), _depth);
             foreach (System.Reflection.FieldInfo place in state.GetType().GetFields().Where(place => place.FieldType == typeof(Transform) && place.GetValue(state) as Transform == null))
                 place.SetValue(state, Mark(_window, place.Name));
         }
+    }
+
+    /// <summary>
+    /// The rows of a window's widgets: a rarity's five stars, a render's loading ring and picture. A building or a
+    /// gladiator a window points at is the city's, set as it opens: not art, nor is the window a part points back at.
+    /// </summary>
+    static void Widgets(Component _window)
+    {
+        foreach (AbstractEntity entity in _window.GetComponentsInChildren<AbstractEntity>(true))
+            Object.DestroyImmediate(entity.gameObject);
+        // A part's reference to the window it is part of is that window, found as it opens.
+        foreach (Component copy in _window.GetComponentsInChildren(_window.GetType(), true).Where(copy => copy != _window))
+            Object.DestroyImmediate(copy.gameObject);
+        foreach (RarityStars stars in _window.GetComponentsInChildren<RarityStars>(true).Where(stars => stars.rarityStars == null || stars.rarityStars.Length == 0))
+            stars.rarityStars = Enumerable.Range(0, 5).Select(i => Mark(stars, "star" + i).gameObject.AddComponent<UnityEngine.UI.Image>()).ToArray();
+        foreach (RenderTextureImage render in _window.GetComponentsInChildren<RenderTextureImage>(true))
+        {
+            Mark(render, "loading").gameObject.AddComponent<UnityEngine.UI.Image>();
+            Mark(render, "texture").gameObject.AddComponent<UnityEngine.UI.RawImage>();
+        }
+    }
+
+    /// <summary>A part inside a group of its own, which its script shows and hides.</summary>
+    static void Group(Component _part)
+    {
+        Transform group = Mark(_part.transform.parent, _part.name + "Group");
+        _part.transform.SetParent(group);
+    }
+
+    /// <summary>A scroll view's content, holding the entry a window copies for each row.</summary>
+    static void List(UnityEngine.UI.ScrollRect _scroll, Component _entry)
+    {
+        GameObject content = new GameObject("content", typeof(RectTransform));
+        content.transform.SetParent(_scroll.transform);
+        _scroll.content = (RectTransform)content.transform;
+        _entry.transform.SetParent(content.transform);
     }
 
     /// <summary>A UI object's tree: each object a RectTransform, as a canvas's objects are.</summary>

@@ -36,7 +36,7 @@ public partial class FighterDetailView
     public RebornButton consumablesBtn;
     public Image consumablesGroup;
     public TrainingProgressSlider consumablesTrainingSlider;
-    public Dictionary<string, SmartCoroutine> coroutinesDict;
+    public Dictionary<string, SmartCoroutine> coroutinesDict = new Dictionary<string, SmartCoroutine>();
     public float currentPower;
     public Text damageTxt;
     public RebornButton debugFillExp;

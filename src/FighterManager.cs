@@ -190,6 +190,7 @@ public partial class FighterManager : MonoBehaviour {
             fighter.InitializeInventory();
             fighter.rarity = rarity;
             fighter.type = type;
+            fighter.normalizedHealth = 1;
             int rank = GetFighterRankForNewFighters(_statue.equipedStatue);
             fighter.lvlData = GetLevelData(rank);
             fighter.initialRank = rank;
