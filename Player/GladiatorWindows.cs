@@ -53,6 +53,17 @@ public static partial class Scenes
         // Only an action building's list (infirmary, training) tells its building's bonus.
         Object.DestroyImmediate(residence.bonusText.gameObject);
 
+        // The infirmary's and the training buildings' lists: the row each copies for a gladiator, and an empty place.
+        GFFInfirmaryWindow infirmary = _hud.infirmaryWindow;
+        ArtDeep(infirmary, 3);
+        infirmary.emptyInfo.transform.SetParent(Row<GFFGladiatorInfirmaryInfo>(infirmary, infirmary.defaultInfo).transform.parent);
+        GFFTrainingWindow training = _hud.trainingWindow;
+        ArtDeep(training, 3);
+        GFFGladiatorTrainingInfo trainingRow = Row<GFFGladiatorTrainingInfo>(training, training.defaultInfo);
+        training.emptyInfo.transform.SetParent(trainingRow.transform.parent);
+        Group(trainingRow.goldToTrainTxt);
+        Group(trainingRow.timeToTrainTxt);
+
         // The HUD's canvas is seen by its own camera, which the thumbnails measure their frames with.
         _hud.tag = "HudCamera";
         _hud.GetComponent<Canvas>().worldCamera = _hud.hudCamera;
@@ -61,7 +72,7 @@ public static partial class Scenes
         _hud.m_hudCanvasFront.gameObject.SetActive(true);
 
         // The windows are prefabs of their own, active: each hides itself as it wakes, until it is opened.
-        foreach (GFFWindow window in new GFFWindow[] { hiring, presentation, fighter, residence })
+        foreach (GFFWindow window in new GFFWindow[] { hiring, presentation, fighter, residence, infirmary, training })
         {
             Widgets(window);
             Rects(window.transform);
@@ -90,7 +101,7 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// The rows of a window's widgets: a rarity's five stars, a render's loading ring and picture. A building or a
+    /// The rows of a window's widgets: a rarity's five stars, a thumbnail's or a render's loading ring and picture. A building or a
     /// gladiator a window points at is the city's, set as it opens: not art, nor is the window a part points back at.
     /// </summary>
     static void Widgets(Component _window)
@@ -102,11 +113,26 @@ public static partial class Scenes
             Object.DestroyImmediate(copy.gameObject);
         foreach (RarityStars stars in _window.GetComponentsInChildren<RarityStars>(true).Where(stars => stars.rarityStars == null || stars.rarityStars.Length == 0))
             stars.rarityStars = Enumerable.Range(0, 5).Select(i => Mark(stars, "star" + i).gameObject.AddComponent<UnityEngine.UI.Image>()).ToArray();
+        foreach (Thumbnail thumbnail in _window.GetComponentsInChildren<Thumbnail>(true))
+        {
+            Mark(thumbnail, "loading").gameObject.AddComponent<UnityEngine.UI.Image>();
+            Mark(thumbnail, "picture").gameObject.AddComponent<UnityEngine.UI.RawImage>();
+        }
         foreach (RenderTextureImage render in _window.GetComponentsInChildren<RenderTextureImage>(true))
         {
             Mark(render, "loading").gameObject.AddComponent<UnityEngine.UI.Image>();
             Mark(render, "texture").gameObject.AddComponent<UnityEngine.UI.RawImage>();
         }
+    }
+
+    /// <summary>The row (a T on _row, with its art) a building's list copies for each gladiator, in its scroll view.</summary>
+    static T Row<T>(GFFGladiatorsActionWindow _window, GameObject _row) where T : GFFGladiatorActionInfo
+    {
+        T row = _row.AddComponent<T>();
+        ArtDeep(row, 3);
+        row.iconGladiator.gameObject.AddComponent<ScrollAutoHideElement>();
+        List(_window.scroll, row);
+        return row;
     }
 
     /// <summary>A part inside a group of its own, which its script shows and hides.</summary>
