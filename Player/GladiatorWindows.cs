@@ -57,10 +57,12 @@ public static partial class Scenes
         GFFInfirmaryWindow infirmary = _hud.infirmaryWindow;
         ArtDeep(infirmary, 3);
         infirmary.emptyInfo.transform.SetParent(Row<GFFGladiatorInfirmaryInfo>(infirmary, infirmary.defaultInfo).transform.parent);
+        infirmary.emptyInfo.gameObject.SetActive(false);
         GFFTrainingWindow training = _hud.trainingWindow;
         ArtDeep(training, 3);
         GFFGladiatorTrainingInfo trainingRow = Row<GFFGladiatorTrainingInfo>(training, training.defaultInfo);
         training.emptyInfo.transform.SetParent(trainingRow.transform.parent);
+        training.emptyInfo.gameObject.SetActive(false);
         Group(trainingRow.goldToTrainTxt);
         Group(trainingRow.timeToTrainTxt);
 
