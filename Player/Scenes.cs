@@ -144,5 +144,6 @@ public static partial class Scenes
         game.prefabs.thumbnailManager.gameObject.AddComponent<ThumbnailsCache>();
         FirstCombat(game);
         Gladiators(game);
+        Online(game);
     }
 }

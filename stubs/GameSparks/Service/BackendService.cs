@@ -8,9 +8,11 @@ using GameSparks.Core;
 namespace GameSparks.Service
 {
     /// <summary>
+    /// Each request answered is logged on one line: its class, and a custom event's key.
     /// Sign-ins (authentication, registration, device and Facebook) answer with a player id made from the
     /// user name (the same name, the same id) and a display name from the request; custom events answer with
-    /// no error and empty script data; leaderboards with no entries; any other request with no error and no data.
+    /// no error and empty script data; leaderboards and collections with no entries;
+    /// an upload is told failed (the service keeps no files); any other request with no error and no data.
     /// </summary>
     internal static class BackendService
     {
@@ -20,6 +22,7 @@ namespace GameSparks.Service
         public static GSObject Answer(GSData request)
         {
             string type = (request.GetString("@class") ?? "").TrimStart('.');
+            UnityEngine.Debug.Log("GameSparks request: " + type + (request.ContainsKey("eventKey") ? " " + request.GetString("eventKey") : ""));
             var answer = new Dictionary<string, object>();
 
             switch (type)
@@ -36,6 +39,12 @@ namespace GameSparks.Service
                 case "FacebookConnectRequest":
                     SignIn(answer, "AuthenticationResponse", "facebook:" + request.GetString("accessToken"), null, null);
                     break;
+                case "GetUploadUrlRequest":
+                    // The service keeps no files: the upload that follows is told failed, on the next frame.
+                    answer["@class"] = ".GetUploadUrlResponse";
+                    GS.Push(new GameSparks.Api.Messages.UploadCompleteMessage(new GSData(new Dictionary<string, object>
+                        { { "@class", ".UploadCompleteMessage" }, { "error", new Dictionary<string, object> { { "upload", "NOT_STORED" } } } })));
+                    break;
                 case "LeaderboardDataRequest":
                 case "AroundMeLeaderboardRequest":
                     answer["@class"] = ".LeaderboardDataResponse";
@@ -47,6 +56,9 @@ namespace GameSparks.Service
                     {
                         answer["@class"] = type.StartsWith("LogEvent") ? ".LogEventResponse" : ".LogChallengeEventResponse";
                         answer["scriptData"] = new Dictionary<string, object>();
+                        // A collection holds no entries, as a leaderboard: its query answers an empty list.
+                        if (request.GetString("eventKey") == "GET_COLLECTION")
+                            answer["scriptData"] = new Dictionary<string, object> { { "result", new List<object>() } };
                     }
                     else
                         answer["@class"] = "." + type.Replace("Request", "Response");
