@@ -56,12 +56,15 @@ public static partial class Scenes
         // The infirmary's and the training buildings' lists: the row each copies for a gladiator, and an empty place.
         GFFInfirmaryWindow infirmary = _hud.infirmaryWindow;
         ArtDeep(infirmary, 3);
-        infirmary.emptyInfo.transform.SetParent(Row<GFFGladiatorInfirmaryInfo>(infirmary, infirmary.defaultInfo).transform.parent);
+        GFFGladiatorInfirmaryInfo infirmaryRow = Row<GFFGladiatorInfirmaryInfo>(infirmary, infirmary.defaultInfo);
+        infirmary.emptyInfo.transform.SetParent(infirmaryRow.transform.parent);
+        ProgressBar(infirmaryRow.healingBar);
         infirmary.emptyInfo.gameObject.SetActive(false);
         GFFTrainingWindow training = _hud.trainingWindow;
         ArtDeep(training, 3);
         GFFGladiatorTrainingInfo trainingRow = Row<GFFGladiatorTrainingInfo>(training, training.defaultInfo);
         training.emptyInfo.transform.SetParent(trainingRow.transform.parent);
+        ProgressBar(trainingRow.TrainingBar);
         training.emptyInfo.gameObject.SetActive(false);
         Group(trainingRow.goldToTrainTxt);
         Group(trainingRow.timeToTrainTxt);
@@ -137,6 +140,15 @@ public static partial class Scenes
         return row;
     }
 
+    /// <summary>A row's bar, a task's progress bar (its two task icons, the second in a group its script shows).</summary>
+    static void ProgressBar(UnityEngine.UI.Slider _slider)
+    {
+        GFFProgressBar bar = _slider.gameObject.AddComponent<GFFProgressBar>();
+        bar.mySlider = _slider;
+        ArtDeep(bar, 2);
+        Group(bar.icon2);
+    }
+
     /// <summary>A part inside a group of its own, which its script shows and hides.</summary>
     static void Group(Component _part)
     {
@@ -194,6 +206,11 @@ public static partial class Scenes
             look.availableActiveSkills = active.itemList.ToList();
             look.availablePassiveSkills = passive.itemList.ToList();
         }
+        // A gladiator's sounds in the city (Resources Sounds/Gladiator/CitySounds, named in its look's prefab): a silent clip each.
+        FXHitContainerCity sounds = EngineLoop.CreatePrefab("CitySounds").AddComponent<FXHitContainerCity>();
+        foreach (System.Reflection.FieldInfo field in typeof(FXHitContainerCity).GetFields().Where(field => field.FieldType == typeof(AudioClip[])))
+            field.SetValue(sounds, new[] { AudioClip.Create(field.Name, 0, 1, 44100, false) });
+        Resources.Add("Sounds/Gladiator/CitySounds", sounds.gameObject);
         // Each class's default weapons, which a gladiator shows while its hands are empty (Resources Items/Default).
         foreach (FighterManager.GladiatorClass type in fighters.gladiatorTypesArray)
         {

@@ -12,13 +12,13 @@ public partial class FighterCityController
 {
     public bool allowLookAt;
     public bool alreadyTraining;
-    public AnimationNotifier animationNotifier;
+    private AnimationNotifier animationNotifier;
     public float currentWeight;
     public float defaultPitchMultiplier = 1f;
     public FXHitContainerCity fxContainer;
     public Vector4 ikWeights;
     public Transform lookAtTarget;
-    public Animator myAnimator;
-    public CityFighter myCityFighter;
+    private Animator myAnimator;
+    private CityFighter myCityFighter;
     public Coroutine trainingCoroutine;
 }
