@@ -163,9 +163,9 @@ public static partial class Scenes
         hud.leagueEvent = _league;
         Art(hud);
         hud.uiClan.bannerIcons = hud.uiClan.bannerPatterns = new Sprite[1];
-        hud.progressBarPrefab.gameObject.AddComponent<RectTransform>();
         hud.writeNameWindow.gameObject.AddComponent<CanvasGroup>();
         ConstructionWindow(hud.constructionWindow);
+        ItemWindows(hud);
         // The particles that fly to each resource bar (the XP bar included) as resources and XP come.
         ParticleSystem particles = EngineLoop.CreatePrefab("ResourceParticles").AddComponent<ParticleSystem>();
         particles.gameObject.AddComponent<ParticleSystemRenderer>();
@@ -176,6 +176,7 @@ public static partial class Scenes
             prefab.transform.GetChild(i).gameObject.SetActive(false);
         CityWindows(hud);
         GladiatorWindows(hud);
+        ShopHud(hud);
         return prefab;
     }
 }
