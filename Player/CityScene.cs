@@ -84,6 +84,7 @@ public static partial class Scenes
         if (Resources.Load("Tutorial/TutorialPanel") == null)
             Resources.Add("Tutorial/TutorialPanel", TutorialPanelPrefab());
         new GameObject("Tutorial").AddComponent<Tutorial>().stages.Add(starting);
+        GladiatorsCity(city, starting);
     }
 
     static void Obstacle(string _name, Vector3 _position, ResourceTypes _costType, int _cost, ResourceTypes _resourceType, int _resource)
@@ -175,6 +176,7 @@ public static partial class Scenes
         for (int i = 4; i < prefab.transform.childCount; i++)
             prefab.transform.GetChild(i).gameObject.SetActive(false);
         CityWindows(hud);
+        GladiatorWindows(hud);
         ShopHud(hud);
         ClanWindows(hud);
         return prefab;

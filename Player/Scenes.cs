@@ -146,6 +146,7 @@ public static partial class Scenes
         game.prefabs.thumbnailManager.gameObject.AddComponent<Camera>();
         game.prefabs.thumbnailManager.gameObject.AddComponent<ThumbnailsCache>();
         FirstCombat(game);
+        Gladiators(game);
         Online(game);
         ShopPrefabs(game);
     }
