@@ -11,14 +11,22 @@ public static partial class Scenes
         if (Resources.Load("CityHud") == null)
             Resources.Add("CityHud", CityHudPrefab(league));
 
+        // The camera looks down on the city at an angle, between 10 and 40 units back from what it shows.
         GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
         camera.transform.SetPositionAndRotation(CityCameraPosition, CityCameraRotation);
         camera.AddComponent<Camera>();
         RectCameraBounds bounds = camera.AddComponent<RectCameraBounds>();
         bounds.referencePosition = new Vector3(20f, 0f, 20f);
         bounds.width = bounds.height = 40f;
-        camera.AddComponent<RTSCamera>();
+        RTSCamera rts = camera.AddComponent<RTSCamera>();
+        SetField(rts, "layerMask", (LayerMask)FloorLayer);
+        SetField(rts, "minZoom", 10f);
+        SetField(rts, "maxZoom", 40f);
         camera.AddComponent<CameraBehaviour>();
+        // The ground: the camera and a moved building find their place on it.
+        GameObject floor = new GameObject("Floor") { layer = LayerMask.NameToLayer("Floor") };
+        floor.transform.position = bounds.referencePosition;
+        floor.AddComponent<BoxCollider>().size = new Vector3(40f, 0f, 40f);
 
         // The grid makes its slots as it wakes, from its size.
         GameObject gridObject = new GameObject("Grid");
@@ -31,6 +39,9 @@ public static partial class Scenes
         GameObject root = new GameObject("CityManager");
         root.SetActive(false);
         CityManager city = root.AddComponent<CityManager>();
+        // Buildings and obstacles stand on the default layer.
+        city.buildingAndObstaclesSelectionMask = 1 << 0;
+        city.movingState.floorMask = FloorLayer;
         city.screenResolutionChanger = EngineLoop.CreatePrefab("ScreenResolutionChanger").AddComponent<ScreenResolutionChanger>();
         city.screenResolutionChanger.gameObject.AddComponent<Camera>();
         city.screenResolutionChanger.renderMaterial = new Material((Shader)null);
@@ -56,6 +67,10 @@ public static partial class Scenes
         root.SetActive(true);
         CityTouches(city, grid.bounds);
 
+        // The camera that draws a building's (or a fighter's) preview into a window.
+        GameObject preview = new GameObject("ObjectRenderer");
+        Art(preview.AddComponent<ObjectRenderer>());
+
         GameObject npcs = new GameObject("CityNPCsManager");
         npcs.AddComponent<Gamelogic.Colors.PaletteGenerator>();
         npcs.AddComponent<CityNPCsManager>().npcPrefabs = new[] { CityNPCPrefab() };
@@ -75,7 +90,10 @@ public static partial class Scenes
         if (Resources.Load("Tutorial/TutorialPanel") == null)
             Resources.Add("Tutorial/TutorialPanel", TutorialPanelPrefab());
         new GameObject("Tutorial").AddComponent<Tutorial>().stages.Add(starting);
+        GladiatorsCity(city, starting);
     }
+
+    static int FloorLayer { get { return 1 << LayerMask.NameToLayer("Floor"); } }
 
     /// <summary>The city's builder: it walks (agent, animator) to a building being built, hammer in hand; its body takes a palette colour.</summary>
     static GameObject CityNPCPrefab()
@@ -133,6 +151,7 @@ public static partial class Scenes
     static GameObject CityHudPrefab(LeagueEvent _league)
     {
         GameObject prefab = EngineLoop.CreatePrefab("CityHud");
+        prefab.AddComponent<RectTransform>();
         foreach (string layer in new[] { "FLOATING_BACK", "FLOATING_FRONT", "WINDOWS", "CHAT" })
             Mark(prefab.transform, layer).gameObject.AddComponent<CanvasGroup>();
         prefab.AddComponent<Canvas>();
@@ -141,29 +160,18 @@ public static partial class Scenes
         hud.leagueEvent = _league;
         Art(hud);
         hud.uiClan.bannerIcons = hud.uiClan.bannerPatterns = new Sprite[1];
-        hud.progressBarPrefab.gameObject.AddComponent<RectTransform>();
         hud.writeNameWindow.gameObject.AddComponent<CanvasGroup>();
-        hud.buildButton.gameObject.AddComponent<RectTransform>();
-        hud.manualTaskIcon.gameObject.AddComponent<RectTransform>();
         ConstructionWindow(hud.constructionWindow);
         // The particles that fly to each resource bar (the XP bar included) as resources and XP come.
         ParticleSystem particles = EngineLoop.CreatePrefab("ResourceParticles").AddComponent<ParticleSystem>();
         particles.gameObject.AddComponent<ParticleSystemRenderer>();
         GFFResourcesBar[] bars = prefab.GetComponentsInChildren<GFFResourcesBar>(true);
-        foreach (GFFResourcesBar bar in bars)
-            bar.gameObject.AddComponent<RectTransform>();
         feedback.particlesCollection = System.Array.ConvertAll(bars,
             bar => new ResourcesParticlesFeedback.ResourceParticlePair { type = bar is RadialXpBar ? ResourceTypes.XP : bar.type, bar = bar, particles = particles });
         for (int i = 4; i < prefab.transform.childCount; i++)
             prefab.transform.GetChild(i).gameObject.SetActive(false);
-        // The windows and panels the city's start opens are prefabs of their own, active: each hides itself as it wakes.
-        hud.placeBuildingsButtons.gameObject.AddComponent<RectTransform>();
-        hud.placeBuildingsButtons.okButton.gameObject.AddComponent<RectTransform>();
-        foreach (MonoBehaviour window in new MonoBehaviour[] { hud.writeNameWindow, hud.constructionWindow, hud.placeBuildingsButtons })
-        {
-            window.transform.SetParent(EngineLoop.CreatePrefab(window.name).transform);
-            window.gameObject.SetActive(true);
-        }
+        CityWindows(hud);
+        GladiatorWindows(hud);
         return prefab;
     }
 }
