@@ -281,6 +281,7 @@ public static partial class Scenes
         place.referenceFighterCounter.transform.SetParent(place.fighterCountersParent.transform);
         place.generalFighterCounter.transform.SetParent(place.fighterCountersParent.transform);
         card.transform.SetParent(place.scrollContent);
+        PvpArena(hud);
         UI(hud);
 
         // The floating damage labels: their manager on a HUD canvas and the label it copies.

@@ -85,6 +85,7 @@ public static partial class Scenes
             Resources.Add("Tutorial/TutorialPanel", TutorialPanelPrefab());
         new GameObject("Tutorial").AddComponent<Tutorial>().stages.Add(starting);
         GladiatorsCity(city, starting);
+        PvpCity(city);
     }
 
     static void Obstacle(string _name, Vector3 _position, ResourceTypes _costType, int _cost, ResourceTypes _resourceType, int _resource)
@@ -177,6 +178,7 @@ public static partial class Scenes
         CityWindows(hud);
         GladiatorWindows(hud);
         ShopHud(hud);
+        PvpHud(hud);
         return prefab;
     }
 }

@@ -147,5 +147,6 @@ public static partial class Scenes
         Online(game);
         Gladiators(game);
         ShopPrefabs(game);
+        PvpPrefabs(game);
     }
 }

@@ -323,7 +323,7 @@ public partial class CombatManager : MonoBehaviour
 		// otherwise the player's team attacks.
 		if(CombatManager.Instance.MatchSnapshot.type == MatchTypes.MULTIPLAYER_EVENT_CONFIG)
 		{
-			InitializeFighters(CombatManager.Instance.MatchSnapshot.opponentInfo, false, (fight) => fightersLoaded = true);
+			InitializeFighters(CombatManager.Instance.MatchSnapshot.enemyInfo, false, (fight) => fightersLoaded = true);
 		}
 		else
 		{

@@ -409,15 +409,15 @@ public partial class CombatManager : MonoBehaviour
 	public void UploadDefensiveConfigurationAndExit()
 	{
 		//remove existing fighters' defensive configuration and replace them with current ones
-		//the defensive configuration is the defending side of the snapshot
-		MatchSnapshot.ClearFightersAndRounds( false );
+		//the defensive configuration is the player's side of the snapshot, which the event's data is made from
+		MatchSnapshot.ClearFightersAndRounds( true );
 		foreach( AbstractFighter _f in GetFighters( true ) )
 		{
 			if( !_f.HasData() )
 			{
 				continue;
 			}
-			MatchSnapshot.AddFighter( _f.Data, _f.transform.position, _f.transform.rotation, 1, RoundIndex );
+			MatchSnapshot.AddFighter( _f.Data, _f.transform.position, _f.transform.rotation, 1, RoundIndex, true );
 		}
 
 		//save & upload soft with match's event data

@@ -631,6 +631,9 @@ public partial class GameFSM : MonoBehaviour {
                 return;
 
             GFFLogHelper.Log($"Saving Event to Multiplayer Engine => {newMultiplayerEventData.eventId}");
+            // The team sent is the event's defence from now on, for this season.
+            newMultiplayerEventData.RefreshDate(_dateTime ?? DateTime.UtcNow);
+            newMultiplayerEventData.RefreshSeasonIndex(multiplayerEvent.GetCurrentSeasonConfigIndex(userInfo, _dateTime ?? DateTime.UtcNow));
 
 #if MULTIPLAYER_EVENT_MISSIONS // another program's event missions and rankings: nothing in the project has them
             foreach (GfMissionData _missionInfo in newMultiplayerEventData.missionsInfo) {

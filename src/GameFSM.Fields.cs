@@ -211,7 +211,7 @@ public partial class GameFSM : MonoBehaviour
 
     private void GoToMultiplayerEventConfigAux(MultiplayerEvent _multiplayerEvent, DateTime _serverTime)
     {
-        GoToCityScene();
+        GoToCombatScene(MatchsFactory.Instance.GenerateMultiplayerEventConfigMatch(_multiplayerEvent, _serverTime));
     }
 
     public void ReturnToPreviousScene()

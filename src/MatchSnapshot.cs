@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 
 public class MatchSnapshot
 {
-    public MatchPlayerInfo opponentInfo;
     public string idOfMatchResultSummaryIfRevenge;
 
     public string id;

@@ -16,10 +16,10 @@ public class MultiplayerEventData
     public DateTime uploadedDate;
     public int seasonIndex;
 
-    public List<FighterEventConfig> fightersConfig;
+    public List<FighterEventConfig> fightersConfig = new List<FighterEventConfig>();
     public int winCount;
     public int lostCounts;
-    public Hashtable extraData;
+    public Hashtable extraData = new Hashtable();
 
     private static readonly string PASSWORD_KEY = "password";
     private static readonly string SCORE1_ACCUMULATED_KEY = "SCORE1";

@@ -6,12 +6,12 @@ using UnityEngine.UI;
 
 public partial class MultiplayerRewardRow
 {
-    private Text m_amountLabel;
+    [SerializeField] private Text m_amountLabel;
     private bool m_showPlusSymbol;
 }
 
 public partial class MultiplayerRewardRow
 {
-    private Image m_hardCoinsIcon;
-    private Image m_resourceIcon;
+    [SerializeField] private Image m_hardCoinsIcon;
+    [SerializeField] private Image m_resourceIcon;
 }

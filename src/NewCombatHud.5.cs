@@ -19,6 +19,7 @@ public partial class NewCombatHud : MonoBehaviour
 
         public override void Init() {
             base.Init();
+            myOwner = owner as NewCombatHud;
             saveConfigButton.gameObject.SetActive(false);
             eventName.gameObject.SetActive(false);
             eventDetail.gameObject.SetActive(false);
@@ -132,6 +133,7 @@ public partial class NewCombatHud : MonoBehaviour
 
         public override void Init() {
             base.Init();
+            myOwner = owner as NewCombatHud;
             multiplayerParent.gameObject.SetActive(false);
         }
 

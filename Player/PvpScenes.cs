@@ -1,0 +1,122 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+// The PvP and events jobs' objects, as the scenes and prefabs hold them: on the Splash scene, the multiplayer
+// manager prefab and the league asset (src/Resources/Matches/OnlineMatches) the game's managers point at; in the
+// city HUD prefab, the multiplayer button, the multiplayer events' windows with their cards, modules and rows, the
+// results, division, ranking and ongoing-match windows. Art is blank.
+public static partial class Scenes
+{
+    const string LeaguePath = "Matches/OnlineMatches/League";
+
+    /// <summary>The Splash scene's multiplayer prefabs and the league they read.</summary>
+    static void PvpPrefabs(GameFSM _game)
+    {
+        LeagueEvent league = Resources.Load<LeagueEvent>(LeaguePath);
+        _game.GetComponent<DoNewVersionOperations>().newLeagueEvent = league;
+        _game.prefabs.matchsFactory.leagueEvent = league;
+        // An opponent made up when the service finds none stands on the arena's safe cells.
+        _game.prefabs.matchsFactory.trapPresetWithNoTraps = Resources.Load<ScenarioTrapPreset>("Matches/OnlineMatches/SafeCells");
+
+        // The weekly tournament's manager: its rating steps (the Elo is off) and its prizes by rank.
+        MultiplayerManager multiplayer = EngineLoop.CreatePrefab("MultiplayerManager").AddComponent<MultiplayerManager>();
+        SetField(multiplayer, "m_eloConfiguration", new EloConfiguration { m_eloDifficultyCurve = new AnimationCurve() });
+        SetField(multiplayer, "m_minPointsToWinPrize", 100);
+        SetField(multiplayer, "m_rewards", new[] { new MultiplayerPrize { m_goldTokens = 3, m_hardCoins = 50 }, new MultiplayerPrize { m_silverTokens = 3, m_hardCoins = 20 } });
+        _game.prefabs.m_multiplayerManagerPrefab = multiplayer;
+    }
+
+    /// <summary>The City scene's league, which the city checks the player's division against.</summary>
+    static void PvpCity(CityManager _city)
+    {
+        _city.leagueEvent = Resources.Load<LeagueEvent>(LeaguePath);
+    }
+
+    /// <summary>The city HUD's multiplayer button and the windows the PvP jobs open.</summary>
+    static void PvpHud(CityHud _hud)
+    {
+        // The multiplayer button opens the events while the online services are ready.
+        RebornButton multiplayer = _hud.multiplayerButton;
+        multiplayer.Button.targetGraphic = multiplayer.gameObject.AddComponent<Image>();
+        InteligentMultiplayerButton online = multiplayer.gameObject.AddComponent<InteligentMultiplayerButton>();
+        SetField(online, "mpButton", multiplayer);
+        Art(online);
+        multiplayer.gameObject.SetActive(true);
+
+        // The events window: a card for each event (the league's shows the weekly tournament), copied in its list.
+        MultiplayerEventsWindow events = _hud.multiplayerEventsWindow;
+        Object.DestroyImmediate(events.defaultEventInfoTemplate.gameObject);
+        events.defaultEventInfoTemplate = EventCard<MultiplayerEventInfo>(events.transform);
+        MultiplayerEventInfoWithDifficulty league = EventCard<MultiplayerEventInfoWithDifficulty>(events.transform);
+        SetField(league, "m_leagueEvent", _hud.leagueEvent);
+        events.customMultiplayerEventInfoPrefabs = new[] { new MultiplayerEventsWindow.MultiplayerEventsInfoPrefabs { eventType = _hud.leagueEvent.name, infoPrefab = league } };
+
+        foreach (MonoBehaviour window in new MonoBehaviour[] { events, _hud.multiplayerInfoWindow })
+        {
+            window.transform.SetParent(EngineLoop.CreatePrefab(window.name).transform);
+            window.gameObject.SetActive(true);
+        }
+    }
+
+    /// <summary>
+    /// An event's card, hidden in the events window's list: its buttons (the poster a button too), the entry's cost
+    /// in a box; the league's card also its tournament rows, prizes and the buttons its prefab wires (the tournament's
+    /// info, ranking and claim).
+    /// </summary>
+    static T EventCard<T>(Transform _list) where T : MultiplayerEventInfo
+    {
+        T card = new GameObject(typeof(T).Name, typeof(RectTransform)).AddComponent<T>();
+        card.transform.SetParent(_list, false);
+        ArtDeep(card, 2);
+        // The poster's material takes the event's poster as its colour texture.
+        card.eventPoster.material = new Material(Shader.Find("UI/Default"));
+        card.eventPoster.gameObject.AddComponent<RebornButton>();
+        GFFMultiResourceButton cost = card.enterCombatButton;
+        cost.resourceIconPairs = new[] { Part<GFFResourceIconPair>(Part<Image>(cost, "costs"), "cost") };
+        cost.buyButton.Button.targetGraphic = cost.buyButton.gameObject.AddComponent<Image>();
+        cost.time.transform.SetParent(Part<Image>(cost, "timeBox").transform);
+        if (card is MultiplayerEventInfoWithDifficulty league)
+        {
+            GameObject row = (GameObject)Get(league, "m_rowTemplate");
+            row.transform.SetParent(((GameObject)Get(league, "m_rowsRoot")).transform);
+            ArtDeep(row.AddComponent<MultiplayerRow>(), 2);
+            SetField(row.GetComponent<MultiplayerRow>(), "m_rewards", new MultiplayerRewardRow[0]);
+            SetField(league, "m_rewards", new[] { Part<MultiplayerRewardRow>(league, "reward"), Part<MultiplayerRewardRow>(league, "reward") });
+            Call(Button(league, "tournamentInfoButton"), league, "OnInfoButton");
+            Call(Button(league, "rankingButton"), league, "OnRankingButtonClicked");
+            Call(Button(league, "claimButton"), league, "OnClaimButtonClicked");
+        }
+        card.gameObject.SetActive(false);
+        return card;
+    }
+
+    /// <summary>
+    /// An arena's placements for a multiplayer event, as its HUD holds them: the defence's set-up and the match
+    /// against an opponent each list the player's fighters on cards in a scroll view, with the class counters in
+    /// their panel (as the campaign's placement does).
+    /// </summary>
+    static void PvpArena(NewCombatHud _hud)
+    {
+        foreach (NewCombatHud.BasePlaceFightersState place in new NewCombatHud.BasePlaceFightersState[] { _hud.multiplayerEventConfigState, _hud.multiplayerState })
+        {
+            place.firstTime = true;
+            CombatFighterInfo card = place.referenceFighterInfo;
+            foreach (MonoBehaviour part in card.GetComponentsInChildren<MonoBehaviour>(true).Where(part => part != card))
+                Art(part, 1);
+            card.fighterThumbnail.gameObject.AddComponent<ScrollAutoHideElement>();
+            Transform scroll = new GameObject("scroll", typeof(RectTransform)).transform;
+            scroll.SetParent(_hud.fightersInfoPanel.transform);
+            scroll.gameObject.AddComponent<ScrollRect>().content = place.scrollContent;
+            place.scrollContent.SetParent(scroll);
+            card.transform.SetParent(place.scrollContent);
+            place.referenceFighterCounter.transform.SetParent(place.fighterCountersParent.transform);
+            place.generalFighterCounter.transform.SetParent(place.fighterCountersParent.transform);
+        }
+    }
+
+    static object Get(object _target, string _field)
+    {
+        return _target.GetType().GetField(_field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(_target);
+    }
+}
