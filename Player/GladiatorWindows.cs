@@ -34,12 +34,52 @@ public static partial class Scenes
             faded.gameObject.AddComponent<CanvasGroup>();
         presentation.firstPartState.originalTopBloodMaterial = presentation.firstPartState.originalBottomBloodMaterial = new Material((Shader)null);
 
+        // A gladiator's window: its views (states), each down to the parts their scripts fill.
+        FighterWindow fighter = _hud.FighterWindow;
+        ArtDeep(fighter, 2);
+        States(fighter, 4);
+        Group(fighter.fighterView.fighterView.cantPromoteError);
+
+        // The residence's list of gladiators: the entry it copies for each gladiator or empty place.
+        GFFUserFightersWindow residence = _hud.userFightersWindow;
+        ArtDeep(residence, 4);
+        List(residence.scroll, residence.defaultInfo);
+        residence.defaultInfo.gladiatorThumb.gameObject.AddComponent<ScrollAutoHideElement>();
+        // A gladiator's place shows its parts, an empty place its own.
+        AvailableGladiatorInfo entry = residence.defaultInfo;
+        foreach (Component part in new Component[] { entry.weaponBadge, entry.expSlider, entry.gladiatorClassImg, entry.gladiatorNameTxt, entry.gladiatorThumb,
+                 entry.healthSlider, entry.levelUpBadge.transform, entry.powerTxt, entry.rankLvlTxt, entry.statusImg, entry.statusTxt })
+            part.transform.SetParent(entry.availableGrp.transform);
+        // Only an action building's list (infirmary, training) tells its building's bonus.
+        Object.DestroyImmediate(residence.bonusText.gameObject);
+
+        // The infirmary's and the training buildings' lists: the row each copies for a gladiator, and an empty place.
+        GFFInfirmaryWindow infirmary = _hud.infirmaryWindow;
+        ArtDeep(infirmary, 3);
+        GFFGladiatorInfirmaryInfo infirmaryRow = Row<GFFGladiatorInfirmaryInfo>(infirmary, infirmary.defaultInfo);
+        infirmary.emptyInfo.transform.SetParent(infirmaryRow.transform.parent);
+        ProgressBar(infirmaryRow.healingBar);
+        infirmary.emptyInfo.gameObject.SetActive(false);
+        GFFTrainingWindow training = _hud.trainingWindow;
+        ArtDeep(training, 3);
+        GFFGladiatorTrainingInfo trainingRow = Row<GFFGladiatorTrainingInfo>(training, training.defaultInfo);
+        training.emptyInfo.transform.SetParent(trainingRow.transform.parent);
+        ProgressBar(trainingRow.TrainingBar);
+        training.emptyInfo.gameObject.SetActive(false);
+        Group(trainingRow.goldToTrainTxt);
+        Group(trainingRow.timeToTrainTxt);
+
+        // The HUD's canvas is seen by its own camera, which the thumbnails measure their frames with.
+        _hud.tag = "HudCamera";
+        _hud.GetComponent<Canvas>().worldCamera = _hud.hudCamera;
+
         // The HUD's front canvas, where the presentation brings the windows it shows over itself (naming, skills).
         _hud.m_hudCanvasFront.gameObject.SetActive(true);
 
         // The windows are prefabs of their own, active: each hides itself as it wakes, until it is opened.
-        foreach (GFFWindow window in new GFFWindow[] { hiring, presentation })
+        foreach (GFFWindow window in new GFFWindow[] { hiring, presentation, fighter, residence, infirmary, training })
         {
+            Widgets(window);
             Rects(window.transform);
             window.transform.SetParent(EngineLoop.CreatePrefab(window.name).transform);
             window.gameObject.SetActive(true);
@@ -47,7 +87,7 @@ public static partial class Scenes
     }
 
     /// <summary>A window's steps (its FSM states, serialized in the window): each made, and its parts given art under the window.</summary>
-    static void States(Component _window)
+    static void States(Component _window, int _depth = 1)
     {
         foreach (System.Reflection.FieldInfo field in _window.GetType().GetFields().Where(field => typeof(FSM.FSMState).IsAssignableFrom(field.FieldType)))
         {
@@ -58,9 +98,71 @@ public static partial class Scenes
             foreach (System.Reflection.FieldInfo owner in state.GetType().GetFields().Where(owner => owner.FieldType.IsInstanceOfType(_window)))
                 owner.SetValue(state, _window);
             StateArt(_window, state);
+            foreach (System.Reflection.FieldInfo part in state.GetType().GetFields().Where(part => part.GetValue(state) is MonoBehaviour && !part.FieldType.IsInstanceOfType(_window)))
+                ArtDeep((MonoBehaviour)part.GetValue(state), _depth);
             foreach (System.Reflection.FieldInfo place in state.GetType().GetFields().Where(place => place.FieldType == typeof(Transform) && place.GetValue(state) as Transform == null))
                 place.SetValue(state, Mark(_window, place.Name));
         }
+    }
+
+    /// <summary>
+    /// The rows of a window's widgets: a rarity's five stars, a thumbnail's or a render's loading ring and picture. A building or a
+    /// gladiator a window points at is the city's, set as it opens: not art, nor is the window a part points back at.
+    /// </summary>
+    static void Widgets(Component _window)
+    {
+        foreach (AbstractEntity entity in _window.GetComponentsInChildren<AbstractEntity>(true))
+            Object.DestroyImmediate(entity.gameObject);
+        // A part's reference to the window it is part of is that window, found as it opens.
+        foreach (Component copy in _window.GetComponentsInChildren(_window.GetType(), true).Where(copy => copy != _window))
+            Object.DestroyImmediate(copy.gameObject);
+        foreach (RarityStars stars in _window.GetComponentsInChildren<RarityStars>(true).Where(stars => stars.rarityStars == null || stars.rarityStars.Length == 0))
+            stars.rarityStars = Enumerable.Range(0, 5).Select(i => Mark(stars, "star" + i).gameObject.AddComponent<UnityEngine.UI.Image>()).ToArray();
+        foreach (Thumbnail thumbnail in _window.GetComponentsInChildren<Thumbnail>(true))
+        {
+            Mark(thumbnail, "loading").gameObject.AddComponent<UnityEngine.UI.Image>();
+            Mark(thumbnail, "picture").gameObject.AddComponent<UnityEngine.UI.RawImage>();
+        }
+        foreach (RenderTextureImage render in _window.GetComponentsInChildren<RenderTextureImage>(true))
+        {
+            Mark(render, "loading").gameObject.AddComponent<UnityEngine.UI.Image>();
+            Mark(render, "texture").gameObject.AddComponent<UnityEngine.UI.RawImage>();
+        }
+    }
+
+    /// <summary>The row (a T on _row, with its art) a building's list copies for each gladiator, in its scroll view.</summary>
+    static T Row<T>(GFFGladiatorsActionWindow _window, GameObject _row) where T : GFFGladiatorActionInfo
+    {
+        T row = _row.AddComponent<T>();
+        ArtDeep(row, 3);
+        row.iconGladiator.gameObject.AddComponent<ScrollAutoHideElement>();
+        List(_window.scroll, row);
+        return row;
+    }
+
+    /// <summary>A row's bar, a task's progress bar (its two task icons, the second in a group its script shows).</summary>
+    static void ProgressBar(UnityEngine.UI.Slider _slider)
+    {
+        GFFProgressBar bar = _slider.gameObject.AddComponent<GFFProgressBar>();
+        bar.mySlider = _slider;
+        ArtDeep(bar, 2);
+        Group(bar.icon2);
+    }
+
+    /// <summary>A part inside a group of its own, which its script shows and hides.</summary>
+    static void Group(Component _part)
+    {
+        Transform group = Mark(_part.transform.parent, _part.name + "Group");
+        _part.transform.SetParent(group);
+    }
+
+    /// <summary>A scroll view's content, holding the entry a window copies for each row.</summary>
+    static void List(UnityEngine.UI.ScrollRect _scroll, Component _entry)
+    {
+        GameObject content = new GameObject("content", typeof(RectTransform));
+        content.transform.SetParent(_scroll.transform);
+        _scroll.content = (RectTransform)content.transform;
+        _entry.transform.SetParent(content.transform);
     }
 
     /// <summary>A UI object's tree: each object a RectTransform, as a canvas's objects are.</summary>
@@ -104,6 +206,11 @@ public static partial class Scenes
             look.availableActiveSkills = active.itemList.ToList();
             look.availablePassiveSkills = passive.itemList.ToList();
         }
+        // A gladiator's sounds in the city (Resources Sounds/Gladiator/CitySounds, named in its look's prefab): a silent clip each.
+        FXHitContainerCity sounds = EngineLoop.CreatePrefab("CitySounds").AddComponent<FXHitContainerCity>();
+        foreach (System.Reflection.FieldInfo field in typeof(FXHitContainerCity).GetFields().Where(field => field.FieldType == typeof(AudioClip[])))
+            field.SetValue(sounds, new[] { AudioClip.Create(field.Name, 0, 1, 44100, false) });
+        Resources.Add("Sounds/Gladiator/CitySounds", sounds.gameObject);
         // Each class's default weapons, which a gladiator shows while its hands are empty (Resources Items/Default).
         foreach (FighterManager.GladiatorClass type in fighters.gladiatorTypesArray)
         {

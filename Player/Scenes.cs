@@ -146,8 +146,8 @@ public static partial class Scenes
         game.prefabs.thumbnailManager.gameObject.AddComponent<Camera>();
         game.prefabs.thumbnailManager.gameObject.AddComponent<ThumbnailsCache>();
         FirstCombat(game);
-        Online(game);
         Gladiators(game);
+        Online(game);
         ShopPrefabs(game);
         PvpPrefabs(game);
     }
