@@ -48,7 +48,9 @@ public class CityBuildingTests
         Engine.NextStart();
         FSM.FSMState reached = Program.Boot(_ => { });
         Assert.Same(GameFSM.Instance.cityState, reached);
-        Assert.Equal(new[] { "GladiatorResidence:1", "Headquarters:1" },
+        // The statue tutorial begins as the residence stands and holds the game's saves until it ends
+        // (TutorialConsumableStage.TutorialBegin): the next start has the residence as the starting tutorial's end saved it.
+        Assert.Equal(new[] { "GladiatorResidence:0", "Headquarters:1" },
             CityManager.Instance.buildingsInsideCity.Select(building => building.BuildingData.originalPrefab + ":" + building.GetLevel()).OrderBy(name => name));
     }
 }
