@@ -87,6 +87,8 @@ public static partial class Scenes
         if (Resources.Load("Tutorial/TutorialPanel") == null)
             Resources.Add("Tutorial/TutorialPanel", TutorialPanelPrefab());
         new GameObject("Tutorial").AddComponent<Tutorial>().stages.Add(starting);
+        GladiatorsCity(city, starting);
+        PvpCity(city);
     }
 
     static void Obstacle(string _name, Vector3 _position, ResourceTypes _costType, int _cost, ResourceTypes _resourceType, int _resource)
@@ -168,6 +170,7 @@ public static partial class Scenes
         hud.writeNameWindow.gameObject.AddComponent<CanvasGroup>();
         ConstructionWindow(hud.constructionWindow);
         HudBars(hud);
+        ItemWindows(hud);
         // The particles that fly to each resource bar (the XP bar included) as resources and XP come.
         ParticleSystem particles = EngineLoop.CreatePrefab("ResourceParticles").AddComponent<ParticleSystem>();
         particles.gameObject.AddComponent<ParticleSystemRenderer>();
@@ -177,6 +180,10 @@ public static partial class Scenes
         for (int i = 4; i < prefab.transform.childCount; i++)
             prefab.transform.GetChild(i).gameObject.SetActive(false);
         CityWindows(hud);
+        GladiatorWindows(hud);
+        ShopHud(hud);
+        ClanWindows(hud);
+        PvpHud(hud);
         return prefab;
     }
 }

@@ -1,0 +1,262 @@
+using System.Linq;
+using UnityEngine;
+
+// The gladiators' windows of the City HUD prefab (hiring, presentation, the residence's list, a fighter's window and
+// the buildings' windows), their entries and inner prefabs, art blank; and the city's tutorial that hires the first
+// gladiator (see Scenes.cs).
+public static partial class Scenes
+{
+    /// <summary>The gladiators' windows of the HUD prefab, as its asset holds them.</summary>
+    static void GladiatorWindows(CityHud _hud)
+    {
+        // The hiring window: the statues it shows in turn (their icons blank) and a card for each class's unlock group.
+        GladiatorsHiringWindow hiring = _hud.gladiatorHiringWindow;
+        ArtDeep(hiring, 3);
+        SetField(hiring, "statues", new System.Collections.Generic.List<StatueSO> { Resources.Load<StatueSO>("Statues/BronzeStatue") });
+        SetField(hiring, "statueIcons", new System.Collections.Generic.List<Sprite> { null });
+        FighterTypeUnlockSO unlocks = Resources.Load<FighterTypeUnlockSO>("Fighters/FighterTypeUnlocks");
+        SetField(hiring, "fighterTypesUnlocks", unlocks);
+        SetField(hiring, "gladiatorsType", unlocks.unlockGroups.Select(group => Card<GladiatorUnlockedUI>(hiring, group.unlockGroup.ToString())).ToList());
+
+        // The presentation of a new gladiator: its steps (states) and their parts, five rarity stars, its skill slots.
+        GladiatorPresentationWindow presentation = _hud.gladiatorPresentationWindow;
+        presentation.gameObject.AddComponent<CanvasGroup>();
+        ArtDeep(presentation, 4);
+        States(presentation);
+        presentation.stars = Enumerable.Range(0, 5).Select(i => Mark(Mark(presentation, "star" + i), "on").gameObject.AddComponent<UnityEngine.UI.Image>().transform.parent.gameObject).ToArray();
+        presentation.firstPartState.starAppearSounds = presentation.stars.Select(star => AudioClip.Create(star.name, 0, 1, 44100, false)).ToArray();
+        presentation.activeSkillsSlots = Enumerable.Range(0, 2).Select(i => Mark(presentation, "activeSkillSlot" + i).gameObject).ToArray();
+        presentation.passiveSkillsSlots = Enumerable.Range(0, 3).Select(i => Mark(presentation, "passiveSkillSlot" + i).gameObject).ToArray();
+        presentation.m_objectsToFrontCanvas = new Transform[0];
+        Mark(presentation.statTemplate, "parent");
+        foreach (Component faded in new Component[] { presentation.openStatueState.darkBackground, presentation.openStatueState.renderTextureImage,
+                 presentation.firstPartState.renderTextureImage, presentation.fighterThumbnail, presentation.rightContent.transform })
+            faded.gameObject.AddComponent<CanvasGroup>();
+        presentation.firstPartState.originalTopBloodMaterial = presentation.firstPartState.originalBottomBloodMaterial = new Material((Shader)null);
+
+        // A gladiator's window: its views (states), each down to the parts their scripts fill.
+        FighterWindow fighter = _hud.FighterWindow;
+        ArtDeep(fighter, 2);
+        States(fighter, 4);
+        Group(fighter.fighterView.fighterView.cantPromoteError);
+
+        // The residence's list of gladiators: the entry it copies for each gladiator or empty place.
+        GFFUserFightersWindow residence = _hud.userFightersWindow;
+        ArtDeep(residence, 4);
+        List(residence.scroll, residence.defaultInfo);
+        residence.defaultInfo.gladiatorThumb.gameObject.AddComponent<ScrollAutoHideElement>();
+        // A gladiator's place shows its parts, an empty place its own.
+        AvailableGladiatorInfo entry = residence.defaultInfo;
+        foreach (Component part in new Component[] { entry.weaponBadge, entry.expSlider, entry.gladiatorClassImg, entry.gladiatorNameTxt, entry.gladiatorThumb,
+                 entry.healthSlider, entry.levelUpBadge.transform, entry.powerTxt, entry.rankLvlTxt, entry.statusImg, entry.statusTxt })
+            part.transform.SetParent(entry.availableGrp.transform);
+        // Only an action building's list (infirmary, training) tells its building's bonus.
+        Object.DestroyImmediate(residence.bonusText.gameObject);
+
+        // The infirmary's and the training buildings' lists: the row each copies for a gladiator, and an empty place.
+        GFFInfirmaryWindow infirmary = _hud.infirmaryWindow;
+        ArtDeep(infirmary, 3);
+        GFFGladiatorInfirmaryInfo infirmaryRow = Row<GFFGladiatorInfirmaryInfo>(infirmary, infirmary.defaultInfo);
+        infirmary.emptyInfo.transform.SetParent(infirmaryRow.transform.parent);
+        ProgressBar(infirmaryRow.healingBar);
+        infirmary.emptyInfo.gameObject.SetActive(false);
+        GFFTrainingWindow training = _hud.trainingWindow;
+        ArtDeep(training, 3);
+        GFFGladiatorTrainingInfo trainingRow = Row<GFFGladiatorTrainingInfo>(training, training.defaultInfo);
+        training.emptyInfo.transform.SetParent(trainingRow.transform.parent);
+        ProgressBar(trainingRow.TrainingBar);
+        training.emptyInfo.gameObject.SetActive(false);
+        Group(trainingRow.goldToTrainTxt);
+        Group(trainingRow.timeToTrainTxt);
+
+        // The HUD's canvas is seen by its own camera, which the thumbnails measure their frames with.
+        _hud.tag = "HudCamera";
+        _hud.GetComponent<Canvas>().worldCamera = _hud.hudCamera;
+
+        // The HUD's front canvas, where the presentation brings the windows it shows over itself (naming, skills).
+        _hud.m_hudCanvasFront.gameObject.SetActive(true);
+
+        // The windows are prefabs of their own, active: each hides itself as it wakes, until it is opened.
+        foreach (GFFWindow window in new GFFWindow[] { hiring, presentation, fighter, residence, infirmary, training })
+        {
+            Widgets(window);
+            Rects(window.transform);
+            window.transform.SetParent(EngineLoop.CreatePrefab(window.name).transform);
+            window.gameObject.SetActive(true);
+        }
+    }
+
+    /// <summary>A window's steps (its FSM states, serialized in the window): each made, and its parts given art under the window.</summary>
+    static void States(Component _window, int _depth = 1)
+    {
+        foreach (System.Reflection.FieldInfo field in _window.GetType().GetFields().Where(field => typeof(FSM.FSMState).IsAssignableFrom(field.FieldType)))
+        {
+            if (field.GetValue(_window) == null)
+                field.SetValue(_window, System.Activator.CreateInstance(field.FieldType));
+            object state = field.GetValue(_window);
+            // Its owner is the window, which it finds as it starts.
+            foreach (System.Reflection.FieldInfo owner in state.GetType().GetFields().Where(owner => owner.FieldType.IsInstanceOfType(_window)))
+                owner.SetValue(state, _window);
+            StateArt(_window, state);
+            foreach (System.Reflection.FieldInfo part in state.GetType().GetFields().Where(part => part.GetValue(state) is MonoBehaviour && !part.FieldType.IsInstanceOfType(_window)))
+                ArtDeep((MonoBehaviour)part.GetValue(state), _depth);
+            foreach (System.Reflection.FieldInfo place in state.GetType().GetFields().Where(place => place.FieldType == typeof(Transform) && place.GetValue(state) as Transform == null))
+                place.SetValue(state, Mark(_window, place.Name));
+        }
+    }
+
+    /// <summary>
+    /// The rows of a window's widgets: a rarity's five stars, a thumbnail's or a render's loading ring and picture. A building or a
+    /// gladiator a window points at is the city's, set as it opens: not art, nor is the window a part points back at.
+    /// </summary>
+    static void Widgets(Component _window)
+    {
+        foreach (AbstractEntity entity in _window.GetComponentsInChildren<AbstractEntity>(true))
+            Object.DestroyImmediate(entity.gameObject);
+        // A part's reference to the window it is part of is that window, found as it opens.
+        foreach (Component copy in _window.GetComponentsInChildren(_window.GetType(), true).Where(copy => copy != _window))
+            Object.DestroyImmediate(copy.gameObject);
+        foreach (RarityStars stars in _window.GetComponentsInChildren<RarityStars>(true).Where(stars => stars.rarityStars == null || stars.rarityStars.Length == 0))
+            stars.rarityStars = Enumerable.Range(0, 5).Select(i => Mark(stars, "star" + i).gameObject.AddComponent<UnityEngine.UI.Image>()).ToArray();
+        foreach (Thumbnail thumbnail in _window.GetComponentsInChildren<Thumbnail>(true))
+        {
+            Mark(thumbnail, "loading").gameObject.AddComponent<UnityEngine.UI.Image>();
+            Mark(thumbnail, "picture").gameObject.AddComponent<UnityEngine.UI.RawImage>();
+        }
+        foreach (RenderTextureImage render in _window.GetComponentsInChildren<RenderTextureImage>(true))
+        {
+            Mark(render, "loading").gameObject.AddComponent<UnityEngine.UI.Image>();
+            Mark(render, "texture").gameObject.AddComponent<UnityEngine.UI.RawImage>();
+        }
+    }
+
+    /// <summary>The row (a T on _row, with its art) a building's list copies for each gladiator, in its scroll view.</summary>
+    static T Row<T>(GFFGladiatorsActionWindow _window, GameObject _row) where T : GFFGladiatorActionInfo
+    {
+        T row = _row.AddComponent<T>();
+        ArtDeep(row, 3);
+        row.iconGladiator.gameObject.AddComponent<ScrollAutoHideElement>();
+        List(_window.scroll, row);
+        return row;
+    }
+
+    /// <summary>A row's bar, a task's progress bar (its two task icons, the second in a group its script shows).</summary>
+    static void ProgressBar(UnityEngine.UI.Slider _slider)
+    {
+        GFFProgressBar bar = _slider.gameObject.AddComponent<GFFProgressBar>();
+        bar.mySlider = _slider;
+        ArtDeep(bar, 2);
+        Group(bar.icon2);
+    }
+
+    /// <summary>A part inside a group of its own, which its script shows and hides.</summary>
+    static void Group(Component _part)
+    {
+        Transform group = Mark(_part.transform.parent, _part.name + "Group");
+        _part.transform.SetParent(group);
+    }
+
+    /// <summary>A scroll view's content, holding the entry a window copies for each row.</summary>
+    static void List(UnityEngine.UI.ScrollRect _scroll, Component _entry)
+    {
+        GameObject content = new GameObject("content", typeof(RectTransform));
+        content.transform.SetParent(_scroll.transform);
+        _scroll.content = (RectTransform)content.transform;
+        _entry.transform.SetParent(content.transform);
+    }
+
+    /// <summary>A UI object's tree: each object a RectTransform, as a canvas's objects are.</summary>
+    static void Rects(Transform _ui)
+    {
+        if (!(_ui is RectTransform))
+            _ui.gameObject.AddComponent<RectTransform>();
+        foreach (Transform child in _ui.GetComponentsInChildren<Transform>(true).Where(child => !(child is RectTransform)))
+            child.gameObject.AddComponent<RectTransform>();
+    }
+
+    /// <summary>An entry of _window named _name, holding a T and its art.</summary>
+    static T Card<T>(Component _window, string _name) where T : MonoBehaviour
+    {
+        T card = Mark(_window, _name).gameObject.AddComponent<T>();
+        ArtDeep(card, 3);
+        return card;
+    }
+
+    static readonly string[] ActiveSkills = { "Lunge", "Cleave", "Bash", "Sweep" };
+    static readonly string[] PassiveSkills = { "Toughness", "Vigor", "Focus", "Grit", "Swiftness", "Resolve" };
+
+    /// <summary>
+    /// The Splash scene's gladiator tables: which classes a statue gives at which headquarters level (Resources
+    /// Fighters/FighterTypeUnlocks), the loot tables a new gladiator's class, rarity, look and skills are drawn from,
+    /// and the skills each class's look may learn.
+    /// </summary>
+    static void Gladiators(GameFSM _game)
+    {
+        FighterManager fighters = _game.prefabs.gladiatorManager;
+        // Its serialized settings (Resources Fighters/FighterManager): a gladiator's price in hard coins by rarity.
+        JsonUtility.FromJsonOverwrite(Resources.Load<TextAsset>("Fighters/FighterManager").text, fighters);
+        fighters.fighterTypeUnlockTable = Resources.Load<FighterTypeUnlockSO>("Fighters/FighterTypeUnlocks");
+        LootTable<StaticLootTable>("LootTables/InitialTable/FighterClassTable", fighters.fighterTypeUnlockTable.unlockGroups.Select(group => group.unlockGroup.ToString()).ToArray());
+        LootTable<StaticLootTable>("LootTables/Rarity/GladiatorRarityLootTable", "1", "2", "3");
+        LootTable<AutoStaticLootTable>("LootTables/AutoLootTableGladiators", "Gladiator");
+        StaticLootTable active = LootTable<AutoStaticLootTable>("LootTables/AutoLootTableActiveSkills", ActiveSkills);
+        StaticLootTable passive = LootTable<AutoStaticLootTable>("LootTables/AutoLootTablePassiveSkills", PassiveSkills);
+        foreach (FighterManager.CharacterInfo look in fighters.gladiatorTypesArray.SelectMany(type => type.prefabsCollection))
+        {
+            look.availableActiveSkills = active.itemList.ToList();
+            look.availablePassiveSkills = passive.itemList.ToList();
+        }
+        // A gladiator's sounds in the city (Resources Sounds/Gladiator/CitySounds, named in its look's prefab): a silent clip each.
+        FXHitContainerCity sounds = EngineLoop.CreatePrefab("CitySounds").AddComponent<FXHitContainerCity>();
+        foreach (System.Reflection.FieldInfo field in typeof(FXHitContainerCity).GetFields().Where(field => field.FieldType == typeof(AudioClip[])))
+            field.SetValue(sounds, new[] { AudioClip.Create(field.Name, 0, 1, 44100, false) });
+        Resources.Add("Sounds/Gladiator/CitySounds", sounds.gameObject);
+        // Each class's default weapons, which a gladiator shows while its hands are empty (Resources Items/Default).
+        foreach (FighterManager.GladiatorClass type in fighters.gladiatorTypesArray)
+        {
+            type.defaultRightWeapon = "Items/Default/" + (type.gladiatorType == FighterTypes.SWORD_SHIELD ? "Sword" : type.gladiatorType == FighterTypes.DUAL_WEAPON ? "Blades"
+                : type.gladiatorType == FighterTypes.TWO_HANDED ? "Axe" : "Spear");
+            type.defaultLeftWeapon = type.gladiatorType == FighterTypes.SWORD_SHIELD ? "Items/Default/Shield" : "";
+        }
+        GFFEquipableItemManager items = (GFFEquipableItemManager)_game.prefabs.itemManager;
+        items.weaponsList = items.weaponsList ?? new EquipableItemPrefab[0];
+        items.helmetsList = items.helmetsList ?? new EquipableItemPrefab[0];
+        items.utils1List = items.utils1List ?? new EquipableItemPrefab[0];
+        items.utils2List = items.utils2List ?? new EquipableItemPrefab[0];
+        items.scrapList = items.scrapList ?? new EquipableItemPrefab[0];
+        items.specialWeapons = items.specialWeapons ?? new EquipableItemPrefab[0];
+        // The pair of skills the first level up offers while a tutorial runs.
+        SetField(fighters, "firstTwoSkills", ActiveSkills.Take(2).Select(skill => fighters.LoadSkill(skill)).ToArray());
+    }
+
+    /// <summary>A loot table prefab at _path (Resources), one equally likely entry a child, by id.</summary>
+    static T LootTable<T>(string _path, params string[] _ids) where T : StaticLootTable
+    {
+        T table = EngineLoop.CreatePrefab(_path.Substring(_path.LastIndexOf('/') + 1)).AddComponent<T>();
+        foreach (string id in _ids)
+        {
+            StaticLootItem item = Mark(table, id).gameObject.AddComponent<StaticLootItem>();
+            item.ID = item.lootInfoPath = id;
+            item.baseChance = 1f;
+            table.itemList.Add(item);
+        }
+        Resources.Add(_path, table.gameObject);
+        return table;
+    }
+
+    /// <summary>
+    /// The City scene's gladiator parts: the fighters' example stats the city's gladiators are made with, and the
+    /// city tutorial's stage after the residence is built (a statue bought and opened, the first gladiator hired).
+    /// </summary>
+    static void GladiatorsCity(CityManager _city, StartingTutorial _starting)
+    {
+        _city.exampleFighterStats = (FighterStatsMonobehaviourWrapper)typeof(MatchsFactory).GetField("exampleFighterStats",
+            System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(GameFSM.Instance.prefabs.matchsFactory);
+        StatueTutorial statue = ScriptableObject.CreateInstance<StatueTutorial>();
+        statue.buildingsToWatch = new[] { _starting.buildingToBuild };
+        statue.statueToOpen = Resources.Load<StatueSO>("Statues/BronzeStatue");
+        statue.dialogs = System.Array.ConvertAll(new[] { "STATUE_TUTORIAL_RESIDENCE", "STATUE_TUTORIAL_BUY" },
+            key => new TutorialConsumableStage.DialogBundle { key = key });
+        Object.FindObjectOfType<Tutorial>().stages.Add(statue);
+    }
+}
