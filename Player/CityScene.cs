@@ -28,9 +28,9 @@ public static partial class Scenes
         grid.bounds = new Bounds(bounds.referencePosition, new Vector3(40f, 0f, 40f));
         gridObject.SetActive(true);
 
-        // The obstacles around the headquarters: two trees and a rock, each paid to clear and giving what it holds.
+        // The obstacles around the headquarters: two trees and a rock, each paid to clear (one tree more than the storage holds) and giving what it holds.
         Obstacle("Tree", new Vector3(26f, 0f, 20f), ResourceTypes.GOLD, 50, ResourceTypes.WOOD, 40);
-        Obstacle("Tree", new Vector3(20f, 0f, 26f), ResourceTypes.GOLD, 50, ResourceTypes.WOOD, 40);
+        Obstacle("Tree", new Vector3(20f, 0f, 26f), ResourceTypes.GOLD, 2000, ResourceTypes.WOOD, 40);
         Obstacle("Rock", new Vector3(14f, 0f, 20f), ResourceTypes.WOOD, 100, ResourceTypes.HARD_COIN, 20);
 
         GameObject root = new GameObject("CityManager");

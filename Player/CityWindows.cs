@@ -9,11 +9,8 @@ public static partial class Scenes
 {
     static void CityWindows(CityHud _hud)
     {
-        // The HUD's canvas is drawn by its own (flat) camera: a floating panel stands where the city's camera shows its building.
-        _hud.tag = "HudCamera";
-        Canvas canvas = _hud.GetComponent<Canvas>();
-        canvas.renderMode = RenderMode.ScreenSpaceCamera;
-        canvas.worldCamera = _hud.hudCamera;
+        // The HUD's canvas is drawn by its own flat camera (GladiatorWindows names it): a floating panel stands where the city's camera shows its building.
+        _hud.GetComponent<Canvas>().renderMode = RenderMode.ScreenSpaceCamera;
         _hud.hudCamera.orthographic = true;
         MonoBehaviour[] windows = { _hud.buildingSelectedButtons, _hud.obstacleSelectedButtons, _hud.buildingSelectedWindow, _hud.headquarterSelectedWindow,
             _hud.buyHardWindow, _hud.yesNoWindow, _hud.buyWindow, _hud.levelUpWindow, _hud.alchemisWindow, _hud.optionWindow };
@@ -32,6 +29,13 @@ public static partial class Scenes
         OwnButton(_hud.harvestIcon, _hud.harvestIcon.myButton);
         OwnButton(_hud.buildingSelectedButtons.IconHarvest, _hud.buildingSelectedButtons.IconHarvest.myButton);
         OwnButton(_hud.buyWindow.resourcesButton, _hud.buyWindow.resourcesButton.uiButton);
+        // The level-up window's chest, touched open, and its rewards' window, as a pending reward's (ShopWindows).
+        CityLevelUpWindow levelUp = _hud.levelUpWindow;
+        foreach (string made in new[] { "chestRewardInstance", "chestRewardsWindowInstance", "chestRewardsWindowPrefab" })
+            Unset(levelUp, made);
+        Unset(levelUp.loadChesthelper, "chestPrefab");
+        levelUp.loadChesthelper.chestPrefab = Resources.Load<ChestController>("Chests/Chest");
+        levelUp.chestRewardsWindowPrefab = ChestRewardsWindowPrefab();
         // What follows a building or an obstacle on the screen.
         foreach (GFFUIFloat widget in new GFFUIFloat[] { _hud.progressBarPrefab, _hud.harvestIcon, _hud.manualTaskIcon, _hud.placeBuildingsButtons,
                  _hud.obstacleSelectedButtons, _hud.buildingSelectedButtons.top, _hud.buildingSelectedButtons.bottom })
@@ -42,6 +46,12 @@ public static partial class Scenes
             anchor.okButton.gameObject.SetActive(false);
             anchor.noButton.gameObject.SetActive(false);
         }
+        // Its buttons stand on the floating anchor under the building, so a touch on one is over the building.
+        BuildingSelectedButtons selected = _hud.buildingSelectedButtons;
+        foreach (Component part in new Component[] { selected.upgradeButton, selected.infoButton, selected.cancelButton, selected.hardCoinButton, selected.specialButton,
+                 selected.hireGladiatorButton, selected.placeStatueButton, selected.claimStatueButton, selected.replaceButton, selected.leftButton, selected.rightButton,
+                 selected.IconHarvest, selected.bar, selected.barGO.transform })
+            part.transform.SetParent(selected.bottom.transform, false);
         _hud.buildingSelectedButtons.hardCoinButton.launchConfirmationWindow = true;
         _hud.buildingSelectedButtons.hardCoinButton.buyHardTitleKey = "SPEED_UP_TITLE";
         _hud.buildingSelectedButtons.hardCoinButton.buyHardMessageKey = "SPEED_UP_MESSAGE";
