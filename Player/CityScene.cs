@@ -29,8 +29,8 @@ public static partial class Scenes
         gridObject.SetActive(true);
 
         // The obstacles around the headquarters: two trees and a rock, each paid to clear (one tree more than the storage holds) and giving what it holds.
-        Obstacle("Tree", new Vector3(26f, 0f, 20f), ResourceTypes.GOLD, 50, ResourceTypes.WOOD, 40);
-        Obstacle("Tree", new Vector3(20f, 0f, 26f), ResourceTypes.GOLD, 2000, ResourceTypes.WOOD, 40);
+        Obstacle("Tree", new Vector3(16f, 0f, 14f), ResourceTypes.GOLD, 50, ResourceTypes.WOOD, 40);
+        Obstacle("Tree", new Vector3(27f, 0f, 14f), ResourceTypes.GOLD, 2000, ResourceTypes.WOOD, 40);
         Obstacle("Rock", new Vector3(14f, 0f, 20f), ResourceTypes.WOOD, 100, ResourceTypes.HARD_COIN, 20);
 
         GameObject root = new GameObject("CityManager");
