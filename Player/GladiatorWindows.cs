@@ -69,9 +69,17 @@ public static partial class Scenes
         Group(trainingRow.goldToTrainTxt);
         Group(trainingRow.timeToTrainTxt);
 
-        // The HUD's canvas is seen by its own camera, which the thumbnails measure their frames with.
+        // The HUD's canvas is seen by its own camera (orthographic), which places the panels that float over a building
+        // and which the thumbnails measure their frames with.
         _hud.tag = "HudCamera";
-        _hud.GetComponent<Canvas>().worldCamera = _hud.hudCamera;
+        Canvas canvas = _hud.GetComponent<Canvas>();
+        canvas.renderMode = RenderMode.ScreenSpaceCamera;
+        canvas.worldCamera = _hud.hudCamera;
+        _hud.hudCamera.orthographic = true;
+
+        // The HUD's build and map buttons show from the start; the city's tutorials hide them while they need it.
+        _hud.buildButton.gameObject.SetActive(true);
+        _hud.mapButton.gameObject.SetActive(true);
 
         // The HUD's front canvas, where the presentation brings the windows it shows over itself (naming, skills).
         _hud.m_hudCanvasFront.gameObject.SetActive(true);
