@@ -309,8 +309,22 @@ public static partial class Scenes
 
         Root(scene, "IntroCameraAnchor").tag = CombatDebugCamera.INTRO_CAMERA_ANCHOR_NAME;
         Tutorial tutorial = Root(scene, "Tutorial").AddComponent<Tutorial>();
+        // The combat lessons' text panel.
+        if (Resources.Load("Tutorial/TutorialCombatPanel") == null)
+        {
+            GameObject panel = TutorialPanelPrefab();
+            panel.name = "TutorialCombatPanel";
+            Resources.Add("Tutorial/TutorialCombatPanel", panel);
+        }
         if (_scene == GameFSM.Instance.firstCombatMatch.scene)
             FirstCombatTutorial(tutorial, hud);
+        else
+        {
+            // A campaign arena's lesson for a new player: a gladiator picked, placed and sent to fight.
+            SelectCombatGladiatorTutorial select = ScriptableObject.CreateInstance<SelectCombatGladiatorTutorial>();
+            select.dialogs = Texts("SELECT_GLADIATOR_TUTORIAL_PICK", "SELECT_GLADIATOR_TUTORIAL_PLACE", "SELECT_GLADIATOR_TUTORIAL_FIGHT");
+            tutorial.stages.Add(select);
+        }
         scene.gameObject.SetActive(true);
         foreach (Transform child in scene.Cast<Transform>().ToArray())
             child.SetParent(null);
@@ -323,12 +337,6 @@ public static partial class Scenes
     /// </summary>
     static void FirstCombatTutorial(Tutorial _tutorial, NewCombatHud _hud)
     {
-        if (Resources.Load("Tutorial/TutorialCombatPanel") == null)
-        {
-            GameObject panel = TutorialPanelPrefab();
-            panel.name = "TutorialCombatPanel";
-            Resources.Add("Tutorial/TutorialCombatPanel", panel);
-        }
         AddHealthTutorial heal = ScriptableObject.CreateInstance<AddHealthTutorial>();
         heal.skillToActive = Resources.Load<ActiveSkillSO>("Skills/Active/Heal");
         heal.dialogs = Texts("FIRST_COMBAT_HEAL_SKILL", "FIRST_COMBAT_HEAL_TARGET");

@@ -85,6 +85,7 @@ public static partial class Scenes
             Resources.Add("Tutorial/TutorialPanel", TutorialPanelPrefab());
         new GameObject("Tutorial").AddComponent<Tutorial>().stages.Add(starting);
         GladiatorsCity(city, starting);
+        GoToMapLesson();
     }
 
     static void Obstacle(string _name, Vector3 _position, ResourceTypes _costType, int _cost, ResourceTypes _resourceType, int _resource)

@@ -71,11 +71,22 @@ public static partial class Scenes
         mapHud.leagueEvent = ScriptableObject.CreateInstance<LeagueEvent>();
         mapHud.leagueEvent.divisions = new[] { new LeagueEvent.DivisionInfo() };
         Art(mapHud);
+        // The HUD's and its windows' objects are UI objects.
+        UI(canvas.transform);
+        foreach (Component window in new Component[] { mapHud.campaignMissionWindow, mapHud.randomMissionWindow, mapHud.stageInfoWindow, mapHud.worldMapRewardsWindow, mapHud.yesONoWindow })
+            UI(window);
         canvas.SetActive(true);
+
+        // The map's lesson for a new player: its first mission, tapped and paid.
+        Tutorial lessons = new GameObject("Tutorial").AddComponent<Tutorial>();
+        MissionOneTutorial missionOne = ScriptableObject.CreateInstance<MissionOneTutorial>();
+        missionOne.dialogs = new[] { new TutorialConsumableStage.DialogBundle { key = "MISSION_ONE_TUTORIAL" } };
+        lessons.stages.Add(missionOne);
 
         GameObject root = new GameObject("MapManager");
         root.SetActive(false);
         MapManager map = root.AddComponent<MapManager>();
+        map.tutorial = lessons;
         map.screenResolutionChanger = EngineLoop.CreatePrefab("screenResolutionChanger").AddComponent<ScreenResolutionChanger>();
         map.screenResolutionChanger.gameObject.AddComponent<Camera>();
         map.screenResolutionChanger.renderMaterial = new Material((Shader)null);
@@ -126,6 +137,14 @@ public static partial class Scenes
             }
         }
         root.SetActive(true);
+    }
+
+    /// <summary>The city's lesson after the first gladiator is hired: the map button.</summary>
+    static void GoToMapLesson()
+    {
+        GoToMapTutorial lesson = ScriptableObject.CreateInstance<GoToMapTutorial>();
+        lesson.dialogs = new[] { new TutorialConsumableStage.DialogBundle { key = "GO_TO_MAP_TUTORIAL" } };
+        UnityEngine.Object.FindObjectOfType<Tutorial>().stages.Add(lesson);
     }
 
     /// <summary>A 3D button of the map: a RebornButton the map camera's touches hit, with the script that sets it up and its art.</summary>
