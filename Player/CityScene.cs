@@ -86,6 +86,7 @@ public static partial class Scenes
         new GameObject("Tutorial").AddComponent<Tutorial>().stages.Add(starting);
         GladiatorsCity(city, starting);
         GoToMapLesson();
+        PvpCity(city);
     }
 
     static void Obstacle(string _name, Vector3 _position, ResourceTypes _costType, int _cost, ResourceTypes _resourceType, int _resource)
@@ -180,6 +181,7 @@ public static partial class Scenes
         GladiatorWindows(hud);
         ShopHud(hud);
         ClanWindows(hud);
+        PvpHud(hud);
         return prefab;
     }
 }
