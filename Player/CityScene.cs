@@ -85,6 +85,8 @@ public static partial class Scenes
             Resources.Add("Tutorial/TutorialPanel", TutorialPanelPrefab());
         new GameObject("Tutorial").AddComponent<Tutorial>().stages.Add(starting);
         GladiatorsCity(city, starting);
+        GoToMapLesson();
+        PvpCity(city);
     }
 
     static void Obstacle(string _name, Vector3 _position, ResourceTypes _costType, int _cost, ResourceTypes _resourceType, int _resource)
@@ -165,6 +167,7 @@ public static partial class Scenes
         hud.uiClan.bannerIcons = hud.uiClan.bannerPatterns = new Sprite[1];
         hud.writeNameWindow.gameObject.AddComponent<CanvasGroup>();
         ConstructionWindow(hud.constructionWindow);
+        HudBars(hud);
         ItemWindows(hud);
         // The particles that fly to each resource bar (the XP bar included) as resources and XP come.
         ParticleSystem particles = EngineLoop.CreatePrefab("ResourceParticles").AddComponent<ParticleSystem>();
@@ -177,6 +180,8 @@ public static partial class Scenes
         CityWindows(hud);
         GladiatorWindows(hud);
         ShopHud(hud);
+        ClanWindows(hud);
+        PvpHud(hud);
         return prefab;
     }
 }
