@@ -16,11 +16,18 @@ public static partial class Scenes
     /// <summary>The item windows, each a prefab of its own, active: a window hides itself as it wakes.</summary>
     static void ItemWindows(CityHud _hud)
     {
+        // The HUD's canvas draws through the HUD camera: the thumbnails and reward cards measure their rects with it.
+        _hud.tag = "HudCamera";
+        _hud.GetComponent<Canvas>().worldCamera = _hud.hudCamera;
+        // The canvas a window moves its parts to, to draw them in front of the others: shown, with the windows.
+        _hud.m_hudCanvasFront.SetParent(_hud.transform.Find("WINDOWS"));
         ArmoryWindow(_hud.armoryWindow);
         StorehouseWindow(_hud.storehouseWindow);
         ItemWindow(_hud.itemDetailInfoWindow);
         ForgeWindows(_hud.forgeWindow, _hud.forgeMainItemWindow, _hud.forgeSecondaryItemWindow);
-        foreach (GFFWindow window in new GFFWindow[] { _hud.armoryWindow, _hud.storehouseWindow, _hud.itemDetailInfoWindow, _hud.forgeWindow, _hud.forgeMainItemWindow, _hud.forgeSecondaryItemWindow })
+        MerchantWindows(_hud.merchantWindow, _hud.merchantPreviewWindow, _hud.merchantRewardsWindow);
+        foreach (GFFWindow window in new GFFWindow[] { _hud.armoryWindow, _hud.storehouseWindow, _hud.itemDetailInfoWindow, _hud.forgeWindow, _hud.forgeMainItemWindow,
+                 _hud.forgeSecondaryItemWindow, _hud.merchantWindow, _hud.merchantPreviewWindow, _hud.merchantRewardsWindow })
             window.transform.SetParent(EngineLoop.CreatePrefab(window.name).transform);
         // The boosters' icon on the HUD, shown while one is active: the booster's tooltip is held on it.
         _hud.activeBoostersComponent.gameObject.AddComponent<RebornButton>().gameObject.AddComponent<GFFTooltipButton>();
@@ -88,6 +95,48 @@ public static partial class Scenes
         }
         ArtDeep(_secondary.bar, 2);
         _secondary.bar.costTemplate.transform.SetParent(_secondary.bar.infoBar.transform);
+    }
+
+    /// <summary>
+    /// The merchant: a column of chests bought with hard coins, each chest's button with its price, timer and skip
+    /// (its chest and content as data: src/Resources/Merchant); the preview of a chest with its buy button and
+    /// guaranteed items; the window where the bought chest is touched open and its rewards shown to claim.
+    /// </summary>
+    static void MerchantWindows(MerchantWindow _merchant, MerchantRewardPreviewWindow _preview, MerchantRewardsWindow _rewards)
+    {
+        MerchantChestColumn column = Widget<MerchantChestColumn>(_merchant.scroolContent, "hardCoinChests");
+        MerchantChestButton chest = Widget<MerchantChestButton>(column, "chest");
+        Art(chest, 1);
+        Unset(chest, "chestRewardGenerator");
+        chest.chestRewardGenerator = Resources.Load<MerchantRewardGenerator>("Merchant/HardCoinsChest");
+        chest.alwaysShowMerchantPreviewWindow = true;
+        Art(chest.price, 1);
+        ArtDeep(chest.buyHardButton, 2);
+        MerchantResourcesBarUpdate hardCoins = Widget<MerchantResourcesBarUpdate>(column, "hardCoins");
+        Art(hardCoins, 1);
+        hardCoins.type = ResourceTypes.HARD_COIN;
+        column.chestButtons = new System.Collections.Generic.List<MerchantChestButton> { chest };
+        column.resources = new System.Collections.Generic.List<MerchantResourcesBarUpdate> { hardCoins };
+        _merchant.chestColumns = new System.Collections.Generic.List<MerchantChestColumn> { column };
+
+        Art(_preview, 2);
+        Unset(_preview, "chestRewardGenerator");
+        _preview.rarityChancesInfo = System.Array.ConvertAll(new[] { "LOW", "MID", "HIGH" }, size => new MerchantRewardPreviewWindow.RarityChancesInfo { infoKey = "MERCHANT_CHANCES_" + size });
+        CostButton(_preview.buyButton);
+        _preview.buyButton.buyButton.name = "buyButton";
+        Frame(_preview.chestRenderTexture);
+        Art(_preview.guaranteeItemsTemplate, 1);
+        _preview.guaranteeItemsTemplate.gameObject.SetActive(false);
+
+        ArtDeep(_rewards, 2);
+        foreach (string made in new[] { "chestControllerInstance", "chestRewardsWindowInstance", "chestRewardsWindowPrefab" })
+            Unset(_rewards, made);
+        Unset(_rewards.chestLoaderHelper, "defaultChest");
+        _rewards.chestRewardsWindowPrefab = ChestRewardsWindowPrefab();
+        _rewards.chestLoaderHelper.defaultChest = Resources.Load<ChestController>("Chests/Chest");
+        Frame(_rewards.chestLoaderHelper.renderTextureImageForChest);
+        _rewards.rewardsLeftLabel.transform.SetParent(Mark(_rewards, "rewardsLeft"));
+        _rewards.touchToOpenMsg.AddComponent<CanvasGroup>();
     }
 
     /// <summary>A forge bar: one coloured segment a forge level, the first standing, the others copied.</summary>

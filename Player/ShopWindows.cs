@@ -172,6 +172,7 @@ public static partial class Scenes
             cardPrefab.AddComponent<RectTransform>();
             ChestRewardInfo info = (ChestRewardInfo)cardPrefab.AddComponent(card);
             ArtDeep(info, 2);
+            info.backImage.gameObject.AddComponent<CanvasGroup>();
             window.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(window, info);
         }
         return window;

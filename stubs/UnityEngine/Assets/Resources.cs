@@ -38,9 +38,14 @@ namespace UnityEngine
             string key = file + "|" + systemTypeInstance.FullName;
             Object cached;
             if (s_Cache.TryGetValue(key, out cached) && cached != null) return cached;
-            // One asset a file, whatever type it was first asked for as.
+            // One asset a file, whatever type it was first asked for as: a prefab answers with its object, or its component of the type asked.
             foreach (KeyValuePair<string, Object> p in s_Cache)
-                if (p.Key.StartsWith(file + "|", StringComparison.Ordinal) && systemTypeInstance.IsInstanceOfType(p.Value) && p.Value != null) return p.Value;
+            {
+                if (!p.Key.StartsWith(file + "|", StringComparison.Ordinal) || p.Value == null) continue;
+                GameObject prefab = p.Value as GameObject ?? (p.Value as Component)?.gameObject;
+                Object found = prefab == null ? p.Value : typeof(Component).IsAssignableFrom(systemTypeInstance) ? prefab.GetComponent(systemTypeInstance) : prefab;
+                if (systemTypeInstance.IsInstanceOfType(found)) return found;
+            }
             Object asset = LoadFile(file, systemTypeInstance);
             if (asset != null) s_Cache[key] = asset;
             return asset;
