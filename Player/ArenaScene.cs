@@ -6,8 +6,8 @@ using UnityEngine;
 // scene files (see Scenes.cs).
 public static partial class Scenes
 {
-    const string FirstCombatMatch = "Matches/CampaignMatches/CampaignMatch_0_0-0/CampaignMatch_0_0-0";
-    const string FirstCombatEnemies = "Matches/CampaignMatches/CampaignMatch_0_0-0/FirstCombatEnemies";
+    const string FirstCombatMatch = "Matches/CampaignMatches/FirstCombat/FirstCombat";
+    const string FirstCombatEnemies = "Matches/CampaignMatches/FirstCombat/Enemies";
 
     /// <summary>The first combat: its match (loaded as the combat loads it again) and the scripted intro.</summary>
     static partial void FirstCombat(GameFSM _game)
@@ -30,6 +30,14 @@ public static partial class Scenes
             .Select(level => new HealingTaskProperty.HealingTaskPropertyLevels { cost = new GFFResourcesCollection(ResourceTypes.SOFT, 10 * level) }).ToArray();
         _game.prefabs.eventTracker.healingTaskProperty = healing;
         _game.prefabs.matchsFactory.costDifficultyMultipliers = new[] { 1f };
+        // A match's xp and fame by the power gap (in levels, the player's side minus the other): more against a
+        // stronger side, less against a weaker one; a lost match gives half the xp.
+        _game.prefabs.matchsFactory.powerDifferenceFactorCurve = AnimationCurve.Linear(0f, 1f, 1f, 1f);
+        _game.prefabs.matchsFactory.xpModiferByCombatDifficulty = new AnimationCurve(new Keyframe(-2f, 2f), new Keyframe(0f, 1f), new Keyframe(2f, 0.25f));
+        _game.prefabs.matchsFactory.fameModiferByCombatDifficulty = new AnimationCurve(new Keyframe(-2f, 2f), new Keyframe(0f, 1f), new Keyframe(2f, 0.5f));
+        _game.prefabs.matchsFactory.loseExpMultiplier = 0.5f;
+        // A fighter hurt in a combat keeps its health after it, and a felled one a tenth.
+        _game.prefabs.matchsFactory.lifeAfterCombatCurve = AnimationCurve.Linear(0f, 0.1f, 1f, 1f);
         _game.prefabs.matchsFactory.powerMultForNormal = 1f;
 
         // The fighter classes of the first combat's fighters: one look and one stats prefab each.
@@ -39,12 +47,14 @@ public static partial class Scenes
         // Power to meta level + 1: one meta level every 1000 power.
         fighters.powerMetalevelBase = fighters.powerMetalevelForEnemyOneHand = fighters.powerMetalevelForEnemyTwoHands =
             fighters.powerMetalevelForEnemySpear = fighters.powerMetalevelForEnemyDual = AnimationCurve.Linear(0f, 1f, 10000f, 11f);
+        // How long a fighter's training lasts before it starts to fall, by meta level.
+        fighters.trainingLossTimes = Resources.Load<TrainingLossTimes>("Fighters/TrainingLossTimes");
         fighters.fighterTypeUnlockTable = ScriptableObject.CreateInstance<FighterTypeUnlockSO>();
         fighters.commonUnlocksTable = ScriptableObject.CreateInstance<UnlocksTableSO>();
         fighters.unlocksTables = new[] { ScriptableObject.CreateInstance<UnlocksTableSO>() };
-        // The AI's fighters have less health than the player's (the first combat's enemies fall to a blow or two).
+        // The AI's fighters have less health than the player's (a blow or two fells them).
         FighterStatSO aiHealth = Stat(StatType.HEALTH);
-        aiHealth.levels = new[] { new FighterStatSO.Level { minValue = 60f, maxValue = 60f } };
+        aiHealth.levels = new[] { new FighterStatSO.Level { minValue = 100f, maxValue = 100f } };
         fighters.statsForAI = new[] { aiHealth };
         fighters.weaponsLootTable = EngineLoop.CreatePrefab("weaponsLootTable").AddComponent<AutoEquipableLootTable>();
         fighters.helmetsLootTable = EngineLoop.CreatePrefab("helmetsLootTable").AddComponent<AutoHelmetLootTable>();
@@ -134,7 +144,7 @@ public static partial class Scenes
         Art(intro.introEndsLogo);
         Label(intro.introEndsLogo.introSentence.gameObject, "FIRST_COMBAT_VICTORY");
         Label(intro.introEndsLogo.touchToContinue.gameObject, "TOUCH_TO_CONTINUE");
-        intro.cameraController = Resources.Load<RuntimeAnimatorController>("Matches/CampaignMatches/CampaignMatch_0_0-0/IntroCamera");
+        intro.cameraController = Resources.Load<RuntimeAnimatorController>("Matches/CampaignMatches/FirstCombat/IntroCamera");
         intro.dialog = EngineLoop.CreatePrefab("dialog").AddComponent<Dialog>();
         Art(intro.dialog.gameObject.AddComponent<CombatDialogContainer>());
         Art(intro.dialog);
@@ -198,6 +208,12 @@ public static partial class Scenes
         grid.cell = cell.gameObject;
         grid.width = 8;
         grid.height = 12;
+        // The floor's art: a blank tile over each of the grid's cells (which stay hidden), named as its cell.
+        Transform tiles = Root(scene, "Floor").transform;
+        foreach (Settworks.Hexagons.HexCoord point in Settworks.Hexagons.HexKit.WithinRect(
+                     Settworks.Hexagons.HexCoord.AtOffset(Mathf.FloorToInt(grid.width / -2f), Mathf.FloorToInt(grid.height / -2f)),
+                     Settworks.Hexagons.HexCoord.AtOffset(Mathf.FloorToInt(grid.width / 2f), Mathf.FloorToInt(grid.height / 2f)), false))
+            Mark(tiles, "Cell" + point).position = point.Position3D();
         Root(scene, "SoftOrderSystem").AddComponent<SoftOrderSystem>();
         SkillsManager skills = Root(scene, "SkillsManager").AddComponent<SkillsManager>();
         skills.playerGladiatorsMask = 1 << LayerMask.NameToLayer("Player");
@@ -262,6 +278,7 @@ public static partial class Scenes
         card.fighterThumbnail.gameObject.AddComponent<RectTransform>();
         card.fighterThumbnail.gameObject.AddComponent<ScrollAutoHideElement>();
         hud.startAnimation.gameObject.AddComponent<CanvasGroup>();
+        EndGameWindowArt(hud.endGameWindow);
         NewCombatHud.PlaceFightersState place = hud.placeFightersState;
         place.difficultybar.gameObject.AddComponent<UnityEngine.UI.Slider>();
         Art(place.difficultybar, 1);
@@ -270,6 +287,14 @@ public static partial class Scenes
         scroll.SetParent(hud.transform);
         scroll.gameObject.AddComponent<UnityEngine.UI.ScrollRect>().content = place.scrollContent;
         place.scrollContent.SetParent(scroll);
+        // The class counters stand in their panel; the placement's list, counters, bonuses and buttons in the
+        // fighters' panel, which the placement shows; the surrender button holds its text.
+        place.referenceFighterCounter.transform.SetParent(place.fighterCountersParent.transform);
+        place.generalFighterCounter.transform.SetParent(place.fighterCountersParent.transform);
+        foreach (Component part in new Component[] { scroll, place.fighterCountersParent.transform, place.statBonusesParent.transform, place.toCombatButton,
+                     place.difficultybar, place.recordCombatButton, place.arButton })
+            part.transform.SetParent(hud.fightersInfoPanel.transform);
+        hud.surrenderButtonText.transform.SetParent(hud.surrenderButton.transform);
         card.transform.SetParent(place.scrollContent);
         UI(hud);
 
@@ -323,6 +348,17 @@ public static partial class Scenes
         return _keys.Select(key => new TutorialConsumableStage.DialogBundle { key = key, isOnlyText = true }).ToArray();
     }
 
+    /// <summary>The results window's panels: the fixed rewards fade in as a group, their entries copied in their panel, and its skip button's text.</summary>
+    static void EndGameWindowArt(EndGameWindow _window)
+    {
+        _window.fixedRewardsParent.AddComponent<CanvasGroup>();
+        _window.resourceIconpair.transform.SetParent(_window.fixedRewardsParent.transform);
+        // Each reward, the fame too, fades in as a group.
+        _window.resourceIconpair.gameObject.AddComponent<CanvasGroup>();
+        _window.fame.AddComponent<CanvasGroup>();
+        Label(Mark(_window.skipBtn, "label").gameObject, "_SKIP");
+    }
+
     /// <summary>A canvas's objects are UI objects: each under _canvas gets its RectTransform.</summary>
     static void UI(Component _canvas)
     {
@@ -353,6 +389,12 @@ public static partial class Scenes
         // A marker's life bar holds the example of a condition it shows; a line's markers are the fighters' it joins.
         if (!(prefab is SkillLineController))
             Art(prefab, prefab is FighterWorldMarker ? 3 : 2);
+        // Its parts' sounds: a silent clip each; a UI prefab's objects are UI objects.
+        foreach (MonoBehaviour part in prefab.GetComponentsInChildren<MonoBehaviour>(true))
+            foreach (FieldInfo field in part.GetType().GetFields().Where(field => field.FieldType == typeof(AudioClip) && field.GetValue(part) == null))
+                field.SetValue(part, AudioClip.Create(field.Name, 0, 1, 44100, false));
+        if (!(prefab is FighterWorldMarker || prefab is SkillLineController))
+            UI(prefab);
         SkillIcons(prefab);
         if (prefab is SkillLineController)
             prefab.gameObject.AddComponent<SpriteRenderer>().sharedMaterial = new Material(Shader.Find("Sprites/Default"));
@@ -384,7 +426,8 @@ public static partial class Scenes
     /// <summary>A window's state object's art: each of its empty public references to a component or object gets a child of _window.</summary>
     static void StateArt(Component _window, object _state)
     {
-        foreach (FieldInfo field in _state.GetType().GetFields().Where(field => field.GetValue(_state) as Object == null))
+        // (The skill button a state is entered for is the player's, not its art.)
+        foreach (FieldInfo field in _state.GetType().GetFields().Where(field => field.GetValue(_state) as Object == null && field.FieldType != typeof(SkillCombatInfo)))
         {
             if (field.FieldType == typeof(GameObject))
                 field.SetValue(_state, Mark(_window, field.Name).gameObject);

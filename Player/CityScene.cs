@@ -84,6 +84,7 @@ public static partial class Scenes
         if (Resources.Load("Tutorial/TutorialPanel") == null)
             Resources.Add("Tutorial/TutorialPanel", TutorialPanelPrefab());
         new GameObject("Tutorial").AddComponent<Tutorial>().stages.Add(starting);
+        GladiatorsCity(city, starting);
     }
 
     static void Obstacle(string _name, Vector3 _position, ResourceTypes _costType, int _cost, ResourceTypes _resourceType, int _resource)
@@ -164,6 +165,7 @@ public static partial class Scenes
         hud.uiClan.bannerIcons = hud.uiClan.bannerPatterns = new Sprite[1];
         hud.writeNameWindow.gameObject.AddComponent<CanvasGroup>();
         ConstructionWindow(hud.constructionWindow);
+        HudBars(hud);
         ItemWindows(hud);
         // The particles that fly to each resource bar (the XP bar included) as resources and XP come.
         ParticleSystem particles = EngineLoop.CreatePrefab("ResourceParticles").AddComponent<ParticleSystem>();
@@ -174,7 +176,9 @@ public static partial class Scenes
         for (int i = 4; i < prefab.transform.childCount; i++)
             prefab.transform.GetChild(i).gameObject.SetActive(false);
         CityWindows(hud);
+        GladiatorWindows(hud);
         ShopHud(hud);
+        ClanWindows(hud);
         return prefab;
     }
 }
