@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The clan jobs as the player plays them: typed touches from the clan hall, built in the city, against the service
+// stand-in, which keeps no clans: its plain answers are the clan server's.
+public class ClanJobsTests
+{
+    readonly List<string> told = new List<string>();
+
+    /// <summary>
+    /// The city of a first start, its tutorial played by typed touches (the city named, the residence built); the
+    /// service stand-in's requests are told with what the commands print.
+    /// </summary>
+    void InTheCity()
+    {
+        Engine.ToTheCityPastTheFirstCombat();
+        EngineLoop.RunFrames(300);
+        Application.logMessageReceived += (message, trace, type) => { if (message.StartsWith("GameSparks request:")) told.Add(message); };
+        Run("tap nextButton", "tap nextButton", "type inputText Nova", "tap okButton", "tap nextButton", "tap buildButton", "tap GLADIATORS",
+            "tap ConstructionInfo/buildButton", "tap okButton", "wait 60", "tap GladiatorResidence");
+        told.Clear();
+    }
+
+    /// <summary>Then a clan hall built from the build window, paid, waited out and selected.</summary>
+    void AtTheClanHall()
+    {
+        InTheCity();
+        Run("tap buildButton");
+        // The hall's entry in the build window's list, as the screen names it.
+        List<string> entries = Screen().Where(line => line.Contains("ConstructionInfo/buildName")).ToList();
+        int gold = GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD);
+        Run("tap ConstructionInfo/buildButton#" + (entries.FindIndex(line => line.EndsWith("\"Clan Hall\"")) + 1), "tap okButton");
+        Assert.Equal(gold - 150, GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD));
+        Run("wait 120", "tap ClanBuilding", "tap ClanBuilding");
+        told.Clear();
+    }
+
+    void Run(params string[] _lines)
+    {
+        foreach (string line in _lines)
+            Program.Command(line, told.Add);
+    }
+
+    /// <summary>What `screen` shows now.</summary>
+    List<string> Screen()
+    {
+        var shown = new List<string>();
+        Program.Command("screen", shown.Add);
+        return shown;
+    }
+
+    [Fact]
+    public void TheClanHallsWindowListsTheClansTheServiceAnswersAndSearchesOneById()
+    {
+        AtTheClanHall();
+        Run("tap specialButton");
+        Assert.Contains("GameSparks request: LogEventRequest GET_CLAN_LIST", told);
+        List<string> shown = Screen();
+        Assert.Contains("  text  CityHud/WINDOWS/clanWindow/mainContent/ClanWindowJoinContent/searchResultText: \"_CLAN_SEARCH_RESULTS_NO_FILTER\"", shown);
+        Assert.DoesNotContain(shown, line => line.Contains("ClanWindowJoinClanTemplate"));
+        // With no clan, the window offers no tab of one: my clan and its perks are hidden.
+        Assert.Contains("  touch CityHud/WINDOWS/clanWindow/createButtonTab/createButton", shown);
+        Assert.DoesNotContain(shown, line => line.Contains("myClanButton") || line.Contains("perksButton"));
+
+        // A '#' searches a clan by its id: the service knows none, and the list stays empty.
+        Run("type searchInput #nosuchclan", "tap searchButton");
+        Assert.Contains("GameSparks request: GetTeamRequest", told);
+        shown = Screen();
+        Assert.Contains("  text  CityHud/WINDOWS/clanWindow/mainContent/ClanWindowJoinContent/searchResultText: \"Clans named #nosuchclan\"", shown);
+        Assert.DoesNotContain(shown, line => line.Contains("ClanWindowJoinClanTemplate"));
+    }
+
+    [Fact]
+    public void AClanIsCreatedWithTheBannerItsEditorMadeAndTheGameKeepsNoClanFromThePlainAnswer()
+    {
+        AtTheClanHall();
+        Run("tap specialButton", "tap createButton", "type nameInput Legio", "tap createClanButton");
+        // With no description yet the create button takes no touch, and nothing is sent.
+        Assert.Contains("  text  CityHud/WINDOWS/clanWindow/mainContent/ClanWindowCreateContent/nameInput: \"Legio\"", Screen());
+        Assert.DoesNotContain(Screen(), line => line.Contains("createClanButton"));
+        Assert.DoesNotContain("GameSparks request: CreateTeamRequest", told);
+
+        UIClanBanner flag = UnityEngine.Object.FindObjectOfType<ClanWindowCreateContent>().GetComponentInChildren<UIClanBanner>();
+        ClanBanner before = new ClanBanner(flag.BannerBase64);
+        Run("type descriptionInput Strong", "tap editFlagButton", "tap shape/nextColor", "tap patternMainColor/previousColor", "tap saveChangesButton");
+        ClanBanner after = new ClanBanner(flag.BannerBase64);
+        Assert.Equal(before.shape + 1, after.shape);
+        Assert.Equal((before.patternSwatch1 + 7) % 8, after.patternSwatch1);
+        Assert.Equal(before.icon, after.icon);
+
+        Run("tap createClanButton");
+        Assert.Equal(new[] { "GameSparks request: CreateTeamRequest", "GameSparks request: LogEventRequest GET_MY_TEAM" },
+            told.Where(line => line.StartsWith("GameSparks request:")).SkipWhile(line => !line.Contains("CreateTeamRequest")).Take(2));
+        // The service made no team: the game keeps no clan and stays on the create form.
+        Assert.Null(Clan.Current);
+        Assert.Contains("  touch CityHud/WINDOWS/clanWindow/mainContent/ClanWindowCreateContent/createClanButton", Screen());
+    }
+
+    [Fact]
+    public void TheChatOpensFromItsButtonAndSendsNothingWithoutAClan()
+    {
+        InTheCity();
+        Run("tap chatButton", "type chatInput Ave", "tap sendButton");
+        Assert.DoesNotContain(told, line => line.Contains("SendTeamChatMessageRequest") || line.Contains("ListTeamChatRequest"));
+        Assert.Contains("  text  CityHud/chatHud/uiClanChat/chatInput: \"Ave\"", Screen());
+        Run("tap uiClanChat/closeButton");
+        Assert.DoesNotContain(Screen(), line => line.Contains("uiClanChat"));
+    }
+
+    [Fact]
+    public void TheOrbsTabShowsEachBonusBarAndActivatesNoneWithoutOrbs()
+    {
+        AtTheClanHall();
+        Run("tap specialButton", "tap orbsButton", "tap CLAN_BLUE_ORB/activateButton");
+        List<string> shown = Screen();
+        Assert.Contains("  text  CityHud/WINDOWS/clanWindow/mainContent/ClanWindowOrbContent/storehouseBar/storage: \"0/100\"", shown);
+        foreach (string orb in new[] { "BLUE", "GREEN", "ORANGE", "PINK" })
+            Assert.Contains("  text  CityHud/WINDOWS/clanWindow/mainContent/ClanWindowOrbContent/CLAN_" + orb + "_ORB/quantity: \"0/10\"", shown);
+        // No orbs: no bonus is activated, and no clan to ask for them.
+        Assert.DoesNotContain(shown, line => line.Contains("activateButton") || line.Contains("askClanButton"));
+        Assert.Empty(GameFSM.gameData.clanDonationsBonuses);
+    }
+
+    // A banner is nine bytes, one a part, carried as Base64; no string is no banner.
+    [Fact]
+    public void ABannerReadsBackFromItsBase64AndNoneIsEmpty()
+    {
+        var banner = new ClanBanner { shape = 1, pattern = 2, icon = 3, frame = 4, patternSwatch1 = 5, patternSwatch2 = 6, trimSwatch = 7, iconSwatch1 = 0, iconSwatch2 = 255 };
+        ClanBanner read = new ClanBanner(banner.ToBase64());
+        Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 0, 255 }, new[] { read.shape, read.pattern, read.icon, read.frame, read.patternSwatch1, read.patternSwatch2, read.trimSwatch, read.iconSwatch1, read.iconSwatch2 });
+        Assert.False(read.isEmpty);
+        Assert.Equal(string.Empty, new ClanBanner(string.Empty).ToBase64());
+    }
+}
