@@ -33,7 +33,7 @@ public static partial class Scenes
         // The chat panel, on the HUD's chat layer: its input's text, and the donation panel, closed.
         _hud.chatHud.gameObject.SetActive(true);
         _hud.uiClanChat.chatInput.textComponent = UI<Text>(_hud.uiClanChat.chatInput, "text");
-        ClanArt(_hud.uiClanChat.donatePanel, 1);
+        Art(_hud.uiClanChat.donatePanel, 1);
         _hud.uiClanChat.donatePanel.gameObject.SetActive(false);
         // The windows are prefabs of their own, active: each hides itself as it wakes.
         foreach (MonoBehaviour clanWindow in new MonoBehaviour[] { window })
@@ -87,7 +87,7 @@ public static partial class Scenes
         InputField search = UI<InputField>(content, "searchInput");
         content.searchField.transform.SetParent(search.transform);
         search.textComponent = content.searchField;
-                content.rowTemplate.joinButton.joinButton.gameObject.AddComponent<Image>();
+        content.rowTemplate.joinButton.joinButton.gameObject.AddComponent<Image>();
         return content;
     }
 
@@ -136,7 +136,8 @@ public static partial class Scenes
         foreach (ResourceTypes orb in new[] { ResourceTypes.CLAN_BLUE_ORB, ResourceTypes.CLAN_GREEN_ORB, ResourceTypes.CLAN_ORANGE_ORB, ResourceTypes.CLAN_PINK_ORB })
         {
             ClanWindowOrbContentOrbsBonusBar bar = UI<ClanWindowOrbContentOrbsBonusBar>(content, orb.ToString());
-            ClanArt(bar, 1);
+            Art(bar, 1);
+            HandedIn(bar);
             // The bonus's time left shows on a panel of its own.
             bar.bonusReaminingValue.transform.SetParent(UI<RectTransform>(bar, "remaining"));
             bar.orbsType = orb;
@@ -158,7 +159,7 @@ public static partial class Scenes
         }
         // The storage bar's colours share its width.
         content.storehouseBar.gameObject.AddComponent<RectTransform>();
-                return content;
+        return content;
     }
 
     /// <summary>A clan window's content prefab and its art.</summary>
@@ -167,37 +168,22 @@ public static partial class Scenes
         GameObject prefab = EngineLoop.CreatePrefab(typeof(T).Name);
         prefab.AddComponent<RectTransform>();
         T content = prefab.AddComponent<T>();
-        ClanArt(content, 3);
+        ArtDeep(content, 3);
+        HandedIn(content);
         ClanBannerArt(content);
         return content;
     }
 
     /// <summary>
-    /// Art for a clan part: as Art, but a reference to a window, a window's content, a building or a part that holds
-    /// this one is handed in by the game as it runs, not held by the prefab: it stays empty.
+    /// A window, a window's content, a building, or a part that holds the one pointing at it, is handed in by the game
+    /// as it runs, not held by the prefab: the art made for it goes.
     /// </summary>
-    static void ClanArt(Component _part, int _depth = 2, params Type[] _holders)
+    static void HandedIn(Component _root)
     {
-        Type[] holders = new Type[_holders.Length + 1];
-        _holders.CopyTo(holders, 0);
-        holders[_holders.Length] = _part.GetType();
-        Func<Type, bool> handedIn = type => typeof(GFFWindow).IsAssignableFrom(type) || typeof(ClanWindowBaseContent).IsAssignableFrom(type)
-            || typeof(AbstractEntity).IsAssignableFrom(type) || Array.Exists(holders, holder => type.IsAssignableFrom(holder));
-        var fields = new System.Collections.Generic.List<FieldInfo>();
-        for (Type type = _part.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
-            fields.AddRange(type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly));
-        fields.RemoveAll(field => field.GetValue(_part) as UnityEngine.Object != null || !typeof(Component).IsAssignableFrom(field.FieldType));
-        GameObject placeholders = EngineLoop.CreatePrefab("handed in");
-        foreach (FieldInfo field in fields.FindAll(field => handedIn(field.FieldType)))
-            field.SetValue(_part, placeholders.AddComponent(field.FieldType));
-        Art(_part, 1);
-        foreach (FieldInfo field in fields)
-        {
-            if (handedIn(field.FieldType))
-                field.SetValue(_part, null);
-            else if (_depth > 1 && field.GetValue(_part) is MonoBehaviour part)
-                ClanArt(part, _depth - 1, holders);
-        }
+        foreach (MonoBehaviour part in _root.GetComponentsInChildren<MonoBehaviour>(true))
+            if (part != null && part != _root && (part is GFFWindow || part is ClanWindowBaseContent || part is AbstractEntity
+                || !(part is UnityEngine.EventSystems.UIBehaviour) && part.transform.parent.GetComponentInParent(part.GetType()) != null))
+                UnityEngine.Object.DestroyImmediate(part.gameObject);
     }
 
     /// <summary>A UI child of _parent: a RectTransform named _name holding T.</summary>
