@@ -35,8 +35,16 @@ public static partial class Scenes
         _hud.uiClanChat.chatInput.textComponent = UI<Text>(_hud.uiClanChat.chatInput, "text");
         Art(_hud.uiClanChat.donatePanel, 1);
         _hud.uiClanChat.donatePanel.gameObject.SetActive(false);
+        // The clan ranking's tabs, tinted as the board they show is up.
+        GFFClanRankingWindows ranking = _hud.clanRankingWindow;
+        ranking.buttons = new[] { ranking.globalButton, ranking.localButton };
+        foreach (RebornButton tab in ranking.buttons)
+            tab.gameObject.AddComponent<Image>();
+        // The last season's board is offered on its own panel.
+        ranking.viewPreviousRankingButton.transform.SetParent(ranking.previousLeagueComponent.transform);
+        ranking.previousButtonText.transform.SetParent(ranking.viewPreviousRankingButton.transform);
         // The windows are prefabs of their own, active: each hides itself as it wakes.
-        foreach (MonoBehaviour clanWindow in new MonoBehaviour[] { window })
+        foreach (MonoBehaviour clanWindow in new MonoBehaviour[] { window, ranking })
         {
             clanWindow.transform.SetParent(EngineLoop.CreatePrefab(clanWindow.name).transform);
             clanWindow.gameObject.SetActive(true);

@@ -628,8 +628,8 @@ public partial class GameSparksManager : MonoBehaviour
 					clanList.Add(clan);
 				}
 
-				// On error the position is -1. GetNumber on a missing field is not guarded here.
-				var position = (int)_response.BaseData.GetNumber("position");
+				// On error, or with no position in the answer, the position is -1.
+				var position = (int)(_response.BaseData.GetNumber("position") ?? -1);
 				callback(clanList, position, true);
 			}
 			else
