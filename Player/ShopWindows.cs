@@ -17,6 +17,7 @@ public static partial class Scenes
         Art(shop.purchaseInfoPanel);
         shop.purchaseInfoPanel.AutocloseTime = 3f;
         _game.prefabs.shopWindows = ShopWindowsPrefab(shop.ShopItems);
+        _game.prefabs.facebookLogin = EngineLoop.CreatePrefab("facebookLogin").AddComponent<FacebookLogin>();
 
         // Hard coins: a resource without a storage cap, its rewards added to the piggy bank (a tenth of them, when the
         // remote settings' defaults switch the piggy bank on).
@@ -114,9 +115,22 @@ public static partial class Scenes
         Art(notifications.AddComponent<GFFCityNotifications>());
 
         MonoBehaviour[] windows = { _hud.achievementWindow, _hud.hardCoinsSavingsWindow, _hud.buyHardWindowWithBecomeVIP, _hud.freeChestForVIPAdvertWindow,
-            _hud.pendingRewardsWindow, _hud.pendingGiftRewardsWindow };
+            _hud.pendingRewardsWindow, _hud.pendingGiftRewardsWindow, _hud.onlineMessageAndSocialWindow, _hud.rateWindow, _hud.facebookWindow, _hud.likeFacebookWindow };
         foreach (MonoBehaviour window in windows)
             ArtDeep(window, 3);
+
+        // The free chest's advert offers VIP on its yes button; the Facebook windows' rewards in hard coins.
+        _hud.freeChestForVIPAdvertWindow.yesButton.gameObject.AddComponent<VipShopAdButton>().m_titleText = _hud.freeChestForVIPAdvertWindow.title;
+        _hud.freeChestForVIPAdvertWindow.yesButton.GetComponent<VipShopAdButton>().m_priceText = Label(_hud.freeChestForVIPAdvertWindow.yesButton, "_PRICE");
+        _hud.facebookWindow.hcOnLoigIn = _hud.likeFacebookWindow.hardcoinsReward = 50;
+        Unset(_hud.likeFacebookWindow.facebookLikeButton, "rewardGenerator");
+        _hud.likeFacebookWindow.facebookLikeButton.rewardGenerator = GameFSM.Instance.prefabs.chestRewardGenerator;
+        // The inbox's rows are copies of its templates, one a kind of message.
+        OnlineMessagesAndSocialWindow inbox = _hud.onlineMessageAndSocialWindow;
+        foreach (OnlineMessageAbstract template in new OnlineMessageAbstract[] { inbox.infoMessageTemplate, inbox.giftMessageTemplate, inbox.clanMessageTemplate, inbox.restoreMessageTemplate })
+            template.gameObject.SetActive(false);
+        Unset(inbox.giftMessageTemplate, "chestRewardGenerator");
+        inbox.giftMessageTemplate.chestRewardGenerator = GameFSM.Instance.prefabs.chestRewardGenerator;
 
         // A pending reward's window: its chest, touched open, then the chest's rewards to claim.
         ChestController chest = Resources.Load<ChestController>("Chests/Chest");
@@ -199,11 +213,12 @@ public static partial class Scenes
     }
 
     /// <summary>A button's localized label.</summary>
-    static void Label(RebornButton _button, string _key)
+    static GameObject Label(RebornButton _button, string _key)
     {
         GameObject label = new GameObject("label");
         label.transform.SetParent(_button.transform);
         label.AddComponent<CustomLocalization>().key = _key;
+        return label;
     }
 
     /// <summary>A reference that the game sets as it runs, not the prefab: Art's placeholder for it goes.</summary>

@@ -29,15 +29,15 @@ public class ChestReward
         public int hardCoinsContent;
         public int guaranteeCustomizationWildCard;
         public int guaranteeForgeWildCards;
-        public List<ItemOrLootTable> ramdomContent;
-        public List<ItemOrLootTable> guaranteeEquipable;
-        public List<ItemOrLootTable> guaranteeStatues;
-        public List<ItemOrLootTable> guaranteeForgeStone;
-        public List<ItemOrLootTable> guaranteeConsumables;
-        public List<ItemOrLootTable> guaranteeBoosters;
-        public List<ResourceAndQuantity> guaranteeResources;
-        public List<ItemOrLootTable> highlightedItem;
-        public List<ItemOrLootTable> fixedItems;
+        public List<ItemOrLootTable> ramdomContent = new List<ItemOrLootTable>();
+        public List<ItemOrLootTable> guaranteeEquipable = new List<ItemOrLootTable>();
+        public List<ItemOrLootTable> guaranteeStatues = new List<ItemOrLootTable>();
+        public List<ItemOrLootTable> guaranteeForgeStone = new List<ItemOrLootTable>();
+        public List<ItemOrLootTable> guaranteeConsumables = new List<ItemOrLootTable>();
+        public List<ItemOrLootTable> guaranteeBoosters = new List<ItemOrLootTable>();
+        public List<ResourceAndQuantity> guaranteeResources = new List<ResourceAndQuantity>();
+        public List<ItemOrLootTable> highlightedItem = new List<ItemOrLootTable>();
+        public List<ItemOrLootTable> fixedItems = new List<ItemOrLootTable>();
 
         /// <summary>
         /// Checks every entry in the listed groups, with no early exit, and returns false if any

@@ -8,7 +8,7 @@ using System;
 public class ShopOffer
 {
     #region VARIABLES
-    public global::ChestReward.ChestRewardInfo m_chestReward;
+    public global::ChestReward.ChestRewardInfo m_chestReward = new global::ChestReward.ChestRewardInfo();
     public DateTime m_expiredDate;
     public string m_inAppId;
     public bool m_isExpired;
