@@ -84,6 +84,7 @@ public static partial class Scenes
         if (Resources.Load("Tutorial/TutorialPanel") == null)
             Resources.Add("Tutorial/TutorialPanel", TutorialPanelPrefab());
         new GameObject("Tutorial").AddComponent<Tutorial>().stages.Add(starting);
+        GladiatorsCity(city, starting);
         RewardsCity(city);
     }
 
@@ -163,9 +164,10 @@ public static partial class Scenes
         hud.leagueEvent = _league;
         Art(hud);
         hud.uiClan.bannerIcons = hud.uiClan.bannerPatterns = new Sprite[1];
-        hud.progressBarPrefab.gameObject.AddComponent<RectTransform>();
         hud.writeNameWindow.gameObject.AddComponent<CanvasGroup>();
         ConstructionWindow(hud.constructionWindow);
+        HudBars(hud);
+        ItemWindows(hud);
         // The particles that fly to each resource bar (the XP bar included) as resources and XP come.
         ParticleSystem particles = EngineLoop.CreatePrefab("ResourceParticles").AddComponent<ParticleSystem>();
         particles.gameObject.AddComponent<ParticleSystemRenderer>();
@@ -175,7 +177,9 @@ public static partial class Scenes
         for (int i = 4; i < prefab.transform.childCount; i++)
             prefab.transform.GetChild(i).gameObject.SetActive(false);
         CityWindows(hud);
+        GladiatorWindows(hud);
         ShopHud(hud);
+        ClanWindows(hud);
         return prefab;
     }
 }
