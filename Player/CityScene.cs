@@ -90,6 +90,7 @@ public static partial class Scenes
         GladiatorsCity(city, starting);
         GoToMapLesson();
         PvpCity(city);
+        RewardsCity(city);
     }
 
     static void Obstacle(string _name, Vector3 _position, ResourceTypes _costType, int _cost, ResourceTypes _resourceType, int _resource)
