@@ -25,6 +25,8 @@ public static partial class Scenes
         SetField(multiplayer, "m_minPointsToWinPrize", 100);
         SetField(multiplayer, "m_rewards", new[] { new MultiplayerPrize { m_goldTokens = 3, m_hardCoins = 50 }, new MultiplayerPrize { m_silverTokens = 3, m_hardCoins = 20 } });
         _game.prefabs.m_multiplayerManagerPrefab = multiplayer;
+        // No clan war has ended that the city should tell of (its windows at the city's start check it).
+        _game.prefabs.clanWarsManager.endClanWarNotificated = true;
     }
 
     /// <summary>The City scene's league, which the city checks the player's division against.</summary>
@@ -98,6 +100,12 @@ public static partial class Scenes
     /// </summary>
     static void PvpArena(NewCombatHud _hud)
     {
+        _hud.leagueEvent = Resources.Load<LeagueEvent>(LeaguePath);
+        // The opponent's chest tells the quality of its loot.
+        Mark(_hud.multiplayerState.chestReward.transform, "quality").gameObject.AddComponent<Text>();
+        _hud.multiplayerState.nextButtonLimitReached.gameObject.SetActive(false);
+        _hud.multiplayerState.difficultybar.gameObject.AddComponent<Slider>();
+        Art(_hud.multiplayerState.difficultybar, 1);
         foreach (NewCombatHud.BasePlaceFightersState place in new NewCombatHud.BasePlaceFightersState[] { _hud.multiplayerEventConfigState, _hud.multiplayerState })
         {
             place.firstTime = true;

@@ -419,6 +419,7 @@ public partial class CityManager : MonoBehaviour
 		{
 			yield return null;
 		}
+		yield return StartCoroutine(CheckForWindowsToOpen());
 	}
 
     /// <summary>

@@ -173,7 +173,10 @@ public partial class MultiplayerManager : MonoBehaviour
     {
         int fame = GameFSM.userSaveGame.GetUserInfo().GetFame();
 
-        GFFOnlineManager.Instance.PostToShard(score, fame);
+        // The server's answer is not waited for.
+        GFFOnlineManager.Instance.PostToShard(score, fame, delegate (bool success)
+        {
+        });
     }
 
     public void ModifyElo(EloModifierType modifierType)

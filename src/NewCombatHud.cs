@@ -193,7 +193,7 @@ public partial class NewCombatHud : MonoBehaviour
         {
             Fsm.ChangeState(selectpowerUpState);
         }
-        else if(Fsm.GetCurrentState() != placeFightersState && _newState == CombatManager.Instance.idleState)
+        else if(!(Fsm.GetCurrentState() is BasePlaceFightersState) && _newState == CombatManager.Instance.idleState)
         {
             // The order of these checks sets priority: explore mode wins over replay, replay wins
             // over the multiplayer match types, and any other match places fighters.

@@ -59,6 +59,9 @@ namespace GameSparks.Service
                         // A collection holds no entries, as a leaderboard: its query answers an empty list.
                         if (request.GetString("eventKey") == "GET_COLLECTION")
                             answer["scriptData"] = new Dictionary<string, object> { { "result", new List<object>() } };
+                        // The matchmaking's query is a leaderboard's too: it answers one with no entries.
+                        if (request.GetString("eventKey") == "AROUND_DIFFICULTY_LEADERBOARD_REQUEST")
+                            answer["scriptData"] = new Dictionary<string, object> { { "leaderboardDataResponse", new Dictionary<string, object> { { "data", new List<object>() } } } };
                     }
                     else
                         answer["@class"] = "." + type.Replace("Request", "Response");
