@@ -16,7 +16,7 @@ public static partial class Program
     const int FramesAfterCommand = 30;
     const int DragFrames = 10;
     const int MaxWaitFrames = 600;
-    const string Usage = "Commands: tap [NAME], drag NAME TO, type NAME TEXT, wait SECONDS, screen.";
+    const string Usage = "Commands: tap [NAME], drag NAME TO, type NAME TEXT, wait SECONDS, leave SECONDS, screen.";
 
     /// <summary>Runs one typed command, echoed first, and the frames it takes.</summary>
     public static void Command(string _line, Action<string> _print)
@@ -55,6 +55,18 @@ public static partial class Program
                     _print("wait takes seconds: wait 60.");
                 else
                     Wait(seconds);
+                return;
+            case "leave":
+                if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) || seconds < 0f)
+                {
+                    _print("leave takes the seconds away: leave 3600.");
+                    return;
+                }
+                // The device's home button: the game goes to the background, runs no frame while the device's clock
+                // goes on, and comes back to the front, where its next frame has yet to run.
+                EngineLoop.Pause(true);
+                UnbiasedTime.Waited += TimeSpan.FromSeconds(seconds);
+                EngineLoop.Pause(false);
                 return;
             case "screen":
                 ShowScreen(_print);

@@ -9,9 +9,10 @@ public static partial class Program
 {
     const int MaxFrames = 30 * 60 * 5;
 
+    /// <summary>Starts in the scene the command line names (Unity's editor plays the scene it has open), Splash when none.</summary>
     public static int Main(string[] args)
     {
-        FSM.FSMState state = Boot(Console.WriteLine);
+        FSM.FSMState state = Boot(Console.WriteLine, args.Length > 0 ? args[0] : "Splash");
         if (state == null && GameFSM.Instance != null && GameFSM.Instance.fsm != null)
             Console.WriteLine("last state: " + GameFSM.Instance.fsm.GetCurrentState().GetType().Name);
         Console.WriteLine(state == null ? "The game did not reach a game state." : "The game is in " + state.GetType().Name + ".");
@@ -24,10 +25,11 @@ public static partial class Program
     }
 
     /// <summary>
-    /// Loads the Splash scene and runs frames until GameFSM is in the game state its boot chose (the city, or the
-    /// first combat on a first start) and the game is saved; tells each state it enters. Null if none was reached.
+    /// Loads the first scene (Splash, or _scene) and runs frames until GameFSM is in the game state its boot chose (the
+    /// city, or the first combat on a first start; the developer scene's; the boot's end on a scene with no game state
+    /// of its own) and the game is saved; tells each state it enters. Null if none was reached.
     /// </summary>
-    public static FSM.FSMState Boot(Action<string> _print)
+    public static FSM.FSMState Boot(Action<string> _print, string _scene = "Splash")
     {
         // The device's clock is the real one again, as at each start of the program.
         UnbiasedTime.Waited = TimeSpan.Zero;
@@ -35,7 +37,7 @@ public static partial class Program
         EngineLoop.BuildScenes.Clear();
         EngineLoop.BuildScenes.AddRange(Scenes.BuildOrder);
         SceneManager.sceneLoaded += (scene, mode) => _print("scene: " + scene.name);
-        SceneManager.LoadScene("Splash");
+        SceneManager.LoadScene(_scene);
 
         // The boot resets its step counter before it enters its first state: from there on, every state is told.
         FSM watched = null;
@@ -56,7 +58,8 @@ public static partial class Program
         {
             watch();
             FSM.FSMState state = watched == null ? null : watched.GetCurrentState();
-            if (state == GameFSM.Instance.cityState || state == GameFSM.Instance.combatState)
+            if (state == GameFSM.Instance.cityState || state == GameFSM.Instance.combatState || state == GameFSM.Instance.developerSceneState
+                || state != null && _scene != "Splash" && GameFSM.Instance.IsInitializationDone && !GameFSM.Instance.InitBoostrapRunning)
                 reached = state;
             return reached != null;
         });

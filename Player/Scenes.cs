@@ -140,5 +140,6 @@ public static partial class Scenes
         game.prefabs.thumbnailManager.gameObject.AddComponent<ThumbnailsCache>();
         FirstCombat(game);
         Online(game);
+        SaveWindows(game);
     }
 }

@@ -408,9 +408,9 @@ public partial class GameFSM : MonoBehaviour {
 			GameFSM.userSaveGame.GetUserInfo().maintenance = maintenance;
 			if(banned){
 				bool userBannedRequestFinished = false;
-				// The returned ban info is not used here; the coroutine only waits until the
-				// request completes.
+				// The ban info is kept for CheckCanPlay, which shows it.
 				GFFOnlineManager.Instance.GetUserBanInfo(null, (BanInfo _banInfo) => {
+					if (_banInfo != null) userSaveGame.banInfo = _banInfo;
 					userBannedRequestFinished = true;
 				});
 				while(!userBannedRequestFinished){
@@ -441,6 +441,7 @@ public partial class GameFSM : MonoBehaviour {
 				GameFSM.gameData.m_createUserDate = TimeManager.Instance.GetServerTime();
 			}
 
+			OnOnlineInitialized?.Invoke();
 			myOwner.ContinueInitBoostrap(this, true, false);
 		}
 

@@ -32,6 +32,8 @@ namespace UnityEngine
         {
             if (m_Instanced) return;
             m_Instanced = true;
+            // A renderer whose art is missing draws with a blank material of its own.
+            if (m_Materials.Length == 0) m_Materials = new[] { new Material((Shader)null) { name = "blank" } };
             for (int i = 0; i < m_Materials.Length; i++)
                 if (m_Materials[i] != null) m_Materials[i] = new Material(m_Materials[i]) { name = m_Materials[i].name + " (Instance)" };
         }
