@@ -10,7 +10,8 @@ public static partial class Scenes
     static void Online(GameFSM _game)
     {
         WebHosts.Folder = Environment.GetEnvironmentVariable("GAME_WEB_FOLDER") ?? Path.Combine(Application.dataPath, "Web");
-        _game.scenesToInitializeOnline.Add("Splash");
+        _game.scenesToInitializeOnline.AddRange(new[] { "Splash", "DeveloperScene" });
+        _game.scenesToInitializeOnlineAsMaintenance.Add("UsersMaintenanceScene");
         _game.prefabs.liveEventContentDownloader = EngineLoop.CreatePrefab("liveEventContentDownloader").AddComponent<LiveEventContentDownloader>();
         // Unity gives a serialized field of a [Serializable] class an instance.
         _game.prefabs.liveEventManager.currentEvent = new SerializableLiveEvent();

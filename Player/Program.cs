@@ -37,7 +37,6 @@ public static partial class Program
         EngineLoop.BuildScenes.Clear();
         EngineLoop.BuildScenes.AddRange(Scenes.BuildOrder);
         SceneManager.sceneLoaded += (scene, mode) => _print("scene: " + scene.name);
-        SceneManager.LoadScene(_scene);
 
         // The boot resets its step counter before it enters its first state: from there on, every state is told.
         FSM watched = null;
@@ -53,6 +52,8 @@ public static partial class Program
                 _print("state: " + (oldState == null ? "-" : oldState.GetType().Name) + " -> " + newState.GetType().Name);
         };
         GameFSM.OnInitializationProgressChange += progress => watch();
+        // A scene other than Splash sets its GameFSM up as it wakes, and starts the boot then.
+        SceneManager.LoadScene(_scene);
         FSM.FSMState reached = null;
         EngineLoop.RunFrames(MaxFrames, () =>
         {

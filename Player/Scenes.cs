@@ -33,6 +33,10 @@ public static partial class Scenes
             case "City":
                 City();
                 break;
+            case "DeveloperScene":
+            case "UsersMaintenanceScene":
+                DeveloperTools(_scene);
+                break;
             case "WorldMap":
             case "ClanWarsMap":
                 Map(_scene);
@@ -46,6 +50,9 @@ public static partial class Scenes
 
     /// <summary>The City scene's root objects (CityScene.cs).</summary>
     static partial void City();
+
+    /// <summary>The DeveloperScene's and UsersMaintenanceScene's root objects (DeveloperScenes.cs).</summary>
+    static partial void DeveloperTools(string _scene);
 
     /// <summary>The WorldMap and ClanWarsMap scenes' root objects (MapScenes.cs).</summary>
     static partial void Map(string _scene);
@@ -100,6 +107,8 @@ public static partial class Scenes
     static void Splash()
     {
         GameObject root = new GameObject("GameFSM");
+        // The scene's objects wake once all their fields are set, as a scene file loads.
+        root.SetActive(false);
         root.AddComponent<SaveGameManager>();
         DoNewVersionOperations versions = root.AddComponent<DoNewVersionOperations>();
         versions.newLeagueEvent = ScriptableObject.CreateInstance<LeagueEvent>();
@@ -141,5 +150,6 @@ public static partial class Scenes
         FirstCombat(game);
         Online(game);
         SaveWindows(game);
+        root.SetActive(true);
     }
 }

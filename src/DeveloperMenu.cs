@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The developer menu of the DeveloperScene. Its static switches override GameFSM's release
-/// defaults while the menu is enabled (it is off unless a developer build turns it on).
+/// defaults while the menu is enabled: it is on for a run that starts in its scene.
 /// </summary>
 public class DeveloperMenu : MonoBehaviour
 {
@@ -15,20 +15,30 @@ public class DeveloperMenu : MonoBehaviour
     public static bool VideoMode;
 
     public FighterDeveloperWindow fighterDeveloperWindow;
-    /// <summary>The panel listing the player's fighters, one FighterDeveloperInfo row each.</summary>
-    public GFFWindow heroesPanel;
+    /// <summary>The panel listing the heroes; a hero's card opens the fighter window.</summary>
+    public DeveloperHeroesPanel heroesPanel;
     public FighterDeveloperInfo fighterDeveloperInfoPrefab;
+    /// <summary>Where the rows of the player's fighters go, one FighterDeveloperInfo each.</summary>
     public Transform fighterDeveloperInfosParent;
 
     void Awake()
     {
         instance = this;
+        DeveloperMenuEnabled = true;
+        GameFSM.onUserDataLoaded += OnUserDataLoaded;
     }
 
     void OnDestroy()
     {
+        GameFSM.onUserDataLoaded -= OnUserDataLoaded;
         if (instance == this)
             instance = null;
+    }
+
+    /// <summary>The developer scene's state has the saved game loaded: the menu lists its fighters.</summary>
+    void OnUserDataLoaded(UserInfo _user)
+    {
+        RefreshFightersInfos();
     }
 
     /// <summary>Hands the menu's switches to GameFSM before the menu's scene is left.</summary>
@@ -47,6 +57,7 @@ public class DeveloperMenu : MonoBehaviour
         foreach (FighterData fighter in GameFSM.gameData.fighters)
         {
             FighterDeveloperInfo info = Instantiate(fighterDeveloperInfoPrefab, fighterDeveloperInfosParent);
+            info.name = fighter.name;
             info.Initialize(fighter, this);
         }
     }
