@@ -1,0 +1,212 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+// The shop's and rewards' objects: on the Splash scene's GameFSM, the shop manager's catalog (src/Resources/Shop),
+// its purchase message and the shop windows; in the city HUD prefab, the windows of the shop and rewards jobs with
+// the entries and buttons their prefabs hold. Art is blank.
+public static partial class Scenes
+{
+    /// <summary>The Splash scene's shop prefabs: the catalog and purchase message of the shop manager, the shop windows.</summary>
+    static void ShopPrefabs(GameFSM _game)
+    {
+        GFFShopManager shop = _game.prefabs.shop;
+        shop.gameObject.AddComponent<InAppValidator>();
+        shop.ShopItems = new List<BravoShopItem>(Resources.Load<GameObject>("Shop/ShopItems").GetComponentsInChildren<BravoShopItem>(true));
+        shop.purchaseInfoPanel = EngineLoop.CreatePrefab("PurchaseInfoWindow").AddComponent<GenericMesageWindows>();
+        Art(shop.purchaseInfoPanel);
+        shop.purchaseInfoPanel.AutocloseTime = 3f;
+        _game.prefabs.shopWindows = ShopWindowsPrefab(shop.ShopItems);
+
+        // Hard coins: a resource without a storage cap, its rewards added to the piggy bank (a tenth of them, when the
+        // remote settings' defaults switch the piggy bank on).
+        GFFResourcesManager resources = _game.prefabs.resourcesManager;
+        resources.resourceOptions = new List<ResourcesOptions<ResourceTypes>>(resources.resourceOptions) { new GFFResourceOptions { type = ResourceTypes.HARD_COIN } }.ToArray();
+        SetField(_game.prefabs.m_remoteSettingsController, "m_defaultSettings", Resources.Load<GameSettingsSO>("GameSettings"));
+        HardCoinsSavingsController savings = _game.prefabs.hardCoinsSavingsController;
+        savings.addSavingsWhenEarn = savings.addSavingsWhenSpend = true;
+        savings.percentajeToAddToTheSavingsNormalized = 0.1f;
+
+        // A reward's card takes its rarity's colour.
+        if (_game.prefabs.itemManager.colorsByRarity.Length == 0)
+            _game.prefabs.itemManager.colorsByRarity = new[] { Color.white, Color.white, Color.white, Color.white, Color.white, Color.white };
+
+        _game.prefabs.achievementsManager.achievements = new List<AchievementMission>(Resources.LoadAll<AchievementMission>("Achievements"));
+    }
+
+    /// <summary>
+    /// The shop: its backdrops, camera, close buttons, the offer window with its layouts, the subscription windows and
+    /// a button for each product of the catalog, whose buy button calls the entry's Buy.
+    /// </summary>
+    static GladiatorShopWindows ShopWindowsPrefab(List<BravoShopItem> _items)
+    {
+        GladiatorShopWindows windows = EngineLoop.CreatePrefab("GladiatorShopWindow").AddComponent<GladiatorShopWindows>();
+        Art(windows);
+        foreach (GameOfferWindowLayoutBase layout in windows.offerWindow.GetComponentsInChildren<GameOfferWindowLayoutBase>(true))
+        {
+            Art(layout);
+            Unset(layout, "rewardGenerator");
+        }
+        Art(windows.offerWindow.threeOffersLayout);
+        // The shop each of them answers to is handed over as it opens.
+        Unset(windows.offerWindow, "shopWindow");
+        Unset(windows.subscriptionInfoWindow, "m_shopWindow");
+        Unset(windows.subscriptionConfirmationWindow, "instancedBackground");
+        Label(windows.subscriptionConfirmationWindow.yesButton, "_YES");
+        Label(windows.subscriptionConfirmationWindow.noButton, "_NO");
+        windows.background.gameObject.AddComponent<RebornButton>();
+        // Hidden until the shop opens an offer or the subscription (the confirmation, a window, hides itself as it wakes).
+        windows.offerWindow.gameObject.SetActive(false);
+        windows.subscriptionInfoWindow.gameObject.SetActive(false);
+        windows.subscriptionInfoWindow.subscriptionShopItem = _items.Find(item => item.isSubcription);
+        foreach (BravoShopItem item in _items)
+        {
+            BravoShopItemButton entry = new GameObject(item.name).AddComponent<BravoShopItemButton>();
+            entry.transform.SetParent(windows.shopGrp.transform);
+            Art(entry);
+            entry.shopItem = item;
+            entry.buyButton.OnClickEvent += _source => _source.GetComponentInParent<BravoShopItemButton>().Buy();
+            windows.shopItemsBtn.Add(entry);
+        }
+        return windows;
+    }
+
+    /// <summary>
+    /// The city HUD's shop and rewards parts: the shop's, offers' and piggy bank's buttons, the VIP mark, the flag's
+    /// menu, and the windows of the shop and rewards jobs, prefabs of their own as the city's windows are.
+    /// </summary>
+    static void ShopHud(CityHud _hud)
+    {
+        // Shown: the shop's button; the offers' and piggy bank's buttons, which hide themselves while they have nothing.
+        foreach (Component button in new Component[] { _hud.addHardCoinsButton, _hud.starterPackButton, _hud.specialOfferButton, _hud.hardCoinsSavingsButton })
+            button.gameObject.SetActive(true);
+        _hud.vipPlayer.AddComponent<VipPlayerHUDComponent>();
+        // Each resource bar shows its resource (the particles of a reward fly to it), the hard coins' too.
+        Dictionary<string, ResourceTypes> bars = new Dictionary<string, ResourceTypes> { { "hardBar", ResourceTypes.HARD_COIN },
+            { "goldBar", ResourceTypes.GOLD }, { "woodBar", ResourceTypes.WOOD }, { "stoneBar", ResourceTypes.STONE }, { "ironBar", ResourceTypes.IRON } };
+        foreach (ResourcesParticlesFeedback.ResourceParticlePair pair in _hud.GetComponent<ResourcesParticlesFeedback>().particlesCollection)
+            if (bars.ContainsKey(pair.bar.name))
+                pair.type = pair.bar.type = bars[pair.bar.name];
+
+        // The message that pops up as an achievement is reached: a UI object with its animator.
+        ((Component)typeof(ResourceHud).GetField("achievementUnlockedPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(_hud)).gameObject.AddComponent<RectTransform>();
+
+        // The flag's menu: its toggle and its buttons (the achievements log, the messages, settings, ranking, results).
+        GameObject flagObject = new GameObject("Flag", typeof(RectTransform));
+        flagObject.transform.SetParent(_hud.transform);
+        Art(flagObject.AddComponent<FlagBehaviour>());
+
+        // The hard-coin payment that also offers VIP is a window of that kind.
+        _hud.buyHardWindowWithBecomeVIP = Replace<BuyHardWindowConstructionBecomeVIP>(_hud.buyHardWindowWithBecomeVIP);
+
+        // The gifts' pending rewards window is the one that also shows the gift's message.
+        _hud.pendingGiftRewardsWindow = Replace<PendingGiftRewardsWindow>(_hud.pendingGiftRewardsWindow);
+
+        // The notifications beside the HUD: the pending rewards' and gifts' buttons among them.
+        GameObject notifications = new GameObject("Notifications", typeof(RectTransform));
+        notifications.transform.SetParent(_hud.transform);
+        Art(notifications.AddComponent<GFFCityNotifications>());
+
+        MonoBehaviour[] windows = { _hud.achievementWindow, _hud.hardCoinsSavingsWindow, _hud.buyHardWindowWithBecomeVIP, _hud.freeChestForVIPAdvertWindow,
+            _hud.pendingRewardsWindow, _hud.pendingGiftRewardsWindow };
+        foreach (MonoBehaviour window in windows)
+            ArtDeep(window, 3);
+
+        // A pending reward's window: its chest, touched open, then the chest's rewards to claim.
+        ChestController chest = Resources.Load<ChestController>("Chests/Chest");
+        chest.GetComponentInChildren<Animator>(true).runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Chests/ChestAnimator");
+        ChestRewardsWindow rewards = ChestRewardsWindowPrefab();
+        foreach (PendingRewardsWindow pending in new[] { _hud.pendingRewardsWindow, _hud.pendingGiftRewardsWindow })
+        {
+            foreach (string made in new[] { "chestControllerInstance", "chestRewardsWindowInstance", "chestprefab", "chestRewardsWindowPrefab" })
+                Unset(pending, made);
+            Unset(pending.chestLoaderHelper, "defaultChest");
+            pending.chestprefab = pending.chestLoaderHelper.defaultChest = chest;
+            pending.chestRewardsWindowPrefab = rewards;
+            // The chest is drawn into a raw image, a loading ring shown until it is.
+            foreach (System.Type part in new[] { typeof(Image), typeof(RawImage) })
+                new GameObject(part.Name, typeof(RectTransform), part).transform.SetParent(pending.chestLoaderHelper.renderTextureImageForChest.transform);
+        }
+
+        // The achievements window lists a copy of its entry for each achievement.
+        GFFAchievementWindow achievements = _hud.achievementWindow;
+        Object.DestroyImmediate(achievements.predeterminateAchievement);
+        GFFAchievementInfo entry = Child<GFFAchievementInfo>(achievements.gridAchievement);
+        entry.name = "achievement";
+        entry.gameObject.SetActive(true);
+        Art(entry);
+        entry.stars = new[] { Child<UnityEngine.UI.Image>(entry), Child<UnityEngine.UI.Image>(entry), Child<UnityEngine.UI.Image>(entry) };
+        achievements.predeterminateAchievement = entry.gameObject;
+
+        foreach (MonoBehaviour window in windows)
+        {
+            // A window makes its backdrop as it wakes.
+            foreach (GFFWindow part in window.GetComponentsInChildren<GFFWindow>(true))
+                if (part.instancedBackground != null)
+                    Unset(part, "instancedBackground");
+            window.transform.SetParent(EngineLoop.CreatePrefab(window.name).transform);
+            window.gameObject.SetActive(true);
+        }
+    }
+
+    /// <summary>The chests' rewards window: a card for each reward, in a scroll, and its claim and not-now buttons.</summary>
+    static ChestRewardsWindow ChestRewardsWindowPrefab()
+    {
+        GameObject prefab = EngineLoop.CreatePrefab("ChestRewardsWindow");
+        prefab.AddComponent<RectTransform>();
+        ChestRewardsWindow window = prefab.AddComponent<ChestRewardsWindow>();
+        ArtDeep(window, 3);
+        window.showClaimButtons = true;
+        ScrollRect scroll = (ScrollRect)Field(window, "scroll");
+        GameObject content = new GameObject("content", typeof(RectTransform));
+        content.transform.SetParent(scroll.transform);
+        scroll.content = (RectTransform)content.transform;
+        // The errors' window and a card of each kind of reward are prefabs of their own that the window copies.
+        ((Component)Field(window, "errorsWindow")).transform.SetParent(EngineLoop.CreatePrefab("errorsWindow").transform);
+        System.Type[] cards = { typeof(ResourceRewardInfo), typeof(OrbRewardInfo), typeof(EquipableItemRewardInfo), typeof(StatueRewardInfo), typeof(ConsumableRewardInfo), typeof(TintRewardInfo) };
+        foreach (System.Type card in cards)
+        {
+            string field = card == typeof(EquipableItemRewardInfo) ? "equipableRewardInfo" : char.ToLower(card.Name[0]) + card.Name.Substring(1);
+            Object.DestroyImmediate(((Component)Field(window, field)).gameObject);
+            GameObject cardPrefab = EngineLoop.CreatePrefab(card.Name);
+            cardPrefab.AddComponent<RectTransform>();
+            ChestRewardInfo info = (ChestRewardInfo)cardPrefab.AddComponent(card);
+            ArtDeep(info, 2);
+            window.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(window, info);
+        }
+        return window;
+    }
+
+    /// <summary>A serialized field of _owner, private ones too.</summary>
+    static object Field(object _owner, string _field)
+    {
+        return _owner.GetType().GetField(_field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(_owner);
+    }
+
+    /// <summary>A HUD part of a kind more precise than its field's, in its place.</summary>
+    static T Replace<T>(Component _made) where T : Component
+    {
+        GameObject part = new GameObject(_made.name, typeof(RectTransform));
+        part.transform.SetParent(_made.transform.parent);
+        Object.DestroyImmediate(_made.gameObject);
+        return part.AddComponent<T>();
+    }
+
+    /// <summary>A button's localized label.</summary>
+    static void Label(RebornButton _button, string _key)
+    {
+        GameObject label = new GameObject("label");
+        label.transform.SetParent(_button.transform);
+        label.AddComponent<CustomLocalization>().key = _key;
+    }
+
+    /// <summary>A reference that the game sets as it runs, not the prefab: Art's placeholder for it goes.</summary>
+    static void Unset(Component _owner, string _field)
+    {
+        System.Reflection.FieldInfo field = _owner.GetType().GetField(_field);
+        object art = field.GetValue(_owner);
+        if (art != null)
+            Object.DestroyImmediate(art as GameObject ?? ((Component)art).gameObject);
+        field.SetValue(_owner, null);
+    }
+}
