@@ -158,7 +158,7 @@ public static partial class Scenes
         Gladiators(game);
         Online(game);
         ShopPrefabs(game);
-        SaveWindows(game);
+        ToolPrefabs(game);
         root.SetActive(true);
     }
 }

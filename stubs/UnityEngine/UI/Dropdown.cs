@@ -1,11 +1,13 @@
 // Stand-in for Unity UI: Dropdown; its options and chosen value are kept, the caption shows the chosen option, a change calls onValueChanged.
+// A click shows its list ("Dropdown List", a toggle "Item N: text" an option); a click on an item chooses it and hides the list.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Dropdown : Selectable
+    public class Dropdown : Selectable, IPointerClickHandler
     {
         public class DropdownItem : MonoBehaviour
         {
@@ -109,6 +111,37 @@ namespace UnityEngine.UI
             options.Clear();
             m_Value = 0;
             RefreshShownValue();
+        }
+
+        GameObject m_List;
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            Show();
+        }
+
+        public void Show()
+        {
+            if (!IsActive() || !IsInteractable() || m_List != null)
+                return;
+            m_List = new GameObject("Dropdown List", typeof(RectTransform));
+            m_List.transform.SetParent(transform, false);
+            for (int i = 0; i < options.Count; i++)
+            {
+                int index = i;
+                GameObject item = new GameObject("Item " + i + ": " + options[i].text, typeof(RectTransform));
+                item.transform.SetParent(m_List.transform, false);
+                Toggle toggle = item.AddComponent<Toggle>();
+                toggle.isOn = i == m_Value;
+                toggle.onValueChanged.AddListener(on => { value = index; Hide(); });
+            }
+        }
+
+        public void Hide()
+        {
+            if (m_List != null)
+                Destroy(m_List);
+            m_List = null;
         }
 
         protected virtual GameObject CreateDropdownList(GameObject template)

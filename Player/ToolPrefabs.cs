@@ -1,0 +1,19 @@
+using System.Linq;
+using UnityEngine;
+
+// The Splash scene's prefabs that the saves, blocked play and the developer tools read, art blank: the sync window the
+// online boot shows on coming back to the game, the online manager's concurrent-login window, and the item manager's
+// list of weapons (the developer's items window lists it).
+public static partial class Scenes
+{
+    static void ToolPrefabs(GameFSM _game)
+    {
+        _game.prefabs.syncWindow = EngineLoop.CreatePrefab("syncWindow").AddComponent<SyncWindow>();
+        Art(_game.prefabs.syncWindow);
+        _game.prefabs.onlineManager.concurrentLoginConflictWindow = Child<ConcurrentLoginConflictWindow>(_game.prefabs.onlineManager);
+        Art(_game.prefabs.onlineManager.concurrentLoginConflictWindow);
+        GFFEquipableItemManager items = (GFFEquipableItemManager)_game.prefabs.itemManager;
+        if (items.weaponsList.Length == 0)
+            items.weaponsList = new[] { "Gladius", "Spatha" }.Select(name => Resources.Load<EquipableItemPrefab>("EquipableItems/ONEHAND/" + name)).ToArray();
+    }
+}
