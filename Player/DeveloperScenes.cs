@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
@@ -13,13 +14,47 @@ public static partial class Scenes
     {
         if (_scene == "DeveloperScene")
             DeveloperScene();
+        else
+            UsersMaintenanceScene();
+    }
+
+    /// <summary>
+    /// The users maintenance scene: the login as a user (MaintenanceV2: a user's id and its start button, the server
+    /// and write switches), the ban menu and the messaging menu, beside the GameFSM object.
+    /// </summary>
+    static void UsersMaintenanceScene()
+    {
+        Splash();
+        GameObject root = new GameObject("UsersMaintenance");
+        root.SetActive(false);
+        root.AddComponent<Canvas>();
+        MaintenanceV2 login = Mark(root.AddComponent<UsersMaintenanceLoginMenu>(), "login").gameObject.AddComponent<MaintenanceV2>();
+        login.gameObject.AddComponent<CanvasGroup>();
+        Art(login);
+        login.startButton.onClick.AddListener(login.OnStartButton);
+        login.lastUserButton.onClick.AddListener(login.OnLastUserButton);
+        login.previewToggle.onValueChanged.AddListener(login.OnTogglePreviewMode);
+        login.liveToggle.onValueChanged.AddListener(login.OnToggleLiveMode);
+        login.writeToggle.onValueChanged.AddListener(login.OnToggleWriteMode);
+        login.readOnlyToggle.onValueChanged.AddListener(login.OnToggleReadOnlyMode);
+        login.initialisingText.text = "Initialising...";
+        login.initialisingText.enabled = false;
+        login.editWarningText.text = "Changes are written to the user's save.";
+        login.readOnlyWarningText.text = "Read only.";
+        Art(Mark(root.transform, "ban").gameObject.AddComponent<UsersMaintenanceBanMenu>());
+        Art(Mark(root.transform, "messaging").gameObject.AddComponent<UsersMaintenanceMessagingMenu>());
+        root.SetActive(true);
     }
 
     static void DeveloperScene()
     {
-        GameObject root = new GameObject("DeveloperMenu");
+        GameObject root = new GameObject("DeveloperMenu") { tag = "HudCamera" };
         root.SetActive(false);
-        root.AddComponent<Canvas>();
+        // The menu's canvas is drawn by its own camera, which the thumbnails of its rows measure with.
+        Canvas canvas = root.AddComponent<Canvas>();
+        canvas.renderMode = RenderMode.ScreenSpaceCamera;
+        canvas.worldCamera = new GameObject("DeveloperCamera").AddComponent<Camera>();
+        canvas.worldCamera.orthographic = true;
         DeveloperMenu menu = root.AddComponent<DeveloperMenu>();
         menu.fighterDeveloperInfosParent = Mark(menu, "fighters");
         menu.fighterDeveloperInfoPrefab = EngineLoop.CreatePrefab("FighterDeveloperInfo").AddComponent<FighterDeveloperInfo>();
@@ -27,6 +62,58 @@ public static partial class Scenes
         Pressed(menu, "toCity", menu.ToCity);
         FighterWindow(menu);
         HeroesPanel(menu);
+
+        ConsumableDeveloperWindow consumables = Child<ConsumableDeveloperWindow>(menu);
+        consumables.name = "consumablesWindow";
+        Art(consumables);
+        Art(consumables.template);
+        Pressed(menu, "consumables", () => { consumables.gameObject.SetActive(true); consumables.Open(); });
+
+        // The classes' cards show each class's state; they take no touch here, as a card's touch in the developer scene
+        // unlocks a class that is bought in the shop.
+        DeveloperUnlockClassesPanel classes = Child<DeveloperUnlockClassesPanel>(menu);
+        classes.name = "unlockClassesPanel";
+        Art(classes);
+        classes.fighterTypesUnlocks = Resources.Load<FighterTypeUnlockSO>("Fighters/FighterTypeUnlocks");
+        classes.unlocks = Array.ConvertAll(classes.fighterTypesUnlocks.unlockGroups, group =>
+        {
+            GladiatorUnlockedUI card = Mark(classes, group.unlockGroup.ToString()).gameObject.AddComponent<GladiatorUnlockedUI>();
+            card.showHqLevel = true;
+            foreach (string part in new[] { "fighterImage", "lockedImage", "lockedBgImage" })
+                typeof(GladiatorUnlockedUI).GetField(part).SetValue(card, Mark(card, part).gameObject.AddComponent<Image>());
+            card.hqLevel = Mark(card, "hqLevel").gameObject.AddComponent<Text>();
+            return card;
+        });
+        Pressed(menu, "unlockClasses", classes.Open);
+
+        // The users maintenance operations on the loaded user (its save, upload, maintenance mode, its details).
+        UsersMaintenanceOperationsMenu operations = Child<UsersMaintenanceOperationsMenu>(menu);
+        operations.name = "operations";
+        operations.gameObject.AddComponent<CanvasGroup>();
+        Art(operations);
+        Pressed(menu, "usersMaintenance", () => operations.gameObject.SetActive(true));
+
+        OnlineMessagesAdminMenu messages = OnlineMessagesAdmin(menu);
+        OfferConfigurator offers = Child<OfferConfigurator>(menu);
+        offers.name = "offerConfigurator";
+        Art(offers, 3);
+        foreach (OfferConfiguratorTemplate template in new[] { offers.template1, offers.template2, offers.template3 })
+            Art(template, 3);
+        Art(offers.selectWindow.template);
+        offers.selectWindow.gameObject.SetActive(false);
+        offers.layout.AddOptions(new System.Collections.Generic.List<string>(Enum.GetNames(typeof(GameOfferContent.GameOffersWindowLayout))));
+        Pressed(menu, "offerConfiguratorButton", () => offers.gameObject.SetActive(true));
+
+        // The events calendar: a year and a month to show, the day's cells from their templates.
+        EventsCalendar calendar = Child<EventsCalendar>(menu);
+        calendar.name = "eventsCalendar";
+        Art(calendar);
+        calendar.YearDropDown.AddOptions(new System.Collections.Generic.List<string> { DateTime.UtcNow.Year - 1 + "", DateTime.UtcNow.Year + "", DateTime.UtcNow.Year + 1 + "" });
+        calendar.MonthDropDown.AddOptions(new System.Collections.Generic.List<string>(System.Globalization.CultureInfo.InvariantCulture.DateTimeFormat.MonthNames.Take(12)));
+        calendar.ChangeDateButton.onClick.AddListener(calendar.ChangeMonth);
+        Pressed(calendar, "loginPreview", calendar.LoginPreview);
+        Pressed(calendar, "loginLive", calendar.LoginLive);
+        Pressed(menu, "eventsCalendarButton", () => calendar.gameObject.SetActive(true));
 
         // A row for each of the city's resources and for each orb: its count, the amount to add, add and reset.
         foreach (ResourceTypes type in new[] { ResourceTypes.GOLD, ResourceTypes.WOOD, ResourceTypes.STONE, ResourceTypes.IRON, ResourceTypes.HARD_COIN })
@@ -48,9 +135,14 @@ public static partial class Scenes
                 Pressed(row, "add", row.AddResource);
                 Pressed(row, "reset", row.ResetButton);
             }
+        // A thumbnail is a rect on the canvas.
+        foreach (Thumbnail thumbnail in root.GetComponentsInChildren<Thumbnail>(true))
+            thumbnail.gameObject.AddComponent<RectTransform>();
+        menu.fighterDeveloperInfoPrefab.thumbnail.gameObject.AddComponent<RectTransform>();
         root.SetActive(true);
 
         Splash();
+        messages.quality = GameFSM.Instance.prefabs.qualitySettingsConfigurator;
         // The fighters' rows read their stats bonus on the same example stats as the match factory.
         menu.fighterDeveloperInfoPrefab.exampleStats = (FighterStatsMonobehaviourWrapper)typeof(MatchsFactory)
             .GetField("exampleFighterStats", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(GameFSM.Instance.prefabs.matchsFactory);
@@ -99,6 +191,41 @@ public static partial class Scenes
         panel.heroes.heroes = new System.Collections.Generic.List<HeroFigtherSO>();
         _menu.heroesPanel = panel;
         Pressed(_menu, "heroes", panel.Initialize);
+    }
+
+    /// <summary>
+    /// The online messages' admin menu: messages or recovery, the server to sign in to, then the messages the scene
+    /// lists (one, as data) to send, and the window that tells the service's answer.
+    /// </summary>
+    static OnlineMessagesAdminMenu OnlineMessagesAdmin(DeveloperMenu _menu)
+    {
+        OnlineMessagesAdminMenu messages = Child<OnlineMessagesAdminMenu>(_menu);
+        messages.name = "onlineMessagesAdmin";
+        // The player ids' field stands in a row of its own, which the menu shows and hides.
+        messages.playerIds = Mark(Mark(messages, "playerIdsRow"), "playerIds").gameObject.AddComponent<InputField>();
+        messages.quality = GameFSM.Instance == null ? null : GameFSM.Instance.prefabs.qualitySettingsConfigurator;
+        Art(messages);
+        // Each screen holds its own controls.
+        Into(messages.messagesOrRecoveryScreen, messages.messagesBtn, messages.recoverySystemBtn);
+        Into(messages.initialScreen, messages.loginPreview, messages.loginLive);
+        Into(messages.messagesScreen, messages.allMessages, messages.playerIds.transform.parent, messages.messageOfferId, messages.gameSparksToggle,
+            messages.sendMessage, messages.sendMessageToMyself, messages.sendOffer, messages.sendOfferTomyself, messages.newMessage, messages.deleteMessage,
+            messages.templateToShowSelectedMessage);
+        messages.responseWindow.gameObject.SetActive(false);
+        messages.gameSparksToggle.thumbImg.gameObject.AddComponent<RectTransform>();
+        Art(messages.createMessageWindow);
+        foreach (GameObject panel in new[] { messages.responseWindow.succes, messages.responseWindow.error })
+            Mark(panel.transform, "label").gameObject.AddComponent<Text>().text = panel == messages.responseWindow.succes ? "Done." : "Failed.";
+        messages.messages.Add(Resources.Load<OnlineMessagesSO>("OnlineMessages/News"));
+        Pressed(_menu, "onlineMessagesAdminButton", () => messages.gameObject.SetActive(true));
+        return messages;
+    }
+
+    /// <summary>Puts _parts under _screen, as a screen of the scene holds its controls.</summary>
+    static void Into(GameObject _screen, params Component[] _parts)
+    {
+        foreach (Component part in _parts)
+            part.transform.SetParent(_screen.transform);
     }
 
     /// <summary>A list's options as the scene holds them: _count numbered options.</summary>

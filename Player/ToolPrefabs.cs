@@ -3,7 +3,7 @@ using UnityEngine;
 
 // The Splash scene's prefabs that the saves, blocked play and the developer tools read, art blank: the sync window the
 // online boot shows on coming back to the game, the online manager's concurrent-login window, and the item manager's
-// list of weapons (the developer's items window lists it).
+// lists of weapons and consumables (the developer's items and consumables windows list them).
 public static partial class Scenes
 {
     static void ToolPrefabs(GameFSM _game)
@@ -15,5 +15,8 @@ public static partial class Scenes
         GFFEquipableItemManager items = (GFFEquipableItemManager)_game.prefabs.itemManager;
         if (items.weaponsList.Length == 0)
             items.weaponsList = new[] { "Gladius", "Spatha" }.Select(name => Resources.Load<EquipableItemPrefab>("EquipableItems/ONEHAND/" + name)).ToArray();
+        GFFConsumableItemManager consumables = (GFFConsumableItemManager)_game.prefabs.consumableManager;
+        if (consumables.consumableList == null || consumables.consumableList.Length == 0)
+            consumables.consumableList = new[] { "HealingPotion", "XPBooster" }.Select(name => Resources.Load<ConsumableItemPrefab>("Consumables/" + name)).ToArray();
     }
 }

@@ -29,7 +29,7 @@ public partial class ConsumableDeveloperWindow : MonoBehaviour
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public void OnDisabled()
+	public void OnDisable()
 	{
 		// Only the rows recorded in createdConsumables are destroyed; the template stays so Open
 		// can rebuild the list.
