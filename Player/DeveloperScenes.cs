@@ -96,11 +96,10 @@ public static partial class Scenes
         OnlineMessagesAdminMenu messages = OnlineMessagesAdmin(menu);
         OfferConfigurator offers = Child<OfferConfigurator>(menu);
         offers.name = "offerConfigurator";
-        Art(offers, 3);
-        foreach (OfferConfiguratorTemplate template in new[] { offers.template1, offers.template2, offers.template3 })
-            Art(template, 3);
-        Art(offers.selectWindow.template);
-        offers.selectWindow.gameObject.SetActive(false);
+        Tree(offers, 5, new System.Collections.Generic.HashSet<Type>());
+        // The list the select window shows and its chosen row are set as it opens.
+        UnityEngine.Object.DestroyImmediate(offers.selectWindow.dropdown.gameObject);
+        UnityEngine.Object.DestroyImmediate(offers.selectWindow.selectedRow.gameObject);
         offers.layout.AddOptions(new System.Collections.Generic.List<string>(Enum.GetNames(typeof(GameOfferContent.GameOffersWindowLayout))));
         Pressed(menu, "offerConfiguratorButton", () => offers.gameObject.SetActive(true));
 
@@ -219,6 +218,32 @@ public static partial class Scenes
         messages.messages.Add(Resources.Load<OnlineMessagesSO>("OnlineMessages/News"));
         Pressed(_menu, "onlineMessagesAdminButton", () => messages.gameObject.SetActive(true));
         return messages;
+    }
+
+    /// <summary>
+    /// A panel's art down _depth levels of its own parts: a row's template and a window it opens start hidden; a part's
+    /// reference back to a panel above it is no art of its own (the panel sets it as it opens).
+    /// </summary>
+    static void Tree(MonoBehaviour _part, int _depth, System.Collections.Generic.HashSet<Type> _above)
+    {
+        Art(_part, 1);
+        _above = new System.Collections.Generic.HashSet<Type>(_above) { _part.GetType() };
+        foreach (FieldInfo field in _part.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+        {
+            MonoBehaviour child = field.GetValue(_part) as MonoBehaviour;
+            if (child == null || child.transform.parent != _part.transform)
+                continue;
+            if (_above.Contains(child.GetType()))
+            {
+                UnityEngine.Object.DestroyImmediate(child.gameObject);
+                field.SetValue(_part, null);
+                continue;
+            }
+            if (_depth > 1)
+                Tree(child, _depth - 1, _above);
+            if (field.Name == "template" || child.GetType().Name.EndsWith("Window"))
+                child.gameObject.SetActive(false);
+        }
     }
 
     /// <summary>Puts _parts under _screen, as a screen of the scene holds its controls.</summary>
