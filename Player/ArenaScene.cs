@@ -307,6 +307,7 @@ public static partial class Scenes
         labels.floatingLabel = (FloatingLabel)Prefab(typeof(FloatingLabel));
         labels.floatingLabel.icons = new UnityEngine.UI.Image[0];
         Root(scene, "GFFLabelManager").AddComponent<GFFLabelManager>();
+        CombatDebugHud(Root(scene, "GFFDebugHud"));
 
         Root(scene, "IntroCameraAnchor").tag = CombatDebugCamera.INTRO_CAMERA_ANCHOR_NAME;
         Tutorial tutorial = Root(scene, "Tutorial").AddComponent<Tutorial>();

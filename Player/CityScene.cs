@@ -63,6 +63,7 @@ public static partial class Scenes
         city.levelUpRewards = CityLevelUpRewards();
         root.SetActive(true);
         CityTouches(city, grid.bounds);
+        CityDebugHud();
 
         // The camera that draws a building's (or a fighter's) preview into a window.
         GameObject preview = new GameObject("ObjectRenderer");

@@ -103,6 +103,12 @@ public static partial class Scenes
         offers.layout.AddOptions(new System.Collections.Generic.List<string>(Enum.GetNames(typeof(GameOfferContent.GameOffersWindowLayout))));
         Pressed(menu, "offerConfiguratorButton", () => offers.gameObject.SetActive(true));
 
+        // The admin menu: the player's id, the multiplayer events and the league event's info, matchmaking and attacks.
+        AdminDBMenu admin = Child<AdminDBMenu>(menu);
+        admin.name = "adminDBMenu";
+        Art(admin);
+        Pressed(menu, "adminDB", admin.Open);
+
         // The events calendar: a year and a month to show, the day's cells from their templates.
         EventsCalendar calendar = Child<EventsCalendar>(menu);
         calendar.name = "eventsCalendar";
@@ -110,6 +116,8 @@ public static partial class Scenes
         calendar.YearDropDown.AddOptions(new System.Collections.Generic.List<string> { DateTime.UtcNow.Year - 1 + "", DateTime.UtcNow.Year + "", DateTime.UtcNow.Year + 1 + "" });
         calendar.MonthDropDown.AddOptions(new System.Collections.Generic.List<string>(System.Globalization.CultureInfo.InvariantCulture.DateTimeFormat.MonthNames.Take(12)));
         calendar.ChangeDateButton.onClick.AddListener(calendar.ChangeMonth);
+        foreach (Component template in new Component[] { calendar.DayTemplate, calendar.EventTemplate, calendar.OfferTemplate, calendar.SeasonTemplate, calendar.EventInfoTemplate })
+            template.gameObject.SetActive(false);
         Pressed(calendar, "loginPreview", calendar.LoginPreview);
         Pressed(calendar, "loginLive", calendar.LoginLive);
         Pressed(menu, "eventsCalendarButton", () => calendar.gameObject.SetActive(true));
@@ -244,6 +252,36 @@ public static partial class Scenes
             if (field.Name == "template" || child.GetType().Name.EndsWith("Window"))
                 child.gameObject.SetActive(false);
         }
+    }
+
+    /// <summary>
+    /// The city's debug HUD (the next upload's countdown, a save button), on its canvas: it stays only while the developer
+    /// menu is on.
+    /// </summary>
+    static void CityDebugHud()
+    {
+        GameObject hud = new GameObject("CityDebugHud");
+        hud.SetActive(false);
+        hud.AddComponent<Canvas>();
+        Art(hud.AddComponent<CityDebugHud>());
+        hud.SetActive(true);
+    }
+
+    /// <summary>
+    /// A combat's debug HUD (the match's name, the skill points and timers, the turns, grid and placement switches, pause,
+    /// win, lose and exit), on the arena's object _hud: it stays only while the developer menu is on.
+    /// </summary>
+    static void CombatDebugHud(GameObject _hud)
+    {
+        _hud.AddComponent<Canvas>();
+        GFFDebugHud debug = _hud.AddComponent<GFFDebugHud>();
+        Art(debug);
+        // The turns' list: a label for each fighter, copied from its template.
+        debug.turnTargetTemplate.transform.SetParent(Mark(debug, "turns"));
+        debug.turnTargetTemplate.gameObject.SetActive(false);
+        Pressed(debug, "instantWin", debug.InstantWin);
+        Pressed(debug, "instantLose", debug.InstantLose);
+        Pressed(debug, "exit", debug.Exit);
     }
 
     /// <summary>Puts _parts under _screen, as a screen of the scene holds its controls.</summary>

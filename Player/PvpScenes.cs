@@ -8,7 +8,7 @@ using UnityEngine.UI;
 // results, division, ranking and ongoing-match windows. Art is blank.
 public static partial class Scenes
 {
-    const string LeaguePath = "Matches/OnlineMatches/League";
+    const string LeaguePath = "Matches/OnlineMatches/LeagueEvent";
 
     /// <summary>The Splash scene's multiplayer prefabs and the league they read.</summary>
     static void PvpPrefabs(GameFSM _game)

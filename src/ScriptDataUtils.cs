@@ -32,17 +32,17 @@ public static class ScriptDataUtils
     }
 
     /// <summary>
-    /// The match result summaries listed under _key (null when the list is missing).
+    /// The match result summaries listed under _key; empty when there are none.
     /// </summary>
     public static List<MatchResultSummary> GetMatchSummaries(this GSData _scriptData, string _key)
     {
+        List<MatchResultSummary> summaries = new List<MatchResultSummary>();
         List<GSData> list = _scriptData.GetGSDataList(_key);
         if (list == null)
         {
-            return null;
+            return summaries;
         }
 
-        List<MatchResultSummary> summaries = new List<MatchResultSummary>();
         for (int i = 0; i < list.Count; i++)
         {
             summaries.Add(MatchResultSummary.CreateInstance(list[i]));
