@@ -165,6 +165,10 @@ public static partial class Scenes
         window.name = "fighterDeveloperWindow";
         Art(window);
         _menu.fighterDeveloperWindow = window;
+        // The item slots stand in their panel, which a hero's window hides.
+        Into(window.slots, window.rightSlotButton, window.leftSlotButton, window.helmetSlotButton, window.util1SlotButton, window.util2SlotButton,
+            window.leftSlotLocked.transform, window.helmetSlotLocked.transform, window.util1SlotLocked.transform, window.util2SlotLocked.transform,
+            window.slot1Th, window.slot2Th, window.slot3Th, window.slot4Th, window.slot5Th);
         Options(window.rankDropdown, FighterManager.MAX_RANKS_PLAYER, "Rk.");
         Options(window.initialRankDropDown, FighterManager.MAX_RANKS_PLAYER, "Rk.");
         Options(window.levelDropdown, FighterManager.LEVELS_PER_RANK, "Lv.");
@@ -193,9 +197,11 @@ public static partial class Scenes
         panel.template.developerMenu = _menu;
         panel.template.isDeveloperScene = true;
         Art(panel.template);
+        // A price button's time stands in its own panel, which the button shows and hides.
+        foreach (GFFMultiResourceButton price in new[] { panel.template.unlockButton, panel.template.getItButton })
+            price.time.transform.SetParent(Mark(price, "timePanel"));
         panel.garbage = new System.Collections.Generic.List<GameObject>();
-        panel.heroes = ScriptableObject.CreateInstance<HeroFightersUnlocks>();
-        panel.heroes.heroes = new System.Collections.Generic.List<HeroFigtherSO>();
+        panel.heroes = Resources.Load<HeroFightersUnlocks>("Fighters/Heroes/HeroesUnlocks");
         _menu.heroesPanel = panel;
         Pressed(_menu, "heroes", panel.Initialize);
     }

@@ -15,6 +15,21 @@ public static partial class Scenes
         GFFEquipableItemManager items = (GFFEquipableItemManager)_game.prefabs.itemManager;
         if (items.weaponsList.Length == 0)
             items.weaponsList = new[] { "Gladius", "Spatha" }.Select(name => Resources.Load<EquipableItemPrefab>("EquipableItems/ONEHAND/" + name)).ToArray();
+        // The heroes (their table; a hero has the look and stats of the sword and shield's class) and their unlocks' tables.
+        FighterManager fighters = _game.prefabs.gladiatorManager;
+        FighterManager.GladiatorClass sword = fighters.gladiatorTypesArray[0];
+        if (!fighters.gladiatorTypesArray.Any(type => type.gladiatorType == FighterTypes.HERO))
+            fighters.gladiatorTypesArray = fighters.gladiatorTypesArray.Concat(new[] { new FighterManager.GladiatorClass
+                { gladiatorType = FighterTypes.HERO, statsWrapper = sword.statsWrapper, prefabsCollection = sword.prefabsCollection } }).ToArray();
+        if (fighters.heroesUnlocks == null)
+            fighters.heroesUnlocks = Resources.Load<HeroFightersUnlocks>("Fighters/Heroes/HeroesUnlocks");
+        foreach (HeroFigtherSO hero in fighters.heroesUnlocks.heroes.Where(hero => hero.stats == null))
+            hero.stats = sword.statsWrapper.gameObject;
+        if (fighters.heroUnlocksTable == null)
+        {
+            fighters.heroUnlocksTable = ScriptableObject.CreateInstance<UnlocksTableSO>();
+            fighters.heroUnlocksTables = new[] { fighters.heroUnlocksTable };
+        }
         GFFConsumableItemManager consumables = (GFFConsumableItemManager)_game.prefabs.consumableManager;
         if (consumables.consumableList == null || consumables.consumableList.Length == 0)
             consumables.consumableList = new[] { "HealingPotion", "XPBooster" }.Select(name => Resources.Load<ConsumableItemPrefab>("Consumables/" + name)).ToArray();
