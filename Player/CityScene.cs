@@ -9,7 +9,7 @@ public static partial class Scenes
         // The league asset, as the Splash scene holds it.
         LeagueEvent league = GameFSM.Instance.GetComponent<DoNewVersionOperations>().newLeagueEvent;
         if (Resources.Load("CityHud") == null)
-            Resources.Add("CityHud", CityHudPrefab(league));
+            Resources.Add("CityHud", HudRoot(CityHudPrefab(league)));
 
         GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
         camera.transform.SetPositionAndRotation(CityCameraPosition, CityCameraRotation);

@@ -29,6 +29,8 @@ public static partial class Scenes
         canvas.AddComponent<Canvas>();
         canvas.tag = "HudCamera";
         GameObject hud = Mark(canvas.transform, "MapHud").gameObject;
+        // The HUD's own canvas, which its lessons' arrows and floating labels take.
+        hud.AddComponent<Canvas>();
         MapHud mapHud = hud.AddComponent<MapHud>();
         foreach (string layer in Enum.GetNames(typeof(ResourceHud.CanvasLayer)))
             Mark(hud.transform, layer);
@@ -137,6 +139,18 @@ public static partial class Scenes
             }
         }
         root.SetActive(true);
+    }
+
+    /// <summary>
+    /// A HUD prefab under the root the game keeps across scenes (DontDestroyOnLoad of the HUD's root) and hides
+    /// outside its scene; the HUD shows its own object when a scene starts, so it must not stand at the root.
+    /// </summary>
+    static GameObject HudRoot(GameObject _hud)
+    {
+        GameObject root = EngineLoop.CreatePrefab(_hud.name);
+        _hud.name = "Hud";
+        _hud.transform.SetParent(root.transform);
+        return root;
     }
 
     /// <summary>The city's lesson after the first gladiator is hired: the map button.</summary>

@@ -527,18 +527,10 @@ public partial class CombatManager : MonoBehaviour
 
 		Fsm.ChangeState( combatState );
 
-		// If we are playing a replay then is not necessary to substract how much the battle costs since that have been already done in the original game.
+		// The match's cost was paid by the window that started it (MissionInfoWindow, StageInfoWindow...): it is not
+		// taken a second time here.
 		if( !IsReplayAvailable && RoundIndex == 0 ) //fight started
 		{
-			// REMOVE COST
-			if( Instance.MatchSnapshot.costs != null && Instance.MatchSnapshot.costs.Length > 0 )
-			{
-				GFFResourcesCollection _costResource = Instance.MatchSnapshot.costs[ 0 ];
-				GFFResourcesManager.Instance.TrySubstract( _costResource );
-				EventTracker.Instance.RemoveResource( _costResource.type, _costResource.quantity, EventTracker.ResourcesEventsTypes.Combat, "Start" );
-			}
-			// END REMOVE COST
-
 			EventTracker.Instance.CombatStarted( MatchSnapshot, BaseMatch, this );
 		}
 

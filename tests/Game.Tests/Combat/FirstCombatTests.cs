@@ -4,7 +4,7 @@ using Xunit;
 public class FirstCombatTests
 {
     // The README's example: a new player's touches through the first combat's intro, lessons and end window.
-    static readonly string[] Playthrough =
+    internal static readonly string[] Playthrough =
     {
         "wait 5", "screen", "tap", "wait 5", "tap", "wait 10", "screen",
         "tap rebornButton", "tap Gladiator Marcus Varro", "screen",
@@ -14,25 +14,27 @@ public class FirstCombatTests
         "tap", "wait 2",
     };
 
+    /// <summary>Types _lines and checks that the program told each line of _shown, in their order.</summary>
+    internal static void Shows(IEnumerable<string> _lines, params string[] _shown)
+    {
+        var told = new List<string>();
+        foreach (string line in _lines)
+            Program.Command(line, told.Add);
+        Assert.Equal(_shown, told.FindAll(line => System.Array.IndexOf(_shown, line) >= 0));
+    }
+
     [Fact]
     public void ANewPlayerPlaysTheFirstCombatByTouchesFromItsIntroThroughItsLessonsToItsEndWindowAndTheCityWhereTheNextStartBoots()
     {
         Engine.Fresh();
         Program.Boot(_ => { });
-        var told = new List<string>();
-        foreach (string line in Playthrough)
-            Program.Command(line, told.Add);
-
-        string[] shown =
-        {
+        Shows(Playthrough,
             "  text  NewCombatHud/dialog/text: \"Your first fight in the arena. The crowd is waiting.\"",
             "  text  TutorialCombatPanel/Text: \"You are hurt. Touch the heal skill.\"",
             "  text  TutorialCombatPanel/Text: \"Drag from your gladiator to the spearman to attack him.\"",
             "  text  TutorialCombatPanel/Text: \"Your gladiator moves on his own. Touch to continue.\"",
             "  text  TutorialCombatPanel/Text: \"Touch the strike skill.\"",
-            "  text  NewCombatHud/introEndsLogo/introSentence: \"Victory! The crowd cheers for you.\"",
-        };
-        Assert.Equal(shown, told.FindAll(line => System.Array.IndexOf(shown, line) >= 0));
+            "  text  NewCombatHud/introEndsLogo/introSentence: \"Victory! The crowd cheers for you.\"");
         Assert.Same(GameFSM.Instance.cityState, GameFSM.Instance.fsm.GetCurrentState());
         // The next start boots from the save to the city.
         Engine.NextStart();

@@ -1,53 +1,55 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
+using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 
 public class WorldMapTests
 {
-    // A start past the first combat, in the city (with a gladiator), then to the map.
-    static void ToTheMap(bool _withGladiator)
+    // After the first combat: the city's lessons (a name, the residence built, a gladiator hired), which end its input.
+    static readonly string[] CityLessons =
     {
-        Engine.ToTheCityPastTheFirstCombat();
-        if (_withGladiator)
-            GameFSM.gameData.AddFighter(FighterManager.Instance.GenerateAIFighterData(FighterTypes.SWORD_SHIELD, 0, 1, false, 1f, null, false));
+        "wait 10", "tap nextButton", "tap nextButton", "type inputText Nova", "tap okButton", "tap nextButton",
+        "tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton", "tap okButton", "wait 300",
+        "tap GladiatorResidence", "wait 2", "tap nextButton", "tap GladiatorResidence", "tap hireGladiatorButton",
+        "tap nextButton", "tap buyHardButton", "tap openButton", "wait 10", "tap hireFighterButton",
+        "type inputText Spartacus", "tap writeNameWindow/okButton", "tap exitButton", "wait 5",
+    };
 
-        Engine.InAFrame(() => GameFSM.Instance.GoToMapScene());
-        Assert.True(EngineLoop.RunFrames(300, () => GameFSM.Instance.fsm.GetCurrentState() == GameFSM.Instance.mapState));
-        EngineLoop.RunFrames(100);
+    // The next start's city lesson leads to the map, whose lesson leads to the first mission; its window's play button
+    // pays the cost, the arena's lesson to place the gladiator on a cell and send it.
+    internal static readonly string[] FirstMission =
+    {
+        "wait 3", "tap nextButton", "tap mapButton", "wait 5", "tap nextButton", "tap CampaignMatch_0_0-0 (CAMPAIGN)",
+        "screen", "tap buyButton", "wait 5", "tap referenceFighterInfo/button", "tap Cell(0,-2)", "tap toCombatButton",
+    };
+
+    /// <summary>A new player's first start to the city with a gladiator hired; the program quits and starts again.</summary>
+    internal static void ToTheCityWithAGladiator()
+    {
+        Engine.Fresh();
+        Program.Boot(_ => { });
+        foreach (string line in FirstCombatTests.Playthrough.Concat(CityLessons))
+            Program.Command(line, _ => { });
+        Engine.NextStart();
+        Program.Boot(_ => { });
     }
 
     [Fact]
-    public void FromTheCityTheWorldMapOpensWithOnlyItsFirstPathsFirstMissionToPlayAndItsCityButtonGoesBack()
+    public void TheFirstMissionIsPaidPlayedAndWonByTouchesItsResultsGoToTheCityAndTheMapOpensTheNextMissionWithTheStarSaved()
     {
-        ToTheMap(false);
+        ToTheCityWithAGladiator();
+        FirstCombatTests.Shows(FirstMission.Concat(new[] { "wait 30", "screen", "tap skipBtn", "wait 5", "tap mapButton", "wait 5", "screen" }),
+            "  text  MapCanvas/MapHud/WINDOWS/campaignMissionWindow/costButton/costs/cost/quantityLabel: \"10\"",
+            "  text  NewCombatHud/EndGameWindow/fameText: \"15\"",
+            "  text  NewCombatHud/EndGameWindow/fixedRewardsParent/Gold Reward/quantityLabel: \"20\"",
+            "  text  NewCombatHud/EndGameWindow/defaultFighterInfo/xpText: \"+25\"",
+            "  touch MapManager/Path 0/Missions/CampaignMatch_0_0-1/CampaignMatch_0_0-1 (CAMPAIGN)");
+        Assert.Equal(900 - 10 + 20, GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD));
+        EngineLoop.RunFrames(300, () => !SaveGameManager.Instance.IsSaving);
 
-        Assert.True(MapManager.Instance.IsIdle());
-        Assert.True(MapManager.Instance.paths[0].isUnlocked);
-        Assert.False(MapManager.Instance.paths[1].isUnlocked);
-        Assert.Equal(new[] { true, false, false }, System.Array.ConvertAll(MapManager.Instance.paths[0].campaignMissions, mission => mission.isAvailable));
-
-        Engine.InAFrame(() => MapHud.Instance.cityBtn.Button.onClick.Invoke());
-        Assert.True(EngineLoop.RunFrames(300, () => GameFSM.Instance.fsm.GetCurrentState() == GameFSM.Instance.cityState));
-    }
-
-    [Fact]
-    public void AMissionsWindowShowsItsMatchAndItsPlayButtonPaysTheCostAndGoesToItsArena()
-    {
-        ToTheMap(true);
-        CampaignMapMission mission = MapManager.Instance.paths[0].campaignMissions[0];
-        Engine.InAFrame(() => mission.uiBtn.btn.Button.onClick.Invoke());
-        EngineLoop.RunFrames(5);
-
-        CampaignMissionWindow window = (CampaignMissionWindow)MapHud.Instance.campaignMissionWindow;
-        Assert.True(window.IsOpened);
-        Assert.Equal(MatchDifficulties.NORMAL, window.MatchSnapshot.difficulty);
-        Assert.Equal(mission.mission.GetTotalPower(MatchDifficulties.NORMAL), window.MatchSnapshot.totalPower);
-        int gold = GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD);
-
-        Engine.InAFrame(() => window.costButton.buyButton.Button.onClick.Invoke());
-        Assert.True(EngineLoop.RunFrames(600, () => GameFSM.Instance.fsm.GetCurrentState() == GameFSM.Instance.combatState));
-        Assert.Equal(gold - window.MatchSnapshot.costs[0].quantity, GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD));
-        Assert.Same(window.MatchSnapshot, GameFSM.Instance.combatState.matchSnapshot);
-        Assert.Equal(mission.mission.scene, SceneManager.GetActiveScene().name);
+        // The next start finds the mission's star.
+        Engine.NextStart();
+        Program.Boot(_ => { });
+        Assert.Equal(1, GameFSM.gameData.progress.GetCampaignResult(MapManager.DEFAULT_CAMPAIGN_ID, "Path 0", "CampaignMatch_0_0-0").stars);
     }
 }

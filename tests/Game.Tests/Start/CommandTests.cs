@@ -13,7 +13,7 @@ public class CommandTests
         var told = new List<string>();
         foreach (string line in new[] { "tap nextButton", "tap nextButton", "type inputText Nova", "tap okButon" })
             Program.Command(line, told.Add);
-        Assert.Contains("No active object is named \"okButon\"; nothing is touched. Did you mean CityHud/FLOATING_FRONT/writeNameWindow/okButton?", told);
+        Assert.Contains("No active object is named \"okButon\"; nothing is touched. Did you mean CityHud/Hud/FLOATING_FRONT/writeNameWindow/okButton?", told);
         Assert.True(CityHud.Instance.writeNameWindow.IsOpen);
 
         foreach (string line in new[] { "tap okButton", "tap nextButton", "tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton", "tap okButton", "wait 300" })
