@@ -240,6 +240,11 @@ public static partial class Scenes
         // Every fighter fights on its own (the player gives orders and skills).
         combat.autoMode = CombatManager.AUTO_MODE.FULL_AUTO;
         combat.dragFighterAreaTag = dragArea.tag;
+        // What a tap on a cell no gladiator may take says.
+        combat.placeFighterState.outisdeGridErrorKey = "PLACE_FIGHTER_OUTSIDE_GRID";
+        combat.placeFighterState.occupiedCellErrorKey = "PLACE_FIGHTER_OCCUPIED_CELL";
+        combat.placeFighterState.trapCellErrorKey = "PLACE_FIGHTER_TRAP_CELL";
+        combat.placeFighterState.minimumDistanceError = "PLACE_FIGHTER_TOO_CLOSE";
         combat.screenResolutionChanger = EngineLoop.CreatePrefab("ScreenResolutionChanger").AddComponent<ScreenResolutionChanger>();
         combat.screenResolutionChanger.gameObject.AddComponent<Camera>();
         combat.screenResolutionChanger.renderMaterial = new Material(Shader.Find("Unlit/Texture"));
@@ -297,6 +302,7 @@ public static partial class Scenes
         hud.surrenderButtonText.transform.SetParent(hud.surrenderButton.transform);
         card.transform.SetParent(place.scrollContent);
         PvpArena(hud);
+        ArenaChest(scene, combat, camera.GetComponent<CombatDebugCamera>(), hud);
         UI(hud);
 
         // The floating damage labels: their manager on a HUD canvas and the label it copies.

@@ -67,12 +67,19 @@ public static partial class Scenes
         {
             FieldInfo prefab = typeof(ResourceHud).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic);
             prefab.SetValue(mapHud, Prefab(field, prefab.FieldType));
+            UI((Component)prefab.GetValue(mapHud));
         }
         mapHud.xpBar = Child<Image>(mapHud).gameObject.AddComponent<RadialXpBar>();
         Art(mapHud.xpBar);
         mapHud.leagueEvent = ScriptableObject.CreateInstance<LeagueEvent>();
         mapHud.leagueEvent.divisions = new[] { new LeagueEvent.DivisionInfo() };
         Art(mapHud);
+        // Gains fly to their bars (the XP's too), a feedback the HUD finds as it wakes.
+        ResourcesParticlesFeedback feedback = hud.AddComponent<ResourcesParticlesFeedback>();
+        Art(feedback);
+        ParticleSystem flying = EngineLoop.CreatePrefab("ResourceParticles").AddComponent<ParticleSystem>();
+        feedback.particlesCollection = Array.ConvertAll(hud.GetComponentsInChildren<GFFResourcesBar>(true),
+            bar => new ResourcesParticlesFeedback.ResourceParticlePair { type = bar is RadialXpBar ? ResourceTypes.XP : bar.type, bar = bar, particles = flying });
         // The HUD's and its windows' objects are UI objects.
         UI(canvas.transform);
         foreach (Component window in new Component[] { mapHud.campaignMissionWindow, mapHud.randomMissionWindow, mapHud.stageInfoWindow, mapHud.worldMapRewardsWindow, mapHud.yesONoWindow })
@@ -143,10 +150,12 @@ public static partial class Scenes
 
     /// <summary>
     /// A HUD prefab under the root the game keeps across scenes (DontDestroyOnLoad of the HUD's root) and hides
-    /// outside its scene; the HUD shows its own object when a scene starts, so it must not stand at the root.
+    /// outside its scene; the HUD shows its own object when a scene starts, so it must not stand at the root. The
+    /// city HUD's map button stands: the city's lessons hide it until they lead to the map (StatueTutorial, GoToMapTutorial).
     /// </summary>
     static GameObject HudRoot(GameObject _hud)
     {
+        _hud.GetComponent<CityHud>().mapButton.gameObject.SetActive(true);
         GameObject root = EngineLoop.CreatePrefab(_hud.name);
         _hud.name = "Hud";
         _hud.transform.SetParent(root.transform);

@@ -339,6 +339,8 @@ public partial class CombatManager : MonoBehaviour
 		yield return StartCoroutine(RemoveDeadFighters(true));               
 
 		CombatManager.Instance.CombatPaused = false;
+		// The fighters are in: passive skills added from now on take effect at once (PassiveAreaActionHelper).
+		Initialized = true;
 		Fsm.ChangeState(introState);
 #if FOREIGN_CAMERA_RIG // another program's camera rig and fighter groups (Center, leader/ally/defender transforms, SwitchToAttackerCamera, RestartCameras): nothing in the project has them
 		center.SetLeaderTransform(leaderFighterTransform);

@@ -85,7 +85,7 @@ public partial class ConditionController : MonoBehaviour {
             _target.RegisterConditionController(controller);
 
             foreach (FighterStatModifierSO.SerializableFighterStatModifier fighterState in _damageModifierValuePair.damageCondition.statModifiers) {
-                // Stat modifiers are registered here but not unregistered in RemoveCondition.
+                // RemoveCondition unregisters them.
                 _target.MyStats.RegisterStatModifier(fighterState, 0);
             }
 
@@ -120,6 +120,8 @@ public partial class ConditionController : MonoBehaviour {
         }
 
         Target.UnregisterConditionControllers(this);
+        foreach (FighterStatModifierSO.SerializableFighterStatModifier fighterState in damageModifierValuePair.damageCondition.statModifiers)
+            Target.MyStats.UnregisterStatModifier(fighterState, 0);
         Target.OnAttackReceived -= HandleOnAttackReceived;
         CombatManager.Instance.OnShowingResults -= CombatManager_Instance_OnShowingResults;
         CombatManager.Instance.OnFighterRemoved -= CombatManager_Instance_OnFighterRemoved;

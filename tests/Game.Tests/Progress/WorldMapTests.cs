@@ -16,11 +16,12 @@ public class WorldMapTests
     };
 
     // The next start's city lesson leads to the map, whose lesson leads to the first mission; its window's play button
-    // pays the cost, the arena's lesson to place the gladiator on a cell and send it.
+    // pays the cost, the arena's lesson to place the gladiator on a cell (the enemy's first: taken) and send it.
     internal static readonly string[] FirstMission =
     {
         "wait 3", "tap nextButton", "tap mapButton", "wait 5", "tap nextButton", "tap CampaignMatch_0_0-0 (CAMPAIGN)",
-        "screen", "tap buyButton", "wait 5", "tap referenceFighterInfo/button", "tap Cell(0,-2)", "tap toCombatButton",
+        "screen", "tap buyButton", "wait 5", "tap referenceFighterInfo/button", "tap Cell(-1,3)", "screen", "tap Cell(0,-2)",
+        "tap toCombatButton",
     };
 
     /// <summary>A new player's first start to the city with a gladiator hired; the program quits and starts again.</summary>
@@ -35,16 +36,19 @@ public class WorldMapTests
     }
 
     [Fact]
-    public void TheFirstMissionIsPaidPlayedAndWonByTouchesItsResultsGoToTheCityAndTheMapOpensTheNextMissionWithTheStarSaved()
+    public void TheFirstMissionIsPaidPlayedAndWonByTouchesItsChestClaimedItsResultsGoToTheCityAndTheMapOpensTheNextMissionWithTheStarSaved()
     {
         ToTheCityWithAGladiator();
-        FirstCombatTests.Shows(FirstMission.Concat(new[] { "wait 30", "screen", "tap skipBtn", "wait 5", "tap mapButton", "wait 5", "screen" }),
+        FirstCombatTests.Shows(FirstMission.Concat(new[] { "wait 30", "screen", "tap skipBtn", "wait 5", "tap Chest", "wait 5", "screen", "tap claimBtn", "wait 5",
+                "tap mapButton", "wait 5", "screen" }),
             "  text  MapCanvas/MapHud/WINDOWS/campaignMissionWindow/costButton/costs/cost/quantityLabel: \"10\"",
+            "  text  NewCombatHud/ErrorMessage: \"This cell is taken.\"",
             "  text  NewCombatHud/EndGameWindow/fameText: \"15\"",
             "  text  NewCombatHud/EndGameWindow/fixedRewardsParent/Gold Reward/quantityLabel: \"20\"",
             "  text  NewCombatHud/EndGameWindow/defaultFighterInfo/xpText: \"+25\"",
+            "  text  NewCombatHud/CombatChestRewardsWindow/rewardsWindowAnchor/ChestRewardsWindow/scroll/content/0 - [Reward] Type:Gold Reward Quantity:15 Rarity:R1 Claimed:False/value: \"+15\"",
             "  touch MapManager/Path 0/Missions/CampaignMatch_0_0-1/CampaignMatch_0_0-1 (CAMPAIGN)");
-        Assert.Equal(900 - 10 + 20, GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD));
+        Assert.Equal(900 - 10 + 20 + 15, GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD));
         EngineLoop.RunFrames(300, () => !SaveGameManager.Instance.IsSaving);
 
         // The next start finds the mission's star.

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public static partial class Scenes
+{
+    /// <summary>
+    /// The chest a won match's random rewards come in: the camera's pose and look over it, the place it drops on, the
+    /// chest itself (touched to open), and the HUD's window with its rewards and claim button.
+    /// </summary>
+    static void ArenaChest(Transform _scene, CombatManager _combat, CombatDebugCamera _camera, NewCombatHud _hud)
+    {
+        Vector3 chest = new Vector3(0f, 0f, -3f);
+        CombatDebugCamera.ShowingChestState view = _camera.showingChestState;
+        view.animationTime = 1f;
+        view.chestCameraPositionAnchorTag = Anchor(_scene, "ChestCameraPosition", chest + new Vector3(0f, 4f, -5f));
+        view.chestCameraLookAtAnchorTag = Anchor(_scene, "ChestCameraLookAt", chest);
+        _combat.chestState.chestPositionAnchorTag = Anchor(_scene, "ChestPosition", chest);
+        _combat.chestState.chestPrefab = Resources.Load<ChestController>("Chests/Chest");
+        // A touch opens it (the windows that show it elsewhere open it on their own touches too).
+        _combat.chestState.chestPrefab.openAutomatically = true;
+        _combat.chestState.chestPrefab.GetComponentInChildren<Animator>(true).runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Chests/ChestAnimator");
+        // The window makes its rewards' list from the chests' rewards window as it wakes.
+        Unset(_hud.chestRewardsWindow, "chestRewardsWindowInstance");
+        Unset(_hud.chestRewardsWindow, "chestRewardsWindowPrefab");
+        _hud.chestRewardsWindow.chestRewardsWindowPrefab = ChestRewardsWindowPrefab();
+    }
+
+    /// <summary>A place of the scene that the game finds by its tag, the same as its name.</summary>
+    static string Anchor(Transform _scene, string _tag, Vector3 _position)
+    {
+        GameObject anchor = Root(_scene, _tag);
+        anchor.tag = _tag;
+        anchor.transform.position = _position;
+        return _tag;
+    }
+}
