@@ -38,7 +38,15 @@ public static partial class Scenes
         FighterWindow fighter = _hud.FighterWindow;
         ArtDeep(fighter, 2);
         States(fighter, 4);
-        Group(fighter.fighterView.fighterView.cantPromoteError);
+        FighterDetailView view = fighter.fighterView.fighterView;
+        Group(view.cantPromoteError);
+        // Its consumables' list: the entry it copies for each, in a scroll view.
+        FighterDetailConsumablesOverlay consumablesList = view.consumableOverlay;
+        GameObject scroll = new GameObject("scroll", typeof(RectTransform));
+        scroll.transform.SetParent(consumablesList.transform);
+        scroll.AddComponent<UnityEngine.UI.ScrollRect>().content = consumablesList.scrollRect;
+        consumablesList.scrollRect.SetParent(scroll.transform);
+        consumablesList.defaultItem.transform.SetParent(consumablesList.scrollRect);
 
         // The residence's list of gladiators: the entry it copies for each gladiator or empty place.
         GFFUserFightersWindow residence = _hud.userFightersWindow;
@@ -114,7 +122,7 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// The rows of a window's widgets: a rarity's five stars, a thumbnail's or a render's loading ring and picture. A building or a
+    /// The rows of a window's widgets: a button's image, a rarity's five stars, a thumbnail's or a render's loading ring and picture. A building or a
     /// gladiator a window points at is the city's, set as it opens: not art, nor is the window a part points back at.
     /// </summary>
     static void Widgets(Component _window)
@@ -126,6 +134,8 @@ public static partial class Scenes
             Object.DestroyImmediate(copy.gameObject);
         foreach (RarityStars stars in _window.GetComponentsInChildren<RarityStars>(true).Where(stars => stars.rarityStars == null || stars.rarityStars.Length == 0))
             stars.rarityStars = Enumerable.Range(0, 5).Select(i => Mark(stars, "star" + i).gameObject.AddComponent<UnityEngine.UI.Image>()).ToArray();
+        foreach (RebornButton button in _window.GetComponentsInChildren<RebornButton>(true).Where(button => button.GetComponent<UnityEngine.UI.Image>() == null))
+            button.gameObject.AddComponent<UnityEngine.UI.Image>();
         foreach (Thumbnail thumbnail in _window.GetComponentsInChildren<Thumbnail>(true))
         {
             Mark(thumbnail, "loading").gameObject.AddComponent<UnityEngine.UI.Image>();
@@ -265,6 +275,11 @@ public static partial class Scenes
         statue.statueToOpen = Resources.Load<StatueSO>("Statues/BronzeStatue");
         statue.dialogs = System.Array.ConvertAll(new[] { "STATUE_TUTORIAL_RESIDENCE", "STATUE_TUTORIAL_BUY" },
             key => new TutorialConsumableStage.DialogBundle { key = key });
-        Object.FindObjectOfType<Tutorial>().stages.Add(statue);
+        // The consumables' lesson: a gladiator in the residence is given an XP potion and drinks it from his window.
+        ConsumablesTutorial consumables = ScriptableObject.CreateInstance<ConsumablesTutorial>();
+        consumables.defaultItemPrefabIfEmpty = Resources.Load<ConsumableItemPrefab>("Consumables/XPPotion");
+        consumables.dialogs = System.Array.ConvertAll(new[] { "CONSUMABLES_TUTORIAL_INTRO", "CONSUMABLES_TUTORIAL_END" },
+            key => new TutorialConsumableStage.DialogBundle { key = key });
+        Object.FindObjectOfType<Tutorial>().stages.AddRange(new TutorialConsumableStage[] { statue, consumables });
     }
 }
