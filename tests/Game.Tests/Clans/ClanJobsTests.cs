@@ -8,33 +8,54 @@ using Xunit;
 // stand-in, which keeps no clans: its plain answers are the clan server's.
 public class ClanJobsTests
 {
+    /// <summary>
+    /// The city with its clan hall, made once for this class's tests (its touches take a while): each test finds it as
+    /// the one before left it, and closes what that one left open.
+    /// </summary>
+    static CityManager clanHallCity;
+
     readonly List<string> told = new List<string>();
 
     /// <summary>
-    /// The city of a first start, its tutorial played by typed touches (the city named, the residence built); the
-    /// service stand-in's requests are told with what the commands print.
+    /// The city of a first start, its tutorials played by typed touches (the city named, the residence built, a statue
+    /// bought and opened, its gladiator hired).
     /// </summary>
     void InTheCity()
     {
         Engine.ToTheCityPastTheFirstCombat();
         EngineLoop.RunFrames(300);
-        Application.logMessageReceived += (message, trace, type) => { if (message.StartsWith("GameSparks request:")) told.Add(message); };
         Run("tap nextButton", "tap nextButton", "type inputText Nova", "tap okButton", "tap nextButton", "tap buildButton", "tap GLADIATORS",
-            "tap ConstructionInfo/buildButton", "tap okButton", "wait 60", "tap GladiatorResidence");
+            "tap ConstructionInfo/buildButton", "tap okButton", "wait 60", "tap GladiatorResidence", "tap nextButton", "tap GladiatorResidence",
+            "tap hireGladiatorButton", "tap nextButton", "tap buyHardButton", "tap openButton", "wait 10", "tap hireFighterButton",
+            "type inputText Spartacus", "tap writeNameWindow/okButton", "tap exitButton");
         told.Clear();
     }
 
-    /// <summary>Then a clan hall built from the build window, paid, waited out and selected.</summary>
+    /// <summary>
+    /// Then a clan hall built from the build window, paid, waited out and selected; the service stand-in's requests are
+    /// told with what the commands print.
+    /// </summary>
     void AtTheClanHall()
     {
-        InTheCity();
-        Run("tap buildButton");
-        // The hall's entry in the build window's list, as the screen names it.
-        List<string> entries = Screen().Where(line => line.Contains("ConstructionInfo/buildName")).ToList();
-        int gold = GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD);
-        Run("tap ConstructionInfo/buildButton#" + (entries.FindIndex(line => line.EndsWith("\"Clan Hall\"")) + 1), "tap okButton");
-        Assert.Equal(gold - 150, GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD));
-        Run("wait 120", "tap ClanBuilding", "tap ClanBuilding");
+        if (clanHallCity == null || CityManager.Instance != clanHallCity)
+        {
+            InTheCity();
+            Run("tap buildButton");
+            // The hall's entry in the build window's list, as the screen names it.
+            List<string> entries = Screen().Where(line => line.Contains("ConstructionInfo/buildName")).ToList();
+            int gold = GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD);
+            Run("tap ConstructionInfo/buildButton#" + (entries.FindIndex(line => line.EndsWith("\"Clan Hall\"")) + 1), "tap okButton");
+            Assert.Equal(gold - 150, GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD));
+            Run("wait 120", "tap ClanBuilding");
+            clanHallCity = CityManager.Instance;
+        }
+        Application.logMessageReceived += (message, trace, type) => { if (message.StartsWith("GameSparks request:")) told.Add(message); };
+        if (CityHud.Instance.clanWindow.IsOpened)
+            Run("tap clanWindow/closeButton");
+        if (CityHud.Instance.uiClanChat.IsOpen)
+            Run("tap uiClanChat/closeButton");
+        if (!Screen().Any(line => line.EndsWith("/specialButton")))
+            Run("tap ClanBuilding");
         told.Clear();
     }
 
@@ -102,7 +123,7 @@ public class ClanJobsTests
     [Fact]
     public void TheChatOpensFromItsButtonAndSendsNothingWithoutAClan()
     {
-        InTheCity();
+        AtTheClanHall();
         Run("tap chatButton", "type chatInput Ave", "tap sendButton");
         Assert.DoesNotContain(told, line => line.Contains("SendTeamChatMessageRequest") || line.Contains("ListTeamChatRequest"));
         Assert.Contains("  text  CityHud/chatHud/uiClanChat/chatInput: \"Ave\"", Screen());
