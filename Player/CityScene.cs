@@ -179,8 +179,8 @@ public static partial class Scenes
         CityWindows(hud);
         GladiatorWindows(hud);
         ShopHud(hud);
-        ClanWindows(hud);
         PvpHud(hud);
+        ClanWindows(hud);
         return prefab;
     }
 }

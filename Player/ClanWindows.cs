@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -43,6 +44,11 @@ public static partial class Scenes
         // The last season's board is offered on its own panel.
         ranking.viewPreviousRankingButton.transform.SetParent(ranking.previousLeagueComponent.transform);
         ranking.previousButtonText.transform.SetParent(ranking.viewPreviousRankingButton.transform);
+        // The clan war's card in the multiplayer events window, its ranking button as its prefab wires it.
+        MultiplayerEventClanWarInfo clanWar = EventCard<MultiplayerEventClanWarInfo>(_hud.multiplayerEventsWindow.defaultEventInfoTemplate.transform.parent);
+        Call(Button(clanWar, "rankingButton"), clanWar, "OnRankingButtonClicked");
+        _hud.multiplayerEventsWindow.customMultiplayerEventInfoPrefabs = _hud.multiplayerEventsWindow.customMultiplayerEventInfoPrefabs.Concat(new[]
+            { new MultiplayerEventsWindow.MultiplayerEventsInfoPrefabs { eventType = "ClanWarMultiplayerEvent", infoPrefab = clanWar } }).ToArray();
         // The windows are prefabs of their own, active: each hides itself as it wakes.
         foreach (MonoBehaviour clanWindow in new MonoBehaviour[] { window, ranking })
         {

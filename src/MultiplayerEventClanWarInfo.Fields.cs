@@ -12,8 +12,8 @@ public partial class MultiplayerEventClanWarInfo
     public const string GO_TO_CLAN_WARS_BUTTON_NO_COMBAT = "GO_TO_CLAN_WARS_BUTTON_NO_COMBAT";
     public Text goToClanWarsButtonText;
     public RebornButton goToClanWarSceneButton;
-    private GameObject m_hasClanGroup;
-    private Text m_leagueText;
-    private Text m_levelText;
-    private GameObject m_noClanGroup;
+    [SerializeField] private GameObject m_hasClanGroup;
+    [SerializeField] private Text m_leagueText;
+    [SerializeField] private Text m_levelText;
+    [SerializeField] private GameObject m_noClanGroup;
 }

@@ -50,8 +50,9 @@ public class ClanJobsTests
             clanHallCity = CityManager.Instance;
         }
         Application.logMessageReceived += (message, trace, type) => { if (message.StartsWith("GameSparks request:")) told.Add(message); };
-        if (CityHud.Instance.clanWindow.IsOpened)
-            Run("tap clanWindow/closeButton");
+        foreach (GFFWindow window in new GFFWindow[] { CityHud.Instance.clanWindow, CityHud.Instance.clanRankingWindow, CityHud.Instance.multiplayerEventsWindow })
+            if (window.IsOpened)
+                Run("tap " + window.name.Replace("(Clone)", "") + "/closeButton");
         if (CityHud.Instance.uiClanChat.IsOpen)
             Run("tap uiClanChat/closeButton");
         if (!Screen().Any(line => line.EndsWith("/specialButton")))
@@ -154,5 +155,29 @@ public class ClanJobsTests
         Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 0, 255 }, new[] { read.shape, read.pattern, read.icon, read.frame, read.patternSwatch1, read.patternSwatch2, read.trimSwatch, read.iconSwatch1, read.iconSwatch2 });
         Assert.False(read.isEmpty);
         Assert.Equal(string.Empty, new ClanBanner(string.Empty).ToBase64());
+    }
+
+    [Fact]
+    public void TheClanRankingOpensFromTheClanWarCardAndShowsTheBoardTheServiceAnswers()
+    {
+        AtTheClanHall();
+        Run("tap multiplayerButton", "tap MultiplayerEventClanWarInfo/rankingButton");
+        Assert.Contains("GameSparks request: LeaderboardDataRequest", told);
+        List<string> shown = Screen();
+        Assert.Contains("  touch CityHud/WINDOWS/clanRankingWindow/closeButton", shown);
+        // An empty board: no clan's row, and no last season to look back on.
+        Assert.DoesNotContain(shown, line => line.Contains("clanRankingWindow/row") || line.Contains("viewPreviousRankingButton"));
+    }
+
+    [Fact]
+    public void TheClanWarsNeedAClanTheCitysWarButtonStaysHiddenAndTheWarCardSaysSo()
+    {
+        AtTheClanHall();
+        Assert.DoesNotContain(Screen(), line => line.Contains("clanWarsButton"));
+        Run("tap multiplayerButton");
+        Assert.Contains("  text  CityHud/WINDOWS/multiplayerEventsWindow/MultiplayerEventClanWarInfo/goToClanWarsButtonText: \"GO_TO_CLAN_WARS_BUTTON_NO_COMBAT\"", Screen());
+        Run("tap goToClanWarSceneButton");
+        Assert.Contains("  text  CityHud/ErrorMessage: \"CLAN_WARS_MUST_HAVE_CLAN_ERROR\"", Screen());
+        Assert.Equal("City", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }
 }
