@@ -477,8 +477,8 @@ public partial class GameSparksManager : MonoBehaviour
 	{
 		new LogEventRequest_GET_MY_TEAM().Set_lastEventSeen(lastEventSeen).Send((response) =>
 		{
-			// When "myTeam" is missing the player counts as having no clan, and the callback gets
-			// null with the error flag true.
+			// When "myTeam" is missing the player counts as having no clan: the callback gets null,
+			// with success, as for a clan found.
 			if (response.BaseData != null && response.BaseData.ContainsKey("myTeam"))
 			{
 				GSData gsData = response.BaseData.GetGSData("myTeam");
@@ -530,7 +530,7 @@ public partial class GameSparksManager : MonoBehaviour
 				}
 
 
-				callback(myClan, false);
+				callback(myClan, true);
 			}
 			else
 			{
