@@ -81,17 +81,17 @@ public class ClanJobsTests
         Run("tap specialButton");
         Assert.Contains("GameSparks request: LogEventRequest GET_CLAN_LIST", told);
         List<string> shown = Screen();
-        Assert.Contains("  text  CityHud/WINDOWS/clanWindow/mainContent/ClanWindowJoinContent/searchResultText: \"_CLAN_SEARCH_RESULTS_NO_FILTER\"", shown);
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/clanWindow/mainContent/ClanWindowJoinContent/searchResultText: \"_CLAN_SEARCH_RESULTS_NO_FILTER\"", shown);
         Assert.DoesNotContain(shown, line => line.Contains("ClanWindowJoinClanTemplate"));
         // With no clan, the window offers no tab of one: my clan and its perks are hidden.
-        Assert.Contains("  touch CityHud/WINDOWS/clanWindow/createButtonTab/createButton", shown);
+        Assert.Contains("  touch CityHud/Hud/WINDOWS/clanWindow/createButtonTab/createButton", shown);
         Assert.DoesNotContain(shown, line => line.Contains("myClanButton") || line.Contains("perksButton"));
 
         // A '#' searches a clan by its id: the service knows none, and the list stays empty.
         Run("type searchInput #nosuchclan", "tap searchButton");
         Assert.Contains("GameSparks request: GetTeamRequest", told);
         shown = Screen();
-        Assert.Contains("  text  CityHud/WINDOWS/clanWindow/mainContent/ClanWindowJoinContent/searchResultText: \"Clans named #nosuchclan\"", shown);
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/clanWindow/mainContent/ClanWindowJoinContent/searchResultText: \"Clans named #nosuchclan\"", shown);
         Assert.DoesNotContain(shown, line => line.Contains("ClanWindowJoinClanTemplate"));
     }
 
@@ -101,7 +101,7 @@ public class ClanJobsTests
         AtTheClanHall();
         Run("tap specialButton", "tap createButton", "type nameInput Legio", "tap createClanButton");
         // With no description yet the create button takes no touch, and nothing is sent.
-        Assert.Contains("  text  CityHud/WINDOWS/clanWindow/mainContent/ClanWindowCreateContent/nameInput: \"Legio\"", Screen());
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/clanWindow/mainContent/ClanWindowCreateContent/nameInput: \"Legio\"", Screen());
         Assert.DoesNotContain(Screen(), line => line.Contains("createClanButton"));
         Assert.DoesNotContain("GameSparks request: CreateTeamRequest", told);
 
@@ -118,7 +118,7 @@ public class ClanJobsTests
             told.Where(line => line.StartsWith("GameSparks request:")).SkipWhile(line => !line.Contains("CreateTeamRequest")).Take(2));
         // The service made no team: the game keeps no clan and stays on the create form.
         Assert.Null(Clan.Current);
-        Assert.Contains("  touch CityHud/WINDOWS/clanWindow/mainContent/ClanWindowCreateContent/createClanButton", Screen());
+        Assert.Contains("  touch CityHud/Hud/WINDOWS/clanWindow/mainContent/ClanWindowCreateContent/createClanButton", Screen());
     }
 
     [Fact]
@@ -127,7 +127,7 @@ public class ClanJobsTests
         AtTheClanHall();
         Run("tap chatButton", "type chatInput Ave", "tap sendButton");
         Assert.DoesNotContain(told, line => line.Contains("SendTeamChatMessageRequest") || line.Contains("ListTeamChatRequest"));
-        Assert.Contains("  text  CityHud/chatHud/uiClanChat/chatInput: \"Ave\"", Screen());
+        Assert.Contains("  text  CityHud/Hud/chatHud/uiClanChat/chatInput: \"Ave\"", Screen());
         Run("tap uiClanChat/closeButton");
         Assert.DoesNotContain(Screen(), line => line.Contains("uiClanChat"));
     }
@@ -138,9 +138,9 @@ public class ClanJobsTests
         AtTheClanHall();
         Run("tap specialButton", "tap orbsButton", "tap CLAN_BLUE_ORB/activateButton");
         List<string> shown = Screen();
-        Assert.Contains("  text  CityHud/WINDOWS/clanWindow/mainContent/ClanWindowOrbContent/storehouseBar/storage: \"0/100\"", shown);
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/clanWindow/mainContent/ClanWindowOrbContent/storehouseBar/storage: \"0/100\"", shown);
         foreach (string orb in new[] { "BLUE", "GREEN", "ORANGE", "PINK" })
-            Assert.Contains("  text  CityHud/WINDOWS/clanWindow/mainContent/ClanWindowOrbContent/CLAN_" + orb + "_ORB/quantity: \"0/10\"", shown);
+            Assert.Contains("  text  CityHud/Hud/WINDOWS/clanWindow/mainContent/ClanWindowOrbContent/CLAN_" + orb + "_ORB/quantity: \"0/10\"", shown);
         // No orbs: no bonus is activated, and no clan to ask for them.
         Assert.DoesNotContain(shown, line => line.Contains("activateButton") || line.Contains("askClanButton"));
         Assert.Empty(GameFSM.gameData.clanDonationsBonuses);
@@ -164,7 +164,7 @@ public class ClanJobsTests
         Run("tap multiplayerButton", "tap MultiplayerEventClanWarInfo/rankingButton");
         Assert.Contains("GameSparks request: LeaderboardDataRequest", told);
         List<string> shown = Screen();
-        Assert.Contains("  touch CityHud/WINDOWS/clanRankingWindow/closeButton", shown);
+        Assert.Contains("  touch CityHud/Hud/WINDOWS/clanRankingWindow/closeButton", shown);
         // An empty board: no clan's row, and no last season to look back on.
         Assert.DoesNotContain(shown, line => line.Contains("clanRankingWindow/row") || line.Contains("viewPreviousRankingButton"));
     }
@@ -175,9 +175,9 @@ public class ClanJobsTests
         AtTheClanHall();
         Assert.DoesNotContain(Screen(), line => line.Contains("clanWarsButton"));
         Run("tap multiplayerButton");
-        Assert.Contains("  text  CityHud/WINDOWS/multiplayerEventsWindow/MultiplayerEventClanWarInfo/goToClanWarsButtonText: \"GO_TO_CLAN_WARS_BUTTON_NO_COMBAT\"", Screen());
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/multiplayerEventsWindow/MultiplayerEventClanWarInfo/goToClanWarsButtonText: \"GO_TO_CLAN_WARS_BUTTON_NO_COMBAT\"", Screen());
         Run("tap goToClanWarSceneButton");
-        Assert.Contains("  text  CityHud/ErrorMessage: \"CLAN_WARS_MUST_HAVE_CLAN_ERROR\"", Screen());
+        Assert.Contains("  text  CityHud/Hud/ErrorMessage: \"CLAN_WARS_MUST_HAVE_CLAN_ERROR\"", Screen());
         Assert.Equal("City", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }
 }

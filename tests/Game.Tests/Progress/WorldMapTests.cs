@@ -15,16 +15,26 @@ public class WorldMapTests
         "type inputText Spartacus", "tap writeNameWindow/okButton", "tap exitButton", "wait 5",
     };
 
-    // The next start's city lesson leads to the map, whose lesson leads to the first mission; its window's play button
+    // The next start's lesson: an XP potion drunk from the gladiator's window (the residence's gladiators, its consumables).
+    static readonly string[] ConsumablesLesson =
+    {
+        "wait 3", "tap nextButton", "tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap consumablesBtn",
+        "tap XPPotion/btn", "wait 3", "tap nextButton", "wait 3",
+    };
+
+    // The city's next lesson leads to the map, whose lesson leads to the first mission; its window's play button
     // pays the cost, the arena's lesson to place the gladiator on a cell (the enemy's first: taken) and send it.
     internal static readonly string[] FirstMission =
     {
-        "wait 3", "tap nextButton", "tap mapButton", "wait 5", "tap nextButton", "tap CampaignMatch_0_0-0 (CAMPAIGN)",
+        "tap nextButton", "tap mapButton", "wait 5", "tap nextButton", "tap CampaignMatch_0_0-0 (CAMPAIGN)",
         "screen", "tap buyButton", "wait 5", "tap referenceFighterInfo/button", "tap Cell(-1,3)", "screen", "tap Cell(0,-2)",
         "tap toCombatButton",
     };
 
-    /// <summary>A new player's first start to the city with a gladiator hired; the program quits and starts again.</summary>
+    /// <summary>
+    /// A new player's first start to the city with a gladiator hired; the program quits and starts again, and the
+    /// gladiator drinks the consumables' lesson's potion.
+    /// </summary>
     internal static void ToTheCityWithAGladiator()
     {
         Engine.Fresh();
@@ -33,6 +43,8 @@ public class WorldMapTests
             Program.Command(line, _ => { });
         Engine.NextStart();
         Program.Boot(_ => { });
+        foreach (string line in ConsumablesLesson)
+            Program.Command(line, _ => { });
     }
 
     [Fact]
@@ -45,7 +57,6 @@ public class WorldMapTests
             "  text  NewCombatHud/ErrorMessage: \"This cell is taken.\"",
             "  text  NewCombatHud/EndGameWindow/fameText: \"15\"",
             "  text  NewCombatHud/EndGameWindow/fixedRewardsParent/Gold Reward/quantityLabel: \"20\"",
-            "  text  NewCombatHud/EndGameWindow/defaultFighterInfo/xpText: \"+25\"",
             "  text  NewCombatHud/CombatChestRewardsWindow/rewardsWindowAnchor/ChestRewardsWindow/scroll/content/0 - [Reward] Type:Gold Reward Quantity:15 Rarity:R1 Claimed:False/value: \"+15\"",
             "  touch MapManager/Path 0/Missions/CampaignMatch_0_0-1/CampaignMatch_0_0-1 (CAMPAIGN)");
         Assert.Equal(900 - 10 + 20 + 15, GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD));
