@@ -38,6 +38,12 @@ public static partial class Scenes
         FighterWindow fighter = _hud.FighterWindow;
         ArtDeep(fighter, 2);
         States(fighter, 4);
+        // Its level up view: the stats it compares, the buttons that pay the training building for the level up.
+        FighterPromoteView promote = fighter.promoteView.promoteView;
+        promote.statsToShow = new[] { StatType.ATTACK, StatType.DAMAGE, StatType.DEFENSE, StatType.ARMOR, StatType.HEALTH };
+        CostButton(promote.multiResourcesButtonInstance);
+        CostButton(promote.heroesPackagesButton);
+        promote.levelUpDarkBackground.material = new Material((Shader)null);
         FighterDetailView view = fighter.fighterView.fighterView;
         Group(view.cantPromoteError);
         // Its consumables' list: the entry it copies for each, in a scroll view.
@@ -60,6 +66,15 @@ public static partial class Scenes
             part.transform.SetParent(entry.availableGrp.transform);
         // Only an action building's list (infirmary, training) tells its building's bonus.
         Object.DestroyImmediate(residence.bonusText.gameObject);
+
+        // The skill selection: a card for each skill offered, copied from the one in its content.
+        SkillSelectionWindow skills = _hud.skillSelectionWindow;
+        skills.gameObject.AddComponent<CanvasGroup>();
+        skills.gameObject.AddComponent<Canvas>();
+        ArtDeep(skills, 3);
+        skills.originalSkillInfo.transform.SetParent(skills.contentParent);
+        skills.originalSkillInfo.gameObject.AddComponent<CanvasGroup>();
+        skills.m_gameObjectsToEnableInPreview = new[] { skills.m_previewModeCloseButton.gameObject, skills.m_previewUserIsVIP };
 
         // The infirmary's and the training buildings' lists: the row each copies for a gladiator, and an empty place.
         GFFInfirmaryWindow infirmary = _hud.infirmaryWindow;
@@ -93,7 +108,7 @@ public static partial class Scenes
         _hud.m_hudCanvasFront.gameObject.SetActive(true);
 
         // The windows are prefabs of their own, active: each hides itself as it wakes, until it is opened.
-        foreach (GFFWindow window in new GFFWindow[] { hiring, presentation, fighter, residence, infirmary, training })
+        foreach (GFFWindow window in new GFFWindow[] { hiring, presentation, fighter, residence, infirmary, training, skills })
         {
             Widgets(window);
             Rects(window.transform);
@@ -214,6 +229,10 @@ public static partial class Scenes
         // Its serialized settings (Resources Fighters/FighterManager): a gladiator's price in hard coins by rarity.
         JsonUtility.FromJsonOverwrite(Resources.Load<TextAsset>("Fighters/FighterManager").text, fighters);
         fighters.fighterTypeUnlockTable = Resources.Load<FighterTypeUnlockSO>("Fighters/FighterTypeUnlocks");
+        // What a gladiator unlocks at each level: its skills' places and its item slots.
+        fighters.commonUnlocksTable = Resources.Load<UnlocksTableSO>("Fighters/CommonUnlocks");
+        // The heroes, and what a hero's level ups cost in packages.
+        fighters.heroesUnlocks = Resources.Load<HeroFightersUnlocks>("Fighters/HeroesUnlocks");
         LootTable<StaticLootTable>("LootTables/InitialTable/FighterClassTable", fighters.fighterTypeUnlockTable.unlockGroups.Select(group => group.unlockGroup.ToString()).ToArray());
         LootTable<StaticLootTable>("LootTables/Rarity/GladiatorRarityLootTable", "1", "2", "3");
         LootTable<AutoStaticLootTable>("LootTables/AutoLootTableGladiators", "Gladiator");
