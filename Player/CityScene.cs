@@ -9,7 +9,7 @@ public static partial class Scenes
         // The league asset, as the Splash scene holds it.
         LeagueEvent league = GameFSM.Instance.GetComponent<DoNewVersionOperations>().newLeagueEvent;
         if (Resources.Load("CityHud") == null)
-            Resources.Add("CityHud", CityHudPrefab(league));
+            Resources.Add("CityHud", HudRoot(CityHudPrefab(league)));
 
         GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
         camera.transform.SetPositionAndRotation(CityCameraPosition, CityCameraRotation);
@@ -40,6 +40,8 @@ public static partial class Scenes
         city.screenResolutionChanger.gameObject.AddComponent<Camera>();
         city.screenResolutionChanger.renderMaterial = new Material((Shader)null);
         city.movingBuildingArrows = EngineLoop.CreatePrefab("MovingBuildingArrows").AddComponent<MovingBuildingArrows>();
+        // The four arrows stand two units out from a selected building's sides: a building is moved by dragging it.
+        city.movingBuildingArrows.arrowSize = 2f;
         city.movingBuildingArrows.arrows = new Transform[4];
         for (int i = 0; i < 4; i++)
             city.movingBuildingArrows.arrows[i] = Mark(city.movingBuildingArrows, "arrow");
@@ -58,6 +60,7 @@ public static partial class Scenes
         // The effect a building shows when its task waits to be completed.
         city.buildingReadyParticlesBig = city.buildingReadyParticlesSmall = EngineLoop.CreatePrefab("BuildingReadyParticles");
         city.buildingReadyParticlesSmall.AddComponent<ParticleSystem>();
+        city.levelUpRewards = CityLevelUpRewards();
         root.SetActive(true);
         CityTouches(city, grid.bounds);
 
@@ -87,6 +90,7 @@ public static partial class Scenes
         GladiatorsCity(city, starting);
         GoToMapLesson();
         PvpCity(city);
+        RewardsCity(city);
     }
 
     static void Obstacle(string _name, Vector3 _position, ResourceTypes _costType, int _cost, ResourceTypes _resourceType, int _resource)
@@ -180,8 +184,8 @@ public static partial class Scenes
         CityWindows(hud);
         GladiatorWindows(hud);
         ShopHud(hud);
-        ClanWindows(hud);
         PvpHud(hud);
+        ClanWindows(hud);
         return prefab;
     }
 }
