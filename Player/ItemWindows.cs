@@ -16,9 +16,6 @@ public static partial class Scenes
     /// <summary>The item windows, each a prefab of its own, active: a window hides itself as it wakes.</summary>
     static void ItemWindows(CityHud _hud)
     {
-        // The HUD's canvas draws through the HUD camera: the thumbnails and reward cards measure their rects with it.
-        _hud.tag = "HudCamera";
-        _hud.GetComponent<Canvas>().worldCamera = _hud.hudCamera;
         // The canvas a window moves its parts to, to draw them in front of the others: shown, with the windows.
         _hud.m_hudCanvasFront.SetParent(_hud.transform.Find("WINDOWS"));
         ArmoryWindow(_hud.armoryWindow);
@@ -63,6 +60,7 @@ public static partial class Scenes
             buttons[i].transform.SetParent(slot.transform);
             _forge.forgedItems.Add(slot);
         }
+        _forge.forgeButtonLocalization = "_FORGE";
         CostButton(_forge.forgeButton);
         _forge.forgeButton.buyButton.name = "forgeButton";
         GFFForgeWindow.ForgeState forging = _forge.forgeState;

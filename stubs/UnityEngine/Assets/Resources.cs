@@ -4,7 +4,7 @@
 // TextAsset; images (.png .jpg ...) as a blank Texture2D of the image's size (or a Sprite of it); sounds as a
 // silent AudioClip; "<path>.json" also loads as a RuntimeAnimatorController (Animation/AnimatorGraph.cs), a ScriptableObject (its serialized fields, with an optional
 // "$type" naming the class; a field holding an asset, in it or in its plain objects and lists, takes that asset's path) or as a prefab: either {"name", "tag", "layer", "active", "components": [{"$type", fields...}],
-// "children": [same shape]} or, for Load<SomeComponent>, that component's fields alone. A missing asset loads as null.
+// "children": [same shape], a child's "position" its local position} or, for Load<SomeComponent>, that component's fields alone. A missing asset loads as null.
 // In a prefab, a field holding an object takes a string: the path of an object in the prefab ("." its root, "A/B" a
 // child), giving that object or its component of the field's type, else an asset path Load answers.
 // Add(path, asset): an asset made in code (a prefab the Player builds, as the project's asset holds it) that Load
@@ -270,6 +270,7 @@ namespace UnityEngine
             if (o["tag"] != null) go.tag = (string)o["tag"];
             if (o["layer"] != null) go.layer = (int)o["layer"];
             if (o["active"] != null) go.SetActiveQuiet((bool)o["active"]);
+            if (o["position"] != null) go.transform.localPosition = JsonUtility.FromJson<Vector3>(o["position"].ToString());
             foreach (JToken c in (JArray)o["components"])
             {
                 Type t = FindType((string)c["$type"] ?? "");
