@@ -40,6 +40,8 @@ public static partial class Scenes
         city.screenResolutionChanger.gameObject.AddComponent<Camera>();
         city.screenResolutionChanger.renderMaterial = new Material((Shader)null);
         city.movingBuildingArrows = EngineLoop.CreatePrefab("MovingBuildingArrows").AddComponent<MovingBuildingArrows>();
+        // The four arrows stand two units out from a selected building's sides: a building is moved by dragging it.
+        city.movingBuildingArrows.arrowSize = 2f;
         city.movingBuildingArrows.arrows = new Transform[4];
         for (int i = 0; i < 4; i++)
             city.movingBuildingArrows.arrows[i] = Mark(city.movingBuildingArrows, "arrow");
@@ -58,6 +60,7 @@ public static partial class Scenes
         // The effect a building shows when its task waits to be completed.
         city.buildingReadyParticlesBig = city.buildingReadyParticlesSmall = EngineLoop.CreatePrefab("BuildingReadyParticles");
         city.buildingReadyParticlesSmall.AddComponent<ParticleSystem>();
+        city.levelUpRewards = CityLevelUpRewards();
         root.SetActive(true);
         CityTouches(city, grid.bounds);
 
@@ -85,6 +88,9 @@ public static partial class Scenes
             Resources.Add("Tutorial/TutorialPanel", TutorialPanelPrefab());
         new GameObject("Tutorial").AddComponent<Tutorial>().stages.Add(starting);
         GladiatorsCity(city, starting);
+        GoToMapLesson();
+        PvpCity(city);
+        RewardsCity(city);
     }
 
     static void Obstacle(string _name, Vector3 _position, ResourceTypes _costType, int _cost, ResourceTypes _resourceType, int _resource)
@@ -179,6 +185,7 @@ public static partial class Scenes
         GladiatorWindows(hud);
         ShopHud(hud);
         ClanWindows(hud);
+        PvpHud(hud);
         return prefab;
     }
 }
