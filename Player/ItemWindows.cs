@@ -235,14 +235,15 @@ public static partial class Scenes
 
 /// <summary>
 /// A button's call that its prefab holds (a persistent listener): the button calls the method of that name on its
-/// target, with its parameters' default values, in the prefab and in each copy of it.
+/// target, with its parameters' default values, in the prefab and in each copy of it, each time it is shown (a
+/// hidden RebornButton drops its button's listeners).
 /// </summary>
 public class PrefabCall : MonoBehaviour
 {
     public MonoBehaviour target;
     public string method;
 
-    void Awake()
+    void OnEnable()
     {
         System.Reflection.MethodInfo call = target.GetType().GetMethod(method);
         GetComponent<Button>().onClick.AddListener(() => call.Invoke(target, System.Array.ConvertAll(call.GetParameters(), parameter => parameter.DefaultValue)));

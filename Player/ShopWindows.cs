@@ -66,7 +66,9 @@ public static partial class Scenes
             entry.transform.SetParent(windows.shopGrp.transform);
             Art(entry);
             entry.shopItem = item;
-            entry.buyButton.OnClickEvent += _source => _source.GetComponentInParent<BravoShopItemButton>().Buy();
+            PrefabCall buy = entry.buyButton.gameObject.AddComponent<PrefabCall>();
+            buy.target = entry;
+            buy.method = "Buy";
             windows.shopItemsBtn.Add(entry);
         }
         return windows;
