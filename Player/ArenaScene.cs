@@ -296,6 +296,7 @@ public static partial class Scenes
             part.transform.SetParent(hud.fightersInfoPanel.transform);
         hud.surrenderButtonText.transform.SetParent(hud.surrenderButton.transform);
         card.transform.SetParent(place.scrollContent);
+        PvpArena(hud);
         UI(hud);
 
         // The floating damage labels: their manager on a HUD canvas and the label it copies.

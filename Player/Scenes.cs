@@ -149,5 +149,6 @@ public static partial class Scenes
         Gladiators(game);
         Online(game);
         ShopPrefabs(game);
+        PvpPrefabs(game);
     }
 }
