@@ -74,12 +74,6 @@ public static partial class Scenes
         return windows;
     }
 
-    /// <summary>The City scene's parts of the rewards' jobs: the league the city checks the player's division in.</summary>
-    static void RewardsCity(CityManager _city)
-    {
-        _city.leagueEvent = GameFSM.Instance.GetComponent<DoNewVersionOperations>().newLeagueEvent;
-    }
-
     /// <summary>
     /// The city HUD's shop and rewards parts: the shop's, offers' and piggy bank's buttons, the VIP mark, the flag's
     /// menu, and the windows of the shop and rewards jobs, prefabs of their own as the city's windows are.
