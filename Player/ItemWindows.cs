@@ -284,7 +284,7 @@ public static partial class Scenes
 
 /// <summary>
 /// A button's call that its prefab holds (a persistent listener): the button calls the method of that name on its
-/// target, with its parameters' default values, in the prefab and in each copy of it.
+/// target, with its parameters' default values (none for one that has no default), in the prefab and in each copy of it.
 /// </summary>
 public class PrefabCall : MonoBehaviour
 {
@@ -294,6 +294,6 @@ public class PrefabCall : MonoBehaviour
     void Awake()
     {
         System.Reflection.MethodInfo call = target.GetType().GetMethod(method);
-        GetComponent<Button>().onClick.AddListener(() => call.Invoke(target, System.Array.ConvertAll(call.GetParameters(), parameter => parameter.DefaultValue)));
+        GetComponent<Button>().onClick.AddListener(() => call.Invoke(target, System.Array.ConvertAll(call.GetParameters(), parameter => parameter.HasDefaultValue ? parameter.DefaultValue : null)));
     }
 }

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 // results, division, ranking and ongoing-match windows. Art is blank.
 public static partial class Scenes
 {
-    const string LeaguePath = "Matches/OnlineMatches/League";
+    const string LeaguePath = "Matches/OnlineMatches/LeagueEvent";
 
     /// <summary>The Splash scene's multiplayer prefabs and the league they read.</summary>
     static void PvpPrefabs(GameFSM _game)
@@ -54,11 +54,123 @@ public static partial class Scenes
         SetField(league, "m_leagueEvent", _hud.leagueEvent);
         events.customMultiplayerEventInfoPrefabs = new[] { new MultiplayerEventsWindow.MultiplayerEventsInfoPrefabs { eventType = _hud.leagueEvent.name, infoPrefab = league } };
 
-        foreach (MonoBehaviour window in new MonoBehaviour[] { events, _hud.multiplayerInfoWindow })
+        // The tournament's info, told in one text.
+        ArtDeep(_hud.multiplayerInfoWindow, 1);
+        Label(Mark(_hud.multiplayerInfoWindow, "info").gameObject.AddComponent<Text>().gameObject, "MULTIPLAYER_INFO");
+        EventDetails(_hud.multiplayerEventsDetailWindow, _hud.leagueEvent);
+        Ranking(_hud.rankingWindow);
+
+        // The results of the matches others played against the player's defence: a row each, copied in the list.
+        MultiplayerResultsWindow results = _hud.multiplayerResultsWindow;
+        ArtDeep(results, 2);
+        results.multiplayerResultInfoTemplate.transform.SetParent(results.scroll.transform);
+        Label(Mark(results.noResultsError.transform, "label").gameObject.AddComponent<Text>().gameObject, "MULTIPLAYER_NO_RESULTS");
+
+        // The division change: its medal, titles and the prompt to touch on.
+        DivisionChangeWindow division = _hud.divisionChangeWindow;
+        ArtDeep(division, 2);
+        division.leagueEvent = _hud.leagueEvent;
+        Label(Mark(division.touchToClaim, "label").gameObject.AddComponent<Text>().gameObject, "TOUCH_TO_CONTINUE");
+
+        foreach (MonoBehaviour window in new MonoBehaviour[] { events, _hud.multiplayerInfoWindow, _hud.multiplayerEventsDetailWindow, _hud.rankingWindow, results, division })
         {
+            Localized(window);
             window.transform.SetParent(EngineLoop.CreatePrefab(window.name).transform);
             window.gameObject.SetActive(true);
         }
+    }
+
+    /// <summary>
+    /// The event details window: the modules each kind of event shows, prefabs of their own placed at the window's
+    /// anchors (the league's: its description, the defence team, the ranking and the divisions; another event's: its
+    /// description, the defence team, its combats so far and the ranking).
+    /// </summary>
+    static void EventDetails(MultiplayerEventDetailWindow _window, LeagueEvent _league)
+    {
+        ArtDeep(_window, 1);
+        _window.leagueEvent = _league;
+        Transform[] anchors = Enumerable.Range(0, 4).Select(i => Mark(_window, "anchor" + i)).ToArray();
+        MultiplayerEventDetailWindowModuleBase[] common = { Module<MultiplayerEventDetailWindowDescriptionModule>(), TeamModule() };
+        _window.layouts = new[]
+        {
+            new MultiplayerEventDetailWindow.MultiplayerEventsLayouts { multiplayerEvent = typeof(LeagueEvent).ToString(), anchors = anchors,
+                multiplayerLayoutModule = common.Concat(new MultiplayerEventDetailWindowModuleBase[] { RankingModule(), DivisionsModule(_league) }).ToArray() },
+            new MultiplayerEventDetailWindow.MultiplayerEventsLayouts { multiplayerEvent = typeof(ScoredEvent).ToString(), anchors = anchors,
+                multiplayerLayoutModule = common.Concat(new MultiplayerEventDetailWindowModuleBase[] { Module<MultiplayerEventDetailWindowSpecialEventModule>(), RankingModule() }).ToArray() },
+        };
+    }
+
+    static T Module<T>() where T : MultiplayerEventDetailWindowModuleBase
+    {
+        T module = EngineLoop.CreatePrefab(typeof(T).Name).AddComponent<T>();
+        module.gameObject.AddComponent<RectTransform>();
+        ArtDeep(module, 2);
+        Widgets(module);
+        Localized(module);
+        return module;
+    }
+
+    /// <summary>A UI part of _parent holding a T, with its art.</summary>
+    static T UIPart<T>(Component _parent, string _name) where T : MonoBehaviour
+    {
+        T part = Widget<T>(_parent, _name);
+        ArtDeep(part, 2);
+        return part;
+    }
+
+    /// <summary>The texts under _root that show a localized key, as their prefab marks them.</summary>
+    static void Localized(Component _root)
+    {
+        foreach (RebornText text in _root.GetComponentsInChildren<RebornText>(true))
+            SetField(text, "customLocalization", true);
+    }
+
+    /// <summary>The defence team's module: a card for each of three fighters, adding up the team's power.</summary>
+    static MultiplayerEventDetailWindowModuleBase TeamModule()
+    {
+        MultiplayerEventDetailWindowCurrentTeamModule team = Module<MultiplayerEventDetailWindowCurrentTeamModule>();
+        team.referenceStats = (FighterStatsMonobehaviourWrapper)Get(GameFSM.Instance.prefabs.matchsFactory, "exampleFighterStats");
+        team.fightersInfo = Enumerable.Range(0, 3).Select(i =>
+        {
+            MultiplayerEventDetailWindowFighterInfo fighter = UIPart<MultiplayerEventDetailWindowFighterInfo>(team, "fighter" + i);
+            fighter.totalPower = team.totalPower;
+            return fighter;
+        }).ToArray();
+        Widgets(team);
+        return team;
+    }
+
+    static MultiplayerEventDetailWindowModuleBase RankingModule()
+    {
+        MultiplayerEventDetailWindowRankingModule ranking = Module<MultiplayerEventDetailWindowRankingModule>();
+        ranking.useDinamicShield = true;
+        return ranking;
+    }
+
+    /// <summary>The divisions' module: a division's medal and the fame to reach it, a row each.</summary>
+    static MultiplayerEventDetailWindowModuleBase DivisionsModule(LeagueEvent _league)
+    {
+        MultiplayerEventDetailWindowDivisionsModule divisions = Module<MultiplayerEventDetailWindowDivisionsModule>();
+        divisions.divisions = _league.divisions.Select((info, i) => UIPart<MultiplayerEventDetailWindowDivision>(divisions, "division" + i)).ToArray();
+        divisions.divisionsBackground = divisions.divisions.Select(row => row.gameObject.AddComponent<Image>()).ToArray();
+        foreach (MultiplayerEventDetailWindowDivision row in divisions.divisions)
+            Art(row.logo);
+        return divisions;
+    }
+
+    /// <summary>The ranking window: its tabs (world, country, friends), each an image, the row it copies and its messages.</summary>
+    static void Ranking(GFFRankingWindow _window)
+    {
+        ArtDeep(_window, 2);
+        _window.buttons = new[] { _window.globalButton, _window.localButton, _window.socialButton };
+        foreach (RebornButton tab in _window.buttons)
+            tab.Button.targetGraphic = tab.gameObject.AddComponent<Image>();
+        _window.numberOfUsersInLeaderBoards = 50;
+        Label(Mark(_window.errorContent.transform, "label").gameObject.AddComponent<Text>().gameObject, "RANKING_NO_ENTRIES");
+        _window.row.transform.SetParent(Mark(_window, "rows"));
+        // A row's options (visit the player's city, see the clan) show as it is touched.
+        Art(_window.row.optionsTooltip, 1);
+        _window.row.optionsTooltip.gameObject.SetActive(false);
     }
 
     /// <summary>

@@ -37,5 +37,4 @@ public partial class DivisionChangeWindow
 {
     public GameObject glowParticleDemoting;
     public GameObject glowParticlePromoting;
-    public GameObject instancedBackground;
 }
