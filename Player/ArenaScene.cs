@@ -240,6 +240,11 @@ public static partial class Scenes
         // Every fighter fights on its own (the player gives orders and skills).
         combat.autoMode = CombatManager.AUTO_MODE.FULL_AUTO;
         combat.dragFighterAreaTag = dragArea.tag;
+        // What a tap on a cell no gladiator may take says.
+        combat.placeFighterState.outisdeGridErrorKey = "PLACE_FIGHTER_OUTSIDE_GRID";
+        combat.placeFighterState.occupiedCellErrorKey = "PLACE_FIGHTER_OCCUPIED_CELL";
+        combat.placeFighterState.trapCellErrorKey = "PLACE_FIGHTER_TRAP_CELL";
+        combat.placeFighterState.minimumDistanceError = "PLACE_FIGHTER_TOO_CLOSE";
         combat.screenResolutionChanger = EngineLoop.CreatePrefab("ScreenResolutionChanger").AddComponent<ScreenResolutionChanger>();
         combat.screenResolutionChanger.gameObject.AddComponent<Camera>();
         combat.screenResolutionChanger.renderMaterial = new Material(Shader.Find("Unlit/Texture"));
@@ -297,6 +302,7 @@ public static partial class Scenes
         hud.surrenderButtonText.transform.SetParent(hud.surrenderButton.transform);
         card.transform.SetParent(place.scrollContent);
         PvpArena(hud);
+        ArenaChest(scene, combat, camera.GetComponent<CombatDebugCamera>(), hud);
         UI(hud);
 
         // The floating damage labels: their manager on a HUD canvas and the label it copies.
@@ -307,11 +313,26 @@ public static partial class Scenes
         labels.floatingLabel = (FloatingLabel)Prefab(typeof(FloatingLabel));
         labels.floatingLabel.icons = new UnityEngine.UI.Image[0];
         Root(scene, "GFFLabelManager").AddComponent<GFFLabelManager>();
+        CombatDebugHud(Root(scene, "GFFDebugHud"));
 
         Root(scene, "IntroCameraAnchor").tag = CombatDebugCamera.INTRO_CAMERA_ANCHOR_NAME;
         Tutorial tutorial = Root(scene, "Tutorial").AddComponent<Tutorial>();
+        // The combat lessons' text panel.
+        if (Resources.Load("Tutorial/TutorialCombatPanel") == null)
+        {
+            GameObject panel = TutorialPanelPrefab();
+            panel.name = "TutorialCombatPanel";
+            Resources.Add("Tutorial/TutorialCombatPanel", panel);
+        }
         if (_scene == GameFSM.Instance.firstCombatMatch.scene)
             FirstCombatTutorial(tutorial, hud);
+        else
+        {
+            // A campaign arena's lesson for a new player: a gladiator picked, placed and sent to fight.
+            SelectCombatGladiatorTutorial select = ScriptableObject.CreateInstance<SelectCombatGladiatorTutorial>();
+            select.dialogs = Texts("SELECT_GLADIATOR_TUTORIAL_PICK", "SELECT_GLADIATOR_TUTORIAL_PLACE", "SELECT_GLADIATOR_TUTORIAL_FIGHT");
+            tutorial.stages.Add(select);
+        }
         scene.gameObject.SetActive(true);
         foreach (Transform child in scene.Cast<Transform>().ToArray())
             child.SetParent(null);
@@ -324,12 +345,6 @@ public static partial class Scenes
     /// </summary>
     static void FirstCombatTutorial(Tutorial _tutorial, NewCombatHud _hud)
     {
-        if (Resources.Load("Tutorial/TutorialCombatPanel") == null)
-        {
-            GameObject panel = TutorialPanelPrefab();
-            panel.name = "TutorialCombatPanel";
-            Resources.Add("Tutorial/TutorialCombatPanel", panel);
-        }
         AddHealthTutorial heal = ScriptableObject.CreateInstance<AddHealthTutorial>();
         heal.skillToActive = Resources.Load<ActiveSkillSO>("Skills/Active/Heal");
         heal.dialogs = Texts("FIRST_COMBAT_HEAL_SKILL", "FIRST_COMBAT_HEAL_TARGET");

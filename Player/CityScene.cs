@@ -9,7 +9,7 @@ public static partial class Scenes
         // The league asset, as the Splash scene holds it.
         LeagueEvent league = GameFSM.Instance.GetComponent<DoNewVersionOperations>().newLeagueEvent;
         if (Resources.Load("CityHud") == null)
-            Resources.Add("CityHud", CityHudPrefab(league));
+            Resources.Add("CityHud", HudRoot(CityHudPrefab(league)));
 
         GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
         camera.transform.SetPositionAndRotation(CityCameraPosition, CityCameraRotation);
@@ -63,6 +63,7 @@ public static partial class Scenes
         city.levelUpRewards = CityLevelUpRewards();
         root.SetActive(true);
         CityTouches(city, grid.bounds);
+        CityDebugHud();
 
         // The camera that draws a building's (or a fighter's) preview into a window.
         GameObject preview = new GameObject("ObjectRenderer");
@@ -88,6 +89,7 @@ public static partial class Scenes
             Resources.Add("Tutorial/TutorialPanel", TutorialPanelPrefab());
         new GameObject("Tutorial").AddComponent<Tutorial>().stages.Add(starting);
         GladiatorsCity(city, starting);
+        GoToMapLesson();
         PvpCity(city);
     }
 
@@ -182,8 +184,8 @@ public static partial class Scenes
         CityWindows(hud);
         GladiatorWindows(hud);
         ShopHud(hud);
-        ClanWindows(hud);
         PvpHud(hud);
+        ClanWindows(hud);
         return prefab;
     }
 }

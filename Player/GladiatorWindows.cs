@@ -38,7 +38,21 @@ public static partial class Scenes
         FighterWindow fighter = _hud.FighterWindow;
         ArtDeep(fighter, 2);
         States(fighter, 4);
-        Group(fighter.fighterView.fighterView.cantPromoteError);
+        // Its level up view: the stats it compares, the buttons that pay the training building for the level up.
+        FighterPromoteView promote = fighter.promoteView.promoteView;
+        promote.statsToShow = new[] { StatType.ATTACK, StatType.DAMAGE, StatType.DEFENSE, StatType.ARMOR, StatType.HEALTH };
+        CostButton(promote.multiResourcesButtonInstance);
+        CostButton(promote.heroesPackagesButton);
+        promote.levelUpDarkBackground.material = new Material((Shader)null);
+        FighterDetailView view = fighter.fighterView.fighterView;
+        Group(view.cantPromoteError);
+        // Its consumables' list: the entry it copies for each, in a scroll view.
+        FighterDetailConsumablesOverlay consumablesList = view.consumableOverlay;
+        GameObject scroll = new GameObject("scroll", typeof(RectTransform));
+        scroll.transform.SetParent(consumablesList.transform);
+        scroll.AddComponent<UnityEngine.UI.ScrollRect>().content = consumablesList.scrollRect;
+        consumablesList.scrollRect.SetParent(scroll.transform);
+        consumablesList.defaultItem.transform.SetParent(consumablesList.scrollRect);
 
         // The residence's list of gladiators: the entry it copies for each gladiator or empty place.
         GFFUserFightersWindow residence = _hud.userFightersWindow;
@@ -52,6 +66,15 @@ public static partial class Scenes
             part.transform.SetParent(entry.availableGrp.transform);
         // Only an action building's list (infirmary, training) tells its building's bonus.
         Object.DestroyImmediate(residence.bonusText.gameObject);
+
+        // The skill selection: a card for each skill offered, copied from the one in its content.
+        SkillSelectionWindow skills = _hud.skillSelectionWindow;
+        skills.gameObject.AddComponent<CanvasGroup>();
+        skills.gameObject.AddComponent<Canvas>();
+        ArtDeep(skills, 3);
+        skills.originalSkillInfo.transform.SetParent(skills.contentParent);
+        skills.originalSkillInfo.gameObject.AddComponent<CanvasGroup>();
+        skills.m_gameObjectsToEnableInPreview = new[] { skills.m_previewModeCloseButton.gameObject, skills.m_previewUserIsVIP };
 
         // The infirmary's and the training buildings' lists: the row each copies for a gladiator, and an empty place.
         GFFInfirmaryWindow infirmary = _hud.infirmaryWindow;
@@ -69,15 +92,23 @@ public static partial class Scenes
         Group(trainingRow.goldToTrainTxt);
         Group(trainingRow.timeToTrainTxt);
 
-        // The HUD's canvas is seen by its own camera, which the thumbnails measure their frames with.
+        // The HUD's canvas is seen by its own camera (orthographic), which places the panels that float over a building
+        // and which the thumbnails measure their frames with.
         _hud.tag = "HudCamera";
-        _hud.GetComponent<Canvas>().worldCamera = _hud.hudCamera;
+        Canvas canvas = _hud.GetComponent<Canvas>();
+        canvas.renderMode = RenderMode.ScreenSpaceCamera;
+        canvas.worldCamera = _hud.hudCamera;
+        _hud.hudCamera.orthographic = true;
+
+        // The HUD's build and map buttons show from the start; the city's tutorials hide them while they need it.
+        _hud.buildButton.gameObject.SetActive(true);
+        _hud.mapButton.gameObject.SetActive(true);
 
         // The HUD's front canvas, where the presentation brings the windows it shows over itself (naming, skills).
         _hud.m_hudCanvasFront.gameObject.SetActive(true);
 
         // The windows are prefabs of their own, active: each hides itself as it wakes, until it is opened.
-        foreach (GFFWindow window in new GFFWindow[] { hiring, presentation, fighter, residence, infirmary, training })
+        foreach (GFFWindow window in new GFFWindow[] { hiring, presentation, fighter, residence, infirmary, training, skills })
         {
             Widgets(window);
             Rects(window.transform);
@@ -106,7 +137,7 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// The rows of a window's widgets: a rarity's five stars, a thumbnail's or a render's loading ring and picture. A building or a
+    /// The rows of a window's widgets: a button's image, a rarity's five stars, a thumbnail's or a render's loading ring and picture. A building or a
     /// gladiator a window points at is the city's, set as it opens: not art, nor is the window a part points back at.
     /// </summary>
     static void Widgets(Component _window)
@@ -118,6 +149,8 @@ public static partial class Scenes
             Object.DestroyImmediate(copy.gameObject);
         foreach (RarityStars stars in _window.GetComponentsInChildren<RarityStars>(true).Where(stars => stars.rarityStars == null || stars.rarityStars.Length == 0))
             stars.rarityStars = Enumerable.Range(0, 5).Select(i => Mark(stars, "star" + i).gameObject.AddComponent<UnityEngine.UI.Image>()).ToArray();
+        foreach (RebornButton button in _window.GetComponentsInChildren<RebornButton>(true).Where(button => button.GetComponent<UnityEngine.UI.Image>() == null))
+            button.gameObject.AddComponent<UnityEngine.UI.Image>();
         foreach (Thumbnail thumbnail in _window.GetComponentsInChildren<Thumbnail>(true))
         {
             Mark(thumbnail, "loading").gameObject.AddComponent<UnityEngine.UI.Image>();
@@ -196,6 +229,10 @@ public static partial class Scenes
         // Its serialized settings (Resources Fighters/FighterManager): a gladiator's price in hard coins by rarity.
         JsonUtility.FromJsonOverwrite(Resources.Load<TextAsset>("Fighters/FighterManager").text, fighters);
         fighters.fighterTypeUnlockTable = Resources.Load<FighterTypeUnlockSO>("Fighters/FighterTypeUnlocks");
+        // What a gladiator unlocks at each level: its skills' places and its item slots.
+        fighters.commonUnlocksTable = Resources.Load<UnlocksTableSO>("Fighters/CommonUnlocks");
+        // The heroes, and what a hero's level ups cost in packages.
+        fighters.heroesUnlocks = Resources.Load<HeroFightersUnlocks>("Fighters/HeroesUnlocks");
         LootTable<StaticLootTable>("LootTables/InitialTable/FighterClassTable", fighters.fighterTypeUnlockTable.unlockGroups.Select(group => group.unlockGroup.ToString()).ToArray());
         LootTable<StaticLootTable>("LootTables/Rarity/GladiatorRarityLootTable", "1", "2", "3");
         LootTable<AutoStaticLootTable>("LootTables/AutoLootTableGladiators", "Gladiator");
@@ -257,6 +294,11 @@ public static partial class Scenes
         statue.statueToOpen = Resources.Load<StatueSO>("Statues/BronzeStatue");
         statue.dialogs = System.Array.ConvertAll(new[] { "STATUE_TUTORIAL_RESIDENCE", "STATUE_TUTORIAL_BUY" },
             key => new TutorialConsumableStage.DialogBundle { key = key });
-        Object.FindObjectOfType<Tutorial>().stages.Add(statue);
+        // The consumables' lesson: a gladiator in the residence is given an XP potion and drinks it from his window.
+        ConsumablesTutorial consumables = ScriptableObject.CreateInstance<ConsumablesTutorial>();
+        consumables.defaultItemPrefabIfEmpty = Resources.Load<ConsumableItemPrefab>("Consumables/XPPotion");
+        consumables.dialogs = System.Array.ConvertAll(new[] { "CONSUMABLES_TUTORIAL_INTRO", "CONSUMABLES_TUTORIAL_END" },
+            key => new TutorialConsumableStage.DialogBundle { key = key });
+        Object.FindObjectOfType<Tutorial>().stages.AddRange(new TutorialConsumableStage[] { statue, consumables });
     }
 }

@@ -33,6 +33,10 @@ public static partial class Scenes
             case "City":
                 City();
                 break;
+            case "DeveloperScene":
+            case "UsersMaintenanceScene":
+                DeveloperTools(_scene);
+                break;
             case "WorldMap":
             case "ClanWarsMap":
                 Map(_scene);
@@ -46,6 +50,9 @@ public static partial class Scenes
 
     /// <summary>The City scene's root objects (CityScene.cs).</summary>
     static partial void City();
+
+    /// <summary>The DeveloperScene's and UsersMaintenanceScene's root objects (DeveloperScenes.cs).</summary>
+    static partial void DeveloperTools(string _scene);
 
     /// <summary>The WorldMap and ClanWarsMap scenes' root objects (MapScenes.cs).</summary>
     static partial void Map(string _scene);
@@ -77,9 +84,9 @@ public static partial class Scenes
         {
             foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                // A reference to the city's buildings or fighters is set as the window opens, not art.
+                // A reference to the city's buildings or fighters is set as the window opens, not art; so is a window's backdrop.
                 if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), true)) || field.GetValue(_window) as UnityEngine.Object != null
-                    || typeof(AbstractEntity).IsAssignableFrom(field.FieldType))
+                    || typeof(AbstractEntity).IsAssignableFrom(field.FieldType) || field.Name == "instancedBackground")
                     continue;
                 bool plain = field.FieldType == typeof(GameObject) || field.FieldType == typeof(RectTransform) || field.FieldType == typeof(Transform);
                 if (!plain && !(typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract && _depth > 0))
@@ -105,6 +112,8 @@ public static partial class Scenes
     static void Splash()
     {
         GameObject root = new GameObject("GameFSM");
+        // The scene's objects wake once all their fields are set, as a scene file loads.
+        root.SetActive(false);
         root.AddComponent<SaveGameManager>();
         DoNewVersionOperations versions = root.AddComponent<DoNewVersionOperations>();
         versions.newLeagueEvent = ScriptableObject.CreateInstance<LeagueEvent>();
@@ -150,5 +159,7 @@ public static partial class Scenes
         Online(game);
         ShopPrefabs(game);
         PvpPrefabs(game);
+        ToolPrefabs(game);
+        root.SetActive(true);
     }
 }
