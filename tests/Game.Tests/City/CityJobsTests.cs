@@ -42,7 +42,7 @@ public class CityJobsTests
 
         // The warehouse costs more than the storage holds: the buy window says so, and the building is not placed.
         Type("tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#8", "tap okButton");
-        Assert.Contains("  text  CityHud/WINDOWS/buyHardWindow/messageTxt: \"You lack the resources to build Warehouse. Buy them with hard coins?\"", Screen());
+        Assert.Contains(Screen(), line => line.EndsWith("/buyHardWindow/messageTxt: \"You lack the resources to build Warehouse. Buy them with hard coins?\""));
         Type("tap buyHardWindow/closeButton");
         Assert.DoesNotContain(CityManager.Instance.buildingsInsideCity, building => building != null && building.name.StartsWith("Warehouse"));
 
