@@ -61,6 +61,9 @@ public static partial class Scenes
             _forge.forgedItems.Add(slot);
         }
         _forge.forgeButtonLocalization = "_FORGE";
+        // The window's prompts: to choose the item to forge, then the items to forge into it.
+        _forge.initialMessage.AddComponent<CustomLocalization>().key = "FORGE_CHOOSE_MAIN_ITEM";
+        _forge.selecSecondaryMessage.AddComponent<CustomLocalization>().key = "FORGE_CHOOSE_SECONDARY_ITEMS";
         CostButton(_forge.forgeButton);
         _forge.forgeButton.buyButton.name = "forgeButton";
         GFFForgeWindow.ForgeState forging = _forge.forgeState;

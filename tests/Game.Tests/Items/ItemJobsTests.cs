@@ -1,0 +1,187 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// A city played to its item buildings by typed commands, once for the item jobs: past the first combat, the city's
+/// starting tutorial and the statue tutorial's gladiator, the rock cleared for its hard coins, the merchant, armory,
+/// forge and storehouse built, and a merchant's chest bought with those coins and its rewards claimed. Each job goes on
+/// in that city (a start again would take the player to the map's first mission, as the tutorial asks of a new
+/// gladiator), and leaves it with its items and windows closed for the others.
+/// </summary>
+public class ItemCity
+{
+    public readonly List<string> Told = new List<string>();
+    /// <summary>What the chest gave: the armory's items and the storehouse's, and the hard coins left.</summary>
+    public readonly List<string> Weapons, Consumables;
+    public readonly int HardCoins;
+
+    public ItemCity()
+    {
+        Engine.ToTheCityPastTheFirstCombat();
+        EngineLoop.RunFrames(300);
+        Play(Told, "tap nextButton", "tap nextButton", "type inputText Nova", "tap okButton", "tap nextButton", "tap buildButton", "tap GLADIATORS",
+            "tap ConstructionInfo/buildButton", "tap okButton", "wait 300", "tap GladiatorResidence",
+            // The statue tutorial hires the first gladiator.
+            "tap nextButton", "tap GladiatorResidence", "tap hireGladiatorButton", "tap nextButton", "tap buyHardButton", "tap openButton", "wait 10",
+            "tap hireFighterButton", "type inputText Spartacus", "tap writeNameWindow/okButton", "tap exitButton",
+            "tap Rock", "tap obstacleSelectedButtons", "tap resourcesButton", "wait 60");
+        foreach (string building in new[] { "Merchant", "Armory", "Forge", "Storehouse" })
+            Build(building);
+        // The builds' experience raised the city a level: its window is closed.
+        Play(Told, "tap levelUpWindow/closeButton", "tap Merchant", "tap specialButton", "tap chestButton", "tap buyButton", "wait 2");
+        for (int i = 0; i < 5; i++)
+            Play(Told, "tap areaToClickAndOpenChest", "wait 3");
+        Play(Told, "screen", "tap claimBtn", "wait 3");
+        Weapons = GameFSM.gameData.armory.GetAllItems().Select(item => item.objPath).ToList();
+        Consumables = GameFSM.gameData.inventoryConsumable.GetAllItems().Select(item => item.objPath).OrderBy(path => path).ToList();
+        HardCoins = GFFResourcesManager.Instance.GetResource(ResourceTypes.HARD_COIN);
+    }
+
+    /// <summary>The building from the build window's first tab, the entry the screen names it by; its build waited out and tapped.</summary>
+    void Build(string _building)
+    {
+        List<string> screen = new List<string>();
+        Play(screen, "tap buildButton", "tap NONE", "screen");
+        List<string> entries = screen.Where(line => line.Contains("/ConstructionInfo/buildName:")).ToList();
+        int entry = entries.FindIndex(line => line.EndsWith("\"" + _building + "\"")) + 1;
+        Play(Told, "tap ConstructionInfo/buildButton#" + entry, "tap okButton", "wait 70", "tap " + _building);
+    }
+
+    public static void Play(List<string> _told, params string[] _lines)
+    {
+        foreach (string line in _lines)
+            Program.Command(line, _told.Add);
+    }
+}
+
+public class ItemJobsTests : IClassFixture<ItemCity>
+{
+    readonly ItemCity city;
+    readonly List<string> told = new List<string>();
+
+    public ItemJobsTests(ItemCity _city)
+    {
+        city = _city;
+    }
+
+    void Play(params string[] _lines)
+    {
+        told.Clear();
+        ItemCity.Play(told, _lines);
+    }
+
+    static int Gold { get { return GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD); } }
+
+    /// <summary>How many active objects the last `screen` listed whose path ends with _path.</summary>
+    int Shown(string _path)
+    {
+        return told.Where(line => line.StartsWith("  touch ") || line.StartsWith("  text  "))
+            .Select(line => line.Contains(" (") && line.EndsWith(" of them)") ? line : line + " (1 of them)")
+            .Where(line => line.Substring(0, line.LastIndexOf(" (")).Split(':')[0].EndsWith(_path))
+            .Sum(line => int.Parse(line.Substring(line.LastIndexOf(" (") + 2).Split(' ')[0]));
+    }
+
+    [Fact]
+    public void TheMerchantsChestIsPaidInHardCoinsItsRewardsShownAndClaimedAndTheFreeVipChestIsRefused()
+    {
+        Assert.Contains(city.Told, line => line.Contains("ChestRewardsWindow/scroll/content/") && line.EndsWith("nameTxt: \"XP booster\""));
+        Assert.Equal(0, city.HardCoins);
+        Assert.Equal(2, city.Weapons.Count);
+        Assert.Equal(new[] { "Consumables/HealingPotion", "Consumables/XPBooster", "Consumables/XPBooster" }, city.Consumables);
+
+        // Another chest without the coins: the shop opens to sell them, and nothing is bought.
+        int items = GameFSM.gameData.armory.GetAllItems().Count;
+        Play("tap Merchant", "tap specialButton", "tap chestButton", "tap buyButton", "screen");
+        Assert.Contains(told, line => line.StartsWith("  touch GladiatorShopWindow/shopGrp/hardCoinPack0/buyButton"));
+        Assert.Equal(items, GameFSM.gameData.armory.GetAllItems().Count);
+
+        // The free chest beside the merchant is for VIP players: one who is not is asked to become one.
+        Play("tap GladiatorShopWindow/closeBtn", "tap merchantPreviewWindow/closeButton", "tap merchantWindow/closeButton", "tap VIPChest/jewelery_drop_vip", "screen");
+        Assert.Contains("  touch CityHud/WINDOWS/freeChestForVIPAdvertWindow/yesButton", told);
+        Assert.Equal(items, GameFSM.gameData.armory.GetAllItems().Count);
+        Play("tap freeChestForVIPAdvertWindow/noButton");
+    }
+
+    [Fact]
+    public void TheArmorySellsAnItemForItsPriceAndRecoversItForThatPriceOnceItsRecoverTabShows()
+    {
+        int gold = Gold, items = GameFSM.gameData.armory.GetAllItems().Count;
+        // Nothing sold yet: the armory shows no recover tab.
+        Play("tap Armory", "tap specialButton", "tap RECOVER", "screen");
+        Assert.Contains(told, line => line.StartsWith("No active object is named \"RECOVER\""));
+        Assert.Contains("  text  CityHud/WINDOWS/armoryWindow/capacity: \"Items " + items + "/10\"", told);
+        string price = told.First(line => line.Contains("/filledTemplate/price:")).Split('"')[1];
+
+        Play("tap sell#1", "tap RECOVER", "screen");
+        Assert.Equal(gold + int.Parse(price), Gold);
+        Assert.Equal(items - 1, GameFSM.gameData.armory.GetAllItems().Count);
+        Assert.Contains("  text  CityHud/WINDOWS/armoryWindow/scroll/scrollRect/gridTransform/filledTemplate/price: \"" + price + "\"", told);
+
+        Play("tap sell", "tap armoryWindow/closeButton");
+        Assert.Equal(gold, Gold);
+        Assert.Equal(items, GameFSM.gameData.armory.GetAllItems().Count);
+    }
+
+    [Fact]
+    public void AnItemsDetailsFromTheArmoryShowItsStatsAndForgeLevelsAndItsLockKeepsItFromBeingSold()
+    {
+        int items = GameFSM.gameData.armory.GetAllItems().Count;
+        Play("tap Armory", "tap specialButton", "tap infoButton#1", "screen");
+        EquipableItemData item = CityHud.Instance.itemDetailInfoWindow.item;
+        Assert.Contains("  text  CityHud/WINDOWS/itemDetailInfoWindow/itemNameTxt: \"" + RebornLocalization.Get(item.objPath.Split('/').Last().ToUpperInvariant()) + "\"", told);
+        Assert.Contains("  text  CityHud/WINDOWS/itemDetailInfoWindow/DAMAGE/statTxt: \"Damage\"", told);
+        Assert.Contains("  text  CityHud/WINDOWS/itemDetailInfoWindow/forgeBar/maxLevelText: \"5\"", told);
+
+        // Locked from its details, the item has no sell button in the armory until it is unlocked.
+        Play("tap locked", "tap itemDetailInfoWindow/closeButton", "screen");
+        Assert.True(item.locked);
+        Assert.Equal(items - 1, Shown("/filledTemplate/sell"));
+        Play("tap infoButton#1", "tap locked", "tap itemDetailInfoWindow/closeButton", "screen");
+        Assert.Equal(items, Shown("/filledTemplate/sell"));
+        Play("tap armoryWindow/closeButton");
+    }
+
+    [Fact]
+    public void TheForgeSpendsTheChosenItemsToRaiseTheMainItemsExperienceOnceSomeAreChosen()
+    {
+        int gold = Gold, items = GameFSM.gameData.armory.GetAllItems().Count;
+        Play("tap Forge", "tap specialButton", "tap mainItemButton", "tap btn#1", "tap forgeButton", "screen");
+        // No item chosen to forge into it: the forge button does nothing and the window asks for them.
+        Assert.Contains("  text  CityHud/WINDOWS/forgeWindow/selecSecondaryMessage: \"Choose the items to forge into it\"", told);
+        Assert.Equal(items, GameFSM.gameData.armory.GetAllItems().Count);
+        EquipableItemData main = CityHud.Instance.forgeWindow.mainItemData;
+
+        Play("tap forgedItem1Button", "tap btn#1", "tap nextButton", "screen");
+        Assert.Contains("  text  CityHud/WINDOWS/forgeWindow/experienceBar/expToSum: \"50\"", told);
+        int cost = int.Parse(told.First(line => line.Contains("forgeButton/costs/cost/quantityLabel:")).Split('"')[1]);
+        Play("tap forgeButton", "wait 5", "screen");
+        Assert.Equal(items - 1, GameFSM.gameData.armory.GetAllItems().Count);
+        Assert.Equal(gold - cost, Gold);
+        Assert.Equal(50, main.GetXpCurrentLevel());
+        Assert.Contains("  text  CityHud/WINDOWS/forgeWindow/experienceBar/currentExp: \"50/100 \"", told);
+        Play("tap forgeWindow/closeButton");
+    }
+
+    [Fact]
+    public void TheStorehouseListsTheConsumablesAndABoosterUsedShowsOnTheHudUntilItExpiresAndAnotherOfItsKindAsksFirst()
+    {
+        Play("tap Storehouse", "tap specialButton", "tap tryUseConsumableButton", "screen");
+        Assert.Contains("  text  CityHud/WINDOWS/storehouseWindow/capacity: \"Items 3/10\"", told);
+        // A consumable that is not a booster is used on a gladiator, not here.
+        Assert.Contains("  text  CityHud/ErrorMessage: \"Use it on a gladiator from the gladiator's window\"", told);
+
+        Play("tap useButton#1", "screen");
+        Assert.True(BoosterManager.Instance.CheckIfBoostersAreActive(BoosterType.XP));
+        Assert.Contains("  touch CityHud/activeBoostersComponent", told);
+        Play("tap useButton", "screen");
+        Assert.Contains("  text  CityHud/WINDOWS/storehouseWindow/boosterConflictWindow/BoosterInfoText: \"+50% XP\"", told);
+        Play("tap cancelButton", "tap storehouseWindow/closeButton", "wait 3601", "screen");
+        Assert.False(BoosterManager.Instance.CheckIfBoostersAreActive(BoosterType.XP));
+        Assert.DoesNotContain("  touch CityHud/activeBoostersComponent", told);
+        Assert.Equal(new[] { "Consumables/HealingPotion", "Consumables/XPBooster" }, GameFSM.gameData.inventoryConsumable.GetAllItems().Select(each => each.objPath).OrderBy(path => path));
+    }
+}
