@@ -143,7 +143,7 @@ public abstract partial class ResourcesManager<T> : MonoBehaviour where T : stru
             return 0;
 
         int current = GetResource(_resource);
-        int mtrAdd = current + _quantityToAdd;
+        long mtrAdd = (long)current + _quantityToAdd;
         int _resourceDifference = _quantityToAdd;
 
         // With safe mode off, the capacity is ignored and the whole amount is stored.
@@ -153,7 +153,7 @@ public abstract partial class ResourcesManager<T> : MonoBehaviour where T : stru
             // Clamps the amount to the room left under the capacity. For example, with current 80,
             // add 50 and capacity 100, the sum is 130 and the amount added is 50 - (130 - 100) =
             // 20. When the result is zero or less, the stored quantities are left untouched.
-            _resourceDifference = (mtrAdd) <= mtrEmptyCapacity ? _quantityToAdd : (_quantityToAdd - (mtrAdd - mtrEmptyCapacity));
+            _resourceDifference = (mtrAdd) <= mtrEmptyCapacity ? _quantityToAdd : (int)(_quantityToAdd - (mtrAdd - mtrEmptyCapacity));
             if (_resourceDifference > 0)
             {
                 AddSkippingCapacity(_resource, _resourceDifference + current, _source);
