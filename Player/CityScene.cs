@@ -9,7 +9,7 @@ public static partial class Scenes
         // The league asset, as the Splash scene holds it.
         LeagueEvent league = GameFSM.Instance.GetComponent<DoNewVersionOperations>().newLeagueEvent;
         if (Resources.Load("CityHud") == null)
-            Resources.Add("CityHud", CityHudPrefab(league));
+            Resources.Add("CityHud", HudRoot(CityHudPrefab(league)));
 
         GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
         camera.transform.SetPositionAndRotation(CityCameraPosition, CityCameraRotation);
@@ -28,9 +28,9 @@ public static partial class Scenes
         grid.bounds = new Bounds(bounds.referencePosition, new Vector3(40f, 0f, 40f));
         gridObject.SetActive(true);
 
-        // The obstacles around the headquarters: two trees and a rock, each paid to clear and giving what it holds.
-        Obstacle("Tree", new Vector3(26f, 0f, 20f), ResourceTypes.GOLD, 50, ResourceTypes.WOOD, 40);
-        Obstacle("Tree", new Vector3(20f, 0f, 26f), ResourceTypes.GOLD, 50, ResourceTypes.WOOD, 40);
+        // The obstacles around the headquarters: two trees and a rock, each paid to clear (one tree more than the storage holds) and giving what it holds.
+        Obstacle("Tree", new Vector3(16f, 0f, 14f), ResourceTypes.GOLD, 50, ResourceTypes.WOOD, 40);
+        Obstacle("Tree", new Vector3(27f, 0f, 14f), ResourceTypes.GOLD, 2000, ResourceTypes.WOOD, 40);
         Obstacle("Rock", new Vector3(14f, 0f, 20f), ResourceTypes.WOOD, 100, ResourceTypes.HARD_COIN, 20);
 
         GameObject root = new GameObject("CityManager");
@@ -63,6 +63,7 @@ public static partial class Scenes
         city.levelUpRewards = CityLevelUpRewards();
         root.SetActive(true);
         CityTouches(city, grid.bounds);
+        CityDebugHud();
 
         // The camera that draws a building's (or a fighter's) preview into a window.
         GameObject preview = new GameObject("ObjectRenderer");
@@ -90,7 +91,6 @@ public static partial class Scenes
         GladiatorsCity(city, starting);
         GoToMapLesson();
         PvpCity(city);
-        RewardsCity(city);
     }
 
     static void Obstacle(string _name, Vector3 _position, ResourceTypes _costType, int _cost, ResourceTypes _resourceType, int _resource)
@@ -184,8 +184,8 @@ public static partial class Scenes
         CityWindows(hud);
         GladiatorWindows(hud);
         ShopHud(hud);
-        ClanWindows(hud);
         PvpHud(hud);
+        ClanWindows(hud);
         return prefab;
     }
 }

@@ -8,33 +8,55 @@ using Xunit;
 // stand-in, which keeps no clans: its plain answers are the clan server's.
 public class ClanJobsTests
 {
+    /// <summary>
+    /// The city with its clan hall, made once for this class's tests (its touches take a while): each test finds it as
+    /// the one before left it, and closes what that one left open.
+    /// </summary>
+    static CityManager clanHallCity;
+
     readonly List<string> told = new List<string>();
 
     /// <summary>
-    /// The city of a first start, its tutorial played by typed touches (the city named, the residence built); the
-    /// service stand-in's requests are told with what the commands print.
+    /// The city of a first start, its tutorials played by typed touches (the city named, the residence built, a statue
+    /// bought and opened, its gladiator hired).
     /// </summary>
     void InTheCity()
     {
         Engine.ToTheCityPastTheFirstCombat();
         EngineLoop.RunFrames(300);
-        Application.logMessageReceived += (message, trace, type) => { if (message.StartsWith("GameSparks request:")) told.Add(message); };
         Run("tap nextButton", "tap nextButton", "type inputText Nova", "tap okButton", "tap nextButton", "tap buildButton", "tap GLADIATORS",
-            "tap ConstructionInfo/buildButton", "tap okButton", "wait 60", "tap GladiatorResidence");
+            "tap ConstructionInfo/buildButton", "tap okButton", "wait 60", "tap GladiatorResidence", "tap nextButton", "tap GladiatorResidence",
+            "tap hireGladiatorButton", "tap nextButton", "tap buyHardButton", "tap openButton", "wait 10", "tap hireFighterButton",
+            "type inputText Spartacus", "tap writeNameWindow/okButton", "tap exitButton");
         told.Clear();
     }
 
-    /// <summary>Then a clan hall built from the build window, paid, waited out and selected.</summary>
+    /// <summary>
+    /// Then a clan hall built from the build window, paid, waited out and selected; the service stand-in's requests are
+    /// told with what the commands print.
+    /// </summary>
     void AtTheClanHall()
     {
-        InTheCity();
-        Run("tap buildButton");
-        // The hall's entry in the build window's list, as the screen names it.
-        List<string> entries = Screen().Where(line => line.Contains("ConstructionInfo/buildName")).ToList();
-        int gold = GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD);
-        Run("tap ConstructionInfo/buildButton#" + (entries.FindIndex(line => line.EndsWith("\"Clan Hall\"")) + 1), "tap okButton");
-        Assert.Equal(gold - 150, GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD));
-        Run("wait 120", "tap ClanBuilding", "tap ClanBuilding");
+        if (clanHallCity == null || CityManager.Instance != clanHallCity)
+        {
+            InTheCity();
+            Run("tap buildButton");
+            // The hall's entry in the build window's list, as the screen names it.
+            List<string> entries = Screen().Where(line => line.Contains("ConstructionInfo/buildName")).ToList();
+            int gold = GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD);
+            Run("tap ConstructionInfo/buildButton#" + (entries.FindIndex(line => line.EndsWith("\"Clan Hall\"")) + 1), "tap okButton");
+            Assert.Equal(gold - 150, GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD));
+            Run("wait 120", "tap ClanBuilding");
+            clanHallCity = CityManager.Instance;
+        }
+        Application.logMessageReceived += (message, trace, type) => { if (message.StartsWith("GameSparks request:")) told.Add(message); };
+        foreach (GFFWindow window in new GFFWindow[] { CityHud.Instance.clanWindow, CityHud.Instance.clanRankingWindow, CityHud.Instance.multiplayerEventsWindow })
+            if (window.IsOpened)
+                Run("tap " + window.name.Replace("(Clone)", "") + "/closeButton");
+        if (CityHud.Instance.uiClanChat.IsOpen)
+            Run("tap uiClanChat/closeButton");
+        if (!Screen().Any(line => line.EndsWith("/specialButton")))
+            Run("tap ClanBuilding");
         told.Clear();
     }
 
@@ -42,6 +64,12 @@ public class ClanJobsTests
     {
         foreach (string line in _lines)
             Program.Command(line, told.Add);
+    }
+
+    /// <summary>A line of `screen` telling _kind ("touch" or "text") of the HUD's object whose path ends in _end.</summary>
+    static bool Shows(string _line, string _kind, string _end)
+    {
+        return _line.StartsWith("  " + _kind + " ") && _line.Contains("CityHud/") && _line.EndsWith("/" + _end);
     }
 
     /// <summary>What `screen` shows now.</summary>
@@ -59,17 +87,17 @@ public class ClanJobsTests
         Run("tap specialButton");
         Assert.Contains("GameSparks request: LogEventRequest GET_CLAN_LIST", told);
         List<string> shown = Screen();
-        Assert.Contains("  text  CityHud/WINDOWS/clanWindow/mainContent/ClanWindowJoinContent/searchResultText: \"_CLAN_SEARCH_RESULTS_NO_FILTER\"", shown);
+        Assert.Contains(shown, line => Shows(line, "text", "clanWindow/mainContent/ClanWindowJoinContent/searchResultText: \"_CLAN_SEARCH_RESULTS_NO_FILTER\""));
         Assert.DoesNotContain(shown, line => line.Contains("ClanWindowJoinClanTemplate"));
         // With no clan, the window offers no tab of one: my clan and its perks are hidden.
-        Assert.Contains("  touch CityHud/WINDOWS/clanWindow/createButtonTab/createButton", shown);
+        Assert.Contains(shown, line => Shows(line, "touch", "clanWindow/createButtonTab/createButton"));
         Assert.DoesNotContain(shown, line => line.Contains("myClanButton") || line.Contains("perksButton"));
 
         // A '#' searches a clan by its id: the service knows none, and the list stays empty.
         Run("type searchInput #nosuchclan", "tap searchButton");
         Assert.Contains("GameSparks request: GetTeamRequest", told);
         shown = Screen();
-        Assert.Contains("  text  CityHud/WINDOWS/clanWindow/mainContent/ClanWindowJoinContent/searchResultText: \"Clans named #nosuchclan\"", shown);
+        Assert.Contains(shown, line => Shows(line, "text", "clanWindow/mainContent/ClanWindowJoinContent/searchResultText: \"Clans named #nosuchclan\""));
         Assert.DoesNotContain(shown, line => line.Contains("ClanWindowJoinClanTemplate"));
     }
 
@@ -79,7 +107,7 @@ public class ClanJobsTests
         AtTheClanHall();
         Run("tap specialButton", "tap createButton", "type nameInput Legio", "tap createClanButton");
         // With no description yet the create button takes no touch, and nothing is sent.
-        Assert.Contains("  text  CityHud/WINDOWS/clanWindow/mainContent/ClanWindowCreateContent/nameInput: \"Legio\"", Screen());
+        Assert.Contains(Screen(), line => Shows(line, "text", "clanWindow/mainContent/ClanWindowCreateContent/nameInput: \"Legio\""));
         Assert.DoesNotContain(Screen(), line => line.Contains("createClanButton"));
         Assert.DoesNotContain("GameSparks request: CreateTeamRequest", told);
 
@@ -96,16 +124,16 @@ public class ClanJobsTests
             told.Where(line => line.StartsWith("GameSparks request:")).SkipWhile(line => !line.Contains("CreateTeamRequest")).Take(2));
         // The service made no team: the game keeps no clan and stays on the create form.
         Assert.Null(Clan.Current);
-        Assert.Contains("  touch CityHud/WINDOWS/clanWindow/mainContent/ClanWindowCreateContent/createClanButton", Screen());
+        Assert.Contains(Screen(), line => Shows(line, "touch", "clanWindow/mainContent/ClanWindowCreateContent/createClanButton"));
     }
 
     [Fact]
     public void TheChatOpensFromItsButtonAndSendsNothingWithoutAClan()
     {
-        InTheCity();
+        AtTheClanHall();
         Run("tap chatButton", "type chatInput Ave", "tap sendButton");
         Assert.DoesNotContain(told, line => line.Contains("SendTeamChatMessageRequest") || line.Contains("ListTeamChatRequest"));
-        Assert.Contains("  text  CityHud/chatHud/uiClanChat/chatInput: \"Ave\"", Screen());
+        Assert.Contains(Screen(), line => Shows(line, "text", "chatHud/uiClanChat/chatInput: \"Ave\""));
         Run("tap uiClanChat/closeButton");
         Assert.DoesNotContain(Screen(), line => line.Contains("uiClanChat"));
     }
@@ -116,9 +144,9 @@ public class ClanJobsTests
         AtTheClanHall();
         Run("tap specialButton", "tap orbsButton", "tap CLAN_BLUE_ORB/activateButton");
         List<string> shown = Screen();
-        Assert.Contains("  text  CityHud/WINDOWS/clanWindow/mainContent/ClanWindowOrbContent/storehouseBar/storage: \"0/100\"", shown);
+        Assert.Contains(shown, line => Shows(line, "text", "clanWindow/mainContent/ClanWindowOrbContent/storehouseBar/storage: \"0/100\""));
         foreach (string orb in new[] { "BLUE", "GREEN", "ORANGE", "PINK" })
-            Assert.Contains("  text  CityHud/WINDOWS/clanWindow/mainContent/ClanWindowOrbContent/CLAN_" + orb + "_ORB/quantity: \"0/10\"", shown);
+            Assert.Contains(shown, line => Shows(line, "text", "clanWindow/mainContent/ClanWindowOrbContent/CLAN_" + orb + "_ORB/quantity: \"0/10\""));
         // No orbs: no bonus is activated, and no clan to ask for them.
         Assert.DoesNotContain(shown, line => line.Contains("activateButton") || line.Contains("askClanButton"));
         Assert.Empty(GameFSM.gameData.clanDonationsBonuses);
@@ -133,5 +161,29 @@ public class ClanJobsTests
         Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 0, 255 }, new[] { read.shape, read.pattern, read.icon, read.frame, read.patternSwatch1, read.patternSwatch2, read.trimSwatch, read.iconSwatch1, read.iconSwatch2 });
         Assert.False(read.isEmpty);
         Assert.Equal(string.Empty, new ClanBanner(string.Empty).ToBase64());
+    }
+
+    [Fact]
+    public void TheClanRankingOpensFromTheClanWarCardAndShowsTheBoardTheServiceAnswers()
+    {
+        AtTheClanHall();
+        Run("tap multiplayerButton", "tap MultiplayerEventClanWarInfo/rankingButton");
+        Assert.Contains("GameSparks request: LeaderboardDataRequest", told);
+        List<string> shown = Screen();
+        Assert.Contains(shown, line => Shows(line, "touch", "clanRankingWindow/closeButton"));
+        // An empty board: no clan's row, and no last season to look back on.
+        Assert.DoesNotContain(shown, line => line.Contains("clanRankingWindow/row") || line.Contains("viewPreviousRankingButton"));
+    }
+
+    [Fact]
+    public void TheClanWarsNeedAClanTheCitysWarButtonStaysHiddenAndTheWarCardSaysSo()
+    {
+        AtTheClanHall();
+        Assert.DoesNotContain(Screen(), line => line.Contains("clanWarsButton"));
+        Run("tap multiplayerButton");
+        Assert.Contains(Screen(), line => Shows(line, "text", "multiplayerEventsWindow/MultiplayerEventClanWarInfo/goToClanWarsButtonText: \"GO_TO_CLAN_WARS_BUTTON_NO_COMBAT\""));
+        Run("tap goToClanWarSceneButton");
+        Assert.Contains(Screen(), line => Shows(line, "text", "ErrorMessage: \"CLAN_WARS_MUST_HAVE_CLAN_ERROR\""));
+        Assert.Equal("City", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }
 }
