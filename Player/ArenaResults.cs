@@ -32,4 +32,24 @@ public static partial class Scenes
         anchor.transform.position = _position;
         return _tag;
     }
+
+    /// <summary>
+    /// The HUD's parts that belong to one state stand in the panel that state shows (the replay's start button, the
+    /// multiplayer fight's next buttons); the auto and speed buttons show their state, a text for on and for off.
+    /// </summary>
+    static void ArenaStateParts(NewCombatHud _hud)
+    {
+        _hud.replayIdleState.startReplay.transform.SetParent(_hud.replayIdleState.replayPanel.transform);
+        _hud.multiplayerState.nextButton.transform.SetParent(_hud.multiplayerState.multiplayerParent.transform);
+        _hud.multiplayerState.nextButtonLimitReached.transform.SetParent(_hud.multiplayerState.multiplayerParent.transform);
+        ToggleLabels(_hud.combatState.combatToggleForAutoButton, _hud.autoButton, "_AUTO");
+        ToggleLabels(_hud.speedButtonToggle, _hud.speedButton, "_SPEED");
+    }
+
+    static void ToggleLabels(CombatToggle _toggle, RebornButton _button, string _key)
+    {
+        _toggle.transform.SetParent(_button.transform);
+        Label(_toggle.toggleOn, _key + "_ON");
+        Label(_toggle.toggleOff, _key + "_OFF");
+    }
 }

@@ -303,6 +303,7 @@ public static partial class Scenes
         card.transform.SetParent(place.scrollContent);
         PvpArena(hud);
         ArenaChest(scene, combat, camera.GetComponent<CombatDebugCamera>(), hud);
+        ArenaStateParts(hud);
         UI(hud);
 
         // The floating damage labels: their manager on a HUD canvas and the label it copies.
