@@ -291,9 +291,18 @@ public class PrefabCall : MonoBehaviour
     public MonoBehaviour target;
     public string method;
 
-    void Awake()
+    UnityEngine.Events.UnityAction listener;
+
+    // Listened to while enabled: a RebornButton drops the button's listeners as it is disabled.
+    void OnEnable()
     {
         System.Reflection.MethodInfo call = target.GetType().GetMethod(method);
-        GetComponent<Button>().onClick.AddListener(() => call.Invoke(target, System.Array.ConvertAll(call.GetParameters(), parameter => parameter.HasDefaultValue ? parameter.DefaultValue : null)));
+        listener = () => call.Invoke(target, System.Array.ConvertAll(call.GetParameters(), parameter => parameter.HasDefaultValue ? parameter.DefaultValue : null));
+        GetComponent<Button>().onClick.AddListener(listener);
+    }
+
+    void OnDisable()
+    {
+        GetComponent<Button>().onClick.RemoveListener(listener);
     }
 }

@@ -8,7 +8,6 @@ public partial class MultiplayerEventsWindow
 {
     public GameObject comingSoonEvent;
     public MultiplayerEventInfo defaultEventInfoTemplate;
-    public bool hidden;
     public bool waitingForRequestResponse;
 }
 

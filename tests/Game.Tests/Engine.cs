@@ -29,7 +29,8 @@ public static class Engine
     public static void NextStart()
     {
         Application.Quit();
-        foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>())
+        // Every object goes, a hidden one too (the map's HUD, kept across scenes), so none stays listening.
+        foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>(true))
             if (root != null && root.parent == null)
                 UnityEngine.Object.DestroyImmediate(root.gameObject);
         EngineLoop.Reset();

@@ -124,6 +124,12 @@ namespace UnityEngine
             return list.ToArray();
         }
         public static Object[] FindObjectsOfType(Type type) { return new List<Object>(EngineState.FindObjects(type, false)).ToArray(); }
+        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
+        {
+            List<T> list = new List<T>();
+            foreach (Object o in EngineState.FindObjects(typeof(T), includeInactive)) list.Add((T)o);
+            return list.ToArray();
+        }
     }
 
     [Flags]
