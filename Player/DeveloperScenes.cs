@@ -96,13 +96,18 @@ public static partial class Scenes
         OnlineMessagesAdminMenu messages = OnlineMessagesAdmin(menu);
         OfferConfigurator offers = Child<OfferConfigurator>(menu);
         offers.name = "offerConfigurator";
-        Art(offers, 3);
-        foreach (OfferConfiguratorTemplate template in new[] { offers.template1, offers.template2, offers.template3 })
-            Art(template, 3);
-        Art(offers.selectWindow.template);
-        offers.selectWindow.gameObject.SetActive(false);
+        Tree(offers, 5, new System.Collections.Generic.HashSet<Type>());
+        // The list the select window shows and its chosen row are set as it opens.
+        UnityEngine.Object.DestroyImmediate(offers.selectWindow.dropdown.gameObject);
+        UnityEngine.Object.DestroyImmediate(offers.selectWindow.selectedRow.gameObject);
         offers.layout.AddOptions(new System.Collections.Generic.List<string>(Enum.GetNames(typeof(GameOfferContent.GameOffersWindowLayout))));
         Pressed(menu, "offerConfiguratorButton", () => offers.gameObject.SetActive(true));
+
+        // The admin menu: the player's id, the multiplayer events and the league event's info, matchmaking and attacks.
+        AdminDBMenu admin = Child<AdminDBMenu>(menu);
+        admin.name = "adminDBMenu";
+        Art(admin);
+        Pressed(menu, "adminDB", admin.Open);
 
         // The events calendar: a year and a month to show, the day's cells from their templates.
         EventsCalendar calendar = Child<EventsCalendar>(menu);
@@ -111,6 +116,8 @@ public static partial class Scenes
         calendar.YearDropDown.AddOptions(new System.Collections.Generic.List<string> { DateTime.UtcNow.Year - 1 + "", DateTime.UtcNow.Year + "", DateTime.UtcNow.Year + 1 + "" });
         calendar.MonthDropDown.AddOptions(new System.Collections.Generic.List<string>(System.Globalization.CultureInfo.InvariantCulture.DateTimeFormat.MonthNames.Take(12)));
         calendar.ChangeDateButton.onClick.AddListener(calendar.ChangeMonth);
+        foreach (Component template in new Component[] { calendar.DayTemplate, calendar.EventTemplate, calendar.OfferTemplate, calendar.SeasonTemplate, calendar.EventInfoTemplate })
+            template.gameObject.SetActive(false);
         Pressed(calendar, "loginPreview", calendar.LoginPreview);
         Pressed(calendar, "loginLive", calendar.LoginLive);
         Pressed(menu, "eventsCalendarButton", () => calendar.gameObject.SetActive(true));
@@ -158,6 +165,10 @@ public static partial class Scenes
         window.name = "fighterDeveloperWindow";
         Art(window);
         _menu.fighterDeveloperWindow = window;
+        // The item slots stand in their panel, which a hero's window hides.
+        Into(window.slots, window.rightSlotButton, window.leftSlotButton, window.helmetSlotButton, window.util1SlotButton, window.util2SlotButton,
+            window.leftSlotLocked.transform, window.helmetSlotLocked.transform, window.util1SlotLocked.transform, window.util2SlotLocked.transform,
+            window.slot1Th, window.slot2Th, window.slot3Th, window.slot4Th, window.slot5Th);
         Options(window.rankDropdown, FighterManager.MAX_RANKS_PLAYER, "Rk.");
         Options(window.initialRankDropDown, FighterManager.MAX_RANKS_PLAYER, "Rk.");
         Options(window.levelDropdown, FighterManager.LEVELS_PER_RANK, "Lv.");
@@ -186,9 +197,11 @@ public static partial class Scenes
         panel.template.developerMenu = _menu;
         panel.template.isDeveloperScene = true;
         Art(panel.template);
+        // A price button's time stands in its own panel, which the button shows and hides.
+        foreach (GFFMultiResourceButton price in new[] { panel.template.unlockButton, panel.template.getItButton })
+            price.time.transform.SetParent(Mark(price, "timePanel"));
         panel.garbage = new System.Collections.Generic.List<GameObject>();
-        panel.heroes = ScriptableObject.CreateInstance<HeroFightersUnlocks>();
-        panel.heroes.heroes = new System.Collections.Generic.List<HeroFigtherSO>();
+        panel.heroes = Resources.Load<HeroFightersUnlocks>("Fighters/Heroes/HeroesUnlocks");
         _menu.heroesPanel = panel;
         Pressed(_menu, "heroes", panel.Initialize);
     }
@@ -219,6 +232,62 @@ public static partial class Scenes
         messages.messages.Add(Resources.Load<OnlineMessagesSO>("OnlineMessages/News"));
         Pressed(_menu, "onlineMessagesAdminButton", () => messages.gameObject.SetActive(true));
         return messages;
+    }
+
+    /// <summary>
+    /// A panel's art down _depth levels of its own parts: a row's template and a window it opens start hidden; a part's
+    /// reference back to a panel above it is no art of its own (the panel sets it as it opens).
+    /// </summary>
+    static void Tree(MonoBehaviour _part, int _depth, System.Collections.Generic.HashSet<Type> _above)
+    {
+        Art(_part, 1);
+        _above = new System.Collections.Generic.HashSet<Type>(_above) { _part.GetType() };
+        foreach (FieldInfo field in _part.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+        {
+            MonoBehaviour child = field.GetValue(_part) as MonoBehaviour;
+            if (child == null || child.transform.parent != _part.transform)
+                continue;
+            if (_above.Contains(child.GetType()))
+            {
+                UnityEngine.Object.DestroyImmediate(child.gameObject);
+                field.SetValue(_part, null);
+                continue;
+            }
+            if (_depth > 1)
+                Tree(child, _depth - 1, _above);
+            if (field.Name == "template" || child.GetType().Name.EndsWith("Window"))
+                child.gameObject.SetActive(false);
+        }
+    }
+
+    /// <summary>
+    /// The city's debug HUD (the next upload's countdown, a save button), on its canvas: it stays only while the developer
+    /// menu is on.
+    /// </summary>
+    static void CityDebugHud()
+    {
+        GameObject hud = new GameObject("CityDebugHud");
+        hud.SetActive(false);
+        hud.AddComponent<Canvas>();
+        Art(hud.AddComponent<CityDebugHud>());
+        hud.SetActive(true);
+    }
+
+    /// <summary>
+    /// A combat's debug HUD (the match's name, the skill points and timers, the turns, grid and placement switches, pause,
+    /// win, lose and exit), on the arena's object _hud: it stays only while the developer menu is on.
+    /// </summary>
+    static void CombatDebugHud(GameObject _hud)
+    {
+        _hud.AddComponent<Canvas>();
+        GFFDebugHud debug = _hud.AddComponent<GFFDebugHud>();
+        Art(debug);
+        // The turns' list: a label for each fighter, copied from its template.
+        debug.turnTargetTemplate.transform.SetParent(Mark(debug, "turns"));
+        debug.turnTargetTemplate.gameObject.SetActive(false);
+        Pressed(debug, "instantWin", debug.InstantWin);
+        Pressed(debug, "instantLose", debug.InstantLose);
+        Pressed(debug, "exit", debug.Exit);
     }
 
     /// <summary>Puts _parts under _screen, as a screen of the scene holds its controls.</summary>

@@ -16,9 +16,6 @@ public static partial class Scenes
     /// <summary>The item windows, each a prefab of its own, active: a window hides itself as it wakes.</summary>
     static void ItemWindows(CityHud _hud)
     {
-        // The HUD's canvas draws through the HUD camera: the thumbnails and reward cards measure their rects with it.
-        _hud.tag = "HudCamera";
-        _hud.GetComponent<Canvas>().worldCamera = _hud.hudCamera;
         // The canvas a window moves its parts to, to draw them in front of the others: shown, with the windows.
         _hud.m_hudCanvasFront.SetParent(_hud.transform.Find("WINDOWS"));
         ArmoryWindow(_hud.armoryWindow);
@@ -63,6 +60,7 @@ public static partial class Scenes
             buttons[i].transform.SetParent(slot.transform);
             _forge.forgedItems.Add(slot);
         }
+        _forge.forgeButtonLocalization = "_FORGE";
         CostButton(_forge.forgeButton);
         _forge.forgeButton.buyButton.name = "forgeButton";
         GFFForgeWindow.ForgeState forging = _forge.forgeState;
@@ -284,25 +282,17 @@ public static partial class Scenes
 
 /// <summary>
 /// A button's call that its prefab holds (a persistent listener): the button calls the method of that name on its
-/// target, with its parameters' default values (none for one that has no default), in the prefab and in each copy of it.
+/// target, with its parameters' default values (none for a parameter with no default), in the prefab and in each copy
+/// of it, each time it is shown (a hidden RebornButton drops its button's listeners).
 /// </summary>
 public class PrefabCall : MonoBehaviour
 {
     public MonoBehaviour target;
     public string method;
 
-    UnityEngine.Events.UnityAction listener;
-
-    // Listened to while enabled: a RebornButton drops the button's listeners as it is disabled.
     void OnEnable()
     {
         System.Reflection.MethodInfo call = target.GetType().GetMethod(method);
-        listener = () => call.Invoke(target, System.Array.ConvertAll(call.GetParameters(), parameter => parameter.HasDefaultValue ? parameter.DefaultValue : null));
-        GetComponent<Button>().onClick.AddListener(listener);
-    }
-
-    void OnDisable()
-    {
-        GetComponent<Button>().onClick.RemoveListener(listener);
+        GetComponent<Button>().onClick.AddListener(() => call.Invoke(target, System.Array.ConvertAll(call.GetParameters(), parameter => parameter.HasDefaultValue ? parameter.DefaultValue : null)));
     }
 }
