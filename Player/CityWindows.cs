@@ -17,8 +17,8 @@ public static partial class Scenes
         // A building's window: the buttons it makes (pay in resources, pay in hard coins) are prefabs of their own.
         foreach (GFFBuildingSelectedWindow window in new[] { _hud.buildingSelectedWindow, _hud.headquarterSelectedWindow })
         {
-            UnityEngine.Object.DestroyImmediate(window.multiResourcesButtonPrefab.gameObject);
-            UnityEngine.Object.DestroyImmediate(window.hardButtonPrefab.gameObject);
+            Unset(window, "multiResourcesButtonPrefab");
+            Unset(window, "hardButtonPrefab");
             window.multiResourcesButtonPrefab = MultiResourceButton();
             window.hardButtonPrefab = UIPrefab<GFFBuyHardButton>("BuyHardButton");
         }
@@ -29,6 +29,8 @@ public static partial class Scenes
         OwnButton(_hud.harvestIcon, _hud.harvestIcon.myButton);
         OwnButton(_hud.buildingSelectedButtons.IconHarvest, _hud.buildingSelectedButtons.IconHarvest.myButton);
         OwnButton(_hud.buyWindow.resourcesButton, _hud.buyWindow.resourcesButton.uiButton);
+        // The headquarters' window lists what its next level unlocks, an entry with its building's tooltip each.
+        _hud.headquarterSelectedWindow.defaultUnlockBuilding.gameObject.AddComponent<BuildingTooltipButton>();
         // The level-up window's chest, touched open, and its rewards' window, as a pending reward's (ShopWindows).
         CityLevelUpWindow levelUp = _hud.levelUpWindow;
         foreach (string made in new[] { "chestRewardInstance", "chestRewardsWindowInstance", "chestRewardsWindowPrefab" })
@@ -61,8 +63,8 @@ public static partial class Scenes
         // What a window makes as it opens is not art.
         foreach (GFFBuildingSelectedWindow window in new[] { _hud.buildingSelectedWindow, _hud.headquarterSelectedWindow })
         {
-            UnityEngine.Object.DestroyImmediate(window.multiResourcesButtonInstance.gameObject);
-            UnityEngine.Object.DestroyImmediate(window.hardButtonInstance.gameObject);
+            Unset(window, "multiResourcesButtonInstance");
+            Unset(window, "hardButtonInstance");
         }
         // A building a window or icon points at is the city's, set as it opens: no art.
         foreach (Component root in new Component[] { _hud, _hud.constructionWindow.tabsCategories[0].predeterminateBuild })

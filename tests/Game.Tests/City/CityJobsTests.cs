@@ -24,9 +24,9 @@ public class CityJobsTests
         Engine.ToTheCityPastTheFirstCombat();
         EngineLoop.RunFrames(300);
         Type("tap nextButton", "tap nextButton", "type inputText Nova", "tap okButton", "tap nextButton", "tap buildButton", "tap GLADIATORS",
-            "tap ConstructionInfo/buildButton", "tap okButton", "wait 60", "tap GladiatorResidence",
-            "tap nextButton", "tap GladiatorResidence", "tap hireGladiatorButton", "tap nextButton", "tap buyHardButton", "tap openButton", "wait 5",
-            "tap hireFighterButton", "wait 3", "tap okButton", "tap exitButton");
+            "tap ConstructionInfo/buildButton", "tap okButton", "wait 60", "tap GladiatorResidence", "wait 5",
+            "tap nextButton", "tap GladiatorResidence", "tap hireGladiatorButton", "tap nextButton", "tap buyHardButton", "wait 3", "tap openButton", "wait 5",
+            "tap hireFighterButton", "wait 3", "tap okButton", "wait 3", "tap exitButton", "wait 15");
         Assert.False(Tutorial.Instance.IsSomeTutorialActive());
     }
 
