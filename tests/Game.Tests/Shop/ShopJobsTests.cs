@@ -41,7 +41,7 @@ public class ShopJobsTests
 
         List<string> told = NewPlayer.Type("screen", "tap hardCoinsSavingsButton/button", "screen");
 
-        Assert.Contains("  text  CityHud/hardCoinsSavingsButton/quantity: \"10\"", told);
-        Assert.Contains("  touch CityHud/WINDOWS/hardCoinsSavingsWindow/closeButton", told);
+        Assert.Contains("  text  CityHud/Hud/hardCoinsSavingsButton/quantity: \"10\"", told);
+        Assert.Contains("  touch CityHud/Hud/WINDOWS/hardCoinsSavingsWindow/closeButton", told);
     }
 }
