@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -11,6 +14,14 @@ public static class Engine
     // The game fixes its save folder when it first saves or loads (LocalSaveGame), once a run of the program:
     // the tests share one folder, emptied for each.
     static readonly string Folder = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
+
+    // The game's static values (flags, timers, counters) as the program starts: each start finds them so again, as a
+    // new process does (a test that stops with the input disabled leaves it disabled otherwise).
+    static readonly Dictionary<FieldInfo, object> StartValues = typeof(GameFSM).Assembly.GetTypes()
+        .Where(type => !type.ContainsGenericParameters)
+        .SelectMany(type => type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+        .Where(field => !field.IsLiteral && !field.IsInitOnly && (field.FieldType.IsValueType || field.FieldType == typeof(string)))
+        .ToDictionary(field => field, field => field.GetValue(null));
 
     /// <summary>Forgets every object, scene and timer, and empties the persistent data.</summary>
     public static void Fresh()
@@ -34,6 +45,8 @@ public static class Engine
             if (root != null && root.parent == null)
                 UnityEngine.Object.DestroyImmediate(root.gameObject);
         EngineLoop.Reset();
+        foreach (KeyValuePair<FieldInfo, object> start in StartValues)
+            start.Key.SetValue(null, start.Value);
         foreach (Type saved in new[] { typeof(GameData), typeof(UserLocalData), typeof(OnlineTaskManagerData), typeof(UserAnalyticsData), typeof(MatchResult) })
             typeof(LocalSaveGame<>).MakeGenericType(saved).GetProperty("LoadedSaveGame").SetValue(null, null);
     }
