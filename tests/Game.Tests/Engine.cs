@@ -15,12 +15,13 @@ public static class Engine
     // the tests share one folder, emptied for each.
     static readonly string Folder = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
 
-    // The game's static values (flags, timers, counters) as the program starts: each start finds them so again, as a
-    // new process does (a test that stops with the input disabled leaves it disabled otherwise).
-    static readonly Dictionary<FieldInfo, object> StartValues = typeof(GameFSM).Assembly.GetTypes()
+    // The game's static fields as the program starts (flags, timers, instances, events' listeners): each start finds
+    // them so again, as a new process does (a test that stopped with the input disabled left the next without touches).
+    static readonly Dictionary<FieldInfo, object> StartValues = new[] { typeof(GameFSM), typeof(GameSparks.Core.GS), typeof(UnbiasedTime) }
+        .SelectMany(type => type.Assembly.GetTypes())
         .Where(type => !type.ContainsGenericParameters)
         .SelectMany(type => type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-        .Where(field => !field.IsLiteral && !field.IsInitOnly && (field.FieldType.IsValueType || field.FieldType == typeof(string)))
+        .Where(field => !field.IsLiteral && !field.IsInitOnly)
         .ToDictionary(field => field, field => field.GetValue(null));
 
     /// <summary>Forgets every object, scene and timer, and empties the persistent data.</summary>
@@ -47,6 +48,8 @@ public static class Engine
         EngineLoop.Reset();
         foreach (KeyValuePair<FieldInfo, object> start in StartValues)
             start.Key.SetValue(null, start.Value);
+        // The same draws each start, whichever tests ran before.
+        UnityEngine.Random.InitState(1);
         foreach (Type saved in new[] { typeof(GameData), typeof(UserLocalData), typeof(OnlineTaskManagerData), typeof(UserAnalyticsData), typeof(MatchResult) })
             typeof(LocalSaveGame<>).MakeGenericType(saved).GetProperty("LoadedSaveGame").SetValue(null, null);
     }
