@@ -24,6 +24,21 @@ public static class Engine
         .Where(field => !field.IsLiteral && !field.IsInitOnly)
         .ToDictionary(field => field, field => field.GetValue(null));
 
+    // The game's static collections that are empty as the program starts (the windows opened, the paths the input
+    // lets through...): each start finds them empty again.
+    static readonly FieldInfo[] StartEmpty = typeof(GameFSM).Assembly.GetTypes()
+        .Where(type => !type.ContainsGenericParameters)
+        .SelectMany(type => type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+        .Where(field => !field.IsLiteral && field.GetValue(null) is System.Collections.IEnumerable && Clear(field) != null
+            && !((System.Collections.IEnumerable)field.GetValue(null)).GetEnumerator().MoveNext())
+        .ToArray();
+
+    static MethodInfo Clear(FieldInfo _field)
+    {
+        object collection = _field.GetValue(null);
+        return collection == null || collection is string ? null : collection.GetType().GetMethod("Clear", Type.EmptyTypes);
+    }
+
     /// <summary>Forgets every object, scene and timer, and empties the persistent data.</summary>
     public static void Fresh()
     {
@@ -48,6 +63,8 @@ public static class Engine
         EngineLoop.Reset();
         foreach (KeyValuePair<FieldInfo, object> start in StartValues)
             start.Key.SetValue(null, start.Value);
+        foreach (FieldInfo empty in StartEmpty)
+            Clear(empty)?.Invoke(empty.GetValue(null), null);
         // The same draws each start, whichever tests ran before.
         UnityEngine.Random.InitState(1);
         foreach (Type saved in new[] { typeof(GameData), typeof(UserLocalData), typeof(OnlineTaskManagerData), typeof(UserAnalyticsData), typeof(MatchResult) })

@@ -26,6 +26,9 @@ namespace UnityEngine
 
         public static void Add(string path, Object asset) { s_Made[path] = asset; }
 
+        // Forgets the assets loaded and made: a new start of the program loads them afresh, unchanged by the last run.
+        internal static void Forget() { s_Cache.Clear(); s_Made.Clear(); }
+
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type systemTypeInstance)

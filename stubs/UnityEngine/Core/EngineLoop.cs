@@ -113,6 +113,7 @@ namespace UnityEngine
             Input.Reset();
             QuitRequested = false;
             PlayerPrefs.Forget();
+            Resources.Forget();
             SceneManagement.SceneManager.Reset();
             Application.ResetEvents();
             RemoteSettings.ResetEvents();
