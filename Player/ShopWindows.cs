@@ -89,10 +89,15 @@ public static partial class Scenes
             { "goldBar", ResourceTypes.GOLD }, { "woodBar", ResourceTypes.WOOD }, { "stoneBar", ResourceTypes.STONE }, { "ironBar", ResourceTypes.IRON } };
         foreach (ResourcesParticlesFeedback.ResourceParticlePair pair in _hud.GetComponent<ResourcesParticlesFeedback>().particlesCollection)
             if (bars.ContainsKey(pair.bar.name))
+            {
                 pair.type = pair.bar.type = bars[pair.bar.name];
+                if (pair.bar.icon == null)
+                    (pair.bar.icon = Child<Image>(pair.bar)).gameObject.SetActive(true);
+            }
 
-        // The message that pops up as an achievement is reached: a UI object with its animator.
-        ((Component)typeof(ResourceHud).GetField("achievementUnlockedPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(_hud)).gameObject.AddComponent<RectTransform>();
+        // The message that pops up as an achievement is reached and the text that floats up from a reward: UI objects.
+        foreach (string popup in new[] { "achievementUnlockedPrefab", "floatingTextPrefab" })
+            ((Component)Field(_hud, popup)).gameObject.AddComponent<RectTransform>();
 
         // The flag's menu: its toggle and its buttons (the achievements log, the messages, settings, ranking, results).
         GameObject flagObject = new GameObject("Flag", typeof(RectTransform));
@@ -194,10 +199,13 @@ public static partial class Scenes
         return window;
     }
 
-    /// <summary>A serialized field of _owner, private ones too.</summary>
+    /// <summary>A serialized field of _owner, its classes' private ones too.</summary>
     static object Field(object _owner, string _field)
     {
-        return _owner.GetType().GetField(_field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(_owner);
+        System.Reflection.FieldInfo field = null;
+        for (System.Type type = _owner.GetType(); field == null; type = type.BaseType)
+            field = type.GetField(_field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+        return field.GetValue(_owner);
     }
 
     /// <summary>A HUD part of a kind more precise than its field's, in its place.</summary>

@@ -29,7 +29,7 @@ public static class Engine
     public static void NextStart()
     {
         Application.Quit();
-        foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>())
+        foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>(true))
             if (root != null && root.parent == null)
                 UnityEngine.Object.DestroyImmediate(root.gameObject);
         EngineLoop.Reset();

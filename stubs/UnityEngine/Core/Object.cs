@@ -117,10 +117,11 @@ namespace UnityEngine
             foreach (Object o in EngineState.FindObjects(type, false)) return o;
             return null;
         }
-        public static T[] FindObjectsOfType<T>() where T : Object
+        public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType<T>(false); }
+        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
         {
             List<T> list = new List<T>();
-            foreach (Object o in EngineState.FindObjects(typeof(T), false)) list.Add((T)o);
+            foreach (Object o in EngineState.FindObjects(typeof(T), includeInactive)) list.Add((T)o);
             return list.ToArray();
         }
         public static Object[] FindObjectsOfType(Type type) { return new List<Object>(EngineState.FindObjects(type, false)).ToArray(); }

@@ -3,30 +3,28 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// A new player's city, played by touches: the first combat left as its results window does, then the city's
-/// starting tutorial (name, build the residence) and the statue tutorial (hire a gladiator), played once a run;
-/// each start copies its save, boots from it and answers the city's notifications question.
+/// A new player's city after the first mission, played by touches once a run (WorldMapTests' start, lessons and
+/// first mission, its chest claimed, then the city's notifications question, division and like window answered) and
+/// saved; each start copies the save and boots from it.
 /// </summary>
 public static class NewPlayer
 {
     static string saved;
 
-    static readonly string[] Start =
-    {
-        "tap nextButton", "tap nextButton", "type inputText Nova", "tap okButton", "tap nextButton",
-        "tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton", "tap okButton", "wait 300", "tap GladiatorResidence", "wait 5",
-        "tap nextButton", "tap GladiatorResidence", "tap hireGladiatorButton", "tap nextButton", "tap buyHardButton", "wait 3",
-        "tap openButton", "wait 3", "tap hireFighterButton", "wait 3", "tap okButton", "wait 3", "tap exitButton", "wait 15",
-    };
+    /// <summary>What the game answered and logged as the player, back in the city, touched the like window's like and closed the gift it gave.</summary>
+    public static readonly List<string> Liked = new List<string>();
 
     /// <summary>Boots the new player's city; the lines the game logs from then on are kept in _logged.</summary>
     public static void InTheCity(List<string> _logged = null)
     {
         if (saved == null)
         {
-            Engine.ToTheCityPastTheFirstCombat();
-            EngineLoop.RunFrames(300);
-            Type(Start);
+            WorldMapTests.ToTheCityWithAGladiator();
+            Application.logMessageReceived += (message, trace, type) => Liked.Add(message);
+            Type(WorldMapTests.FirstMission);
+            Type("wait 30", "tap skipBtn", "wait 5", "tap Chest", "wait 5", "tap claimBtn", "wait 5", "tap noButton", "wait 5",
+                "tap divisionChangeWindow/closeButton", "wait 5");
+            Liked.AddRange(Type("tap facebookLikeRebornButton", "wait 3", "screen", "tap pendingGiftRewardsWindow/closeButton", "wait 15"));
             saved = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
             Copy(EngineLoop.PersistentDataPath, saved);
         }
@@ -37,8 +35,8 @@ public static class NewPlayer
         if (_logged != null)
             Application.logMessageReceived += (message, trace, type) => _logged.Add(message);
         Program.Boot(_ => { });
-        // The city asks once whether to send notifications (its answer is kept by a later save).
-        Type("wait 3", "tap noButton");
+        // The city asks whether to send notifications, and tells the division, until a save keeps them.
+        Type("wait 3", "tap noButton", "wait 3", "tap divisionChangeWindow/closeButton", "wait 3");
     }
 
     /// <summary>The player's typed commands; what the game answers them.</summary>

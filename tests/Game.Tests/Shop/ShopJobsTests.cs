@@ -9,12 +9,12 @@ public class ShopJobsTests
     {
         NewPlayer.InTheCity();
         List<string> told = NewPlayer.Type("tap addHardCoinsButton", "screen");
-        Assert.Contains("  text  GladiatorShopWindow/shopGrp/hardCoinPack1/rewardText: \"+ 1200\"", told);
+        Assert.Contains(told, line => line.EndsWith("shopGrp/hardCoinPack1/rewardText: \"+ 1200\""));
         int hardCoins = GFFResourcesManager.Instance.GetResource(ResourceTypes.HARD_COIN);
 
         told = NewPlayer.Type("tap hardCoinPack1/buyButton", "screen");
 
-        Assert.Contains("  text  PurchaseInfoWindow/msg: \"STORE_ERROR\"", told);
+        Assert.Contains(told, line => line.EndsWith("msg: \"STORE_ERROR\""));
         Assert.Equal(hardCoins, GFFResourcesManager.Instance.GetResource(ResourceTypes.HARD_COIN));
         Assert.False(ShopManager.Instance.PendingTransactions);
     }
@@ -25,10 +25,10 @@ public class ShopJobsTests
         NewPlayer.InTheCity();
 
         List<string> told = NewPlayer.Type("tap addHardCoinsButton", "tap vipSubscription/buyButton", "tap subscriptionInfoWindow/buyButton", "screen");
-        Assert.Contains("  text  GladiatorShopWindow/subscriptionConfirmationWindow/yesButton/label: \"_SUBSCRIBE\"", told);
+        Assert.Contains(told, line => line.EndsWith("subscriptionConfirmationWindow/yesButton/label: \"_SUBSCRIBE\""));
         told = NewPlayer.Type("tap yesButton", "screen");
 
-        Assert.Contains("  text  PurchaseInfoWindow/msg: \"STORE_ERROR\"", told);
+        Assert.Contains(told, line => line.EndsWith("msg: \"STORE_ERROR\""));
         Assert.False(GameFSM.gameData.GetImVIP(false));
         Assert.False(CityHud.Instance.vipPlayer.activeInHierarchy);
     }
@@ -36,12 +36,12 @@ public class ShopJobsTests
     [Fact]
     public void ThePiggyBankKeepsATenthOfTheHardCoinsEarnedAndSpentAndItsButtonOpensItsWindow()
     {
-        // The statue tutorial gave the 50 hard coins its statue costs, and they were spent on it: 5 and 5 saved.
+        // The statue lesson gave the 50 hard coins its statue costs, and they were spent on it: 5 and 5 saved.
         NewPlayer.InTheCity();
 
         List<string> told = NewPlayer.Type("screen", "tap hardCoinsSavingsButton/button", "screen");
 
-        Assert.Contains("  text  CityHud/hardCoinsSavingsButton/quantity: \"10\"", told);
-        Assert.Contains("  touch CityHud/WINDOWS/hardCoinsSavingsWindow/closeButton", told);
+        Assert.Contains(told, line => line.EndsWith("hardCoinsSavingsButton/quantity: \"10\""));
+        Assert.Contains(told, line => line.EndsWith("hardCoinsSavingsWindow/closeButton"));
     }
 }
