@@ -117,14 +117,19 @@ namespace UnityEngine
             foreach (Object o in EngineState.FindObjects(type, false)) return o;
             return null;
         }
-        public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType<T>(false); }
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            List<T> list = new List<T>();
+            foreach (Object o in EngineState.FindObjects(typeof(T), false)) list.Add((T)o);
+            return list.ToArray();
+        }
+        public static Object[] FindObjectsOfType(Type type) { return new List<Object>(EngineState.FindObjects(type, false)).ToArray(); }
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
         {
             List<T> list = new List<T>();
             foreach (Object o in EngineState.FindObjects(typeof(T), includeInactive)) list.Add((T)o);
             return list.ToArray();
         }
-        public static Object[] FindObjectsOfType(Type type) { return new List<Object>(EngineState.FindObjects(type, false)).ToArray(); }
     }
 
     [Flags]
