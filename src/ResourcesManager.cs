@@ -208,7 +208,7 @@ public abstract partial class ResourcesManager<T> : MonoBehaviour where T : stru
             if (registerPaymentFlag)
                 LastPayment.Add(new ResourcesCollection<T>(_resource, _quantity));
         }
-        if (HardCoinsSavingsController.Instance.AddSavingsWhenSpend() && _resource.ToString().Contains("HARD_COIN"))
+        if (HardCoinsSavingsController.Instance.AddSavingsWhenSpend() && _resource.ToString().Contains("HARD_COIN") && result >= 0)
             HardCoinsSavingsController.Instance.AddHardCoins(_quantity);
 
         return result;

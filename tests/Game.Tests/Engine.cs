@@ -34,6 +34,7 @@ public static class Engine
             if (root != null && root.parent == null)
                 UnityEngine.Object.DestroyImmediate(root.gameObject);
         EngineLoop.Reset();
+        GFFWindow.openedWindowsStack.Clear();
         foreach (Type saved in new[] { typeof(GameData), typeof(UserLocalData), typeof(OnlineTaskManagerData), typeof(UserAnalyticsData), typeof(MatchResult) })
             typeof(LocalSaveGame<>).MakeGenericType(saved).GetProperty("LoadedSaveGame").SetValue(null, null);
     }

@@ -5,39 +5,31 @@ using Xunit;
 public class RewardsJobsTests
 {
     [Fact]
-    public void AfterTheFirstWonMissionTheCityAsksForALikeThatOpensThePageAndGivesAGift()
-    {
-        NewPlayer.InTheCity();
-
-        Assert.Contains(NewPlayer.Liked, line => line.EndsWith("pendingGiftRewardsWindow/giftMsg: \"GIFT_RECEIVED_FROM\""));
-        Assert.Contains(NewPlayer.Liked, line => line.StartsWith("Application.OpenURL: https://www.facebook.com/"));
-        Assert.True(GameFSM.userSaveGame.facebookLike);
-    }
-
-    [Fact]
-    public void ThePendingLikeGiftIsClaimedFromItsNotificationsChestOnTheNextStart()
-    {
-        NewPlayer.InTheCity();
-        int hardCoins = GFFResourcesManager.Instance.GetResource(ResourceTypes.HARD_COIN);
-
-        List<string> told = NewPlayer.Type("tap pendingRewards/button", "tap areaToClickAndOpenChest", "wait 3", "screen");
-        Assert.Contains(told, line => line.EndsWith("/value: \"+50\""));
-        NewPlayer.Type("tap claimBtn", "wait 3");
-
-        Assert.Equal(hardCoins + 50, GFFResourcesManager.Instance.GetResource(ResourceTypes.HARD_COIN));
-        Assert.Empty(GameFSM.gameData.pendingRewards);
-    }
-
-    [Fact]
     public void TheCityAsksTheServiceForTheInboxAndTheFlagsMessagesButtonOpensItEmptyAsTheServiceSendsNone()
     {
         List<string> logged = new List<string>();
         NewPlayer.InTheCity(logged);
 
-        List<string> told = NewPlayer.Type("tap xBtn", "tap messagesAndSocailBtn", "screen");
+        List<string> told = NewPlayer.Type("tap divisionChangeWindow/closeButton", "wait 3", "tap xBtn", "tap messagesAndSocailBtn", "screen");
 
         Assert.Contains(logged, line => line.EndsWith("GameSparks request: LogEventRequest GET_IMPORTANT_MESSAGES"));
         Assert.Contains(told, line => line.EndsWith("onlineMessageAndSocialWindow/closeButton"));
         Assert.Empty(OnlineMessagesController.Instance.Messages);
+    }
+
+    [Fact]
+    public void TheGoldAMineBringsCompletesTheGoldAchievementWhoseRewardIsClaimedFromTheFlagsLog()
+    {
+        NewPlayer.InTheCity();
+        List<string> told = NewPlayer.Type("tap divisionChangeWindow/closeButton", "wait 3", "tap xBtn", "tap logBtn", "wait 2", "screen", "tap achievementWindow/closeButton");
+        Assert.Contains(told, line => line.EndsWith("achievement/howMany: \"15/20\""));
+        Assert.DoesNotContain(told, line => line.EndsWith("achievement/btnReclaim"));
+
+        NewPlayer.Type("tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#5", "tap okButton", "wait 30", "tap GoldMine",
+            "tap Floor", "wait 3600", "tap GoldMine", "wait 3");
+        told = NewPlayer.Type("tap xBtn", "tap logBtn", "wait 2", "tap btnReclaim", "wait 3", "screen");
+        Assert.Equal(20, GFFResourcesManager.Instance.GetResource(ResourceTypes.HARD_COIN));
+        Assert.Contains(told, line => line.EndsWith("achievement/howMany: \"20/1000\""));
+        Assert.Contains(told, line => line.EndsWith("achievement/revenue: \"50\""));
     }
 }

@@ -44,4 +44,35 @@ public class ShopJobsTests
         Assert.Contains(told, line => line.EndsWith("hardCoinsSavingsButton/quantity: \"10\""));
         Assert.Contains(told, line => line.EndsWith("hardCoinsSavingsWindow/closeButton"));
     }
+
+    [Fact]
+    public void WhatABuildingLacksIsPaidInHardCoinsAndTooFewSendThePlayerToTheShopPayingNothing()
+    {
+        NewPlayer.InTheCity();
+        // A gold mine takes the one building slot, then a warehouse wants more gold and wood than the player has.
+        string[] warehouse = { "tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#8", "tap okButton", "wait 2", "screen" };
+        NewPlayer.Type("tap divisionChangeWindow/closeButton", "wait 3", "tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#5", "tap okButton", "wait 2");
+        List<string> told = NewPlayer.Type(warehouse);
+        Assert.Contains(told, line => line.EndsWith("buyHardWindowWithBecomeVIP/messageTxt: \"Finish the work on Gold Mine and buy the resources to build Warehouse?\""));
+        Assert.Contains(told, line => line.EndsWith("buyHardWindowWithBecomeVIP/hardButton/hardCostLabel: \"12\""));
+
+        told = NewPlayer.Type("tap buyHardButton", "screen");
+        Assert.Contains(told, line => line.EndsWith("GladiatorShopWindow/closeBtn"));
+        Assert.Equal(0, GFFResourcesManager.Instance.GetResource(ResourceTypes.HARD_COIN));
+        Assert.Equal(925, GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD));
+        Assert.Equal(10, HardCoinsSavingsController.Instance.GetSavings());
+
+        // The mine built and its gold collected reach the gold achievement, whose 20 hard coins pay for the warehouse's lack.
+        NewPlayer.Type("tap GladiatorShopWindow/closeBtn", "wait 30", "tap GoldMine", "tap Floor", "wait 3600", "tap GoldMine", "wait 3",
+            "tap xBtn", "tap logBtn", "wait 2", "tap btnReclaim", "wait 3", "tap achievementWindow/closeButton", "wait 2");
+        told = NewPlayer.Type(warehouse);
+        Assert.Contains(told, line => line.EndsWith("buyHardWindow/messageTxt: \"You lack the resources to build Warehouse. Buy them with hard coins?\""));
+        Assert.Contains(told, line => line.EndsWith("buyHardWindow/hardButton/hardCostLabel: \"11\""));
+        NewPlayer.Type("tap buyHardButton", "wait 2");
+
+        // The 11 are paid, and gold and wood are bought up to what the storage holds.
+        Assert.Equal(9, GFFResourcesManager.Instance.GetResource(ResourceTypes.HARD_COIN));
+        Assert.Equal(1000, GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD));
+        Assert.Equal(1000, GFFResourcesManager.Instance.GetResource(ResourceTypes.WOOD));
+    }
 }
