@@ -35,6 +35,7 @@ public static class Engine
                 UnityEngine.Object.DestroyImmediate(root.gameObject);
         EngineLoop.Reset();
         GFFWindow.openedWindowsStack.Clear();
+        typeof(AbstractMissionButton).GetField("OnMissionButtonClicked", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
         foreach (Type saved in new[] { typeof(GameData), typeof(UserLocalData), typeof(OnlineTaskManagerData), typeof(UserAnalyticsData), typeof(MatchResult) })
             typeof(LocalSaveGame<>).MakeGenericType(saved).GetProperty("LoadedSaveGame").SetValue(null, null);
     }

@@ -5,6 +5,27 @@ using Xunit;
 public class RewardsJobsTests
 {
     [Fact]
+    public void AWonMissionBringsTheLikeWindowWhoseLikeOpensThePageAndGivesAGiftChestClaimedForHardCoins()
+    {
+        List<string> logged = new List<string>();
+        NewPlayer.InTheCity(logged);
+        List<string> told = NewPlayer.Type("tap divisionChangeWindow/closeButton", "wait 3", "tap mapButton", "wait 5", "tap CampaignMatch_0_0-1 (CAMPAIGN)",
+            "tap buyButton", "wait 5", "tap referenceFighterInfo/button", "tap Cell(0,-2)", "tap toCombatButton", "wait 60", "tap skipBtn", "wait 10",
+            "tap divisionChangeWindow/closeButton", "wait 5", "screen");
+        Assert.Contains(told, line => line.EndsWith("likeFacebookWindow/hardcoinsRewardLabel: \"+50\""));
+
+        told = NewPlayer.Type("tap facebookLikeRebornButton", "wait 3", "screen", "tap areaToClickAndOpenChest", "wait 3", "screen");
+        Assert.Contains(logged, line => line == "Application.OpenURL: https://www.facebook.com/examplegamepage/");
+        Assert.Contains(told, line => line.EndsWith("pendingGiftRewardsWindow/giftMsg: \"GIFT_RECEIVED_FROM\""));
+        Assert.Contains(told, line => line.EndsWith("Type:Hard Reward Quantity:50 Rarity:R5 Claimed:False/value: \"+50\""));
+        NewPlayer.Type("tap claimBtn", "wait 3");
+
+        Assert.Equal(50, GFFResourcesManager.Instance.GetResource(ResourceTypes.HARD_COIN));
+        Assert.Empty(GameFSM.gameData.pendingRewards);
+        Assert.True(GameFSM.userSaveGame.facebookLike);
+    }
+
+    [Fact]
     public void TheCityAsksTheServiceForTheInboxAndTheFlagsMessagesButtonOpensItEmptyAsTheServiceSendsNone()
     {
         List<string> logged = new List<string>();
