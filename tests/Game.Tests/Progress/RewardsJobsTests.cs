@@ -4,14 +4,20 @@ using Xunit;
 // The rewards' jobs as a new player meets them in the city.
 public class RewardsJobsTests
 {
+    // The next mission played from the city and won; back in the city, the division's window closed.
+    static readonly string[] WonMission =
+    {
+        "tap divisionChangeWindow/closeButton", "wait 3", "tap mapButton", "wait 5", "tap CampaignMatch_0_0-1 (CAMPAIGN)", "tap buyButton", "wait 5",
+        "tap referenceFighterInfo/button", "tap Cell(0,-2)", "tap toCombatButton", "wait 60", "tap skipBtn", "wait 10",
+        "tap divisionChangeWindow/closeButton", "wait 5", "screen",
+    };
+
     [Fact]
     public void AWonMissionBringsTheLikeWindowWhoseLikeOpensThePageAndGivesAGiftChestClaimedForHardCoins()
     {
         List<string> logged = new List<string>();
         NewPlayer.InTheCity(logged);
-        List<string> told = NewPlayer.Type("tap divisionChangeWindow/closeButton", "wait 3", "tap mapButton", "wait 5", "tap CampaignMatch_0_0-1 (CAMPAIGN)",
-            "tap buyButton", "wait 5", "tap referenceFighterInfo/button", "tap Cell(0,-2)", "tap toCombatButton", "wait 60", "tap skipBtn", "wait 10",
-            "tap divisionChangeWindow/closeButton", "wait 5", "screen");
+        List<string> told = NewPlayer.Type(WonMission);
         Assert.Contains(told, line => line.EndsWith("likeFacebookWindow/hardcoinsRewardLabel: \"+50\""));
 
         told = NewPlayer.Type("tap facebookLikeRebornButton", "wait 3", "screen", "tap areaToClickAndOpenChest", "wait 3", "screen");
@@ -23,6 +29,22 @@ public class RewardsJobsTests
         Assert.Equal(50, GFFResourcesManager.Instance.GetResource(ResourceTypes.HARD_COIN));
         Assert.Empty(GameFSM.gameData.pendingRewards);
         Assert.True(GameFSM.userSaveGame.facebookLike);
+    }
+
+    [Fact]
+    public void TheLikeWindowClosedUnlikedTheRateWindowFollowsAndItsRateOpensTheStorePageForGood()
+    {
+        List<string> logged = new List<string>();
+        NewPlayer.InTheCity(logged);
+        NewPlayer.Type(WonMission);
+
+        List<string> told = NewPlayer.Type("tap likeFacebookWindow/closeButton", "wait 3", "screen");
+        Assert.Contains(told, line => line.EndsWith("rateWindow/rateBtn"));
+        NewPlayer.Type("tap rateBtn", "wait 3");
+
+        Assert.Contains(logged, line => line.StartsWith("Application.OpenURL: https://play.google.com/store/apps/details?id="));
+        Assert.False(GameFSM.userSaveGame.facebookLike);
+        Assert.True(GameFSM.userSaveGame.rateThisApp);
     }
 
     [Fact]
