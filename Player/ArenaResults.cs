@@ -14,14 +14,32 @@ public static partial class Scenes
         view.chestCameraPositionAnchorTag = Anchor(_scene, "ChestCameraPosition", chest + new Vector3(0f, 4f, -5f));
         view.chestCameraLookAtAnchorTag = Anchor(_scene, "ChestCameraLookAt", chest);
         _combat.chestState.chestPositionAnchorTag = Anchor(_scene, "ChestPosition", chest);
-        _combat.chestState.chestPrefab = Resources.Load<ChestController>("Chests/Chest");
-        // A touch opens it (the windows that show it elsewhere open it on their own touches too).
-        _combat.chestState.chestPrefab.openAutomatically = true;
-        _combat.chestState.chestPrefab.GetComponentInChildren<Animator>(true).runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Chests/ChestAnimator");
+        _combat.chestState.chestPrefab = ChestCopy("CombatChest", true, false);
         // The window makes its rewards' list from the chests' rewards window as it wakes.
         Unset(_hud.chestRewardsWindow, "chestRewardsWindowInstance");
         Unset(_hud.chestRewardsWindow, "chestRewardsWindowPrefab");
         _hud.chestRewardsWindow.chestRewardsWindowPrefab = ChestRewardsWindowPrefab();
+    }
+
+    /// <summary>
+    /// A copy of the chests' prefab (kept in an inactive prefab, made once): one that opens as it is touched (else its
+    /// script opens it), one on the map (openable at once; else once it has dropped).
+    /// </summary>
+    static ChestController ChestCopy(string _name, bool _opensAsTouched, bool _onTheMap)
+    {
+        if (Resources.Load("Chests/" + _name) == null)
+        {
+            ChestController chests = Resources.Load<ChestController>("Chests/Chest");
+            chests.GetComponentInChildren<Animator>(true).runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Chests/ChestAnimator");
+            GameObject holder = EngineLoop.CreatePrefab(_name);
+            holder.SetActive(false);
+            ChestController copy = Object.Instantiate(chests, holder.transform);
+            copy.name = chests.name;
+            copy.openAutomatically = _opensAsTouched;
+            copy.worldMapMode = _onTheMap;
+            Resources.Add("Chests/" + _name, copy.gameObject);
+        }
+        return Resources.Load<ChestController>("Chests/" + _name);
     }
 
     /// <summary>A place of the scene that the game finds by its tag, the same as its name.</summary>

@@ -52,10 +52,12 @@ public static partial class Scenes
         fighters.fighterTypeUnlockTable = ScriptableObject.CreateInstance<FighterTypeUnlockSO>();
         fighters.commonUnlocksTable = ScriptableObject.CreateInstance<UnlocksTableSO>();
         fighters.unlocksTables = new[] { ScriptableObject.CreateInstance<UnlocksTableSO>() };
-        // The AI's fighters have less health than the player's (a blow or two fells them).
-        FighterStatSO aiHealth = Stat(StatType.HEALTH);
+        // The AI's fighters have less health than the player's (a blow or two fells them) and hit softer (a new
+        // gladiator outlasts a mission's enemies).
+        FighterStatSO aiHealth = Stat(StatType.HEALTH), aiDamage = Stat(StatType.DAMAGE);
         aiHealth.levels = new[] { new FighterStatSO.Level { minValue = 100f, maxValue = 100f } };
-        fighters.statsForAI = new[] { aiHealth };
+        aiDamage.levels = new[] { new FighterStatSO.Level { minValue = 60f, maxValue = 60f } };
+        fighters.statsForAI = new[] { aiHealth, aiDamage };
         fighters.weaponsLootTable = EngineLoop.CreatePrefab("weaponsLootTable").AddComponent<AutoEquipableLootTable>();
         fighters.helmetsLootTable = EngineLoop.CreatePrefab("helmetsLootTable").AddComponent<AutoHelmetLootTable>();
         fighters.utils1LootTable = EngineLoop.CreatePrefab("utils1LootTable").AddComponent<AutoEquipableLootTable>();

@@ -86,7 +86,7 @@ public static partial class Scenes
     }
 
     /// <summary>Each resource bar of the HUD shows its resource.</summary>
-    static void HudBars(CityHud _hud)
+    static void HudBars(ResourceHud _hud)
     {
         foreach (ResourceTypes type in new[] { ResourceTypes.GOLD, ResourceTypes.WOOD, ResourceTypes.IRON, ResourceTypes.STONE, ResourceTypes.HARD_COIN })
         {

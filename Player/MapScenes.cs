@@ -74,12 +74,7 @@ public static partial class Scenes
         mapHud.leagueEvent = ScriptableObject.CreateInstance<LeagueEvent>();
         mapHud.leagueEvent.divisions = new[] { new LeagueEvent.DivisionInfo() };
         Art(mapHud);
-        // Gains fly to their bars (the XP's too), a feedback the HUD finds as it wakes.
-        ResourcesParticlesFeedback feedback = hud.AddComponent<ResourcesParticlesFeedback>();
-        Art(feedback);
-        ParticleSystem flying = EngineLoop.CreatePrefab("ResourceParticles").AddComponent<ParticleSystem>();
-        feedback.particlesCollection = Array.ConvertAll(hud.GetComponentsInChildren<GFFResourcesBar>(true),
-            bar => new ResourcesParticlesFeedback.ResourceParticlePair { type = bar is RadialXpBar ? ResourceTypes.XP : bar.type, bar = bar, particles = flying });
+        MapRewards(mapHud);
         // The HUD's and its windows' objects are UI objects.
         UI(canvas.transform);
         foreach (Component window in new Component[] { mapHud.campaignMissionWindow, mapHud.randomMissionWindow, mapHud.stageInfoWindow, mapHud.worldMapRewardsWindow, mapHud.yesONoWindow })
@@ -145,6 +140,7 @@ public static partial class Scenes
                 mission.mission = match;
             }
         }
+        MapChests(map);
         root.SetActive(true);
     }
 
@@ -189,7 +185,11 @@ public static partial class Scenes
     /// <summary>A prefab asset holding a new _type and its art.</summary>
     static Component Prefab(string _name, Type _type)
     {
-        Component prefab = EngineLoop.CreatePrefab(_name).AddComponent(_type);
+        // A UI object from the start: its art's transforms are rects as they are made (a transform made a rect later is
+        // another object, and a reference to it is lost).
+        GameObject root = EngineLoop.CreatePrefab(_name);
+        root.AddComponent<RectTransform>();
+        Component prefab = root.AddComponent(_type);
         Art(prefab, 4);
         // A window makes its background copy when it wakes.
         if (prefab is GFFWindow window)

@@ -44,8 +44,11 @@ public partial class MapManager : MonoBehaviour {
 		// everywhere else.
 		switch (scene.name) {
 			case "WorldMap":
-				if (!transform.root.gameObject.activeSelf)
+				if (!transform.root.gameObject.activeSelf) {
 					transform.root.gameObject.SetActive(true);
+					// The resolution changer made in Awake went with the scene it was made in: back on the map, another.
+					Instantiate(screenResolutionChanger).Initialize(Camera.main, QualitySettingsConfigurator.Instance.resolutionMultiplier);
+				}
 				break;
 			default:
 				if (transform.root.gameObject.activeSelf)

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using Xunit;
 
@@ -14,13 +15,18 @@ public class FirstCombatTests
         "tap", "wait 2",
     };
 
-    /// <summary>Types _lines and checks that the program told each line of _shown, in their order.</summary>
+    /// <summary>Types _lines and checks that the program told each line of _shown, one after another.</summary>
     internal static void Shows(IEnumerable<string> _lines, params string[] _shown)
     {
         var told = new List<string>();
         foreach (string line in _lines)
             Program.Command(line, told.Add);
-        Assert.Equal(_shown, told.FindAll(line => System.Array.IndexOf(_shown, line) >= 0));
+        // Each in turn, after the one before (a line may be told again elsewhere).
+        int found = 0;
+        foreach (string line in told)
+            if (found < _shown.Length && line == _shown[found])
+                found++;
+        Assert.Equal(_shown, _shown.Take(found).ToArray());
     }
 
     [Fact]

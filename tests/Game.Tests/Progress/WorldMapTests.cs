@@ -48,12 +48,14 @@ public class WorldMapTests
     }
 
     // Back on the map, the second mission: the gladiator ordered by a drag onto an enemy, the combat's speed and auto
-    // mode touched, the fight won; then the third, surrendered once it runs.
+    // mode touched, the fight won; its chest on the map opened and claimed, the map's chest of hard coins touched; then
+    // the third mission, surrendered once it runs.
     static readonly string[] SecondAndThirdMissions =
     {
         "tap CampaignMatch_0_0-1 (CAMPAIGN)", "tap buyButton", "wait 5", "tap referenceFighterInfo/button", "tap Cell(0,-2)",
         "tap toCombatButton", "wait 1", "drag \"Gladiator Spartacus\" \"Gladiator Gannicus\"", "tap speedButton", "tap autoButton", "screen",
         "wait 60", "screen", "tap skipBtn", "wait 5", "tap mapButton", "wait 5",
+        "tap MissionChest/Chest", "wait 3", "screen", "tap claimBtn", "wait 2", "tap ChestPoint/Chest", "wait 3", "screen",
         "tap CampaignMatch_0_0-2 (CAMPAIGN)", "tap buyButton", "wait 5", "tap referenceFighterInfo/button", "tap Cell(0,-2)",
         "tap toCombatButton", "wait 2", "tap surrenderButton", "wait 5", "screen", "tap skipBtn", "wait 5",
     };
@@ -63,19 +65,23 @@ public class WorldMapTests
     {
         ToTheCityWithAGladiator();
         FirstCombatTests.Shows(FirstMission.Concat(new[] { "wait 30", "screen", "tap skipBtn", "wait 5", "tap Chest", "wait 5", "screen", "tap claimBtn", "wait 5",
-                "tap mapButton", "wait 5", "screen" }).Concat(SecondAndThirdMissions),
+                "tap yesButton", "tap mapButton", "wait 5", "screen", "tap MissionChest/Chest", "screen" }).Concat(SecondAndThirdMissions),
             "  text  MapCanvas/MapHud/WINDOWS/campaignMissionWindow/costButton/costs/cost/quantityLabel: \"10\"",
             "  text  NewCombatHud/ErrorMessage: \"This cell is taken.\"",
             "  text  NewCombatHud/EndGameWindow/fameText: \"15\"",
             "  text  NewCombatHud/EndGameWindow/fixedRewardsParent/Gold Reward/quantityLabel: \"20\"",
             "  text  NewCombatHud/CombatChestRewardsWindow/rewardsWindowAnchor/ChestRewardsWindow/scroll/content/0 - [Reward] Type:Gold Reward Quantity:15 Rarity:R1 Claimed:False/value: \"+15\"",
             "  touch MapManager/Path 0/Missions/CampaignMatch_0_0-1/CampaignMatch_0_0-1 (CAMPAIGN)",
+            "  text  MapCanvas/ErrorMessage: \"Win this mission to open its chest.\"",
             "  text  NewCombatHud/autoButton/combatToggleForAutoButton/toggleOn: \"Auto: on\"",
             "  text  NewCombatHud/speedButton/speedButtonToggle/toggleOn: \"Speed: x2\"",
-            "  text  NewCombatHud/EndGameWindow/fameText: \"30\"",
+            "  text  NewCombatHud/EndGameWindow/fameText: \"15\"",
             "  text  NewCombatHud/EndGameWindow/fixedRewardsParent/Gold Reward/quantityLabel: \"40\"",
+            "  text  MapCanvas/MapHud/WINDOWS/worldMapRewardsWindow/rewardsWindowAnchor/ChestRewardsWindow/scroll/content/0 - [Reward] Type:Gold Reward Quantity:50 Rarity:R1 Claimed:False/value: \"+50\"",
+            "  text  MapCanvas/MapHud/hardBar/label: \"5\"",
             "  text  NewCombatHud/EndGameWindow/fameText: \"-8\"");
-        Assert.Equal(900 - 10 + 20 + 15 - 20 + 40 - 30, GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD));
+        Assert.Equal(900 - 10 + 20 + 15 - 20 + 40 + 50 - 30, GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD));
+        Assert.Equal(5, GFFResourcesManager.Instance.GetResource(ResourceTypes.HARD_COIN));
         Assert.Same(GameFSM.Instance.cityState, GameFSM.Instance.fsm.GetCurrentState());
         EngineLoop.RunFrames(300, () => !SaveGameManager.Instance.IsSaving);
 
