@@ -16,9 +16,6 @@ public static partial class Scenes
     /// <summary>The item windows, each a prefab of its own, active: a window hides itself as it wakes.</summary>
     static void ItemWindows(CityHud _hud)
     {
-        // The HUD's canvas draws through the HUD camera: the thumbnails and reward cards measure their rects with it.
-        _hud.tag = "HudCamera";
-        _hud.GetComponent<Canvas>().worldCamera = _hud.hudCamera;
         // The canvas a window moves its parts to, to draw them in front of the others: shown, with the windows.
         _hud.m_hudCanvasFront.SetParent(_hud.transform.Find("WINDOWS"));
         ArmoryWindow(_hud.armoryWindow);
@@ -63,6 +60,10 @@ public static partial class Scenes
             buttons[i].transform.SetParent(slot.transform);
             _forge.forgedItems.Add(slot);
         }
+        _forge.forgeButtonLocalization = "_FORGE";
+        // The window's prompts: to choose the item to forge, then the items to forge into it.
+        _forge.initialMessage.AddComponent<CustomLocalization>().key = "FORGE_CHOOSE_MAIN_ITEM";
+        _forge.selecSecondaryMessage.AddComponent<CustomLocalization>().key = "FORGE_CHOOSE_SECONDARY_ITEMS";
         CostButton(_forge.forgeButton);
         _forge.forgeButton.buyButton.name = "forgeButton";
         GFFForgeWindow.ForgeState forging = _forge.forgeState;
@@ -284,14 +285,15 @@ public static partial class Scenes
 
 /// <summary>
 /// A button's call that its prefab holds (a persistent listener): the button calls the method of that name on its
-/// target, with its parameters' default values (none for a parameter with no default), in the prefab and in each copy of it.
+/// target, with its parameters' default values (none for a parameter with no default), in the prefab and in each copy
+/// of it, each time it is shown (a hidden RebornButton drops its button's listeners).
 /// </summary>
 public class PrefabCall : MonoBehaviour
 {
     public MonoBehaviour target;
     public string method;
 
-    void Awake()
+    void OnEnable()
     {
         System.Reflection.MethodInfo call = target.GetType().GetMethod(method);
         GetComponent<Button>().onClick.AddListener(() => call.Invoke(target, System.Array.ConvertAll(call.GetParameters(), parameter => parameter.HasDefaultValue ? parameter.DefaultValue : null)));

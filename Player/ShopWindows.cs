@@ -66,16 +66,12 @@ public static partial class Scenes
             entry.transform.SetParent(windows.shopGrp.transform);
             Art(entry);
             entry.shopItem = item;
-            entry.buyButton.OnClickEvent += _source => _source.GetComponentInParent<BravoShopItemButton>().Buy();
+            PrefabCall buy = entry.buyButton.gameObject.AddComponent<PrefabCall>();
+            buy.target = entry;
+            buy.method = "Buy";
             windows.shopItemsBtn.Add(entry);
         }
         return windows;
-    }
-
-    /// <summary>The City scene's parts of the rewards' jobs: the league the city checks the player's division in.</summary>
-    static void RewardsCity(CityManager _city)
-    {
-        _city.leagueEvent = GameFSM.Instance.GetComponent<DoNewVersionOperations>().newLeagueEvent;
     }
 
     /// <summary>
