@@ -41,11 +41,7 @@ public static partial class Scenes
         mapHud.campaignMissionWindow = missionWindow;
         // The mission window's lists: its cost's icon (in a box), its three stars and flags, a button a difficulty; no
         // difficulty is selected yet.
-        GFFMultiResourceButton cost = missionWindow.costButton;
-        cost.resourceIconPairs = new[] { Part<GFFResourceIconPair>(Part<Image>(cost, "costs"), "cost") };
-        cost.buyButton.Button.targetGraphic = cost.buyButton.gameObject.AddComponent<Image>();
-        // The cost's time shows in a box of its own, which the button hides when there is no time.
-        cost.time.transform.SetParent(Part<Image>(cost, "timeBox").transform);
+        MissionCostButton(missionWindow.costButton);
         missionWindow.stars = new[] { Part<Image>(missionWindow, "star"), Part<Image>(missionWindow, "star"), Part<Image>(missionWindow, "star") };
         missionWindow.flags = new Sprite[3];
         missionWindow.selectedDifficulty = MatchDifficulties.NONE;
@@ -53,7 +49,7 @@ public static partial class Scenes
         missionWindow.difficultyButtons = Array.ConvertAll(difficulties, difficulty => Part<MissionWindowDifficulty>(missionWindow, difficulty.ToString()));
         for (int d = 0; d < difficulties.Length; d++)
             missionWindow.difficultyButtons[d].difficulty = difficulties[d];
-        mapHud.randomMissionWindow = Prefab<RandomMissionWindow>("randomMissionWindow");
+        mapHud.randomMissionWindow = ChallengeWindow();
         mapHud.hardCoinsSavingsWindow = Prefab<HardCoinsSavingsWindow>("hardCoinsSavingsWindow");
         mapHud.singlePlayerEventWindow = Prefab<SinglePlayerEventWindow>("singlePlayerEventWindow");
         mapHud.singlePlayerEventWithLivesWindow = Prefab<SinglePlayerEventWithLivesWindow>("singlePlayerEventWithLivesWindow");
@@ -75,6 +71,7 @@ public static partial class Scenes
         mapHud.leagueEvent.divisions = new[] { new LeagueEvent.DivisionInfo() };
         Art(mapHud);
         MapRewards(mapHud);
+        ChallengesProgress(mapHud);
         // The HUD's and its windows' objects are UI objects.
         UI(canvas.transform);
         foreach (Component window in new Component[] { mapHud.campaignMissionWindow, mapHud.randomMissionWindow, mapHud.stageInfoWindow, mapHud.worldMapRewardsWindow, mapHud.yesONoWindow })
@@ -141,6 +138,7 @@ public static partial class Scenes
             }
         }
         MapChests(map);
+        MapChallenges(map);
         root.SetActive(true);
     }
 

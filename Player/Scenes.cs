@@ -149,7 +149,7 @@ public static partial class Scenes
         game.prefabs.resourcesManager.gameObject.AddComponent<OrbManager>();
         // The resources' icons, and the city's base storage, which the starting tutorial fills for the first building.
         game.prefabs.resourcesManager.resourcesDefinition = Resources.Load<GFFResourcesDefinition>("ResourcesDefinition");
-        game.prefabs.resourcesManager.resourceOptions = Array.ConvertAll(new[] { ResourceTypes.GOLD, ResourceTypes.WOOD, ResourceTypes.STONE, ResourceTypes.IRON },
+        game.prefabs.resourcesManager.resourceOptions = Array.ConvertAll(new[] { ResourceTypes.GOLD, ResourceTypes.WOOD, ResourceTypes.STONE, ResourceTypes.IRON, ResourceTypes.TOKEN_CHALLENGE_WOOD },
             type => (ResourcesOptions<ResourceTypes>)new GFFResourceOptions { type = type, initialCapacity = 1000 });
         CityEconomy(game.prefabs.resourcesManager);
         game.prefabs.thumbnailManager.gameObject.AddComponent<Camera>();

@@ -99,8 +99,9 @@ public partial class MapHud : ResourceHud
     {
 		base.Init (_user);
 		
-        // This subscription sits outside the isSetup guard, so each Init call adds the handler
-        // again and a click can reach it more than once.
+        // This subscription sits outside the isSetup guard, as a scene exit drops it; the HUD outlives its scenes and
+        // is initialized in each, so an earlier subscription goes first and a click reaches it once.
+        AbstractMissionButton.OnMissionButtonClicked -= HandleOnMissionButtonClicked;
         AbstractMissionButton.OnMissionButtonClicked += HandleOnMissionButtonClicked;
 
         if(!isSetup)
