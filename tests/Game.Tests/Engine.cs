@@ -67,8 +67,6 @@ public static class Engine
             Clear(empty)?.Invoke(empty.GetValue(null), null);
         // The same draws each start, whichever tests ran before.
         UnityEngine.Random.InitState(1);
-        // A start's one collection of the opened windows is found empty again.
-        GFFWindow.openedWindowsStack.Clear();
         foreach (Type saved in new[] { typeof(GameData), typeof(UserLocalData), typeof(OnlineTaskManagerData), typeof(UserAnalyticsData), typeof(MatchResult) })
             typeof(LocalSaveGame<>).MakeGenericType(saved).GetProperty("LoadedSaveGame").SetValue(null, null);
     }
