@@ -180,8 +180,9 @@ public static partial class Scenes
     /// </summary>
     static T EventCard<T>(Transform _list) where T : MultiplayerEventInfo
     {
-        T card = new GameObject(typeof(T).Name, typeof(RectTransform)).AddComponent<T>();
-        card.transform.SetParent(_list, false);
+        GameObject cardObject = new GameObject(typeof(T).Name, typeof(RectTransform));
+        cardObject.transform.SetParent(_list, false);
+        T card = cardObject.AddComponent<T>();
         ArtDeep(card, 2);
         // The poster's material takes the event's poster as its colour texture.
         card.eventPoster.material = new Material(Shader.Find("UI/Default"));

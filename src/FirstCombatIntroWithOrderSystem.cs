@@ -366,7 +366,6 @@ public partial class FirstCombatIntroWithOrderSystem : MatchIntro
         BehaviourStateNotification.onCustomTime += (string arg1, Animator arg2) => {
             if (arg2 == cameraAnimator) {
                 if (arg1 == "Cut3") {
-                    EndCurrentStep();
                     playerFighter.MyAnimator.CrossFade("PointAtEnemy", 0.2f);
 
                     // The animator must be disabled first, otherwise it would keep overwriting the
