@@ -17,29 +17,14 @@ public class ClanJobsTests
     readonly List<string> told = new List<string>();
 
     /// <summary>
-    /// The city of a first start, its tutorials played by typed touches (the city named, the residence built, a statue
-    /// bought and opened, its gladiator hired).
-    /// </summary>
-    void InTheCity()
-    {
-        Engine.ToTheCityPastTheFirstCombat();
-        EngineLoop.RunFrames(300);
-        Run("tap nextButton", "tap nextButton", "type inputText Nova", "tap okButton", "tap nextButton", "tap buildButton", "tap GLADIATORS",
-            "tap ConstructionInfo/buildButton", "tap okButton", "wait 60", "tap GladiatorResidence", "tap nextButton", "tap GladiatorResidence",
-            "tap hireGladiatorButton", "tap nextButton", "tap buyHardButton", "tap openButton", "wait 10", "tap hireFighterButton",
-            "type inputText Spartacus", "tap writeNameWindow/okButton", "tap exitButton");
-        told.Clear();
-    }
-
-    /// <summary>
-    /// Then a clan hall built from the build window, paid, waited out and selected; the service stand-in's requests are
-    /// told with what the commands print.
+    /// A new player's city (NewPlayer), then a clan hall built from the build window, paid, waited out and selected; the
+    /// service stand-in's requests are told with what the commands print.
     /// </summary>
     void AtTheClanHall()
     {
         if (clanHallCity == null || CityManager.Instance != clanHallCity)
         {
-            InTheCity();
+            NewPlayer.InTheCity();
             Run("tap buildButton");
             // The hall's entry in the build window's list, as the screen names it.
             List<string> entries = Screen().Where(line => line.Contains("ConstructionInfo/buildName")).ToList();

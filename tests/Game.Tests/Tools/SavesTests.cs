@@ -16,7 +16,10 @@ public class SavesTests
             Program.Command(line, log.Add);
     }
 
-    /// <summary>The city after the first combat, where the device's log (requests, notifications) is kept.</summary>
+    /// <summary>
+    /// The city after the first combat, where the device's log (requests, notifications) is kept. The notifications are
+    /// on until the city asks (the shared start, NewPlayer, answers no).
+    /// </summary>
     void InTheCity()
     {
         Engine.ToTheCityPastTheFirstCombat();
@@ -34,7 +37,7 @@ public class SavesTests
     [Fact]
     public void ComingBackToTheGameShowsTheSyncWindowUntilTheOnlineBootHasSignedInAgain()
     {
-        InTheCity();
+        NewPlayer.InTheCity(log);
         Run("leave 600");
         SyncWindow sync = GameFSM.Instance.prefabs.syncWindow;
         Assert.True(sync.gameObject.activeSelf);
