@@ -25,6 +25,7 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> s_Made = new Dictionary<string, Object>();
 
         public static void Add(string path, Object asset) { s_Made[path] = asset; }
+        internal static void Forget() { s_Cache.Clear(); s_Made.Clear(); }
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static Object Load(string path) { return Load(path, typeof(Object)); }

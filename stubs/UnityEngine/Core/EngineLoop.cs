@@ -19,7 +19,8 @@
 //   void Pause(bool paused)         the player goes to the background (true) or comes back (false): every live
 //                                   script gets OnApplicationPause(paused), then OnApplicationFocus(!paused).
 //   void Reset()                    forgets every object, scene, coroutine, invoke, pending destroy, time, the finger,
-//                                   Time.timeScale, the PlayerPrefs held in memory (reread from the file)
+//                                   Time.timeScale, the PlayerPrefs held in memory (reread from the file), the
+//                                   assets loaded or made (Resources: loaded again, as a new process does)
 //                                   and the engine's static events (SceneManager, logMessageReceived,
 //                                   RemoteSettings, Camera.onPostRender); keeps SceneBuilder, BuildScenes,
 //                                   FrameDeltaTime and PersistentDataPath.
@@ -113,6 +114,7 @@ namespace UnityEngine
             Input.Reset();
             QuitRequested = false;
             PlayerPrefs.Forget();
+            Resources.Forget();
             SceneManagement.SceneManager.Reset();
             Application.ResetEvents();
             RemoteSettings.ResetEvents();
