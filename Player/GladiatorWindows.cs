@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
@@ -21,6 +22,8 @@ public static partial class Scenes
         // The presentation of a new gladiator: its steps (states) and their parts, five rarity stars, its skill slots.
         GladiatorPresentationWindow presentation = _hud.gladiatorPresentationWindow;
         presentation.gameObject.AddComponent<CanvasGroup>();
+        // Its share button shares a screenshot of it (NativeShare, on the window).
+        presentation.gameObject.AddComponent<NativeShare>();
         ArtDeep(presentation, 4);
         States(presentation);
         presentation.stars = Enumerable.Range(0, 5).Select(i => Mark(Mark(presentation, "star" + i), "on").gameObject.AddComponent<UnityEngine.UI.Image>().transform.parent.gameObject).ToArray();
@@ -82,12 +85,15 @@ public static partial class Scenes
         GFFGladiatorInfirmaryInfo infirmaryRow = Row<GFFGladiatorInfirmaryInfo>(infirmary, infirmary.defaultInfo);
         infirmary.emptyInfo.transform.SetParent(infirmaryRow.transform.parent);
         ProgressBar(infirmaryRow.healingBar);
+        Within(infirmaryRow.healingGrp, infirmaryRow.healingBar, infirmaryRow.hardButton);
+        Within(infirmaryRow.needHealingGrp, infirmaryRow.lifeBar, infirmaryRow.lifePercentTxt);
         infirmary.emptyInfo.gameObject.SetActive(false);
         GFFTrainingWindow training = _hud.trainingWindow;
         ArtDeep(training, 3);
         GFFGladiatorTrainingInfo trainingRow = Row<GFFGladiatorTrainingInfo>(training, training.defaultInfo);
         training.emptyInfo.transform.SetParent(trainingRow.transform.parent);
         ProgressBar(trainingRow.TrainingBar);
+        Within(trainingRow.trainingGrp, trainingRow.TrainingBar, trainingRow.hardButton);
         training.emptyInfo.gameObject.SetActive(false);
         Group(trainingRow.goldToTrainTxt);
         Group(trainingRow.timeToTrainTxt);
@@ -103,6 +109,9 @@ public static partial class Scenes
         // The HUD's build and map buttons show from the start; the city's tutorials hide them while they need it.
         _hud.buildButton.gameObject.SetActive(true);
         _hud.mapButton.gameObject.SetActive(true);
+
+        // The window where a name is written stands over the window it is opened from (a pop-up), which stays open.
+        _hud.writeNameWindow.popUpWindow = true;
 
         // The HUD's front canvas, where the presentation brings the windows it shows over itself (naming, skills).
         _hud.m_hudCanvasFront.gameObject.SetActive(true);
@@ -182,6 +191,13 @@ public static partial class Scenes
         Group(bar.icon2);
     }
 
+    /// <summary>Parts inside the group their script shows and hides.</summary>
+    static void Within(GameObject _group, params Component[] _parts)
+    {
+        foreach (Component part in _parts)
+            part.transform.SetParent(_group.transform);
+    }
+
     /// <summary>A part inside a group of its own, which its script shows and hides.</summary>
     static void Group(Component _part)
     {
@@ -201,10 +217,17 @@ public static partial class Scenes
     /// <summary>A UI object's tree: each object a RectTransform, as a canvas's objects are.</summary>
     static void Rects(Transform _ui)
     {
-        if (!(_ui is RectTransform))
-            _ui.gameObject.AddComponent<RectTransform>();
-        foreach (Transform child in _ui.GetComponentsInChildren<Transform>(true).Where(child => !(child is RectTransform)))
-            child.gameObject.AddComponent<RectTransform>();
+        Dictionary<Transform, GameObject> places = _ui.GetComponentsInChildren<Transform>(true).Where(child => !(child is RectTransform)).ToDictionary(child => child, child => child.gameObject);
+        foreach (GameObject place in places.Values)
+            place.AddComponent<RectTransform>();
+        // A part's place (a field of type Transform) is its object's new transform.
+        foreach (MonoBehaviour part in _ui.GetComponentsInChildren<MonoBehaviour>(true))
+            foreach (System.Reflection.FieldInfo field in part.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).Where(field => field.FieldType == typeof(Transform)))
+            {
+                object place = field.GetValue(part);
+                if (place != null && places.ContainsKey((Transform)place))
+                    field.SetValue(part, places[(Transform)place].transform);
+            }
     }
 
     /// <summary>An entry of _window named _name, holding a T and its art.</summary>
@@ -282,23 +305,32 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// The City scene's gladiator parts: the fighters' example stats the city's gladiators are made with, and the
+    /// The City scene's gladiator parts: the fighters' example stats the city's gladiators are made with, the
+    /// screenshots' maker, and the
     /// city tutorial's stage after the residence is built (a statue bought and opened, the first gladiator hired).
     /// </summary>
     static void GladiatorsCity(CityManager _city, StartingTutorial _starting)
     {
         _city.exampleFighterStats = (FighterStatsMonobehaviourWrapper)typeof(MatchsFactory).GetField("exampleFighterStats",
             System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(GameFSM.Instance.prefabs.matchsFactory);
+        // The screenshots' maker, which a gladiator's share writes its picture with.
+        new GameObject("InGameScreenshot").AddComponent<InGameScreenshot>();
         StatueTutorial statue = ScriptableObject.CreateInstance<StatueTutorial>();
         statue.buildingsToWatch = new[] { _starting.buildingToBuild };
         statue.statueToOpen = Resources.Load<StatueSO>("Statues/BronzeStatue");
         statue.dialogs = System.Array.ConvertAll(new[] { "STATUE_TUTORIAL_RESIDENCE", "STATUE_TUTORIAL_BUY" },
             key => new TutorialConsumableStage.DialogBundle { key = key });
-        // The consumables' lesson: a gladiator in the residence is given an XP potion and drinks it from his window.
+        Object.FindObjectOfType<Tutorial>().stages.Add(statue);
+        ConsumablesLesson();
+    }
+
+    /// <summary>The city's lesson after the statue's: a gladiator in the residence is given an XP potion and drinks it from his window.</summary>
+    static void ConsumablesLesson()
+    {
         ConsumablesTutorial consumables = ScriptableObject.CreateInstance<ConsumablesTutorial>();
         consumables.defaultItemPrefabIfEmpty = Resources.Load<ConsumableItemPrefab>("Consumables/XPPotion");
         consumables.dialogs = System.Array.ConvertAll(new[] { "CONSUMABLES_TUTORIAL_INTRO", "CONSUMABLES_TUTORIAL_END" },
             key => new TutorialConsumableStage.DialogBundle { key = key });
-        Object.FindObjectOfType<Tutorial>().stages.AddRange(new TutorialConsumableStage[] { statue, consumables });
+        Object.FindObjectOfType<Tutorial>().stages.Add(consumables);
     }
 }

@@ -34,6 +34,8 @@ public static class Engine
             if (root != null && root.parent == null)
                 UnityEngine.Object.DestroyImmediate(root.gameObject);
         EngineLoop.Reset();
+        // A new program: no window is open (the windows left open stay in the game's static stack).
+        GFFWindow.Reset();
         foreach (Type saved in new[] { typeof(GameData), typeof(UserLocalData), typeof(OnlineTaskManagerData), typeof(UserAnalyticsData), typeof(MatchResult) })
             typeof(LocalSaveGame<>).MakeGenericType(saved).GetProperty("LoadedSaveGame").SetValue(null, null);
     }

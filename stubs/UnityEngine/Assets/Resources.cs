@@ -271,11 +271,14 @@ namespace UnityEngine
             if (o["layer"] != null) go.layer = (int)o["layer"];
             if (o["active"] != null) go.SetActiveQuiet((bool)o["active"]);
             if (o["position"] != null) go.transform.localPosition = JsonUtility.FromJson<Vector3>(o["position"].ToString());
+            List<Component> listed = new List<Component>();
             foreach (JToken c in (JArray)o["components"])
             {
                 Type t = FindType((string)c["$type"] ?? "");
                 if (t == null || !typeof(Component).IsAssignableFrom(t)) continue;
-                Component comp = go.AddComponent(t);
+                // A component that another requires (RequireComponent) is made with it: the prefab's entry is that one.
+                Component comp = Array.Find(go.GetComponents(t), made => made.GetType() == t && !listed.Contains(made)) ?? go.AddComponent(t);
+                listed.Add(comp);
                 JsonUtility.FromJsonOverwrite(c.ToString(), comp);
             }
             JArray children = o["children"] as JArray;

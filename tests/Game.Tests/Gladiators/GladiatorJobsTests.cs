@@ -1,0 +1,142 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The gladiators' jobs as the player plays them: typed touches from the city a new player reaches (NewPlayer), the
+// first gladiator, Spartacus, hired in its statue lesson.
+public class GladiatorJobsTests
+{
+    /// <summary>What the text at the end of the path _end says, as `screen` told it in _lines, quoted.</summary>
+    static string Says(IEnumerable<string> _lines, string _end)
+    {
+        return _lines.Last(line => line.StartsWith("  text  ") && line.Contains("/" + _end + ": ")).Split(new[] { ": " }, 2, System.StringSplitOptions.None)[1];
+    }
+
+    /// <summary>Whether `screen` told in _lines that the object at the end of the path _end takes a touch.</summary>
+    static bool Touchable(IEnumerable<string> _lines, string _end)
+    {
+        return _lines.Any(line => line.StartsWith("  touch ") && (line.EndsWith("/" + _end) || line.EndsWith(" " + _end)));
+    }
+
+    /// <summary>The first combat won promoted the player: the window telling it greets the start; the player closes it.</summary>
+    const string Promoted = "tap divisionChangeWindow/closeButton";
+
+    static FighterData Spartacus => GameFSM.gameData.fighters.Single(fighter => fighter.name == "Spartacus");
+
+    static int Resource(ResourceTypes _type) => GFFResourcesManager.Instance.GetResource(_type);
+
+    [Fact]
+    public void TheHiredGladiatorIsInTheResidenceAndNoStatueIsBoughtWithoutHardCoins()
+    {
+        NewPlayer.InTheCity();
+        List<string> told = NewPlayer.Type(Promoted, "tap GladiatorResidence", "tap specialButton", "screen");
+        Assert.Equal("\"Spartacus\"", Says(told, "userFightersWindow/scroll/content/Spartacus/availableGrp/gladiatorNameTxt"));
+        Assert.Equal(FighterTypes.SWORD_SHIELD, Spartacus.type);
+        // The residence's hire button: the statue window has none to open, and its price (50 hard coins) is more than the
+        // player has: the shop of hard coins opens.
+        told = NewPlayer.Type("tap userFightersWindow/closeButton", "tap hireGladiatorButton", "screen");
+        Assert.Equal("\"0\"", Says(told, "gladiatorHiringWindow/availableStatues"));
+        Assert.False(Touchable(told, "gladiatorHiringWindow/openButton"));
+        told = NewPlayer.Type("wait 1", "tap gladiatorHiringWindow/hardButton/buyHardButton", "screen");
+        Assert.True(Touchable(told, "GladiatorShopWindow/shopGrp/hardCoinPack0/buyButton"));
+        Assert.Single(GameFSM.gameData.fighters);
+    }
+
+    [Fact]
+    public void TheGladiatorsWindowShowsHisStatsRenamesHimAndKeepsTheOnlyGladiatorFromDismissal()
+    {
+        NewPlayer.InTheCity();
+        List<string> told = NewPlayer.Type(Promoted, "tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "screen");
+        Assert.Equal("\"100\"", Says(told, "FighterWindow/fighterView/attackTxt"));
+        Assert.Equal("\"500\"", Says(told, "FighterWindow/fighterView/healthTxt"));
+        told = NewPlayer.Type("tap inputName", "type inputText Crixus", "tap writeNameWindow/okButton", "screen");
+        Assert.Equal("\"Crixus\"", Says(told, "FighterWindow/fighterView/nameTxt"));
+        Assert.Equal(new[] { "Crixus" }, GameFSM.gameData.fighters.Select(fighter => fighter.name));
+        // The only gladiator: the dismissal takes no touch.
+        Assert.False(Touchable(told, "fighterView/sellBtn"));
+        NewPlayer.Type("tap sellBtn");
+        Assert.Single(GameFSM.gameData.fighters);
+    }
+
+    [Fact]
+    public void AWoundedGladiatorHealsInTheInfirmaryAndIsHealedAtOnceForAHardCoin()
+    {
+        NewPlayer.InTheCity();
+        List<string> told = NewPlayer.Type(Promoted, "tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton#1", "tap okButton", "wait 130",
+            "tap Infirmary", "tap Infirmary", "tap specialButton", "screen");
+        int gold = Resource(ResourceTypes.GOLD);
+        Assert.NotEqual("\"100%\"", Says(told, "Heal Spartacus/needHealingGrp/lifePercentTxt"));
+        int cost = int.Parse(Says(told, "Heal Spartacus/goldToHealTxt").Trim('"'));
+        told = NewPlayer.Type("tap Heal Spartacus/actionButton", "screen");
+        Assert.Equal(gold - cost, Resource(ResourceTypes.GOLD));
+        Assert.True(Touchable(told, "Heal Spartacus/healingGrp/healingBar"));
+        // The quick complete costs a hard coin, which the player has not: the shop of hard coins opens.
+        told = NewPlayer.Type("wait 1", "tap healingGrp/hardButton/buyHardButton", "screen");
+        Assert.True(Touchable(told, "GladiatorShopWindow/shopGrp/hardCoinPack0/buyButton"));
+        // The rock cleared gives 20: the quick complete heals him at once.
+        told = NewPlayer.Type("tap closeBtn", "tap infirmaryWindow/closeButton", "tap Rock", "tap obstacleSelectedButtons", "tap resourcesButton",
+            "tap Infirmary", "tap specialButton", "wait 1", "tap healingGrp/hardButton/buyHardButton", "screen");
+        Assert.Equal(19, Resource(ResourceTypes.HARD_COIN));
+        Assert.Equal("\"100%\"", Says(told, "Heal Spartacus/needHealingGrp/lifePercentTxt"));
+        Assert.Equal(1f, Spartacus.normalizedHealth);
+    }
+
+    [Fact]
+    public void TheConsumablesLessonsPotionRaisedTheGladiatorsExperienceAndNoneIsLeft()
+    {
+        NewPlayer.InTheCity();
+        List<string> told = NewPlayer.Type(Promoted, "tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "screen");
+        Assert.Equal("\"100/100\"", Says(told, "FighterWindow/fighterView/sliderExperienceTxt"));
+        told = NewPlayer.Type("tap consumablesBtn", "screen");
+        Assert.False(Touchable(told, "XPPotion/btn"));
+    }
+
+    [Fact]
+    public void AGladiatorLevelsUpAtATrainingBuildingAndPicksHisNewSkill()
+    {
+        NewPlayer.InTheCity();
+        // No training building: the level up is not offered.
+        List<string> told = NewPlayer.Type(Promoted, "tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap promoteBtn", "screen");
+        Assert.Equal("\"GLADIATOR_DETAIL\"", Says(told, "FighterWindow/titleTxt"));
+        told = NewPlayer.Type("tap FighterWindow/closeButton", "tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton#2", "tap okButton",
+            "wait 130", "tap SwordShieldTraining", "tap level/button", "tap Spartacus/btn", "tap promoteBtn", "screen");
+        Assert.Equal("\"Level 2\"", Says(told, "promoteView/nextLevelTxt"));
+        int gold = Resource(ResourceTypes.GOLD);
+        told = NewPlayer.Type("tap multiResourcesButtonInstance/buyButton", "wait 70", "screen");
+        Assert.Equal(gold - 50, Resource(ResourceTypes.GOLD));
+        Assert.Equal("\"SKILL_LUNGE\"", Says(told.Where(line => line.Contains("skillName")).Take(1), "originalSkillInfo/skillName"));
+        NewPlayer.Type("wait 5", "tap selectButton#1", "wait 3");
+        Assert.Equal(2, Spartacus.GetMetaLevel(true));
+        Assert.Equal(new[] { "Lunge" }, Spartacus.activeSkills.Keys);
+    }
+
+    [Fact]
+    public void TrainingInTheTrainingBuildingGivesAPointOfTraining()
+    {
+        NewPlayer.InTheCity();
+        List<string> told = NewPlayer.Type(Promoted, "tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton#2", "tap okButton", "wait 130",
+            "tap SwordShieldTraining", "tap SwordShieldTraining", "tap specialButton", "screen");
+        Assert.Equal("\"30\"", Says(told, "Train Spartacus/goldToTrainTxtGroup/goldToTrainTxt"));
+        int gold = Resource(ResourceTypes.GOLD);
+        told = NewPlayer.Type("tap Train Spartacus/actionButton", "screen");
+        Assert.Equal(gold - 30, Resource(ResourceTypes.GOLD));
+        Assert.True(Touchable(told, "Train Spartacus/trainingGrp/TrainingBar"));
+        told = NewPlayer.Type("wait 70", "screen");
+        Assert.Equal(1, Spartacus.training);
+        Assert.Equal("\"47\"", Says(told, "Train Spartacus/goldToTrainTxtGroup/goldToTrainTxt"));
+    }
+
+    [Fact]
+    public void TheGladiatorsShareWritesAScreenshotOfHisPresentation()
+    {
+        NewPlayer.InTheCity();
+        string screenshot = Path.Combine(Application.persistentDataPath, "screenshot.png");
+        List<string> told = NewPlayer.Type(Promoted, "tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap shareFighterButton", "wait 5", "screen");
+        Assert.Equal("\"Spartacus\"", Says(told, "gladiatorPresentationWindow/fighterNameLabel"));
+        Assert.False(File.Exists(screenshot));
+        NewPlayer.Type("tap shareButton", "wait 5");
+        Assert.True(File.Exists(screenshot));
+    }
+}
