@@ -49,6 +49,10 @@ public static partial class Scenes
         promote.levelUpDarkBackground.material = new Material((Shader)null);
         FighterDetailView view = fighter.fighterView.fighterView;
         Group(view.cantPromoteError);
+        // Its item slots, each the slot of the gladiator's it shows.
+        foreach (var slot in new[] { (view.helmetItem, SlotType.Head), (view.leftItem, SlotType.LeftWeapon), (view.rightItem, SlotType.RightWeapon),
+                 (view.utility0Item, SlotType.Utility1), (view.utility1Item, SlotType.Utility2) })
+            SetField(slot.Item1, "slotType", slot.Item2);
         // Its consumables' list: the entry it copies for each, in a scroll view.
         FighterDetailConsumablesOverlay consumablesList = view.consumableOverlay;
         GameObject scroll = new GameObject("scroll", typeof(RectTransform));
@@ -277,6 +281,8 @@ public static partial class Scenes
             type.defaultRightWeapon = "Items/Default/" + (type.gladiatorType == FighterTypes.SWORD_SHIELD ? "Sword" : type.gladiatorType == FighterTypes.DUAL_WEAPON ? "Blades"
                 : type.gladiatorType == FighterTypes.TWO_HANDED ? "Axe" : "Spear");
             type.defaultLeftWeapon = type.gladiatorType == FighterTypes.SWORD_SHIELD ? "Items/Default/Shield" : "";
+            // Its weapon is held in the right hand: the slot a gladiator's window and tooltip show.
+            type.catchingType = WeaponCatchingTypes.RIGHT_ONLY;
         }
         GFFEquipableItemManager items = (GFFEquipableItemManager)_game.prefabs.itemManager;
         items.weaponsList = items.weaponsList ?? new EquipableItemPrefab[0];

@@ -61,6 +61,32 @@ public class GladiatorJobsTests
     }
 
     [Fact]
+    public void TheGladiatorEquipsAWeaponOfTheArmoryHisDamageRisingAndUnequipsIt()
+    {
+        NewPlayer.InTheCity();
+        // No item in the armory: the weapon's slot has none to offer.
+        List<string> told = NewPlayer.Type(Promoted, "tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap rightItem/btn", "screen");
+        Assert.Equal("\"NO_COMPATIBLE_ITEMS_ERROR\"", Says(told, "Hud/ErrorMessage"));
+        // The rock's hard coins buy the merchant's chest: two weapons.
+        NewPlayer.Type("tap FighterWindow/closeButton", "tap userFightersWindow/closeButton", "tap Rock", "tap obstacleSelectedButtons", "tap resourcesButton", "wait 60", "tap buildButton",
+            "tap NONE", "tap ConstructionInfo/buildButton#6", "tap okButton", "wait 70", "tap Merchant", "tap Merchant", "tap specialButton", "tap chestButton",
+            "tap buyButton", "wait 2", "tap areaToClickAndOpenChest", "wait 3", "tap areaToClickAndOpenChest", "wait 3", "tap areaToClickAndOpenChest", "wait 3",
+            "tap areaToClickAndOpenChest", "wait 3", "tap areaToClickAndOpenChest", "wait 3", "tap claimBtn", "wait 3");
+        told = NewPlayer.Type("tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap rightItem/btn", "screen");
+        // The chest's first weapon (its draw is the chest's), as the overlay lists it.
+        string weapon = told.First(line => line.Contains("/itemsOverlay/scrollRect/") && line.Contains("/btn")).Split('/').Reverse().Skip(1).First();
+        int value = int.Parse(Says(told, weapon + "/value").Split('"')[1]);
+        told = NewPlayer.Type("tap " + weapon + "/btn#1", "wait 1", "screen");
+        Assert.Equal("\"" + (160 + value) + "\"", Says(told, "fighterView/damageTxt"));
+        Assert.Equal("EquipableItems/ONEHAND/" + weapon, Spartacus.GetItem(SlotType.RightWeapon).objPath);
+        int inArmory = GameFSM.gameData.armory.GetAllItems().Count;
+        told = NewPlayer.Type("tap " + weapon + "/btn#1", "wait 1", "screen");
+        Assert.Equal("\"160\"", Says(told, "fighterView/damageTxt"));
+        Assert.Null(Spartacus.GetItem(SlotType.RightWeapon));
+        Assert.Equal(inArmory + 1, GameFSM.gameData.armory.GetAllItems().Count);
+    }
+
+    [Fact]
     public void AWoundedGladiatorHealsInTheInfirmaryAndIsHealedAtOnceForAHardCoin()
     {
         NewPlayer.InTheCity();
