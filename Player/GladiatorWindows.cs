@@ -19,6 +19,14 @@ public static partial class Scenes
         SetField(hiring, "fighterTypesUnlocks", unlocks);
         SetField(hiring, "gladiatorsType", unlocks.unlockGroups.Select(group => Card<GladiatorUnlockedUI>(hiring, group.unlockGroup.ToString())).ToList());
 
+        // A class's preview (a card's info button): a slot for each skill its look may learn, its best and worst stats.
+        PreviewGladiatorWindow preview = _hud.previewGladiatorWindow;
+        ArtDeep(preview, 3);
+        Transform skillSlots = ((GameObject)typeof(PreviewGladiatorWindow).GetField("gladiatorSkills", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(preview)).transform;
+        SetField(preview, "gladiatorSkillsTemplates", ActiveSkills.Concat(PassiveSkills).Select(skill => Card<FighterDetailSkill>(skillSlots, "skill")).ToList());
+        foreach (string stat in new[] { "bestStat", "worstStat" })
+            SetField(preview, stat, new PreviewGladiatorWindow.StatInfo { statDesc = Widget<UnityEngine.UI.Text>(preview, stat), statImage = Widget<UnityEngine.UI.Image>(preview, stat + "Image") });
+
         // The presentation of a new gladiator: its steps (states) and their parts, five rarity stars, its skill slots.
         GladiatorPresentationWindow presentation = _hud.gladiatorPresentationWindow;
         presentation.gameObject.AddComponent<CanvasGroup>();
@@ -121,7 +129,7 @@ public static partial class Scenes
         _hud.m_hudCanvasFront.gameObject.SetActive(true);
 
         // The windows are prefabs of their own, active: each hides itself as it wakes, until it is opened.
-        foreach (GFFWindow window in new GFFWindow[] { hiring, presentation, fighter, residence, infirmary, training, skills })
+        foreach (GFFWindow window in new GFFWindow[] { hiring, preview, presentation, fighter, residence, infirmary, training, skills })
         {
             Widgets(window);
             Rects(window.transform);

@@ -39,7 +39,10 @@ public class GladiatorJobsTests
         told = NewPlayer.Type("tap userFightersWindow/closeButton", "tap hireGladiatorButton", "screen");
         Assert.Equal("\"0\"", Says(told, "gladiatorHiringWindow/availableStatues"));
         Assert.False(Touchable(told, "gladiatorHiringWindow/openButton"));
-        told = NewPlayer.Type("wait 1", "tap gladiatorHiringWindow/hardButton/buyHardButton", "screen");
+        // A class's card previews it: the dual weapons' class comes with the headquarters' next level.
+        told = NewPlayer.Type("tap DW_MALE/buttonInfoGladiator", "screen");
+        Assert.Equal("\"Unlocks at headquarters level 2\"", Says(told, "previewGladiatorWindow/unlockText"));
+        told = NewPlayer.Type("tap previewGladiatorWindow/closeButton", "wait 1", "tap gladiatorHiringWindow/hardButton/buyHardButton", "screen");
         Assert.True(Touchable(told, "GladiatorShopWindow/shopGrp/hardCoinPack0/buyButton"));
         Assert.Single(GameFSM.gameData.fighters);
     }
@@ -155,11 +158,13 @@ public class GladiatorJobsTests
     }
 
     [Fact]
-    public void TheGladiatorsShareWritesAScreenshotOfHisPresentation()
+    public void TheGladiatorsShareWritesAScreenshotOfHisPresentationAndNoArIsOffered()
     {
         NewPlayer.InTheCity();
         string screenshot = Path.Combine(Application.persistentDataPath, "screenshot.png");
-        List<string> told = NewPlayer.Type(Promoted, "tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap shareFighterButton", "wait 5", "screen");
+        List<string> told = NewPlayer.Type(Promoted, "tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "screen", "tap shareFighterButton", "wait 5", "screen");
+        // This device has no AR (ARController.IsSupported): the gladiator's window offers none.
+        Assert.False(Touchable(told, "fighterView/arButton"));
         Assert.Equal("\"Spartacus\"", Says(told, "gladiatorPresentationWindow/fighterNameLabel"));
         Assert.False(File.Exists(screenshot));
         NewPlayer.Type("tap shareButton", "wait 5");
