@@ -23,6 +23,15 @@ public class GladiatorJobsTests
     /// <summary>The first combat won promoted the player: the window telling it greets the start; the player closes it.</summary>
     const string Promoted = "tap divisionChangeWindow/closeButton";
 
+    /// <summary>The rock's hard coins buy the merchant's chest: two weapons, a healing potion, XP boosters.</summary>
+    static readonly string[] MerchantsChest =
+    {
+        "tap Rock", "tap obstacleSelectedButtons", "tap resourcesButton", "wait 60", "tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#6",
+        "tap okButton", "wait 70", "tap Merchant", "tap Merchant", "tap specialButton", "tap chestButton", "tap buyButton", "wait 2",
+        "tap areaToClickAndOpenChest", "wait 3", "tap areaToClickAndOpenChest", "wait 3", "tap areaToClickAndOpenChest", "wait 3",
+        "tap areaToClickAndOpenChest", "wait 3", "tap areaToClickAndOpenChest", "wait 3", "tap claimBtn", "wait 3",
+    };
+
     static FighterData Spartacus => GameFSM.gameData.fighters.Single(fighter => fighter.name == "Spartacus");
 
     static int Resource(ResourceTypes _type) => GFFResourcesManager.Instance.GetResource(_type);
@@ -70,11 +79,8 @@ public class GladiatorJobsTests
         // No item in the armory: the weapon's slot has none to offer.
         List<string> told = NewPlayer.Type(Promoted, "tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap rightItem/btn", "screen");
         Assert.Equal("\"NO_COMPATIBLE_ITEMS_ERROR\"", Says(told, "Hud/ErrorMessage"));
-        // The rock's hard coins buy the merchant's chest: two weapons.
-        NewPlayer.Type("tap FighterWindow/closeButton", "tap userFightersWindow/closeButton", "tap Rock", "tap obstacleSelectedButtons", "tap resourcesButton", "wait 60", "tap buildButton",
-            "tap NONE", "tap ConstructionInfo/buildButton#6", "tap okButton", "wait 70", "tap Merchant", "tap Merchant", "tap specialButton", "tap chestButton",
-            "tap buyButton", "wait 2", "tap areaToClickAndOpenChest", "wait 3", "tap areaToClickAndOpenChest", "wait 3", "tap areaToClickAndOpenChest", "wait 3",
-            "tap areaToClickAndOpenChest", "wait 3", "tap areaToClickAndOpenChest", "wait 3", "tap claimBtn", "wait 3");
+        NewPlayer.Type("tap FighterWindow/closeButton", "tap userFightersWindow/closeButton");
+        NewPlayer.Type(MerchantsChest);
         told = NewPlayer.Type("tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap rightItem/btn", "screen");
         // The chest's first weapon (its draw is the chest's), as the overlay lists it.
         string weapon = told.First(line => line.Contains("/itemsOverlay/scrollRect/") && line.Contains("/btn")).Split('/').Reverse().Skip(1).First();
@@ -87,6 +93,21 @@ public class GladiatorJobsTests
         Assert.Equal("\"160\"", Says(told, "fighterView/damageTxt"));
         Assert.Null(Spartacus.GetItem(SlotType.RightWeapon));
         Assert.Equal(inArmory + 1, GameFSM.gameData.armory.GetAllItems().Count);
+    }
+
+    [Fact]
+    public void AHealingPotionFromTheMerchantsChestHealsTheWoundedGladiatorFromHisWindow()
+    {
+        NewPlayer.InTheCity();
+        NewPlayer.Type(Promoted);
+        NewPlayer.Type(MerchantsChest);
+        List<string> told = NewPlayer.Type("tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap consumablesBtn", "screen");
+        Assert.Equal("\"30%\"", Says(told, "HealingPotion/value"));
+        float health = Spartacus.normalizedHealth;
+        told = NewPlayer.Type("tap HealingPotion/btn", "wait 3", "screen");
+        Assert.Equal(System.Math.Min(1f, health + 0.3f), Spartacus.normalizedHealth, 3);
+        Assert.False(Touchable(told, "HealingPotion/btn"));
+        Assert.DoesNotContain(GameFSM.gameData.inventoryConsumable.GetAllItems(), item => item.objPath.EndsWith("HealingPotion"));
     }
 
     [Fact]
