@@ -82,6 +82,15 @@ public static partial class Scenes
         // Only an action building's list (infirmary, training) tells its building's bonus.
         Object.DestroyImmediate(residence.bonusText.gameObject);
 
+        // The heroes' residence: a card a hero, copied from its template, whose buttons pay the hero's unlock.
+        HeroesResidenceWindow heroes = _hud.heroesResidenceWindow;
+        ArtDeep(heroes, 3);
+        heroes.garbage = new List<GameObject>();
+        heroes.comingSoonTemplates = new List<GameObject>();
+        heroes.template.disableImagesWhenLocked = new List<UnityEngine.UI.Image>();
+        CostButton(heroes.template.unlockButton);
+        CostButton(heroes.template.getItButton);
+
         // The skill selection: a card for each skill offered, copied from the one in its content.
         SkillSelectionWindow skills = _hud.skillSelectionWindow;
         skills.gameObject.AddComponent<CanvasGroup>();
@@ -129,7 +138,7 @@ public static partial class Scenes
         _hud.m_hudCanvasFront.gameObject.SetActive(true);
 
         // The windows are prefabs of their own, active: each hides itself as it wakes, until it is opened.
-        foreach (GFFWindow window in new GFFWindow[] { hiring, preview, presentation, fighter, residence, infirmary, training, skills })
+        foreach (GFFWindow window in new GFFWindow[] { hiring, preview, heroes, presentation, fighter, residence, infirmary, training, skills })
         {
             Widgets(window);
             Rects(window.transform);
@@ -299,6 +308,9 @@ public static partial class Scenes
         items.utils2List = items.utils2List ?? new EquipableItemPrefab[0];
         items.scrapList = items.scrapList ?? new EquipableItemPrefab[0];
         items.specialWeapons = items.specialWeapons ?? new EquipableItemPrefab[0];
+        // The heroes' tokens, a hero's price: resources without a storage cap, which hard coins buy (a hero's "get it now").
+        _game.prefabs.resourcesManager.resourceOptions = _game.prefabs.resourcesManager.resourceOptions.Concat(new[] { ResourceTypes.XENA_TOKEN, ResourceTypes.LEONIDAS_HERO_TOKEN }
+            .Select(type => (ResourcesOptions<ResourceTypes>)new GFFResourceOptions { type = type, isConvertible = true, hardCoinConversion = new ResourcesHCStepEquation { steps = Steps(1, 1, 100, 20) } })).ToArray();
         // The pair of skills the first level up offers while a tutorial runs.
         SetField(fighters, "firstTwoSkills", ActiveSkills.Take(2).Select(skill => fighters.LoadSkill(skill)).ToArray());
     }

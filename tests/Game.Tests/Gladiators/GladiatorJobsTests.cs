@@ -114,7 +114,7 @@ public class GladiatorJobsTests
     public void AWoundedGladiatorHealsInTheInfirmaryAndIsHealedAtOnceForAHardCoin()
     {
         NewPlayer.InTheCity();
-        List<string> told = NewPlayer.Type(Promoted, "tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton#1", "tap okButton", "wait 130",
+        List<string> told = NewPlayer.Type(Promoted, "tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton#2", "tap okButton", "wait 130",
             "tap Infirmary", "tap Infirmary", "tap specialButton", "screen");
         int gold = Resource(ResourceTypes.GOLD);
         Assert.NotEqual("\"100%\"", Says(told, "Heal Spartacus/needHealingGrp/lifePercentTxt"));
@@ -141,6 +141,7 @@ public class GladiatorJobsTests
         Assert.Equal("\"100/100\"", Says(told, "FighterWindow/fighterView/sliderExperienceTxt"));
         told = NewPlayer.Type("tap consumablesBtn", "screen");
         Assert.False(Touchable(told, "XPPotion/btn"));
+        Assert.Equal("\"NO_CONSUMABLES_ERROR\"", Says(told, "Hud/ErrorMessage"));
     }
 
     [Fact]
@@ -150,7 +151,7 @@ public class GladiatorJobsTests
         // No training building: the level up is not offered.
         List<string> told = NewPlayer.Type(Promoted, "tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap promoteBtn", "screen");
         Assert.Equal("\"GLADIATOR_DETAIL\"", Says(told, "FighterWindow/titleTxt"));
-        told = NewPlayer.Type("tap FighterWindow/closeButton", "tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton#2", "tap okButton",
+        told = NewPlayer.Type("tap FighterWindow/closeButton", "tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton#3", "tap okButton",
             "wait 130", "tap SwordShieldTraining", "tap level/button", "tap Spartacus/btn", "tap promoteBtn", "screen");
         Assert.Equal("\"Level 2\"", Says(told, "promoteView/nextLevelTxt"));
         int gold = Resource(ResourceTypes.GOLD);
@@ -166,7 +167,7 @@ public class GladiatorJobsTests
     public void TrainingInTheTrainingBuildingGivesAPointOfTraining()
     {
         NewPlayer.InTheCity();
-        List<string> told = NewPlayer.Type(Promoted, "tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton#2", "tap okButton", "wait 130",
+        List<string> told = NewPlayer.Type(Promoted, "tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton#3", "tap okButton", "wait 130",
             "tap SwordShieldTraining", "tap SwordShieldTraining", "tap specialButton", "screen");
         Assert.Equal("\"30\"", Says(told, "Train Spartacus/goldToTrainTxtGroup/goldToTrainTxt"));
         int gold = Resource(ResourceTypes.GOLD);
@@ -176,6 +177,26 @@ public class GladiatorJobsTests
         told = NewPlayer.Type("wait 70", "screen");
         Assert.Equal(1, Spartacus.training);
         Assert.Equal("\"47\"", Says(told, "Train Spartacus/goldToTrainTxtGroup/goldToTrainTxt"));
+    }
+
+    [Fact]
+    public void TheHeroesResidenceUnlocksAHeroWhoseTokensTheRocksHardCoinsBuy()
+    {
+        NewPlayer.InTheCity();
+        // The rock cleared gives 20 hard coins.
+        List<string> told = NewPlayer.Type(Promoted, "tap Rock", "tap obstacleSelectedButtons", "tap resourcesButton", "wait 60", "tap buildButton", "tap GLADIATORS",
+            "tap ConstructionInfo/buildButton#1", "tap okButton", "wait 130", "tap HeroResidence", "tap HeroResidence", "tap specialButton", "screen");
+        Assert.Equal("\"Leonidas\"", Says(told, "heroesResidenceWindow/template/heroNameLock"));
+        Assert.Equal("\"0/100\"", Says(told, "heroesResidenceWindow/template/heroResourceTex"));
+        // Without the tokens, the hero is offered for hard coins: 20, which buy him.
+        told = NewPlayer.Type("tap getItButton/buyButton", "wait 1", "screen");
+        Assert.Equal("\"20\"", Says(told, "buyHardWindow/hardButton/hardCostLabel"));
+        Assert.Equal("\"100\"", Says(told, "buyHardWindow/referenceIconQuantityPair/quantityLabel"));
+        Assert.DoesNotContain(GameFSM.gameData.fighters, fighter => fighter.type == FighterTypes.HERO);
+        told = NewPlayer.Type("tap buyHardWindow/hardButton/buyHardButton", "wait 3", "screen");
+        Assert.Equal("\"Leonidas\"", Says(told, "gladiatorPresentationWindow/fighterNameLabel"));
+        Assert.Equal(0, Resource(ResourceTypes.HARD_COIN));
+        Assert.Contains(GameFSM.gameData.fighters, fighter => fighter.type == FighterTypes.HERO && fighter.name == "LEONIDAS");
     }
 
     [Fact]
