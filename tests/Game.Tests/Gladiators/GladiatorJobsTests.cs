@@ -26,11 +26,22 @@ public class GladiatorJobsTests
     /// <summary>The rock's hard coins buy the merchant's chest: two weapons, a healing potion, XP boosters.</summary>
     static readonly string[] MerchantsChest =
     {
-        "tap Rock", "tap obstacleSelectedButtons", "tap resourcesButton", "wait 60", "tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#6",
-        "tap okButton", "wait 70", "tap Merchant", "tap Merchant", "tap specialButton", "tap chestButton", "tap buyButton", "wait 2",
+        "tap Rock", "tap obstacleSelectedButtons", "tap resourcesButton", "wait 60",
+    };
+
+    static readonly string[] ChestBought =
+    {
+        "wait 70", "tap Merchant", "tap Merchant", "tap specialButton", "tap chestButton", "tap buyButton", "wait 2",
         "tap areaToClickAndOpenChest", "wait 3", "tap areaToClickAndOpenChest", "wait 3", "tap areaToClickAndOpenChest", "wait 3",
         "tap areaToClickAndOpenChest", "wait 3", "tap areaToClickAndOpenChest", "wait 3", "tap claimBtn", "wait 3",
     };
+
+    /// <summary>The building named _name in the build window's tab _tab (as it lists them), bought; its build goes on.</summary>
+    static void Build(string _name, string _tab = "GLADIATORS")
+    {
+        List<string> entries = NewPlayer.Type("tap buildButton", "tap " + _tab, "screen").Where(line => line.Contains("/ConstructionInfo/buildName:")).ToList();
+        NewPlayer.Type("tap ConstructionInfo/buildButton#" + (entries.FindIndex(line => line.EndsWith("\"" + _name + "\"")) + 1), "tap okButton");
+    }
 
     static FighterData Spartacus => GameFSM.gameData.fighters.Single(fighter => fighter.name == "Spartacus");
 
@@ -81,6 +92,8 @@ public class GladiatorJobsTests
         Assert.Equal("\"NO_COMPATIBLE_ITEMS_ERROR\"", Says(told, "Hud/ErrorMessage"));
         NewPlayer.Type("tap FighterWindow/closeButton", "tap userFightersWindow/closeButton");
         NewPlayer.Type(MerchantsChest);
+        Build("Merchant", "NONE");
+        NewPlayer.Type(ChestBought);
         told = NewPlayer.Type("tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap rightItem/btn", "screen");
         // The chest's first weapon (its draw is the chest's), as the overlay lists it.
         string weapon = told.First(line => line.Contains("/itemsOverlay/scrollRect/") && line.Contains("/btn")).Split('/').Reverse().Skip(1).First();
@@ -101,6 +114,8 @@ public class GladiatorJobsTests
         NewPlayer.InTheCity();
         NewPlayer.Type(Promoted);
         NewPlayer.Type(MerchantsChest);
+        Build("Merchant", "NONE");
+        NewPlayer.Type(ChestBought);
         List<string> told = NewPlayer.Type("tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap consumablesBtn", "screen");
         Assert.Equal("\"30%\"", Says(told, "HealingPotion/value"));
         float health = Spartacus.normalizedHealth;
@@ -114,7 +129,9 @@ public class GladiatorJobsTests
     public void AWoundedGladiatorHealsInTheInfirmaryAndIsHealedAtOnceForAHardCoin()
     {
         NewPlayer.InTheCity();
-        List<string> told = NewPlayer.Type(Promoted, "tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton#2", "tap okButton", "wait 130",
+        NewPlayer.Type(Promoted);
+        Build("INFIRMARY");
+        List<string> told = NewPlayer.Type("wait 130",
             "tap Infirmary", "tap Infirmary", "tap specialButton", "screen");
         int gold = Resource(ResourceTypes.GOLD);
         Assert.NotEqual("\"100%\"", Says(told, "Heal Spartacus/needHealingGrp/lifePercentTxt"));
@@ -151,8 +168,9 @@ public class GladiatorJobsTests
         // No training building: the level up is not offered.
         List<string> told = NewPlayer.Type(Promoted, "tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap promoteBtn", "screen");
         Assert.Equal("\"GLADIATOR_DETAIL\"", Says(told, "FighterWindow/titleTxt"));
-        told = NewPlayer.Type("tap FighterWindow/closeButton", "tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton#3", "tap okButton",
-            "wait 130", "tap SwordShieldTraining", "tap level/button", "tap Spartacus/btn", "tap promoteBtn", "screen");
+        NewPlayer.Type("tap FighterWindow/closeButton");
+        Build("SWORD_SHIELD_TRAINING");
+        told = NewPlayer.Type("wait 130", "tap SwordShieldTraining", "tap level/button", "tap Spartacus/btn", "tap promoteBtn", "screen");
         Assert.Equal("\"Level 2\"", Says(told, "promoteView/nextLevelTxt"));
         int gold = Resource(ResourceTypes.GOLD);
         told = NewPlayer.Type("tap multiResourcesButtonInstance/buyButton", "wait 70", "screen");
@@ -167,7 +185,9 @@ public class GladiatorJobsTests
     public void TrainingInTheTrainingBuildingGivesAPointOfTraining()
     {
         NewPlayer.InTheCity();
-        List<string> told = NewPlayer.Type(Promoted, "tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton#3", "tap okButton", "wait 130",
+        NewPlayer.Type(Promoted);
+        Build("SWORD_SHIELD_TRAINING");
+        List<string> told = NewPlayer.Type("wait 130",
             "tap SwordShieldTraining", "tap SwordShieldTraining", "tap specialButton", "screen");
         Assert.Equal("\"30\"", Says(told, "Train Spartacus/goldToTrainTxtGroup/goldToTrainTxt"));
         int gold = Resource(ResourceTypes.GOLD);
@@ -184,8 +204,9 @@ public class GladiatorJobsTests
     {
         NewPlayer.InTheCity();
         // The rock cleared gives 20 hard coins.
-        List<string> told = NewPlayer.Type(Promoted, "tap Rock", "tap obstacleSelectedButtons", "tap resourcesButton", "wait 60", "tap buildButton", "tap GLADIATORS",
-            "tap ConstructionInfo/buildButton#1", "tap okButton", "wait 130", "tap HeroResidence", "tap HeroResidence", "tap specialButton", "screen");
+        List<string> told = NewPlayer.Type(Promoted, "tap Rock", "tap obstacleSelectedButtons", "tap resourcesButton", "wait 60");
+        Build("Heroes Residence");
+        told = NewPlayer.Type("wait 130", "tap HeroResidence", "tap HeroResidence", "tap specialButton", "screen");
         Assert.Equal("\"Leonidas\"", Says(told, "heroesResidenceWindow/template/heroNameLock"));
         Assert.Equal("\"0/100\"", Says(told, "heroesResidenceWindow/template/heroResourceTex"));
         // Without the tokens, the hero is offered for hard coins: 20, which buy him.
