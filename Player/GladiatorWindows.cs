@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
@@ -18,9 +19,19 @@ public static partial class Scenes
         SetField(hiring, "fighterTypesUnlocks", unlocks);
         SetField(hiring, "gladiatorsType", unlocks.unlockGroups.Select(group => Card<GladiatorUnlockedUI>(hiring, group.unlockGroup.ToString())).ToList());
 
+        // A class's preview (a card's info button): a slot for each skill its look may learn, its best and worst stats.
+        PreviewGladiatorWindow preview = _hud.previewGladiatorWindow;
+        ArtDeep(preview, 3);
+        Transform skillSlots = ((GameObject)typeof(PreviewGladiatorWindow).GetField("gladiatorSkills", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(preview)).transform;
+        SetField(preview, "gladiatorSkillsTemplates", ActiveSkills.Concat(PassiveSkills).Select(skill => Card<FighterDetailSkill>(skillSlots, "skill")).ToList());
+        foreach (string stat in new[] { "bestStat", "worstStat" })
+            SetField(preview, stat, new PreviewGladiatorWindow.StatInfo { statDesc = Widget<UnityEngine.UI.Text>(preview, stat), statImage = Widget<UnityEngine.UI.Image>(preview, stat + "Image") });
+
         // The presentation of a new gladiator: its steps (states) and their parts, five rarity stars, its skill slots.
         GladiatorPresentationWindow presentation = _hud.gladiatorPresentationWindow;
         presentation.gameObject.AddComponent<CanvasGroup>();
+        // Its share button shares a screenshot of it (NativeShare, on the window).
+        presentation.gameObject.AddComponent<NativeShare>();
         ArtDeep(presentation, 4);
         States(presentation);
         presentation.stars = Enumerable.Range(0, 5).Select(i => Mark(Mark(presentation, "star" + i), "on").gameObject.AddComponent<UnityEngine.UI.Image>().transform.parent.gameObject).ToArray();
@@ -46,6 +57,10 @@ public static partial class Scenes
         promote.levelUpDarkBackground.material = new Material((Shader)null);
         FighterDetailView view = fighter.fighterView.fighterView;
         Group(view.cantPromoteError);
+        // Its item slots, each the slot of the gladiator's it shows.
+        foreach (var slot in new[] { (view.helmetItem, SlotType.Head), (view.leftItem, SlotType.LeftWeapon), (view.rightItem, SlotType.RightWeapon),
+                 (view.utility0Item, SlotType.Utility1), (view.utility1Item, SlotType.Utility2) })
+            SetField(slot.Item1, "slotType", slot.Item2);
         // Its consumables' list: the entry it copies for each, in a scroll view.
         FighterDetailConsumablesOverlay consumablesList = view.consumableOverlay;
         GameObject scroll = new GameObject("scroll", typeof(RectTransform));
@@ -67,6 +82,15 @@ public static partial class Scenes
         // Only an action building's list (infirmary, training) tells its building's bonus.
         Object.DestroyImmediate(residence.bonusText.gameObject);
 
+        // The heroes' residence: a card a hero, copied from its template, whose buttons pay the hero's unlock.
+        HeroesResidenceWindow heroes = _hud.heroesResidenceWindow;
+        ArtDeep(heroes, 3);
+        heroes.garbage = new List<GameObject>();
+        heroes.comingSoonTemplates = new List<GameObject>();
+        heroes.template.disableImagesWhenLocked = new List<UnityEngine.UI.Image>();
+        CostButton(heroes.template.unlockButton);
+        CostButton(heroes.template.getItButton);
+
         // The skill selection: a card for each skill offered, copied from the one in its content.
         SkillSelectionWindow skills = _hud.skillSelectionWindow;
         skills.gameObject.AddComponent<CanvasGroup>();
@@ -82,12 +106,15 @@ public static partial class Scenes
         GFFGladiatorInfirmaryInfo infirmaryRow = Row<GFFGladiatorInfirmaryInfo>(infirmary, infirmary.defaultInfo);
         infirmary.emptyInfo.transform.SetParent(infirmaryRow.transform.parent);
         ProgressBar(infirmaryRow.healingBar);
+        Within(infirmaryRow.healingGrp, infirmaryRow.healingBar, infirmaryRow.hardButton);
+        Within(infirmaryRow.needHealingGrp, infirmaryRow.lifeBar, infirmaryRow.lifePercentTxt);
         infirmary.emptyInfo.gameObject.SetActive(false);
         GFFTrainingWindow training = _hud.trainingWindow;
         ArtDeep(training, 3);
         GFFGladiatorTrainingInfo trainingRow = Row<GFFGladiatorTrainingInfo>(training, training.defaultInfo);
         training.emptyInfo.transform.SetParent(trainingRow.transform.parent);
         ProgressBar(trainingRow.TrainingBar);
+        Within(trainingRow.trainingGrp, trainingRow.TrainingBar, trainingRow.hardButton);
         training.emptyInfo.gameObject.SetActive(false);
         Group(trainingRow.goldToTrainTxt);
         Group(trainingRow.timeToTrainTxt);
@@ -104,11 +131,14 @@ public static partial class Scenes
         _hud.buildButton.gameObject.SetActive(true);
         _hud.mapButton.gameObject.SetActive(true);
 
+        // The window where a name is written stands over the window it is opened from (a pop-up), which stays open.
+        _hud.writeNameWindow.popUpWindow = true;
+
         // The HUD's front canvas, where the presentation brings the windows it shows over itself (naming, skills).
         _hud.m_hudCanvasFront.gameObject.SetActive(true);
 
         // The windows are prefabs of their own, active: each hides itself as it wakes, until it is opened.
-        foreach (GFFWindow window in new GFFWindow[] { hiring, presentation, fighter, residence, infirmary, training, skills })
+        foreach (GFFWindow window in new GFFWindow[] { hiring, preview, heroes, presentation, fighter, residence, infirmary, training, skills })
         {
             Widgets(window);
             Rects(window.transform);
@@ -182,6 +212,13 @@ public static partial class Scenes
         Group(bar.icon2);
     }
 
+    /// <summary>Parts inside the group their script shows and hides.</summary>
+    static void Within(GameObject _group, params Component[] _parts)
+    {
+        foreach (Component part in _parts)
+            part.transform.SetParent(_group.transform);
+    }
+
     /// <summary>A part inside a group of its own, which its script shows and hides.</summary>
     static void Group(Component _part)
     {
@@ -201,10 +238,17 @@ public static partial class Scenes
     /// <summary>A UI object's tree: each object a RectTransform, as a canvas's objects are.</summary>
     static void Rects(Transform _ui)
     {
-        if (!(_ui is RectTransform))
-            _ui.gameObject.AddComponent<RectTransform>();
-        foreach (Transform child in _ui.GetComponentsInChildren<Transform>(true).Where(child => !(child is RectTransform)))
-            child.gameObject.AddComponent<RectTransform>();
+        Dictionary<Transform, GameObject> places = _ui.GetComponentsInChildren<Transform>(true).Where(child => !(child is RectTransform)).ToDictionary(child => child, child => child.gameObject);
+        foreach (GameObject place in places.Values)
+            place.AddComponent<RectTransform>();
+        // A part's place (a field of type Transform) is its object's new transform.
+        foreach (MonoBehaviour part in _ui.GetComponentsInChildren<MonoBehaviour>(true))
+            foreach (System.Reflection.FieldInfo field in part.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).Where(field => field.FieldType == typeof(Transform)))
+            {
+                object place = field.GetValue(part);
+                if (place != null && places.ContainsKey((Transform)place))
+                    field.SetValue(part, places[(Transform)place].transform);
+            }
     }
 
     /// <summary>An entry of _window named _name, holding a T and its art.</summary>
@@ -254,6 +298,8 @@ public static partial class Scenes
             type.defaultRightWeapon = "Items/Default/" + (type.gladiatorType == FighterTypes.SWORD_SHIELD ? "Sword" : type.gladiatorType == FighterTypes.DUAL_WEAPON ? "Blades"
                 : type.gladiatorType == FighterTypes.TWO_HANDED ? "Axe" : "Spear");
             type.defaultLeftWeapon = type.gladiatorType == FighterTypes.SWORD_SHIELD ? "Items/Default/Shield" : "";
+            // Its weapon is held in the right hand: the slot a gladiator's window and tooltip show.
+            type.catchingType = WeaponCatchingTypes.RIGHT_ONLY;
         }
         GFFEquipableItemManager items = (GFFEquipableItemManager)_game.prefabs.itemManager;
         items.weaponsList = items.weaponsList ?? new EquipableItemPrefab[0];
@@ -262,6 +308,9 @@ public static partial class Scenes
         items.utils2List = items.utils2List ?? new EquipableItemPrefab[0];
         items.scrapList = items.scrapList ?? new EquipableItemPrefab[0];
         items.specialWeapons = items.specialWeapons ?? new EquipableItemPrefab[0];
+        // The heroes' tokens, a hero's price: resources without a storage cap, which hard coins buy (a hero's "get it now").
+        _game.prefabs.resourcesManager.resourceOptions = _game.prefabs.resourcesManager.resourceOptions.Concat(new[] { ResourceTypes.XENA_TOKEN, ResourceTypes.LEONIDAS_HERO_TOKEN }
+            .Select(type => (ResourcesOptions<ResourceTypes>)new GFFResourceOptions { type = type, isConvertible = true, hardCoinConversion = new ResourcesHCStepEquation { steps = Steps(1, 1, 100, 20) } })).ToArray();
         // The pair of skills the first level up offers while a tutorial runs.
         SetField(fighters, "firstTwoSkills", ActiveSkills.Take(2).Select(skill => fighters.LoadSkill(skill)).ToArray());
     }
@@ -282,23 +331,32 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// The City scene's gladiator parts: the fighters' example stats the city's gladiators are made with, and the
+    /// The City scene's gladiator parts: the fighters' example stats the city's gladiators are made with, the
+    /// screenshots' maker, and the
     /// city tutorial's stage after the residence is built (a statue bought and opened, the first gladiator hired).
     /// </summary>
     static void GladiatorsCity(CityManager _city, StartingTutorial _starting)
     {
         _city.exampleFighterStats = (FighterStatsMonobehaviourWrapper)typeof(MatchsFactory).GetField("exampleFighterStats",
             System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(GameFSM.Instance.prefabs.matchsFactory);
+        // The screenshots' maker, which a gladiator's share writes its picture with.
+        new GameObject("InGameScreenshot").AddComponent<InGameScreenshot>();
         StatueTutorial statue = ScriptableObject.CreateInstance<StatueTutorial>();
         statue.buildingsToWatch = new[] { _starting.buildingToBuild };
         statue.statueToOpen = Resources.Load<StatueSO>("Statues/BronzeStatue");
         statue.dialogs = System.Array.ConvertAll(new[] { "STATUE_TUTORIAL_RESIDENCE", "STATUE_TUTORIAL_BUY" },
             key => new TutorialConsumableStage.DialogBundle { key = key });
-        // The consumables' lesson: a gladiator in the residence is given an XP potion and drinks it from his window.
+        Object.FindObjectOfType<Tutorial>().stages.Add(statue);
+        ConsumablesLesson();
+    }
+
+    /// <summary>The city's lesson after the statue's: a gladiator in the residence is given an XP potion and drinks it from his window.</summary>
+    static void ConsumablesLesson()
+    {
         ConsumablesTutorial consumables = ScriptableObject.CreateInstance<ConsumablesTutorial>();
         consumables.defaultItemPrefabIfEmpty = Resources.Load<ConsumableItemPrefab>("Consumables/XPPotion");
         consumables.dialogs = System.Array.ConvertAll(new[] { "CONSUMABLES_TUTORIAL_INTRO", "CONSUMABLES_TUTORIAL_END" },
             key => new TutorialConsumableStage.DialogBundle { key = key });
-        Object.FindObjectOfType<Tutorial>().stages.AddRange(new TutorialConsumableStage[] { statue, consumables });
+        Object.FindObjectOfType<Tutorial>().stages.Add(consumables);
     }
 }
