@@ -24,6 +24,20 @@ public static partial class Scenes
         }
         foreach (MonoBehaviour window in windows)
             ArtDeep(window, 3);
+        // The alchemist's window: a bar for each resource it turns into gold, its slider (on the screen) ending where its ratio stands.
+        _hud.alchemisWindow.resources = new System.Collections.Generic.List<AlchemistResourceBar>();
+        foreach (ResourceTypes type in new[] { ResourceTypes.WOOD, ResourceTypes.STONE, ResourceTypes.IRON })
+        {
+            AlchemistResourceBar bar = Child<AlchemistResourceBar>(_hud.alchemisWindow);
+            bar.name = type.ToString();
+            bar.m_resourceType = type;
+            bar.m_resourceIcons = new UnityEngine.UI.Image[0];
+            ArtDeep(bar, 2);
+            ((RectTransform)bar.m_resourceSlider.transform).sizeDelta = new Vector2(10f, 1f);
+            ((RectTransform)bar.m_resourceRatio.transform).anchoredPosition = new Vector2(5f, 0f);
+            bar.gameObject.SetActive(true);
+            _hud.alchemisWindow.resources.Add(bar);
+        }
         // These are themselves the button they take as they wake (an obstacle's panel, a harvest icon, a price).
         OwnButton(_hud.obstacleSelectedButtons, _hud.obstacleSelectedButtons.btn);
         OwnButton(_hud.harvestIcon, _hud.harvestIcon.myButton);

@@ -114,6 +114,10 @@ public partial class CityManager : MonoBehaviour {
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool DoSelectionTest(GameObject _currentSelection) {
+        // Only a release (a click) selects; its callers ask each frame.
+        if (!Input.GetMouseButtonUp(0))
+            return Input.GetMouseButton(0);
+
         // Clicks are ignored while any window is open or input is blocked, so taps on UI never
         // select buildings under it.
         if (GFFWindow.GetOpenedWindows() > 0)

@@ -1,10 +1,12 @@
-// Stand-in for Unity UI: Slider; value is kept within min and max and a change calls onValueChanged.
+// Stand-in for Unity UI: Slider; value is kept within min and max and a change calls onValueChanged; a press or a
+// drag on it sets the value where the finger is along its width.
 using System;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Slider : Selectable
+    public class Slider : Selectable, IDragHandler
     {
         [Serializable]
         public class SliderEvent : UnityEvent<float> { }
@@ -49,6 +51,29 @@ namespace UnityEngine.UI
         {
             get { return m_OnValueChanged; }
             set { m_OnValueChanged = value; }
+        }
+
+        public override void OnPointerDown(PointerEventData eventData)
+        {
+            base.OnPointerDown(eventData);
+            OnDrag(eventData);
+        }
+
+        public void OnDrag(PointerEventData eventData)
+        {
+            RectTransform rect = transform as RectTransform;
+            if (!IsInteractable() || rect == null)
+                return;
+            // Where its left and right ends are seen on the screen (with no camera, an overlay canvas, world is screen).
+            Canvas canvas = GetComponentInParent<Canvas>();
+            Camera cam = canvas != null && canvas.rootCanvas.renderMode == RenderMode.ScreenSpaceCamera ? canvas.rootCanvas.worldCamera : null;
+            Vector3 left = rect.TransformPoint(new Vector3(rect.rect.xMin, rect.rect.center.y)), right = rect.TransformPoint(new Vector3(rect.rect.xMax, rect.rect.center.y));
+            if (cam != null)
+            {
+                left = cam.WorldToScreenPoint(left);
+                right = cam.WorldToScreenPoint(right);
+            }
+            normalizedValue = Mathf.InverseLerp(left.x, right.x, eventData.position.x);
         }
 
         private void Set(float input)

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The city's jobs, typed to the Player as a player touches them, from the city past the first combat.
+// The city's jobs, typed to the Player as a player touches them, from a new player's city (gold 925, wood 950).
 public class CityJobsTests
 {
     readonly List<string> told = new List<string>();
@@ -18,22 +18,10 @@ public class CityJobsTests
 
     static Building Find(string _name) { return CityManager.Instance.buildingsInsideCity.First(building => building != null && building.name.StartsWith(_name)); }
 
-    /// <summary>The city's starting tutorial (naming, the residence built and tapped), then the statue tutorial's first gladiator.</summary>
-    void PastTheCityTutorials()
-    {
-        Engine.ToTheCityPastTheFirstCombat();
-        EngineLoop.RunFrames(300);
-        Type("tap nextButton", "tap nextButton", "type inputText Nova", "tap okButton", "tap nextButton", "tap buildButton", "tap GLADIATORS",
-            "tap ConstructionInfo/buildButton", "tap okButton", "wait 60", "tap GladiatorResidence", "wait 5",
-            "tap nextButton", "tap GladiatorResidence", "tap hireGladiatorButton", "tap nextButton", "tap buyHardButton", "wait 3", "tap openButton", "wait 5",
-            "tap hireFighterButton", "wait 3", "tap okButton", "wait 3", "tap exitButton", "wait 15");
-        Assert.False(Tutorial.Instance.IsSomeTutorialActive());
-    }
-
     [Fact]
     public void AGoldMineIsBuiltUpgradedAndSpedUpByTapsAndOneThePlayerCannotPayIsRefused()
     {
-        PastTheCityTutorials();
+        NewPlayer.InTheCity();
         int wood = Resource(ResourceTypes.WOOD);
         Type("tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#5", "tap okButton", "wait 30", "tap GoldMine");
         Building mine = Find("GoldMine");
@@ -59,20 +47,35 @@ public class CityJobsTests
     [Fact]
     public void AGoldMineMakesGoldUpToItsCapacityAndAFullStorageIsSaid()
     {
-        PastTheCityTutorials();
+        NewPlayer.InTheCity();
         Type("tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#5", "tap okButton", "wait 30", "tap GoldMine");
         ProductionBuilding mine = (ProductionBuilding)Find("GoldMine");
         // Level 1 holds 100 (not twice its capacity); an hour's wait fills it, no more.
         Assert.Equal(100, mine.GetCapacity());
         Type("tap Floor", "wait 3600");
         Assert.Equal(100, mine.GetStoredResources());
-        int gold = Resource(ResourceTypes.GOLD);
-        Type("tap Floor", "tap GoldMine");
-        Assert.Equal(gold + 100, Resource(ResourceTypes.GOLD));
-        Type("tap Floor", "wait 3600", "tap GoldMine");
+        // Collected by its harvest icon into a storage of 1000 (925 held): it fills.
+        Type("tap harvestIcon");
         Assert.Equal(1000, Resource(ResourceTypes.GOLD));
+        Type("wait 3600", "tap harvestIcon");
         Assert.Equal(100, mine.GetStoredResources());
         Assert.Contains(Screen(), line => line.Contains("\"Your gold storage is full.\""));
+    }
+
+    [Fact]
+    public void TheAlchemistTurnsWoodIntoGoldUpToWhatTheGoldStorageHolds()
+    {
+        NewPlayer.InTheCity();
+        Type("tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#1", "tap okButton", "wait 30", "tap Alchemist", "tap specialButton",
+            "tap WOOD/m_resourceSlider");
+        // Half the wood's slider: 472 wood, 4 a gold.
+        Assert.Contains(Screen(), line => line.EndsWith("/alchemisWindow/m_goldTotalToSum: \"+118\""));
+        // Its end would make more gold than the storage holds (825 of 1000): the slider stops where it is full.
+        Type("drag WOOD/m_resourceSlider WOOD/m_resourceRatio");
+        Assert.Contains(Screen(), line => line.EndsWith("/alchemisWindow/WOOD/m_currentResourceQuantity: \"700\""));
+        Type("tap m_convertButton");
+        Assert.Equal(1000, Resource(ResourceTypes.GOLD));
+        Assert.Equal(250, Resource(ResourceTypes.WOOD));
     }
 
     List<string> Screen()
