@@ -78,6 +78,30 @@ public class CityJobsTests
         Assert.Equal(250, Resource(ResourceTypes.WOOD));
     }
 
+    [Fact]
+    public void TheCaravanBuiltAtHeadquartersLevelTwoOpensTheMapsNextPathAndItsUpgradeIsPaidAsBuilt()
+    {
+        NewPlayer.InTheCity();
+        // On the map, the caravan's button at the last path says what it takes to go further.
+        Type("tap divisionChangeWindow/closeButton", "tap mapButton", "wait 5", "tap caravanUpgradePrefab");
+        Assert.Contains(Screen(), line => line.EndsWith("/ErrorMessage: \"Upgrade the caravan to level 1 to travel further\""));
+        // The city's second level (a gold mine built and upgraded, an alchemist built), then the headquarters' second.
+        Type("tap cityBtn", "wait 5", "tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#5", "tap okButton", "wait 30", "tap GoldMine",
+            "tap upgradeButton", "tap MultiResourceButton/buyButton", "wait 120", "tap GoldMine",
+            "tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#1", "tap okButton", "wait 30", "tap Alchemist", "tap levelUpWindow/closeButton",
+            "tap Headquarters", "tap upgradeButton", "tap MultiResourceButton/buyButton", "wait 600", "tap Headquarters");
+        Assert.Equal(2, Find("Headquarters").GetLevel());
+        Type("tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#2", "tap okButton", "wait 30", "tap Caravan");
+        Assert.Equal(1, Find("Caravan").GetLevel());
+        // Its upgrade (200 gold, 200 wood) with 50 wood left: the buy window asks for hard coins.
+        Type("tap upgradeButton");
+        Assert.Contains(Screen(), line => line.EndsWith("/buildingSelectedWindow/referenceSlate/message: \"Travel distance\""));
+        Type("tap MultiResourceButton/buyButton");
+        Assert.Contains(Screen(), line => line.EndsWith("/buyHardWindow/messageTxt: \"You lack the resources to build Caravan. Buy them with hard coins?\""));
+        Type("tap buyHardWindow/closeButton", "tap buildingSelectedWindow/closeButton", "tap mapButton", "wait 5");
+        Assert.True(MapManager.Instance.paths[1].isUnlocked);
+    }
+
     List<string> Screen()
     {
         int from = told.Count;
