@@ -476,11 +476,11 @@ public partial class MapManager : MonoBehaviour {
 					}
 				}
 				
-				// The caravan upgrade button goes on the farthest reached path. It is not created
-				// once the caravan level equals the distance of the last path in the array.
+				// The caravan upgrade button goes on the farthest reached path. Once the caravan level
+				// equals the distance of the last path in the array, the button goes.
 				if(i == maxDistance && maxDistance != myOwner.paths [myOwner.paths.Length - 1].availableAtCaravanDistance) {
 					CreateCaravanUpgrade(currentPath);
-				} else if (i == myOwner.paths.Length && myOwner.Caravan3DButton != null) {
+				} else if (i == maxDistance && myOwner.Caravan3DButton != null) {
 					Destroy (myOwner.Caravan3DButton.gameObject);
 				}
 			}

@@ -100,6 +100,8 @@ public class CityJobsTests
         Assert.Contains(Screen(), line => line.EndsWith("/buyHardWindow/messageTxt: \"You lack the resources to build Caravan. Buy them with hard coins?\""));
         Type("tap buyHardWindow/closeButton", "tap buildingSelectedWindow/closeButton", "tap mapButton", "wait 5");
         Assert.True(MapManager.Instance.paths[1].isUnlocked);
+        // The map's last path is reached: its caravan button goes.
+        Assert.DoesNotContain(Screen(), line => line.Contains("caravanUpgradePrefab"));
     }
 
     List<string> Screen()
