@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The city's jobs, typed to the Player as a player touches them, from the city past the first combat.
+// The city's jobs, typed to the Player as a player touches them, from a new player's city (gold 925, wood 950).
 public class CityJobsTests
 {
     readonly List<string> told = new List<string>();
@@ -18,22 +18,10 @@ public class CityJobsTests
 
     static Building Find(string _name) { return CityManager.Instance.buildingsInsideCity.First(building => building != null && building.name.StartsWith(_name)); }
 
-    /// <summary>The city's starting tutorial (naming, the residence built and tapped), then the statue tutorial's first gladiator.</summary>
-    void PastTheCityTutorials()
-    {
-        Engine.ToTheCityPastTheFirstCombat();
-        EngineLoop.RunFrames(300);
-        Type("tap nextButton", "tap nextButton", "type inputText Nova", "tap okButton", "tap nextButton", "tap buildButton", "tap GLADIATORS",
-            "tap ConstructionInfo/buildButton", "tap okButton", "wait 60", "tap GladiatorResidence", "wait 5",
-            "tap nextButton", "tap GladiatorResidence", "tap hireGladiatorButton", "tap nextButton", "tap buyHardButton", "wait 3", "tap openButton", "wait 5",
-            "tap hireFighterButton", "wait 3", "tap okButton", "wait 3", "tap exitButton", "wait 15");
-        Assert.False(Tutorial.Instance.IsSomeTutorialActive());
-    }
-
     [Fact]
     public void AGoldMineIsBuiltUpgradedAndSpedUpByTapsAndOneThePlayerCannotPayIsRefused()
     {
-        PastTheCityTutorials();
+        NewPlayer.InTheCity();
         int wood = Resource(ResourceTypes.WOOD);
         Type("tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#5", "tap okButton", "wait 30", "tap GoldMine");
         Building mine = Find("GoldMine");
@@ -59,20 +47,61 @@ public class CityJobsTests
     [Fact]
     public void AGoldMineMakesGoldUpToItsCapacityAndAFullStorageIsSaid()
     {
-        PastTheCityTutorials();
+        NewPlayer.InTheCity();
         Type("tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#5", "tap okButton", "wait 30", "tap GoldMine");
         ProductionBuilding mine = (ProductionBuilding)Find("GoldMine");
         // Level 1 holds 100 (not twice its capacity); an hour's wait fills it, no more.
         Assert.Equal(100, mine.GetCapacity());
         Type("tap Floor", "wait 3600");
         Assert.Equal(100, mine.GetStoredResources());
-        int gold = Resource(ResourceTypes.GOLD);
-        Type("tap Floor", "tap GoldMine");
-        Assert.Equal(gold + 100, Resource(ResourceTypes.GOLD));
-        Type("tap Floor", "wait 3600", "tap GoldMine");
+        // Collected by its harvest icon into a storage of 1000 (925 held): it fills.
+        Type("tap harvestIcon");
         Assert.Equal(1000, Resource(ResourceTypes.GOLD));
+        Type("wait 3600", "tap harvestIcon");
         Assert.Equal(100, mine.GetStoredResources());
         Assert.Contains(Screen(), line => line.Contains("\"Your gold storage is full.\""));
+    }
+
+    [Fact]
+    public void TheAlchemistTurnsWoodIntoGoldUpToWhatTheGoldStorageHolds()
+    {
+        NewPlayer.InTheCity();
+        Type("tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#1", "tap okButton", "wait 30", "tap Alchemist", "tap specialButton",
+            "tap WOOD/m_resourceSlider");
+        // Half the wood's slider: 472 wood, 4 a gold.
+        Assert.Contains(Screen(), line => line.EndsWith("/alchemisWindow/m_goldTotalToSum: \"+118\""));
+        // Its end would make more gold than the storage holds (825 of 1000): the slider stops where it is full.
+        Type("drag WOOD/m_resourceSlider WOOD/m_resourceRatio");
+        Assert.Contains(Screen(), line => line.EndsWith("/alchemisWindow/WOOD/m_currentResourceQuantity: \"700\""));
+        Type("tap m_convertButton");
+        Assert.Equal(1000, Resource(ResourceTypes.GOLD));
+        Assert.Equal(250, Resource(ResourceTypes.WOOD));
+    }
+
+    [Fact]
+    public void TheCaravanBuiltAtHeadquartersLevelTwoOpensTheMapsNextPathAndItsUpgradeIsPaidAsBuilt()
+    {
+        NewPlayer.InTheCity();
+        // On the map, the caravan's button at the last path says what it takes to go further.
+        Type("tap divisionChangeWindow/closeButton", "tap mapButton", "wait 5", "tap caravanUpgradePrefab");
+        Assert.Contains(Screen(), line => line.EndsWith("/ErrorMessage: \"Upgrade the caravan to level 1 to travel further\""));
+        // The city's second level (a gold mine built and upgraded, an alchemist built), then the headquarters' second.
+        Type("tap cityBtn", "wait 5", "tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#5", "tap okButton", "wait 30", "tap GoldMine",
+            "tap upgradeButton", "tap MultiResourceButton/buyButton", "wait 120", "tap GoldMine",
+            "tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#1", "tap okButton", "wait 30", "tap Alchemist", "tap levelUpWindow/closeButton",
+            "tap Headquarters", "tap upgradeButton", "tap MultiResourceButton/buyButton", "wait 600", "tap Headquarters");
+        Assert.Equal(2, Find("Headquarters").GetLevel());
+        Type("tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#2", "tap okButton", "wait 30", "tap Caravan");
+        Assert.Equal(1, Find("Caravan").GetLevel());
+        // Its upgrade (200 gold, 200 wood) with 50 wood left: the buy window asks for hard coins.
+        Type("tap upgradeButton");
+        Assert.Contains(Screen(), line => line.EndsWith("/buildingSelectedWindow/referenceSlate/message: \"Travel distance\""));
+        Type("tap MultiResourceButton/buyButton");
+        Assert.Contains(Screen(), line => line.EndsWith("/buyHardWindow/messageTxt: \"You lack the resources to build Caravan. Buy them with hard coins?\""));
+        Type("tap buyHardWindow/closeButton", "tap buildingSelectedWindow/closeButton", "tap mapButton", "wait 5");
+        Assert.True(MapManager.Instance.paths[1].isUnlocked);
+        // The map's last path is reached: its caravan button goes.
+        Assert.DoesNotContain(Screen(), line => line.Contains("caravanUpgradePrefab"));
     }
 
     List<string> Screen()
