@@ -25,7 +25,6 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> s_Made = new Dictionary<string, Object>();
 
         public static void Add(string path, Object asset) { s_Made[path] = asset; }
-        internal static void Forget() { s_Cache.Clear(); s_Made.Clear(); }
 
         // Forgets the assets loaded and made: a new start of the program loads them afresh, unchanged by the last run.
         internal static void Forget() { s_Cache.Clear(); s_Made.Clear(); }
