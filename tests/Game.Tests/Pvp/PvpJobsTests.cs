@@ -54,7 +54,13 @@ public class PvpJobsTests : IDisposable
     [Fact]
     public void TheDefenceIsSentThenAFightFindsNoOpponentAndIsFoughtAgainstAMadeUpOneWithItsFameChangingTheDivision()
     {
-        WithAGladiator();
+        // The next start's lessons: the map's first mission, whose fame promotes the player once the city's windows show.
+        WorldMapTests.ToTheCityWithAGladiator();
+        Application.logMessageReceived += Told;
+        Run(WorldMapTests.FirstMission.Concat(new[] { "wait 30", "tap skipBtn", "wait 5", "tap Chest", "wait 5", "tap claimBtn", "wait 5", "tap noButton", "wait 3" }).ToArray());
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/divisionChangeWindow/mainTitle: \"Promoted!\"", Screen());
+        told.Clear();
+        Run("tap divisionChangeWindow/background", "wait 3", "tap likeFacebookWindow/closeButton", "wait 1");
         Run(ArenaDefence.Take(4).ToArray());
         // With no gladiator placed yet the set-up can't be sent: its button takes no touch.
         Assert.DoesNotContain(Screen(), line => line.Contains("saveConfigButton"));
@@ -62,17 +68,7 @@ public class PvpJobsTests : IDisposable
         Assert.Contains("GameSparks request: LogEventRequest SAVE_USER_INFO", told);
         Assert.Equal(1, GameFSM.gameData.SearchMultiplayerEvent("Arena").fightersConfig.Count);
 
-        // The next start: the map's lesson, whose first mission's fame promotes the player once the city's windows show.
-        Engine.NextStart();
-        Program.Boot(_ => { });
-        Application.logMessageReceived += Told;
-        Run("wait 2", "tap nextButton", "wait 2", "tap mapButton", "wait 3", "tap nextButton", "wait 2", "tap CampaignMatch_0_0-0 (CAMPAIGN)", "wait 2",
-            "tap costButton/buyButton", "wait 3", "tap referenceFighterInfo/button", "tap Cell(0,-2)", "wait 2", "tap toCombatButton", "wait 40",
-            "tap skipBtn", "wait 3", "tap noButton", "wait 3");
-        Assert.Contains("  text  CityHud/WINDOWS/divisionChangeWindow/mainTitle: \"Promoted!\"", Screen());
-        told.Clear();
-        // The defence, held only until a save, is set again; then a fight: the service names no opponent, so a made-up one.
-        Run(new[] { "tap divisionChangeWindow/background", "wait 1", "tap likeFacebookWindow/closeButton", "wait 1" }.Concat(ArenaDefence).ToArray());
+        // A fight: the service names no opponent, so the game makes one up.
         Run("tap multiplayerButton", "tap MultiplayerEventInfo/enterCombatButton/buyButton", "wait 3");
         Assert.Equal(new[] { "GameSparks request: LogEventRequest AROUND_DIFFICULTY_LEADERBOARD_REQUEST", "GameSparks request: LogEventRequest GET_SERVER_TIME" },
             told.SkipWhile(line => !line.Contains("AROUND_DIFFICULTY")).Take(2));
@@ -82,10 +78,10 @@ public class PvpJobsTests : IDisposable
         Assert.Contains("GameSparks request: LogEventRequest POST_TO_SHARD", told);
         Run("tap skipBtn", "wait 3", "tap rateWindow/noBtn", "wait 3");
         Assert.Contains("GameSparks request: LogEventRequest RETRIEVE_MATCH_RESULTS", told);
-        Assert.Contains("  text  CityHud/WINDOWS/divisionChangeWindow/mainTitle: \"Demoted\"", Screen());
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/divisionChangeWindow/mainTitle: \"Demoted\"", Screen());
         // The arena's one fight is fought: its card says so in place of the fight's button.
         Run("tap divisionChangeWindow/background", "wait 1", "tap multiplayerButton");
-        Assert.Contains("  text  CityHud/WINDOWS/multiplayerEventsWindow/MultiplayerEventInfo/error: \"You have fought all of this event's combats.\"", Screen());
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/multiplayerEventsWindow/MultiplayerEventInfo/error: \"You have fought all of this event's combats.\"", Screen());
     }
 
     [Fact]
@@ -93,16 +89,16 @@ public class PvpJobsTests : IDisposable
     {
         WithAGladiator();
         Run("tap multiplayerButton", "tap tournamentInfoButton", "wait 1");
-        Assert.Contains("  text  CityHud/WINDOWS/multiplayerInfoWindow/info: \"Win fights to earn score for the weekly tournament; the best ranks win prizes.\"", Screen());
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/multiplayerInfoWindow/info: \"Win fights to earn score for the weekly tournament; the best ranks win prizes.\"", Screen());
         // The tournament's prize can't be claimed before its season ends: the claim asks the service nothing.
         Run("tap multiplayerInfoWindow/closeButton", "wait 1", "tap claimButton", "wait 1");
         Assert.Empty(told.Where(line => line.StartsWith("GameSparks request:") && !line.EndsWith("AroundMeLeaderboardRequest")));
-        Run("tap rankingButton", "wait 1", "tap localButton", "wait 1");
+        Run("tap MultiplayerEventInfoWithDifficulty/rankingButton", "wait 1", "tap localButton", "wait 1");
         Assert.Equal(2, told.Count(line => line == "GameSparks request: LeaderboardDataRequest"));
-        Assert.Contains("  text  CityHud/WINDOWS/rankingWindow/errorContent/label: \"No one is on this board yet.\"", Screen());
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/rankingWindow/errorContent/label: \"No one is on this board yet.\"", Screen());
         Run("tap rankingWindow/closeButton", "wait 1", "tap MultiplayerEventInfo/infoButton", "wait 1");
         List<string> shown = Screen();
-        Assert.Contains("  text  CityHud/WINDOWS/multiplayerEventsDetailWindow/anchor0/MultiplayerEventDetailWindowDescriptionModule/eventInformation: \"Set up a defence and fight for score.\"", shown);
-        Assert.Contains("  text  CityHud/WINDOWS/multiplayerEventsDetailWindow/anchor2/MultiplayerEventDetailWindowSpecialEventModule/progressValue: \"0/1\"", shown);
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/multiplayerEventsDetailWindow/anchor0/MultiplayerEventDetailWindowDescriptionModule/eventInformation: \"Set up a defence and fight for score.\"", shown);
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/multiplayerEventsDetailWindow/anchor2/MultiplayerEventDetailWindowSpecialEventModule/progressValue: \"0/1\"", shown);
     }
 }
