@@ -21,19 +21,6 @@ public class PvpJobsTests : IDisposable
             told.Add(_message);
     }
 
-    /// <summary>A first start's city, its tutorial played by typed touches, and the first gladiator hired.</summary>
-    void WithAGladiator()
-    {
-        Engine.ToTheCityPastTheFirstCombat();
-        EngineLoop.RunFrames(300);
-        Application.logMessageReceived += Told;
-        Run("tap nextButton", "tap nextButton", "type inputText Nova", "tap okButton", "tap nextButton", "tap buildButton", "tap GLADIATORS",
-            "tap ConstructionInfo/buildButton", "tap okButton", "wait 300", "tap GladiatorResidence",
-            "tap nextButton", "tap GladiatorResidence", "tap hireGladiatorButton", "tap nextButton", "tap buyHardButton", "tap openButton", "wait 10",
-            "tap hireFighterButton", "type inputText Spartacus", "tap writeNameWindow/okButton", "tap exitButton");
-        told.Clear();
-    }
-
     /// <summary>The arena's defence: the event's set-up arena, the gladiator placed, the set-up sent.</summary>
     static readonly string[] ArenaDefence =
         { "tap multiplayerButton", "tap MultiplayerEventInfo/configureButton", "wait 3", "tap referenceFighterInfo/button", "tap Cell(0,-2)", "wait 2", "tap saveConfigButton", "wait 5" };
@@ -52,7 +39,7 @@ public class PvpJobsTests : IDisposable
     }
 
     [Fact]
-    public void TheDefenceIsSentThenAFightFindsNoOpponentAndIsFoughtAgainstAMadeUpOneWithItsFameChangingTheDivision()
+    public void TheDefenceIsSentAFightFindsNoOpponentAndIsFoughtAgainstAMadeUpOneTheFameChangesTheDivisionAndTheTournamentRankingsAndDetailsShow()
     {
         // The next start's lessons: the map's first mission, whose fame promotes the player once the city's windows show.
         WorldMapTests.ToTheCityWithAGladiator();
@@ -80,25 +67,23 @@ public class PvpJobsTests : IDisposable
         Assert.Contains("GameSparks request: LogEventRequest RETRIEVE_MATCH_RESULTS", told);
         Assert.Contains("  text  CityHud/Hud/WINDOWS/divisionChangeWindow/mainTitle: \"Demoted\"", Screen());
         // The arena's one fight is fought: its card says so in place of the fight's button.
-        Run("tap divisionChangeWindow/background", "wait 1", "tap multiplayerButton");
+        Run("tap divisionChangeWindow/background", "wait 1", "tap multiplayerButton", "wait 1");
         Assert.Contains("  text  CityHud/Hud/WINDOWS/multiplayerEventsWindow/MultiplayerEventInfo/error: \"You have fought all of this event's combats.\"", Screen());
-    }
 
-    [Fact]
-    public void TheEventsTournamentInfoRankingsAndDetailsOpenFromTheMultiplayerButtonTheBoardsAskedAndEmpty()
-    {
-        WithAGladiator();
-        Run("tap multiplayerButton", "tap tournamentInfoButton", "wait 1");
+        // The tournament's info; its prize can't be claimed before its season ends (the claim asks the service nothing).
+        Run("tap tournamentInfoButton", "wait 1");
         Assert.Contains("  text  CityHud/Hud/WINDOWS/multiplayerInfoWindow/info: \"Win fights to earn score for the weekly tournament; the best ranks win prizes.\"", Screen());
-        // The tournament's prize can't be claimed before its season ends: the claim asks the service nothing.
+        told.Clear();
         Run("tap multiplayerInfoWindow/closeButton", "wait 1", "tap claimButton", "wait 1");
         Assert.Empty(told.Where(line => line.StartsWith("GameSparks request:") && !line.EndsWith("AroundMeLeaderboardRequest")));
+        // The league's ranking, the world's and the country's boards: asked, and empty.
         Run("tap MultiplayerEventInfoWithDifficulty/rankingButton", "wait 1", "tap localButton", "wait 1");
         Assert.Equal(2, told.Count(line => line == "GameSparks request: LeaderboardDataRequest"));
         Assert.Contains("  text  CityHud/Hud/WINDOWS/rankingWindow/errorContent/label: \"No one is on this board yet.\"", Screen());
+        // The arena's details: its description and its one combat, lost.
         Run("tap rankingWindow/closeButton", "wait 1", "tap MultiplayerEventInfo/infoButton", "wait 1");
         List<string> shown = Screen();
         Assert.Contains("  text  CityHud/Hud/WINDOWS/multiplayerEventsDetailWindow/anchor0/MultiplayerEventDetailWindowDescriptionModule/eventInformation: \"Set up a defence and fight for score.\"", shown);
-        Assert.Contains("  text  CityHud/Hud/WINDOWS/multiplayerEventsDetailWindow/anchor2/MultiplayerEventDetailWindowSpecialEventModule/progressValue: \"0/1\"", shown);
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/multiplayerEventsDetailWindow/anchor2/MultiplayerEventDetailWindowSpecialEventModule/progressValue: \"1/1\"", shown);
     }
 }
