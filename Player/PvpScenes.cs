@@ -96,7 +96,7 @@ public static partial class Scenes
             new MultiplayerEventDetailWindow.MultiplayerEventsLayouts { multiplayerEvent = typeof(LeagueEvent).ToString(), anchors = anchors,
                 multiplayerLayoutModule = common.Concat(new MultiplayerEventDetailWindowModuleBase[] { RankingModule(), DivisionsModule(_league) }).ToArray() },
             new MultiplayerEventDetailWindow.MultiplayerEventsLayouts { multiplayerEvent = typeof(ScoredEvent).ToString(), anchors = anchors,
-                multiplayerLayoutModule = common.Concat(new MultiplayerEventDetailWindowModuleBase[] { Module<MultiplayerEventDetailWindowSpecialEventModule>(), RankingModule() }).ToArray() },
+                multiplayerLayoutModule = common.Concat(new MultiplayerEventDetailWindowModuleBase[] { CombatsModule(), RankingModule() }).ToArray() },
         };
     }
 
@@ -138,6 +138,14 @@ public static partial class Scenes
         }).ToArray();
         Widgets(team);
         return team;
+    }
+
+    /// <summary>The event's combats so far: its counts and a bar with a segment for each combat, coloured once played.</summary>
+    static MultiplayerEventDetailWindowModuleBase CombatsModule()
+    {
+        MultiplayerEventDetailWindowSpecialEventModule combats = Module<MultiplayerEventDetailWindowSpecialEventModule>();
+        combats.bar.template.AddComponent<Image>();
+        return combats;
     }
 
     static MultiplayerEventDetailWindowModuleBase RankingModule()
