@@ -41,13 +41,15 @@ public class PvpJobsTests : IDisposable
     [Fact]
     public void TheDefenceIsSentAFightFindsNoOpponentAndIsFoughtAgainstAMadeUpOneTheFameChangesTheDivisionAndTheTournamentRankingsAndDetailsShow()
     {
-        // The next start's lessons: the map's first mission, whose fame promotes the player once the city's windows show.
-        WorldMapTests.ToTheCityWithAGladiator();
+        // The new player's city: the map's first mission's fame has promoted the player, which the city's windows show.
+        NewPlayer.InTheCity();
         Application.logMessageReceived += Told;
-        Run(WorldMapTests.FirstMission.Concat(new[] { "wait 30", "tap skipBtn", "wait 5", "tap Chest", "wait 5", "tap claimBtn", "wait 5", "tap noButton", "wait 3" }).ToArray());
+        // The fights' dice fixed: the arena's fight lost.
+        UnityEngine.Random.InitState(24);
+        Run("wait 3");
         Assert.Contains("  text  CityHud/Hud/WINDOWS/divisionChangeWindow/mainTitle: \"Promoted!\"", Screen());
         told.Clear();
-        Run("tap divisionChangeWindow/background", "wait 3", "tap likeFacebookWindow/closeButton", "wait 1");
+        Run("tap divisionChangeWindow/background", "wait 1");
         Run(ArenaDefence.Take(4).ToArray());
         // With no gladiator placed yet the set-up can't be sent: its button takes no touch.
         Assert.DoesNotContain(Screen(), line => line.Contains("saveConfigButton"));
@@ -63,7 +65,7 @@ public class PvpJobsTests : IDisposable
         Run("tap referenceFighterInfo/button", "tap Cell(0,-2)", "wait 2", "tap toCombatButton", "wait 40");
         Assert.Contains("  text  NewCombatHud/EndGameWindow/fameText: \"-15\"", Screen());
         Assert.Contains("GameSparks request: LogEventRequest POST_TO_SHARD", told);
-        Run("tap skipBtn", "wait 3", "tap rateWindow/noBtn", "wait 3");
+        Run("tap skipBtn", "wait 3");
         Assert.Contains("GameSparks request: LogEventRequest RETRIEVE_MATCH_RESULTS", told);
         Assert.Contains("  text  CityHud/Hud/WINDOWS/divisionChangeWindow/mainTitle: \"Demoted\"", Screen());
         // The arena's one fight is fought: its card says so in place of the fight's button.
