@@ -188,7 +188,10 @@ public static partial class Scenes
     /// </summary>
     static T EventCard<T>(Transform _list) where T : MultiplayerEventInfo
     {
-        T card = new GameObject(typeof(T).Name, typeof(RectTransform)).AddComponent<T>();
+        // Made asleep: a card wakes (its buttons listened to) only as the window's copy, once its parts are made.
+        GameObject made = new GameObject(typeof(T).Name, typeof(RectTransform));
+        made.SetActive(false);
+        T card = made.AddComponent<T>();
         card.transform.SetParent(_list, false);
         ArtDeep(card, 2);
         // The poster's material takes the event's poster as its colour texture.

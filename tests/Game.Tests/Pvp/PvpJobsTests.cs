@@ -44,7 +44,7 @@ public class PvpJobsTests : IDisposable
         // The new player's city: the map's first mission's fame has promoted the player, which the city's windows show.
         NewPlayer.InTheCity();
         Application.logMessageReceived += Told;
-        // The fights' dice fixed: the arena's fight lost.
+        // The made-up opponent's draw fixed; its three fighters beat the lone gladiator however the fight's dice (the clock's) fall.
         UnityEngine.Random.InitState(24);
         Run("wait 3");
         Assert.Contains("  text  CityHud/Hud/WINDOWS/divisionChangeWindow/mainTitle: \"Promoted!\"", Screen());
@@ -62,7 +62,7 @@ public class PvpJobsTests : IDisposable
         Assert.Equal(new[] { "GameSparks request: LogEventRequest AROUND_DIFFICULTY_LEADERBOARD_REQUEST", "GameSparks request: LogEventRequest GET_SERVER_TIME" },
             told.SkipWhile(line => !line.Contains("AROUND_DIFFICULTY")).Take(2));
         Assert.Contains(Screen(), line => line.StartsWith("  text  NewCombatHud/enemyNameLabel: "));
-        Run("tap referenceFighterInfo/button", "tap Cell(0,-2)", "wait 2", "tap toCombatButton", "wait 40");
+        Run("tap referenceFighterInfo/button", "tap Cell(0,-2)", "wait 2", "tap toCombatButton", "wait 120");
         Assert.Contains("  text  NewCombatHud/EndGameWindow/fameText: \"-15\"", Screen());
         Assert.Contains("GameSparks request: LogEventRequest POST_TO_SHARD", told);
         Run("tap skipBtn", "wait 3");
