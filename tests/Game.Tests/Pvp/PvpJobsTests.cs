@@ -39,7 +39,7 @@ public class PvpJobsTests : IDisposable
     }
 
     [Fact]
-    public void TheDefenceIsSentAFightFindsNoOpponentAndIsFoughtAgainstAMadeUpOneTheFameChangesTheDivisionAndTheTournamentRankingsAndDetailsShow()
+    public void TheDefenceIsSentAFightFindsNoOpponentAndIsFoughtAgainstAMadeUpOneTheFameChangesTheDivisionAndTheResultsTournamentRankingsAndDetailsShow()
     {
         // The new player's city: the map's first mission's fame has promoted the player, which the city's windows show.
         NewPlayer.InTheCity();
@@ -69,7 +69,10 @@ public class PvpJobsTests : IDisposable
         Assert.Contains("GameSparks request: LogEventRequest RETRIEVE_MATCH_RESULTS", told);
         Assert.Contains("  text  CityHud/Hud/WINDOWS/divisionChangeWindow/mainTitle: \"Demoted\"", Screen());
         // The arena's one fight is fought: its card says so in place of the fight's button.
-        Run("tap divisionChangeWindow/background", "wait 1", "tap multiplayerButton", "wait 1");
+        // The results of the fights on the player's defence, from the city's flag: the service answers none.
+        Run("tap divisionChangeWindow/background", "wait 1", "tap xBtn", "tap onlineResultsBtn", "wait 1");
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/multiplayerResultsWindow/noResultsError/label: \"No one has attacked you yet.\"", Screen());
+        Run("tap multiplayerResultsWindow/closeButton", "tap multiplayerButton", "wait 1");
         Assert.Contains("  text  CityHud/Hud/WINDOWS/multiplayerEventsWindow/MultiplayerEventInfo/error: \"You have fought all of this event's combats.\"", Screen());
 
         // The tournament's info; its prize can't be claimed before its season ends (the claim asks the service nothing).
