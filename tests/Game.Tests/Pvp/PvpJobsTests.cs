@@ -41,15 +41,15 @@ public class PvpJobsTests : IDisposable
     [Fact]
     public void TheDefenceIsSentAFightFindsNoOpponentAndIsFoughtAgainstAMadeUpOneTheFameChangesTheDivisionAndTheResultsTournamentRankingsAndDetailsShow()
     {
-        // The new player's city: the map's first mission's fame has promoted the player, which the city's windows show.
+        // The new player's city: the map's first mission's fame has promoted the player to Silver. Its window shows on
+        // the start after the one whose city's windows got to the check (a touch closes it; with none, it is told so).
         NewPlayer.InTheCity();
         Application.logMessageReceived += Told;
         // The made-up opponent's draw fixed; its three fighters beat the lone gladiator however the fight's dice (the clock's) fall.
         UnityEngine.Random.InitState(24);
-        Run("wait 3");
-        Assert.Contains("  text  CityHud/Hud/WINDOWS/divisionChangeWindow/mainTitle: \"Promoted!\"", Screen());
+        Run("wait 3", "tap divisionChangeWindow/background", "wait 1");
+        Assert.Equal(1, GameFSM.userSaveGame.GetUserInfo().GetDivision());
         told.Clear();
-        Run("tap divisionChangeWindow/background", "wait 1");
         Run(ArenaDefence.Take(4).ToArray());
         // With no gladiator placed yet the set-up can't be sent: its button takes no touch.
         Assert.DoesNotContain(Screen(), line => line.Contains("saveConfigButton"));
