@@ -48,7 +48,7 @@ public class PvpJobsTests : IDisposable
         // The made-up opponent's draw fixed; its three fighters beat the lone gladiator however the fight's dice (the clock's) fall.
         UnityEngine.Random.InitState(24);
         Run("wait 3", "tap divisionChangeWindow/background", "wait 1");
-        Assert.Equal(1, GameFSM.userSaveGame.GetUserInfo().GetDivision());
+        Assert.Equal("fame 15, division 1", "fame " + GameFSM.userSaveGame.GetUserInfo().GetFame() + ", division " + GameFSM.userSaveGame.GetUserInfo().GetDivision());
         told.Clear();
         Run(ArenaDefence.Take(4).ToArray());
         // With no gladiator placed yet the set-up can't be sent: its button takes no touch.
