@@ -96,7 +96,7 @@ public static partial class Scenes
             new MultiplayerEventDetailWindow.MultiplayerEventsLayouts { multiplayerEvent = typeof(LeagueEvent).ToString(), anchors = anchors,
                 multiplayerLayoutModule = common.Concat(new MultiplayerEventDetailWindowModuleBase[] { RankingModule(), DivisionsModule(_league) }).ToArray() },
             new MultiplayerEventDetailWindow.MultiplayerEventsLayouts { multiplayerEvent = typeof(ScoredEvent).ToString(), anchors = anchors,
-                multiplayerLayoutModule = common.Concat(new MultiplayerEventDetailWindowModuleBase[] { Module<MultiplayerEventDetailWindowSpecialEventModule>(), RankingModule() }).ToArray() },
+                multiplayerLayoutModule = common.Concat(new MultiplayerEventDetailWindowModuleBase[] { CombatsModule(), RankingModule() }).ToArray() },
         };
     }
 
@@ -140,6 +140,14 @@ public static partial class Scenes
         return team;
     }
 
+    /// <summary>The event's combats so far: its counts and a bar with a segment for each combat, coloured once played.</summary>
+    static MultiplayerEventDetailWindowModuleBase CombatsModule()
+    {
+        MultiplayerEventDetailWindowSpecialEventModule combats = Module<MultiplayerEventDetailWindowSpecialEventModule>();
+        combats.bar.template.AddComponent<Image>();
+        return combats;
+    }
+
     static MultiplayerEventDetailWindowModuleBase RankingModule()
     {
         MultiplayerEventDetailWindowRankingModule ranking = Module<MultiplayerEventDetailWindowRankingModule>();
@@ -180,9 +188,11 @@ public static partial class Scenes
     /// </summary>
     static T EventCard<T>(Transform _list) where T : MultiplayerEventInfo
     {
-        GameObject cardObject = new GameObject(typeof(T).Name, typeof(RectTransform));
-        cardObject.transform.SetParent(_list, false);
-        T card = cardObject.AddComponent<T>();
+        // Made asleep: a card wakes (its buttons listened to) only as the window's copy, once its parts are made.
+        GameObject made = new GameObject(typeof(T).Name, typeof(RectTransform));
+        made.SetActive(false);
+        T card = made.AddComponent<T>();
+        card.transform.SetParent(_list, false);
         ArtDeep(card, 2);
         // The poster's material takes the event's poster as its colour texture.
         card.eventPoster.material = new Material(Shader.Find("UI/Default"));
