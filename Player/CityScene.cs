@@ -183,6 +183,7 @@ public static partial class Scenes
             prefab.transform.GetChild(i).gameObject.SetActive(false);
         CityWindows(hud);
         GladiatorWindows(hud);
+        FighterItems(hud);
         ShopHud(hud);
         PvpHud(hud);
         ClanWindows(hud);

@@ -248,12 +248,13 @@ public static partial class Scenes
         foreach (System.Reflection.FieldInfo field in typeof(FXHitContainerCity).GetFields().Where(field => field.FieldType == typeof(AudioClip[])))
             field.SetValue(sounds, new[] { AudioClip.Create(field.Name, 0, 1, 44100, false) });
         Resources.Add("Sounds/Gladiator/CitySounds", sounds.gameObject);
-        // Each class's default weapons, which a gladiator shows while its hands are empty (Resources Items/Default).
+        // Each class's default weapons, which a gladiator shows while its hands are empty (Resources Items/Default); its window's weapon slot, the right hand's.
         foreach (FighterManager.GladiatorClass type in fighters.gladiatorTypesArray)
         {
             type.defaultRightWeapon = "Items/Default/" + (type.gladiatorType == FighterTypes.SWORD_SHIELD ? "Sword" : type.gladiatorType == FighterTypes.DUAL_WEAPON ? "Blades"
                 : type.gladiatorType == FighterTypes.TWO_HANDED ? "Axe" : "Spear");
             type.defaultLeftWeapon = type.gladiatorType == FighterTypes.SWORD_SHIELD ? "Items/Default/Shield" : "";
+            type.catchingType = WeaponCatchingTypes.RIGHT_ONLY;
         }
         GFFEquipableItemManager items = (GFFEquipableItemManager)_game.prefabs.itemManager;
         items.weaponsList = items.weaponsList ?? new EquipableItemPrefab[0];

@@ -281,6 +281,33 @@ public static partial class Scenes
         Stars(_window.rarityStarsConsumable);
         Frame(_window.itemImg);
     }
+
+    /// <summary>
+    /// A gladiator's equipment in his window: the slots (each its selection mark and item thumbnail) and the list a
+    /// slot opens of the armory's items it takes, the entry it copies per item (its equipped mark and power arrow).
+    /// </summary>
+    static void FighterItems(CityHud _hud)
+    {
+        FighterDetailView view = _hud.FighterWindow.fighterView.fighterView;
+        FighterDetailSlot[] slots = { view.helmetItem, view.leftItem, view.rightItem, view.utility0Item, view.utility1Item };
+        SlotType[] types = { SlotType.Head, SlotType.LeftWeapon, SlotType.RightWeapon, SlotType.Utility1, SlotType.Utility2 };
+        for (int i = 0; i < slots.Length; i++)
+        {
+            Art(slots[i], 1);
+            SetField(slots[i], "slotType", types[i]);
+            slots[i].btn.Button.targetGraphic = slots[i].btn.gameObject.AddComponent<Image>();
+        }
+        FighterDetailItemsOverlay list = view.itemsOverlay;
+        Art(list, 1);
+        ScrollRect scroll = list.scrollFitter.GetComponent<ScrollRect>();
+        scroll.content = list.scrollRect;
+        list.scrollRect.SetParent(scroll.transform);
+        Art(list.defaultItem, 1);
+        ItemSlot(list.defaultItem, scroll);
+        list.defaultItem.equippedText.AddComponent<Text>().gameObject.AddComponent<CustomLocalization>().key = "EQUIPPED";
+        list.defaultItem.transform.SetParent(list.scrollRect);
+        list.gameObject.SetActive(false);
+    }
 }
 
 /// <summary>

@@ -216,8 +216,8 @@ public partial class FighterDetailItemsOverlay : MonoBehaviour
 				case FighterTypes.TWO_HANDED:
 					equipType = EquipableType.TWOHANDS;
 					break;
-				// For sword and shield the left slot takes a shield and the right slot takes a
-				// UTIL1 item.
+				// For sword and shield the left slot takes a shield and the right slot a one-handed
+				// weapon.
 				case FighterTypes.SWORD_SHIELD:
 					if(this.slot == SlotType.LeftWeapon)
 					{
@@ -225,7 +225,7 @@ public partial class FighterDetailItemsOverlay : MonoBehaviour
 					}
 					else
 					{
-						equipType = EquipableType.UTIL1;
+						equipType = EquipableType.ONEHAND;
 					}
 					break;
 				case FighterTypes.DUAL_WEAPON:

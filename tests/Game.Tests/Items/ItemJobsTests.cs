@@ -21,6 +21,8 @@ public class ItemCity
 
     public ItemCity()
     {
+        // The same draws each run (the chest's weapons, the gladiator's class), whatever ran before.
+        UnityEngine.Random.InitState(22);
         Engine.ToTheCityPastTheFirstCombat();
         EngineLoop.RunFrames(300);
         Play(Told, "tap nextButton", "tap nextButton", "type inputText Nova", "tap okButton", "tap nextButton", "tap buildButton", "tap GLADIATORS",
@@ -101,7 +103,7 @@ public class ItemJobsTests : IClassFixture<ItemCity>
 
         // The free chest beside the merchant is for VIP players: one who is not is asked to become one.
         Play("tap GladiatorShopWindow/closeBtn", "tap merchantPreviewWindow/closeButton", "tap merchantWindow/closeButton", "tap VIPChest/jewelery_drop_vip", "screen");
-        Assert.Contains("  touch CityHud/WINDOWS/freeChestForVIPAdvertWindow/yesButton", told);
+        Assert.Contains("  touch CityHud/Hud/WINDOWS/freeChestForVIPAdvertWindow/yesButton", told);
         Assert.Equal(items, GameFSM.gameData.armory.GetAllItems().Count);
         Play("tap freeChestForVIPAdvertWindow/noButton");
     }
@@ -113,13 +115,13 @@ public class ItemJobsTests : IClassFixture<ItemCity>
         // Nothing sold yet: the armory shows no recover tab.
         Play("tap Armory", "tap specialButton", "tap RECOVER", "screen");
         Assert.Contains(told, line => line.StartsWith("No active object is named \"RECOVER\""));
-        Assert.Contains("  text  CityHud/WINDOWS/armoryWindow/capacity: \"Items " + items + "/10\"", told);
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/armoryWindow/capacity: \"Items " + items + "/10\"", told);
         string price = told.First(line => line.Contains("/filledTemplate/price:")).Split('"')[1];
 
         Play("tap sell#1", "tap RECOVER", "screen");
         Assert.Equal(gold + int.Parse(price), Gold);
         Assert.Equal(items - 1, GameFSM.gameData.armory.GetAllItems().Count);
-        Assert.Contains("  text  CityHud/WINDOWS/armoryWindow/scroll/scrollRect/gridTransform/filledTemplate/price: \"" + price + "\"", told);
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/armoryWindow/scroll/scrollRect/gridTransform/filledTemplate/price: \"" + price + "\"", told);
 
         Play("tap sell", "tap armoryWindow/closeButton");
         Assert.Equal(gold, Gold);
@@ -132,9 +134,9 @@ public class ItemJobsTests : IClassFixture<ItemCity>
         int items = GameFSM.gameData.armory.GetAllItems().Count;
         Play("tap Armory", "tap specialButton", "tap infoButton#1", "screen");
         EquipableItemData item = CityHud.Instance.itemDetailInfoWindow.item;
-        Assert.Contains("  text  CityHud/WINDOWS/itemDetailInfoWindow/itemNameTxt: \"" + RebornLocalization.Get(item.objPath.Split('/').Last().ToUpperInvariant()) + "\"", told);
-        Assert.Contains("  text  CityHud/WINDOWS/itemDetailInfoWindow/DAMAGE/statTxt: \"Damage\"", told);
-        Assert.Contains("  text  CityHud/WINDOWS/itemDetailInfoWindow/forgeBar/maxLevelText: \"5\"", told);
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/itemDetailInfoWindow/itemNameTxt: \"" + RebornLocalization.Get(item.objPath.Split('/').Last().ToUpperInvariant()) + "\"", told);
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/itemDetailInfoWindow/DAMAGE/statTxt: \"Damage\"", told);
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/itemDetailInfoWindow/forgeBar/maxLevelText: \"5\"", told);
 
         // Locked from its details, the item has no sell button in the armory until it is unlocked.
         Play("tap locked", "tap itemDetailInfoWindow/closeButton", "screen");
@@ -146,23 +148,53 @@ public class ItemJobsTests : IClassFixture<ItemCity>
     }
 
     [Fact]
+    public void AnEquippedItemsDetailsOpenFromItsGladiatorsSlotWhoseLockedSlotsOpenNothing()
+    {
+        FighterData gladiator = GameFSM.gameData.fighters.Single();
+        int items = GameFSM.gameData.armory.GetAllItems().Count;
+        Play("tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap helmetItem/btn", "screen");
+        // A slot the gladiator's rank has not unlocked yet: its touch opens no list.
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/FighterWindow/fighterView/helmetItem/unlockAtLevelTxt: \"Rk.1 Lv.3\"", told);
+        Assert.Equal(0, Shown("itemsOverlay/closeBtn"));
+
+        Play("tap rightItem/btn", "screen");
+        Assert.Equal(items, Shown("itemsOverlay/scrollFitter/scrollRect/EquipableItems/ONEHAND/" + "Spatha/btn") + Shown("itemsOverlay/scrollFitter/scrollRect/EquipableItems/ONEHAND/Gladius/btn"));
+        Play("tap itemsOverlay/scrollFitter/scrollRect/" + GameFSM.gameData.armory.GetAllItems()[0].objPath + "/btn#1", "tap itemsOverlay/closeBtn", "tap rightItem/btn", "screen");
+        EquipableItemData equipped = gladiator.GetItem(SlotType.RightWeapon);
+        Assert.Equal(items - 1, GameFSM.gameData.armory.GetAllItems().Count);
+        Assert.Contains(told, line => line.StartsWith("  text  CityHud/Hud/WINDOWS/FighterWindow/fighterView/itemsOverlay/scrollFitter/scrollRect/" + equipped.objPath + "/equippedText: \"Equipped\""));
+
+        // The equipped entry's info button: the item's details, then back to the gladiator's window.
+        int entry = CityHud.Instance.FighterWindow.fighterView.fighterView.itemsOverlay.itemsList.FindIndex(each => each.isEquipped) + 1;
+        Play("tap itemsOverlay/scrollFitter/scrollRect/" + equipped.objPath + "/infoButton#" + entry, "screen");
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/itemDetailInfoWindow/itemNameTxt: \"" + RebornLocalization.Get(equipped.objPath.Split('/').Last().ToUpperInvariant()) + "\"", told);
+        Play("tap itemDetailInfoWindow/closeButton", "tap itemsOverlay/scrollFitter/scrollRect/" + equipped.objPath + "/btn#" + entry, "screen");
+        Assert.Contains("  touch CityHud/Hud/WINDOWS/FighterWindow/closeButton", told);
+        // Touched again, the equipped item goes back to the armory.
+        Assert.Null(gladiator.GetItem(SlotType.RightWeapon));
+        Assert.Equal(items, GameFSM.gameData.armory.GetAllItems().Count);
+        Play("tap itemsOverlay/closeBtn", "tap FighterWindow/closeButton", "tap userFightersWindow/closeButton");
+    }
+
+    [Fact]
     public void TheForgeSpendsTheChosenItemsToRaiseTheMainItemsExperienceOnceSomeAreChosen()
     {
         int gold = Gold, items = GameFSM.gameData.armory.GetAllItems().Count;
-        Play("tap Forge", "tap specialButton", "tap mainItemButton", "tap btn#1", "tap forgeButton", "screen");
-        // No item chosen to forge into it: the forge button does nothing and the window asks for them.
-        Assert.Contains("  text  CityHud/WINDOWS/forgeWindow/selecSecondaryMessage: \"Choose the items to forge into it\"", told);
+        Play("tap Forge", "tap specialButton", "tap mainItemButton", "tap btn#1", "tap forgeButton/forgeButton", "screen");
+        // No item chosen to forge into it: the forge button is off (the screen lists no touch on it) and the window asks for them.
+        Assert.DoesNotContain("  touch CityHud/Hud/WINDOWS/forgeWindow/forgeButton/forgeButton", told);
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/forgeWindow/selecSecondaryMessage: \"Choose the items to forge into it\"", told);
         Assert.Equal(items, GameFSM.gameData.armory.GetAllItems().Count);
         EquipableItemData main = CityHud.Instance.forgeWindow.mainItemData;
 
         Play("tap forgedItem1Button", "tap btn#1", "tap nextButton", "screen");
-        Assert.Contains("  text  CityHud/WINDOWS/forgeWindow/experienceBar/expToSum: \"50\"", told);
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/forgeWindow/experienceBar/expToSum: \"50\"", told);
         int cost = int.Parse(told.First(line => line.Contains("forgeButton/costs/cost/quantityLabel:")).Split('"')[1]);
         Play("tap forgeButton", "wait 5", "screen");
         Assert.Equal(items - 1, GameFSM.gameData.armory.GetAllItems().Count);
         Assert.Equal(gold - cost, Gold);
         Assert.Equal(50, main.GetXpCurrentLevel());
-        Assert.Contains("  text  CityHud/WINDOWS/forgeWindow/experienceBar/currentExp: \"50/100 \"", told);
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/forgeWindow/experienceBar/currentExp: \"50/100 \"", told);
         Play("tap forgeWindow/closeButton");
     }
 
@@ -170,18 +202,18 @@ public class ItemJobsTests : IClassFixture<ItemCity>
     public void TheStorehouseListsTheConsumablesAndABoosterUsedShowsOnTheHudUntilItExpiresAndAnotherOfItsKindAsksFirst()
     {
         Play("tap Storehouse", "tap specialButton", "tap tryUseConsumableButton", "screen");
-        Assert.Contains("  text  CityHud/WINDOWS/storehouseWindow/capacity: \"Items 3/10\"", told);
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/storehouseWindow/capacity: \"Items 3/10\"", told);
         // A consumable that is not a booster is used on a gladiator, not here.
-        Assert.Contains("  text  CityHud/ErrorMessage: \"Use it on a gladiator from the gladiator's window\"", told);
+        Assert.Contains("  text  CityHud/Hud/ErrorMessage: \"Use it on a gladiator from the gladiator's window\"", told);
 
         Play("tap useButton#1", "screen");
         Assert.True(BoosterManager.Instance.CheckIfBoostersAreActive(BoosterType.XP));
-        Assert.Contains("  touch CityHud/activeBoostersComponent", told);
+        Assert.Contains("  touch CityHud/Hud/activeBoostersComponent", told);
         Play("tap useButton", "screen");
-        Assert.Contains("  text  CityHud/WINDOWS/storehouseWindow/boosterConflictWindow/BoosterInfoText: \"+50% XP\"", told);
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/storehouseWindow/boosterConflictWindow/BoosterInfoText: \"+50% XP\"", told);
         Play("tap cancelButton", "tap storehouseWindow/closeButton", "wait 3601", "screen");
         Assert.False(BoosterManager.Instance.CheckIfBoostersAreActive(BoosterType.XP));
-        Assert.DoesNotContain("  touch CityHud/activeBoostersComponent", told);
+        Assert.DoesNotContain("  touch CityHud/Hud/activeBoostersComponent", told);
         Assert.Equal(new[] { "Consumables/HealingPotion", "Consumables/XPBooster" }, GameFSM.gameData.inventoryConsumable.GetAllItems().Select(each => each.objPath).OrderBy(path => path));
     }
 }
