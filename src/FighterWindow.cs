@@ -99,6 +99,12 @@ public partial class FighterWindow : GFFWindow {
         backBtn.gameObject.SetActive( _show );
     }
 
+    // Destroyed while open (its scene left with it shown), the current view unhooks its static handlers as Close has it do.
+    void OnDestroy() {
+        if ( Fsm != null && Fsm.GetCurrentState() != null )
+            Fsm.GetCurrentState().Exit(null);
+    }
+
     public override void Close(bool _withAnimation = true) {
         base.Close( _withAnimation );
 

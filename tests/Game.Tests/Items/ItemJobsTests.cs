@@ -6,11 +6,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A city played to its item buildings by typed commands, once for the item jobs: past the first combat, the city's
-/// starting tutorial and the statue tutorial's gladiator, the rock cleared for its hard coins, the merchant, armory,
-/// forge and storehouse built, and a merchant's chest bought with those coins and its rewards claimed. Each job goes on
-/// in that city (a start again would take the player to the map's first mission, as the tutorial asks of a new
-/// gladiator), and leaves it with its items and windows closed for the others.
+/// The new player's city (NewPlayer) played on to its item buildings by typed commands, once for the item jobs: the
+/// league's promotion window closed, the rock cleared for its hard coins, the merchant, armory, forge and storehouse
+/// built, and a merchant's chest bought with those coins and its rewards claimed. Each job goes on in that city, and
+/// leaves it with its items and windows closed for the others.
 /// </summary>
 public class ItemCity
 {
@@ -21,16 +20,10 @@ public class ItemCity
 
     public ItemCity()
     {
-        // The same draws each run (the chest's weapons, the gladiator's class), whatever ran before.
+        NewPlayer.InTheCity();
+        // The same draws each run (the chest's weapons), whatever ran before.
         UnityEngine.Random.InitState(22);
-        Engine.ToTheCityPastTheFirstCombat();
-        EngineLoop.RunFrames(300);
-        Play(Told, "tap nextButton", "tap nextButton", "type inputText Nova", "tap okButton", "tap nextButton", "tap buildButton", "tap GLADIATORS",
-            "tap ConstructionInfo/buildButton", "tap okButton", "wait 300", "tap GladiatorResidence",
-            // The statue tutorial hires the first gladiator.
-            "tap nextButton", "tap GladiatorResidence", "tap hireGladiatorButton", "tap nextButton", "tap buyHardButton", "tap openButton", "wait 10",
-            "tap hireFighterButton", "type inputText Spartacus", "tap writeNameWindow/okButton", "tap exitButton",
-            "tap Rock", "tap obstacleSelectedButtons", "tap resourcesButton", "wait 60");
+        Play(Told, "tap divisionChangeWindow/closeButton", "tap Rock", "tap obstacleSelectedButtons", "tap resourcesButton", "wait 60");
         foreach (string building in new[] { "Merchant", "Armory", "Forge", "Storehouse" })
             Build(building);
         // The builds' experience raised the city a level: its window is closed.
@@ -152,7 +145,8 @@ public class ItemJobsTests : IClassFixture<ItemCity>
     {
         FighterData gladiator = GameFSM.gameData.fighters.Single();
         int items = GameFSM.gameData.armory.GetAllItems().Count;
-        Play("tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap helmetItem/btn", "screen");
+        // The HUD's notification that a gladiator can level up opens the residence's gladiators.
+        Play("tap Notifications/level/button", "tap Spartacus/btn", "tap helmetItem/btn", "screen");
         // A slot the gladiator's rank has not unlocked yet: its touch opens no list.
         Assert.Contains("  text  CityHud/Hud/WINDOWS/FighterWindow/fighterView/helmetItem/unlockAtLevelTxt: \"Rk.1 Lv.3\"", told);
         Assert.Equal(0, Shown("itemsOverlay/closeBtn"));
@@ -165,7 +159,7 @@ public class ItemJobsTests : IClassFixture<ItemCity>
         Assert.Contains(told, line => line.StartsWith("  text  CityHud/Hud/WINDOWS/FighterWindow/fighterView/itemsOverlay/scrollFitter/scrollRect/" + equipped.objPath + "/equippedText: \"Equipped\""));
 
         // The equipped entry's info button: the item's details, then back to the gladiator's window.
-        int entry = CityHud.Instance.FighterWindow.fighterView.fighterView.itemsOverlay.itemsList.FindIndex(each => each.isEquipped) + 1;
+        int entry = CityHud.Instance.FighterWindow.fighterView.fighterView.itemsOverlay.itemsList.Where(each => each.Item.objPath == equipped.objPath).ToList().FindIndex(each => each.isEquipped) + 1;
         Play("tap itemsOverlay/scrollFitter/scrollRect/" + equipped.objPath + "/infoButton#" + entry, "screen");
         Assert.Contains("  text  CityHud/Hud/WINDOWS/itemDetailInfoWindow/itemNameTxt: \"" + RebornLocalization.Get(equipped.objPath.Split('/').Last().ToUpperInvariant()) + "\"", told);
         Play("tap itemDetailInfoWindow/closeButton", "tap itemsOverlay/scrollFitter/scrollRect/" + equipped.objPath + "/btn#" + entry, "screen");
