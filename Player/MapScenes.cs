@@ -41,11 +41,7 @@ public static partial class Scenes
         mapHud.campaignMissionWindow = missionWindow;
         // The mission window's lists: its cost's icon (in a box), its three stars and flags, a button a difficulty; no
         // difficulty is selected yet.
-        GFFMultiResourceButton cost = missionWindow.costButton;
-        cost.resourceIconPairs = new[] { Part<GFFResourceIconPair>(Part<Image>(cost, "costs"), "cost") };
-        cost.buyButton.Button.targetGraphic = cost.buyButton.gameObject.AddComponent<Image>();
-        // The cost's time shows in a box of its own, which the button hides when there is no time.
-        cost.time.transform.SetParent(Part<Image>(cost, "timeBox").transform);
+        MissionCostButton(missionWindow.costButton);
         missionWindow.stars = new[] { Part<Image>(missionWindow, "star"), Part<Image>(missionWindow, "star"), Part<Image>(missionWindow, "star") };
         missionWindow.flags = new Sprite[3];
         missionWindow.selectedDifficulty = MatchDifficulties.NONE;
@@ -53,7 +49,7 @@ public static partial class Scenes
         missionWindow.difficultyButtons = Array.ConvertAll(difficulties, difficulty => Part<MissionWindowDifficulty>(missionWindow, difficulty.ToString()));
         for (int d = 0; d < difficulties.Length; d++)
             missionWindow.difficultyButtons[d].difficulty = difficulties[d];
-        mapHud.randomMissionWindow = Prefab<RandomMissionWindow>("randomMissionWindow");
+        mapHud.randomMissionWindow = ChallengeWindow();
         mapHud.hardCoinsSavingsWindow = Prefab<HardCoinsSavingsWindow>("hardCoinsSavingsWindow");
         mapHud.singlePlayerEventWindow = Prefab<SinglePlayerEventWindow>("singlePlayerEventWindow");
         mapHud.singlePlayerEventWithLivesWindow = Prefab<SinglePlayerEventWithLivesWindow>("singlePlayerEventWithLivesWindow");
@@ -74,12 +70,8 @@ public static partial class Scenes
         mapHud.leagueEvent = ScriptableObject.CreateInstance<LeagueEvent>();
         mapHud.leagueEvent.divisions = new[] { new LeagueEvent.DivisionInfo() };
         Art(mapHud);
-        // Gains fly to their bars (the XP's too), a feedback the HUD finds as it wakes.
-        ResourcesParticlesFeedback feedback = hud.AddComponent<ResourcesParticlesFeedback>();
-        Art(feedback);
-        ParticleSystem flying = EngineLoop.CreatePrefab("ResourceParticles").AddComponent<ParticleSystem>();
-        feedback.particlesCollection = Array.ConvertAll(hud.GetComponentsInChildren<GFFResourcesBar>(true),
-            bar => new ResourcesParticlesFeedback.ResourceParticlePair { type = bar is RadialXpBar ? ResourceTypes.XP : bar.type, bar = bar, particles = flying });
+        MapRewards(mapHud);
+        ChallengesProgress(mapHud);
         // The HUD's and its windows' objects are UI objects.
         UI(canvas.transform);
         foreach (Component window in new Component[] { mapHud.campaignMissionWindow, mapHud.randomMissionWindow, mapHud.stageInfoWindow, mapHud.worldMapRewardsWindow, mapHud.yesONoWindow })
@@ -145,6 +137,8 @@ public static partial class Scenes
                 mission.mission = match;
             }
         }
+        MapChests(map);
+        MapChallenges(map);
         root.SetActive(true);
     }
 
@@ -189,7 +183,11 @@ public static partial class Scenes
     /// <summary>A prefab asset holding a new _type and its art.</summary>
     static Component Prefab(string _name, Type _type)
     {
-        Component prefab = EngineLoop.CreatePrefab(_name).AddComponent(_type);
+        // A UI object from the start: its art's transforms are rects as they are made (a transform made a rect later is
+        // another object, and a reference to it is lost).
+        GameObject root = EngineLoop.CreatePrefab(_name);
+        root.AddComponent<RectTransform>();
+        Component prefab = root.AddComponent(_type);
         Art(prefab, 4);
         // A window makes its background copy when it wakes.
         if (prefab is GFFWindow window)
