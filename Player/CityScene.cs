@@ -184,6 +184,7 @@ public static partial class Scenes
         CityWindows(hud);
         GladiatorWindows(hud);
         EvolutionView(hud);
+        FighterItems(hud);
         ShopHud(hud);
         PvpHud(hud);
         ClanWindows(hud);

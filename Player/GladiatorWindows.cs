@@ -292,7 +292,7 @@ public static partial class Scenes
         foreach (System.Reflection.FieldInfo field in typeof(FXHitContainerCity).GetFields().Where(field => field.FieldType == typeof(AudioClip[])))
             field.SetValue(sounds, new[] { AudioClip.Create(field.Name, 0, 1, 44100, false) });
         Resources.Add("Sounds/Gladiator/CitySounds", sounds.gameObject);
-        // Each class's default weapons, which a gladiator shows while its hands are empty (Resources Items/Default).
+        // Each class's default weapons, which a gladiator shows while its hands are empty (Resources Items/Default); its window's weapon slot, the right hand's.
         foreach (FighterManager.GladiatorClass type in fighters.gladiatorTypesArray)
         {
             type.defaultRightWeapon = "Items/Default/" + (type.gladiatorType == FighterTypes.SWORD_SHIELD ? "Sword" : type.gladiatorType == FighterTypes.DUAL_WEAPON ? "Blades"
