@@ -96,7 +96,7 @@ public class GladiatorJobsTests
         NewPlayer.Type(ChestBought);
         told = NewPlayer.Type("tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap rightItem/btn", "screen");
         // The chest's first weapon (its draw is the chest's), as the overlay lists it.
-        string weapon = told.First(line => line.Contains("/itemsOverlay/scrollRect/") && line.Contains("/btn")).Split('/').Reverse().Skip(1).First();
+        string weapon = told.First(line => line.Contains("/itemsOverlay/") && line.Contains("/scrollRect/") && line.Contains("/btn")).Split('/').Reverse().Skip(1).First();
         int value = int.Parse(Says(told, weapon + "/value").Split('"')[1]);
         told = NewPlayer.Type("tap " + weapon + "/btn#1", "wait 1", "screen");
         Assert.Equal("\"" + (160 + value) + "\"", Says(told, "fighterView/damageTxt"));
