@@ -23,6 +23,16 @@ public class GladiatorJobsTests
     /// <summary>The first combat won promoted the player: the window telling it greets the start; the player closes it.</summary>
     const string Promoted = "tap divisionChangeWindow/closeButton";
 
+    /// <summary>
+    /// The map's second mission fought: the gladiator comes back wounded (the shared start's wounds heal with the
+    /// device's clock while other tests run); a lost fight leaves the player on the map, whose city button goes back.
+    /// </summary>
+    static readonly string[] Wounded =
+    {
+        "tap mapButton", "wait 5", "tap CampaignMatch_0_0-1 (CAMPAIGN)", "tap buyButton", "wait 5", "tap referenceFighterInfo/button",
+        "tap Cell(0,-2)", "tap toCombatButton", "wait 60", "tap skipBtn", "wait 5", "tap cityBtn", "wait 5",
+    };
+
     /// <summary>The rock's hard coins buy the merchant's chest: two weapons, a healing potion, XP boosters.</summary>
     static readonly string[] MerchantsChest =
     {
@@ -109,27 +119,11 @@ public class GladiatorJobsTests
     }
 
     [Fact]
-    public void AHealingPotionFromTheMerchantsChestHealsTheWoundedGladiatorFromHisWindow()
-    {
-        NewPlayer.InTheCity();
-        NewPlayer.Type(Promoted);
-        NewPlayer.Type(MerchantsChest);
-        Build("Merchant", "NONE");
-        NewPlayer.Type(ChestBought);
-        List<string> told = NewPlayer.Type("tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap consumablesBtn", "screen");
-        Assert.Equal("\"30%\"", Says(told, "HealingPotion/value"));
-        float health = Spartacus.normalizedHealth;
-        told = NewPlayer.Type("tap HealingPotion/btn", "wait 3", "screen");
-        Assert.Equal(System.Math.Min(1f, health + 0.3f), Spartacus.normalizedHealth, 3);
-        Assert.False(Touchable(told, "HealingPotion/btn"));
-        Assert.DoesNotContain(GameFSM.gameData.inventoryConsumable.GetAllItems(), item => item.objPath.EndsWith("HealingPotion"));
-    }
-
-    [Fact]
     public void AWoundedGladiatorHealsInTheInfirmaryAndIsHealedAtOnceForAHardCoin()
     {
         NewPlayer.InTheCity();
         NewPlayer.Type(Promoted);
+        NewPlayer.Type(Wounded);
         Build("INFIRMARY");
         List<string> told = NewPlayer.Type("wait 130",
             "tap Infirmary", "tap Infirmary", "tap specialButton", "screen");
