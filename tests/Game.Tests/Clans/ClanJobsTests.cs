@@ -27,7 +27,7 @@ public class ClanJobsTests
             NewPlayer.InTheCity();
             Run("tap buildButton");
             // The hall's entry in the build window's list, as the screen names it.
-            List<string> entries = Screen().Where(line => line.Contains("ConstructionInfo/buildName")).ToList();
+            List<string> entries = NewPlayer.Type("screen").Where(line => line.Contains("ConstructionInfo/buildName")).ToList();
             int gold = GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD);
             Run("tap ConstructionInfo/buildButton#" + (entries.FindIndex(line => line.EndsWith("\"Clan Hall\"")) + 1), "tap okButton");
             Assert.Equal(gold - 150, GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD));
@@ -40,7 +40,7 @@ public class ClanJobsTests
                 Run("tap " + window.name.Replace("(Clone)", "") + "/closeButton");
         if (CityHud.Instance.uiClanChat.IsOpen)
             Run("tap uiClanChat/closeButton");
-        if (!Screen().Any(line => line.EndsWith("/specialButton")))
+        if (!NewPlayer.Type("screen").Any(line => line.EndsWith("/specialButton")))
             Run("tap ClanBuilding");
         told.Clear();
     }
@@ -57,21 +57,13 @@ public class ClanJobsTests
         return _line.StartsWith("  " + _kind + " ") && _line.Contains("CityHud/") && _line.EndsWith("/" + _end);
     }
 
-    /// <summary>What `screen` shows now.</summary>
-    List<string> Screen()
-    {
-        var shown = new List<string>();
-        Program.Command("screen", shown.Add);
-        return shown;
-    }
-
     [Fact]
     public void TheClanHallsWindowListsTheClansTheServiceAnswersAndSearchesOneById()
     {
         AtTheClanHall();
         Run("tap specialButton");
         Assert.Contains("GameSparks request: LogEventRequest GET_CLAN_LIST", told);
-        List<string> shown = Screen();
+        List<string> shown = NewPlayer.Type("screen");
         Assert.Contains(shown, line => Shows(line, "text", "clanWindow/mainContent/ClanWindowJoinContent/searchResultText: \"_CLAN_SEARCH_RESULTS_NO_FILTER\""));
         Assert.DoesNotContain(shown, line => line.Contains("ClanWindowJoinClanTemplate"));
         // With no clan, the window offers no tab of one: my clan and its perks are hidden.
@@ -81,7 +73,7 @@ public class ClanJobsTests
         // A '#' searches a clan by its id: the service knows none, and the list stays empty.
         Run("type searchInput #nosuchclan", "tap searchButton");
         Assert.Contains("GameSparks request: GetTeamRequest", told);
-        shown = Screen();
+        shown = NewPlayer.Type("screen");
         Assert.Contains(shown, line => Shows(line, "text", "clanWindow/mainContent/ClanWindowJoinContent/searchResultText: \"Clans named #nosuchclan\""));
         Assert.DoesNotContain(shown, line => line.Contains("ClanWindowJoinClanTemplate"));
     }
@@ -92,8 +84,8 @@ public class ClanJobsTests
         AtTheClanHall();
         Run("tap specialButton", "tap createButton", "type nameInput Legio", "tap createClanButton");
         // With no description yet the create button takes no touch, and nothing is sent.
-        Assert.Contains(Screen(), line => Shows(line, "text", "clanWindow/mainContent/ClanWindowCreateContent/nameInput: \"Legio\""));
-        Assert.DoesNotContain(Screen(), line => line.Contains("createClanButton"));
+        Assert.Contains(NewPlayer.Type("screen"), line => Shows(line, "text", "clanWindow/mainContent/ClanWindowCreateContent/nameInput: \"Legio\""));
+        Assert.DoesNotContain(NewPlayer.Type("screen"), line => line.Contains("createClanButton"));
         Assert.DoesNotContain("GameSparks request: CreateTeamRequest", told);
 
         UIClanBanner flag = UnityEngine.Object.FindObjectOfType<ClanWindowCreateContent>().GetComponentInChildren<UIClanBanner>();
@@ -109,7 +101,7 @@ public class ClanJobsTests
             told.Where(line => line.StartsWith("GameSparks request:")).SkipWhile(line => !line.Contains("CreateTeamRequest")).Take(2));
         // The service made no team: the game keeps no clan and stays on the create form.
         Assert.Null(Clan.Current);
-        Assert.Contains(Screen(), line => Shows(line, "touch", "clanWindow/mainContent/ClanWindowCreateContent/createClanButton"));
+        Assert.Contains(NewPlayer.Type("screen"), line => Shows(line, "touch", "clanWindow/mainContent/ClanWindowCreateContent/createClanButton"));
     }
 
     [Fact]
@@ -118,9 +110,9 @@ public class ClanJobsTests
         AtTheClanHall();
         Run("tap chatButton", "type chatInput Ave", "tap sendButton");
         Assert.DoesNotContain(told, line => line.Contains("SendTeamChatMessageRequest") || line.Contains("ListTeamChatRequest"));
-        Assert.Contains(Screen(), line => Shows(line, "text", "chatHud/uiClanChat/chatInput: \"Ave\""));
+        Assert.Contains(NewPlayer.Type("screen"), line => Shows(line, "text", "chatHud/uiClanChat/chatInput: \"Ave\""));
         Run("tap uiClanChat/closeButton");
-        Assert.DoesNotContain(Screen(), line => line.Contains("uiClanChat"));
+        Assert.DoesNotContain(NewPlayer.Type("screen"), line => line.Contains("uiClanChat"));
     }
 
     [Fact]
@@ -128,7 +120,7 @@ public class ClanJobsTests
     {
         AtTheClanHall();
         Run("tap specialButton", "tap orbsButton", "tap CLAN_BLUE_ORB/activateButton");
-        List<string> shown = Screen();
+        List<string> shown = NewPlayer.Type("screen");
         Assert.Contains(shown, line => Shows(line, "text", "clanWindow/mainContent/ClanWindowOrbContent/storehouseBar/storage: \"0/100\""));
         foreach (string orb in new[] { "BLUE", "GREEN", "ORANGE", "PINK" })
             Assert.Contains(shown, line => Shows(line, "text", "clanWindow/mainContent/ClanWindowOrbContent/CLAN_" + orb + "_ORB/quantity: \"0/10\""));
@@ -154,7 +146,7 @@ public class ClanJobsTests
         AtTheClanHall();
         Run("tap multiplayerButton", "tap MultiplayerEventClanWarInfo/rankingButton");
         Assert.Contains("GameSparks request: LeaderboardDataRequest", told);
-        List<string> shown = Screen();
+        List<string> shown = NewPlayer.Type("screen");
         Assert.Contains(shown, line => Shows(line, "touch", "clanRankingWindow/closeButton"));
         // An empty board: no clan's row, and no last season to look back on.
         Assert.DoesNotContain(shown, line => line.Contains("clanRankingWindow/row") || line.Contains("viewPreviousRankingButton"));
@@ -164,11 +156,11 @@ public class ClanJobsTests
     public void TheClanWarsNeedAClanTheCitysWarButtonStaysHiddenAndTheWarCardSaysSo()
     {
         AtTheClanHall();
-        Assert.DoesNotContain(Screen(), line => line.Contains("clanWarsButton"));
+        Assert.DoesNotContain(NewPlayer.Type("screen"), line => line.Contains("clanWarsButton"));
         Run("tap multiplayerButton");
-        Assert.Contains(Screen(), line => Shows(line, "text", "multiplayerEventsWindow/MultiplayerEventClanWarInfo/goToClanWarsButtonText: \"GO_TO_CLAN_WARS_BUTTON_NO_COMBAT\""));
+        Assert.Contains(NewPlayer.Type("screen"), line => Shows(line, "text", "multiplayerEventsWindow/MultiplayerEventClanWarInfo/goToClanWarsButtonText: \"GO_TO_CLAN_WARS_BUTTON_NO_COMBAT\""));
         Run("tap goToClanWarSceneButton");
-        Assert.Contains(Screen(), line => Shows(line, "text", "ErrorMessage: \"CLAN_WARS_MUST_HAVE_CLAN_ERROR\""));
+        Assert.Contains(NewPlayer.Type("screen"), line => Shows(line, "text", "ErrorMessage: \"CLAN_WARS_MUST_HAVE_CLAN_ERROR\""));
         Assert.Equal("City", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }
 }

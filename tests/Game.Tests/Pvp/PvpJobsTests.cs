@@ -31,13 +31,6 @@ public class PvpJobsTests : IDisposable
             Program.Command(line, told.Add);
     }
 
-    List<string> Screen()
-    {
-        var shown = new List<string>();
-        Program.Command("screen", shown.Add);
-        return shown;
-    }
-
     [Fact]
     public void TheDefenceIsSentAFightFindsNoOpponentAndIsFoughtAgainstAMadeUpOneTheFameChangesTheDivisionAndTheResultsTournamentRankingsAndDetailsShow()
     {
@@ -52,7 +45,7 @@ public class PvpJobsTests : IDisposable
         told.Clear();
         Run(ArenaDefence.Take(4).ToArray());
         // With no gladiator placed yet the set-up can't be sent: its button takes no touch.
-        Assert.DoesNotContain(Screen(), line => line.Contains("saveConfigButton"));
+        Assert.DoesNotContain(NewPlayer.Type("screen"), line => line.Contains("saveConfigButton"));
         Run(ArenaDefence.Skip(4).ToArray());
         Assert.Contains("GameSparks request: LogEventRequest SAVE_USER_INFO", told);
         Assert.Equal(1, GameFSM.gameData.SearchMultiplayerEvent("Arena").fightersConfig.Count);
@@ -61,33 +54,33 @@ public class PvpJobsTests : IDisposable
         Run("tap multiplayerButton", "tap MultiplayerEventInfo/enterCombatButton/buyButton", "wait 3");
         Assert.Equal(new[] { "GameSparks request: LogEventRequest AROUND_DIFFICULTY_LEADERBOARD_REQUEST", "GameSparks request: LogEventRequest GET_SERVER_TIME" },
             told.SkipWhile(line => !line.Contains("AROUND_DIFFICULTY")).Take(2));
-        Assert.Contains(Screen(), line => line.StartsWith("  text  NewCombatHud/enemyNameLabel: "));
+        Assert.Contains(NewPlayer.Type("screen"), line => line.StartsWith("  text  NewCombatHud/enemyNameLabel: "));
         Run("tap referenceFighterInfo/button", "tap Cell(0,-2)", "wait 2", "tap toCombatButton", "wait 120");
-        Assert.Contains("  text  NewCombatHud/EndGameWindow/fameText: \"-15\"", Screen());
+        Assert.Contains("  text  NewCombatHud/EndGameWindow/fameText: \"-15\"", NewPlayer.Type("screen"));
         Assert.Contains("GameSparks request: LogEventRequest POST_TO_SHARD", told);
         Run("tap skipBtn", "wait 3");
         Assert.Contains("GameSparks request: LogEventRequest RETRIEVE_MATCH_RESULTS", told);
-        Assert.Contains("  text  CityHud/Hud/WINDOWS/divisionChangeWindow/mainTitle: \"Demoted\"", Screen());
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/divisionChangeWindow/mainTitle: \"Demoted\"", NewPlayer.Type("screen"));
         // The arena's one fight is fought: its card says so in place of the fight's button.
         // The results of the fights on the player's defence, from the city's flag: the service answers none.
         Run("tap divisionChangeWindow/background", "wait 1", "tap xBtn", "tap onlineResultsBtn", "wait 1");
-        Assert.Contains("  text  CityHud/Hud/WINDOWS/multiplayerResultsWindow/noResultsError/label: \"No one has attacked you yet.\"", Screen());
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/multiplayerResultsWindow/noResultsError/label: \"No one has attacked you yet.\"", NewPlayer.Type("screen"));
         Run("tap multiplayerResultsWindow/closeButton", "tap multiplayerButton", "wait 1");
-        Assert.Contains("  text  CityHud/Hud/WINDOWS/multiplayerEventsWindow/MultiplayerEventInfo/error: \"You have fought all of this event's combats.\"", Screen());
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/multiplayerEventsWindow/MultiplayerEventInfo/error: \"You have fought all of this event's combats.\"", NewPlayer.Type("screen"));
 
         // The tournament's info; its prize can't be claimed before its season ends (the claim asks the service nothing).
         Run("tap tournamentInfoButton", "wait 1");
-        Assert.Contains("  text  CityHud/Hud/WINDOWS/multiplayerInfoWindow/info: \"Win fights to earn score for the weekly tournament; the best ranks win prizes.\"", Screen());
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/multiplayerInfoWindow/info: \"Win fights to earn score for the weekly tournament; the best ranks win prizes.\"", NewPlayer.Type("screen"));
         told.Clear();
         Run("tap multiplayerInfoWindow/closeButton", "wait 1", "tap claimButton", "wait 1");
         Assert.Empty(told.Where(line => line.StartsWith("GameSparks request:") && !line.EndsWith("AroundMeLeaderboardRequest")));
         // The league's ranking, the world's and the country's boards: asked, and empty.
         Run("tap MultiplayerEventInfoWithDifficulty/rankingButton", "wait 1", "tap localButton", "wait 1");
         Assert.Equal(2, told.Count(line => line == "GameSparks request: LeaderboardDataRequest"));
-        Assert.Contains("  text  CityHud/Hud/WINDOWS/rankingWindow/errorContent/label: \"No one is on this board yet.\"", Screen());
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/rankingWindow/errorContent/label: \"No one is on this board yet.\"", NewPlayer.Type("screen"));
         // The arena's details: its description and its one combat, lost.
         Run("tap rankingWindow/closeButton", "wait 1", "tap MultiplayerEventInfo/infoButton", "wait 1");
-        List<string> shown = Screen();
+        List<string> shown = NewPlayer.Type("screen");
         Assert.Contains("  text  CityHud/Hud/WINDOWS/multiplayerEventsDetailWindow/anchor0/MultiplayerEventDetailWindowDescriptionModule/eventInformation: \"Set up a defence and fight for score.\"", shown);
         Assert.Contains("  text  CityHud/Hud/WINDOWS/multiplayerEventsDetailWindow/anchor2/MultiplayerEventDetailWindowSpecialEventModule/progressValue: \"1/1\"", shown);
     }
