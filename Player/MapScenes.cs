@@ -20,7 +20,14 @@ public static partial class Scenes
         // Above the map's near edge, looking down over its paths.
         camera.transform.SetPositionAndRotation(new Vector3(4f, 18f, -8f), Quaternion.Euler(55f, 0f, 0f));
         camera.AddComponent<Camera>();
-        camera.AddComponent<RTSCamera>();
+        RTSCamera rts = camera.AddComponent<RTSCamera>();
+        // How near and far the camera stands from the point it looks at, as the map's trips to a place choose between them.
+        SetField(rts, "minZoom", 10f);
+        SetField(rts, "maxZoom", 30f);
+        // The ground it may stand over: the camera works only within its bounds.
+        RectCameraBounds bounds = camera.AddComponent<RectCameraBounds>();
+        bounds.referencePosition = new Vector3(4f, 0f, -2f);
+        bounds.width = bounds.height = 40f;
         camera.AddComponent<CameraBehaviour>();
 
         // The HUD's canvas, where the error messages show: the root the HUD keeps across scenes and hides outside the map.
@@ -36,6 +43,7 @@ public static partial class Scenes
             Mark(hud.transform, layer);
         // The windows and templates the HUD makes its copies from are prefabs; the rest is the HUD's own art.
         mapHud.bossMapDialogPrefab = Prefab<BossDialog>("bossMapDialogPrefab");
+        Art(mapHud.bossMapDialogPrefab.gameObject.AddComponent<CombatDialogContainer>());
         mapHud.buyHardWindow = Prefab<GFFBuyHardWindow>("buyHardWindow");
         CampaignMissionWindow missionWindow = Prefab<CampaignMissionWindow>("campaignMissionWindow");
         mapHud.campaignMissionWindow = missionWindow;
@@ -137,6 +145,12 @@ public static partial class Scenes
                 mission.mission = match;
             }
         }
+        // The first path's last mission is a boss's: he stands beside it and speaks as the map first shows him.
+        MapBossInfo boss = map.paths[0].campaignMissions[2].gameObject.AddComponent<MapBossInfo>();
+        boss.bossAnchor = Mark(boss.transform, "BossAnchor");
+        boss.bossAnchor.position = boss.transform.position + new Vector3(0f, 0f, 2f);
+        boss.bossDialogKey = "BOSS_DIALOG_GANNICUS";
+        map.showBossState.cameraTravelingTime = 2f;
         MapChests(map);
         MapChallenges(map);
         root.SetActive(true);

@@ -4,13 +4,14 @@ using Xunit;
 
 public class WorldMapTests
 {
-    // On the map (the first mission won), the second mission's chest touched before the mission is won; the second
+    // On the map (the first mission won), the third mission's boss speaks, his words closed by the next touch: the
+    // second mission's chest, touched before the mission is won; the second
     // mission, the gladiator ordered by a drag onto an enemy, the combat's speed and auto mode touched, the fight won;
-    // its chest on the map opened and claimed, the map's chest of hard coins touched; then the third mission,
+    // its chest on the map opened and claimed, the map's chest of hard coins touched; then the boss's mission,
     // surrendered once it runs.
     static readonly string[] SecondAndThirdMissions =
     {
-        "tap mapButton", "wait 5", "tap MissionChest/Chest", "screen",
+        "tap mapButton", "wait 5", "screen", "tap MissionChest/Chest", "screen",
         "tap CampaignMatch_0_0-1 (CAMPAIGN)", "screen", "tap buyButton", "wait 5", "tap referenceFighterInfo/button", "tap Cell(0,-2)",
         "tap toCombatButton", "wait 1", "drag \"Gladiator Spartacus\" \"Gladiator Gannicus\"", "tap speedButton", "tap autoButton", "screen",
         "wait 60", "screen", "tap skipBtn", "wait 5", "tap mapButton", "wait 5",
@@ -24,6 +25,8 @@ public class WorldMapTests
     {
         NewPlayer.InTheCity();
         FirstCombatTests.Shows(SecondAndThirdMissions,
+            "  text  MapCanvas/bossMapDialogPrefab/bossName: \"Gannicus\"",
+            "  text  MapCanvas/bossMapDialogPrefab/text: \"Come and face me if you dare!\"",
             "  text  MapCanvas/ErrorMessage: \"Win this mission to open its chest.\"",
             "  text  MapCanvas/MapHud/WINDOWS/campaignMissionWindow/costButton/costs/cost/quantityLabel: \"20\"",
             "  text  NewCombatHud/autoButton/combatToggleForAutoButton/toggleOn: \"Auto: on\"",
