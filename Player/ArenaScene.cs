@@ -16,6 +16,9 @@ public static partial class Scenes
         match.combatModeSO = DefaultMode(FirstCombatEnemies);
         match.intro = FirstCombatIntro();
         _game.firstCombatMatch = match;
+        // How many of a match's consecutive fights (rounds) the player's headquarters level lets him play.
+        _game.gameObject.AddComponent<ConsecutiveMatchesTables>().consecutiveMatchesDifficultyTable =
+            new[] { Resources.Load<ConsecutiveMatchesDifficultyTable>("Matches/ConsecutiveMatches") };
 
         FighterStatsMonobehaviourWrapper stats = EngineLoop.CreatePrefab("exampleFighterStats").AddComponent<FighterStatsMonobehaviourWrapper>();
         stats.fighterStats = new FighterStats
@@ -39,6 +42,8 @@ public static partial class Scenes
         // A fighter hurt in a combat keeps its health after it, and a felled one a tenth.
         _game.prefabs.matchsFactory.lifeAfterCombatCurve = AnimationCurve.Linear(0f, 0.1f, 1f, 1f);
         _game.prefabs.matchsFactory.powerMultForNormal = 1f;
+        // A match's power may vary by a fifth either way of the player's.
+        _game.prefabs.matchsFactory.powerDifficultyVariation = AnimationCurve.Linear(0f, 1.2f, 1f, 1.2f);
 
         // The fighter classes of the first combat's fighters: one look and one stats prefab each.
         FighterManager fighters = _game.prefabs.gladiatorManager;
@@ -164,6 +169,13 @@ public static partial class Scenes
         return intro;
     }
 
+    /// <summary>A power-up between rounds: its kind, what it gives, its texts' keys and a silent sound.</summary>
+    static CombatPowerUpManager.PowerUpDefinition PowerUp(PowerUpTypes _type, float _value)
+    {
+        return new CombatPowerUpManager.PowerUpDefinition { powerUpType = _type, value = _value, titleKey = "POWER_UP_" + _type.ToString().ToUpperInvariant(),
+            descriptionKey = "POWER_UP_" + _type.ToString().ToUpperInvariant() + "_DESCRIPTION", powerUpSound = AudioClip.Create(_type.ToString(), 0, 1, 44100, false) };
+    }
+
     /// <summary>A text on _object that says what _key names in the player's language.</summary>
     static UnityEngine.UI.Text Label(GameObject _object, string _key)
     {
@@ -255,6 +267,11 @@ public static partial class Scenes
         combat.skillPointsManagerEnemy = root.AddComponent<SkillPointsManager>();
         // A side earns a skill point for each enemy it fells.
         combat.skillPointsManagerPlayer.pointsToAddWhenEnemyFighterIsKilled = combat.skillPointsManagerEnemy.pointsToAddWhenEnemyFighterIsKilled = 1;
+        // Between a match's rounds: a heal and a skill point always offered, one more drawn; a bought one costs hard coins.
+        CombatPowerUpManager powerUps = root.AddComponent<CombatPowerUpManager>();
+        powerUps.fixedPowerUps = new[] { PowerUp(PowerUpTypes.Health, 0.5f), PowerUp(PowerUpTypes.SkillPoints, 1f) };
+        powerUps.randomPowerUps = new[] { PowerUp(PowerUpTypes.SkillPoints, 2f) };
+        powerUps.powerUpPriceWhenBuying = new GFFResourcesCollection(ResourceTypes.HARD_COIN, 5);
         combat.skillsAIDirector = root.AddComponent<SkillsAIDirector>();
         combat.skillsAIDirector.attackerEvaluator = root.AddComponent<SkillsAIEvaluator>();
         combat.skillsAIDirector.defenderEvaluator = root.AddComponent<SkillsAIEvaluator>();
@@ -266,6 +283,11 @@ public static partial class Scenes
             FieldInfo field = typeof(NewCombatHud).GetField(name);
             field.SetValue(hud, Prefab(field.FieldType));
         }
+        // The power-up window's card: its hard-coin button's own button, its tooltip on its background.
+        PowerUpInfo powerUpCard = hud.selectPowerUpWindow.powerUpInfoTemplate;
+        Art(powerUpCard.buyHardButton, 1);
+        powerUpCard.gameObject.AddComponent<CanvasGroup>();
+        Art(powerUpCard.background.gameObject.AddComponent<GeneralTitleAndDescriptionTooltipButton>(), 1);
         hud.applyingSkillState.fingerMarker = hud.fighterWorldMarkerPrefab;
         hud.applyingSkillState.lineController = hud.skillLineControllerPrefab;
         hud.placeFightersState.firstTime = true;
@@ -278,14 +300,22 @@ public static partial class Scenes
         foreach (FieldInfo field in typeof(NewCombatHud).GetFields().Where(field => typeof(FSM.FSMState).IsAssignableFrom(field.FieldType)))
             StateArt(hud, field.GetValue(hud));
         SkillIcons(hud);
+        // Where a match mode's logo (a match of rounds) goes once shown.
+        hud.introState.combatModeLogoFinalPosition = Mark(hud, "combatModeLogoFinalPosition");
         // The placement list's fighter card: its parts' own art too.
         CombatFighterInfo card = hud.placeFightersState.referenceFighterInfo;
         foreach (MonoBehaviour part in card.GetComponentsInChildren<MonoBehaviour>(true).Where(part => part != card))
             Art(part, 1);
         card.fighterThumbnail.gameObject.AddComponent<RectTransform>();
         card.fighterThumbnail.gameObject.AddComponent<ScrollAutoHideElement>();
+        // The picture the thumbnail shows, which a match of rounds' results list again.
+        new GameObject("picture", typeof(RectTransform), typeof(UnityEngine.UI.RawImage)).transform.SetParent(card.fighterThumbnail.transform);
         hud.startAnimation.gameObject.AddComponent<CanvasGroup>();
         EndGameWindowArt(hud.endGameWindow);
+        // A match of rounds lists its fighters' results, each a copy of a row that fades in.
+        EndGameFighterInfoForRounds roundsRow = hud.endGameWindow.endGameRoundsResultsScroll.fighterInfoTemplate;
+        Art(roundsRow, 1);
+        roundsRow.gameObject.AddComponent<CanvasGroup>();
         NewCombatHud.PlaceFightersState place = hud.placeFightersState;
         place.difficultybar.gameObject.AddComponent<UnityEngine.UI.Slider>();
         Art(place.difficultybar, 1);

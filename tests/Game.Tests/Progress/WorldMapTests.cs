@@ -49,24 +49,28 @@ public class WorldMapTests
     }
 
     // The challenge that turned up on the map once the first mission was won: its window (touched on its power label),
-    // its fight (the enemy's cell first), its rewards; back on the map, the won challenge is gone.
+    // its first round (the enemy's cell first), the power-ups between its rounds (the heal refused at full health), one
+    // taken free, its second round, its rewards; back on the map, the won challenge is gone.
     [Fact]
-    public void AMapChallengeByTouchesItsWindowItsFightWonItsGoldAndTokenAndItLeavesTheMap()
+    public void AMapChallengeOfTwoRoundsByTouchesAPowerUpBetweenThemItsGoldAndItLeavesTheMap()
     {
         NewPlayer.InTheCity();
         FirstCombatTests.Shows(new[]
             {
                 "tap mapButton", "wait 5", "tap power", "screen", "tap buyButton", "wait 5", "tap referenceFighterInfo/button",
-                "tap Cell(-1,3)", "screen", "tap Cell(0,-2)", "tap toCombatButton", "wait 60", "screen", "tap skipBtn", "wait 5",
-                "tap mapButton", "wait 5", "screen",
+                "tap Cell(-1,3)", "screen", "tap Cell(0,-2)", "tap toCombatButton", "wait 30", "tap toCombatButton", "wait 2",
+                "tap freeButton#1", "screen",
             },
             "  text  MapCanvas/MapHud/WINDOWS/randomMissionWindow/levelNameTxt: \"Challenge 1\"",
-            "  text  MapCanvas/MapHud/WINDOWS/randomMissionWindow/rewardsPlaceHolder/rewardsModule/defaultRewardPair/quantityLabel: \"40\"",
+            "  text  MapCanvas/MapHud/WINDOWS/randomMissionWindow/countersPlaceHolder/countersModule/roundsText: \"2\"",
             "  text  NewCombatHud/ErrorMessage: \"This cell is taken.\"",
-            "  text  NewCombatHud/EndGameWindow/fixedRewardsParent/Gold Reward/quantityLabel: \"40\"",
-            "  text  NewCombatHud/EndGameWindow/fixedRewardsParent/Challenge Token Reward/quantityLabel: \"1\"");
+            "  text  NewCombatHud/comabtModeInfo/matchModeLabel: \"Round 2/2\"",
+            "  text  NewCombatHud/SelectPowerUpWindow/powerUpInfoTemplate/errorMsg: \"Your gladiators are already at full health.\"");
+        // The first free one: the heal if the first round hurt the gladiator, else a skill point; the rest cost hard coins.
+        Assert.Single(CombatManager.Instance.GetComponent<CombatPowerUpManager>().powerUpsBuyLog.Single());
+        FirstCombatTests.Shows(new[] { "tap SelectPowerUpWindow/toCombatButton", "wait 60", "screen", "tap skipBtn", "wait 5", "tap mapButton", "wait 5" },
+            "  text  NewCombatHud/EndGameWindow/fixedRewardsParent/Gold Reward/quantityLabel: \"60\"");
         Assert.DoesNotContain(NewPlayer.Type("screen"), line => line.Contains("(CHALLENGE)"));
-        Assert.Equal(925 + 40, GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD));
-        Assert.Equal(1, GFFResourcesManager.Instance.GetResource(ResourceTypes.TOKEN_CHALLENGE_WOOD));
+        Assert.Equal(925 + 60, GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD));
     }
 }
