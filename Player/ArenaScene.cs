@@ -176,6 +176,25 @@ public static partial class Scenes
             descriptionKey = "POWER_UP_" + _type.ToString().ToUpperInvariant() + "_DESCRIPTION", powerUpSound = AudioClip.Create(_type.ToString(), 0, 1, 44100, false) };
     }
 
+    /// <summary>A boss's intro prefab: the camera's trip from behind him to his face, his words and the prompt to go on.</summary>
+    static MatchIntro BossIntro(string _dialogKey)
+    {
+        BossIntro intro = EngineLoop.CreatePrefab("BossIntro").AddComponent<BossIntro>();
+        intro.touchToContinue = Label(EngineLoop.CreatePrefab("touchToContinue"), "TOUCH_TO_CONTINUE");
+        intro.dialogPrefab = EngineLoop.CreatePrefab("dialog").AddComponent<Dialog>();
+        Art(intro.dialogPrefab.gameObject.AddComponent<CombatDialogContainer>());
+        Art(intro.dialogPrefab);
+        UI(intro.dialogPrefab);
+        intro.dialogKey = _dialogKey;
+        intro.introTime = 2f;
+        intro.initialOffset = new Vector3(0f, 3f, 8f);
+        intro.targetOffset = new Vector3(0f, 1.5f, 3f);
+        intro.lookAtOffset = 0.2f;
+        intro.initialFov = 40f;
+        intro.finalFov = 30f;
+        return intro;
+    }
+
     /// <summary>A text on _object that says what _key names in the player's language.</summary>
     static UnityEngine.UI.Text Label(GameObject _object, string _key)
     {
@@ -207,6 +226,7 @@ public static partial class Scenes
         camera.transform.rotation = CameraRotation;
         camera.AddComponent<Camera>();
         camera.AddComponent<CameraNoiseAndShake>();
+        camera.AddComponent<CameraFade>();
         camera.AddComponent<CombatDebugCamera>();
         GFFGridCell cell = EngineLoop.CreatePrefab("Cell").AddComponent<GFFGridCell>();
         cell.cellText = cell.gameObject.AddComponent<UnityEngine.UI.Text>();

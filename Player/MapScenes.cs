@@ -150,6 +150,8 @@ public static partial class Scenes
         boss.bossAnchor = Mark(boss.transform, "BossAnchor");
         boss.bossAnchor.position = boss.transform.position + new Vector3(0f, 0f, 2f);
         boss.bossDialogKey = "BOSS_DIALOG_GANNICUS";
+        // His match opens with him: the intro prefab the match asset holds.
+        ((CampaignMatch)boss.GetComponent<CampaignMapMission>().mission).intro = BossIntro("BOSS_INTRO_GANNICUS");
         map.showBossState.cameraTravelingTime = 2f;
         MapChests(map);
         MapChallenges(map);

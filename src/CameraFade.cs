@@ -3,7 +3,7 @@ using UnityEngine;
 public partial class CameraFade : MonoBehaviour
 {
     public bool compensateTimeScale;
-    private GUIStyle m_BackgroundStyle;
+    private GUIStyle m_BackgroundStyle = new GUIStyle();
     private Color m_CurrentScreenOverlayColor;
     private Color m_DeltaColor;
     private int m_FadeGUIDepth;

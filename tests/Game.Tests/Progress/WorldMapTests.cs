@@ -8,7 +8,7 @@ public class WorldMapTests
     // second mission's chest, touched before the mission is won; the second
     // mission, the gladiator ordered by a drag onto an enemy, the combat's speed and auto mode touched, the fight won;
     // its chest on the map opened and claimed, the map's chest of hard coins touched; then the boss's mission,
-    // surrendered once it runs.
+    // his intro touched through, surrendered once it runs.
     static readonly string[] SecondAndThirdMissions =
     {
         "tap mapButton", "wait 5", "screen", "tap MissionChest/Chest", "screen",
@@ -16,7 +16,7 @@ public class WorldMapTests
         "tap toCombatButton", "wait 1", "drag \"Gladiator Spartacus\" \"Gladiator Gannicus\"", "tap speedButton", "tap autoButton", "screen",
         "wait 60", "screen", "tap skipBtn", "wait 5", "tap mapButton", "wait 5",
         "tap MissionChest/Chest", "wait 3", "screen", "tap claimBtn", "wait 2", "tap ChestPoint/Chest", "wait 3", "screen",
-        "tap CampaignMatch_0_0-2 (CAMPAIGN)", "tap buyButton", "wait 5", "tap referenceFighterInfo/button", "tap Cell(0,-2)",
+        "tap CampaignMatch_0_0-2 (CAMPAIGN)", "tap buyButton", "wait 5", "screen", "tap", "wait 2", "tap referenceFighterInfo/button", "tap Cell(0,-2)",
         "tap toCombatButton", "wait 2", "tap surrenderButton", "wait 5", "screen", "tap skipBtn", "wait 5",
     };
 
@@ -35,6 +35,7 @@ public class WorldMapTests
             "  text  NewCombatHud/EndGameWindow/fixedRewardsParent/Gold Reward/quantityLabel: \"40\"",
             "  text  MapCanvas/MapHud/WINDOWS/worldMapRewardsWindow/rewardsWindowAnchor/ChestRewardsWindow/scroll/content/0 - [Reward] Type:Gold Reward Quantity:50 Rarity:R1 Claimed:False/value: \"+50\"",
             "  text  MapCanvas/MapHud/hardBar/label: \"5\"",
+            "  text  NewCombatHud/dialog/text: \"So you made it this far. This arena is mine!\"",
             "  text  NewCombatHud/EndGameWindow/fameText: \"-8\"");
         Assert.Equal(925 - 20 + 40 + 50 - 30, GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD));
         Assert.Equal(5, GFFResourcesManager.Instance.GetResource(ResourceTypes.HARD_COIN));
