@@ -45,6 +45,20 @@ public class CityJobsTests
     }
 
     [Fact]
+    public void ABuildingDraggedOntoItsArrowStandsThereOnTheNextStart()
+    {
+        NewPlayer.InTheCity();
+        Type("tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#5", "tap okButton", "wait 30", "tap GoldMine", "tap GoldMine");
+        Vector3 from = Find("GoldMine").transform.position;
+        Type("drag GoldMine arrow#2", "tap GoldMine", "tap Floor");
+        Vector3 to = Find("GoldMine").transform.position;
+        Assert.NotEqual(from, to);
+        Engine.NextStart();
+        Program.Boot(_ => { });
+        Assert.Equal(to, Find("GoldMine").transform.position);
+    }
+
+    [Fact]
     public void AGoldMineMakesGoldUpToItsCapacityAndAFullStorageIsSaid()
     {
         NewPlayer.InTheCity();
