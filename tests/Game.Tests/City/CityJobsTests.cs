@@ -59,6 +59,18 @@ public class CityJobsTests
     }
 
     [Fact]
+    public void TheOptionsWindowsMusicSwitchTurnedOffIsKeptOnTheNextStart()
+    {
+        NewPlayer.InTheCity();
+        Type("tap Flag/xBtn", "tap settingsBtn", "tap musicToggle/btn", "tap optionWindow/closeButton");
+        Engine.NextStart();
+        Program.Boot(_ => { });
+        Assert.Equal(0f, SoundManager.Instance.GetMusicVolume());
+        Type("tap Flag/xBtn", "tap settingsBtn");
+        Assert.Contains(Screen(), line => line.EndsWith("musicToggle/toggleTxt: \"OFF\""));
+    }
+
+    [Fact]
     public void AGoldMineMakesGoldUpToItsCapacityAndAFullStorageIsSaid()
     {
         NewPlayer.InTheCity();
