@@ -358,5 +358,10 @@ public static partial class Scenes
         consumables.dialogs = System.Array.ConvertAll(new[] { "CONSUMABLES_TUTORIAL_INTRO", "CONSUMABLES_TUTORIAL_END" },
             key => new TutorialConsumableStage.DialogBundle { key = key });
         Object.FindObjectOfType<Tutorial>().stages.Add(consumables);
+        // A weapon in the armory that a gladiator can take: the residence, the gladiator and his slot, equipped.
+        GearEquipTutorial gear = ScriptableObject.CreateInstance<GearEquipTutorial>();
+        gear.dialogs = System.Array.ConvertAll(new[] { "GEAR_EQUIP_TUTORIAL_INTRO", "GEAR_EQUIP_TUTORIAL_END" },
+            key => new TutorialConsumableStage.DialogBundle { key = key });
+        Object.FindObjectOfType<Tutorial>().stages.Add(gear);
     }
 }

@@ -83,6 +83,10 @@ public static partial class Scenes
         MissionOneTutorial missionOne = ScriptableObject.CreateInstance<MissionOneTutorial>();
         missionOne.dialogs = new[] { new TutorialConsumableStage.DialogBundle { key = "MISSION_ONE_TUTORIAL" } };
         lessons.stages.Add(missionOne);
+        // Once the first path's last mission is won and the next path still locked, the caravan is shown.
+        CaravanTutorial caravan = ScriptableObject.CreateInstance<CaravanTutorial>();
+        caravan.dialogs = new[] { new TutorialConsumableStage.DialogBundle { key = "CARAVAN_TUTORIAL" } };
+        lessons.stages.Add(caravan);
 
         GameObject root = new GameObject("MapManager");
         root.SetActive(false);

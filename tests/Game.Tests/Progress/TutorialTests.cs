@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -55,5 +56,44 @@ public class TutorialTests
         stage.StartTutorial();
         Assert.Null(tutorial.ActiveStage);
         Assert.Equal(3, stage.steps.Count);
+    }
+
+    // The merchant built from the rock's hard coins and its chest's weapons claimed: on the next start a weapon in the
+    // armory brings the gear lesson, its arrows from the residence to the gladiator, his slot and the weapon, equipped.
+    [Fact]
+    public void AWeaponInTheArmoryOnTheNextStartIsGivenToTheGladiatorByTheGearLessonOnce()
+    {
+        NewPlayer.InTheCity();
+        NewPlayer.Type("tap divisionChangeWindow/closeButton", "tap Rock", "tap obstacleSelectedButtons", "tap resourcesButton", "wait 60",
+            "tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#6", "tap okButton", "wait 70", "tap Merchant",
+            "tap specialButton", "tap chestButton", "tap buyButton", "wait 2");
+        for (int i = 0; i < 5; i++)
+            NewPlayer.Type("tap areaToClickAndOpenChest", "wait 3");
+        NewPlayer.Type("tap claimBtn", "wait 3");
+        Engine.NextStart();
+        Program.Boot(_ => { });
+
+        List<string> told = NewPlayer.Type("wait 3", "screen", "tap nextButton", "tap GladiatorResidence", "tap specialButton",
+            "tap Spartacus/btn", "tap rightItem/btn", "screen");
+        Assert.Contains(told, line => line.EndsWith("TutorialPanel/Text: \"A weapon waits in your armory. Give it to a gladiator.\""));
+        string weapon = told.First(line => line.Contains("itemsOverlay/") && line.EndsWith("/btn")).Split('/').Reverse().ElementAt(1);
+        told = NewPlayer.Type("tap " + weapon + "/btn", "screen", "tap nextButton");
+        Assert.Contains(told, line => line.EndsWith("TutorialPanel/Text: \"Your gladiator is stronger with his new weapon.\""));
+        Assert.True(Tutorial.Instance.isTutorialDone<GearEquipTutorial>());
+        Assert.Contains(GameFSM.gameData.fighters[0].GetAllItems(), item => item != null && item.objPath.Contains(weapon));
+    }
+
+    // The first path's missions won: the next time the map opens, its caravan lesson (one dialog), and not again.
+    [Fact]
+    public void TheFirstPathsLastMissionWonTheMapShowsTheCaravanLessonOnce()
+    {
+        NewPlayer.InTheCity();
+        foreach (string mission in new[] { "1", "2" })
+            NewPlayer.Type("tap divisionChangeWindow/closeButton", "wait 3", "tap mapButton", "wait 5", "tap CampaignMatch_0_0-" + mission + " (CAMPAIGN)",
+                "tap buyButton", "wait 5", "tap referenceFighterInfo/button", "tap Cell(0,-2)", "tap toCombatButton", "wait 120", "tap skipBtn", "wait 5");
+        List<string> told = NewPlayer.Type("tap divisionChangeWindow/closeButton", "tap mapButton", "wait 5", "screen", "tap nextButton",
+            "tap cityBtn", "wait 5", "tap mapButton", "wait 5", "screen");
+        Assert.Single(told, line => line.EndsWith("TutorialPanel/Text: \"Build a caravan in your city to travel to the next path.\""));
+        Assert.True(Tutorial.Instance.isTutorialDone<CaravanTutorial>());
     }
 }
