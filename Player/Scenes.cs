@@ -137,6 +137,8 @@ public static partial class Scenes
             field.SetValue(game.prefabs, EngineLoop.CreatePrefab(name).AddComponent(field.FieldType));
         }
         game.prefabs.timeManager.gameObject.AddComponent<UnbiasedTime>();
+        // A saved task finds its properties again by id among the buildings' task properties.
+        game.prefabs.taskManager.pathTaskProperties = "Buildings/Logic";
         game.prefabs.itemManager.forgeWildCardItem = Resources.Load<EquipableItemPrefab>("EquipableItems/SCRAP/ForgeWildCard");
         ItemManagers(game.prefabs);
         game.prefabs.onlineManager.gameObject.AddComponent<InternetConnectionChecker>();

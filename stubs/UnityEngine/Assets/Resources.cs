@@ -79,7 +79,10 @@ namespace UnityEngine
                     string rel = file.Substring(root.Length + 1);
                     string assetPath = Path.Combine(Path.GetDirectoryName(rel), Path.GetFileNameWithoutExtension(rel)).Replace('\\', '/');
                     Object o = Load(assetPath, systemTypeInstance);
-                    if (o != null && !list.Contains(o)) list.Add(o);
+                    // A prefab's sub-assets are its objects' components: each of the type asked, its children's too.
+                    Component c = o as Component;
+                    foreach (Object each in c != null ? (Object[])c.gameObject.GetComponentsInChildren(systemTypeInstance, true) : new[] { o })
+                        if (each != null && !list.Contains(each)) list.Add(each);
                 }
             }
             return list.ToArray();

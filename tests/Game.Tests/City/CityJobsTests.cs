@@ -45,6 +45,20 @@ public class CityJobsTests
     }
 
     [Fact]
+    public void ABuildingLeftBuildingWhenTheGameQuitsGoesOnOnTheNextStart()
+    {
+        List<string> logged = new List<string>();
+        NewPlayer.InTheCity(logged);
+        Type("tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#5", "tap okButton");
+        Engine.NextStart();
+        Program.Boot(_ => { });
+        // Its task finds its properties again (the progress bar's icon), so the city's HUD starts whole.
+        Assert.DoesNotContain(logged, line => line.Contains("NullReferenceException"));
+        Type("wait 30", "tap GoldMine");
+        Assert.Equal(1, Find("GoldMine").GetLevel());
+    }
+
+    [Fact]
     public void ABuildingDraggedOntoItsArrowStandsThereOnTheNextStart()
     {
         NewPlayer.InTheCity();
