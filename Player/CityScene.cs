@@ -89,6 +89,10 @@ public static partial class Scenes
             Resources.Add("Tutorial/TutorialPanel", TutorialPanelPrefab());
         new GameObject("Tutorial").AddComponent<Tutorial>().stages.Add(starting);
         GladiatorsCity(city, starting);
+        // The infirmary's lesson: once an infirmary stands and a gladiator is wounded and idle, he is healed there.
+        HealGladiatorTutorial heal = ScriptableObject.CreateInstance<HealGladiatorTutorial>();
+        heal.dialogs = new[] { new TutorialConsumableStage.DialogBundle { key = "HEAL_GLADIATOR_TUTORIAL" } };
+        UnityEngine.Object.FindObjectOfType<Tutorial>().stages.Add(heal);
         GoToMapLesson();
         PvpCity(city);
     }

@@ -269,7 +269,10 @@ public static partial class Scenes
         GameObject hud = new GameObject("CityDebugHud");
         hud.SetActive(false);
         hud.AddComponent<Canvas>();
-        Art(hud.AddComponent<CityDebugHud>());
+        CityDebugHud debug = hud.AddComponent<CityDebugHud>();
+        Art(debug);
+        // Its test of a visit: the player's own city, downloaded as another player's would be.
+        Pressed(debug, "visitCity", debug.TestVisitCity);
         hud.SetActive(true);
     }
 

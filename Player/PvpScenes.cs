@@ -65,6 +65,9 @@ public static partial class Scenes
         ArtDeep(results, 2);
         results.multiplayerResultInfoTemplate.transform.SetParent(results.scroll.transform);
         Label(Mark(results.noResultsError.transform, "label").gameObject.AddComponent<Text>().gameObject, "MULTIPLAYER_NO_RESULTS");
+        // The warning, back in the city, that the last fight was left before its end: a text and its close button.
+        ArtDeep(_hud.onGoingMatchWarningWindow, 1);
+        Label(Mark(_hud.onGoingMatchWarningWindow, "message").gameObject.AddComponent<Text>().gameObject, "ONGOING_MATCH_WARNING");
 
         // The division change: its medal, titles and the prompt to touch on.
         DivisionChangeWindow division = _hud.divisionChangeWindow;
@@ -72,7 +75,7 @@ public static partial class Scenes
         division.leagueEvent = _hud.leagueEvent;
         Label(Mark(division.touchToClaim, "label").gameObject.AddComponent<Text>().gameObject, "TOUCH_TO_CONTINUE");
 
-        foreach (MonoBehaviour window in new MonoBehaviour[] { events, _hud.multiplayerInfoWindow, _hud.multiplayerEventsDetailWindow, _hud.rankingWindow, results, division })
+        foreach (MonoBehaviour window in new MonoBehaviour[] { events, _hud.multiplayerInfoWindow, _hud.multiplayerEventsDetailWindow, _hud.rankingWindow, results, division, _hud.onGoingMatchWarningWindow })
         {
             Localized(window);
             window.transform.SetParent(EngineLoop.CreatePrefab(window.name).transform);

@@ -1798,6 +1798,8 @@ public partial class GFFOnlineManager : MonoBehaviour
 
         if (player != null)
         {
+            // A new UserInfo has no values of the old stores yet: the overrides below write into them.
+            saveGame.ResetForOnline();
             //MULTIPLAYER EVENTS
             if (player.ContainsKey("multiplayerEvents"))
             {

@@ -125,12 +125,13 @@ public class GladiatorJobsTests
         NewPlayer.Type(Promoted);
         NewPlayer.Type(Wounded);
         Build("INFIRMARY");
+        // The infirmary's lesson (HealGladiatorTutorial) leads the first heal: its dialog, and the window it closes as it ends.
         List<string> told = NewPlayer.Type("wait 130",
-            "tap Infirmary", "tap Infirmary", "tap specialButton", "screen");
+            "tap Infirmary", "tap nextButton", "tap Infirmary", "tap specialButton", "screen");
         int gold = Resource(ResourceTypes.GOLD);
         Assert.NotEqual("\"100%\"", Says(told, "Heal Spartacus/needHealingGrp/lifePercentTxt"));
         int cost = int.Parse(Says(told, "Heal Spartacus/goldToHealTxt").Trim('"'));
-        told = NewPlayer.Type("tap Heal Spartacus/actionButton", "screen");
+        told = NewPlayer.Type("tap Heal Spartacus/actionButton", "tap specialButton", "screen");
         Assert.Equal(gold - cost, Resource(ResourceTypes.GOLD));
         Assert.True(Touchable(told, "Heal Spartacus/healingGrp/healingBar"));
         // The quick complete costs a hard coin, which the player has not: the shop of hard coins opens.

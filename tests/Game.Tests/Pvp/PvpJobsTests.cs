@@ -13,6 +13,7 @@ public class PvpJobsTests : IDisposable
     public void Dispose()
     {
         Application.logMessageReceived -= Told;
+        DeveloperMenu.DeveloperMenuEnabled = false;
     }
 
     void Told(string _message, string _trace, LogType _type)
@@ -83,5 +84,41 @@ public class PvpJobsTests : IDisposable
         List<string> shown = NewPlayer.Type("screen");
         Assert.Contains("  text  CityHud/Hud/WINDOWS/multiplayerEventsDetailWindow/anchor0/MultiplayerEventDetailWindowDescriptionModule/eventInformation: \"Set up a defence and fight for score.\"", shown);
         Assert.Contains("  text  CityHud/Hud/WINDOWS/multiplayerEventsDetailWindow/anchor2/MultiplayerEventDetailWindowSpecialEventModule/progressValue: \"1/1\"", shown);
+    }
+
+    [Fact]
+    public void AFightLeftUnfinishedIsWarnedOfOnTheNextStartOnceTheInfirmarysLessonIsDone()
+    {
+        NewPlayer.InTheCity();
+        // The map's second mission fought: the gladiator comes back wounded (a lost fight leaves the player on the map).
+        Run("wait 3", "tap divisionChangeWindow/background", "wait 1", "tap mapButton", "wait 5", "tap CampaignMatch_0_0-1 (CAMPAIGN)", "tap buyButton",
+            "wait 5", "tap referenceFighterInfo/button", "tap Cell(0,-2)", "tap toCombatButton", "wait 60", "tap skipBtn", "wait 5", "tap cityBtn", "wait 5");
+        // The first infirmary built: its lesson leads the wounded gladiator's heal.
+        Run("tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton#2", "tap okButton", "wait 130", "tap Infirmary");
+        Assert.Contains("  text  TutorialPanel/Text: \"Your gladiator is hurt. Heal him in the infirmary.\"", NewPlayer.Type("screen"));
+        Run("tap nextButton", "tap Infirmary", "tap specialButton", "tap actionButton", "wait 120");
+        Assert.True(GameFSM.gameData.IsTutorialCompleted(typeof(HealGladiatorTutorial)));
+        // A fight, and the game sent to the background in its middle, then quit.
+        Run(ArenaDefence);
+        Run("tap multiplayerButton", "tap MultiplayerEventInfo/enterCombatButton/buyButton", "wait 3", "tap referenceFighterInfo/button", "tap Cell(0,-2)",
+            "wait 2", "tap toCombatButton", "wait 5", "leave 10");
+        Engine.NextStart();
+        Program.Boot(_ => { });
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/onGoingMatchWarningWindow/message: \"You left your last fight before its end.\"", NewPlayer.Type("wait 5", "screen"));
+        Run("tap onGoingMatchWarningWindow/closeButton");
+        Assert.False(GameFSM.gameData.ThereIsAnOnGoingMatch());
+    }
+
+    [Fact]
+    public void AVisitOfTheDevelopersOwnCityAsksTheServiceForItsSaveAndSaysThatNoneCameBack()
+    {
+        // The city's debug HUD, on a start in the developer tools' scene, visits the player's own city as another's.
+        Engine.ToTheCityPastTheFirstCombat();
+        Engine.NextStart();
+        Program.Boot(_ => { }, "DeveloperScene");
+        Application.logMessageReceived += Told;
+        Run("tap toCity", "wait 2", "tap visitCity", "wait 1");
+        Assert.Contains("GameSparks request: LogEventRequest_LOAD_USER_INFO", told);
+        Assert.Contains("  text  CityHud/Hud/ErrorMessage: \"There was a problem loading the data.\"", NewPlayer.Type("screen"));
     }
 }
