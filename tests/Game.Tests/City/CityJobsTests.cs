@@ -45,6 +45,46 @@ public class CityJobsTests
     }
 
     [Fact]
+    public void ABuildingLeftBuildingWhenTheGameQuitsGoesOnOnTheNextStart()
+    {
+        List<string> logged = new List<string>();
+        NewPlayer.InTheCity(logged);
+        Type("tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#5", "tap okButton");
+        Engine.NextStart();
+        Program.Boot(_ => { });
+        // Its task finds its properties again (the progress bar's icon), so the city's HUD starts whole.
+        Assert.DoesNotContain(logged, line => line.Contains("NullReferenceException"));
+        Type("wait 30", "tap GoldMine");
+        Assert.Equal(1, Find("GoldMine").GetLevel());
+    }
+
+    [Fact]
+    public void ABuildingDraggedOntoItsArrowStandsThereOnTheNextStart()
+    {
+        NewPlayer.InTheCity();
+        Type("tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#5", "tap okButton", "wait 30", "tap GoldMine", "tap GoldMine");
+        Vector3 from = Find("GoldMine").transform.position;
+        Type("drag GoldMine arrow#2", "tap GoldMine", "tap Floor");
+        Vector3 to = Find("GoldMine").transform.position;
+        Assert.NotEqual(from, to);
+        Engine.NextStart();
+        Program.Boot(_ => { });
+        Assert.Equal(to, Find("GoldMine").transform.position);
+    }
+
+    [Fact]
+    public void TheOptionsWindowsMusicSwitchTurnedOffIsKeptOnTheNextStart()
+    {
+        NewPlayer.InTheCity();
+        Type("tap Flag/xBtn", "tap settingsBtn", "tap musicToggle/btn", "tap optionWindow/closeButton");
+        Engine.NextStart();
+        Program.Boot(_ => { });
+        Assert.Equal(0f, SoundManager.Instance.GetMusicVolume());
+        Type("tap Flag/xBtn", "tap settingsBtn");
+        Assert.Contains(Screen(), line => line.EndsWith("musicToggle/toggleTxt: \"OFF\""));
+    }
+
+    [Fact]
     public void AGoldMineMakesGoldUpToItsCapacityAndAFullStorageIsSaid()
     {
         NewPlayer.InTheCity();
