@@ -90,7 +90,8 @@ public class TutorialTests
         NewPlayer.InTheCity();
         foreach (string mission in new[] { "1", "2" })
             NewPlayer.Type("tap divisionChangeWindow/closeButton", "wait 3", "tap mapButton", "wait 5", "tap CampaignMatch_0_0-" + mission + " (CAMPAIGN)",
-                "tap buyButton", "wait 5", "tap referenceFighterInfo/button", "tap Cell(0,-2)", "tap toCombatButton", "wait 120", "tap skipBtn", "wait 5");
+                // (The last, a boss's, opens with his intro, which a touch ends.)
+                "tap buyButton", "wait 5", mission == "2" ? "tap" : "screen", "wait 2", "tap referenceFighterInfo/button", "tap Cell(0,-2)", "tap toCombatButton", "wait 120", "tap skipBtn", "wait 5");
         List<string> told = NewPlayer.Type("tap divisionChangeWindow/closeButton", "tap mapButton", "wait 5", "screen", "tap nextButton",
             "tap cityBtn", "wait 5", "tap mapButton", "wait 5", "screen");
         Assert.Single(told, line => line.EndsWith("TutorialPanel/Text: \"Build a caravan in your city to travel to the next path.\""));
