@@ -84,9 +84,10 @@ public static partial class Scenes
         {
             foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                // A reference to the city's buildings or fighters is set as the window opens, not art; so is a window's backdrop.
+                // A reference to the city's buildings or fighters is set as the window opens, not art; so is a window's backdrop,
+                // and the developer scene's menu (a part that holds one wakes it, which turns the developer tools on).
                 if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), true)) || field.GetValue(_window) as UnityEngine.Object != null
-                    || typeof(AbstractEntity).IsAssignableFrom(field.FieldType) || field.Name == "instancedBackground")
+                    || typeof(AbstractEntity).IsAssignableFrom(field.FieldType) || field.Name == "instancedBackground" || field.FieldType == typeof(DeveloperMenu))
                     continue;
                 bool plain = field.FieldType == typeof(GameObject) || field.FieldType == typeof(RectTransform) || field.FieldType == typeof(Transform);
                 if (!plain && !(typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract && _depth > 0))

@@ -18,9 +18,16 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) || f.GetValue(_target) != null)
+                    if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)))
                         continue;
-                    object value = Default(f.FieldType, _depth);
+                    object value = f.GetValue(_target);
+                    // A plain class the script made itself is filled in as well: its own serialized fields come from the serializer.
+                    if (value != null)
+                    {
+                        if (IsPlainClass(f.FieldType)) Fill(value, _depth + 1);
+                        continue;
+                    }
+                    value = Default(f.FieldType, _depth);
                     if (value != null) f.SetValue(_target, value);
                 }
             }
@@ -32,15 +39,19 @@ namespace UnityEngine
             if (_type.IsArray && _type.GetArrayRank() == 1) return Array.CreateInstance(_type.GetElementType(), 0);
             if (_type.IsGenericType && _type.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
                 return Activator.CreateInstance(_type);
-            if (_type.IsClass && !_type.IsAbstract && !typeof(Object).IsAssignableFrom(_type) && !typeof(Delegate).IsAssignableFrom(_type)
-                && _type.IsDefined(typeof(SerializableAttribute), false) && !typeof(IDictionary).IsAssignableFrom(_type)
-                && _type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+            if (IsPlainClass(_type) && _type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
             {
                 object value = Activator.CreateInstance(_type, true);
                 Fill(value, _depth + 1);
                 return value;
             }
             return null;
+        }
+
+        static bool IsPlainClass(Type _type)
+        {
+            return _type.IsClass && !_type.IsAbstract && !typeof(Object).IsAssignableFrom(_type) && !typeof(Delegate).IsAssignableFrom(_type)
+                && _type.IsDefined(typeof(SerializableAttribute), false) && !typeof(IDictionary).IsAssignableFrom(_type);
         }
     }
 }
