@@ -90,6 +90,7 @@ public static partial class Scenes
         new GameObject("Tutorial").AddComponent<Tutorial>().stages.Add(starting);
         GladiatorsCity(city, starting);
         GoToMapLesson();
+        HeroesLesson();
         PvpCity(city);
     }
 
@@ -183,6 +184,7 @@ public static partial class Scenes
             prefab.transform.GetChild(i).gameObject.SetActive(false);
         CityWindows(hud);
         GladiatorWindows(hud);
+        CustomizationWindows(hud);
         EvolutionView(hud);
         FighterItems(hud);
         ShopHud(hud);

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 
 public partial class GFFGladiatorCustomizationInfo
 {
-    public CityFighter gladiator;
     public Slider m_expSlider;
     public Sprite m_healingSprite;
     public Slider m_healthSlider;

@@ -11,7 +11,7 @@ public abstract partial class GenericLootInfo : AbstractLootItem
     public string lootInfoPath;
     public float baseChance;
     public string[] tags;
-    public string Condition;
+    [NonSerialized] public string Condition;
 
     /// <summary>
     /// An entry takes the rarity of the item prefab on its object; entries without one have none,

@@ -39,6 +39,14 @@ public class GladiatorJobsTests
         "tap Rock", "tap obstacleSelectedButtons", "tap resourcesButton", "wait 60",
     };
 
+    /// <summary>The map's second mission won: back in the city, the like window's like gives a gift of 50 hard coins, claimed.</summary>
+    static readonly string[] LikesGift =
+    {
+        "tap mapButton", "wait 5", "tap CampaignMatch_0_0-1 (CAMPAIGN)", "tap buyButton", "wait 5", "tap referenceFighterInfo/button",
+        "tap Cell(0,-2)", "tap toCombatButton", "wait 60", "tap skipBtn", "wait 10", "tap divisionChangeWindow/closeButton", "wait 5",
+        "tap facebookLikeRebornButton", "wait 3", "tap areaToClickAndOpenChest", "wait 3", "tap claimBtn", "wait 3",
+    };
+
     static readonly string[] ChestBought =
     {
         "wait 70", "tap Merchant", "tap Merchant", "tap specialButton", "tap chestButton", "tap buyButton", "wait 2",
@@ -91,6 +99,28 @@ public class GladiatorJobsTests
         Assert.False(Touchable(told, "fighterView/sellBtn"));
         NewPlayer.Type("tap sellBtn");
         Assert.Single(GameFSM.gameData.fighters);
+    }
+
+    [Fact]
+    public void ASecondGladiatorHiredWithTheLikesGiftIsDismissedOnceConfirmedAndIsGoneFromTheSave()
+    {
+        NewPlayer.InTheCity();
+        NewPlayer.Type(Promoted);
+        NewPlayer.Type(LikesGift);
+        // The 50 hard coins buy a statue, opened: the second gladiator, hired and named.
+        NewPlayer.Type("tap GladiatorResidence", "tap hireGladiatorButton", "tap gladiatorHiringWindow/hardButton/buyHardButton", "wait 3",
+            "tap gladiatorHiringWindow/closeButton", "tap GladiatorResidence", "tap hireGladiatorButton", "tap openButton", "wait 10",
+            "tap hireFighterButton", "wait 3", "type inputText Crixus", "tap writeNameWindow/okButton", "wait 3", "tap exitButton", "wait 5");
+        Assert.Equal(new[] { "Spartacus", "Crixus" }, GameFSM.gameData.fighters.Select(fighter => fighter.name));
+        List<string> told = NewPlayer.Type("tap GladiatorResidence", "tap specialButton", "tap Crixus/btn", "tap sellBtn", "wait 1", "screen");
+        Assert.Equal("\"+20\"", Says(told, "buyWindow/resourcesButton/costLabel"));
+        // Confirmed: the residence's list, opened again, holds Spartacus alone.
+        told = NewPlayer.Type("tap buyWindow/resourcesButton", "wait 1", "tap userFightersWindow/closeButton", "tap GladiatorResidence", "tap specialButton", "screen");
+        Assert.Equal(new[] { "  text  CityHud/Hud/WINDOWS/userFightersWindow/scroll/content/Spartacus/availableGrp/gladiatorNameTxt: \"Spartacus\"" },
+            told.Where(line => line.Contains("gladiatorNameTxt")));
+        Engine.NextStart();
+        Program.Boot(_ => { });
+        Assert.Equal(new[] { "Spartacus" }, GameFSM.gameData.fighters.Select(fighter => fighter.name));
     }
 
     [Fact]
@@ -200,7 +230,11 @@ public class GladiatorJobsTests
         // The rock cleared gives 20 hard coins.
         List<string> told = NewPlayer.Type(Promoted, "tap Rock", "tap obstacleSelectedButtons", "tap resourcesButton", "wait 60");
         Build("Heroes Residence");
-        told = NewPlayer.Type("wait 130", "tap HeroResidence", "tap HeroResidence", "tap specialButton", "screen");
+        // Built, it shows the heroes' instructions first.
+        told = NewPlayer.Type("wait 130", "tap HeroResidence", "screen");
+        Assert.True(Touchable(told, "heroesTutorialWindow/closeButton"));
+        told = NewPlayer.Type("tap heroesTutorialWindow/closeButton", "tap HeroResidence", "tap HeroResidence", "tap specialButton", "screen");
+        Assert.True(Tutorial.Instance.isTutorialDone<HeroesTutorialShowInstructions>());
         Assert.Equal("\"Leonidas\"", Says(told, "heroesResidenceWindow/template/heroNameLock"));
         Assert.Equal("\"0/100\"", Says(told, "heroesResidenceWindow/template/heroResourceTex"));
         // Without the tokens, the hero is offered for hard coins: 20, which buy him.
@@ -212,6 +246,28 @@ public class GladiatorJobsTests
         Assert.Equal("\"Leonidas\"", Says(told, "gladiatorPresentationWindow/fighterNameLabel"));
         Assert.Equal(0, Resource(ResourceTypes.HARD_COIN));
         Assert.Contains(GameFSM.gameData.fighters, fighter => fighter.type == FighterTypes.HERO && fighter.name == "LEONIDAS");
+    }
+
+    [Fact]
+    public void TheTailorsSkinToneIsBoughtAppliedToTheGladiatorAndKeptOnTheNextStart()
+    {
+        NewPlayer.InTheCity();
+        NewPlayer.Type(Promoted);
+        NewPlayer.Type(MerchantsChest);
+        Build("Tailor");
+        // The skin tone chosen is not owned: the apply asks for it.
+        List<string> told = NewPlayer.Type("wait 70", "tap CustomizationBuilding", "tap CustomizationBuilding", "tap specialButton",
+            "tap Spartacus/actionButton", "wait 2", "tap Skin", "tap m_skinColors/tint", "tap m_applyButton", "screen");
+        Assert.Equal("\"NOT_ENOUGH_TINTS\"", Says(told, "Hud/ErrorMessage"));
+        Assert.Empty(GameFSM.gameData.inventoryOfTints);
+        // The offer's skin tone costs a hard coin; bought, the apply uses it up.
+        int hardCoins = Resource(ResourceTypes.HARD_COIN);
+        NewPlayer.Type("tap offer/buyButton#2", "tap m_applyButton", "tap closeButton");
+        Assert.Equal(hardCoins - 1, Resource(ResourceTypes.HARD_COIN));
+        Assert.Equal(0, GameFSM.gameData.inventoryOfTints.Single(tint => tint.key == "TAN").uses);
+        Engine.NextStart();
+        Program.Boot(_ => { });
+        Assert.Equal(0.08f, Spartacus.savableSkinConfig.skinHSLConfig.skinHue);
     }
 
     [Fact]
