@@ -256,7 +256,7 @@ public class GladiatorJobsTests
         NewPlayer.Type(MerchantsChest);
         Build("Tailor");
         // The skin tone chosen is not owned: the apply asks for it.
-        List<string> told = NewPlayer.Type("wait 70", "tap CustomizationBuilding", "tap CustomizationBuilding", "tap specialButton",
+        List<string> told = NewPlayer.Type("wait 70", "tap Tailor", "tap Tailor", "tap specialButton",
             "tap Spartacus/actionButton", "wait 2", "tap Skin", "tap m_skinColors/tint", "tap m_applyButton", "screen");
         Assert.Equal("\"NOT_ENOUGH_TINTS\"", Says(told, "Hud/ErrorMessage"));
         Assert.Empty(GameFSM.gameData.inventoryOfTints);
