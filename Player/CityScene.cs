@@ -94,6 +94,7 @@ public static partial class Scenes
         heal.dialogs = new[] { new TutorialConsumableStage.DialogBundle { key = "HEAL_GLADIATOR_TUTORIAL" } };
         UnityEngine.Object.FindObjectOfType<Tutorial>().stages.Add(heal);
         GoToMapLesson();
+        HeroesLesson();
         PvpCity(city);
     }
 
@@ -187,6 +188,7 @@ public static partial class Scenes
             prefab.transform.GetChild(i).gameObject.SetActive(false);
         CityWindows(hud);
         GladiatorWindows(hud);
+        CustomizationWindows(hud);
         EvolutionView(hud);
         FighterItems(hud);
         ShopHud(hud);
