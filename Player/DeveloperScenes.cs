@@ -201,7 +201,7 @@ public static partial class Scenes
         foreach (GFFMultiResourceButton price in new[] { panel.template.unlockButton, panel.template.getItButton })
             price.time.transform.SetParent(Mark(price, "timePanel"));
         panel.garbage = new System.Collections.Generic.List<GameObject>();
-        panel.heroes = Resources.Load<HeroFightersUnlocks>("Fighters/Heroes/HeroesUnlocks");
+        panel.heroes = Resources.Load<HeroFightersUnlocks>("Fighters/HeroesUnlocks");
         _menu.heroesPanel = panel;
         Pressed(_menu, "heroes", panel.Initialize);
     }

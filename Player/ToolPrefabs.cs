@@ -22,7 +22,7 @@ public static partial class Scenes
             fighters.gladiatorTypesArray = fighters.gladiatorTypesArray.Concat(new[] { new FighterManager.GladiatorClass
                 { gladiatorType = FighterTypes.HERO, statsWrapper = sword.statsWrapper, prefabsCollection = sword.prefabsCollection } }).ToArray();
         if (fighters.heroesUnlocks == null)
-            fighters.heroesUnlocks = Resources.Load<HeroFightersUnlocks>("Fighters/Heroes/HeroesUnlocks");
+            fighters.heroesUnlocks = Resources.Load<HeroFightersUnlocks>("Fighters/HeroesUnlocks");
         foreach (HeroFigtherSO hero in fighters.heroesUnlocks.heroes.Where(hero => hero.stats == null))
             hero.stats = sword.statsWrapper.gameObject;
         if (fighters.heroUnlocksTable == null)
