@@ -113,7 +113,9 @@ public class GladiatorJobsTests
             "tap hireFighterButton", "wait 3", "type inputText Crixus", "tap writeNameWindow/okButton", "wait 3", "tap exitButton", "wait 5");
         Assert.Equal(new[] { "Spartacus", "Crixus" }, GameFSM.gameData.fighters.Select(fighter => fighter.name));
         List<string> told = NewPlayer.Type("tap GladiatorResidence", "tap specialButton", "tap Crixus/btn", "tap sellBtn", "wait 1", "screen");
-        Assert.Equal("\"+20\"", Says(told, "buyWindow/resourcesButton/costLabel"));
+        // His price follows the rarity his statue drew.
+        FighterData crixus = GameFSM.gameData.fighters.First(fighter => fighter.name == "Crixus");
+        Assert.Equal("\"+" + FighterManager.Instance.GetFighterPrice(crixus)[0].quantity + "\"", Says(told, "buyWindow/resourcesButton/costLabel"));
         // Confirmed: the residence's list, opened again, holds Spartacus alone.
         told = NewPlayer.Type("tap buyWindow/resourcesButton", "wait 1", "tap userFightersWindow/closeButton", "tap GladiatorResidence", "tap specialButton", "screen");
         Assert.Equal(new[] { "  text  CityHud/Hud/WINDOWS/userFightersWindow/scroll/content/Spartacus/availableGrp/gladiatorNameTxt: \"Spartacus\"" },
