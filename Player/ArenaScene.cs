@@ -411,6 +411,12 @@ public static partial class Scenes
         _tutorial.stages.AddRange(new TutorialConsumableStage[] { heal, drag, tap });
     }
 
+    /// <summary>A lesson's dialogs, one a key.</summary>
+    static TutorialConsumableStage.DialogBundle[] Dialogs(params string[] _keys)
+    {
+        return _keys.Select(key => new TutorialConsumableStage.DialogBundle { key = key }).ToArray();
+    }
+
     /// <summary>Dialogs of text alone, one a key.</summary>
     static TutorialConsumableStage.DialogBundle[] Texts(params string[] _keys)
     {

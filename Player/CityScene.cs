@@ -83,15 +83,14 @@ public static partial class Scenes
         starting.introPrefab = EngineLoop.CreatePrefab("CityIntro").AddComponent<CityIntro>();
         starting.introPrefab.cameraPathAnimator = starting.introPrefab.gameObject.AddComponent<CameraPathAnimator>();
         // Its dialogs: after the intro, before the naming and before the build button is shown.
-        starting.dialogs = System.Array.ConvertAll(new[] { "STARTING_TUTORIAL_WELCOME", "STARTING_TUTORIAL_NAME_CITY", "STARTING_TUTORIAL_BUILD" },
-            key => new TutorialConsumableStage.DialogBundle { key = key });
+        starting.dialogs = Dialogs("STARTING_TUTORIAL_WELCOME", "STARTING_TUTORIAL_NAME_CITY", "STARTING_TUTORIAL_BUILD");
         if (Resources.Load("Tutorial/TutorialPanel") == null)
             Resources.Add("Tutorial/TutorialPanel", TutorialPanelPrefab());
         new GameObject("Tutorial").AddComponent<Tutorial>().stages.Add(starting);
         GladiatorsCity(city, starting);
         // The infirmary's lesson: once an infirmary stands and a gladiator is wounded and idle, he is healed there.
         HealGladiatorTutorial heal = ScriptableObject.CreateInstance<HealGladiatorTutorial>();
-        heal.dialogs = new[] { new TutorialConsumableStage.DialogBundle { key = "HEAL_GLADIATOR_TUTORIAL" } };
+        heal.dialogs = Dialogs("HEAL_GLADIATOR_TUTORIAL");
         UnityEngine.Object.FindObjectOfType<Tutorial>().stages.Add(heal);
         GoToMapLesson();
         HeroesLesson();

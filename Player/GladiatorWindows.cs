@@ -344,8 +344,7 @@ public static partial class Scenes
         StatueTutorial statue = ScriptableObject.CreateInstance<StatueTutorial>();
         statue.buildingsToWatch = new[] { _starting.buildingToBuild };
         statue.statueToOpen = Resources.Load<StatueSO>("Statues/BronzeStatue");
-        statue.dialogs = System.Array.ConvertAll(new[] { "STATUE_TUTORIAL_RESIDENCE", "STATUE_TUTORIAL_BUY" },
-            key => new TutorialConsumableStage.DialogBundle { key = key });
+        statue.dialogs = Dialogs("STATUE_TUTORIAL_RESIDENCE", "STATUE_TUTORIAL_BUY");
         Object.FindObjectOfType<Tutorial>().stages.Add(statue);
         ConsumablesLesson();
     }
@@ -355,13 +354,11 @@ public static partial class Scenes
     {
         ConsumablesTutorial consumables = ScriptableObject.CreateInstance<ConsumablesTutorial>();
         consumables.defaultItemPrefabIfEmpty = Resources.Load<ConsumableItemPrefab>("Consumables/XPPotion");
-        consumables.dialogs = System.Array.ConvertAll(new[] { "CONSUMABLES_TUTORIAL_INTRO", "CONSUMABLES_TUTORIAL_END" },
-            key => new TutorialConsumableStage.DialogBundle { key = key });
+        consumables.dialogs = Dialogs("CONSUMABLES_TUTORIAL_INTRO", "CONSUMABLES_TUTORIAL_END");
         Object.FindObjectOfType<Tutorial>().stages.Add(consumables);
         // A weapon in the armory that a gladiator can take: the residence, the gladiator and his slot, equipped.
         GearEquipTutorial gear = ScriptableObject.CreateInstance<GearEquipTutorial>();
-        gear.dialogs = System.Array.ConvertAll(new[] { "GEAR_EQUIP_TUTORIAL_INTRO", "GEAR_EQUIP_TUTORIAL_END" },
-            key => new TutorialConsumableStage.DialogBundle { key = key });
+        gear.dialogs = Dialogs("GEAR_EQUIP_TUTORIAL_INTRO", "GEAR_EQUIP_TUTORIAL_END");
         Object.FindObjectOfType<Tutorial>().stages.Add(gear);
     }
 }

@@ -89,11 +89,11 @@ public static partial class Scenes
         // The map's lesson for a new player: its first mission, tapped and paid.
         Tutorial lessons = new GameObject("Tutorial").AddComponent<Tutorial>();
         MissionOneTutorial missionOne = ScriptableObject.CreateInstance<MissionOneTutorial>();
-        missionOne.dialogs = new[] { new TutorialConsumableStage.DialogBundle { key = "MISSION_ONE_TUTORIAL" } };
+        missionOne.dialogs = Dialogs("MISSION_ONE_TUTORIAL");
         lessons.stages.Add(missionOne);
         // Once the first path's last mission is won and the next path still locked, the caravan is shown.
         CaravanTutorial caravan = ScriptableObject.CreateInstance<CaravanTutorial>();
-        caravan.dialogs = new[] { new TutorialConsumableStage.DialogBundle { key = "CARAVAN_TUTORIAL" } };
+        caravan.dialogs = Dialogs("CARAVAN_TUTORIAL");
         lessons.stages.Add(caravan);
 
         GameObject root = new GameObject("MapManager");
@@ -180,7 +180,7 @@ public static partial class Scenes
     static void GoToMapLesson()
     {
         GoToMapTutorial lesson = ScriptableObject.CreateInstance<GoToMapTutorial>();
-        lesson.dialogs = new[] { new TutorialConsumableStage.DialogBundle { key = "GO_TO_MAP_TUTORIAL" } };
+        lesson.dialogs = Dialogs("GO_TO_MAP_TUTORIAL");
         UnityEngine.Object.FindObjectOfType<Tutorial>().stages.Add(lesson);
     }
 
