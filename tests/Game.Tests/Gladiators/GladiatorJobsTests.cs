@@ -40,12 +40,10 @@ public class GladiatorJobsTests
     };
 
     /// <summary>The map's second mission won: back in the city, the like window's like gives a gift of 50 hard coins, claimed.</summary>
-    static readonly string[] LikesGift =
+    static readonly string[] LikesGift = RewardsJobsTests.WonMission.Concat(new[]
     {
-        "tap mapButton", "wait 5", "tap CampaignMatch_0_0-1 (CAMPAIGN)", "tap buyButton", "wait 5", "tap referenceFighterInfo/button",
-        "tap Cell(0,-2)", "tap toCombatButton", "wait 60", "tap skipBtn", "wait 10", "tap divisionChangeWindow/closeButton", "wait 5",
         "tap facebookLikeRebornButton", "wait 3", "tap areaToClickAndOpenChest", "wait 3", "tap claimBtn", "wait 3",
-    };
+    }).ToArray();
 
     static readonly string[] ChestBought =
     {
@@ -105,7 +103,6 @@ public class GladiatorJobsTests
     public void ASecondGladiatorHiredWithTheLikesGiftIsDismissedOnceConfirmedAndIsGoneFromTheSave()
     {
         NewPlayer.InTheCity();
-        NewPlayer.Type(Promoted);
         NewPlayer.Type(LikesGift);
         // The 50 hard coins buy a statue, opened: the second gladiator, hired and named.
         NewPlayer.Type("tap GladiatorResidence", "tap hireGladiatorButton", "tap gladiatorHiringWindow/hardButton/buyHardButton", "wait 3",

@@ -5,7 +5,7 @@ using Xunit;
 public class RewardsJobsTests
 {
     // The next mission played from the city and won; back in the city, the division's window closed.
-    static readonly string[] WonMission =
+    internal static readonly string[] WonMission =
     {
         "tap divisionChangeWindow/closeButton", "wait 3", "tap mapButton", "wait 5", "tap CampaignMatch_0_0-1 (CAMPAIGN)", "tap buyButton", "wait 5",
         "tap referenceFighterInfo/button", "tap Cell(0,-2)", "tap toCombatButton", "wait 60", "tap skipBtn", "wait 10",
