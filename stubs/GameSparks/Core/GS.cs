@@ -67,9 +67,12 @@ namespace GameSparks.Core
             Action deliver = () =>
             {
                 GSObject answer = BackendService.Answer(request);
-                if (!answer.ContainsKey("error") && answer.ContainsKey("authToken"))
+                bool signedIn = !answer.ContainsKey("error") && answer.ContainsKey("authToken");
+                if (signedIn)
                     SetAuthenticated(answer.GetString("userId"));
                 handler(answer);
+                if (signedIn)
+                    BackendService.PushMessages();
             };
             if (platform != null)
                 pending.Add(deliver);

@@ -1,9 +1,11 @@
 // Stand-in for the game's backend service: answers each request in-process (none of the game's server scripts is rebuilt).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using GameSparks.Core;
+using UnityEngine.Networking;
 
 namespace GameSparks.Service
 {
@@ -13,16 +15,26 @@ namespace GameSparks.Service
     /// user name (the same name, the same id) and a display name from the request; custom events answer with
     /// no error and empty script data; leaderboards and collections with no entries;
     /// an upload is told failed (the service keeps no files); any other request with no error and no data.
+    /// Where the folder of answer files (AnswerFiles) holds one for a request, it answers instead: a custom
+    /// event's key file (LOAD_USER_INFO.json) is its script data, a request's class file (AuthenticationRequest.json)
+    /// sets its fields over the answer; the files in messages/ are pushed once, after the first sign-in.
     /// </summary>
     internal static class BackendService
     {
         /// <summary>Display names of the players seen so far, by user name.</summary>
         static readonly Dictionary<string, string> players = new Dictionary<string, string>();
 
+        /// <summary>Whether the answer files' messages were pushed in this run.</summary>
+        static bool messagesPushed;
+
         public static GSObject Answer(GSData request)
         {
             string type = (request.GetString("@class") ?? "").TrimStart('.');
-            UnityEngine.Debug.Log("GameSparks request: " + type + (request.ContainsKey("eventKey") ? " " + request.GetString("eventKey") : ""));
+            string key = request.GetString("eventKey");
+            IDictionary<string, object> scriptData = key == null ? null : AnswerFile(key + ".json");
+            IDictionary<string, object> fields = scriptData == null ? AnswerFile(type + ".json") : null;
+            UnityEngine.Debug.Log("GameSparks request: " + type + (key != null ? " " + key : "")
+                + (scriptData != null ? " <- " + key + ".json" : fields != null ? " <- " + type + ".json" : ""));
             var answer = new Dictionary<string, object>();
 
             switch (type)
@@ -67,7 +79,45 @@ namespace GameSparks.Service
                         answer["@class"] = "." + type.Replace("Request", "Response");
                     break;
             }
+            if (scriptData != null)
+                answer["scriptData"] = scriptData;
+            if (fields != null)
+                foreach (var field in fields)
+                    answer[field.Key] = field.Value;
             return new GSObject(answer);
+        }
+
+        /// <summary>The answer file's JSON object, or null.</summary>
+        static IDictionary<string, object> AnswerFile(string path)
+        {
+            string json = AnswerFiles.Read(path);
+            return json == null ? null : GSJson.From(json);
+        }
+
+        /// <summary>
+        /// Pushes each message of the answer files once a run, after the first sign-in: a message is made by its
+        /// "@class", as the SDK makes the ones the service sends (the game's own message types register their
+        /// handler when first used).
+        /// </summary>
+        internal static void PushMessages()
+        {
+            if (messagesPushed)
+                return;
+            messagesPushed = true;
+            foreach (string path in AnswerFiles.List("messages"))
+            {
+                var data = new GSData(AnswerFile(path));
+                string name = (data.GetString("@class") ?? "").TrimStart('.');
+                Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType("GameSparks.Api.Messages." + name)).FirstOrDefault(t => t != null);
+                if (type != null)
+                    System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+                Func<GSData, GameSparks.Api.Messages.GSMessage> make;
+                GameSparks.Api.Messages.GSMessage message = GameSparks.Api.Messages.GSMessage.handlers.TryGetValue("." + name, out make) ? make(data)
+                    : type != null ? (GameSparks.Api.Messages.GSMessage)Activator.CreateInstance(type, data) : null;
+                UnityEngine.Debug.Log("GameSparks message: " + name + " <- " + path + (message == null ? " (no such message)" : ""));
+                if (message != null)
+                    GS.Push(message);
+            }
         }
 
         /// <summary>

@@ -1,4 +1,4 @@
-// Stand-in for the DeltaDNA SDK: DDNA, the analytics client; events are recorded and logged, and an engagement request gets no decision back (an empty answer).
+// Stand-in for the DeltaDNA SDK: DDNA, the analytics client; events are recorded and logged, and an engagement request is answered from the answer files' engagements/<decision point>.json, else with no decision (an empty answer).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -58,9 +58,11 @@ namespace DeltaDNA
 
         public DDNA RequestEngagement<T>(Engagement<T> engagement, Action<Dictionary<string, object>, bool> callback) where T : Engagement<T>
         {
-            Debug.Log("DeltaDNA (stand-in) engagement: " + engagement.DecisionPoint + " -> no decision");
+            string path = "engagements/" + engagement.DecisionPoint + ".json";
+            var response = HSMiniJSON.Json.Deserialize(UnityEngine.Networking.AnswerFiles.Read(path)) as Dictionary<string, object>;
+            Debug.Log("DeltaDNA (stand-in) engagement: " + engagement.DecisionPoint + (response == null ? " -> no decision" : " <- " + path));
             if (callback != null)
-                callback(new Dictionary<string, object>(), false);
+                callback(response ?? new Dictionary<string, object>(), false);
             return this;
         }
     }

@@ -1,5 +1,8 @@
-// Stand-in for the Unity engine: RemoteSettings; offline, so every key answers its default and an update completes, next frame, without the server.
+// Stand-in for the Unity engine: RemoteSettings; the keys come from the answer files' remoteSettings.json, else every key answers its default, and an update completes, next frame, without the server.
 using System;
+using System.Globalization;
+using Newtonsoft.Json.Linq;
+using UnityEngine.Networking;
 
 namespace UnityEngine
 {
@@ -8,7 +11,8 @@ namespace UnityEngine
         public delegate void UpdatedEventHandler();
 
         public static event UpdatedEventHandler Updated;
-        // (wasUpdatedFromServer, settingsChanged, serverResponse): no server, so false, false, 0.
+        // (wasUpdatedFromServer, settingsChanged, serverResponse): as fetched (true, true, 200) when the answer
+        // files hold the settings, else no server: false, false, 0.
         public static event Action<bool, bool, int> Completed;
 
         internal static void ResetEvents()
@@ -17,19 +21,37 @@ namespace UnityEngine
             Completed = null;
         }
 
+        /// <summary>The settings of the answer files, or null.</summary>
+        static JObject Settings
+        {
+            get
+            {
+                string json = AnswerFiles.Read("remoteSettings.json");
+                return json == null ? null : JObject.Parse(json);
+            }
+        }
+
         public static void ForceUpdate()
         {
+            bool fetched = Settings != null;
             EngineState.NextFrame(() =>
             {
-                if (Completed != null) Completed(false, false, 0);
+                if (fetched && Updated != null) Updated();
+                if (Completed != null) Completed(fetched, fetched, fetched ? 200 : 0);
             });
         }
 
-        public static string GetString(string key) { return ""; }
-        public static string GetString(string key, string defaultValue) { return defaultValue; }
-        public static int GetInt(string key) { return 0; }
-        public static int GetInt(string key, int defaultValue) { return defaultValue; }
-        public static bool GetBool(string key, bool defaultValue) { return defaultValue; }
-        public static bool HasKey(string key) { return false; }
+        static JToken Value(string key)
+        {
+            JObject settings = Settings;
+            return settings == null ? null : settings[key];
+        }
+
+        public static string GetString(string key) { return GetString(key, ""); }
+        public static string GetString(string key, string defaultValue) { JToken v = Value(key); return v == null ? defaultValue : Convert.ToString(((JValue)v).Value, CultureInfo.InvariantCulture); }
+        public static int GetInt(string key) { return GetInt(key, 0); }
+        public static int GetInt(string key, int defaultValue) { JToken v = Value(key); return v == null ? defaultValue : v.Value<int>(); }
+        public static bool GetBool(string key, bool defaultValue) { JToken v = Value(key); return v == null ? defaultValue : v.Value<bool>(); }
+        public static bool HasKey(string key) { return Value(key) != null; }
     }
 }
