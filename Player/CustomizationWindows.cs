@@ -30,7 +30,11 @@ public static partial class Scenes
         window.m_tintManager = Resources.Load<TintsRewardManager>("Customization/TintsManager");
         window.m_customizationDetailView.m_fighterImg.gameObject.AddComponent<DragButton>();
         Widget<ContentSizeFitter>(window.m_scrollRect, "content");
-        window.m_prevNextButtons = window.m_styleChangeUI = window.m_highlightInventory = new GameObject[0];
+        // The arrows to the previous and next gladiator, and to the selected part's previous and next style.
+        window.m_prevNextButtons = new[] { Arrow(window, window.transform, "prevButton", "OnPrevButton"), Arrow(window, window.transform, "nextButton", "OnNextButton") };
+        window.m_styleChangeUI = new[] { Arrow(window, window.m_moduleCustomizationStyle.transform, "prevStyleButton", "OnPrevStyleButton"),
+            Arrow(window, window.m_moduleCustomizationStyle.transform, "nextStyleButton", "OnNextStyleButton") };
+        window.m_highlightInventory = new GameObject[0];
         window.m_offerInventory = window.m_offerInventory2 = new ColorSlot[0];
         window.m_styleSprites = new Sprite[0];
         window.m_offerTimerText = new[] { Widget<Text>(window.m_moduleCustomizationOffers.transform, "offerTimer") };
@@ -87,6 +91,14 @@ public static partial class Scenes
     static void HeroesLesson()
     {
         Object.FindObjectOfType<Tutorial>().stages.Add(ScriptableObject.CreateInstance<HeroesTutorialShowInstructions>());
+    }
+
+    /// <summary>An arrow of the customization window under _parent, calling its _method.</summary>
+    static GameObject Arrow(CustomizationWindow _window, Transform _parent, string _name, string _method)
+    {
+        RebornButton arrow = Button(_parent, _name);
+        Call(arrow, _window, _method);
+        return arrow.gameObject;
     }
 
     /// <summary>_count colour slots in a module (the set colours' or, for a part with styles, the style's), one toggle group.</summary>
