@@ -158,9 +158,9 @@ public class ClanJobsTests
         AtTheClanHall();
         Assert.DoesNotContain(NewPlayer.Type("screen"), line => line.Contains("clanWarsButton"));
         Run("tap multiplayerButton");
-        Assert.Contains(NewPlayer.Type("screen"), line => Shows(line, "text", "multiplayerEventsWindow/MultiplayerEventClanWarInfo/goToClanWarsButtonText: \"GO_TO_CLAN_WARS_BUTTON_NO_COMBAT\""));
+        Assert.Contains(NewPlayer.Type("screen"), line => Shows(line, "text", "multiplayerEventsWindow/MultiplayerEventClanWarInfo/goToClanWarsButtonText: \"See the clan wars\""));
         Run("tap goToClanWarSceneButton");
-        Assert.Contains(NewPlayer.Type("screen"), line => Shows(line, "text", "ErrorMessage: \"CLAN_WARS_MUST_HAVE_CLAN_ERROR\""));
+        Assert.Contains(NewPlayer.Type("screen"), line => Shows(line, "text", "ErrorMessage: \"Join a clan to fight in the clan wars.\""));
         Assert.Equal("City", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }
 }

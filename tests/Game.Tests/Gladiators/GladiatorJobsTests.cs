@@ -128,7 +128,7 @@ public class GladiatorJobsTests
         NewPlayer.InTheCity();
         // No item in the armory: the weapon's slot has none to offer.
         List<string> told = NewPlayer.Type(Promoted, "tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap rightItem/btn", "screen");
-        Assert.Equal("\"NO_COMPATIBLE_ITEMS_ERROR\"", Says(told, "Hud/ErrorMessage"));
+        Assert.Equal("\"You have no item this gladiator can use here.\"", Says(told, "Hud/ErrorMessage"));
         NewPlayer.Type("tap FighterWindow/closeButton", "tap userFightersWindow/closeButton");
         NewPlayer.Type(MerchantsChest);
         Build("Merchant", "NONE");
@@ -182,7 +182,7 @@ public class GladiatorJobsTests
         Assert.Equal("\"100/100\"", Says(told, "FighterWindow/fighterView/sliderExperienceTxt"));
         told = NewPlayer.Type("tap consumablesBtn", "screen");
         Assert.False(Touchable(told, "XPPotion/btn"));
-        Assert.Equal("\"NO_CONSUMABLES_ERROR\"", Says(told, "Hud/ErrorMessage"));
+        Assert.Equal("\"You have no consumables.\"", Says(told, "Hud/ErrorMessage"));
     }
 
     [Fact]
@@ -258,7 +258,7 @@ public class GladiatorJobsTests
         // The skin tone chosen is not owned: the apply asks for it.
         List<string> told = NewPlayer.Type("wait 70", "tap Tailor", "tap Tailor", "tap specialButton",
             "tap Spartacus/actionButton", "wait 2", "tap Skin", "tap m_skinColors/tint", "tap m_applyButton", "screen");
-        Assert.Equal("\"NOT_ENOUGH_TINTS\"", Says(told, "Hud/ErrorMessage"));
+        Assert.Equal("\"You don't have the tints for this. Buy them in the shop.\"", Says(told, "Hud/ErrorMessage"));
         Assert.Empty(GameFSM.gameData.inventoryOfTints);
         // The offer's skin tone costs a hard coin; bought, the apply uses it up.
         int hardCoins = Resource(ResourceTypes.HARD_COIN);

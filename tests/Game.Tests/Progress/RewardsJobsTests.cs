@@ -22,7 +22,7 @@ public class RewardsJobsTests
 
         told = NewPlayer.Type("tap facebookLikeRebornButton", "wait 3", "screen", "tap areaToClickAndOpenChest", "wait 3", "screen");
         Assert.Contains(logged, line => line == "Application.OpenURL: https://www.facebook.com/examplegamepage/");
-        Assert.Contains(told, line => line.EndsWith("pendingGiftRewardsWindow/giftMsg: \"GIFT_RECEIVED_FROM\""));
+        Assert.Contains(told, line => line.EndsWith("pendingGiftRewardsWindow/giftMsg: \"You received a gift!\""));
         Assert.Contains(told, line => line.EndsWith("Type:Hard Reward Quantity:50 Rarity:R5 Claimed:False/value: \"+50\""));
         NewPlayer.Type("tap claimBtn", "wait 3");
 

@@ -14,7 +14,7 @@ public class ShopJobsTests
 
         told = NewPlayer.Type("tap hardCoinPack1/buyButton", "screen");
 
-        Assert.Contains(told, line => line.EndsWith("msg: \"STORE_ERROR\""));
+        Assert.Contains(told, line => line.EndsWith("msg: \"The store could not complete the purchase.\""));
         Assert.Equal(hardCoins, GFFResourcesManager.Instance.GetResource(ResourceTypes.HARD_COIN));
         Assert.False(ShopManager.Instance.PendingTransactions);
     }
@@ -28,7 +28,7 @@ public class ShopJobsTests
         Assert.Contains(told, line => line.EndsWith("subscriptionConfirmationWindow/yesButton/label: \"_SUBSCRIBE\""));
         told = NewPlayer.Type("tap yesButton", "screen");
 
-        Assert.Contains(told, line => line.EndsWith("msg: \"STORE_ERROR\""));
+        Assert.Contains(told, line => line.EndsWith("msg: \"The store could not complete the purchase.\""));
         Assert.False(GameFSM.gameData.GetImVIP(false));
         Assert.False(CityHud.Instance.vipPlayer.activeInHierarchy);
     }
