@@ -199,7 +199,7 @@ public class GladiatorJobsTests
         int gold = Resource(ResourceTypes.GOLD);
         told = NewPlayer.Type("tap multiResourcesButtonInstance/buyButton", "wait 70", "screen");
         Assert.Equal(gold - 50, Resource(ResourceTypes.GOLD));
-        Assert.Equal("\"SKILL_LUNGE\"", Says(told.Where(line => line.Contains("skillName")).Take(1), "originalSkillInfo/skillName"));
+        Assert.Equal("\"Lunge\"", Says(told.Where(line => line.Contains("skillName")).Take(1), "originalSkillInfo/skillName"));
         NewPlayer.Type("wait 5", "tap selectButton#1", "wait 3");
         Assert.Equal(2, Spartacus.GetMetaLevel(true));
         Assert.Equal(new[] { "Lunge" }, Spartacus.activeSkills.Keys);
