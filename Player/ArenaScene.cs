@@ -385,6 +385,7 @@ public static partial class Scenes
             SelectCombatGladiatorTutorial select = ScriptableObject.CreateInstance<SelectCombatGladiatorTutorial>();
             select.dialogs = Texts("SELECT_GLADIATOR_TUTORIAL_PICK", "SELECT_GLADIATOR_TUTORIAL_PLACE", "SELECT_GLADIATOR_TUTORIAL_FIGHT");
             tutorial.stages.Add(select);
+            tutorial.stages.Add(PvpArenaLesson(hud));
         }
         scene.gameObject.SetActive(true);
         foreach (Transform child in scene.Cast<Transform>().ToArray())

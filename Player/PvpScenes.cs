@@ -33,6 +33,31 @@ public static partial class Scenes
     static void PvpCity(CityManager _city)
     {
         _city.leagueEvent = Resources.Load<LeagueEvent>(LeaguePath);
+        // The multiplayer's lessons, stages of the city's tutorial: the city's first level unlocks the multiplayer button and
+        // leads to the league's defence; the defence set leads to a fight; its result, the defence's results and a league
+        // changed are told.
+        MultiplayerCity1Tutorial unlock = ScriptableObject.CreateInstance<MultiplayerCity1Tutorial>();
+        unlock.cityLvlForTutorial = 1;
+        unlock.dialogs = Dialogs("MULTIPLAYER_CITY1_TUTORIAL_UNLOCKED", "MULTIPLAYER_CITY1_TUTORIAL_DEFENCE");
+        MultiplayerCity2Tutorial fight = ScriptableObject.CreateInstance<MultiplayerCity2Tutorial>();
+        fight.multiplayerCity1Tutorial = unlock;
+        fight.dialogs = Dialogs("MULTIPLAYER_CITY2_TUTORIAL_READY", "MULTIPLAYER_CITY2_TUTORIAL_FIGHT");
+        MultiplayerCity3Tutorial result = ScriptableObject.CreateInstance<MultiplayerCity3Tutorial>();
+        result.dialogs = Dialogs("MULTIPLAYER_CITY3_TUTORIAL_WON", "MULTIPLAYER_CITY3_TUTORIAL_LOST");
+        MultiplayerCity4Tutorial defence = ScriptableObject.CreateInstance<MultiplayerCity4Tutorial>();
+        defence.dialogs = Dialogs("MULTIPLAYER_CITY4_TUTORIAL");
+        MultiplayerCity5Tutorial league = ScriptableObject.CreateInstance<MultiplayerCity5Tutorial>();
+        league.dialogs = Dialogs("MULTIPLAYER_CITY5_TUTORIAL");
+        Object.FindObjectOfType<Tutorial>().stages.AddRange(new TutorialConsumableStage[] { unlock, fight, result, defence, league });
+    }
+
+    /// <summary>The lesson of a multiplayer event's defence set-up, a stage of the arena's tutorial: its text while the gladiators are placed.</summary>
+    static TutorialConsumableStage PvpArenaLesson(NewCombatHud _hud)
+    {
+        MultiplayerCombatTutorial lesson = ScriptableObject.CreateInstance<MultiplayerCombatTutorial>();
+        lesson.combatHud = _hud;
+        lesson.dialogs = Texts("MULTIPLAYER_COMBAT_TUTORIAL_PLACE");
+        return lesson;
     }
 
     /// <summary>The city HUD's multiplayer button and the windows the PvP jobs open.</summary>
