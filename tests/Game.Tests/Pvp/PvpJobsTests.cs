@@ -43,6 +43,9 @@ public class PvpJobsTests : IDisposable
         UnityEngine.Random.InitState(24);
         Run("wait 3", "tap divisionChangeWindow/background", "wait 1");
         Assert.Equal("fame 15, division 1", "fame " + GameFSM.userSaveGame.GetUserInfo().GetFame() + ", division " + GameFSM.userSaveGame.GetUserInfo().GetDivision());
+        // The city's first level and the multiplayer's lessons: the league's defence and a fight, lost (-15 fame).
+        Run(MultiplayerLessonsTests.FirstLevel.Concat(MultiplayerLessonsTests.Lessons).ToArray());
+        Assert.Equal(1, GameFSM.gameData.SearchMultiplayerEvent("LeagueEvent").fightersConfig.Count);
         told.Clear();
         Run(ArenaDefence.Take(4).ToArray());
         // With no gladiator placed yet the set-up can't be sent: its button takes no touch.
@@ -50,21 +53,23 @@ public class PvpJobsTests : IDisposable
         Run(ArenaDefence.Skip(4).ToArray());
         Assert.Contains("GameSparks request: LogEventRequest SAVE_USER_INFO", told);
         Assert.Equal(1, GameFSM.gameData.SearchMultiplayerEvent("Arena").fightersConfig.Count);
+        // Back in the city, its windows check the results (RETRIEVE_MATCH_RESULTS) and the division the lesson's fight left.
+        Assert.Contains("GameSparks request: LogEventRequest RETRIEVE_MATCH_RESULTS", told);
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/divisionChangeWindow/mainTitle: \"Demoted\"", NewPlayer.Type("screen"));
 
         // A fight: the service names no opponent, so the game makes one up.
-        Run("tap multiplayerButton", "tap MultiplayerEventInfo/enterCombatButton/buyButton", "wait 3");
+        Run("tap divisionChangeWindow/background", "wait 1", "tap multiplayerButton", "tap MultiplayerEventInfo/enterCombatButton/buyButton", "wait 3");
         Assert.Equal(new[] { "GameSparks request: LogEventRequest AROUND_DIFFICULTY_LEADERBOARD_REQUEST", "GameSparks request: LogEventRequest GET_SERVER_TIME" },
             told.SkipWhile(line => !line.Contains("AROUND_DIFFICULTY")).Take(2));
         Assert.Contains(NewPlayer.Type("screen"), line => line.StartsWith("  text  NewCombatHud/enemyNameLabel: "));
         Run("tap referenceFighterInfo/button", "tap Cell(0,-2)", "wait 2", "tap toCombatButton", "wait 120");
         Assert.Contains("  text  NewCombatHud/EndGameWindow/fameText: \"-15\"", NewPlayer.Type("screen"));
         Assert.Contains("GameSparks request: LogEventRequest POST_TO_SHARD", told);
-        Run("tap skipBtn", "wait 3");
-        Assert.Contains("GameSparks request: LogEventRequest RETRIEVE_MATCH_RESULTS", told);
-        Assert.Contains("  text  CityHud/Hud/WINDOWS/divisionChangeWindow/mainTitle: \"Demoted\"", NewPlayer.Type("screen"));
+        // Back in the city, the lesson of the league changed (the division fell) holds its windows until touched.
+        Run("tap skipBtn", "wait 3", "tap nextButton", "wait 1");
         // The arena's one fight is fought: its card says so in place of the fight's button.
         // The results of the fights on the player's defence, from the city's flag: the service answers none.
-        Run("tap divisionChangeWindow/background", "wait 1", "tap xBtn", "tap onlineResultsBtn", "wait 1");
+        Run("tap xBtn", "tap onlineResultsBtn", "wait 1");
         Assert.Contains("  text  CityHud/Hud/WINDOWS/multiplayerResultsWindow/noResultsError/label: \"No one has attacked you yet.\"", NewPlayer.Type("screen"));
         Run("tap multiplayerResultsWindow/closeButton", "tap multiplayerButton", "wait 1");
         Assert.Contains("  text  CityHud/Hud/WINDOWS/multiplayerEventsWindow/MultiplayerEventInfo/error: \"You have fought all of this event's combats.\"", NewPlayer.Type("screen"));
@@ -98,10 +103,12 @@ public class PvpJobsTests : IDisposable
         Assert.Contains("  text  TutorialPanel/Text: \"Your gladiator is hurt. Heal him in the infirmary.\"", NewPlayer.Type("screen"));
         Run("tap nextButton", "tap Infirmary", "tap specialButton", "tap actionButton", "wait 120");
         Assert.True(GameFSM.gameData.IsTutorialCompleted(typeof(HealGladiatorTutorial)));
-        // A fight, and the game sent to the background in its middle, then quit.
-        Run(ArenaDefence);
-        Run("tap multiplayerButton", "tap MultiplayerEventInfo/enterCombatButton/buyButton", "wait 3", "tap referenceFighterInfo/button", "tap Cell(0,-2)",
-            "wait 2", "tap toCombatButton", "wait 5", "leave 10");
+        // The city's first level (the infirmary's experience makes the gold mine's upgrade reach it) and the multiplayer's
+        // lessons up to the league's fight; the game sent to the background in its middle, then quit.
+        Run("tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#5", "tap okButton", "wait 30", "tap GoldMine", "tap upgradeButton",
+            "tap MultiResourceButton/buyButton", "wait 120", "tap GoldMine", "wait 5", "tap areaToClickAndOpenChest", "wait 5", "tap claimBtn", "wait 3");
+        Run(MultiplayerLessonsTests.Lessons.TakeWhile(line => line != "wait 120").ToArray());
+        Run("wait 5", "leave 10");
         Engine.NextStart();
         Program.Boot(_ => { });
         Assert.Contains("  text  CityHud/Hud/WINDOWS/onGoingMatchWarningWindow/message: \"You left your last fight before its end.\"", NewPlayer.Type("wait 5", "screen"));
