@@ -25,6 +25,9 @@ public class ClanJobsTests
         if (clanHallCity == null || CityManager.Instance != clanHallCity)
         {
             NewPlayer.InTheCity();
+            // The multiplayer button, which leads to the clan war's card, shows from the city's first level, its lessons played.
+            Run("wait 3", "tap divisionChangeWindow/background", "wait 1");
+            MultiplayerLessonsTests.Unlocked();
             Run("tap buildButton");
             // The hall's entry in the build window's list, as the screen names it.
             List<string> entries = NewPlayer.Type("screen").Where(line => line.Contains("ConstructionInfo/buildName")).ToList();
