@@ -17,7 +17,7 @@ public class ClanJobsTests
     readonly List<string> told = new List<string>();
 
     /// <summary>
-    /// A new player's city (NewPlayer), then a clan hall built from the build window, paid, waited out and selected; the
+    /// A new player's city (NewPlayer) past the multiplayer's lessons, then a clan hall built from the build window, paid, waited out and selected; the
     /// service stand-in's requests are told with what the commands print.
     /// </summary>
     void AtTheClanHall()
