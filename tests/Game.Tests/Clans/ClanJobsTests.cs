@@ -17,7 +17,7 @@ public class ClanJobsTests
     readonly List<string> told = new List<string>();
 
     /// <summary>
-    /// A new player's city (NewPlayer), then a clan hall built from the build window, paid, waited out and selected; the
+    /// A new player's city (NewPlayer) past the multiplayer's lessons, then a clan hall built from the build window, paid, waited out and selected; the
     /// service stand-in's requests are told with what the commands print.
     /// </summary>
     void AtTheClanHall()
@@ -25,6 +25,9 @@ public class ClanJobsTests
         if (clanHallCity == null || CityManager.Instance != clanHallCity)
         {
             NewPlayer.InTheCity();
+            // The multiplayer button, which leads to the clan war's card, shows from the city's first level, its lessons played.
+            Run("wait 3", "tap divisionChangeWindow/background", "wait 1");
+            MultiplayerLessonsTests.Unlocked();
             Run("tap buildButton");
             // The hall's entry in the build window's list, as the screen names it.
             List<string> entries = NewPlayer.Type("screen").Where(line => line.Contains("ConstructionInfo/buildName")).ToList();
