@@ -378,7 +378,10 @@ public static partial class Scenes
             Resources.Add("Tutorial/TutorialCombatPanel", panel);
         }
         if (_scene == GameFSM.Instance.firstCombatMatch.scene)
+        {
             FirstCombatTutorial(tutorial, hud);
+            StunJumpLesson(tutorial, hud);
+        }
         else
         {
             // A campaign arena's lesson for a new player: a gladiator picked, placed and sent to fight.

@@ -95,6 +95,7 @@ public static partial class Scenes
         CaravanTutorial caravan = ScriptableObject.CreateInstance<CaravanTutorial>();
         caravan.dialogs = Dialogs("CARAVAN_TUTORIAL");
         lessons.stages.Add(caravan);
+        ChallengeLessons(lessons);
 
         GameObject root = new GameObject("MapManager");
         root.SetActive(false);

@@ -8,5 +8,4 @@ public partial class CustomizationSelectWindow
     public GameObject defaultInfo;
     public GFFEmptySlot emptyInfo;
     public Button closeButton;
-    public Image instancedBackground;
 }

@@ -22,8 +22,9 @@ public partial class CustomizationTutorial : CityTutorial
 		customizationBuilding = FindObjectOfType<CustomizationBuilding>();
 
 		// Making sure that the Statue is built before starting the tutorial here, otherwise we would have no effect 
-		// on our tint bar because no tint would be show at this stage and we also need to start it only after gladiator presentation is open
-		if(!consumed)
+		// on our tint bar because no tint would be show at this stage and we also need to start it only after gladiator presentation is open;
+		// it leads to the customization building, so one must stand
+		if(!consumed && customizationBuilding != null)
 		{
 			CityHud.Instance.customizationWindow.Mode = CustomizationWindow.UIMode.FreeMode;
 
