@@ -118,20 +118,27 @@ public class CityJobsTests
         Assert.Equal(250, Resource(ResourceTypes.WOOD));
     }
 
+    /// <summary>The city's second level (a gold mine built and upgraded, an alchemist built), then the headquarters' second.</summary>
+    internal static readonly string[] HeadquartersLevelTwo =
+    {
+        "tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#5", "tap okButton", "wait 30", "tap GoldMine",
+        "tap upgradeButton", "tap MultiResourceButton/buyButton", "wait 120", "tap GoldMine",
+        "tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#1", "tap okButton", "wait 30", "tap Alchemist", "tap levelUpWindow/closeButton",
+        "tap Headquarters", "tap upgradeButton", "tap MultiResourceButton/buyButton", "wait 600", "tap Headquarters",
+    };
+
     [Fact]
     public void TheCaravanBuiltAtHeadquartersLevelTwoOpensTheMapsNextPathAndItsUpgradeIsPaidAsBuilt()
     {
         NewPlayer.InTheCity();
         // On the map, the caravan's button at the last path says what it takes to go further.
-        Type("tap divisionChangeWindow/closeButton", "tap mapButton", "wait 5", "tap caravanUpgradePrefab");
+        Type("tap divisionChangeWindow/closeButton", "tap mapButton", "wait 5", "tap nextButton", "tap nextButton", "tap power", "tap randomMissionWindow/closeButton", "tap caravanUpgradePrefab");
         Assert.Contains(Screen(), line => line.EndsWith("/ErrorMessage: \"Upgrade the caravan to level 1 to travel further\""));
-        // The city's second level (a gold mine built and upgraded, an alchemist built), then the headquarters' second.
-        Type("tap cityBtn", "wait 5", "tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#5", "tap okButton", "wait 30", "tap GoldMine",
-            "tap upgradeButton", "tap MultiResourceButton/buyButton", "wait 120", "tap GoldMine",
-            "tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#1", "tap okButton", "wait 30", "tap Alchemist", "tap levelUpWindow/closeButton",
-            "tap Headquarters", "tap upgradeButton", "tap MultiResourceButton/buyButton", "wait 600", "tap Headquarters");
+        Type("tap cityBtn", "wait 5");
+        Type(HeadquartersLevelTwo);
         Assert.Equal(2, Find("Headquarters").GetLevel());
-        Type("tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#2", "tap okButton", "wait 30", "tap Caravan");
+        // (Its level brings the heroes' residence's lesson: its dialog, the build button, the build window's gladiators' tab.)
+        Type("tap nextButton", "tap buildButton", "tap GLADIATORS", "tap NONE", "tap ConstructionInfo/buildButton#2", "tap okButton", "wait 30", "tap Caravan");
         Assert.Equal(1, Find("Caravan").GetLevel());
         // Its upgrade (200 gold, 200 wood) with 50 wood left: the buy window asks for hard coins.
         Type("tap upgradeButton");

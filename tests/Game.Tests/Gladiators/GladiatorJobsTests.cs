@@ -29,8 +29,9 @@ public class GladiatorJobsTests
     /// </summary>
     static readonly string[] Wounded =
     {
-        "tap mapButton", "wait 5", "tap CampaignMatch_0_0-1 (CAMPAIGN)", "tap buyButton", "wait 5", "tap referenceFighterInfo/button",
-        "tap Cell(0,-2)", "tap toCombatButton", "wait 60", "tap skipBtn", "wait 5", "tap cityBtn", "wait 5",
+        // (The map's challenge lesson first.)
+        "tap mapButton", "wait 5", "tap nextButton", "tap nextButton", "tap power", "tap randomMissionWindow/closeButton",
+        "tap CampaignMatch_0_0-1 (CAMPAIGN)", "tap buyButton", "wait 5", "tap referenceFighterInfo/button", "tap Cell(0,-2)", "tap toCombatButton", "wait 60", "tap skipBtn", "wait 5", "tap cityBtn", "wait 5",
     };
 
     /// <summary>The rock's hard coins buy the merchant's chest: two weapons, a healing potion, XP boosters.</summary>

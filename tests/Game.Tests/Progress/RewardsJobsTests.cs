@@ -4,10 +4,11 @@ using Xunit;
 // The rewards' jobs as a new player meets them in the city.
 public class RewardsJobsTests
 {
-    // The next mission played from the city and won; back in the city, the division's window closed.
+    // The next mission played from the city (the map's challenge lesson first) and won; back in the city, the division's window closed.
     internal static readonly string[] WonMission =
     {
-        "tap divisionChangeWindow/closeButton", "wait 3", "tap mapButton", "wait 5", "tap CampaignMatch_0_0-1 (CAMPAIGN)", "tap buyButton", "wait 5",
+        "tap divisionChangeWindow/closeButton", "wait 3", "tap mapButton", "wait 5", "tap nextButton", "tap nextButton", "tap power", "tap randomMissionWindow/closeButton", 
+        "tap CampaignMatch_0_0-1 (CAMPAIGN)", "tap buyButton", "wait 5",
         "tap referenceFighterInfo/button", "tap Cell(0,-2)", "tap toCombatButton", "wait 60", "tap skipBtn", "wait 10",
         "tap divisionChangeWindow/closeButton", "wait 5", "screen",
     };

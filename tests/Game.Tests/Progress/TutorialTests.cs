@@ -88,6 +88,9 @@ public class TutorialTests
     public void TheFirstPathsLastMissionWonTheMapShowsTheCaravanLessonOnce()
     {
         NewPlayer.InTheCity();
+        // (The map's first visit brings its challenge lesson.)
+        NewPlayer.Type("tap divisionChangeWindow/closeButton", "wait 3", "tap mapButton", "wait 5", "tap nextButton", "tap nextButton", "tap power",
+            "tap randomMissionWindow/closeButton", "tap cityBtn", "wait 5");
         foreach (string mission in new[] { "1", "2" })
             NewPlayer.Type("tap divisionChangeWindow/closeButton", "wait 3", "tap mapButton", "wait 5", "tap CampaignMatch_0_0-" + mission + " (CAMPAIGN)",
                 // (The last, a boss's, opens with his intro, which a touch ends.)

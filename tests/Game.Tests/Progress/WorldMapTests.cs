@@ -4,14 +4,15 @@ using Xunit;
 
 public class WorldMapTests
 {
-    // On the map (the first mission won), the third mission's boss speaks, his words closed by the next touch: the
+    // On the map (the first mission won), the third mission's boss speaks, his words closed by the next touch, and the
+    // first challenge's lesson leads to it (its window closed): the
     // second mission's chest, touched before the mission is won; the second
     // mission, the gladiator ordered by a drag onto an enemy, the combat's speed and auto mode touched, the fight won;
     // its chest on the map opened and claimed, the map's chest of hard coins touched; then the boss's mission,
     // his intro touched through, surrendered once it runs.
     static readonly string[] SecondAndThirdMissions =
     {
-        "tap mapButton", "wait 5", "screen", "tap MissionChest/Chest", "screen",
+        "tap mapButton", "wait 5", "screen", "tap nextButton", "tap nextButton", "tap power", "tap randomMissionWindow/closeButton", "tap MissionChest/Chest", "screen",
         "tap CampaignMatch_0_0-1 (CAMPAIGN)", "screen", "tap buyButton", "wait 5", "tap referenceFighterInfo/button", "tap Cell(0,-2)",
         "tap toCombatButton", "wait 1", "drag \"Gladiator Spartacus\" \"Gladiator Gannicus\"", "tap speedButton", "tap autoButton", "screen",
         "wait 60", "screen", "tap skipBtn", "wait 5", "tap mapButton", "wait 5",
@@ -49,7 +50,8 @@ public class WorldMapTests
             GameFSM.gameData.progress.CreateOrGetCampaignResult(MapManager.DEFAULT_CAMPAIGN_ID, "Path 0", "CampaignMatch_0_" + mission).stars));
     }
 
-    // The challenge that turned up on the map once the first mission was won: its window (touched on its power label),
+    // The challenge that turned up on the map once the first mission was won: its window (touched on its power label, where
+    // the challenge's lesson leads),
     // its first round (the enemy's cell first), the power-ups between its rounds (the heal refused at full health), one
     // taken free, its second round, its rewards; back on the map, the won challenge is gone.
     [Fact]
@@ -58,7 +60,7 @@ public class WorldMapTests
         NewPlayer.InTheCity();
         FirstCombatTests.Shows(new[]
             {
-                "tap mapButton", "wait 5", "tap power", "screen", "tap buyButton", "wait 5", "tap referenceFighterInfo/button",
+                "tap mapButton", "wait 5", "tap nextButton", "tap nextButton", "tap power", "screen", "tap buyButton", "wait 5", "tap referenceFighterInfo/button",
                 "tap Cell(-1,3)", "screen", "tap Cell(0,-2)", "tap toCombatButton", "wait 30", "tap toCombatButton", "wait 2",
                 "tap freeButton#1", "screen",
             },

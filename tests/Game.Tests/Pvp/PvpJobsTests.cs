@@ -91,7 +91,7 @@ public class PvpJobsTests : IDisposable
     {
         NewPlayer.InTheCity();
         // The map's second mission fought: the gladiator comes back wounded (a lost fight leaves the player on the map).
-        Run("wait 3", "tap divisionChangeWindow/background", "wait 1", "tap mapButton", "wait 5", "tap CampaignMatch_0_0-1 (CAMPAIGN)", "tap buyButton",
+        Run("wait 3", "tap divisionChangeWindow/background", "wait 1", "tap mapButton", "wait 5", "tap nextButton", "tap nextButton", "tap power", "tap randomMissionWindow/closeButton", "tap CampaignMatch_0_0-1 (CAMPAIGN)", "tap buyButton",
             "wait 5", "tap referenceFighterInfo/button", "tap Cell(0,-2)", "tap toCombatButton", "wait 60", "tap skipBtn", "wait 5", "tap cityBtn", "wait 5");
         // The first infirmary built: its lesson leads the wounded gladiator's heal.
         Run("tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton#2", "tap okButton", "wait 130", "tap Infirmary");
