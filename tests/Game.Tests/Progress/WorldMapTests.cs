@@ -4,15 +4,16 @@ using Xunit;
 
 public class WorldMapTests
 {
-    // On the map (the first mission won), the third mission's boss speaks, his words closed by the next touch, and the
-    // first challenge's lesson leads to it (its window closed): the
+    // On the map (the first mission won), the first challenge's lesson leads to it (its window closed) and the third
+    // mission's boss speaks, his words closed by the next touch (while the lesson holds the map, on its next visit): the
     // second mission's chest, touched before the mission is won; the second
     // mission, the gladiator ordered by a drag onto an enemy, the combat's speed and auto mode touched, the fight won;
     // its chest on the map opened and claimed, the map's chest of hard coins touched; then the boss's mission,
     // his intro touched through, surrendered once it runs.
     static readonly string[] SecondAndThirdMissions =
     {
-        "tap mapButton", "wait 5", "screen", "tap nextButton", "tap nextButton", "tap power", "tap randomMissionWindow/closeButton", "tap MissionChest/Chest", "screen",
+        "tap mapButton", "wait 5", "screen", "tap nextButton", "tap nextButton", "tap power", "tap randomMissionWindow/closeButton",
+        "tap cityBtn", "wait 5", "tap mapButton", "wait 5", "screen", "tap MissionChest/Chest", "screen",
         "tap CampaignMatch_0_0-1 (CAMPAIGN)", "screen", "tap buyButton", "wait 5", "tap referenceFighterInfo/button", "tap Cell(0,-2)",
         "tap toCombatButton", "wait 1", "drag \"Gladiator Spartacus\" \"Gladiator Gannicus\"", "tap speedButton", "tap autoButton", "screen",
         "wait 60", "screen", "tap skipBtn", "wait 5", "tap mapButton", "wait 5",
