@@ -1,9 +1,11 @@
 // Stand-in for the game's backend service: answers each request in-process (none of the game's server scripts is rebuilt).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using GameSparks.Api.Messages;
 using GameSparks.Core;
 using UnityEngine.Networking;
 
@@ -14,7 +16,8 @@ namespace GameSparks.Service
     /// Sign-ins (authentication, registration, device and Facebook) answer with a player id made from the
     /// user name (the same name, the same id) and a display name from the request; custom events answer with
     /// no error and empty script data; leaderboards and collections with no entries;
-    /// an upload is told failed (the service keeps no files); any other request with no error and no data.
+    /// an upload is kept under the answers folder (AnswerFiles.Folder), or told failed when there is none;
+    /// any other request with no error and no data.
     /// Where the folder of answer files (AnswerFiles) holds one for a request, it answers instead: a custom
     /// event's key file (LOAD_USER_INFO.json) is its script data, a request's class file (AuthenticationRequest.json)
     /// sets its fields over the answer; the files in messages/ are pushed once, after the first sign-in.
@@ -26,6 +29,20 @@ namespace GameSparks.Service
 
         /// <summary>Whether the answer files' messages were pushed in this run.</summary>
         static bool messagesPushed;
+
+        /// <summary>
+        /// An upload the web stand-in took and kept under the answers folder's uploads/ is told complete on the next
+        /// frame: its upload id is its file's name there.
+        /// </summary>
+        static BackendService()
+        {
+            WebHosts.Uploaded += fileName =>
+            {
+                UnityEngine.Debug.Log("GameSparks upload kept: uploads/" + fileName);
+                GS.Push(new UploadCompleteMessage(new GSData(new Dictionary<string, object>
+                    { { "@class", ".UploadCompleteMessage" }, { "uploadId", fileName }, { "uploadData", new Dictionary<string, object> { { "fileName", fileName } } } })));
+            };
+        }
 
         public static GSObject Answer(GSData request)
         {
@@ -52,10 +69,22 @@ namespace GameSparks.Service
                     SignIn(answer, "AuthenticationResponse", "facebook:" + request.GetString("accessToken"), null, null);
                     break;
                 case "GetUploadUrlRequest":
-                    // The service keeps no files: the upload that follows is told failed, on the next frame.
                     answer["@class"] = ".GetUploadUrlResponse";
-                    GS.Push(new GameSparks.Api.Messages.UploadCompleteMessage(new GSData(new Dictionary<string, object>
-                        { { "@class", ".UploadCompleteMessage" }, { "error", new Dictionary<string, object> { { "upload", "NOT_STORED" } } } })));
+                    // With no answers folder the service keeps no files: the upload that follows is told failed, on the next frame.
+                    if (AnswerFiles.Folder == null)
+                        GS.Push(new UploadCompleteMessage(new GSData(new Dictionary<string, object>
+                            { { "@class", ".UploadCompleteMessage" }, { "error", new Dictionary<string, object> { { "upload", "NOT_STORED" } } } })));
+                    else
+                        answer["url"] = "http://" + WebHosts.UploadsHost + "/";
+                    break;
+                case "GetUploadedRequest":
+                    answer["@class"] = ".GetUploadedResponse";
+                    // A kept upload is served from the uploads host; an id that names none is an error.
+                    string uploadId = request.GetString("uploadId") ?? "";
+                    if (AnswerFiles.Folder != null && uploadId == Path.GetFileName(uploadId) && File.Exists(Path.Combine(AnswerFiles.Folder, "uploads", uploadId)))
+                        answer["url"] = "http://" + WebHosts.UploadsHost + "/" + Uri.EscapeDataString(uploadId);
+                    else if (AnswerFiles.Folder != null)
+                        answer["error"] = new Dictionary<string, object> { { "uploadId", "INVALID" } };
                     break;
                 case "LeaderboardDataRequest":
                 case "AroundMeLeaderboardRequest":

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityWebRequest, answered at once from this machine's folder of the game's own hosts (WebHosts).
+// Stand-in for the Unity engine: UnityWebRequest, answered at once from this machine's folder of the game's own hosts and the service's uploads (WebHosts).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,10 +9,24 @@ namespace UnityEngine.Networking
     /// <summary>
     /// The web as this machine serves it: a url's host is a folder of Folder (set by the Player), its path a file in
     /// it. A host with no folder (or no Folder) cannot be resolved, as offline; a file the host lacks is a 404.
+    /// The host UploadsHost is the service's uploads, the folder uploads/ of the answers (AnswerFiles.Folder): a form
+    /// posted to it is kept there under its file's name (Uploaded tells that name), and served back as any file.
     /// </summary>
     public static class WebHosts
     {
         public static string Folder { get; set; }
+
+        public const string UploadsHost = "uploads.answers";
+
+        /// <summary>Raised with the kept file's name when the uploads host takes an upload.</summary>
+        public static event Action<string> Uploaded;
+
+        static string HostFolder(string host)
+        {
+            if (host == UploadsHost)
+                return AnswerFiles.Folder == null ? null : Directory.CreateDirectory(Path.Combine(AnswerFiles.Folder, "uploads")).FullName;
+            return Folder == null || host == "" || !Directory.Exists(Path.Combine(Folder, host)) ? null : Path.Combine(Folder, host);
+        }
 
         /// <summary>The file's bytes, or null with the error (and the HTTP code, 0 when the host is not reached).</summary>
         internal static byte[] Fetch(string url, out string error, out long code)
@@ -20,12 +34,46 @@ namespace UnityEngine.Networking
             Uri uri;
             error = UnityWebRequest.OfflineError;
             code = 0;
-            if (Folder == null || !Uri.TryCreate(url ?? "", UriKind.Absolute, out uri) || uri.Host == "" || !Directory.Exists(Path.Combine(Folder, uri.Host)))
+            string folder = Uri.TryCreate(url ?? "", UriKind.Absolute, out uri) ? HostFolder(uri.Host) : null;
+            if (folder == null)
                 return null;
-            string file = Path.Combine(Folder, uri.Host, Uri.UnescapeDataString(uri.AbsolutePath).TrimStart('/'));
+            string file = Path.Combine(folder, Uri.UnescapeDataString(uri.AbsolutePath).TrimStart('/'));
             code = File.Exists(file) ? 200 : 404;
             error = code == 200 ? null : "HTTP/1.1 404 Not Found";
             return code == 200 ? File.ReadAllBytes(file) : null;
+        }
+
+        /// <summary>
+        /// A post: the uploads host keeps the file part of the multipart form (the part with a file name) and answers
+        /// with no bytes; any other url answers as a get.
+        /// </summary>
+        internal static byte[] Post(string url, byte[] body, out string error, out long code)
+        {
+            Uri uri;
+            string folder = Uri.TryCreate(url ?? "", UriKind.Absolute, out uri) && uri.Host == UploadsHost ? HostFolder(uri.Host) : null;
+            if (folder == null)
+                return Fetch(url, out error, out code);
+            // Latin-1 keeps each byte a char, so the parts' bytes are cut out as they came.
+            Encoding bytes = Encoding.GetEncoding(28591);
+            string form = bytes.GetString(body ?? new byte[0]);
+            int lineEnd = form.IndexOf("\r\n");
+            int nameAt = form.IndexOf("filename=\"");
+            int start = nameAt < 0 ? -1 : form.IndexOf("\r\n\r\n", nameAt);
+            int end = lineEnd < 0 || start < 0 ? -1 : form.IndexOf("\r\n" + form.Substring(0, lineEnd), start);
+            if (end < 0)
+            {
+                code = 400;
+                error = "HTTP/1.1 400 Bad Request";
+                return null;
+            }
+            nameAt += "filename=\"".Length;
+            string name = Path.GetFileName(form.Substring(nameAt, form.IndexOf('"', nameAt) - nameAt));
+            File.WriteAllBytes(Path.Combine(folder, name), bytes.GetBytes(form.Substring(start + 4, end - start - 4)));
+            code = 200;
+            error = null;
+            if (Uploaded != null)
+                Uploaded(name);
+            return new byte[0];
         }
     }
 
@@ -70,7 +118,8 @@ namespace UnityEngine.Networking
         {
             m_Sent = true;
             if (downloadHandler == null) downloadHandler = new DownloadHandlerBuffer();
-            downloadHandler.data = WebHosts.Fetch(url, out m_Error, out m_Code) ?? new byte[0];
+            downloadHandler.data = (method == kHttpVerbPOST ? WebHosts.Post(url, uploadHandler != null ? uploadHandler.data : null, out m_Error, out m_Code)
+                : WebHosts.Fetch(url, out m_Error, out m_Code)) ?? new byte[0];
             UnityWebRequestAsyncOperation op = new UnityWebRequestAsyncOperation(this);
             op.Complete();
             return op;
