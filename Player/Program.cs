@@ -27,7 +27,7 @@ public static partial class Program
     /// <summary>
     /// Loads the first scene (Splash, or _scene) and runs frames until GameFSM is in the game state its boot chose (the
     /// city, or the first combat on a first start; the developer scene's; the boot's end on a scene with no game state
-    /// of its own) and the game is saved; tells each state it enters. Null if none was reached.
+    /// of its own; the check that stopped the boot) and the game is saved; tells each state it enters. Null if none was reached.
     /// </summary>
     public static FSM.FSMState Boot(Action<string> _print, string _scene = "Splash")
     {
@@ -59,7 +59,9 @@ public static partial class Program
         {
             watch();
             FSM.FSMState state = watched == null ? null : watched.GetCurrentState();
+            // A boot that may not go on (a ban, maintenance, a forced update) stays in CheckCanPlay, its window shown.
             if (state == GameFSM.Instance.cityState || state == GameFSM.Instance.combatState || state == GameFSM.Instance.developerSceneState
+                || state == GameFSM.Instance.checkCanPlayState
                 || state != null && _scene != "Splash" && GameFSM.Instance.IsInitializationDone && !GameFSM.Instance.InitBoostrapRunning)
                 reached = state;
             return reached != null;

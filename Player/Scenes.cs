@@ -148,6 +148,7 @@ public static partial class Scenes
         foreach (Component window in new Component[] { game.prefabs.onlineManager.conflictWindow, game.prefabs.onlineManager.socialConflictWindow,
                  game.prefabs.blockPlayWindow, game.prefabs.forceUpdateWindow, game.prefabs.banWindow })
             Art(window);
+        game.prefabs.forceUpdateWindow.androidUrl = "https://store.example/game";
         game.prefabs.onlineManager.gameObject.AddComponent<GameSparksManager>();
         game.prefabs.resourcesManager.gameObject.AddComponent<OrbManager>();
         // The resources' icons, and the city's base storage, which the starting tutorial fills for the first building.

@@ -12,6 +12,8 @@ public static partial class Scenes
         Art(_game.prefabs.syncWindow);
         _game.prefabs.onlineManager.concurrentLoginConflictWindow = Child<ConcurrentLoginConflictWindow>(_game.prefabs.onlineManager);
         Art(_game.prefabs.onlineManager.concurrentLoginConflictWindow);
+        // Active in the prefab, as a window is in its scene: it hides itself as it wakes, until it is opened.
+        _game.prefabs.onlineManager.concurrentLoginConflictWindow.gameObject.SetActive(true);
         GFFEquipableItemManager items = (GFFEquipableItemManager)_game.prefabs.itemManager;
         if (items.weaponsList.Length == 0)
             items.weaponsList = new[] { "Gladius", "Spatha" }.Select(name => Resources.Load<EquipableItemPrefab>("EquipableItems/ONEHAND/" + name)).ToArray();

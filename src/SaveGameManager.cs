@@ -633,6 +633,9 @@ public class SaveGameManager : MonoBehaviour
                 {
                     if (!_message.HasErrors)
                     {
+                        // The kept upload is the user's cloud save, the one the boot loads.
+                        GameFSM.userSaveGame.GetUserInfo().RebornCloudGameSaveFileId[_message.UploadId] = _message.UploadId;
+                        GameFSM.userSaveGame.GetUserInfo().lastUploadId = _message.UploadId;
                         PostSaveOnlineOps(true);
                         SendSnapshot();
                     }

@@ -21,10 +21,13 @@ namespace GameSparks.Core
 
         protected GSTypedRequest(GameSparksRT gameSparks) : this((string)null) { }
 
-        /// <summary>A generated custom event's class (LogEventRequest_KEY) names its event key after the first '_'.</summary>
+        /// <summary>
+        /// A generated custom event's class (LogEventRequest_KEY, whether it gives its type as LogEventRequest or as its
+        /// own name) names its event key after the first '_'.
+        /// </summary>
         protected GSTypedRequest(string requestType)
         {
-            this.requestType = requestType ?? GetType().Name.Split('_')[0];
+            this.requestType = (requestType ?? GetType().Name).Split('_')[0];
             if (this.requestType.EndsWith("EventRequest") && GetType().Name.StartsWith(this.requestType + "_"))
                 request.AddString("eventKey", GetType().Name.Substring(this.requestType.Length + 1));
         }

@@ -118,7 +118,7 @@ public class PvpJobsTests : IDisposable
         Program.Boot(_ => { }, "DeveloperScene");
         Application.logMessageReceived += Told;
         Run("tap toCity", "wait 2", "tap visitCity", "wait 1");
-        Assert.Contains("GameSparks request: LogEventRequest_LOAD_USER_INFO", told);
+        Assert.Contains("GameSparks request: LogEventRequest LOAD_USER_INFO", told);
         Assert.Contains("  text  CityHud/Hud/ErrorMessage: \"There was a problem loading the data.\"", NewPlayer.Type("screen"));
     }
 }
