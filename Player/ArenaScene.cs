@@ -266,7 +266,8 @@ public static partial class Scenes
         dragArea.AddComponent<DragFighterAreaColorByScene>();
         GameObject root = Root(scene, "CombatManager");
         root.AddComponent<CombatTimeController>();
-        root.AddComponent<ReplayManager>();
+        // A recorded fight keeps a check of its fighters' state every 10 ticks, which its replay verifies.
+        root.AddComponent<ReplayManager>().ticksToSaveVerificationInfo = 10;
         root.AddComponent<RecordVideoManager>();
         root.AddComponent<CombatLogger>();
         root.AddComponent<OnGoingMatchController>();

@@ -64,6 +64,11 @@ public static partial class Scenes
         MultiplayerResultsWindow results = _hud.multiplayerResultsWindow;
         ArtDeep(results, 2);
         results.multiplayerResultInfoTemplate.transform.SetParent(results.scroll.transform);
+        // A row's cards of the opponent's fighters, as many as a team fields.
+        MultiplayerResultInfo resultRow = results.multiplayerResultInfoTemplate;
+        resultRow.enemyInfos = Enumerable.Range(0, 5).Select(i => Part<MultiplayerResultEnemyInfo>(resultRow, "enemy" + i)).ToArray();
+        foreach (MultiplayerResultEnemyInfo card in resultRow.enemyInfos)
+            Frame(card.thumbnail);
         Label(Mark(results.noResultsError.transform, "label").gameObject.AddComponent<Text>().gameObject, "MULTIPLAYER_NO_RESULTS");
         // The warning, back in the city, that the last fight was left before its end: a text and its close button.
         ArtDeep(_hud.onGoingMatchWarningWindow, 1);

@@ -699,10 +699,10 @@ public partial class GameSparksManager : MonoBehaviour
 			{
 				if (_OnRequestCompleted != null)
 				{
-					// ScriptData is converted without a null or error check, and the bool passed
-					// on is always false.
+					// ScriptData is converted without a null or error check; the load succeeded
+					// when the answer has no error and holds a user info.
 					UserInfo scriptData = response.ScriptData.GetUserInfoConvert();
-					_OnRequestCompleted(scriptData, false);
+					_OnRequestCompleted(scriptData, !response.HasErrors && scriptData != null);
 				}
 			});
 		}

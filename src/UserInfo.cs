@@ -13,7 +13,7 @@ public class UserInfo
 
     private static readonly string DEVICE_NAME_WHEN_MAINTENANCE;
 
-    public ElmeNex.Core.Utils.CryptedData<string> userID;
+    public ElmeNex.Core.Utils.CryptedData<string> userID = new ElmeNex.Core.Utils.CryptedData<string>(string.Empty);
 
     public string customUsername;
 
@@ -82,7 +82,7 @@ public class UserInfo
 
     public string gladiatorNames;
 
-    public IDictionary<string, MultiplayerEvent> multiplayerEvents;
+    public IDictionary<string, MultiplayerEvent> multiplayerEvents = new Dictionary<string, MultiplayerEvent>();
 
     public ScrambledInt fameV2 = new ScrambledInt(0);
 
