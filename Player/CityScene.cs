@@ -173,6 +173,13 @@ public static partial class Scenes
         hud.leagueEvent = _league;
         Art(hud);
         hud.uiClan.bannerIcons = hud.uiClan.bannerPatterns = new Sprite[1];
+        // The HUD of a visited city: the visited player's name, fame and level, the way back and the gladiators' button.
+        SpectatorHud spectator = hud.spectatorHud.AddComponent<SpectatorHud>();
+        spectator.isSpectatorHud = true;
+        spectator.leagueEvent = _league;
+        spectator.xpBar = Child<UnityEngine.UI.Image>(spectator).gameObject.AddComponent<RadialXpBar>();
+        Art(spectator.xpBar);
+        Art(spectator);
         hud.writeNameWindow.gameObject.AddComponent<CanvasGroup>();
         ConstructionWindow(hud.constructionWindow);
         HudBars(hud);

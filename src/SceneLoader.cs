@@ -113,8 +113,10 @@ public class SceneLoader : MonoBehaviour
             OnPreSceneLoaded();
 
         SceneManager.LoadScene(_sceneName);
-        while (SceneManager.GetActiveScene().name != _sceneName)
+        // A load takes a frame at least, as Unity's LoadScene does: a scene loaded again has the same name.
+        do
             yield return null;
+        while (SceneManager.GetActiveScene().name != _sceneName);
 
         lastSceneLoadTime = Time.time;
         LoadingScene = false;

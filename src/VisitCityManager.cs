@@ -93,10 +93,10 @@ public partial class VisitCityManager : MonoBehaviour
             yield break;
         }
         waiting = true;
-        SaveGameManager.Instance.Download<GameData>(uploadId, typeof(GameData).ToString(), delegate(GameData data, bool hasErrors)
+        SaveGameManager.Instance.Download<GameData>(uploadId, typeof(GameData).ToString(), delegate(GameData data, bool loaded)
         {
             waiting = false;
-            if (!hasErrors)
+            if (loaded)
             {
                 gameData = data;
             }
