@@ -211,6 +211,7 @@ public partial class GameFSM : MonoBehaviour {
 							// that drives the save conflict handling below.
 							userSwitched = _userSwitched;
 							newUser = _newUser;
+							forceDataCheck = _forceDataCheck;
 							maintenance = _maintenance;
 							banned = _banned;
 							if(m_debugBoot) Debug.Log ("["+Time.time+"]["+myOwner+"] GameFSM:Login: Login finished: "+loginSucceded);
