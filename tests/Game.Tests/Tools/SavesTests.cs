@@ -90,17 +90,18 @@ public class SavesTests
     [Fact]
     public void ABanTheServerGaveIsShownOnTheNextStartOfflineAndThePlayGoesNoFurther()
     {
-        Assert.Null(NextStartOffline(data => data.banInfo = new BanInfo { banned = true }));
+        FSM.FSMState reached = NextStartOffline(data => data.banInfo = new BanInfo { banned = true });
+        Assert.Same(GameFSM.Instance.checkCanPlayState, reached);
         BanWindow ban = GameFSM.Instance.prefabs.banWindow;
         Assert.True(ban.gameObject.activeSelf);
         Assert.Equal(new[] { "Banned", "Your account has been banned.", "The ban has no end date." }, new[] { ban.title.text, ban.msg.text, ban.banReason.text });
-        Assert.Same(GameFSM.Instance.checkCanPlayState, GameFSM.Instance.fsm.GetCurrentState());
     }
 
     [Fact]
     public void AMaintenanceTheServerSetIsShownOnTheNextStartOfflineWithNoRestart()
     {
-        Assert.Null(NextStartOffline(data => data.GetUserInfo().maintenance = true));
+        FSM.FSMState reached = NextStartOffline(data => data.GetUserInfo().maintenance = true);
+        Assert.Same(GameFSM.Instance.checkCanPlayState, reached);
         BlockPlayWindow block = GameFSM.Instance.prefabs.blockPlayWindow;
         Assert.True(block.gameObject.activeSelf);
         Assert.Equal("Your account is under maintenance. Please come back later.", block.msg.text);
