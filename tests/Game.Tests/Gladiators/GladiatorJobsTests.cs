@@ -128,7 +128,7 @@ public class GladiatorJobsTests
         NewPlayer.InTheCity();
         // No item in the armory: the weapon's slot has none to offer.
         List<string> told = NewPlayer.Type(Promoted, "tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap rightItem/btn", "screen");
-        Assert.Equal("\"NO_COMPATIBLE_ITEMS_ERROR\"", Says(told, "Hud/ErrorMessage"));
+        Assert.Equal("\"You have no item this gladiator can use here.\"", Says(told, "Hud/ErrorMessage"));
         NewPlayer.Type("tap FighterWindow/closeButton", "tap userFightersWindow/closeButton");
         NewPlayer.Type(MerchantsChest);
         Build("Merchant", "NONE");
@@ -182,7 +182,7 @@ public class GladiatorJobsTests
         Assert.Equal("\"100/100\"", Says(told, "FighterWindow/fighterView/sliderExperienceTxt"));
         told = NewPlayer.Type("tap consumablesBtn", "screen");
         Assert.False(Touchable(told, "XPPotion/btn"));
-        Assert.Equal("\"NO_CONSUMABLES_ERROR\"", Says(told, "Hud/ErrorMessage"));
+        Assert.Equal("\"You have no consumables.\"", Says(told, "Hud/ErrorMessage"));
     }
 
     [Fact]
@@ -199,7 +199,7 @@ public class GladiatorJobsTests
         int gold = Resource(ResourceTypes.GOLD);
         told = NewPlayer.Type("tap multiResourcesButtonInstance/buyButton", "wait 70", "screen");
         Assert.Equal(gold - 50, Resource(ResourceTypes.GOLD));
-        Assert.Equal("\"SKILL_LUNGE\"", Says(told.Where(line => line.Contains("skillName")).Take(1), "originalSkillInfo/skillName"));
+        Assert.Equal("\"Lunge\"", Says(told.Where(line => line.Contains("skillName")).Take(1), "originalSkillInfo/skillName"));
         NewPlayer.Type("wait 5", "tap selectButton#1", "wait 3");
         Assert.Equal(2, Spartacus.GetMetaLevel(true));
         Assert.Equal(new[] { "Lunge" }, Spartacus.activeSkills.Keys);
@@ -258,7 +258,7 @@ public class GladiatorJobsTests
         // The skin tone chosen is not owned: the apply asks for it.
         List<string> told = NewPlayer.Type("wait 70", "tap Tailor", "tap Tailor", "tap specialButton",
             "tap Spartacus/actionButton", "wait 2", "tap Skin", "tap m_skinColors/tint", "tap m_applyButton", "screen");
-        Assert.Equal("\"NOT_ENOUGH_TINTS\"", Says(told, "Hud/ErrorMessage"));
+        Assert.Equal("\"You don't have the tints for this. Buy them in the shop.\"", Says(told, "Hud/ErrorMessage"));
         Assert.Empty(GameFSM.gameData.inventoryOfTints);
         // The offer's skin tone costs a hard coin; bought, the apply uses it up.
         int hardCoins = Resource(ResourceTypes.HARD_COIN);
