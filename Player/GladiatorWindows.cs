@@ -360,5 +360,36 @@ public static partial class Scenes
         GearEquipTutorial gear = ScriptableObject.CreateInstance<GearEquipTutorial>();
         gear.dialogs = Dialogs("GEAR_EQUIP_TUTORIAL_INTRO", "GEAR_EQUIP_TUTORIAL_END");
         Object.FindObjectOfType<Tutorial>().stages.Add(gear);
+        LevelUpLessons();
+    }
+
+    /// <summary>
+    /// The city's lessons of a gladiator's growth: his level up and new skill (once a training building can take a
+    /// gladiator who can level up) and the dialog after it; the infirmary built for a wounded gladiator; training;
+    /// hiring more gladiators after a lost fight.
+    /// </summary>
+    static void LevelUpLessons()
+    {
+        LevelUpTutorial levelUp = ScriptableObject.CreateInstance<LevelUpTutorial>();
+        levelUp.dialogs = Dialogs("LEVEL_UP_TUTORIAL_INTRO", "LEVEL_UP_TUTORIAL_END");
+        DialogAfterLevelUpTutorial afterLevelUp = ScriptableObject.CreateInstance<DialogAfterLevelUpTutorial>();
+        afterLevelUp.dialogs = Dialogs("DIALOG_AFTER_LEVEL_UP_TUTORIAL");
+        BuildInfirmaryTutorial infirmary = ScriptableObject.CreateInstance<BuildInfirmaryTutorial>();
+        infirmary.buildingToBuild = Resources.Load<Building>("Buildings/Logic/Infirmary");
+        infirmary.buildingConstructionTab = 1;
+        infirmary.dialogs = Dialogs("BUILD_INFIRMARY_TUTORIAL");
+        // Its highlight is art: a blank placeholder.
+        if (Resources.Load("Tutorial/Tutorial_Highlight") == null)
+            Resources.Add("Tutorial/Tutorial_Highlight", EngineLoop.CreatePrefab("Tutorial_Highlight"));
+        LostTrainingTutorial lostTraining = ScriptableObject.CreateInstance<LostTrainingTutorial>();
+        lostTraining.dialogs = Dialogs("LOST_TRAINING_TUTORIAL");
+        TrainingTutorial training = ScriptableObject.CreateInstance<TrainingTutorial>();
+        training.enabled = true;
+        training.missionCompletedCondition = Resources.Load<CampaignMatch>("Matches/CampaignMatches/CampaignMatch_0_0-0/CampaignMatch_0_0-0");
+        training.dialogs = Dialogs("TRAINING_TUTORIAL_INTRO", "TRAINING_TUTORIAL_END");
+        HireMoreGladiatorsTutorial hireMore = ScriptableObject.CreateInstance<HireMoreGladiatorsTutorial>();
+        hireMore.dialogs = Dialogs("HIRE_MORE_GLADIATORS_TUTORIAL");
+        Object.FindObjectOfType<Tutorial>().stages.AddRange(new TutorialConsumableStage[]
+            { levelUp, afterLevelUp, infirmary, ScriptableObject.CreateInstance<QuickCompleteInfirmaryTutorial>(), lostTraining, training, hireMore });
     }
 }

@@ -20,8 +20,8 @@ public class HireMoreGladiatorsTutorial : CityTutorial
 			return;
 		}
 		// Starts only after a lost fight that was not a surrender; with no recorded combat nothing
-		// happens.
-		if (GameFSM.Instance.combatState.lastCombatResult != null && !GameFSM.Instance.combatState.lastCombatResult.IAmTheWinner() && !GameFSM.Instance.combatState.lastCombatResult.surrender)
+		// happens (the serializer's empty result names no winner).
+		if (GameFSM.Instance.combatState.lastCombatResult != null && GameFSM.Instance.combatState.lastCombatResult.winner != null && !GameFSM.Instance.combatState.lastCombatResult.IAmTheWinner() && !GameFSM.Instance.combatState.lastCombatResult.surrender)
 		{
 			this.StartTutorial(false);
 		}

@@ -61,16 +61,11 @@ public partial class TrainingTutorial : CityTutorial
                     {
                         cachedTraining = (TrainingBuilding)CityManager.Instance.FindBuilding(UniqueBuildingTypes.SWORD_SHIELD_TRAINING);
 
-                        BuildingTile trainingTile = null;
-
-                        // The fighter's meta level must not exceed the building's maximum
-                        // gladiator level.
-                        if (cachedTraining.GetMaxGladiatorLevel() >= cachedFighter.Data.GetMetaLevel())
+                        // The training building must stand, and the fighter's meta level must
+                        // not exceed its maximum gladiator level.
+                        if (cachedTraining != null && cachedTraining.GetMaxGladiatorLevel() >= cachedFighter.Data.GetMetaLevel())
                         {
-                            if(trainingTile != null)
-                            {
-                                StartTutorial();
-                            }
+                            StartTutorial();
                         }
                     }
                 }
@@ -166,7 +161,7 @@ public partial class TrainingTutorial : CityTutorial
                 }
                 else
                 {
-                    Skip();
+                    GoToStage(8);
                 }
                 break;
 
@@ -205,7 +200,7 @@ public partial class TrainingTutorial : CityTutorial
     {
         CityHud.Instance.facebookWindow.OnClose -= OnFacebookWindowClose;
 
-        Skip();
+        GoToStage(8);
     }
 
     void ResetToSafeState()
