@@ -57,6 +57,10 @@ public static partial class Scenes
         promote.levelUpDarkBackground.material = new Material((Shader)null);
         FighterDetailView view = fighter.fighterView.fighterView;
         Group(view.cantPromoteError);
+        // Its skills' slots, two active and three passive: a learned skill shows in the first empty one.
+        SkillsRevealController reveal = view.skillsRevealController;
+        reveal.m_activeSkillSlots = Enumerable.Range(0, 2).Select(i => Card<FighterDetailSkill>(reveal, "activeSkill" + i)).ToArray();
+        reveal.m_passiveSkillSlots = Enumerable.Range(0, 3).Select(i => Card<FighterDetailSkill>(reveal, "passiveSkill" + i)).ToArray();
         // Its item slots, each the slot of the gladiator's it shows.
         foreach (var slot in new[] { (view.helmetItem, SlotType.Head), (view.leftItem, SlotType.LeftWeapon), (view.rightItem, SlotType.RightWeapon),
                  (view.utility0Item, SlotType.Utility1), (view.utility1Item, SlotType.Utility2) })

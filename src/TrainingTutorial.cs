@@ -161,7 +161,7 @@ public partial class TrainingTutorial : CityTutorial
                 }
                 else
                 {
-                    GoToStage(8);
+                    Skip();
                 }
                 break;
 
@@ -200,7 +200,7 @@ public partial class TrainingTutorial : CityTutorial
     {
         CityHud.Instance.facebookWindow.OnClose -= OnFacebookWindowClose;
 
-        GoToStage(8);
+        Skip();
     }
 
     void ResetToSafeState()

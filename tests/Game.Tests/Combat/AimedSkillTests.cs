@@ -11,8 +11,8 @@ public class AimedSkillTests
         FirstCombatTests.Shows(new[]
             {
                 "tap divisionChangeWindow/closeButton", "tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton#3",
-                "tap okButton", "wait 130", "tap SwordShieldTraining", "tap level/button", "tap Spartacus/btn", "tap promoteBtn",
-                "tap multiResourcesButtonInstance/buyButton", "wait 75", "tap selectButton#1", "wait 3", "tap continueButton", "tap userFightersWindow/closeButton",
+                "tap okButton", "wait 130", "tap SwordShieldTraining", "tap nextButton", "tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn",
+                "tap promoteBtn", "tap multiResourcesButtonInstance/buyButton", "wait 75", "tap selectButton#1", "wait 3", "tap nextButton", "tap continueButton", "tap userFightersWindow/closeButton",
                 "tap mapButton", "wait 5",
                 "tap CampaignMatch_0_0-1 (CAMPAIGN)", "tap buyButton", "wait 5", "tap referenceFighterInfo/button", "tap Cell(0,-2)",
                 "tap toCombatButton", "wait 3", "tap skillCombatInfo/rebornButton", "tap Gladiator Spartacus", "screen",

@@ -25,12 +25,23 @@ public class GladiatorJobsTests
 
     /// <summary>
     /// The map's second mission fought: the gladiator comes back wounded (the shared start's wounds heal with the
-    /// device's clock while other tests run); a lost fight leaves the player on the map, whose city button goes back.
+    /// device's clock while other tests run); a lost fight leaves the player on the map, whose city button goes back, and
+    /// the city's lesson then tells the lone gladiator's player to hire more (its dialog closed; after a won fight no
+    /// dialog shows and the touch finds nothing).
     /// </summary>
     static readonly string[] Wounded =
     {
         "tap mapButton", "wait 5", "tap CampaignMatch_0_0-1 (CAMPAIGN)", "tap buyButton", "wait 5", "tap referenceFighterInfo/button",
-        "tap Cell(0,-2)", "tap toCombatButton", "wait 60", "tap skipBtn", "wait 5", "tap cityBtn", "wait 5",
+        "tap Cell(0,-2)", "tap toCombatButton", "wait 60", "tap skipBtn", "wait 5", "tap cityBtn", "wait 5", "tap nextButton",
+    };
+
+    /// <summary>
+    /// The training building's build completed by a touch: the gladiator, whose XP potion filled his experience, can
+    /// level up, so the level up's lesson leads him from the residence to his window's level up button.
+    /// </summary>
+    static readonly string[] LevelUpLesson =
+    {
+        "wait 130", "tap SwordShieldTraining", "tap nextButton", "tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap promoteBtn",
     };
 
     /// <summary>The rock's hard coins buy the merchant's chest: two weapons, a healing potion, XP boosters.</summary>
@@ -194,13 +205,13 @@ public class GladiatorJobsTests
         Assert.Equal("\"GLADIATOR_DETAIL\"", Says(told, "FighterWindow/titleTxt"));
         NewPlayer.Type("tap FighterWindow/closeButton");
         Build("SWORD_SHIELD_TRAINING");
-        told = NewPlayer.Type("wait 130", "tap SwordShieldTraining", "tap level/button", "tap Spartacus/btn", "tap promoteBtn", "screen");
+        told = NewPlayer.Type(LevelUpLesson.Concat(new[] { "screen" }).ToArray());
         Assert.Equal("\"Level 2\"", Says(told, "promoteView/nextLevelTxt"));
         int gold = Resource(ResourceTypes.GOLD);
         told = NewPlayer.Type("tap multiResourcesButtonInstance/buyButton", "wait 70", "screen");
         Assert.Equal(gold - 50, Resource(ResourceTypes.GOLD));
         Assert.Equal("\"SKILL_LUNGE\"", Says(told.Where(line => line.Contains("skillName")).Take(1), "originalSkillInfo/skillName"));
-        NewPlayer.Type("wait 5", "tap selectButton#1", "wait 3");
+        NewPlayer.Type("wait 5", "tap selectButton#1", "wait 3", "tap nextButton");
         Assert.Equal(2, Spartacus.GetMetaLevel(true));
         Assert.Equal(new[] { "Lunge" }, Spartacus.activeSkills.Keys);
     }
@@ -211,16 +222,20 @@ public class GladiatorJobsTests
         NewPlayer.InTheCity();
         NewPlayer.Type(Promoted);
         Build("SWORD_SHIELD_TRAINING");
-        List<string> told = NewPlayer.Type("wait 130",
-            "tap SwordShieldTraining", "tap SwordShieldTraining", "tap specialButton", "screen");
-        Assert.Equal("\"30\"", Says(told, "Train Spartacus/goldToTrainTxtGroup/goldToTrainTxt"));
+        // The level up's lesson first, played to its end; the gladiator's window, back in the residence's list, opens the
+        // training building's window from its train button.
+        NewPlayer.Type(LevelUpLesson);
+        NewPlayer.Type("tap multiResourcesButtonInstance/buyButton", "wait 75", "tap selectButton#1", "wait 3", "tap nextButton", "tap continueButton");
+        List<string> told = NewPlayer.Type("tap Spartacus/btn", "tap trainBtn", "screen");
+        // At his level 2 a point of training costs 40 gold and takes a minute and a half.
+        Assert.Equal("\"40\"", Says(told, "Train Spartacus/goldToTrainTxtGroup/goldToTrainTxt"));
         int gold = Resource(ResourceTypes.GOLD);
         told = NewPlayer.Type("tap Train Spartacus/actionButton", "screen");
-        Assert.Equal(gold - 30, Resource(ResourceTypes.GOLD));
+        Assert.Equal(gold - 40, Resource(ResourceTypes.GOLD));
         Assert.True(Touchable(told, "Train Spartacus/trainingGrp/TrainingBar"));
-        told = NewPlayer.Type("wait 70", "screen");
+        told = NewPlayer.Type("wait 100", "screen");
         Assert.Equal(1, Spartacus.training);
-        Assert.Equal("\"47\"", Says(told, "Train Spartacus/goldToTrainTxtGroup/goldToTrainTxt"));
+        Assert.Equal("\"60\"", Says(told, "Train Spartacus/goldToTrainTxtGroup/goldToTrainTxt"));
     }
 
     [Fact]

@@ -61,7 +61,12 @@ public class PvpJobsTests : IDisposable
         Assert.Contains("GameSparks request: LogEventRequest POST_TO_SHARD", told);
         Run("tap skipBtn", "wait 3");
         Assert.Contains("GameSparks request: LogEventRequest RETRIEVE_MATCH_RESULTS", told);
-        Assert.Contains("  text  CityHud/Hud/WINDOWS/divisionChangeWindow/mainTitle: \"Demoted\"", NewPlayer.Type("screen"));
+        // The lone gladiator's lost fight brings the city's lesson to hire more gladiators; while a lesson is active the
+        // city shows no division window (the demotion is not told).
+        List<string> lesson = NewPlayer.Type("screen");
+        Assert.Contains("  text  TutorialPanel/Text: \"You lost this fight. Hire more gladiators to fight beside him.\"", lesson);
+        Assert.DoesNotContain(lesson, line => line.Contains("divisionChangeWindow"));
+        Run("tap nextButton");
         // The arena's one fight is fought: its card says so in place of the fight's button.
         // The results of the fights on the player's defence, from the city's flag: the service answers none.
         Run("tap divisionChangeWindow/background", "wait 1", "tap xBtn", "tap onlineResultsBtn", "wait 1");
@@ -92,7 +97,7 @@ public class PvpJobsTests : IDisposable
         NewPlayer.InTheCity();
         // The map's second mission fought: the gladiator comes back wounded (a lost fight leaves the player on the map).
         Run("wait 3", "tap divisionChangeWindow/background", "wait 1", "tap mapButton", "wait 5", "tap CampaignMatch_0_0-1 (CAMPAIGN)", "tap buyButton",
-            "wait 5", "tap referenceFighterInfo/button", "tap Cell(0,-2)", "tap toCombatButton", "wait 60", "tap skipBtn", "wait 5", "tap cityBtn", "wait 5");
+            "wait 5", "tap referenceFighterInfo/button", "tap Cell(0,-2)", "tap toCombatButton", "wait 60", "tap skipBtn", "wait 5", "tap cityBtn", "wait 5", "tap nextButton");
         // The first infirmary built: its lesson leads the wounded gladiator's heal.
         Run("tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton#2", "tap okButton", "wait 130", "tap Infirmary");
         Assert.Contains("  text  TutorialPanel/Text: \"Your gladiator is hurt. Heal him in the infirmary.\"", NewPlayer.Type("screen"));

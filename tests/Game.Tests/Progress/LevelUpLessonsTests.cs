@@ -1,0 +1,66 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+// The city's lessons of a gladiator's growth, played by typed touches from a new player's city (NewPlayer), whose
+// gladiator's XP potion filled his experience.
+public class LevelUpLessonsTests
+{
+    /// <summary>The training building built from the city's build window and its build completed by a touch.</summary>
+    static readonly string[] TrainingBuilt =
+    {
+        "tap divisionChangeWindow/closeButton", "tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton#3", "tap okButton", "wait 130",
+        "tap SwordShieldTraining", "wait 3",
+    };
+
+    /// <summary>The level up's lesson, from its first dialog to its last.</summary>
+    static readonly string[] LevelUpLesson =
+    {
+        "tap nextButton", "tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap promoteBtn", "tap multiResourcesButtonInstance/buyButton",
+        "wait 75", "tap selectButton#1", "wait 3", "tap nextButton",
+    };
+
+    // The training building's build completed: the level up's lesson leads from the residence (another building touched
+    // meanwhile is not selected) to the gladiator's level up and his new skill; the next start shows the dialog after it
+    // and not the lesson again.
+    [Fact]
+    public void ATrainingBuildingBringsTheLevelUpLessonOnceAndTheDialogAfterItOnTheNextStart()
+    {
+        NewPlayer.InTheCity();
+        List<string> told = NewPlayer.Type(TrainingBuilt.Concat(new[] { "screen", "tap nextButton", "tap Headquarters", "screen" }).ToArray());
+        Assert.Contains("  text  TutorialPanel/Text: \"Your gladiator has the experience to level up. Level him up at the training grounds.\"", told);
+        Assert.DoesNotContain(told.SkipWhile(line => line != "> tap Headquarters"), line => line.Contains("buildingSelectedButtons/buildingName"));
+        told = NewPlayer.Type("tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap promoteBtn", "tap multiResourcesButtonInstance/buyButton",
+            "wait 75", "tap selectButton#1", "wait 3", "screen", "tap nextButton");
+        Assert.Contains("  text  TutorialPanel/Text: \"Your gladiator is stronger and has a new skill.\"", told);
+        Assert.True(Tutorial.Instance.isTutorialDone<LevelUpTutorial>());
+        Assert.Single(GameFSM.gameData.fighters.Single().activeSkills);
+        Engine.NextStart();
+        Program.Boot(_ => { });
+        told = NewPlayer.Type("wait 3", "screen");
+        Assert.Single(told, line => line.StartsWith("  text  TutorialPanel/Text: "));
+        Assert.Contains("  text  TutorialPanel/Text: \"Fight to earn experience: each level makes your gladiators stronger.\"", told);
+    }
+
+    // Once the level up's lesson is done, a fight's wounds bring the infirmary's build lesson on the return to the city:
+    // its arrows lead to the build window's gladiators' tab and the infirmary (placing it cancelled goes back to the build
+    // button), and the infirmary built hands on to the heal's lesson.
+    [Fact]
+    public void AWoundedGladiatorAfterTheLevelUpLessonBringsTheInfirmarysBuildLesson()
+    {
+        NewPlayer.InTheCity();
+        NewPlayer.Type(TrainingBuilt.Concat(LevelUpLesson).ToArray());
+        Engine.NextStart();
+        Program.Boot(_ => { });
+        // (A lost fight leaves the player on the map, whose city button goes back.)
+        List<string> told = NewPlayer.Type("wait 3", "tap nextButton", "tap mapButton", "wait 5", "tap CampaignMatch_0_0-1 (CAMPAIGN)", "tap buyButton", "wait 5",
+            "tap referenceFighterInfo/button", "tap Cell(0,-2)", "tap toCombatButton", "wait 60", "tap skipBtn", "wait 5", "tap cityBtn", "wait 5", "screen");
+        Assert.Contains("  text  TutorialPanel/Text: \"Your gladiator is hurt. Build an infirmary to heal him.\"", told);
+        told = NewPlayer.Type("tap nextButton", "tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton", "tap noButton", "screen");
+        Assert.Contains("  touch CityHud/Hud/buildButton", told);
+        Assert.DoesNotContain("  touch CityHud/Hud/mapButton", told);
+        told = NewPlayer.Type("tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton", "tap okButton", "wait 130", "tap Infirmary", "wait 3", "screen");
+        Assert.True(Tutorial.Instance.isTutorialDone<BuildInfirmaryTutorial>());
+        Assert.Contains("  text  TutorialPanel/Text: \"Your gladiator is hurt. Heal him in the infirmary.\"", told);
+    }
+}
