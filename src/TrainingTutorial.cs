@@ -61,16 +61,11 @@ public partial class TrainingTutorial : CityTutorial
                     {
                         cachedTraining = (TrainingBuilding)CityManager.Instance.FindBuilding(UniqueBuildingTypes.SWORD_SHIELD_TRAINING);
 
-                        BuildingTile trainingTile = null;
-
-                        // The fighter's meta level must not exceed the building's maximum
-                        // gladiator level.
-                        if (cachedTraining.GetMaxGladiatorLevel() >= cachedFighter.Data.GetMetaLevel())
+                        // The training building must stand, and the fighter's meta level must
+                        // not exceed its maximum gladiator level.
+                        if (cachedTraining != null && cachedTraining.GetMaxGladiatorLevel() >= cachedFighter.Data.GetMetaLevel())
                         {
-                            if(trainingTile != null)
-                            {
-                                StartTutorial();
-                            }
+                            StartTutorial();
                         }
                     }
                 }
