@@ -188,6 +188,7 @@ public static partial class Scenes
         CityWindows(hud);
         GladiatorWindows(hud);
         CustomizationWindows(hud);
+        SculptorWindows(hud);
         EvolutionView(hud);
         FighterItems(hud);
         ShopHud(hud);

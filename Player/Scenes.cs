@@ -149,7 +149,7 @@ public static partial class Scenes
                  game.prefabs.blockPlayWindow, game.prefabs.forceUpdateWindow, game.prefabs.banWindow })
             Art(window);
         game.prefabs.onlineManager.gameObject.AddComponent<GameSparksManager>();
-        game.prefabs.resourcesManager.gameObject.AddComponent<OrbManager>();
+        game.prefabs.resourcesManager.gameObject.AddComponent<OrbManager>().orbsDefinition = Resources.Load<OrbsDefinition>("Orbs/OrbsDefinition");
         // The resources' icons, and the city's base storage, which the starting tutorial fills for the first building.
         game.prefabs.resourcesManager.resourcesDefinition = Resources.Load<GFFResourcesDefinition>("ResourcesDefinition");
         game.prefabs.resourcesManager.resourceOptions = Array.ConvertAll(new[] { ResourceTypes.GOLD, ResourceTypes.WOOD, ResourceTypes.STONE, ResourceTypes.IRON, ResourceTypes.TOKEN_CHALLENGE_WOOD },

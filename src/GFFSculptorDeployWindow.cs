@@ -141,10 +141,10 @@ public partial class GFFSculptorDeployWindow : GFFWindow
         //in case openSeveralTimes
         if (BonusData == null)
         {
-            // The preconfigure action is expected to fill BonusData through this window; whatever
-            // it holds afterwards is cached and saved at once, so a reload shows the same bonus.
+            // The preconfigure action draws the bonus into the game data's cache; it is saved at
+            // once, so a reload shows the same bonus.
             m_sculptorStatue.statueTaskProperty.DoAction(TaskTypes.PRECONFIGURE_STATUE, m_sculptorStatue);
-            GameFSM.gameData.AddCacheBonusData(BonusData);
+            BonusData = GameFSM.gameData.GetCacheBonusData();
             SaveGameManager.Instance.SaveGame();
         }
         

@@ -27,7 +27,7 @@ public partial class SculptorStatue : Building
 		BuildingData = new BuildingData(transform.position, 0, GetOriginalPrefabName());
 		BuildingData.statuesBonuses = CityHud.Instance.sculptorDeployWindow.SculptorStatue.BuildingData.statuesBonuses;
 		BuildingData.upgrading = true;
-		statueTaskProperty.DoAction(TaskTypes.UPGRADE, this);
+		statueTaskProperty.DoAction(TaskTypes.ACCEPT_STATUE, this);
 		RefreshBonus();
 		EventTracker.Instance.BuildingActionDDNA(BuildingData, "SculptorStatueBuilt", EventTracker.ProcessStatus.START, statueTaskProperty.timeInSeconds, 0);
 		CityManager.Instance.Save();

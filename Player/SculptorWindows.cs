@@ -1,0 +1,44 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+// The sculptor's windows of the City HUD prefab, art blank: the sculptor's window (a row an orb colour, a card a statue
+// with its cost, the orbs held), the deploy window (a statue's build waited out, then placed), a placed statue's window
+// and the claim window; with the orbs' colours they tint (Orbs/OrbsDefinition).
+public static partial class Scenes
+{
+    static void SculptorWindows(CityHud _hud)
+    {
+        // The sculptor's window: the row it copies for each colour holds the card it copies for each size.
+        GFFSculptorWindow sculptor = _hud.sculptorWindow;
+        ArtDeep(sculptor, 4);
+        sculptor.orbsDefinition = Resources.Load<OrbsDefinition>("Orbs/OrbsDefinition");
+        sculptor.rowTemplate.statueTemplate.transform.SetParent(Mark(sculptor.rowTemplate, "statues"));
+        sculptor.orbPairTemplate.transform.SetParent(Mark(sculptor, "orbs"));
+
+        // The deploy window: the names of the buildings a statue helps, copied from their template in their group.
+        GFFSculptorDeployWindow deploy = _hud.sculptorDeployWindow;
+        ArtDeep(deploy, 3);
+        deploy.m_buildingNameTexts = new System.Collections.Generic.List<Text>();
+        Group(deploy.m_specialPropertyDescription);
+
+        // A placed statue's window, a building's window with the buildings its bonus reaches.
+        GFFSculptorStatueSelectedWindow statue = _hud.sculptorStatueSelectedWindow;
+        Unset(statue, "multiResourcesButtonPrefab");
+        Unset(statue, "hardButtonPrefab");
+        statue.multiResourcesButtonPrefab = MultiResourceButton();
+        statue.hardButtonPrefab = UIPrefab<GFFBuyHardButton>("BuyHardButton");
+        ArtDeep(statue, 3);
+        Unset(statue, "multiResourcesButtonInstance");
+        Unset(statue, "hardButtonInstance");
+        statue.compatibleBuildingNameTemplate.transform.SetParent(statue.compatibleBuildingsParent);
+
+        ArtDeep(_hud.claimStatueWindow, 3);
+        foreach (GFFWindow window in new GFFWindow[] { sculptor, deploy, statue, _hud.claimStatueWindow })
+        {
+            Widgets(window);
+            Rects(window.transform);
+            window.transform.SetParent(EngineLoop.CreatePrefab(window.name).transform);
+            window.gameObject.SetActive(true);
+        }
+    }
+}
