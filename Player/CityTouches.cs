@@ -24,7 +24,26 @@ public static partial class Scenes
         // How far back from what it looks at the camera stands, zoomed in and out (its inspector's values).
         SetField(camera, "minZoom", 5f);
         SetField(camera, "maxZoom", 20f);
+        CameraPan(camera);
         _city.buildingAndObstaclesSelectionMask = 1 << LayerMask.NameToLayer("Default");
+    }
+
+    /// <summary>
+    /// How a scene's camera follows a finger dragged on its floor and a pinch or the wheel (its inspector's values): the
+    /// pan eases in (smooth) once the finger has gone half a unit and glides on after it is lifted; the zoom springs
+    /// back inside its limits. The touch's point is the render camera's own (the resolution changer's scale is 1 here).
+    /// </summary>
+    static void CameraPan(RTSCamera _camera)
+    {
+        SetField(_camera, "smooth", 20f);
+        SetField(_camera, "umbralToStartMoving", 0.25f);
+        SetField(_camera, "inertiaMultiplier", 1f);
+        SetField(_camera, "inertiaReduction", 0.9f);
+        SetField(_camera, "zoomSpeed", 20f);
+        SetField(_camera, "zoomLimitsOffset", 0.1f);
+        SetField(_camera, "zoomSpringUmbral", 0.2f);
+        SetField(_camera, "zoomSpringCurve", AnimationCurve.Linear(0f, 0f, 1f, 1f));
+        SetField(_camera, "screenResolutionChangerMultiplier", 1f);
     }
 
     /// <summary>The HUD's factory, which holds the city's name sign: a text in the world that the city's naming writes.</summary>

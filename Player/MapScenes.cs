@@ -29,6 +29,13 @@ public static partial class Scenes
         bounds.referencePosition = new Vector3(4f, 0f, -2f);
         bounds.width = bounds.height = 40f;
         camera.AddComponent<CameraBehaviour>();
+        // The map's ground under its bounds (on the Floor layer), which a drag on it pans the camera over.
+        GameObject floor = new GameObject("Floor") { layer = LayerMask.NameToLayer("Floor") };
+        BoxCollider ground = floor.AddComponent<BoxCollider>();
+        ground.center = bounds.referencePosition + Vector3.down * 0.5f;
+        ground.size = new Vector3(bounds.width, 1f, bounds.height);
+        SetField(rts, "layerMask", (LayerMask)(1 << floor.layer));
+        CameraPan(rts);
 
         // The HUD's canvas, where the error messages show: the root the HUD keeps across scenes and hides outside the map.
         GameObject canvas = new GameObject("MapCanvas");
