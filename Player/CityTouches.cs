@@ -39,7 +39,7 @@ public static partial class Scenes
         SetField(_camera, "umbralToStartMoving", 0.25f);
         SetField(_camera, "inertiaMultiplier", 1f);
         SetField(_camera, "inertiaReduction", 0.9f);
-        SetField(_camera, "zoomSpeed", 20f);
+        SetField(_camera, "zoomSpeed", 60f);
         SetField(_camera, "zoomLimitsOffset", 0.1f);
         SetField(_camera, "zoomSpringUmbral", 0.2f);
         SetField(_camera, "zoomSpringCurve", AnimationCurve.Linear(0f, 0f, 1f, 1f));

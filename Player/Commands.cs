@@ -16,7 +16,7 @@ public static partial class Program
     const int FramesAfterCommand = 30;
     const int DragFrames = 10;
     const int MaxWaitFrames = 600;
-    const string Usage = "Commands: tap [NAME], drag NAME TO, type NAME TEXT, wait SECONDS, leave SECONDS, screen.";
+    const string Usage = "Commands: tap [NAME], drag NAME TO, type NAME TEXT, wheel NOTCHES, wait SECONDS, leave SECONDS, screen.";
 
     /// <summary>Runs one typed command, echoed first, and the frames it takes.</summary>
     public static void Command(string _line, Action<string> _print)
@@ -48,6 +48,20 @@ public static partial class Program
                     _print("type takes a name and the text: type NAME TEXT.");
                 else
                     Type(field, rest, _print);
+                break;
+            case "wheel":
+                float notches;
+                if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out notches) || notches == 0f)
+                {
+                    _print("wheel takes the notches turned, away from the player (zoom in) or back (-): wheel 5.");
+                    return;
+                }
+                // A notch a frame, over the middle of the screen.
+                for (int i = 0; i < Math.Abs((int)notches); i++)
+                {
+                    Input.Wheel(Math.Sign(notches), new Vector2(Screen.width / 2f, Screen.height / 2f));
+                    EngineLoop.RunFrames(1);
+                }
                 break;
             case "wait":
                 float seconds;

@@ -2,13 +2,14 @@
 // the device) puts the finger down, moves and lifts it for the next frame (Finger); Input reports it for that frame,
 // as Unity does with mouse simulation on: a touch that began is the left mouse button going down, one that ended it
 // going up, and the mouse position stays at the last touch. The screen draws nothing, so the device also says which
-// UI object is drawn under the finger (the EventSystem's raycasts read it).
+// UI object is drawn under the finger (the EventSystem's raycasts read it). A mouse wheel's notches turn for one frame.
 namespace UnityEngine
 {
     public static class Input
     {
         static Touch? s_Touch;
         static Vector3 s_MousePosition;
+        static Vector2 s_Scroll;
 
         /// <summary>The UI object drawn under the finger, if any.</summary>
         public static GameObject drawnUnderFinger { get; private set; }
@@ -22,9 +23,17 @@ namespace UnityEngine
             drawnUnderFinger = _drawn;
         }
 
-        // At the end of a frame a held finger stands still, a lifted one is gone.
+        /// <summary>For the next frame: the mouse wheel turns _notches (away from the player: positive), the pointer at _position.</summary>
+        public static void Wheel(float _notches, Vector2 _position)
+        {
+            s_Scroll = new Vector2(0f, _notches);
+            s_MousePosition = _position;
+        }
+
+        // At the end of a frame a held finger stands still, a lifted one is gone; the wheel stops.
         internal static void EndFrame()
         {
+            s_Scroll = Vector2.zero;
             if (!s_Touch.HasValue) return;
             Touch touch = s_Touch.Value;
             if (touch.phase == TouchPhase.Ended)
@@ -41,11 +50,12 @@ namespace UnityEngine
         {
             s_Touch = null;
             s_MousePosition = Vector3.zero;
+            s_Scroll = Vector2.zero;
             drawnUnderFinger = null;
         }
 
         public static Vector3 mousePosition { get { return s_MousePosition; } }
-        public static Vector2 mouseScrollDelta { get { return Vector2.zero; } }
+        public static Vector2 mouseScrollDelta { get { return s_Scroll; } }
         public static int touchCount { get { return s_Touch.HasValue ? 1 : 0; } }
         public static Touch[] touches { get { return s_Touch.HasValue ? new[] { s_Touch.Value } : new Touch[0]; } }
         public static bool touchPressureSupported { get { return false; } }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The city's and the map's camera, moved by a finger dragged on their floor.
+// The city's and the map's camera, moved by a finger dragged on their floor, zoomed by the wheel within its limits.
 public class CameraTests
 {
     [Fact]
@@ -16,6 +16,16 @@ public class CameraTests
         Vector3 after = Camera.main.transform.position;
         Assert.True(after.x > before.x + 1f, before + " -> " + after);
         Assert.Equal(before.y, after.y, 1);
+
+        // Wheeled in past its nearest, the camera springs back to it; wheeled out past its farthest, back to that.
+        RTSCamera rts = Camera.main.GetComponent<RTSCamera>();
+        float progress = rts.GetNormalizedZoomProgress();
+        NewPlayer.Type("wheel 40");
+        Assert.True(rts.GetNormalizedZoomProgress() < progress);
+        NewPlayer.Type("wait 3");
+        Assert.InRange(rts.GetNormalizedZoomProgress(), -0.01f, 0.05f);
+        NewPlayer.Type("wheel -80", "wait 3");
+        Assert.InRange(rts.GetNormalizedZoomProgress(), 0.95f, 1.01f);
 
         NewPlayer.Type("tap mapButton", "wait 5");
         before = Camera.main.transform.position;
