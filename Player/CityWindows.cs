@@ -13,9 +13,9 @@ public static partial class Scenes
         _hud.GetComponent<Canvas>().renderMode = RenderMode.ScreenSpaceCamera;
         _hud.hudCamera.orthographic = true;
         MonoBehaviour[] windows = { _hud.buildingSelectedButtons, _hud.obstacleSelectedButtons, _hud.buildingSelectedWindow, _hud.headquarterSelectedWindow,
-            _hud.buyHardWindow, _hud.yesNoWindow, _hud.buyWindow, _hud.levelUpWindow, _hud.alchemisWindow, _hud.optionWindow };
+            _hud.buyHardWindow, _hud.yesNoWindow, _hud.buyWindow, _hud.levelUpWindow, _hud.alchemisWindow, _hud.optionWindow, _hud.sculptorStatueSelectedWindow };
         // A building's window: the buttons it makes (pay in resources, pay in hard coins) are prefabs of their own.
-        foreach (GFFBuildingSelectedWindow window in new[] { _hud.buildingSelectedWindow, _hud.headquarterSelectedWindow })
+        foreach (GFFBuildingSelectedWindow window in new[] { _hud.buildingSelectedWindow, _hud.headquarterSelectedWindow, _hud.sculptorStatueSelectedWindow })
         {
             Unset(window, "multiResourcesButtonPrefab");
             Unset(window, "hardButtonPrefab");
@@ -75,7 +75,7 @@ public static partial class Scenes
         _hud.obstacleSelectedButtons.buyTitleKey = "REMOVE_OBSTACLE_TITLE";
         _hud.obstacleSelectedButtons.buyMessageKey = "REMOVE_OBSTACLE_MESSAGE";
         // What a window makes as it opens is not art.
-        foreach (GFFBuildingSelectedWindow window in new[] { _hud.buildingSelectedWindow, _hud.headquarterSelectedWindow })
+        foreach (GFFBuildingSelectedWindow window in new[] { _hud.buildingSelectedWindow, _hud.headquarterSelectedWindow, _hud.sculptorStatueSelectedWindow })
         {
             Unset(window, "multiResourcesButtonInstance");
             Unset(window, "hardButtonInstance");

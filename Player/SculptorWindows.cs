@@ -21,19 +21,12 @@ public static partial class Scenes
         deploy.m_buildingNameTexts = new System.Collections.Generic.List<Text>();
         Group(deploy.m_specialPropertyDescription);
 
-        // A placed statue's window, a building's window with the buildings its bonus reaches.
+        // A placed statue's window is a building's (CityWindows), with the buildings its bonus reaches in their group.
         GFFSculptorStatueSelectedWindow statue = _hud.sculptorStatueSelectedWindow;
-        Unset(statue, "multiResourcesButtonPrefab");
-        Unset(statue, "hardButtonPrefab");
-        statue.multiResourcesButtonPrefab = MultiResourceButton();
-        statue.hardButtonPrefab = UIPrefab<GFFBuyHardButton>("BuyHardButton");
-        ArtDeep(statue, 3);
-        Unset(statue, "multiResourcesButtonInstance");
-        Unset(statue, "hardButtonInstance");
         statue.compatibleBuildingNameTemplate.transform.SetParent(statue.compatibleBuildingsParent);
 
         ArtDeep(_hud.claimStatueWindow, 3);
-        foreach (GFFWindow window in new GFFWindow[] { sculptor, deploy, statue, _hud.claimStatueWindow })
+        foreach (GFFWindow window in new GFFWindow[] { sculptor, deploy, _hud.claimStatueWindow })
         {
             Widgets(window);
             Rects(window.transform);

@@ -10,7 +10,7 @@ public class AimedSkillTests
         NewPlayer.InTheCity();
         FirstCombatTests.Shows(new[]
             {
-                "tap divisionChangeWindow/closeButton", "tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton#3",
+                "tap divisionChangeWindow/closeButton", "tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton#4",
                 "tap okButton", "wait 130", "tap SwordShieldTraining", "tap level/button", "tap Spartacus/btn", "tap promoteBtn",
                 "tap multiResourcesButtonInstance/buyButton", "wait 75", "tap selectButton#1", "wait 3", "tap continueButton", "tap userFightersWindow/closeButton",
                 "tap mapButton", "wait 5",
