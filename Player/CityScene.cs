@@ -95,6 +95,7 @@ public static partial class Scenes
         GoToMapLesson();
         HeroesLesson();
         HeroesAndLooksLessons();
+        SculptorLessons();
         PvpCity(city);
     }
 
@@ -196,6 +197,7 @@ public static partial class Scenes
         CityWindows(hud);
         GladiatorWindows(hud);
         CustomizationWindows(hud);
+        SculptorWindows(hud);
         EvolutionView(hud);
         FighterItems(hud);
         ShopHud(hud);

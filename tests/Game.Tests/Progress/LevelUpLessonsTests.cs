@@ -9,7 +9,7 @@ public class LevelUpLessonsTests
     /// <summary>The training building built from the city's build window and its build completed by a touch.</summary>
     static readonly string[] TrainingBuilt =
     {
-        "tap divisionChangeWindow/closeButton", "tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton#3", "tap okButton", "wait 130",
+        "tap divisionChangeWindow/closeButton", "tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton#4", "tap okButton", "wait 130",
         "tap SwordShieldTraining", "wait 3",
     };
 

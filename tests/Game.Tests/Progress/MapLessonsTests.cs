@@ -56,7 +56,7 @@ public class MapLessonsTests
     {
         NewPlayer.InTheCity();
         NewPlayer.Type("tap divisionChangeWindow/closeButton", "tap Rock", "tap obstacleSelectedButtons", "tap resourcesButton", "wait 60",
-            "tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton#4", "tap okButton", "wait 70", "tap Tailor", "tap Tailor",
+            "tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton#5", "tap okButton", "wait 70", "tap Tailor", "tap Tailor",
             "tap specialButton", "tap Spartacus/actionButton", "wait 2", "tap Skin", "tap m_skinColors/tint", "tap offer/buyButton#2", "tap m_applyButton",
             "tap closeButton");
         Engine.NextStart();
