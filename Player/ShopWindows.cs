@@ -84,6 +84,7 @@ public static partial class Scenes
         foreach (Component button in new Component[] { _hud.addHardCoinsButton, _hud.starterPackButton, _hud.specialOfferButton, _hud.hardCoinsSavingsButton })
             button.gameObject.SetActive(true);
         _hud.vipPlayer.AddComponent<VipPlayerHUDComponent>();
+        EventHud(_hud);
         // Each resource bar shows its resource (the particles of a reward fly to it), the hard coins' too.
         Dictionary<string, ResourceTypes> bars = new Dictionary<string, ResourceTypes> { { "hardBar", ResourceTypes.HARD_COIN },
             { "goldBar", ResourceTypes.GOLD }, { "woodBar", ResourceTypes.WOOD }, { "stoneBar", ResourceTypes.STONE }, { "ironBar", ResourceTypes.IRON } };
