@@ -228,6 +228,8 @@ public static partial class Scenes
         camera.AddComponent<CameraNoiseAndShake>();
         camera.AddComponent<CameraFade>();
         camera.AddComponent<CombatDebugCamera>();
+        // The ads' manager, whose rewarded video the multi-chest window's video button plays.
+        SetField(Root(scene, "AdsManager").AddComponent<GFFAdsManager>(), "rewardedVideosZoneId", "rewardedVideo");
         GFFGridCell cell = EngineLoop.CreatePrefab("Cell").AddComponent<GFFGridCell>();
         cell.cellText = cell.gameObject.AddComponent<UnityEngine.UI.Text>();
         cell.spriteRenderer = Mark(cell, "Sprite").gameObject.AddComponent<SpriteRenderer>();
