@@ -41,8 +41,16 @@ public static partial class Scenes
     /// </summary>
     static GladiatorShopWindows ShopWindowsPrefab(List<BravoShopItem> _items)
     {
-        GladiatorShopWindows windows = EngineLoop.CreatePrefab("GladiatorShopWindow").AddComponent<GladiatorShopWindows>();
+        GameObject prefab = EngineLoop.CreatePrefab("GladiatorShopWindow");
+        // A canvas of its own, whose parts are UI objects (the offers' scrolls measure themselves on it).
+        prefab.AddComponent<RectTransform>();
+        prefab.AddComponent<Canvas>();
+        GladiatorShopWindows windows = prefab.AddComponent<GladiatorShopWindows>();
         Art(windows);
+        ArtDeep(windows.offerWindow, 4);
+        // The highlighted statue's showcase draws its weapons from the weapons' loot table.
+        foreach (GameOfferHighlightedStatueWindowItems showcase in windows.offerWindow.GetComponentsInChildren<GameOfferHighlightedStatueWindowItems>(true))
+            showcase.randomReward = new RandomReward { table = Resources.Load<GameObject>("LootTables/Merchant/Weapons") };
         foreach (GameOfferWindowLayoutBase layout in windows.offerWindow.GetComponentsInChildren<GameOfferWindowLayoutBase>(true))
         {
             Art(layout);
