@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The live event's and the offers' jobs, from the new player's city, on the servers' answer files of the README's
+// examples (stubs/GameSparks/Answers/live-event, offers): a copy of the folder is named by GAME_ANSWERS_FOLDER for the start.
+public class LiveEventJobsTests
+{
+    /// <summary>The new player's city started with the answer files of _example (a copy, the dates _edit makes of them).</summary>
+    static void InTheCityAnswering(string _example, Func<string, string> _edit = null)
+    {
+        // The new player's save is made first, with the stand-ins answering as they do with no files.
+        NewPlayer.InTheCity();
+        string from = Path.Combine(Application.dataPath, "..", "stubs", "GameSparks", "Answers", _example);
+        string folder = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
+        foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+        {
+            string copy = Path.Combine(folder, file.Substring(from.Length + 1));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.WriteAllText(copy, _edit == null ? File.ReadAllText(file) : _edit(File.ReadAllText(file)));
+        }
+        Environment.SetEnvironmentVariable("GAME_ANSWERS_FOLDER", folder);
+        try { NewPlayer.InTheCity(); }
+        finally { Environment.SetEnvironmentVariable("GAME_ANSWERS_FOLDER", null); }
+    }
+
+    [Fact]
+    public void TheLiveEventTheAnalyticsDecisionNamesOpensItsInfoWindowInTheCityUntilItsEndDate()
+    {
+        InTheCityAnswering("live-event");
+        List<string> told = NewPlayer.Type("wait 5", "tap divisionChangeWindow/closeButton", "wait 3", "screen");
+
+        Assert.Contains(told, line => line.EndsWith("singlePlayerEventInfoWindow/title: \"LIVE_EVENT_FESTIVAL_TITLE\""));
+        Assert.True(LiveEventManager.Instance.isInLive);
+
+        // Past its end date (the engagement's name), the event is over: no window.
+        InTheCityAnswering("live-event", json => json.Replace("LiveEvents#2027-12-31", "LiveEvents#2020-01-31"));
+        told = NewPlayer.Type("wait 5", "tap divisionChangeWindow/closeButton", "wait 3", "screen");
+
+        Assert.DoesNotContain(told, line => line.Contains("singlePlayerEventInfoWindow"));
+        Assert.True(LiveEventManager.Instance.isFinished);
+    }
+
+    [Fact]
+    public void TheRemoteSettingsSpecialOfferShowsItsHudButtonWhoseWindowShowsTheServicesContent()
+    {
+        InTheCityAnswering("offers");
+        List<string> told = NewPlayer.Type("wait 5", "tap divisionChangeWindow/closeButton", "wait 3", "tap specialOfferButton/button", "wait 3", "screen");
+
+        Assert.Contains(told, line => line.EndsWith("statueLayout/titleText: \"SPECIAL_OFFER\""));
+        Assert.Contains(told, line => line.EndsWith("statueLayout/highlightedStatue/highlightedStatueText: \"x1 BRONZE_STATUE\""));
+        Assert.Contains(told, line => line.EndsWith("statueLayout/content/contentGemsValue: \"100\""));
+    }
+}
