@@ -1,8 +1,39 @@
 using UnityEngine;
 
-// The live event's objects: in the city HUD prefab, the event's info window with its parts. Art is blank.
+// The live event's objects: on the Splash scene's GameFSM, the live-event manager's configurator of an event's fixed
+// matches; in the city HUD prefab, the event's info window with its parts. Art is blank.
 public static partial class Scenes
 {
+    /// <summary>The live-event manager's configurator: its stages' presets and loot tables named by their Resources paths.</summary>
+    static void LiveEventPrefabs(GameFSM _game)
+    {
+        LiveMatchesFixedConfigurator fixedMatches = ScriptableObject.CreateInstance<LiveMatchesFixedConfigurator>();
+        fixedMatches.absoluteLootTablesFolder = fixedMatches.absoluteCombatresetsFolder = fixedMatches.absoluteTrapPresetsFolder = true;
+        fixedMatches.absoluteFighterPresetsFolder = fixedMatches.absoluteSkinConfigsfolder = true;
+        fixedMatches.m_defaultTable = Resources.Load<GameObject>("LootTables/Merchant/Weapons");
+        _game.prefabs.liveEventManager.fixedMatchesConfigurator = fixedMatches;
+    }
+
+    /// <summary>
+    /// The map's place on the first path where the live event's mission turns up, and the mission's building (the
+    /// default one, a prefab the map loads by name).
+    /// </summary>
+    static void MapEvents(MapManager _map)
+    {
+        MissionPath first = _map.paths[0];
+        RandomMapMission place = Mark(Mark(Mark(first.missionsParent.parent, "Events"), "Points"), "EventPoint").gameObject.AddComponent<RandomMapMission>();
+        place.transform.position = first.campaignMissions[0].transform.position + new Vector3(-2f, 0f, -3f);
+        place.missionLevel = "Battle_Arena_Coliseum";
+        first.singlePlayerEvents = new[] { place };
+        if (Resources.Load("DefaultSinglePlayerEventWorldMapBuilding") != null)
+            return;
+        SinglePlayerEventMissionButton building = MapButton<SinglePlayerEventMissionButton>("DefaultSinglePlayerEventWorldMapBuilding");
+        // No chest stands on the default building.
+        Object.DestroyImmediate(building.chest.gameObject);
+        building.chest = null;
+        Resources.Add("DefaultSinglePlayerEventWorldMapBuilding", building.gameObject);
+    }
+
     /// <summary>The city HUD's live-event parts: the event's info window, its timers and its special offer's button.</summary>
     static void EventHud(CityHud _hud)
     {

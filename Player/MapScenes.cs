@@ -159,6 +159,7 @@ public static partial class Scenes
         map.showBossState.cameraTravelingTime = 2f;
         MapChests(map);
         MapChallenges(map);
+        MapEvents(map);
         root.SetActive(true);
     }
 

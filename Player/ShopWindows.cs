@@ -17,6 +17,7 @@ public static partial class Scenes
         Art(shop.purchaseInfoPanel);
         shop.purchaseInfoPanel.AutocloseTime = 3f;
         _game.prefabs.shopWindows = ShopWindowsPrefab(shop.ShopItems);
+        LiveEventPrefabs(_game);
         _game.prefabs.facebookLogin = EngineLoop.CreatePrefab("facebookLogin").AddComponent<FacebookLogin>();
 
         // Hard coins: a resource without a storage cap, its rewards added to the piggy bank (a tenth of them, when the

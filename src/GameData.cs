@@ -158,7 +158,10 @@ public partial class GameData
     public LiveEventData GetLiveEventData(string _eventId)
     {
         LiveEventData data;
-        return _eventId != null && liveEvents.TryGetValue(_eventId, out data) ? data : null;
+        if (_eventId == null)
+            return null;
+        // Callers name an event by its own id too: its run's data is kept under its id and end date (GetEventDataID).
+        return liveEvents.TryGetValue(_eventId, out data) ? data : liveEvents.Values.LastOrDefault(e => e.eventId.StartsWith(_eventId + "_"));
     }
 
     public bool IsJoinedToSinglePlayerEvent(string _eventId)

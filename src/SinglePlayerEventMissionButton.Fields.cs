@@ -19,7 +19,6 @@ public partial class SinglePlayerEventMissionButton
 
     public MeshRenderer flagMeshRenderer;
 
-    public SerializableLiveEvent liveEvent;
 
     public Vector3 positionToSetTheBuilding;
 

@@ -27,13 +27,17 @@ public class LiveEventJobsTests
     }
 
     [Fact]
-    public void TheLiveEventTheAnalyticsDecisionNamesOpensItsInfoWindowInTheCityUntilItsEndDate()
+    public void TheLiveEventTheAnalyticsDecisionNamesOpensItsInfoWindowInTheCityAndItsMissionOnTheMapUntilItsEndDate()
     {
         InTheCityAnswering("live-event");
         List<string> told = NewPlayer.Type("wait 5", "tap divisionChangeWindow/closeButton", "wait 3", "screen");
 
         Assert.Contains(told, line => line.EndsWith("singlePlayerEventInfoWindow/title: \"LIVE_EVENT_FESTIVAL_TITLE\""));
         Assert.True(LiveEventManager.Instance.isInLive);
+        // Its next button goes to the map, where the event's mission stands (its fixed matches configured: two stages).
+        told = NewPlayer.Type("tap singlePlayerEventInfoWindow/nextButton", "wait 5", "screen");
+        Assert.Contains(told, line => line.EndsWith("touch MapManager/Path 0/Events/Points/EventPoint/LIVE_EVENT_FESTIVAL_TITLE"));
+        Assert.Equal(2, LiveEventManager.Instance.currentEvent.GetChainedMatch().configuredBaseMatches.Length);
 
         // Past its end date (the engagement's name), the event is over: no window.
         InTheCityAnswering("live-event", json => json.Replace("LiveEvents#2027-12-31", "LiveEvents#2020-01-31"));
