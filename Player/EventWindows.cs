@@ -12,6 +12,9 @@ public static partial class Scenes
         fixedMatches.absoluteFighterPresetsFolder = fixedMatches.absoluteSkinConfigsfolder = true;
         fixedMatches.m_defaultTable = Resources.Load<GameObject>("LootTables/Merchant/Weapons");
         _game.prefabs.liveEventManager.fixedMatchesConfigurator = fixedMatches;
+        // The gifts' kinds: a resource's gift is its reward asset, named as the gift is.
+        if (_game.prefabs.giftManager.giftTypes == null || _game.prefabs.giftManager.giftTypes.Length == 0)
+            _game.prefabs.giftManager.giftTypes = new[] { new GiftManager.GiftType { id = "ResourceGift", resourcesFolder = "" } };
     }
 
     /// <summary>
