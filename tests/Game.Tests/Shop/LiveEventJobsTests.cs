@@ -38,6 +38,11 @@ public class LiveEventJobsTests
         told = NewPlayer.Type("tap singlePlayerEventInfoWindow/nextButton", "wait 5", "screen");
         Assert.Contains(told, line => line.EndsWith("touch MapManager/Path 0/Events/Points/EventPoint/LIVE_EVENT_FESTIVAL_TITLE"));
         Assert.Equal(2, LiveEventManager.Instance.currentEvent.GetChainedMatch().configuredBaseMatches.Length);
+        // The mission opens the event's window with its lives and its chain's stages; a stage opens its info: its reward.
+        told = NewPlayer.Type("tap EventPoint/LIVE_EVENT_FESTIVAL_TITLE", "wait 2", "screen");
+        Assert.Contains(told, line => line.EndsWith("singlePlayerEventWithLivesWindow/m_titleModule/m_title: \"LIVE_EVENT_FESTIVAL_TITLE\""));
+        told = NewPlayer.Type("tap stageButton#1", "wait 2", "screen");
+        Assert.Contains(told, line => line.EndsWith("fixedRewardPlaceHolder/rewardsModule/defaultRewardPair/quantityLabel: \"5\""));
 
         // Past its end date (the engagement's name), the event is over: no window.
         InTheCityAnswering("live-event", json => json.Replace("LiveEvents#2027-12-31", "LiveEvents#2020-01-31"));
