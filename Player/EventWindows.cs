@@ -37,6 +37,13 @@ public static partial class Scenes
         Resources.Add("DefaultSinglePlayerEventWorldMapBuilding", building.gameObject);
     }
 
+    /// <summary>The map HUD's event window with lives: its fight's and continue's pay buttons, as the mission window's.</summary>
+    static void EventWindows(MapHud _hud)
+    {
+        MissionCostButton(_hud.singlePlayerEventWithLivesWindow.m_combatButton);
+        MissionCostButton(_hud.singlePlayerEventWithLivesWindow.m_continueButton);
+    }
+
     /// <summary>The city HUD's live-event parts: the event's info window, its timers and its special offer's button.</summary>
     static void EventHud(CityHud _hud)
     {

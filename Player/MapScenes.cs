@@ -63,6 +63,7 @@ public static partial class Scenes
         mapHud.singlePlayerEventWithLivesWindow = Prefab<SinglePlayerEventWithLivesWindow>("singlePlayerEventWithLivesWindow");
         // The button the window is opened for is no art of it.
         UnityEngine.Object.DestroyImmediate(mapHud.singlePlayerEventWithLivesWindow.m_singlePlayerEventMissionButton.gameObject);
+        EventWindows(mapHud);
         mapHud.stageInfoWindow = Prefab<StageInfoWindow>("stageInfoWindow");
         mapHud.uiClanChat = Prefab<UIClanChat>("uiClanChat");
         mapHud.worldMapRewardsWindow = Prefab<WorldMapRewardsWindow>("worldMapRewardsWindow");
