@@ -357,6 +357,7 @@ public static partial class Scenes
         card.transform.SetParent(place.scrollContent);
         PvpArena(hud);
         ArenaChest(scene, combat, camera.GetComponent<CombatDebugCamera>(), hud);
+        ArenaMultiChests(scene);
         ArenaStateParts(hud);
         UI(hud);
 

@@ -12,6 +12,11 @@ public static partial class Scenes
         fixedMatches.absoluteFighterPresetsFolder = fixedMatches.absoluteSkinConfigsfolder = true;
         fixedMatches.m_defaultTable = Resources.Load<GameObject>("LootTables/Merchant/Weapons");
         _game.prefabs.liveEventManager.fixedMatchesConfigurator = fixedMatches;
+        // The chests of an event's match, opened with keys (three, and three more for a video watched or hard coins).
+        MultiChestsController chests = _game.prefabs.matchsFactory.gameObject.AddComponent<MultiChestsController>();
+        chests.initialKeys = 3;
+        chests.buyKeysHardCoinCost = new[] { 10, 20, 40 };
+        _game.prefabs.matchsFactory.multiChestController = chests;
         // The gifts' kinds: a resource's gift is its reward asset, named as the gift is.
         if (_game.prefabs.giftManager.giftTypes == null || _game.prefabs.giftManager.giftTypes.Length == 0)
             _game.prefabs.giftManager.giftTypes = new[] { new GiftManager.GiftType { id = "ResourceGift", resourcesFolder = "" } };
@@ -35,6 +40,15 @@ public static partial class Scenes
         Object.DestroyImmediate(building.chest.gameObject);
         building.chest = null;
         Resources.Add("DefaultSinglePlayerEventWorldMapBuilding", building.gameObject);
+    }
+
+    /// <summary>The arena's places where an event's match drops its chests: a row of three behind the chest's place.</summary>
+    static void ArenaMultiChests(Transform _scene)
+    {
+        MultiChestsAnchors anchors = Root(_scene, "MultiChestsAnchors").AddComponent<MultiChestsAnchors>();
+        anchors.rows = new[] { new MultiChestsAnchors.Row { columns = new[] { Mark(anchors, "chest1"), Mark(anchors, "chest2"), Mark(anchors, "chest3") } } };
+        for (int i = 0; i < 3; i++)
+            anchors.rows[0].columns[i].position = new Vector3(i * 2f - 2f, 0f, -3f);
     }
 
     /// <summary>The map HUD's event window with lives: its fight's and continue's pay buttons, as the mission window's.</summary>
