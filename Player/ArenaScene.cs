@@ -357,7 +357,7 @@ public static partial class Scenes
         card.transform.SetParent(place.scrollContent);
         PvpArena(hud);
         ArenaChest(scene, combat, camera.GetComponent<CombatDebugCamera>(), hud);
-        ArenaMultiChests(scene);
+        ArenaMultiChests(scene, camera.GetComponent<CombatDebugCamera>());
         ArenaStateParts(hud);
         UI(hud);
 

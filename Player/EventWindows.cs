@@ -43,8 +43,10 @@ public static partial class Scenes
     }
 
     /// <summary>The arena's places where an event's match drops its chests: a row of three behind the chest's place.</summary>
-    static void ArenaMultiChests(Transform _scene)
+    static void ArenaMultiChests(Transform _scene, CombatDebugCamera _camera)
     {
+        _camera.showingChestState.multiChestsCameraPositionAnchorTag = Anchor(_scene, "MultiChestsCameraPosition", new Vector3(0f, 5f, -9f));
+        _camera.showingChestState.multiChestsCameraLookAtAnchorTag = Anchor(_scene, "MultiChestsCameraLookAt", new Vector3(0f, 0f, -3f));
         MultiChestsAnchors anchors = Root(_scene, "MultiChestsAnchors").AddComponent<MultiChestsAnchors>();
         anchors.rows = new[] { new MultiChestsAnchors.Row { columns = new[] { Mark(anchors, "chest1"), Mark(anchors, "chest2"), Mark(anchors, "chest3") } } };
         for (int i = 0; i < 3; i++)
