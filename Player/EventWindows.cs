@@ -42,15 +42,19 @@ public static partial class Scenes
         Resources.Add("DefaultSinglePlayerEventWorldMapBuilding", building.gameObject);
     }
 
-    /// <summary>The arena's places where an event's match drops its chests: a row of three behind the chest's place.</summary>
+    /// <summary>The arena's places where an event's match drops its chests: two rows of three behind the chest's place.</summary>
     static void ArenaMultiChests(Transform _scene, CombatDebugCamera _camera)
     {
         _camera.showingChestState.multiChestsCameraPositionAnchorTag = Anchor(_scene, "MultiChestsCameraPosition", new Vector3(0f, 5f, -9f));
         _camera.showingChestState.multiChestsCameraLookAtAnchorTag = Anchor(_scene, "MultiChestsCameraLookAt", new Vector3(0f, 0f, -3f));
         MultiChestsAnchors anchors = Root(_scene, "MultiChestsAnchors").AddComponent<MultiChestsAnchors>();
-        anchors.rows = new[] { new MultiChestsAnchors.Row { columns = new[] { Mark(anchors, "chest1"), Mark(anchors, "chest2"), Mark(anchors, "chest3") } } };
-        for (int i = 0; i < 3; i++)
-            anchors.rows[0].columns[i].position = new Vector3(i * 2f - 2f, 0f, -3f);
+        anchors.rows = new MultiChestsAnchors.Row[2];
+        for (int row = 0; row < 2; row++)
+        {
+            anchors.rows[row] = new MultiChestsAnchors.Row { columns = new Transform[3] };
+            for (int i = 0; i < 3; i++)
+                (anchors.rows[row].columns[i] = Mark(anchors, "chest" + (row * 3 + i + 1))).position = new Vector3(i * 2f - 2f, 0f, -3f - row * 2f);
+        }
     }
 
     /// <summary>The map HUD's event window with lives: its fight's and continue's pay buttons, as the mission window's.</summary>

@@ -53,6 +53,33 @@ public class LiveEventJobsTests
     }
 
     [Fact]
+    public void AnEventFightWonOpensItsChestsWhoseVideoIsWatchedToItsEndForMoreKeys()
+    {
+        InTheCityAnswering("live-event");
+        NewPlayer.Type("wait 5", "tap divisionChangeWindow/closeButton", "wait 3", "tap singlePlayerEventInfoWindow/nextButton", "wait 5",
+            "tap EventPoint/LIVE_EVENT_FESTIVAL_TITLE", "wait 2");
+        int gold = GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD);
+        List<string> logged = new List<string>();
+        Application.logMessageReceived += (message, trace, type) => logged.Add(message);
+
+        // The event's first fight costs 50 gold; won, it gives its stage's 5 hard coins and its chests.
+        List<string> told = NewPlayer.Type("tap m_combatButton/buyButton", "wait 5", "tap referenceFighterInfo/button", "tap Cell(0,-2)",
+            "tap toCombatButton", "wait 60", "screen");
+        Assert.Equal(gold - 50, GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD));
+        Assert.Contains(told, line => line.EndsWith("EndGameWindow/fixedRewardsParent/Hard Reward/quantityLabel: \"5\""));
+        told = NewPlayer.Type("tap skipBtn", "wait 5", "screen");
+        Assert.Contains(told, line => line.EndsWith("touch NewCombatHud/MultiChestsRewardsWindow/watchVideo"));
+        MultiChestsController chests = MatchsFactory.Instance.multiChestController;
+        int keys = chests.AvailableKeys;
+
+        NewPlayer.Type("tap watchVideo", "wait 2");
+
+        Assert.Contains("Advertisement stand-in: the ad was watched to its end", logged);
+        Assert.True(chests.videoWatched);
+        Assert.Equal(keys + 3, chests.AvailableKeys);
+    }
+
+    [Fact]
     public void TheRemoteSettingsSpecialOfferShowsItsHudButtonWhoseWindowShowsTheServicesContent()
     {
         InTheCityAnswering("offers");
