@@ -70,6 +70,7 @@ public static partial class Scenes
         mapHud.singlePlayerEventWithLivesWindow = Prefab<SinglePlayerEventWithLivesWindow>("singlePlayerEventWithLivesWindow");
         // The button the window is opened for is no art of it.
         UnityEngine.Object.DestroyImmediate(mapHud.singlePlayerEventWithLivesWindow.m_singlePlayerEventMissionButton.gameObject);
+        EventWindows(mapHud);
         mapHud.stageInfoWindow = Prefab<StageInfoWindow>("stageInfoWindow");
         mapHud.uiClanChat = Prefab<UIClanChat>("uiClanChat");
         mapHud.worldMapRewardsWindow = Prefab<WorldMapRewardsWindow>("worldMapRewardsWindow");
@@ -167,6 +168,7 @@ public static partial class Scenes
         map.showBossState.cameraTravelingTime = 2f;
         MapChests(map);
         MapChallenges(map);
+        MapEvents(map);
         root.SetActive(true);
     }
 

@@ -17,6 +17,7 @@ public static partial class Scenes
         Art(shop.purchaseInfoPanel);
         shop.purchaseInfoPanel.AutocloseTime = 3f;
         _game.prefabs.shopWindows = ShopWindowsPrefab(shop.ShopItems);
+        LiveEventPrefabs(_game);
         _game.prefabs.facebookLogin = EngineLoop.CreatePrefab("facebookLogin").AddComponent<FacebookLogin>();
 
         // Hard coins: a resource without a storage cap, its rewards added to the piggy bank (a tenth of them, when the
@@ -41,8 +42,16 @@ public static partial class Scenes
     /// </summary>
     static GladiatorShopWindows ShopWindowsPrefab(List<BravoShopItem> _items)
     {
-        GladiatorShopWindows windows = EngineLoop.CreatePrefab("GladiatorShopWindow").AddComponent<GladiatorShopWindows>();
+        GameObject prefab = EngineLoop.CreatePrefab("GladiatorShopWindow");
+        // A canvas of its own, whose parts are UI objects (the offers' scrolls measure themselves on it).
+        prefab.AddComponent<RectTransform>();
+        prefab.AddComponent<Canvas>();
+        GladiatorShopWindows windows = prefab.AddComponent<GladiatorShopWindows>();
         Art(windows);
+        ArtDeep(windows.offerWindow, 4);
+        // The highlighted statue's showcase draws its weapons from the weapons' loot table.
+        foreach (GameOfferHighlightedStatueWindowItems showcase in windows.offerWindow.GetComponentsInChildren<GameOfferHighlightedStatueWindowItems>(true))
+            showcase.randomReward = new RandomReward { table = Resources.Load<GameObject>("LootTables/Merchant/Weapons") };
         foreach (GameOfferWindowLayoutBase layout in windows.offerWindow.GetComponentsInChildren<GameOfferWindowLayoutBase>(true))
         {
             Art(layout);
@@ -84,6 +93,7 @@ public static partial class Scenes
         foreach (Component button in new Component[] { _hud.addHardCoinsButton, _hud.starterPackButton, _hud.specialOfferButton, _hud.hardCoinsSavingsButton })
             button.gameObject.SetActive(true);
         _hud.vipPlayer.AddComponent<VipPlayerHUDComponent>();
+        EventHud(_hud);
         // Each resource bar shows its resource (the particles of a reward fly to it), the hard coins' too.
         Dictionary<string, ResourceTypes> bars = new Dictionary<string, ResourceTypes> { { "hardBar", ResourceTypes.HARD_COIN },
             { "goldBar", ResourceTypes.GOLD }, { "woodBar", ResourceTypes.WOOD }, { "stoneBar", ResourceTypes.STONE }, { "ironBar", ResourceTypes.IRON } };

@@ -1,0 +1,74 @@
+using UnityEngine;
+
+// The live event's objects: on the Splash scene's GameFSM, the live-event manager's configurator of an event's fixed
+// matches; in the city HUD prefab, the event's info window with its parts. Art is blank.
+public static partial class Scenes
+{
+    /// <summary>The live-event manager's configurator: its stages' presets and loot tables named by their Resources paths.</summary>
+    static void LiveEventPrefabs(GameFSM _game)
+    {
+        LiveMatchesFixedConfigurator fixedMatches = ScriptableObject.CreateInstance<LiveMatchesFixedConfigurator>();
+        fixedMatches.absoluteLootTablesFolder = fixedMatches.absoluteCombatresetsFolder = fixedMatches.absoluteTrapPresetsFolder = true;
+        fixedMatches.absoluteFighterPresetsFolder = fixedMatches.absoluteSkinConfigsfolder = true;
+        fixedMatches.m_defaultTable = Resources.Load<GameObject>("LootTables/Merchant/Weapons");
+        _game.prefabs.liveEventManager.fixedMatchesConfigurator = fixedMatches;
+        // The chests of an event's match, opened with keys (three, and three more for a video watched or hard coins).
+        MultiChestsController chests = _game.prefabs.matchsFactory.gameObject.AddComponent<MultiChestsController>();
+        chests.initialKeys = 3;
+        chests.buyKeysHardCoinCost = new[] { 10, 20, 40 };
+        _game.prefabs.matchsFactory.multiChestController = chests;
+        // The gifts' kinds: a resource's gift is its reward asset, named as the gift is.
+        if (_game.prefabs.giftManager.giftTypes == null || _game.prefabs.giftManager.giftTypes.Length == 0)
+            _game.prefabs.giftManager.giftTypes = new[] { new GiftManager.GiftType { id = "ResourceGift", resourcesFolder = "" } };
+    }
+
+    /// <summary>
+    /// The map's place on the first path where the live event's mission turns up, and the mission's building (the
+    /// default one, a prefab the map loads by name).
+    /// </summary>
+    static void MapEvents(MapManager _map)
+    {
+        MissionPath first = _map.paths[0];
+        RandomMapMission place = Mark(Mark(Mark(first.missionsParent.parent, "Events"), "Points"), "EventPoint").gameObject.AddComponent<RandomMapMission>();
+        place.transform.position = first.campaignMissions[0].transform.position + new Vector3(-2f, 0f, -3f);
+        place.missionLevel = "Battle_Arena_Coliseum";
+        first.singlePlayerEvents = new[] { place };
+        if (Resources.Load("DefaultSinglePlayerEventWorldMapBuilding") != null)
+            return;
+        SinglePlayerEventMissionButton building = MapButton<SinglePlayerEventMissionButton>("DefaultSinglePlayerEventWorldMapBuilding");
+        // No chest stands on the default building.
+        Object.DestroyImmediate(building.chest.gameObject);
+        building.chest = null;
+        Resources.Add("DefaultSinglePlayerEventWorldMapBuilding", building.gameObject);
+    }
+
+    /// <summary>The arena's places where an event's match drops its chests: two rows of three behind the chest's place.</summary>
+    static void ArenaMultiChests(Transform _scene, CombatDebugCamera _camera)
+    {
+        _camera.showingChestState.multiChestsCameraPositionAnchorTag = Anchor(_scene, "MultiChestsCameraPosition", new Vector3(0f, 5f, -9f));
+        _camera.showingChestState.multiChestsCameraLookAtAnchorTag = Anchor(_scene, "MultiChestsCameraLookAt", new Vector3(0f, 0f, -3f));
+        MultiChestsAnchors anchors = Root(_scene, "MultiChestsAnchors").AddComponent<MultiChestsAnchors>();
+        anchors.rows = new MultiChestsAnchors.Row[2];
+        for (int row = 0; row < 2; row++)
+        {
+            anchors.rows[row] = new MultiChestsAnchors.Row { columns = new Transform[3] };
+            for (int i = 0; i < 3; i++)
+                (anchors.rows[row].columns[i] = Mark(anchors, "chest" + (row * 3 + i + 1))).position = new Vector3(i * 2f - 2f, 0f, -3f - row * 2f);
+        }
+    }
+
+    /// <summary>The map HUD's event window with lives: its fight's and continue's pay buttons, as the mission window's.</summary>
+    static void EventWindows(MapHud _hud)
+    {
+        MissionCostButton(_hud.singlePlayerEventWithLivesWindow.m_combatButton);
+        MissionCostButton(_hud.singlePlayerEventWithLivesWindow.m_continueButton);
+    }
+
+    /// <summary>The city HUD's live-event parts: the event's info window, its timers and its special offer's button.</summary>
+    static void EventHud(CityHud _hud)
+    {
+        ArtDeep(_hud.singlePlayerEventInfoWindow, 3);
+        // Active in the prefab: the copy wakes (and hides itself) as the HUD makes it, ready to open.
+        _hud.singlePlayerEventInfoWindow.gameObject.SetActive(true);
+    }
+}

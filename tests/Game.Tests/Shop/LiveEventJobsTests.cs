@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The live event's and the offers' jobs, from the new player's city, on the servers' answer files of the README's
+// examples (stubs/GameSparks/Answers/live-event, offers): a copy of the folder is named by GAME_ANSWERS_FOLDER for the start.
+public class LiveEventJobsTests
+{
+    /// <summary>The new player's city started with the answer files of _example (a copy, the dates _edit makes of them).</summary>
+    static void InTheCityAnswering(string _example, Func<string, string> _edit = null)
+    {
+        // The new player's save is made first, with the stand-ins answering as they do with no files.
+        NewPlayer.InTheCity();
+        string from = Path.Combine(Application.dataPath, "..", "stubs", "GameSparks", "Answers", _example);
+        string folder = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
+        foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+        {
+            string copy = Path.Combine(folder, file.Substring(from.Length + 1));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.WriteAllText(copy, _edit == null ? File.ReadAllText(file) : _edit(File.ReadAllText(file)));
+        }
+        Environment.SetEnvironmentVariable("GAME_ANSWERS_FOLDER", folder);
+        try { NewPlayer.InTheCity(); }
+        finally { Environment.SetEnvironmentVariable("GAME_ANSWERS_FOLDER", null); }
+    }
+
+    [Fact]
+    public void TheLiveEventTheAnalyticsDecisionNamesOpensItsInfoWindowInTheCityAndItsMissionOnTheMapUntilItsEndDate()
+    {
+        InTheCityAnswering("live-event");
+        List<string> told = NewPlayer.Type("wait 5", "tap divisionChangeWindow/closeButton", "wait 3", "screen");
+
+        Assert.Contains(told, line => line.EndsWith("singlePlayerEventInfoWindow/title: \"LIVE_EVENT_FESTIVAL_TITLE\""));
+        Assert.True(LiveEventManager.Instance.isInLive);
+        // Its next button goes to the map, where the event's mission stands (its fixed matches configured: two stages).
+        told = NewPlayer.Type("tap singlePlayerEventInfoWindow/nextButton", "wait 5", "screen");
+        Assert.Contains(told, line => line.EndsWith("touch MapManager/Path 0/Events/Points/EventPoint/LIVE_EVENT_FESTIVAL_TITLE"));
+        Assert.Equal(2, LiveEventManager.Instance.currentEvent.GetChainedMatch().configuredBaseMatches.Length);
+        // The mission opens the event's window with its lives and its chain's stages; a stage opens its info: its reward.
+        told = NewPlayer.Type("tap EventPoint/LIVE_EVENT_FESTIVAL_TITLE", "wait 2", "screen");
+        Assert.Contains(told, line => line.EndsWith("singlePlayerEventWithLivesWindow/m_titleModule/m_title: \"LIVE_EVENT_FESTIVAL_TITLE\""));
+        told = NewPlayer.Type("tap stageButton#1", "wait 2", "screen");
+        Assert.Contains(told, line => line.EndsWith("fixedRewardPlaceHolder/rewardsModule/defaultRewardPair/quantityLabel: \"5\""));
+
+        // Past its end date (the engagement's name), the event is over: no window.
+        InTheCityAnswering("live-event", json => json.Replace("LiveEvents#2027-12-31", "LiveEvents#2020-01-31"));
+        told = NewPlayer.Type("wait 5", "tap divisionChangeWindow/closeButton", "wait 3", "screen");
+
+        Assert.DoesNotContain(told, line => line.Contains("singlePlayerEventInfoWindow"));
+        Assert.True(LiveEventManager.Instance.isFinished);
+    }
+
+    [Fact]
+    public void AnEventFightWonOpensItsChestsWhoseVideoIsWatchedToItsEndForMoreKeys()
+    {
+        InTheCityAnswering("live-event");
+        NewPlayer.Type("wait 5", "tap divisionChangeWindow/closeButton", "wait 3", "tap singlePlayerEventInfoWindow/nextButton", "wait 5",
+            "tap EventPoint/LIVE_EVENT_FESTIVAL_TITLE", "wait 2");
+        int gold = GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD);
+        List<string> logged = new List<string>();
+        Application.logMessageReceived += (message, trace, type) => logged.Add(message);
+
+        // The event's first fight costs 50 gold; won, it gives its stage's 5 hard coins and its chests.
+        List<string> told = NewPlayer.Type("tap m_combatButton/buyButton", "wait 5", "tap referenceFighterInfo/button", "tap Cell(0,-2)",
+            "tap toCombatButton", "wait 60", "screen");
+        Assert.Equal(gold - 50, GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD));
+        Assert.Contains(told, line => line.EndsWith("EndGameWindow/fixedRewardsParent/Hard Reward/quantityLabel: \"5\""));
+        told = NewPlayer.Type("tap skipBtn", "wait 5", "screen");
+        Assert.Contains(told, line => line.EndsWith("touch NewCombatHud/MultiChestsRewardsWindow/watchVideo"));
+        MultiChestsController chests = MatchsFactory.Instance.multiChestController;
+        int keys = chests.AvailableKeys;
+
+        NewPlayer.Type("tap watchVideo", "wait 2");
+
+        Assert.Contains("Advertisement stand-in: the ad was watched to its end", logged);
+        Assert.True(chests.videoWatched);
+        Assert.Equal(keys + 3, chests.AvailableKeys);
+    }
+
+    [Fact]
+    public void TheRemoteSettingsSpecialOfferShowsItsHudButtonWhoseWindowShowsTheServicesContent()
+    {
+        InTheCityAnswering("offers");
+        List<string> told = NewPlayer.Type("wait 5", "tap divisionChangeWindow/closeButton", "wait 3", "tap specialOfferButton/button", "wait 3", "screen");
+
+        Assert.Contains(told, line => line.EndsWith("statueLayout/titleText: \"SPECIAL_OFFER\""));
+        Assert.Contains(told, line => line.EndsWith("statueLayout/highlightedStatue/highlightedStatueText: \"x1 BRONZE_STATUE\""));
+        Assert.Contains(told, line => line.EndsWith("statueLayout/content/contentGemsValue: \"100\""));
+    }
+}
