@@ -30,6 +30,7 @@ public static partial class Scenes
         SetField(window, "joinContentPrefab", JoinContent());
         SetField(window, "createContentPrefab", CreateContent());
         SetField(window, "orbsContentPrefab", OrbsContent());
+        SetField(window, "myClanPrefab", MyClanContent());
         ClanBannerArt(_hud);
         // The chat panel, on the HUD's chat layer: its input's text, and the donation panel, closed.
         _hud.chatHud.gameObject.SetActive(true);
@@ -49,8 +50,9 @@ public static partial class Scenes
         Call(Button(clanWar, "rankingButton"), clanWar, "OnRankingButtonClicked");
         _hud.multiplayerEventsWindow.customMultiplayerEventInfoPrefabs = _hud.multiplayerEventsWindow.customMultiplayerEventInfoPrefabs.Concat(new[]
             { new MultiplayerEventsWindow.MultiplayerEventsInfoPrefabs { eventType = "ClanWarMultiplayerEvent", infoPrefab = clanWar } }).ToArray();
-        // The windows are prefabs of their own, active: each hides itself as it wakes.
-        foreach (MonoBehaviour clanWindow in new MonoBehaviour[] { window, ranking })
+        // The windows are prefabs of their own, active: each hides itself as it wakes (the confirmation window asks
+        // before a leave, a kick or a demotion).
+        foreach (MonoBehaviour clanWindow in new MonoBehaviour[] { window, ranking, _hud.confirmationWindow })
         {
             clanWindow.transform.SetParent(EngineLoop.CreatePrefab(clanWindow.name).transform);
             clanWindow.gameObject.SetActive(true);
@@ -173,6 +175,25 @@ public static partial class Scenes
         }
         // The storage bar's colours share its width.
         content.storehouseBar.gameObject.AddComponent<RectTransform>();
+        return content;
+    }
+
+    /// <summary>
+    /// The my clan content: the clan's data, the member row (a touch opens the member's tooltip, one for the rows,
+    /// laid on the content) and the buttons of the master, the member and the visitor.
+    /// </summary>
+    static ClanWindowBaseContent MyClanContent()
+    {
+        ClanWindowMyClanContent content = Content<ClanWindowMyClanContent>();
+        content.joinButton.joinButton.gameObject.AddComponent<Image>();
+        content.retryButton.transform.SetParent(content.errorMode.transform);
+        ClanWindowMyClanMemberTemplate row = content.clanMemberTemplate;
+        row.gameObject.AddComponent<RebornButton>();
+        row.clanMemberTooltip.transform.SetParent(content.transform);
+        row.clanMemberTooltip.gameObject.SetActive(false);
+        // A touch on the tooltip's menu is not one outside it.
+        foreach (Transform part in row.clanMemberTooltip.GetComponentsInChildren<Transform>(true))
+            part.gameObject.tag = "TooltipMenu";
         return content;
     }
 

@@ -557,7 +557,9 @@ public class Clan
 	}
 
 	/// <summary>
-	/// Reads a GameSparks team: its id, name, owner and members (the owner is the clan master).
+	/// Reads a GameSparks team: its id, name, owner and members (the owner is the clan master, a member's "role"
+	/// names another ClanRole), and the clan's data under the names the service gives them (banner, description,
+	/// language, minRank, isOpen, totalRank, totalPower, xp; a member's fame, level and power). The level is the xp's.
 	/// </summary>
 	public Clan(GSData _team) : this()
 	{
@@ -579,10 +581,28 @@ public class Clan
 			foreach (GSData member in teamMembers)
 			{
 				string id = member.GetString("id");
-				members.Add(new ClanMember(id, member.GetString("displayName"), member.GetBoolean("online") ?? false, id == ownerId ? ClanRole.ClanMaster : ClanRole.None, 0, 0, 0, 0, 0f, false));
+				ClanRole memberRole = ClanRole.None;
+				if (id == ownerId)
+				{
+					memberRole = ClanRole.ClanMaster;
+				}
+				else if (member.ContainsKey("role"))
+				{
+					memberRole = (ClanRole)Enum.Parse(typeof(ClanRole), member.GetString("role"));
+				}
+				members.Add(new ClanMember(id, member.GetString("displayName"), member.GetBoolean("online") ?? false, memberRole, member.GetInt("fame") ?? 0, member.GetInt("level") ?? 0, member.GetInt("power") ?? 0, 0, 0f, false));
 			}
 		}
 		memberCount = members.Count;
+		bannerBase64 = _team.GetString("banner");
+		description = _team.GetString("description");
+		language = _team.GetString("language");
+		minFame = _team.GetInt("minRank") ?? 0;
+		isOpen = _team.GetBoolean("isOpen") ?? false;
+		totalFame = _team.GetInt("totalRank") ?? 0;
+		totalPower = _team.GetInt("totalPower") ?? 0;
+		xp = _team.GetInt("xp") ?? 0;
+		Refresh();
 	}
 
 	private static Clan current;

@@ -48,7 +48,7 @@ public partial class ClanWindowMyClanMemberTemplate : MonoBehaviour
                 roleText.ArabicFix();
                 roleImage.sprite = UIClan.GetRoleIcon(memberData.role);
                 break;
-            case ClanRole.Regular: roleText.text = RebornLocalization.Get("_CLAN_GENERAL_PLAYER");
+            case ClanRole.General: roleText.text = RebornLocalization.Get("_CLAN_GENERAL_PLAYER");
                 roleText.ArabicFix();
                 roleImage.sprite = UIClan.GetRoleIcon(memberData.role);
                 break;

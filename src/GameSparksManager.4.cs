@@ -477,26 +477,27 @@ public partial class GameSparksManager : MonoBehaviour
 	{
 		new LogEventRequest_GET_MY_TEAM().Set_lastEventSeen(lastEventSeen).Send((response) =>
 		{
-			// When "myTeam" is missing the player counts as having no clan: the callback gets null,
-			// with success, as for a clan found.
-			if (response.BaseData != null && response.BaseData.ContainsKey("myTeam"))
+			// A custom event's answer is its script data. When "myTeam" is missing the player counts as
+			// having no clan: the callback gets null, with success, as for a clan found.
+			GSData data = response.ScriptData;
+			if (data != null && data.ContainsKey("myTeam"))
 			{
-				GSData gsData = response.BaseData.GetGSData("myTeam");
+				GSData gsData = data.GetGSData("myTeam");
 				var myClan = new Clan(gsData);
 
-				myClan.memberCount = (int)response.BaseData.GetNumber("memberCount");
+				myClan.memberCount = (int)data.GetNumber("memberCount");
 
-				var _role = response.BaseData.GetString("role");
+				var _role = data.GetString("role");
 				// Enum.Parse throws if "role" is missing or does not name a ClanRole, so the
 				// server must always send a valid role name along with myTeam.
 				ClanRole role = (ClanRole)System.Enum.Parse(typeof(ClanRole), _role);
 				myClan.role = (int)role;
 
 				//En este paquete si viene me han echado del clan, sino cuando me meto en el clan
-				if (response.BaseData.ContainsKey("kick"))
+				if (data.ContainsKey("kick"))
 				{
 
-					var kickParameter = response.BaseData.GetString("kick");
+					var kickParameter = data.GetString("kick");
 					Debug.Log("ME HAN KICKAO " + kickParameter);
 					if (kickParameter == "1")
 					{
@@ -508,9 +509,9 @@ public partial class GameSparksManager : MonoBehaviour
 						myClan.was_kicked = false;
 				}
 
-				if (response.BaseData.ContainsKey("logs"))
+				if (data.ContainsKey("logs"))
 				{
-					List<GSData> gsLogDataList = response.BaseData.GetGSDataList("logs");
+					List<GSData> gsLogDataList = data.GetGSDataList("logs");
 					List<EventLog> logs = new List<EventLog>();
 
 					for (int i = 0; i < gsLogDataList.Count; i++)
@@ -555,7 +556,7 @@ public partial class GameSparksManager : MonoBehaviour
 				{
 					List<Clan> clanList = new List<Clan>();
 
-					List<GSData> gsClanList = response.BaseData.GetGSDataList("list") ?? new List<GSData>();
+					List<GSData> gsClanList = response.ScriptData.GetGSDataList("list") ?? new List<GSData>();
 
 					foreach (GSData gsClan in gsClanList)
 					{
