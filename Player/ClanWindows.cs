@@ -37,6 +37,10 @@ public static partial class Scenes
         _hud.uiClanChat.chatInput.textComponent = UI<Text>(_hud.uiClanChat.chatInput, "text");
         Art(_hud.uiClanChat.donatePanel, 1);
         _hud.uiClanChat.donatePanel.gameObject.SetActive(false);
+        ChatScroller(_hud.uiClanChat.scrollRect);
+        // The send button takes a touch while the input holds a message.
+        _hud.uiClanChat.chatInput.onValueChanged.AddListener(_hud.uiClanChat.OnInputChanged);
+        _hud.uiClanChat.sendButton.interactable = false;
         // The clan ranking's tabs, tinted as the board they show is up.
         GFFClanRankingWindows ranking = _hud.clanRankingWindow;
         ranking.buttons = new[] { ranking.globalButton, ranking.localButton };
@@ -57,6 +61,28 @@ public static partial class Scenes
             clanWindow.transform.SetParent(EngineLoop.CreatePrefab(clanWindow.name).transform);
             clanWindow.gameObject.SetActive(true);
         }
+    }
+
+    /// <summary>
+    /// The chat's scroller: its viewport (the scroller's own rect, a panel's height), the content the rows stand on
+    /// and the row, one part a kind of message (a simple message, a war message, a join request, an orb request).
+    /// </summary>
+    static void ChatScroller(UIScrollRect _scroller)
+    {
+        RectTransform viewport = (RectTransform)_scroller.transform;
+        viewport.sizeDelta = new Vector2(400f, 600f);
+        RectTransform content = UI<CanvasGroup>(_scroller, "content").GetComponent<RectTransform>();
+        object components = Get<object>(_scroller, "m_components");
+        components.GetType().GetField("m_viewport").SetValue(components, viewport);
+        components.GetType().GetField("m_maskRect").SetValue(components, viewport);
+        components.GetType().GetField("m_content").SetValue(components, content);
+        UIClanChatTemplate row = UI<UIClanChatTemplate>(content, "message");
+        row.GetComponent<RectTransform>().sizeDelta = new Vector2(400f, 100f);
+        ArtDeep(row, 2);
+        // The row's index text is the scroller's debug aid: not on the prefab.
+        UnityEngine.Object.DestroyImmediate(Get<Text>(row, "m_itemText").gameObject);
+        SetField(row, "m_itemText", null);
+        SetField(_scroller, "m_itemTemplate", row);
     }
 
     /// <summary>The banners' parts: their shapes, patterns, icons and role icons (blank), and the default banners.</summary>

@@ -13,7 +13,8 @@ namespace GameSparks.Core
     public static class GS
     {
         static PlatformBase platform;
-        static List<Action> pending = new List<Action>();
+        /// <summary>The answers and messages to deliver, each with the frame it was queued in.</summary>
+        static List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();
         static bool availabilityChanged;
 
         public static bool Available { get; private set; }
@@ -43,9 +44,10 @@ namespace GameSparks.Core
                 if (GameSparksAvailable != null)
                     GameSparksAvailable(Available);
             }
-            List<Action> due = pending;
-            pending = new List<Action>();
-            foreach (Action deliver in due)
+            // Only what was queued before this frame: a request sent earlier in this frame is answered on the next.
+            List<KeyValuePair<int, Action>> due = pending.FindAll(queued => queued.Key < UnityEngine.Time.frameCount);
+            pending.RemoveAll(queued => queued.Key < UnityEngine.Time.frameCount);
+            foreach (Action deliver in due.ConvertAll(queued => queued.Value))
             {
                 // A callback that throws is logged and does not keep the other answers back.
                 try { deliver(); }
@@ -75,7 +77,7 @@ namespace GameSparks.Core
                     BackendService.PushMessages();
             };
             if (platform != null)
-                pending.Add(deliver);
+                pending.Add(new KeyValuePair<int, Action>(UnityEngine.Time.frameCount, deliver));
             else
                 deliver();
         }
@@ -84,7 +86,7 @@ namespace GameSparks.Core
         internal static void Push(GameSparks.Api.Messages.GSMessage message)
         {
             if (platform != null)
-                pending.Add(message.NotifyListeners);
+                pending.Add(new KeyValuePair<int, Action>(UnityEngine.Time.frameCount, message.NotifyListeners));
             else
                 message.NotifyListeners();
         }
