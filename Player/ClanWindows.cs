@@ -36,6 +36,8 @@ public static partial class Scenes
         _hud.chatHud.gameObject.SetActive(true);
         _hud.uiClanChat.chatInput.textComponent = UI<Text>(_hud.uiClanChat.chatInput, "text");
         Art(_hud.uiClanChat.donatePanel, 1);
+        // The request it donates to is the chat row's, handed in as it opens.
+        UnityEngine.Object.DestroyImmediate(_hud.uiClanChat.donatePanel.uiOrbRequest.gameObject);
         _hud.uiClanChat.donatePanel.gameObject.SetActive(false);
         ChatScroller(_hud.uiClanChat.scrollRect);
         // The send button takes a touch while the input holds a message.
@@ -54,9 +56,13 @@ public static partial class Scenes
         Call(Button(clanWar, "rankingButton"), clanWar, "OnRankingButtonClicked");
         _hud.multiplayerEventsWindow.customMultiplayerEventInfoPrefabs = _hud.multiplayerEventsWindow.customMultiplayerEventInfoPrefabs.Concat(new[]
             { new MultiplayerEventsWindow.MultiplayerEventsInfoPrefabs { eventType = "ClanWarMultiplayerEvent", infoPrefab = clanWar } }).ToArray();
+        // The orbs request's window: its message's text and placeholder.
+        InputMessageWindow orbsRequest = _hud.orbsRequestWindow;
+        orbsRequest.message.textComponent = UI<Text>(orbsRequest.message, "text");
+        orbsRequest.message.placeholder = UI<Text>(orbsRequest.message, "placeholder");
         // The windows are prefabs of their own, active: each hides itself as it wakes (the confirmation window asks
         // before a leave, a kick or a demotion).
-        foreach (MonoBehaviour clanWindow in new MonoBehaviour[] { window, ranking, _hud.confirmationWindow })
+        foreach (MonoBehaviour clanWindow in new MonoBehaviour[] { window, ranking, _hud.confirmationWindow, orbsRequest })
         {
             clanWindow.transform.SetParent(EngineLoop.CreatePrefab(clanWindow.name).transform);
             clanWindow.gameObject.SetActive(true);
