@@ -31,6 +31,7 @@ public static partial class Scenes
         SetField(window, "createContentPrefab", CreateContent());
         SetField(window, "orbsContentPrefab", OrbsContent());
         SetField(window, "myClanPrefab", MyClanContent());
+        SetField(window, "perksContentPrefab", PerksContent());
         ClanBannerArt(_hud);
         // The chat panel, on the HUD's chat layer: its input's text, and the donation panel, closed.
         _hud.chatHud.gameObject.SetActive(true);
@@ -226,6 +227,18 @@ public static partial class Scenes
         // A touch on the tooltip's menu is not one outside it.
         foreach (Transform part in row.clanMemberTooltip.GetComponentsInChildren<Transform>(true))
             part.gameObject.tag = "TooltipMenu";
+        return content;
+    }
+
+    /// <summary>The perks content: the clan's banner, level and limits, and a perk's row (its level's stars).</summary>
+    static ClanWindowBaseContent PerksContent()
+    {
+        ClanWindowPerksContent content = Content<ClanWindowPerksContent>();
+        ClanWindowPerkTemplate row = Get<ClanWindowPerkTemplate>(content, "m_perkTemplate");
+        SetField(row, "m_stars", new[] { UI<Image>(row, "star1"), UI<Image>(row, "star2"), UI<Image>(row, "star3") });
+        SetField(row, "m_graphicsToDisable", new Graphic[0]);
+        content.allValuesText.AddRange(new[] { "m_orbsRequestLimit", "m_orbsDonationLimit", "m_orbsRequestTime", "m_trainingTimeReduction", "m_autoHealing" }.Select(field => Get<Text>(content, field)));
+        row.gameObject.SetActive(false);
         return content;
     }
 

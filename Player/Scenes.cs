@@ -150,6 +150,7 @@ public static partial class Scenes
             Art(window);
         game.prefabs.onlineManager.gameObject.AddComponent<GameSparksManager>();
         game.prefabs.resourcesManager.gameObject.AddComponent<OrbManager>();
+        game.prefabs.perksManager.perks = Resources.LoadAll<Perk>("Clans/Perks");
         // The resources' icons, and the city's base storage, which the starting tutorial fills for the first building.
         game.prefabs.resourcesManager.resourcesDefinition = Resources.Load<GFFResourcesDefinition>("ResourcesDefinition");
         game.prefabs.resourcesManager.resourceOptions = Array.ConvertAll(new[] { ResourceTypes.GOLD, ResourceTypes.WOOD, ResourceTypes.STONE, ResourceTypes.IRON, ResourceTypes.TOKEN_CHALLENGE_WOOD },

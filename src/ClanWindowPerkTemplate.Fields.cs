@@ -7,16 +7,16 @@ using UnityEngine.UI;
 public partial class ClanWindowPerkTemplate
 {
     private int m_LevelToUnlock;
-    private Text m_perkDesc;
-    private Image m_perkIcon;
-    private Text m_perkName;
-    private Text m_unlockText;
+    [SerializeField] private Text m_perkDesc;
+    [SerializeField] private Image m_perkIcon;
+    [SerializeField] private Text m_perkName;
+    [SerializeField] private Text m_unlockText;
 }
 
 public partial class ClanWindowPerkTemplate
 {
-    private Material m_disabledMaterial;
-    private Graphic[] m_graphicsToDisable;
-    private GameObject m_perkLocked;
-    private Image[] m_stars;
+    [SerializeField] private Material m_disabledMaterial;
+    [SerializeField] private Graphic[] m_graphicsToDisable;
+    [SerializeField] private GameObject m_perkLocked;
+    [SerializeField] private Image[] m_stars;
 }
