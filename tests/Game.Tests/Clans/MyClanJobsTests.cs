@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The jobs of a player in a clan, typed from the clan hall against the service stand-in answering from the clan's
+// answer files (stubs/GameSparks/Answers/clan): the player Nova masters Legio, with Crixus (a general) and Gannicus.
+public class MyClanJobsTests
+{
+    const string Crixus = "crixus000000000000000002", Gannicus = "gannicus0000000000000003";
+
+    /// <summary>The city of the clan's start, made once for this class's tests; each test closes what the one before left open.</summary>
+    static CityManager clanCity;
+
+    readonly List<string> told = new List<string>();
+
+    /// <summary>
+    /// A new player's city (NewPlayer) with a clan hall built, then the next start with the clan's answer files (a copy
+    /// of the folder, named by GAME_ANSWERS_FOLDER while the program starts): the service knows the player's clan.
+    /// </summary>
+    void InTheClan()
+    {
+        if (clanCity == null || CityManager.Instance != clanCity)
+        {
+            NewPlayer.InTheCity();
+            Run("tap buildButton");
+            List<string> entries = NewPlayer.Type("screen").Where(line => line.Contains("ConstructionInfo/buildName")).ToList();
+            Run("tap ConstructionInfo/buildButton#" + (entries.FindIndex(line => line.EndsWith("\"Clan Hall\"")) + 1), "tap okButton", "wait 120", "tap ClanBuilding");
+            Engine.NextStart();
+            string answers = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
+            Copy(AnswersFolder("clan"), answers);
+            Environment.SetEnvironmentVariable("GAME_ANSWERS_FOLDER", answers);
+            try { Program.Boot(_ => { }); }
+            finally { Environment.SetEnvironmentVariable("GAME_ANSWERS_FOLDER", null); }
+            Run("wait 3");
+            clanCity = CityManager.Instance;
+        }
+        Application.logMessageReceived += (message, trace, type) => { if (message.StartsWith("GameSparks request:")) told.Add(message); };
+        if (CityHud.Instance.clanWindow.IsOpened)
+            Run("tap clanWindow/closeButton");
+        if (CityHud.Instance.uiClanChat.IsOpen)
+            Run("tap uiClanChat/closeButton");
+        told.Clear();
+    }
+
+    static string AnswersFolder(string _job)
+    {
+        for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
+            if (Directory.Exists(Path.Combine(dir.FullName, "stubs", "GameSparks", "Answers", _job)))
+                return Path.Combine(dir.FullName, "stubs", "GameSparks", "Answers", _job);
+        throw new DirectoryNotFoundException(_job);
+    }
+
+    static void Copy(string _from, string _to)
+    {
+        foreach (string file in Directory.GetFiles(_from, "*", SearchOption.AllDirectories))
+        {
+            string to = Path.Combine(_to, file.Substring(_from.Length + 1));
+            Directory.CreateDirectory(Path.GetDirectoryName(to));
+            File.Copy(file, to);
+        }
+    }
+
+    void Run(params string[] _lines)
+    {
+        foreach (string line in _lines)
+            Program.Command(line, _ => { });
+    }
+
+    static List<string> Shown(string _part)
+    {
+        // Each line's object by its name alone, with what it says.
+        return NewPlayer.Type("screen").Where(line => line.Contains(_part))
+            .Select(line => line.Substring(line.LastIndexOf('/', line.Contains(": \"") ? line.IndexOf(": \"") : line.Length - 1) + 1)).ToList();
+    }
+
+    [Fact]
+    public void TheClanTabShowsTheClanTheServiceAnswersWithItsMembersRolesAndPower()
+    {
+        InTheClan();
+        Run("tap ClanBuilding", "tap specialButton");
+        Assert.Contains("GameSparks request: LogEventRequest GET_MY_TEAM <- GET_MY_TEAM.json", told);
+        List<string> shown = Shown("ClanWindowMyClanContent/");
+        Assert.Contains("clanName: \"Legio\"", shown);
+        Assert.Contains("clanMembers: \"3 / 50\"", shown);
+        // The members by fame: Crixus the general, Gannicus, the player the master.
+        Assert.Equal(new[] { "playerName: \"1 . Crixus \"", "power: \"300\"", "roleText: \"_CLAN_GENERAL_PLAYER\"", "playerName: \"2 . Gannicus \"", "power: \"200\"",
+            "roleText: \"_CLAN_REGULAR_PLAYER\"", "playerName: \"3 . Nova \"", "power: \"100\"", "roleText: \"_CLAN_MASTER_PLAYER\"" },
+            shown.Where(line => line.StartsWith("playerName") || line.StartsWith("power") || line.StartsWith("roleText")));
+        Assert.Equal(ClanRole.ClanMaster, Clan.CurrentMember.role);
+    }
+
+    [Fact]
+    public void TheMasterPromotesDemotesAndKicksAndLeavingHandsTheClanToTheGeneral()
+    {
+        InTheClan();
+        Run("tap ClanBuilding", "tap specialButton");
+        // The master's own row offers no kick and no promotion: only leaving.
+        Run("tap clanMemberTemplate#3");
+        Assert.Equal(new[] { "leaveButton" }, Shown("clanMemberTooltip/"));
+        Run("tap clanMemberTemplate#2");
+        Assert.Equal(new[] { "kickButton", "promoteButton", "viewCity" }, Shown("clanMemberTooltip/"));
+        told.Clear();
+        Run("tap promoteButton");
+        Assert.Equal(new[] { "GameSparks request: LogEventRequest SET_CLAN_ROLE", "GameSparks request: LogEventRequest GET_MY_TEAM <- GET_MY_TEAM.json" }, told);
+        told.Clear();
+        Run("tap clanMemberTemplate#1", "tap demoteButton");
+        Assert.Empty(told);
+        Run("tap confirmationWindow/yesButton", "tap clanMemberTemplate#2", "tap kickButton", "tap confirmationWindow/yesButton");
+        Assert.Equal(new[] { "GameSparks request: LogEventRequest SET_CLAN_ROLE", "GameSparks request: LogEventRequest GET_MY_TEAM <- GET_MY_TEAM.json",
+            "GameSparks request: LogEventRequest_KICK_FROM_CLAN", "GameSparks request: LogEventRequest GET_MY_TEAM <- GET_MY_TEAM.json" }, told);
+        // The master leaving: the general, of the highest role, is the successor the service is asked to make master.
+        Assert.Equal(Crixus, Clan.GetNextClanMasterID(Clan.Current));
+        told.Clear();
+        Run("tap ClanWindowMyClanContent/leaveButton", "tap confirmationWindow/yesButton");
+        Assert.Equal("GameSparks request: LogEventRequest_MIGRATE_CLAN_MASTER", told[0]);
+    }
+
+    // The successor is the member of the most fame; a lone master has none (the clan is dropped).
+    [Fact]
+    public void TheSuccessorIsTheMemberOfTheMostFameAndALoneMasterHasNone()
+    {
+        Func<string, int, ClanMember> member = (id, fame) => new ClanMember(id, id, true, id == "master" ? ClanRole.ClanMaster : ClanRole.None, fame, 0, 0, 0, 0f, false);
+        Clan clan = new Clan();
+        clan.members.AddRange(new[] { member("master", 90), member(Gannicus, 25), member(Crixus, 40) });
+        Assert.Equal(Crixus, Clan.GetNextClanMasterID(clan));
+        clan.members.RemoveRange(1, 2);
+        Assert.Null(Clan.GetNextClanMasterID(clan));
+    }
+
+    [Fact]
+    public void TheChatShowsTheClansMessagesAndSendsOneButNotAnEmptyOne()
+    {
+        InTheClan();
+        // The clan's messages are the service's list (ListTeamChatRequest), asked as the chat first opens.
+        Run("tap chatButton");
+        List<string> shown = Shown("uiClanChat/scrollRect/");
+        Assert.Contains("message: \"Ave, Nova!\"", shown);
+        Assert.Contains("progressText: \"0 / 5\"", shown);
+        Run("tap sendButton");
+        Assert.DoesNotContain(told, line => line.Contains("SendTeamChatMessageRequest"));
+        Run("type chatInput Ave");
+        Assert.Contains("GameSparks request: SendTeamChatMessageRequest", told);
+        Assert.Equal("", CityHud.Instance.uiClanChat.chatInput.text);
+    }
+
+    [Fact]
+    public void OrbsDonatedByAMemberActivateABonusAndAnOrbRequestIsSent()
+    {
+        InTheClan();
+        // The member's donation, pushed by the service at the sign-in, is in the storage.
+        Run("tap ClanBuilding", "tap specialButton", "tap orbsButton");
+        Assert.Contains("storage: \"20/100\"", Shown("ClanWindowOrbContent/storehouseBar/"));
+        Run("tap CLAN_BLUE_ORB/activateButton");
+        Assert.Equal(10, GFFResourcesManager.Instance.GetResource(ResourceTypes.CLAN_BLUE_ORB));
+        Assert.Contains("bonusValue: \"+5%\"", Shown("ClanWindowOrbContent/CLAN_BLUE_ORB/"));
+        Run("tap askClanButton", "type orbsRequestWindow/message Orbs", "tap orbsRequestWindow/sendButton");
+        Assert.Contains("GameSparks request: LogEventRequest REQUEST_ORBS", told);
+        // A member's request in the chat opens the donation panel, which asks what the player gave him so far.
+        Run("tap clanWindow/closeButton", "tap chatButton", "tap orbRequest/donateButton");
+        Assert.Contains("GameSparks request: LogEventRequest GET_MY_ORB_DONATIONS <- GET_MY_ORB_DONATIONS.json", told);
+        Assert.Contains("orbsDonatedText: \"0/5\"", Shown("donatePanel/"));
+    }
+
+    [Fact]
+    public void ThePerksTabShowsThePerksOfTheClansLevelAndTheTrainingReadsTheActiveOne()
+    {
+        InTheClan();
+        Run("tap ClanBuilding", "tap specialButton", "tap perksButton");
+        List<string> shown = Shown("ClanWindowPerksContent/");
+        Assert.Contains("m_trainingTimeReduction: \"5%\"", shown);
+        Assert.Contains("m_autoHealing: \"0%\"", shown);
+        Assert.Contains("m_unlockText: \"Unlocks at clan level 2\" (2 of them)", shown);
+        Assert.True(PerksManager.instance.ThisPerkIsActive(PerkType.TRAINING_TIME));
+        Assert.False(PerksManager.instance.ThisPerkIsActive(PerkType.HEALING));
+    }
+}
