@@ -57,13 +57,27 @@ public static partial class Scenes
         Call(Button(clanWar, "rankingButton"), clanWar, "OnRankingButtonClicked");
         _hud.multiplayerEventsWindow.customMultiplayerEventInfoPrefabs = _hud.multiplayerEventsWindow.customMultiplayerEventInfoPrefabs.Concat(new[]
             { new MultiplayerEventsWindow.MultiplayerEventsInfoPrefabs { eventType = "ClanWarMultiplayerEvent", infoPrefab = clanWar } }).ToArray();
+        // The clan war's window: its sections by the war's state (each button of the start of a war on the searching
+        // one), the lesson's pages.
+        ClanWarsInfoWindow war = _hud.clanWarInfoWindow;
+        ArtDeep(war, 3);
+        foreach (string button in new[] { "startWarButton", "viewLastWarInfoButton" })
+            Get<RebornButton>(war, button).transform.SetParent(Get<GameObject>(war, "seachStateSection").transform);
+        foreach (string button in new[] { "cancelWarButton", "viewLastWarInfo2Button" })
+            Get<RebornButton>(war, button).transform.SetParent(Get<GameObject>(war, "searchingStateSection").transform);
+        Get<RebornButton>(war, "startWarButton").gameObject.AddComponent<Image>();
+        Get<ClanWarsCalculateWarSection>(war, "calculateWarTemplate").transform.SetParent(Get<GameObject>(war, "calculateWarSection").transform);
+        foreach (string section in new[] { "warInfoSection", "rewardSectionTemplate" })
+            Get<Component>(war, section).transform.SetParent(EngineLoop.CreatePrefab(section).transform);
+        Unset(war, "cachedWarInfoSectionInstance");
+        Unset(war, "cachedRewardSectionInstance");
         // The orbs request's window: its message's text and placeholder.
         InputMessageWindow orbsRequest = _hud.orbsRequestWindow;
         orbsRequest.message.textComponent = UI<Text>(orbsRequest.message, "text");
         orbsRequest.message.placeholder = UI<Text>(orbsRequest.message, "placeholder");
         // The windows are prefabs of their own, active: each hides itself as it wakes (the confirmation window asks
         // before a leave, a kick or a demotion).
-        foreach (MonoBehaviour clanWindow in new MonoBehaviour[] { window, ranking, _hud.confirmationWindow, orbsRequest })
+        foreach (MonoBehaviour clanWindow in new MonoBehaviour[] { window, ranking, _hud.confirmationWindow, orbsRequest, war })
         {
             clanWindow.transform.SetParent(EngineLoop.CreatePrefab(clanWindow.name).transform);
             clanWindow.gameObject.SetActive(true);
