@@ -176,4 +176,17 @@ public class MyClanJobsTests
         Assert.True(PerksManager.instance.ThisPerkIsActive(PerkType.TRAINING_TIME));
         Assert.False(PerksManager.instance.ThisPerkIsActive(PerkType.HEALING));
     }
+
+    [Fact]
+    public void TheMasterStartsAClanWarsSearchThatFindsNoClanAndTheWindowOffersTheStartAgain()
+    {
+        InTheClan();
+        Run("tap multiplayerButton", "tap goToClanWarSceneButton");
+        Assert.Contains("startWarButton", Shown("clanWarInfoWindow/seachStateSection/"));
+        Run("tap startWarButton");
+        Assert.Contains("GameSparks request: LogEventRequest CLAN_WARS_FIND_A_MATCH <- CLAN_WARS_FIND_A_MATCH.json", told);
+        Assert.Equal(ClanWarState.None, ClanWarsManager.Instance.ClanWarState);
+        Assert.Contains("startWarButton", Shown("clanWarInfoWindow/seachStateSection/"));
+        Run("tap clanWarInfoWindow/closeButton", "tap multiplayerEventsWindow/closeButton");
+    }
 }
