@@ -30,12 +30,20 @@ public static partial class Scenes
         SetField(window, "joinContentPrefab", JoinContent());
         SetField(window, "createContentPrefab", CreateContent());
         SetField(window, "orbsContentPrefab", OrbsContent());
+        SetField(window, "myClanPrefab", MyClanContent());
+        SetField(window, "perksContentPrefab", PerksContent());
         ClanBannerArt(_hud);
         // The chat panel, on the HUD's chat layer: its input's text, and the donation panel, closed.
         _hud.chatHud.gameObject.SetActive(true);
         _hud.uiClanChat.chatInput.textComponent = UI<Text>(_hud.uiClanChat.chatInput, "text");
         Art(_hud.uiClanChat.donatePanel, 1);
+        // The request it donates to is the chat row's, handed in as it opens.
+        UnityEngine.Object.DestroyImmediate(_hud.uiClanChat.donatePanel.uiOrbRequest.gameObject);
         _hud.uiClanChat.donatePanel.gameObject.SetActive(false);
+        ChatScroller(_hud.uiClanChat.scrollRect);
+        // The send button takes a touch while the input holds a message.
+        _hud.uiClanChat.chatInput.onValueChanged.AddListener(_hud.uiClanChat.OnInputChanged);
+        _hud.uiClanChat.sendButton.interactable = false;
         // The clan ranking's tabs, tinted as the board they show is up.
         GFFClanRankingWindows ranking = _hud.clanRankingWindow;
         ranking.buttons = new[] { ranking.globalButton, ranking.localButton };
@@ -49,12 +57,53 @@ public static partial class Scenes
         Call(Button(clanWar, "rankingButton"), clanWar, "OnRankingButtonClicked");
         _hud.multiplayerEventsWindow.customMultiplayerEventInfoPrefabs = _hud.multiplayerEventsWindow.customMultiplayerEventInfoPrefabs.Concat(new[]
             { new MultiplayerEventsWindow.MultiplayerEventsInfoPrefabs { eventType = "ClanWarMultiplayerEvent", infoPrefab = clanWar } }).ToArray();
-        // The windows are prefabs of their own, active: each hides itself as it wakes.
-        foreach (MonoBehaviour clanWindow in new MonoBehaviour[] { window, ranking })
+        // The clan war's window: its sections by the war's state (each button of the start of a war on the searching
+        // one), the lesson's pages.
+        ClanWarsInfoWindow war = _hud.clanWarInfoWindow;
+        ArtDeep(war, 3);
+        foreach (string button in new[] { "startWarButton", "viewLastWarInfoButton" })
+            Get<RebornButton>(war, button).transform.SetParent(Get<GameObject>(war, "seachStateSection").transform);
+        foreach (string button in new[] { "cancelWarButton", "viewLastWarInfo2Button" })
+            Get<RebornButton>(war, button).transform.SetParent(Get<GameObject>(war, "searchingStateSection").transform);
+        Get<RebornButton>(war, "startWarButton").gameObject.AddComponent<Image>();
+        Get<ClanWarsCalculateWarSection>(war, "calculateWarTemplate").transform.SetParent(Get<GameObject>(war, "calculateWarSection").transform);
+        foreach (string section in new[] { "warInfoSection", "rewardSectionTemplate" })
+            Get<Component>(war, section).transform.SetParent(EngineLoop.CreatePrefab(section).transform);
+        Unset(war, "cachedWarInfoSectionInstance");
+        Unset(war, "cachedRewardSectionInstance");
+        // The orbs request's window: its message's text and placeholder.
+        InputMessageWindow orbsRequest = _hud.orbsRequestWindow;
+        orbsRequest.message.textComponent = UI<Text>(orbsRequest.message, "text");
+        orbsRequest.message.placeholder = UI<Text>(orbsRequest.message, "placeholder");
+        // The windows are prefabs of their own, active: each hides itself as it wakes (the confirmation window asks
+        // before a leave, a kick or a demotion).
+        foreach (MonoBehaviour clanWindow in new MonoBehaviour[] { window, ranking, _hud.confirmationWindow, orbsRequest, war })
         {
             clanWindow.transform.SetParent(EngineLoop.CreatePrefab(clanWindow.name).transform);
             clanWindow.gameObject.SetActive(true);
         }
+    }
+
+    /// <summary>
+    /// The chat's scroller: its viewport (the scroller's own rect, a panel's height), the content the rows stand on
+    /// and the row, one part a kind of message (a simple message, a war message, a join request, an orb request).
+    /// </summary>
+    static void ChatScroller(UIScrollRect _scroller)
+    {
+        RectTransform viewport = (RectTransform)_scroller.transform;
+        viewport.sizeDelta = new Vector2(400f, 600f);
+        RectTransform content = UI<CanvasGroup>(_scroller, "content").GetComponent<RectTransform>();
+        object components = Get<object>(_scroller, "m_components");
+        components.GetType().GetField("m_viewport").SetValue(components, viewport);
+        components.GetType().GetField("m_maskRect").SetValue(components, viewport);
+        components.GetType().GetField("m_content").SetValue(components, content);
+        UIClanChatTemplate row = UI<UIClanChatTemplate>(content, "message");
+        row.GetComponent<RectTransform>().sizeDelta = new Vector2(400f, 100f);
+        ArtDeep(row, 2);
+        // The row's index text is the scroller's debug aid: not on the prefab.
+        UnityEngine.Object.DestroyImmediate(Get<Text>(row, "m_itemText").gameObject);
+        SetField(row, "m_itemText", null);
+        SetField(_scroller, "m_itemTemplate", row);
     }
 
     /// <summary>The banners' parts: their shapes, patterns, icons and role icons (blank), and the default banners.</summary>
@@ -173,6 +222,37 @@ public static partial class Scenes
         }
         // The storage bar's colours share its width.
         content.storehouseBar.gameObject.AddComponent<RectTransform>();
+        return content;
+    }
+
+    /// <summary>
+    /// The my clan content: the clan's data, the member row (a touch opens the member's tooltip, one for the rows,
+    /// laid on the content) and the buttons of the master, the member and the visitor.
+    /// </summary>
+    static ClanWindowBaseContent MyClanContent()
+    {
+        ClanWindowMyClanContent content = Content<ClanWindowMyClanContent>();
+        content.joinButton.joinButton.gameObject.AddComponent<Image>();
+        content.retryButton.transform.SetParent(content.errorMode.transform);
+        ClanWindowMyClanMemberTemplate row = content.clanMemberTemplate;
+        row.gameObject.AddComponent<RebornButton>();
+        row.clanMemberTooltip.transform.SetParent(content.transform);
+        row.clanMemberTooltip.gameObject.SetActive(false);
+        // A touch on the tooltip's menu is not one outside it.
+        foreach (Transform part in row.clanMemberTooltip.GetComponentsInChildren<Transform>(true))
+            part.gameObject.tag = "TooltipMenu";
+        return content;
+    }
+
+    /// <summary>The perks content: the clan's banner, level and limits, and a perk's row (its level's stars).</summary>
+    static ClanWindowBaseContent PerksContent()
+    {
+        ClanWindowPerksContent content = Content<ClanWindowPerksContent>();
+        ClanWindowPerkTemplate row = Get<ClanWindowPerkTemplate>(content, "m_perkTemplate");
+        SetField(row, "m_stars", new[] { UI<Image>(row, "star1"), UI<Image>(row, "star2"), UI<Image>(row, "star3") });
+        SetField(row, "m_graphicsToDisable", new Graphic[0]);
+        content.allValuesText.AddRange(new[] { "m_orbsRequestLimit", "m_orbsDonationLimit", "m_orbsRequestTime", "m_trainingTimeReduction", "m_autoHealing" }.Select(field => Get<Text>(content, field)));
+        row.gameObject.SetActive(false);
         return content;
     }
 
