@@ -138,8 +138,10 @@ public class AnswerFilesTests : IDisposable
         File.Delete(Path.Combine(folder, "RETRIEVE_MATCH_RESULTS.json"));
         NewPlayer.InTheCity(logged);
         UnityEngine.Random.InitState(24);
-        NewPlayer.Type("wait 3", "tap divisionChangeWindow/background", "wait 1", "tap multiplayerButton", "tap MultiplayerEventInfo/configureButton",
-            "wait 3", "tap referenceFighterInfo/button", "tap Cell(0,-2)", "wait 2", "tap saveConfigButton", "wait 5");
+        // The multiplayer opens with the city's first level, through its lessons (a league fight lost).
+        NewPlayer.Type(new[] { "wait 3", "tap divisionChangeWindow/background", "wait 1" }.Concat(MultiplayerLessonsTests.FirstLevel).Concat(MultiplayerLessonsTests.Lessons).ToArray());
+        NewPlayer.Type("tap multiplayerButton", "tap MultiplayerEventInfo/configureButton",
+            "wait 3", "tap referenceFighterInfo/button", "tap Cell(0,-2)", "wait 2", "tap saveConfigButton", "wait 5", "tap divisionChangeWindow/background", "wait 1");
         logged.Clear();
         // The fight, with an order given: a fight's replay holds the player's actions.
         NewPlayer.Type("tap multiplayerButton", "tap MultiplayerEventInfo/enterCombatButton/buyButton", "wait 3", "tap referenceFighterInfo/button",
@@ -148,7 +150,7 @@ public class AnswerFilesTests : IDisposable
         Assert.Contains("GameSparks request: LogEventRequest SAVE_MATCH_RESULT", logged.SkipWhile(line => !line.Contains(match)));
 
         // The next start: the service answers a defence result whose match file is the kept one.
-        NewPlayer.Type("tap skipBtn", "wait 5");
+        NewPlayer.Type("tap skipBtn", "wait 5", "tap nextButton", "wait 1");
         Engine.NextStart();
         Answers("defence");
         File.Copy(Path.Combine(folder, "uploads", match), Path.Combine(folder, "uploads", "ArenaDefence"));

@@ -22,7 +22,7 @@ public class MultiplayerLessonsTests
         "tap nextButton", "wait 1", "tap nextButton", "wait 1", "tap multiplayerButton", "wait 1", "tap MultiplayerEventInfoWithDifficulty/configureButton",
         "wait 3", "tap referenceFighterInfo/button", "tap Cell(0,-2)", "wait 2", "tap saveConfigButton", "wait 5",
         "tap nextButton", "wait 1", "tap nextButton", "wait 1", "tap multiplayerButton", "wait 1", "tap MultiplayerEventInfoWithDifficulty/enterCombatButton/buyButton",
-        "wait 3", "tap referenceFighterInfo/button", "tap Cell(0,-2)", "wait 2", "tap toCombatButton", "wait 120", "tap skipBtn", "wait 5", "tap nextButton", "wait 3",
+        "wait 3", "tap referenceFighterInfo/button", "tap Cell(0,-2)", "wait 2", "tap toCombatButton", "wait 120", "tap skipBtn", "wait 5", "tap nextButton", "wait 1", "tap nextButton", "wait 3",
     };
 
     /// <summary>From the new player's city (its division window closed), the multiplayer unlocked and its lessons played.</summary>
@@ -63,10 +63,13 @@ public class MultiplayerLessonsTests
         shown = Shown("tap nextButton", "wait 1", "tap multiplayerButton", "wait 1");
         Assert.Equal(new[] { "  touch CityHud/Hud/WINDOWS/multiplayerEventsWindow/MultiplayerEventInfoWithDifficulty/enterCombatButton/buyButton" },
             shown.Where(line => line.Contains("multiplayerEventsWindow/") && line.StartsWith("  touch")));
-        // The made-up opponent's three fighters beat the lone gladiator: the city tells of the lost fight.
-        Assert.Contains("  text  TutorialPanel/Text: \"You lost this time. A defeat costs fame: make your gladiators stronger and fight again.\"",
+        // The made-up opponent's three fighters beat the lone gladiator: the city's lesson to hire more gladiators, then the
+        // multiplayer's, tell of the lost fight.
+        Assert.Contains("  text  TutorialPanel/Text: \"You lost this fight. Hire more gladiators to fight beside him.\"",
             Shown("tap MultiplayerEventInfoWithDifficulty/enterCombatButton/buyButton", "wait 3", "tap referenceFighterInfo/button", "tap Cell(0,-2)", "wait 2",
                 "tap toCombatButton", "wait 120", "tap skipBtn", "wait 5"));
+        Assert.Contains("  text  TutorialPanel/Text: \"You lost this time. A defeat costs fame: make your gladiators stronger and fight again.\"",
+            Shown("tap nextButton", "wait 1"));
         NewPlayer.Type("tap nextButton", "wait 3");
         Assert.True(GameFSM.gameData.IsTutorialCompleted(typeof(MultiplayerCity2Tutorial)) && GameFSM.gameData.IsTutorialCompleted(typeof(MultiplayerCity3Tutorial)));
 

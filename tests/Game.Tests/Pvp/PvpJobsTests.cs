@@ -65,13 +65,8 @@ public class PvpJobsTests : IDisposable
         Run("tap referenceFighterInfo/button", "tap Cell(0,-2)", "wait 2", "tap toCombatButton", "wait 120");
         Assert.Contains("  text  NewCombatHud/EndGameWindow/fameText: \"-15\"", NewPlayer.Type("screen"));
         Assert.Contains("GameSparks request: LogEventRequest POST_TO_SHARD", told);
-        Run("tap skipBtn", "wait 3");
-        // Back in the city, the lost fight's lessons hold its windows until touched: the multiplayer's, then the one to hire
-        // more gladiators; while a lesson is active the city shows no division window.
-        List<string> lesson = NewPlayer.Type("tap nextButton", "wait 1", "screen");
-        Assert.Contains("  text  TutorialPanel/Text: \"You lost this fight. Hire more gladiators to fight beside him.\"", lesson);
-        Assert.DoesNotContain(lesson, line => line.Contains("divisionChangeWindow"));
-        Run("tap nextButton", "wait 1");
+        // Back in the city, the lesson of the league changed (the division fell) holds its windows until touched.
+        Run("tap skipBtn", "wait 3", "tap nextButton", "wait 1");
         // The arena's one fight is fought: its card says so in place of the fight's button.
         // The results of the fights on the player's defence, from the city's flag: the service answers none.
         Run("tap xBtn", "tap onlineResultsBtn", "wait 1");
