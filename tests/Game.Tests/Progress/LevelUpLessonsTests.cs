@@ -53,7 +53,8 @@ public class LevelUpLessonsTests
         Engine.NextStart();
         Program.Boot(_ => { });
         // (A lost fight leaves the player on the map, whose city button goes back.)
-        List<string> told = NewPlayer.Type("wait 3", "tap nextButton", "tap mapButton", "wait 5", "tap CampaignMatch_0_0-1 (CAMPAIGN)", "tap buyButton", "wait 5",
+        List<string> told = NewPlayer.Type("wait 3", "tap nextButton", "tap mapButton", "wait 5", "tap nextButton", "tap nextButton", "tap power",
+            "tap randomMissionWindow/closeButton", "tap CampaignMatch_0_0-1 (CAMPAIGN)", "tap buyButton", "wait 5",
             "tap referenceFighterInfo/button", "tap Cell(0,-2)", "tap toCombatButton", "wait 60", "tap skipBtn", "wait 5", "tap cityBtn", "wait 5", "screen");
         Assert.Contains("  text  TutorialPanel/Text: \"Your gladiator is hurt. Build an infirmary to heal him.\"", told);
         told = NewPlayer.Type("tap nextButton", "tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton", "tap noButton", "screen");

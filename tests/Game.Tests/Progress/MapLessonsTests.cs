@@ -46,7 +46,8 @@ public class MapLessonsTests
         Assert.True(Tutorial.Instance.isTutorialDone<HeroesTutorialShowBuilding>());
         Engine.NextStart();
         Program.Boot(_ => { });
-        Assert.Empty(Texts(NewPlayer.Type("wait 3", "screen")));
+        // (The city's level, its window closed before its chest, brings the multiplayer's lesson on this start.)
+        Assert.DoesNotContain("\"Your city can house heroes now. Build the heroes' residence.\"", Texts(NewPlayer.Type("wait 3", "screen")));
     }
 
     // The tailor built and a skin tone bought and applied: the next start leads through its looks (the residence's touch meanwhile is not

@@ -81,7 +81,8 @@ public class MultiplayerLessonsTests
         Assert.Contains("  text  CityHud/Hud/WINDOWS/divisionChangeWindow/mainTitle: \"Demoted\"", shown);
         Assert.DoesNotContain(shown, line => line.Contains("TutorialPanel"));
         Assert.Contains("  text  TutorialPanel/Text: \"Your league has changed: set your defence again to take part.\"",
-            Shown("tap divisionChangeWindow/background", "wait 1", "tap mapButton", "wait 5", "tap cityBtn", "wait 5"));
+            Shown("tap divisionChangeWindow/background", "wait 1", "tap mapButton", "wait 5", "tap nextButton", "tap nextButton", "tap power",
+                "tap randomMissionWindow/closeButton", "tap cityBtn", "wait 5"));
         Assert.DoesNotContain(Shown("tap nextButton", "wait 1", "tap mapButton", "wait 5", "tap cityBtn", "wait 5"), line => line.Contains("TutorialPanel"));
     }
 }
