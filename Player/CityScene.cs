@@ -94,6 +94,7 @@ public static partial class Scenes
         UnityEngine.Object.FindObjectOfType<Tutorial>().stages.Add(heal);
         GoToMapLesson();
         HeroesLesson();
+        ItemLessons();
         PvpCity(city);
     }
 

@@ -105,20 +105,14 @@ public static partial class Scenes
     /// </summary>
     static void MerchantWindows(MerchantWindow _merchant, MerchantRewardPreviewWindow _preview, MerchantRewardsWindow _rewards)
     {
-        MerchantChestColumn column = Widget<MerchantChestColumn>(_merchant.scroolContent, "hardCoinChests");
-        MerchantChestButton chest = Widget<MerchantChestButton>(column, "chest");
-        Art(chest, 1);
-        Unset(chest, "chestRewardGenerator");
-        chest.chestRewardGenerator = Resources.Load<MerchantRewardGenerator>("Merchant/HardCoinsChest");
-        chest.alwaysShowMerchantPreviewWindow = true;
-        Art(chest.price, 1);
-        ArtDeep(chest.buyHardButton, 2);
-        MerchantResourcesBarUpdate hardCoins = Widget<MerchantResourcesBarUpdate>(column, "hardCoins");
-        Art(hardCoins, 1);
-        hardCoins.type = ResourceTypes.HARD_COIN;
-        column.chestButtons = new System.Collections.Generic.List<MerchantChestButton> { chest };
-        column.resources = new System.Collections.Generic.List<MerchantResourcesBarUpdate> { hardCoins };
-        _merchant.chestColumns = new System.Collections.Generic.List<MerchantChestColumn> { column };
+        // The columns in the order the merchant's lesson reads them: the challenge tokens' chests, the multiplayer
+        // tokens', then the hard coins'.
+        _merchant.chestColumns = new System.Collections.Generic.List<MerchantChestColumn>
+        {
+            MerchantColumn(_merchant, "challengeChests", "Merchant/ChallengeTokensChest", ResourceTypes.TOKEN_CHALLENGE_WOOD),
+            MerchantColumn(_merchant, "multiplayerChests", "Merchant/MultiplayerTokensChest", ResourceTypes.TOKEN_MULTIPLAYER_WOOD),
+            MerchantColumn(_merchant, "hardCoinChests", "Merchant/HardCoinsChest", ResourceTypes.HARD_COIN),
+        };
 
         Art(_preview, 2);
         Unset(_preview, "chestRewardGenerator");
@@ -307,6 +301,59 @@ public static partial class Scenes
         list.defaultItem.equippedText.AddComponent<Text>().gameObject.AddComponent<CustomLocalization>().key = "EQUIPPED";
         list.defaultItem.transform.SetParent(list.scrollRect);
         list.gameObject.SetActive(false);
+    }
+
+    /// <summary>A column of the merchant's: a chest (its data _chest) whose button is named after the column, and the bar of what pays it.</summary>
+    static MerchantChestColumn MerchantColumn(MerchantWindow _merchant, string _name, string _chest, ResourceTypes _paidWith)
+    {
+        MerchantChestColumn column = Widget<MerchantChestColumn>(_merchant.scroolContent, _name);
+        MerchantChestButton chest = Widget<MerchantChestButton>(column, "chest");
+        Art(chest, 1);
+        Unset(chest, "chestRewardGenerator");
+        chest.chestRewardGenerator = Resources.Load<MerchantRewardGenerator>(_chest);
+        chest.alwaysShowMerchantPreviewWindow = true;
+        if (_paidWith != ResourceTypes.HARD_COIN)
+            chest.chestButton.name = _name.Replace("Chests", "ChestButton");
+        Art(chest.price, 1);
+        ArtDeep(chest.buyHardButton, 2);
+        MerchantResourcesBarUpdate bar = Widget<MerchantResourcesBarUpdate>(column, _paidWith == ResourceTypes.HARD_COIN ? "hardCoins" : "tokens");
+        Art(bar, 1);
+        bar.type = _paidWith;
+        column.chestButtons = new System.Collections.Generic.List<MerchantChestButton> { chest };
+        column.resources = new System.Collections.Generic.List<MerchantResourcesBarUpdate> { bar };
+        return column;
+    }
+
+    /// <summary>
+    /// The item buildings' lessons, stages of the city's tutorial: the merchant unlocked by tokens, the armory's build,
+    /// the forge's first forging and the storehouse's first booster once built, the advice when consumables or orbs
+    /// come before their building.
+    /// </summary>
+    static void ItemLessons()
+    {
+        Tutorial lessons = Object.FindObjectOfType<Tutorial>();
+        MerchantTutorial merchant = ScriptableObject.CreateInstance<MerchantTutorial>();
+        merchant.numberOfTokensToAdd = 1;
+        merchant.removeTordoParticles = EngineLoop.CreatePrefab("removeTordoParticles");
+        merchant.removeTordoParticles.AddComponent<ParticleSystem>();
+        merchant.dialogs = Dialogs("MERCHANT_TUTORIAL");
+        ArmoryTutorial armory = ScriptableObject.CreateInstance<ArmoryTutorial>();
+        armory.armory = Resources.Load<Armory>("Buildings/Logic/Armory");
+        armory.buildingConstructionTab = 0;
+        armory.dialogs = Dialogs("ARMORY_TUTORIAL");
+        // The forge's first forging: a gladius raised with four spathas the lesson lends.
+        ForgeTutorial forge = ScriptableObject.CreateInstance<ForgeTutorial>();
+        forge.mainItem = new EquipableItemData("EquipableItems/ONEHAND/Gladius");
+        forge.secondaryItems = System.Array.ConvertAll(new int[4], _ => new EquipableItemData("EquipableItems/ONEHAND/Spatha"));
+        forge.dialogs = Dialogs("FORGE_TUTORIAL_INTRO", "FORGE_TUTORIAL_MAIN_ITEM", "FORGE_TUTORIAL_SECONDARY_ITEMS", "FORGE_TUTORIAL_FORGE");
+        StoreHouseTutorial storehouse = ScriptableObject.CreateInstance<StoreHouseTutorial>();
+        storehouse.defaultItemPrefabIfEmpty = Resources.Load<ConsumableItemPrefab>("Consumables/XPBooster");
+        storehouse.dialogs = Dialogs("STOREHOUSE_TUTORIAL_INTRO", "STOREHOUSE_TUTORIAL_BOOSTER");
+        ConsumibleCollectedAdviceTutorial consumables = ScriptableObject.CreateInstance<ConsumibleCollectedAdviceTutorial>();
+        consumables.dialogs = Dialogs("CONSUMABLES_ADVICE_TUTORIAL");
+        OrbsAdviceTutorial orbs = ScriptableObject.CreateInstance<OrbsAdviceTutorial>();
+        orbs.dialogs = Dialogs("ORBS_ADVICE_TUTORIAL");
+        lessons.stages.AddRange(new TutorialConsumableStage[] { merchant, armory, forge, storehouse, consumables, orbs });
     }
 }
 

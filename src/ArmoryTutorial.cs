@@ -54,6 +54,8 @@ public partial class ArmoryTutorial : CityTutorial
 			this.RaiseEvent(2);
 			// Grants the level-0 build cost so the player can always afford the armory.
 			this.AddNeededResources(this.armory.GetLevelCosts(0));
+			// The build window opened on its first tab, which it made non-interactable: the arrow's tab takes the touch.
+			CityHud.Instance.constructionWindow.buttons[this.buildingConstructionTab].interactable = true;
 			GameFSM.tutorialHelper.ShowArrowUI(CityHud.Instance.constructionWindow.buttons[this.buildingConstructionTab], this, 0f);
 			break;
 		case 3:

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Reborn.TaskManaging;
 
@@ -42,6 +43,6 @@ public partial class OrbsAdviceTutorial : CityTutorial
     /// </summary>
     protected bool CheckIfAnyOrbAvailable()
     {
-        return GameFSM.gameData.orbs.Count > 0;
+        return GameFSM.gameData.orbs.Values.Any(quantity => quantity > 0);
     }
 }
