@@ -123,11 +123,11 @@ public static partial class Scenes
         Pressed(menu, "eventsCalendarButton", () => calendar.gameObject.SetActive(true));
 
         // A row for each of the city's resources and for each orb: its count, the amount to add, add and reset.
-        foreach (ResourceTypes type in new[] { ResourceTypes.GOLD, ResourceTypes.WOOD, ResourceTypes.STONE, ResourceTypes.IRON, ResourceTypes.HARD_COIN })
+        foreach (ResourceTypes type in new[] { ResourceTypes.GOLD, ResourceTypes.WOOD, ResourceTypes.STONE, ResourceTypes.IRON, ResourceTypes.HARD_COIN, ResourceTypes.TOKEN_CHALLENGE_WOOD })
         {
             DeveloperResourcesAddButtons row = Row<DeveloperResourcesAddButtons>(menu, "resource " + type);
             row.type = type;
-            row.needWarehouse = type != ResourceTypes.HARD_COIN;
+            row.needWarehouse = type != ResourceTypes.HARD_COIN && type != ResourceTypes.TOKEN_CHALLENGE_WOOD;
             Pressed(row, "add", row.AddResource);
             Pressed(row, "reset", row.ResetButton);
             if (row.needWarehouse)

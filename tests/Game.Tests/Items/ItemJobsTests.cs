@@ -24,10 +24,15 @@ public class ItemCity
         // The same draws each run (the chest's weapons), whatever ran before.
         UnityEngine.Random.InitState(22);
         Play(Told, "tap divisionChangeWindow/closeButton", "tap Rock", "tap obstacleSelectedButtons", "tap resourcesButton", "wait 60");
-        foreach (string building in new[] { "Merchant", "Armory", "Forge", "Storehouse" })
+        foreach (string building in new[] { "Merchant", "Armory", "Forge" })
             Build(building);
-        // The builds' experience raised the city a level: its window is closed.
-        Play(Told, "tap levelUpWindow/closeButton", "tap Merchant", "tap specialButton", "tap chestButton", "tap buyButton", "wait 2");
+        // The forge built, its lesson: the lesson's gladius (the armory holds no weapon yet) forged with the four weapons it lends.
+        Play(Told, ForgeLesson);
+        Build("Storehouse");
+        // The builds' experience raised the city a level: its window closed, the storehouse's lesson has its free booster used.
+        Play(Told, "tap levelUpWindow/closeButton");
+        Play(Told, StorehouseLesson);
+        Play(Told, "tap Merchant", "tap specialButton", "tap chestButton", "tap buyButton", "wait 2");
         for (int i = 0; i < 5; i++)
             Play(Told, "tap areaToClickAndOpenChest", "wait 3");
         Play(Told, "screen", "tap claimBtn", "wait 3");
@@ -35,6 +40,18 @@ public class ItemCity
         Consumables = GameFSM.gameData.inventoryConsumable.GetAllItems().Select(item => item.objPath).OrderBy(path => path).ToList();
         HardCoins = GFFResourcesManager.Instance.GetResource(ResourceTypes.HARD_COIN);
     }
+
+    public static readonly string[] ForgeLesson =
+    {
+        "tap nextButton", "tap Forge", "tap specialButton", "tap nextButton", "tap mainItemButton", "tap item/btn", "tap nextButton",
+        "tap forgedItem1Button", "tap item/btn", "tap item/btn", "tap item/btn", "tap item/btn", "tap bar/nextButton", "tap nextButton",
+        "tap forgeButton", "wait 5", "tap itemDetailInfoWindow/closeButton",
+    };
+
+    public static readonly string[] StorehouseLesson =
+    {
+        "tap nextButton", "tap Storehouse", "tap specialButton", "tap nextButton", "tap useButton", "wait 2",
+    };
 
     /// <summary>The building from the build window's first tab, the entry the screen names it by; its build waited out and tapped.</summary>
     void Build(string _building)
@@ -85,7 +102,8 @@ public class ItemJobsTests : IClassFixture<ItemCity>
     {
         Assert.Contains(city.Told, line => line.Contains("ChestRewardsWindow/scroll/content/") && line.EndsWith("nameTxt: \"XP booster\""));
         Assert.Equal(0, city.HardCoins);
-        Assert.Equal(2, city.Weapons.Count);
+        // The chest's two weapons, and the gladius the forge's lesson gave.
+        Assert.Equal(3, city.Weapons.Count);
         Assert.Equal(new[] { "Consumables/HealingPotion", "Consumables/XPBooster", "Consumables/XPBooster" }, city.Consumables);
 
         // Another chest without the coins: the shop opens to sell them, and nothing is bought.
@@ -181,7 +199,8 @@ public class ItemJobsTests : IClassFixture<ItemCity>
         Assert.Equal(items, GameFSM.gameData.armory.GetAllItems().Count);
         EquipableItemData main = CityHud.Instance.forgeWindow.mainItemData;
 
-        Play("tap forgedItem1Button", "tap btn#1", "tap nextButton", "screen");
+        // (The first item the list offers is the gladius its lesson forged; the second, the chest's, is not forged yet.)
+        Play("tap forgedItem1Button", "tap btn#2", "tap nextButton", "screen");
         Assert.Contains("  text  CityHud/Hud/WINDOWS/forgeWindow/experienceBar/expToSum: \"50\"", told);
         int cost = int.Parse(told.First(line => line.Contains("forgeButton/costs/cost/quantityLabel:")).Split('"')[1]);
         Play("tap forgeButton", "wait 5", "screen");
@@ -200,14 +219,16 @@ public class ItemJobsTests : IClassFixture<ItemCity>
         // A consumable that is not a booster is used on a gladiator, not here.
         Assert.Contains("  text  CityHud/Hud/ErrorMessage: \"Use it on a gladiator from the gladiator's window\"", told);
 
+        // The storehouse's lesson used its booster: another of its kind asks first, until it expires.
         Play("tap useButton#1", "screen");
-        Assert.True(BoosterManager.Instance.CheckIfBoostersAreActive(BoosterType.XP));
-        Assert.Contains("  touch CityHud/Hud/activeBoostersComponent", told);
-        Play("tap useButton", "screen");
         Assert.Contains("  text  CityHud/Hud/WINDOWS/storehouseWindow/boosterConflictWindow/BoosterInfoText: \"+50% XP\"", told);
         Play("tap cancelButton", "tap storehouseWindow/closeButton", "wait 3601", "screen");
         Assert.False(BoosterManager.Instance.CheckIfBoostersAreActive(BoosterType.XP));
         Assert.DoesNotContain("  touch CityHud/Hud/activeBoostersComponent", told);
+        Play("tap Storehouse", "tap specialButton", "tap useButton#1", "screen");
+        Assert.True(BoosterManager.Instance.CheckIfBoostersAreActive(BoosterType.XP));
+        Assert.Contains("  touch CityHud/Hud/activeBoostersComponent", told);
+        Play("tap storehouseWindow/closeButton");
         Assert.Equal(new[] { "Consumables/HealingPotion", "Consumables/XPBooster" }, GameFSM.gameData.inventoryConsumable.GetAllItems().Select(each => each.objPath).OrderBy(path => path));
     }
 }
