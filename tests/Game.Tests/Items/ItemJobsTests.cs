@@ -8,7 +8,8 @@ using Xunit;
 /// <summary>
 /// The new player's city (NewPlayer) played on to its item buildings by typed commands, once for the item jobs: the
 /// league's promotion window closed, the rock cleared for its hard coins, the merchant, armory, forge and storehouse
-/// built, and a merchant's chest bought with those coins and its rewards claimed. Each job goes on in that city, and
+/// built (the forge's and the storehouse's lessons played), and a merchant's chest bought with those coins and its
+/// rewards claimed. Each job goes on in that city, and
 /// leaves it with its items and windows closed for the others.
 /// </summary>
 public class ItemCity
@@ -56,11 +57,16 @@ public class ItemCity
     /// <summary>The building from the build window's first tab, the entry the screen names it by; its build waited out and tapped.</summary>
     void Build(string _building)
     {
+        Build(Told, _building);
+    }
+
+    public static void Build(List<string> _told, string _building)
+    {
         List<string> screen = new List<string>();
         Play(screen, "tap buildButton", "tap NONE", "screen");
         List<string> entries = screen.Where(line => line.Contains("/ConstructionInfo/buildName:")).ToList();
         int entry = entries.FindIndex(line => line.EndsWith("\"" + _building + "\"")) + 1;
-        Play(Told, "tap ConstructionInfo/buildButton#" + entry, "tap okButton", "wait 70", "tap " + _building);
+        Play(_told, "tap ConstructionInfo/buildButton#" + entry, "tap okButton", "wait 70", "tap " + _building);
     }
 
     public static void Play(List<string> _told, params string[] _lines)
