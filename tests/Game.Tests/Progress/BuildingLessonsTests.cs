@@ -75,6 +75,48 @@ public class BuildingLessonsTests
         Assert.DoesNotContain(NextStart(), line => line.Contains("TutorialPanel/"));
     }
 
+    // Four weapons in the armory's slots with no armory built (the like's gift and the rock's hard coins buy two of the
+    // merchant's chests) and the headquarters at level 2: the next start, after the gear lesson, leads the armory's build
+    // from the build button through its tab (the one the build window opened on) to its entry and its placing, once.
+    [Fact]
+    public void FourWeaponsWithNoArmoryAtHeadquartersLevelTwoBringTheArmorysLessonOnce()
+    {
+        NewPlayer.InTheCity();
+        Type(RewardsJobsTests.WonMission);
+        Type("tap facebookLikeRebornButton", "wait 3", "tap areaToClickAndOpenChest", "wait 3", "tap claimBtn", "wait 3",
+            "tap Rock", "tap obstacleSelectedButtons", "tap resourcesButton", "wait 60");
+        ItemCity.Build(new List<string>(), "Merchant");
+        for (int chest = 0; chest < 2; chest++)
+        {
+            Type("tap Merchant", "tap specialButton", "tap chestButton", "tap buyButton", "wait 2");
+            for (int i = 0; i < 5; i++)
+                Type("tap areaToClickAndOpenChest", "wait 3");
+            Type("tap claimBtn", "wait 3", "tap merchantWindow/closeButton");
+        }
+        List<string> told = Type("tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#5", "tap okButton", "wait 30", "tap GoldMine",
+            "tap upgradeButton", "tap MultiResourceButton/buyButton", "wait 120", "tap GoldMine",
+            "tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#1", "tap okButton", "wait 30", "tap Alchemist",
+            // (The wood it lacks is bought with a hard coin, then the upgrade paid.)
+            "tap Headquarters", "tap upgradeButton", "tap MultiResourceButton/buyButton", "tap buyHardWindow/hardButton/buyHardButton",
+            "tap upgradeButton", "tap MultiResourceButton/buyButton", "wait 600", "tap Headquarters", "screen");
+        Assert.Equal(4, GameFSM.gameData.armory.GetAllItems().Count);
+        Assert.Equal(2, GameFSM.gameData.GetHqLevel());
+
+        told = NextStart();
+        told.AddRange(Type("tap nextButton", "tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap rightItem/btn", "screen"));
+        string weapon = told.Last(line => line.Contains("itemsOverlay/") && line.EndsWith("/btn")).Split('/').Reverse().ElementAt(1);
+        told = Type("tap " + weapon + "/btn", "tap nextButton", "wait 1", "screen");
+        Assert.True(Says(told, "Your weapons need a place. Build an armory."));
+        told = Type("tap nextButton", "tap buildButton", "tap GLADIATORS", "screen");
+        Assert.DoesNotContain(told, line => line.EndsWith("/ConstructionInfo/buildName: \"Infirmary\""));
+        told = Type("tap NONE", "screen");
+        int entry = told.Where(line => line.Contains("/ConstructionInfo/buildName:")).ToList().FindIndex(line => line.EndsWith("\"Armory\"")) + 1;
+        Type("tap ConstructionInfo/buildButton#" + entry, "tap okButton");
+        Assert.True(Tutorial.Instance.isTutorialDone<ArmoryTutorial>());
+
+        Assert.False(Says(NextStart(), "Your weapons need a place. Build an armory."));
+    }
+
     // The merchant built, a start with challenge tokens (the developer menu's row: play gives none) unlocks him: his
     // lesson tops the tokens up to a chest's price and leads to it, bought, opened and claimed; a touch on another
     // building meanwhile selects nothing.
