@@ -96,6 +96,7 @@ public static partial class Scenes
         HeroesLesson();
         HeroesAndLooksLessons();
         SculptorLessons();
+        ItemLessons();
         PvpCity(city);
     }
 
