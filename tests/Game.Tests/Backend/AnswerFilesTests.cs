@@ -164,7 +164,8 @@ public class AnswerFilesTests : IDisposable
         // Revenge, on a start after: the results kept in the log.
         Engine.NextStart();
         Boot();
-        NewPlayer.Type("wait 3", "tap xBtn", "tap onlineResultsBtn", "wait 2", "tap revengeButton", "wait 5");
+        NewPlayer.Type("wait 3", "tap divisionChangeWindow/background", "wait 1", "tap nextButton", "wait 1", "tap xBtn", "tap onlineResultsBtn", "wait 2",
+            "tap revengeButton", "wait 5");
         Assert.Contains("  text  NewCombatHud/enemyNameLabel: \"Crixus\"", Screen());
         Assert.True(GameFSM.gameData.GetMatchResultsLog().Single().attacker.DataIsValidForRevenge());
     }

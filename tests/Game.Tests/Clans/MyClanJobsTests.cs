@@ -25,6 +25,9 @@ public class MyClanJobsTests
         if (clanCity == null || CityManager.Instance != clanCity)
         {
             NewPlayer.InTheCity();
+            // The multiplayer button, which leads to the clan war's window, shows from the city's first level, its lessons played.
+            Run("wait 3", "tap divisionChangeWindow/background", "wait 1");
+            MultiplayerLessonsTests.Unlocked();
             Run("tap buildButton");
             List<string> entries = NewPlayer.Type("screen").Where(line => line.Contains("ConstructionInfo/buildName")).ToList();
             Run("tap ConstructionInfo/buildButton#" + (entries.FindIndex(line => line.EndsWith("\"Clan Hall\"")) + 1), "tap okButton", "wait 120", "tap ClanBuilding");
