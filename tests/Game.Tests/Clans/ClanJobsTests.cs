@@ -67,7 +67,7 @@ public class ClanJobsTests
         Run("tap specialButton");
         Assert.Contains("GameSparks request: LogEventRequest GET_CLAN_LIST", told);
         List<string> shown = NewPlayer.Type("screen");
-        Assert.Contains(shown, line => Shows(line, "text", "clanWindow/mainContent/ClanWindowJoinContent/searchResultText: \"_CLAN_SEARCH_RESULTS_NO_FILTER\""));
+        Assert.Contains(shown, line => Shows(line, "text", "clanWindow/mainContent/ClanWindowJoinContent/searchResultText: \"Clans you can join\""));
         Assert.DoesNotContain(shown, line => line.Contains("ClanWindowJoinClanTemplate"));
         // With no clan, the window offers no tab of one: my clan and its perks are hidden.
         Assert.Contains(shown, line => Shows(line, "touch", "clanWindow/createButtonTab/createButton"));

@@ -89,8 +89,8 @@ public class MyClanJobsTests
         Assert.Contains("clanName: \"Legio\"", shown);
         Assert.Contains("clanMembers: \"3 / 50\"", shown);
         // The members by fame: Crixus the general, Gannicus, the player the master.
-        Assert.Equal(new[] { "playerName: \"1 . Crixus \"", "power: \"300\"", "roleText: \"_CLAN_GENERAL_PLAYER\"", "playerName: \"2 . Gannicus \"", "power: \"200\"",
-            "roleText: \"_CLAN_REGULAR_PLAYER\"", "playerName: \"3 . Nova \"", "power: \"100\"", "roleText: \"_CLAN_MASTER_PLAYER\"" },
+        Assert.Equal(new[] { "playerName: \"1 . Crixus \"", "power: \"300\"", "roleText: \"General\"", "playerName: \"2 . Gannicus \"", "power: \"200\"",
+            "roleText: \"Member\"", "playerName: \"3 . Nova \"", "power: \"100\"", "roleText: \"Master\"" },
             shown.Where(line => line.StartsWith("playerName") || line.StartsWith("power") || line.StartsWith("roleText")));
         Assert.Equal(ClanRole.ClanMaster, Clan.CurrentMember.role);
     }
