@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -64,6 +65,22 @@ public static class NewPlayer
         foreach (string line in _lines)
             Program.Command(line, told.Add);
         return told;
+    }
+
+    /// <summary>
+    /// A copy of a README example's answer files (stubs/GameSparks/Answers/_job) in _folder, each file's text through _edit
+    /// when given; the setting GAME_ANSWERS_FOLDER names it for the starts that follow.
+    /// </summary>
+    public static void Answers(string _job, string _folder, Func<string, string> _edit = null)
+    {
+        string from = Path.Combine(Application.dataPath, "..", "stubs", "GameSparks", "Answers", _job);
+        foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+        {
+            string copy = Path.Combine(_folder, file.Substring(from.Length + 1));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.WriteAllText(copy, _edit == null ? File.ReadAllText(file) : _edit(File.ReadAllText(file)));
+        }
+        Environment.SetEnvironmentVariable("GAME_ANSWERS_FOLDER", _folder);
     }
 
     static void Copy(string _from, string _to)

@@ -27,14 +27,7 @@ public class AnswerFilesTests : IDisposable
     /// <summary>The job's answer files in the folder the next starts answer from.</summary>
     void Answers(string _job)
     {
-        string from = Path.Combine(Application.dataPath, "..", "stubs", "GameSparks", "Answers", _job);
-        foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-        {
-            string to = Path.Combine(folder, file.Substring(from.Length + 1));
-            Directory.CreateDirectory(Path.GetDirectoryName(to));
-            File.Copy(file, to, true);
-        }
-        Environment.SetEnvironmentVariable("GAME_ANSWERS_FOLDER", folder);
+        NewPlayer.Answers(_job, folder);
     }
 
     /// <summary>A start of the program (a scene's name: its own); the state it reached, and what it logs from then on.</summary>

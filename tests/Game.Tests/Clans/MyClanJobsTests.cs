@@ -32,9 +32,7 @@ public class MyClanJobsTests
             List<string> entries = NewPlayer.Type("screen").Where(line => line.Contains("ConstructionInfo/buildName")).ToList();
             Run("tap ConstructionInfo/buildButton#" + (entries.FindIndex(line => line.EndsWith("\"Clan Hall\"")) + 1), "tap okButton", "wait 120", "tap ClanBuilding");
             Engine.NextStart();
-            string answers = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
-            Copy(AnswersFolder("clan"), answers);
-            Environment.SetEnvironmentVariable("GAME_ANSWERS_FOLDER", answers);
+            NewPlayer.Answers("clan", Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName()));
             try { Program.Boot(_ => { }); }
             finally { Environment.SetEnvironmentVariable("GAME_ANSWERS_FOLDER", null); }
             Run("wait 3");
@@ -46,24 +44,6 @@ public class MyClanJobsTests
         if (CityHud.Instance.uiClanChat.IsOpen)
             Run("tap uiClanChat/closeButton");
         told.Clear();
-    }
-
-    static string AnswersFolder(string _job)
-    {
-        for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
-            if (Directory.Exists(Path.Combine(dir.FullName, "stubs", "GameSparks", "Answers", _job)))
-                return Path.Combine(dir.FullName, "stubs", "GameSparks", "Answers", _job);
-        throw new DirectoryNotFoundException(_job);
-    }
-
-    static void Copy(string _from, string _to)
-    {
-        foreach (string file in Directory.GetFiles(_from, "*", SearchOption.AllDirectories))
-        {
-            string to = Path.Combine(_to, file.Substring(_from.Length + 1));
-            Directory.CreateDirectory(Path.GetDirectoryName(to));
-            File.Copy(file, to);
-        }
     }
 
     void Run(params string[] _lines)

@@ -13,15 +13,7 @@ public class LiveEventJobsTests
     {
         // The new player's save is made first, with the stand-ins answering as they do with no files.
         NewPlayer.InTheCity();
-        string from = Path.Combine(Application.dataPath, "..", "stubs", "GameSparks", "Answers", _example);
-        string folder = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
-        foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-        {
-            string copy = Path.Combine(folder, file.Substring(from.Length + 1));
-            Directory.CreateDirectory(Path.GetDirectoryName(copy));
-            File.WriteAllText(copy, _edit == null ? File.ReadAllText(file) : _edit(File.ReadAllText(file)));
-        }
-        Environment.SetEnvironmentVariable("GAME_ANSWERS_FOLDER", folder);
+        NewPlayer.Answers(_example, Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName()), _edit);
         try { NewPlayer.InTheCity(); }
         finally { Environment.SetEnvironmentVariable("GAME_ANSWERS_FOLDER", null); }
     }
