@@ -35,7 +35,8 @@ public class MyClanJobsTests
             NewPlayer.Answers("clan", Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName()));
             try { Program.Boot(_ => { }); }
             finally { Environment.SetEnvironmentVariable("GAME_ANSWERS_FOLDER", null); }
-            Run("wait 3");
+            // (The lessons' lost fight changed the division: its window shows first.)
+            Run("wait 3", "tap divisionChangeWindow/background", "wait 1");
             clanCity = CityManager.Instance;
         }
         Application.logMessageReceived += (message, trace, type) => { if (message.StartsWith("GameSparks request:")) told.Add(message); };
