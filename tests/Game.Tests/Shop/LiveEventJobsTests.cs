@@ -77,8 +77,8 @@ public class LiveEventJobsTests
         InTheCityAnswering("offers");
         List<string> told = NewPlayer.Type("wait 5", "tap divisionChangeWindow/closeButton", "wait 3", "tap specialOfferButton/button", "wait 3", "screen");
 
-        Assert.Contains(told, line => line.EndsWith("statueLayout/titleText: \"SPECIAL_OFFER\""));
-        Assert.Contains(told, line => line.EndsWith("statueLayout/highlightedStatue/highlightedStatueText: \"x1 BRONZE_STATUE\""));
+        Assert.Contains(told, line => line.EndsWith("statueLayout/titleText: \"Special offer\""));
+        Assert.Contains(told, line => line.EndsWith("statueLayout/highlightedStatue/highlightedStatueText: \"x1 Bronze statue\""));
         Assert.Contains(told, line => line.EndsWith("statueLayout/content/contentGemsValue: \"100\""));
     }
 }
