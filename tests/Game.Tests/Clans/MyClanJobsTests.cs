@@ -94,12 +94,12 @@ public class MyClanJobsTests
         Assert.Empty(told);
         Run("tap confirmationWindow/yesButton", "tap clanMemberTemplate#2", "tap kickButton", "tap confirmationWindow/yesButton");
         Assert.Equal(new[] { "GameSparks request: LogEventRequest SET_CLAN_ROLE", "GameSparks request: LogEventRequest GET_MY_TEAM <- GET_MY_TEAM.json",
-            "GameSparks request: LogEventRequest_KICK_FROM_CLAN", "GameSparks request: LogEventRequest GET_MY_TEAM <- GET_MY_TEAM.json" }, told);
+            "GameSparks request: LogEventRequest KICK_FROM_CLAN", "GameSparks request: LogEventRequest GET_MY_TEAM <- GET_MY_TEAM.json" }, told);
         // The master leaving: the general, of the highest role, is the successor the service is asked to make master.
         Assert.Equal(Crixus, Clan.GetNextClanMasterID(Clan.Current));
         told.Clear();
         Run("tap ClanWindowMyClanContent/leaveButton", "tap confirmationWindow/yesButton");
-        Assert.Equal("GameSparks request: LogEventRequest_MIGRATE_CLAN_MASTER", told[0]);
+        Assert.Equal("GameSparks request: LogEventRequest MIGRATE_CLAN_MASTER", told[0]);
     }
 
     // The successor is the member of the most fame; a lone master has none (the clan is dropped).
