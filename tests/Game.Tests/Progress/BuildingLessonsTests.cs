@@ -106,6 +106,9 @@ public class BuildingLessonsTests
         told.AddRange(Type("tap nextButton", "tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap rightItem/btn", "screen"));
         string weapon = told.Last(line => line.Contains("itemsOverlay/") && line.EndsWith("/btn")).Split('/').Reverse().ElementAt(1);
         told = Type("tap " + weapon + "/btn", "tap nextButton", "wait 1", "screen");
+        // (Potions or boosters drawn from the chests, with no storehouse, bring its advice first.)
+        if (Says(told, "You collected potions and boosters. Build a storehouse to keep them."))
+            told = Type("tap nextButton", "wait 1", "screen");
         Assert.True(Says(told, "Your weapons need a place. Build an armory."));
         told = Type("tap nextButton", "tap buildButton", "tap GLADIATORS", "screen");
         Assert.DoesNotContain(told, line => line.EndsWith("/ConstructionInfo/buildName: \"Infirmary\""));
