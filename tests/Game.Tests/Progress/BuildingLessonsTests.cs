@@ -78,7 +78,7 @@ public class BuildingLessonsTests
     // Four weapons in the armory's slots with no armory built (the like's gift and the rock's hard coins buy two of the
     // merchant's chests) and the headquarters at level 2: the next start, after the gear lesson, leads the armory's build
     // from the build button through its tab (the one the build window opened on) to its entry and its placing, once.
-    [Fact(Skip = "Since the merge of the lessons, the start after the headquarters' second level plays the storehouse's advice and the multiplayer's lessons (the city's first level) and the armory's lesson does not follow them; to be followed up")]
+    [Fact]
     public void FourWeaponsWithNoArmoryAtHeadquartersLevelTwoBringTheArmorysLessonOnce()
     {
         NewPlayer.InTheCity();
@@ -99,6 +99,9 @@ public class BuildingLessonsTests
             // (The wood it lacks is bought with a hard coin, then the upgrade paid.)
             "tap Headquarters", "tap upgradeButton", "tap MultiResourceButton/buyButton", "tap buyHardWindow/hardButton/buyHardButton",
             "tap upgradeButton", "tap MultiResourceButton/buyButton", "wait 600", "tap Headquarters", "screen");
+        // (The heroes' residence's lesson that level brings is played: the level is saved when it ends.)
+        Assert.True(Says(told, "Your city can house heroes now. Build the heroes' residence."));
+        Type("tap nextButton", "tap buildButton", "tap GLADIATORS", "tap constructionWindow/closeButton");
         Assert.Equal(4, GameFSM.gameData.armory.GetAllItems().Count);
         Assert.Equal(2, GameFSM.gameData.GetHqLevel());
 
@@ -106,9 +109,6 @@ public class BuildingLessonsTests
         told.AddRange(Type("tap nextButton", "tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap rightItem/btn", "screen"));
         string weapon = told.Last(line => line.Contains("itemsOverlay/") && line.EndsWith("/btn")).Split('/').Reverse().ElementAt(1);
         told = Type("tap " + weapon + "/btn", "tap nextButton", "wait 1", "screen");
-        // (Potions or boosters drawn from the chests, with no storehouse, bring its advice first.)
-        if (Says(told, "You collected potions and boosters. Build a storehouse to keep them."))
-            told = Type("tap nextButton", "wait 1", "screen");
         Assert.True(Says(told, "Your weapons need a place. Build an armory."));
         told = Type("tap nextButton", "tap buildButton", "tap GLADIATORS", "screen");
         Assert.DoesNotContain(told, line => line.EndsWith("/ConstructionInfo/buildName: \"Infirmary\""));
