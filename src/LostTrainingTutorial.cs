@@ -12,10 +12,14 @@ public partial class LostTrainingTutorial : CityTutorial {
             return;
         }
 
-        // The highlight prefab is loaded only once the level-up tutorial is done; stage 5
-        // instantiates it and would fail if it was never loaded.
+        // Once the level-up tutorial is done, the first gladiator whose training loss date has passed (the
+        // point he loses on this start) is the one the lesson shows; stage 5 instantiates the highlight.
         if (myManager.isTutorialDone<LevelUpTutorial>()) {
             tutorialHighlight = global::UnityEngine.Resources.Load<GameObject>("Tutorial/Tutorial_Highlight");
+            cachedFighter = global::CityManager.Instance.GetAllFighters().Find(fighter => fighter.Data.HasTrainingLost()
+                && fighter.Data.GetTrainingLostDate() < global::TimeManager.Instance.GetServerTime());
+            if (cachedFighter != null)
+                StartTutorial();
         }
     }
 
@@ -52,8 +56,6 @@ public partial class LostTrainingTutorial : CityTutorial {
             break;
         case 4:
             global::CityHud.Instance.userFightersWindow.OnInitialize -= Resume;
-            // cachedFighter is not assigned in this class, so it must already be set before this
-            // stage runs.
             global::GameFSM.tutorialHelper.ShowArrowUI(global::CityHud.Instance.userFightersWindow.FindGladiator(cachedFighter).btn, this);
             global::CityHud.Instance.FighterWindow.fighterView.OnInitialize += HandleOnInitialize;
             break;

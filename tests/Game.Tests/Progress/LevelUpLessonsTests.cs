@@ -64,4 +64,24 @@ public class LevelUpLessonsTests
         Assert.True(Tutorial.Instance.isTutorialDone<BuildInfirmaryTutorial>());
         Assert.Contains("  text  TutorialPanel/Text: \"Your gladiator is hurt. Heal him in the infirmary.\"", told);
     }
+
+    // The gladiator trained after his level up, and the hours his training point lasts spent on the map: back in the city,
+    // after the dialog after the level up, the lost training's lesson leads from the residence (another building touched
+    // meanwhile is not selected) to his window, where his training bar drops; the next start does not show it again.
+    [Fact]
+    public void TrainingRunOutWhileOnTheMapBringsTheLostTrainingLessonOnce()
+    {
+        NewPlayer.InTheCity();
+        List<string> told = NewPlayer.Type(TrainingBuilt.Concat(LevelUpLesson).Concat(new[] { "tap continueButton", "tap Spartacus/btn", "tap trainBtn",
+            "tap Train Spartacus/actionButton", "wait 100", "tap mapButton", "wait 5", "tap nextButton", "tap nextButton", "tap power",
+            "tap randomMissionWindow/closeButton", "wait 9000", "tap cityBtn", "wait 5", "tap nextButton", "screen", "tap nextButton", "tap Headquarters", "screen" }).ToArray());
+        Assert.Contains("  text  TutorialPanel/Text: \"A gladiator who does not train loses his training.\"", told);
+        Assert.DoesNotContain(told.SkipWhile(line => line != "> tap Headquarters"), line => line.Contains("buildingSelectedButtons/buildingName"));
+        NewPlayer.Type("tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "wait 3");
+        Assert.True(Tutorial.Instance.isTutorialDone<LostTrainingTutorial>());
+        Assert.Equal(0, GameFSM.gameData.fighters.Single().training);
+        Engine.NextStart();
+        Program.Boot(_ => { });
+        Assert.DoesNotContain("  text  TutorialPanel/Text: \"A gladiator who does not train loses his training.\"", NewPlayer.Type("wait 3", "screen"));
+    }
 }
