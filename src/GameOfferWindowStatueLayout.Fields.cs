@@ -9,8 +9,6 @@ public partial class GameOfferWindowStatueLayout
 
     public GameOfferWindowContentRandomized content;
 
-    public GameOffer currentOffer;
-
     public GameOfferHighlightedStatueWindowBooster highlightedBooster;
 
     public GameOfferHighlightedStatueWindowItems highlighteditems;
