@@ -16,7 +16,11 @@ public static partial class Scenes
         shop.purchaseInfoPanel = EngineLoop.CreatePrefab("PurchaseInfoWindow").AddComponent<GenericMesageWindows>();
         Art(shop.purchaseInfoPanel);
         shop.purchaseInfoPanel.AutocloseTime = 3f;
+        // The new store's offers (src/Resources/Shop/NewOffers): their products are the catalog's too.
+        NewOffersScriptableObject offers = Resources.Load<NewOffersScriptableObject>("Shop/NewOffers");
+        shop.ShopItems.AddRange(offers.offers.ConvertAll(offer => offer.GetShopItem()));
         _game.prefabs.shopWindows = ShopWindowsPrefab(shop.ShopItems);
+        _game.prefabs.shopOffersWindows = OffersShopWindowsPrefab(offers);
         LiveEventPrefabs(_game);
         _game.prefabs.facebookLogin = EngineLoop.CreatePrefab("facebookLogin").AddComponent<FacebookLogin>();
 
@@ -48,18 +52,7 @@ public static partial class Scenes
         prefab.AddComponent<Canvas>();
         GladiatorShopWindows windows = prefab.AddComponent<GladiatorShopWindows>();
         Art(windows);
-        ArtDeep(windows.offerWindow, 4);
-        // The highlighted statue's showcase draws its weapons from the weapons' loot table.
-        foreach (GameOfferHighlightedStatueWindowItems showcase in windows.offerWindow.GetComponentsInChildren<GameOfferHighlightedStatueWindowItems>(true))
-            showcase.randomReward = new RandomReward { table = Resources.Load<GameObject>("LootTables/Merchant/Weapons") };
-        foreach (GameOfferWindowLayoutBase layout in windows.offerWindow.GetComponentsInChildren<GameOfferWindowLayoutBase>(true))
-        {
-            Art(layout);
-            Unset(layout, "rewardGenerator");
-        }
-        Art(windows.offerWindow.threeOffersLayout);
-        // The shop each of them answers to is handed over as it opens.
-        Unset(windows.offerWindow, "shopWindow");
+        OfferWindow(windows.offerWindow);
         Unset(windows.subscriptionInfoWindow, "m_shopWindow");
         Unset(windows.subscriptionConfirmationWindow, "instancedBackground");
         Label(windows.subscriptionConfirmationWindow.yesButton, "_YES");
@@ -69,7 +62,8 @@ public static partial class Scenes
         windows.offerWindow.gameObject.SetActive(false);
         windows.subscriptionInfoWindow.gameObject.SetActive(false);
         windows.subscriptionInfoWindow.subscriptionShopItem = _items.Find(item => item.isSubcription);
-        foreach (BravoShopItem item in _items)
+        // The offers' products are bought from their offers' windows, not the shop's list.
+        foreach (BravoShopItem item in _items.FindAll(product => !product.isOffer && !product.isNewOffer))
         {
             BravoShopItemButton entry = new GameObject(item.name).AddComponent<BravoShopItemButton>();
             entry.transform.SetParent(windows.shopGrp.transform);
@@ -79,6 +73,69 @@ public static partial class Scenes
             buy.target = entry;
             buy.method = "Buy";
             windows.shopItemsBtn.Add(entry);
+        }
+        return windows;
+    }
+
+    /// <summary>The special offer's window: its layouts, each hidden until the window opens it for its offer.</summary>
+    static void OfferWindow(GameOfferWindow _window)
+    {
+        ArtDeep(_window, 4);
+        // The highlighted statue's showcase draws its weapons from the weapons' loot table.
+        foreach (GameOfferHighlightedStatueWindowItems showcase in _window.GetComponentsInChildren<GameOfferHighlightedStatueWindowItems>(true))
+            showcase.randomReward = new RandomReward { table = Resources.Load<GameObject>("LootTables/Merchant/Weapons") };
+        foreach (GameOfferWindowLayoutBase layout in _window.GetComponentsInChildren<GameOfferWindowLayoutBase>(true))
+        {
+            Art(layout);
+            Unset(layout, "rewardGenerator");
+        }
+        Art(_window.threeOffersLayout);
+        foreach (MonoBehaviour layout in _window.GetComponentsInChildren<MonoBehaviour>(true))
+            if (layout.transform.parent == _window.transform)
+                layout.gameObject.SetActive(false);
+        // The shop it answers to is handed over as it opens.
+        Unset(_window, "shopWindow");
+    }
+
+    /// <summary>
+    /// The new store (the remote setting NewShopOption): its backdrop, camera and close buttons, a tab for each of its
+    /// states, each tab's content, whose offers' buy buttons call their entry's Buy, the special offer's window and the
+    /// offers' asset. Hidden until it opens.
+    /// </summary>
+    static GladiatorOffersShopWindows OffersShopWindowsPrefab(NewOffersScriptableObject _offers)
+    {
+        GameObject prefab = EngineLoop.CreatePrefab("GladiatorOfferShopWindow");
+        prefab.AddComponent<RectTransform>();
+        prefab.AddComponent<Canvas>();
+        GladiatorOffersShopWindows windows = prefab.AddComponent<GladiatorOffersShopWindows>();
+        Art(windows, 4);
+        SetField(windows, "m_offersSo", _offers);
+        OfferWindow((GameOfferWindow)Field(windows, "m_offersContent"));
+        // The shop's camera is off until the shop opens.
+        ((Component)Field(windows, "m_shopCamera")).gameObject.SetActive(false);
+        YesNoWindow confirmation = (YesNoWindow)Field(windows, "m_subscriptionConfirmationWindow");
+        Unset(confirmation, "instancedBackground");
+        Label(confirmation.yesButton, "_YES");
+        Label(confirmation.noButton, "_NO");
+        List<GladiatorOffersWindowTap> taps = new List<GladiatorOffersWindowTap>();
+        foreach (GladiatorOffersShopWindows.WindowStates state in System.Enum.GetValues(typeof(GladiatorOffersShopWindows.WindowStates)))
+            if (state != GladiatorOffersShopWindows.WindowStates.NONE)
+            {
+                GameObject tabObject = new GameObject(state + "Tap", typeof(RectTransform));
+                tabObject.SetActive(false);
+                tabObject.transform.SetParent(windows.transform);
+                GladiatorOffersWindowTap tap = tabObject.AddComponent<GladiatorOffersWindowTap>();
+                Art(tap);
+                tap.m_stateToInvoke = state;
+                tabObject.SetActive(true);
+                taps.Add(tap);
+            }
+        SetField(windows, "m_taps", taps);
+        foreach (BravoShopItemButton entry in windows.GetComponentsInChildren<BravoShopItemButton>(true))
+        {
+            PrefabCall buy = entry.buyButton.gameObject.AddComponent<PrefabCall>();
+            buy.target = entry;
+            buy.method = "Buy";
         }
         return windows;
     }

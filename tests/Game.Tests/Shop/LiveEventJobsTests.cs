@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 // The live event's and the offers' jobs, from the new player's city, on the servers' answer files of the README's
-// examples (stubs/GameSparks/Answers/live-event, offers): a copy of the folder is named by GAME_ANSWERS_FOLDER for the start.
+// examples (stubs/GameSparks/Answers/live-event, offers, offers-new-store): a copy of the folder is named by GAME_ANSWERS_FOLDER for the start.
 public class LiveEventJobsTests
 {
     /// <summary>The new player's city started with the answer files of _example (a copy, the dates _edit makes of them).</summary>
@@ -80,5 +80,33 @@ public class LiveEventJobsTests
         Assert.Contains(told, line => line.EndsWith("statueLayout/titleText: \"Special offer\""));
         Assert.Contains(told, line => line.EndsWith("statueLayout/highlightedStatue/highlightedStatueText: \"x1 Bronze statue\""));
         Assert.Contains(told, line => line.EndsWith("statueLayout/content/contentGemsValue: \"100\""));
+        Assert.Contains(told, line => line.EndsWith("statueLayout/savingPercentageText: \"Save 50%\""));
+        int hardCoins = GFFResourcesManager.Instance.GetResource(ResourceTypes.HARD_COIN);
+
+        // Its buy asks the store for the offer's product, which stays unpaid: no hard coins, the offer not consumed.
+        told = NewPlayer.Type("tap statueLayout/buyButton/buyButton", "screen");
+
+        Assert.Contains(told, line => line.EndsWith("PurchaseInfoWindow/msg: \"The store could not complete the purchase.\""));
+        Assert.Equal(hardCoins, GFFResourcesManager.Instance.GetResource(ResourceTypes.HARD_COIN));
+        Assert.Empty(GameFSM.gameData.specialOffersCampaingsIdConsumed);
+    }
+
+    [Fact]
+    public void WithTheNewStoreOnTheOfferOpensInTheOffersShopWhoseCustomizationTabListsItsPacksLeftUnpaid()
+    {
+        InTheCityAnswering("offers-new-store");
+        List<string> told = NewPlayer.Type("wait 5", "tap divisionChangeWindow/closeButton", "wait 3", "tap specialOfferButton/button", "wait 1", "screen");
+        Assert.Contains(told, line => line.EndsWith("GladiatorOfferShopWindow/m_offersContent/statueLayout/savingPercentageText: \"Save 50%\""));
+
+        told = NewPlayer.Type("tap CUSTOMIZATIONTap/m_button", "screen");
+        Assert.Contains(told, line => line.EndsWith("m_customizeContent/m_offer3/m_numberOfWildcardsInContent: \"Contains x40 customization wildcards\""));
+        int wildcards = GFFResourcesManager.Instance.GetResource(ResourceTypes.CUSTOMIZATION_WILDCARD);
+        List<string> logged = new List<string>();
+        Application.logMessageReceived += (message, trace, type) => logged.Add(message);
+
+        NewPlayer.Type("tap m_offer1/m_shopButton/buyButton", "wait 1");
+
+        Assert.Contains("Stand-in store: purchase of customization_pack_1 not made (unpaid)", logged);
+        Assert.Equal(wildcards, GFFResourcesManager.Instance.GetResource(ResourceTypes.CUSTOMIZATION_WILDCARD));
     }
 }
