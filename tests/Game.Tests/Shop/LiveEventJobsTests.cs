@@ -108,5 +108,8 @@ public class LiveEventJobsTests
 
         Assert.Contains("Stand-in store: purchase of customization_pack_1 not made (unpaid)", logged);
         Assert.Equal(wildcards, GFFResourcesManager.Instance.GetResource(ResourceTypes.CUSTOMIZATION_WILDCARD));
+        // The shop's button opens it on the gladiators' packs.
+        told = NewPlayer.Type("tap m_closeButton", "tap addHardCoinsButton", "screen");
+        Assert.Contains(told, line => line.EndsWith("m_getNewFighterContent/specialPack/m_containsText: \"Contains 1 statues + 1 weapons + 5 customization wildcards\""));
     }
 }
