@@ -20,7 +20,7 @@ public static partial class Scenes
         NewOffersScriptableObject offers = Resources.Load<NewOffersScriptableObject>("Shop/NewOffers");
         shop.ShopItems.AddRange(offers.offers.ConvertAll(offer => offer.GetShopItem()));
         _game.prefabs.shopWindows = ShopWindowsPrefab(shop.ShopItems);
-        _game.prefabs.shopOffersWindows = OffersShopWindowsPrefab(offers);
+        _game.prefabs.shopOffersWindows = OffersShopWindowsPrefab(offers, shop.ShopItems);
         LiveEventPrefabs(_game);
         _game.prefabs.facebookLogin = EngineLoop.CreatePrefab("facebookLogin").AddComponent<FacebookLogin>();
 
@@ -100,9 +100,9 @@ public static partial class Scenes
     /// <summary>
     /// The new store (the remote setting NewShopOption): its backdrop, camera and close buttons, a tab for each of its
     /// states, each tab's content, whose offers' buy buttons call their entry's Buy, the special offer's window and the
-    /// offers' asset. Hidden until it opens.
+    /// offers' asset, the VIP tab's subscription of the catalog _items. Hidden until it opens.
     /// </summary>
-    static GladiatorOffersShopWindows OffersShopWindowsPrefab(NewOffersScriptableObject _offers)
+    static GladiatorOffersShopWindows OffersShopWindowsPrefab(NewOffersScriptableObject _offers, List<BravoShopItem> _items)
     {
         GameObject prefab = EngineLoop.CreatePrefab("GladiatorOfferShopWindow");
         prefab.AddComponent<RectTransform>();
@@ -117,6 +117,13 @@ public static partial class Scenes
         Unset(confirmation, "instancedBackground");
         Label(confirmation.yesButton, "_YES");
         Label(confirmation.noButton, "_NO");
+        GladiatorOffersWindowVip vip = (GladiatorOffersWindowVip)Field(windows, "m_vipContent");
+        Unset(vip, "m_subscriptionItem");
+        vip.m_subscriptionItem = _items.Find(item => item.isSubcription);
+        // The boosts' class buttons are in their group, which the boosts' tab hides when not split into classes.
+        GladiatorOffersWindowBoost boosts = (GladiatorOffersWindowBoost)Field(windows, "m_boostFighterContent");
+        foreach (RebornButton button in new[] { boosts.m_swordAndShieldButton, boosts.m_dualButton, boosts.m_twoHandsButton, boosts.m_spearButton })
+            button.transform.SetParent(boosts.m_classesButtons.transform);
         List<GladiatorOffersWindowTap> taps = new List<GladiatorOffersWindowTap>();
         foreach (GladiatorOffersShopWindows.WindowStates state in System.Enum.GetValues(typeof(GladiatorOffersShopWindows.WindowStates)))
             if (state != GladiatorOffersShopWindows.WindowStates.NONE)

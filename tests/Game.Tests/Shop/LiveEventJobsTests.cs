@@ -111,5 +111,8 @@ public class LiveEventJobsTests
         // The shop's button opens it on the gladiators' packs.
         told = NewPlayer.Type("tap m_closeButton", "tap addHardCoinsButton", "screen");
         Assert.Contains(told, line => line.EndsWith("m_getNewFighterContent/specialPack/m_containsText: \"Contains 1 statues + 1 weapons + 5 customization wildcards\""));
+        // Its boosts' tab lists the packs of XP potions and items.
+        told = NewPlayer.Type("tap BOOSTGLADIATORTap/m_button", "screen");
+        Assert.Contains(told, line => line.EndsWith("m_boostFighterContent/offer3/m_containsText: \"Contains 20 XP potions + 5 items\""));
     }
 }
