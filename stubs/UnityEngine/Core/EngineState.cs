@@ -48,6 +48,8 @@ namespace UnityEngine
             {
                 if (o.m_Destroyed || !type.IsInstanceOfType(o)) continue;
                 GameObject go = o as GameObject ?? (o is Component ? ((Component)o).m_GameObject : null);
+                // A component made with new, on no game object, is in no scene: none finds it.
+                if (go == null && o is Component) continue;
                 if (go != null && (go.IsAsset || go.m_SceneHandle == 0 || !includeInactive && !go.activeInHierarchy)) continue;
                 yield return o;
             }

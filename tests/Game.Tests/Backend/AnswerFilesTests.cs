@@ -105,6 +105,13 @@ public class AnswerFilesTests : IDisposable
         // Its no leaves the window up: only a restart goes on.
         NewPlayer.Type("tap noButton");
         Assert.Contains(Screen(), line => line.EndsWith("ConcurrentLoginConflictWindow/yesButton"));
+        // Its yes restarts the game: a new boot signs in again and opens the first combat anew.
+        GameFSM first = GameFSM.Instance;
+        logged.Clear();
+        NewPlayer.Type("tap yesButton", "wait 10");
+        Assert.NotSame(first, GameFSM.Instance);
+        Assert.Contains("GameSparks request: AuthenticationRequest", logged);
+        Assert.Same(GameFSM.Instance.combatState, GameFSM.Instance.fsm.GetCurrentState());
     }
 
     [Fact]
