@@ -204,6 +204,15 @@ public static partial class Scenes
         ShopHud(hud);
         PvpHud(hud);
         ClanWindows(hud);
+        // The HUD's own parts lie in the containers it shows and hides (a visited city's HUD hides both): the player's
+        // buttons, info and menus in hud, the resource bars and the shop's button in resourcesHud.
+        foreach (string part in new[] { "buildButton", "mapButton", "multiplayerButton", "clanWarsButton", "chatButton", "specialOfferButton", "starterPackButton",
+            "hardCoinsSavingsButton", "activeBoostersComponent", "vipPlayer", "userName", "fame", "prestige", "prestigeParent", "xpBar", "divisionIcon", "Flag", "Notifications" })
+            prefab.transform.Find(part).SetParent(hud.hud.transform);
+        foreach (string part in new[] { "goldBar", "woodBar", "ironBar", "stoneBar", "hardBar", "addHardCoinsButton" })
+            prefab.transform.Find(part).SetParent(hud.resourcesHud.transform);
+        hud.hud.SetActive(true);
+        hud.resourcesHud.SetActive(true);
         return prefab;
     }
 }

@@ -125,10 +125,14 @@ public class AnswerFilesTests : IDisposable
         List<string> shown = Screen();
         Assert.Contains("  text  CityHud/Hud/spectatorHud/userName: \"Crixus\"", shown);
         Assert.Contains("  touch CityHud/Hud/spectatorHud/goBackButton", shown);
+        // The visitor's own HUD is hidden: its resource bars (resourcesHud) and buttons (hud).
+        Assert.DoesNotContain(shown, line => line.Contains("CityHud/Hud/resourcesHud/") || line.Contains("CityHud/Hud/hud/"));
         Assert.True(GameFSM.Instance.isSpectator);
         NewPlayer.Type("tap goBackButton", "wait 5");
         Assert.False(GameFSM.Instance.isSpectator);
-        Assert.DoesNotContain(Screen(), line => line.Contains("spectatorHud"));
+        shown = Screen();
+        Assert.DoesNotContain(shown, line => line.Contains("spectatorHud"));
+        Assert.Contains("  touch CityHud/Hud/resourcesHud/goldBar/bar", shown);
     }
 
     [Fact]

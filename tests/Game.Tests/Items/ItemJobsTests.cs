@@ -230,10 +230,10 @@ public class ItemJobsTests : IClassFixture<ItemCity>
         Assert.Contains("  text  CityHud/Hud/WINDOWS/storehouseWindow/boosterConflictWindow/BoosterInfoText: \"+50% XP\"", told);
         Play("tap cancelButton", "tap storehouseWindow/closeButton", "wait 3601", "screen");
         Assert.False(BoosterManager.Instance.CheckIfBoostersAreActive(BoosterType.XP));
-        Assert.DoesNotContain("  touch CityHud/Hud/activeBoostersComponent", told);
+        Assert.DoesNotContain("  touch CityHud/Hud/hud/activeBoostersComponent", told);
         Play("tap Storehouse", "tap specialButton", "tap useButton#1", "screen");
         Assert.True(BoosterManager.Instance.CheckIfBoostersAreActive(BoosterType.XP));
-        Assert.Contains("  touch CityHud/Hud/activeBoostersComponent", told);
+        Assert.Contains("  touch CityHud/Hud/hud/activeBoostersComponent", told);
         Play("tap storehouseWindow/closeButton");
         Assert.Equal(new[] { "Consumables/HealingPotion", "Consumables/XPBooster" }, GameFSM.gameData.inventoryConsumable.GetAllItems().Select(each => each.objPath).OrderBy(path => path));
     }

@@ -58,8 +58,8 @@ public class LevelUpLessonsTests
             "tap referenceFighterInfo/button", "tap Cell(0,-2)", "tap toCombatButton", "wait 60", "tap skipBtn", "wait 5", "tap cityBtn", "wait 5", "screen");
         Assert.Contains("  text  TutorialPanel/Text: \"Your gladiator is hurt. Build an infirmary to heal him.\"", told);
         told = NewPlayer.Type("tap nextButton", "tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton", "tap noButton", "screen");
-        Assert.Contains("  touch CityHud/Hud/buildButton", told);
-        Assert.DoesNotContain("  touch CityHud/Hud/mapButton", told);
+        Assert.Contains("  touch CityHud/Hud/hud/buildButton", told);
+        Assert.DoesNotContain("  touch CityHud/Hud/hud/mapButton", told);
         told = NewPlayer.Type("tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton", "tap okButton", "wait 130", "tap Infirmary", "wait 3", "screen");
         Assert.True(Tutorial.Instance.isTutorialDone<BuildInfirmaryTutorial>());
         Assert.Contains("  text  TutorialPanel/Text: \"Your gladiator is hurt. Heal him in the infirmary.\"", told);

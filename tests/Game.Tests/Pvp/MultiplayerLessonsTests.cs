@@ -46,7 +46,7 @@ public class MultiplayerLessonsTests
         Assert.Contains("  text  TutorialPanel/Text: \"First choose who defends your city. Touch the multiplayer button.\"", Shown("tap nextButton", "wait 1"));
         // The arrow on the multiplayer button: the HUD's other buttons take no touch (the build button opens nothing).
         List<string> shown = Shown("tap nextButton", "wait 1", "tap buildButton");
-        Assert.Equal(new[] { "  touch CityHud/Hud/multiplayerButton" }, shown.Where(line => line.StartsWith("  touch CityHud/Hud/") && !line.EndsWith("/bar")));
+        Assert.Equal(new[] { "  touch CityHud/Hud/hud/multiplayerButton" }, shown.Where(line => line.StartsWith("  touch CityHud/Hud/") && !line.EndsWith("/bar")));
         // Then on the league's configure button, its card's only button.
         shown = Shown("tap multiplayerButton", "wait 1");
         Assert.Equal(new[] { "  touch CityHud/Hud/WINDOWS/multiplayerEventsWindow/MultiplayerEventInfoWithDifficulty/configureButton" },
