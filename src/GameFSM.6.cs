@@ -487,6 +487,13 @@ public partial class GameFSM : MonoBehaviour
 				waitingForLocalization = true;
 				GFFOnlineManager.Instance.DownloadLocalizationDelta((string _localizationData, bool _success) =>
 				{
+					// The delta's rows are merged over the texts and kept for the starts that do not download it.
+					if (!string.IsNullOrEmpty(_localizationData))
+					{
+						LocalizationManager.getInstance().MergeLocalizationEntries(CSVReader.SplitCsvDictionary(_localizationData, 0, true, ','), false);
+						System.IO.File.WriteAllText(GameFSM.GetCompleteAndUniquePath("LocalizationDelta"), _localizationData);
+						PlayerPrefs.SetInt("LOCALIZATION_VERSION", GameFSM.liveData.localizationVersion);
+					}
 					waitingForLocalization = false;
 				});
 			}

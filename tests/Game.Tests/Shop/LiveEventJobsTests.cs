@@ -24,17 +24,19 @@ public class LiveEventJobsTests
         InTheCityAnswering("live-event");
         List<string> told = NewPlayer.Type("wait 5", "tap divisionChangeWindow/closeButton", "wait 3", "screen");
 
-        Assert.Contains(told, line => line.EndsWith("singlePlayerEventInfoWindow/title: \"LIVE_EVENT_FESTIVAL_TITLE\""));
+        Assert.Contains(told, line => line.EndsWith("singlePlayerEventInfoWindow/title: \"Gladiator Festival\""));
         Assert.True(LiveEventManager.Instance.isInLive);
         // Its next button goes to the map, where the event's mission stands (its fixed matches configured: two stages).
         told = NewPlayer.Type("tap singlePlayerEventInfoWindow/nextButton", "wait 5", "screen");
-        Assert.Contains(told, line => line.EndsWith("touch MapManager/Path 0/Events/Points/EventPoint/LIVE_EVENT_FESTIVAL_TITLE"));
+        Assert.Contains(told, line => line.EndsWith("touch MapManager/Path 0/Events/Points/EventPoint/Gladiator Festival"));
         Assert.Equal(2, LiveEventManager.Instance.currentEvent.GetChainedMatch().configuredBaseMatches.Length);
         // The mission opens the event's window with its lives and its chain's stages; a stage opens its info: its reward.
-        told = NewPlayer.Type("tap EventPoint/LIVE_EVENT_FESTIVAL_TITLE", "wait 2", "screen");
-        Assert.Contains(told, line => line.EndsWith("singlePlayerEventWithLivesWindow/m_titleModule/m_title: \"LIVE_EVENT_FESTIVAL_TITLE\""));
+        told = NewPlayer.Type("tap EventPoint/Gladiator Festival", "wait 2", "screen");
+        Assert.Contains(told, line => line.EndsWith("singlePlayerEventWithLivesWindow/m_titleModule/m_title: \"Gladiator Festival\""));
         told = NewPlayer.Type("tap stageButton#1", "wait 2", "screen");
         Assert.Contains(told, line => line.EndsWith("fixedRewardPlaceHolder/rewardsModule/defaultRewardPair/quantityLabel: \"5\""));
+        // The stage's window only shows the stage (its back button; no combat button): the event's window fights.
+        Assert.DoesNotContain(told, line => line.Contains("stageInfoWindow/combatButton"));
 
         // Past its end date (the engagement's name), the event is over: no window.
         InTheCityAnswering("live-event", json => json.Replace("LiveEvents#2027-12-31", "LiveEvents#2020-01-31"));
@@ -49,7 +51,7 @@ public class LiveEventJobsTests
     {
         InTheCityAnswering("live-event");
         NewPlayer.Type("wait 5", "tap divisionChangeWindow/closeButton", "wait 3", "tap singlePlayerEventInfoWindow/nextButton", "wait 5",
-            "tap EventPoint/LIVE_EVENT_FESTIVAL_TITLE", "wait 2");
+            "tap EventPoint/Gladiator Festival", "wait 2");
         int gold = GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD);
         List<string> logged = new List<string>();
         Application.logMessageReceived += (message, trace, type) => logged.Add(message);
