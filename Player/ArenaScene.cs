@@ -306,6 +306,8 @@ public static partial class Scenes
             FieldInfo field = typeof(NewCombatHud).GetField(name);
             field.SetValue(hud, Prefab(field.FieldType));
         }
+        // An event's chests' rarity card is an image itself (its Awake takes its own).
+        hud.multiChestsRewardsWindow.referenceRarityCard.gameObject.AddComponent<UnityEngine.UI.Image>();
         // The power-up window's card: its hard-coin button's own button, its tooltip on its background.
         PowerUpInfo powerUpCard = hud.selectPowerUpWindow.powerUpInfoTemplate;
         Art(powerUpCard.buyHardButton, 1);

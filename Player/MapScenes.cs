@@ -72,6 +72,8 @@ public static partial class Scenes
         UnityEngine.Object.DestroyImmediate(mapHud.singlePlayerEventWithLivesWindow.m_singlePlayerEventMissionButton.gameObject);
         EventWindows(mapHud);
         mapHud.stageInfoWindow = Prefab<StageInfoWindow>("stageInfoWindow");
+        // A stage's info window (the chain's stage buttons open it) has its back button and no combat button: the event's window fights.
+        UnityEngine.Object.DestroyImmediate(mapHud.stageInfoWindow.combatButton.gameObject);
         mapHud.uiClanChat = Prefab<UIClanChat>("uiClanChat");
         mapHud.worldMapRewardsWindow = Prefab<WorldMapRewardsWindow>("worldMapRewardsWindow");
         mapHud.yesONoWindow = Prefab<YesNoWindow>("yesONoWindow");
