@@ -62,6 +62,11 @@ public static partial class Scenes
     {
         MissionCostButton(_hud.singlePlayerEventWithLivesWindow.m_combatButton);
         MissionCostButton(_hud.singlePlayerEventWithLivesWindow.m_continueButton);
+        // Its lives' marks: five, each with its tick for a life spent (an event shows as many as it gives).
+        SinglePlayerEventLivesModule lives = _hud.singlePlayerEventWithLivesWindow.m_livesModule;
+        lives.m_templates = new SinglePlayerEventLives[5];
+        for (int i = 0; i < lives.m_templates.Length; i++)
+            lives.m_templates[i] = Part<SinglePlayerEventLives>(lives, "life" + (i + 1));
     }
 
     /// <summary>The city HUD's live-event parts: the event's info window, its timers and its special offer's button.</summary>

@@ -74,6 +74,25 @@ public class LiveEventJobsTests
     }
 
     [Fact]
+    public void AFightLostSpendsALifeAndWithNoLifeLeftOnlyTheContinueForHardCoinsIsOffered()
+    {
+        // One life: the event's fight given up (a defeat) spends it.
+        InTheCityAnswering("live-event", json => json.Replace("\"m_lifeAttempts\": 3", "\"m_lifeAttempts\": 1"));
+        NewPlayer.Type("wait 5", "tap divisionChangeWindow/closeButton", "wait 3", "tap singlePlayerEventInfoWindow/nextButton", "wait 5",
+            "tap EventPoint/Gladiator Festival", "wait 2", "tap m_combatButton/buyButton", "wait 5", "tap surrenderButton", "wait 3");
+        Assert.Equal(0, GameFSM.gameData.GetLiveEventData(LiveEventManager.Instance.currentEvent.GetEventDataID()).livesLeft);
+
+        // Back on the map (the challenge's lesson met on the way), the event's window offers no fight, only the continue.
+        List<string> told = NewPlayer.Type("tap nextButton", "tap nextButton", "wait 2", "tap power", "wait 2", "tap randomMissionWindow/closeButton",
+            "wait 2", "tap EventPoint/Gladiator Festival", "wait 2", "screen");
+        Assert.DoesNotContain(told, line => line.Contains("m_combatButton/buyButton"));
+        Assert.Contains(told, line => line.EndsWith("m_continueButton/costs/cost/quantityLabel: \"5\""));
+        // The player has no hard coins: the continue is refused.
+        told = NewPlayer.Type("tap m_continueButton/buyButton", "screen");
+        Assert.Contains(told, line => line.EndsWith("ErrorMessage: \"Not enough of this: it cannot be bought with hard coins.\""));
+    }
+
+    [Fact]
     public void TheRemoteSettingsSpecialOfferShowsItsHudButtonWhoseWindowShowsTheServicesContent()
     {
         InTheCityAnswering("offers");
