@@ -16,6 +16,10 @@ public static partial class Scenes
         MultiChestsController chests = _game.prefabs.matchsFactory.gameObject.AddComponent<MultiChestsController>();
         chests.initialKeys = 3;
         chests.buyKeysHardCoinCost = new[] { 10, 20, 40 };
+        // Past the match's own rewards, a chest's reward is drawn by its rarity's weight at the key's turn: all alike.
+        chests.rewardsRarityWeights = ScriptableObject.CreateInstance<RewardsRarityWeightsSO>();
+        chests.rewardsRarityWeights.rarityAndKeys = System.Array.ConvertAll(new[] { Rarity.R1, Rarity.R2, Rarity.R3, Rarity.R4, Rarity.R5 },
+            rarity => new RewardsRarityWeightsSO.RarityAndKeys { rarity = rarity, usedKeys = new[] { 1f, 1f, 1f, 1f, 1f, 1f } });
         _game.prefabs.matchsFactory.multiChestController = chests;
         // The gifts' kinds: a resource's gift is its reward asset, named as the gift is.
         if (_game.prefabs.giftManager.giftTypes == null || _game.prefabs.giftManager.giftTypes.Length == 0)
@@ -45,15 +49,16 @@ public static partial class Scenes
     /// <summary>The arena's places where an event's match drops its chests: two rows of three behind the chest's place.</summary>
     static void ArenaMultiChests(Transform _scene, CombatDebugCamera _camera)
     {
-        _camera.showingChestState.multiChestsCameraPositionAnchorTag = Anchor(_scene, "MultiChestsCameraPosition", new Vector3(0f, 5f, -9f));
-        _camera.showingChestState.multiChestsCameraLookAtAnchorTag = Anchor(_scene, "MultiChestsCameraLookAt", new Vector3(0f, 0f, -3f));
+        // Beside the arena, where no fighter stands between the camera and the chests.
+        _camera.showingChestState.multiChestsCameraPositionAnchorTag = Anchor(_scene, "MultiChestsCameraPosition", new Vector3(30f, 5f, -9f));
+        _camera.showingChestState.multiChestsCameraLookAtAnchorTag = Anchor(_scene, "MultiChestsCameraLookAt", new Vector3(30f, 0f, -3f));
         MultiChestsAnchors anchors = Root(_scene, "MultiChestsAnchors").AddComponent<MultiChestsAnchors>();
         anchors.rows = new MultiChestsAnchors.Row[2];
         for (int row = 0; row < 2; row++)
         {
             anchors.rows[row] = new MultiChestsAnchors.Row { columns = new Transform[3] };
             for (int i = 0; i < 3; i++)
-                (anchors.rows[row].columns[i] = Mark(anchors, "chest" + (row * 3 + i + 1))).position = new Vector3(i * 2f - 2f, 0f, -3f - row * 2f);
+                (anchors.rows[row].columns[i] = Mark(anchors, "chest" + (row * 3 + i + 1))).position = new Vector3(28f + i * 2f, 0f, -3f - row * 2f);
         }
     }
 

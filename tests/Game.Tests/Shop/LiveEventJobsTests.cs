@@ -66,6 +66,10 @@ public class LiveEventJobsTests
         MultiChestsController chests = MatchsFactory.Instance.multiChestController;
         int keys = chests.AvailableKeys;
 
+        // A chest touched opens with a key.
+        NewPlayer.Type("tap chest2/Chest", "wait 5");
+        Assert.Equal(keys - 1, chests.AvailableKeys);
+        keys = chests.AvailableKeys;
         NewPlayer.Type("tap watchVideo", "wait 2");
 
         Assert.Contains("Advertisement stand-in: the ad was watched to its end", logged);
