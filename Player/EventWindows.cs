@@ -52,6 +52,8 @@ public static partial class Scenes
         // Beside the arena, where no fighter stands between the camera and the chests.
         _camera.showingChestState.multiChestsCameraPositionAnchorTag = Anchor(_scene, "MultiChestsCameraPosition", new Vector3(30f, 5f, -9f));
         _camera.showingChestState.multiChestsCameraLookAtAnchorTag = Anchor(_scene, "MultiChestsCameraLookAt", new Vector3(30f, 0f, -3f));
+        // The camera's view over them: its field of view, as the arena's.
+        _camera.showingChestState.fovForMultiChests = 60f;
         MultiChestsAnchors anchors = Root(_scene, "MultiChestsAnchors").AddComponent<MultiChestsAnchors>();
         anchors.rows = new MultiChestsAnchors.Row[2];
         for (int row = 0; row < 2; row++)

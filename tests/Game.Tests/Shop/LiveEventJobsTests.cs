@@ -78,6 +78,22 @@ public class LiveEventJobsTests
     }
 
     [Fact]
+    public void TheEventsChainIsFoughtStageByStageTheNextButtonOfAStagesChestsGoingOnToTheNext()
+    {
+        InTheCityAnswering("live-event");
+        NewPlayer.Type("wait 5", "tap divisionChangeWindow/closeButton", "wait 3", "tap singlePlayerEventInfoWindow/nextButton", "wait 5",
+            "tap EventPoint/Gladiator Festival", "wait 2", "tap m_combatButton/buyButton", "wait 5", "tap referenceFighterInfo/button",
+            "tap Cell(0,-2)", "tap toCombatButton", "wait 60", "tap skipBtn", "wait 5");
+        Assert.Equal(0, CombatManager.Instance.MatchSnapshot.stageIndex);
+
+        // The won stage's three keys open three chests; its next button then goes on to the chain's second (last) stage.
+        List<string> told = NewPlayer.Type("tap chest1/Chest", "wait 5", "tap chest2/Chest", "wait 5", "tap chest3/Chest", "wait 5", "screen");
+        Assert.Contains(told, line => line.EndsWith("MultiChestsRewardsWindow/nextButtonText: \"Next\""));
+        NewPlayer.Type("tap MultiChestsRewardsWindow/nextButton", "wait 10");
+        Assert.Equal(1, CombatManager.Instance.MatchSnapshot.stageIndex);
+    }
+
+    [Fact]
     public void AFightLostSpendsALifeAndWithNoLifeLeftOnlyTheContinueForHardCoinsIsOffered()
     {
         // One life: the event's fight given up (a defeat) spends it.
