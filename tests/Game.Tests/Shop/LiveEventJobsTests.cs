@@ -24,17 +24,19 @@ public class LiveEventJobsTests
         InTheCityAnswering("live-event");
         List<string> told = NewPlayer.Type("wait 5", "tap divisionChangeWindow/closeButton", "wait 3", "screen");
 
-        Assert.Contains(told, line => line.EndsWith("singlePlayerEventInfoWindow/title: \"LIVE_EVENT_FESTIVAL_TITLE\""));
+        Assert.Contains(told, line => line.EndsWith("singlePlayerEventInfoWindow/title: \"Gladiator Festival\""));
         Assert.True(LiveEventManager.Instance.isInLive);
         // Its next button goes to the map, where the event's mission stands (its fixed matches configured: two stages).
         told = NewPlayer.Type("tap singlePlayerEventInfoWindow/nextButton", "wait 5", "screen");
-        Assert.Contains(told, line => line.EndsWith("touch MapManager/Path 0/Events/Points/EventPoint/LIVE_EVENT_FESTIVAL_TITLE"));
+        Assert.Contains(told, line => line.EndsWith("touch MapManager/Path 0/Events/Points/EventPoint/Gladiator Festival"));
         Assert.Equal(2, LiveEventManager.Instance.currentEvent.GetChainedMatch().configuredBaseMatches.Length);
         // The mission opens the event's window with its lives and its chain's stages; a stage opens its info: its reward.
-        told = NewPlayer.Type("tap EventPoint/LIVE_EVENT_FESTIVAL_TITLE", "wait 2", "screen");
-        Assert.Contains(told, line => line.EndsWith("singlePlayerEventWithLivesWindow/m_titleModule/m_title: \"LIVE_EVENT_FESTIVAL_TITLE\""));
+        told = NewPlayer.Type("tap EventPoint/Gladiator Festival", "wait 2", "screen");
+        Assert.Contains(told, line => line.EndsWith("singlePlayerEventWithLivesWindow/m_titleModule/m_title: \"Gladiator Festival\""));
         told = NewPlayer.Type("tap stageButton#1", "wait 2", "screen");
         Assert.Contains(told, line => line.EndsWith("fixedRewardPlaceHolder/rewardsModule/defaultRewardPair/quantityLabel: \"5\""));
+        // The stage's window only shows the stage (its back button; no combat button): the event's window fights.
+        Assert.DoesNotContain(told, line => line.Contains("stageInfoWindow/combatButton"));
 
         // Past its end date (the engagement's name), the event is over: no window.
         InTheCityAnswering("live-event", json => json.Replace("LiveEvents#2027-12-31", "LiveEvents#2020-01-31"));
@@ -49,7 +51,7 @@ public class LiveEventJobsTests
     {
         InTheCityAnswering("live-event");
         NewPlayer.Type("wait 5", "tap divisionChangeWindow/closeButton", "wait 3", "tap singlePlayerEventInfoWindow/nextButton", "wait 5",
-            "tap EventPoint/LIVE_EVENT_FESTIVAL_TITLE", "wait 2");
+            "tap EventPoint/Gladiator Festival", "wait 2");
         int gold = GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD);
         List<string> logged = new List<string>();
         Application.logMessageReceived += (message, trace, type) => logged.Add(message);
@@ -64,11 +66,50 @@ public class LiveEventJobsTests
         MultiChestsController chests = MatchsFactory.Instance.multiChestController;
         int keys = chests.AvailableKeys;
 
+        // A chest touched opens with a key.
+        NewPlayer.Type("tap chest2/Chest", "wait 5");
+        Assert.Equal(keys - 1, chests.AvailableKeys);
+        keys = chests.AvailableKeys;
         NewPlayer.Type("tap watchVideo", "wait 2");
 
         Assert.Contains("Advertisement stand-in: the ad was watched to its end", logged);
         Assert.True(chests.videoWatched);
         Assert.Equal(keys + 3, chests.AvailableKeys);
+    }
+
+    [Fact]
+    public void TheEventsChainIsFoughtStageByStageTheNextButtonOfAStagesChestsGoingOnToTheNext()
+    {
+        InTheCityAnswering("live-event");
+        NewPlayer.Type("wait 5", "tap divisionChangeWindow/closeButton", "wait 3", "tap singlePlayerEventInfoWindow/nextButton", "wait 5",
+            "tap EventPoint/Gladiator Festival", "wait 2", "tap m_combatButton/buyButton", "wait 5", "tap referenceFighterInfo/button",
+            "tap Cell(0,-2)", "tap toCombatButton", "wait 60", "tap skipBtn", "wait 5");
+        Assert.Equal(0, CombatManager.Instance.MatchSnapshot.stageIndex);
+
+        // The won stage's three keys open three chests; its next button then goes on to the chain's second (last) stage.
+        List<string> told = NewPlayer.Type("tap chest1/Chest", "wait 5", "tap chest2/Chest", "wait 5", "tap chest3/Chest", "wait 5", "screen");
+        Assert.Contains(told, line => line.EndsWith("MultiChestsRewardsWindow/nextButtonText: \"Next\""));
+        NewPlayer.Type("tap MultiChestsRewardsWindow/nextButton", "wait 10");
+        Assert.Equal(1, CombatManager.Instance.MatchSnapshot.stageIndex);
+    }
+
+    [Fact]
+    public void AFightLostSpendsALifeAndWithNoLifeLeftOnlyTheContinueForHardCoinsIsOffered()
+    {
+        // One life: the event's fight given up (a defeat) spends it.
+        InTheCityAnswering("live-event", json => json.Replace("\"m_lifeAttempts\": 3", "\"m_lifeAttempts\": 1"));
+        NewPlayer.Type("wait 5", "tap divisionChangeWindow/closeButton", "wait 3", "tap singlePlayerEventInfoWindow/nextButton", "wait 5",
+            "tap EventPoint/Gladiator Festival", "wait 2", "tap m_combatButton/buyButton", "wait 5", "tap surrenderButton", "wait 3");
+        Assert.Equal(0, GameFSM.gameData.GetLiveEventData(LiveEventManager.Instance.currentEvent.GetEventDataID()).livesLeft);
+
+        // Back on the map (the challenge's lesson met on the way), the event's window offers no fight, only the continue.
+        List<string> told = NewPlayer.Type("tap nextButton", "tap nextButton", "wait 2", "tap power", "wait 2", "tap randomMissionWindow/closeButton",
+            "wait 2", "tap EventPoint/Gladiator Festival", "wait 2", "screen");
+        Assert.DoesNotContain(told, line => line.Contains("m_combatButton/buyButton"));
+        Assert.Contains(told, line => line.EndsWith("m_continueButton/costs/cost/quantityLabel: \"5\""));
+        // The player has no hard coins: the continue is refused.
+        told = NewPlayer.Type("tap m_continueButton/buyButton", "screen");
+        Assert.Contains(told, line => line.EndsWith("ErrorMessage: \"Not enough of this: it cannot be bought with hard coins.\""));
     }
 
     [Fact]
