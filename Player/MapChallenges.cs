@@ -4,17 +4,23 @@ using UnityEngine.UI;
 public static partial class Scenes
 {
     /// <summary>
-    /// The map's random challenges: a place on the first path where one turns up (an arena's challenge from the
+    /// The map's random challenges: the places on the first path where they turn up (an arena's challenge from the
     /// challenges' collection), its 3D button, and the rewards a challenge gives by loot level with its token.
     /// </summary>
     static void MapChallenges(MapManager _map)
     {
         MissionPath first = _map.paths[0];
         // (A challenge is saved under the path its place is under: the place's parent's parent's parent.)
-        RandomMapMission place = Mark(Mark(Mark(first.missionsParent.parent, "Challenges"), "Points"), "ChallengePoint").gameObject.AddComponent<RandomMapMission>();
-        place.transform.position = first.campaignMissions[0].transform.position + new Vector3(2f, 0f, -3f);
-        place.missionLevel = "Battle_Arena_Coliseum";
-        first.randomMissions = new[] { place };
+        // A place beside each of its missions (named apart: a saved challenge finds its place by name), so a hard or epic
+        // challenge finds one free while the won challenge still holds its own.
+        Transform points = Mark(Mark(first.missionsParent.parent, "Challenges"), "Points");
+        first.randomMissions = new RandomMapMission[first.campaignMissions.Length];
+        for (int m = 0; m < first.randomMissions.Length; m++)
+        {
+            RandomMapMission place = first.randomMissions[m] = Mark(points, m == 0 ? "ChallengePoint" : "ChallengePoint (" + m + ")").gameObject.AddComponent<RandomMapMission>();
+            place.transform.position = first.campaignMissions[m].transform.position + new Vector3(2f, 0f, -3f);
+            place.missionLevel = "Battle_Arena_Coliseum";
+        }
         RandomMatchesCollection[] collections = { Resources.Load<RandomMatchesCollection>("Matches/RandomMatches/Collection") };
         RandomMissionButton button = MapButton<RandomMissionButton>("challengeVisualPrefab");
         foreach (MapManagerGenerateChallengeState state in new[] { _map.generateNormalChallenges, _map.generateHardChallenges, _map.generateEpicChallenges })

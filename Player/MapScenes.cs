@@ -113,7 +113,8 @@ public static partial class Scenes
         map.screenResolutionChanger.gameObject.AddComponent<Camera>();
         map.screenResolutionChanger.renderMaterial = new Material((Shader)null);
         map.idleState.initialState = true;
-        map.randomMissionCount = new[] { 1, 2, 3 };
+        // Normal challenges at a time by the paths played (one on the first path alone).
+        map.randomMissionCount = new[] { 1, 1, 2, 3 };
         map.hoursToGenerateRandomMissions = 1;
         map.normalChallengesToUnlockHard = 5;
         map.hardChallengesToUnlockEpic = 3;

@@ -316,10 +316,11 @@ public partial class MapManagerGenerateChallengeState : FSMState
 
         List < RandomMapMission > spawnPoints = GetFreeRandomSpawnPoints();
 
-        // With no free point the method returns without touching the pending count, and no exit to
-        // idle is scheduled from here.
+        // With no free point the method returns without touching the pending count (the challenge
+        // waits for a later visit) and the map goes on with its next step.
         if(spawnPoints.Count == 0)
         {
+            myOwner.StartCoroutine(DelayedExit(0));
             return;
         }
 

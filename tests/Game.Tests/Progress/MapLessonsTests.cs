@@ -31,6 +31,37 @@ public class MapLessonsTests
         Assert.Empty(Texts(told));
     }
 
+    // A challenge won: its rounds fought; back in the city an hour on, the map's next visit takes the won challenge away and
+    // the one after places a new one.
+    static readonly string[] ChallengeWon =
+    {
+        "tap buyButton", "wait 5", "tap referenceFighterInfo/button", "tap Cell(0,-2)", "tap toCombatButton", "wait 60", "tap toCombatButton",
+        "wait 2", "tap freeButton#1", "tap SelectPowerUpWindow/toCombatButton", "wait 60", "tap skipBtn", "wait 5",
+        "wait 3700", "tap mapButton", "wait 5", "tap cityBtn", "wait 5",
+    };
+
+    // Five challenges won bring a hard one to a free place beside the last won, and its lesson's dialog (the boss's touch
+    // meanwhile is not taken); its next button ends it and shows the hard challenge on the map; the next start's map shows no lesson.
+    [Fact]
+    public void FiveChallengesWonBringTheHardChallengeAndItsLessonOnce()
+    {
+        NewPlayer.InTheCity();
+        NewPlayer.Type("tap divisionChangeWindow/closeButton", "tap mapButton", "wait 5", "tap nextButton", "tap nextButton", "tap power");
+        for (int won = 1; won < 5; won++)
+            NewPlayer.Type(ChallengeWon.Concat(new[] { "tap mapButton", "wait 5", "tap power" }).ToArray());
+        NewPlayer.Type(ChallengeWon);
+        List<string> told = NewPlayer.Type("tap mapButton", "wait 5", "tap \"Gladiator Gannicus\"", "screen");
+        Assert.Equal(new[] { "\"Your wins have brought a hard challenge. Its rewards are greater.\"" }, Texts(told));
+        Assert.DoesNotContain(told, line => line.Contains("WINDOWS/"));
+        told = NewPlayer.Type("tap nextButton", "wait 2", "screen");
+        Assert.True(Tutorial.Instance.isTutorialDone<FirstHardChallengeTutorial>());
+        Assert.Single(told, line => line.Contains("/Challenges/Points/ChallengePoint") && line.EndsWith("(CHALLENGE)"));
+        Assert.Equal(1, GameFSM.gameData.progress.GetCampaignProgress(MapManager.DEFAULT_CAMPAIGN_ID).GetRandomMatchsCount(MatchDifficulties.HARD));
+        Engine.NextStart();
+        Program.Boot(_ => { });
+        Assert.Empty(Texts(NewPlayer.Type("wait 3", "tap mapButton", "wait 5", "screen")));
+    }
+
     // The headquarters at level 2: the lesson's dialog, its arrow on the build button, then on the build window's
     // gladiators' tab (the tab of all buildings is not taken meanwhile), which lists the heroes' residence; not again.
     [Fact]
