@@ -41,7 +41,7 @@ public class MapLessonsTests
     };
 
     // Five challenges won bring a hard one to a free place beside the last won, and its lesson's dialog (the boss's touch
-    // meanwhile is not taken); its next button ends it and shows the hard challenge on the map; the next start's map shows no lesson.
+    // meanwhile is not taken); its next button ends it and shows the hard challenge on the map (its window: "Hard"); the next start's map shows no lesson.
     [Fact]
     public void FiveChallengesWonBringTheHardChallengeAndItsLessonOnce()
     {
@@ -57,6 +57,7 @@ public class MapLessonsTests
         Assert.True(Tutorial.Instance.isTutorialDone<FirstHardChallengeTutorial>());
         Assert.Single(told, line => line.Contains("/Challenges/Points/ChallengePoint") && line.EndsWith("(CHALLENGE)"));
         Assert.Equal(1, GameFSM.gameData.progress.GetCampaignProgress(MapManager.DEFAULT_CAMPAIGN_ID).GetRandomMatchsCount(MatchDifficulties.HARD));
+        Assert.Contains("  text  MapCanvas/MapHud/WINDOWS/randomMissionWindow/difficulty: \"Hard\"", NewPlayer.Type("tap power", "screen"));
         Engine.NextStart();
         Program.Boot(_ => { });
         Assert.Empty(Texts(NewPlayer.Type("wait 3", "tap mapButton", "wait 5", "screen")));
