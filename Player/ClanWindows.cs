@@ -33,17 +33,9 @@ public static partial class Scenes
         SetField(window, "myClanPrefab", MyClanContent());
         SetField(window, "perksContentPrefab", PerksContent());
         ClanBannerArt(_hud);
-        // The chat panel, on the HUD's chat layer: its input's text, and the donation panel, closed.
+        // The chat panel, on the HUD's chat layer.
         _hud.chatHud.gameObject.SetActive(true);
-        _hud.uiClanChat.chatInput.textComponent = UI<Text>(_hud.uiClanChat.chatInput, "text");
-        Art(_hud.uiClanChat.donatePanel, 1);
-        // The request it donates to is the chat row's, handed in as it opens.
-        UnityEngine.Object.DestroyImmediate(_hud.uiClanChat.donatePanel.uiOrbRequest.gameObject);
-        _hud.uiClanChat.donatePanel.gameObject.SetActive(false);
-        ChatScroller(_hud.uiClanChat.scrollRect);
-        // The send button takes a touch while the input holds a message.
-        _hud.uiClanChat.chatInput.onValueChanged.AddListener(_hud.uiClanChat.OnInputChanged);
-        _hud.uiClanChat.sendButton.interactable = false;
+        ChatArt(_hud.uiClanChat);
         // The clan ranking's tabs, tinted as the board they show is up.
         GFFClanRankingWindows ranking = _hud.clanRankingWindow;
         ranking.buttons = new[] { ranking.globalButton, ranking.localButton };
@@ -60,17 +52,7 @@ public static partial class Scenes
         // The clan war's window: its sections by the war's state (each button of the start of a war on the searching
         // one), the lesson's pages.
         ClanWarsInfoWindow war = _hud.clanWarInfoWindow;
-        ArtDeep(war, 3);
-        foreach (string button in new[] { "startWarButton", "viewLastWarInfoButton" })
-            Get<RebornButton>(war, button).transform.SetParent(Get<GameObject>(war, "seachStateSection").transform);
-        foreach (string button in new[] { "cancelWarButton", "viewLastWarInfo2Button" })
-            Get<RebornButton>(war, button).transform.SetParent(Get<GameObject>(war, "searchingStateSection").transform);
-        Get<RebornButton>(war, "startWarButton").gameObject.AddComponent<Image>();
-        Get<ClanWarsCalculateWarSection>(war, "calculateWarTemplate").transform.SetParent(Get<GameObject>(war, "calculateWarSection").transform);
-        foreach (string section in new[] { "warInfoSection", "rewardSectionTemplate" })
-            Get<Component>(war, section).transform.SetParent(EngineLoop.CreatePrefab(section).transform);
-        Unset(war, "cachedWarInfoSectionInstance");
-        Unset(war, "cachedRewardSectionInstance");
+        ClanWarsInfoWindowArt(war);
         // The orbs request's window: its message's text and placeholder.
         InputMessageWindow orbsRequest = _hud.orbsRequestWindow;
         orbsRequest.message.textComponent = UI<Text>(orbsRequest.message, "text");
@@ -82,6 +64,36 @@ public static partial class Scenes
             clanWindow.transform.SetParent(EngineLoop.CreatePrefab(clanWindow.name).transform);
             clanWindow.gameObject.SetActive(true);
         }
+    }
+
+    /// <summary>The chat panel: its input's text, and the donation panel, closed.</summary>
+    static void ChatArt(UIClanChat _chat)
+    {
+        _chat.chatInput.textComponent = UI<Text>(_chat.chatInput, "text");
+        Art(_chat.donatePanel, 1);
+        // The request it donates to is the chat row's, handed in as it opens.
+        UnityEngine.Object.DestroyImmediate(_chat.donatePanel.uiOrbRequest.gameObject);
+        _chat.donatePanel.gameObject.SetActive(false);
+        ChatScroller(_chat.scrollRect);
+        // The send button takes a touch while the input holds a message.
+        _chat.chatInput.onValueChanged.AddListener(_chat.OnInputChanged);
+        _chat.sendButton.interactable = false;
+    }
+
+    /// <summary>The clan war's window: its sections by the war's state (each button of the start of a war on the searching one).</summary>
+    static void ClanWarsInfoWindowArt(ClanWarsInfoWindow _war)
+    {
+        ArtDeep(_war, 3);
+        foreach (string button in new[] { "startWarButton", "viewLastWarInfoButton" })
+            Get<RebornButton>(_war, button).transform.SetParent(Get<GameObject>(_war, "seachStateSection").transform);
+        foreach (string button in new[] { "cancelWarButton", "viewLastWarInfo2Button" })
+            Get<RebornButton>(_war, button).transform.SetParent(Get<GameObject>(_war, "searchingStateSection").transform);
+        Get<RebornButton>(_war, "startWarButton").gameObject.AddComponent<Image>();
+        Get<ClanWarsCalculateWarSection>(_war, "calculateWarTemplate").transform.SetParent(Get<GameObject>(_war, "calculateWarSection").transform);
+        foreach (string section in new[] { "warInfoSection", "rewardSectionTemplate" })
+            Get<Component>(_war, section).transform.SetParent(EngineLoop.CreatePrefab(section).transform);
+        Unset(_war, "cachedWarInfoSectionInstance");
+        Unset(_war, "cachedRewardSectionInstance");
     }
 
     /// <summary>

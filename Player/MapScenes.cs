@@ -15,20 +15,8 @@ public static partial class Scenes
         if (_scene != "WorldMap")
             return;
 
-        GameObject camera = new GameObject("Main Camera");
-        camera.tag = "MainCamera";
-        // Above the map's near edge, looking down over its paths.
-        camera.transform.SetPositionAndRotation(new Vector3(4f, 18f, -8f), Quaternion.Euler(55f, 0f, 0f));
-        camera.AddComponent<Camera>();
-        RTSCamera rts = camera.AddComponent<RTSCamera>();
-        // How near and far the camera stands from the point it looks at, as the map's trips to a place choose between them.
-        SetField(rts, "minZoom", 10f);
-        SetField(rts, "maxZoom", 30f);
-        // The ground it may stand over: the camera works only within its bounds.
-        RectCameraBounds bounds = camera.AddComponent<RectCameraBounds>();
-        bounds.referencePosition = new Vector3(4f, 0f, -2f);
-        bounds.width = bounds.height = 40f;
-        camera.AddComponent<CameraBehaviour>();
+        RectCameraBounds bounds = MapCamera();
+        RTSCamera rts = bounds.GetComponent<RTSCamera>();
         // The map's ground under its bounds (on the Floor layer), which a drag on it pans the camera over.
         GameObject floor = new GameObject("Floor") { layer = LayerMask.NameToLayer("Floor") };
         BoxCollider ground = floor.AddComponent<BoxCollider>();
@@ -170,6 +158,26 @@ public static partial class Scenes
         MapChallenges(map);
         MapEvents(map);
         root.SetActive(true);
+    }
+
+    /// <summary>The map's camera (the world map's and the clan wars map's), above its ground's near edge, and its bounds.</summary>
+    static RectCameraBounds MapCamera()
+    {
+        GameObject camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        // Above the map's near edge, looking down over its paths.
+        camera.transform.SetPositionAndRotation(new Vector3(4f, 18f, -8f), Quaternion.Euler(55f, 0f, 0f));
+        camera.AddComponent<Camera>();
+        RTSCamera rts = camera.AddComponent<RTSCamera>();
+        // How near and far the camera stands from the point it looks at, as the map's trips to a place choose between them.
+        SetField(rts, "minZoom", 10f);
+        SetField(rts, "maxZoom", 30f);
+        // The ground it may stand over: the camera works only within its bounds.
+        RectCameraBounds bounds = camera.AddComponent<RectCameraBounds>();
+        bounds.referencePosition = new Vector3(4f, 0f, -2f);
+        bounds.width = bounds.height = 40f;
+        camera.AddComponent<CameraBehaviour>();
+        return bounds;
     }
 
     /// <summary>

@@ -38,8 +38,10 @@ public static partial class Scenes
                 DeveloperTools(_scene);
                 break;
             case "WorldMap":
-            case "ClanWarsMap":
                 Map(_scene);
+                break;
+            case "ClanWarsMap":
+                ClanWarsMap();
                 break;
             default:
                 if (_scene.StartsWith("Battle"))
@@ -164,6 +166,7 @@ public static partial class Scenes
         Online(game);
         ShopPrefabs(game);
         PvpPrefabs(game);
+        ClanWarsPrefab(game);
         ToolPrefabs(game);
         root.SetActive(true);
     }

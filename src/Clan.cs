@@ -602,6 +602,7 @@ public class Clan
 		totalFame = _team.GetInt("totalRank") ?? 0;
 		totalPower = _team.GetInt("totalPower") ?? 0;
 		xp = _team.GetInt("xp") ?? 0;
+		clanWarState = (ClanWarState)(_team.GetInt("clanWarState") ?? 0);
 		Refresh();
 	}
 

@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 
 public class ClanWarsData
 {
-	public Dictionary<ResourceTypes, int> winningResources;
+	public Dictionary<ResourceTypes, int> winningResources = new Dictionary<ResourceTypes, int>();
 
 	public int winningXp;
 

@@ -173,4 +173,31 @@ public class MyClanJobsTests
         Assert.Contains("startWarButton", Shown("clanWarInfoWindow/seachStateSection/"));
         Run("tap clanWarInfoWindow/closeButton", "tap multiplayerEventsWindow/closeButton");
     }
+
+    [Fact]
+    public void AClanAtWarOpensTheWarsMapWithItsCapturePointsAndAPointsWindow()
+    {
+        InTheClan();
+        // The next start with the war's answers over the clan's: the clan at war, the war begun two hours ago.
+        Engine.NextStart();
+        string folder = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
+        NewPlayer.Answers("clan", folder);
+        long started = (long)(DateTime.UtcNow.AddHours(-2) - new DateTime(1970, 1, 1)).TotalMilliseconds;
+        NewPlayer.Answers("clan-wars", folder, text => System.Text.RegularExpressions.Regex.Replace(text, "\"warStartedAt\": [0-9]+", "\"warStartedAt\": " + started));
+        try { Program.Boot(_ => { }); }
+        finally { Environment.SetEnvironmentVariable("GAME_ANSWERS_FOLDER", null); }
+        Application.logMessageReceived += (message, trace, type) => { if (message.StartsWith("GameSparks request:")) told.Add(message); };
+        Run("wait 3", "tap divisionChangeWindow/background", "wait 1", "tap multiplayerButton", "tap goToClanWarSceneButton");
+        Assert.Equal(ClanWarState.InWar, ClanWarsManager.Instance.ClanWarState);
+        Assert.Contains("GameSparks request: LogEventRequest CLAN_WARS_GET_DETAILS <- CLAN_WARS_GET_DETAILS.json", told);
+        Assert.Equal(new[] { "myTeamName: \"Legio\"", "myTeamScore: \"30\"", "enemyName: \"Roma\"", "enemyScore: \"10\"" },
+            Shown("ClanWarsHud/score/").Where(line => line.StartsWith("myTeamName") || line.StartsWith("myTeamScore") || line.StartsWith("enemyName:") || line.StartsWith("enemyScore")).OrderBy(line => line.StartsWith("enemy")));
+        // The first point is the clan's (score 20 past the dead zone), the last the enemy's.
+        Assert.Equal(new[] { "MYTEAM", "NONE", "ENEMY" }, ClanWarsManager.Instance.ClanWarGraph.clanWarsCapturePoints.Select(point => point.Owner.ToString()));
+        Run("tap \"CapturePoint 1\"");
+        Assert.Contains("GameSparks request: LogEventRequest CLAN_WARS_GET_ARENA_DETAILS <- CLAN_WARS_GET_ARENA_DETAILS.json", told);
+        List<string> shown = Shown("capturePointWindow/");
+        Assert.Contains("titleText: \"CLAN_WARS_ARENA 2\"", shown);
+        Assert.Contains("rewardQuatity: \"100\"", shown);
+    }
 }
