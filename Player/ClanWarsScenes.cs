@@ -78,6 +78,8 @@ public static partial class Scenes
         GameObject canvas = new GameObject("ClanWarsHud", typeof(RectTransform));
         canvas.SetActive(false);
         canvas.AddComponent<Canvas>();
+        // The error messages show on it.
+        canvas.tag = "HudCamera";
         Mark(canvas.transform, "HUD");
         Mark(canvas.transform, "WINDOWS");
         ClanWarsHud hud = canvas.AddComponent<ClanWarsHud>();
@@ -99,8 +101,9 @@ public static partial class Scenes
         hud.clanWindow = Bare<ClanWindow>("clanWindow");
         Art(hud.clanWindow, 1);
         Art(hud);
-        // The banners in the capture point's window and the HUD draw with the banner material.
+        // The banners in the capture point's window, the ranking and the HUD draw with the banner material.
         ClanBannerArt(hud.capturePointWindow);
+        ClanBannerArt(hud.clanWarRanking);
         ClanBannerArt(hud);
         UI(canvas.transform);
         root.SetActive(true);

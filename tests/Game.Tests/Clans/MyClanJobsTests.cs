@@ -194,10 +194,25 @@ public class MyClanJobsTests
             Shown("ClanWarsHud/score/").Where(line => line.StartsWith("myTeamName") || line.StartsWith("myTeamScore") || line.StartsWith("enemyName:") || line.StartsWith("enemyScore")).OrderBy(line => line.StartsWith("enemy")));
         // The first point is the clan's (score 20 past the dead zone), the last the enemy's.
         Assert.Equal(new[] { "MYTEAM", "NONE", "ENEMY" }, ClanWarsManager.Instance.ClanWarGraph.clanWarsCapturePoints.Select(point => point.Owner.ToString()));
-        Run("tap \"CapturePoint 1\"");
+        // The war's ranking (the info window's points button): a row an attacker of the answer, by score.
+        Run("tap infoButton", "tap viewClansPointButton");
+        Assert.Contains("GameSparks request: LogEventRequest CLAN_WARS_GET_PARTICIPATION_DETAILS <- CLAN_WARS_GET_PARTICIPATION_DETAILS.json", told);
+        Assert.Equal(new[] { "playerName: \"Crixus\"", "score: \"12\"", "playerName: \"Nova\"", "score: \"3\"" },
+            Shown("clanWarRanking/myTeamRanking/").Where(line => line.StartsWith("playerName") || line.StartsWith("score")));
+        // The enemy's point 2 is not next to the clan's: no attack.
+        Run("tap clanWarRanking/closeButton", "tap clanWarsInfoWindow/closeButton", "tap \"CapturePoint 2\"", "tap playButton");
+        Assert.Contains("ErrorMessage: \"Attack an arena next to one your clan holds.\"", Shown("ErrorMessage"));
+        Run("tap capturePointWindow/closeButton", "tap \"CapturePoint 1\"");
         Assert.Contains("GameSparks request: LogEventRequest CLAN_WARS_GET_ARENA_DETAILS <- CLAN_WARS_GET_ARENA_DETAILS.json", told);
         List<string> shown = Shown("capturePointWindow/");
         Assert.Contains("titleText: \"CLAN_WARS_ARENA 2\"", shown);
         Assert.Contains("rewardQuatity: \"100\"", shown);
+        // Point 1's attack: its combat, the gladiator placed and the fight played, and its result sent.
+        Run("tap playButton", "wait 5");
+        Assert.Contains("GameSparks request: LogEventRequest CLAN_WARS_ATTACK_STARTED", told);
+        Assert.Contains("eventName: \"CLAN_WARS_EVENT\"", Shown("NewCombatHud/eventName"));
+        Run("tap referenceFighterInfo/button", "tap Cell(0,-2)", "wait 2", "tap toCombatButton", "wait 120");
+        Assert.Contains("GameSparks request: LogEventRequest CLAN_WARS_POST_ATTACK_RESULT", told);
+        Run("tap skipBtn", "wait 5");
     }
 }
