@@ -53,6 +53,13 @@ public static partial class Scenes
         // one), the lesson's pages.
         ClanWarsInfoWindow war = _hud.clanWarInfoWindow;
         ClanWarsInfoWindowArt(war);
+        // The last war's window and its ranking, prefabs of their own.
+        UnityEngine.Object.DestroyImmediate(_hud.pastClanWarInfoWindow.gameObject);
+        UnityEngine.Object.DestroyImmediate(_hud.pastClanWarRanking.gameObject);
+        _hud.pastClanWarInfoWindow = Prefab<ClanWarsPreviousInfoWindows>("pastClanWarInfoWindow");
+        _hud.pastClanWarRanking = Prefab<ClanWarsPreviousResultRankingWindow>("pastClanWarRanking");
+        ClanBannerArt(_hud.pastClanWarInfoWindow);
+        ClanBannerArt(_hud.pastClanWarRanking);
         // The orbs request's window: its message's text and placeholder.
         InputMessageWindow orbsRequest = _hud.orbsRequestWindow;
         orbsRequest.message.textComponent = UI<Text>(orbsRequest.message, "text");

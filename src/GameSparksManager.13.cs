@@ -159,18 +159,7 @@ public partial class GameSparksManager : MonoBehaviour
 						{
 							for (int i = 0; i < gSDataList.Count; i++)
 							{
-								GSData gSData = gSDataList[i];
-								ClanWarDetails.WarAttackerEntry warAttackerEntry = new ClanWarDetails.WarAttackerEntry();
-								warAttackerEntry.id = gSData.GetString("id");
-								warAttackerEntry.name = gSData.GetString("name");
-								int score = gSData.GetInt("score") ?? 0;
-								warAttackerEntry.score = score;
-								int attackCount = gSData.GetInt("attackCount") ?? 0;
-								warAttackerEntry.attackCount = attackCount;
-								int state2 = gSData.GetInt("state") ?? 0;
-								warAttackerEntry.state = state2;
-								bool isYourTeam = gSData.GetBoolean("isYourTeam") ?? false;
-								warAttackerEntry.isYourTeam = isYourTeam;
+								ClanWarDetails.WarAttackerEntry warAttackerEntry = ReadClanWarAttacker(gSDataList[i]);
 								// Entries with a state of 0, or with no state at all (which
 								// defaults to 0), are dropped.
 								if (warAttackerEntry.state >= 1)
@@ -290,6 +279,83 @@ public partial class GameSparksManager : MonoBehaviour
 		new LogEventRequest().Send(response => ReadClanWarDetails(response, callback));
 	}
 
+	/// <summary>An attacker of a reply (the war's attackers, a past war's record).</summary>
+	static ClanWarDetails.WarAttackerEntry ReadClanWarAttacker(GSData gSData)
+	{
+		return new ClanWarDetails.WarAttackerEntry
+		{
+			id = gSData.GetString("id"),
+			name = gSData.GetString("name"),
+			score = gSData.GetInt("score") ?? 0,
+			attackCount = gSData.GetInt("attackCount") ?? 0,
+			state = gSData.GetInt("state") ?? 0,
+			isYourTeam = gSData.GetBoolean("isYourTeam") ?? false
+		};
+	}
+
+	/// <summary>
+	/// A past war's record of the match history (ClanWarsGetMatchHistory): its teams and attackers, read as the war's
+	/// details and attackers are, the clan's winnings and their most, and the war's start and end.
+	/// </summary>
+	static ClanWarHistory ReadClanWarHistory(GSData _war)
+	{
+		ClanWarHistory history = new ClanWarHistory();
+		history.teams = (_war.GetGSDataList("teams") ?? new List<GSData>()).ConvertAll(ReadClanWarTeam);
+		history.attackers = (_war.GetGSDataList("attackers") ?? new List<GSData>()).ConvertAll(ReadClanWarAttacker);
+		history.xp = _war.GetIntSafe("xp") ?? 0;
+		history.fame = _war.GetIntSafe("fame") ?? 0;
+		history.maxXP = _war.GetIntSafe("maxXP") ?? 0;
+		history.maxFame = _war.GetIntSafe("maxFame") ?? 0;
+		history.startDate = EpochToDateTime(_war.GetLongSafe("warStartedAt") ?? 0);
+		history.time = EpochToDateTime(_war.GetLongSafe("endDate") ?? 0);
+		return history;
+	}
+
+	/// <summary>A clan war team of a reply (the war's details, a past war's record).</summary>
+	static ClanWarDetails.WarTeamData ReadClanWarTeam(GSData gSData2)
+	{
+		ClanWarDetails.WarTeamData warTeamData = new ClanWarDetails.WarTeamData();
+		warTeamData.teamId = gSData2.GetString("id");
+		warTeamData.teamName = gSData2.GetString("teamName");
+		warTeamData.bannerBase64 = gSData2.GetString("banner");
+		int warPoints = gSData2.GetIntSafe("warPoints") ?? 0;
+		warTeamData.warPoints = warPoints;
+		int totalRank = gSData2.GetIntSafe("totalRank") ?? 0;
+		warTeamData.totalRank = totalRank;
+		int totalPrestige = gSData2.GetIntSafe("totalPrestige") ?? 0;
+		warTeamData.totalPrestige = totalPrestige;
+		int memberCount = gSData2.GetIntSafe("memberCount") ?? 0;
+		warTeamData.memberCount = memberCount;
+		int xp2 = gSData2.GetIntSafe("xp") ?? 0;
+		warTeamData.xp = xp2;
+		GSData gSData3 = gSData2.GetGSData("orders");
+		if (gSData3 != null)
+		{
+			// Orders arrive as an object keyed by string, not as a list, so
+			// they are added in the order the keys are enumerated.
+			foreach (string key in gSData3.BaseData.Keys)
+			{
+				// The direct cast assumes every value under orders is itself
+				// an object.
+				GSData gSData4 = (GSData)gSData3.BaseData[key];
+				if (gSData4 != null)
+				{
+					ClanWarDetails.WarOrder warOrder = new ClanWarDetails.WarOrder();
+					warOrder.playerId = gSData4.GetString("playerId");
+					int orderType = gSData4.GetIntSafe("orderType") ?? 0;
+					warOrder.orderType = orderType;
+					int targetIndex = gSData4.GetIntSafe("targetIndex") ?? 0;
+					warOrder.targetIndex = targetIndex;
+					warOrder.extraData = gSData4.GetString("extraData");
+					long time = gSData4.GetLongSafe("time") ?? 0;
+					warOrder.time = EpochToDateTime(time);
+					warTeamData.orders.Add(warOrder);
+				}
+			}
+		}
+		return warTeamData;
+	}
+
 	/// <summary>
 	/// Reads a clan war details reply (also the reply of ClanWarsGetDetails).
 	/// </summary>
@@ -359,47 +425,7 @@ public partial class GameSparksManager : MonoBehaviour
 				{
 					for (int i = 0; i < gSDataList.Count; i++)
 					{
-						GSData gSData2 = gSDataList[i];
-						ClanWarDetails.WarTeamData warTeamData = new ClanWarDetails.WarTeamData();
-						warTeamData.teamId = gSData2.GetString("id");
-						warTeamData.teamName = gSData2.GetString("teamName");
-						warTeamData.bannerBase64 = gSData2.GetString("banner");
-						int warPoints = gSData2.GetIntSafe("warPoints") ?? 0;
-						warTeamData.warPoints = warPoints;
-						int totalRank = gSData2.GetIntSafe("totalRank") ?? 0;
-						warTeamData.totalRank = totalRank;
-						int totalPrestige = gSData2.GetIntSafe("totalPrestige") ?? 0;
-						warTeamData.totalPrestige = totalPrestige;
-						int memberCount = gSData2.GetIntSafe("memberCount") ?? 0;
-						warTeamData.memberCount = memberCount;
-						int xp2 = gSData2.GetIntSafe("xp") ?? 0;
-						warTeamData.xp = xp2;
-						GSData gSData3 = gSData2.GetGSData("orders");
-						if (gSData3 != null)
-						{
-							// Orders arrive as an object keyed by string, not as a list, so
-							// they are added in the order the keys are enumerated.
-							foreach (string key in gSData3.BaseData.Keys)
-							{
-								// The direct cast assumes every value under orders is itself
-								// an object.
-								GSData gSData4 = (GSData)gSData3.BaseData[key];
-								if (gSData4 != null)
-								{
-									ClanWarDetails.WarOrder warOrder = new ClanWarDetails.WarOrder();
-									warOrder.playerId = gSData4.GetString("playerId");
-									int orderType = gSData4.GetIntSafe("orderType") ?? 0;
-									warOrder.orderType = orderType;
-									int targetIndex = gSData4.GetIntSafe("targetIndex") ?? 0;
-									warOrder.targetIndex = targetIndex;
-									warOrder.extraData = gSData4.GetString("extraData");
-									long time = gSData4.GetLongSafe("time") ?? 0;
-									warOrder.time = EpochToDateTime(time);
-									warTeamData.orders.Add(warOrder);
-								}
-							}
-						}
-						extraData.teams.Add(warTeamData);
+						extraData.teams.Add(ReadClanWarTeam(gSDataList[i]));
 					}
 					for (int j = 0; j < gSDataList2.Count; j++)
 					{

@@ -381,7 +381,10 @@ public partial class GameSparksManager : MonoBehaviour
 					
 					clanWarHistories = new List<ClanWarHistory>();
 					// Kept out of the build: another program's war record (four-argument ClanWarHistory of ClanWarTeamDetails, BarracksScore); the game's ClanWarHistory holds teams and attackers.
-#if CLAN_WARS_GSDATA_MODEL
+#if !CLAN_WARS_GSDATA_MODEL
+					if (dataList != null)
+						clanWarHistories = dataList.ConvertAll(ReadClanWarHistory);
+#else
 					
 					if (dataList != null)
 					{

@@ -214,5 +214,19 @@ public class MyClanJobsTests
         Run("tap referenceFighterInfo/button", "tap Cell(0,-2)", "wait 2", "tap toCombatButton", "wait 120");
         Assert.Contains("GameSparks request: LogEventRequest CLAN_WARS_POST_ATTACK_RESULT", told);
         Run("tap skipBtn", "wait 5");
+        // The next start, the answer's war begun 30 hours ago: not the saved one, so the last war is read from the
+        // history (CLAN_WARS_GET_MATCH_HISTORY), the war's window offers it and its ranking lists its attackers.
+        Engine.NextStart();
+        started = (long)(DateTime.UtcNow.AddHours(-30) - new DateTime(1970, 1, 1)).TotalMilliseconds;
+        NewPlayer.Answers("clan-wars", folder, text => System.Text.RegularExpressions.Regex.Replace(text, "\"warStartedAt\": [0-9]+", "\"warStartedAt\": " + started));
+        try { Program.Boot(_ => { }); }
+        finally { Environment.SetEnvironmentVariable("GAME_ANSWERS_FOLDER", null); }
+        Application.logMessageReceived += (message, trace, type) => { if (message.StartsWith("GameSparks request:")) told.Add(message); };
+        Run("wait 3", "tap nextButton", "wait 1", "tap multiplayerButton", "tap goToClanWarSceneButton", "tap viewLastWarInfoButton");
+        Assert.Contains("resultText: \"_VICTORY\"", Shown("pastClanWarInfoWindow/lastWarInfo/"));
+        Run("tap lastWarRanking");
+        Assert.Contains("GameSparks request: LogEventRequest CLAN_WARS_GET_MATCH_HISTORY <- CLAN_WARS_GET_MATCH_HISTORY.json", told);
+        Assert.Equal(new[] { "clanName: \"Legio\"", "playerName: \"Crixus\"", "score: \"12\"", "playerName: \"Nova\"", "score: \"3\"" },
+            Shown("pastClanWarRanking/").Where(line => line.StartsWith("clanName") || line.StartsWith("playerName") || line.StartsWith("score")));
     }
 }
