@@ -173,4 +173,60 @@ public class MyClanJobsTests
         Assert.Contains("startWarButton", Shown("clanWarInfoWindow/seachStateSection/"));
         Run("tap clanWarInfoWindow/closeButton", "tap multiplayerEventsWindow/closeButton");
     }
+
+    [Fact]
+    public void AClanAtWarOpensTheWarsMapWithItsCapturePointsAndAPointsWindow()
+    {
+        InTheClan();
+        // The next start with the war's answers over the clan's: the clan at war, the war begun two hours ago.
+        Engine.NextStart();
+        string folder = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
+        NewPlayer.Answers("clan", folder);
+        long started = (long)(DateTime.UtcNow.AddHours(-2) - new DateTime(1970, 1, 1)).TotalMilliseconds;
+        NewPlayer.Answers("clan-wars", folder, text => System.Text.RegularExpressions.Regex.Replace(text, "\"warStartedAt\": [0-9]+", "\"warStartedAt\": " + started));
+        try { Program.Boot(_ => { }); }
+        finally { Environment.SetEnvironmentVariable("GAME_ANSWERS_FOLDER", null); }
+        Application.logMessageReceived += (message, trace, type) => { if (message.StartsWith("GameSparks request:")) told.Add(message); };
+        Run("wait 3", "tap divisionChangeWindow/background", "wait 1", "tap multiplayerButton", "tap goToClanWarSceneButton");
+        Assert.Equal(ClanWarState.InWar, ClanWarsManager.Instance.ClanWarState);
+        Assert.Contains("GameSparks request: LogEventRequest CLAN_WARS_GET_DETAILS <- CLAN_WARS_GET_DETAILS.json", told);
+        Assert.Equal(new[] { "myTeamName: \"Legio\"", "myTeamScore: \"30\"", "enemyName: \"Roma\"", "enemyScore: \"10\"" },
+            Shown("ClanWarsHud/score/").Where(line => line.StartsWith("myTeamName") || line.StartsWith("myTeamScore") || line.StartsWith("enemyName:") || line.StartsWith("enemyScore")).OrderBy(line => line.StartsWith("enemy")));
+        // The first point is the clan's (score 20 past the dead zone), the last the enemy's.
+        Assert.Equal(new[] { "MYTEAM", "NONE", "ENEMY" }, ClanWarsManager.Instance.ClanWarGraph.clanWarsCapturePoints.Select(point => point.Owner.ToString()));
+        // The war's ranking (the info window's points button): a row an attacker of the answer, by score.
+        Run("tap infoButton", "tap viewClansPointButton");
+        Assert.Contains("GameSparks request: LogEventRequest CLAN_WARS_GET_PARTICIPATION_DETAILS <- CLAN_WARS_GET_PARTICIPATION_DETAILS.json", told);
+        Assert.Equal(new[] { "playerName: \"Crixus\"", "score: \"12\"", "playerName: \"Nova\"", "score: \"3\"" },
+            Shown("clanWarRanking/myTeamRanking/").Where(line => line.StartsWith("playerName") || line.StartsWith("score")));
+        // The enemy's point 2 is not next to the clan's: no attack.
+        Run("tap clanWarRanking/closeButton", "tap clanWarsInfoWindow/closeButton", "tap \"CapturePoint 2\"", "tap playButton");
+        Assert.Contains("ErrorMessage: \"Attack an arena next to one your clan holds.\"", Shown("ErrorMessage"));
+        Run("tap capturePointWindow/closeButton", "tap \"CapturePoint 1\"");
+        Assert.Contains("GameSparks request: LogEventRequest CLAN_WARS_GET_ARENA_DETAILS <- CLAN_WARS_GET_ARENA_DETAILS.json", told);
+        List<string> shown = Shown("capturePointWindow/");
+        Assert.Contains("titleText: \"CLAN_WARS_ARENA 2\"", shown);
+        Assert.Contains("rewardQuatity: \"100\"", shown);
+        // Point 1's attack: its combat, the gladiator placed and the fight played, and its result sent.
+        Run("tap playButton", "wait 5");
+        Assert.Contains("GameSparks request: LogEventRequest CLAN_WARS_ATTACK_STARTED", told);
+        Assert.Contains("eventName: \"CLAN_WARS_EVENT\"", Shown("NewCombatHud/eventName"));
+        Run("tap referenceFighterInfo/button", "tap Cell(0,-2)", "wait 2", "tap toCombatButton", "wait 120");
+        Assert.Contains("GameSparks request: LogEventRequest CLAN_WARS_POST_ATTACK_RESULT", told);
+        Run("tap skipBtn", "wait 5");
+        // The next start, the answer's war begun 30 hours ago: not the saved one, so the last war is read from the
+        // history (CLAN_WARS_GET_MATCH_HISTORY), the war's window offers it and its ranking lists its attackers.
+        Engine.NextStart();
+        started = (long)(DateTime.UtcNow.AddHours(-30) - new DateTime(1970, 1, 1)).TotalMilliseconds;
+        NewPlayer.Answers("clan-wars", folder, text => System.Text.RegularExpressions.Regex.Replace(text, "\"warStartedAt\": [0-9]+", "\"warStartedAt\": " + started));
+        try { Program.Boot(_ => { }); }
+        finally { Environment.SetEnvironmentVariable("GAME_ANSWERS_FOLDER", null); }
+        Application.logMessageReceived += (message, trace, type) => { if (message.StartsWith("GameSparks request:")) told.Add(message); };
+        Run("wait 3", "tap nextButton", "wait 1", "tap multiplayerButton", "tap goToClanWarSceneButton", "tap viewLastWarInfoButton");
+        Assert.Contains("resultText: \"_VICTORY\"", Shown("pastClanWarInfoWindow/lastWarInfo/"));
+        Run("tap lastWarRanking");
+        Assert.Contains("GameSparks request: LogEventRequest CLAN_WARS_GET_MATCH_HISTORY <- CLAN_WARS_GET_MATCH_HISTORY.json", told);
+        Assert.Equal(new[] { "clanName: \"Legio\"", "playerName: \"Crixus\"", "score: \"12\"", "playerName: \"Nova\"", "score: \"3\"" },
+            Shown("pastClanWarRanking/").Where(line => line.StartsWith("clanName") || line.StartsWith("playerName") || line.StartsWith("score")));
+    }
 }
