@@ -373,7 +373,9 @@ public partial class CityHud : ResourceHud
 
         foreach (Building _building in CityManager.Instance.buildingsInsideCity)
         {
-            CreateHarvestIcon(_building);
+            // A building still being built gets its icon when it reaches level 1 (HandleOnTaskComplete).
+            if (_building.GetLevel() > 0)
+                CreateHarvestIcon(_building);
             CreateManualTaskIconIfNeeded(_building);
         }
 

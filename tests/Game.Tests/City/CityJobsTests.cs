@@ -56,6 +56,8 @@ public class CityJobsTests
         Assert.DoesNotContain(logged, line => line.Contains("NullReferenceException"));
         Type("wait 30", "tap GoldMine");
         Assert.Equal(1, Find("GoldMine").GetLevel());
+        // One harvest icon: the city's load made none for the mine still being built.
+        Assert.Contains("  touch CityHud/Hud/FLOATING_BACK/harvestIcon", Screen());
     }
 
     [Fact]
