@@ -165,7 +165,7 @@ public class GladiatorJobsTests
         NewPlayer.InTheCity();
         NewPlayer.Type(Promoted);
         NewPlayer.Type(Wounded);
-        Build("INFIRMARY");
+        Build("Infirmary");
         // The infirmary's lesson (HealGladiatorTutorial) leads the first heal: its dialog, and the window it closes as it ends.
         List<string> told = NewPlayer.Type("wait 130",
             "tap Infirmary", "tap nextButton", "tap Infirmary", "tap specialButton", "screen");
@@ -203,9 +203,9 @@ public class GladiatorJobsTests
         NewPlayer.InTheCity();
         // No training building: the level up is not offered.
         List<string> told = NewPlayer.Type(Promoted, "tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap promoteBtn", "screen");
-        Assert.Equal("\"GLADIATOR_DETAIL\"", Says(told, "FighterWindow/titleTxt"));
+        Assert.Equal("\"Gladiator\"", Says(told, "FighterWindow/titleTxt"));
         NewPlayer.Type("tap FighterWindow/closeButton");
-        Build("SWORD_SHIELD_TRAINING");
+        Build("Sword and Shield Training");
         told = NewPlayer.Type(LevelUpLesson.Concat(new[] { "screen" }).ToArray());
         Assert.Equal("\"Level 2\"", Says(told, "promoteView/nextLevelTxt"));
         int gold = Resource(ResourceTypes.GOLD);
@@ -222,7 +222,7 @@ public class GladiatorJobsTests
     {
         NewPlayer.InTheCity();
         NewPlayer.Type(Promoted);
-        Build("SWORD_SHIELD_TRAINING");
+        Build("Sword and Shield Training");
         // The level up's lesson first, played to its end; the gladiator's window, back in the residence's list, opens the
         // training building's window from its train button.
         NewPlayer.Type(LevelUpLesson);
