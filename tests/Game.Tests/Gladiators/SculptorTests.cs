@@ -33,6 +33,9 @@ public class SculptorTests
         NewPlayer.Type("tap m_buildButton", "wait 1", "tap okButton", "wait 2");
         SculptorStatue statue = CityManager.Instance.GetEntitiesOfType<SculptorStatue>().Single();
         Assert.Equal(1, statue.GetLevel());
+        // Placed beside the headquarters and the residence, a touch on it selects it (their colliders are their footprints).
+        Assert.Contains("  text  CityHud/Hud/FLOATING_FRONT/buildingSelectedButtons/buildingName: \"Small statue of Mars\"", NewPlayer.Type("tap " + statue.name, "screen"));
+        NewPlayer.Type("tap Floor");
         float bonus = GameFSM.gameData.GetGlobalAccumulatedBonus(BonusTypes.BUILD_TIME);
         Assert.InRange(bonus, 0.05f, 0.2f);
         Assert.Contains("  text  CityHud/Hud/WINDOWS/constructionWindow/bonusText: \"+" + UnityEngine.Mathf.RoundToInt(bonus * 100) + "%\"",
