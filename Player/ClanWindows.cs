@@ -37,6 +37,7 @@ public static partial class Scenes
         _hud.chatHud.gameObject.SetActive(true);
         _hud.uiClanChat.chatInput.textComponent = UI<Text>(_hud.uiClanChat.chatInput, "text");
         Art(_hud.uiClanChat.donatePanel, 1);
+        DonationSlots(_hud.uiClanChat.donatePanel);
         // The request it donates to is the chat row's, handed in as it opens.
         UnityEngine.Object.DestroyImmediate(_hud.uiClanChat.donatePanel.uiOrbRequest.gameObject);
         _hud.uiClanChat.donatePanel.gameObject.SetActive(false);
@@ -190,6 +191,36 @@ public static partial class Scenes
         if (_colour)
             (UI<RawImage>(selector.swatch, "strip")).texture = SwatchStrip();
         selector.swatch.targetGraphic = _colour ? (Graphic)selector.swatch.GetComponentInChildren<RawImage>(true) : UI<Image>(selector.swatch, "image");
+    }
+
+    /// <summary>
+    /// The donation panel's slots: the player's orbs, one a colour and size (a touch puts one in the donation), and the
+    /// donation's four (a touch takes one back).
+    /// </summary>
+    static void DonationSlots(UIDonateOrbs _panel)
+    {
+        foreach (OrbManager.OrbColor colour in new[] { OrbManager.OrbColor.BLUE, OrbManager.OrbColor.GREEN, OrbManager.OrbColor.ORANGE, OrbManager.OrbColor.PINK })
+            foreach (OrbManager.OrbSize size in new[] { OrbManager.OrbSize.SMALL, OrbManager.OrbSize.MEDIUM, OrbManager.OrbSize.BIG })
+            {
+                ClanChatOrbsTemplate orbs = OrbsSlot(_panel, colour + " " + size);
+                orbs.type = colour;
+                orbs.size = size;
+                SetField(orbs, "isDonate", true);
+                _panel.orbsTemplate.Add(orbs);
+            }
+        for (int i = 0; i < 4; i++)
+            _panel.donationTemplate.Add(OrbsSlot(_panel, "donation"));
+    }
+
+    static ClanChatOrbsTemplate OrbsSlot(UIDonateOrbs _panel, string _name)
+    {
+        ClanChatOrbsTemplate slot = UI<ClanChatOrbsTemplate>(_panel, _name);
+        Art(slot, 1);
+        // The count and the orb show on the full slot; the orb greys when there is none to give.
+        Get<Text>(slot, "value").transform.SetParent(Get<GameObject>(slot, "full").transform);
+        SetField(slot, "imagesToDecolorWhenIs0", new System.Collections.Generic.List<Image> { Get<Image>(slot, "orbImage") });
+        SetField(slot, "disabled", new Material(Shader.Find("UI/Default")));
+        return slot;
     }
 
     /// <summary>The orbs content: a bonus bar for each orb colour and the storage bar.</summary>

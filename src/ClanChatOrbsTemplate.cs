@@ -35,6 +35,7 @@ public class ClanChatOrbsTemplate : MonoBehaviour
     public OrbSize size = OrbSize.NONE;
     public int quantity = 0;
     public bool isFull = false;
+    [SerializeField]
     private bool isDonate = false;
 
     private bool showErrorNoDonations = false;

@@ -57,7 +57,7 @@ public partial class GameSparksManager : MonoBehaviour
 			}
 			
 			if (callback != null)
-				callback(num, response.HasErrors);
+				callback(num, !response.HasErrors);
 		});
 	}
 
@@ -86,7 +86,7 @@ public partial class GameSparksManager : MonoBehaviour
 			}
 
 			if (callback != null)
-				callback(num, response.HasErrors);
+				callback(num, !response.HasErrors);
 		});
 	}
 
