@@ -14,6 +14,9 @@ public class MyClanJobsTests
     /// <summary>The city of the clan's start, made once for this class's tests; each test closes what the one before left open.</summary>
     static CityManager clanCity;
 
+    /// <summary>The copy of the clan's answer files that the service of clanCity answers from.</summary>
+    static string answers;
+
     readonly List<string> told = new List<string>();
 
     /// <summary>
@@ -32,19 +35,25 @@ public class MyClanJobsTests
             List<string> entries = NewPlayer.Type("screen").Where(line => line.Contains("ConstructionInfo/buildName")).ToList();
             Run("tap ConstructionInfo/buildButton#" + (entries.FindIndex(line => line.EndsWith("\"Clan Hall\"")) + 1), "tap okButton", "wait 120", "tap ClanBuilding");
             Engine.NextStart();
-            NewPlayer.Answers("clan", Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName()));
+            answers = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
+            NewPlayer.Answers("clan", answers);
             try { Program.Boot(_ => { }); }
             finally { Environment.SetEnvironmentVariable("GAME_ANSWERS_FOLDER", null); }
             // (The lessons' lost fight changed the division: its window shows first.)
             Run("wait 3", "tap divisionChangeWindow/background", "wait 1");
             clanCity = CityManager.Instance;
         }
-        Application.logMessageReceived += (message, trace, type) => { if (message.StartsWith("GameSparks request:")) told.Add(message); };
+        Listen();
         if (CityHud.Instance.clanWindow.IsOpened)
             Run("tap clanWindow/closeButton");
         if (CityHud.Instance.uiClanChat.IsOpen)
             Run("tap uiClanChat/closeButton");
         told.Clear();
+    }
+
+    void Listen()
+    {
+        Application.logMessageReceived += (message, trace, type) => { if (message.StartsWith("GameSparks request:")) told.Add(message); };
     }
 
     void Run(params string[] _lines)
@@ -98,8 +107,14 @@ public class MyClanJobsTests
         // The master leaving: the general, of the highest role, is the successor the service is asked to make master.
         Assert.Equal(Crixus, Clan.GetNextClanMasterID(Clan.Current));
         told.Clear();
-        Run("tap ClanWindowMyClanContent/leaveButton", "tap confirmationWindow/yesButton");
-        Assert.Equal("GameSparks request: LogEventRequest MIGRATE_CLAN_MASTER", told[0]);
+        // The game asks its clan again after the leave: the service, as the user writes it then, knows none.
+        Run("tap ClanWindowMyClanContent/leaveButton");
+        File.Delete(Path.Combine(answers, "GET_MY_TEAM.json"));
+        Run("tap confirmationWindow/yesButton");
+        clanCity = null;
+        Assert.Equal(new[] { "GameSparks request: LogEventRequest MIGRATE_CLAN_MASTER", "GameSparks request: LogEventRequest GET_MY_TEAM" }, told.Take(2));
+        Assert.Contains("searchResultText: \"Clans you can join\"", Shown("clanWindow/mainContent/ClanWindowJoinContent/"));
+        Assert.Contains("createButton", Shown("clanWindow/createButtonTab/"));
     }
 
     // The successor is the member of the most fame; a lone master has none (the clan is dropped).
@@ -146,6 +161,29 @@ public class MyClanJobsTests
         Run("tap clanWindow/closeButton", "tap chatButton", "tap orbRequest/donateButton");
         Assert.Contains("GameSparks request: LogEventRequest GET_MY_ORB_DONATIONS <- GET_MY_ORB_DONATIONS.json", told);
         Assert.Contains("orbsDonatedText: \"0/5\"", Shown("donatePanel/"));
+    }
+
+    [Fact]
+    public void AMembersOrbRequestIsDonatedToWithThePlayersOrbsButNotWithOrbsHeHasNone()
+    {
+        InTheClan();
+        // The game gives orbs as rewards; on a start in DeveloperScene its orbs' row gives five small blue ones.
+        Engine.NextStart();
+        NewPlayer.Answers("clan", Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName()));
+        try { Program.Boot(_ => { }, "DeveloperScene"); }
+        finally { Environment.SetEnvironmentVariable("GAME_ANSWERS_FOLDER", null); }
+        Listen();
+        Run("type \"orb BLUE SMALL/valueToAddInput\" 5", "tap \"orb BLUE SMALL/add\"", "tap toCity", "wait 5",
+            // (The orbs' lesson greets the city, and the league's when the division changed.)
+            "tap nextButton", "wait 1", "tap nextButton", "wait 1", "tap chatButton", "tap orbRequest/donateButton", "tap \"PINK SMALL/button\"");
+        Assert.Contains("ErrorMessage: \"You have no orbs of this kind to give.\"", Shown("ErrorMessage"));
+        Run("tap \"BLUE SMALL/button\"", "tap \"BLUE SMALL/button\"");
+        Assert.Contains("orbsDonatedText: \"2/5\"", Shown("donatePanel/"));
+        Run("tap donatePanel/donateButton");
+        Assert.Contains("GameSparks request: LogEventRequest DONATE_ORBS <- DONATE_ORBS.json", told);
+        // The answer's success closes the panel, the two orbs given.
+        Assert.False(CityHud.Instance.uiClanChat.donatePanel.isOpen);
+        Assert.Equal(3, OrbManager.Instance.GetOrbQuantity(OrbManager.OrbColor.BLUE, OrbManager.OrbSize.SMALL));
     }
 
     [Fact]
