@@ -32,7 +32,7 @@ public partial class GameSparksManager : MonoBehaviour
 				Debug.LogError(response.JSONString);
 			
 			if (callback != null) 
-				callback(response.HasErrors, response.JSONString);
+				callback(!response.HasErrors, response.JSONString);
 		});
 	}
 
