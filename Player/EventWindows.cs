@@ -43,6 +43,8 @@ public static partial class Scenes
         // No chest stands on the default building.
         Object.DestroyImmediate(building.chest.gameObject);
         building.chest = null;
+        // The particles it leaves when its claimed event goes: blank.
+        building.removeSinglePlayerParticles = EngineLoop.CreatePrefab("removeSinglePlayerParticles").AddComponent<ParticleSystem>().gameObject;
         Resources.Add("DefaultSinglePlayerEventWorldMapBuilding", building.gameObject);
     }
 

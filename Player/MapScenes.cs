@@ -58,6 +58,15 @@ public static partial class Scenes
         mapHud.singlePlayerEventWithLivesWindow = Prefab<SinglePlayerEventWithLivesWindow>("singlePlayerEventWithLivesWindow");
         // The button the window is opened for is no art of it.
         UnityEngine.Object.DestroyImmediate(mapHud.singlePlayerEventWithLivesWindow.m_singlePlayerEventMissionButton.gameObject);
+        // The rewards' scroll: a template for each stage with a special reward, as many as an event's chain shows.
+        SinglePlayerEventRewardsScrollModule eventRewards = mapHud.singlePlayerEventWithLivesWindow.m_rewards;
+        eventRewards.templates = new SinglePlayerEventRewardsByCombat[3];
+        for (int t = 0; t < eventRewards.templates.Length; t++)
+        {
+            // Its rewards' tiles have their texts and images.
+            eventRewards.templates[t] = Mark(eventRewards, "template").gameObject.AddComponent<SinglePlayerEventRewardsByCombat>();
+            Art(eventRewards.templates[t], 3);
+        }
         EventWindows(mapHud);
         mapHud.stageInfoWindow = Prefab<StageInfoWindow>("stageInfoWindow");
         // A stage's info window (the chain's stage buttons open it) has its back button and no combat button: the event's window fights.

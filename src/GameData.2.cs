@@ -611,7 +611,10 @@ public partial class GameData
     {
         LiveEventData data = GetLiveEventData(_eventId);
         if (data != null)
+        {
             data.hasRewardToBeClaimed = true;
+            data.eventReward = new RewardsRegistry.SaveableRegistry(LiveEventManager.Instance.GetCurrentRewardFromEvent());
+        }
     }
 
     public void DeleteMultiplayerEvent(string _eventId)

@@ -237,9 +237,7 @@ public partial class LiveEventManager : MonoBehaviour
 		int leonidasAmount = 0;
 		int minotaurAmount = 0;
 
-		// Event data is looked up with a null ID here, unlike the other reward paths, which pass
-		// the event's own ID.
-		int _eventStageIndex = GameFSM.gameData.GetLiveEventData(null).stageIndex;
+		int _eventStageIndex = GameFSM.gameData.GetLiveEventData(currentEvent.GetEventDataID()).stageIndex;
 
 		// The bound is inclusive: every stage up to and including the current stage index
 		// contributes its special reward, so the stages array must have more than stageIndex

@@ -156,4 +156,34 @@ public class LiveEventJobsTests
         told = NewPlayer.Type("tap BOOSTGLADIATORTap/m_button", "screen");
         Assert.Contains(told, line => line.EndsWith("m_boostFighterContent/offer3/m_containsText: \"Contains 20 XP potions + 5 items\""));
     }
+
+    [Fact]
+    public void AnEventStageWonWithAHeroTokenSpecialRewardGivesItsTokensOnTheClaimAndTheCityShowsTheTokensLessonOnce()
+    {
+        InTheCityAnswering("live-event-hero-token");
+        // The event's window shows its stage's special reward; the stage is won, its chests opened with the three keys.
+        List<string> told = NewPlayer.Type("wait 5", "tap divisionChangeWindow/closeButton", "wait 3", "tap singlePlayerEventInfoWindow/nextButton",
+            "wait 5", "tap EventPoint/Gladiator Festival", "wait 2", "screen");
+        Assert.Contains(told, line => line.EndsWith("template/m_rewards/contentScrollParent/resourceReward/numberOfItems: \"x10\""));
+        NewPlayer.Type("tap m_combatButton/buyButton", "wait 5", "tap referenceFighterInfo/button", "tap Cell(0,-2)", "tap toCombatButton",
+            "wait 60", "tap skipBtn", "wait 5", "tap chest1/Chest", "wait 5", "tap chest2/Chest", "wait 5", "tap chest3/Chest", "wait 5",
+            "tap MultiChestsRewardsWindow/nextButton", "wait 10");
+        // Back in the city, the chests' weapon leads the gear lesson (the weapon drawn at random), then the map's challenge lesson.
+        told = NewPlayer.Type("tap nextButton", "tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap rightItem/btn", "screen");
+        string weapon = told.Find(line => line.Contains("/EquipableItems/") && line.EndsWith("/btn")).Substring("  touch ".Length);
+        NewPlayer.Type("tap " + weapon, "wait 1", "tap nextButton", "wait 2", "tap mapButton", "wait 5", "tap nextButton", "tap nextButton",
+            "tap power", "tap randomMissionWindow/closeButton", "wait 2", "tap EventPoint/Gladiator Festival", "wait 2");
+        // The completed event's claim gives the stage's hero tokens.
+        told = NewPlayer.Type("tap m_claimRewardButton", "wait 2", "screen");
+        Assert.Contains(told, line => line.EndsWith("/nameTxt: \"Leonidas's hero tokens\""));
+        NewPlayer.Type("tap claimBtn", "wait 3");
+        Assert.Equal(10, GFFResourcesManager.Instance.GetResource(ResourceTypes.LEONIDAS_HERO_TOKEN));
+
+        // The city's start with the tokens owned shows their lesson; a touch on a building meanwhile is not taken.
+        told = NewPlayer.Type("tap cityBtn", "wait 5", "tap GladiatorResidence", "screen");
+        Assert.Contains(told, line => line.EndsWith("TutorialPanel/Text: \"You own a hero's tokens. Gather enough of them to unlock him in the heroes' residence.\""));
+        Assert.DoesNotContain(told, line => line.Contains("buildingSelectedButtons"));
+        told = NewPlayer.Type("tap nextButton", "wait 2", "tap mapButton", "wait 5", "tap cityBtn", "wait 5", "screen");
+        Assert.DoesNotContain(told, line => line.Contains("TutorialPanel/Text"));
+    }
 }
