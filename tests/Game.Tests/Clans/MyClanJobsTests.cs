@@ -243,12 +243,12 @@ public class MyClanJobsTests
         Run("tap capturePointWindow/closeButton", "tap \"CapturePoint 1\"");
         Assert.Contains("GameSparks request: LogEventRequest CLAN_WARS_GET_ARENA_DETAILS <- CLAN_WARS_GET_ARENA_DETAILS.json", told);
         List<string> shown = Shown("capturePointWindow/");
-        Assert.Contains("titleText: \"CLAN_WARS_ARENA 2\"", shown);
+        Assert.Contains("titleText: \"Arena 2\"", shown);
         Assert.Contains("rewardQuatity: \"100\"", shown);
         // Point 1's attack: its combat, the gladiator placed and the fight played, and its result sent.
         Run("tap playButton", "wait 5");
         Assert.Contains("GameSparks request: LogEventRequest CLAN_WARS_ATTACK_STARTED", told);
-        Assert.Contains("eventName: \"CLAN_WARS_EVENT\"", Shown("NewCombatHud/eventName"));
+        Assert.Contains("eventName: \"Clan war\"", Shown("NewCombatHud/eventName"));
         Run("tap referenceFighterInfo/button", "tap Cell(0,-2)", "wait 2", "tap toCombatButton", "wait 120");
         Assert.Contains("GameSparks request: LogEventRequest CLAN_WARS_POST_ATTACK_RESULT", told);
         Run("tap skipBtn", "wait 5");
@@ -261,7 +261,7 @@ public class MyClanJobsTests
         finally { Environment.SetEnvironmentVariable("GAME_ANSWERS_FOLDER", null); }
         Application.logMessageReceived += (message, trace, type) => { if (message.StartsWith("GameSparks request:")) told.Add(message); };
         Run("wait 3", "tap nextButton", "wait 1", "tap multiplayerButton", "tap goToClanWarSceneButton", "tap viewLastWarInfoButton");
-        Assert.Contains("resultText: \"_VICTORY\"", Shown("pastClanWarInfoWindow/lastWarInfo/"));
+        Assert.Contains("resultText: \"Victory\"", Shown("pastClanWarInfoWindow/lastWarInfo/"));
         Run("tap lastWarRanking");
         Assert.Contains("GameSparks request: LogEventRequest CLAN_WARS_GET_MATCH_HISTORY <- CLAN_WARS_GET_MATCH_HISTORY.json", told);
         Assert.Equal(new[] { "clanName: \"Legio\"", "playerName: \"Crixus\"", "score: \"12\"", "playerName: \"Nova\"", "score: \"3\"" },

@@ -25,7 +25,7 @@ public class ShopJobsTests
         NewPlayer.InTheCity();
 
         List<string> told = NewPlayer.Type("tap addHardCoinsButton", "tap vipSubscription/buyButton", "tap subscriptionInfoWindow/buyButton", "screen");
-        Assert.Contains(told, line => line.EndsWith("subscriptionConfirmationWindow/yesButton/label: \"_SUBSCRIBE\""));
+        Assert.Contains(told, line => line.EndsWith("subscriptionConfirmationWindow/yesButton/label: \"Subscribe\""));
         told = NewPlayer.Type("tap yesButton", "screen");
 
         Assert.Contains(told, line => line.EndsWith("msg: \"The store could not complete the purchase.\""));
