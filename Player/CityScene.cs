@@ -98,6 +98,7 @@ public static partial class Scenes
         SculptorLessons();
         ItemLessons();
         PvpCity(city);
+        CarnivalCity(city);
     }
 
     static void Obstacle(string _name, Vector3 _position, ResourceTypes _costType, int _cost, ResourceTypes _resourceType, int _resource)
