@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 // The live event's carnival: on the Splash scene's GameFSM, the live-event manager's carnival configurator and the image
@@ -10,7 +11,7 @@ public static partial class Scenes
     {
         _game.prefabs.liveEventManager.carnivalConfigurator = ScriptableObject.CreateInstance<CarnivalConfigurator>();
         // The season's keys and ticket, with no storage limit: a missing one is bought with hard coins (one for 10, ten for 80).
-        System.Collections.Generic.List<ResourcesOptions<ResourceTypes>> options = new System.Collections.Generic.List<ResourcesOptions<ResourceTypes>>(_game.prefabs.resourcesManager.resourceOptions);
+        List<ResourcesOptions<ResourceTypes>> options = new List<ResourcesOptions<ResourceTypes>>(_game.prefabs.resourcesManager.resourceOptions);
         foreach (ResourceTypes type in new[] { ResourceTypes.CHRISTMAS_REGULAR_KEY, ResourceTypes.CHRISTMAS_SPECIAL_KEY, ResourceTypes.CHRISTMAS_SPECIAL_TICKET })
             options.Add(new GFFResourceOptions { type = type, isConvertible = true, hardCoinConversion = new ResourcesHCStepEquation { steps = Steps(1, 10, 10, 80) } });
         _game.prefabs.resourcesManager.resourceOptions = options.ToArray();
