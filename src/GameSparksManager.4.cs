@@ -137,11 +137,12 @@ public partial class GameSparksManager : MonoBehaviour
                 //gsMessages list
                 var data = new GSData(GSJson.From(json));
 
-				// The parsed list is never added to the result, so a successful call always passes
-				// an empty list with true; callers can only rely on the success flag.
-				var messages = data.GetGSDataList("list");
+				// Each entry is handed on as its data (object) or read into T.
+				var messages = data.GetGSDataList("list") ?? new List<GSData>();
 
 				var resultList = new List<T>();
+				foreach (var message in messages)
+					resultList.Add(message as T ?? JsonConvert.DeserializeObject<T>(message.JSON));
 
 				if (callback != null)
 					callback(resultList, true);
