@@ -21,9 +21,10 @@ public static partial class Scenes
         chests.rewardsRarityWeights.rarityAndKeys = System.Array.ConvertAll(new[] { Rarity.R1, Rarity.R2, Rarity.R3, Rarity.R4, Rarity.R5 },
             rarity => new RewardsRarityWeightsSO.RarityAndKeys { rarity = rarity, usedKeys = new[] { 1f, 1f, 1f, 1f, 1f, 1f } });
         _game.prefabs.matchsFactory.multiChestController = chests;
-        // The gifts' kinds: a resource's gift is its reward asset, named as the gift is.
+        // The gifts' kinds: a resource's gift is its reward asset, named as the gift is; a statue's gift the statue's.
         if (_game.prefabs.giftManager.giftTypes == null || _game.prefabs.giftManager.giftTypes.Length == 0)
-            _game.prefabs.giftManager.giftTypes = new[] { new GiftManager.GiftType { id = "ResourceGift", resourcesFolder = "" } };
+            _game.prefabs.giftManager.giftTypes = new[] { new GiftManager.GiftType { id = "ResourceGift", resourcesFolder = "" },
+                new GiftManager.GiftType { id = "StatueGift", resourcesFolder = "Statues" } };
     }
 
     /// <summary>

@@ -13,8 +13,8 @@ public static partial class Scenes
         // The hiring window: the statues it shows in turn (their icons blank) and a card for each class's unlock group.
         GladiatorsHiringWindow hiring = _hud.gladiatorHiringWindow;
         ArtDeep(hiring, 3);
-        SetField(hiring, "statues", new System.Collections.Generic.List<StatueSO> { Resources.Load<StatueSO>("Statues/BronzeStatue") });
-        SetField(hiring, "statueIcons", new System.Collections.Generic.List<Sprite> { null });
+        SetField(hiring, "statues", new System.Collections.Generic.List<StatueSO> { Resources.Load<StatueSO>("Statues/BronzeStatue"), Resources.Load<StatueSO>("Statues/Fighter_Statue_Silver") });
+        SetField(hiring, "statueIcons", new System.Collections.Generic.List<Sprite> { null, null });
         FighterTypeUnlockSO unlocks = Resources.Load<FighterTypeUnlockSO>("Fighters/FighterTypeUnlocks");
         SetField(hiring, "fighterTypesUnlocks", unlocks);
         SetField(hiring, "gladiatorsType", unlocks.unlockGroups.Select(group => Card<GladiatorUnlockedUI>(hiring, group.unlockGroup.ToString())).ToList());
@@ -350,6 +350,12 @@ public static partial class Scenes
         statue.statueToOpen = Resources.Load<StatueSO>("Statues/BronzeStatue");
         statue.dialogs = Dialogs("STATUE_TUTORIAL_RESIDENCE", "STATUE_TUTORIAL_BUY");
         Object.FindObjectOfType<Tutorial>().stages.Add(statue);
+        // An owned silver statue (a gift) is opened in the residence: the hiring window's second statue.
+        SilverStatueTutorial silver = ScriptableObject.CreateInstance<SilverStatueTutorial>();
+        SetField(silver, "m_statueSO", Resources.Load<StatueSO>("Statues/Fighter_Statue_Silver"));
+        SetField(silver, "m_statueIndex", 1);
+        silver.dialogs = Dialogs("SILVER_STATUE_TUTORIAL");
+        Object.FindObjectOfType<Tutorial>().stages.Add(silver);
         ConsumablesLesson();
     }
 

@@ -74,7 +74,8 @@ public partial class SilverStatueTutorial : CityTutorial
     {
         if (isSelected)
         {
-            GameFSM.tutorialHelper.EndArrowAndResume(this);
+            // The arrow only ends here: the delayed handler resumes, once a level-up window is closed.
+            GameFSM.tutorialHelper.EndArrowAndResume(this, false);
 
             m_building.onSelectBuilding -= new Building.OnSelectBuilding(OnBuildingSelected);
             GameFSM.Instance.StartCoroutine(DelayedSelectedBuildingHandler());
