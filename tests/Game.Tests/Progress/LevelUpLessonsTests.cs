@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 // The city's lessons of a gladiator's growth, played by typed touches from a new player's city (NewPlayer), whose
@@ -83,5 +86,33 @@ public class LevelUpLessonsTests
         Engine.NextStart();
         Program.Boot(_ => { });
         Assert.DoesNotContain("  text  TutorialPanel/Text: \"A gladiator who does not train loses his training.\"", NewPlayer.Type("wait 3", "screen"));
+    }
+
+    // A silver statue given by the service's inbox (stubs/GameSparks/Answers/silver-statue-gift) and claimed: the next
+    // start's lesson leads from the residence (another building touched meanwhile is not selected) to the hiring window
+    // on the silver statue, opened; the next start does not show it again.
+    [Fact]
+    public void ASilverStatueClaimedFromTheInboxBringsItsLessonOnceOnTheNextStart()
+    {
+        NewPlayer.InTheCity();
+        NewPlayer.Answers("silver-statue-gift", Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName()));
+        try { NewPlayer.InTheCity(); }
+        finally { Environment.SetEnvironmentVariable("GAME_ANSWERS_FOLDER", null); }
+        NewPlayer.Type("tap divisionChangeWindow/closeButton", "wait 3", "tap xBtn", "tap messagesAndSocailBtn", "tap showAndHideButton", "tap openGiftButton",
+            "wait 3", "tap areaToClickAndOpenChest", "wait 5", "tap claimBtn", "wait 3");
+        Assert.Equal(1u, GameFSM.gameData.GetOwnedStatues(Resources.Load<StatueSO>("Statues/Fighter_Statue_Silver")));
+        Engine.NextStart();
+        Program.Boot(_ => { });
+        List<string> told = NewPlayer.Type("wait 3", "screen", "tap nextButton", "wait 2", "tap Headquarters", "screen");
+        Assert.Contains("  text  TutorialPanel/Text: \"You own a silver statue. Open it in the residence: its gladiators are stronger.\"", told);
+        Assert.DoesNotContain(told.SkipWhile(line => line != "> tap Headquarters"), line => line.Contains("buildingSelectedButtons/buildingName"));
+        told = NewPlayer.Type("tap GladiatorResidence", "wait 2", "tap hireGladiatorButton", "wait 2", "screen");
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/gladiatorHiringWindow/stauteTypeText: \"Silver statue\"", told);
+        Assert.False(Tutorial.Instance.isTutorialDone<SilverStatueTutorial>());
+        NewPlayer.Type("tap openButton", "wait 10");
+        Assert.True(Tutorial.Instance.isTutorialDone<SilverStatueTutorial>());
+        Engine.NextStart();
+        Program.Boot(_ => { });
+        Assert.DoesNotContain(NewPlayer.Type("wait 3", "screen"), line => line.Contains("TutorialPanel/"));
     }
 }
