@@ -12,6 +12,10 @@ public static partial class Scenes
         fixedMatches.absoluteFighterPresetsFolder = fixedMatches.absoluteSkinConfigsfolder = true;
         fixedMatches.m_defaultTable = Resources.Load<GameObject>("LootTables/Merchant/Weapons");
         _game.prefabs.liveEventManager.fixedMatchesConfigurator = fixedMatches;
+        // A season's random matches: the day's combats drawn from its collection, then built as fixed matches are.
+        LiveMatchesRandomConfigurator randomMatches = ScriptableObject.CreateInstance<LiveMatchesRandomConfigurator>();
+        SetField(randomMatches, "fixedConfigurator", fixedMatches);
+        _game.prefabs.liveEventManager.randomMatchesConfigurator = randomMatches;
         // The chests of an event's match, opened with keys (three, and three more for a video watched or hard coins).
         MultiChestsController chests = _game.prefabs.matchsFactory.gameObject.AddComponent<MultiChestsController>();
         chests.initialKeys = 3;
@@ -71,6 +75,22 @@ public static partial class Scenes
     {
         MissionCostButton(_hud.singlePlayerEventWithLivesWindow.m_combatButton);
         MissionCostButton(_hud.singlePlayerEventWithLivesWindow.m_continueButton);
+        // The event's window without lives (a season's): its fight's pay button; its frames are prefabs it copies into its
+        // place holder as it opens (no copy stands there before).
+        MissionCostButton(_hud.singlePlayerEventWindow.combatButton);
+        foreach (System.Reflection.FieldInfo frame in typeof(SinglePlayerEventWindow).GetFields())
+        {
+            if (!frame.Name.EndsWith("Frame") && !frame.Name.EndsWith("Clone"))
+                continue;
+            Object.DestroyImmediate(((Component)frame.GetValue(_hud.singlePlayerEventWindow)).gameObject);
+            frame.SetValue(_hud.singlePlayerEventWindow, frame.Name.EndsWith("Clone") ? null : Prefab(frame.Name, frame.FieldType));
+            // A season's frame: its line by the time till the day's combats are drawn again.
+            if (frame.GetValue(_hud.singlePlayerEventWindow) is SeasonCombatWindowFrame season)
+            {
+                season.DAILY_COMBATS_RESET_KEY = "SEASON_DAILY_COMBATS_RESET";
+                season.DAILY_COMBATS_FINISH_KEY = "SEASON_DAILY_COMBATS_FINISH";
+            }
+        }
         // Its lives' marks: five, each with its tick for a life spent (an event shows as many as it gives).
         SinglePlayerEventLivesModule lives = _hud.singlePlayerEventWithLivesWindow.m_livesModule;
         lives.m_templates = new SinglePlayerEventLives[5];

@@ -16,6 +16,7 @@ public static partial class Scenes
         "cityExperienceModule", "fighterExperienceModule", "fighterExperienceModuleOld", "fighterExperienceModuleHero",
         "clanExperienceModule", "clanWarsManager", "multiplayerEventsController", "perksManager", "boosterManager",
         "chestRewardGenerator", "hardCoinsSavingsController", "singlePlayerEventsManager", "giftManager", "onlineMessagesController", "visitCityManager",
+        "imageDownloader",
     };
 
     public static readonly string[] BuildOrder = { "Splash", "City", "WorldMap", "ClanWarsMap" };

@@ -9,7 +9,7 @@ using Xunit;
 public class LiveEventJobsTests
 {
     /// <summary>The new player's city started with the answer files of _example (a copy, the dates _edit makes of them).</summary>
-    static void InTheCityAnswering(string _example, Func<string, string> _edit = null)
+    internal static void InTheCityAnswering(string _example, Func<string, string> _edit = null)
     {
         // The new player's save is made first, with the stand-ins answering as they do with no files.
         NewPlayer.InTheCity();
