@@ -15,9 +15,6 @@ public static partial class Scenes
         foreach (ResourceTypes type in new[] { ResourceTypes.CHRISTMAS_REGULAR_KEY, ResourceTypes.CHRISTMAS_SPECIAL_KEY, ResourceTypes.CHRISTMAS_SPECIAL_TICKET })
             options.Add(new GFFResourceOptions { type = type, isConvertible = true, hardCoinConversion = new ResourcesHCStepEquation { steps = Steps(1, 10, 10, 80) } });
         _game.prefabs.resourcesManager.resourceOptions = options.ToArray();
-        // The downloader of an event's picture (the season merchant's window asks it for the event's).
-        if (_game.prefabs.imageDownloader == null)
-            _game.prefabs.imageDownloader = EngineLoop.CreatePrefab("imageDownloader").AddComponent<ImageDownloader>();
     }
 
     /// <summary>The city's place for a carnival's piece (its merchant and spin): behind the headquarters, in the camera's view.</summary>
