@@ -28,7 +28,8 @@ namespace UnityEngine
 
     public sealed class Animation : Behaviour, IEnumerable
     {
-        readonly List<AnimationState> m_States = new List<AnimationState>();
+        // The clips the component holds, as its prefab lists them (copied with it).
+        List<AnimationState> m_States = new List<AnimationState>();
         public AnimationClip clip { get; set; }
         public WrapMode wrapMode { get; set; }
         // Nothing plays: a clip is done as soon as it starts.
@@ -44,6 +45,7 @@ namespace UnityEngine
             }
         }
         public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s != null ? s.clip : null; }
+        public void AddClip(AnimationClip clip, string newName) { m_States.Add(new AnimationState(clip, newName)); }
         public bool Play() { return true; }
         public bool Play(string animation) { return this[animation] != null; }
         public bool Play(PlayMode mode) { return true; }
