@@ -99,6 +99,7 @@ public static partial class Scenes
         ItemLessons();
         PvpCity(city);
         CarnivalCity(city);
+        SpinWheel();
     }
 
     static void Obstacle(string _name, Vector3 _position, ResourceTypes _costType, int _cost, ResourceTypes _resourceType, int _resource)

@@ -7,6 +7,13 @@ using UnityEngine.UI;
 // and talks). Art is blank; the animations' clips are blank clips of their names.
 public static partial class Scenes
 {
+    /// <summary>The season's spin ticket (the carnival's, Christmas's), on the resources manager prefab: a resource without a storage cap.</summary>
+    static void SpinTicket(GameFSM _game)
+    {
+        GFFResourcesManager resources = _game.prefabs.resourcesManager;
+        resources.resourceOptions = new System.Collections.Generic.List<ResourcesOptions<ResourceTypes>>(resources.resourceOptions) { new GFFResourceOptions { type = ResourceTypes.CHRISTMAS_SPECIAL_TICKET } }.ToArray();
+    }
+
     /// <summary>The spin's window: its parts, the round marker and the prize entry it copies, its retries' prices in hard coins.</summary>
     static void SpinWindow(CityHud _hud)
     {
@@ -32,17 +39,23 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// The wheel beside the spin building _spin: the awning's animation on it, the turning part holding the slices
-    /// (a slice copied for each prize of a round, its glow, the separators between), the arrow and the character.
+    /// The wheel in front of the carnival's spin building (the project's city piece, Carnival/ChristmasCity): the
+    /// awning's animation on it, the turning part holding the slices (a slice copied for each prize of a round, its
+    /// glow, the separators between), the arrow; and the character beside it.
     /// </summary>
-    static void SpinWheel(Transform _spin)
+    static void SpinWheel()
     {
-        GameObject wheel = Mark(_spin, "Wheel").gameObject;
+        SeasonEventSpin spin = Resources.Load<GameObject>("Carnival/ChristmasCity").GetComponentInChildren<SeasonEventSpin>(true);
+        if (spin.GetComponentInChildren<SpinMinigameFsm>(true) != null)
+            return;
+        GameObject wheel = Mark(spin, "Wheel").gameObject;
+        wheel.transform.localPosition = new Vector3(0f, 1f, -3f);
+        wheel.transform.localScale = new Vector3(3f, 3f, 3f);
         Clips(wheel.AddComponent<Animation>(), "Deploy_Awning", "Spin_Halloween_1_Idle", "Spin_Halloween_1_Shake");
         wheel.AddComponent<AudioSource>();
         SpinMinigameFsm fsm = wheel.AddComponent<SpinMinigameFsm>();
         fsm.colourDecoration = Mark(wheel.transform, "colourDecoration").gameObject;
-        fsm.spinTransform = Mark(wheel.transform, "spin");
+        fsm.spinTransform = Placed(Mark(wheel.transform, "spin"));
         // A swipe a tenth of the screen long or more turns it, for 2 to 5 seconds, slowing down to its stop.
         fsm.topVelocity = 720f;
         fsm.idleState.InactiveTime = 5f;
@@ -57,7 +70,7 @@ public static partial class Scenes
         fsm.runningState.runningSound = fsm.slowingDown.slowingDownSound = AudioClip.Create("spinning", 0, 1, 44100, false);
 
         // The slices lie flat on the turning part, each a fill of the wheel turned to its place, its prize's icon out along it.
-        Transform slices = Mark(fsm.spinTransform, "slices");
+        Transform slices = Placed(Mark(fsm.spinTransform, "slices"));
         slices.localEulerAngles = new Vector3(90f, 0f, 0f);
         SpinController controller = slices.gameObject.AddComponent<SpinController>();
         fsm.spinController = controller;
@@ -66,23 +79,24 @@ public static partial class Scenes
         controller.rewardGenerator = wheel.AddComponent<ChestRewardGenerator>();
         // A dead slice is drawn less after each retry of its round: half as often after two.
         controller.deadReductionChancesByRetry = AnimationCurve.Linear(0f, 1f, 2f, 0.5f);
-        controller.spinPieceTemplate = Part<SpinPiece>(wheel.transform, "SpinPiece");
-        SpinPiece piece = controller.spinPieceTemplate;
+        // The templates it copies are prefabs of their own: a slice, its glow, a separator.
+        SpinPiece piece = controller.spinPieceTemplate = EngineLoop.CreatePrefab("SpinPiece").AddComponent<SpinPiece>();
+        Art(piece);
         Unset(piece, "Glow");
         piece.prizeTypeImageContent.transform.SetParent(piece.pieceImage.transform);
         piece.prizeTypeImage.transform.SetParent(piece.prizeTypeImageContent.transform);
         piece.prizeTypeImage.transform.localPosition = new Vector3(0f, 1f, 0f);
         piece.minAngletoResize = 30f;
-        controller.spinPieceGlowTemplate = Part<SpinPieceGlow>(wheel.transform, "SpinPieceGlow");
-        controller.separator = Mark(wheel.transform, "separator").gameObject;
-        foreach (Component template in new Component[] { piece, controller.spinPieceGlowTemplate, controller.separator.transform })
-            template.gameObject.SetActive(false);
+        controller.spinPieceGlowTemplate = EngineLoop.CreatePrefab("SpinPieceGlow").AddComponent<SpinPieceGlow>();
+        Art(controller.spinPieceGlowTemplate);
+        controller.separator = EngineLoop.CreatePrefab("separator");
 
         fsm.arrowController = Mark(wheel.transform, "arrow").gameObject.AddComponent<SpinArrowController>();
         Clips(fsm.arrowController.gameObject.AddComponent<Animation>(), "Spin_Arrow_Move", "Spin_Arrow_Move_Left");
 
         // The character: its animator presses the awning's button (ClickAwningButton) when told to; its tips in a dialog.
-        GameObject character = Mark(_spin, "SpinCharacter").gameObject;
+        GameObject character = Mark(spin, "SpinCharacter").gameObject;
+        character.transform.localPosition = new Vector3(3f, 0f, -3f);
         character.AddComponent<Animator>().runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Carnival/Spin/SpinCharacter");
         SpinCharacterController talker = character.AddComponent<SpinCharacterController>();
         talker.dialogPivot = Mark(character.transform, "dialogPivot");
@@ -91,6 +105,15 @@ public static partial class Scenes
         Art(talker.dialogPrefab);
         Art(talker.dialogPrefab.backgroundParent.gameObject.AddComponent<CombatDialogContainer>());
         UI(talker.dialogPrefab);
+    }
+
+    /// <summary>A part where its parent stands (the copies of a template take its place under their own parent).</summary>
+    static Transform Placed(Transform _part)
+    {
+        _part.localPosition = Vector3.zero;
+        _part.localRotation = Quaternion.identity;
+        _part.localScale = Vector3.one;
+        return _part;
     }
 
     /// <summary>The clips an Animation holds, by name: blank, a second long.</summary>
