@@ -24,6 +24,8 @@ public static partial class Scenes
         Unset(window, "spinCharacterController");
         CostButton(window.startSpinButton);
         window.startSpinButton.buyButton.name = "buyButton";
+        // The time a paid wait would show stands in its own group, hidden for a spin (no wait).
+        Group(window.startSpinButton.time);
         window.retryCosts = new[] { 5, 10, 20 };
         // The copies' templates stand hidden in the lists they fill; the special rounds' marker shows for a special round.
         window.spinRoundComponent.transform.SetParent(window.roundsContent);
