@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 // The season event's spin: its window in the City HUD prefab (the spin's button and its ticket cost, the rounds'
 // markers, the prizes won, collect, finish and retry), and the wheel in the carnival's city piece beside the spin
@@ -58,7 +57,7 @@ public static partial class Scenes
         SpinMinigameFsm fsm = wheel.AddComponent<SpinMinigameFsm>();
         fsm.colourDecoration = Mark(wheel.transform, "colourDecoration").gameObject;
         fsm.spinTransform = Placed(Mark(wheel.transform, "spin"));
-        // A swipe a tenth of the screen long or more turns it, for 2 to 5 seconds, slowing down to its stop.
+        // A swipe whose finger moves 10 pixels a frame or more turns it, for 2 to 5 seconds, slowing down to its stop.
         fsm.topVelocity = 720f;
         fsm.idleState.InactiveTime = 5f;
         fsm.idleState.inertiaMultiplier = 1f;
