@@ -8,7 +8,6 @@ public static partial class Scenes
     static void CarnivalPrefabs(GameFSM _game)
     {
         _game.prefabs.liveEventManager.carnivalConfigurator = ScriptableObject.CreateInstance<CarnivalConfigurator>();
-        SpinTicket(_game);
     }
 
     /// <summary>The city's place for a carnival's piece (its merchant and spin): behind the headquarters, in the camera's view.</summary>

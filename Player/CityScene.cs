@@ -204,9 +204,9 @@ public static partial class Scenes
         EvolutionView(hud);
         FighterItems(hud);
         ShopHud(hud);
+        SpinWindow(hud);
         PvpHud(hud);
         ClanWindows(hud);
-        SpinWindow(hud);
         // The HUD's own parts lie in the containers it shows and hides (a visited city's HUD hides both): the player's
         // buttons, info and menus in hud, the resource bars and the shop's button in resourcesHud.
         foreach (string part in new[] { "buildButton", "mapButton", "multiplayerButton", "clanWarsButton", "chatButton", "specialOfferButton", "starterPackButton",

@@ -13,6 +13,7 @@ public static partial class Scenes
         fixedMatches.m_defaultTable = Resources.Load<GameObject>("LootTables/Merchant/Weapons");
         _game.prefabs.liveEventManager.fixedMatchesConfigurator = fixedMatches;
         CarnivalPrefabs(_game);
+        SpinTicket(_game);
         // The chests of an event's match, opened with keys (three, and three more for a video watched or hard coins).
         MultiChestsController chests = _game.prefabs.matchsFactory.gameObject.AddComponent<MultiChestsController>();
         chests.initialKeys = 3;

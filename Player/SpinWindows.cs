@@ -6,10 +6,15 @@ using UnityEngine;
 // and talks). Art is blank; the animations' clips are blank clips of their names.
 public static partial class Scenes
 {
-    /// <summary>The season's spin ticket (the carnival's, Christmas's), on the resources manager prefab: a resource without a storage cap.</summary>
+    /// <summary>
+    /// The season's spin ticket (the carnival's, Christmas's), on the resources manager prefab: a resource without a
+    /// storage cap (unless the carnival's season resources already hold it).
+    /// </summary>
     static void SpinTicket(GameFSM _game)
     {
         GFFResourcesManager resources = _game.prefabs.resourcesManager;
+        if (System.Array.Exists(resources.resourceOptions, option => option.type == ResourceTypes.CHRISTMAS_SPECIAL_TICKET))
+            return;
         resources.resourceOptions = new System.Collections.Generic.List<ResourcesOptions<ResourceTypes>>(resources.resourceOptions) { new GFFResourceOptions { type = ResourceTypes.CHRISTMAS_SPECIAL_TICKET } }.ToArray();
     }
 
