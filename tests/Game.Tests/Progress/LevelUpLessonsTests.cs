@@ -94,10 +94,7 @@ public class LevelUpLessonsTests
     [Fact]
     public void ASilverStatueClaimedFromTheInboxBringsItsLessonOnceOnTheNextStart()
     {
-        NewPlayer.InTheCity();
-        NewPlayer.Answers("silver-statue-gift", Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName()));
-        try { NewPlayer.InTheCity(); }
-        finally { Environment.SetEnvironmentVariable("GAME_ANSWERS_FOLDER", null); }
+        LiveEventJobsTests.InTheCityAnswering("silver-statue-gift");
         NewPlayer.Type("tap divisionChangeWindow/closeButton", "wait 3", "tap xBtn", "tap messagesAndSocailBtn", "tap showAndHideButton", "tap openGiftButton",
             "wait 3", "tap areaToClickAndOpenChest", "wait 5", "tap claimBtn", "wait 3");
         Assert.Equal(1u, GameFSM.gameData.GetOwnedStatues(Resources.Load<StatueSO>("Statues/Fighter_Statue_Silver")));

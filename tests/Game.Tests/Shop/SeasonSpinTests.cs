@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -11,10 +9,7 @@ public class SeasonSpinTests
     [Fact]
     public void ATicketBuysASpinWhosePrizeIsCollectedAndWithNoTicketLeftTheSpinIsRefused()
     {
-        NewPlayer.InTheCity();
-        NewPlayer.Answers("carnival", Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName()));
-        try { NewPlayer.InTheCity(); }
-        finally { Environment.SetEnvironmentVariable("GAME_ANSWERS_FOLDER", null); }
+        LiveEventJobsTests.InTheCityAnswering("carnival");
         string[] fight = { "tap referenceFighterInfo/button", "tap Cell(0,-2)", "tap toCombatButton", "wait 60", "tap skipBtn", "wait 5",
             "tap chest1/Chest", "wait 5", "tap chest2/Chest", "wait 5", "tap chest3/Chest", "wait 5", "tap MultiChestsRewardsWindow/nextButton", "wait 10" };
         NewPlayer.Type(new[] { "wait 5", "tap divisionChangeWindow/closeButton", "wait 3", "tap singlePlayerEventInfoWindow/nextButton", "wait 5",
