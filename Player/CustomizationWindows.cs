@@ -36,6 +36,8 @@ public static partial class Scenes
             Arrow(window, window.m_moduleCustomizationStyle.transform, "nextStyleButton", "OnNextStyleButton") };
         window.m_highlightInventory = new GameObject[0];
         window.m_offerInventory = window.m_offerInventory2 = new ColorSlot[0];
+        // The shop's offer, three tints, which a later start reads back from the save.
+        window.m_currentSpecialOffer = new TintReward[3];
         window.m_styleSprites = new Sprite[0];
         window.m_offerTimerText = new[] { Widget<Text>(window.m_moduleCustomizationOffers.transform, "offerTimer") };
         window.m_resetPartButton.AddComponent<Button>();

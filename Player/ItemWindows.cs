@@ -49,14 +49,14 @@ public static partial class Scenes
     static void ForgeWindows(GFFForgeWindow _forge, GFFForgeMainItemWindow _main, GFFForgeSecondaryItemsWindow _secondary)
     {
         ArtDeep(_forge, 2);
-        ItemSlot(_forge.mainItem, null);
+        ForgeSlot(_forge.mainItem);
         _forge.mainItemButton.transform.SetParent(_forge.mainItem.transform);
         RebornButton[] buttons = { _forge.forgedItem1Button, _forge.forgedItem2Button, _forge.forgedItem3Button, _forge.forgedItem4Button };
         _forge.forgedItems = new System.Collections.Generic.List<GFFItemSlotBase>();
         for (int i = 0; i < buttons.Length; i++)
         {
             GFFItemSlotBase slot = Widget<GFFItemSlotBase>(_forge, "forgedItem" + (i + 1));
-            ItemSlot(slot, null);
+            ForgeSlot(slot);
             buttons[i].transform.SetParent(slot.transform);
             _forge.forgedItems.Add(slot);
         }
@@ -199,6 +199,14 @@ public static partial class Scenes
         Thumb(_slot.icon, _scroll);
         _slot.infoButton.gameObject.AddComponent<Image>();
         _slot.disabledText.gameObject.AddComponent<CustomLocalization>();
+    }
+
+    /// <summary>A slot of the forge: the item it shows (thumbnail, texts, info button) inside its content, which an emptied slot hides.</summary>
+    static void ForgeSlot(GFFItemSlotBase _slot)
+    {
+        ItemSlot(_slot, null);
+        foreach (Component part in new Component[] { _slot.icon, _slot.level, _slot.rang, _slot.forgeLevel, _slot.value, _slot.infoButton })
+            part.transform.SetParent(_slot.content.transform);
     }
 
     /// <summary>An empty slot of a grid, locked or not: a prefab of its own.</summary>
