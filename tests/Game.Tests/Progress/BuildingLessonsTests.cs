@@ -27,10 +27,12 @@ public class BuildingLessonsTests
 
     // The forge built: its lesson leads to the forge's window, the lesson's gladius as the main item (the armory holds
     // none), the four weapons it lends into it, and the forging; a touch on another building meanwhile selects nothing.
+    // Opened again, its emptied slots show nothing, and the gladius has no weapon left to melt into it.
     [Fact]
     public void TheForgeBuiltLeadsItsFirstForgingWithTheLessonsWeaponsOnce()
     {
-        NewPlayer.InTheCity();
+        List<string> logged = new List<string>();
+        NewPlayer.InTheCity(logged);
         List<string> told = new List<string>();
         Type("tap divisionChangeWindow/closeButton");
         ItemCity.Build(told, "Forge");
@@ -48,6 +50,11 @@ public class BuildingLessonsTests
         EquipableItemData gladius = GameFSM.gameData.armory.GetAllItems().Single();
         Assert.Equal("EquipableItems/ONEHAND/Gladius", gladius.objPath);
         Assert.Equal(1, gladius.level);
+        told = Type("tap Forge", "tap specialButton", "tap mainItemButton", "tap btn#1", "tap forgedItem1Button", "tap nextButton", "screen");
+        Assert.DoesNotContain(logged, line => line.Contains("Exception"));
+        Assert.DoesNotContain(told, line => line.StartsWith("  text  CityHud/Hud/WINDOWS/forgeWindow/forgedItem"));
+        Assert.Contains("  text  CityHud/Hud/WINDOWS/forgeWindow/selecSecondaryMessage: \"Choose the items to forge into it\"", told);
+        Assert.DoesNotContain("  touch CityHud/Hud/WINDOWS/forgeWindow/forgeButton/forgeButton", told);
 
         // (The next start's lesson is the gear's, for the gladius in the armory.)
         Assert.False(Says(NextStart(), "Your forge is ready. Make a weapon stronger."));

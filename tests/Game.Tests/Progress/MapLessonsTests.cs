@@ -110,5 +110,9 @@ public class MapLessonsTests
         Engine.NextStart();
         Program.Boot(_ => { });
         Assert.Empty(Texts(NewPlayer.Type("wait 3", "screen")));
+        // The tailor's offer, read back from the save; its first tint, dearer than the hard coins held, opens the shop to sell them.
+        told = NewPlayer.Type("tap Tailor", "tap specialButton", "tap Spartacus/actionButton", "wait 2", "tap offer/buyButton#1", "screen");
+        Assert.Equal(new[] { "\"75\"", "\"1\"", "\"150\"" }, told.Where(line => line.Contains("/offer/item/m_numberText: ")).Select(line => line.Split(' ').Last()));
+        Assert.Contains(told, line => line.StartsWith("  touch GladiatorShopWindow/shopGrp/hardCoinPack0/buyButton"));
     }
 }
