@@ -15,7 +15,7 @@ public partial class UIClanChat
     public bool dateUpdateRequired;
     public RebornButton downButton;
     public int downTargetIndex;
-    public Vector3[] fourCornerArray;
+    public Vector3[] fourCornerArray = new Vector3[4];
     public bool hasClan;
     public bool hasHistory;
     public List<int> importantMessages = new List<int>();

@@ -1,4 +1,4 @@
-// Stand-in for the GameSparks SDK: messages (the in-process service pushes only an upload's failure).
+// Stand-in for the GameSparks SDK: messages (the in-process service pushes an upload's end, a team chat message sent and the answer files' messages).
 using System;
 using System.Collections.Generic;
 using GameSparks.Core;

@@ -21,6 +21,7 @@ namespace GameSparks.Service
     /// Where the folder of answer files (AnswerFiles) holds one for a request, it answers instead: a custom
     /// event's key file (LOAD_USER_INFO.json) is its script data, a request's class file (AuthenticationRequest.json)
     /// sets its fields over the answer; the files in messages/ are pushed once, after the first sign-in.
+    /// A team chat message sent is pushed back as the service passes it to the team's members: here the signed-in player alone.
     /// </summary>
     internal static class BackendService
     {
@@ -29,6 +30,9 @@ namespace GameSparks.Service
 
         /// <summary>Whether the answer files' messages were pushed in this run.</summary>
         static bool messagesPushed;
+
+        /// <summary>The id and display name of the player signed in last, as the sign-in answered them.</summary>
+        static string signedInId, signedInName;
 
         /// <summary>
         /// An upload the web stand-in took and kept under the answers folder's uploads/ is told complete on the next
@@ -113,6 +117,19 @@ namespace GameSparks.Service
             if (fields != null)
                 foreach (var field in fields)
                     answer[field.Key] = field.Value;
+            if (!answer.ContainsKey("error") && answer.ContainsKey("authToken"))
+            {
+                signedInId = answer["userId"] as string;
+                signedInName = answer["displayName"] as string;
+            }
+            // A chat message sent goes to each member of its team, the sender too: here the signed-in player is the one served.
+            if (type == "SendTeamChatMessageRequest" && !answer.ContainsKey("error"))
+            {
+                UnityEngine.Debug.Log("GameSparks message: TeamChatMessage <- " + type);
+                GS.Push(new TeamChatMessage(new GSData(new Dictionary<string, object> { { "@class", ".TeamChatMessage" },
+                    { "teamId", request.GetString("teamId") }, { "teamType", request.GetString("teamType") }, { "message", request.GetString("message") },
+                    { "fromId", signedInId }, { "who", signedInName }, { "chatMessageId", Guid.NewGuid().ToString("N").Substring(0, 24) } })));
+            }
             return new GSObject(answer);
         }
 

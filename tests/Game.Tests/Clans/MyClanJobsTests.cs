@@ -143,6 +143,9 @@ public class MyClanJobsTests
         Run("type chatInput Ave");
         Assert.Contains("GameSparks request: SendTeamChatMessageRequest", told);
         Assert.Equal("", CityHud.Instance.uiClanChat.chatInput.text);
+        // The service passes the message to the team, the sender too: it comes into the list as the player's.
+        shown = Shown("uiClanChat/scrollRect/");
+        Assert.Equal(new[] { "message: \"Ave\"", "playerName: \"Nova\"" }, shown.Skip(shown.IndexOf("message: \"Ave\"")).Take(2));
     }
 
     [Fact]
