@@ -205,7 +205,7 @@ public class ItemJobsTests : IClassFixture<ItemCity>
         Assert.Equal(items, GameFSM.gameData.armory.GetAllItems().Count);
         EquipableItemData main = CityHud.Instance.forgeWindow.mainItemData;
 
-        // (The first item the list offers is the gladius its lesson forged; the second, the chest's, is not forged yet.)
+        // (The lists offer the weapon worth most first: the chest's spatha here, then the gladius its lesson forged and the chest's gladius.)
         Play("tap forgedItem1Button", "tap btn#2", "tap nextButton", "screen");
         Assert.Contains("  text  CityHud/Hud/WINDOWS/forgeWindow/experienceBar/expToSum: \"50\"", told);
         int cost = int.Parse(told.First(line => line.Contains("forgeButton/costs/cost/quantityLabel:")).Split('"')[1]);

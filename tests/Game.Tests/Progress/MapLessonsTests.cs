@@ -40,7 +40,7 @@ public class MapLessonsTests
         "wait 3700", "tap mapButton", "wait 5", "tap cityBtn", "wait 5",
     };
 
-    // Five challenges won bring a hard one to a free place beside the last won, and its lesson's dialog (the boss's touch
+    // Five challenges won bring, on the next visit, a hard one to a free place beside the last won and its lesson's dialog (the boss's touch
     // meanwhile is not taken); its next button ends it and shows the hard challenge on the map (its window: "Hard"); the next start's map shows no lesson.
     [Fact]
     public void FiveChallengesWonBringTheHardChallengeAndItsLessonOnce()
@@ -49,8 +49,8 @@ public class MapLessonsTests
         NewPlayer.Type("tap divisionChangeWindow/closeButton", "tap mapButton", "wait 5", "tap nextButton", "tap nextButton", "tap power");
         for (int won = 1; won < 5; won++)
             NewPlayer.Type(ChallengeWon.Concat(new[] { "tap mapButton", "wait 5", "tap power" }).ToArray());
-        NewPlayer.Type(ChallengeWon);
-        List<string> told = NewPlayer.Type("tap mapButton", "wait 5", "tap \"Gladiator Gannicus\"", "screen");
+        NewPlayer.Type(ChallengeWon.Take(ChallengeWon.Length - 2).ToArray());
+        List<string> told = NewPlayer.Type("tap \"Gladiator Gannicus\"", "screen");
         Assert.Equal(new[] { "\"Your wins have brought a hard challenge. Its rewards are greater.\"" }, Texts(told));
         Assert.DoesNotContain(told, line => line.Contains("WINDOWS/"));
         told = NewPlayer.Type("tap nextButton", "wait 2", "screen");
