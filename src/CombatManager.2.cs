@@ -319,6 +319,10 @@ public partial class CombatManager : MonoBehaviour
 
 		IsRoundRetry = false;
 
+		// The intro takes every fighter, the enemies' too: it starts once they are all in. They come in first, as in a
+		// fight whose player places his gladiators after them, so that a replay's are listed and made in its order, once.
+		yield return StartCoroutine(RemoveDeadFighters(true));
+
 		// In a defensive event configuration the opponent's team is loaded as the defending side;
 		// otherwise the player's team attacks.
 		if(CombatManager.Instance.MatchSnapshot.type == MatchTypes.MULTIPLAYER_EVENT_CONFIG)
@@ -334,9 +338,6 @@ public partial class CombatManager : MonoBehaviour
 		// Waits until the loading callback has run once for each fighter; a round with no fighters
 		// calls back at once.
 		yield return new WaitWhile(() => !fightersLoaded);
-		              
-		// The intro takes every fighter, the enemies' too: it starts once they are all in.
-		yield return StartCoroutine(RemoveDeadFighters(true));               
 
 		CombatManager.Instance.CombatPaused = false;
 		// The fighters are in: passive skills added from now on take effect at once (PassiveAreaActionHelper).
@@ -438,6 +439,8 @@ public partial class CombatManager : MonoBehaviour
 		// must stay.
 		DependentRandom.seedID = "CombatManagerSeedId";
 		CombatRandom.SetSeed(DependentRandom.seedID, randomSeed, seedSource);
+		// Its draws' odds hang on the misses it counted, earlier fights' too: they start again from none.
+		FailCounter.instance.Clear();
 		CombatRandom.SetSeed(HitActionController.seedID, randomSeed, seedSource);
 		CombatRandom.SetSeed("DashAction", randomSeed, seedSource);
 		CombatRandom.SetSeed(NewFighterAI.seedID, randomSeed, seedSource);

@@ -15,6 +15,13 @@ namespace DRAVOLIN
 
 		#region PRIVATE_METHODS
 
+		/// <summary>Forgets every key's misses: the draws go on as from new.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Clear()
+		{
+			_failData.Clear();
+		}
+
 		/// <summary>
 		/// Builds a zeroed row of the given length and stores it under the key, replacing any
 		/// existing row.
