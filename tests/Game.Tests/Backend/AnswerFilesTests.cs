@@ -165,6 +165,11 @@ public class AnswerFilesTests : IDisposable
         Assert.Contains(shown, line => line.EndsWith("/wonOrLostTitle: \"Defeat\""));
         NewPlayer.Type("tap replayButton", "wait 5");
         Assert.True(CombatManager.Instance.IsReplayAvailable);
+        // The replay plays the fight to its end, each of its checks matching the recorded fight's.
+        logged.Clear();
+        NewPlayer.Type("tap startReplay", "wait 120");
+        Assert.Contains(logged, line => line.StartsWith("DeltaDNA (stand-in) event: replayCompleted"));
+        Assert.Contains("  text  NewCombatHud/EndGameWindow/skipBtn/label: \"Next\"", Screen());
         // Revenge, on a start after: the results kept in the log.
         Engine.NextStart();
         Boot();
@@ -172,5 +177,16 @@ public class AnswerFilesTests : IDisposable
             "tap revengeButton", "wait 5");
         Assert.Contains("  text  NewCombatHud/enemyNameLabel: \"Crixus\"", Screen());
         Assert.True(GameFSM.gameData.GetMatchResultsLog().Single().attacker.DataIsValidForRevenge());
+
+        // A result on a fight with no action of the player's (the lessons' league fight) offers no replay.
+        Engine.NextStart();
+        NewPlayer.Answers("defence", folder, _text => _text.Replace("ArenaDefence", "LeagueDefence").Replace("1797206400000", "1797249600000"));
+        File.Copy(Directory.GetFiles(Path.Combine(folder, "uploads"), "MatchResult_LeagueEvent_*").Single(), Path.Combine(folder, "uploads", "LeagueDefence"));
+        Boot();
+        NewPlayer.Type("wait 3", "tap xBtn", "tap onlineResultsBtn", "wait 2");
+        shown = Screen();
+        // Its row is listed, its revenge offered, but no replay.
+        Assert.Contains(shown, line => line.StartsWith("  touch ") && line.EndsWith("/revengeButton"));
+        Assert.DoesNotContain(shown, line => line.StartsWith("  touch ") && line.EndsWith("/replayButton"));
     }
 }
