@@ -18,7 +18,7 @@ public partial class FighterStatusUI : MonoBehaviour
     private Coroutine m_coroutineTimer;
     private FighterData m_fighterData;
     private Task<TaskTypes> m_task;
-    private Text m_timeText;
+    [SerializeField] private Text m_timeText;
     public bool restingIfNoTasks;
     public Image statusIcon;
     public Text statusText;
