@@ -97,6 +97,8 @@ public static partial class Scenes
         hud.uiClanChat = Bare<UIClanChat>("uiClanChat");
         Art(hud.uiClanChat, 1);
         ChatArt(hud.uiClanChat);
+        // Hidden until the chat opens, as the city HUD's: a copy that wakes and is closed before it starts has no list to clear when destroyed.
+        hud.uiClanChat.gameObject.SetActive(false);
         hud.clanWarEnded = Prefab<YesNoWindow>("clanWarEnded");
         hud.clanWindow = Bare<ClanWindow>("clanWindow");
         Art(hud.clanWindow, 1);
