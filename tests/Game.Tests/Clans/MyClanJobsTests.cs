@@ -227,7 +227,7 @@ public class MyClanJobsTests
         NewPlayer.Answers("clan-wars", folder, text => System.Text.RegularExpressions.Regex.Replace(text, "\"warStartedAt\": [0-9]+", "\"warStartedAt\": " + started));
         try { Program.Boot(_ => { }); }
         finally { Environment.SetEnvironmentVariable("GAME_ANSWERS_FOLDER", null); }
-        Application.logMessageReceived += (message, trace, type) => { if (message.StartsWith("GameSparks request:")) told.Add(message); };
+        Application.logMessageReceived += (message, trace, type) => { if (message.StartsWith("GameSparks request:") || message.Contains("Exception")) told.Add(message); };
         Run("wait 3", "tap divisionChangeWindow/background", "wait 1", "tap multiplayerButton", "tap goToClanWarSceneButton");
         Assert.Equal(ClanWarState.InWar, ClanWarsManager.Instance.ClanWarState);
         Assert.Contains("GameSparks request: LogEventRequest CLAN_WARS_GET_DETAILS <- CLAN_WARS_GET_DETAILS.json", told);
@@ -252,6 +252,7 @@ public class MyClanJobsTests
         Run("tap playButton", "wait 5");
         Assert.Contains("GameSparks request: LogEventRequest CLAN_WARS_ATTACK_STARTED", told);
         Assert.Contains("eventName: \"Clan war\"", Shown("NewCombatHud/eventName"));
+        Assert.DoesNotContain(told, line => line.Contains("Exception"));
         Run("tap referenceFighterInfo/button", "tap Cell(0,-2)", "wait 2", "tap toCombatButton", "wait 120");
         Assert.Contains("GameSparks request: LogEventRequest CLAN_WARS_POST_ATTACK_RESULT", told);
         Run("tap skipBtn", "wait 5");
