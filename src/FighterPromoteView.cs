@@ -276,8 +276,8 @@ public partial class FighterPromoteView : MonoBehaviour
         if (_task.GetTarget() == fighter && _task.type == TaskTypes.LEVELING_UP)
         {
             // Manual tasks for this fighter's leveling are completed at once while this view is
-            // enabled.
-            _task.ChangeStatus(Reborn.TaskManaging.Status.COMPLETED);
+            // enabled, by the evaluation that raised this event.
+            _task.ChangeStatus(Reborn.TaskManaging.Status.COMPLETED, false);
         }
     }
 

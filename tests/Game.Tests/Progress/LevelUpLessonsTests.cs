@@ -29,13 +29,15 @@ public class LevelUpLessonsTests
     [Fact]
     public void ATrainingBuildingBringsTheLevelUpLessonOnceAndTheDialogAfterItOnTheNextStart()
     {
-        NewPlayer.InTheCity();
+        List<string> logged = new List<string>();
+        NewPlayer.InTheCity(logged);
         List<string> told = NewPlayer.Type(TrainingBuilt.Concat(new[] { "screen", "tap nextButton", "tap Headquarters", "screen" }).ToArray());
         Assert.Contains("  text  TutorialPanel/Text: \"Your gladiator has the experience to level up. Level him up at the training grounds.\"", told);
         Assert.DoesNotContain(told.SkipWhile(line => line != "> tap Headquarters"), line => line.Contains("buildingSelectedButtons/buildingName"));
         told = NewPlayer.Type("tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap promoteBtn", "tap multiResourcesButtonInstance/buyButton",
             "wait 75", "tap selectButton#1", "wait 3", "screen", "tap nextButton");
         Assert.Contains("  text  TutorialPanel/Text: \"Your gladiator is stronger and has a new skill.\"", told);
+        Assert.DoesNotContain(logged, line => line.Contains("Exception"));
         Assert.True(Tutorial.Instance.isTutorialDone<LevelUpTutorial>());
         Assert.Single(GameFSM.gameData.fighters.Single().activeSkills);
         Engine.NextStart();
