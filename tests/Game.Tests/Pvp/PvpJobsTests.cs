@@ -95,9 +95,10 @@ public class PvpJobsTests : IDisposable
     public void AFightLeftUnfinishedIsWarnedOfOnTheNextStartOnceTheInfirmarysLessonIsDone()
     {
         NewPlayer.InTheCity();
-        // The map's second mission fought: the gladiator comes back wounded (a lost fight leaves the player on the map).
+        // The map's second mission fought and surrendered after its first blows (its dice are the clock's): the gladiator
+        // comes back wounded (a lost fight leaves the player on the map).
         Run("wait 3", "tap divisionChangeWindow/background", "wait 1", "tap mapButton", "wait 5", "tap nextButton", "tap nextButton", "tap power", "tap randomMissionWindow/closeButton", "tap CampaignMatch_0_0-1 (CAMPAIGN)", "tap buyButton",
-            "wait 5", "tap referenceFighterInfo/button", "tap Cell(0,-2)", "tap toCombatButton", "wait 60", "tap skipBtn", "wait 5", "tap cityBtn", "wait 5", "tap nextButton");
+            "wait 5", "tap referenceFighterInfo/button", "tap Cell(0,-2)", "tap toCombatButton", "wait 15", "tap surrenderButton", "wait 5", "tap skipBtn", "wait 5", "tap cityBtn", "wait 5", "tap nextButton");
         // The first infirmary built: its lesson leads the wounded gladiator's heal.
         Run("tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton#2", "tap okButton", "wait 130", "tap Infirmary");
         Assert.Contains("  text  TutorialPanel/Text: \"Your gladiator is hurt. Heal him in the infirmary.\"", NewPlayer.Type("screen"));
