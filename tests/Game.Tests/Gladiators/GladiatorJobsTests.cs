@@ -81,6 +81,7 @@ public class GladiatorJobsTests
         NewPlayer.InTheCity();
         List<string> told = NewPlayer.Type(Promoted, "tap GladiatorResidence", "tap specialButton", "screen");
         Assert.Equal("\"Spartacus\"", Says(told, "userFightersWindow/scroll/content/Spartacus/availableGrp/gladiatorNameTxt"));
+        Assert.Equal("\"Resting\"", Says(told, "Spartacus/availableGrp/statusTxt"));
         Assert.Equal(FighterTypes.SWORD_SHIELD, Spartacus.type);
         // The residence's hire button: the statue window has none to open, and its price (50 hard coins) is more than the
         // player has: the shop of hard coins opens.
@@ -92,6 +93,7 @@ public class GladiatorJobsTests
         Assert.Equal("\"Unlocks at headquarters level 2\"", Says(told, "previewGladiatorWindow/unlockText"));
         told = NewPlayer.Type("tap previewGladiatorWindow/closeButton", "wait 1", "tap gladiatorHiringWindow/hardButton/buyHardButton", "screen");
         Assert.True(Touchable(told, "GladiatorShopWindow/shopGrp/hardCoinPack0/buyButton"));
+        Assert.Equal("\"Pouch of gems\"", Says(told, "shopGrp/hardCoinPack0/nameText"));
         Assert.Single(GameFSM.gameData.fighters);
     }
 
