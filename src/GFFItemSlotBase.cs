@@ -21,6 +21,9 @@ public partial class GFFItemSlotBase : GFFSlotUI
 
     public virtual void Initialize(EquipableItemData _item)
     {
+        // Item is assigned first, so the thumbnail the content shows (onShow) is this item's, and it
+        // is already set even when the slot hides itself below.
+        Item = _item;
         content.SetActive(true);
 
         if (cross != null)
@@ -29,10 +32,6 @@ public partial class GFFItemSlotBase : GFFSlotUI
         }
 
         border.sprite = itemSelectedBorder;
-
-        // Item is assigned before the prefab lookup, so it is already set even when the slot hides
-        // itself below.
-        Item = _item;
 
         itemInfoPrefab = GFFEquipableItemManager.Instance.GetItemPrefabObjectData(_item.objPath);
 

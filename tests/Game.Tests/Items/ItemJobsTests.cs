@@ -198,6 +198,8 @@ public class ItemJobsTests : IClassFixture<ItemCity>
     public void TheForgeSpendsTheChosenItemsToRaiseTheMainItemsExperienceOnceSomeAreChosen()
     {
         int gold = Gold, items = GameFSM.gameData.armory.GetAllItems().Count;
+        List<string> logged = new List<string>();
+        Application.logMessageReceived += (message, trace, type) => logged.Add(message);
         Play("tap Forge", "tap specialButton", "tap mainItemButton", "tap btn#1", "tap forgeButton/forgeButton", "screen");
         // No item chosen to forge into it: the forge button is off (the screen lists no touch on it) and the window asks for them.
         Assert.DoesNotContain("  touch CityHud/Hud/WINDOWS/forgeWindow/forgeButton/forgeButton", told);
@@ -208,6 +210,8 @@ public class ItemJobsTests : IClassFixture<ItemCity>
         // (The lists offer the weapon worth most first: the chest's spatha here, then the gladius its lesson forged and the chest's gladius.)
         Play("tap forgedItem1Button", "tap btn#2", "tap nextButton", "screen");
         Assert.Contains("  text  CityHud/Hud/WINDOWS/forgeWindow/experienceBar/expToSum: \"50\"", told);
+        // The slot the lesson's forging filled, filled again: its thumbnail shows this item, none is missing.
+        Assert.DoesNotContain(logged, line => line.Contains("Exception"));
         int cost = int.Parse(told.First(line => line.Contains("forgeButton/costs/cost/quantityLabel:")).Split('"')[1]);
         Play("tap forgeButton", "wait 5", "screen");
         Assert.Equal(items - 1, GameFSM.gameData.armory.GetAllItems().Count);
