@@ -579,7 +579,7 @@ public partial class GameData
         string id = _event.GetEventDataID();
         if (liveEvents.ContainsKey(id))
             return;
-        liveEvents[id] = new LiveEventData { eventId = id, isNew = true, stageIndex = -1, extraData = new Dictionary<string, string>() };
+        liveEvents[id] = new LiveEventData { eventId = id, isNew = true, stageIndex = -1, livesLeft = _event.GetLiveAttemps(), extraData = new Dictionary<string, string>() };
     }
 
     public bool IsEventAlreadyAdded(string _eventId)

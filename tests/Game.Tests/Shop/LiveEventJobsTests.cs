@@ -96,14 +96,18 @@ public class LiveEventJobsTests
     [Fact]
     public void AFightLostSpendsALifeAndWithNoLifeLeftOnlyTheContinueForHardCoinsIsOffered()
     {
-        // One life: the event's fight given up (a defeat) spends it.
+        // One life, spent by the event's fight lost (given up once it has begun).
         InTheCityAnswering("live-event", json => json.Replace("\"m_lifeAttempts\": 3", "\"m_lifeAttempts\": 1"));
         NewPlayer.Type("wait 5", "tap divisionChangeWindow/closeButton", "wait 3", "tap singlePlayerEventInfoWindow/nextButton", "wait 5",
-            "tap EventPoint/Gladiator Festival", "wait 2", "tap m_combatButton/buyButton", "wait 5", "tap surrenderButton", "wait 3");
-        Assert.Equal(0, GameFSM.gameData.GetLiveEventData(LiveEventManager.Instance.currentEvent.GetEventDataID()).livesLeft);
+            "tap EventPoint/Gladiator Festival", "wait 2", "tap m_combatButton/buyButton", "wait 5", "tap referenceFighterInfo/button",
+            "tap Cell(0,-2)", "tap toCombatButton");
+        Func<int> lives = () => GameFSM.gameData.GetLiveEventData(LiveEventManager.Instance.currentEvent.GetEventDataID()).livesLeft;
+        Assert.Equal(1, lives());
+        NewPlayer.Type("wait 2", "tap surrenderButton", "wait 5", "tap skipBtn", "wait 5");
+        Assert.Equal(0, lives());
 
-        // Back on the map (the challenge's lesson met on the way), the event's window offers no fight, only the continue.
-        List<string> told = NewPlayer.Type("tap nextButton", "tap nextButton", "wait 2", "tap power", "wait 2", "tap randomMissionWindow/closeButton",
+        // On the map (the challenge's lesson met on the way), the event's window offers no fight, only the continue.
+        List<string> told = NewPlayer.Type("tap mapButton", "wait 5", "tap nextButton", "tap nextButton", "tap power", "tap randomMissionWindow/closeButton",
             "wait 2", "tap EventPoint/Gladiator Festival", "wait 2", "screen");
         Assert.DoesNotContain(told, line => line.Contains("m_combatButton/buyButton"));
         Assert.Contains(told, line => line.EndsWith("m_continueButton/costs/cost/quantityLabel: \"5\""));
