@@ -305,6 +305,8 @@ public static partial class Program
             Canvas root = canvas == null ? null : canvas.rootCanvas;
             if (root != null && root.renderMode == RenderMode.ScreenSpaceCamera && root.worldCamera != null)
                 world = root.worldCamera.WorldToScreenPoint(world);
+            else if (root != null && root.renderMode == RenderMode.WorldSpace && (root.worldCamera != null || camera != null))
+                world = (root.worldCamera != null ? root.worldCamera : camera).WorldToScreenPoint(world);
             _point = OnTheGlass(world);
             return true;
         }

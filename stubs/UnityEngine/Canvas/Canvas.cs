@@ -3,7 +3,8 @@ namespace UnityEngine
 {
     public enum RenderMode
     {
-        ScreenSpaceCamera = 1
+        ScreenSpaceCamera = 1,
+        WorldSpace = 2
     }
 
     [RequireComponent(typeof(RectTransform))]
