@@ -79,7 +79,7 @@ public static partial class Scenes
         // The look's combat sounds (Resources Sounds/<folder><container>, named in its prefab file): a silent clip each.
         FXHitContainerCombat sounds = EngineLoop.CreatePrefab("CombatSounds").AddComponent<FXHitContainerCombat>();
         foreach (FieldInfo field in typeof(FXHitContainerBase).GetFields().Where(field => field.FieldType == typeof(AudioClip[])))
-            field.SetValue(sounds, new[] { AudioClip.Create(field.Name, 0, 1, 44100, false) });
+            field.SetValue(sounds, new[] { AudioClip.Create(field.Name, 1, 1, 44100, false) });
         // Its particles: a blank particle prefab each.
         foreach (FieldInfo field in typeof(FXHitContainerBase).GetFields().Where(field => field.FieldType == typeof(GameObject)))
             field.SetValue(sounds, EngineLoop.CreatePrefab(field.Name).AddComponent<ParticleSystem>().gameObject);
@@ -173,7 +173,7 @@ public static partial class Scenes
     static CombatPowerUpManager.PowerUpDefinition PowerUp(PowerUpTypes _type, float _value)
     {
         return new CombatPowerUpManager.PowerUpDefinition { powerUpType = _type, value = _value, titleKey = "POWER_UP_" + _type.ToString().ToUpperInvariant(),
-            descriptionKey = "POWER_UP_" + _type.ToString().ToUpperInvariant() + "_DESCRIPTION", powerUpSound = AudioClip.Create(_type.ToString(), 0, 1, 44100, false) };
+            descriptionKey = "POWER_UP_" + _type.ToString().ToUpperInvariant() + "_DESCRIPTION", powerUpSound = AudioClip.Create(_type.ToString(), 1, 1, 44100, false) };
     }
 
     /// <summary>A boss's intro prefab: the camera's trip from behind him to his face, his words and the prompt to go on.</summary>
@@ -257,7 +257,7 @@ public static partial class Scenes
         skills.floorMask = grid.clickLayer;
         BattleArenaSounds sounds = Root(scene, "BattleArenaSounds").AddComponent<BattleArenaSounds>();
         sounds.crowd = Mark(sounds, "crowd").gameObject;
-        sounds.enterJingle = AudioClip.Create("enterJingle", 0, 1, 44100, false);
+        sounds.enterJingle = AudioClip.Create("enterJingle", 1, 1, 44100, false);
         // A step whose fighter stays idle this long (seconds) is ended for it.
         Root(scene, "TurnsManager").AddComponent<TurnsManager>().maxIdleTime = 10f;
 
@@ -477,7 +477,7 @@ public static partial class Scenes
         // Its parts' sounds: a silent clip each; a UI prefab's objects are UI objects.
         foreach (MonoBehaviour part in prefab.GetComponentsInChildren<MonoBehaviour>(true))
             foreach (FieldInfo field in part.GetType().GetFields().Where(field => field.FieldType == typeof(AudioClip) && field.GetValue(part) == null))
-                field.SetValue(part, AudioClip.Create(field.Name, 0, 1, 44100, false));
+                field.SetValue(part, AudioClip.Create(field.Name, 1, 1, 44100, false));
         if (!(prefab is FighterWorldMarker || prefab is SkillLineController))
             UI(prefab);
         SkillIcons(prefab);

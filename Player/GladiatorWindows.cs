@@ -35,7 +35,7 @@ public static partial class Scenes
         ArtDeep(presentation, 4);
         States(presentation);
         presentation.stars = Enumerable.Range(0, 5).Select(i => Mark(Mark(presentation, "star" + i), "on").gameObject.AddComponent<UnityEngine.UI.Image>().transform.parent.gameObject).ToArray();
-        presentation.firstPartState.starAppearSounds = presentation.stars.Select(star => AudioClip.Create(star.name, 0, 1, 44100, false)).ToArray();
+        presentation.firstPartState.starAppearSounds = presentation.stars.Select(star => AudioClip.Create(star.name, 1, 1, 44100, false)).ToArray();
         presentation.activeSkillsSlots = Enumerable.Range(0, 2).Select(i => Mark(presentation, "activeSkillSlot" + i).gameObject).ToArray();
         presentation.passiveSkillsSlots = Enumerable.Range(0, 3).Select(i => Mark(presentation, "passiveSkillSlot" + i).gameObject).ToArray();
         presentation.m_objectsToFrontCanvas = new Transform[0];
@@ -294,7 +294,7 @@ public static partial class Scenes
         // A gladiator's sounds in the city (Resources Sounds/Gladiator/CitySounds, named in its look's prefab): a silent clip each.
         FXHitContainerCity sounds = EngineLoop.CreatePrefab("CitySounds").AddComponent<FXHitContainerCity>();
         foreach (System.Reflection.FieldInfo field in typeof(FXHitContainerCity).GetFields().Where(field => field.FieldType == typeof(AudioClip[])))
-            field.SetValue(sounds, new[] { AudioClip.Create(field.Name, 0, 1, 44100, false) });
+            field.SetValue(sounds, new[] { AudioClip.Create(field.Name, 1, 1, 44100, false) });
         Resources.Add("Sounds/Gladiator/CitySounds", sounds.gameObject);
         // Each class's default weapons, which a gladiator shows while its hands are empty (Resources Items/Default); its window's weapon slot, the right hand's.
         foreach (FighterManager.GladiatorClass type in fighters.gladiatorTypesArray)

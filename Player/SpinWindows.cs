@@ -60,8 +60,8 @@ public static partial class Scenes
         fsm.slowingDown.animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 2f, 2f), new Keyframe(1f, 1f, 0f, 0f));
         foreach (System.Reflection.FieldInfo field in typeof(SpinMinigameFsm).GetFields())
             if (field.FieldType == typeof(AudioClip))
-                field.SetValue(fsm, AudioClip.Create(field.Name, 0, 1, 44100, false));
-        fsm.runningState.runningSound = fsm.slowingDown.slowingDownSound = AudioClip.Create("spinning", 0, 1, 44100, false);
+                field.SetValue(fsm, AudioClip.Create(field.Name, 1, 1, 44100, false));
+        fsm.runningState.runningSound = fsm.slowingDown.slowingDownSound = AudioClip.Create("spinning", 1, 1, 44100, false);
 
         // The slices lie flat on the turning part, each a fill of the wheel turned to its place, its prize's icon out along it.
         Transform slices = Placed(Mark(fsm.spinTransform, "slices"));
