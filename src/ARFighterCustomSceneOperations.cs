@@ -19,6 +19,7 @@ public partial class ARFighterCustomSceneOperations : ARCustomSceneOperations
 	private GameObject fighterModel;
 	private ScreenResolutionChanger screenResolution;
 	private bool takingPhoto;
+	private int arSessionCount;
 	private bool tutorialStep1Complete;
 	private bool tutorialStep2Complete;
 
@@ -31,12 +32,18 @@ public partial class ARFighterCustomSceneOperations : ARCustomSceneOperations
 	public override void CustomArSessionStart()
 	{
 		var fighterAsyncId = fighterData.id + "_DETAIL";
+		var session = ++arSessionCount;
 		DeactivateCity();
 		ArFsm.arController.ToggleContentCamera(false);
 		takingPhoto = false;	
 		FighterManager.Instance.InstantiateAsyncFighter(fighterAsyncId, fighterData, true, false,
 			(go, y) =>
 			{
+				if (session != arSessionCount)
+				{
+					Destroy(go);
+					return;
+				}
 				fighterModel = go;
 				fighterModel.name = fighterData.id;
 				InstantiateFighter(fighterModel);
@@ -51,9 +58,14 @@ public partial class ARFighterCustomSceneOperations : ARCustomSceneOperations
 	public override void CustomArSessionStopped()
 	{
 		ActivateCity();
-		// This assumes fighterModel was set by the load callback; if the session stops before
-		// that, it is still null here.
-		Destroy(fighterModel.gameObject);
+		arSessionCount++;
+		// fighterModel is only set by the load callback; if the session stops before that, it is
+		// still null here.
+		if (fighterModel != null)
+		{
+			Destroy(fighterModel.gameObject);
+			fighterModel = null;
+		}
 		scaleAndRotateHelper.Reset();
 		var cityFighter = (CityFighter)CityManager.Instance.GetEntity(fighterData.id);
 		CityHud.Instance.FighterWindow.OpenWithOwnedFighter(cityFighter);
