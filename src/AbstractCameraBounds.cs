@@ -65,7 +65,7 @@ public abstract partial class AbstractCameraBounds : MonoBehaviour
 		{
 			var rhs = _point - pointA;
 			var cross = Vector3.Cross(Direction, rhs);
-			return cross.magnitude;
+			return cross.magnitude / Direction.magnitude;
 		}
 
 		/// <summary>
@@ -79,7 +79,7 @@ public abstract partial class AbstractCameraBounds : MonoBehaviour
 			// the projection.
 			_point.y = pointA.y;
 
-			var vectorD = Vector3.Dot(Direction, _point - pointA);
+			var vectorD = Vector3.Dot(Direction, _point - pointA) / Direction.sqrMagnitude;
 			var point = pointA + Direction * vectorD;
 
 			return point;
@@ -319,7 +319,7 @@ public abstract partial class AbstractCameraBounds : MonoBehaviour
 					new Vector2(segment.pointB.x, segment.pointB.z),
 					ref intersection))
 				{
-					var dist = Vector3.Distance(myPosition, intersection);
+					var dist = Vector2.Distance(new Vector2(myPosition.x, myPosition.z), intersection);
 
 					if (dist < closestDistance)
 					{
