@@ -34,9 +34,12 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
             }
         }
 
+        private int skillAnimationWaitVersion;
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         IEnumerator ExitWhenSkillAnimationEnds()
         {
+            int startedVersion = skillAnimationWaitVersion;
             AnimatorStateInfo info = myOwner.MyAnimator.GetCurrentAnimatorStateInfo(0);
             // Waits at most MAX_TIME_WAITING_ANIMATION_STARTS (0.5 s) for the animator to enter a
             // state tagged as a skill, so an action with no skill animation cannot hang here.
@@ -52,6 +55,13 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
             while (!myOwner.IsIdle() && !myOwner.IsGrounded())
             {
                 yield return new WaitForEndOfFrame();
+            }
+
+            // The state was left while waiting; whatever state is current now decides what
+            // comes next.
+            if (startedVersion != skillAnimationWaitVersion)
+            {
+                yield break;
             }
 
             //Check if the character is supposed to still do stuff
@@ -76,7 +86,9 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
             base.Exit(_nextState);
             ActionController.OnActionFinishes -= ExitWhenActionEnds;
             myOwner.OnAttackReceived -= MyOwner_OnAttackReceived;
-            // The argument is a new iterator instance, not the one that was started.
+            skillAnimationWaitVersion++;
+            // The argument is a new iterator instance, not the one that was started; the version
+            // bumped above is what ends that one.
             myOwner.StopCoroutine(ExitWhenSkillAnimationEnds());
         }
 
