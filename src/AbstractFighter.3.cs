@@ -142,7 +142,9 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
                 {
                     accumulatedConditionModifier.MergeWith(conditionsToVerify[i]);
                     conditionsToVerify.RemoveAt(i);
+                    i--;
                 }
+                conditionsToVerify.Add(accumulatedConditionModifier);
             }
             else
             {
