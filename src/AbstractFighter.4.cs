@@ -29,7 +29,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
         {
             // Banners skip multipliers, conditions and animations; a non-skill hit only makes the
             // attacker face its nearest enemy, which requires a non-null attacker here.
-            if (_type != AttackTypes.SKILL)
+            if (_type != AttackTypes.SKILL && _attacker != null)
                 _attacker.endStepState.VolatilLookAtNearestEnemy();
 
             MyLifeModule.DoDamage(_totalDamage);
