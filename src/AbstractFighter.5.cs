@@ -260,9 +260,8 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 
     public void ResetConsumableStatPoints(StatType _statType)
     {
-        // Because the removal passes through the cripple halving, a crippled fighter holding 5
-        // movement points drops only to 2.
-        ModifyConsumableStatPoints(_statType, -GetConsumableStatPoints(_statType));
+        // The balance is set to 0 directly, so the cripple halving does not apply to a reset.
+        consumableStatPoints[_statType] = 0;
     }
 
 	public int ModifyConsumableStatPoints(StatType _statType, int _quantity)
