@@ -505,7 +505,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 
                     if( movementNeed )
                     {
-                        var memorableExecutionHex = myOwner.GetPoint();
+                        var memorableExecutionHex = HexCoord.AtPosition( _attackResults[0].attacker.MyTransform.Find("Hip").position );
 
                         _attackResults[0].attacker.ChangeStatusToMoving(memorableExecutionHex, true);
                     }
