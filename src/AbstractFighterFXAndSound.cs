@@ -25,27 +25,7 @@ public partial class AbstractFighterFXAndSound : MonoBehaviour {
 			myWeapon = tmpEquip.GetWeapon();	//Weapon is added later than FXSound component
 		}
 
-		// Every handler added here must be removed in OnDisable, because the notifier, life module
-		// and fighter may outlive this component.
-		AnimationNotifier notifier = fighter.GetComponent<AnimationNotifier>();
-		notifier.OnHitGround += HandleOnHitGround;
-		notifier.OnDummyBlock += HandleOnDummyBlock;
-		notifier.OnAttackStart += HandleOnAttackStart;
-
-		notifier.OnHeavyHitFloor += HandleOnHeavyHitFloor;
-		notifier.OnShout += HandleOnShout;
-		notifier.OnDodge += HandleOnDodge;
-		notifier.OnTaunt += HandleOnTaunt;
-		notifier.OnJump += HandleOnJump;
-		notifier.OnSkillScream += HandleOnSkillScream;
-		notifier.OnSkillFx += HandleOnSkillFx;
-		notifier.OnWeaponFX += OnWeaponFX;
-
-		LifeModule life = fighter.GetComponent<LifeModule>();
-		life.OnLifeChange += HandleOnLifeChange;
-		
-		fighter.OnAttack += HandleOnAttack;
-		fighter.OnConditionMiss += HandleOnConditionMiss;
+		SubscribeToFighter();
 
 		myRenderer = GetFighterSkinSkinnedMeshRenderer();
 		// The hips bone anchors the block sparks in OnHitBlocked.
@@ -111,6 +91,37 @@ public partial class AbstractFighterFXAndSound : MonoBehaviour {
 		SoundManager.Instance.Play3DSound(fxContainer.optionalEnterArenaSound,transform.position);
 		// The instance is destroyed after the particle system's main duration.
 		Destroy(tmpParticle, tmpParticleSys.main.duration);
+	}
+
+	void OnEnable() {
+		// The fighter is null until Start has run; Start makes the first subscriptions itself.
+		if (fighter != null) {
+			SubscribeToFighter();
+		}
+	}
+
+	void SubscribeToFighter() {
+		// Every handler added here must be removed in OnDisable, because the notifier, life module
+		// and fighter may outlive this component.
+		AnimationNotifier notifier = fighter.GetComponent<AnimationNotifier>();
+		notifier.OnHitGround += HandleOnHitGround;
+		notifier.OnDummyBlock += HandleOnDummyBlock;
+		notifier.OnAttackStart += HandleOnAttackStart;
+
+		notifier.OnHeavyHitFloor += HandleOnHeavyHitFloor;
+		notifier.OnShout += HandleOnShout;
+		notifier.OnDodge += HandleOnDodge;
+		notifier.OnTaunt += HandleOnTaunt;
+		notifier.OnJump += HandleOnJump;
+		notifier.OnSkillScream += HandleOnSkillScream;
+		notifier.OnSkillFx += HandleOnSkillFx;
+		notifier.OnWeaponFX += OnWeaponFX;
+
+		LifeModule life = fighter.GetComponent<LifeModule>();
+		life.OnLifeChange += HandleOnLifeChange;
+		
+		fighter.OnAttack += HandleOnAttack;
+		fighter.OnConditionMiss += HandleOnConditionMiss;
 	}
 
 	void OnDisable() {
