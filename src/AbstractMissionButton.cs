@@ -59,9 +59,9 @@ public abstract partial class AbstractMissionButton : MonoBehaviour
         // Without animation the delay is forced to zero.
         _delay = _animate ? _delay : 0f;
 
-        if (_toggle)
+        if (_toggle || !_animate)
         {
-            // Hiding never deactivates the object here; only showing activates it.
+            // Showing always activates the object; hiding deactivates it here only without animation.
             gameObject.SetActive(_toggle);
         }
 
