@@ -178,7 +178,7 @@ public class AchievementMission : ScriptableObject
 		// Non-persistent missions still save at the moment a level is reached, so the lock and
 		// quantity survive.
 		if (persistent || SavedValueForced)
-			UpdateSavedValue(_quantity);
+			UpdateSavedValue(currentQuantity);
 	}
 
 	// -------------------------------------------------------------------------
@@ -256,7 +256,7 @@ public class AchievementMission : ScriptableObject
 			// into the next level while a reward waits. Locked first, so that this call does not
 			// lock again.
 			lockedDifficulty = _difficulty;
-			SetCurrentQuantity (GetTargetQuantity (_difficulty));   
+			SetCurrentQuantity ((accumulable ? 0 : GetAccumulatedQuantity (_difficulty)) + GetTargetQuantity (_difficulty));   
 		} 
 		else{
 			if (this.isAchievement && GetRewardAt (_difficulty) != null) {

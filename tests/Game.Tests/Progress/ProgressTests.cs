@@ -139,6 +139,31 @@ public class AchievementsTests
         AchievementsManager.Instance.IncreaseValue("WIN_COMBATS", 1);
         Assert.Equal(3f, reloaded.GetAccumulatedQuantity());
     }
+
+    [Fact]
+    public void AValuePassingItsGoalIsSavedAsTheGoal()
+    {
+        Engine.Fresh();
+        AchievementMission mission;
+        AchievementsManager manager = NewManager(out mission, 3f);
+        manager.IncreaseValue("WIN_COMBATS", 5);
+        Assert.Equal(3f, mission.GetAccumulatedQuantity());
+        Assert.Equal(3f, manager.SavedData.achievements["WIN_COMBATS"].currentValue);
+    }
+
+    [Fact]
+    public void ALaterLevelReachedKeepsTheEarlierLevelsProgress()
+    {
+        Engine.Fresh();
+        AchievementMission mission;
+        AchievementsManager manager = NewManager(out mission, 3f, 10f);
+        mission.rewards[0] = null;
+        manager.IncreaseValue("WIN_COMBATS", 3);
+        manager.IncreaseValue("WIN_COMBATS", 12);
+        Assert.Equal(1, mission.GetLastPendingReward());
+        Assert.Equal(13f, mission.GetAccumulatedQuantity());
+        Assert.True(mission.IsCompleted(1));
+    }
 }
 
 public class WindowTests
