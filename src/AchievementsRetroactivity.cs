@@ -53,7 +53,7 @@ public class AchievementsRetroactivity : MonoBehaviour
         int forgeLevel = 0;
         List<EquipableItemData> items = GameFSM.gameData.armory.GetAllItems(false);
         for (int i = 0; i < items.Count; ++i)
-            forgeLevel = items[i].GetForgeLevel(false);
+            forgeLevel += items[i].GetForgeLevel(false);
         achievementsManager.IncreaseValue("FORGE_ACHIEVEMENT", forgeLevel);
 
         // Runs last so marking sees all the values set above.
