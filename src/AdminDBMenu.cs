@@ -116,6 +116,24 @@ public partial class AdminDBMenu: MonoBehaviour
     {
         gameObject.SetActive(true);
 
+        if (multiplayerEvents != null)
+        {
+            multiplayerEventDropdown.onValueChanged.RemoveAllListeners();
+            multiplayerEventDropdown.onValueChanged.AddListener((int arg0) => {
+                UpdateEventInfo();
+            });
+        }
+
+        matchmakingButton.onClick.RemoveAllListeners();
+        matchmakingButton.onClick.AddListener(delegate {
+            Matchmaking();
+        });
+
+        matchmakingAndPlayButton.onClick.RemoveAllListeners();
+        matchmakingAndPlayButton.onClick.AddListener(delegate {
+            MatchmakingAndPLay();
+        });
+
         playerIdInputField.text = GameFSM.userSaveGame.GetUserInfo().GetUserId(false);
 
         playerIdInputField.textComponent.ArabicFix();
@@ -124,8 +142,7 @@ public partial class AdminDBMenu: MonoBehaviour
     /// -----------------------------------
     private void Close()
     {
-        // Close removes these listeners and Awake adds them only once, so after a close these
-        // controls stay inert for the life of this object.
+        // Close removes these listeners; Open adds them again when the menu is reopened.
         multiplayerEventDropdown.onValueChanged.RemoveAllListeners();
         matchmakingButton.onClick.RemoveAllListeners();
         matchmakingAndPlayButton.onClick.RemoveAllListeners();
