@@ -18,6 +18,7 @@ public partial class AndroidPermissionWindow : GFFWindow
 
 	public void Open( string _localizedTitle, string _localizedBody, System.Action _whenClosed  )
 	{
+		goToSettingsButton.OnClickEvent -= OnClickGoToSettings;
 		goToSettingsButton.OnClickEvent += OnClickGoToSettings;
 		base.Open();
 
