@@ -13,6 +13,7 @@ public class AreaBoostAction : PassiveActionController
     public StatType statTypeToModify;
     public StackSkillMultiplicatorTable stackMultiplicator;
     private TurnsManager turnManager;
+    private float appliedEffect;
 
     public AreaBoostAction() { }
 
@@ -26,7 +27,8 @@ public class AreaBoostAction : PassiveActionController
         CombatManager.Instance.OnFighterRemoved += CombatManager_Instance_OnFighterRemoved;
         turnManager = CombatManager.Instance.TurnsManager;
 
-        float effect = 1f + GetEffect(true);
+        appliedEffect = GetEffect(true);
+        float effect = 1f + appliedEffect;
 
         Target.MyStats.ModifyStat(statTypeToModify, effect);
     }
@@ -34,9 +36,9 @@ public class AreaBoostAction : PassiveActionController
     protected override void RemoveAction(bool _manual, bool _autoDestroy = true)
     {
         //end the effect
-        float effect = GetEffect(true);
+        float effect = appliedEffect;
         // Undoes the multiplier applied at start, e.g. a 0.2 effect applied x1.2 is reverted by
-        // x(1/1.2). Only exact if GetEffect returns the same value now as when applied.
+        // x(1/1.2). Uses the value stored when the effect was applied.
         float revertedtStValue = 1f / (1f + effect);
 
         Target.MyStats.ModifyStat(statTypeToModify, revertedtStValue);
