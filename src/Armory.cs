@@ -43,11 +43,11 @@ public partial class Armory : Building
 		
 		armoryTaskProperty = buildTaskProperty as ArmoryTaskProperty;
 
-		capacity = armoryTaskProperty.GetTotalSlotsForLevel(_level);
+		capacity = armoryTaskProperty.GetTotalSlotsForLevel(Mathf.Min(_level, GetLevel()));
 
-		// Adds the per-level allowance for each level from the current one up to _level, on top of
-		// the level total.
-		for (int i = GetLevel() - 1; i < _level; i++)
+		// Adds the per-level allowance for each level above the current one up to _level, on top of
+		// the current level total.
+		for (int i = GetLevel(); i < _level; i++)
 		{
 			capacity += maxItemsAllowed[i];
 		}

@@ -42,11 +42,11 @@ public class Storehouse : Building
 	public int GetItemCapacity(int _level)
 	{
 		ArmoryTaskProperty armoryTaskProperty = buildTaskProperty as ArmoryTaskProperty;
-		int totalSlotsForLevel = armoryTaskProperty.GetTotalSlotsForLevel(_level);
+		int totalSlotsForLevel = armoryTaskProperty.GetTotalSlotsForLevel(Mathf.Min(_level, GetLevel()));
 		int level = GetLevel();
-		// Starts from the slots for _level and adds maxItemsAllowed for each entry from the
-		// current level - 1 up to _level - 1.
-		for (int i = level - 1; i < _level; i++)
+		// Starts from the slots for the lower of _level and the current level and adds
+		// maxItemsAllowed for each level above the current one up to _level.
+		for (int i = level; i < _level; i++)
 		{
 			totalSlotsForLevel += maxItemsAllowed[i];
 		}
