@@ -72,7 +72,7 @@ public partial class AvailableGladiatorInfo : MonoBehaviour
                         statusImg.sprite = trainingSp;
                         break;
                     default:
-                        return;
+                        break;
                 }
             else
             {
