@@ -529,6 +529,7 @@ public abstract class BaseMatch : ScriptableObject
             };
             copyList[0].fighterType = FighterTypes.ALL;
             copyList[0].quantity = 3;
+            _restrictions = copyList.ToArray();
         }
     }
 
