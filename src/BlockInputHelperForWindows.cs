@@ -6,6 +6,8 @@ public partial class BlockInputHelperForWindows : MonoBehaviour
     {
         // This counts the enabled helpers. Input stays blocked while any of them is enabled.
         blockingWindowsOpened++;
+        m_restoreCameraMove = false;
+        m_restoreCameraZoom = false;
 
         if (CameraBehaviour.Instance != null && CameraBehaviour.Instance.RtsCamera != null)
         {
