@@ -216,7 +216,7 @@ public partial class BoosterManager : MonoBehaviour
     {
         bool has_active_booster = false;
         ConsumableBoosterPrefab booster = GetActiveBooster(type);
-        if (booster != null)
+        if (booster != null && GetPendingTime(type) > 0)
         {
             has_active_booster = true;
         }
