@@ -12,6 +12,11 @@ public partial class BoosterSelectorEntry : MonoBehaviour
 		// back belong to this entry only.
 		consumable = new ConsumableItemData(_item.infoPrefabPath);
 		ConsumableItemPrefab itemObject = GFFConsumableItemManager.Instance.GetItemPrefabObjectData(consumable.objPath);
+		if(itemObject == null)
+		{
+			gameObject.SetActive(false);
+			return;
+		}
 		ConsumableItemDefinition itemDefinition = itemObject.GetConsumableItemDefinition();
 		// Items whose booster flag does not match the opening mode are hidden, unless all
 		// consumables were requested; hidden entries never subscribe to clicks.
