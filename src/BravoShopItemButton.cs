@@ -93,8 +93,8 @@ public partial class BravoShopItemButton : MonoBehaviour
                 buyButton.enabled = false;
             }
 
-            // Every call adds another handler; ChangeItem calls Initialize, so one handler per
-            // call stays attached to each item.
+            // Any earlier handler is removed first, so only one handler stays attached to the item.
+            shopItem.OnStatusChangeEvent -= ShopItemStatusChange;
             shopItem.OnStatusChangeEvent += ShopItemStatusChange;
 
             //Get the price from the shop manager information.
@@ -177,6 +177,10 @@ public partial class BravoShopItemButton : MonoBehaviour
     /// </summary>
     public void ChangeItem(BravoShopItem _item)
     {
+        if (shopItem != null)
+        {
+            shopItem.OnStatusChangeEvent -= ShopItemStatusChange;
+        }
         shopItem = _item;
         Initialize();
     }

@@ -74,6 +74,7 @@ public partial class GladiatorHeroesShopItemButton : MonoBehaviour
         }
 
         // Keeps the button's enabled state and price in step with later availability changes.
+        shopItem.OnStatusChangeEvent -= ShopItemStatusChange;
         shopItem.OnStatusChangeEvent += ShopItemStatusChange;
 
         SetPriceAndText();
@@ -137,6 +138,10 @@ public partial class GladiatorHeroesShopItemButton : MonoBehaviour
 
     public void ChangeItem(BravoShopItem _item)
     {
+        if (shopItem != null)
+        {
+            shopItem.OnStatusChangeEvent -= ShopItemStatusChange;
+        }
         shopItem = _item;
 
         Initialize();
