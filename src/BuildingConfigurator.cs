@@ -269,7 +269,7 @@ public partial class BuildingConfigurator : MonoBehaviour {
                     _trainingBuilding.maxGladiators[i] = 1;
                     _trainingBuilding.maxGladiatorLevelLevels[i] = GetInt(csvDictionary, name, "MAX_GLADIATOR_LVL", i);
                 }
-				else if( _headquarterTaskProperty != null )
+				else if( _headquarterTaskProperty != null && _clanBuilding == null && _alchemist == null )
                     _headquarterTaskProperty.neededCityLevels[i] = GetInt(csvDictionary, name, "LVL_NEEDED", i);               
                 else if (_clanBuilding != null)
                 {
@@ -325,7 +325,7 @@ public partial class BuildingConfigurator : MonoBehaviour {
 			//Replace all commas for dot
 			_tempStr = _tempStr.Replace( ',', '.' ); 
 			
-			if( float.TryParse( _tempStr, out _return ) == false )
+			if( float.TryParse( _tempStr, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out _return ) == false )
 			{
 				if( _showError )
 				{
