@@ -172,8 +172,8 @@ public partial class BuildingTaskProperty : GFFTaskProperty
 
     public bool WillUnlockByHqUpgrade(int _hqLvl)
     {
-        // True when the HQ upgrade adds no allowed count.
-        return GetMaxDifferenceByHqUpgrade(_hqLvl) == 0;
+        // True when the HQ upgrade adds allowed count.
+        return GetMaxDifferenceByHqUpgrade(_hqLvl) > 0;
     }
 
     public virtual float GetTaskTime(int _level)
