@@ -2,7 +2,7 @@ using System.IO;
 
 public class BytesDownloader : FileDownloader<byte[], FileBundle>{
     
-    public override string FileExtension{ get => "csv"; set => FileExtension = value; }
+    public override string FileExtension{ get => "csv"; set { } }
     
     public override byte[] GetDefaultFile (int _index){
         return fileBundles[_index].defaultFile.bytes;
