@@ -161,6 +161,7 @@ public partial class ChainedModule : MonoBehaviour
 		}
 
 		this.garbage.Clear();
+		this.stagesPosition.Clear();
 	}
 
 	public void AddStagePosition(int _position, int _stageNumber)
