@@ -31,7 +31,7 @@ public partial class ChakramActionController : ActionController
 
     public override void StartExecutingAction(Action _callback = null)
     {
-        base.StartExecutingAction();
+        base.StartExecutingAction(_callback);
         PlayActionAnim(false);
         FighterEquipment equipment          = Executer.GetComponent<FighterEquipment>();
 		m_weaponAnchor                      = equipment.GetItemAnchor(SlotType.LeftWeapon);
@@ -240,10 +240,9 @@ public partial class ChakramActionController : ActionController
         }
 
         Transform specialWeaponAnchor   = Executer.Equipment.GetSpecialCharacterItemAnchor(0);
-        // The special item anchor is hidden both when the weapon is hidden and when it is shown
-        // again.
+        // The special item anchor is hidden with the weapon and shown again with it.
         if (specialWeaponAnchor != null)
-            specialWeaponAnchor.gameObject.SetActive(false);
+            specialWeaponAnchor.gameObject.SetActive(toggle);
     }
 
     private List<Vector3> GetChakramTargetPositionsOrderedByDistance(List<AbstractFighter> enemiesInsideAreaExceptTarget)

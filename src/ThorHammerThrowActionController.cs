@@ -34,7 +34,7 @@ public partial class ThorHammerThrowActionController : ActionController
 
     public override void StartExecutingAction(System.Action _callback = null)
     {
-        base.StartExecutingAction();
+        base.StartExecutingAction(_callback);
 
         var fighterEquipment = Executer.GetComponent<FighterEquipment>();
         m_weaponAnchor = fighterEquipment.GetItemAnchor(SlotType.RightWeapon);

@@ -18,11 +18,8 @@ public class ThorStormActionController : ActionController {
     [SerializeField] private GameObject m_invokeLightningParticle;
     [SerializeField] private AudioClip m_invokeLightingSound;
 
-    /// <summary>
-    /// Base is called without the callback, so any callback passed here is not forwarded.
-    /// </summary>
     public override void StartExecutingAction(Action _callback = null) {
-        base.StartExecutingAction();
+        base.StartExecutingAction(_callback);
         PlayActionAnim();
         // Both coroutines start together, so m_attackDelay and m_invokeDelay are each measured
         // from this call, not from one another.
