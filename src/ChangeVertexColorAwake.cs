@@ -10,12 +10,15 @@ public partial class ChangeVertexColorAwake : MonoBehaviour
 		Mesh mesh = GetComponent<MeshFilter>().mesh;
 		Vector3[] vertices = mesh.vertices;
 		Color[] colors = mesh.colors;
+		bool hasColors = colors.Length == vertices.Length;
+		if (!hasColors)
+			colors = new Color[vertices.Length];
 
 		for (int i = 0; i < vertices.Length; i++)
 		{
-			// Existing vertex colours are multiplied by the tint, so a mesh with no colours gives
-			// an empty array here.
-			colors[i] *= color;
+			// Existing vertex colours are multiplied by the tint; a mesh with no colours starts
+			// from white here.
+			colors[i] = (hasColors ? colors[i] : Color.white) * color;
 		}
 
 		mesh.colors = colors;
