@@ -173,7 +173,7 @@ public partial class ChestController : MonoBehaviour
         {
             if (mixerToOutputSound == SoundManager.SoundMangerAudiomixers.BuildingsMusic)
             {
-                SoundManager.Instance.Play2DSound(idleSound, mixerToOutputSound);
+                SoundManager.Instance.Play2DSound(openSound, mixerToOutputSound);
             }
             else
             {
