@@ -96,8 +96,11 @@ public partial class ChestRewardInfo : MonoBehaviour
             specialAnimation.Play();
         }
 
-        // Special particles are instantiated without a null check, unlike the appear particles.
-        PrepareAndPlayParticles(selectedFxsOptions.specialParticles, false);
+        // Special particles are instantiated only when assigned, like the appear particles.
+        if (selectedFxsOptions.specialParticles != null)
+        {
+            PrepareAndPlayParticles(selectedFxsOptions.specialParticles, false);
+        }
 
         SoundManager.Instance.Play2DSound(specialAppearSound, SoundManager.SoundMangerAudiomixers.SFXMenus);
     }
