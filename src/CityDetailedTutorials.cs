@@ -40,13 +40,13 @@ public partial class BuildInfirmaryTutorial : CityTutorial
 
 				var _tasks = TaskManager<TaskTypes>.Instance.GetActiveTasks(TaskTypes.UPGRADE);
 
-				// The guard i > 0 means the first task is never removed even when its target is
-				// null; the Exists cast below runs on it regardless.
+				// Tasks whose target is null or destroyed are removed before the Exists cast
+				// below runs.
 				for (int i = 0; i < _tasks.Count; i++)
 				{
 					// Removing at i and then decrementing i re-checks the element that shifted
 					// into that slot.
-					if (i > 0 && _tasks.Count > 0 && (Object) _tasks[i].GetTarget() == null)
+					if (_tasks.Count > 0 && (Object) _tasks[i].GetTarget() == null)
 					{
 						_tasks.RemoveAt(i);
 						i--;
@@ -305,7 +305,7 @@ public abstract partial class BuildingsCompletedTutorial : CityTutorial
 	private void TaskCompletedListener(Task<TaskTypes> _task)
 	{
 		if (_task.type != TaskTypes.UPGRADE) return;
-		var _building = (Building) _task.GetTarget();
+		var _building = _task.GetTarget() as Building;
 		// A task whose target is not a Building is ignored.
 		if (_building == null) return;
 
