@@ -23,7 +23,7 @@ public partial class CityHud : ResourceHud
                 if(transform.root.gameObject.activeSelf == false)
                 {
                     transform.root.gameObject.SetActive(true);
-                    CityManager.Instance.OnEndedInitialization += HandleOnEndedInitialization;
+                    CityManager.Instance.OnEndedInitialization -= HandleOnEndedInitialization;
                     Start();
                 }
                 
@@ -196,8 +196,8 @@ public partial class CityHud : ResourceHud
     }
 
     /// <summary>
-    /// Runs once per city initialization. It unsubscribes itself at once, because Start and the
-    /// scene-load path both subscribe it again.
+    /// Runs once per city initialization. It unsubscribes itself at once, because Start subscribes
+    /// it again on each return to the city.
     /// </summary>
     public void HandleOnEndedInitialization()
     {
@@ -223,8 +223,8 @@ public partial class CityHud : ResourceHud
         CityManager.Instance.OnUnselectedBuilding += HandleOnUnselectedBuilding;
         CityManager.Instance.OnSelectedObstacle += HandleOnSelectedObstacle;
         CityManager.Instance.OnUnselectedObstacle += HandleOnUnselectedObstacle;
-        // Subscribing here after a scene reload can add a second handler. The self-removal in the
-        // handler keeps the task subscriptions from stacking up.
+        // The scene-load path removes any earlier handler before calling Start, and the handler
+        // removes itself, so the task subscriptions do not stack up.
         CityManager.Instance.OnEndedInitialization += HandleOnEndedInitialization;
         BoosterManager.OnBoosterActive += HandleOnBoosterActive;
         ClanWarsManager.OnStateChange += ClanWarsManager_OnStateChange;

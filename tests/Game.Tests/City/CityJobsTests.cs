@@ -153,6 +153,16 @@ public class CityJobsTests
         Assert.DoesNotContain(Screen(), line => line.Contains("caravanUpgradePrefab"));
     }
 
+    [Fact]
+    public void BackFromTheMapABuildingBuiltInTheCityGetsOneHarvestIcon()
+    {
+        NewPlayer.InTheCity();
+        Type("tap divisionChangeWindow/closeButton", "tap mapButton", "wait 5", "tap nextButton", "tap nextButton", "tap power", "tap randomMissionWindow/closeButton", "tap cityBtn", "wait 5");
+        Type("tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#5", "tap okButton", "wait 30", "tap GoldMine");
+        // The HUD heard the city's set-up once on its return, so the mine's end of building made one icon.
+        Assert.Contains("  touch CityHud/Hud/FLOATING_BACK/harvestIcon", Screen());
+    }
+
     List<string> Screen()
     {
         int from = told.Count;
