@@ -60,6 +60,7 @@ public partial class CityLevelUpWindow : GFFWindow
         this.mySequence = DOTween.Sequence();
         // Loops forever and is not part of mySequence, so killing the sequence in Close does not
         // stop it.
+        this.yellowRays.transform.DOKill(false);
         this.yellowRays.transform.DORotate(new Vector3(0.0f, 0.0f, 360f), 20f, RotateMode.LocalAxisAdd).SetEase(Ease.Linear).SetLoops(-1);
 
         Ease ease = Ease.OutCubic;

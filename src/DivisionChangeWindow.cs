@@ -75,6 +75,7 @@ public partial class DivisionChangeWindow : GFFWindow
         leagueLevelTitle.text = RebornLocalization.Get(LEAGUE_LEVEL_KEY, new string[] { divisionName });
         leagueLevelTitle.ArabicFix();
 
+        yellowRays.transform.DOKill(false);
         if (promoting)
         {
             // Only reaching exactly the top division gets the max message; GetMaxDivisions is
