@@ -141,6 +141,12 @@ public partial class CityManager : MonoBehaviour
         OnlineMessagesController.OnNewAutomaticallyShowedMessage -= OnNewAutomaticallyShowedMessage;
         GFFOnlineManager.OnAuthenticated -= SetTerrainDependsOnLiveData;
 
+        if (TaskManager<TaskTypes>.Instance != null)
+        {
+            TaskManager<TaskTypes>.Instance.OnTaskComplete -= HandleOnTaskComplete;
+            TaskManager<TaskTypes>.Instance.OnTaskAdded -= HandleOnTaskAdded;
+        }
+
         // At shutdown the online manager may already be destroyed, so the callback is removed only
         // if it still exists.
         if (GFFOnlineManager.Instance != null)
@@ -181,6 +187,8 @@ public partial class CityManager : MonoBehaviour
             cityData = _cityData;
         }
 
+        TaskManager<TaskTypes>.Instance.OnTaskComplete -= HandleOnTaskComplete;
+        TaskManager<TaskTypes>.Instance.OnTaskAdded -= HandleOnTaskAdded;
         TaskManager<TaskTypes>.Instance.OnTaskComplete += HandleOnTaskComplete;
         TaskManager<TaskTypes>.Instance.OnTaskAdded += HandleOnTaskAdded;
 		
