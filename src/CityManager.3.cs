@@ -221,8 +221,8 @@ public partial class CityManager : MonoBehaviour
 /// <summary>
 /// Calls _callback(true, 0) right away and returns true only when every resource difference is
 /// positive and a construction slot is free. Otherwise it opens a purchase window, logs an OPEN
-/// analytics event and returns false. In that case the window reports back through _callback(false,
-/// 0).
+/// analytics event and returns false. In that case the window reports whether the player paid
+/// through _callback(paid, 0).
 /// </summary>
 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public bool TryToUpgradeBuilding(Building _building, GFFResourcesCollection[] _costs, List<Task<TaskTypes>> _activeTasks, System.Action<bool, int> _callback)
@@ -303,7 +303,7 @@ public partial class CityManager : MonoBehaviour
 
         window.Open(body, delegate(bool boughtWithHard)
                           {
-                              _callback(false, 0);
+                              _callback(boughtWithHard, 0);
                           },
                           updatedActiveTasks,
                           ownedResources);

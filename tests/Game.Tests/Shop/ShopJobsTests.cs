@@ -68,9 +68,10 @@ public class ShopJobsTests
         told = NewPlayer.Type(warehouse);
         Assert.Contains(told, line => line.EndsWith("buyHardWindow/messageTxt: \"You lack the resources to build Warehouse. Buy them with hard coins?\""));
         Assert.Contains(told, line => line.EndsWith("buyHardWindow/hardButton/hardCostLabel: \"11\""));
-        NewPlayer.Type("tap buyHardButton", "wait 2");
+        told = NewPlayer.Type("tap buyHardButton", "wait 2", "screen");
 
-        // The 11 are paid, and gold and wood are bought up to what the storage holds.
+        // The 11 are paid, the warehouse paid for stays placed, and gold and wood are bought up to what the storage holds.
+        Assert.Contains(told, line => line.EndsWith("touch Warehouse"));
         Assert.Equal(9, GFFResourcesManager.Instance.GetResource(ResourceTypes.HARD_COIN));
         Assert.Equal(1000, GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD));
         Assert.Equal(1000, GFFResourcesManager.Instance.GetResource(ResourceTypes.WOOD));
