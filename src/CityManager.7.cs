@@ -17,7 +17,10 @@ public partial class CityManager : MonoBehaviour
 
             if (GameFSM.Instance.isSpectator)
             {
-                myOwner.DoSelectionTest(SelectedBuilding.gameObject);
+                if (SelectedBuilding != null)
+                {
+                    myOwner.DoSelectionTest(SelectedBuilding.gameObject);
+                }
                 return;
             }
 
@@ -87,7 +90,10 @@ public partial class CityManager : MonoBehaviour
             }
             myOwner.AttachBuildingArrows(null, false);
             myOwner.AttachBuildingGrid(null, false);
-            SelectedBuilding.ToggleSelected(false);
+            if (SelectedBuilding != null)
+            {
+                SelectedBuilding.ToggleSelected(false);
+            }
         }
         #endregion
     }
