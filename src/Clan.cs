@@ -139,7 +139,7 @@ public class Clan
 					if (clanMember.quarantine == flag)
 					{
 						// The role check is strict, so ties keep the earlier pick. A later member
-						// wins on fame or power alone even with a lower role.
+						// wins on fame or power only within the same role.
 						if (clanMember.role > clanRole)
 						{
 							clanRole = clanMember.role;
@@ -147,13 +147,13 @@ public class Clan
 							num3 = clanMember.power;
 							result = clanMember.id;
 						}
-						else if (clanMember.fame > num2)
+						else if (clanMember.role == clanRole && clanMember.fame > num2)
 						{
 							num2 = clanMember.fame;
 							num3 = clanMember.power;
 							result = clanMember.id;
 						}
-						else if (clanMember.power > num3)
+						else if (clanMember.role == clanRole && clanMember.power > num3)
 						{
 							num3 = clanMember.power;
 							result = clanMember.id;
@@ -182,13 +182,13 @@ public class Clan
 						num3 = clanMember.power;
 						result = clanMember.id;
 					}
-					else if (clanMember.fame > num2)
+					else if (clanMember.role == clanRole && clanMember.fame > num2)
 					{
 						num2 = clanMember.fame;
 						num3 = clanMember.power;
 						result = clanMember.id;
 					}
-					else if (clanMember.power > num3)
+					else if (clanMember.role == clanRole && clanMember.power > num3)
 					{
 						num3 = clanMember.power;
 						result = clanMember.id;

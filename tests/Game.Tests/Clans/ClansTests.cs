@@ -94,6 +94,9 @@ public class ClansTests
             Member("cheat", ClanRole.CoChairman, 900, true),
         };
         Assert.Equal("general", Clan.GetNextClanMasterID(clan));
+        // Fame ranks members of one role only: a plain member of more fame does not pass the general.
+        clan.members[2] = Member("regular", ClanRole.Regular, 150);
+        Assert.Equal("general", Clan.GetNextClanMasterID(clan));
 
         clan.members.RemoveRange(1, 2);
         Assert.Equal("cheat", Clan.GetNextClanMasterID(clan));
