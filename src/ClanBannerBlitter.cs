@@ -101,6 +101,8 @@ public static partial class ClanBannerBlitter {
         if (rt != null)
         {
             rt.Release();//release the old render texture
+            rt.width = resolution;
+            rt.height = resolution;
         }
         else
         {
@@ -111,6 +113,7 @@ public static partial class ClanBannerBlitter {
         // fully transparent.
         Texture2D temp = new Texture2D(1, 1, TextureFormat.ARGB32, false);
         temp.SetPixels(new Color[] { new Color32(0, 128, 128, 0) });
+        temp.Apply();
         Graphics.Blit(temp, rt);
         GameObject.Destroy(temp);
 
