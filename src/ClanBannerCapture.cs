@@ -57,6 +57,7 @@ public partial class ClanBannerCapture : MonoBehaviour {
     {
         Texture2D texture2D = new Texture2D(1, 1, TextureFormat.ARGB32, false);
         texture2D.SetPixels(new Color[] { new Color32(0, 0, 0, 0) });
+        texture2D.Apply();
         // A 1x1 transparent texture blitted over the whole target fills it with transparent
         // pixels.
         Graphics.Blit(texture2D, cam.targetTexture);
