@@ -69,8 +69,8 @@ public partial class ClanFlagEditorWindow : MonoBehaviour
 
     public void OnBackButtonClicked (GameObject _source)
     {
-        // Reverts the dropdowns to the entry state; once isSetup is true each reassignment writes
-        // back into bannerData too.
+        // Reverts the dropdowns to the entry state; the change events they fire are ignored while
+        // SetData runs.
         SetData(new ClanBanner(entryBase64));
         createContent.OnFlagEditorWindowClose(entryBase64);
         // The preview is recaptured from the entry string so it no longer shows the discarded
@@ -101,6 +101,8 @@ public partial class ClanFlagEditorWindow : MonoBehaviour
 
     void SetData (ClanBanner data)
     {
+        bool wasSetup = isSetup;
+        isSetup = false;
         bannerData = data;
         // These self-assignments change nothing; the dropdown assignments below are what update
         // the editor.
@@ -115,6 +117,7 @@ public partial class ClanFlagEditorWindow : MonoBehaviour
         patternTrimColor.swatch.value = data.trimSwatch;
         logoMainColor.swatch.value = data.iconSwatch1;
         logoSecondayColor.swatch.value = data.iconSwatch2;
+        isSetup = wasSetup;
     }
 
 	
