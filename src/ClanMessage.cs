@@ -358,7 +358,7 @@ public partial class ClanMessage {
                     }
                     else
                     {
-                        this.message = RebornLocalization.Get(CLAN_CHAT_REQUESTED_TEXT, clanRequestorName, t.ToString());
+                        this.message = RebornLocalization.Get(CLAN_CHAT_REQUESTED_TEXT, clanRequestorName, orbs.ToString());
                         messageType = MessageType.System;
                     }
                 }
