@@ -28,10 +28,16 @@ public partial class ClanWarsCapturePointVisual : ClanWarsCapturePointVisualBase
     }
     public void OnDestroy()
     {
-        // Assumes Awake found a RebornButton and RefreshVisual ran; otherwise btn or capturePoint
-        // is null here.
-        btn.OnClickEvent -= HandleOnClickEvent;
-        capturePoint.OnStateChange -= OnCapturePointStateChanged;
+        // Awake may find no RebornButton and RefreshVisual may never run, so btn or capturePoint
+        // can be null here.
+        if (btn != null)
+        {
+            btn.OnClickEvent -= HandleOnClickEvent;
+        }
+        if (capturePoint != null)
+        {
+            capturePoint.OnStateChange -= OnCapturePointStateChanged;
+        }
         if (ClanWarsManager.Instance != null)
         {
             ClanWarsManager.Instance.OnOrderReceive -= OnClanWarsOrderReceive;
