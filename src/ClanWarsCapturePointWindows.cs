@@ -105,6 +105,8 @@ public partial class ClanWarsCapturePointWindows : GFFWindow
     {
         // Each switch adds exactly one action handler and the click handler removes its own before
         // switching, so the button never fires both handlers.
+        actionButton.OnClickEvent -= OnGoLeaderBoardsClicked;
+        actionButton.OnClickEvent -= OnGoBackClicked;
         actionButton.OnClickEvent += OnGoLeaderBoardsClicked;
         actionButtonText.text = RebornLocalization.Get("CAPTURE_POINT_INFO_WINDOW_GO_TO_LEADERBOARDS");
         RebornLocalizationExt.ArabicFix(actionButtonText);
