@@ -138,6 +138,7 @@ public partial class ClanWarsManager : MonoBehaviour
 		GameFSM.OnOnlineInitialized -= GameFSM_OnOnlineInitialized;
 		GFFOnlineManager.OnInternetConnectionLost -= InternetConnectionLost;
 		onlineManager.RemoveArenaStateChangeCallback(ArenaStateChangeCallback);
+		onlineManager.RemoveClanWarOrderCallback(OrderToACapturePoint);
 		onlineManager.RemoveClanChatCallback(ClanChatMessage);
 	}
 	#endregion
