@@ -37,7 +37,7 @@ public partial class ClanWindowJoinContent : ClanWindowBaseContent
 
         // A new search term restarts paging at the first page. Repeating the same term keeps the
         // current page.
-        if (searchBy != prevSearch)
+        if ((searchBy ?? string.Empty) != (prevSearch ?? string.Empty))
         {
             prevSearch = searchBy;
             skipAmount = 0;
