@@ -3,6 +3,7 @@ using UnityEngine;
 
 public partial class ClanWindowMyClanContent : ClanWindowBaseContent
 {
+    private readonly List<GameObject> memberRows = new List<GameObject>();
     public void Initialize(ClanWindow _mainWindow, bool _isSimplified, Clan _clan = null)
     {
 		mainWindow = _mainWindow;
@@ -145,8 +146,10 @@ public partial class ClanWindowMyClanContent : ClanWindowBaseContent
 
             typeOfJoin.ArabicFix();
 
-            // Rows are created only for a non-empty list; calling this method again adds new rows
-            // without removing earlier ones.
+            // Rows are created only for a non-empty list; rows from an earlier call are removed
+            // first.
+            foreach (var row in memberRows) Destroy(row);
+            memberRows.Clear();
             if(_clan.members != null && _clan.members.Count > 0)
             {
                 InstantiateClanMembers(_clan.members);
@@ -214,6 +217,7 @@ public partial class ClanWindowMyClanContent : ClanWindowBaseContent
 			var instance = Instantiate(clanMemberTemplate, clanMemberTemplate.transform.parent);
 			instance.transform.localScale = Vector3.one;
 			instance.transform.localPosition = Vector3.one;
+			memberRows.Add(instance.gameObject);
 
 			instance.Initiliaze(i + 1, members[i], mainWindow, clanData);
 		}
