@@ -45,17 +45,19 @@ public partial class ClanWindowMyClanMemberTemplate : MonoBehaviour
         switch (memberData.role)
         {
             case ClanRole.ClanMaster: roleText.text = RebornLocalization.Get("_CLAN_MASTER_PLAYER");
+                roleImage.gameObject.SetActive(true);
                 roleText.ArabicFix();
                 roleImage.sprite = UIClan.GetRoleIcon(memberData.role);
                 break;
             case ClanRole.General: roleText.text = RebornLocalization.Get("_CLAN_GENERAL_PLAYER");
+                roleImage.gameObject.SetActive(true);
                 roleText.ArabicFix();
                 roleImage.sprite = UIClan.GetRoleIcon(memberData.role);
                 break;
             case ClanRole.None: roleText.text = RebornLocalization.Get("_CLAN_REGULAR_PLAYER");
                 roleText.ArabicFix();
-                // The icon is hidden here but never shown again in the other cases, so a reused
-                // row keeps it hidden.
+                // The icon is hidden here and shown again in the master and general cases when a
+                // row is reused.
                 roleImage.gameObject.SetActive(false);
                 break;
         }
