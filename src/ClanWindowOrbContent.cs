@@ -37,8 +37,10 @@ public partial class ClanWindowOrbContent : ClanWindowBaseContent
         storehouseBar.Initialize();
 
         GetClanChat();
-        // The orb callback is registered again on every call to Initialize. OnDestroy removes it
-        // once and checks for a null manager, since the manager may already be gone at teardown.
+        // The orb callback is removed before it is registered again on every call to Initialize.
+        // OnDestroy removes it once and checks for a null manager, since the manager may already be
+        // gone at teardown.
+        GFFOnlineManager.Instance.RemoveRecievedOrbsCallback(OnOrbsReceived);
         GFFOnlineManager.Instance.AddRecievedOrbsCallback(OnOrbsReceived);
     }
 
@@ -72,6 +74,8 @@ public partial class ClanWindowOrbContent : ClanWindowBaseContent
         if (CityHud.Instance.uiClanChat.HasHistory || hasChat)
         {
             List<ClanMessage> clanHistory = CityHud.Instance.uiClanChat.ScrollerMessages;
+            if (CityHud.Instance.uiClanChat.HasHistory)
+                chatHistory = new List<ClanMessage>();
 
             for (int i = 0; i < clanHistory.Count; i++)
             {
@@ -93,7 +97,7 @@ public partial class ClanWindowOrbContent : ClanWindowBaseContent
                     if (getClanSucces)
                     {
                         // The fetched list replaces chatHistory, while the local-history branch
-                        // appends to it.
+                        // rebuilds it from the local history when there is one.
                         chatHistory = chat;
                         hasChat = true;
                     }
