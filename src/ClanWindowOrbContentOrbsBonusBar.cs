@@ -79,6 +79,7 @@ public partial class ClanWindowOrbContentOrbsBonusBar : MonoBehaviour
             levelTxt[i].SetActive(false);
             levelSliders[i].value = 0;
             glows[i].SetActive(false);
+            percentageText[i].SetActive(true);
             percentageText[i].GetComponent<Text>().text = string.Format("{0}%", building.GetDonationBonusValue(orbsType, i) * 100f).ToString();
         }
 
