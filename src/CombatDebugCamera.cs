@@ -218,6 +218,7 @@ public partial class CombatDebugCamera : MonoBehaviour
         public Transform target;
         public int xRange;
         public float zoomForAspectRation;
+        private Vector3 lastNoiseAndShake;
 
         public Vector3 InitialPosition { get; private set; }
         public Quaternion InitialRotation { get; private set; }
@@ -245,6 +246,7 @@ public partial class CombatDebugCamera : MonoBehaviour
             base.Enter(_parameters);
 
             myOwner.noiseAndShake.StopNoise(false);
+            lastNoiseAndShake = Vector3.zero;
         }
 
         public override void LateUpdate()
@@ -299,9 +301,11 @@ public partial class CombatDebugCamera : MonoBehaviour
                 destination.z = Mathf.Clamp(destination.z, minZPosition, float.MaxValue);
                 destination.x = Mathf.Clamp(destination.x, -xRange, +xRange);
                 // Lerp with Time.deltaTime closes a frame-rate dependent fraction of the gap each
-                // frame. Noise is added on top of the smoothed position, so the shake does not
-                // accumulate into the stored position.
-                cameraTransform.position = Vector3.Lerp(cameraTransform.position, destination, Time.deltaTime) + noiseAndShake;
+                // frame. Last frame's noise is removed before smoothing and the new noise is added
+                // on top, so the shake does not accumulate into the position.
+                Vector3 basePosition = cameraTransform.position - lastNoiseAndShake;
+                cameraTransform.position = Vector3.Lerp(basePosition, destination, Time.deltaTime) + noiseAndShake;
+                lastNoiseAndShake = noiseAndShake;
             }
 
             if (rotate)
@@ -419,6 +423,7 @@ public partial class CombatDebugCamera : MonoBehaviour
         public void MemorableDeathCamera(AbstractFighter _attacker, AbstractFighter _target)
         {
             memorableDeath = true;
+            lastNoiseAndShake = Vector3.zero;
             // Frames the midpoint of the two fighters from 10 units up and 11 units back along
             // world Z, looking 2 units above the ground. The shot is held until the attacker's
             // animation hit event fires.
