@@ -38,6 +38,7 @@ public class CombatEvaluator : MonoBehaviour
         if(GameObject.Find("CombatEvaluatorInstance"))
         {
             Destroy(gameObject);
+            enabled = false;
         }
         else
         {
