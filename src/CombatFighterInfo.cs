@@ -179,7 +179,7 @@ public partial class CombatFighterInfo : MonoBehaviour {
 
         // A class whose allowed quantity is zero shows the lock icon; HandleOnClickEvent uses that
         // icon to pick the locked message over the capacity one.
-        if(quantityRestriction.quantity == 0) {
+        if(quantityRestriction != null && quantityRestriction.quantity == 0) {
             SetAsLocked(true);
         } else {
             SetAsLocked(false);
@@ -537,7 +537,12 @@ public partial class CombatFighterInfo : MonoBehaviour {
 
         CurrentSelected = null;
 
+        if(alreadyAddedFighter != null) {
+            alreadyAddedFighter.OnClickedUp -= PlacedFighterClicked;
+        }
+
         alreadyAddedFighter = _fighter;
+        alreadyAddedFighter.OnClickedUp -= PlacedFighterClicked;
         alreadyAddedFighter.OnClickedUp += PlacedFighterClicked;
 
         SetAsPlaced(true);
