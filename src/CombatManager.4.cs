@@ -135,9 +135,9 @@ public partial class CombatManager : MonoBehaviour
 			_maxLife += _fighter.MyLifeModule.maxLife;
 		}
 
-		// With no fighters on that side both sums are zero and 0/0 gives NaN, which Clamp01 does
-		// not turn into a number in range.
-		return Mathf.Clamp01( _accumLife / _maxLife );
+		// With no fighters on that side both sums are zero, so zero is returned instead of
+		// dividing 0/0.
+		return ( _maxLife > 0 ) ? Mathf.Clamp01( _accumLife / _maxLife ) : 0f;
 	}
 
 	public void TogglePause( bool _pause )
