@@ -231,8 +231,8 @@ public class CombatSimulator : MonoBehaviour {
                 List<float> newHealthPercentages = new List<float> ();
                 for (int i = 0; i < fightersWeight.Count; i++) {
                     // The result is a fraction of full life, not of the health the fighter had
-                    // before. With totalLife 200 and 50 lost, the result is 0.75.
-                    float newHPP = (_attackers[i].totalLife - newFightersRemainingHealth[i]) / _attackers[i].totalLife;
+                    // before. With totalLife 200, current health 150 and 50 lost, the result is 0.5.
+                    float newHPP = (_attackers[i].totalLife * _attackers[i].healthRemaining - newFightersRemainingHealth[i]) / _attackers[i].totalLife;
                     newHealthPercentages.Add (newHPP);
                 }
 
@@ -283,9 +283,9 @@ public class CombatSimulator : MonoBehaviour {
         float totalLifePercentage = 0;
         bool isVirgin = false;
         for (int i = 0; i < totalPool.Count; i++) {
-            float fighterRemainingHealth = _attackers [i].totalLife * _attackers [i].healthRemaining;
-            // Current health in absolute units is totalLife times the remaining fraction. For
-            // example, 200 × 0.5 = 100 can be lost at most.
+            float fighterRemainingHealth = _attackers [i].totalLife * _attackers [i].healthRemaining - _fightersHealthToLose [i];
+            // Current health in absolute units is totalLife times the remaining fraction, less what
+            // earlier passes already took. For example, 200 × 0.5 = 100 can be lost at most.
             if (totalPool [i] > fighterRemainingHealth) {
 
                 totalLifePercentage += totalPool [i] - fighterRemainingHealth;
@@ -311,8 +311,8 @@ public class CombatSimulator : MonoBehaviour {
         for (int i = 0; i < _attackers.Length; i++)
         {
             ret[i] = new CombatSimulationResult.FighterSimulatorResult();
-            // Fighters in this path are labelled by their index rather than by fighterID.
-            ret[i].fighter = "Name" + i;
+            // Fighters in this path are labelled by their fighterID.
+            ret[i].fighter = _attackers[i].fighterID;
             ret[i].healthRemaining = _healthRemaining;
         }
 

@@ -360,8 +360,8 @@ public class CombatSimulatorWithDefender : MonoBehaviour
         for (int i = 0; i < _attackers.Length; i++)
         {
             _fightterResult[i] = new CombatSimulationResult.FighterSimulatorResult();
-            // The IDs here are indexes, not the fighterID used in the weighted results.
-            _fightterResult[i].fighter = "Name" + i;
+            // Labelled by fighterID, as in the weighted results.
+            _fightterResult[i].fighter = _attackers[i].fighterID;
             _fightterResult[i].healthRemaining = _healthRemaining;
         }
 
