@@ -259,7 +259,7 @@ public class CombatSimulatorWithDefender : MonoBehaviour
         foreach (var _aux in _fightersResultAux)
         {
             var _finalWeightAux = (float) _aux;
-            float _auxValue = _finalWeightAux / _sumaResultadosAux;
+            float _auxValue = _sumaResultadosAux > 0 ? _finalWeightAux / _sumaResultadosAux : 1f;
             _finalWeights.Add(_auxValue);
         }
 
@@ -282,7 +282,7 @@ public class CombatSimulatorWithDefender : MonoBehaviour
         {
             // The result is a fraction of maxLife, so a fighter already at 50% that loses a
             // quarter of its max life ends at 0.25.
-            float _auxHealthPercentage = (_fightersSimulationData[i].totalLife - _fightersHealthToLose[i]) /
+            float _auxHealthPercentage = (_fightersSimulationData[i].totalLife * _fightersSimulationData[i].healthRemaining - _fightersHealthToLose[i]) /
                                          _fightersSimulationData[i].totalLife;
             _percentages.Add(_auxHealthPercentage);
         }
@@ -331,7 +331,7 @@ public class CombatSimulatorWithDefender : MonoBehaviour
         var _recursiveNedeed = false;
         for (int i = 0; i < _healthToLose.Count; i++)
         {
-            var _healthFighter = _attackers[i].totalLife * _attackers[i].healthRemaining;
+            var _healthFighter = _attackers[i].totalLife * _attackers[i].healthRemaining - _fightersHealthToLose[i];
             // A capped fighter gets weight zero, so later passes only spread loss over fighters
             // who still have health.
             if (_healthToLose[i] > _healthFighter)
