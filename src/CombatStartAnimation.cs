@@ -55,6 +55,10 @@ public partial class CombatStartAnimation : MonoBehaviour
 		}, 0f, delay).From().SetEase(Ease.OutQuart);
 
 		float offset = 2f;
+		Color rightSwordColor = rightSword.color;
+		Color leftSwordColor = leftSword.color;
+		Vector3 rightSwordAngles = rightSword.transform.eulerAngles;
+		Vector3 leftSwordAngles = leftSword.transform.eulerAngles;
 		float swordDuration = 0.3f;
 		Ease ease = Ease.OutCubic;
 		Tween rightSwordMove = DOTween.To(() => rightSword.transform.position, delegate(Vector3 x)
@@ -70,6 +74,8 @@ public partial class CombatStartAnimation : MonoBehaviour
 		}, 0f, swordDuration).From().SetEase(ease);
 
 		float glowDuration = 0.45f;
+		Color glowColor = swordGlow.color;
+		Vector3 glowAngles = swordGlow.transform.eulerAngles;
 		Tween glowFade = DOTween.ToAlpha(() => swordGlow.color, delegate(Color x)
 		{
 			swordGlow.color = x;
@@ -118,6 +124,7 @@ public partial class CombatStartAnimation : MonoBehaviour
 		}, 0f, ribbonDuration).From();
 
 		CanvasGroup group = GetComponent<CanvasGroup>();
+		float groupAlpha = group.alpha;
 		float fadeDuration = 0.3f;
 		Tween groupFade = DOTween.To(() => group.alpha, delegate(float x)
 		{
@@ -167,6 +174,13 @@ public partial class CombatStartAnimation : MonoBehaviour
 		sequence.Play();
 		sequence.OnComplete(delegate
 		{
+			group.alpha = groupAlpha;
+			rightSword.color = rightSwordColor;
+			leftSword.color = leftSwordColor;
+			rightSword.transform.eulerAngles = rightSwordAngles;
+			leftSword.transform.eulerAngles = leftSwordAngles;
+			swordGlow.color = glowColor;
+			swordGlow.transform.eulerAngles = glowAngles;
 			gameObject.SetActive(false);
 			callback();
 		});
