@@ -37,9 +37,9 @@ public partial class CombatTimeController : MonoBehaviour {
     {
         if (changeTimeScaleSmoothly)
         {
-            // Moves at most deltaTime * 2 per frame, e.g. 0.04 at a deltaTime of 0.02; the 0.01
+            // Moves at most unscaledDeltaTime * 2 per frame, e.g. 0.04 at an unscaledDeltaTime of 0.02; the 0.01
             // snap below ends the easing exactly on target.
-            Time.timeScale = Mathf.MoveTowards(Time.timeScale, targetTimeScale, Time.deltaTime * TIMESCALE_CHANGE_SPEED);
+            Time.timeScale = Mathf.MoveTowards(Time.timeScale, targetTimeScale, Time.unscaledDeltaTime * TIMESCALE_CHANGE_SPEED);
             if (Mathf.Abs(Time.timeScale - targetTimeScale) < 0.01f)
             {
                 Time.timeScale = targetTimeScale;
@@ -86,7 +86,7 @@ public partial class CombatTimeController : MonoBehaviour {
 
     public void Restore(bool _instant = true)
     {
-        // Restore acts once per ChangeToState call; later calls do nothing until a new state is
+        // Restore acts once per ChangeToState or pause; later calls do nothing until a new state is
         // requested.
         if (!restoreAlreadyDone)
         {
@@ -124,6 +124,7 @@ public partial class CombatTimeController : MonoBehaviour {
         {
             // Goes through ChangeState directly, so the unpause Restore returns to the state held
             // before pausing.
+            restoreAlreadyDone = false;
             ChangeState(CombatTimeControllerStates.PAUSE, true);
         }
         else

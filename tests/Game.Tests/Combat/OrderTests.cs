@@ -40,4 +40,27 @@ public class OrderTests
         Assert.Equal(2, orders.DragOrders);
         SoftOrderSystem.OrderRemoved -= onRemoved;
     }
+
+    [Fact]
+    public void TimeSlowedForADragOrderThenPausedComesBackAndEasesWhilePaused()
+    {
+        Engine.Fresh();
+        var time = new GameObject("combat").AddComponent<CombatTimeController>();
+        // A drag order slows the combat to the tactic view and lets it go, as DragToGiveOrderController does.
+        time.ChangeToState(CombatTimeController.CombatTimeControllerStates.TACTIC_VIEW, true);
+        time.Restore(true);
+        Assert.Equal(1f, Time.timeScale);
+
+        // Paused under a window and resumed, the combat runs again.
+        time.Pause(true);
+        Assert.Equal(0f, Time.timeScale);
+        time.Pause(false);
+        Assert.Equal(1f, Time.timeScale);
+
+        // An eased change asked for while paused reaches its speed.
+        time.Pause(true);
+        time.ChangeToState(CombatTimeController.CombatTimeControllerStates.X2, false);
+        UnityEngine.EngineLoop.RunFrames(60);
+        Assert.Equal(2f, Time.timeScale);
+    }
 }
