@@ -144,7 +144,7 @@ public partial class ConditionController : MonoBehaviour {
     public void MergeControllers(AbstractFighter _executer, AbstractFighter _target, DamageCondition.DamageConditionSerializable _damageModifierValuePair) {
         // Takes the larger of the remaining and new durations: 2 turns left plus a new 3-turn
         // condition gives 3, not 5.
-        timeToExpire = (int)Mathf.Max(timeToExpire, _damageModifierValuePair.GetTime());
+        timeToExpire = (int)Mathf.Max(turnsCounter, _damageModifierValuePair.GetTime());
         SetCounters(timeToExpire);
 
         if(OnUpdated != null) {
