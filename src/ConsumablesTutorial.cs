@@ -189,6 +189,7 @@ public partial class ConsumablesTutorial : CityTutorial
         // Unsubscribed before UpdateStages, which subscribes again at stage 1, so the handler is
         // never attached twice.
         cachedResidence.onSelectBuilding -= SelectedBuildingHandler;
+        CityHud.Instance.userFightersWindow.OnInitialize -= Resume;
         CurrentStage = 1;
 
         UpdateStages();
@@ -198,9 +199,9 @@ public partial class ConsumablesTutorial : CityTutorial
     private void ShowArrow(RebornButton button)
     {
         var parentRect = CityHud.Instance.FighterWindow.fighterView.fighterView.consumableOverlay.scrollRect.parent.GetComponent<ScrollRect>();
-        // Scrolled to the bottom and locked so the player cannot scroll the arrowed button out of
+        // Scrolled to the top and locked so the player cannot scroll the arrowed button out of
         // view.
-        parentRect.verticalNormalizedPosition = 0;
+        parentRect.verticalNormalizedPosition = 1;
         parentRect.enabled = false;
 
         GameFSM.tutorialHelper.ShowArrowUI(button, this, 75);
