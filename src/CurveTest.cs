@@ -43,6 +43,7 @@ public partial class CurveTest : MonoBehaviour {
                 log += string.Empty
                     + i + " = " + Evaluate(i) + " (" + yFit[i] + ")\n";
             }
+            Debug.Log(log);
         }
     }
     public float Evaluate(float x){
