@@ -196,9 +196,9 @@ public partial class CustomizationWindow : GFFWindow
 		// and drops the old inventory.
 		if (mode != UIMode.None)
 		{
-			m_mode = mode;
+			Mode = mode;
 		}
-		else if ((m_mode == UIMode.None) && (m_mode != mode))
+		else if (m_mode == UIMode.None)
 		{
 			DestroyInventory();
 			m_mode = UIMode.ShopMode;
@@ -1713,6 +1713,9 @@ public partial class CustomizationWindow : GFFWindow
 		// A fresh copy is used so later edits never write into m_originalData.
 		FighterData forkedFighter = m_originalData.CreateCopy();
 		Fighter.savableSkinConfig = forkedFighter.savableSkinConfig;
+		Fighter.visualPrefab = forkedFighter.visualPrefab;
+		Fighter.cityPrefab = forkedFighter.cityPrefab;
+		Fighter.combatPrefab = forkedFighter.combatPrefab;
 		if (refresh)
 		{
 			RefreshFighterView();
@@ -3040,6 +3043,7 @@ public partial class CustomizationWindow : GFFWindow
 			GameFSM.gameData.AddTintToInventory(slot.Data.key, -1, slot.Data.TintType);
 			ConfigureInventory();
 			CalculateCost();
+			break;
 		}
 	}
 	#endregion
