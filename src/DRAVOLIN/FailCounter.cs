@@ -140,12 +140,16 @@ namespace DRAVOLIN
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private int[] StrToFailData(string data)
         {
+            if (string.IsNullOrEmpty(data))
+            {
+                return new int[0];
+            }
+
             string[] parts = data.Split(';');
             int[] result = new int[parts.Length];
             for (int i = 0; i < parts.Length; i++)
             {
-                // A non-numeric or empty count throws, so an empty row saved as "" fails to
-                // restore.
+                // A non-numeric or empty count throws.
                 result[i] = int.Parse(parts[i]);
             }
 
