@@ -444,8 +444,12 @@ public class DashAction : ActionController
                 }
             }
 
-            // Drops the blocking cell and everything after it. For example, with 5 cells and the
-            // block at index 3, only indices 0 to 2 remain.
+            // Drops everything after the blocking cell, and the blocking cell itself unless an
+            // enemy holds it. For example, with 5 cells and a trap at index 3, only indices 0 to 2
+            // remain.
+            if (targetEnemy != null)
+                ++i;
+
             hexCordsInLine.RemoveRange(i, hexCordsInLine.Count - i);
         }
 
