@@ -15,6 +15,7 @@ public class DashActionWithPush : DashAction
 
     public override void StartExecutingAction(System.Action _callback)
     {
+        pushEnded = false;
         base.StartExecutingAction(_callback);
 
         // The action is ended from Update instead, once the push has also settled.
@@ -56,6 +57,10 @@ public class DashActionWithPush : DashAction
             {
                 pushEnded = true;
             }
+        }
+        else
+        {
+            pushEnded = true;
         }
 
         ReturnToPosition();
