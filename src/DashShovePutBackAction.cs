@@ -69,6 +69,9 @@ public class DashShovePutBackAction : DashActionWithShove
         // Set here and cleared in EndAction.
         Target.TargetOfSkillLock = true;
         Executer.AnimationNotifier.OnSkillHit += Executer_AnimationNotifier_OnSkillHit;
+        hitsCounter = 0;
+        timeCounter = 0f;
+        rotating = throwingEnemy = enemyThrowed = placingToThrowEnemy = false;
         moving = true;
     }
 
