@@ -92,19 +92,24 @@ public static class DataEncryptor {
                     using (CryptoStream cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read)) {
                         
                         // The buffer is sized to the ciphertext, which is at least as long as the
-                        // plaintext, so trailing bytes past the real data stay zero.
+                        // plaintext, and is cut to the bytes actually read.
                         byte[] plainTextBytes = new byte[cipherTextBytes.Length];
+                        int totalRead = 0;
 
                         while (true)
                         {
-                            // Only one Read is made and its count is ignored, so the result keeps
-                            // the zero tail; callers strip it with RemoveZeroes.
-                            cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+                            // Read until the stream ends, counting the bytes actually decrypted.
+                            int read = cryptoStream.Read(plainTextBytes, totalRead, plainTextBytes.Length - totalRead);
+                            if (read > 0) {
+                                totalRead += read;
+                                continue;
+                            }
                             memoryStream.Close();
                             cryptoStream.Close();
                             break;
                         }
 
+                        Array.Resize(ref plainTextBytes, totalRead);
                         return plainTextBytes;
                     }
                 }
@@ -121,16 +126,14 @@ public static class DataEncryptor {
         return randomBytes;
     }
     /// <summary>
-    /// Reverses Plain2CryptedAndZipped: decrypt with the game password, trim the zero tail,
+    /// Reverses Plain2CryptedAndZipped: decrypt with the game password,
     /// LZ4-decompress, then drop any NUL characters.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static byte[] CryptedAndZipped2Plain(byte[] _cryptedAndZipped) {
        
         var decrypted = DecryptFromBase64(System.Convert.ToBase64String(_cryptedAndZipped), GameFSM.Instance.gamePWD);
-        // Trimming is needed because the decrypt buffer is padded with zeroes up to the ciphertext
-        // length.
-        decrypted = RemoveZeroes(decrypted);
+        // The decrypted array already has the exact plaintext length, so no trimming is needed.
 
         var unzipped = DataCompressor.LZ4Decompress(decrypted);
         //QUITA EL TERMINO 
