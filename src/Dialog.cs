@@ -104,12 +104,14 @@ public partial class Dialog : MonoBehaviour
 			pointer.rectTransform.anchorMax = v;
 			pointer.rectTransform.anchorMin = v;
 			pointer.rectTransform.anchoredPosition = new Vector2(-(pointer.rectTransform.sizeDelta.x * pointer.rectTransform.localScale.x) / 2f - arrowOffsetCorrection.x, -arrowOffsetCorrection.y);
+			pointer.rectTransform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 135f));
 			break;
 		case Dialog.DialogPosition.LOWER_RIGHT:
 			v = new Vector2(0f, 1f);
 			pointer.rectTransform.anchorMax = v;
 			pointer.rectTransform.anchorMin = v;
 			pointer.rectTransform.anchoredPosition = new Vector2(pointer.rectTransform.sizeDelta.x * pointer.rectTransform.localScale.x / 2f + arrowOffsetCorrection.x, -arrowOffsetCorrection.y);
+			pointer.rectTransform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 135f));
 			break;
 		case Dialog.DialogPosition.UP:
 			v = new Vector2(0.5f, 0f);
