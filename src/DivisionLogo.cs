@@ -12,7 +12,7 @@ public partial class DivisionLogo : MonoBehaviour
     public void Initialize(LeagueEvent _league, int _division)
     {
         // At or below the limit, divisionNumber is hidden, but only if it is assigned.
-        if (_division > divisionLimitToChangeLogo)
+        if (_division > divisionLimitToChangeLogo && divisionNumber != null)
         {
             divisionNumber.gameObject.SetActive(true);
             divisionNumber.text =  ToRoman(_division - divisionLimitToChangeLogo);
@@ -43,7 +43,7 @@ public partial class DivisionLogo : MonoBehaviour
     /// </summary>
     public void InitializeBigIcon(LeagueEvent _league, int _division)
     {
-        if (_division > divisionLimitToChangeLogo)
+        if (_division > divisionLimitToChangeLogo && divisionNumber != null)
         {
             divisionNumber.gameObject.SetActive(true);
             divisionNumber.text = ToRoman(_division - divisionLimitToChangeLogo);
