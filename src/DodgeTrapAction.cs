@@ -97,12 +97,12 @@ public class DodgeTrapAction : StatsBoostAction
             }
         }
 
-        // More than 3 hazards scores 2, one or two score 1; zero or exactly 3 keep int.MinValue.
+        // More than 3 hazards scores 2, one to three score 1; zero keeps int.MinValue.
         if (trapsAroundCounter > 3)
         {
             retVal = 2;
         }
-        else if (trapsAroundCounter == 1 || trapsAroundCounter == 2)
+        else if (trapsAroundCounter >= 1)
         {
             retVal = 1;
         }
