@@ -252,7 +252,7 @@ namespace ElmeNex
         {
             TrackingState = _arCamera.trackingState;
             TrackingStateReason = _arCamera.trackingReason;
-            if (directionalLight != null)
+            if (directionalLight != null && getLightEstimation)
             {
                 float _lightIntensity = _arCamera.lightEstimation.ambientIntensity;
                 // The ambient intensity is divided by 1000, so an estimate of 1000 gives an
