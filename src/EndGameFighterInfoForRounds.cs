@@ -60,9 +60,9 @@ public partial class EndGameFighterInfoForRounds : MonoBehaviour
     {
         float currentLevelExpProgress = _fighterData.GetExpProgress();
         float currentLevelProgress = _result.currentLevelProgress;
-        // The gain shows only while stored progress is at most one full level and the result did
-        // not fall below it; otherwise only a clamped gain relabels it, and any other case leaves
-        // the label untouched.
+        // The gain shows while stored progress is at most one full level and the result did
+        // not fall below it; a clamped gain otherwise shows the max label, and any other case
+        // (such as a level gained during the match) still shows the gain.
         if (currentLevelExpProgress <= 1f && currentLevelProgress >= currentLevelExpProgress)
         {
             xpLabel.text = "+" + _result.xp;
@@ -71,6 +71,11 @@ public partial class EndGameFighterInfoForRounds : MonoBehaviour
         else if (_result.xpGainReason == MatchResult.FighterResult.XpGainReason.LevelClamped)
         {
             xpLabel.text = RebornLocalization.Get("_MAX");
+            xpLabel.ArabicFix();
+        }
+        else
+        {
+            xpLabel.text = "+" + _result.xp;
             xpLabel.ArabicFix();
         }
     }
