@@ -117,8 +117,8 @@ public partial class ErrorMessageManager : MonoBehaviour {
 
             RectTransform _rt = _item.transform as RectTransform;
 
-            // Shifts by the rect width, not the height, each time a message is shown.
-            _rt.DOLocalMoveY(_rt.localPosition.y + _rt.rect.width, animTime).SetId(_rt).SetEase(Ease.OutCubic);
+            // Shifts by the rect height each time a message is shown.
+            _rt.DOLocalMoveY(_rt.localPosition.y + _rt.rect.height, animTime).SetId(_rt).SetEase(Ease.OutCubic);
         }
     }
 
