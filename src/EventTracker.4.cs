@@ -13,6 +13,7 @@ public partial class EventTracker : MonoBehaviour
     {
         DeltaDNA.GameEvent studioEvent = new DeltaDNA.GameEvent("openMerchant");
         FillUserInfo(ref studioEvent);
+        new DDNADesignEvent(studioEvent);
     }
 
     /// <summary>
@@ -84,7 +85,7 @@ public partial class EventTracker : MonoBehaviour
         deltaEvent.AddParam("missionName", _matchSnapshot.missionNameKey);
         deltaEvent.AddParam("missionNum", _matchSnapshot.stageIndex);
         deltaEvent.AddParam("missionSource", _matchSnapshot.type);
-        deltaEvent.AddParam("roundsCompleted", _matchSnapshot.stageIndex);
+        deltaEvent.AddParam("roundsCompleted", _roundIndex);
         deltaEvent.AddParam("roundsNum", _matchSnapshot.maxRounds);
         deltaEvent.AddParam("userChallengeProgress", progressPerc);
         deltaEvent.AddParam("missionMode", _matchSnapshot.mode);
