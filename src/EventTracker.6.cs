@@ -564,7 +564,7 @@ public partial class EventTracker : MonoBehaviour
         // only the last call here; the early return above leaves it at 0.
         playerMissionCount = 0;
 
-        CampaignProgress campaignProgress = GameFSM.gameData.progress.GetCampaignProgress("Default");
+        CampaignProgress campaignProgress = GameFSM.gameData.progress?.GetCampaignProgress("Default");
         if (campaignProgress == null)
         {
             // With no "Default" campaign progress yet, the count is 1 until MissionOneTutorial is
