@@ -182,10 +182,9 @@ public partial class EventTracker : MonoBehaviour
 
         float averageTraining = 0;
         for (int i = 0; i < fighters.Length; i++) {
-            // A fighter without data resets the running sum to zero instead of adding nothing, so
-            // only fighters after it in the array still count.
+            // A fighter without data adds nothing to the running sum but still counts in the
+            // divisor.
             if (fighters[i].HasData()) averageTraining += fighters[i].Data.training / (float)FighterManager.Instance.maxTraining;
-            else averageTraining = 0;
         }
 
         // Averages the per-fighter training fractions and reports them as a 0-100 percentage, e.g.
