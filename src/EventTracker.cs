@@ -466,13 +466,13 @@ public partial class EventTracker : MonoBehaviour {
 			// Mission IDs are compared as strings; the Consume call ensures each of these
 			// install-attribution events is sent at most once while the disputed flag stays set.
 			if (missionID == "3") {
-				if (!GameFSM.gameData.Is4thCombatDisputed ()) {
+				if (_result.IAmTheWinner() && !GameFSM.gameData.Is4thCombatDisputed ()) {
 					GameFSM.gameData.Consume4thCombat();
 					TrackAppsFlyerEvent(APPSFLYER_FINISH_LEVEL_4);
 				}
 			}
 			else if (missionID == "4"){
-				if (!GameFSM.gameData.Is5thCombatDisputed ()) {
+				if (_result.IAmTheWinner() && !GameFSM.gameData.Is5thCombatDisputed ()) {
 					GameFSM.gameData.Consume5thCombat();
 					TrackAppsFlyerEvent(APPSFLYER_FINISH_LEVEL_5);
 				}
