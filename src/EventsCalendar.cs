@@ -302,12 +302,13 @@ public partial class EventsCalendar : MonoBehaviour
     }
 
     /// <summary>
-    /// Arrow keys work only after events and offers have loaded; season events are not checked
-    /// here.
+    /// Arrow keys work only after events, offers and season events have loaded.
     /// </summary>
     private void Update()
     {
         if (!EventsLoaded)
+            return;
+        if (!SeasonEventsLoaded)
             return;
 
         if (OffersLoaded)
