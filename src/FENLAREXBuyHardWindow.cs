@@ -111,10 +111,11 @@ public partial class GFFBuyHardWindow : GFFWindow
         {
             //If window is open, it has to be closed and opened to refresh prices
             skipCallingCallback = true; //avoid callback being called on Rush time by ResourcesSellButton. This is necessary, evon if all necessary resources have been collected with the time passed, to avoid the task to be completed also both on Rush and Collect
-            // Close clears neededResources, but ToArray below is evaluated before the reopen runs,
-            // while Close has already finished, so the list passed back in is empty.
+            // Close clears neededResources, so the list is copied before Close runs and passed
+            // back in.
+            ResourcesCollection<ResourceTypes>[] resourcesToReopen = neededResources.ToArray();
             Close(false);
-            Open(messageKey, buyCallback, activeTasks, neededResources.ToArray());
+            Open(messageKey, buyCallback, activeTasks, resourcesToReopen);
         }
     }
 
@@ -244,8 +245,9 @@ public partial class GFFBuyHardWindow : GFFWindow
 		}
 
 		// The window closes before the callback because the callback may open another window.
-		// Since paid is already set, Close does not fire a second, false callback.
+		// When nothing was paid, Close already fires the false callback, so it is invoked here only on success.
 		Close();
-		buyCallback(_bool);
+		if (paid)
+			buyCallback(_bool);
 	}
 }

@@ -45,6 +45,17 @@ public class CityJobsTests
     }
 
     [Fact]
+    public void TheBuyWindowOfABuildingWaitingForAnotherStillAsksForWhatItLacksOnceThatOneIsBuilt()
+    {
+        NewPlayer.InTheCity();
+        // The warehouse asked for while the gold mine takes the one construction slot; the mine's build ends under its buy window.
+        Type("tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#5", "tap okButton",
+            "tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#8", "tap okButton", "wait 30");
+        Assert.DoesNotContain(CityManager.Instance.buildingsInsideCity, building => building != null && building.name.StartsWith("Warehouse"));
+        Assert.Contains(Screen(), line => line.Contains("/hardCostLabel: \"") && !line.EndsWith("/hardCostLabel: \"0\""));
+    }
+
+    [Fact]
     public void ABuildingLeftBuildingWhenTheGameQuitsGoesOnOnTheNextStart()
     {
         List<string> logged = new List<string>();
