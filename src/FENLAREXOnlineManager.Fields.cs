@@ -58,6 +58,8 @@ public partial class GFFOnlineManager : MonoBehaviour
 
     OnAuthenticatedDelegated pendingFirstAuthentication;
 
+    int firstAuthenticationId;
+
     /// <summary>
     /// First login of a session: with Facebook when already logged in there, else (or when that fails) with the device account.
     /// The callback is called once; ForceFail ends a login that takes too long.
@@ -66,9 +68,14 @@ public partial class GFFOnlineManager : MonoBehaviour
     {
         lastOnlineCheckResult = null;
         pendingFirstAuthentication = _OnAuthenticated;
+        int authenticationId = ++firstAuthenticationId;
 
         OnAuthenticatedDelegated onFinished = delegate (bool _loginResult, bool _userSwitched, bool _newUser, string _userId, bool _forceDataCheck, bool _maintenance, bool _banned)
         {
+            if (authenticationId != firstAuthenticationId)
+            {
+                return;
+            }
             OnAuthenticatedDelegated callback = pendingFirstAuthentication;
             pendingFirstAuthentication = null;
             if (callback == null)
