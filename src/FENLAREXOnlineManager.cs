@@ -227,8 +227,15 @@ public partial class GFFOnlineManager : MonoBehaviour
         }
         else
         {
-            Coroutine handleTimeout = base.StartCoroutine(HandleTimeout(_onInitialized, GS_TIMEOUT));
             GameSparksManager.AvailableHandler onAvailableDelegate = null;
+            Coroutine handleTimeout = base.StartCoroutine(HandleTimeout(delegate (bool _timeoutResult)
+            {
+                GameSparksManager.OnAvailable -= onAvailableDelegate;
+                if (_onInitialized != null)
+                {
+                    _onInitialized(_timeoutResult);
+                }
+            }, GS_TIMEOUT));
             onAvailableDelegate = delegate (bool _isAvailable)
             {
                 GameSparksManager.OnAvailable -= onAvailableDelegate;
@@ -505,28 +512,28 @@ public partial class GFFOnlineManager : MonoBehaviour
 
                     bool forceDataCheck = false, maintenanceValue = false, banned = false;
 
-                    if (authenticationResponse.ScriptData.ContainsKey("forceDataCheck"))
+                    if (registrationResponse.ScriptData.ContainsKey("forceDataCheck"))
                     {
-                        forceDataCheck = (bool)authenticationResponse.ScriptData.GetBoolean("forceDataCheck");
+                        forceDataCheck = (bool)registrationResponse.ScriptData.GetBoolean("forceDataCheck");
                     }
 
-                    if (authenticationResponse.ScriptData.ContainsKey("maintenance"))
+                    if (registrationResponse.ScriptData.ContainsKey("maintenance"))
                     {
-                        maintenanceValue = authenticationResponse.ScriptData.GetBoolean("maintenance") == true;
+                        maintenanceValue = registrationResponse.ScriptData.GetBoolean("maintenance") == true;
                     }
 
 
-                    if (authenticationResponse.ScriptData.ContainsKey("banned"))
+                    if (registrationResponse.ScriptData.ContainsKey("banned"))
                     {
-                        banned = authenticationResponse.ScriptData.GetBoolean("banned") == true;
+                        banned = registrationResponse.ScriptData.GetBoolean("banned") == true;
                     }
 
 
                     CheckBanState(banned);
-                    onlineManagerImpl.ReadUpdateInfoFromGSData(authenticationResponse.ScriptData);
+                    onlineManagerImpl.ReadUpdateInfoFromGSData(registrationResponse.ScriptData);
 
 
-                    GetLiveDataFromServer(authenticationResponse.ScriptData);
+                    GetLiveDataFromServer(registrationResponse.ScriptData);
                     if (_OnAuthenticated != null)
                     {
                         _OnAuthenticated(true, hasBecomeUnrecognized, true, registrationResponse.UserId, forceDataCheck, maintenanceValue, banned);
@@ -1362,9 +1369,10 @@ public partial class GFFOnlineManager : MonoBehaviour
                     if (_data.UserId == GameFSM.userSaveGame.GetUserInfo().GetUserId(false))
                     {
                         _callback((int)_data.Rank);
-                        break;
+                        return;
                     }
                 }
+                _callback(-1);
             }
             else
             {
