@@ -86,11 +86,14 @@ public partial class GFFSlotArmory : GFFItemSlotBase
 	{
 		int price = EquipableItem.GetItemSellValue(Item, itemInfoPrefab);
 
+		// Recovering costs the same gold that selling the item pays out.
+		if (GFFResourcesManager.Instance.TrySubstract(new GFFResourcesCollection(ResourceTypes.GOLD, price), null).quantity < 0)
+		{
+			return;
+		}
+
         //Recover the item
 		GameFSM.gameData.RecoverArmoryItem(this.Item.id);
 		this.armoryWindow.OnClickRecover(this);
-
-		// Recovering costs the same gold that selling the item pays out.
-		GFFResourcesManager.Instance.TrySubstract(new GFFResourcesCollection(ResourceTypes.GOLD, price), null);
 	}
 }
