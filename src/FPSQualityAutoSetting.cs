@@ -34,7 +34,9 @@ public partial class FPSQualityAutoSetting : MonoBehaviour
         // The sampling window is measured from now, not from level load.
         timeToStartGathering = Time.timeSinceLevelLoad;
         HasFinished = false;
+        frameCount = 0;
         enableQualityCheck = true;
+        this.enabled = true;
     }
     #endregion
     #region Unity Events
