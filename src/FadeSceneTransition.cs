@@ -36,13 +36,15 @@ public class FadeSceneTransition : SceneTransition
 
     public override void Exit(Action _callback)
     {
-        // The callback is never stored or invoked here.
+        // Stored so EndLoadingScreen calls it back once the screen is uncovered.
+        cachedCallback = _callback;
         if (exitOnLoaded)
             EndLoadingScreen();
     }
 
     public override void EndLoadingScreen()
     {
-        canvasGr.alpha = 1f;
+        canvasGr.alpha = 0f;
+        cachedCallback?.Invoke();
     }
 }
