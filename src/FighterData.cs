@@ -781,8 +781,12 @@ public partial class FighterData
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public DateTime GetTrainingLostDate()
 	{
-		// Date is converted to UTC before comparing. A stored DateTime.MinValue still reads back
-		// as MinValue unless its Kind is Local with a positive offset.
+		// Date is converted to UTC before comparing. A stored DateTime.MinValue always reads back
+		// as MinValue.
+		if (trainingLostDate == DateTime.MinValue)
+		{
+			return DateTime.MinValue;
+		}
 		return trainingLostDate.ToUniversalTime();
 	}
 
