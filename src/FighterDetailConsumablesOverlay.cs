@@ -134,7 +134,7 @@ public partial class FighterDetailConsumablesOverlay : MonoBehaviour
 		gs.icon.enabled = true;
 
 		// Only the first thumbnailsToShowOnOpen entries have their icons shown straight away. The
-		// counter is never reset here.
+		// counter is reset when the items are removed.
 		if ((cont < thumbnailsToShowOnOpen))
 		{
 			cont++;
@@ -157,6 +157,7 @@ public partial class FighterDetailConsumablesOverlay : MonoBehaviour
 		// A new list is made rather than cleared, because the old one was just iterated and its
 		// objects are being destroyed.
 		itemsList = new List<FighterDetailConsumableSelect>();
+		cont = 0;
 	}
 
 	private bool CheckBoostersInAllItemsList(List<ConsumableItemData> allItems)
