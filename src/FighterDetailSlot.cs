@@ -33,8 +33,10 @@ public partial class FighterDetailSlot : MonoBehaviour
             {
                 itemThumbnail.gameObject.SetActive(true);
                 ShowThumbnail();
-                // These handlers are added on every call with an item; the next call without an
-                // item, Close or OnDestroy removes one registration each.
+                // Any earlier registration is removed first, so at most one stays; the next call
+                // without an item, Close or OnDestroy removes it.
+                itemThumbnail.onShow -= ShowThumbnail;
+                itemThumbnail.onHide -= RemoveCoroutine;
                 itemThumbnail.onShow += ShowThumbnail;
                 itemThumbnail.onHide += RemoveCoroutine;
             }
