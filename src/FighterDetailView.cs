@@ -88,13 +88,15 @@ public partial class FighterDetailView : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Task events are subscribed on every Open and unsubscribed only in Close. Opening again
-	/// through OnChangeGladiator, without a Close in between, adds the handlers once more, so they
-	/// can fire several times.
+	/// Task events are subscribed on every Open and unsubscribed in Close. Opening again
+	/// through OnChangeGladiator, without a Close in between, first removes the handlers, so each
+	/// is subscribed only once.
 	/// </summary>
 	public void Open(CityFighter _fighter) {
 
 		if(Reborn.TaskManaging.TaskManager<TaskTypes>.Instance != null){
+			Reborn.TaskManaging.TaskManager<TaskTypes>.Instance.OnTaskComplete -= GFFTaskManager_Instance_OnTaskComplete;
+			Reborn.TaskManaging.TaskManager<TaskTypes>.Instance.OnTaskCancel -= GFFTaskManager_Instance_OnTaskCancel;
 			Reborn.TaskManaging.TaskManager<TaskTypes>.Instance.OnTaskComplete += GFFTaskManager_Instance_OnTaskComplete;
 			Reborn.TaskManaging.TaskManager<TaskTypes>.Instance.OnTaskCancel += GFFTaskManager_Instance_OnTaskCancel;
 		}
