@@ -98,6 +98,10 @@ public partial class FighterEquipment : MonoBehaviour
 
         // Clears the anchor before the new item is parented, since RemoveItem destroys every child
         // under the anchor; doing it after SetParent would destroy the item just placed.
+        if (_item.transform.parent == vItemAnchor)
+        {
+            _item.transform.SetParent(null, false);
+        }
         RemoveItem(_slotType);
             
         slots[_slotType] = _item;
