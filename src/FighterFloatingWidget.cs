@@ -69,11 +69,11 @@ public partial class FighterFloatingWidget : MonoBehaviour
 	void Reposition()
 	{
 		if (target && myRectTransform) {
-			if (camera2D || camera3D) {
+			if (camera2D && camera3D) {
 				var _validPoint = target.GetHeadPoint(false) + offset;
 
 				// Maps the head point into the HUD canvas through viewport space, so both cameras
-				// must be set even though the check needs only one.
+				// must be set.
 				var _vptPoint = camera3D.WorldToViewportPoint(_validPoint);
 
 				var _wPoint = camera2D.ViewportToWorldPoint(_vptPoint);
