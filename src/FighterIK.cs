@@ -142,19 +142,19 @@ public partial class FighterIK : MonoBehaviour
     {
         enabled = true;
 
-        // The old target is checked before the new one is stored, so this turns the IK on only
-        // when a target was already selected, and then snaps the smoothed point to that previous
-        // target.
+        // The new target is stored first, so this turns the IK on when a target is given, and
+        // snaps the smoothed point to that new target only when asked to.
+        selectedTarget = _target;
+
         if (selectedTarget == null)
         {
             ToggleIK(false);
         }
         else
         {
-            currentLookAtPosition = selectedTarget.transform.position;
+            if (_overrideCurrentLookAtPosition)
+                currentLookAtPosition = selectedTarget.transform.position;
             ToggleIK(true);
         }
-
-        selectedTarget = _target;
     }
 }
