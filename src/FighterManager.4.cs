@@ -349,8 +349,10 @@ public partial class FighterManager : MonoBehaviour
                 equipment.EquipItems(_data.ArmorLevel, _combineMesh, false, headItem, rightItem);
                 // The clone is a separate instance, so each hand holds its own copy of the right
                 // weapon.
-                var leftItemClone = Instantiate(rightItem);
-                equipment.EquipItem(leftItemClone, SlotType.LeftWeapon, false);
+                if (rightItem != null) {
+                    var leftItemClone = Instantiate(rightItem);
+                    equipment.EquipItem(leftItemClone, SlotType.LeftWeapon, false);
+                }
             }
         }
 
