@@ -101,10 +101,7 @@ public partial class FighterNameInfo : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     void OnDestroy ()
 	{
-        if (CombatManager.Instance != null)
-        {
-            CombatManager.OnAllEnemiesInitialized -= CombatManager_Instance_OnAllEnemiesInitialized;
-        }
+        CombatManager.OnAllEnemiesInitialized -= CombatManager_Instance_OnAllEnemiesInitialized;
 
         if (Fighter != null)
         {
@@ -128,7 +125,7 @@ public partial class FighterNameInfo : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     void CombatManager_Instance_OnAllEnemiesInitialized (CombatManager _combatManager)
 	{
-		if (!Fighter.Data.isAI)
+		if (!Fighter.Data.isAI || power == null)
 			return;
 		
 		// Mission power is a float, rounded for display; 12.5 shows as 12, because RoundToInt
