@@ -10,11 +10,17 @@ public partial class FighterQuantityCounter : MonoBehaviour
         {
             this.classIcon.sprite = FighterManager.Instance.GetClassSprite(_fighterClassRestriction.fighterType);
         }
-        // Quantity zero assumes classIcon and quantityText are set, unlike the guarded branches.
+        // Quantity zero marks the icon and hides the quantity text when they are set.
         if (_fighterClassRestriction.quantity == 0)
         {
-            this.classIcon.color = Color.red;
-            this.quantityText.gameObject.SetActive(false);
+            if (this.classIcon != null)
+            {
+                this.classIcon.color = Color.red;
+            }
+            if (this.quantityText != null)
+            {
+                this.quantityText.gameObject.SetActive(false);
+            }
         }
         else if (this.classIcon != null)
         {
