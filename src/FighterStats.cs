@@ -402,10 +402,13 @@ public partial class FighterStats {
             a.statEntries.Add(s.Key, se);
         }
 
-        a.baseDamageReductions = new DamageReductionModifierSO.DamageReductionModifierSV[baseDamageReductions.Length];
+        if ( baseDamageReductions != null )
+        {
+            a.baseDamageReductions = new DamageReductionModifierSO.DamageReductionModifierSV[baseDamageReductions.Length];
 
-        // This copies the element references only. The clone shares the same modifier objects.
-        Array.Copy(baseDamageReductions, a.baseDamageReductions, baseDamageReductions.Length);
+            // This copies the element references only. The clone shares the same modifier objects.
+            Array.Copy(baseDamageReductions, a.baseDamageReductions, baseDamageReductions.Length);
+        }
 
         foreach (KeyValuePair<DamageTypes, DamageReductionEntry> dr in damageReductionEntries)
         {
