@@ -54,8 +54,8 @@ public class FighterThumbnailConfig : DefaultThumbnailConfig {
     }
 
     /// <summary>
-    /// Moves the object so its offset from a screen edge equals the stored anchor value. Both the
-    /// side and the top/bottom cases write x, so with both set the top/bottom result wins.
+    /// Moves the object so its offset from a screen edge equals the stored anchor value. The side
+    /// cases write x and the top/bottom cases write y.
     /// </summary>
     private void UpdateAnchors(Transform transform) {
         if (!useCustomAnchors) return;
@@ -66,7 +66,7 @@ public class FighterThumbnailConfig : DefaultThumbnailConfig {
         switch (anchorSides) {
             case AnchorSides.LEFT:
                 v = new Vector2(0f, 0.5f);
-                // Screen point (0, 0.5) in pixels, then projected onto the plane one unit in front
+                // Viewport point (0, 0.5), then projected onto the plane one unit in front
                 // of the object.
                 v2 = GetWorldPositionOnPlane(v, transform.position.z);
                 p = transform.position;
@@ -87,14 +87,14 @@ public class FighterThumbnailConfig : DefaultThumbnailConfig {
                 v = new Vector2(0.5f, 1f);
                 v2 = GetWorldPositionOnPlane(v, transform.position.z);
                 p = transform.position;
-                p.x = v2.x + anchors.y;
+                p.y = v2.y + anchors.y;
                 transform.position = p;
                 break;
             case AnchorTopBottom.BOTTOM:
                 v = new Vector2(0.5f, 0f);
                 v2 = GetWorldPositionOnPlane(v, transform.position.z);
                 p = transform.position;
-                p.x = v2.x + anchors.y;
+                p.y = v2.y + anchors.y;
                 transform.position = p;
                 break;
         }
@@ -126,13 +126,13 @@ public class FighterThumbnailConfig : DefaultThumbnailConfig {
             case AnchorTopBottom.TOP: {
                 Vector2 v = new Vector2(0.5f, 1f);
                 Vector2 v2 = GetWorldPositionOnPlane(v, globalPosition.z);
-                anchors.y = globalPosition.x - v2.x;
+                anchors.y = globalPosition.y - v2.y;
             }
             break;
             case AnchorTopBottom.BOTTOM: {
                 Vector2 v = new Vector2(0.5f, 0f);
                 Vector2 v2 = GetWorldPositionOnPlane(v, globalPosition.z);
-                anchors.y = globalPosition.x - v2.x;
+                anchors.y = globalPosition.y - v2.y;
             }
             break;
         }
@@ -150,7 +150,7 @@ public class FighterThumbnailConfig : DefaultThumbnailConfig {
         if (ObjectRenderer.Instance == null) {
             return Vector3.zero;
         }
-        Ray ray = ObjectRenderer.Instance.Cam.ScreenPointToRay(screenPosition);
+        Ray ray = ObjectRenderer.Instance.Cam.ViewportPointToRay(screenPosition);
         Plane plane = new Plane(Vector3.forward, new Vector3(0, 0, z));
 
         float dist;

@@ -80,9 +80,9 @@ namespace UnityEngine
         {
             return new Vector3(pixelWidth == 0 ? 0f : position.x / pixelWidth, pixelHeight == 0 ? 0f : position.y / pixelHeight, position.z);
         }
-        public Ray ScreenPointToRay(Vector3 position)
+        public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
+        public Ray ViewportPointToRay(Vector3 viewport)
         {
-            Vector3 viewport = ScreenToViewportPoint(position);
             if (orthographic)
                 return new Ray(ViewportToWorldPoint(new Vector3(viewport.x, viewport.y, nearClipPlane)), transform.forward);
             Vector3 through = ViewportToWorldPoint(new Vector3(viewport.x, viewport.y, 1f));
