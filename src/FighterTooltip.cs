@@ -149,7 +149,10 @@ public partial class FighterTooltip : GFFTooltip
             
             // 如果加载失败，跳过
             if (skillSO == null)
+            {
+                Destroy(skillInfo.gameObject);
                 continue;
+            }
             
             skillInfo.Initialize(skillSO, skillLevel);
             garbage.Add(skillInfo.gameObject);
