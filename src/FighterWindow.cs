@@ -446,15 +446,26 @@ public partial class FighterWindow : GFFWindow {
             else if (_parameters["Item"] is ConsumableItemData)
                 CityHud.Instance.itemDetailInfoWindow.Open(_parameters["Item"] as ConsumableItemData);
 
-            // Closing the item window returns to the fighter view; Exit removes this handler so
-            // repeat visits do not stack subscriptions.
-            CityHud.Instance.itemDetailInfoWindow.OnCloseItemWindow += parent.OnBackTouch;
+            returnToFighter = _parameters.ContainsKey("ShowBackButton") && (bool)_parameters["ShowBackButton"];
+
+            // Closing the item window returns to the fighter view when entered from it, else closes
+            // this window; Exit removes this handler so repeat visits do not stack subscriptions.
+            CityHud.Instance.itemDetailInfoWindow.OnCloseItemWindow += OnItemWindowClosed;
+        }
+
+        private bool returnToFighter;
+
+        private void OnItemWindowClosed(GameObject _source) {
+            if (returnToFighter)
+                parent.OnBackTouch(_source);
+            else
+                parent.Close();
         }
 
         public override void Exit(FSM.FSMState _nextState) {
             base.Exit(_nextState);
 
-            CityHud.Instance.itemDetailInfoWindow.OnCloseItemWindow -= parent.OnBackTouch;
+            CityHud.Instance.itemDetailInfoWindow.OnCloseItemWindow -= OnItemWindowClosed;
         }
     }
 
