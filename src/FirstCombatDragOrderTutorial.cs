@@ -7,6 +7,7 @@ using UnityEngine;
 /// </summary>
 public class FirstCombatDragOrderTutorial : TutorialConsumableStage
 {
+    [SerializeField]
     private SkillLineController m_dragLineController;
     private SkillLineController m_skillLineController;
     private TutorialArrow m_tutorialArrow;
