@@ -52,6 +52,7 @@ public partial class FlagBehaviour : MonoBehaviour {
 
 		this.groupObj.gameObject.SetActive(true);
 		this.checkSpectator = false;
+		this.OnEnable();
 	}
 
 	/// <summary>
