@@ -35,6 +35,7 @@ public class FloatingLabel : MonoBehaviour
     private Camera hudCamera;
     private float auxFloat;
     private float auxFloat2;
+    private bool forceFinishing;
 
     // Outline effect locic ***
     public Shadow shadow;
@@ -62,7 +63,7 @@ public class FloatingLabel : MonoBehaviour
             // is 0.25 for every curve.
             i = currentTime / animTime;
 
-            if (!autoDisable)
+            if (!autoDisable && !forceFinishing)
             {
                 // Try to stay in target screen position, looping and slightly over it
                 if (i >= 0.5f)
@@ -236,7 +237,9 @@ public class FloatingLabel : MonoBehaviour
     {
         // Just force the animation finish and update
         currentTime = animTime;
+        forceFinishing = true;
         Update();
+        forceFinishing = false;
     }
 
     /// <summary>
