@@ -446,9 +446,11 @@ public partial class FloorMarksAndShadows : MonoBehaviour
 
 			pelvisShadowRenderer.gameObject.SetActive(_option);
 
-		blobShadowLeftRenderer.gameObject.SetActive(_option);
+		if(blobShadowLeftRenderer != null)
+			blobShadowLeftRenderer.gameObject.SetActive(_option);
 
-		blobShadowRightRenderer.gameObject.SetActive(_option);
+		if(blobShadowRightRenderer != null)
+			blobShadowRightRenderer.gameObject.SetActive(_option);
 
 	}
 
@@ -474,6 +476,7 @@ public partial class FloorMarksAndShadows : MonoBehaviour
 
 
 
+		if(blobShadowLeftRenderer == null || blobShadowRightRenderer == null) return;
 		fadeCoroutine = StartCoroutine(FadeShadows(0f, false));
 
 	}
@@ -498,6 +501,7 @@ public partial class FloorMarksAndShadows : MonoBehaviour
 
 
 
+		if(blobShadowLeftRenderer == null || blobShadowRightRenderer == null) return;
 		Color _alphaZero = blobShadowRightRenderer.material.color;
 
 		_alphaZero.a = 0f;
@@ -530,9 +534,9 @@ public partial class FloorMarksAndShadows : MonoBehaviour
 
 			pelvisShadowRenderer = pelvisShadow.GetComponent<Renderer>();
 
-		blobShadowLeftRenderer = blobShadowLeft.GetComponent<Renderer>();
+		blobShadowLeftRenderer = blobShadowLeft != null ? blobShadowLeft.GetComponent<Renderer>() : null;
 
-		blobShadowRightRenderer = blobShadowRight.GetComponent<Renderer>();
+		blobShadowRightRenderer = blobShadowRight != null ? blobShadowRight.GetComponent<Renderer>() : null;
 
 	}
 
