@@ -69,7 +69,7 @@ public partial class Forge : Building
 
     public int GetMaxWeaponLevel()
     {
-        return GetMaxWeaponLevel(GetLevel());
+        return GetMaxWeaponLevel(GetLevel() - 1);
     }
 
     public List<EquipableItemData> GetItemListForForgeItems(bool _isMainItem)
@@ -391,7 +391,7 @@ public partial class Forge : Building
 
         int diferenceLvl = nextLevel - _mainItem.GetForgeLevel(false);
 
-        // Whatever the rarity, the returned array holds only the gold and forge stone entries.
+        // When the weapon gains levels, the returned array also holds the transmutation stone entry for its rarity.
         if (diferenceLvl > 0)
         {
             // Forge transmutation stone for the item's rarity
@@ -420,7 +420,7 @@ public partial class Forge : Building
                     break;
             }
 
-            GFFResourcesCollection[] costs = new GFFResourcesCollection[] { _cost[0], _cost[1] };
+            GFFResourcesCollection[] costs = new GFFResourcesCollection[] { _cost[0], _cost[1], _costSet };
 
             return costs;
         }
