@@ -612,14 +612,17 @@ public partial class ForgeTutorial : CityTutorial
         // Remove Subscription To On Item Close
         CityHud.Instance.itemDetailInfoWindow.OnCloseItemWindow -= OnItemClose;
 
-        // Close Windows
-        GFFWindow.CloseAll();
+        // Remove Subscription To On Close Forge Window
+        CityHud.Instance.forgeWindow.OnClose -= OnCloseForgeWindowWhenFinish;
 
         // Unlock Forge
         forge.GetComponent<Forge>().isTutorial = false;
 
         // Go To Stage
         GoToStage(19);
+
+        // Close Windows
+        GFFWindow.CloseAll();
     }
 
 

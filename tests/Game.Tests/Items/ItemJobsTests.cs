@@ -221,6 +221,18 @@ public class ItemJobsTests : IClassFixture<ItemCity>
         Play("tap forgeWindow/closeButton");
     }
 
+    // The forge's lesson ended with its forging: the forge's window opened and closed again ends it no second time.
+    [Fact]
+    public void TheForgesLessonOnceEndedIsNotEndedAgainByTheForgesWindowClosing()
+    {
+        List<System.Type> ended = new List<System.Type>();
+        Tutorial.TutorialCompleteDelegate end = _stage => ended.Add(_stage);
+        Tutorial.Instance.OnTutorialComplete += end;
+        Play("tap Forge", "tap specialButton", "tap forgeWindow/closeButton");
+        Tutorial.Instance.OnTutorialComplete -= end;
+        Assert.DoesNotContain(typeof(ForgeTutorial), ended);
+    }
+
     [Fact]
     public void TheStorehouseListsTheConsumablesAndABoosterUsedShowsOnTheHudUntilItExpiresAndAnotherOfItsKindAsksFirst()
     {
