@@ -25,6 +25,7 @@ public partial class GFFAchievementInfo : MonoBehaviour
         else
             _mision.MissionUnlockedEvent += MisionComplete;
         Refresh();
+        btnReclaim.OnClickEvent -= OnReclaim;
         btnReclaim.OnClickEvent += OnReclaim;
     }
 
