@@ -110,11 +110,11 @@ public partial class GFFBuyHardButton : MonoBehaviour {
 
 		if(this.costs != null)
 		{
-			// A sole hard coin cost is stored as owned coins minus price, so this term is negative
-			// by the price and positive by any surplus; e.g. owning 50 of a 30 price gives 20.
+			// A sole hard coin cost is stored as its price; e.g. a 30 price gives 30
+			// whatever the player owns.
 			if (_costs.Length == 1 && _costs[0].type == ResourceTypes.HARD_COIN)
 			{
-				this.NeededResourcesCost = -_costs[0].quantity + GFFResourcesManager.Instance.GetResource(ResourceTypes.HARD_COIN, true);
+				this.NeededResourcesCost = _costs[0].quantity;
 			}
 			else
 			{
