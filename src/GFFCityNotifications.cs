@@ -119,6 +119,7 @@ public partial class GFFCityNotifications : MonoBehaviour {
         weapon.button.OnClickEvent -= OpenGladiatorsEquipment;
         infirmary.button.OnClickEvent -= OpenInfirmary;
         pendingRewards.button.OnClickEvent -= OpenRewardsWindow;
+        pendingGiftRewards.button.OnClickEvent -= OpenGiftRewardsWindow;
     }
     #endregion
     
