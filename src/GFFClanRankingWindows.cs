@@ -191,8 +191,7 @@ public partial class GFFClanRankingWindows : GFFWindow
 				{
 					this.errorContent.SetActive(true);
 				}
-				// isGettingLeaderBoard is cleared only on success. A failed request leaves it set,
-				// and every later Get* call is then ignored.
+				// This request does not set isGettingLeaderBoard; it is cleared here all the same.
 				this.isGettingLeaderBoard = false;
 				this.leaguePrizesComponent.SetActive(true);
 				this.previousLeagueComponent.SetActive(true);
@@ -217,10 +216,11 @@ public partial class GFFClanRankingWindows : GFFWindow
 		{
 			return;
 		}
-		// This flag blocks any new Get* request until this one returns successfully.
+		// This flag blocks any new Get* request until this one returns.
 		this.isGettingLeaderBoard = true;
 		GFFOnlineManager.Instance.GetClanLeaderboard(Clan.Current.teamId, this.PAGE_SIZE, delegate(List<Clan> clans, int ranking, bool success)
 		{
+			this.isGettingLeaderBoard = false;
 			if (success)
 			{
 				if (!this.IsOpened)
@@ -260,6 +260,7 @@ public partial class GFFClanRankingWindows : GFFWindow
 		// An empty team id is sent when the player has no clan.
 		GFFOnlineManager.Instance.GetClanLeaderboard(_teamID, this.PAGE_SIZE, delegate(List<Clan> clans, int ranking, bool success)
 		{
+			this.isGettingLeaderBoard = false;
 			if (success)
 			{
 				if (!this.IsOpened)
