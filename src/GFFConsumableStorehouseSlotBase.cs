@@ -288,9 +288,12 @@ public partial class GFFConsumableStorehouseSlotBase : GFFSlotUI
 	protected void RecoverConsumible()
 	{
 		int consumablePrize = GFFConsumableItemManager.Instance.GetCosumablePrice(Item);
-		// The price charged to buy back equals the sell price. The item is restored whatever
-		// TrySubstract returns.
-		GFFResourcesManager.Instance.TrySubstract(new GFFResourcesCollection(ResourceTypes.HARD_COIN, consumablePrize), null);
+		// The price charged to buy back equals the sell price. The item is restored only when
+		// TrySubstract succeeds.
+		if (GFFResourcesManager.Instance.TrySubstract(new GFFResourcesCollection(ResourceTypes.HARD_COIN, consumablePrize), null).quantity < 0)
+		{
+			return;
+		}
 		GameFSM.gameData.RecoverConsumableItem(Item.id);
 		base.gameObject.SetActive(false);
 		// Unlike selling, the slot is hidden before listeners are notified.
