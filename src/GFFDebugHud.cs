@@ -24,6 +24,8 @@ public partial class GFFDebugHud : MonoBehaviour
     public Text text;
     public Text turnTargetTemplate;
 
+    private CombatManager subscribedCombatManager;
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void Awake()
     {
@@ -88,6 +90,22 @@ public partial class GFFDebugHud : MonoBehaviour
             addPlayerPoints.onClick.RemoveListener(AddPlayerPoints);
     }
     [MethodImpl(MethodImplOptions.NoInlining)]
+    private void OnDestroy()
+    {
+        UnsubscribeCombat();
+    }
+    private void UnsubscribeCombat()
+    {
+        TurnsManager.OnTurnStepStarts -= HandleOnTurnStep;
+        TurnsManager.OnTurnStepStarts -= HandleOnTurnStepEnds;
+        if (subscribedCombatManager != null)
+        {
+            subscribedCombatManager.skillPointsManagerEnemy.OnPointsModified -= _combatManager_skillPointsManagerEnemy_OnPointsModified;
+            subscribedCombatManager.skillPointsManagerPlayer.OnPointsModified -= _combatManager_skillPointsManagerPlayer_OnPointsModified;
+        }
+        subscribedCombatManager = null;
+    }
+    [MethodImpl(MethodImplOptions.NoInlining)]
     private void Update()
     {
         // Rebuilt every frame, one line per trigger entry, e.g. "Fireball Ticks: 3".
@@ -111,6 +129,8 @@ public partial class GFFDebugHud : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void HandleOnInitialize(CombatManager _combatManager)
     {
+        UnsubscribeCombat();
+        subscribedCombatManager = _combatManager;
         TurnsManager.OnTurnStepStarts += HandleOnTurnStep;
 
         // Both handlers are attached to the same step-start event, so HandleOnTurnStepEnds also
