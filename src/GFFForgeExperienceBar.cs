@@ -102,7 +102,10 @@ public partial class GFFForgeExperienceBar : MonoBehaviour
 
     public void InitializeAtMaxLevel(EquipableItemData _item, ForgeWeaponSO _forgeWeaponsScriptable)
     {
-        nextLevel.gameObject.SetActive(false);
+        if (nextLevel != null)
+        {
+            nextLevel.gameObject.SetActive(false);
+        }
         exp.value = 1;
         expToGain.value = 0;
         currentExp.text = "MAX";
