@@ -26,9 +26,12 @@ public partial class GFFForgeWindow : GFFWindow
 		fsm.AddFSMState(selectMainItemState, selectSecondaryItemState, forgeState, forgeResultState);
 	}
 
+    // Set while the forge state is current.
+    private bool forgeStateCurrent;
+
     public void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Space))
+        if (Input.GetKeyDown(KeyCode.Space) && forgeStateCurrent)
             forgeState.Update();
     }
 
@@ -709,14 +712,17 @@ public partial class GFFForgeWindow : GFFWindow
     [System.Serializable]
     public partial class ForgeState : CommonForgeState
     {
+        // Set once a forge sequence has been started in the current stay in this state.
+        private bool forgeSequenceStarted;
+
         /// <summary>
         /// Called on each frame (only if the state is the current one).
         /// </summary>
         public override void Update()
         {
             base.Update();
-            // Space replays the whole forge animation while this state is current.
-            if (Input.GetKeyDown(KeyCode.Space))
+            // Space plays the forge animation only while no sequence has started in this state.
+            if (Input.GetKeyDown(KeyCode.Space) && !forgeSequenceStarted)
                 AnimationEnter();
         }
 
@@ -727,6 +733,7 @@ public partial class GFFForgeWindow : GFFWindow
         public override void Enter(Hashtable _parameters)
         {
             base.Enter(_parameters);
+            myOwner.forgeStateCurrent = true;
 
             // Read before the guard so the tracker calls below and in Forge always have the
             // prefab.
@@ -761,6 +768,8 @@ public partial class GFFForgeWindow : GFFWindow
         public override void Exit(FSM.FSMState _nextState)
         {
             base.Exit(_nextState);
+            myOwner.forgeStateCurrent = false;
+            forgeSequenceStarted = false;
 
             mainFilled.gameObject.SetActive(false);
             // Materials are reset to fully visible so the next run starts its dissolve from 1.
@@ -773,6 +782,7 @@ public partial class GFFForgeWindow : GFFWindow
         }
         public void AnimationEnter()
         {
+            forgeSequenceStarted = true;
 
             // Closing is disabled during the animation and enabled again just before Forge runs.
             myOwner.closeIfBackgroundIsClicked = false;
