@@ -223,9 +223,8 @@ public partial class GFFGrid : MonoBehaviour
         {
             bool _boolTargetingEnemy;
             AbstractFighter _target = CombatManager.Instance.TurnsManager.StepTarget as AbstractFighter;
-            // The click counts as a target only at a distance exactly equal to the attack range,
-            // not anywhere within it.
-            _boolTargetingEnemy = HexCoord.Distance(_target.GetPoint(), _clickGridPoint) == (int)_target.GetStatValue(StatType.ATTACK_RANGE);
+            // The click counts as a target at any distance up to and including the attack range.
+            _boolTargetingEnemy = HexCoord.Distance(_target.GetPoint(), _clickGridPoint) <= (int)_target.GetStatValue(StatType.ATTACK_RANGE);
 
             if (IsInsideGrid(_clickGridPoint) && _boolTargetingEnemy)
             {
