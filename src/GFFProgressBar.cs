@@ -483,6 +483,10 @@ public partial class GFFProgressBar : GFFUIFloat
                 InitBar(source, primaryTasks);
             }
         }
+        else if (primaryTasks != null && primaryTasks.Count != 0)
+        {
+            InitBar(source, primaryTasks, secondaryTasks);
+        }
     }
 
     /// <summary>
