@@ -41,6 +41,11 @@ public partial class GFFResourcesBar : MonoBehaviour
         }
         else
         {
+            if (bar != null)
+            {
+                bar.value = GetProgress();
+            }
+
             if (!SceneLoader.ScemeTransitionRunning)
             {
                 if (tweener != null) { tweener.Complete(); }
