@@ -282,9 +282,9 @@ public partial class GFFSculptorDeployWindow : GFFWindow
     {
         foreach (Text text in m_buildingNameTexts)
         {
-            // Destroying the Text component leaves each cloned GameObject in place; the list is
+            // Destroying each cloned GameObject removes it from the layout; the list is
             // cleared so clones from one open are not destroyed twice.
-            Object.Destroy(text);
+            Object.Destroy(text.gameObject);
         }
         m_buildingNameTexts.Clear();
     }
