@@ -86,8 +86,7 @@ public partial class GFFTooltip : Tooltip
 
 	public override void Hide(bool _withAnimation)
 	{
-		// Without the animated flag, hiding with animation does nothing beyond resetting the
-		// scale.
+		// Without the animated flag, hiding with animation resets the scale and hides at once.
 		if (_withAnimation)
 		{
 			transform.DOKill(false);
@@ -99,6 +98,10 @@ public partial class GFFTooltip : Tooltip
 					BaseHide(_withAnimation);
 					HideAnimaitonEnded();
 				});
+			}
+			else
+			{
+				base.Hide(_withAnimation);
 			}
 		}
 		else
