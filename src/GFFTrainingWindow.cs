@@ -53,9 +53,8 @@ public partial class GFFTrainingWindow : GFFGladiatorsActionWindow
 	public GFFGladiatorTrainingInfo FindGladiator(CityFighter _fighter){
 		GFFGladiatorTrainingInfo info = null;
 
-		// Iterates as GFFGladiatorTrainingInfo, so every entry in the list is cast to that type,
-		// empty slots included.
-		foreach(GFFGladiatorTrainingInfo gladiatorInfo in gladiatorListInfo){
+		// Iterates only the GFFGladiatorTrainingInfo entries of the list, skipping empty slots.
+		foreach(GFFGladiatorTrainingInfo gladiatorInfo in gladiatorListInfo.OfType<GFFGladiatorTrainingInfo>()){
 			if(gladiatorInfo.gladiator == _fighter){
 				info = gladiatorInfo;
 				break;
