@@ -149,16 +149,22 @@ public abstract partial class GFFWindow : MonoBehaviour
 		
 		// The count is read once before the loop starts.
 		int count = openedWindowsStack == null ? 0 : openedWindowsStack.Count;
+		var skipped = new Stack<GFFWindow>();
 		 
 		for (int i = 0; i < count; ++i)
 		{			
 			var currentWindow = openedWindowsStack.Peek();
 			
 			if (currentWindow == null || currentWindow == _exceptThisOne || currentWindow.IsClosing)
+			{
+				openedWindowsStack.Pop();
+				if (currentWindow != null)
+					skipped.Push(currentWindow);
 				continue;
+			}
 			
 				
-			if (first == true)
+			if (first == true && currentWindow.gameObject.activeSelf)
 			{
 				currentWindow.Close();
 
@@ -173,6 +179,9 @@ public abstract partial class GFFWindow : MonoBehaviour
 				currentWindow.OnDisable();
 			}
 		}
+		
+		while (skipped.Count > 0)
+			openedWindowsStack.Push(skipped.Pop());
 		
 		closingAll = false;
     }
@@ -232,7 +241,12 @@ public abstract partial class GFFWindow : MonoBehaviour
 	protected virtual void HandleBackgroundClicked(GameObject _source)
 	{
 		if(closeIfBackgroundIsClicked)
-			CloseAll();
+		{
+			if(popUpWindow)
+				Close();
+			else
+				CloseAll();
+		}
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

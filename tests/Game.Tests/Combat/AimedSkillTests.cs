@@ -12,7 +12,7 @@ public class AimedSkillTests
             {
                 "tap divisionChangeWindow/closeButton", "tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton#4",
                 "tap okButton", "wait 130", "tap SwordShieldTraining", "tap nextButton", "tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn",
-                "tap promoteBtn", "tap multiResourcesButtonInstance/buyButton", "wait 75", "tap selectButton#1", "wait 3", "tap nextButton", "tap continueButton", "tap userFightersWindow/closeButton",
+                "tap promoteBtn", "tap multiResourcesButtonInstance/buyButton", "wait 75", "tap selectButton#1", "wait 3", "tap nextButton",
                 "tap mapButton", "wait 5", "tap nextButton", "tap nextButton", "tap power", "tap randomMissionWindow/closeButton",
                 "tap CampaignMatch_0_0-1 (CAMPAIGN)", "tap buyButton", "wait 5", "tap referenceFighterInfo/button", "tap Cell(0,-2)",
                 "tap toCombatButton", "wait 3", "tap skillCombatInfo/rebornButton", "tap Gladiator Spartacus", "screen",

@@ -225,10 +225,10 @@ public class GladiatorJobsTests
         NewPlayer.InTheCity();
         NewPlayer.Type(Promoted);
         Build("Sword and Shield Training");
-        // The level up's lesson first, played to its end; the gladiator's window, back in the residence's list, opens the
-        // training building's window from its train button.
+        // The level up's lesson first, played to its end, which closes the windows; the gladiator's window, opened again
+        // from the residence's list, opens the training building's window from its train button.
         NewPlayer.Type(LevelUpLesson);
-        NewPlayer.Type("tap multiResourcesButtonInstance/buyButton", "wait 75", "tap selectButton#1", "wait 3", "tap nextButton", "tap continueButton");
+        NewPlayer.Type("tap multiResourcesButtonInstance/buyButton", "wait 75", "tap selectButton#1", "wait 3", "tap nextButton", "tap GladiatorResidence", "tap specialButton");
         List<string> told = NewPlayer.Type("tap Spartacus/btn", "tap trainBtn", "screen");
         // At his level 2 a point of training costs 40 gold and takes a minute and a half.
         Assert.Equal("\"40\"", Says(told, "Train Spartacus/goldToTrainTxtGroup/goldToTrainTxt"));

@@ -78,7 +78,7 @@ public class LevelUpLessonsTests
     public void TrainingRunOutWhileOnTheMapBringsTheLostTrainingLessonOnce()
     {
         NewPlayer.InTheCity();
-        List<string> told = NewPlayer.Type(TrainingBuilt.Concat(LevelUpLesson).Concat(new[] { "tap continueButton", "tap Spartacus/btn", "tap trainBtn",
+        List<string> told = NewPlayer.Type(TrainingBuilt.Concat(LevelUpLesson).Concat(new[] { "tap GladiatorResidence", "tap specialButton", "tap Spartacus/btn", "tap trainBtn",
             "tap Train Spartacus/actionButton", "wait 100", "tap mapButton", "wait 5", "tap nextButton", "tap nextButton", "tap power",
             "tap randomMissionWindow/closeButton", "wait 9000", "tap cityBtn", "wait 5", "tap nextButton", "screen", "tap nextButton", "tap Headquarters", "screen" }).ToArray());
         Assert.Contains("  text  TutorialPanel/Text: \"A gladiator who does not train loses his training.\"", told);
