@@ -625,10 +625,12 @@ public partial class GameFSM : MonoBehaviour {
 
         GFFOnlineManager.Instance.GetServerTime((DateTime? _dateTime) => {
             DateTime? eventStartDate = multiplayerEvent.GetStartDate();
-            // Nothing is uploaded before the event starts, and the completion callback is not
-            // called in that case. When no server time (or no start date) is known, the upload goes ahead.
-            if (_dateTime.HasValue && eventStartDate.HasValue && _dateTime.Value < eventStartDate.Value)
+            // Nothing is uploaded before the event starts, and the completion callback reports
+            // false in that case. When no server time (or no start date) is known, the upload goes ahead.
+            if (_dateTime.HasValue && eventStartDate.HasValue && _dateTime.Value < eventStartDate.Value) {
+                _onCompleted(false);
                 return;
+            }
 
             GFFLogHelper.Log($"Saving Event to Multiplayer Engine => {newMultiplayerEventData.eventId}");
             // The team sent is the event's defence from now on, for this season.
