@@ -332,7 +332,12 @@ public partial class GameFSM: MonoBehaviour
                 yield return new WaitForEndOfFrame();
 
             if (!authenticatedAsAdminSucceded)
+            {
+                myOwner.ContinueInitBoostrap(this, true, false);
+                initFailedMessage = "Couldn't authenticate as admin";
+                initFailed = true;
                 yield break;
+            }
 
             bool userNameRequestFinished = false;
             string maintenanceUserName = null;
@@ -346,7 +351,12 @@ public partial class GameFSM: MonoBehaviour
                 yield return new WaitForEndOfFrame();
 
             if (string.IsNullOrEmpty(maintenanceUserName))
+            {
+                myOwner.ContinueInitBoostrap(this, true, false);
+                initFailedMessage = "Couldn't retrieve the user name";
+                initFailed = true;
                 yield break;
+            }
 
             GFFOnlineManager.PerformingMaintenance = true;
 
@@ -373,7 +383,12 @@ public partial class GameFSM: MonoBehaviour
                     yield return new WaitForEndOfFrame();
 
                 if (!maintenanceRequestSucceded)
+                {
+                    myOwner.ContinueInitBoostrap(this, true, false);
+                    initFailedMessage = "Couldn't set maintenance mode";
+                    initFailed = true;
                     yield break;
+                }
             }
 
             bool authenticatedAsUser = false;

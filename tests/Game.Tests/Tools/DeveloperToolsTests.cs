@@ -73,4 +73,14 @@ public class DeveloperToolsTests : IDisposable
         Run("type banMinutes 60", "tap banButton");
         Assert.Contains("GameSparks request: LogEventRequest SET_USER_BAN", told);
     }
+
+    [Fact]
+    public void TheUsersMaintenanceLoginWithAnIdWhoseNameTheServiceDoesNotKnowSaysSoAndGivesItsStartButtonBack()
+    {
+        StartIn("UsersMaintenanceScene");
+        Run("type inputForId nosuchuser", "tap startButton", "wait 5");
+        List<string> shown = NewPlayer.Type("screen");
+        Assert.Contains("  text  UsersMaintenance/login/errorText: \"Couldn't retrieve the user name\"", shown);
+        Assert.Contains("  touch UsersMaintenance/login/startButton", shown);
+    }
 }
