@@ -77,8 +77,13 @@ public partial class GameFSM: MonoBehaviour
         {
             base.Exit(_nextState);
 
+            if (GFFOnlineManager.Instance == null)
+            {
+                return;
+            }
+
             // Open conflict windows are closed on leaving, so none stays on screen over the next
-            // state; unlike Enter, there is no null check on the manager here.
+            // state; as in Enter, the manager is checked for null first.
             if (GFFOnlineManager.Instance.conflictWindow.IsOpened)
             {
                 GFFOnlineManager.Instance.conflictWindow.Close(false);
