@@ -116,6 +116,7 @@ public partial class GameFSM : MonoBehaviour
 											{
 												everythingInOrder = false;
 												TryWithNextCandidate(_idOfMatchResultSummaryIfRevenge != null);
+												break;
 											}
 										}
 									}
@@ -161,7 +162,7 @@ public partial class GameFSM : MonoBehaviour
 								// _retries grows by one on each restart; with MAX_RETIRES at 3,
 								// starting from 0, there are at most four attempts before the next
 								// rival is tried.
-								downloadCoroutine = myOwner.StartCoroutine(this.DownloadEnemyInfo(_enemyCandidate, _eventId, _retries + 1));
+								downloadCoroutine = myOwner.StartCoroutine(this.DownloadEnemyInfo(_enemyCandidate, _eventId, _retries + 1, _idOfMatchResultSummaryIfRevenge));
 							}
 							else
 							{
