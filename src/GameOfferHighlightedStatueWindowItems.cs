@@ -9,8 +9,8 @@ public partial class GameOfferHighlightedStatueWindowItems : MonoBehaviour
 #pragma warning disable
 		if ( true ) {
 			items = _items;
-			// Asks for three paths, but the loop below runs once per thumbnail, so more thumbnails
-			// than returned paths throws when indexing.
+			// Asks for three paths; the loop below stops at whichever runs out first, the thumbnails
+			// or the returned paths.
 			List<string> _itemsPath = GenerateHighlightedItemsPath( 3 );
 			for( int i = 0; i < coloredhighlightedItemsGradient.Length; i++ )
 			{
@@ -19,7 +19,7 @@ public partial class GameOfferHighlightedStatueWindowItems : MonoBehaviour
 
 			int _index;
 
-			for( _index = 0; _index < highlightedItemsThumbnails.Count; _index++ )
+			for( _index = 0; _index < highlightedItemsThumbnails.Count && _index < _itemsPath.Count; _index++ )
 			{
 				EquipableItemData _item = new EquipableItemData();
 				_item.objPath = _itemsPath [ _index ];
