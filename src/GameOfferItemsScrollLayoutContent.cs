@@ -98,13 +98,19 @@ public partial class GameOfferItemsScrollLayoutContent : MonoBehaviour
 
     private void SetHighlightedStatue()
     {
-        // The quantity is read from the first statue, which need not be the one featured.
-        statueQuantity.text = string.Format("x{0}", offerContent.guaranteeStatues[0].quantityOrRolls.ToString());
-        highlightedStatue.Initialize(offerContent.guaranteeStatues[GetBetterStatueIndexAndAddedToProcessList()]);
+        // The quantity is read from the featured statue.
+        int _statueIndex = GetBetterStatueIndexAndAddedToProcessList();
+        statueQuantity.text = string.Format("x{0}", offerContent.guaranteeStatues[_statueIndex].quantityOrRolls.ToString());
+        highlightedStatue.Initialize(offerContent.guaranteeStatues[_statueIndex]);
     }
 
     private void SetHighlightedBooster()
     {
+        if (offerContent.guaranteeBoosters.Count == 0)
+        {
+            highlightedBooster.gameObject.SetActive(false);
+            return;
+        }
         ChestReward.ChestRewardInfo _boosters = new ChestReward.ChestRewardInfo();
         _boosters.guaranteeBoosters.Add(GetBetterBoosterAndRemoveFromList(offerContent.guaranteeBoosters));
         highlightedBooster.Initialize(_boosters);
