@@ -10,7 +10,8 @@ namespace GameSparks.Api.Requests{
 	public class AroundMeLeaderboardRequest_CLAN_MATCHMAKING : GSTypedRequest<AroundMeLeaderboardRequest_CLAN_MATCHMAKING, AroundMeLeaderboardResponse_CLAN_MATCHMAKING>{
 
 		public AroundMeLeaderboardRequest_CLAN_MATCHMAKING() : 
-				base(){
+				base("AroundMeLeaderboardRequest"){
+			request.AddString("leaderboardShortCode", "CLAN_MATCHMAKING");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
