@@ -13,6 +13,7 @@ namespace GameSparks.Api.Requests{
 		/// The type string names the server operation; changing it would send a different request.
 		/// </summary>
 		public AroundMeLeaderboardRequest_MATCHMAKING_POWER_LB () : base("AroundMeLeaderboardRequest"){
+			request.AddString("leaderboardShortCode", "MATCHMAKING_POWER_LB");
 		}
 
 		protected override GSTypedResponse BuildResponse (GSObject response)
