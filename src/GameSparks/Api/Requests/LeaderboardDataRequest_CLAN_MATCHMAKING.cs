@@ -11,7 +11,8 @@ namespace GameSparks.Api.Requests{
 	public class LeaderboardDataRequest_CLAN_MATCHMAKING : GSTypedRequest<LeaderboardDataRequest_CLAN_MATCHMAKING, LeaderboardDataResponse_CLAN_MATCHMAKING>{
 
 		public LeaderboardDataRequest_CLAN_MATCHMAKING() : 
-				base(){
+				base("LeaderboardDataRequest"){
+			request.AddString("leaderboardShortCode", "CLAN_MATCHMAKING");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
