@@ -13,6 +13,7 @@ namespace GameSparks.Api.Requests{
 		/// The type string selects the server operation and must not change.
 		/// </summary>
 		public LeaderboardDataRequest_SHARD_MATCHMAKING () : base("LeaderboardDataRequest"){
+			request.AddString("leaderboardShortCode", "SHARD_MATCHMAKING");
 		}
 
 		protected override GSTypedResponse BuildResponse (GSObject response)
