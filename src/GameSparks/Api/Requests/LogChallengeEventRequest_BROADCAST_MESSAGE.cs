@@ -13,6 +13,7 @@ namespace GameSparks.Api.Requests{
 	{
 		public LogChallengeEventRequest_BROADCAST_MESSAGE() : base("LogChallengeEventRequest")
 		{
+			request.AddString("eventKey", "BROADCAST_MESSAGE");
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response)
 		{
