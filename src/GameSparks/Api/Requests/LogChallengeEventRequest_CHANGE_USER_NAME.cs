@@ -13,6 +13,7 @@ namespace GameSparks.Api.Requests{
 	{
 		public LogChallengeEventRequest_CHANGE_USER_NAME() : base("LogChallengeEventRequest")
 		{
+			request.AddString("eventKey", "CHANGE_USER_NAME");
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response)
 		{
