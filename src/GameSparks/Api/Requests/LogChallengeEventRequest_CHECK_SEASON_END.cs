@@ -6,12 +6,13 @@ using GameSparks.Core;
 
 namespace GameSparks.Api.Requests{
 	/// <summary>
-	/// Challenge-bound form with no event fields; only the challenge instance id is added.
+	/// Challenge-bound form with no event fields; beyond the event key, only the challenge instance id is added.
 	/// </summary>
 	public class LogChallengeEventRequest_CHECK_SEASON_END : GSTypedRequest<LogChallengeEventRequest_CHECK_SEASON_END, LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_CHECK_SEASON_END() : base("LogChallengeEventRequest")
 		{
+			request.AddString("eventKey", "CHECK_SEASON_END");
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response)
 		{
