@@ -12,6 +12,7 @@ namespace GameSparks.Api.Requests{
 	{
 		public LogChallengeEventRequest_CLAN_CHAT_DELETE_MESSAGE() : base("LogChallengeEventRequest")
 		{
+			request.AddString("eventKey", "CLAN_CHAT_DELETE_MESSAGE");
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response)
 		{
