@@ -6,12 +6,13 @@ using GameSparks.Core;
 
 namespace GameSparks.Api.Requests{
 	/// <summary>
-	/// Challenge-bound form with no event fields; only the challenge instance id is added.
+	/// Challenge-bound form with no event fields; only the event key and the challenge instance id are added.
 	/// </summary>
 	public class LogChallengeEventRequest_CLAN_CHAT_UPDATE_LAST_SEEN : GSTypedRequest<LogChallengeEventRequest_CLAN_CHAT_UPDATE_LAST_SEEN, LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_CLAN_CHAT_UPDATE_LAST_SEEN() : base("LogChallengeEventRequest")
 		{
+			request.AddString("eventKey", "CLAN_CHAT_UPDATE_LAST_SEEN");
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response)
 		{
