@@ -7,6 +7,7 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_CLAN_WARS_HEARTBEAT : GSTypedRequest<LogChallengeEventRequest_CLAN_WARS_HEARTBEAT,LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_CLAN_WARS_HEARTBEAT() : base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "CLAN_WARS_HEARTBEAT");
 		}
 		public LogChallengeEventRequest_CLAN_WARS_HEARTBEAT SetChallengeInstanceId(string challengeInstanceId){
 			request.AddString ("challengeInstanceId", challengeInstanceId);
