@@ -7,6 +7,7 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_CLAN_WARS_MATCHMAKE_BY_IDS : GSTypedRequest<LogChallengeEventRequest_CLAN_WARS_MATCHMAKE_BY_IDS,LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_CLAN_WARS_MATCHMAKE_BY_IDS() : base("LogChallengeEventRequest"){
+			request.AddString ("eventKey", "CLAN_WARS_MATCHMAKE_BY_IDS");
 		}
 		public LogChallengeEventRequest_CLAN_WARS_MATCHMAKE_BY_IDS SetChallengeInstanceId(string challengeInstanceId){
 			request.AddString ("challengeInstanceId", challengeInstanceId);
