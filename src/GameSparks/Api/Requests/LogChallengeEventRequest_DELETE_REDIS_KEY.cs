@@ -7,7 +7,8 @@ namespace GameSparks.Api.Requests{
 	{
 		public LogChallengeEventRequest_DELETE_REDIS_KEY() : base() {
 			// Challenge-bound variant of the key delete.
-			requestType = "LogChallengeEvent_DELETE_REDIS_KEY";
+			requestType = "LogChallengeEventRequest";
+			request.AddString("eventKey", "DELETE_REDIS_KEY");
 		}
 
 		public LogChallengeEventRequest_DELETE_REDIS_KEY SetChallengeInstanceId( string challengeInstanceId )
