@@ -8,11 +8,12 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_NORMALIZE_CONSUMED : GameSparks.Core.GSTypedRequest<LogChallengeEventRequest_NORMALIZE_CONSUMED, GameSparks.Api.Responses.LogChallengeEventResponse>
 	{
 		/// <summary>
-		/// This base name alone separates the request from the plain normalization request.
+		/// This base name separates the request from the plain normalization request; the event key routes it.
 		/// </summary>
 		public LogChallengeEventRequest_NORMALIZE_CONSUMED() : 
-				base("LogChallengeEventRequest_NORMALIZE_CONSUMED")
+				base("LogChallengeEventRequest")
 		{
+			request.AddString("eventKey", "NORMALIZE_CONSUMED");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
