@@ -9,6 +9,7 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_SAVE_MATCH_RESULT : GSTypedRequest<LogChallengeEventRequest_SAVE_MATCH_RESULT, LogChallengeEventResponse>
 	{		
 		public LogChallengeEventRequest_SAVE_MATCH_RESULT() : base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "SAVE_MATCH_RESULT");
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
