@@ -9,6 +9,7 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_SAVE_ONGOING_MATCH : GSTypedRequest<LogChallengeEventRequest_SAVE_ONGOING_MATCH, LogChallengeEventResponse>
 	{		
 		public LogChallengeEventRequest_SAVE_ONGOING_MATCH() : base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "SAVE_ONGOING_MATCH");
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
