@@ -9,6 +9,7 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_SAVE_SNAPSHOT : GSTypedRequest<LogChallengeEventRequest_SAVE_SNAPSHOT, LogChallengeEventResponse>
 	{		
 		public LogChallengeEventRequest_SAVE_SNAPSHOT() : base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "SAVE_SNAPSHOT");
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
