@@ -9,6 +9,7 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_SAVE_TEAM_INFO : GSTypedRequest<LogChallengeEventRequest_SAVE_TEAM_INFO, LogChallengeEventResponse>
 	{		
 		public LogChallengeEventRequest_SAVE_TEAM_INFO() : base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "SAVE_TEAM_INFO");
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
