@@ -14,7 +14,9 @@ namespace GameSparks.Api.Requests{
 		/// Request type must be "LogChallengeEventRequest" to pair with LogChallengeEventResponse
 		/// in BuildResponse.
 		/// </summary>
-		public LogChallengeEventRequest_SAVE_USER_INFO() : base("LogChallengeEventRequest"){}
+		public LogChallengeEventRequest_SAVE_USER_INFO() : base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "SAVE_USER_INFO");
+		}
 		override protected GSTypedResponse BuildResponse(GSObject response)
 		{
 			return new LogChallengeEventResponse((GSData)response);
