@@ -9,7 +9,9 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogChallengeEventRequest_SEND_RECOVERY_SNAPSHOT : GSTypedRequest<LogChallengeEventRequest_SEND_RECOVERY_SNAPSHOT, LogChallengeEventResponse>
 	{
-		public LogChallengeEventRequest_SEND_RECOVERY_SNAPSHOT() : base("LogChallengeEventRequest"){}
+		public LogChallengeEventRequest_SEND_RECOVERY_SNAPSHOT() : base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "SEND_RECOVERY_SNAPSHOT");
+		}
 		override protected GSTypedResponse BuildResponse(GSObject response)
 		{
 			return new LogChallengeEventResponse((GSData)response);
