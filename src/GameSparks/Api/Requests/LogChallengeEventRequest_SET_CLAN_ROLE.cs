@@ -9,7 +9,9 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogChallengeEventRequest_SET_CLAN_ROLE : GSTypedRequest<LogChallengeEventRequest_SET_CLAN_ROLE, LogChallengeEventResponse>
 	{
-		public LogChallengeEventRequest_SET_CLAN_ROLE() : base("LogChallengeEventRequest"){}
+		public LogChallengeEventRequest_SET_CLAN_ROLE() : base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "SET_CLAN_ROLE");
+		}
 		override protected GSTypedResponse BuildResponse(GSObject response)
 		{
 			return new LogChallengeEventResponse((GSData)response);
