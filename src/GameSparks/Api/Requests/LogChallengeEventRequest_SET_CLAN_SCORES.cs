@@ -9,7 +9,9 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogChallengeEventRequest_SET_CLAN_SCORES : GSTypedRequest<LogChallengeEventRequest_SET_CLAN_SCORES, LogChallengeEventResponse>
 	{
-		public LogChallengeEventRequest_SET_CLAN_SCORES() : base("LogChallengeEventRequest"){}
+		public LogChallengeEventRequest_SET_CLAN_SCORES() : base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "SET_CLAN_SCORES");
+		}
 		override protected GSTypedResponse BuildResponse(GSObject response)
 		{
 			return new LogChallengeEventResponse((GSData)response);
