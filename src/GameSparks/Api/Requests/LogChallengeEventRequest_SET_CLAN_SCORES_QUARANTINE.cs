@@ -9,7 +9,9 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogChallengeEventRequest_SET_CLAN_SCORES_QUARANTINE : GSTypedRequest<LogChallengeEventRequest_SET_CLAN_SCORES_QUARANTINE, LogChallengeEventResponse>
 	{
-		public LogChallengeEventRequest_SET_CLAN_SCORES_QUARANTINE() : base("LogChallengeEventRequest"){}
+		public LogChallengeEventRequest_SET_CLAN_SCORES_QUARANTINE() : base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "SET_CLAN_SCORES_QUARANTINE");
+		}
 		override protected GSTypedResponse BuildResponse(GSObject response)
 		{
 			return new LogChallengeEventResponse((GSData)response);
