@@ -10,7 +10,9 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_SET_COLLECTION_ENTRY : GSTypedRequest<LogChallengeEventRequest_SET_COLLECTION_ENTRY, LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_SET_COLLECTION_ENTRY() : 
-				base("LogChallengeEventRequest"){}
+				base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "SET_COLLECTION_ENTRY");
+		}
 
 		override protected GSTypedResponse BuildResponse(GSObject response)
 		{
