@@ -10,7 +10,8 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_UNLOCK_USER : GSTypedRequest<LogChallengeEventRequest_UNLOCK_USER, LogChallengeEventResponse>{
 
 		public LogChallengeEventRequest_UNLOCK_USER() : 
-				base(){
+				base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "UNLOCK_USER");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
