@@ -13,6 +13,7 @@ namespace GameSparks.Api.Requests{
 	{
 		public LogEventRequest_BROADCAST_MESSAGE() : base("LogEventRequest")
 		{
+			request.AddString("eventKey", "BROADCAST_MESSAGE");
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response)
 		{
