@@ -12,6 +12,7 @@ namespace GameSparks.Api.Requests{
 	{
 		public LogEventRequest_CHANGE_USER_NAME() : base("LogEventRequest")
 		{
+			request.AddString("eventKey", "CHANGE_USER_NAME");
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response)
 		{
