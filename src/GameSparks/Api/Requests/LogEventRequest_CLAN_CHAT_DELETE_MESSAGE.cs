@@ -13,6 +13,7 @@ namespace GameSparks.Api.Requests{
 	{
 		public LogEventRequest_CLAN_CHAT_DELETE_MESSAGE() : base("LogEventRequest")
 		{
+			request.AddString("eventKey", "CLAN_CHAT_DELETE_MESSAGE");
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response)
 		{
