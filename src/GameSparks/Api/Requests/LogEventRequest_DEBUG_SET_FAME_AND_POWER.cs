@@ -6,9 +6,10 @@ namespace GameSparks.Api.Requests{
 	public class LogEventRequest_DEBUG_SET_FAME_AND_POWER : GSTypedRequest<LogEventRequest_DEBUG_SET_FAME_AND_POWER,LogEventResponse>
 	{
 		public LogEventRequest_DEBUG_SET_FAME_AND_POWER() : base() {
-			// The short code after "LogEvent_" must match the server event name exactly, including
+			// The event key must match the server event name exactly, including
 			// case.
-			requestType = "LogEvent_DEBUG_SET_FAME_AND_POWER";
+			requestType = "LogEventRequest";
+			request.AddString("eventKey", "DEBUG_SET_FAME_AND_POWER");
 		}
 
 		/// <summary>
