@@ -10,6 +10,7 @@ namespace GameSparks.Api.Requests
 	public class LogEventRequest_FIX_USERS_WITHOUT_PASSWORD : GSTypedRequest<LogEventRequest_FIX_USERS_WITHOUT_PASSWORD, LogEventResponse>
 	{
 		public LogEventRequest_FIX_USERS_WITHOUT_PASSWORD () : base("LogEventRequest"){
+			request.AddString("eventKey", "FIX_USERS_WITHOUT_PASSWORD");
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
