@@ -11,6 +11,7 @@ namespace GameSparks.Api.Requests
 	public class LogEventRequest_GET_CLAN_LIST : GSTypedRequest<LogEventRequest_GET_CLAN_LIST, LogEventResponse>
 	{
 		public LogEventRequest_GET_CLAN_LIST () : base("LogEventRequest"){
+			request.AddString("eventKey", "GET_CLAN_LIST");
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
