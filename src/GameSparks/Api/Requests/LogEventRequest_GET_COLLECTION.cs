@@ -10,6 +10,7 @@ namespace GameSparks.Api.Requests
 	public class LogEventRequest_GET_COLLECTION : GSTypedRequest<LogEventRequest_GET_COLLECTION, LogEventResponse>
 	{
 		public LogEventRequest_GET_COLLECTION () : base("LogEventRequest"){
+			request.AddString("eventKey", "GET_COLLECTION");
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
