@@ -11,6 +11,7 @@ namespace GameSparks.Api.Requests
 	public class LogEventRequest_GET_COLLECTION_ENTRY : GSTypedRequest<LogEventRequest_GET_COLLECTION_ENTRY, LogEventResponse>
 	{
 		public LogEventRequest_GET_COLLECTION_ENTRY () : base("LogEventRequest"){
+			request.AddString("eventKey", "GET_COLLECTION_ENTRY");
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
