@@ -6,7 +6,9 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogEventRequest_KICK_FROM_CLAN : GameSparks.Core.GSTypedRequest<LogEventRequest_KICK_FROM_CLAN, LogEventResponse>
 	{
-		public LogEventRequest_KICK_FROM_CLAN() : base("LogEventRequest_KICK_FROM_CLAN"){}
+		public LogEventRequest_KICK_FROM_CLAN() : base("LogEventRequest"){
+			request.AddString("eventKey", "KICK_FROM_CLAN");
+		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public LogEventRequest_KICK_FROM_CLAN Set_targetPlayerID(string value)
