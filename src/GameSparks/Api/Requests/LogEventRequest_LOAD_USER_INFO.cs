@@ -6,7 +6,7 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogEventRequest_LOAD_USER_INFO : GameSparks.Core.GSTypedRequest<LogEventRequest_LOAD_USER_INFO, LogEventResponse>
 	{
-		public LogEventRequest_LOAD_USER_INFO() : base("LogEventRequest_LOAD_USER_INFO"){}
+		public LogEventRequest_LOAD_USER_INFO() : base("LogEventRequest"){ request.AddString("eventKey", "LOAD_USER_INFO"); }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public LogEventRequest_LOAD_USER_INFO Set_playerIdTarget(string value)
