@@ -7,7 +7,9 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogEventRequest_MIGRATE_CLAN_MASTER : GameSparks.Core.GSTypedRequest<LogEventRequest_MIGRATE_CLAN_MASTER, LogEventResponse>
 	{
-		public LogEventRequest_MIGRATE_CLAN_MASTER() : base("LogEventRequest_MIGRATE_CLAN_MASTER"){}
+		public LogEventRequest_MIGRATE_CLAN_MASTER() : base("LogEventRequest"){
+			request.AddString("eventKey", "MIGRATE_CLAN_MASTER");
+		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public LogEventRequest_MIGRATE_CLAN_MASTER Set_teamID(string value)
