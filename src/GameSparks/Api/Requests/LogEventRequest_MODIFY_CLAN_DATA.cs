@@ -7,7 +7,9 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogEventRequest_MODIFY_CLAN_DATA : GameSparks.Core.GSTypedRequest<LogEventRequest_MODIFY_CLAN_DATA, LogEventResponse>
 	{
-		public LogEventRequest_MODIFY_CLAN_DATA() : base("LogEventRequest_MODIFY_CLAN_DATA"){}
+		public LogEventRequest_MODIFY_CLAN_DATA() : base("LogEventRequest"){
+			request.AddString("eventKey", "MODIFY_CLAN_DATA");
+		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public LogEventRequest_MODIFY_CLAN_DATA Set_teamName(string value)
