@@ -9,6 +9,7 @@ namespace GameSparks.Api.Requests{
 	public class LogEventRequest_SAVE_MATCH_RESULT : GSTypedRequest<LogEventRequest_SAVE_MATCH_RESULT, LogEventResponse>
 	{		
         public LogEventRequest_SAVE_MATCH_RESULT() : base("LogEventRequest"){
+			request.AddString("eventKey", "SAVE_MATCH_RESULT");
 		}
 		
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
