@@ -9,6 +9,7 @@ namespace GameSparks.Api.Requests{
 	public class LogEventRequest_SAVE_ONGOING_MATCH : GSTypedRequest<LogEventRequest_SAVE_ONGOING_MATCH, LogEventResponse>
 	{		
         public LogEventRequest_SAVE_ONGOING_MATCH() : base("LogEventRequest"){
+			request.AddString("eventKey", "SAVE_ONGOING_MATCH");
 		}
 		
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
