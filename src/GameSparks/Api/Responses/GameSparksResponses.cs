@@ -95,10 +95,11 @@ namespace GameSparks.Api.Requests{
 	{
 		/// <summary>
 		/// The string passed to the base is the request type name the server dispatches on, and all
-		/// three boards send the same one; only the typed response wrapper differs, so changing
+		/// three boards send the same one; the board is chosen by its short code, so changing
 		/// this string changes which server operation runs.
 		/// </summary>
 		public LeaderboardDataRequest_DEATHMATCH() : base("LeaderboardDataRequest"){
+			request.AddString("leaderboardShortCode", "DEATHMATCH");
 		}
 		/// <summary>
 		/// Overriding BuildResponse is what makes the typed response come back as the
@@ -190,10 +191,11 @@ namespace GameSparks.Api.Requests{
 	public class AroundMeLeaderboardRequest_DEATHMATCH : GSTypedRequest<AroundMeLeaderboardRequest_DEATHMATCH, AroundMeLeaderboardResponse_DEATHMATCH>
 	{
 		/// <summary>
-		/// Shares the around-me request type name with the other boards; the suffix only selects
-		/// which typed response class is built.
+		/// Shares the around-me request type name with the other boards; the short code selects the
+		/// board and the suffix selects which typed response class is built.
 		/// </summary>
 		public AroundMeLeaderboardRequest_DEATHMATCH() : base("AroundMeLeaderboardRequest"){
+			request.AddString("leaderboardShortCode", "DEATHMATCH");
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response)
 		{
@@ -324,10 +326,11 @@ namespace GameSparks.Api.Responses {
 namespace GameSparks.Api.Requests {
 	/// <summary>
 	/// Request for a page of the two-score board; same parameters and type name as the other page
-	/// requests, differing only in the response it builds.
+	/// requests, differing in the board short code and the response it builds.
 	/// </summary>
 	public class LeaderboardDataRequest_QuarantineRanking : GSTypedRequest<LeaderboardDataRequest_QuarantineRanking, LeaderboardDataResponse_QuarantineRanking> {
 		public LeaderboardDataRequest_QuarantineRanking() : base("LeaderboardDataRequest") {
+			request.AddString("leaderboardShortCode", "QuarantineRanking");
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response) {
 			return new LeaderboardDataResponse_QuarantineRanking(response);
@@ -374,6 +377,7 @@ namespace GameSparks.Api.Requests {
 	/// </summary>
 	public class AroundMeLeaderboardRequest_QuarantineRanking : GSTypedRequest<AroundMeLeaderboardRequest_QuarantineRanking, AroundMeLeaderboardResponse_QuarantineRanking> {
 		public AroundMeLeaderboardRequest_QuarantineRanking() : base("AroundMeLeaderboardRequest") {
+			request.AddString("leaderboardShortCode", "QuarantineRanking");
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response) {
 			return new AroundMeLeaderboardResponse_QuarantineRanking(response);
@@ -415,6 +419,7 @@ namespace GameSparks.Api.Requests {
 	/// </summary>
 	public class LeaderboardDataRequest_GENERAL_RANKING_LB : GSTypedRequest<LeaderboardDataRequest_GENERAL_RANKING_LB, LeaderboardDataResponse_GENERAL_RANKING_LB> {
 		public LeaderboardDataRequest_GENERAL_RANKING_LB() : base("LeaderboardDataRequest") {
+			request.AddString("leaderboardShortCode", "GENERAL_RANKING_LB");
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response) {
 			return new LeaderboardDataResponse_GENERAL_RANKING_LB(response);
@@ -461,6 +466,7 @@ namespace GameSparks.Api.Requests {
 	/// </summary>
 	public class AroundMeLeaderboardRequest_GENERAL_RANKING_LB : GSTypedRequest<AroundMeLeaderboardRequest_GENERAL_RANKING_LB, AroundMeLeaderboardResponse_GENERAL_RANKING_LB> {
 		public AroundMeLeaderboardRequest_GENERAL_RANKING_LB() : base("AroundMeLeaderboardRequest") {
+			request.AddString("leaderboardShortCode", "GENERAL_RANKING_LB");
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response) {
 			return new AroundMeLeaderboardResponse_GENERAL_RANKING_LB(response);
