@@ -158,6 +158,7 @@ public partial class GameSparksManager : MonoBehaviour
 				// Outside the editor a forbidden name quits the application, and the create
 				// request is never sent.
 				Application.Quit();
+				return;
 			}
 			GameSparks.Api.Requests.CreateTeamRequest req = new GameSparks.Api.Requests.CreateTeamRequest();
 			req[TeamConstHN.Name] = teamName;
