@@ -512,10 +512,11 @@ public partial class GameSparksManager : MonoBehaviour
         request.SetEventKey("GET_CLAN_PURCHASES");
         request.Send((response) =>
         {
-            // On error the callback is never invoked, so a caller waiting on it gets no failure
-            // signal.
+            // On error the callback is still invoked, with success false.
             if(!response.HasErrors) {
                 if(callback != null) callback(response.BaseData, !response.HasErrors);
+            } else {
+                if(callback != null) callback(response.BaseData, false);
             }
         });
 
