@@ -153,8 +153,8 @@ public partial class GameSparksManager : MonoBehaviour
             case SaveGameManagerVersion.V2:
             case SaveGameManagerVersion.V3:
 
-                // The season-change branch runs only when ScriptData is null, so seasonIndex
-                // passed to CheckSeasonChangeOperations is always -1 there.
+                // The season-change branch runs only when the response carries SEASON_ENDED, and
+                // uses that index.
                 if (response.ScriptData != null)
                 {
                     if (response.ScriptData.ContainsKey("SEASON_ENDED"))
@@ -164,13 +164,10 @@ public partial class GameSparksManager : MonoBehaviour
                         // to send it together with SEASON_ENDED.
                         long timestamp = (long)response.ScriptData.GetLong("SEASON_END_DATE");
                         seasonEnd = EpochToDateTime(timestamp);
-                        // Leaves the switch early; when SEASON_ENDED is present no season-change
-                        // check runs here.
-                        break;
                     }
                 }
 
-                else
+                if (seasonIndex != -1)
                 {
                     UserInfo userInfo = GameFSM.userSaveGame.GetUserInfo();
                     LeagueEvent leagueEvent = MatchsFactory.Instance.leagueEvent;
@@ -335,11 +332,11 @@ public partial class GameSparksManager : MonoBehaviour
 	{
 		if (onlineActivated && GameSparks.Core.GS.Available)
 		{
+			Action<UploadCompleteMessage> wrapper = null;
 			if (_OnUploadComplete != null)
 			{
 				// The wrapper removes itself when it fires, so each caller's callback runs for at
 				// most one upload-complete message instead of piling up on the static Listener.
-				Action<UploadCompleteMessage> wrapper = null;
 				wrapper = delegate(UploadCompleteMessage message)
 				{
 					UploadCompleteMessage.Listener -= wrapper;
@@ -429,6 +426,15 @@ public partial class GameSparksManager : MonoBehaviour
 			// the overload that takes the response.
 			new GetUploadUrlRequest().SetScriptData(scriptData).SetUploadData(sendData).Send(delegate (GetUploadUrlResponse response)
 			{
+				if (response.HasErrors)
+				{
+					if (wrapper != null)
+					{
+						UploadCompleteMessage.Listener -= wrapper;
+						_OnUploadComplete(uploadCompleteErrorMessage);
+					}
+					return;
+				}
 				UploadFileTypeRequest(response, fileData, fileType, filename);
 			});
 		}
@@ -529,7 +535,7 @@ public partial class GameSparksManager : MonoBehaviour
 		string url = response.Url;
 		UnityWebRequest www = UnityWebRequest.Get(url);
 		yield return www.SendWebRequest();
-		if (www.isNetworkError)
+		if (www.isNetworkError || www.isHttpError)
 		{
 			if (_OnFinishedDownload != null)
 			{
