@@ -675,7 +675,7 @@ public partial class GameSparksManager : MonoBehaviour
 					clanList.Add(clan);
 				}
 
-				var position = (int)_response.BaseData.GetNumber("position");
+				var position = (int)(_response.BaseData.GetNumber("position") ?? -1);
 				callback(clanList, position, true);
 			}
 			else
