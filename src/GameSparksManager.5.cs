@@ -189,7 +189,7 @@ public partial class GameSparksManager : MonoBehaviour
 					// "MISSING_ARENAS". The third callback flag reports this so the caller can set
 					// up arenas instead of retrying.
 					missingArenas = response.JSONBody.ContainsKey(GSCheckLogEventSetup.logEventScriptData) &&
-						(string)(response.JSONBody[GSCheckLogEventSetup.logEventScriptData] as JObject)["data"]["reason"] == "MISSING_ARENAS";
+						(string)(((response.JSONBody[GSCheckLogEventSetup.logEventScriptData] as JObject)?["data"] as JObject)?["reason"]) == "MISSING_ARENAS";
 				}
 				
 				if (callback != null)
