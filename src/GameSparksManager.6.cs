@@ -127,9 +127,13 @@ public partial class GameSparksManager : MonoBehaviour
         GameSparks.Api.Requests.LogEventRequest_GET_FINAL_SHARD_RANKING logEvent = new GameSparks.Api.Requests.LogEventRequest_GET_FINAL_SHARD_RANKING();
         logEvent.Send((response) =>
         {
-            // Rank and bonus are read before the error flag is checked, so on failure they may not
-            // be meaningful; the third argument is true on error, unlike the other callbacks.
-            callback((int)response.ScriptData.GetNumber("rank"), (int)response.ScriptData.GetNumber("bonus"), response.HasErrors);
+            // On failure rank and bonus are passed as 0 and the third argument, success, is false.
+            if (response.HasErrors || response.ScriptData == null)
+            {
+                callback(0, 0, false);
+                return;
+            }
+            callback((int)(response.ScriptData.GetNumber("rank") ?? 0), (int)(response.ScriptData.GetNumber("bonus") ?? 0), true);
         });
     }
 
