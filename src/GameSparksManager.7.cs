@@ -114,6 +114,7 @@ public partial class GameSparksManager : MonoBehaviour
                 if(_onComplete == null)
                     return;
                 List<GSData> ongoingMatchesList = response.ScriptData.GetGSDataList("ongoingMatches");
+                bool downloadFailed = false;
                 foreach(GSData ongoingMatch in ongoingMatchesList)
                 {
                     OngoingMatch currentOngoing = OngoingMatch.CreateInstance(ongoingMatch);
@@ -121,9 +122,15 @@ public partial class GameSparksManager : MonoBehaviour
                     {
                         if(_downloadResponse.HasErrors)
                         {
-                            _onComplete.Invoke(logEventErrorResponse, result);
+                            if(!downloadFailed)
+                            {
+                                downloadFailed = true;
+                                _onComplete.Invoke(logEventErrorResponse, result);
+                            }
                             return;
                         }
+                        if(downloadFailed)
+                            return;
                         currentOngoing.matchSnapshot = _matchSnapshot;
                         result.Add(currentOngoing);
                         // Completion is reported only once every match has its snapshot. Entries
@@ -229,7 +236,7 @@ public partial class GameSparksManager : MonoBehaviour
 
     public void GameSparksGetSavedProgress(string uploadId, Action<GetUploadedResponse, byte[]> _OnFinishedDownload)
     {
-        new GetUploadedRequest().Send((response) =>
+        new GetUploadedRequest().SetUploadId(uploadId).Send((response) =>
         {
             if (response.HasErrors)
             {
