@@ -58,11 +58,11 @@ public partial class GameSparksManager : MonoBehaviour
 
           foreach (GSData gsData in msgList)
           {
-            // A null entry is skipped, but an entry lacking "_id" or "form" throws here, outside
-            // the inner try, and ends the whole read in the outer handler.
+            // A null entry, or one lacking "_id" or "form", is skipped and the loop moves on.
             if (gsData == null) continue;
 
             GSData insideData = gsData.GetGSData("_id");
+            if (insideData == null) continue;
             string id = insideData.GetString("$oid");
 
             string gameSparksType = gsData.GetString("type");
@@ -84,6 +84,7 @@ public partial class GameSparksManager : MonoBehaviour
             T toAdd = null;
 
             GSData form = gsData.GetGSData("form");
+            if (form == null) continue;
 
             string extra = form.GetString("extra");
             // Any failure while building one entry, such as bad "extra" data or an unknown orb
