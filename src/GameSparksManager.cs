@@ -84,6 +84,8 @@ public partial class GameSparksManager : MonoBehaviour
         else
             return;
 
+        GS.GameSparksAuthenticated -= OnGameSparksAuthenticated;
+        GS.GameSparksAvailable -= OnGameSparksAvailable;
         GS.GameSparksAuthenticated += OnGameSparksAuthenticated;
         GS.GameSparksAvailable += OnGameSparksAvailable;
 
@@ -126,6 +128,8 @@ public partial class GameSparksManager : MonoBehaviour
 
     private void OnDestroy()
     {
+        if (_instance != this)
+            return;
         // Clearing the static events drops every external subscriber, since they outlive this
         // instance.
         OnAuthenticated = null;
