@@ -124,6 +124,7 @@ public partial class GearEquipTutorial : CityTutorial
                     GameFSM.tutorialHelper.ShowArrowUI(CityHud.Instance.buildingSelectedButtons.specialButton, this, 75);
                     // Stage 3 ends when the fighters window finishes initializing, so stage 4 can
                     // read its filled list.
+                    CityHud.Instance.userFightersWindow.OnInitialize -= Resume;
                     CityHud.Instance.userFightersWindow.OnInitialize += Resume;
                 }; break;
             case 3:
