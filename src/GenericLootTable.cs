@@ -61,7 +61,7 @@ public abstract partial class GenericLootTable<T> : MonoBehaviour where T : Gene
             ReduceChance(item);
         
         // If it's a random rarity and no item was found set the rarity to NONE
-        if (_options.isRandomRarity && item == null)
+        if (_options.isRandomRarity && item == null && _options.rarity != Rarity.NONE)
         {
             _options.rarity = Rarity.NONE;
             item = RandomItem(_options,_lootMetaLevel,_filter,reduceChance);
