@@ -139,6 +139,8 @@ public partial class GladiatorPresentationWindow : GFFWindow
       // fighter instances so the presentation shows the evolved data.
       yield return new WaitForEndOfFrame();
 
+      if (myOwner.cityFighter != null) Destroy(myOwner.cityFighter.gameObject);
+      if (myOwner.cityFighterForSnapshot != null) Destroy(myOwner.cityFighterForSnapshot.gameObject);
       myOwner.InstantiateFighter(null, false);
       myOwner.InstantiateFighter(null, true);
       // Forces a new snapshot, since the flag from the first one would otherwise skip it.
@@ -150,9 +152,8 @@ public partial class GladiatorPresentationWindow : GFFWindow
     {
       if (_success)
       {
-        // On reroll the current fighter's sell price is paid back before the pending hire is
-        // cleared and a new random fighter is rolled for the current HQ level.
-        HardCoinsSavingsController.Instance.AddHardCoins(FighterManager.Instance.GetFighterPrice(myOwner.fighterData, true)[0].quantity);
+        // On reroll the current fighter's sell price is already taken off the reopen cost, so the
+        // pending hire is cleared and a new random fighter is rolled for the current HQ level.
         GameFSM.gameData.RemovePendingFighterToHire();
 
         int currentHq = GameFSM.gameData.GetHqLevel();
