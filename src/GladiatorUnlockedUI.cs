@@ -355,6 +355,11 @@ public partial class GladiatorUnlockedUI : MonoBehaviour
         {
             this.unlockHeroButton.gameObject.SetActive(false);
         }
+        if (getItHeroButton != null)
+        {
+            this.getItHeroButton.gameObject.SetActive(false);
+        }
+        this.fighterImage.material = null;
     }
     //-----------------------------------------------------------------------------
     private void GladiatorTypeComingSoon()
