@@ -69,8 +69,14 @@ public abstract partial class GridManager : MonoBehaviour
         else
         {
             // This path places the object again through PlaceObjectInGrid, which applies a y
-            // offset of 0 and ignores _yOffset.
+            // offset of 0, so _yOffset is applied again afterwards.
             objectPlaced = SearchAndPlaceFreeSpace(_object, _size, _fillSpace);
+            if (objectPlaced)
+            {
+                Vector3 placedPos = _object.position;
+                placedPos.y = _yOffset;
+                _object.position = placedPos;
+            }
         }
 
         // Toggling the object off and on again makes Unity run its OnDisable and OnEnable
@@ -90,13 +96,14 @@ public abstract partial class GridManager : MonoBehaviour
     public void SnapToGrid(Transform _object, Vector2 _size, float _yOffset = 0f)
     {
         Vector3 pos = _object.position;
-        // Odd widths are centred in a cell and even widths sit on a cell edge; for example
-        // squareSize 2, x 5.3 and width 3 give 4 + 1 = 5, but width 2 gives 4.
-        float x = Mathf.Floor(pos.x / squareSize) * squareSize + squareSize / 2f * (_size.x % 2);
+        // Odd widths are centred in a cell and even widths sit on a cell edge, with cells measured
+        // from the grid origin; for example with the origin at zero, squareSize 2, x 5.3 and
+        // width 3 give 4 + 1 = 5, but width 2 gives 4.
+        float x = Mathf.Floor((pos.x - transform.position.x) / squareSize) * squareSize + transform.position.x + squareSize / 2f * (_size.x % 2);
         // The height is replaced by _yOffset rather than added to the current y.
         float y = _yOffset;
         Vector3 _pos = _object.position;
-        float z = Mathf.Floor(_pos.z / squareSize) * squareSize + squareSize / 2f * (_size.y % 2);
+        float z = Mathf.Floor((_pos.z - transform.position.z) / squareSize) * squareSize + transform.position.z + squareSize / 2f * (_size.y % 2);
         _object.position = new Vector3(x, y, z);
     }
 
@@ -255,9 +262,9 @@ public abstract partial class GridManager : MonoBehaviour
         }
 
         //Fill the full space that the object takes
-        for (int x = xFrom; x < xTo + isHorizontalPair; x++)
+        for (int x = xFrom; x < Mathf.Min(xTo + isHorizontalPair, gridSlots.GetLength(0)); x++)
         {
-            for (int z = zFrom; z < zTo + isVerticalPair; z++)
+            for (int z = zFrom; z < Mathf.Min(zTo + isVerticalPair, gridSlots.GetLength(1)); z++)
             {
                 if (_fill)
                 {
@@ -280,19 +287,19 @@ public abstract partial class GridManager : MonoBehaviour
         Vector2 currentSlot = new Vector2(currentPosition.x, currentPosition.z);
         bool freeSpaceFound = false;
 
-        // The scan uses bottom-left corners, and the strict bound leaves one column and one row
-        // unused at the far edges.
-        for (int x = 0; x < gridSlots.GetLength(0) - _size.x; x++)
+        // The scan uses bottom-left corners, up to the last corner that still fits at the far
+        // edges.
+        for (int x = 0; x <= gridSlots.GetLength(0) - _size.x; x++)
         {
-            for (int y = 0; y < gridSlots.GetLength(1) - _size.y; y++)
+            for (int y = 0; y <= gridSlots.GetLength(1) - _size.y; y++)
             {
                 int heightTo = 0;
                 Transform intersectionObject = GetIntersectionObjects(_object, _size, x, y, ref heightTo);
                 if (intersectionObject != null)
                 {
                     // When a blocker is found, y skips past the rows it is known to cover, which
-                    // saves re-testing those corners; the loop increment adds one more row.
-                    y += heightTo;
+                    // saves re-testing those corners; the loop increment adds the last row.
+                    y += Mathf.Max(heightTo - 1, 0);
                 }
                 else
                 {
@@ -346,13 +353,13 @@ public abstract partial class GridManager : MonoBehaviour
         int iTo = x + objectWidth;
         int jTo = y + objectHeight;
 
-        // The end index uses >=, so a footprint that ends exactly on the far edge is rejected.
+        // The end index is exclusive, so a footprint that ends exactly on the far edge is accepted.
         bool isOutOfBounds = iFrom < 0 ||
                              iFrom >= gridSlots.GetLength(0) ||
                              iTo < 0 ||
-                             iTo >= gridSlots.GetLength(0) ||
+                             iTo > gridSlots.GetLength(0) ||
                              jTo < 0 ||
-                             jTo >= gridSlots.GetLength(1) ||
+                             jTo > gridSlots.GetLength(1) ||
                              jFrom < 0 ||
                              jFrom >= gridSlots.GetLength(1);
         if (isOutOfBounds)

@@ -30,4 +30,24 @@ public class CityGridTests
         second.position = first.position;
         Assert.False(grid.CheckIntersection(second, size));
     }
+
+    [Fact]
+    public void AThingOnATakenSpotMovesToTheFreeColumnAtTheFarEdgeAtItsOwnHeight()
+    {
+        Engine.Fresh();
+        var holder = new GameObject("Grid");
+        holder.SetActive(false);
+        var grid = holder.AddComponent<GFFGridManager>();
+        grid.bounds = new Bounds(new Vector3(2f, 0f, 2f), new Vector3(4f, 0f, 4f));
+        grid.squareSize = 2f;
+        holder.SetActive(true);
+        var size = new Vector2(1f, 2f);
+        Transform first = new GameObject("Tree").AddComponent<CityObstacle>().transform;
+        Transform second = new GameObject("Rock").AddComponent<CityObstacle>().transform;
+        first.position = second.position = new Vector3(1f, 0f, 2f);
+
+        Assert.True(grid.PlaceObjectInGrid(first, size, 0.5f));
+        Assert.True(grid.PlaceObjectInGrid(second, size, 0.5f));
+        Assert.Equal(new Vector3(3f, 0.5f, 2f), second.position);
+    }
 }
