@@ -160,8 +160,8 @@ public partial class HarvestIcon : GFFUIFloat
         productionBuilding.onSelectBuilding         += OnSelectBuilding;
       }
       
-      // OnTaskAdded is never subscribed here, so buildingBeingUpgraded is set to true only by a
-      // direct OnTaskAdded call.
+      // OnTaskAdded sets buildingBeingUpgraded when an upgrade task targets this building.
+      TaskManager<TaskTypes>.Instance.OnTaskAdded    += OnTaskAdded;
       TaskManager<TaskTypes>.Instance.OnTaskCancel   += OnTaskEnded;
       TaskManager<TaskTypes>.Instance.OnTaskComplete += OnTaskEnded;
       
