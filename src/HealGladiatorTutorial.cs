@@ -118,7 +118,7 @@ public partial class HealGladiatorTutorial : CityTutorial
                 RaiseEvent(3);
 
                 // The selection handler stays attached through stage 2, so deselecting before this
-                // stage resets to stage 2.
+                // stage resets to stage 1.
                 infirmaryBuilding.onSelectBuilding -= SelectedBuildingHandler;
                 
                 break;
@@ -326,9 +326,10 @@ public partial class HealGladiatorTutorial : CityTutorial
     private void ResetToSafeState()
     {
         infirmaryBuilding.onSelectBuilding -= SelectedBuildingHandler;
-        // Deselecting the infirmary sends the player back to the stage that points at its heal
-        // button, with this handler removed.
-        GoToStage(2);
+        CityHud.Instance.infirmaryWindow.OnInitialize -= Resume;
+        // Deselecting the infirmary sends the player back to the stage that points at the
+        // building, which attaches this handler again.
+        GoToStage(1);
     }	
 
     private void HandleLevelUpOnClosed()
