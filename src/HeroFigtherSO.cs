@@ -80,23 +80,23 @@ public partial class HeroFigtherSO : ScriptableObject
 	public void Unlock()
 	{
 		GFFWindow.CloseAll(null);
+		FighterData fighterData = this.GetFighterData();
 		if (CityManager.Instance != null)
 		{
 			// Without a city manager the hero goes straight into the saved roster instead of the
 			// live city.
-			CityManager.Instance.AddGladiator(this.GetFighterData(), true);
+			CityManager.Instance.AddGladiator(fighterData, true);
 		}
 		else
 		{
-			GameFSM.gameData.fighters.Add(this.GetFighterData());
+			GameFSM.gameData.fighters.Add(fighterData);
 		}
 		if (CityHud.Instance != null && CityHud.Instance.transform.root.gameObject.activeSelf)
 		{
-			// Each call to GetFighterData builds a new record, so the window and tracker get
-			// different objects from the one added to the roster.
-			CityHud.Instance.OpenGladiatorPresentationWindow(this.GetFighterData(), false, null, false, true, false);
+			// The window and tracker get the same record that was added to the roster.
+			CityHud.Instance.OpenGladiatorPresentationWindow(fighterData, false, null, false, true, false);
 		}
-		EventTracker.Instance.GladiatorStatueOpen(null, this.GetFighterData());
+		EventTracker.Instance.GladiatorStatueOpen(null, fighterData);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
