@@ -79,6 +79,7 @@ public class ChargeActionController : ActionController
     /// </summary>
     private void Executer_OnAttackReceived(AbstractFighter _other, AttackTypes _attackType, float _totalDamage)
     {
+        Executer.GetComponent<AnimationNotifier>().RemoveSkillHitCallbacks();
         EndAction();
     }
 

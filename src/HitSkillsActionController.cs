@@ -41,6 +41,7 @@ public class HitSkillsActionController : ActionController
 
 	private void Executer_OnAttackReceived(AbstractFighter _other, AttackTypes _attackType, float _totalDamage)
 	{
+		Executer.GetComponent<AnimationNotifier>().RemoveSkillHitCallbacks();
 		EndAction();
 	}
 

@@ -97,7 +97,10 @@ public partial class JumpBaseAction : ActionController
     private void Executer_OnAttackReceived(AbstractFighter _other, AttackTypes _attackType, float _totalDamage)
     {
         if (CanBeInterrupted())
+        {
+            Executer.GetComponent<AnimationNotifier>().RemoveSkillHitCallbacks();
             EndAction();
+        }
     }
 
     private void Executer_MyLifeModule_OnKill(GameObject _who)
