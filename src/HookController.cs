@@ -42,6 +42,7 @@ public partial class HookController : MonoBehaviour
     public void Throw(Vector3 _targetPosition)
     {
         timeCounter = 0f;
+        grabPositionReached = false;
         originPosition = transform.position;
         targetPosition = _targetPosition;
         transform.SetParent(null);
