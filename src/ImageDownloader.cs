@@ -27,16 +27,14 @@ public partial class ImageDownloader : ServerReacher
     /// </summary>
     public void OnDestroy()
     {
-        if (Instance != null)
+        if (sharedImageSlot != null)
         {
-            if (Instance.sharedImageSlot != null)
-            {
-                Object.Destroy(Instance.sharedImageSlot);
-                Instance.sharedImageSlot = null;
-            }
+            Object.Destroy(sharedImageSlot);
+            sharedImageSlot = null;
         }
 
-        Instance = null;
+        if (Instance == this)
+            Instance = null;
     }
 
     /// <summary>
