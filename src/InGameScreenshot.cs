@@ -89,6 +89,7 @@ public partial class InGameScreenshot : MonoBehaviour
             Directory.CreateDirectory(saveFile.Directory.ToString());
         }
         byte[] bytes = tex.EncodeToPNG();
+        Destroy(tex);
         // The file appears only after the full PNG has been written, and the share coroutine waits
         // for that file.
         File.WriteAllBytes(m_path, bytes);
