@@ -139,8 +139,8 @@ public partial class Infirmary : ActionBuilding
 		EventTracker.Instance.RemoveResource(_cost.type, _cost.quantity, EventTracker.ResourcesEventsTypes.Gladiator, "Heal");
 		currentGladiator = _gladiator;
 		Task<TaskTypes> task = TaskManager<TaskTypes>.Instance.CreateTask( _gladiator, _time, TaskTypes.HEALING, true, taskProperty as HealingTaskProperty, false, this );
-		// A null task bar throws here, after resources were already taken and the task created.
-		_taskBar.GetComponent<GFFProgressBar>().InitBar(this, task);
+		// The task bar is optional; without one the task runs with no progress display.
+		if (_taskBar != null) _taskBar.GetComponent<GFFProgressBar>().InitBar(this, task);
 		EventTracker.Instance.GladiatorActionDDNA(_gladiator.Data, "gladiatorHeal", EventTracker.ProcessStatus.START, _time, this, _hardCoins, null, new GFFResourcesCollection[] { new GFFResourcesCollection(ResourceTypes.GOLD, _cost.quantity) });
 
 		if (_paidWithHardCoins)
