@@ -127,7 +127,7 @@ public class Inventory<T> where T : GenericItemData
     public List<T> GetAllItemsFromCollection(List<ItemSlot<T>> _collection)
     {
         List<T> items = new List<T>();
-        foreach (ItemSlot<T> slot in _collection)
+        foreach (ItemSlot<T> slot in new List<ItemSlot<T>>(_collection))
         {
             if (slot.itemData != null)
             {
@@ -135,8 +135,7 @@ public class Inventory<T> where T : GenericItemData
             }
             else
             {
-                // Removing from the list being enumerated throws InvalidOperationException on the
-                // next step of the foreach.
+                // A copy is enumerated, so removing from the collection here is safe.
                 if (overflowEnabled && (_collection == recoverItems || _collection == overflowItems))
                 {
                     _collection.Remove(slot);
@@ -563,9 +562,8 @@ public class Inventory<T> where T : GenericItemData
 
         if (slotsFilter.Count > 0)
         {
-            // Removing from overflowItems while enumerating it throws InvalidOperationException
-            // unless the loop breaks right after, as it does for an occupied entry.
-            foreach (ItemSlot<T> slot in slotsFilter)
+            // A copy is enumerated, so removing from overflowItems inside the loop is safe.
+            foreach (ItemSlot<T> slot in new List<ItemSlot<T>>(slotsFilter))
             {
                 if (slot.itemData != null)
                 {
