@@ -118,12 +118,15 @@ public abstract partial class ItemManager<T, E, F, G> : MonoBehaviour where T : 
 
             Texture2D tex = req.asset as Texture2D;
 
-            GameObject go = new GameObject();
-            go.name = req.asset.name;
+            if (tex != null)
+            {
+                GameObject go = new GameObject();
+                go.name = req.asset.name;
 
-            go.AddComponent<SpriteRenderer>().sprite = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height), Vector2.one * 0.5f);
+                go.AddComponent<SpriteRenderer>().sprite = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height), Vector2.one * 0.5f);
 
-            item = AttachItem(go, _itemData);
+                item = AttachItem(go, _itemData);
+            }
         }
         else
         {
