@@ -49,9 +49,13 @@ public partial class ItemsDeveloperWindow : MonoBehaviour {
 		}
 		itemInfoTemplate.gameObject.SetActive(false);
 
-		// If no row was selected, selectedItem is null or left over from earlier use; the slot's
-		// current item is removed before the new one is added.
+		// If no row was selected, selectedItem is null and the press does nothing, or it is left
+		// over from earlier use; the slot's current item is removed before the new one is added.
 		equipButton.onClick.AddListener(()=> {
+			if (selectedItem == null)
+			{
+				return;
+			}
 			EquipableItemData item = _fighter.GetItem(_slot);
 			if (item != null)
 			{
