@@ -95,15 +95,16 @@ public partial class JumpWithPushAction : JumpBaseAction
             AbstractFighter target = _oldState.owner as AbstractFighter;
             target.Fsm.OnStateChange -= Target_Fsm_OnStateChange;
             pushEnded = true;
+            EndAction();
         }
         else if (_oldState.GetType() == typeof(AbstractFighter.EndStepState) && _newState.GetType() == typeof(AbstractFighter.IdleState))
         {
             AbstractFighter target = _oldState.owner as AbstractFighter;
             target.Fsm.OnStateChange -= Target_Fsm_OnStateChange;
             pushEnded = true;
+            EndAction();
         }
-        // Runs on any state change of the target, even one that is not the end of the push.
-        EndAction();
+        // Runs only when the target's state change marks the end of the push.
     }
 
     #endregion
