@@ -252,7 +252,12 @@ public class LeagueEvent : MultiplayerEvent
         DivisionInfo oldDivInfo = divInfo;
         if (_newDivisionIndex != _currentDivisionIndex)
         {
-            oldDivInfo = CheckDivisionChange(_fame, _newDivisionIndex, out _newDivisionIndex);
+            int steppedIndex = _newDivisionIndex;
+            DivisionInfo deeperDivInfo = CheckDivisionChange(_fame, steppedIndex, out _newDivisionIndex);
+            if (_newDivisionIndex != steppedIndex)
+            {
+                oldDivInfo = deeperDivInfo;
+            }
         }
 
         return oldDivInfo;
