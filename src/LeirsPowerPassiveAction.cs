@@ -49,10 +49,10 @@ public partial class LeirsPowerPassiveAction : PassiveActionController
 
             // The third qualifying skill arms the strike; damage lands once that skill's action
             // finishes, not when it is applied.
-            if (m_skillsUsedCount >= 3)
+            if (m_skillsUsedCount == 3)
                 _action.OnActionFinishes += SkillActionFinishes;
 
-            else
+            else if (m_skillsUsedCount < 3)
                 Refresh();
         }
     }
