@@ -86,8 +86,8 @@ public class LifeBar:MonoBehaviour {
 	private void HandleOnLifeChange(LifeModule _who, float _currentLife, float _previous, float _percentage)
 	{
 		UpdateLife(_percentage);
-		// Only strictly negative life hides the bar; exactly zero leaves it visible.
-		if (_currentLife < 0)
+		// Zero or negative life hides the bar.
+		if (_currentLife <= 0)
 		{
 			// Unsubscribed here because the object is deactivated next; OnDisable also
 			// unsubscribes, so the removal runs twice and the second has no effect.
