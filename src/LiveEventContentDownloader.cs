@@ -250,8 +250,8 @@ public partial class LiveEventContentDownloader : MonoBehaviour
                     foreach (var _tempPam in _tempParameter)
                     {
                         // Values are flattened to strings so the date parser can read them with
-                        // int.TryParse. Add throws on a duplicate key, so a key present in both
-                        // "parameters" and "eventParams" raises inside this handler.
+                        // int.TryParse. A key present in both "parameters" and "eventParams" takes
+                        // the "eventParams" value.
                         _parameters.Add(_tempPam.Key, _tempPam.Value.ToString());
                     }
 
@@ -266,7 +266,7 @@ public partial class LiveEventContentDownloader : MonoBehaviour
 
                             foreach (var _tempPam in _tempEventParameter)
                             {
-                                _parameters.Add(_tempPam.Key, _tempPam.Value.ToString());
+                                _parameters[_tempPam.Key] = _tempPam.Value.ToString();
                             }
 
                             if (_tempEventParameter != null)

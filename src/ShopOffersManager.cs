@@ -197,8 +197,8 @@ public partial class ShopOffersManager : MonoBehaviour
                 {
                     foreach (KeyValuePair<string, object> kvp in parameters)
                     {
-                        // Add throws on a duplicate key, so the same key in "parameters" and
-                        // "eventParams" stops the merge.
+                        // A key present in both "parameters" and "eventParams" takes the
+                        // "eventParams" value.
                         offerParams.Add(kvp.Key, kvp.Value.ToString());
                     }
 
@@ -211,7 +211,7 @@ public partial class ShopOffersManager : MonoBehaviour
                             var engagementEventParamsDict = (Dictionary<string, object>)engagementEventParams;
                             foreach (KeyValuePair<string, object> kvp in engagementEventParamsDict)
                             {
-                                offerParams.Add(kvp.Key, kvp.Value.ToString());
+                                offerParams[kvp.Key] = kvp.Value.ToString();
                             }
                             //Offer is active, so the client is allowed to display it
                             gameOfferProperties = GetGameOfferPropertiesFromDictionary(offerParams);
