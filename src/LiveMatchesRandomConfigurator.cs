@@ -65,6 +65,7 @@ public class LiveMatchesRandomConfigurator : ScriptableObject
 					if (dayIndex != prevPlayedDay)
 					{
 						liveEventData.SetHqLevelForThisEvent(GameFSM.gameData.GetHqLevel());
+						playerCurrentHqLevel = GameFSM.gameData.GetHqLevel();
 						liveEventData.generationDataForSnapshots = null;
 						liveEventData.isCompleted = false;
 						liveEventData.stageIndex = -1;
