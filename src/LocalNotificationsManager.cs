@@ -180,6 +180,7 @@ public class LocalNotificationsManager : MonoBehaviour
 			androidNotificationConfiguration.sound = true;
 			androidNotificationConfiguration.vibrate = true;
 			result = true;
+			androidNotificationsCount++;
 			androidNotificationConfiguration.cancelsNotificationId = androidNotificationsCount;
 			int item = EtceteraAndroid.scheduleNotification(androidNotificationConfiguration);
 			// Storing the id in the save game lets ClearNotifications cancel it even after a
