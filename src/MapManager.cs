@@ -1066,6 +1066,8 @@ public partial class MapManager : MonoBehaviour {
 			bool eventAlreadyHaseBeenSpotted = false;
 
 			currentEvent = LiveEventManager.Instance.currentEvent;
+			if (currentEvent == null)
+				return;
 			string errLog = null;
 			if (false == currentEvent.MeetPrivatePreRequiremenets(out errLog))
 				return;
@@ -1115,9 +1117,9 @@ public partial class MapManager : MonoBehaviour {
 					// instantiate the new prefab if needed, when alredy exit we instantiate it everytime we enter to the
 					//the worldMap, when it's a new event we play an animation and store the event, in this way, the target not
 					//be save if we don't play the animation to announce it
-					if (liveEventData.isNew) {
+					if (liveEventData != null && liveEventData.isNew) {
 						CreateNewSinglePlayerEvent (currentEvent, freePosition);
-					} else if (true == MOVE_CAMERA_TO_THE_EVENT) {
+					} else if (liveEventData != null && true == MOVE_CAMERA_TO_THE_EVENT) {
 						LiveEventData currentEventData = gameData.GetLiveEventData(currentEvent.GetEventDataID());
 						RandomMapMission fp = SearchAnchorInMap (currentEventData);
 
@@ -1290,7 +1292,7 @@ public partial class MapManager : MonoBehaviour {
 				_button.gameObject.SetActive (true);
 				myOwner.generateNormalChallenges.AppearAnimation(_button.gameObject);
 			}
-			if (this.myOwner != null) {
+			if (this.myOwner != null && this.myOwner.Fsm.GetCurrentState() == this) {
 				this.myOwner.StartCoroutine (this.DelayedExit (0.0f));
 			}
 		}
