@@ -299,9 +299,8 @@ public partial class MapManagerGenerateChallengeState : FSMState
             }
         }
 
-        // This uses local time while the check compares against server time, so the waiting period
-        // depends on how the two clocks relate.
-        campaignProgress.generateRandomMatchsDate = System.DateTime.Now;
+        // This uses server time, the same clock the check compares against.
+        campaignProgress.generateRandomMatchsDate = TimeManager.Instance.GetServerTime();
 
         // The half-second delay gives the appear animations started above time to play before the
         // state changes to idle.
