@@ -84,8 +84,8 @@ public partial class MatchResult
     {
         RoundResult roundResult = GetRoundResult(_roundIndex);
         // The attacker is the snapshot's player side, so the attacker reads the winner
-        // dictionaries only when the match winner is that player.
-        if(winner.id == GetAttackerInfo().id)
+        // dictionaries only when the round winner is that player.
+        if(roundResult.winner.id == GetAttackerInfo().id)
             return roundResult.winnerFightersResults;
         return roundResult.loserFighterResults;
     }
@@ -94,7 +94,7 @@ public partial class MatchResult
     public Dictionary<string, FighterResult> GetDefenderFighterResults(int _roundIndex = 0)
     {
         RoundResult roundResult = GetRoundResult(_roundIndex);
-        if (winner.id == GetDefenderInfo().id)
+        if (roundResult.winner.id == GetDefenderInfo().id)
             return roundResult.winnerFightersResults;
         return roundResult.loserFighterResults;
     }
