@@ -450,10 +450,11 @@ public partial class MatchsFactory : MonoBehaviour
         else
         {
             // Rounds beyond the configured list reuse the parameters of the last one.
-            if (_roundIndex >= _roundsCombatMode.rounds.Length)
-                _roundIndex = _roundsCombatMode.rounds.Length - 1;
+            int parametersIndex = _roundIndex;
+            if (parametersIndex >= _roundsCombatMode.rounds.Length)
+                parametersIndex = _roundsCombatMode.rounds.Length - 1;
 
-            roundParameters = _roundsCombatMode.rounds[_roundIndex];
+            roundParameters = _roundsCombatMode.rounds[parametersIndex];
         }
 
 
@@ -1364,6 +1365,7 @@ public partial class MatchsFactory : MonoBehaviour
             FighterStats fighterStats = fighterInstance.GetComponent<FighterStatsMonobehaviourWrapper>().fighterStats;
 
             int power = fighterStats.GetPower(false);
+            Destroy(fighterInstance);
 
 
             allPowerValues[i] = power;
