@@ -11,7 +11,7 @@ public partial class MerchantResourcesBarUpdate : MonoBehaviour
         if (packSprite)
         {
             string iconPath = GFFResourcesManager.Instance.GetResourceIcon(type).pathToIconPackTexture;
-            icon.sprite = Resources.Load(iconPath) as Sprite;
+            icon.sprite = Resources.Load<Sprite>(iconPath);
         }
         else
             icon.sprite = GFFResourcesManager.Instance.GetResourceIcon(type).sprite;
