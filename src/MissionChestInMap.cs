@@ -9,14 +9,15 @@ public partial class MissionChestInMap : MonoBehaviour
 {
     public static event Action<MissionChestInMap, RewardsRegistry> OnMissionChestOpened;
     /// <summary>
-    /// Subscribes to the chest click here; OnEnable also subscribes when chest is already set, so
-    /// enabling after Initialize can attach the handler twice.
+    /// Subscribes to the chest click here when active; otherwise OnEnable subscribes once the
+    /// object is enabled with chest set.
     /// </summary>
     public void Initialize(ChestController _chest, string _pathId)
     {
         chest = _chest;
         pathId = _pathId;
-        chest.OnChestCkicled += HandleOnChestCkicled;
+        if (isActiveAndEnabled)
+            chest.OnChestCkicled += HandleOnChestCkicled;
 
         // Chests of missions not yet played on Normal stay closed: animator off and open-state
         // objects hidden.
