@@ -268,13 +268,16 @@ public partial class ModifyNextAttackReceivedAction : ActionController
         // counter at zero or below.
         if (attacksCounter <= 0)
         {
-            _attackResult.attacker.Fsm.OnStateChange += (_oldState, _newState) =>
+            FSM.ChangeStateHandler onStateChangeHandlerDelegate = null;
+            onStateChangeHandlerDelegate = (_oldState, _newState) =>
             {
                 if (_oldState == _attackResult.attacker.fightingState)
                 {
+                    _attackResult.attacker.Fsm.OnStateChange -= onStateChangeHandlerDelegate;
                     EndAction();
                 }
             };
+            _attackResult.attacker.Fsm.OnStateChange += onStateChangeHandlerDelegate;
         }
 
         return isValidAttack;
