@@ -13,10 +13,12 @@ public partial class MoreInfoView : MonoBehaviour
 	/// </summary>
 	private FighterWindow parent;
 	private GFFResourcesCollection[] hiringCosts;
+	private Color defaultDescriptionColor;
 
 	public void Setup(FighterWindow _parent)
 	{
 		parent = _parent;
+		defaultDescriptionColor = fighterDescriptionText.color;
 
 		// The prefab field is replaced by its own instance here, so from then on it refers to the
 		// live button under hireBtnAnchor; calling Setup twice would clone the instance again.
@@ -122,6 +124,8 @@ public partial class MoreInfoView : MonoBehaviour
 		else
 		{
 			multiResourceHireBtnPrefab.gameObject.SetActive(false);
+			fighterDescriptionText.gameObject.SetActive(true);
+			fighterDescriptionText.color = defaultDescriptionColor;
 
 			if (fighter.Data.type != FighterTypes.HERO)
 			{
