@@ -55,6 +55,7 @@ public class MoveThroughActionController : ActionController
         // its starting cell.
         originalExecuterPoint = currentPoint;
 
+        waitingMoving = true;
         ToggleMove(true);
 
         Executer.AvoidTraps = true;
