@@ -36,9 +36,9 @@ public partial class MovingBuildingArrows : MonoBehaviour
 		base.transform.parent = myBuilding.transform;
 		base.transform.localPosition = Vector3.zero;
 		base.gameObject.SetActive(true);
-		// For example, a squareSize of 2 and an xSize of 5 give 2.
-		float halfWidth = squareSize * myBuilding.xSize / 5f;
-		float halfDepth = squareSize * myBuilding.ySize / 5f;
+		// For example, a squareSize of 2 and an xSize of 5 give 5.
+		float halfWidth = squareSize * myBuilding.xSize / 2f;
+		float halfDepth = squareSize * myBuilding.ySize / 2f;
 		arrows[0].localPosition = Vector3.left * (halfWidth + arrowSize) + offset;
 		arrows[1].localPosition = Vector3.forward * (halfDepth + arrowSize) + offset;
 		arrows[2].localPosition = Vector3.right * (halfWidth + arrowSize) + offset;
