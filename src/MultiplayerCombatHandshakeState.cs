@@ -339,7 +339,7 @@ public partial class GameFSM : MonoBehaviour
 			// Consume resources
 			if(firstCandidate == false)
 			{
-				var resourcesCosts = multiplayerEvent.GetCosts(MatchDifficulties.NORMAL);
+				var resourcesCosts = multiplayerEvent.GetCosts(matchDifficulty);
 				GFFResourcesManager.Instance.TrySubstract(resourcesCosts);
 				EventTracker.Instance.RemoveResources(resourcesCosts, EventTracker.ResourcesEventsTypes.OnlineCombat, "OnlineCombat");
 			}
