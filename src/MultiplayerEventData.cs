@@ -79,8 +79,8 @@ public class MultiplayerEventData
     }
 
     /// <summary>
-    /// Returns default(T) for a missing key; a direct cast throws if the stored value is boxed as
-    /// another type, such as a long after loading.
+    /// Returns default(T) for a missing key; a value boxed as another type, such as a long after
+    /// loading, is converted to T.
     /// </summary>
     public T GetExtraData<T>(string _key) where T : struct
     {
@@ -89,7 +89,13 @@ public class MultiplayerEventData
             return default(T);
         }
 
-        return (T)extraData[_key];
+        var value = extraData[_key];
+        if (value is T)
+        {
+            return (T)value;
+        }
+
+        return (T)System.Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture);
     }
 
     public static MultiplayerEventData NewFromMatchSnapshot(MatchSnapshot _matchSnapshot)
