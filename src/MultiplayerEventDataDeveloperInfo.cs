@@ -16,12 +16,12 @@ public partial class MultiplayerEventDataDeveloperInfo : MonoBehaviour {
 
 		outdateEventButton.onClick.AddListener(() =>
 		{
-			multiplayerEventData.ForceOutdate();
+			if (multiplayerEventData != null) multiplayerEventData.ForceOutdate();
 		});
 
 		deleteDefensiveConfig.onClick.AddListener(() =>
 		{
-			GameFSM.gameData.DeleteMultiplayerEvent(multiplayerEventData.eventId);
+			if (multiplayerEventData != null) GameFSM.gameData.DeleteMultiplayerEvent(multiplayerEventData.eventId);
 		});
 	}
 
