@@ -73,6 +73,8 @@ public partial class MultiplayerEventDetailWindowSpecialEventModule : Multiplaye
         // updating its string silently stops the cancellation.
         base.CancelInvoke("SetTimeRemainig");
         base.CancelInvoke("SetTimeForStart");
+        base.CancelInvoke("UpdateTimeRemaining");
+        base.CancelInvoke("UpdateTimeForStart");
     }
     
     #region Times Handle Key State
@@ -85,8 +87,8 @@ public partial class MultiplayerEventDetailWindowSpecialEventModule : Multiplaye
 
     public void ReleaseState()
     {
-        // The first call happens immediately, then once every second.
-        base.InvokeRepeating("SetTimeRemainig", 0f, 1f);
+        // The countdown is set up once; it then ticks immediately and once every second.
+        this.SetTimeRemainig();
         this.eventState.SetKey(RELEASED_KEY);
     }
 
@@ -178,6 +180,7 @@ public partial class MultiplayerEventDetailWindowSpecialEventModule : Multiplaye
         {
             // Once the start time is reached, the module moves to the running state and begins
             // counting down to the end.
+            base.CancelInvoke("UpdateTimeForStart");
             this.ReleaseState();
         }
   }
