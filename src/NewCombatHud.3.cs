@@ -354,6 +354,10 @@ public partial class NewCombatHud : MonoBehaviour
     public SkillUiFeedback CreateDamageConditionUiFeedback(ConditionController _conditionController, float _value, bool _positive)
     {
             var t_whoShouldDisplayTheFeedback = _conditionController.Target;
+            if (t_whoShouldDisplayTheFeedback.IsBanner)
+            {
+                return null;
+            }
             var t_skillsUiFeedbackGroup = default(SkillsUiFeedbackGroup);
             if (!skillsUiFeedbackGroups.ContainsKey(t_whoShouldDisplayTheFeedback))
             {
