@@ -390,7 +390,7 @@ public partial class NewCombatHud : MonoBehaviour
             SkillCombatInfo.OnSkillStatusChanged += HandleOnSkillStatusChanged;
 
             TurnsManager.OnTurnStepStarts += HandleOnTurnStepStarts;
-            TurnsManager.OnTurnStepStarts += HandleOnTurnStepEnds;
+            TurnsManager.OnTurnStepEnds += HandleOnTurnStepEnds;
             // This runs once immediately so the HUD matches the current step target without
             // waiting for the next step event.
             HandleOnTurnStepStarts(CombatManager.Instance.TurnsManager.StepTarget);
@@ -420,7 +420,7 @@ public partial class NewCombatHud : MonoBehaviour
 
             SkillCombatInfo.OnSkillStatusChanged -= HandleOnSkillStatusChanged;
             TurnsManager.OnTurnStepStarts -= HandleOnTurnStepStarts;
-            TurnsManager.OnTurnStepStarts -= HandleOnTurnStepEnds;
+            TurnsManager.OnTurnStepEnds -= HandleOnTurnStepEnds;
 
             myOwner.ToggleSpeedButton(false);
             myOwner.ToggleAutoButton(false);
