@@ -460,7 +460,7 @@ public partial class NewCombatHud : MonoBehaviour {
             myOwner.surrenderButton.gameObject.SetActive(true);
 
             TurnsManager.OnTurnStepStarts += HandleOnTurnStepStarts;
-            TurnsManager.OnTurnStepStarts += HandleOnTurnStepEnds;
+            TurnsManager.OnTurnStepEnds += HandleOnTurnStepEnds;
             // Call once by hand for the current step, since the event only fires for later steps.
             HandleOnTurnStepStarts(CombatManager.Instance.TurnsManager.StepTarget);                 // Show the controls of the executer of the first skill!
 
