@@ -25,6 +25,10 @@ public partial class NewSculptorTutorial : CityTutorial
         {
             CheckStatues(true);
         }
+        else
+        {
+            Skip();
+        }
     }
 
     private void CheckStatues(bool isFirstCheck)
