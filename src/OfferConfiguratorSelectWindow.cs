@@ -48,6 +48,7 @@ public partial class OfferConfiguratorSelectWindow : MonoBehaviour
 			Destroy(createdRows[i].gameObject);
 		}
 		createdRows.Clear();
+		selectedRow = null;
 		gameObject.SetActive(false);
 	}
 
@@ -86,7 +87,10 @@ public partial class OfferConfiguratorSelectWindow : MonoBehaviour
 
 	private void OnSelectButton(GameObject _source)
 	{
-		dropdown.value = selectedRow.index;
+		if (selectedRow != null)
+		{
+			dropdown.value = selectedRow.index;
+		}
 		Close();
 	}
 
