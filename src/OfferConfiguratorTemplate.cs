@@ -92,11 +92,11 @@ public partial class OfferConfiguratorTemplate : MonoBehaviour
         consumables.SetContent(_content.guaranteeConsumables);
         hardCoinsQuantity.text = _content.hardCoinsContent.ToString();
         customizationWildCardQuantity.text = _content.guaranteeCustomizationWildCard.ToString();
-        // A forge-stone value is copied only when the list has more than one entry, and then only
-        // the first entry is shown.
-        if (_content.guaranteeForgeStone.Count > 1)
+        // A forge-stone value is copied only when the list has at least one entry, and then only
+        // the quantity of the first entry is shown.
+        if (_content.guaranteeForgeStone.Count > 0)
         {
-            forgeStoneQuantity.text = _content.guaranteeForgeStone[0].ToString();
+            forgeStoneQuantity.text = _content.guaranteeForgeStone[0].quantityOrRolls.ToString();
         }
         Initialize(_layout);
     }
