@@ -32,6 +32,11 @@ public partial class OfferEntryConfigurator : MonoBehaviour
         // The template stays hidden and is shown only for the moment it is cloned.
         template.gameObject.SetActive(false);
         clearAllButton.OnClickEvent += OnClearAllClicked;
+        for (int i = 0; i < items.Count; i++)
+        {
+            items[i].OnSomethingChange -= OnValueChange;
+            items[i].OnSomethingChange += OnValueChange;
+        }
         bg.color = regularColor;
         addButton.OnClickEvent += OnAddTemplateClicked;
     }
@@ -199,9 +204,9 @@ public partial class OfferEntryConfigurator : MonoBehaviour
 
     private void OnClearAllClicked(GameObject _source)
     {
-        // Listeners are notified before the rows are destroyed.
-        OnValueChange();
+        // Listeners are notified after the rows are removed from the list.
         ClearTemplates();
+        OnValueChange();
     }
 
     private void OnRemoveTemplateClicked(OfferEntry _entry)
@@ -210,8 +215,8 @@ public partial class OfferEntryConfigurator : MonoBehaviour
         // list.
         _entry.OnDeleteItem -= OnRemoveTemplateClicked;
         _entry.OnSomethingChange -= OnValueChange;
-        OnValueChange();
         items.Remove(_entry);
+        OnValueChange();
         Destroy(_entry.gameObject);
     }
 
