@@ -18,12 +18,12 @@ public partial class OnlineDifficulty : MonoBehaviour
     }
 
     /// <summary>
-    /// Selected state is cleared when the given difficulty equals this button's own, and set
+    /// Selected state is set when the given difficulty equals this button's own, and cleared
     /// otherwise.
     /// </summary>
     public void Initialize(MatchDifficulties _difficulty)
     {
-        if (difficulty == _difficulty)
+        if (difficulty != _difficulty)
         {
             Unselect();
         }
