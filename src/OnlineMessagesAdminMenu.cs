@@ -317,11 +317,12 @@ public partial class OnlineMessagesAdminMenu : MonoBehaviour
                                 break;
                             }
 
-                            // An unknown statue name leaves itemOrPath unset, but the statue entry
-                            // is still added to the offer below.
+                            // An unknown statue name reports failure without adding the statue
+                            // entry to the offer.
                             default:
                             {
-                                break;
+                                _callback?.Invoke(new ChestReward.ChestRewardInfo(), false);
+                                return;
                             }
                         }
 
