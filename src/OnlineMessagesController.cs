@@ -212,7 +212,7 @@ public partial class OnlineMessagesController : MonoBehaviour
                     }
                 }
                 catch { }
-                return null;
+                return message;
             case OnlineMessageType.TYPE_SEASON_END:
                 // The body is a 1-based rank, and text that is not a number counts as rank 1. For
                 // example, body "3" selects rewards[2].
