@@ -33,9 +33,10 @@ public partial class OnlineMessagesSceneMessageNameWindow : MonoBehaviour
     {
         gameObject.SetActive(false);
         caller.CreateAndSaveMessage(messageName.text);
-        // Clearing the text fires OnNameChange, which hides the accept button until a new name is
+        // Clearing the text and calling OnNameChange hides the accept button until a new name is
         // typed.
         messageName.text = string.Empty;
+        OnNameChange(messageName.text);
     }
 
     private void OnNameChange(string _s)
