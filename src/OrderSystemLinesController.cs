@@ -100,15 +100,21 @@ public partial class OrderSystemLinesController : MonoBehaviour
         SoundManager.Instance.Play2DSound(m_orderRegisteredSound, SoundManager.SoundMangerAudiomixers.SFX);
 
         //om the emitter - set the forward and the position
-        Vector3 emitterForward = _order.Enemy.transform.position - _fighter.transform.position;
+        if (_fighter != null)
+        {
+            if (_order.Enemy != null)
+            {
+                Vector3 emitterForward = _order.Enemy.transform.position - _fighter.transform.position;
 
-        // The emitter faces from the ordering fighter toward the enemy, so the wave travels across
-        // to the target.
-        m_orderRegisteredExecuterParticlesInstance.transform.forward = emitterForward;
+                // The emitter faces from the ordering fighter toward the enemy, so the wave travels across
+                // to the target.
+                m_orderRegisteredExecuterParticlesInstance.transform.forward = emitterForward;
+            }
 
-        m_orderRegisteredExecuterParticlesInstance.transform.position = _fighter.transform.position + Vector3.up * 0.3f;
+            m_orderRegisteredExecuterParticlesInstance.transform.position = _fighter.transform.position + Vector3.up * 0.3f;
 
-        m_orderRegisteredExecuterParticlesInstance.Emit(1);
+            m_orderRegisteredExecuterParticlesInstance.Emit(1);
+        }
 
         //if this order made by the player - create a line
         if (createLineWhenOrderIsAdded && _fighter != null && _fighter.IsPlayer)
