@@ -27,16 +27,17 @@ public partial class PassiveAccumulatedDamageToTauntAction : PassiveActionContro
         // Subscribes now and again on combat start; SubscribeToAttacks removes handlers before
         // adding them, so the second call does not double them.
         SubscribeToAttacks(true);
+        CombatManager.OnCombatStarted -= OnCombatStarted;
         CombatManager.OnCombatStarted += OnCombatStarted;
 
+        CombatManager.Instance.OnLastDeathState -= OnLastDeathState;
         CombatManager.Instance.OnLastDeathState += OnLastDeathState;
 
         // Get the taunt skill of the Executer and the percentaje that it applies.
         ActionController skill = CombatManager.Instance.SkillsManager.GetActiveSkillIfExist(Executer, Executer,
             m_tauntSkill);
-        // Throws if the executer has no active taunt skill, since skill is used without a null
-        // check here.
-        percentajeToApply = (int)skill.Action.value;
+        // Without an active taunt skill the percentaje stays at zero.
+        percentajeToApply = skill != null ? (int)skill.Action.value : 0;
     }
 
     /// <summary>
@@ -130,6 +131,10 @@ public partial class PassiveAccumulatedDamageToTauntAction : PassiveActionContro
         // RestartCounterAndDestroyIfNecessary.
         m_totalDamageToAdded = 0;
         SubscribeToAttacks(false);
+
+        CombatManager.OnCombatStarted -= OnCombatStarted;
+        if (CombatManager.Instance != null)
+            CombatManager.Instance.OnLastDeathState -= OnLastDeathState;
     }
 
     // NORMAL ATTACK LISTENER
