@@ -75,8 +75,8 @@ public partial class PerksManager : MonoBehaviour
     {
         float perkValue=0;
         var perk = GetPerk(perkType);
-        // Unlike GetDataPerk, this is not wrapped in a try, so an unknown perk type throws here.
-        var perkData = perk.GetDataPerk(GetLevelClan());
+        // An unknown perk type yields no data, so the value stays 0.
+        var perkData = perk?.GetDataPerk(GetLevelClan());
         if (perkData != null)
         {
             perkValue = perkData.bonusValue*100;
