@@ -9,7 +9,8 @@ public static class PlatformUtilsManager
     /// <summary>Free bytes on the drive that holds the save folder.</summary>
     public static ulong GetFileSystemFreeSpace()
     {
-        DriveInfo drive = new DriveInfo(Path.GetPathRoot(Path.GetFullPath(Application.persistentDataPath)));
+        string fullPath = Path.GetFullPath(Application.persistentDataPath);
+        DriveInfo drive = new DriveInfo(Path.DirectorySeparatorChar == '/' ? fullPath : Path.GetPathRoot(fullPath));
         return (ulong)drive.AvailableFreeSpace;
     }
 }
