@@ -161,11 +161,12 @@ public partial class PlayerDebugTool : DraggableGUI {
             GUI.enabled = false;
         if (GUILayout.Button("Deserialize", smallButtonW))
             DeserializeGameData();
-        GUI.enabled = true;
+        GUI.enabled = previousGUIEnabled;
         GUILayout.EndHorizontal();
         gameDataBase64 = GUILayout.TextField(gameDataBase64);
 
         base.DrawContent();
+        GUI.enabled = previousGUIEnabled;
 
         GUILayout.BeginHorizontal();
         if (GUILayout.Button("Snapshot", smallButtonW))
