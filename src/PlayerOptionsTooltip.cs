@@ -35,9 +35,9 @@ public partial class PlayerOptionsTooltip : MonoBehaviour
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void Initialize(string _userId, Vector3 _position)
 	{
-		// The clan is looked up before userId is assigned, so it uses the previous user's id, and
+		// The clan is looked up with the given user's id, but
 		// GetClanOfUser always returns null, so the clan button always ends up hidden.
-		userClan = GetClanOfUser(userId);
+		userClan = GetClanOfUser(_userId);
 		userId = _userId;
 		if (userClan != null)
 		{
