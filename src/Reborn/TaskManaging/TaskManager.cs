@@ -321,10 +321,11 @@ namespace Reborn.TaskManaging
                 if (numTasks > 0)
                 {
                     tasks = GetActiveTasks(_target);
+                    tasks.Remove(task);
                     numTasks = tasks.Count;
 
                     if (_pauseOtherTasks)
-                        tasks[numTasks - 2].ChangeStatus(Status.PAUSED, true);
+                        tasks[numTasks - 1].ChangeStatus(Status.PAUSED, true);
                 }
 
                 // Callbacks
@@ -359,12 +360,11 @@ namespace Reborn.TaskManaging
                 return;
 
             // Active the next task
-            if (GetActiveTasks(_target).Count > 0)
+            if (GetActiveTasks(_target, Status.PAUSED).Count > 0)
             {
-                // The task taken as "next" is whichever active task of the target comes first in
-                // dictionary order, and it is set to PROGRESS even if it was FREEZED or
-                // WAITING_MANUAL_COMPLETE.
-                Task<T> task = GetActiveTasks(_target)[0];
+                // The task taken as "next" is whichever paused task of the target comes first in
+                // dictionary order; FREEZED or WAITING_MANUAL_COMPLETE tasks keep their status.
+                Task<T> task = GetActiveTasks(_target, Status.PAUSED)[0];
                 task.ChangeStatus(Status.PROGRESS, false);
             }
         }
