@@ -108,7 +108,7 @@ public partial class RebornButton : MonoBehaviour, IPointerDownHandler, IPointer
 			Button.targetGraphic.raycastTarget = true;
 		}
 
-		// Subscribes on every enable. OnDisable removes all listeners, which keeps repeated
+		// Subscribes on every enable. OnDisable removes this listener, which keeps repeated
 		// enables from adding duplicate click handlers.
 		Button.onClick.AddListener(this.OnClick);
 	}
@@ -120,9 +120,8 @@ public partial class RebornButton : MonoBehaviour, IPointerDownHandler, IPointer
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	void OnDisable()
 	{
-		// Removes every onClick listener on the Button, including any added by other scripts, not
-		// only this one.
-		Button.onClick.RemoveAllListeners();
+		// Removes only this script's onClick listener, leaving listeners added by other scripts.
+		Button.onClick.RemoveListener(this.OnClick);
 	}
 
 	#endregion

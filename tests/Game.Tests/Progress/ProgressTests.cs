@@ -211,6 +211,24 @@ public class WindowTests
     }
 
     [Fact]
+    public void AButtonHiddenUnderAnotherWindowKeepsTheClickListenersOtherScriptsGaveIt()
+    {
+        Engine.Fresh();
+        GFFWindow.Reset();
+        YesNoWindow below = NewWindow("Below");
+        YesNoWindow top = NewWindow("Top");
+        int clicks = 0;
+        below.yesButton.Button.onClick.AddListener(() => clicks++);
+
+        below.Open(null, null, null, false);
+        top.Open(null, null, null, false);
+        top.Close(true);
+        below.yesButton.Button.onClick.Invoke();
+
+        Assert.Equal(1, clicks);
+    }
+
+    [Fact]
     public void YesAndNoCallBackWithTheAnswerCloseAndRestoreTime()
     {
         Engine.Fresh();
