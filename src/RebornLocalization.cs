@@ -25,7 +25,10 @@ public class RebornLocalization {
 
     public static string GetAndReplace(string _key, string _tag, string _replacement) {
         string text = LocalizationManager.getInstance().GetText(_key);
-        // Unlike GetRaw, a missing key is not replaced by the key here.
+        // As in GetRaw, a missing key falls back to the key itself.
+        if (text == null) {
+            return _key;
+        }
         text = text.Replace(_tag, _replacement);
         return text;
     }
