@@ -57,11 +57,12 @@ public class RebornText : Text
     {
         base.Awake();
 
+        // The alignment is captured here before any mirroring, so the left/right swap can
+        // later be undone back to it.
+        initAlignment = this.alignment;
+
         if (Application.isPlaying && GetUnfixedText.HasArabicGlyphs())
         {
-            // The alignment is captured here before any mirroring, so the left/right swap can
-            // later be undone back to it.
-            initAlignment = this.alignment;
             FixArabicAlignment();
         }
     }
@@ -78,6 +79,11 @@ public class RebornText : Text
             if (customLocalization)
             {
                 RefreshText();
+            }
+
+            if (GetUnfixedText.HasArabicGlyphs())
+            {
+                FixArabicAlignment();
             }
         }
     }
