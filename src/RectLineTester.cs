@@ -89,9 +89,8 @@ public partial class RectLineTester : MonoBehaviour {
                 {
                     bool removedIncalculable = false;
                     int valIt = 0;
-                    // If no cell is blocked, valIt runs past the end and the index throws before
-                    // the loop can end.
-                    while(!removedIncalculable)
+                    // If no cell is blocked, valIt stops at the end and nothing is removed.
+                    while(!removedIncalculable && valIt < hexCordsInLine.Count)
                     {
                         HexCoord hexCord = hexCordsInLine[valIt];
                         GFFGridCell cell = grid.GetCell(hexCord);
