@@ -78,9 +78,10 @@ public partial class RenderTextureBackground : MonoBehaviour
         if (mainCamera != null)
         {
             mainCamera.enabled = true;
-            // This assumes the camera has a BlurOptimized component, unlike the null-checked calls
+            // The camera may lack a BlurOptimized component, so this is null-checked like the calls
             // in WindowOpened.
-            mainCamera.GetComponent<BlurOptimized>().enabled = false;
+            if (mainCamera.GetComponent<BlurOptimized>() != null)
+                mainCamera.GetComponent<BlurOptimized>().enabled = false;
 
             if (!mainCameraHasRT)
                 mainCamera.targetTexture = null;
