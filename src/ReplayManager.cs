@@ -116,10 +116,10 @@ public partial class ReplayManager : MonoBehaviour
             var playerIsAttacker = _combatManager.PlayerIsAttacker();
 
             // Both lists come from CombatManager.Instance instead of _combatManager, and the sides
-            // are chosen by whether the player attacks. GenerateReplayVerificationInfo fills the
-            // sides with true/false directly, so ids only match under the same side choice.
-            var attackers = CombatManager.Instance.GetFighters(playerIsAttacker);
-            var defenders = CombatManager.Instance.GetFighters(!playerIsAttacker);
+            // are chosen with true/false directly, as GenerateReplayVerificationInfo fills them,
+            // so ids match under the same side choice.
+            var attackers = CombatManager.Instance.GetFighters(true);
+            var defenders = CombatManager.Instance.GetFighters(false);
 
             bool isReplayValid = true;
             // The check uses &= instead of returning early, so every fighter is compared even
@@ -467,10 +467,10 @@ public partial class ReplayManager : MonoBehaviour
 
         // Position and rotation dictionaries share keys because both are filled together; a
         // fighter missing from positions is left untouched.
-        var attackers = _combatManager.GetFighters(playerIsAttacker);
+        var attackers = _combatManager.GetFighters(true);
         SyncFighters(attackers, _action.attackerPositions, _action.attackerRotations);
 
-        var defenders = _combatManager.GetFighters(!playerIsAttacker);
+        var defenders = _combatManager.GetFighters(false);
         SyncFighters(defenders, _action.defenderPositions, _action.defenderRotations);
     }
 
