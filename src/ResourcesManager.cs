@@ -166,13 +166,13 @@ public abstract partial class ResourcesManager<T> : MonoBehaviour where T : stru
 
         // The scrambled copy changes by the same difference as the stored value, so the two stay
         // in step.
-        if (HasScrambledInt(_resource))
+        if (_resourceDifference > 0 && HasScrambledInt(_resource))
         {
             GetScrambledInt(_resource).Add(_resourceDifference);
         }
-        else
+        else if (_resourceDifference > 0)
         {
-            SetScrambledInt(_resource, _resourceDifference);
+            SetScrambledInt(_resource, current + _resourceDifference);
         }
 
         //Se guarda el total de monedas
@@ -400,9 +400,9 @@ public abstract partial class ResourcesManager<T> : MonoBehaviour where T : stru
         if( GameFSM.useScrambledData && HasScrambledInt(_resource) ) {
             return GetScrambledInt(_resource).GetUnsafeValue() - _quantity;
         } else {
-            // A resource with no entry gives 0, so it reads as exactly affordable whatever
-            // quantity is asked.
-            int result = 0;
+            // A resource with no entry counts as holding 0, so the difference is minus the
+            // quantity asked.
+            int result = -_quantity;
             if (GetQuantities() != null && GetQuantities().ContainsKey(_resource))
             {
                 result = GetQuantities()[_resource] - _quantity;
