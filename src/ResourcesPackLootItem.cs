@@ -16,13 +16,18 @@ public partial class ResourcesPackLootItem : DynamicCurveLootItem
     {
         Rarity rarity;
         int quantity;
-        // With a fixed rarity, the quantity is read at an offset equal to the rarity's enum value
-        // past the lower window edge. Nothing clamps this index to the array.
+        // With a fixed rarity, the quantity is read at the first curve offset from the meta level
+        // that yields that rarity, clamped to the array.
         if(_rarity != Rarity.NONE)
         {
             rarity = _rarity;
-            int index = Mathf.Max(0,_lootMetaLevel - lowerClamp);
-            quantity = quantities[index + (int)_rarity];
+            int offset = 0;
+            if(_rarity == rarity2)
+                offset = upperClamp;
+            else if(_rarity == rarity1)
+                offset = Mathf.CeilToInt(upperClamp / 2.0f);
+            int index = Mathf.Clamp(_lootMetaLevel + offset, 0, quantities.Length - 1);
+            quantity = quantities[index];
         }
         else
         {
