@@ -340,9 +340,15 @@ public partial class RewardsRegistry
                 // quantity is returned.
                 if (reward.Value.rewardType.name.ToString() == "Hard Reward")
                 {
-                    // This removes the whole type group, not just this entry. The loops exit right
-                    // after, so the dictionary is not enumerated again once it has changed.
-                    rewards.Remove(item.Key);
+                    // This removes only this entry and its count, and the type group once it is empty.
+                    // The loops exit right after, so the dictionary is not enumerated again once it has changed.
+                    item.Value.Remove(reward.Key);
+                    rewardsStats[item.Key].Remove(reward.Key);
+                    if (item.Value.Count == 0)
+                    {
+                        rewards.Remove(item.Key);
+                        rewardsStats.Remove(item.Key);
+                    }
                     hardCoinAmount = reward.Value.quantity;
                     hardCoinFound = true;
                     break;
