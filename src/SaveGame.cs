@@ -125,10 +125,13 @@ public class LocalSaveGame<T> where T: new()
 				{
 					result = CompressedAndEncryptedLoad(completePrincipalPath);
 				}
+				else if (fileMode == ConversionMode.Plain)
+				{
+					result = PlainLoad(completePrincipalPath);
+				}
 				else
 				{
-					// Every mode other than CompressedAndEncrypted, Plain included, is read as LZ4
-					// data with a length prefix.
+					// Every other mode is read as LZ4 data with a length prefix.
 					result = CompressedLoad(completePrincipalPath);
 				}
 			}
