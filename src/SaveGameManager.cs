@@ -272,7 +272,7 @@ public class SaveGameManager : MonoBehaviour
 
     public void Initialize(ConversionMode _conversionMode)
     {
-        conversionMode = GameFSM.Instance.writeMode;
+        conversionMode = _conversionMode;
     }
 
     #region SAVING ENTRY POINTS
@@ -712,10 +712,10 @@ public class SaveGameManager : MonoBehaviour
         { _OnLoadCompleted?.Invoke(default(T), false); return; }
         GFFOnlineManager.Instance.DownloadSaveGameByUploadId(uploadId, (response, fileBytes) =>
         {
-            // On an error response this method returns without calling _OnLoadCompleted.
-            // DownloadByUploadId reports a failure in the same case.
+            // On an error response _OnLoadCompleted receives a failure, as in
+            // DownloadByUploadId.
             if (response.HasErrors)
-                return;
+            { _OnLoadCompleted?.Invoke(default(T), false); return; }
             T result = default(T);
             bool flag = false;
             DownloadResponseHandler<T>(ref result, response, fileBytes, out flag);
