@@ -149,11 +149,16 @@ public class ScenarioTrapPreset : ScriptableObject
 		}
 		TrapSafeCell[] array = new TrapSafeCell[_numberOfSafeCells];
 		List<int> list = new List<int>();
+		List<int> list2 = new List<int>();
 		for (int i = 0; i < _numberOfSafeCells; i++)
 		{
+			if (list.Count + list2.Count >= safeCellList.Count)
+			{
+				return null;
+			}
 			// Indices are redrawn until unused, so every returned cell is distinct.
 			int num = UnityEngine.Random.Range(0, safeCellList.Count);
-			while (CheckAlreadyBeenUsed(num, list))
+			while (CheckAlreadyBeenUsed(num, list) || CheckAlreadyBeenUsed(num, list2))
 			{
 				num = UnityEngine.Random.Range(0, safeCellList.Count);
 			}
@@ -172,8 +177,9 @@ public class ScenarioTrapPreset : ScriptableObject
 				}
 				if (flag)
 				{
-					// An occupied cell repeats the slot with a new draw, but the index is not
-					// recorded as used.
+					// An occupied cell repeats the slot with a new draw, and the index is
+					// recorded as occupied so it is not drawn again.
+					list2.Add(num);
 					i--;
 					continue;
 				}
