@@ -81,9 +81,9 @@ public partial class SculptorStatue : Building
 		{
 			return 0f;
 		}
-		// randomIndex is divided by POSSIBLE_VALUES_COUNT (6), so index 3 gives t = 0.5, halfway
-		// between minEffect and maxEffect; index 6 reaches maxEffect.
-		float num = (float)bonusData.randomIndex / (float)POSSIBLE_VALUES_COUNT;
+		// randomIndex runs from 0 to POSSIBLE_VALUES_COUNT - 1 (5) and is divided by that top index,
+		// so index 0 gives minEffect and index 5 reaches maxEffect.
+		float num = (float)bonusData.randomIndex / (float)(POSSIBLE_VALUES_COUNT - 1);
 		return Mathf.Lerp(minEffect, maxEffect, num);
 	}
 
