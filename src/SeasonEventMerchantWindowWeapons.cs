@@ -9,17 +9,23 @@ public class SeasonEventMerchantWindowWeapons : MonoBehaviour
 		EquipableItemData data = new EquipableItemData( _path );
 		GFFEquipableItemManager.Instance.CreateItemAsync( data, ( EquipableItem obj ) => 
 		{
-			// Items are created asynchronously; skip when nothing was created or this panel is
-			// already destroyed.
-			if( obj == null || this == null )
+			// Items are created asynchronously; skip when nothing was created, and destroy the item
+			// when this panel is already destroyed.
+			if( obj == null )
 			{
+				return;
+			}
+
+			if( this == null )
+			{
+				Destroy( obj.gameObject );
 				return;
 			}
 
 			// A hidden panel takes no snapshot, so the created item is destroyed instead.
 			if ( !gameObject.activeSelf )
 			{
-				Destroy( obj );
+				Destroy( obj.gameObject );
 				return;
 			}
 		
