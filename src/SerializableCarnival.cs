@@ -88,8 +88,8 @@ public class SerializableCarnival : CollectionEntry
     
     
     /// <summary>
-    /// tag is not read here. The method never sets IsConfigure, so that flag stays false unless
-    /// something else assigns it.
+    /// tag is not read here. The method sets IsConfigure to whether every check and asset load
+    /// succeeded.
     /// </summary>
     public bool Configure(string tag, out string error)
     {
@@ -101,6 +101,7 @@ public class SerializableCarnival : CollectionEntry
         // Both results are computed before combining; using && on the calls directly would skip
         // ConfigureAssets whenever the chest checks fail.
         bool allOk = chestOk && assetsOk;
+        IsConfigure = allOk;
         return allOk;
     }
 
