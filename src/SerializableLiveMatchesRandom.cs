@@ -152,8 +152,8 @@ public class SerializableLiveMatchesRandom : SerializableLiveMatches
     {
         System.TimeSpan timeSpan = liveEvent.EndDateTime - TimeManager.Instance.GetServerTime();
 
-        // TotalDays truncates toward zero, so only whole days are removed.
-        int totalDays = (int)timeSpan.TotalDays;
+        // The cast truncates toward zero, so only whole reset periods are removed.
+        int totalDays = (int)(timeSpan.TotalHours / m_hoursToResetDaylyCombats);
         double totalSeconds = timeSpan.TotalSeconds;
 
         // With 2.5 days left and a 24-hour reset, this gives 216000 - 2 * 86400 = 43200 seconds.
