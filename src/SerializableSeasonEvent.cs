@@ -219,11 +219,10 @@ public class SerializableSeasonEvent : CollectionEntry
     {
         // Works from the time left until EndDateTime, not from the last reset after StartDateTime.
         var timeSpan = EndDateTime - TimeManager.Instance.GetServerTime();
-        var days = (int)timeSpan.TotalDays;//的总天数按（Double）。全天返回的 TotalDays 属性分数部分 
+        var days = (int)(timeSpan.TotalHours / hoursToResetDaylyCombats);//的总天数按（Double）。全天返回的 TotalDays 属性分数部分 
         double seconds = timeSpan.TotalSeconds;                                                               //由间隔转的总秒数
-        // Subtracts whole days as multiples of the reset interval, e.g. 2.5 days left with a
-        // 24-hour reset leaves 0.5 days, or 43200 seconds. This only lines up when the reset
-        // interval is 24 hours.
+        // Subtracts whole reset intervals, e.g. 2.5 days left with a 24-hour reset leaves
+        // 0.5 days, or 43200 seconds; with a 12-hour reset, 30 hours left leaves 6 hours.
         seconds -= days * 3600 * hoursToResetDaylyCombats;
         return seconds;
     }
