@@ -46,6 +46,10 @@ public partial class SetCanvasBounds : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     private Rect GetSafeArea()
     {
+        if (!this.testModeEnabled)
+        {
+            return Screen.safeArea;
+        }
         float num = this.testHorizontalMargin;
         float num2 = this.testBottomMargin;
         // Margins come from the test fields: equal left and right, bottom only, none at top.

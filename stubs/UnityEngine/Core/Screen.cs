@@ -5,6 +5,7 @@ namespace UnityEngine
     {
         public static int width { get; internal set; } = 1920;
         public static int height { get; internal set; } = 1080;
+        public static Rect safeArea { get { return new Rect(0f, 0f, width, height); } }
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
     }
 
