@@ -455,7 +455,7 @@ public partial class ShopOffersManager : MonoBehaviour
         }
 
         // Offer 1
-        if (currentDayOfTheWeek > startDayOfTheWeek || (currentDayOfTheWeek == startDayOfTheWeek && hourOfTheDay > offerSettings.Offer1StartHour) &&
+        if ((currentDayOfTheWeek > startDayOfTheWeek || (currentDayOfTheWeek == startDayOfTheWeek && hourOfTheDay > offerSettings.Offer1StartHour)) &&
             currentDayOfTheWeek <= endDayOfTheWeek)
         {
             currentOfferProperties = GetOfferFromData(startDayOfTheWeek, endDayOfTheWeek, offerSettings.Offer1StartHour, offerSettings.Offer1FinishHour,
@@ -477,7 +477,7 @@ public partial class ShopOffersManager : MonoBehaviour
 
             // Reached only when offer 1 did not match, so offer 1 wins whenever both windows cover
             // the current time.
-            if (currentDayOfTheWeek > secondStartDayOfTheWeek || (currentDayOfTheWeek == secondStartDayOfTheWeek && hourOfTheDay > offerSettings.Offer2StartHour) &&
+            if ((currentDayOfTheWeek > secondStartDayOfTheWeek || (currentDayOfTheWeek == secondStartDayOfTheWeek && hourOfTheDay > offerSettings.Offer2StartHour)) &&
                 currentDayOfTheWeek <= secondEndDayOfTheWeek)
             {
                 currentOfferProperties = GetOfferFromData(secondStartDayOfTheWeek, secondEndDayOfTheWeek, offerSettings.Offer2StartHour, offerSettings.Offer2FinishHour,
