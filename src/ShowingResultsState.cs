@@ -9,6 +9,9 @@ public partial class CombatManager : MonoBehaviour
 	[Serializable]
 	public partial class ShowingResultsState : FSMState
 	{
+		private float resultsSavedMusicVolume;
+		private bool resultsMusicVolumeLowered;
+
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override void Init()
         {
@@ -28,8 +31,9 @@ public partial class CombatManager : MonoBehaviour
 			// registered across matches.
 			EndGameFighterInfo.OnLevelUp += HandleAnimationLevelUp;
 			float savedVolume = SoundManager.Instance.GetMusicVolume();
-			// Halves the current volume each time this state is entered. Nothing shown here
-			// restores it.
+			resultsSavedMusicVolume = savedVolume;
+			resultsMusicVolumeLowered = true;
+			// Halves the current volume while this state is active. Exit restores it.
 			SoundManager.Instance.SetMusicVolume(savedVolume * 0.5f);
 
 			gameOver = (bool)_parameters["gameOver"];
@@ -145,6 +149,11 @@ public partial class CombatManager : MonoBehaviour
 		{
 			base.Exit(_nextState);
 			EndGameFighterInfo.OnLevelUp -= HandleAnimationLevelUp;
+			if (resultsMusicVolumeLowered)
+			{
+				SoundManager.Instance.SetMusicVolume(resultsSavedMusicVolume);
+				resultsMusicVolumeLowered = false;
+			}
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
