@@ -534,9 +534,8 @@ public partial class SinglePlayerEventConfigurator : ScriptableObject {
     public CombatLevelPreset LoadAndCopyCombatLevelPreset( string _combatLevelPresetName ) {
         CombatLevelPreset combatLevelPreset = null;
         string combatLevelPresetPath = null;
-        // This preset path is chosen by absoluteFighterPresetsFolder, not
-        // absoluteCombatresetsFolder.
-        if ( absoluteFighterPresetsFolder ) {
+        // This preset path is chosen by absoluteCombatresetsFolder.
+        if ( absoluteCombatresetsFolder ) {
             combatLevelPresetPath = string.Format( "{0}", _combatLevelPresetName );
         } else {
             combatLevelPresetPath = string.Format( "{0}{1}", COMBAT_PRESETS_RESOURCES_FOLDER, _combatLevelPresetName );
