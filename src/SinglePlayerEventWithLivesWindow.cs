@@ -13,8 +13,8 @@ public partial class SinglePlayerEventWithLivesWindow : GFFWindow
 
 		m_claimRewardButton.OnClickEvent += OnClaimReward;
 		// Removing before adding keeps exactly one subscription on the shared stage info window,
-		// which outlives this window, so repeated enables do not stack handlers; it is not removed
-		// in OnDisable, so the background keeps being applied after this window closes.
+		// which outlives this window, so repeated enables do not stack handlers; it is removed
+		// in OnDisable, so the background is applied only while this window is enabled.
 		MapHud.Instance.stageInfoWindow.OnOpen -= OnOpenInfoStageWindow;
 		
         MapHud.Instance.stageInfoWindow.OnOpen += OnOpenInfoStageWindow;
@@ -23,6 +23,7 @@ public partial class SinglePlayerEventWithLivesWindow : GFFWindow
     public void OnDisable() {
         base.OnDisable();
         m_claimRewardButton.OnClickEvent -= OnClaimReward;
+        MapHud.Instance.stageInfoWindow.OnOpen -= OnOpenInfoStageWindow;
     }
 
     public void Open(SerializableLiveEvent liveEvent, SinglePlayerEventMissionButton singlePlayerEventButton) 
