@@ -145,9 +145,9 @@ public partial class SinglePlayerEventsManager : MonoBehaviour
             GetEventImage( eventsList[i] );
         }
 
-        // Yielding a bool waits only one frame, not until the downloads finish, so the flag is set
-        // once every request has been started.
-        yield return eventCount > donwloadedImagesCount;
+        // The flag is set only once every requested image has been downloaded.
+        while (eventCount > donwloadedImagesCount)
+            yield return null;
         GameFSM.Instance.downloadContentState.allSinglePlayerEventsImagesDownloaded = true;
     }
 
