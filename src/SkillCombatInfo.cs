@@ -195,7 +195,7 @@ public partial class SkillCombatInfo : MonoBehaviour
         {
             ErrorMessageManager.Instance.ShowError(RebornLocalization.Get("CANT_USE_SKILL_STUNED_ERROR"));
         }
-        else if (Fighter.IsDead())
+        else if (Fighter != null && Fighter.IsDead())
         {
             ErrorMessageManager.Instance.ShowError(RebornLocalization.Get("FIGHTER_DEAD_SKILL_ERROR"));
         }
