@@ -27,8 +27,8 @@ public partial class SkillDevelopmentInfo : MonoBehaviour
 
         // Slots map to positions in key order. For example, ActiveSkill2 takes the second active
         // key and PassiveSkill3 the third passive one.
-        string[] keys = new string[_fighter.activeSkills.Keys.Count];
-        string[] keysb = new string[_fighter.passiveSkills.Keys.Count];
+        string[] keys = new string[_fighter.activeSkills != null ? _fighter.activeSkills.Keys.Count : 0];
+        string[] keysb = new string[_fighter.passiveSkills != null ? _fighter.passiveSkills.Keys.Count : 0];
         if (_fighter.activeSkills != null)
         {
             _fighter.activeSkills.Keys.CopyTo(keys, 0);
@@ -46,7 +46,7 @@ public partial class SkillDevelopmentInfo : MonoBehaviour
                 skillId = keys[0];
             }
         }
-        else if (unlockType == UnlockTypes.ActiveSkill2 && _fighter.activeSkills.Count > 1)
+        else if (unlockType == UnlockTypes.ActiveSkill2 && _fighter.activeSkills != null && _fighter.activeSkills.Count > 1)
         {
             if (_fighter.activeSkills != null && _fighter.activeSkills.Count > 1)
             {
