@@ -18,6 +18,7 @@ public partial class SkillSelectionDevelopmentWindow : MonoBehaviour
     public void Open(FighterData _myFighter, SkillScriptableObject _currentSkill, int _currentSkillLevel, bool _passive)
     {
         gameObject.SetActive(true);
+        selectedSkill = null;
 
         List<SkillScriptableObject> availableSkills = new List<SkillScriptableObject>();
 
@@ -91,6 +92,10 @@ public partial class SkillSelectionDevelopmentWindow : MonoBehaviour
         // Close or the handlers stack up.
         selectButton.onClick.AddListener(() =>
         {
+            if (selectedSkill == null)
+            {
+                return;
+            }
             // The slot's old skill is removed first, then any existing copy of the chosen skill,
             // so the fighter never holds the same ID twice.
             if (_currentSkill != null)
