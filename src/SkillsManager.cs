@@ -720,7 +720,7 @@ public partial class SkillsManager : MonoBehaviour
                 // When targeting the executer's own side, the executer is put at index 0 in front
                 // of the in-range fighters. Index 0 also decides which error is shown and which
                 // controller may interrupt.
-                if (targetIsEnemy)
+                if (targetIsEnemy == _executer.IsPlayer)
                 {
                     affectedTargets = new AbstractFighter[inRangeFighters.Length + 1];
                     affectedTargets[0] = _executer;
@@ -833,7 +833,8 @@ public partial class SkillsManager : MonoBehaviour
                 {
                     // Stat and damage modifiers are registered once per non-merged controller and
                     // unregistered when that controller finishes. Merged uses add no second set.
-                    RegisterOrUnregisterSkillStats(_skill, _executer, _target, true, false);
+                    var affectedTarget = cntrls[j].Target;
+                    RegisterOrUnregisterSkillStats(_skill, _executer, affectedTarget, true, false);
                     var skillIndex = _executer.GetActiveSkillIndex(_skill);
                     cntrls[j].animationSelectionIndex = skillIndex;
 
@@ -841,7 +842,7 @@ public partial class SkillsManager : MonoBehaviour
                         OnActiveSkillActionCreated(cntrls[j]);
 
                     // Add callback for deleting all applied skills status when skill finishes
-                    cntrls[j].OnActionFinishes += (_skillConctroller) => RegisterOrUnregisterSkillStats(_skill, _executer, _target, false, false);
+                    cntrls[j].OnActionFinishes += (_skillConctroller) => RegisterOrUnregisterSkillStats(_skill, _executer, affectedTarget, false, false);
                 }
 
                 {
@@ -1051,7 +1052,7 @@ public partial class SkillsManager : MonoBehaviour
 
         foreach (FighterStatModifierSO.SerializableFighterStatModifier stat in skillLevel.statsModifiers)
         {
-            if (stat == null) continue;
+            if (stat == null || _target == null) continue;
             if (_register)
             {
                 _target.MyStats.RegisterStatModifier(stat, 0);
