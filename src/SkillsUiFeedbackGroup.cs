@@ -9,9 +9,9 @@ public partial class SkillsUiFeedbackGroup : FighterFloatingWidget
 	{
 		// Lookup by Id; only one widget per skill id.
 		var skillUiFeedback = skills.Find(x=>x.Id == _id);
-		if (skillUiFeedback == null)
+		if (skillUiFeedback == null && _createIfNotExist)
 		{
-			// Created even when _createIfNotExist is false.
+			// Created only when _createIfNotExist is true.
 			skillUiFeedback = Instantiate(skillUiFeedbackPrefab);
 
 			skillUiFeedback.transform.SetParent(transform, false);
