@@ -417,7 +417,7 @@ public partial class SkinManager : MonoBehaviour
 
         ColorHSL helmetM3 = colorM2.WithHueOffset(15);
         helmetM3 = helmetM3.WithLuminance(UnityEngine.Random.Range(0.2f, 1f));
-        _config.helmetColor3 = helmetM3.Color;
+        _config.helmetColor4 = helmetM3.Color;
     }
 
     /// <summary>
