@@ -49,22 +49,23 @@ public partial class SkinnedMeshCombiner : MonoBehaviour
 
         for (int i = 0; i < renderers.Count; i++)
         {
-            //If a cloth is found, break the process, cloths have to be deactivated and should be processed separately.  
+            //If a cloth is found, skip it, cloths have to be deactivated and should be processed separately.  
             if (renderers[i].GetComponent<Cloth>() != null)
             {
-                // Removing the renderer and breaking drops it and also every renderer listed after
-                // it, so those are neither counted nor merged.
+                // Removing the renderer drops it from counting and merging, and the renderers
+                // listed after it are still processed.
                 renderers.RemoveAt(i);
-                break;
+                i--;
+                continue;
             }
 
             if (renderers[i] == null || renderers[i].sharedMesh == null)
                 continue;
 
             verticesCount += renderers[i].sharedMesh.vertexCount;
-            // The largest bone array is kept here, not the sum. Bones that appear in only one of
-            // several meshes can take the total past this count plus the five extra slots.
-            bonesCount = Mathf.Max(bonesCount, renderers[i].bones.Length);
+            // The bone arrays are summed, so bones that appear in only one of several meshes
+            // always fit.
+            bonesCount += renderers[i].bones.Length;
             if (renderers[i].sharedMesh != null)
                 meshCount += renderers[i].sharedMesh.subMeshCount;
         }
@@ -177,8 +178,13 @@ public partial class SkinnedMeshCombiner : MonoBehaviour
                 bone0b = rendererWeight.boneIndex0;
                 bone1b = rendererWeight.boneIndex1;
 
-                // Only boneIndex0 and boneIndex1 are remapped, and an index outside this
+                // All four bone indices are remapped, and an index outside this
                 // renderer's bone list is kept unchanged.
+                if (rendererWeight.boneIndex2 < rendererBonesCount)
+                    rendererWeight.boneIndex2 = bonesMap[meshBonesNames[rendererWeight.boneIndex2]];
+                if (rendererWeight.boneIndex3 < rendererBonesCount)
+                    rendererWeight.boneIndex3 = bonesMap[meshBonesNames[rendererWeight.boneIndex3]];
+
                 if (bone0b < rendererBonesCount)
                 {
                     rendererWeight.boneIndex0 = bonesMap[meshBonesNames[bone0b]];
@@ -238,27 +244,37 @@ public partial class SkinnedMeshCombiner : MonoBehaviour
                 uv[vertexOffset] = meshUV[vertexIndex];
                 uv2[vertexOffset] = meshUV2[vertexIndex];
                 normals[vertexOffset] = meshNormals[vertexIndex];
-                tangents[vertexOffset] = meshTangents[vertexIndex];
+                tangents[vertexOffset] = meshTangents.Length > 0 ? meshTangents[vertexIndex] : Vector4.zero;
 
                 vertexOffset++;
             }
 
             //Create materials indexer, to copy them into the large texture array
-            if (!materialsMap.ContainsKey(smr.sharedMaterial))
+            Material[] smrMaterials = smr.sharedMaterials;
+            int subOffset = indicesOffset - mergedMesh.vertexCount;
+            for (int sub = 0; sub < mergedMesh.subMeshCount; sub++)
             {
-                materialsMap.Add(smr.sharedMaterial, materialsOffset);
-                materialsOffset++;
+                Material subMaterial = smrMaterials[Mathf.Min(sub, smrMaterials.Length - 1)];
+                if (!materialsMap.ContainsKey(subMaterial))
+                {
+                    materialsMap.Add(subMaterial, materialsOffset);
+                    materialsOffset++;
 
-                subMeshesTriangles.Add(new List<int>());
+                    subMeshesTriangles.Add(new List<int>());
+                }
+
+                int materialsIndex = materialsMap[subMaterial];
+
+                //Prepare the array by material to index
+                int[] subIndices = mergedMesh.GetTriangles(sub);
+                for (int i = 0; i < subIndices.Length; i++)
+                    subIndices[i] += subOffset;
+                subMeshesTriangles[materialsIndex].AddRange(subIndices);
             }
 
-            int materialsIndex = materialsMap[smr.sharedMaterial];
-
-            //Prepare the array by material to index
-            subMeshesTriangles[materialsIndex].AddRange(meshIndices);
-
             //Remove the renderer
-            DestroyImmediate(smr.gameObject);
+            if (smr.gameObject != gameObject)
+                DestroyImmediate(smr.gameObject);
         }
 
         // A skinned renderer on this object is reused as the target. Otherwise a child object is

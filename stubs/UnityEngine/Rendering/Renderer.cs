@@ -111,6 +111,7 @@ namespace UnityEngine
                 m_SubMeshes = s;
             }
         }
+        public int[] GetTriangles(int submesh) { return (int[])m_SubMeshes[submesh].Clone(); }
         public void SetTriangles(int[] triangles, int submesh) { m_SubMeshes[submesh] = triangles ?? new int[0]; }
         public void Clear(bool keepVertexLayout) { Clear(); }
         public void Clear()
@@ -164,6 +165,8 @@ namespace UnityEngine
     {
         public int boneIndex0 { get; set; }
         public int boneIndex1 { get; set; }
+        public int boneIndex2 { get; set; }
+        public int boneIndex3 { get; set; }
     }
 
     public static class Graphics
