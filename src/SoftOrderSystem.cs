@@ -142,7 +142,7 @@ public partial class SoftOrderSystem : MonoBehaviour
 		OrderData existingOrder = null;
 		if ( HasOrder( followOrderFighter, out existingOrder ) )
 		{
-			float timeStampInSecondsWhenAdded = Time.timeSinceLevelLoad;
+			float timeStampInSecondsWhenAdded = Time.time;
 			float orderDifference = timeStampInSecondsWhenAdded - existingOrder.TimeStampInSecondsWhenAdded;
 			// A new order for the same fighter is dropped when it arrives within this many seconds
 			// of the previous one. For example, with a gap of 0.5 s, an order at 10.3 s after one

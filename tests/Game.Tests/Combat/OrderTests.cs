@@ -42,6 +42,23 @@ public class OrderTests
     }
 
     [Fact]
+    public void InACombatSceneLoadedAfterTheStartAFreshOrderStillReplacesTheOld()
+    {
+        Engine.Fresh();
+        UnityEngine.EngineLoop.RunFrames(60);
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Orders");
+        var orders = new GameObject("orders").AddComponent<SoftOrderSystem>();
+        var fighter = new GameObject("hero").AddComponent<SpearFighter>();
+        orders.ChangeMode(SoftOrderSystem.OrderSystemMode.Drag);
+        orders.allowPositionOrders = true;
+        Assert.True(orders.RegisterOrder(OrderTargetType.Position, fighter, new HexCoord(1, 0), 0, false));
+
+        UnityEngine.EngineLoop.RunFrames(3);
+        Assert.True(orders.RegisterOrder(OrderTargetType.Position, fighter, new HexCoord(2, 0), 1, false));
+        Assert.Equal(new HexCoord(2, 0), orders.GetOrder(fighter).GetLocation());
+    }
+
+    [Fact]
     public void TimeSlowedForADragOrderThenPausedComesBackAndEasesWhilePaused()
     {
         Engine.Fresh();
