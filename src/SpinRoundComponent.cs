@@ -32,7 +32,7 @@ public partial class SpinRoundComponent : MonoBehaviour
             roundNumber.gameObject.SetActive(false);
             // Only the round just finished animates its check mark; older finished rounds show it
             // statically.
-            if(roundIndex==currentRound-1 && currentRound!=0)
+            if(roundIndex==currentRound-1 && currentRound!=0 && checkImage!=null)
             {
                 StartCoroutine("PreviousRoundEffects");
             }
