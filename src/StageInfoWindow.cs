@@ -16,6 +16,7 @@ public partial class StageInfoWindow : GFFWindow
         DisableHud();
         match = _match;
         hqLevel = _hqLevel;
+        isStage = false;
         title.text = RebornLocalization.Get(_titleKey);
 
         title.ArabicFix();
@@ -76,7 +77,8 @@ public partial class StageInfoWindow : GFFWindow
             EnabledHud();
         }
        
-        backButton.OnClickEvent -= OnBackButtonClicked;
+        if (backButton != null)
+            backButton.OnClickEvent -= OnBackButtonClicked;
         for (var i = 0; i < garbage.Count; i++)
             Destroy(garbage[i]);
     }
