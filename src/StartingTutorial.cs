@@ -378,7 +378,7 @@ public partial class StartingTutorial : CityTutorial
         GameFSM.tutorialHelper.RestoreButtons();
         TaskManager<TaskTypes>.Instance.OnManualTask -= HandleOnTaskSegmentDefault;
         TaskManager<TaskTypes>.Instance.OnTaskComplete -= HandleOnTaskSegmentDefault;
-        TaskManager<TaskTypes>.Instance.OnTaskQuickComplete -= HandleOnTaskQuickComplete;
+        TaskManager<TaskTypes>.Instance.OnTaskQuickComplete -= HandleOnTaskSegmentDefault;
         // The arrow is cleared before Resume, so the next stage starts with no leftover pointer.
         GameFSM.tutorialHelper.EndArrowAndResume(null, true);
         Resume();
@@ -389,7 +389,7 @@ public partial class StartingTutorial : CityTutorial
         GameFSM.tutorialHelper.RestoreButtons();
         TaskManager<TaskTypes>.Instance.OnManualTask -= HandleOnTaskSpecialGoTo;
         TaskManager<TaskTypes>.Instance.OnTaskComplete -= HandleOnTaskSpecialGoTo;
-        TaskManager<TaskTypes>.Instance.OnTaskQuickComplete -= HandleOnTaskQuickComplete;
+        TaskManager<TaskTypes>.Instance.OnTaskQuickComplete -= HandleOnTaskSpecialGoTo;
         GameFSM.tutorialHelper.EndArrowAndResume(null, true);
         // Jumps to stage 10 instead of resuming, which skips stage 9.
         GoToStage(10);
