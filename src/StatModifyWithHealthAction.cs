@@ -27,6 +27,11 @@ public class StatModifyWithHealthAction : PassiveActionController {
 
     protected override void RemoveAction(bool _manual, bool _autoDestroy = true)
     {
+        if (currentValue != 0)
+        {
+            Executer.MyStats.ModifyStat(stat.statType, 1f / currentValue, false, false);
+            currentValue = 0;
+        }
         base.RemoveAction(_manual, _autoDestroy);
         Executer.MyLifeModule.OnLifeChange -= HandleOnLifeChange;
     }
