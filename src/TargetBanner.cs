@@ -79,6 +79,7 @@ public class TargetBanner : MonoBehaviour
     private void Awake()
     {
         m_fighter = GetComponent<AbstractFighter>();
+        m_animator = GetComponentInChildren<Animator>();
         m_fighter.OnAttackReceived += OnAttackReceived;
         ParticleSystemManager.Instance.CacheParticleSystem(m_bannerTouchGroundParticles.gameObject);
     }
