@@ -190,10 +190,9 @@ public class TargetBannerAction : ActionController
 
             var newWeight = GetPositionWeight(cell, _executer, area, allies, enemies, out newDistanceAverage);
 
-            // A cell is kept only when its weight is not lower and its average distance is
-            // strictly lower than the best so far, so a cell with a higher weight but an equal or
-            // larger average is still skipped.
-            if (newWeight < currentWeight || !(newDistanceAverage < currentDistanceAverage))
+            // Invalid cells are skipped; a cell is kept when its weight is higher than the best so
+            // far, or equal with a strictly lower average distance.
+            if (newWeight == int.MinValue || newWeight < currentWeight || (newWeight == currentWeight && !(newDistanceAverage < currentDistanceAverage)))
             {
                 continue;
             }
@@ -315,10 +314,9 @@ public class TargetBannerAction : ActionController
             
             closestEnemies++;
         }
-        // averageDistance still holds int.MaxValue here and distanceSum is never used, so this
-        // yields int.MaxValue divided by the counted units; when both counts are zero it becomes
-        // positive infinity.
-        averageDistance = averageDistance / (closestAllies+ closestEnemies);
+        // The summed distances are divided by the counted units; when both counts are zero it
+        // becomes positive infinity, and such a cell weighs int.MinValue anyway.
+        averageDistance = distanceSum / (closestAllies+ closestEnemies);
 
         // Weights: at least two allies in the area with one reachable enemy gives 0, with two or
         // more gives 1; no allies with two or more enemies gives 0; every other mix stays
@@ -391,6 +389,11 @@ public class TargetBannerAction : ActionController
 
     private void CombatManager_Instance_SkillsManager_OnSkillApplied(SkillScriptableObject _skill,ActionController _action, bool _isDuplicated, bool _interrupted, bool _inmediate)
     {
+        if (HasFinished())
+        {
+            return;
+        }
+
         // A newer banner action from the same side replaces this one; one from the other side is
         // ignored.
         if (_action.GetType()==GetType() && _action != this) //ActionController that's not this one, and has the same type
