@@ -310,6 +310,8 @@ public partial class TestUsers : DraggableGUI
             yield return null;
         }
 
+        loginSucceeded = success;
+
         // A failed sign-in ends this step quietly; the batch carries on with the next account.
         if (!success)
         {
@@ -346,6 +348,11 @@ public partial class TestUsers : DraggableGUI
 		// Every action signs the account in first, since the online calls act on whoever is signed
 		// in.
 		yield return Login(i);
+
+		if (!loginSucceeded)
+		{
+			yield break;
+		}
 
 		waiting = true;
 
@@ -399,12 +406,20 @@ public partial class TestUsers : DraggableGUI
 	private IEnumerator JoinClan1(int i) 
 	{
 		yield return Login(i);
+		if (!loginSucceeded)
+		{
+			yield break;
+		}
 		yield return JoinClan(clanID1, i);
 	}
 
 	private IEnumerator JoinClan2(int i) 
 	{
 		yield return Login(i);
+		if (!loginSucceeded)
+		{
+			yield break;
+		}
 		yield return JoinClan(clanID2, i);
 	}
 
@@ -457,12 +472,20 @@ public partial class TestUsers : DraggableGUI
 	private IEnumerator LeaveClan1(int i)
 	{       
         yield return Login(i);
+		if (!loginSucceeded)
+		{
+			yield break;
+		}
 		yield return LeaveClan(clanID1, i);
 	}
 
 	private IEnumerator LeaveClan2(int i)
 	{
 		yield return Login(i);
+		if (!loginSucceeded)
+		{
+			yield break;
+		}
 		yield return LeaveClan(clanID2, i);
 	}
 
@@ -534,6 +557,11 @@ public partial class TestUsers : DraggableGUI
 	{
 		yield return Login(i);
 
+		if (!loginSucceeded)
+		{
+			yield break;
+		}
+
 		int tempFame = 0;
 
 		if (int.TryParse(fameToSetStr, out tempFame))
@@ -548,6 +576,11 @@ public partial class TestUsers : DraggableGUI
 	{
 		yield return Login(i);
 
+		if (!loginSucceeded)
+		{
+			yield break;
+		}
+
 		int tempPower = 0;
 
 		if (int.TryParse(powerToSetStr, out tempPower))
@@ -559,6 +592,11 @@ public partial class TestUsers : DraggableGUI
 	private IEnumerator PostArenaAttack(int i)
 	{
 		yield return Login(i);
+
+		if (!loginSucceeded)
+		{
+			yield break;
+		}
 
 		int tempPoints = 0;
 		int newArenaIndex = 0;
@@ -689,6 +727,8 @@ public partial class TestUsers : DraggableGUI
 			}
 		}
 	}
+
+	private bool loginSucceeded;
 
 	private delegate IEnumerator StepMethod(int i);
 
