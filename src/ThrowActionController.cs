@@ -43,6 +43,7 @@ public class ThrowActionController : ActionController {
             // throw direction.
             newThrowable.transform.forward = -weaponAnchor.up;
 
+            canBeInterrupted = true;
             Executer.OnAttackReceived += Executer_OnAttackReceived;
             Executer.MyLifeModule.OnKill += Executer_MyLifeModule_OnKill;
 
