@@ -30,7 +30,7 @@ public class ThrowableChakram : MonoBehaviour
 
     /// <summary>
     /// The list must hold at least one position, since section distances index positions[0].
-    /// m_trail is never assigned here and must be set before the return leg ends.
+    /// m_trail is taken from a child ParticleSystem here when it is not already set.
     /// </summary>
     public void Throw(List<Vector3> positions, Vector3 positionToReturn, float timeFlying, PositionReached positionReachedCallback)
     {
@@ -39,6 +39,7 @@ public class ThrowableChakram : MonoBehaviour
         m_positionReachedCallback = positionReachedCallback;
         m_timeFlying = timeFlying;
         m_thrown = true;
+        if (m_trail == null) m_trail = GetComponentInChildren<ParticleSystem>();
 
         m_sectionFlyingTimes = CalculateSectionsFlyingTimes(m_timeFlying, m_positions, m_positionToReturn);
         m_positionsIndex = 0;
@@ -166,8 +167,11 @@ public class ThrowableChakram : MonoBehaviour
 
                 // The trail is detached so its particles can fade for m_delayToDestroyTrail
                 // seconds after the flight ends.
-                m_trail.transform.parent = null;
-                Destroy(m_trail.gameObject, m_delayToDestroyTrail);
+                if (m_trail != null)
+                {
+                    m_trail.transform.parent = null;
+                    Destroy(m_trail.gameObject, m_delayToDestroyTrail);
+                }
             }
 
         }
