@@ -71,6 +71,10 @@ public partial class ThumbnailManager : MonoBehaviour
 
 	private void OnDestroy()
 	{
+		if (instance != this)
+		{
+			return;
+		}
 		instance = null;
 		ThumbnailConfig.CleanListeners();
 	}
@@ -141,15 +145,15 @@ public partial class ThumbnailManager : MonoBehaviour
 		RenderTextureFormat format = Blackboard.androidAlphaRTFormat;
 		RenderTexture renderTexture = null;
 		// A shared texture is created once at the first caller's size and reused at that size
-		// afterwards.
-		if (_useShared)
+		// afterwards while no id holds it; otherwise a separate texture is created.
+		if (_useShared && !texturesDict.ContainsValue(sharedRt))
 		{
 			renderTexture = sharedRt;
 		}
 		if (renderTexture == null)
 		{
 			renderTexture = new RenderTexture(_width, _height, 16, format);
-			if (_useShared)
+			if (_useShared && sharedRt == null)
 			{
 				sharedRt = renderTexture;
 			}
