@@ -150,6 +150,7 @@ public partial class ThumbnailsCache : MonoBehaviour
 
 		Rect source = new Rect(Vector2.zero, new Vector2((float)_thumbnailTexture.width, (float)_thumbnailTexture.height));
 		thumbnailTex.ReadPixels(source, 0, 0, false);
+		thumbnailTex.Apply();
 		RenderTexture.active = null;
 		byte[] imageData = thumbnailTex.EncodeToPNG();
 		string imageLocationPath = GetImageLocationPath(_slotIndex);
