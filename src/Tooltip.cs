@@ -27,9 +27,10 @@ public partial class Tooltip : MonoBehaviour
 		}
 
 		myRectTransform = GetComponent<RectTransform>();		
-		// The canvas is used here even when null was passed earlier; the camera fallback only
+		// The canvas is used here only when one was passed; the camera fallback only
 		// covers the camera.
-		myRectTransform.SetParent(_canvas.transform);
+		if(_canvas != null)
+			myRectTransform.SetParent(_canvas.transform);
 		// Reparenting can carry over the previous parent's scale; resetting it keeps the measured
 		// corners in the canvas's units.
 		myRectTransform.localScale = Vector3.one;
