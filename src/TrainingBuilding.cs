@@ -404,15 +404,15 @@ public partial class TrainingBuilding : ActionBuilding
     {
         trainingTaskProperty = taskProperty as TrainingTaskProperty;
 
-        // Resources are subtracted before the capacity check, so if the building is already full
-        // the cost is taken and no task starts. Only TRAINING tasks are counted here, while
+        // Resources are subtracted only after the capacity check, so if the building is already full
+        // nothing is taken and no task starts. Only TRAINING tasks are counted here, while
         // CanDoAction counts TRAINING and LEVELING_UP together.
-        GFFResourcesManager.Instance.TrySubstract(_cost, transform);
-
         if (GetActiveActionsInThisBuilding(TaskTypes.TRAINING) >= GetMaxGladiatorsHealing())
         {
             return;
         }
+
+        GFFResourcesManager.Instance.TrySubstract(_cost, transform);
 
         currentGladiator = _gladiator;
 
@@ -678,7 +678,7 @@ public partial class TrainingBuilding : ActionBuilding
         }
         else
         {
-            timeBonusReduction = 1f;
+            timeBonusReduction = bonusValue;
         }
         return timeBonusReduction;
     }
