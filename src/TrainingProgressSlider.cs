@@ -41,8 +41,14 @@ public partial class TrainingProgressSlider : MonoBehaviour
         {
             if (trainingBars != null)
             {
-                // Steps are appended to the one sequence made in Awake, so repeated calls queue
-                // after earlier ones rather than replacing them.
+                // A started sequence takes no new steps, so each call builds a fresh one that waits
+                // for what remains of the previous one, so repeated calls queue rather than replace.
+                var previousBars = trainingBars;
+                trainingBars = DOTween.Sequence();
+                if (previousBars.IsActive())
+                {
+                    trainingBars.AppendInterval(previousBars.Duration() - previousBars.Elapsed());
+                }
                 trainingBars
                     .Append(trainBackSlider.DOValue(_fighter.Data.training, .5f)
                         .SetEase(animationEase))

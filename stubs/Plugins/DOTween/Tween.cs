@@ -36,7 +36,7 @@ namespace DG.Tweening
         internal bool complete;
 
         private float delayElapsed;
-        private float elapsed;
+        internal float elapsed;
         private int loopIndex;
 
         // Whether the callbacks inside a sequence fire as it is moved now (off while it is

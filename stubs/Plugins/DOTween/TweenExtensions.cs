@@ -58,6 +58,12 @@ namespace DG.Tweening
             return includeLoops ? (t.loops < 0 ? float.PositiveInfinity : t.duration * t.loops) : t.duration;
         }
 
+        // Time played past the delay, over all its loops.
+        public static float Elapsed(this Tween t)
+        {
+            return t == null ? 0f : t.elapsed;
+        }
+
         // Loops finished so far (within OnStepComplete, the one just finished counts).
         public static int CompletedLoops(this Tween t)
         {
