@@ -112,6 +112,7 @@ public partial class TrainingTutorial : CityTutorial
                 GameFSM.tutorialHelper.ShowArrowUI(CityHud.Instance.buildingSelectedButtons.specialButton, this, 75);
 
                 // Opening the training window calls Resume, which moves the tutorial to stage 4.
+                CityHud.Instance.trainingWindow.OnInitialize -= Resume;
                 CityHud.Instance.trainingWindow.OnInitialize += Resume;
                 
                 break;
