@@ -174,9 +174,8 @@ public partial class TrapController : MonoBehaviour
 
 	public void StopAndHideTrap(bool _hide)
 	{
-		// This unsubscribes from OnTurnStepStarts, while OnEnable subscribes to
-		// OnTurnStepPreStarts.
-		TurnsManager.OnTurnStepStarts -= HandleOnTurnStepPreStart;
+		// This unsubscribes from OnTurnStepPreStarts, the event OnEnable subscribes to.
+		TurnsManager.OnTurnStepPreStarts -= HandleOnTurnStepPreStart;
 		if (_hide)
 		{
 			GetComponent<Collider>().enabled = false;
