@@ -52,7 +52,7 @@ public partial class GladiatorHeroesShopItemButton : MonoBehaviour
     {
         if (disabledSubscriptionsInAndroid)
         {
-            if (shopItem.isSubcription)
+            if (shopItem != null && shopItem.isSubcription)
             {
                 gameObject.SetActive(false);
                 return;
