@@ -72,8 +72,7 @@ public partial class BravoShopItemButton : MonoBehaviour
     /// </summary>
     private void Initialize()
     {
-        // Reads shopItem.isSubcription before the null check below, so a null shopItem fails here.
-        if (disabledSubscriptionsInAndroid && shopItem.isSubcription)
+        if (disabledSubscriptionsInAndroid && shopItem != null && shopItem.isSubcription)
         {
             gameObject.SetActive(false);
             // Returns before subscribing to status changes, so the hidden button never receives
