@@ -212,6 +212,8 @@ public partial class GFFOnlineManager : MonoBehaviour
 
     void InitWhenConnection(Action<bool> _onInitialized)
     {
+        GameSparksManager.OnAuthenticated -= OnAuthenticateResponse;
+        GameSparksManager.OnAvailable -= OnAvailableResponse;
         GameSparksManager.OnAuthenticated += OnAuthenticateResponse;
         GameSparksManager.OnAvailable += OnAvailableResponse;
 
