@@ -9,6 +9,10 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class AroundMeLeaderboardRequest_CLAN_RANKING : GSTypedRequest<AroundMeLeaderboardRequest_CLAN_RANKING,AroundMeLeaderboardResponse_CLAN_RANKING>
 	{
+		public AroundMeLeaderboardRequest_CLAN_RANKING() : base("AroundMeLeaderboardRequest")
+		{
+			request.AddString("leaderboardShortCode", "CLAN_RANKING");
+		}
 		
 		/// <summary>
 		/// The reply is read as the around-me ranking response so its entries use the ranking entry
