@@ -9,6 +9,11 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class AroundMeLeaderboardRequest_CLAN_RANKING_QUARANTINE : GSTypedRequest<AroundMeLeaderboardRequest_CLAN_RANKING_QUARANTINE, AroundMeLeaderboardResponse_CLAN_RANKING_QUARANTINE>
 	{
+		public AroundMeLeaderboardRequest_CLAN_RANKING_QUARANTINE() : base("AroundMeLeaderboardRequest")
+		{
+			request.AddString("leaderboardShortCode", "CLAN_RANKING_QUARANTINE");
+		}
+
 		/// <summary>
 		/// Override which creates our AroundMeLeaderboardResponse_CLAN_RANKING_QUARANTINE
 		/// </summary>
