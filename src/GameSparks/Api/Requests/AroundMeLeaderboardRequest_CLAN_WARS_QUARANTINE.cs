@@ -9,6 +9,11 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class AroundMeLeaderboardRequest_CLAN_WARS_QUARANTINE : GSTypedRequest<AroundMeLeaderboardRequest_CLAN_WARS_QUARANTINE, AroundMeLeaderboardResponse_CLAN_WARS_QUARANTINE>
 	{
+		public AroundMeLeaderboardRequest_CLAN_WARS_QUARANTINE() : base("AroundMeLeaderboardRequest")
+		{
+			request.AddString("leaderboardShortCode", "CLAN_WARS_QUARANTINE");
+		}
+
 		/// <summary>
 		/// Override which creates our AroundMeLeaderboardResponse_CLAN_WARS_QUARANTINE
 		/// </summary>
