@@ -16,6 +16,7 @@ namespace GameSparks.Api.Requests{
 		/// </summary>
 		public AroundMeLeaderboardRequest_QuarantineMatchmaking() : 
 				base("AroundMeLeaderboardRequest"){
+			request.AddString("leaderboardShortCode", "QuarantineMatchmaking");
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
