@@ -17,6 +17,7 @@ namespace GameSparks.Api.Requests{
 		/// </summary>
 		public AroundMeLeaderboardRequest_QuarantineRankingLocal() : 
 				base("AroundMeLeaderboardRequest"){
+			request.AddString("leaderboardShortCode", "QuarantineRankingLocal");
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
