@@ -12,6 +12,11 @@ namespace GameSparks.Api.Requests
     /// </summary>
     public class AroundMeLeaderboardRequest_SHARDS : GSTypedRequest<AroundMeLeaderboardRequest_SHARDS, AroundMeLeaderboardResponse_SHARDS>
     {
+        public AroundMeLeaderboardRequest_SHARDS() : base("AroundMeLeaderboardRequest")
+        {
+            request.AddString("leaderboardShortCode", "SHARDS");
+        }
+        
         /// <summary>
         /// Returning the shard response here is what exposes SCORE1 and SCORE2 on each entry.
         /// </summary>
