@@ -9,10 +9,11 @@ namespace GameSparks.Api.Requests{
 	public class AroundMeLeaderboardRequest_SHARD_MATCHMAKING : GSTypedRequest<AroundMeLeaderboardRequest_SHARD_MATCHMAKING, AroundMeLeaderboardResponse_SHARD_MATCHMAKING>
 	{
 		/// <summary>
-		/// The server operation name is shared with the other around-me requests; only the typed
-		/// response differs.
+		/// The server operation name is shared with the other around-me requests; the short code and
+		/// the typed response differ.
 		/// </summary>
 		public AroundMeLeaderboardRequest_SHARD_MATCHMAKING () : base("AroundMeLeaderboardRequest"){
+			request.AddString("leaderboardShortCode", "SHARD_MATCHMAKING");
 		}
 
 		protected override GSTypedResponse BuildResponse (GSObject response)
