@@ -9,6 +9,10 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LeaderboardDataRequest_CLAN_RANKING : GSTypedRequest<LeaderboardDataRequest_CLAN_RANKING,LeaderboardDataResponse_CLAN_RANKING>
 	{
+		public LeaderboardDataRequest_CLAN_RANKING() : base("LeaderboardDataRequest")
+		{
+			request.AddString("leaderboardShortCode", "CLAN_RANKING");
+		}
 		
 		/// <summary>
 		/// Called with the raw reply; returning another type here would make the typed callbacks
