@@ -8,6 +8,10 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LeaderboardDataRequest_CLAN_RANKING_QUARANTINE : GSTypedRequest<LeaderboardDataRequest_CLAN_RANKING_QUARANTINE,LeaderboardDataResponse_CLAN_RANKING_QUARANTINE>
 	{
+		public LeaderboardDataRequest_CLAN_RANKING_QUARANTINE() : base("LeaderboardDataRequest")
+		{
+			request.AddString("leaderboardShortCode", "CLAN_RANKING_QUARANTINE");
+		}
 		
 		/// <summary>
 		/// Returns the quarantine response type so callbacks get that class.
