@@ -9,6 +9,11 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LeaderboardDataRequest_CLAN_WARS_QUARANTINE : GSTypedRequest<LeaderboardDataRequest_CLAN_WARS_QUARANTINE, LeaderboardDataResponse_CLAN_WARS_QUARANTINE>
 	{
+		public LeaderboardDataRequest_CLAN_WARS_QUARANTINE() : base("LeaderboardDataRequest")
+		{
+			request.AddString("leaderboardShortCode", "CLAN_WARS_QUARANTINE");
+		}
+
 		/// <summary>
 		/// Override which creates our LeaderboardDataResponse_CLAN_WARS_QUARANTINE
 		/// </summary>
