@@ -10,9 +10,10 @@ namespace GameSparks.Api.Requests{
 	{
 		/// <summary>
 		/// The request type string must stay "LeaderboardDataRequest"; the leaderboard itself is
-		/// chosen by fields set elsewhere.
+		/// chosen by its short code.
 		/// </summary>
 		public LeaderboardDataRequest_MATCHMAKING_POWER_LB () : base("LeaderboardDataRequest"){
+			request.AddString("leaderboardShortCode", "MATCHMAKING_POWER_LB");
 		}
 
 		protected override GSTypedResponse BuildResponse (GSObject response)
