@@ -7,7 +7,7 @@ using GameSparks.Api.Responses;
 namespace GameSparks.Api.Requests{
 	/// <summary>
 	/// Page request for the matchmaking board. It uses the same service name as the ranking-local
-	/// request and differs only in the response type it builds.
+	/// request and differs in its short code and the response type it builds.
 	/// </summary>
 	public class LeaderboardDataRequest_QuarantineMatchmaking : GSTypedRequest<LeaderboardDataRequest_QuarantineMatchmaking, LeaderboardDataResponse_QuarantineMatchmaking>
 	{
@@ -17,6 +17,7 @@ namespace GameSparks.Api.Requests{
 		/// </summary>
 		public LeaderboardDataRequest_QuarantineMatchmaking() : 
 				base("LeaderboardDataRequest"){
+			request.AddString("leaderboardShortCode", "QuarantineMatchmaking");
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
