@@ -17,6 +17,7 @@ namespace GameSparks.Api.Requests{
 		/// </summary>
 		public LeaderboardDataRequest_QuarantineRankingLocal() : 
 				base("LeaderboardDataRequest"){
+			request.AddString("leaderboardShortCode", "QuarantineRankingLocal");
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
