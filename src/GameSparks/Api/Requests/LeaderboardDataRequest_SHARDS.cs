@@ -12,6 +12,11 @@ namespace GameSparks.Api.Requests
     /// </summary>
     public class LeaderboardDataRequest_SHARDS : GSTypedRequest<LeaderboardDataRequest_SHARDS, LeaderboardDataResponse_SHARDS>
     {
+        public LeaderboardDataRequest_SHARDS() : base("LeaderboardDataRequest")
+        {
+            request.AddString("leaderboardShortCode", "SHARDS");
+        }
+        
         /// <summary>
         /// Overriding this is what makes callbacks receive the shard response with its two score
         /// fields instead of the stock one.
