@@ -64,6 +64,7 @@ public class MovementActionController : ActionController
 
             nextPoint = path[pathIndex].Location;
 
+            waitingMoving = true;
             ToggleMove(true);
             CheckDodgeMovement(path[pathIndex].Location);
         }
