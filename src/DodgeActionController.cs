@@ -72,6 +72,7 @@ public class DodgeActionController : ActionController
 
             DodgeValid = true;
 
+            waitingMoving = true;
             ToggleMove(true);
         }
     }
