@@ -53,6 +53,7 @@ public class ForceMoveActionController : ActionController
             }
         }
 
+        waitingMoving = true;
         ToggleMove(true);
     }
 
