@@ -12,6 +12,7 @@ namespace GameSparks.Api.Requests{
 	{
 		public LogChallengeEventRequest_CLAN_WARS_ATTACK_STARTED() : base("LogChallengeEventRequest")
 		{
+			request.AddString("eventKey", "CLAN_WARS_ATTACK_STARTED");
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response)
 		{
