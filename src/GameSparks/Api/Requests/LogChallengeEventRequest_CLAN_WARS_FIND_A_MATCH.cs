@@ -12,6 +12,7 @@ namespace GameSparks.Api.Requests{
 	{
 		public LogChallengeEventRequest_CLAN_WARS_FIND_A_MATCH() : base("LogChallengeEventRequest")
 		{
+			request.AddString("eventKey", "CLAN_WARS_FIND_A_MATCH");
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response)
 		{
