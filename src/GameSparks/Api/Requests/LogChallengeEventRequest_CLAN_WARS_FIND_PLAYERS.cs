@@ -7,6 +7,7 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_CLAN_WARS_FIND_PLAYERS : GSTypedRequest<LogChallengeEventRequest_CLAN_WARS_FIND_PLAYERS,LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_CLAN_WARS_FIND_PLAYERS() : base("LogChallengeEventRequest"){
+			request.AddString ("eventKey", "CLAN_WARS_FIND_PLAYERS");
 		}
 		public LogChallengeEventRequest_CLAN_WARS_FIND_PLAYERS SetChallengeInstanceId(string challengeInstanceId){
 			request.AddString ("challengeInstanceId", challengeInstanceId);
