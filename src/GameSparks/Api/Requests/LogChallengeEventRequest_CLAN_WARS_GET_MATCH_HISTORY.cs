@@ -7,6 +7,7 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_CLAN_WARS_GET_MATCH_HISTORY : GSTypedRequest<LogChallengeEventRequest_CLAN_WARS_GET_MATCH_HISTORY,LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_CLAN_WARS_GET_MATCH_HISTORY() : base("LogChallengeEventRequest"){
+			request.AddString ("eventKey", "CLAN_WARS_GET_MATCH_HISTORY");
 		}
 		public LogChallengeEventRequest_CLAN_WARS_GET_MATCH_HISTORY SetChallengeInstanceId(string challengeInstanceId){
 			request.AddString ("challengeInstanceId", challengeInstanceId);
