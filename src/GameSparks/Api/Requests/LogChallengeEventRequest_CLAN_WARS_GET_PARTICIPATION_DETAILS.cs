@@ -7,6 +7,7 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_CLAN_WARS_GET_PARTICIPATION_DETAILS : GSTypedRequest<LogChallengeEventRequest_CLAN_WARS_GET_PARTICIPATION_DETAILS,LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_CLAN_WARS_GET_PARTICIPATION_DETAILS() : base("LogChallengeEventRequest"){
+			request.AddString ("eventKey", "CLAN_WARS_GET_PARTICIPATION_DETAILS");
 		}
 		public LogChallengeEventRequest_CLAN_WARS_GET_PARTICIPATION_DETAILS SetChallengeInstanceId(string challengeInstanceId){
 			request.AddString ("challengeInstanceId", challengeInstanceId);
