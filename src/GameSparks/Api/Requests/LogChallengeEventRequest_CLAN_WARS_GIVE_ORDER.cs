@@ -7,6 +7,7 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_CLAN_WARS_GIVE_ORDER : GSTypedRequest<LogChallengeEventRequest_CLAN_WARS_GIVE_ORDER,LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_CLAN_WARS_GIVE_ORDER() : base("LogChallengeEventRequest"){
+			request.AddString ("eventKey", "CLAN_WARS_GIVE_ORDER");
 		}
 		public LogChallengeEventRequest_CLAN_WARS_GIVE_ORDER SetChallengeInstanceId(string challengeInstanceId){
 			request.AddString ("challengeInstanceId", challengeInstanceId);
