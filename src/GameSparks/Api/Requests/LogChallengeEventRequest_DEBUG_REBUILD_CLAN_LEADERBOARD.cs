@@ -6,9 +6,10 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_DEBUG_REBUILD_CLAN_LEADERBOARD : GSTypedRequest<LogChallengeEventRequest_DEBUG_REBUILD_CLAN_LEADERBOARD,LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_DEBUG_REBUILD_CLAN_LEADERBOARD() : base() {
-			// The request type string must match the challenge event short code configured on the
-			// server, prefixed with "LogChallengeEvent_"; a mismatch routes the event nowhere.
-			requestType = "LogChallengeEvent_DEBUG_REBUILD_CLAN_LEADERBOARD";
+			// The event key must match the challenge event short code configured on the
+			// server; a mismatch routes the event nowhere.
+			requestType = "LogChallengeEventRequest";
+			request.AddString("eventKey", "DEBUG_REBUILD_CLAN_LEADERBOARD");
 		}
 
 		public LogChallengeEventRequest_DEBUG_REBUILD_CLAN_LEADERBOARD SetChallengeInstanceId( string challengeInstanceId )
