@@ -8,7 +8,8 @@ namespace GameSparks.Api.Requests{
 		public LogChallengeEventRequest_DEBUG_SET_FAME_AND_POWER() : base() {
 			// Same event as the plain LogEvent variant, but routed through a challenge, so it
 			// answers with a LogChallengeEventResponse.
-			requestType = "LogChallengeEvent_DEBUG_SET_FAME_AND_POWER";
+			requestType = "LogChallengeEventRequest";
+			request.AddString("eventKey", "DEBUG_SET_FAME_AND_POWER");
 		}
 
 		public LogChallengeEventRequest_DEBUG_SET_FAME_AND_POWER SetChallengeInstanceId( string challengeInstanceId )
