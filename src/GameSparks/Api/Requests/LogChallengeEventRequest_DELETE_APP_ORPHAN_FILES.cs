@@ -7,7 +7,8 @@ namespace GameSparks.Api.Requests{
 	{
 		public LogChallengeEventRequest_DELETE_APP_ORPHAN_FILES() : base() {
 			// Challenge-bound variant with no event attributes of its own.
-			requestType = "LogChallengeEvent_DELETE_APP_ORPHAN_FILES";
+			requestType = "LogChallengeEventRequest";
+			request.AddString("eventKey", "DELETE_APP_ORPHAN_FILES");
 		}
 
 		public LogChallengeEventRequest_DELETE_APP_ORPHAN_FILES SetChallengeInstanceId( string challengeInstanceId )
