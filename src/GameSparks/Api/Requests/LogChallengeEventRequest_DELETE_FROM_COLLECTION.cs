@@ -8,7 +8,8 @@ namespace GameSparks.Api.Requests{
 		public LogChallengeEventRequest_DELETE_FROM_COLLECTION() : base() {
 			// Challenge-bound variant of the collection delete; it takes the same four string
 			// attributes plus the instance id.
-			requestType = "LogChallengeEvent_DELETE_FROM_COLLECTION";
+			requestType = "LogChallengeEventRequest";
+			request.AddString("eventKey", "DELETE_FROM_COLLECTION");
 		}
 
 		public LogChallengeEventRequest_DELETE_FROM_COLLECTION SetChallengeInstanceId( string challengeInstanceId )
