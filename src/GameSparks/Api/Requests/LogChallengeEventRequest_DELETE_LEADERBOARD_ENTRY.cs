@@ -8,7 +8,8 @@ namespace GameSparks.Api.Requests{
 		public LogChallengeEventRequest_DELETE_LEADERBOARD_ENTRY() : base() {
 			// Challenge-bound leaderboard entry delete; it answers with a
 			// LogChallengeEventResponse.
-			requestType = "LogChallengeEvent_DELETE_LEADERBOARD_ENTRY";
+			requestType = "LogChallengeEventRequest";
+			request.AddString("eventKey", "DELETE_LEADERBOARD_ENTRY");
 		}
 
 		public LogChallengeEventRequest_DELETE_LEADERBOARD_ENTRY SetChallengeInstanceId( string challengeInstanceId )
