@@ -7,7 +7,8 @@ namespace GameSparks.Api.Requests{
 	{
 		public LogChallengeEventRequest_DELETE_MATCH_RESULTS() : base() {
 			// Challenge-bound variant; set the instance id along with the other attributes.
-			requestType = "LogChallengeEvent_DELETE_MATCH_RESULTS";
+			requestType = "LogChallengeEventRequest";
+			request.AddString("eventKey", "DELETE_MATCH_RESULTS");
 		}
 
 		public LogChallengeEventRequest_DELETE_MATCH_RESULTS SetChallengeInstanceId( string challengeInstanceId )
