@@ -7,7 +7,8 @@ namespace GameSparks.Api.Requests{
 	{
 		public LogChallengeEventRequest_DELETE_OLD_MATCH_RESULTS_FILES() : base() {
 			// Challenge-bound variant; the instance id is the only field.
-			requestType = "LogChallengeEvent_DELETE_OLD_MATCH_RESULTS_FILES";
+			requestType = "LogChallengeEventRequest";
+			request.AddString("eventKey", "DELETE_OLD_MATCH_RESULTS_FILES");
 		}
 
 		public LogChallengeEventRequest_DELETE_OLD_MATCH_RESULTS_FILES SetChallengeInstanceId( string challengeInstanceId )
