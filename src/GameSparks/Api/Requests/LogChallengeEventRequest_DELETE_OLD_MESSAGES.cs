@@ -8,7 +8,8 @@ namespace GameSparks.Api.Requests{
 		public LogChallengeEventRequest_DELETE_OLD_MESSAGES() : base() {
 			// Challenge-bound variant of the old-message delete, with the same attributes plus the
 			// instance id.
-			requestType = "LogChallengeEvent_DELETE_OLD_MESSAGES";
+			requestType = "LogChallengeEventRequest";
+			request.AddString("eventKey", "DELETE_OLD_MESSAGES");
 		}
 
 		public LogChallengeEventRequest_DELETE_OLD_MESSAGES SetChallengeInstanceId( string challengeInstanceId )
