@@ -7,7 +7,8 @@ namespace GameSparks.Api.Requests{
 	{
 		public LogChallengeEventRequest_DELETE_ORB_REQUEST() : base() {
 			// Challenge-bound variant; it carries the same two ids plus the instance id.
-			requestType = "LogChallengeEvent_DELETE_ORB_REQUEST";
+			requestType = "LogChallengeEventRequest";
+			request.AddString("eventKey", "DELETE_ORB_REQUEST");
 		}
 
 		public LogChallengeEventRequest_DELETE_ORB_REQUEST SetChallengeInstanceId( string challengeInstanceId )
