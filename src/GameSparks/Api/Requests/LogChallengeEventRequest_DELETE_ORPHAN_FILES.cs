@@ -7,7 +7,8 @@ namespace GameSparks.Api.Requests{
 	{
 		public LogChallengeEventRequest_DELETE_ORPHAN_FILES() : base() {
 			// Challenge-bound variant whose only field is the instance id.
-			requestType = "LogChallengeEvent_DELETE_ORPHAN_FILES";
+			requestType = "LogChallengeEventRequest";
+			request.AddString("eventKey", "DELETE_ORPHAN_FILES");
 		}
 
 		public LogChallengeEventRequest_DELETE_ORPHAN_FILES SetChallengeInstanceId( string challengeInstanceId )
