@@ -11,6 +11,7 @@ namespace GameSparks.Api.Requests
 	public class LogChallengeEventRequest_FIX_USERS_FB_ : GSTypedRequest<LogChallengeEventRequest_FIX_USERS_FB_, LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_FIX_USERS_FB_ () : base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "FIX_USERS_FB_");
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
