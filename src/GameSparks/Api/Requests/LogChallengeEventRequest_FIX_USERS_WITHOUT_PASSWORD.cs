@@ -11,6 +11,7 @@ namespace GameSparks.Api.Requests
 	public class LogChallengeEventRequest_FIX_USERS_WITHOUT_PASSWORD : GSTypedRequest<LogChallengeEventRequest_FIX_USERS_WITHOUT_PASSWORD, LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_FIX_USERS_WITHOUT_PASSWORD () : base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "FIX_USERS_WITHOUT_PASSWORD");
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
