@@ -10,6 +10,7 @@ namespace GameSparks.Api.Requests
 	public class LogChallengeEventRequest_GET_CLAN_LIST : GSTypedRequest<LogChallengeEventRequest_GET_CLAN_LIST, LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_GET_CLAN_LIST () : base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "GET_CLAN_LIST");
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
