@@ -11,6 +11,7 @@ namespace GameSparks.Api.Requests
 	public class LogChallengeEventRequest_GET_COLLECTION : GSTypedRequest<LogChallengeEventRequest_GET_COLLECTION, LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_GET_COLLECTION () : base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "GET_COLLECTION");
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
