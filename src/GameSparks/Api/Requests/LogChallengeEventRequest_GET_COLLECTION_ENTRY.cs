@@ -11,6 +11,7 @@ namespace GameSparks.Api.Requests
 	public class LogChallengeEventRequest_GET_COLLECTION_ENTRY : GSTypedRequest<LogChallengeEventRequest_GET_COLLECTION_ENTRY, LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_GET_COLLECTION_ENTRY () : base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "GET_COLLECTION_ENTRY");
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
