@@ -11,6 +11,7 @@ namespace GameSparks.Api.Requests
 	public class LogChallengeEventRequest_GET_CREATION_DATE : GSTypedRequest<LogChallengeEventRequest_GET_CREATION_DATE, LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_GET_CREATION_DATE () : base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "GET_CREATION_DATE");
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
