@@ -10,6 +10,7 @@ namespace GameSparks.Api.Requests
 	public class LogChallengeEventRequest_GET_EVENT_OFFER : GSTypedRequest<LogChallengeEventRequest_GET_EVENT_OFFER, LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_GET_EVENT_OFFER () : base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "GET_EVENT_OFFER");
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
