@@ -10,6 +10,7 @@ namespace GameSparks.Api.Requests
 	public class LogChallengeEventRequest_GET_FINAL_SHARD_RANKING : GSTypedRequest<LogChallengeEventRequest_GET_FINAL_SHARD_RANKING, LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_GET_FINAL_SHARD_RANKING () : base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "GET_FINAL_SHARD_RANKING");
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
