@@ -10,6 +10,7 @@ namespace GameSparks.Api.Requests
 	public class LogChallengeEventRequest_GET_FORCE_UPDATE : GSTypedRequest<LogChallengeEventRequest_GET_FORCE_UPDATE, LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_GET_FORCE_UPDATE () : base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "GET_FORCE_UPDATE");
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
