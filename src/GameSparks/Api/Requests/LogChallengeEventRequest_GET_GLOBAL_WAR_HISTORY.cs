@@ -7,6 +7,7 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_GET_GLOBAL_WAR_HISTORY : GSTypedRequest<LogChallengeEventRequest_GET_GLOBAL_WAR_HISTORY,LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_GET_GLOBAL_WAR_HISTORY() : base("LogChallengeEventRequest"){
+			request.AddString ("eventKey", "GET_GLOBAL_WAR_HISTORY");
 		}
 		public LogChallengeEventRequest_GET_GLOBAL_WAR_HISTORY SetChallengeInstanceId(string challengeInstanceId){
 			request.AddString ("challengeInstanceId", challengeInstanceId);
