@@ -11,6 +11,7 @@ namespace GameSparks.Api.Requests
 	public class LogChallengeEventRequest_GET_IMPORTANT_MESSAGES : GSTypedRequest<LogChallengeEventRequest_GET_IMPORTANT_MESSAGES, LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_GET_IMPORTANT_MESSAGES () : base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "GET_IMPORTANT_MESSAGES");
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
