@@ -11,6 +11,7 @@ namespace GameSparks.Api.Requests
 	public class LogChallengeEventRequest_GET_LAST_LEADERBOARD : GSTypedRequest<LogChallengeEventRequest_GET_LAST_LEADERBOARD, LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_GET_LAST_LEADERBOARD () : base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "GET_LAST_LEADERBOARD");
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
