@@ -9,12 +9,13 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_GET_UPLOADED_FILE : GameSparks.Core.GSTypedRequest<LogChallengeEventRequest_GET_UPLOADED_FILE, GameSparks.Api.Responses.LogChallengeEventResponse>
 	{
 		/// <summary>
-		/// The base constructor string is the only thing in this class that tells it apart from the
+		/// The event key is the only thing in this class that tells it apart from the
 		/// other typed requests, so it must stay unique among them.
 		/// </summary>
 		public LogChallengeEventRequest_GET_UPLOADED_FILE() : 
-				base("LogChallengeEventRequest_GET_UPLOADED_FILE")
+				base("LogChallengeEventRequest")
 		{
+			request.AddString("eventKey", "GET_UPLOADED_FILE");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
