@@ -11,6 +11,7 @@ namespace GameSparks.Api.Requests
 	public class LogChallengeEventRequest_GET_UPLOAD_ID : GSTypedRequest<LogChallengeEventRequest_GET_UPLOAD_ID, LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_GET_UPLOAD_ID () : base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "GET_UPLOAD_ID");
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
