@@ -8,8 +8,9 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_GET_USER_BAN : GameSparks.Core.GSTypedRequest<LogChallengeEventRequest_GET_USER_BAN, GameSparks.Api.Responses.LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_GET_USER_BAN() : 
-				base("LogChallengeEventRequest_GET_USER_BAN")
+				base("LogChallengeEventRequest")
 		{
+			request.AddString("eventKey", "GET_USER_BAN");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
