@@ -12,8 +12,9 @@ namespace GameSparks.Api.Requests{
 		/// the two request types separate.
 		/// </summary>
 		public LogChallengeEventRequest_JOIN_REQUEST_ACCEPTED() : 
-				base("LogChallengeEventRequest_JOIN_REQUEST_ACCEPTED")
+				base("LogChallengeEventRequest")
 		{
+			request.AddString("eventKey", "JOIN_REQUEST_ACCEPTED");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
