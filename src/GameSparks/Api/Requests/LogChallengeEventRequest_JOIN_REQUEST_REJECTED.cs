@@ -8,12 +8,13 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_JOIN_REQUEST_REJECTED : GameSparks.Core.GSTypedRequest<LogChallengeEventRequest_JOIN_REQUEST_REJECTED, GameSparks.Api.Responses.LogChallengeEventResponse>
 	{
 		/// <summary>
-		/// This constructor string separates the rejection request from the acceptance request,
+		/// The event key separates the rejection request from the acceptance request,
 		/// which otherwise has identical fields.
 		/// </summary>
 		public LogChallengeEventRequest_JOIN_REQUEST_REJECTED() : 
-				base("LogChallengeEventRequest_JOIN_REQUEST_REJECTED")
+				base("LogChallengeEventRequest")
 		{
+			request.AddString("eventKey", "JOIN_REQUEST_REJECTED");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
