@@ -8,8 +8,9 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_KICK_FROM_CLAN : GameSparks.Core.GSTypedRequest<LogChallengeEventRequest_KICK_FROM_CLAN, GameSparks.Api.Responses.LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_KICK_FROM_CLAN() : 
-				base("LogChallengeEventRequest_KICK_FROM_CLAN")
+				base("LogChallengeEventRequest")
 		{
+			request.AddString("eventKey", "KICK_FROM_CLAN");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
