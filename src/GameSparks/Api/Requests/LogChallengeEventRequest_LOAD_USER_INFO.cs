@@ -8,8 +8,9 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_LOAD_USER_INFO : GameSparks.Core.GSTypedRequest<LogChallengeEventRequest_LOAD_USER_INFO, GameSparks.Api.Responses.LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_LOAD_USER_INFO() : 
-				base("LogChallengeEventRequest_LOAD_USER_INFO")
+				base("LogChallengeEventRequest")
 		{
+			request.AddString("eventKey", "LOAD_USER_INFO");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
