@@ -8,8 +8,9 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_MIGRATE_CLAN_MASTER : GameSparks.Core.GSTypedRequest<LogChallengeEventRequest_MIGRATE_CLAN_MASTER, GameSparks.Api.Responses.LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_MIGRATE_CLAN_MASTER() : 
-				base("LogChallengeEventRequest_MIGRATE_CLAN_MASTER")
+				base("LogChallengeEventRequest")
 		{
+			request.AddString("eventKey", "MIGRATE_CLAN_MASTER");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
