@@ -11,8 +11,9 @@ namespace GameSparks.Api.Requests{
 		/// The constructor string differs from the plain edit only by the "Challenge" part.
 		/// </summary>
 		public LogChallengeEventRequest_MODIFY_CLAN_DATA() : 
-				base("LogChallengeEventRequest_MODIFY_CLAN_DATA")
+				base("LogChallengeEventRequest")
 		{
+			request.AddString("eventKey", "MODIFY_CLAN_DATA");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
