@@ -10,7 +10,9 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_SET_DATA_VERSION : GSTypedRequest<LogChallengeEventRequest_SET_DATA_VERSION, LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_SET_DATA_VERSION() : 
-				base("LogChallengeEventRequest"){}
+				base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "SET_DATA_VERSION");
+		}
 
 		override protected GSTypedResponse BuildResponse(GSObject response)
 		{
