@@ -9,7 +9,9 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_SET_ELO_SCORE : GSTypedRequest<LogChallengeEventRequest_SET_ELO_SCORE, LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_SET_ELO_SCORE() : 
-				base("LogChallengeEventRequest"){}
+				base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "SET_ELO_SCORE");
+		}
 
 		override protected GSTypedResponse BuildResponse(GSObject response)
 		{
