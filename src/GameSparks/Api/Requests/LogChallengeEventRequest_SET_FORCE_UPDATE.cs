@@ -9,7 +9,9 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_SET_FORCE_UPDATE : GSTypedRequest<LogChallengeEventRequest_SET_FORCE_UPDATE, LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_SET_FORCE_UPDATE() : 
-				base("LogChallengeEventRequest"){}
+				base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "SET_FORCE_UPDATE");
+		}
 
 		override protected GSTypedResponse BuildResponse(GSObject response)
 		{
