@@ -10,7 +10,9 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_SET_IMPORTANT_MESSAGE_STATE : GSTypedRequest<LogChallengeEventRequest_SET_IMPORTANT_MESSAGE_STATE, LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_SET_IMPORTANT_MESSAGE_STATE() : 
-				base("LogChallengeEventRequest"){}
+				base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "SET_IMPORTANT_MESSAGE_STATE");
+		}
 
 		override protected GSTypedResponse BuildResponse(GSObject response)
 		{
