@@ -9,7 +9,9 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_SET_MAINTENANCE_MODE : GSTypedRequest<LogChallengeEventRequest_SET_MAINTENANCE_MODE, LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_SET_MAINTENANCE_MODE() : 
-				base("LogChallengeEventRequest"){}
+				base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "SET_MAINTENANCE_MODE");
+		}
 
 		override protected GSTypedResponse BuildResponse(GSObject response)
 		{
