@@ -10,7 +10,9 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_SetClanWarsMatchmakingScore : GSTypedRequest<LogChallengeEventRequest_SetClanWarsMatchmakingScore, LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_SetClanWarsMatchmakingScore() : 
-				base("LogChallengeEventRequest"){}
+				base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "SetClanWarsMatchmakingScore");
+		}
 
 		/// <summary>
 		/// The reply is typed as a challenge event response, matching the request type passed to
