@@ -10,7 +10,9 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_SetClanWarsMatchmakingScoreQuarantine : GSTypedRequest<LogChallengeEventRequest_SetClanWarsMatchmakingScoreQuarantine, LogChallengeEventResponse>
 	{
 		public LogChallengeEventRequest_SetClanWarsMatchmakingScoreQuarantine() : 
-				base("LogChallengeEventRequest"){}
+				base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "SetClanWarsMatchmakingScoreQuarantine");
+		}
 
 		/// <summary>
 		/// The reply is typed as a challenge event response because the base request is
