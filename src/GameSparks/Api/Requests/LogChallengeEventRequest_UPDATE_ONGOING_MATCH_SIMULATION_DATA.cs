@@ -9,7 +9,8 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_UPDATE_ONGOING_MATCH_SIMULATION_DATA : GSTypedRequest<LogChallengeEventRequest_UPDATE_ONGOING_MATCH_SIMULATION_DATA, LogChallengeEventResponse>{
 
 		public LogChallengeEventRequest_UPDATE_ONGOING_MATCH_SIMULATION_DATA() : 
-				base(){
+				base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "UPDATE_ONGOING_MATCH_SIMULATION_DATA");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
