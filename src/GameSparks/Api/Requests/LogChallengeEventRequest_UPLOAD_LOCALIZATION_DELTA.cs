@@ -9,7 +9,8 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_UPLOAD_LOCALIZATION_DELTA : GSTypedRequest<LogChallengeEventRequest_UPLOAD_LOCALIZATION_DELTA, LogChallengeEventResponse>{
 
 		public LogChallengeEventRequest_UPLOAD_LOCALIZATION_DELTA() : 
-				base(){
+				base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "UPLOAD_LOCALIZATION_DELTA");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
