@@ -9,7 +9,8 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_UpdateLeagueScores : GSTypedRequest<LogChallengeEventRequest_UpdateLeagueScores, LogChallengeEventResponse>{
 
 		public LogChallengeEventRequest_UpdateLeagueScores() : 
-				base(){
+				base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "UpdateLeagueScores");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
