@@ -9,7 +9,8 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_UpdateLeagueScoresDelta : GSTypedRequest<LogChallengeEventRequest_UpdateLeagueScoresDelta, LogChallengeEventResponse>{
 
 		public LogChallengeEventRequest_UpdateLeagueScoresDelta() : 
-				base(){
+				base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "UpdateLeagueScoresDelta");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
