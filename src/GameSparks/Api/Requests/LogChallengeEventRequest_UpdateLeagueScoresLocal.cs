@@ -9,7 +9,8 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_UpdateLeagueScoresLocal : GSTypedRequest<LogChallengeEventRequest_UpdateLeagueScoresLocal, LogChallengeEventResponse>{
 
 		public LogChallengeEventRequest_UpdateLeagueScoresLocal() : 
-				base(){
+				base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "UpdateLeagueScoresLocal");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
