@@ -10,7 +10,8 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_UpdateLeagueScoresLocalQuarantine : GSTypedRequest<LogChallengeEventRequest_UpdateLeagueScoresLocalQuarantine, LogChallengeEventResponse>{
 
 		public LogChallengeEventRequest_UpdateLeagueScoresLocalQuarantine() : 
-				base(){
+				base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "UpdateLeagueScoresLocalQuarantine");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
