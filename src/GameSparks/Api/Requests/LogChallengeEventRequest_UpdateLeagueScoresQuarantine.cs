@@ -9,7 +9,8 @@ namespace GameSparks.Api.Requests{
 	public class LogChallengeEventRequest_UpdateLeagueScoresQuarantine : GSTypedRequest<LogChallengeEventRequest_UpdateLeagueScoresQuarantine, LogChallengeEventResponse>{
 
 		public LogChallengeEventRequest_UpdateLeagueScoresQuarantine() : 
-				base(){
+				base("LogChallengeEventRequest"){
+			request.AddString("eventKey", "UpdateLeagueScoresQuarantine");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
