@@ -12,6 +12,7 @@ namespace GameSparks.Api.Requests{
 	{
 		public LogEventRequest_CLAN_WARS_ATTACK_STARTED() : base("LogEventRequest")
 		{
+			request.AddString("eventKey", "CLAN_WARS_ATTACK_STARTED");
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response)
 		{
