@@ -12,6 +12,7 @@ namespace GameSparks.Api.Requests{
 	{
 		public LogEventRequest_CLAN_WARS_CANCEL_MATCHMAKING() : base("LogEventRequest")
 		{
+			request.AddString("eventKey", "CLAN_WARS_CANCEL_MATCHMAKING");
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response)
 		{
