@@ -12,6 +12,7 @@ namespace GameSparks.Api.Requests{
 	{
 		public LogEventRequest_CLAN_WARS_END_CLAN_WAR() : base("LogEventRequest")
 		{
+			request.AddString("eventKey", "CLAN_WARS_END_CLAN_WAR");
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response)
 		{
