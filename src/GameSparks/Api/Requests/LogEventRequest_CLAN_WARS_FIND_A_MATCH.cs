@@ -13,6 +13,7 @@ namespace GameSparks.Api.Requests{
 	{
 		public LogEventRequest_CLAN_WARS_FIND_A_MATCH() : base("LogEventRequest")
 		{
+			request.AddString("eventKey", "CLAN_WARS_FIND_A_MATCH");
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response)
 		{
