@@ -12,6 +12,7 @@ namespace GameSparks.Api.Requests{
 	{
 		public LogEventRequest_CLAN_WARS_FIND_PLAYERS() : base("LogEventRequest")
 		{
+			request.AddString("eventKey", "CLAN_WARS_FIND_PLAYERS");
 		}
 		protected override GSTypedResponse BuildResponse(GSObject response)
 		{
