@@ -7,6 +7,7 @@ namespace GameSparks.Api.Requests{
 	public class LogEventRequest_CLAN_WARS_GET_MATCH_HISTORY : GSTypedRequest<LogEventRequest_CLAN_WARS_GET_MATCH_HISTORY,LogEventResponse>
 	{
 		public LogEventRequest_CLAN_WARS_GET_MATCH_HISTORY() : base("LogEventRequest"){
+			request.AddString ("eventKey", "CLAN_WARS_GET_MATCH_HISTORY");
 		}
 		#if(UNITY_4_6)
 		[UnityEngine.Scripting.Preserve]
