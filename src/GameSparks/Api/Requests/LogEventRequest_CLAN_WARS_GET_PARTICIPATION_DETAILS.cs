@@ -7,6 +7,7 @@ namespace GameSparks.Api.Requests{
 	public class LogEventRequest_CLAN_WARS_GET_PARTICIPATION_DETAILS : GSTypedRequest<LogEventRequest_CLAN_WARS_GET_PARTICIPATION_DETAILS,LogEventResponse>
 	{
 		public LogEventRequest_CLAN_WARS_GET_PARTICIPATION_DETAILS() : base("LogEventRequest"){
+			request.AddString ("eventKey", "CLAN_WARS_GET_PARTICIPATION_DETAILS");
 		}
 		#if(UNITY_4_6)
 		[UnityEngine.Scripting.Preserve]
