@@ -7,6 +7,7 @@ namespace GameSparks.Api.Requests{
 	public class LogEventRequest_CLAN_WARS_GIVE_ORDER : GSTypedRequest<LogEventRequest_CLAN_WARS_GIVE_ORDER,LogEventResponse>
 	{
 		public LogEventRequest_CLAN_WARS_GIVE_ORDER() : base("LogEventRequest"){
+			request.AddString ("eventKey", "CLAN_WARS_GIVE_ORDER");
 		}
 		#if(UNITY_4_6)
 		[UnityEngine.Scripting.Preserve]
