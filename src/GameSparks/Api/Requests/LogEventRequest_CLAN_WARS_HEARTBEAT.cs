@@ -7,6 +7,7 @@ namespace GameSparks.Api.Requests{
 	public class LogEventRequest_CLAN_WARS_HEARTBEAT : GSTypedRequest<LogEventRequest_CLAN_WARS_HEARTBEAT,LogEventResponse>
 	{
 		public LogEventRequest_CLAN_WARS_HEARTBEAT() : base("LogEventRequest"){
+			request.AddString ("eventKey", "CLAN_WARS_HEARTBEAT");
 		}
 		#if(UNITY_4_6)
 		[UnityEngine.Scripting.Preserve]
