@@ -7,6 +7,7 @@ namespace GameSparks.Api.Requests{
 	public class LogEventRequest_CLAN_WARS_MATCHMAKE_BY_IDS : GSTypedRequest<LogEventRequest_CLAN_WARS_MATCHMAKE_BY_IDS,LogEventResponse>
 	{
 		public LogEventRequest_CLAN_WARS_MATCHMAKE_BY_IDS() : base("LogEventRequest"){
+			request.AddString ("eventKey", "CLAN_WARS_MATCHMAKE_BY_IDS");
 		}
 		#if(UNITY_4_6)
 		[UnityEngine.Scripting.Preserve]
