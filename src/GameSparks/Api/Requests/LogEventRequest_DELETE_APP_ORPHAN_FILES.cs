@@ -7,7 +7,8 @@ namespace GameSparks.Api.Requests{
 	{
 		public LogEventRequest_DELETE_APP_ORPHAN_FILES() : base() {
 			// Carries no attributes; the event name alone triggers the server-side action.
-			requestType = "LogEvent_DELETE_APP_ORPHAN_FILES";
+			requestType = "LogEventRequest";
+			request.AddString("eventKey", "DELETE_APP_ORPHAN_FILES");
 		}
 
 		protected override GSTypedResponse BuildResponse (GSObject response)
