@@ -7,7 +7,8 @@ namespace GameSparks.Api.Requests{
 	{
 		public LogEventRequest_DELETE_FROM_COLLECTION() : base() {
 			// All four attributes are strings, added under the exact names the server event reads.
-			requestType = "LogEvent_DELETE_FROM_COLLECTION";
+			requestType = "LogEventRequest";
+			request.AddString("eventKey", "DELETE_FROM_COLLECTION");
 		}
 
 		public LogEventRequest_DELETE_FROM_COLLECTION Set_fieldValue( string value )
