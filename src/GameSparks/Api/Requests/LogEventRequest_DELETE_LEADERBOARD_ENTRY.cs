@@ -7,7 +7,8 @@ namespace GameSparks.Api.Requests{
 	{
 		public LogEventRequest_DELETE_LEADERBOARD_ENTRY() : base() {
 			// Both ids are sent as strings; the client does no check on whether they exist.
-			requestType = "LogEvent_DELETE_LEADERBOARD_ENTRY";
+			requestType = "LogEventRequest";
+			request.AddString("eventKey", "DELETE_LEADERBOARD_ENTRY");
 		}
 
 		public LogEventRequest_DELETE_LEADERBOARD_ENTRY Set_leaderboardId( string value )
