@@ -8,7 +8,8 @@ namespace GameSparks.Api.Requests{
 		public LogEventRequest_DELETE_MATCH_RESULTS() : base() {
 			// Mixes number and string attributes; the setters call AddNumber and AddString to
 			// match each attribute's declared type.
-			requestType = "LogEvent_DELETE_MATCH_RESULTS";
+			requestType = "LogEventRequest";
+			request.AddString("eventKey", "DELETE_MATCH_RESULTS");
 		}
 
 		public LogEventRequest_DELETE_MATCH_RESULTS Set_entryCount( long value )
