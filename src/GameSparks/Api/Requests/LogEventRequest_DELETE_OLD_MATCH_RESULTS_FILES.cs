@@ -7,7 +7,8 @@ namespace GameSparks.Api.Requests{
 	{
 		public LogEventRequest_DELETE_OLD_MATCH_RESULTS_FILES() : base() {
 			// Takes no attributes, so the request body holds only the event name.
-			requestType = "LogEvent_DELETE_OLD_MATCH_RESULTS_FILES";
+			requestType = "LogEventRequest";
+			request.AddString("eventKey", "DELETE_OLD_MATCH_RESULTS_FILES");
 		}
 
 		protected override GSTypedResponse BuildResponse (GSObject response)
