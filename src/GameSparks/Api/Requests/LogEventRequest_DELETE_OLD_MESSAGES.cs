@@ -7,7 +7,8 @@ namespace GameSparks.Api.Requests{
 	{
 		public LogEventRequest_DELETE_OLD_MESSAGES() : base() {
 			// The two day counts and the filter are sent as separate attributes.
-			requestType = "LogEvent_DELETE_OLD_MESSAGES";
+			requestType = "LogEventRequest";
+			request.AddString("eventKey", "DELETE_OLD_MESSAGES");
 		}
 
 		public LogEventRequest_DELETE_OLD_MESSAGES Set_expiryDays( long value )
