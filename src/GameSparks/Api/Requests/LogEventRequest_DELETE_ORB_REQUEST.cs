@@ -7,7 +7,8 @@ namespace GameSparks.Api.Requests{
 	{
 		public LogEventRequest_DELETE_ORB_REQUEST() : base() {
 			// Both ids are strings under the lower-case names "teamId" and "messageId".
-			requestType = "LogEvent_DELETE_ORB_REQUEST";
+			requestType = "LogEventRequest";
+			request.AddString("eventKey", "DELETE_ORB_REQUEST");
 		}
 
 		public LogEventRequest_DELETE_ORB_REQUEST Set_teamId( string value )
