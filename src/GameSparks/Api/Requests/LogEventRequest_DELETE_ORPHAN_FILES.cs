@@ -7,7 +7,8 @@ namespace GameSparks.Api.Requests{
 	{
 		public LogEventRequest_DELETE_ORPHAN_FILES() : base() {
 			// No attributes; sending the event name alone triggers the server action.
-			requestType = "LogEvent_DELETE_ORPHAN_FILES";
+			requestType = "LogEventRequest";
+			request.AddString("eventKey", "DELETE_ORPHAN_FILES");
 		}
 
 		protected override GSTypedResponse BuildResponse (GSObject response)
