@@ -7,7 +7,8 @@ namespace GameSparks.Api.Requests{
 	{
 		public LogEventRequest_DELETE_REDIS_KEY() : base() {
 			// The key is sent verbatim as a string attribute.
-			requestType = "LogEvent_DELETE_REDIS_KEY";
+			requestType = "LogEventRequest";
+			request.AddString("eventKey", "DELETE_REDIS_KEY");
 		}
 
 		public LogEventRequest_DELETE_REDIS_KEY Set_key( string value )
