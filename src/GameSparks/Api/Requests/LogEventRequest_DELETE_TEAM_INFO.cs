@@ -7,7 +7,8 @@ namespace GameSparks.Api.Requests{
 	{
 		public LogEventRequest_DELETE_TEAM_INFO() : base() {
 			// The short code must match the server event name.
-			requestType = "LogEvent_DELETE_TEAM_INFO";
+			requestType = "LogEventRequest";
+			request.AddString("eventKey", "DELETE_TEAM_INFO");
 		}
 
 		public LogEventRequest_DELETE_TEAM_INFO Set_TeamId( string value )
