@@ -10,6 +10,7 @@ namespace GameSparks.Api.Requests
 	public class LogEventRequest_GET_CREATION_DATE : GSTypedRequest<LogEventRequest_GET_CREATION_DATE, LogEventResponse>
 	{
 		public LogEventRequest_GET_CREATION_DATE () : base("LogEventRequest"){
+			request.AddString("eventKey", "GET_CREATION_DATE");
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
