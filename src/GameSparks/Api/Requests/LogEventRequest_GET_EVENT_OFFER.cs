@@ -10,6 +10,7 @@ namespace GameSparks.Api.Requests
 	public class LogEventRequest_GET_EVENT_OFFER : GSTypedRequest<LogEventRequest_GET_EVENT_OFFER, LogEventResponse>
 	{
 		public LogEventRequest_GET_EVENT_OFFER () : base("LogEventRequest"){
+			request.AddString("eventKey", "GET_EVENT_OFFER");
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
