@@ -10,6 +10,7 @@ namespace GameSparks.Api.Requests
 	public class LogEventRequest_GET_FINAL_SHARD_RANKING : GSTypedRequest<LogEventRequest_GET_FINAL_SHARD_RANKING, LogEventResponse>
 	{
 		public LogEventRequest_GET_FINAL_SHARD_RANKING () : base("LogEventRequest"){
+			request.AddString("eventKey", "GET_FINAL_SHARD_RANKING");
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
