@@ -10,6 +10,7 @@ namespace GameSparks.Api.Requests
 	public class LogEventRequest_GET_FORCE_UPDATE : GSTypedRequest<LogEventRequest_GET_FORCE_UPDATE, LogEventResponse>
 	{
 		public LogEventRequest_GET_FORCE_UPDATE () : base("LogEventRequest"){
+			request.AddString("eventKey", "GET_FORCE_UPDATE");
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
