@@ -7,6 +7,7 @@ namespace GameSparks.Api.Requests{
 	public class LogEventRequest_GET_GLOBAL_WAR_HISTORY : GSTypedRequest<LogEventRequest_GET_GLOBAL_WAR_HISTORY,LogEventResponse>
 	{
 		public LogEventRequest_GET_GLOBAL_WAR_HISTORY() : base("LogEventRequest"){
+			request.AddString("eventKey", "GET_GLOBAL_WAR_HISTORY");
 		}
 		#if(UNITY_4_6)
 		[UnityEngine.Scripting.Preserve]
