@@ -11,6 +11,7 @@ namespace GameSparks.Api.Requests
 	public class LogEventRequest_GET_IMPORTANT_MESSAGES : GSTypedRequest<LogEventRequest_GET_IMPORTANT_MESSAGES, LogEventResponse>
 	{
 		public LogEventRequest_GET_IMPORTANT_MESSAGES () : base("LogEventRequest"){
+			request.AddString("eventKey", "GET_IMPORTANT_MESSAGES");
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
