@@ -10,6 +10,7 @@ namespace GameSparks.Api.Requests
 	public class LogEventRequest_GET_LAST_LEADERBOARD : GSTypedRequest<LogEventRequest_GET_LAST_LEADERBOARD, LogEventResponse>
 	{
 		public LogEventRequest_GET_LAST_LEADERBOARD () : base("LogEventRequest"){
+			request.AddString("eventKey", "GET_LAST_LEADERBOARD");
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
