@@ -10,6 +10,7 @@ namespace GameSparks.Api.Requests
 	public class LogEventRequest_GET_UPLOAD_ID : GSTypedRequest<LogEventRequest_GET_UPLOAD_ID, LogEventResponse>
 	{
 		public LogEventRequest_GET_UPLOAD_ID () : base("LogEventRequest"){
+			request.AddString("eventKey", "GET_UPLOAD_ID");
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
