@@ -7,7 +7,9 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogEventRequest_GET_USER_BAN : GameSparks.Core.GSTypedRequest<LogEventRequest_GET_USER_BAN, LogEventResponse>
 	{
-		public LogEventRequest_GET_USER_BAN() : base("LogEventRequest_GET_USER_BAN"){}
+		public LogEventRequest_GET_USER_BAN() : base("LogEventRequest"){
+			request.AddString("eventKey", "GET_USER_BAN");
+		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public LogEventRequest_GET_USER_BAN Set_targetPlayerID(string value)
