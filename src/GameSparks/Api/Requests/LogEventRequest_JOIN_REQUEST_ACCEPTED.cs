@@ -7,7 +7,9 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogEventRequest_JOIN_REQUEST_ACCEPTED : GameSparks.Core.GSTypedRequest<LogEventRequest_JOIN_REQUEST_ACCEPTED, LogEventResponse>
 	{
-		public LogEventRequest_JOIN_REQUEST_ACCEPTED() : base("LogEventRequest_JOIN_REQUEST_ACCEPTED"){}
+		public LogEventRequest_JOIN_REQUEST_ACCEPTED() : base("LogEventRequest"){
+			request.AddString("eventKey", "JOIN_REQUEST_ACCEPTED");
+		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public LogEventRequest_JOIN_REQUEST_ACCEPTED Set_teamId(string value)
