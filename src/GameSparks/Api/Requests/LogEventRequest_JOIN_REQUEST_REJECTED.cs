@@ -3,11 +3,13 @@ namespace GameSparks.Api.Requests{
 	
 	/// <summary>
 	/// Rejects a clan join request. Its fields and keys mirror the acceptance request exactly, and
-	/// only the base name differs.
+	/// only the event key differs.
 	/// </summary>
 	public class LogEventRequest_JOIN_REQUEST_REJECTED : GameSparks.Core.GSTypedRequest<LogEventRequest_JOIN_REQUEST_REJECTED, LogEventResponse>
 	{
-		public LogEventRequest_JOIN_REQUEST_REJECTED() : base("LogEventRequest_JOIN_REQUEST_REJECTED"){}
+		public LogEventRequest_JOIN_REQUEST_REJECTED() : base("LogEventRequest"){
+			request.AddString("eventKey", "JOIN_REQUEST_REJECTED");
+		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public LogEventRequest_JOIN_REQUEST_REJECTED Set_teamId(string value)
