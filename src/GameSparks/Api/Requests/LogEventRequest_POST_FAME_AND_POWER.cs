@@ -6,7 +6,9 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogEventRequest_POST_FAME_AND_POWER : GameSparks.Core.GSTypedRequest<LogEventRequest_POST_FAME_AND_POWER, LogEventResponse>
 	{
-		public LogEventRequest_POST_FAME_AND_POWER() : base("LogEventRequest_POST_FAME_AND_POWER"){}
+		public LogEventRequest_POST_FAME_AND_POWER() : base("LogEventRequest"){
+			request.AddString("eventKey", "POST_FAME_AND_POWER");
+		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public LogEventRequest_POST_FAME_AND_POWER Set_SCORE1(long value)
