@@ -9,6 +9,7 @@ namespace GameSparks.Api.Requests{
 	public class LogEventRequest_SAVE_TEAM_INFO : GSTypedRequest<LogEventRequest_SAVE_TEAM_INFO, LogEventResponse>
 	{		
 		public LogEventRequest_SAVE_TEAM_INFO() : base("LogEventRequest"){
+			request.AddString("eventKey", "SAVE_TEAM_INFO");
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
