@@ -14,7 +14,9 @@ namespace GameSparks.Api.Requests{
 		/// The string passed to base is the request type, not the event name, so it must stay
 		/// "LogEventRequest" for the response to be read as a LogEventResponse.
 		/// </summary>
-		public LogEventRequest_SAVE_USER_INFO() : base("LogEventRequest"){}
+		public LogEventRequest_SAVE_USER_INFO() : base("LogEventRequest"){
+			request.AddString("eventKey", "SAVE_USER_INFO");
+		}
 		/// <summary>
 		/// The cast to GSData assumes the backend answers with a data object; any other shape fails
 		/// here, not in the caller.
