@@ -9,7 +9,9 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogEventRequest_SEND_RECOVERY_SNAPSHOT : GSTypedRequest<LogEventRequest_SEND_RECOVERY_SNAPSHOT, LogEventResponse>
 	{
-		public LogEventRequest_SEND_RECOVERY_SNAPSHOT() : base("LogEventRequest"){}
+		public LogEventRequest_SEND_RECOVERY_SNAPSHOT() : base("LogEventRequest"){
+			request.AddString("eventKey", "SEND_RECOVERY_SNAPSHOT");
+		}
 		override protected GSTypedResponse BuildResponse(GSObject response)
 		{
 			return new LogEventResponse((GSData)response);
