@@ -9,7 +9,9 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogEventRequest_SET_CLAN_ROLE : GSTypedRequest<LogEventRequest_SET_CLAN_ROLE, LogEventResponse>
 	{
-		public LogEventRequest_SET_CLAN_ROLE() : base("LogEventRequest"){}
+		public LogEventRequest_SET_CLAN_ROLE() : base("LogEventRequest"){
+			request.AddString("eventKey", "SET_CLAN_ROLE");
+		}
 		override protected GSTypedResponse BuildResponse(GSObject response)
 		{
 			return new LogEventResponse((GSData)response);
