@@ -9,7 +9,9 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogEventRequest_SET_CLAN_SCORES : GSTypedRequest<LogEventRequest_SET_CLAN_SCORES, LogEventResponse>
 	{
-		public LogEventRequest_SET_CLAN_SCORES() : base("LogEventRequest"){}
+		public LogEventRequest_SET_CLAN_SCORES() : base("LogEventRequest"){
+			request.AddString("eventKey", "SET_CLAN_SCORES");
+		}
 		override protected GSTypedResponse BuildResponse(GSObject response)
 		{
 			return new LogEventResponse((GSData)response);
