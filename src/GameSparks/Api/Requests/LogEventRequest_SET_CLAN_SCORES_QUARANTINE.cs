@@ -9,7 +9,9 @@ namespace GameSparks.Api.Requests{
 	/// </summary>
 	public class LogEventRequest_SET_CLAN_SCORES_QUARANTINE : GSTypedRequest<LogEventRequest_SET_CLAN_SCORES_QUARANTINE, LogEventResponse>
 	{
-		public LogEventRequest_SET_CLAN_SCORES_QUARANTINE() : base("LogEventRequest"){}
+		public LogEventRequest_SET_CLAN_SCORES_QUARANTINE() : base("LogEventRequest"){
+			request.AddString("eventKey", "SET_CLAN_SCORES_QUARANTINE");
+		}
 		override protected GSTypedResponse BuildResponse(GSObject response)
 		{
 			return new LogEventResponse((GSData)response);
