@@ -10,7 +10,9 @@ namespace GameSparks.Api.Requests{
 	public class LogEventRequest_SET_COLLECTION_ENTRY : GSTypedRequest<LogEventRequest_SET_COLLECTION_ENTRY, LogEventResponse>
 	{
 		public LogEventRequest_SET_COLLECTION_ENTRY() : 
-				base("LogEventRequest"){}
+				base("LogEventRequest"){
+			request.AddString("eventKey", "SET_COLLECTION_ENTRY");
+		}
 
 		override protected GSTypedResponse BuildResponse(GSObject response)
 		{
