@@ -10,7 +10,9 @@ namespace GameSparks.Api.Requests{
 	public class LogEventRequest_SET_DATA_VERSION : GSTypedRequest<LogEventRequest_SET_DATA_VERSION, LogEventResponse>
 	{
 		public LogEventRequest_SET_DATA_VERSION() : 
-				base("LogEventRequest"){}
+				base("LogEventRequest"){
+			request.AddString("eventKey", "SET_DATA_VERSION");
+		}
 
 		override protected GSTypedResponse BuildResponse(GSObject response)
 		{
