@@ -9,7 +9,9 @@ namespace GameSparks.Api.Requests{
 	public class LogEventRequest_SET_ELO_SCORE : GSTypedRequest<LogEventRequest_SET_ELO_SCORE, LogEventResponse>
 	{
 		public LogEventRequest_SET_ELO_SCORE() : 
-				base("LogEventRequest"){}
+				base("LogEventRequest"){
+			request.AddString("eventKey", "SET_ELO_SCORE");
+		}
 
 		override protected GSTypedResponse BuildResponse(GSObject response)
 		{
