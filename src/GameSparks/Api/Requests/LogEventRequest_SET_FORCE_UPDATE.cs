@@ -9,7 +9,9 @@ namespace GameSparks.Api.Requests{
 	public class LogEventRequest_SET_FORCE_UPDATE : GSTypedRequest<LogEventRequest_SET_FORCE_UPDATE, LogEventResponse>
 	{
 		public LogEventRequest_SET_FORCE_UPDATE() : 
-				base("LogEventRequest"){}
+				base("LogEventRequest"){
+			request.AddString("eventKey", "SET_FORCE_UPDATE");
+		}
 
 		override protected GSTypedResponse BuildResponse(GSObject response)
 		{
