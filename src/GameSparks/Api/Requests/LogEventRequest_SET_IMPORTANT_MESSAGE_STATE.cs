@@ -10,7 +10,9 @@ namespace GameSparks.Api.Requests{
 	public class LogEventRequest_SET_IMPORTANT_MESSAGE_STATE : GSTypedRequest<LogEventRequest_SET_IMPORTANT_MESSAGE_STATE, LogEventResponse>
 	{
 		public LogEventRequest_SET_IMPORTANT_MESSAGE_STATE() : 
-				base("LogEventRequest"){}
+				base("LogEventRequest"){
+			request.AddString("eventKey", "SET_IMPORTANT_MESSAGE_STATE");
+		}
 
 		override protected GSTypedResponse BuildResponse(GSObject response)
 		{
