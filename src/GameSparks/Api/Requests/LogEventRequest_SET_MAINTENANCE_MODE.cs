@@ -10,7 +10,9 @@ namespace GameSparks.Api.Requests{
 	public class LogEventRequest_SET_MAINTENANCE_MODE : GSTypedRequest<LogEventRequest_SET_MAINTENANCE_MODE, LogEventResponse>
 	{
 		public LogEventRequest_SET_MAINTENANCE_MODE() : 
-				base("LogEventRequest"){}
+				base("LogEventRequest"){
+			request.AddString("eventKey", "SET_MAINTENANCE_MODE");
+		}
 
 		override protected GSTypedResponse BuildResponse(GSObject response)
 		{
