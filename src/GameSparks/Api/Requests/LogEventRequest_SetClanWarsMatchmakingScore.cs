@@ -10,7 +10,9 @@ namespace GameSparks.Api.Requests{
 	public class LogEventRequest_SetClanWarsMatchmakingScore : GSTypedRequest<LogEventRequest_SetClanWarsMatchmakingScore, LogEventResponse>
 	{
 		public LogEventRequest_SetClanWarsMatchmakingScore() : 
-				base("LogEventRequest"){}
+				base("LogEventRequest"){
+			request.AddString("eventKey", "SetClanWarsMatchmakingScore");
+		}
 
 		/// <summary>
 		/// The server reply is wrapped as a LogEventResponse. The cast assumes the SDK hands back a
