@@ -10,7 +10,9 @@ namespace GameSparks.Api.Requests{
 	public class LogEventRequest_SetClanWarsMatchmakingScoreQuarantine : GSTypedRequest<LogEventRequest_SetClanWarsMatchmakingScoreQuarantine, LogEventResponse>
 	{
 		public LogEventRequest_SetClanWarsMatchmakingScoreQuarantine() : 
-				base("LogEventRequest"){}
+				base("LogEventRequest"){
+			request.AddString("eventKey", "SetClanWarsMatchmakingScoreQuarantine");
+		}
 
 		/// <summary>
 		/// The reply is wrapped as a LogEventResponse, as in the other plain event builders.
