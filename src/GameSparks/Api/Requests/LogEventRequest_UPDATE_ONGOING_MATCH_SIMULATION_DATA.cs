@@ -9,7 +9,8 @@ namespace GameSparks.Api.Requests{
 	public class LogEventRequest_UPDATE_ONGOING_MATCH_SIMULATION_DATA : GSTypedRequest<LogEventRequest_UPDATE_ONGOING_MATCH_SIMULATION_DATA, LogEventResponse>{
 
 		public LogEventRequest_UPDATE_ONGOING_MATCH_SIMULATION_DATA() : 
-				base(){
+				base("LogEventRequest"){
+			request.AddString("eventKey", "UPDATE_ONGOING_MATCH_SIMULATION_DATA");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
