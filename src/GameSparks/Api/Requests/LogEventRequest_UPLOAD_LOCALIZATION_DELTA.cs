@@ -9,7 +9,8 @@ namespace GameSparks.Api.Requests{
 	public class LogEventRequest_UPLOAD_LOCALIZATION_DELTA : GSTypedRequest<LogEventRequest_UPLOAD_LOCALIZATION_DELTA, LogEventResponse>{
 
 		public LogEventRequest_UPLOAD_LOCALIZATION_DELTA() : 
-				base(){
+				base("LogEventRequest"){
+			request.AddString("eventKey", "UPLOAD_LOCALIZATION_DELTA");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
