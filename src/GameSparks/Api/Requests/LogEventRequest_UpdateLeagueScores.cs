@@ -9,7 +9,8 @@ namespace GameSparks.Api.Requests{
 	public class LogEventRequest_UpdateLeagueScores : GSTypedRequest<LogEventRequest_UpdateLeagueScores, LogEventResponse>{
 
 		public LogEventRequest_UpdateLeagueScores() : 
-				base(){
+				base("LogEventRequest"){
+			request.AddString("eventKey", "UpdateLeagueScores");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
