@@ -9,7 +9,8 @@ namespace GameSparks.Api.Requests{
 	public class LogEventRequest_UpdateLeagueScoresDelta : GSTypedRequest<LogEventRequest_UpdateLeagueScoresDelta, LogEventResponse>{
 
 		public LogEventRequest_UpdateLeagueScoresDelta() : 
-				base(){
+				base("LogEventRequest"){
+			request.AddString("eventKey", "UpdateLeagueScoresDelta");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
