@@ -9,7 +9,8 @@ namespace GameSparks.Api.Requests{
 	public class LogEventRequest_UpdateLeagueScoresLocal : GSTypedRequest<LogEventRequest_UpdateLeagueScoresLocal, LogEventResponse>{
 
 		public LogEventRequest_UpdateLeagueScoresLocal() : 
-				base(){
+				base("LogEventRequest"){
+			request.AddString("eventKey", "UpdateLeagueScoresLocal");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
