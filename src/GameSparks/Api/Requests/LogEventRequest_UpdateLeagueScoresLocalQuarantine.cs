@@ -9,7 +9,8 @@ namespace GameSparks.Api.Requests{
 	public class LogEventRequest_UpdateLeagueScoresLocalQuarantine : GSTypedRequest<LogEventRequest_UpdateLeagueScoresLocalQuarantine, LogEventResponse>{
 
 		public LogEventRequest_UpdateLeagueScoresLocalQuarantine() : 
-				base(){
+				base("LogEventRequest"){
+			request.AddString("eventKey", "UpdateLeagueScoresLocalQuarantine");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
