@@ -9,7 +9,8 @@ namespace GameSparks.Api.Requests{
 	public class LogEventRequest_UpdateLeagueScoresQuarantine : GSTypedRequest<LogEventRequest_UpdateLeagueScoresQuarantine, LogEventResponse>{
 
 		public LogEventRequest_UpdateLeagueScoresQuarantine() : 
-				base(){
+				base("LogEventRequest"){
+			request.AddString("eventKey", "UpdateLeagueScoresQuarantine");
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
