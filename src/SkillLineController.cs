@@ -8,8 +8,7 @@ public partial class SkillLineController : MonoBehaviour
 	public bool alreadyEnabled;
 	public float animationTime;
 	public Coroutine autoDestroyCoroutine;
-	public int distanceAnimatedValue;
-	private float distanceProgress;
+	public float distanceAnimatedValue;
 	public FighterWorldMarker fromMarker;
 	public FighterWorldMarker toMarker;
 	public Transform toTransform;
@@ -45,9 +44,9 @@ public partial class SkillLineController : MonoBehaviour
 		animationTime = _animationTime;
 
 		// Null when animationTime is zero or less; the line then shows at full length at once.
-		distanceProgress = 0f; distanceAnimatedValue = 0;
-		var tween = animationTime > 0 ? DOTween.To(() => distanceProgress, x => { distanceProgress = x; distanceAnimatedValue = (int)x; }, 1f, animationTime) : null;
-		if (animationTime <= 0) { distanceAnimatedValue = 1; distanceProgress = 1f; }
+		distanceAnimatedValue = 0;
+		var tween = animationTime > 0 ? DOTween.To(() => distanceAnimatedValue, x => distanceAnimatedValue = x, 1f, animationTime) : null;
+		if (animationTime <= 0) distanceAnimatedValue = 1;
 
 		var radius = fromMarker.GetRadius();
 		var color = fromMarker.GetCurrentColor();
@@ -66,13 +65,12 @@ public partial class SkillLineController : MonoBehaviour
 		animationTime = _animationTime;
 		if (animationTime > 0)
 		{
-			distanceProgress = 0f; distanceAnimatedValue = 0;
-			var tween = DOTween.To(() => distanceProgress, x => { distanceProgress = x; distanceAnimatedValue = (int)x; }, 1f, animationTime);
+			distanceAnimatedValue = 0;
+			var tween = DOTween.To(() => distanceAnimatedValue, x => distanceAnimatedValue = x, 1f, animationTime);
 		}
 		else
 		{
 			distanceAnimatedValue = 1;
-			distanceProgress = 1f;
 		}
 		UpdateLine(line, fromMarker, toMarker, originalLineYScale, true);
 	}
@@ -133,8 +131,8 @@ public partial class SkillLineController : MonoBehaviour
 		// Pitch 90 lays the sprite flat on the ground; yaw is negated because Atan2 measures
 		// counterclockwise from +X.
 		_line.transform.eulerAngles = new Vector3(90, -newXrotation, 0);
-		// distanceProgress grows from 0 to 1, extending the line from its start.
-		_line.transform.localScale = new Vector3(newYScale * distanceProgress, _originalLineYScale, 0);
+		// distanceAnimatedValue grows from 0 to 1, extending the line from its start.
+		_line.transform.localScale = new Vector3(newYScale * distanceAnimatedValue, _originalLineYScale, 0);
 		if (autoSetColor) _line.color = _color;
 		if (_rotate) _to.transform.LookAt(_from.transform.position);
 
