@@ -26,12 +26,9 @@ public partial class GFFForgeWindow : GFFWindow
 		fsm.AddFSMState(selectMainItemState, selectSecondaryItemState, forgeState, forgeResultState);
 	}
 
-    // Set while the forge state is current.
-    private bool forgeStateCurrent;
-
     public void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Space) && forgeStateCurrent)
+        if (Input.GetKeyDown(KeyCode.Space) && fsm.GetCurrentState() == forgeState)
             forgeState.Update();
     }
 
@@ -733,7 +730,6 @@ public partial class GFFForgeWindow : GFFWindow
         public override void Enter(Hashtable _parameters)
         {
             base.Enter(_parameters);
-            myOwner.forgeStateCurrent = true;
 
             // Read before the guard so the tracker calls below and in Forge always have the
             // prefab.
@@ -768,7 +764,6 @@ public partial class GFFForgeWindow : GFFWindow
         public override void Exit(FSM.FSMState _nextState)
         {
             base.Exit(_nextState);
-            myOwner.forgeStateCurrent = false;
             forgeSequenceStarted = false;
 
             mainFilled.gameObject.SetActive(false);
