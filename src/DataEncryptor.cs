@@ -144,33 +144,6 @@ public static class DataEncryptor {
 
 
     /// <summary>
-    /// Returns the input with trailing zero bytes cut off; an array with no trailing zero comes
-    /// back as the same instance.
-    /// </summary>
-    [MethodImpl(MethodImplOptions.NoInlining)]
-    public static byte[] RemoveZeroes(byte[] _input) {
-        int i = _input.Length - 1;
-        do {
-            // The scan stops at index 0, so the first byte is always kept: all zeros {0,0,0}
-            // becomes {0}. An empty array fails here at index -1.
-            while (i > 0 && _input[i] == 0) {
-                --i;
-            }
-
-            if (i == _input.Length - 1) {
-                return _input;
-            }
-
-            // Example: {5,7,0,0} stops at i = 1 and copies 2 bytes, giving {5,7}.
-            var output = new byte[i + 1];
-            Array.Copy(_input, 0, output, 0, i + 1);
-            return output;
-
-        } while (i != -1);
-        
-    }
-
-    /// <summary>
     /// Compresses first, then encrypts with the game password; the Base64 round trip returns the
     /// same bytes that EncryptToBytes produced.
     /// </summary>
