@@ -513,11 +513,7 @@ public partial class GameSparksManager : MonoBehaviour
         request.Send((response) =>
         {
             // On error the callback is still invoked, with success false.
-            if(!response.HasErrors) {
-                if(callback != null) callback(response.BaseData, !response.HasErrors);
-            } else {
-                if(callback != null) callback(response.BaseData, false);
-            }
+            if(callback != null) callback(response.BaseData, !response.HasErrors);
         });
 
         #pragma warning restore 0618
