@@ -166,13 +166,16 @@ public abstract partial class ResourcesManager<T> : MonoBehaviour where T : stru
 
         // The scrambled copy changes by the same difference as the stored value, so the two stay
         // in step.
-        if (_resourceDifference > 0 && HasScrambledInt(_resource))
+        if (_resourceDifference > 0)
         {
-            GetScrambledInt(_resource).Add(_resourceDifference);
-        }
-        else if (_resourceDifference > 0)
-        {
-            SetScrambledInt(_resource, current + _resourceDifference);
+            if (HasScrambledInt(_resource))
+            {
+                GetScrambledInt(_resource).Add(_resourceDifference);
+            }
+            else
+            {
+                SetScrambledInt(_resource, current + _resourceDifference);
+            }
         }
 
         //Se guarda el total de monedas
