@@ -178,8 +178,13 @@ StepTarget=_whoInterrupted;
 Interrupted=true;}
 
 public void RemoveTurnTargetAndEndStep(ITurnTarget _who){
-if(turnTargets.Contains(_who)){
+int removedIndex=turnTargets.IndexOf(_who);
+if(removedIndex>=0){
 turnTargets.Remove(_who);
+// The next target shifts into this slot, so step back to keep it for StepEnds to advance to.
+if(_who==StepTarget&&removedIndex==StepIndex&&!Interrupted){
+StepIndex--;
+}
 }
 if(_who==StepTarget){
 EndStep(_who);
