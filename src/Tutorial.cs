@@ -118,9 +118,10 @@ public partial class Tutorial : MonoBehaviour
 
         AchievementsManager.Instance.ToggleAchievementsSystem (true);
 
-        // Removes the head, which is the stage StartNextModule made active. With _holdQueue the
-        // head stays, so a later StartNextModule would begin that same stage again.
-        if (!_holdQueue && queue.Count > 0)
+        // Removes the head when it is the ending stage, the one StartNextModule made active; a
+        // skipped-queue stage leaves it queued. With _holdQueue the head stays, so a later
+        // StartNextModule would begin that same stage again.
+        if (!_holdQueue && queue.Count > 0 && queue.Peek () == _stage)
         {
             queue.Dequeue ();
         }

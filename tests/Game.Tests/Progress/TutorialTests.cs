@@ -19,13 +19,12 @@ public class TutorialTests
         }
     }
 
-    [Fact]
-    public void AStageAdvancesStepByStepAndCompletesOnlyOnce()
+    // A first start's tutorial: a new user, as GameFSM.LoadAll makes one.
+    static Tutorial NewUsersTutorial()
     {
         Engine.Fresh();
         GameFSM.gameData = new GameData();
         GameFSM.userSaveGame = new UserLocalData();
-        // A first start: a new user, as GameFSM.LoadAll makes one.
         GameFSM.userSaveGame.SetUserInfo(new UserInfo());
         GameFSM.userSaveGame.user.ResetForOnline();
         GameFSM.userSaveGame.user.userID = new ElmeNex.Core.Utils.CryptedData<string>(string.Empty);
@@ -34,7 +33,13 @@ public class TutorialTests
         GameFSM.Instance = fsmObject.AddComponent<GameFSM>();
         new GameObject("SaveGameManager").AddComponent<SaveGameManager>();
         new GameObject("EventTracker").AddComponent<EventTracker>().ResetAnalyticsData();
-        Tutorial tutorial = new GameObject("Tutorial").AddComponent<Tutorial>();
+        return new GameObject("Tutorial").AddComponent<Tutorial>();
+    }
+
+    [Fact]
+    public void AStageAdvancesStepByStepAndCompletesOnlyOnce()
+    {
+        Tutorial tutorial = NewUsersTutorial();
         ThreeStepStage stage = ScriptableObject.CreateInstance<ThreeStepStage>();
         tutorial.stages.Add(stage);
         Assert.Same(tutorial, Tutorial.Init());
@@ -56,6 +61,27 @@ public class TutorialTests
         stage.StartTutorial();
         Assert.Null(tutorial.ActiveStage);
         Assert.Equal(3, stage.steps.Count);
+    }
+
+    public class SkippingStage : ThreeStepStage { }
+
+    // A stage started past the queue while another runs from it ends without taking the queued stage with it: that one
+    // begins again.
+    [Fact]
+    public void AStageStartedPastTheQueueLeavesTheQueuedStageToRun()
+    {
+        Tutorial tutorial = NewUsersTutorial();
+        ThreeStepStage queued = ScriptableObject.CreateInstance<ThreeStepStage>();
+        SkippingStage skipping = ScriptableObject.CreateInstance<SkippingStage>();
+        tutorial.stages.AddRange(new ThreeStepStage[] { queued, skipping });
+        Tutorial.Init();
+
+        queued.StartTutorial();
+        skipping.StartTutorial(true);
+        skipping.Resume();
+        skipping.Resume();
+        Assert.Same(queued, tutorial.ActiveStage);
+        Assert.Equal(new[] { 0, 0 }, queued.steps);
     }
 
     // The merchant built from the rock's hard coins and its chest's weapons claimed: on the next start a weapon in the
