@@ -78,6 +78,7 @@ public partial class TutorialHelper
     public void ShowTutorialWindow(GFFWindow _window, Sprite _sprite, TutorialConsumableStage _stage)
     {
         TutorialPanel panel = LoadPanel(TutorialPanel.PanelTypes.CHARACTER_GENERAL);
+        stageCaller = _stage;
         panel.gameObject.SetActive(true);
         panel.Init(null, _sprite);
 
@@ -140,13 +141,13 @@ public partial class TutorialHelper
     /// </summary>
     public void EndTutorialDialog()
     {
-        // Once textPanel exists, this branch hides the text panel and never the dialog panel from
-        // panels.
+        // Once textPanel exists, this branch hides the text panel; the dialog panel from panels is
+        // hidden below.
         if (textPanel != null)
         {
             textPanel.gameObject.SetActive(false);
         }
-        else
+        if (panels != null || textPanel == null)
         {
             // Assumes a panel was loaded through LoadPanel; if panels was never created this line
             // throws.
