@@ -42,9 +42,9 @@ public partial class UIClanBanner : MonoBehaviour
 
             if (iconImage != null)
             {
-                // This reads flagImage's material, so it needs flagImage set even when only the
-                // icon is shown.
-                swatchCount = flagImage.material.GetTexture("_Swatch").height;
+                // This reads flagImage's material when flagImage is set, otherwise iconImage's own.
+                Material swatchSource = flagImage != null ? flagImage.material : iconImage.material;
+                swatchCount = swatchSource.GetTexture("_Swatch").height;
                 iconImage.MaskIndex = bannerData.shape;
                 iconImage.sprite = UIClan.GetBannerIcon(bannerData.icon);
                 iconImage.color = new Color32(
