@@ -166,6 +166,7 @@ public partial class UIClanChat : MonoBehaviour, IRefreshContent
 			if (scrollerMessages[i].MessageId == messageId)
 			{
 				scrollerMessages.RemoveAt(i);
+				realMessageCount--;
 				break;
 			}
 		}
@@ -747,6 +748,7 @@ public partial class UIClanChat : MonoBehaviour, IRefreshContent
 			{
 				GFFOnlineManager.Instance.DeleteClanChat(Clan.Current.teamId, scrollerMessages[i].MessageId);
 				scrollerMessages.RemoveAt(i);
+				realMessageCount--;
 				i--;
 				count--;
 			}

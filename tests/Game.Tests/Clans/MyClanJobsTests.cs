@@ -148,6 +148,24 @@ public class MyClanJobsTests
         Assert.Equal(new[] { "message: \"Ave\"", "playerName: \"Nova\"" }, shown.Skip(shown.IndexOf("message: \"Ave\"")).Take(2));
     }
 
+    // An orb request of a player no longer in the clan is deleted as the chat opens: the rows left are counted real.
+    [Fact]
+    public void TheChatDeletesTheOrbRequestOfAPlayerWhoLeftAndCountsTheMessagesLeft()
+    {
+        InTheClan();
+        Engine.NextStart();
+        NewPlayer.Answers("clan", Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName()), text => text.Replace("\"teamChatMessages\": [",
+            "\"teamChatMessages\": [ { \"who\": \"Spartacus\", \"message\": \"#SYSTEM#ORB_REQUEST#spartacus000000000000004#Spartacus#null#0#5\", \"fromId\": \"spartacus000000000000004\", \"chatMessageId\": \"chat0\", \"id\": 0 },"));
+        try { Program.Boot(_ => { }); }
+        finally { Environment.SetEnvironmentVariable("GAME_ANSWERS_FOLDER", null); }
+        Listen();
+        Run("wait 3", "tap divisionChangeWindow/background", "wait 1", "tap chatButton");
+        Assert.Contains("GameSparks request: LogEventRequest CLAN_CHAT_DELETE_MESSAGE", told);
+        Assert.DoesNotContain("playerNameText: \"Spartacus\"", Shown("uiClanChat/scrollRect/"));
+        UIClanChat chat = CityHud.Instance.uiClanChat;
+        Assert.Equal(chat.ScrollerMessages.Count(message => message.Type == ClanMessage.MessageType.Dummy), chat.DummyMessageCount);
+    }
+
     [Fact]
     public void OrbsDonatedByAMemberActivateABonusAndAnOrbRequestIsSent()
     {
