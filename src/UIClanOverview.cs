@@ -145,7 +145,7 @@ public partial class UIClanOverview : MonoBehaviour, IRefreshContent
             if (clanPower != null)
                 clanPower.text = data.totalPower.ToString();
 
-            if (clanMembers != null)
+            if (clanMembers != null && data.members != null)
                 clanMembers.text = string.Format("{0} / {1}", data.members.Count, 50);
 
             if (rowTemplate != null && data.members != null && data.members.Count > 0)
