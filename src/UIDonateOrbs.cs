@@ -201,6 +201,9 @@ public partial class UIDonateOrbs : MonoBehaviour, IRefreshContent
 
 	private void OnAddOrbsClicked(OrbManager.OrbColor _type, OrbManager.OrbSize _size)
 	{
+		if (!donationTemplate.Exists(t => t.isFull == false || (t.type == _type && t.size == _size)))
+			return;
+
 		int requiredOrbs = 0;
 
 		switch (_size)
@@ -247,8 +250,8 @@ public partial class UIDonateOrbs : MonoBehaviour, IRefreshContent
 		ClanChatOrbsTemplate donation = SearchInTableTheDonation(donationTemplate, _type, _size);
 
 		// A full slot of the same colour and size is stacked first; otherwise the first empty slot
-		// is used. When every slot is taken, nothing is placed although stock and counters have
-		// already changed.
+		// is used. When every slot is taken by other kinds, the method returned earlier without
+		// changing stock or counters.
 		if (donation != null && donation.isFull)
 		{
 			donation.quantity += 1;
