@@ -18,6 +18,8 @@ public partial class UIJoinClan : MonoBehaviour
     [SerializeField]
     private GameObject noClansMessage;
 
+    private string lastSearchText;
+
     private void Awake()
     {
         if (!isSetup)
@@ -42,6 +44,11 @@ public partial class UIJoinClan : MonoBehaviour
     {
         hasSearched = true;
         string text = nameField.text;
+        if (text != lastSearchText)
+        {
+            skipAmount = 0;
+            lastSearchText = text;
+        }
         bool findMembers = true;
         bool flag = false;
         string clanId = null;
