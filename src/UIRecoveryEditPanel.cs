@@ -53,7 +53,8 @@ public partial class UIRecoveryEditPanel : MonoBehaviour, IRefreshContent {
 			// This reads the HARD_COIN entry straight from the resources dictionary, so that key
 			// must be present.
 			overview.label1.text = string.Format( "{0}\n<color=#eaacfbff>Gems: {1}</color>", data.ToString(), gameData.resources[ResourceTypes.HARD_COIN.ToString()].ToString() );
-			changeLog = data.ChangeLog;
+			// A record from the service has no log yet (null), which counts as an empty one.
+			changeLog = data.ChangeLog != null ? new List<string>( data.ChangeLog ) : new List<string>();
 			
 			RebuildChangeLog();
 			
