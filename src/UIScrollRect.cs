@@ -187,16 +187,16 @@ public class UIScrollRect : UIBehaviour
 	private float m_totalDragDistance;
 	private float m_scrollWheelTimer;
 	private float m_viewportSize;
-	private float m_sizeDeltaX;
-	private float m_sizeDeltaY;
-	private float m_scale;
+	private float m_sizeDeltaX = 1f;
+	private float m_sizeDeltaY = 1f;
+	private float m_scale = 1f;
 	private Graphic m_graphic;
 	private IEnumerator m_coroutine;
 	private UIScrollerItem m_expandingItem;
 	private float m_expansionTimer;
 	private float m_autoScrollTarget;
 	private UIScrollerItem m_targetItem;
-	private int m_selectedIndex;
+	private int m_selectedIndex = -1;
 	private bool m_isShort;
 	private Vector2 m_anchoredPosition;
 	private float m_topBound;
@@ -501,7 +501,10 @@ public class UIScrollRect : UIBehaviour
 		m_targetItem = null;
 		m_hasExpandingItem = false;
 		m_hasTargetItem = false;
-		m_itemList.Clear ();
+		if (m_itemList != null) 
+		{
+			m_itemList.Clear ();
+		}
 		base.OnDestroy ();
 	}
 	#endregion
@@ -539,6 +542,9 @@ public class UIScrollRect : UIBehaviour
 			// This is world units per screen pixel for an orthographic camera. For example, a size
 			// of 5 on a 1080 tall screen gives 5/540.
 			m_camFactor = orthographicSize * 1f / halfScreenHeight;
+		} else {
+			// Without a camera, world units match screen pixels.
+			m_camFactor = 1f;
 		}
 		if (m_itemTemplate != null) 
 		{
@@ -864,7 +870,7 @@ public class UIScrollRect : UIBehaviour
 		{
 			Vector2 mousePosition = new Vector2 (Input.mousePosition.x, Input.mousePosition.y);
 			RectTransform rt = !m_doesOverrideHitZone ? m_components.m_viewport : m_advanced.m_overrideHitZone;
-			if (Mathf.Abs (m_scrollSpeed) > 1 || RectTransformUtility.RectangleContainsScreenPoint (rt, mousePosition)) 
+			if (Mathf.Abs (m_scrollSpeed) > 1 || RectTransformUtility.RectangleContainsScreenPoint (rt, mousePosition, m_canvas.worldCamera)) 
 			{
 				m_scrollWheelTimer = Time.unscaledTime + 0.1f;
 				// Move content
@@ -915,10 +921,10 @@ public class UIScrollRect : UIBehaviour
 		if (m_isDragging) 
 		{
 			// While dragging, and for m_driftDeadTime after, drift is held off. After that it
-			// overwrites the speed every frame.
+			// overwrites the speed every frame, except during an auto-scroll.
 			m_nextDrift = Time.unscaledTime + m_advanced.m_driftDeadTime;
 		}
-		if (m_advanced.m_driftSpeed != 0 && Time.unscaledTime > m_nextDrift) 
+		if (m_advanced.m_driftSpeed != 0 && !m_isAutoScrolling && Time.unscaledTime > m_nextDrift) 
 		{
 			m_scrollSpeed = -m_advanced.m_driftSpeed;
 		}
@@ -1152,8 +1158,8 @@ public class UIScrollRect : UIBehaviour
 	{
 		if (m_isHorizontal) {
 			// Content is moved with Translate in world space. m_camFactor converts pixel deltas to
-			// world units for the canvas camera; it stays 0 when there is no world camera, and
-			// then Drag does not move the content.
+			// world units for the canvas camera; it is 1 when there is no world camera, where
+			// world units match screen pixels.
 			m_components.m_content.Translate (new Vector3 (amount * m_camFactor, 0f, 0f));
 			return;
 		}
@@ -1408,6 +1414,10 @@ public class UIScrollRect : UIBehaviour
 	// Shortened content is always positioned to be "perfect".
 	private void CheckItemCount() 
 	{
+		if (m_itemList == null) 
+		{
+			return;
+		}
 		m_itemCount = m_itemList.Count;
 		// Hide items beyond the number of items
 		for(int i = 0; i < m_itemCount; i++) 
@@ -1449,11 +1459,11 @@ public class UIScrollRect : UIBehaviour
 					else 
 					{
 						Vector2 anchoredPosition = m_itemList [i].RectTransform.anchoredPosition;
-						itemOffset = anchoredPosition.x - m_itemList[i].RectTransform.rect.height - m_spacing;
+						itemOffset = -anchoredPosition.y + m_itemList[i].RectTransform.rect.height + m_spacing;
 					}
 					if (m_itemList [i].gameObject.activeSelf) 
 					{
-						float extra = (m_isHorizontal) ? m_spacing : -m_spacing;
+						float extra = m_spacing;
 						contentLength = itemOffset - extra;
 					}
 				}
@@ -1733,7 +1743,7 @@ public class UIScrollRect : UIBehaviour
 			for (int i = indexOfTarget+1; i < m_itemCount; ++i) 
 			{
 				element = m_itemList[i-1].RectTransform;
-				m_itemList[i].RectTransform.anchoredPosition = new Vector2(element.anchoredPosition.x + element.rect.width + m_spacing, m_anchoredPosition.y);
+				m_itemList[i].RectTransform.anchoredPosition = new Vector2(element.anchoredPosition.x + element.rect.width * element.localScale.x + m_spacing, m_anchoredPosition.y);
 			}
 		} 
 		else 
@@ -1741,7 +1751,7 @@ public class UIScrollRect : UIBehaviour
 			for (int i = indexOfTarget+1; i < m_itemCount; ++i) 
 			{
 				element = m_itemList[i-1].RectTransform;
-				m_itemList[i].RectTransform.anchoredPosition = new Vector2(m_anchoredPosition.x, element.anchoredPosition.y - element.rect.height - m_spacing);
+				m_itemList[i].RectTransform.anchoredPosition = new Vector2(m_anchoredPosition.x, element.anchoredPosition.y - element.rect.height * element.localScale.y - m_spacing);
 			}
 		}	
 	}

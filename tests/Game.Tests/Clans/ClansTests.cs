@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -103,5 +104,69 @@ public class ClansTests
 
         clan.members.RemoveAt(1);
         Assert.Null(Clan.GetNextClanMasterID(clan));
+    }
+
+    static void Set(object _target, string _field, object _value)
+    {
+        _target.GetType().GetField(_field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(_target, _value);
+    }
+
+    static RectTransform Rect(string _name, Transform _parent, float _width, float _height)
+    {
+        RectTransform rect = new GameObject(_name, typeof(RectTransform)).GetComponent<RectTransform>();
+        rect.SetParent(_parent);
+        rect.sizeDelta = new Vector2(_width, _height);
+        return rect;
+    }
+
+    // The clan chat's scroller as a chat panel holds it, started: a vertical list of _messages rows 100 high and 10
+    // apart in a viewport 400 high, two rows drawn beyond it on each side, on a canvas drawn without a camera.
+    static UIScrollRect ChatScroller(int _messages, bool _short = false)
+    {
+        Engine.Fresh();
+        Transform canvas = new GameObject("chatHud", typeof(RectTransform)).AddComponent<Canvas>().transform;
+        RectTransform viewport = Rect("scrollRect", canvas, 400f, 400f);
+        RectTransform content = Rect("content", viewport, 400f, 400f);
+        content.gameObject.AddComponent<CanvasGroup>();
+        UIScrollRect scroller = viewport.gameObject.AddComponent<UIScrollRect>();
+        scroller.SetComponents(new UIScrollRect.ScrollerComponentsBlock { m_viewport = viewport, m_maskRect = viewport, m_content = content });
+        var advanced = new UIScrollRect.ScrollerAdvancedBlock { m_itemBuffer = 2, m_selectedIndex = -1, m_useShortBehaviour = _short,
+            m_autoscroll = new UIScrollRect.AutoscrollBlock { m_autoscrollForce = 5000f, m_autoscrollNearLimit = 100f, m_autoscrollNearDamping = 0.5f } };
+        Set(scroller, "m_advanced", advanced);
+        Set(scroller, "m_type", UIScrollRect.ScrollerType.Vertical);
+        Set(scroller, "m_spacing", 10f);
+        scroller.SetNumberOfItems(_messages);
+        scroller.ItemTemplate = Rect("message", content, 400f, 100f).gameObject.AddComponent<UIScrollerItem>();
+        EngineLoop.RunFrames(1);
+        return scroller;
+    }
+
+    // The chat pads its messages to the scroller's rows: the viewport's 400 over a row and its spacing on both sides
+    // (round(400 / 120) = 3), and two more on each side.
+    [Fact]
+    public void TheChatsScrollerMakesTheRowsThatFillItsViewportAndItsBuffer()
+    {
+        Assert.Equal(3 + 4, ChatScroller(20).ItemObjCount);
+    }
+
+    // The chat's down button scrolls the list to a message below, on a canvas drawn without a camera too.
+    [Fact]
+    public void TheChatsScrollerScrollsToAMessageBelowOnACanvasWithoutACamera()
+    {
+        UIScrollRect scroller = ChatScroller(20);
+        CanvasGroup rows = scroller.Content.GetComponent<CanvasGroup>();
+        scroller.AutoScroll(12);
+        // The rows take touches again once the scroll has ended.
+        Assert.True(EngineLoop.RunFrames(300, () => rows.blocksRaycasts && scroller.MinIndexDrawn <= 12 && scroller.MaxIndexDrawn >= 12));
+    }
+
+    // A list shorter than the rows stands still, its rows one under the other from the top.
+    [Fact]
+    public void AShortChatListsItsMessagesOneUnderTheOther()
+    {
+        var rows = new SortedDictionary<int, float>();
+        foreach (UIScrollerItem row in ChatScroller(2, true).Content.GetComponentsInChildren<UIScrollerItem>())
+            rows.Add(row.Index, row.RectTransform.anchoredPosition.y);
+        Assert.Equal(new[] { 0f, -110f }, rows.Values);
     }
 }
