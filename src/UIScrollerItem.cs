@@ -360,8 +360,9 @@ public partial class UIScrollerItem : UIBehaviour, IItemEventListener, ICloneAnd
 
         // Captures the current size as the un-expanded baseline. Both the expansion target
         // (baseline plus the deltas) and the contraction target are measured from this value, so
-        // it must be taken before the collapse below.
-        m_sizeDelta = new Vector2(RectTransform.sizeDelta.x, RectTransform.sizeDelta.y);
+        // a procedurally expanded item keeps its existing baseline for the collapse below.
+        if (!m_isExpanded || !m_useProceduralExpansion)
+            m_sizeDelta = new Vector2(RectTransform.sizeDelta.x, RectTransform.sizeDelta.y);
 
         if (m_isExpanded)
         {
