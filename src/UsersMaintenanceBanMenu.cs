@@ -104,9 +104,10 @@ public partial class UsersMaintenanceBanMenu : MonoBehaviour
     public void BanButtonListener()
     {
         // Check if minutes was set. If not stop.
-        if (string.IsNullOrEmpty(banMinutes.text))
+        int _minutes;
+        if (string.IsNullOrEmpty(banMinutes.text) || !int.TryParse(banMinutes.text, out _minutes))
         {
-            // Only emptiness is checked here; a non-numeric value still reaches int.Parse in
+            // A non-numeric or fractional value also stops here, before int.Parse in
             // DoBanOperations.
             return;
         }
@@ -166,8 +167,8 @@ public partial class UsersMaintenanceBanMenu : MonoBehaviour
             if (_ban)
             {
                 // banReason.value and banType.value index the string lists filled in Awake, so the
-                // dropdown options must stay in the same order as those lists. int.Parse throws on
-                // non-numeric minutes, which stops the loop with the remaining IDs unsent.
+                // dropdown options must stay in the same order as those lists. The minutes text was
+                // checked as a whole number in BanButtonListener before reaching here.
                 GFFOnlineManager.Instance.BanUser(_someID, banReasonsStringList[banReason.value], banTypesStringList[banType.value], int.Parse(banMinutes.text), (_response) =>
                 {
                     // For the moment nothing to do here                
@@ -242,8 +243,10 @@ public partial class UsersMaintenanceBanMenu : MonoBehaviour
                             banType.value = _typeIndexToSelect;
                         }
 
-                        // Update the time remaining the ban info
-                        banMinutes.text = _banInfo.remainingTime.TotalMinutes.ToString();
+                        // Update the time remaining the ban info, in whole minutes; a ban with no end
+                        // reports more minutes than an int holds and shows 0, which BanUser takes as permanent
+                        double _remainingMinutes = Math.Ceiling(_banInfo.remainingTime.TotalMinutes);
+                        banMinutes.text = (_remainingMinutes > int.MaxValue ? 0 : (int)_remainingMinutes).ToString();
                     }
                 }
 

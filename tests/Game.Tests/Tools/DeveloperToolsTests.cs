@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
+using UnityEngine.Networking;
 using Xunit;
 
 // The developer tools as Unity's editor plays their scenes: the Player starts in the scene it is given, and the tools
@@ -72,6 +74,20 @@ public class DeveloperToolsTests : IDisposable
         Assert.DoesNotContain("GameSparks request: LogEventRequest SET_USER_BAN", told);
         Run("type banMinutes 60", "tap banButton");
         Assert.Contains("GameSparks request: LogEventRequest SET_USER_BAN", told);
+    }
+
+    [Fact]
+    public void TheUsersMaintenanceBanInfoOfABanWithNoEndFillsTheMinutesWithTheZeroThatBanUserTakesAsPermanent()
+    {
+        StartIn("UsersMaintenanceScene");
+        string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "answers-" + Guid.NewGuid())).FullName;
+        File.WriteAllText(Path.Combine(folder, "GET_USER_BAN.json"), "{\"banReasonKey\": \"BAN_REASON_UNDEFINED\", \"banTypeKey\": \"BAN_TYPE_UNDEFINED\"}");
+        string answers = AnswerFiles.Folder;
+        AnswerFiles.Folder = folder;
+        try { Run("type playerIDField someone", "tap getBanInfoButton", "wait 2"); }
+        finally { AnswerFiles.Folder = answers; Directory.Delete(folder, true); }
+        Assert.Contains("GameSparks request: LogEventRequest GET_USER_BAN <- GET_USER_BAN.json", told);
+        Assert.Contains("  text  UsersMaintenance/ban/banMinutes: \"0\"", NewPlayer.Type("screen"));
     }
 
     [Fact]
