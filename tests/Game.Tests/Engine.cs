@@ -39,6 +39,12 @@ public static class Engine
         return collection == null || collection is string ? null : collection.GetType().GetMethod("Clear", Type.EmptyTypes);
     }
 
+    /// <summary>Sets a serialized field as the scene or asset holds it.</summary>
+    public static void Set(object _target, string _field, object _value)
+    {
+        _target.GetType().GetField(_field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(_target, _value);
+    }
+
     /// <summary>Forgets every object, scene and timer, and empties the persistent data.</summary>
     public static void Fresh()
     {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -106,11 +105,6 @@ public class ClansTests
         Assert.Null(Clan.GetNextClanMasterID(clan));
     }
 
-    static void Set(object _target, string _field, object _value)
-    {
-        _target.GetType().GetField(_field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(_target, _value);
-    }
-
     static RectTransform Rect(string _name, Transform _parent, float _width, float _height)
     {
         RectTransform rect = new GameObject(_name, typeof(RectTransform)).GetComponent<RectTransform>();
@@ -132,9 +126,9 @@ public class ClansTests
         scroller.SetComponents(new UIScrollRect.ScrollerComponentsBlock { m_viewport = viewport, m_maskRect = viewport, m_content = content });
         var advanced = new UIScrollRect.ScrollerAdvancedBlock { m_itemBuffer = 2, m_selectedIndex = -1, m_useShortBehaviour = _short,
             m_autoscroll = new UIScrollRect.AutoscrollBlock { m_autoscrollForce = 5000f, m_autoscrollNearLimit = 100f, m_autoscrollNearDamping = 0.5f } };
-        Set(scroller, "m_advanced", advanced);
-        Set(scroller, "m_type", UIScrollRect.ScrollerType.Vertical);
-        Set(scroller, "m_spacing", 10f);
+        Engine.Set(scroller, "m_advanced", advanced);
+        Engine.Set(scroller, "m_type", UIScrollRect.ScrollerType.Vertical);
+        Engine.Set(scroller, "m_spacing", 10f);
         scroller.SetNumberOfItems(_messages);
         scroller.ItemTemplate = Rect("message", content, 400f, 100f).gameObject.AddComponent<UIScrollerItem>();
         EngineLoop.RunFrames(1);

@@ -5,11 +5,6 @@ using Xunit;
 // The multiplayer manager as the game object carries it, beside the shop, the online manager and the event tracker.
 public class MultiplayerEloTests
 {
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static).SetValue(target, value);
-    }
-
     // After each match the player's Elo takes the win or loss step and stays inside the configured range.
     [Fact]
     public void AMatchResultMovesThePlayersEloInsideItsRange()
@@ -26,7 +21,7 @@ public class MultiplayerEloTests
         var go = new GameObject("MultiplayerManager");
         go.SetActive(false);
         MultiplayerManager manager = go.AddComponent<MultiplayerManager>();
-        Set(manager, "m_eloConfiguration", new EloConfiguration
+        Engine.Set(manager, "m_eloConfiguration", new EloConfiguration
         {
             m_useElo = true,
             m_eloForWinWhenInPositiveElo = 20,
@@ -38,14 +33,14 @@ public class MultiplayerEloTests
         EngineLoop.RunFrames(1);
         Assert.Same(manager, MultiplayerManager.Instance);
         // The Elo the server's shard data gave.
-        Set(manager, "m_elo", 1200);
+        Engine.Set(manager, "m_elo", 1200);
 
         MultiplayerManager.Instance.ModifyElo(EloModifierType.Win);
         Assert.Equal(1220, manager.Elo);
         MultiplayerManager.Instance.ModifyElo(EloModifierType.Loss);
         MultiplayerManager.Instance.ModifyElo(EloModifierType.Loss);
         Assert.Equal(1000, manager.Elo);
-        Set(manager, "m_elo", 1390);
+        Engine.Set(manager, "m_elo", 1390);
         MultiplayerManager.Instance.ModifyElo(EloModifierType.Win);
         Assert.Equal(1400, manager.Elo);
     }

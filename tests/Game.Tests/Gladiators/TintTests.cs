@@ -1,21 +1,14 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class TintTests
 {
-    // Serialized fields, set as the asset holds them.
-    static void Set(object _target, string _field, object _value)
-    {
-        _target.GetType().GetField(_field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(_target, _value);
-    }
-
     static TintReward Tint(string _key, TintType _type)
     {
         var tint = ScriptableObject.CreateInstance<TintReward>();
         tint.key = _key;
-        typeof(TintReward).GetField("m_tintType", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tint, _type);
+        Engine.Set(tint, "m_tintType", _type);
         return tint;
     }
 
@@ -31,8 +24,8 @@ public class TintTests
         settings.Customization = _segment;
         new GameObject("Remote settings").AddComponent<RemoteSettingsController>().LiveSettings = settings;
         var tints = ScriptableObject.CreateInstance<TintsRewardManager>();
-        Set(tints, "m_basicCostB", 60);
-        Set(tints, "m_premiumCostB", 120);
+        Engine.Set(tints, "m_basicCostB", 60);
+        Engine.Set(tints, "m_premiumCostB", 120);
 
         Assert.Equal(_basic, tints.GetCost(TintType.Basic));
         Assert.Equal(_premium, tints.GetCost(TintType.Premium));
@@ -43,7 +36,7 @@ public class TintTests
     {
         Engine.Fresh();
         var tints = ScriptableObject.CreateInstance<TintsRewardManager>();
-        Set(tints, "m_tintRewards", new[] {
+        Engine.Set(tints, "m_tintRewards", new[] {
             Tint("red", TintType.Basic), Tint("gold", TintType.Premium), Tint("blue", TintType.Basic),
             Tint("green", TintType.Basic), Tint("silver", TintType.Premium),
         });
