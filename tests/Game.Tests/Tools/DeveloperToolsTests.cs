@@ -80,12 +80,10 @@ public class DeveloperToolsTests : IDisposable
     public void TheUsersMaintenanceBanInfoOfABanWithNoEndFillsTheMinutesWithTheZeroThatBanUserTakesAsPermanent()
     {
         StartIn("UsersMaintenanceScene");
-        string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "answers-" + Guid.NewGuid())).FullName;
-        File.WriteAllText(Path.Combine(folder, "GET_USER_BAN.json"), "{\"banReasonKey\": \"BAN_REASON_UNDEFINED\", \"banTypeKey\": \"BAN_TYPE_UNDEFINED\"}");
         string answers = AnswerFiles.Folder;
-        AnswerFiles.Folder = folder;
+        AnswerFiles.Folder = Path.Combine(Application.dataPath, "..", "stubs", "GameSparks", "Answers", "banned");
         try { Run("type playerIDField someone", "tap getBanInfoButton", "wait 2"); }
-        finally { AnswerFiles.Folder = answers; Directory.Delete(folder, true); }
+        finally { AnswerFiles.Folder = answers; }
         Assert.Contains("GameSparks request: LogEventRequest GET_USER_BAN <- GET_USER_BAN.json", told);
         Assert.Contains("  text  UsersMaintenance/ban/banMinutes: \"0\"", NewPlayer.Type("screen"));
     }
