@@ -365,17 +365,17 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
             }
 
             // get attacker's ATTACK.
-            float attackerAttack = (float)_attacker.GetStatValue(StatType.ATTACK);
+            float attackerAttack = _attacker.GetStatValue(StatType.ATTACK);
 
             // get attacked's defense
             float defenseMultiplier = _attacked.GetDefenseMultiplierByType(_attacker.type);
-            float attackedDefense = ((float)_attacked.GetStatValue(StatType.DEFENSE) * defenseMultiplier) * 0.5f;
+            float attackedDefense = (_attacked.GetStatValue(StatType.DEFENSE) * defenseMultiplier) * 0.5f;
 
             if (_attacked.IsConditionActive(DamageTypes.STUN) || _attackType == AttackTypes.SKILL)
                 attackedDefense = 0;
             else if (_attackType == AttackTypes.BACK)
             {
-                attackedDefense *= (float)_attacked.GetStatValue(StatType.BACK_DEFENSE_MULTIPLIER);
+                attackedDefense *= _attacked.GetStatValue(StatType.BACK_DEFENSE_MULTIPLIER);
             }
             // calc posibility to hit.
             float hittingPosibility = attackerAttack / (attackerAttack + attackedDefense);
@@ -501,9 +501,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 
                 if( gottaChange && hasMemorableDeath )
                 {
-                    bool movementNeed =  MovementNeededBecauseMemorableExecution( _attackResults[0].attacker );
-
-                    if( movementNeed )
+                    if( MovementNeededBecauseMemorableExecution( _attackResults[0].attacker ) )
                     {
                         var memorableExecutionHex = HexCoord.AtPosition( _attackResults[0].attacker.MyTransform.Find("Hip").position );
 

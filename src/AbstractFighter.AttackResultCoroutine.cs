@@ -17,17 +17,15 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
         IEnumerator AttackResultCoroutine(AttackResult[] _attackResults, AbstractFighter _firstTarget)
         {
             AttacksCoroutineRunning = true;
-            string enterStateContext = null;
-            // Every tick increment in this coroutine passes the same null context.
-            CombatManager.Instance.ReplayManager.IncrementTickCount(enterStateContext);
-            AttackResult firstTarget = _attackResults[0];
+            CombatManager.Instance.ReplayManager.IncrementTickCount(null);
+            AttackResult firstResult = _attackResults[0];
             // The memorable death check runs only for a lone result that is neither a counter nor
             // a skill.
             if (_attackResults.Length == 1 && 
-                firstTarget.attackType != AttackTypes.COUNTER && 
-                firstTarget.attackType != AttackTypes.SKILL)
+                firstResult.attackType != AttackTypes.COUNTER && 
+                firstResult.attackType != AttackTypes.SKILL)
             {
-                CombatManager.Instance.CheckMemorableDeath(firstTarget);
+                CombatManager.Instance.CheckMemorableDeath(firstResult);
             }
             // Falls back to the default hit action when no action was prepared, aimed at
             // _firstTarget.
@@ -37,7 +35,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
             }
             if (!attackAction.AlreadyStarted)
                 attackAction.StartExecutingAction(null);
-            CombatManager.Instance.ReplayManager.IncrementTickCount(enterStateContext);
+            CombatManager.Instance.ReplayManager.IncrementTickCount(null);
             // Se hace la secuencia de ataque
             while (attackAction != null && !attackAction.HasFinished() && securityTimer < MAX_TIME_WAITING)
             {
@@ -63,7 +61,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
             // One attack point is spent per round of results, and movement points are refilled.
             myOwner.ModifyConsumableStatPoints(StatType.ATTACK_POINTS, -1);
             myOwner.ResetConsumableStatPoints(StatType.MOVEMENT_POINTS);
-            CombatManager.Instance.ReplayManager.IncrementTickCount(enterStateContext);
+            CombatManager.Instance.ReplayManager.IncrementTickCount(null);
             securityTimer = 0;
             List<AttackResult> alreadyProcessed = new List<AttackResult>();
             for (int i = 0; i < _attackResults.Length; i++)
@@ -96,7 +94,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
                             // A tick is recorded only while the fight goes on uninterrupted, so an
                             // interrupted round records fewer ticks.
                             if (!Interrupted() && IsStillFighting())
-                                CombatManager.Instance.ReplayManager.IncrementTickCount(enterStateContext);
+                                CombatManager.Instance.ReplayManager.IncrementTickCount(null);
                         });
                     alreadyProcessed.Add(atRes);
                 }
@@ -112,7 +110,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
                         {
                             dodgeCounters++;
                             if (!Interrupted() && IsStillFighting())
-                                CombatManager.Instance.ReplayManager.IncrementTickCount(enterStateContext);
+                                CombatManager.Instance.ReplayManager.IncrementTickCount(null);
                         });
                     alreadyProcessed.Add(atRes);
                 }
@@ -131,13 +129,13 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
                         {
                             blocksAndCountersCounter++;
                             if (!Interrupted() && IsStillFighting())
-                                CombatManager.Instance.ReplayManager.IncrementTickCount(enterStateContext);
+                                CombatManager.Instance.ReplayManager.IncrementTickCount(null);
                         });
                     if (atRes.attackType == AttackTypes.BLOCK)
                         alreadyProcessed.Add(atRes);
                 }
             }
-            CombatManager.Instance.ReplayManager.IncrementTickCount(enterStateContext);
+            CombatManager.Instance.ReplayManager.IncrementTickCount(null);
             // Waits until the block/counter and dodge callbacks add up to the expected total. For
             // example, 2 blocks, 1 counter and 1 dodge means waiting for 4 callbacks.
             while (blocksAndCountersCounter + dodgeCounters < expectedBlocks + countersCopy + expectedDodges && securityTimer < MAX_TIME_WAITING)
@@ -194,11 +192,11 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
                                 }
                             }
                             if (!Interrupted() && IsStillFighting())
-                                CombatManager.Instance.ReplayManager.IncrementTickCount(enterStateContext);
+                                CombatManager.Instance.ReplayManager.IncrementTickCount(null);
                         });
                 }
             }
-            CombatManager.Instance.ReplayManager.IncrementTickCount(enterStateContext);
+            CombatManager.Instance.ReplayManager.IncrementTickCount(null);
             while (countersCount < countersCopy && securityTimer < MAX_TIME_WAITING)
             {
                 yield return new WaitForEndOfFrame();
@@ -234,7 +232,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
                         {
                             blocksAfterCounterCount++;
                             if (!Interrupted() && IsStillFighting())
-                                CombatManager.Instance.ReplayManager.IncrementTickCount(enterStateContext);
+                                CombatManager.Instance.ReplayManager.IncrementTickCount(null);
                         });
                 }
                 else if (atRes.attackType == AttackTypes.DODGE)
@@ -244,7 +242,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
                         {
                             dodgesAfterCounterCount++;
                             if (!Interrupted() && IsStillFighting())
-                                CombatManager.Instance.ReplayManager.IncrementTickCount(enterStateContext);
+                                CombatManager.Instance.ReplayManager.IncrementTickCount(null);
                         });
                 }
                 else
@@ -254,12 +252,12 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
                         {
                             pushesCounter++;
                             if (!Interrupted() && IsStillFighting())
-                                CombatManager.Instance.ReplayManager.IncrementTickCount(enterStateContext);
+                                CombatManager.Instance.ReplayManager.IncrementTickCount(null);
                         });
                 }
                 alreadyProcessed.Add(atRes);
             }
-            CombatManager.Instance.ReplayManager.IncrementTickCount(enterStateContext);
+            CombatManager.Instance.ReplayManager.IncrementTickCount(null);
             // Each kind is waited on only when something of that kind is expected. With no pushes
             // and no converted counters, the loop does not wait.
             while ((pushCount > 0 && pushesCounter < pushCount || 
@@ -318,7 +316,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
             // Moves the enumerator onto the first fleeing fighter. After that, only the flee
             // callback moves it forward.
             fleeEnumerator.MoveNext();
-            CombatManager.Instance.ReplayManager.IncrementTickCount(enterStateContext);
+            CombatManager.Instance.ReplayManager.IncrementTickCount(null);
             while (fleesCounter < totalFleeingFightersCount)
             {
                 // Flees run one at a time. A new one starts only after the previous callback has
@@ -337,7 +335,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
                             // Unlike the earlier stages, a flee tick depends on it being the
                             // owner's turn rather than on the fight still going on.
                             if (!Interrupted() && myOwner.IsMyTurn())
-                                CombatManager.Instance.ReplayManager.IncrementTickCount(enterStateContext);
+                                CombatManager.Instance.ReplayManager.IncrementTickCount(null);
                         });
                 }
                 // This loop has no timeout. It only ends once every flee callback has fired.

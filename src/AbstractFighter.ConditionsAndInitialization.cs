@@ -36,8 +36,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
             // and only if the animator is still in that condition's idle state.
             if ((blindIdle || stunIdle) && newQuantity == 0)
             {
-                int animationSelectionIdle = (int)GetIdleAnimation(true);
-                MyAnimator.SetInteger("animationSelectionIdle", animationSelectionIdle);
+                MyAnimator.SetInteger("animationSelectionIdle", (int)GetIdleAnimation(true));
                 MyAnimator.SetTrigger("forceIdle");
 
                 // Grounded fighters are left to their own state. Other fighters are forced into
@@ -102,9 +101,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
     [MethodImpl(MethodImplOptions.NoInlining)]
 	public float GetStatValue(StatType _type)
 	{
-		float _result = MyStats.GetStat(_type).GetTotalValue();
-
-		return _result;
+		return MyStats.GetStat(_type).GetTotalValue();
 	}
     #endregion
     #region Conditions
@@ -265,13 +262,13 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 			AddedIndex = totalEnemyFightersInitialized;
 		}
 
-        float attackBase = (float)GetStatValue(StatType.ATTACK);
-        float movement = (float)GetStatValue(StatType.MOVEMENT_POINTS);
+        float attackBase = GetStatValue(StatType.ATTACK);
+        float movement = GetStatValue(StatType.MOVEMENT_POINTS);
 
         // Initiative comes from movement times attack, minus a fifth of armor, floored. For
         // example, movement 4, attack 10 and armor 20 give 40 - 4 = 36, which is then scaled by
         // the class modifier.
-        float finalCombatSpeed = Mathf.FloorToInt(movement * attackBase - ((float)(GetStatValue(StatType.ARMOR) / 5f)));
+        float finalCombatSpeed = Mathf.FloorToInt(movement * attackBase - (GetStatValue(StatType.ARMOR) / 5f));
 
         FighterStats.StatEntry initiativeStat = MyStats.GetStat(StatType.INITIATIVE);
         // The class modifier is applied after flooring, so the stored initiative can be
@@ -499,8 +496,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 	{
 		// The range stat is truncated to whole hexes before the grid query.
 		int range = (int)GetStatValue(StatType.ATTACK_RANGE);
-		AbstractFighter[] result = MyGrid.InAttackRange(this, range, IsPlayer, includeBanners);
-		return result;
+		return MyGrid.InAttackRange(this, range, IsPlayer, includeBanners);
 	}
 	#endregion
 

@@ -226,8 +226,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
         // The multiplier is applied additively as its offset from 1, so stacking 1.5 and then 0.8
         // gives 1 + 0.5 - 0.2 = 1.3 rather than 1.2. Rounding to one decimal keeps repeated add
         // and remove pairs from drifting.
-        float currentNum = _multiplier - 1;
-        currentDamageMultiplier += currentNum;
+        currentDamageMultiplier += _multiplier - 1;
         currentDamageMultiplier = (float)Math.Round(currentDamageMultiplier, 1);
     }
     #endregion
@@ -307,7 +306,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 
         if (_attackResult.attackType == AttackTypes.COUNTER)
         {
-            _attackResult.damageModifier *= (float)_attackResult.attacker.GetStatValue(StatType.COUNTER_DAMAGE_MULTIPLIER);
+            _attackResult.damageModifier *= _attackResult.attacker.GetStatValue(StatType.COUNTER_DAMAGE_MULTIPLIER);
         }
 
         _attackResult.pushedCells = Mathf.FloorToInt(_attackResult.pushedCells * _attackResult.target.GetStatValue(StatType.PUSH_MULTIPLIER));
@@ -561,8 +560,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public bool IsExecutingASkill()
     {
-        bool isExecutingSkill = (Fsm.GetCurrentState() == executeManualAction);
-        return isExecutingSkill;
+        return Fsm.GetCurrentState() == executeManualAction;
     }
     #endregion
 }

@@ -88,10 +88,9 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget {
       base.Update();
       if (moving) {
         myOwner.MyTransform.Translate(Vector3.down * Time.deltaTime * DISSAPEAR_SPEED, Space.World);
-        Vector3 myCurrentPosition = myOwner.myTransform.position;
         // Once the fighter has sunk more than 1.5 units below the world origin it is switched off;
         // at 1.5 units per second from y = 0 that takes about one second.
-        if (myCurrentPosition.y < -1.5f) {
+        if (myOwner.myTransform.position.y < -1.5f) {
           moving = false;
           ToggleOff();
         }
@@ -126,8 +125,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget {
       Destroy(myOwner.GetComponent<FighterVisualAspectConfigurator>());
       Destroy(myOwner.GetComponent<Animator>());
 
-      MonoBehaviour[] allMBs = myOwner.GetComponents<MonoBehaviour>();
-      foreach (MonoBehaviour mb in allMBs) {
+      foreach (MonoBehaviour mb in myOwner.GetComponents<MonoBehaviour>()) {
         mb.enabled = false;
       }
     }

@@ -284,10 +284,10 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
             if (_parameters.ContainsKey("who"))
             {
                 //Add kill if possible
-                AbstractFighter pla = _parameters["who"] as AbstractFighter;
-                if (pla != null)
+                AbstractFighter killer = _parameters["who"] as AbstractFighter;
+                if (killer != null)
                 {
-                    pla.Kills++;
+                    killer.Kills++;
                 }
             }
 
@@ -321,10 +321,8 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
                         // animation is used.
                         int pushedCells = myOwner.pushedState.LastAttackResult != null ? myOwner.pushedState.LastAttackResult.pushedCells : 0;
 
-                        int pushedByAttack = pushedCells;
-
                         //If closer, pushed animation
-                        if (fsm.GetPreviousState() == myOwner.pushedState && pushedByAttack > 0)
+                        if (fsm.GetPreviousState() == myOwner.pushedState && pushedCells > 0)
                         {
                             animName = DIE_ANIMATIONS.Pushed;
 
@@ -374,7 +372,6 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
                                 else if (!cell.CanStay)
                                 {
                                     //Teneis que acordaros de que esto es una transicion entre las 2 casillas.
-                                    HexCoord cellWallLogic = lineToFollow[i];
                                     wallCell = cell;
                                     wallCell.Color = Color.green;
                                     //Hemos chocado contra nuestra wall.
@@ -382,7 +379,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
                                     // The snap target is the centre of the blocking cell itself,
                                     // not the last free cell, so the body slides into the wall
                                     // before the death animation plays.
-                                    Vector3 desiredFixedPos = cellWallLogic.Position3D();
+                                    Vector3 desiredFixedPos = current.Position3D();
 
                                     //If we hit with a trap the wall
                                     if (cell.AssignedTrap != null)
@@ -429,8 +426,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
             }
 
             // Let the turnsmanager know I'm dead
-            TurnsManager TM = CombatManager.Instance.TurnsManager;
-            TM.RemoveTurnTargetAndEndStep(myOwner);
+            CombatManager.Instance.TurnsManager.RemoveTurnTargetAndEndStep(myOwner);
 
 
             // Cleared only after the check above, so that check still sees the value this death
@@ -456,8 +452,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
             if (waitingToReachWall)
             {
                 Vector3 currentPosition = myOwner.MyTransform.position;
-                Vector3 result = (myOwner.desiredFixedPosition - currentPosition);
-                float magnitude = result.magnitude;
+                float magnitude = (myOwner.desiredFixedPosition - currentPosition).magnitude;
 
                 // Within 0.2 units of the snap target counts as arrived; the death animation is
                 // then chosen by the seeded combat random, so runs with the same seed pick the

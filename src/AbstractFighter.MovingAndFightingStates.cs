@@ -242,7 +242,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
         }
         private AbstractFighter IsMoveThrough(HexCoord _targetPoint)
         {
-            AbstractFighter ret = null;
+            AbstractFighter enemyOnLine = null;
 
             // Moving through is considered only when a move-through skill is set up, the AI has no
             // priority point and no soft order is pending for this fighter.
@@ -252,9 +252,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
             if (myOwner.MyAI.HasPriorityPointSelected())
                 return null;
 
-            bool planned = CombatManager.Instance.SoftOrderSystem.HasOrder(myOwner);
-
-            if (planned)
+            if (CombatManager.Instance.SoftOrderSystem.HasOrder(myOwner))
                 return null;
 
             HexPathNode[] path = myOwner.MyGrid.GetAStarPath(myOwner, _targetPoint, Color.blue, 1);
@@ -277,14 +275,14 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
             foreach (HexCoord p in HexKit.Line(myOwner.GetPoint(), _targetPoint, false))
             {
                 GFFGridCell cell = myOwner.MyGrid.GetCell(p);
-                ret = cell.GetFighterIfAny(!myOwner.IsPlayer);
-                if (ret != null)
+                enemyOnLine = cell.GetFighterIfAny(!myOwner.IsPlayer);
+                if (enemyOnLine != null)
                 {
                     break;
                 }
             }
 
-            return ret;
+            return enemyOnLine;
         }
     }
 
@@ -328,9 +326,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
                 pointSelected = true;
             }
            
-            Transform t = myOwner.myTransform;
-            
-            myOwner.ToggleSnapToDesiredPosition(true, t.position);
+            myOwner.ToggleSnapToDesiredPosition(true, myOwner.myTransform.position);
 
             // reset internal vars
             alreadyAttacking = false;
@@ -349,7 +345,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
             // Coroutines keep running when the next state is the pushed state, so an attack in
             // progress can go on while the fighter is pushed.
             if (_nextState != myOwner.pushedState)
-                ((MonoBehaviour)myOwner).StopAllCoroutines();
+                myOwner.StopAllCoroutines();
         }
 
         // Description: Manage the cease of the state when a player wants to interrupt 
@@ -357,7 +353,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
         {
             interrupted = true;
 
-            ((MonoBehaviour)myOwner).StopAllCoroutines();
+            myOwner.StopAllCoroutines();
             // All coroutines are stopped, so the running flag is cleared here by hand.
             AttacksCoroutineRunning = false;
 
@@ -453,9 +449,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
             
             enemiesInAttackArea = myOwner.MyGrid.GetEnemiesInAttackArea(_attackRadius, _attackDistance, pointToAttack, myOwner);
 
-            string replayMessage = null;
-
-            CombatManager.Instance.ReplayManager.IncrementTickCount(replayMessage);
+            CombatManager.Instance.ReplayManager.IncrementTickCount(null);
 
             // With _startAttacking false this is only a query: no attack starts and no points
             // change, though the replay tick is still counted.
@@ -491,8 +485,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 			
             AbstractFighter.AttackResult[] attacksResults = new AbstractFighter.AttackResult[targets.Length];
 
-            string replayMessage = null;
-            CombatManager.Instance.ReplayManager.IncrementTickCount(replayMessage);
+            CombatManager.Instance.ReplayManager.IncrementTickCount(null);
             for (int i = 0; i < targets.Length; i++)
             {
                 AbstractFighter target = targets[i];
@@ -515,8 +508,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
             // earlier.
             if (myOwner.Fsm.GetCurrentState() == myOwner.fightingState)
             {
-                MonoBehaviour mono = ((MonoBehaviour)myOwner);
-                mono.StartCoroutine(AttackResultCoroutine(attacksResults, targets[0]));
+                myOwner.StartCoroutine(AttackResultCoroutine(attacksResults, targets[0]));
 
             }
         }

@@ -129,8 +129,6 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 
         public override void Update()
         {
-            float _damage;
-            
             base.Update();
             HexCoord nextPos;
 
@@ -208,8 +206,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 
                     if (targetCell.celltype == GFFGridCell.CellTypes.WALL)
                     {
-                        _damage = myOwner.CalculateDamage(LastAttackResult.attacker, AttackTypes.WALL, false, CombatManager.Instance.damagePercentBecauseHitOnWall);
-                        myOwner.ApplyTrapDamage(_damage, null, false, AttackTypes.WALL, targetCell.celltype);
+                        myOwner.ApplyTrapDamage(myOwner.CalculateDamage(LastAttackResult.attacker, AttackTypes.WALL, false, CombatManager.Instance.damagePercentBecauseHitOnWall), null, false, AttackTypes.WALL, targetCell.celltype);
                     }
                     else if (targetCell.celltype == GFFGridCell.CellTypes.CLIFF)
                     {
@@ -392,7 +389,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
             // The particle instance is created once and reused on later stuns.
             if (stunParticlesTransform == null)
             {
-                GameObject _particlesInstance = Instantiate(stunnedParticles) as GameObject;
+                GameObject _particlesInstance = Instantiate(stunnedParticles);
                 stunParticlesTransform = _particlesInstance.GetComponent<Transform>();   
             }
             

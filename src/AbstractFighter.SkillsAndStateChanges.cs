@@ -135,21 +135,20 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 		{
 			result = origAnimatorOC.runtimeAnimatorController;
 			newAnimatorOC = new AnimatorOverrideController(); 
-			newAnimatorOC.name = string.Format( "{0}_OverrideCopy" , ((RuntimeAnimatorController) MyAnimator.runtimeAnimatorController).name );
+			newAnimatorOC.name = string.Format( "{0}_OverrideCopy" , MyAnimator.runtimeAnimatorController.name );
 			newAnimatorOC.runtimeAnimatorController = result;
 			List<KeyValuePair<AnimationClip ,AnimationClip>> list = new List<KeyValuePair<AnimationClip, AnimationClip> >();
 			origAnimatorOC.GetOverrides(list);
 			for ( int i = 0; i < list.Count; ++ i )
 			{
 				KeyValuePair<AnimationClip, AnimationClip> kv = list[i];
-				string clipName = kv.Key.name;
-				newAnimatorOC[clipName] = list[i].Value;
+				newAnimatorOC[kv.Key.name] = list[i].Value;
 			}
 		}
 		else
 		{
 			newAnimatorOC = new AnimatorOverrideController(); 
-			newAnimatorOC.name = string.Format( "{0}_OverrideCopy" , ((RuntimeAnimatorController) MyAnimator.runtimeAnimatorController).name );
+			newAnimatorOC.name = string.Format( "{0}_OverrideCopy" , MyAnimator.runtimeAnimatorController.name );
 			newAnimatorOC.runtimeAnimatorController = result;
 		}
 		  
@@ -206,8 +205,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 
 			// Slot names follow the skill's list position, so "Skill2" is the third active skill;
 			// the base controller must contain clips named this way.
-			string actualSkillIndex = "Skill" + i.ToString(); 
-			newAnimatorOC[actualSkillIndex] = actualSkillAnimation;
+			newAnimatorOC["Skill" + i.ToString()] = actualSkillAnimation;
 		}
 
 		MyAnimator.runtimeAnimatorController = newAnimatorOC;
@@ -215,22 +213,21 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 
 	public bool IsReadyToExecuteSkill()
 	{
-		// Holds true when the fighter is NOT grounded, despite the name; every later check keeps
-		// that meaning.
-		bool isGroundedNow = ! IsGrounded();
+		// Starts true when the fighter is not grounded; every later check can only clear it.
+		bool ready = ! IsGrounded();
 
 		// While moving, skill execution stays allowed only if the move controller is not a
 		// MoveThroughActionController; any other controller, or none, blocks it.
-		if (isGroundedNow && Fsm.GetCurrentState() == movingState)
+		if (ready && Fsm.GetCurrentState() == movingState)
 		{
 			MoveThroughActionController mTAC = movingState.MovingActionController as MoveThroughActionController;
-			isGroundedNow = mTAC == null;
+			ready = mTAC == null;
         }
 
 		// While pushed, a missing cell, a cell that cannot be stayed in or one this fighter cannot
 		// enter reports ready, so the push can be resolved by a skill instead of leaving the
 		// fighter on an invalid cell.
-		if (isGroundedNow && Fsm.GetCurrentState() == pushedState)
+		if (ready && Fsm.GetCurrentState() == pushedState)
 		{
 			GFFGridCell cell = MyGrid.GetCell(GetPoint());
 			if (cell == null)
@@ -245,7 +242,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 			return ! cell.IsAccessible(this);
 		}
 
-		return isGroundedNow;
+		return ready;
     }
 
 	public void SkillToggleRootMotionRotation(bool toggle)
@@ -401,8 +398,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 
 		public override string ToString()
 		{
-			string gg = (attacker.IsPlayer )?"cyan":"yellow";
-			return string.Format("<color="+gg+">[AttackResult] {0} From: {1} To:{2} Damage:{3} Succeses:{4} Pushed Cells:{5} Flee Points:{6}</color>", attackType.ToString(), attacker.name, target.name, damage.ToString(), successes.ToString(), pushedCells.ToString(), fleePoints.ToString());
+			return string.Format("<color="+(attacker.IsPlayer ? "cyan" : "yellow")+">[AttackResult] {0} From: {1} To:{2} Damage:{3} Succeses:{4} Pushed Cells:{5} Flee Points:{6}</color>", attackType.ToString(), attacker.name, target.name, damage.ToString(), successes.ToString(), pushedCells.ToString(), fleePoints.ToString());
 		}
 
 	}
@@ -442,8 +438,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 		{
             // A null tick name is passed on purpose to the replay tick counter; each state must
             // call this once its Enter work is done.
-            string tickName = null;
-			CombatManager.Instance.ReplayManager.IncrementTickCount(tickName);
+			CombatManager.Instance.ReplayManager.IncrementTickCount(null);
         }
 
     }

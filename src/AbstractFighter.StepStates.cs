@@ -232,11 +232,10 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
 
             if (l_enemies != null && l_enemies.Length > 0 && !l_stun)
             {
-                FightingState l_fightingState = myOwner.fightingState;
                 Hashtable l_parameters = new Hashtable();
 
                 l_parameters.Add("enemies", l_enemies);
-                ChangeState(l_fightingState, l_parameters);
+                ChangeState(myOwner.fightingState, l_parameters);
             }
             else
             {
@@ -249,16 +248,13 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
         void GoToMoving(HexCoord _selectedPoint)
         {
             // Stun blocks movement as well; the step ends instead.
-            bool l_stun = myOwner.IsConditionActive(DamageTypes.STUN);
-
-            if (!l_stun)
+            if (!myOwner.IsConditionActive(DamageTypes.STUN))
             {
-                MovingState l_movingState = myOwner.movingState;
                 Hashtable l_parameters = new Hashtable();
 
                 l_parameters.Add("selectedPoint", _selectedPoint);
 
-                ChangeState(l_movingState, l_parameters);
+                ChangeState(myOwner.movingState, l_parameters);
             }
             else
             {
@@ -302,11 +298,10 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
                 AbstractFighter l_enemy = l_enemies[i];
                 if (l_enemy.GetPoint() == _cell)
                 {
-                    FightingState l_fightingState = myOwner.fightingState;
                     Hashtable l_parameters = new Hashtable();
 
                     l_parameters.Add("enemies", new AbstractFighter[] { l_enemy });
-                    ChangeState(l_fightingState, l_parameters);
+                    ChangeState(myOwner.fightingState, l_parameters);
                     return;
                 }
             }
@@ -390,22 +385,22 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
                 else
                 {
                     AbstractFighter l_priorityEnemy = myOwner.MyAI.GetPriorityEnemyIfSet();
-                    AbstractFighter l_farthestEnemy = null;
+                    AbstractFighter l_enemyToFace = null;
 
                     // A priority enemy that is a banner is not used as the facing target; the
                     // nearest non-ignored enemy is used instead.
                     if(l_priorityEnemy != null && !l_priorityEnemy.IsBanner)
                     {
-                        l_farthestEnemy = l_priorityEnemy;
+                        l_enemyToFace = l_priorityEnemy;
                     }
                     else
                     {
-                        l_farthestEnemy = myOwner.MyAI.GetNearestEnemyExludingIgnoredOnes(CombatManager.Instance.GetFighters(!myOwner.IsPlayer, null));
+                        l_enemyToFace = myOwner.MyAI.GetNearestEnemyExludingIgnoredOnes(CombatManager.Instance.GetFighters(!myOwner.IsPlayer, null));
                     }
 
-                    if (l_farthestEnemy != null)
+                    if (l_enemyToFace != null)
                     {
-                        selectedPoint = l_farthestEnemy.GetPoint();
+                        selectedPoint = l_enemyToFace.GetPoint();
                     }
                     else
                     {
