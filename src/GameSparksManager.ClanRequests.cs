@@ -30,8 +30,7 @@ public partial class GameSparksManager : MonoBehaviour
 				bool? flag = scriptData.GetBoolean("upToDate");
 				// When the server says the cached clan is current, Clan.Current is reused and
 				// nothing is parsed.
-				bool flag2 = flag.HasValue && flag.Value;
-				if (flag2)
+				if (flag.HasValue && flag.Value)
 				{
 					clan = Clan.Current;
 				}
@@ -39,8 +38,8 @@ public partial class GameSparksManager : MonoBehaviour
 				{
 					for (int i = 0; i < teams.Count; i++)
 					{
-						GSData gSData = teams[i];
-						string teamType = gSData.GetString("teamType");
+						GSData team = teams[i];
+						string teamType = team.GetString("teamType");
 						// Only CLAN teams are parsed. If several match, each overwrites the
 						// previous clan, so the last one wins.
 						if (!(teamType == "CLAN"))
@@ -56,48 +55,36 @@ public partial class GameSparksManager : MonoBehaviour
 						bool isOpen = extraData.GetBoolean("isOpen").Value;
 						int totalRank = extraData.GetInt("totalRank").Value;
 						int totalPower = extraData.GetInt("totalPower").Value;
-						int? num = extraData.GetInt("totalPrestige");
-						int totalPrestige = (num.HasValue ? num.Value : 0);
+						int totalPrestige = extraData.GetInt("totalPrestige") ?? 0;
 						flag = extraData.GetBoolean("hasUnseenMessages");
-						bool flag3 = flag.HasValue && flag.Value;
+						bool hasUnseenMessages = flag.HasValue && flag.Value;
 						List<GSData> roles = extraData.GetGSDataList("roles");
-						List<GSData> members = gSData.GetGSDataList("members");
-						GSData owner = gSData.GetGSData("owner");
+						List<GSData> members = team.GetGSDataList("members");
+						GSData owner = team.GetGSData("owner");
 						string ownerId = owner.GetString("id");
 						string ownerName = owner.GetString("displayName");
-						string name = gSData.GetString("teamName");
-						string id = gSData.GetString("teamId");
+						string name = team.GetString("teamName");
+						string id = team.GetString("teamId");
 						double time = extraData.GetDouble("time").Value;
 						List<int> playerLevel = extraData.GetIntList("playerLevel");
 						List<int> playerFame = extraData.GetIntList("playerFame");
 						List<int> playerPower = extraData.GetIntList("playerPower");
 						List<int> playerIcon = extraData.GetIntList("playerIcon");
 						List<double> playerActivity = extraData.GetDoubleList("playerActivity");
-						int? num5 = extraData.GetInt("clanWarState");
-						ClanWarState clanWarState = (ClanWarState)(num5.HasValue ? num5.Value : 0);
-						int? num6 = extraData.GetInt("xp");
-						int xp = (num6.HasValue ? num6.Value : 0);
-						int? num2 = extraData.GetInt("level");
-						int level = (num2.HasValue ? num2.Value : 0);
-						float? num7 = extraData.GetFloat("activity");
-						float clanActivity = (num7.HasValue ? num7.Value : 0f);
-						float? num8 = extraData.GetFloat("longitude");
-						float longitude = (num8.HasValue ? num8.Value : 0f);
-						int? num10 = extraData.GetInt("matchmakingPower");
-						int matchmakingPower = (num10.HasValue ? num10.Value : 0);
-						int? num11 = extraData.GetInt("weightedPower");
-						int weightedPower = (num11.HasValue ? num11.Value : 0);
-						int? num12 = extraData.GetInt("clanFame");
-						int fame = (num12.HasValue ? num12.Value : 0);
-						long? num13 = extraData.GetLong("lastEvent");
-						long lastEvent = (num13.HasValue ? num13.Value : 0L);
-						int? num14 = extraData.GetInt("warWins");
-						int warWins = (num14.HasValue ? num14.Value : 0);
+						ClanWarState clanWarState = (ClanWarState)(extraData.GetInt("clanWarState") ?? 0);
+						int xp = extraData.GetInt("xp") ?? 0;
+						int level = extraData.GetInt("level") ?? 0;
+						float clanActivity = extraData.GetFloat("activity") ?? 0f;
+						float longitude = extraData.GetFloat("longitude") ?? 0f;
+						int matchmakingPower = extraData.GetInt("matchmakingPower") ?? 0;
+						int weightedPower = extraData.GetInt("weightedPower") ?? 0;
+						int fame = extraData.GetInt("clanFame") ?? 0;
+						long lastEvent = extraData.GetLong("lastEvent") ?? 0L;
+						int warWins = extraData.GetInt("warWins") ?? 0;
 						flag = extraData.GetBoolean("quarantine");
 						bool clanQuarantine = flag.HasValue && flag.Value;
-						long? num9 = extraData.GetLong("nextWar");
 						// A missing nextWar becomes epoch zero rather than a null date.
-						DateTime nextWar = GameSparksManager.EpochToDateTime(num9.HasValue ? num9.Value : 0L);
+						DateTime nextWar = GameSparksManager.EpochToDateTime(extraData.GetLong("nextWar") ?? 0L);
 						// Argument 12 is the leaderboard rank, which this reply does not carry, so
 						// it is passed as 0.
 						clan = new Clan(id, name, ownerId, ownerName, banner, description, language, minRank, isOpen, totalRank, totalPower, 0, totalPrestige, clanWarState, xp, level, clanActivity, longitude, matchmakingPower, weightedPower, warWins, fame);
@@ -113,15 +100,15 @@ public partial class GameSparksManager : MonoBehaviour
 						{
 							for (int j = 0; j < memberCount; j++)
 							{
-								GSData gSData2 = members[j];
-								string id2 = gSData2.GetString("id");
-								string displayName = gSData2.GetString("displayName");
-								bool online = gSData2.GetBoolean("online").Value;
-								flag = gSData2.GetBoolean("quarantine");
+								GSData member = members[j];
+								string memberId = member.GetString("id");
+								string displayName = member.GetString("displayName");
+								bool online = member.GetBoolean("online").Value;
+								flag = member.GetBoolean("quarantine");
 								bool quarantine = flag.HasValue && flag.Value;
 								ClanRole clanRole = ClanRole.None;
 								// The owner is always ClanMaster, whatever the roles list says.
-								if (id2 == ownerId)
+								if (memberId == ownerId)
 								{
 									clanRole = ClanRole.ClanMaster;
 								}
@@ -129,17 +116,17 @@ public partial class GameSparksManager : MonoBehaviour
 								{
 									for (int l = 0; l < roles.Count; l++)
 									{
-										GSData gSData5 = roles[l];
+										GSData roleData = roles[l];
 										// No break here, so if a player appears twice in roles,
 										// the last valid entry wins.
-										if (!(id2 == gSData5.GetString("playerID")))
+										if (!(memberId == roleData.GetString("playerID")))
 										{
 											continue;
 										}
-										string text3 = gSData5.GetString("role");
-										if (Enum.IsDefined(typeof(ClanRole), text3))
+										string roleText = roleData.GetString("role");
+										if (Enum.IsDefined(typeof(ClanRole), roleText))
 										{
-											clanRole = (ClanRole)Enum.Parse(typeof(ClanRole), text3);
+											clanRole = (ClanRole)Enum.Parse(typeof(ClanRole), roleText);
 											// A ClanMaster role from the roles list is dropped to
 											// None, so only the owner can hold it.
 											if (clanRole == ClanRole.ClanMaster)
@@ -151,22 +138,22 @@ public partial class GameSparksManager : MonoBehaviour
 								}
 								// Members with an empty id are skipped. The index j still
 								// advances, so the arrays stay aligned with members.
-								if (!string.IsNullOrEmpty(id2))
+								if (!string.IsNullOrEmpty(memberId))
 								{
 									// time and playerActivity share a millisecond unit. Example: a
 									// gap of 2.5 × MS_PER_DAY gives 2.5 inactive days.
 									float inactiveDays = (float)((time - playerActivity[j]) / MS_PER_DAY);
-									clan.members.Add(new ClanMember(id2, displayName, online, clanRole, playerFame[j], playerLevel[j], playerPower[j], playerIcon[j], inactiveDays, quarantine));
+									clan.members.Add(new ClanMember(memberId, displayName, online, clanRole, playerFame[j], playerLevel[j], playerPower[j], playerIcon[j], inactiveDays, quarantine));
 								}
 							}
 						}
-						if (flag3 && unseenChatCallback != null)
+						if (hasUnseenMessages && unseenChatCallback != null)
 						{
 							unseenChatCallback.Invoke();
 						}
 						// The chat button flag is set even when it is false, which clears an
 						// earlier unseen state.
-						UIClanChatButton.unseenMessages = flag3;
+						UIClanChatButton.unseenMessages = hasUnseenMessages;
 					}
 				}
 			}
@@ -350,16 +337,12 @@ public partial class GameSparksManager : MonoBehaviour
 									GSData teamToPlayerData = rawMember.GetGSData("scriptData");
 									if (teamToPlayerData != null)
 									{
-										int? num = teamToPlayerData.GetInt("fame");
-										c3.fame = ((!num.HasValue) ? 0 : num.Value);
-										int? num2 = teamToPlayerData.GetInt("level");
-										c3.level = ((!num2.HasValue) ? 0 : num2.Value);
-										bool? flag3 = teamToPlayerData.GetBoolean("quarantine");
-										c3.quarantine = flag3.HasValue && flag3.Value;
-										int? num3 = teamToPlayerData.GetInt("playerPower");
-										c3.power = ((!num3.HasValue) ? 0 : num3.Value);
-										int? num4 = teamToPlayerData.GetInt("seasonIndex");
-										int num5 = ((!num4.HasValue) ? (-1) : num4.Value);
+										c3.fame = teamToPlayerData.GetInt("fame") ?? 0;
+										c3.level = teamToPlayerData.GetInt("level") ?? 0;
+										bool? quarantine = teamToPlayerData.GetBoolean("quarantine");
+										c3.quarantine = quarantine.HasValue && quarantine.Value;
+										c3.power = teamToPlayerData.GetInt("playerPower") ?? 0;
+										int seasonIndex = teamToPlayerData.GetInt("seasonIndex") ?? -1;
 										// Quarantined players have their shown power capped at
 										// 15000.
 										if (c3.quarantine && c3.power > 15000)
@@ -370,7 +353,7 @@ public partial class GameSparksManager : MonoBehaviour
 										// reported as -1. This only applies once a live season
 										// exists (seasonIndex >= 0). A missing seasonIndex counts
 										// as -1, so it is treated as stale.
-										if (GameFSM.liveData.seasonIndex >= 0 && GameFSM.liveData.seasonIndex > num5)
+										if (GameFSM.liveData.seasonIndex >= 0 && GameFSM.liveData.seasonIndex > seasonIndex)
 										{
 											c3.fame = -1;
 										}
@@ -447,7 +430,7 @@ public partial class GameSparksManager : MonoBehaviour
 		{
 			List<Clan> clanList = new List<Clan>();
 			int clanPlayerRank = -1;
-			bool flag = false;
+			bool playerClanOnPage = false;
 			bool success = !response.HasErrors;
 			if (success)
 			{
@@ -457,14 +440,11 @@ public partial class GameSparksManager : MonoBehaviour
 				for (int i = 0; i < count; i++)
 				{
 					GSData rowData = datas[i];
-					string teamId2 = rowData.GetString("teamId");
+					string rowTeamId = rowData.GetString("teamId");
 					string teamName = rowData.GetString("teamName");
-					int? num2 = rowData.GetInt("rank");
-					int rank = ((!num2.HasValue) ? 0 : num2.Value);
-					int? num3 = rowData.GetInt("LAST-totalFame");
-					int lastTotalFame = ((!num3.HasValue) ? 0 : num3.Value);
-					int? num4 = rowData.GetInt("LAST-xp");
-					int lastXp = ((!num4.HasValue) ? 0 : num4.Value);
+					int rank = rowData.GetInt("rank") ?? 0;
+					int lastTotalFame = rowData.GetInt("LAST-totalFame") ?? 0;
+					int lastXp = rowData.GetInt("LAST-xp") ?? 0;
 					int totalPower = 0;
 					string banner = string.Empty;
 					// Before the cache lookup, memberCount defaults to 1. It is only used once the
@@ -473,47 +453,43 @@ public partial class GameSparksManager : MonoBehaviour
 					bool useBlankMembersList = false;
 					if (extraData != null)
 					{
-						GSData cachedTeam = extraData.GetGSData(teamId2);
+						GSData cachedTeam = extraData.GetGSData(rowTeamId);
 						// A row becomes a clan only when the cache holds totalPower, banner and
 						// memberCount and reports at least one member. Other rows are still
 						// checked for the player's rank but are not listed.
 						if (cachedTeam != null && cachedTeam.ContainsKey("totalPower") && cachedTeam.ContainsKey("banner") && cachedTeam.ContainsKey("memberCount"))
 						{
-							int? num = cachedTeam.GetInt("totalPower");
-							totalPower = (num.HasValue ? num.Value : 0);
+							totalPower = cachedTeam.GetInt("totalPower") ?? 0;
 							banner = cachedTeam.GetString("banner");
-							int? num5 = cachedTeam.GetInt("memberCount");
-							memberCount = ((!num5.HasValue) ? 0 : num5.Value);
+							memberCount = cachedTeam.GetInt("memberCount") ?? 0;
 							if (memberCount > 0)
 							{
 								useBlankMembersList = true;
 							}
 						}
 					}
-					if (teamId2 == teamId)
+					if (rowTeamId == teamId)
 					{
 						clanPlayerRank = rank;
-						flag = true;
+						playerClanOnPage = true;
 					}
 					if (useBlankMembersList)
 					{
 						// The previous season's total fame is passed as totalRank and the previous
 						// xp as xp.
-						Clan clan = new Clan(teamId2, teamName, (string)null, (string)null, banner, (string)null, (string)null, 0, true, lastTotalFame, totalPower, rank, 0, ClanWarState.None, lastXp, 0, 0f, 0f, 0, 0, 0, 0);
+						Clan clan = new Clan(rowTeamId, teamName, null, null, banner, null, null, 0, true, lastTotalFame, totalPower, rank, 0, ClanWarState.None, lastXp, 0, 0f, 0f, 0, 0, 0, 0);
 						for (int j = 0; j < memberCount; j++)
 						{
-							ClanMember item = new ClanMember();
-							clan.members.Add(item);
+							clan.members.Add(new ClanMember());
 						}
 						clanList.Add(clan);
 					}
 				}
 				// If the player's clan is not on this page, the rank comes from playerTeamRanking
 				// (0 when absent) and Clan.Current is appended to the list as the last entry.
-				if (!flag && extraData != null)
+				if (!playerClanOnPage && extraData != null)
 				{
-					int? num6 = extraData.GetInt("playerTeamRanking");
-					clanPlayerRank = ((!num6.HasValue) ? 0 : num6.Value);
+					clanPlayerRank = extraData.GetInt("playerTeamRanking") ?? 0;
 					if (Clan.Current != null)
 					{
 						clanList.Add(Clan.Current);

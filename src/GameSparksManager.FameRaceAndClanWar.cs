@@ -30,38 +30,38 @@ public partial class GameSparksManager : MonoBehaviour
 				// A missing endTime becomes epoch 0 rather than leaving the value unset.
 				fameRaceLeaderboard.endTime = EpochToDateTime(scriptData.GetLong("endTime") ?? 0);
 				fameRaceLeaderboard.eventName = scriptData.GetString("eventId");
-				GSData item = scriptData.GetGSData("player");
+				GSData player = scriptData.GetGSData("player");
 				fameRaceLeaderboard.player = new FameRaceEntry
 				{
-					playerId = item.GetString("playerId"),
-					points = item.GetInt("points") ?? 0,
-					position = item.GetInt("index") ?? 0,
-					displayName = item.GetString("displayName"),
-					pictureURL = item.GetString("picture"),
-					location = item.GetInt("location") ?? 0,
-					teamId = item.GetString("teamId"),
-					teamName = item.GetString("teamName"),
-					experienceLevel = item.GetInt("experienceLevel") ?? 0,
-					headset = item.GetInt("headset") ?? 0
+					playerId = player.GetString("playerId"),
+					points = player.GetInt("points") ?? 0,
+					position = player.GetInt("index") ?? 0,
+					displayName = player.GetString("displayName"),
+					pictureURL = player.GetString("picture"),
+					location = player.GetInt("location") ?? 0,
+					teamId = player.GetString("teamId"),
+					teamName = player.GetString("teamName"),
+					experienceLevel = player.GetInt("experienceLevel") ?? 0,
+					headset = player.GetInt("headset") ?? 0
 				};
-				List<GSData> gSDataList = scriptData.GetGSDataList("before");
-				if (gSDataList != null)
+				List<GSData> beforeList = scriptData.GetGSDataList("before");
+				if (beforeList != null)
 				{
-					for (int i = 0; i < gSDataList.Count; i++)
+					for (int i = 0; i < beforeList.Count; i++)
 					{
-						GSData gSData = gSDataList[i];
+						GSData entry = beforeList[i];
 						FameRaceEntry fameRaceEntry = new FameRaceEntry
 						{
-							playerId = gSData.GetString("playerId"),
-							points = gSData.GetInt("points") ?? 0,
-							position = gSData.GetInt("index") ?? 0,
-							displayName = gSData.GetString("displayName"),
-							pictureURL = gSData.GetString("picture"),
-							location = gSData.GetInt("location") ?? 0,
-							teamId = gSData.GetString("teamId"),
-							teamName = gSData.GetString("teamName"),
-							experienceLevel = gSData.GetInt("experienceLevel") ?? 0,
-							headset = gSData.GetInt("headset") ?? 0
+							playerId = entry.GetString("playerId"),
+							points = entry.GetInt("points") ?? 0,
+							position = entry.GetInt("index") ?? 0,
+							displayName = entry.GetString("displayName"),
+							pictureURL = entry.GetString("picture"),
+							location = entry.GetInt("location") ?? 0,
+							teamId = entry.GetString("teamId"),
+							teamName = entry.GetString("teamName"),
+							experienceLevel = entry.GetInt("experienceLevel") ?? 0,
+							headset = entry.GetInt("headset") ?? 0
 						};
 						// Assumes FameRaceLeaderboard creates playersBefore. The entries keep the
 						// server's order.
@@ -82,8 +82,8 @@ public partial class GameSparksManager : MonoBehaviour
 		{
 			if (callback != null)
 			{
-				List<ClanWarDetails.WarAttackerEntry> list = new List<ClanWarDetails.WarAttackerEntry>();
-				long num = 0L;
+				List<ClanWarDetails.WarAttackerEntry> attackers = new List<ClanWarDetails.WarAttackerEntry>();
+				long lastEvent = 0L;
 				// On error, the list stays empty and the event id 0. An empty or missing attackers
 				// array gives null instead, which differs from the error case.
 				if (!response.HasErrors)
@@ -91,31 +91,31 @@ public partial class GameSparksManager : MonoBehaviour
 					GSData scriptData = response.ScriptData;
 					if (scriptData != null)
 					{
-						List<GSData> gSDataList = scriptData.GetGSDataList("attackers");
-						num = scriptData.GetLong("lastEvent") ?? 0L;
-						if (gSDataList != null && gSDataList.Count > 0)
+						List<GSData> attackerList = scriptData.GetGSDataList("attackers");
+						lastEvent = scriptData.GetLong("lastEvent") ?? 0L;
+						if (attackerList != null && attackerList.Count > 0)
 						{
-							for (int i = 0; i < gSDataList.Count; i++)
+							for (int i = 0; i < attackerList.Count; i++)
 							{
-								GSData gSData = gSDataList[i];
+								GSData attackerData = attackerList[i];
 								ClanWarDetails.WarAttackerEntry item = new ClanWarDetails.WarAttackerEntry
 								{
-									name = gSData.GetString("name"),
-									id = gSData.GetString("id"),
-									score = gSData.GetInt("score") ?? 0,
-									attackCount = gSData.GetInt("attackCount") ?? 0,
+									name = attackerData.GetString("name"),
+									id = attackerData.GetString("id"),
+									score = attackerData.GetInt("score") ?? 0,
+									attackCount = attackerData.GetInt("attackCount") ?? 0,
 									state = 1
 								};
-								list.Add(item);
+								attackers.Add(item);
 							}
 						}
 						else
 						{
-							list = null;
+							attackers = null;
 						}
 					}
 				}
-				callback(list, num, !response.HasErrors);
+				callback(attackers, lastEvent, !response.HasErrors);
 			}
 		});
 	}
@@ -135,48 +135,48 @@ public partial class GameSparksManager : MonoBehaviour
 	/// </summary>
 	static void ReadClanWarAttackers(LogEventResponse response, Action<List<ClanWarDetails.WarAttackerEntry>, long, bool> callback)
 	{
-		List<ClanWarDetails.WarAttackerEntry> list = new List<ClanWarDetails.WarAttackerEntry>();
-		long num = 0L;
+		List<ClanWarDetails.WarAttackerEntry> attackers = new List<ClanWarDetails.WarAttackerEntry>();
+		long lastEvent = 0L;
 		if (!response.HasErrors)
 		{
 			GSData scriptData = response.ScriptData;
 			if (scriptData != null)
 			{
-				bool? boolean = scriptData.GetBoolean("upToDate");
+				bool? upToDate = scriptData.GetBoolean("upToDate");
 				// Only an explicit true counts as up to date; a missing flag reads the result.
-				if (boolean.HasValue && boolean.Value)
+				if (upToDate.HasValue && upToDate.Value)
 				{
-					list = null;
+					attackers = null;
 				}
 				else
 				{
 					scriptData = scriptData.GetGSData("result");
 					if (scriptData != null)
 					{
-						List<GSData> gSDataList = scriptData.GetGSDataList("attackers");
-						num = scriptData.GetLong("lastEvent") ?? 0L;
-						if (gSDataList != null && gSDataList.Count > 0)
+						List<GSData> attackerList = scriptData.GetGSDataList("attackers");
+						lastEvent = scriptData.GetLong("lastEvent") ?? 0L;
+						if (attackerList != null && attackerList.Count > 0)
 						{
-							for (int i = 0; i < gSDataList.Count; i++)
+							for (int i = 0; i < attackerList.Count; i++)
 							{
-								ClanWarDetails.WarAttackerEntry warAttackerEntry = ReadClanWarAttacker(gSDataList[i]);
+								ClanWarDetails.WarAttackerEntry warAttackerEntry = ReadClanWarAttacker(attackerList[i]);
 								// Entries with a state of 0, or with no state at all (which
 								// defaults to 0), are dropped.
 								if (warAttackerEntry.state >= 1)
 								{
-									list.Add(warAttackerEntry);
+									attackers.Add(warAttackerEntry);
 								}
 							}
 						}
 						else
 						{
-							list = null;
+							attackers = null;
 						}
 					}
 				}
 			}
 		}
-		callback?.Invoke(list, num, !response.HasErrors);
+		callback?.Invoke(attackers, lastEvent, !response.HasErrors);
 	}
 
 	/// <summary>
@@ -206,53 +206,37 @@ public partial class GameSparksManager : MonoBehaviour
 					if (scriptData != null)
 					{
 						warArenaData = new ClanWarDetails.WarArenaData();
-						int score = scriptData.GetInt("score") ?? 0;
-						warArenaData.score = score;
-						float multiplier = scriptData.GetFloat("multiplier") ?? 0f;
-						warArenaData.multiplier = multiplier;
-						long nextAttack = scriptData.GetLong("nextAttack") ?? 0;
-						warArenaData.nextAttack = EpochToDateTime(nextAttack);
-						long lastStateChange = scriptData.GetLong("lastStateChange") ?? 0;
-						warArenaData.lastStateChange = EpochToDateTime(lastStateChange);
+						warArenaData.score = scriptData.GetInt("score") ?? 0;
+						warArenaData.multiplier = scriptData.GetFloat("multiplier") ?? 0f;
+						warArenaData.nextAttack = EpochToDateTime(scriptData.GetLong("nextAttack") ?? 0);
+						warArenaData.lastStateChange = EpochToDateTime(scriptData.GetLong("lastStateChange") ?? 0);
 						// Multipliers default to 1 when absent, clamps to 50, dead zones to 10
 						// and fame to 65. The plain multiplier defaults to 0.
-						float multiplier2 = scriptData.GetFloat("multiplier1") ?? 1;
-						warArenaData.multiplier1 = multiplier2;
-						float multiplier3 = scriptData.GetFloat("multiplier2") ?? 1f;
-						warArenaData.multiplier2 = multiplier3;
-						int clamp = scriptData.GetInt("clamp1") ?? 50;
-						warArenaData.clamp1 = clamp;
-						int clamp2 = scriptData.GetInt("clamp2") ?? 50;
-						warArenaData.clamp2 = clamp2;
-						int deadZone = scriptData.GetInt("deadZone1") ?? 10;
-						warArenaData.deadZone1 = deadZone;
-						int deadZone2 = scriptData.GetInt("deadZone2") ?? 10;
-						warArenaData.deadZone2 = deadZone2;
-						int fame = scriptData.GetInt("fame") ?? 65;
-						warArenaData.fame = fame;
-						int fame2 = scriptData.GetInt("fame1") ?? 65;
-						warArenaData.fame1 = fame2;
-						int fame3 = scriptData.GetInt("fame2") ?? 65;
-						warArenaData.fame2 = fame3;
-						long lastEventSeen = scriptData.GetLong("lastEvent") ?? 0;
-						warArenaData.lastEventSeen = lastEventSeen;
-						float heat = scriptData.GetFloat("heat1") ?? 0f;
-						warArenaData.heat1 = heat;
-						float heat2 = scriptData.GetFloat("heat2") ?? 0f;
-						warArenaData.heat2 = heat2;
-						List<GSData> gSDataList = scriptData.GetGSDataList("attackers");
-						if (gSDataList != null && gSDataList.Count > 0)
+						warArenaData.multiplier1 = scriptData.GetFloat("multiplier1") ?? 1;
+						warArenaData.multiplier2 = scriptData.GetFloat("multiplier2") ?? 1f;
+						warArenaData.clamp1 = scriptData.GetInt("clamp1") ?? 50;
+						warArenaData.clamp2 = scriptData.GetInt("clamp2") ?? 50;
+						warArenaData.deadZone1 = scriptData.GetInt("deadZone1") ?? 10;
+						warArenaData.deadZone2 = scriptData.GetInt("deadZone2") ?? 10;
+						warArenaData.fame = scriptData.GetInt("fame") ?? 65;
+						warArenaData.fame1 = scriptData.GetInt("fame1") ?? 65;
+						warArenaData.fame2 = scriptData.GetInt("fame2") ?? 65;
+						warArenaData.lastEventSeen = scriptData.GetLong("lastEvent") ?? 0;
+						warArenaData.heat1 = scriptData.GetFloat("heat1") ?? 0f;
+						warArenaData.heat2 = scriptData.GetFloat("heat2") ?? 0f;
+						List<GSData> attackerList = scriptData.GetGSDataList("attackers");
+						if (attackerList != null && attackerList.Count > 0)
 						{
-							for (int i = 0; i < gSDataList.Count; i++)
+							for (int i = 0; i < attackerList.Count; i++)
 							{
-								GSData gSData = gSDataList[i];
+								GSData attackerData = attackerList[i];
 								ClanWarDetails.WarAttackerEntry warAttackerEntry = new ClanWarDetails.WarAttackerEntry();
-								warAttackerEntry.id = gSData.GetString("id");
-								warAttackerEntry.name = gSData.GetString("name");
-								warAttackerEntry.score = gSData.GetInt("score") ?? 0;
-								warAttackerEntry.attackCount = gSData.GetInt("attackCount") ?? 0;
-								warAttackerEntry.state = gSData.GetInt("state") ?? 0;
-								warAttackerEntry.isYourTeam = gSData.GetBoolean("isYourTeam") ?? false;
+								warAttackerEntry.id = attackerData.GetString("id");
+								warAttackerEntry.name = attackerData.GetString("name");
+								warAttackerEntry.score = attackerData.GetInt("score") ?? 0;
+								warAttackerEntry.attackCount = attackerData.GetInt("attackCount") ?? 0;
+								warAttackerEntry.state = attackerData.GetInt("state") ?? 0;
+								warAttackerEntry.isYourTeam = attackerData.GetBoolean("isYourTeam") ?? false;
 								// Only attackers with a state of at least 1 are kept, as in
 								// ClanWarGetAttackers.
 								if (warAttackerEntry.state >= 1)
@@ -280,16 +264,16 @@ public partial class GameSparksManager : MonoBehaviour
 	}
 
 	/// <summary>An attacker of a reply (the war's attackers, a past war's record).</summary>
-	static ClanWarDetails.WarAttackerEntry ReadClanWarAttacker(GSData gSData)
+	static ClanWarDetails.WarAttackerEntry ReadClanWarAttacker(GSData attackerData)
 	{
 		return new ClanWarDetails.WarAttackerEntry
 		{
-			id = gSData.GetString("id"),
-			name = gSData.GetString("name"),
-			score = gSData.GetInt("score") ?? 0,
-			attackCount = gSData.GetInt("attackCount") ?? 0,
-			state = gSData.GetInt("state") ?? 0,
-			isYourTeam = gSData.GetBoolean("isYourTeam") ?? false
+			id = attackerData.GetString("id"),
+			name = attackerData.GetString("name"),
+			score = attackerData.GetInt("score") ?? 0,
+			attackCount = attackerData.GetInt("attackCount") ?? 0,
+			state = attackerData.GetInt("state") ?? 0,
+			isYourTeam = attackerData.GetBoolean("isYourTeam") ?? false
 		};
 	}
 
@@ -312,43 +296,35 @@ public partial class GameSparksManager : MonoBehaviour
 	}
 
 	/// <summary>A clan war team of a reply (the war's details, a past war's record).</summary>
-	static ClanWarDetails.WarTeamData ReadClanWarTeam(GSData gSData2)
+	static ClanWarDetails.WarTeamData ReadClanWarTeam(GSData teamData)
 	{
 		ClanWarDetails.WarTeamData warTeamData = new ClanWarDetails.WarTeamData();
-		warTeamData.teamId = gSData2.GetString("id");
-		warTeamData.teamName = gSData2.GetString("teamName");
-		warTeamData.bannerBase64 = gSData2.GetString("banner");
-		int warPoints = gSData2.GetIntSafe("warPoints") ?? 0;
-		warTeamData.warPoints = warPoints;
-		int totalRank = gSData2.GetIntSafe("totalRank") ?? 0;
-		warTeamData.totalRank = totalRank;
-		int totalPrestige = gSData2.GetIntSafe("totalPrestige") ?? 0;
-		warTeamData.totalPrestige = totalPrestige;
-		int memberCount = gSData2.GetIntSafe("memberCount") ?? 0;
-		warTeamData.memberCount = memberCount;
-		int xp2 = gSData2.GetIntSafe("xp") ?? 0;
-		warTeamData.xp = xp2;
-		GSData gSData3 = gSData2.GetGSData("orders");
-		if (gSData3 != null)
+		warTeamData.teamId = teamData.GetString("id");
+		warTeamData.teamName = teamData.GetString("teamName");
+		warTeamData.bannerBase64 = teamData.GetString("banner");
+		warTeamData.warPoints = teamData.GetIntSafe("warPoints") ?? 0;
+		warTeamData.totalRank = teamData.GetIntSafe("totalRank") ?? 0;
+		warTeamData.totalPrestige = teamData.GetIntSafe("totalPrestige") ?? 0;
+		warTeamData.memberCount = teamData.GetIntSafe("memberCount") ?? 0;
+		warTeamData.xp = teamData.GetIntSafe("xp") ?? 0;
+		GSData orders = teamData.GetGSData("orders");
+		if (orders != null)
 		{
 			// Orders arrive as an object keyed by string, not as a list, so
 			// they are added in the order the keys are enumerated.
-			foreach (string key in gSData3.BaseData.Keys)
+			foreach (string key in orders.BaseData.Keys)
 			{
 				// The direct cast assumes every value under orders is itself
 				// an object.
-				GSData gSData4 = (GSData)gSData3.BaseData[key];
-				if (gSData4 != null)
+				GSData orderData = (GSData)orders.BaseData[key];
+				if (orderData != null)
 				{
 					ClanWarDetails.WarOrder warOrder = new ClanWarDetails.WarOrder();
-					warOrder.playerId = gSData4.GetString("playerId");
-					int orderType = gSData4.GetIntSafe("orderType") ?? 0;
-					warOrder.orderType = orderType;
-					int targetIndex = gSData4.GetIntSafe("targetIndex") ?? 0;
-					warOrder.targetIndex = targetIndex;
-					warOrder.extraData = gSData4.GetString("extraData");
-					long time = gSData4.GetLongSafe("time") ?? 0;
-					warOrder.time = EpochToDateTime(time);
+					warOrder.playerId = orderData.GetString("playerId");
+					warOrder.orderType = orderData.GetIntSafe("orderType") ?? 0;
+					warOrder.targetIndex = orderData.GetIntSafe("targetIndex") ?? 0;
+					warOrder.extraData = orderData.GetString("extraData");
+					warOrder.time = EpochToDateTime(orderData.GetLongSafe("time") ?? 0);
 					warTeamData.orders.Add(warOrder);
 				}
 			}
@@ -366,24 +342,15 @@ public partial class GameSparksManager : MonoBehaviour
 		{
 			GSData scriptData = response.ScriptData;
 			clanWarDetails = new ClanWarDetails();
-			int yourScore = scriptData.GetIntSafe("YourScore") ?? 0;
-			clanWarDetails.yourScore = yourScore;
-			int enemyScore = scriptData.GetIntSafe("EnemyScore") ?? 0;
-			clanWarDetails.enemyScore = enemyScore;
-			int xp = scriptData.GetIntSafe("XP") ?? 0;
-			clanWarDetails.xp = xp;
-			int fame = scriptData.GetIntSafe("Fame") ?? 0;
-			clanWarDetails.fame = fame;
-			int reward = scriptData.GetIntSafe("reward1") ?? 0;
-			clanWarDetails.reward1 = reward;
-			int reward2 = scriptData.GetIntSafe("reward2") ?? 0;
-			clanWarDetails.reward2 = reward2;
-			int reward3 = scriptData.GetIntSafe("reward3") ?? 0;
-			clanWarDetails.reward3 = reward3;
-			int timeLeft = scriptData.GetIntSafe("TimeLeft") ?? 0;
-			clanWarDetails.timeLeft = MSToTimeSpan(timeLeft);
-			long lastHeartbeat = scriptData.GetLongSafe("LastHeartbeat") ?? 0;
-			clanWarDetails.lastHeartbeat = EpochToDateTime(lastHeartbeat);
+			clanWarDetails.yourScore = scriptData.GetIntSafe("YourScore") ?? 0;
+			clanWarDetails.enemyScore = scriptData.GetIntSafe("EnemyScore") ?? 0;
+			clanWarDetails.xp = scriptData.GetIntSafe("XP") ?? 0;
+			clanWarDetails.fame = scriptData.GetIntSafe("Fame") ?? 0;
+			clanWarDetails.reward1 = scriptData.GetIntSafe("reward1") ?? 0;
+			clanWarDetails.reward2 = scriptData.GetIntSafe("reward2") ?? 0;
+			clanWarDetails.reward3 = scriptData.GetIntSafe("reward3") ?? 0;
+			clanWarDetails.timeLeft = MSToTimeSpan(scriptData.GetIntSafe("TimeLeft") ?? 0);
+			clanWarDetails.lastHeartbeat = EpochToDateTime(scriptData.GetLongSafe("LastHeartbeat") ?? 0);
 			bool? isDetailed = scriptData.GetBoolean("IsDetailed");
 			clanWarDetails.isDetailed = isDetailed.HasValue && isDetailed.Value;
 			bool? isParticipant = scriptData.GetBoolean("IsParticipant");
@@ -393,75 +360,52 @@ public partial class GameSparksManager : MonoBehaviour
 			if (clanWarDetails.isDetailed)
 			{
 				ClanWarDetails.ExtraData extraData = new ClanWarDetails.ExtraData();
-				GSData gSData = scriptData.GetGSData("Details");
-				extraData.ownerTeamId = gSData.GetString("ownerTeamID");
-				long warStartedAt = gSData.GetLongSafe("warStartedAt") ?? 0;
-				extraData.warStartedAt = EpochToDateTime(warStartedAt);
-				long endDate = gSData.GetLongSafe("endDate") ?? 0;
-				extraData.endDate = EpochToDateTime(endDate);
-				long lastEventEpoch = gSData.GetLongSafe("lastEvent") ?? 0;
-				extraData.lastEventEpoch = lastEventEpoch;
-				int deadZone = gSData.GetIntSafe("deadZone") ?? 10;
-				extraData.deadZone = deadZone;
-				int clamp = gSData.GetIntSafe("clamp") ?? 50;
-				extraData.clamp = clamp;
-				int compatVersion = gSData.GetIntSafe("compatVersion") ?? 0;
-				extraData.compatVersion = compatVersion;
-				int tier = gSData.GetIntSafe("tier") ?? 0;
-				extraData.tier = tier;
-				int yourXP = gSData.GetIntSafe("yourXP") ?? 0;
-				extraData.yourXP = yourXP;
-				int yourFame = gSData.GetIntSafe("yourFame") ?? 0;
-				extraData.yourFame = yourFame;
-				int maxXP = gSData.GetIntSafe("maxXP") ?? 0;
-				extraData.maxXP = maxXP;
-				int maxFame = gSData.GetIntSafe("maxFame") ?? 0;
-				extraData.maxFame = maxFame;
-				List<GSData> gSDataList = gSData.GetGSDataList("teams");
-				List<GSData> gSDataList2 = gSData.GetGSDataList("arenas");
+				GSData details = scriptData.GetGSData("Details");
+				extraData.ownerTeamId = details.GetString("ownerTeamID");
+				extraData.warStartedAt = EpochToDateTime(details.GetLongSafe("warStartedAt") ?? 0);
+				extraData.endDate = EpochToDateTime(details.GetLongSafe("endDate") ?? 0);
+				extraData.lastEventEpoch = details.GetLongSafe("lastEvent") ?? 0;
+				extraData.deadZone = details.GetIntSafe("deadZone") ?? 10;
+				extraData.clamp = details.GetIntSafe("clamp") ?? 50;
+				extraData.compatVersion = details.GetIntSafe("compatVersion") ?? 0;
+				extraData.tier = details.GetIntSafe("tier") ?? 0;
+				extraData.yourXP = details.GetIntSafe("yourXP") ?? 0;
+				extraData.yourFame = details.GetIntSafe("yourFame") ?? 0;
+				extraData.maxXP = details.GetIntSafe("maxXP") ?? 0;
+				extraData.maxFame = details.GetIntSafe("maxFame") ?? 0;
+				List<GSData> teamList = details.GetGSDataList("teams");
+				List<GSData> arenaList = details.GetGSDataList("arenas");
 				// Teams and arenas are filled only when both lists are present. If either one
 				// is missing, both stay as they were when ExtraData was built.
-				if (gSDataList != null && gSDataList2 != null)
+				if (teamList != null && arenaList != null)
 				{
-					for (int i = 0; i < gSDataList.Count; i++)
+					for (int i = 0; i < teamList.Count; i++)
 					{
-						extraData.teams.Add(ReadClanWarTeam(gSDataList[i]));
+						extraData.teams.Add(ReadClanWarTeam(teamList[i]));
 					}
-					for (int j = 0; j < gSDataList2.Count; j++)
+					for (int j = 0; j < arenaList.Count; j++)
 					{
-						GSData gSData5 = gSDataList2[j];
+						GSData arenaData = arenaList[j];
 						ClanWarDetails.WarArenaData warArenaData = new ClanWarDetails.WarArenaData();
-						int score = gSData5.GetIntSafe("score") ?? 0;
-						warArenaData.score = score;
+						warArenaData.score = arenaData.GetIntSafe("score") ?? 0;
 						// A missing multiplier defaults to 1 here, but to 0 in
 						// UpgradeClanWarArena.
-						float multiplier = gSData5.GetFloat("multiplier") ?? 1f;
-						warArenaData.multiplier = multiplier;
-						long nextAttack = gSData5.GetLongSafe("nextAttack") ?? 0;
-						warArenaData.nextAttack = EpochToDateTime(nextAttack);
-						long lastStateChange = gSData5.GetLongSafe("lastStateChange") ?? 0;
-						warArenaData.lastStateChange = EpochToDateTime(lastStateChange);
-						float multiplier2 = gSData5.GetFloat("multiplier1") ?? 1f;
-						warArenaData.multiplier1 = multiplier2;
-						float multiplier3 = gSData5.GetFloat("multiplier2") ?? 1f;
-						warArenaData.multiplier2 = multiplier3;
+						warArenaData.multiplier = arenaData.GetFloat("multiplier") ?? 1f;
+						warArenaData.nextAttack = EpochToDateTime(arenaData.GetLongSafe("nextAttack") ?? 0);
+						warArenaData.lastStateChange = EpochToDateTime(arenaData.GetLongSafe("lastStateChange") ?? 0);
+						warArenaData.multiplier1 = arenaData.GetFloat("multiplier1") ?? 1f;
+						warArenaData.multiplier2 = arenaData.GetFloat("multiplier2") ?? 1f;
 						// Per-arena clamp and dead zone fall back to the war-wide values read
 						// above. With no arena or war-wide value, clamp ends at 50 and the
 						// dead zone at 10.
-						int clamp2 = gSData5.GetIntSafe("clamp1") ?? extraData.clamp;
-						warArenaData.clamp1 = clamp2;
-						int clamp3 = gSData5.GetIntSafe("clamp2") ?? extraData.clamp;
-						warArenaData.clamp2 = clamp3;
-						int deadZone2 = gSData5.GetIntSafe("deadZone1") ?? extraData.deadZone;
-						warArenaData.deadZone1 = deadZone2;
-						int deadZone3 = gSData5.GetIntSafe("deadZone2") ?? extraData.deadZone;
-						warArenaData.deadZone2 = deadZone3;
+						warArenaData.clamp1 = arenaData.GetIntSafe("clamp1") ?? extraData.clamp;
+						warArenaData.clamp2 = arenaData.GetIntSafe("clamp2") ?? extraData.clamp;
+						warArenaData.deadZone1 = arenaData.GetIntSafe("deadZone1") ?? extraData.deadZone;
+						warArenaData.deadZone2 = arenaData.GetIntSafe("deadZone2") ?? extraData.deadZone;
 						// Heat is read as an integer here, while the arena upgrade reads it as
 						// a float, so fractional heat is not kept on this path.
-						int heat = gSData5.GetIntSafe("heat1") ?? 0;
-						warArenaData.heat1 = heat;
-						int heat2 = gSData5.GetIntSafe("heat2") ?? 0;
-						warArenaData.heat2 = heat2;
+						warArenaData.heat1 = arenaData.GetIntSafe("heat1") ?? 0;
+						warArenaData.heat2 = arenaData.GetIntSafe("heat2") ?? 0;
 						extraData.arenas.Add(warArenaData);
 					}
 				}
@@ -470,15 +414,15 @@ public partial class GameSparksManager : MonoBehaviour
 		}
 		if (callback != null)
 		{
-			bool obj = false;
+			bool ending = false;
 			// ENDING is read only on a successful response that has script data, and only when
 			// the key is present; otherwise the third callback argument stays false.
 			if (!response.HasErrors && response.ScriptData != null && response.ScriptData.ContainsKey("ENDING"))
 			{
-				bool? boolean = response.ScriptData.GetBoolean("ENDING");
-				obj = boolean.HasValue && boolean.Value;
+				bool? endingFlag = response.ScriptData.GetBoolean("ENDING");
+				ending = endingFlag.HasValue && endingFlag.Value;
 			}
-			callback(clanWarDetails, !response.HasErrors, obj);
+			callback(clanWarDetails, !response.HasErrors, ending);
 		}
 	}
 }

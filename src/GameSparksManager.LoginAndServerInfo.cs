@@ -12,8 +12,7 @@ public partial class GameSparksManager : MonoBehaviour
 	{
 		new LogEventRequest().SetEventKey("CreateProfile").SetEventAttribute("PlayerId", playerId).Send(delegate(LogEventResponse response)
 		{
-			bool flag = _OnCompleted != null;
-			if (flag)
+			if (_OnCompleted != null)
 			{
 				_OnCompleted(response);
 			}
@@ -42,8 +41,7 @@ public partial class GameSparksManager : MonoBehaviour
 				// the server clock rather than the device clock.
 				userInfo.SetLastTimeWriteOnlineUtc(TimeManager.Instance.GetServerTime());
 			}
-			bool flag = _OnRequestCompleted != null;
-			if (flag)
+			if (_OnRequestCompleted != null)
 			{
 				_OnRequestCompleted(response);
 			}
@@ -56,9 +54,8 @@ public partial class GameSparksManager : MonoBehaviour
 	/// </summary>
 	public bool TryAddMissingEvent(long eventTime, string eventId)
 	{
-		bool flag = this.missingEventIds.Contains(eventId);
 		bool result;
-		if (flag)
+		if (this.missingEventIds.Contains(eventId))
 		{
 			result = false;
 		}
@@ -69,8 +66,7 @@ public partial class GameSparksManager : MonoBehaviour
 			this.missingEventIds.Add(eventId);
 			// Only a change of id restarts the count at 1. Repeats of the same id count up, and
 			// the fourth one trips the reset.
-			bool flag2 = this.invalidEventId != eventId;
-			if (flag2)
+			if (this.invalidEventId != eventId)
 			{
 				this.invalidEventId = eventId;
 				this.invalidEventIdRetryCount = 1;
@@ -78,8 +74,7 @@ public partial class GameSparksManager : MonoBehaviour
 			else
 			{
 				this.invalidEventIdRetryCount++;
-				bool flag3 = this.invalidEventIdRetryCount > 3;
-				if (flag3)
+				if (this.invalidEventIdRetryCount > 3)
 				{
 					// After the reset, the cleared set lets every id count as new again, and the
 					// caller gets false for this one.
@@ -99,12 +94,10 @@ public partial class GameSparksManager : MonoBehaviour
 		new LogEventRequest().SetEventKey("playerLogin").Send(delegate(LogEventResponse response)
 		{
 			UserInfo userInfo = null;
-			bool flag = !response.HasErrors && response.ScriptData != null;
-			if (flag)
+			if (!response.HasErrors && response.ScriptData != null)
 			{
 				GSData gsdata = response.ScriptData.GetGSData("player");
-				bool flag2 = gsdata != null;
-				if (flag2)
+				if (gsdata != null)
 				{
 					userInfo = new UserInfo();
 					// Each stat is written to both the OLD field and the current field, so the two
@@ -136,11 +129,9 @@ public partial class GameSparksManager : MonoBehaviour
 					// OnLoad runs before the multiplayer events and write times are set, so it
 					// only sees the fields above.
 					userInfo.OnLoad();
-					bool flag5 = gsdata.ContainsKey("multiplayerEvents");
-					if (flag5)
+					if (gsdata.ContainsKey("multiplayerEvents"))
 					{
-						IDictionary<string, object> baseData = gsdata.GetGSData("multiplayerEvents").BaseData;
-						foreach (KeyValuePair<string, object> keyValuePair in baseData)
+						foreach (KeyValuePair<string, object> keyValuePair in gsdata.GetGSData("multiplayerEvents").BaseData)
 						{
 							// An event entry that is not a string or will not parse is skipped, so
 							// one bad entry does not fail the whole login.
@@ -156,19 +147,17 @@ public partial class GameSparksManager : MonoBehaviour
 					}
 					// "time" is in milliseconds since the Unix epoch, in UTC. If it is missing the
 					// time becomes the epoch itself, 1970-01-01.
-					long? @long = gsdata.GetLong("time");
-					long num = (@long != null) ? @long.Value : 0L;
-					double value2 = Convert.ToDouble(num);
+					long? time = gsdata.GetLong("time");
+					long milliseconds = (time != null) ? time.Value : 0L;
 					DateTime t = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-					DateTime dateTimeServer = t.AddMilliseconds(value2);
+					DateTime dateTimeServer = t.AddMilliseconds(Convert.ToDouble(milliseconds));
 					// The local and online write times are both set from the server value, so they
 					// match right after login.
 					userInfo.SetLastTimeWriteLocalUtc(dateTimeServer);
 					userInfo.SetLastTimeWriteOnlineUtc(dateTimeServer);
 				}
 			}
-			bool flag4 = _OnRequestCompleted != null;
-			if (flag4)
+			if (_OnRequestCompleted != null)
 			{
 				// Success needs both an error-free response and a "player" block. Without either,
 				// the callback gets a null UserInfo and false.
@@ -181,8 +170,7 @@ public partial class GameSparksManager : MonoBehaviour
 	{
 		new LogEventRequest().SetEventKey("saveDevice").SetEventAttribute("device", GameSparksManager.getDeviceInfo()).Send(delegate(LogEventResponse _response)
 		{
-			bool flag = _OnCompleted != null;
-			if (flag)
+			if (_OnCompleted != null)
 			{
 				_OnCompleted(_response);
 			}
@@ -194,11 +182,10 @@ public partial class GameSparksManager : MonoBehaviour
 		new LogEventRequest().SetEventKey("locationCheck").Send(delegate(LogEventResponse response)
 		{
 			// ScriptData is read without a null check when the response has no errors.
-			string arg = (!response.HasErrors) ? response.ScriptData.GetString("country") : string.Empty;
-			bool flag = _onComplete != null;
-			if (flag)
+			string country = (!response.HasErrors) ? response.ScriptData.GetString("country") : string.Empty;
+			if (_onComplete != null)
 			{
-				_onComplete(arg, response);
+				_onComplete(country, response);
 			}
 		});
 	}
@@ -212,14 +199,13 @@ public partial class GameSparksManager : MonoBehaviour
 			DateTime t = DateTime.UtcNow;
 			if (!response.HasErrors)
 			{
-				long? @long = response.ScriptData.GetLong("serverTime");
+				long? serverTime = response.ScriptData.GetLong("serverTime");
 				// If "serverTime" is missing, the result is the 1970 epoch, not the device time.
-				long num = (@long != null) ? @long.Value : 0L;
+				long milliseconds = (serverTime != null) ? serverTime.Value : 0L;
 				t = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-				t = t.AddMilliseconds((double)num);
+				t = t.AddMilliseconds(milliseconds);
 			}
-			bool flag = _onComplete != null;
-			if (flag)
+			if (_onComplete != null)
 			{
 				_onComplete(new DateTime?(t));
 			}
@@ -231,8 +217,7 @@ public partial class GameSparksManager : MonoBehaviour
 		new LogEventRequest().SetEventKey("UpdateVersion").Send(delegate(LogEventResponse response)
 		{
 			UpdateInfo updateInfo = new UpdateInfo();
-			bool hasErrors = response.HasErrors;
-			if (hasErrors)
+			if (response.HasErrors)
 			{
 				if (_OnComplete != null)
 				{
@@ -240,35 +225,30 @@ public partial class GameSparksManager : MonoBehaviour
 				}
 				return;
 			}
-			bool flag = response.ScriptData != null;
-			if (flag)
+			if (response.ScriptData != null)
 			{
-				string @string = response.ScriptData.GetString("AndroidGameVersion");
-				string string2 = response.ScriptData.GetString("AndroidForcedUpdate");
-				bool flag2 = @string != null;
-				if (flag2)
+				string androidGameVersion = response.ScriptData.GetString("AndroidGameVersion");
+				string androidForcedUpdate = response.ScriptData.GetString("AndroidForcedUpdate");
+				if (androidGameVersion != null)
 				{
-					updateInfo.minimumVersion = @string;
+					updateInfo.minimumVersion = androidGameVersion;
 				}
-				bool flag3 = string2 != null;
-				if (flag3)
+				if (androidForcedUpdate != null)
 				{
 					// bool.Parse throws on anything other than "true" or "false", ignoring case.
-					updateInfo.isRequired = bool.Parse(string2);
-					bool flag4 = GameFSM.Instance != null;
-					if (flag4)
+					updateInfo.isRequired = bool.Parse(androidForcedUpdate);
+					if (GameFSM.Instance != null)
 					{
 						// Play is blocked only when the update is required and the server's
 						// minimum version is newer than the installed one.
-						updateInfo.playForbidden = (GameFSM.Instance.IsVersionGreater(@string, GameFSM.Instance.gameVersion) && updateInfo.isRequired);
+						updateInfo.playForbidden = (GameFSM.Instance.IsVersionGreater(androidGameVersion, GameFSM.Instance.gameVersion) && updateInfo.isRequired);
 					}
 				}
 				// The save game's updateInfo is stored only when ScriptData is present, not on an
 				// error response.
 				GameFSM.userSaveGame.updateInfo = updateInfo;
 			}
-			bool flag5 = _OnComplete != null;
-			if (flag5)
+			if (_OnComplete != null)
 			{
 				_OnComplete(updateInfo, response);
 			}
@@ -279,11 +259,10 @@ public partial class GameSparksManager : MonoBehaviour
 	{
 		new LogEventRequest().SetEventKey("playerBanCheck").Send(delegate(LogEventResponse response)
 		{
-			BanInfo arg = this.ParseBanInfo(response.ScriptData);
-			bool flag = _OnComplete != null;
-			if (flag)
+			BanInfo banInfo = this.ParseBanInfo(response.ScriptData);
+			if (_OnComplete != null)
 			{
-				_OnComplete(arg);
+				_OnComplete(banInfo);
 			}
 		});
 	}
@@ -292,8 +271,7 @@ public partial class GameSparksManager : MonoBehaviour
 	{
 		new LogEventRequest().SetEventKey("CRASHREPORT").SetEventAttribute("logs", log.logsText).Send(delegate(LogEventResponse response)
 		{
-			bool flag = _OnComplete != null;
-			if (flag)
+			if (_OnComplete != null)
 			{
 				_OnComplete(response);
 			}
@@ -305,8 +283,7 @@ public partial class GameSparksManager : MonoBehaviour
 		new LogEventRequest().SetEventKey("COLLECTIONENTRYWRITEONCE").SetEventAttribute("COLLECTIONNAME", collectionName).SetEventAttribute("baseID", entryId).Send(delegate(LogEventResponse _response)
 		{
 			T responseData = default(T);
-			bool hasErrors = _response.HasErrors;
-			if (hasErrors)
+			if (_response.HasErrors)
 			{
 				if (_OnComplete != null)
 				{
@@ -329,24 +306,22 @@ public partial class GameSparksManager : MonoBehaviour
 	{
 		new LogEventRequest().SetEventKey("leaderboardSnapshot").Send(delegate(LogEventResponse response)
 		{
-			Dictionary<string, object> arg = null;
-			bool flag2 = !response.HasErrors;
-			if (flag2)
+			Dictionary<string, object> leaderboard = null;
+			if (!response.HasErrors)
 			{
 				GSData gsdata = response.ScriptData.GetGSData("result");
 				if (gsdata != null)
 				{
 					// BaseData is cast to Dictionary, which throws if the underlying type is a
 					// different IDictionary.
-					arg = (Dictionary<string, object>)gsdata.BaseData;
+					leaderboard = (Dictionary<string, object>)gsdata.BaseData;
 				}
 			}
-			bool flag3 = callback != null;
-			if (flag3)
+			if (callback != null)
 			{
 				// Success is reported as true even when "result" is missing, and then the
 				// dictionary is null.
-				callback(arg, !response.HasErrors);
+				callback(leaderboard, !response.HasErrors);
 			}
 		});
 	}
@@ -355,8 +330,7 @@ public partial class GameSparksManager : MonoBehaviour
 	{
 		new LogEventRequest().SetEventKey("serverConstantsGet").Send(delegate(LogEventResponse response)
 		{
-			bool flag = _OnComplete != null;
-			if (flag)
+			if (_OnComplete != null)
 			{
 				_OnComplete(response);
 			}

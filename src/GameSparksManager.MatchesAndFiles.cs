@@ -240,8 +240,7 @@ public partial class GameSparksManager : MonoBehaviour
 				{
 						// ScriptData is only parsed when a callback exists, since the parse only
 						// feeds the callback.
-						GSData scriptData2 = response.ScriptData;
-						ScriptDataUtils.GetCombatSimulationData(scriptData2, out result);
+						ScriptDataUtils.GetCombatSimulationData(response.ScriptData, out result);
 
 						// Kept out of the build: another program's per-side stats (combatPlayerA/B, player/enemy start values) that no class of the game has.
 #if ONGOING_MATCH_START_STATS
@@ -290,8 +289,8 @@ public partial class GameSparksManager : MonoBehaviour
 		if (onlineActivated && GameSparks.Core.GS.Available)
 		{
 			// The simulator state travels to the server as a serialized string.
-			string value = GFFSerializator<CombatSimulator.CombatSimulatorData>.Serialize(_combatSimulatorData);
-			new LogEventRequest_UPDATE_ONGOING_MATCH_SIMULATION_DATA().Set_ongoingMatchId(_ongoingMatchId).Set_combatSimulationDataJson(value).Send(delegate(LogEventResponse response)
+			string combatSimulationDataJson = GFFSerializator<CombatSimulator.CombatSimulatorData>.Serialize(_combatSimulatorData);
+			new LogEventRequest_UPDATE_ONGOING_MATCH_SIMULATION_DATA().Set_ongoingMatchId(_ongoingMatchId).Set_combatSimulationDataJson(combatSimulationDataJson).Send(delegate(LogEventResponse response)
 			{
 				if (_onComplete != null)
 				{
@@ -350,7 +349,7 @@ public partial class GameSparksManager : MonoBehaviour
 			// targetId is sent even when playerID is null, so the upload then carries a null
 			// target.
 			GSRequestData sendData = new GSRequestData().AddString("targetId", playerID);
-			GSRequestData scriptData = new GSRequestData((IDictionary<string, object>)new Dictionary<string, object> { { "Filename", filename } });
+			GSRequestData scriptData = new GSRequestData(new Dictionary<string, object> { { "Filename", filename } });
 			if (updateUserInfo)
 			{
 				UserInfo userInfo = GameFSM.userSaveGame.GetUserInfo();
@@ -359,7 +358,7 @@ public partial class GameSparksManager : MonoBehaviour
 				{
 					dictionary.Add(multiplayerEvent.Key, UserInfo.MultiplayerEvent.ToJSON(multiplayerEvent.Value));
 				}
-				GSData jSON = new GSData(dictionary);
+				GSData multiplayerEvents = new GSData(dictionary);
 				string customUserName = userInfo.GetUserName();
 				int playerPower = userInfo.GetPlayerPower();
 				int xP = userInfo.GetXp();
@@ -367,7 +366,6 @@ public partial class GameSparksManager : MonoBehaviour
 				int fame = userInfo.GetFame();
 				int prestige = userInfo.GetPrestige();
 				string nationality = userInfo.nationality;
-				GSData multiplayerEvents = jSON;
 				int division = userInfo.GetDivision();
 				// A profile under maintenance reports the fixed device name "Studio Support"
 				// instead of the real device, here and in UploadUserInfo.
@@ -377,50 +375,48 @@ public partial class GameSparksManager : MonoBehaviour
 				string fightersName = GameFSM.gameData.GetFightersName();
 				// iconIndex is always sent as 0 from this path.
 				int iconIndex = 0;
-				int resource = GFFResourcesManager.Instance.GetResource(ResourceTypes.HARD_COIN, true);
-				int resource2 = GFFResourcesManager.Instance.GetResource(ResourceTypes.WOOD, true);
-				int resource3 = GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD, true);
+				int gems = GFFResourcesManager.Instance.GetResource(ResourceTypes.HARD_COIN, true);
+				int wood = GFFResourcesManager.Instance.GetResource(ResourceTypes.WOOD, true);
+				int gold = GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD, true);
 				// Highest fighter meta level; stays 0 when gameData is null or has no fighters.
-				int num = 0;
+				int maxMetaLevel = 0;
 				if (GameFSM.gameData != null)
 				{
 					for (int i = 0; i < GameFSM.gameData.fighters.Count; i++)
 					{
 						int metaLevel = GameFSM.gameData.fighters[i].GetMetaLevel(true);
-						if (metaLevel > num)
+						if (metaLevel > maxMetaLevel)
 						{
-							num = metaLevel;
+							maxMetaLevel = metaLevel;
 						}
 					}
 				}
 				int multiplayerAttackSeasonIndex = userInfo.multiplayerAttackSeasonIndex;
-				IDictionary<string, object> dictionary2 = new Dictionary<string, object>();
-				dictionary2.Add("customUserName", customUserName);
-				dictionary2.Add("playerPower", playerPower);
-				dictionary2.Add("XP", xP);
-				dictionary2.Add("level", level);
-				dictionary2.Add("fame", fame);
-				dictionary2.Add("prestige", prestige);
+				IDictionary<string, object> userInfoData = new Dictionary<string, object>();
+				userInfoData.Add("customUserName", customUserName);
+				userInfoData.Add("playerPower", playerPower);
+				userInfoData.Add("XP", xP);
+				userInfoData.Add("level", level);
+				userInfoData.Add("fame", fame);
+				userInfoData.Add("prestige", prestige);
 				// "_a" carries the same value as "fame"; both keys are filled from one read.
-				dictionary2.Add("_a", fame);
-				dictionary2.Add("nationality", nationality);
-				dictionary2.Add("multiplayerEvents", multiplayerEvents);
-				dictionary2.Add("division", division);
-				dictionary2.Add("deviceName", deviceName);
-				dictionary2.Add("gameVersion", gameVersion);
-				dictionary2.Add("compatibilityVersion", compatibilityVersion);
-				dictionary2.Add("gladiatorsName", fightersName);
-				dictionary2.Add("iconIndex", iconIndex);
-				dictionary2.Add("gems", resource);
-				dictionary2.Add("wood", resource2);
-				dictionary2.Add("gold", resource3);
-				dictionary2.Add("maxGladiatorLevel", num);
-				dictionary2.Add("seasonIndex", multiplayerAttackSeasonIndex);
-				GSData value = new GSData(dictionary2);
-				sendData.Add("userInfo", value);
+				userInfoData.Add("_a", fame);
+				userInfoData.Add("nationality", nationality);
+				userInfoData.Add("multiplayerEvents", multiplayerEvents);
+				userInfoData.Add("division", division);
+				userInfoData.Add("deviceName", deviceName);
+				userInfoData.Add("gameVersion", gameVersion);
+				userInfoData.Add("compatibilityVersion", compatibilityVersion);
+				userInfoData.Add("gladiatorsName", fightersName);
+				userInfoData.Add("iconIndex", iconIndex);
+				userInfoData.Add("gems", gems);
+				userInfoData.Add("wood", wood);
+				userInfoData.Add("gold", gold);
+				userInfoData.Add("maxGladiatorLevel", maxMetaLevel);
+				userInfoData.Add("seasonIndex", multiplayerAttackSeasonIndex);
+				sendData.Add("userInfo", new GSData(userInfoData));
 				// Milliseconds since the Unix epoch in UTC, e.g. 1970-01-01 00:00:01 gives 1000.
-				long value2 = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMilliseconds;
-				sendData.Add("time", value2);
+				sendData.Add("time", (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMilliseconds);
 			}
 			// The upload URL is requested first; the bytes only go out after the response, through
 			// the overload that takes the response.
@@ -625,14 +621,14 @@ public partial class GameSparksManager : MonoBehaviour
 		request.Set_COUNTRY(country);
 		request.Send(delegate(LogEventResponse response)
 		{
-			bool obj = false;
+			bool success = false;
 			if (!response.HasErrors)
 			{
-				obj = true;
+				success = true;
 			}
 			if (callback != null)
 			{
-				callback(obj);
+				callback(success);
 			}
 		});
 	}

@@ -43,13 +43,13 @@ public partial class GameSparksManager : MonoBehaviour
 			.Set_targetPlayerId(targetPlayerId)
 								   .Send(response =>
 		                              {
-			int num = 0;
+			int numDonations = 0;
 			
 			if (!response.HasErrors && response.ScriptData != null)
 			{
 				var data = response.ScriptData.GetGSData("data");
 				// GetInt returns a nullable, and Value throws if numDonations is absent.
-				num = data.GetInt("numDonations").Value;
+				numDonations = data.GetInt("numDonations").Value;
 			}
 			else
 			{
@@ -57,7 +57,7 @@ public partial class GameSparksManager : MonoBehaviour
 			}
 			
 			if (callback != null)
-				callback(num, !response.HasErrors);
+				callback(numDonations, !response.HasErrors);
 		});
 	}
 
@@ -72,13 +72,13 @@ public partial class GameSparksManager : MonoBehaviour
 			.Set_maxDonations(maxDonations)
 				.Send(response =>
 		{
-			int num = 0;
+			int numDonations = 0;
 
 			if (!response.HasErrors && response.ScriptData != null)
 			{
 				var data = response.ScriptData.GetGSData("data");
 				// As above, a missing numDonations makes Value throw inside the response handler.
-				num = data.GetInt("numDonations").Value;
+				numDonations = data.GetInt("numDonations").Value;
 			}
 			else
 			{
@@ -86,7 +86,7 @@ public partial class GameSparksManager : MonoBehaviour
 			}
 
 			if (callback != null)
-				callback(num, !response.HasErrors);
+				callback(numDonations, !response.HasErrors);
 		});
 	}
 

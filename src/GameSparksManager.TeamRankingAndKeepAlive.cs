@@ -160,19 +160,19 @@ public partial class GameSparksManager : MonoBehaviour
                             for (int i = 0; i < list.Count; i++)
                             {
                                 var eachRow = list[i];
-                                ShardRowData partner_ = new ShardRowData();
-                                partner_.m_playerId = eachRow.GetString("id");
-                                partner_.m_playerName = eachRow.GetString("name");
-                                partner_.m_ranking = eachRow.GetInt("rank") == null
+                                ShardRowData shardRow = new ShardRowData();
+                                shardRow.m_playerId = eachRow.GetString("id");
+                                shardRow.m_playerName = eachRow.GetString("name");
+                                shardRow.m_ranking = eachRow.GetInt("rank") == null
                                     ? 0
                                     : eachRow.GetInt("rank").Value;
-                                partner_.m_score1 = eachRow.GetInt("score1") == null
+                                shardRow.m_score1 = eachRow.GetInt("score1") == null
                                     ? 0
                                     : eachRow.GetInt("score1").Value;
-                                partner_.m_score2 = eachRow.GetInt("score2") == null
+                                shardRow.m_score2 = eachRow.GetInt("score2") == null
                                     ? 0
                                     : eachRow.GetInt("score2").Value;
-                                ranks.Add(partner_);
+                                ranks.Add(shardRow);
                             }
                         }
                     }

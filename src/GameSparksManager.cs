@@ -326,16 +326,16 @@ public partial class GameSparksManager : MonoBehaviour
         if (onlineActivated && GS.Available)
         {
 
-            Dictionary<string, object> test = new Dictionary<string, object>();
+            Dictionary<string, object> requestData = new Dictionary<string, object>();
             // The key is swapped for its quarantine form before the event is built, so the score
             // goes to whichever board GetQuarantineKeyIfRequired selects.
             _requestKey = GetQuarantineKeyIfRequired(_requestKey);
-            test.Add("@class", ".LogEventRequest");
-            test.Add("eventKey", _requestKey);
-            test.Add("SCORE1", _score1);
-            test.Add("SCORE2", _score2);
+            requestData.Add("@class", ".LogEventRequest");
+            requestData.Add("eventKey", _requestKey);
+            requestData.Add("SCORE1", _score1);
+            requestData.Add("SCORE2", _score2);
 
-            GSRequest req = new GSRequest(test);
+            GSRequest req = new GSRequest(requestData);
             req.SetCallback((response) =>
             {
                 if (_OnCompleted != null)
@@ -362,13 +362,13 @@ public partial class GameSparksManager : MonoBehaviour
         _requestKey = GetQuarantineKeyIfRequired(_requestKey);
         if (onlineActivated && GS.Available)
         {
-            Dictionary<string, object> test = new Dictionary<string, object>();
-            test.Add("@class", ".LogEventRequest");
-            test.Add("eventKey", _requestKey);
-            test.Add("SCORE1", _score1);
-            test.Add("SCORE2", _score2);
-            test.Add("COUNTRY", _country);
-            GSRequest req = new GSRequest(test);
+            Dictionary<string, object> requestData = new Dictionary<string, object>();
+            requestData.Add("@class", ".LogEventRequest");
+            requestData.Add("eventKey", _requestKey);
+            requestData.Add("SCORE1", _score1);
+            requestData.Add("SCORE2", _score2);
+            requestData.Add("COUNTRY", _country);
+            GSRequest req = new GSRequest(requestData);
             req.SetCallback((response) =>
             {
                 if (_OnCompleted != null)
