@@ -345,9 +345,9 @@ public partial class GameSparksManager : MonoBehaviour
 										int seasonIndex = teamToPlayerData.GetInt("seasonIndex") ?? -1;
 										// Quarantined players have their shown power capped at
 										// 15000.
-										if (c3.quarantine && c3.power > 15000)
+										if (c3.quarantine && c3.power > ClanMember.CHEAT_POWER)
 										{
-											c3.power = 15000;
+											c3.power = ClanMember.CHEAT_POWER;
 										}
 										// A fame value from an earlier season than the live one is
 										// reported as -1. This only applies once a live season
