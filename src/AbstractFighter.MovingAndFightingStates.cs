@@ -10,7 +10,7 @@ public abstract partial class AbstractFighter : MonoBehaviour, ITurnTarget
     public partial class EndStepState : CommonFighterState
     {
 
-        private IEnumerator Coroutine___executeEndAction7464378(ActionController _endAction)
+        private IEnumerator ExecuteEndActionCoroutine(ActionController _endAction)
         {
             // The wait ends at once when no end action was given; otherwise snapping, the action
             // and attack point resets and EndStep all wait until the action reports it has
