@@ -117,7 +117,7 @@ public partial class CityManager : MonoBehaviour
         RenderSettings.ambientEquatorColor = equatorColor;
         RenderSettings.ambientGroundColor = groundColor;
 
-        GameObject captureObject = (GameObject)Instantiate(capturePrefab, transform);
+        GameObject captureObject = Instantiate(capturePrefab, transform);
         captureInstance = captureObject.GetComponent<ClanBannerCapture>();
 
         GameFSM.SceneInitialized += GameFSM_SceneInitialized;

@@ -38,19 +38,18 @@ public partial class CityManager : MonoBehaviour
                 return;
             }
 
-            bool _val = SelectedBuilding.IsMouseOver();
-            bool _val2 = GFFWindow.GetOpenedWindows() > 0;
+            bool mouseOver = SelectedBuilding.IsMouseOver();
 
             // While any window is open the state freezes: camera drag is left as it was and moving
             // or reselection is never tried.
-            if (_val2)
+            if (GFFWindow.GetOpenedWindows() > 0)
             {
                 return;
             }
 
             // Camera drag is off while the pointer is over the selected building, so a press on it
             // can start moving the building instead of panning the city.
-            if (_val)
+            if (mouseOver)
             {
                 myOwner.cityCameraBehaviour.ToggleDrag(false);                                
             }
@@ -69,9 +68,9 @@ public partial class CityManager : MonoBehaviour
                 // The building leaves the grid before the moving state begins, so its old cells no
                 // longer count as taken when placement is checked during the drag.
                 myOwner.GridManager.RemoveObjectFromGrid(SelectedBuilding.transform, new Vector2(SelectedBuilding.xSize, SelectedBuilding.ySize));                                
-                Hashtable _val3 = new Hashtable();
-                _val3.Add("building", SelectedBuilding);
-                base.ChangeState(myOwner.movingState, _val3);
+                Hashtable parameters = new Hashtable();
+                parameters.Add("building", SelectedBuilding);
+                base.ChangeState(myOwner.movingState, parameters);
                 return;
             }
             myOwner.DoSelectionTest(SelectedBuilding.gameObject);
@@ -118,8 +117,7 @@ public partial class CityManager : MonoBehaviour
             // this move's cleanup in Exit.
             buttonTouched = false;
             base.Enter(_parameters);
-            Building _val = _parameters["building"] as Building;
-            SelectedBuilding = _val;
+            SelectedBuilding = _parameters["building"] as Building;
             isStatue = SelectedBuilding as SculptorStatue != null;
             oldPosition = SelectedBuilding.transform.position;
             myOwner.AttachBuildingArrows(SelectedBuilding, true);
@@ -136,13 +134,13 @@ public partial class CityManager : MonoBehaviour
             }
             else
             {
-                Vector2 _vector = new Vector2(SelectedBuilding.xSize, SelectedBuilding.ySize);
+                Vector2 buildingSize = new Vector2(SelectedBuilding.xSize, SelectedBuilding.ySize);
                 // The spot is taken, so the building is put into the grid and the camera moves to
                 // it; buttons are shown only if the grid accepted it.
-                bool _val4 = myOwner.GridManager.PlaceObjectInGrid(SelectedBuilding.transform, _vector, 0f, false);
+                bool placedInGrid = myOwner.GridManager.PlaceObjectInGrid(SelectedBuilding.transform, buildingSize, 0f, false);
 
                 MoveCameraIfPlacedOutisde(SelectedBuilding, false);
-                if (_val4)
+                if (placedInGrid)
                 {
                     CanBePlacedTest(SelectedBuilding);
                     if (!SelectedBuilding.IsPlaced())
@@ -182,14 +180,13 @@ public partial class CityManager : MonoBehaviour
                     myOwner.cityCameraBehaviour.ToggleCamera(false);
                     myOwner.cityCameraBehaviour.FollowOnBorders = true;
                     CityHud.Instance.placeBuildingsButtons.Close();
-                    Ray _val = myOwner.cityCameraRT.ScreenPointToRay(Input.mousePosition);
-                    RaycastHit _val2 = default;
+                    Ray ray = myOwner.cityCameraRT.ScreenPointToRay(Input.mousePosition);
+                    RaycastHit hit = default;
                     // Only hits on floorMask, up to 9999 units, move the building; when the ray
                     // misses, it stays where it was.
-                    if (Physics.Raycast(_val, out _val2, 9999f, floorMask))
+                    if (Physics.Raycast(ray, out hit, 9999f, floorMask))
                     {
-                        Vector3 _Position = _val2.point;
-                        SelectedBuilding.transform.position = _Position;
+                        SelectedBuilding.transform.position = hit.point;
                         myOwner.GridManager.SnapToGrid(SelectedBuilding.transform, new Vector2(SelectedBuilding.xSize, SelectedBuilding.ySize), 0f);
                         // Sound, validity check and statue refresh run only when snapping gives a
                         // new cell, not on every frame of a held press.
@@ -253,10 +250,10 @@ public partial class CityManager : MonoBehaviour
                             // the shown one.
                             SelectedBuilding.SaveCurrentPosition();
                             MoveCameraIfPlacedOutisde(SelectedBuilding, true);
-                            Hashtable _val3 = new Hashtable();
-                            _val3.Add("building", SelectedBuilding);
-                            _val3.Add("new", false);
-                            base.ChangeState(myOwner.selectBuildingState, _val3);
+                            Hashtable parameters = new Hashtable();
+                            parameters.Add("building", SelectedBuilding);
+                            parameters.Add("new", false);
+                            base.ChangeState(myOwner.selectBuildingState, parameters);
                         }
                     }
                 }
@@ -294,8 +291,7 @@ public partial class CityManager : MonoBehaviour
             }
             // The building is committed to the grid on every exit that still has a building,
             // including Ok and a reset after a failed tap.
-            bool _result = myOwner.GridManager.PlaceObjectInGrid(SelectedBuilding.transform, new Vector2(SelectedBuilding.xSize, SelectedBuilding.ySize), 0f, true);
-            if (_result)
+            if (myOwner.GridManager.PlaceObjectInGrid(SelectedBuilding.transform, new Vector2(SelectedBuilding.xSize, SelectedBuilding.ySize), 0f, true))
             {
 
                 if (!SelectedBuilding.IsPlaced())

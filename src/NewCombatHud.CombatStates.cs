@@ -418,11 +418,11 @@ public partial class NewCombatHud : MonoBehaviour
 			ChangeState(myOwner.combatState);
 		}
 
-		private void HandleOnKilled(AbstractFighter obj)
+		private void HandleOnKilled(AbstractFighter _fighter)
 		{
 			// Leaves aiming if the chosen executer dies, since the skill can no longer be cast
 			// from it.
-			if (obj == skillsManager.SelectedExecuter)
+			if (_fighter == skillsManager.SelectedExecuter)
 			{
 				ChangeState(myOwner.combatState);
 			}

@@ -174,8 +174,7 @@ public partial class NewCombatHud : MonoBehaviour
             }
             statBonusesTemplate.gameObject.SetActive(false);
 
-            bool __clanDonationActive = __playerInfo.HasClanDonationActive();
-            if (__clanDonationActive)
+            if (__playerInfo.HasClanDonationActive())
             {
                 ResourceTypes __resource = __playerInfo.clanDonationResource;
                 // The blue and pink clan orb resources leave the donation marker in whatever state
@@ -429,7 +428,7 @@ public partial class NewCombatHud : MonoBehaviour
             base.Init();
             // Exploring derives from FSMState rather than the placement base, so it sets up its
             // own owner reference.
-            myOwner = (object)owner as NewCombatHud;
+            myOwner = owner as NewCombatHud;
             toCombatButtonWithCosts.gameObject.SetActive(false);
         }
 
