@@ -43,8 +43,8 @@ public partial class NewCombatHud : MonoBehaviour
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CreateEmptySlot()
         {
-            GameObject __instance = Instantiate(emptyFighterSlotTemplate);
-            __instance.transform.SetParent(scrollContent, false);
+            GameObject instance = Instantiate(emptyFighterSlotTemplate);
+            instance.transform.SetParent(scrollContent, false);
         }
 
         /// <summary>
@@ -55,38 +55,38 @@ public partial class NewCombatHud : MonoBehaviour
         private void CreateFighterClassCounters()
         {
 
-            int __numFighterCounters = 0;
+            int numFighterCounters = 0;
 
             // The reference counter is switched on only while cloning, so the clones start active;
             // it is hidden again at the end.
             referenceFighterCounter.gameObject.SetActive(true);
-            foreach (FighterClassRestrictionsSV __restriction in CombatManager.Instance.ClassRestrictions)
+            foreach (FighterClassRestrictionsSV restriction in CombatManager.Instance.ClassRestrictions)
             {
                 // The ALL restriction reuses the fixed general counter instead of a clone.
-                if (__restriction.fighterType == FighterTypes.ALL)
+                if (restriction.fighterType == FighterTypes.ALL)
                 {
-                    generalFighterCounter.Initialize(__restriction);
+                    generalFighterCounter.Initialize(restriction);
                     fighterQuantitiesCounters.Add(generalFighterCounter);
                 }
                 else
                 {
                     // Class restrictions with a quantity of zero or less get no counter of their
                     // own.
-                    if (__restriction.quantity > 0)
+                    if (restriction.quantity > 0)
                     {
-                        var __fighterQuantityCounter1 = Instantiate(referenceFighterCounter);
-                        __fighterQuantityCounter1.transform.SetParent(referenceFighterCounter.transform.parent, false);
-                        __fighterQuantityCounter1.transform.SetAsFirstSibling();
-                        __fighterQuantityCounter1.Initialize(__restriction);
-                        fighterQuantitiesCounters.Add(__fighterQuantityCounter1);
+                        var fighterQuantityCounter = Instantiate(referenceFighterCounter);
+                        fighterQuantityCounter.transform.SetParent(referenceFighterCounter.transform.parent, false);
+                        fighterQuantityCounter.transform.SetAsFirstSibling();
+                        fighterQuantityCounter.Initialize(restriction);
+                        fighterQuantitiesCounters.Add(fighterQuantityCounter);
                     }
                 }
                 // Counts every restriction, including skipped zero-quantity ones, so the parent
                 // shows whenever the list is not empty.
-                __numFighterCounters++;
+                numFighterCounters++;
             }
 
-            if (__numFighterCounters == 0)
+            if (numFighterCounters == 0)
             {
                 fighterCountersParent.SetActive(false);
             }
@@ -105,7 +105,7 @@ public partial class NewCombatHud : MonoBehaviour
         [MethodImpl(MethodImplOptions.NoInlining)]
         private List<FighterData> GetOrderedFighters(List<FighterData> _fightersData)
         {
-            BaseMatch __baseMatch = CombatManager.Instance.MatchSnapshot.LoadBaseMatch<BaseMatch>();
+            BaseMatch baseMatch = CombatManager.Instance.MatchSnapshot.LoadBaseMatch<BaseMatch>();
             _fightersData.Sort((x, y) =>
             {
                 // Subtraction gives descending power; for example power 50 and 80 yields 30, which
@@ -113,21 +113,21 @@ public partial class NewCombatHud : MonoBehaviour
                 return y.power - x.power;
             });
 
-            for (int __x = 0; __x < _fightersData.Count; __x++)
+            for (int i = 0; i < _fightersData.Count; i++)
             {
-                FighterData __data1 = _fightersData[__x];
-                TaskTypes __taskType1 = FighterManager.Instance.GetFighterCurrentTask(__data1);
-                FighterClassRestrictionsSV __restriction1 = __baseMatch.GetFighterClassRestriction(__data1.type, true);
-                for (int __y = _fightersData.Count - 1; __y > __x; __y--)
+                FighterData data1 = _fightersData[i];
+                TaskTypes taskType1 = FighterManager.Instance.GetFighterCurrentTask(data1);
+                FighterClassRestrictionsSV restriction1 = baseMatch.GetFighterClassRestriction(data1.type, true);
+                for (int j = _fightersData.Count - 1; j > i; j--)
                 {
-                    FighterData __data2 = _fightersData[__y];
-                    TaskTypes __taskType2 = FighterManager.Instance.GetFighterCurrentTask(__data2);
-                    FighterClassRestrictionsSV __restriction2 = __baseMatch.GetFighterClassRestriction(__data2.type, true);
+                    FighterData data2 = _fightersData[j];
+                    TaskTypes taskType2 = FighterManager.Instance.GetFighterCurrentTask(data2);
+                    FighterClassRestrictionsSV restriction2 = baseMatch.GetFighterClassRestriction(data2.type, true);
 
-                    // If the fighter at __x is already free and eligible it stays where it is and
-                    // no swap happens for this __x.
-                    if (__taskType1 == TaskTypes.NONE &&
-                        __restriction1 != null && __restriction1.IsMeetingRestriction())
+                    // If the fighter at i is already free and eligible it stays where it is and
+                    // no swap happens for this i.
+                    if (taskType1 == TaskTypes.NONE &&
+                        restriction1 != null && restriction1.IsMeetingRestriction())
                     {
                         continue;
                     }
@@ -135,13 +135,13 @@ public partial class NewCombatHud : MonoBehaviour
                     {
                         // Otherwise the first eligible fighter found scanning from the end is
                         // swapped in. Later matches in the same pass keep swapping with the new
-                        // occupant of __x, so the power order is not kept among moved fighters.
-                        if (__taskType2 == TaskTypes.NONE &&
-                        __restriction2 != null && __restriction2.IsMeetingRestriction())
+                        // occupant of i, so the power order is not kept among moved fighters.
+                        if (taskType2 == TaskTypes.NONE &&
+                        restriction2 != null && restriction2.IsMeetingRestriction())
                         {
-                            FighterData __temp = _fightersData[__y];
-                            _fightersData[__y] = _fightersData[__x];
-                            _fightersData[__x] = __temp;
+                            FighterData temp = _fightersData[j];
+                            _fightersData[j] = _fightersData[i];
+                            _fightersData[i] = temp;
                         }
                     }
                 }
@@ -159,34 +159,34 @@ public partial class NewCombatHud : MonoBehaviour
         {
             // The template is active only while cloning, so the clones start visible.
             statBonusesTemplate.gameObject.SetActive(true);
-            FighterStats __sword_shield = FighterManager.Instance.GetFighterStats(FighterTypes.SWORD_SHIELD).GetComponent<FighterStatsMonobehaviourWrapper>().fighterStats;
-            MatchSnapshot.MatchPlayerInfo __playerInfo = CombatManager.Instance.MatchSnapshot.playerInfo;
-            foreach (FighterStatSO.SerializableFighterStat __serializableFighterStat in __sword_shield.baseStats)
+            FighterStats swordShieldStats = FighterManager.Instance.GetFighterStats(FighterTypes.SWORD_SHIELD).GetComponent<FighterStatsMonobehaviourWrapper>().fighterStats;
+            MatchSnapshot.MatchPlayerInfo playerInfo = CombatManager.Instance.MatchSnapshot.playerInfo;
+            foreach (FighterStatSO.SerializableFighterStat serializableFighterStat in swordShieldStats.baseStats)
             {
-                float __statValue = __playerInfo.GetStatBonus(__serializableFighterStat.stat.statType);
-                if (__statValue != 0)
+                float statValue = playerInfo.GetStatBonus(serializableFighterStat.stat.statType);
+                if (statValue != 0)
                 {
-                    var __fighterStatBonus = Instantiate(statBonusesTemplate);
-                    __fighterStatBonus.transform.SetParent(statBonusesTemplate.transform.parent, false);
-                    __fighterStatBonus.transform.SetAsFirstSibling();
-                    __fighterStatBonus.Initialize(__serializableFighterStat.stat, __statValue);
+                    var fighterStatBonus = Instantiate(statBonusesTemplate);
+                    fighterStatBonus.transform.SetParent(statBonusesTemplate.transform.parent, false);
+                    fighterStatBonus.transform.SetAsFirstSibling();
+                    fighterStatBonus.Initialize(serializableFighterStat.stat, statValue);
                 }
             }
             statBonusesTemplate.gameObject.SetActive(false);
 
-            if (__playerInfo.HasClanDonationActive())
+            if (playerInfo.HasClanDonationActive())
             {
-                ResourceTypes __resource = __playerInfo.clanDonationResource;
+                ResourceTypes resource = playerInfo.clanDonationResource;
                 // The blue and pink clan orb resources leave the donation marker in whatever state
                 // it already had; only other resources turn it on.
-                if (!(__resource == ResourceTypes.CLAN_BLUE_ORB || __resource == ResourceTypes.CLAN_PINK_ORB))
+                if (!(resource == ResourceTypes.CLAN_BLUE_ORB || resource == ResourceTypes.CLAN_PINK_ORB))
                 { 
                     clanDonationActive.SetActive(true);
-                    GFFResourcesIcons __icon = GFFResourcesManager.Instance.GetResourceIcon(__playerInfo.clanDonationResource);
+                    GFFResourcesIcons icon = GFFResourcesManager.Instance.GetResourceIcon(playerInfo.clanDonationResource);
                     // Without an icon the marker shows its previous sprite.
-                    if (__icon != null)
+                    if (icon != null)
                     {
-                        clanDonationIcon.sprite = __icon.sprite;
+                        clanDonationIcon.sprite = icon.sprite;
                     }
                 }
             }
@@ -254,20 +254,20 @@ public partial class NewCombatHud : MonoBehaviour
             }
 
             // Comprobacion de si tenemos luchadores vivos
-            GameObject[] __playerfighterArray1 = GameObject.FindGameObjectsWithTag("Player");
-            int __numPlayerAlive = 0;
-            for (int __i1 = 0; __i1 < __playerfighterArray1.Length; __i1++)
+            GameObject[] playerFighterObjects = GameObject.FindGameObjectsWithTag("Player");
+            int numPlayerAlive = 0;
+            for (int i = 0; i < playerFighterObjects.Length; i++)
             {
-                GameObject __go1 = __playerfighterArray1[__i1];
-                AbstractFighter __fighter1 = __go1.GetComponent<AbstractFighter>();
-                if (__fighter1 != null && !__fighter1.IsDead() && !__fighter1.IsBanner)
+                GameObject go = playerFighterObjects[i];
+                AbstractFighter fighter = go.GetComponent<AbstractFighter>();
+                if (fighter != null && !fighter.IsDead() && !fighter.IsBanner)
                 {
-                    ++__numPlayerAlive;
+                    ++numPlayerAlive;
                 }
             }
 
             // In explore mode the buttons stay enabled even with no living fighters.
-            if (__numPlayerAlive == 0 && !CombatManager.Instance.ExploreMode)
+            if (numPlayerAlive == 0 && !CombatManager.Instance.ExploreMode)
             {
                 toCombatButton.interactable = false;
                 arButton.interactable = false;
@@ -294,12 +294,12 @@ public partial class NewCombatHud : MonoBehaviour
         public override void Update()
         {
             base.Update();
-            AbstractFighter __firstDraggedFighter = null;
-            HexCoord __hexCoord = HexCoord.origin;
+            AbstractFighter firstDraggedFighter = null;
+            HexCoord hexCoord = HexCoord.origin;
             // A drag that starts on a fighter is turned into an order drag.
-            if (myOwner.m_giveOrderControllerUi.CheckDragFromFighter(out __firstDraggedFighter))
+            if (myOwner.m_giveOrderControllerUi.CheckDragFromFighter(out firstDraggedFighter))
             {
-                myOwner.m_giveOrderControllerUi.StartDraggingToGiveOrder(__firstDraggedFighter);
+                myOwner.m_giveOrderControllerUi.StartDraggingToGiveOrder(firstDraggedFighter);
             }
         }
 
@@ -308,8 +308,8 @@ public partial class NewCombatHud : MonoBehaviour
         {
             // Re-enables the start buttons as soon as at least one player fighter is present.
             RecalculateDifficultyBar();
-            var __playerFighters = CombatManager.Instance.GetFighters(true);
-            if (__playerFighters.Length > 0)
+            var playerFighters = CombatManager.Instance.GetFighters(true);
+            if (playerFighters.Length > 0)
             {
                 toCombatButton.interactable = true;
                 arButton.interactable = true;
@@ -321,8 +321,8 @@ public partial class NewCombatHud : MonoBehaviour
         {
             // Disables the start buttons once the last player fighter is gone.
             RecalculateDifficultyBar();
-            var __playerFighters = CombatManager.Instance.GetFighters(true);
-            if (__playerFighters.Length == 0)
+            var playerFighters = CombatManager.Instance.GetFighters(true);
+            if (playerFighters.Length == 0)
             {
                 toCombatButton.interactable = false;
                 arButton.interactable = false;
@@ -332,32 +332,32 @@ public partial class NewCombatHud : MonoBehaviour
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RecalculateDifficultyBar()
         {
-            int __enemyPower, __playerPower;
+            int enemyPower, playerPower;
 
             difficultybar.gameObject.SetActive(true);
-            __enemyPower = CombatManager.Instance.GetCombatPower();
-            __playerPower = 0;
+            enemyPower = CombatManager.Instance.GetCombatPower();
+            playerPower = 0;
 
-            foreach (AbstractFighter __abstractFighter in CombatManager.Instance.GetFighters(true, FighterTypes.ALL))
+            foreach (AbstractFighter abstractFighter in CombatManager.Instance.GetFighters(true, FighterTypes.ALL))
             {
-                __playerPower += __abstractFighter.MyStats.GetPower(false);
+                playerPower += abstractFighter.MyStats.GetPower(false);
             }
 
             // float.MaxValue stands for "no player power" and is passed to the bar only in that
             // case, along with Toggle(false).
-            float __xpMultiplier = float.MaxValue;
+            float xpMultiplier = float.MaxValue;
             // Skipping the call when player power is zero avoids asking for a difficulty ratio
             // with a zero divisor-side value.
-            if (__playerPower != 0)
+            if (playerPower != 0)
             {
                 difficultybar.Toggle(true);
-                __xpMultiplier = MatchsFactory.Instance.GetXpMultiplierBasedOnDifficulty(__enemyPower, __playerPower, CombatManager.Instance.BaseMatch);
+                xpMultiplier = MatchsFactory.Instance.GetXpMultiplierBasedOnDifficulty(enemyPower, playerPower, CombatManager.Instance.BaseMatch);
             }
             else
             {
                 difficultybar.Toggle(false);
             }
-            difficultybar.UpdateBar(__xpMultiplier);
+            difficultybar.UpdateBar(xpMultiplier);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -365,13 +365,13 @@ public partial class NewCombatHud : MonoBehaviour
         {
             // AR is offered only for MISSION or CHALLENGE matches in PVP or RANDOM mode on a
             // device that supports it. The button is never hidden again here; Exit hides it.
-            MatchTypes __matchType = CombatManager.Instance.MatchSnapshot.type;
-            bool __gameModeCanStartAr = __matchType == MatchTypes.MISSION || __matchType == MatchTypes.CHALLENGE;
-            MatchMode __matchMode = CombatManager.Instance.MatchSnapshot.mode;
-            bool __arEnabled = __matchMode == MatchMode.PVP || __matchMode == MatchMode.RANDOM;
+            MatchTypes matchType = CombatManager.Instance.MatchSnapshot.type;
+            bool gameModeCanStartAr = matchType == MatchTypes.MISSION || matchType == MatchTypes.CHALLENGE;
+            MatchMode matchMode = CombatManager.Instance.MatchSnapshot.mode;
+            bool arEnabled = matchMode == MatchMode.PVP || matchMode == MatchMode.RANDOM;
 
-            if (__arEnabled &&
-                __gameModeCanStartAr &&
+            if (arEnabled &&
+                gameModeCanStartAr &&
                 ElmeNex.ARController.IsSupported())
             {
                 arButton.gameObject.SetActive(true);
@@ -437,10 +437,10 @@ public partial class NewCombatHud : MonoBehaviour
         {
             base.Enter(_parameters);
             toCombatButtonWithCosts.gameObject.SetActive(true);
-            GFFResourcesCollection[] __combatCosts = CombatManager.Instance.MatchSnapshot.costs;
+            GFFResourcesCollection[] combatCosts = CombatManager.Instance.MatchSnapshot.costs;
             // The cost button charges the match entry costs; PayButtonHandler receives whether the
             // payment went through.
-            toCombatButtonWithCosts.Initialize(__combatCosts, 0, PayButtonHandler, "TO_COMBAT", null);
+            toCombatButtonWithCosts.Initialize(combatCosts, 0, PayButtonHandler, "TO_COMBAT", null);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
