@@ -313,7 +313,7 @@ public partial class CityManager : MonoBehaviour {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public GFFResourcesCollection[] GetCostToRefreshFightersRoster() {
         // The level is offset by one so a level-zero city still pays something: with
-        // BASE_REFRESH_FIGHTERS_ROSTER_PRICE at 50 and city level 2, the cost is 3 * 50 = 150
+        // BASE_REFRESH_FIGHTERS_ROSTER_PRICE at 1000 and city level 2, the cost is 3 * 1000 = 3000
         // gold.
         int cityLvl = GetCityLevel() + 1;
         int cost = cityLvl * BASE_REFRESH_FIGHTERS_ROSTER_PRICE;
