@@ -241,8 +241,7 @@ public partial class CityManager : MonoBehaviour
 
             // A building counts as unlocked at a level only if its allowance grows there, e.g. 2
             // at level 3 against 1 at level 2 gives 1 and is listed.
-            int sheducle = total - lastMax;
-            if (sheducle > 0)
+            if (total - lastMax > 0)
             {
                 buildingsByLevel.Add(building);
             }

@@ -442,9 +442,7 @@ public partial class CityManager : MonoBehaviour
         {
             while (enumerator.MoveNext())
             {
-                KeyValuePair<string, AbstractEntity> keyValuePair = enumerator.Current;
-
-                Building building = keyValuePair.Value as Building;
+                Building building = enumerator.Current.Value as Building;
 
                 if (building != null)
                 {
