@@ -112,17 +112,16 @@ public partial class CombatManager : MonoBehaviour
 
             if (_stopBattle)
             {
-                ShowingResultsState _nextState = myOwner.shwoingResultsState;
                 Hashtable _nextParameters = new Hashtable();
                 _nextParameters.Add("gameOver", GameOver);
                 _nextParameters.Add("surrender", Surrender);
-                ChangeState(_nextState, _nextParameters);
+                ChangeState(myOwner.shwoingResultsState, _nextParameters);
             }
             else
             {
                 // A game-over round that does not stop the battle is replayed: the round index
                 // stays the same and SelectPowerUpState sets up points for the retry.
-                myOwner.IsRoundRetry = GameOver == true;
+                myOwner.IsRoundRetry = GameOver;
                 // Copied before the state is left, because GameOver is changed on the next Enter
                 // while the coroutine is still running.
                 bool _gameOver = GameOver;
@@ -185,10 +184,10 @@ public partial class CombatManager : MonoBehaviour
         {
             // The player's data sits in playerInfo when attacking and in enemyInfo when defending,
             // so the side is picked by the attacker role.
-            MatchSnapshot.MatchPlayerInfo _pInfo = myOwner.PlayerIsAttacker() ? myOwner.MatchSnapshot.playerInfo : myOwner.MatchSnapshot.enemyInfo; 
+            MatchSnapshot.MatchPlayerInfo _playerInfo = myOwner.PlayerIsAttacker() ? myOwner.MatchSnapshot.playerInfo : myOwner.MatchSnapshot.enemyInfo; 
             // A side with zero fighters able to fight never counts as all dead, so the battle does
             // not end just because that count is zero.
-            return _pInfo.fightersCountThatCanCombat != 0 && myOwner.combatState.TotalPlayerKilledFighters == _pInfo.fightersCountThatCanCombat;
+            return _playerInfo.fightersCountThatCanCombat != 0 && myOwner.combatState.TotalPlayerKilledFighters == _playerInfo.fightersCountThatCanCombat;
         }
         
         #endregion FSMState

@@ -11,15 +11,13 @@ public partial class CombatManager : MonoBehaviour {
     /// </summary>
     private IEnumerator RemoveDeadFighters(bool _createNewEnemies) {
         bool enemyFightersInitialized = false;
-        var allFghtrs = FindObjectsOfType<AbstractFighter>();
+        var allFighters = FindObjectsOfType<AbstractFighter>();
         // Sorting by name gives the reset order a fixed sequence regardless of the order
         // FindObjectsOfType returns.
-        Array.Sort(allFghtrs, (fighter1, fighter2) => fighter1.name.CompareTo(fighter2.name));
-        // Same array as allFghtrs, not a copy; the sort applies to both names.
-        AbstractFighter[] fighters = allFghtrs;
+        Array.Sort(allFighters, (fighter1, fighter2) => fighter1.name.CompareTo(fighter2.name));
 
-        for (int i = 0; i < fighters.Length; i++) {
-            AbstractFighter fighter = fighters[i];
+        for (int i = 0; i < allFighters.Length; i++) {
+            AbstractFighter fighter = allFighters[i];
             if (!fighter.IsDead() && !fighter.IsBanner) {
                 fighter.ResetForNextRound();
                 this.tempFightersList.Add(fighter);
@@ -45,10 +43,10 @@ public partial class CombatManager : MonoBehaviour {
             });
             while (!enemyFightersInitialized) yield return new WaitForEndOfFrame();
 
-            // allFghtrs was captured before spawning, so only survivors are re-aimed here; the new
+            // allFighters was captured before spawning, so only survivors are re-aimed here; the new
             // wave was aimed in the callback, which passes true to LookAtPoint.
-            for (int i = 0; i < allFghtrs.Length; i++) {
-                AbstractFighter _fighter = allFghtrs[i];
+            for (int i = 0; i < allFighters.Length; i++) {
+                AbstractFighter _fighter = allFighters[i];
                 if (_fighter.IsDead() || _fighter.IsBanner) continue;
                 AbstractFighter closestEnemy = this.Grid.GetNearestEnemy(_fighter);
                 if (closestEnemy != null) {
@@ -147,7 +145,6 @@ public partial class CombatManager : MonoBehaviour {
 		// this component was destroyed meanwhile.
 		yield return new WaitForSeconds(0.35f);
 		if (this == null) yield break;
-        GameObject dragVisibleArea = this.dragVisibleArea;
         if (dragVisibleArea != null) {
 			var triangulatedNavMesh = NavMesh.CalculateTriangulation();
 

@@ -31,7 +31,6 @@ public partial class CombatManager : MonoBehaviour
 
 	public int GetCombatLengthInSeconds()
 	{
-		var _startedTime = combatStartedDate;
 		DateTime _endTime;
 
 		if ( Fsm.GetCurrentState() == shwoingResultsState || Fsm.GetCurrentState() == chestState )
@@ -43,11 +42,11 @@ public partial class CombatManager : MonoBehaviour
 			_endTime = DateTime.Now;
 		}
 
-		TimeSpan _ts = _endTime - _startedTime;
+		TimeSpan _duration = _endTime - combatStartedDate;
 
 		// Once results or the chest are showing, the recorded end time is used so the length stops
 		// growing; before that it is measured to now.
-		return Mathf.RoundToInt( ( float ) _ts.TotalSeconds );
+		return Mathf.RoundToInt( ( float ) _duration.TotalSeconds );
 	}
 
 
@@ -59,11 +58,11 @@ public partial class CombatManager : MonoBehaviour
 		// fighters, since the side flag passed is false.
 		if ( _power == 0 )
 		{
-			AbstractFighter[] _playerFighters = GetFighters( false, null, false, false );
+			AbstractFighter[] _enemyFighters = GetFighters( false, null, false, false );
 
-			for ( int i = 0; i < _playerFighters.Length; i++ )
+			for ( int i = 0; i < _enemyFighters.Length; i++ )
 			{
-				AbstractFighter _fighter = _playerFighters[ i ];
+				AbstractFighter _fighter = _enemyFighters[ i ];
 				_power += _fighter.MyStats.GetPower( false );
 			}
 		}
@@ -158,21 +157,20 @@ public partial class CombatManager : MonoBehaviour
 		int _offsetInt = ( _offset ) ? 1 : 0;
 
 		// Only the three rounds modes can report more rounds; every other mode returns false.
-		bool _isRoundsMode = ( MatchSnapshot.mode == MatchMode.ROUNDS || MatchSnapshot.mode == MatchMode.ROUNDS_HORDE ) ? true : MatchSnapshot.mode == MatchMode.ROUNDS_SURVIVAL;
+		bool _isRoundsMode = MatchSnapshot.mode == MatchMode.ROUNDS || MatchSnapshot.mode == MatchMode.ROUNDS_HORDE || MatchSnapshot.mode == MatchMode.ROUNDS_SURVIVAL;
 
 		// Horde mode never runs out of rounds. Otherwise, with maxRounds 3 and RoundIndex 2, an
 		// offset makes 2+1 < 3 false.
 		bool _moreRounds = RoundIndex + _offsetInt < MatchSnapshot.maxRounds || MatchSnapshot.mode == MatchMode.ROUNDS_HORDE;
-		return ( _isRoundsMode ) ? _moreRounds : false;
+		return _isRoundsMode && _moreRounds;
 	}
 
 
 	public AbstractFighter[] GetFighters( bool _isPlayer, FighterTypes _type )
 	{
-		AbstractFighter[] _fightersResult = GetFighters( _isPlayer, null, false, false );
 		List<AbstractFighter> _tempList = new List<AbstractFighter>();
 
-		foreach (AbstractFighter _fighter in _fightersResult)
+		foreach (AbstractFighter _fighter in GetFighters( _isPlayer, null, false, false ))
 		{
 			// FighterTypes.ALL matches every fighter.
 			if (_fighter.type != _type && _type != FighterTypes.ALL)
@@ -215,9 +213,9 @@ public partial class CombatManager : MonoBehaviour
 
 		var currentState = Fsm.GetCurrentState();
 
-		foreach (AbstractFighter _gladyCache in _fighters)
+		foreach (AbstractFighter _fighter in _fighters)
 		{
-			if (_gladyCache == null)
+			if (_fighter == null)
 			{
 				continue;
 			}
@@ -227,7 +225,7 @@ public partial class CombatManager : MonoBehaviour
 			// Outside the combat state, or for a dead fighter, a fighter passes only when the
 			// state is neither combat nor the last-death state; in combat, living fighters always
 			// pass.
-			if ( !_ignoreConditions && !( currentState == combatState && !_gladyCache.IsDead()) )
+			if ( !_ignoreConditions && !( currentState == combatState && !_fighter.IsDead()) )
 			{
 				_stateCondition = currentState != combatState && currentState != lastDeathState;
 			}
@@ -236,11 +234,9 @@ public partial class CombatManager : MonoBehaviour
 				_stateCondition = true;
 			}
 
-			bool condition = _stateCondition && _gladyCache.CompareTag(_tag) && (_excludeFighter == null || (_excludeFighter != null && _gladyCache != _excludeFighter));
-
-			if (condition)
+			if (_stateCondition && _fighter.CompareTag(_tag) && (_excludeFighter == null || (_excludeFighter != null && _fighter != _excludeFighter)))
 			{
-				filteredFightersCache.Add(_gladyCache);
+				filteredFightersCache.Add(_fighter);
 			}
 		}
 		
@@ -335,9 +331,9 @@ public partial class CombatManager : MonoBehaviour
 
 	public bool IsFighterDead( string _fighterId, bool _isAttacker )
 	{
-		var _dic = _isAttacker ? deadAttackerFighters : deadDefenderFighters;
+		var _deadFighters = _isAttacker ? deadAttackerFighters : deadDefenderFighters;
 
-		return _dic.ContainsKey( _fighterId );
+		return _deadFighters.ContainsKey( _fighterId );
 	}
 
 
@@ -364,14 +360,12 @@ public partial class CombatManager : MonoBehaviour
 
 	public bool PlayerIsAttacker()
 	{
-		var _isElemental = MatchSnapshot.playerInfo.ItsMe( GameFSM.userSaveGame.GetUserInfo() );
+		var _isPlayer = MatchSnapshot.playerInfo.ItsMe( GameFSM.userSaveGame.GetUserInfo() );
 		var _isEnemy = MatchSnapshot.enemyInfo.ItsMe( GameFSM.userSaveGame.GetUserInfo() );
 
 		// If the user matches neither side, they are treated as the attacker; otherwise they are
 		// the attacker only when they match the player side.
-		var _isAttacker = ( _isElemental || _isEnemy ) ? _isElemental : true;
-
-		return _isAttacker;
+		return _isPlayer || !_isEnemy;
 	}
 
 	private bool RecordReplay()

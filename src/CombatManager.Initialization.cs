@@ -219,11 +219,9 @@ public partial class CombatManager : MonoBehaviour
 		Stats = new CombatStats();
 
 		
-		AudioClip song = null;
-
 		// Defensive event-configuration matches get their own music and no crowd sound; every
 		// other match type plays the main music.
-		song = _match.type == MatchTypes.MULTIPLAYER_EVENT_CONFIG ? musicForDefensiveConfig : mainMusic;
+		AudioClip song = _match.type == MatchTypes.MULTIPLAYER_EVENT_CONFIG ? musicForDefensiveConfig : mainMusic;
 
 		SoundManager.Instance.PlayMusic(song);
 		if (_match.type == MatchTypes.MULTIPLAYER_EVENT_CONFIG) BattleArenaSounds.Instance.StopCrowd();
@@ -508,7 +506,7 @@ public partial class CombatManager : MonoBehaviour
 			// In defensive event configurations, fighters start at full health and do not
 			// regenerate over time; in other matches they start with their stored health.
 			float initHealth = MatchSnapshot.type == MatchTypes.MULTIPLAYER_EVENT_CONFIG ? 1 : fData.normalizedHealth;
-			bool regenerationOverTime = !(MatchSnapshot.type == MatchTypes.MULTIPLAYER_EVENT_CONFIG);
+			bool regenerationOverTime = MatchSnapshot.type != MatchTypes.MULTIPLAYER_EVENT_CONFIG;
 
 			InstantiateAndInitializeFighter(fData, fPos, fRot, scale, _isAttacker, initHealth, regenerationOverTime, CreateFighterLoadedHandler(listOfFighters, fightersToLoad, _callback));
 		}

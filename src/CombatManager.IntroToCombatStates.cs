@@ -15,7 +15,6 @@ public partial class CombatManager : MonoBehaviour
         public override void Enter(Hashtable _hashtable)
         {
             myOwner.dragVisibleArea.GetComponent<Renderer>().enabled = false;
-            float _delay = 0.0f;
 
             if(myOwner.MatchIntro != null)
             {
@@ -42,7 +41,7 @@ public partial class CombatManager : MonoBehaviour
             {
                 // StartIntro returns how long the camera intro lasts, and the state change to idle
                 // waits for it.
-                _delay = Camera.main.GetComponent<CombatDebugCamera>().StartIntro(null);
+                float _delay = Camera.main.GetComponent<CombatDebugCamera>().StartIntro(null);
 
                 myOwner.StartCoroutine(DelayedChangeState(_delay));
             }
@@ -73,7 +72,7 @@ public partial class CombatManager : MonoBehaviour
             // The owner may have been destroyed while the coroutine was waiting.
             if(myOwner != null)
             {
-                ChangeState(myOwner.idleState as FSM.FSMState);
+                ChangeState(myOwner.idleState);
             }
         }
 
@@ -89,11 +88,8 @@ public partial class CombatManager : MonoBehaviour
 		public override void Exit (FSM.FSMState _nextState)
 		{
 			base.Exit (_nextState);
-            AbstractFighter[] fighters;
-            fighters = myOwner.GetFighters();
-            for (int i = 0; i < fighters.Length; i++)
+            foreach (AbstractFighter fighter in myOwner.GetFighters())
             {
-                AbstractFighter fighter = fighters[i];
                 fighter.ChangeStateToIdle();
             }
 		}
@@ -281,8 +277,8 @@ public partial class CombatManager : MonoBehaviour
 
                 // The new fighter initially faces hex (0, 0) from its own cell. Once it is
                 // spawned, the callback turns it toward the nearest enemy.
-                Vector3 _localRescPosition = new HexCoord(0, 0).Position3D() - _point.Position3D();
-                Quaternion dir = Quaternion.LookRotation(_localRescPosition);
+                Vector3 _toCentre = new HexCoord(0, 0).Position3D() - _point.Position3D();
+                Quaternion dir = Quaternion.LookRotation(_toCentre);
 
                 // FighterBeingPlaced is set before the add call and cleared only inside its
                 // callback. Until that callback runs, every new tap is ignored.
@@ -310,7 +306,7 @@ public partial class CombatManager : MonoBehaviour
                 }, true);
                 // The state goes back to idle right after requesting the spawn, without waiting
                 // for the callback. The callback itself only clears FighterBeingPlaced.
-                ChangeState(myOwner.idleState as FSM.FSMState);
+                ChangeState(myOwner.idleState);
             }
             else
             {
@@ -415,10 +411,8 @@ public partial class CombatManager : MonoBehaviour
                 fighter.MyLifeModule.OnKill += HandleOnKill;
                  fighter.ChangeStateToIdle();       
             }
-            var fighters = myOwner.fighters;
-            for (int i = 0; i < fighters.Length; i++)
+            foreach (AbstractFighter fighter in myOwner.fighters)
             {
-                var fighter = fighters[i];
                 if (fighter.IsPlayer) RemainingPlayerFighters++;
                 else RemainingEnemyFighters++;
             }

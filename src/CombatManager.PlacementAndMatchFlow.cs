@@ -82,7 +82,7 @@ public partial class CombatManager : MonoBehaviour
 		}
 
 		int _startingFightersCount = GetFighters( _isPlayer, null ).Length;
-		bool clampHealth = MatchSnapshot.type == MatchTypes.MULTIPLAYER_EVENT_CONFIG ? false : true;
+		bool clampHealth = MatchSnapshot.type != MatchTypes.MULTIPLAYER_EVENT_CONFIG;
 
 		// Blocks CanStartCombat until the asynchronous load callback clears the flag; the flag
 		// stays set if loading never calls back.
@@ -153,11 +153,9 @@ public partial class CombatManager : MonoBehaviour
 
 			_obstacle.carving = true;
 			_obstacle.shape = NavMeshObstacleShape.Capsule;
-			Vector3 _localScale = _fighter.transform.localScale;
-			float _scale = _localScale.x;
 			// The radius is divided by the fighter's x scale because obstacle sizes are in local
 			// space; e.g. a margin of 1 on a fighter scaled 2 gives radius 0.5.
-			_obstacle.radius = placeFighterSecurityMargin / _scale;
+			_obstacle.radius = placeFighterSecurityMargin / _fighter.transform.localScale.x;
 
 			StartCoroutine( UpdateNavMesh() );
 			StartCoroutine( UpdateVisibleMeshArea() );
@@ -200,10 +198,8 @@ public partial class CombatManager : MonoBehaviour
 			dragVisibleArea.SetActive( false );
 		}
 
-		AbstractFighter[] _allAI = fighters;
-		for( int _i = 0; _i < _allAI.Length; _i++ )
+		foreach( AbstractFighter _fighter in fighters )
 		{
-			AbstractFighter _fighter = _allAI[ _i ];
 			NavMeshObstacle _naveMeshObstacle = _fighter.GetComponent<NavMeshObstacle>();
 			if( _naveMeshObstacle != null )
 			{
@@ -235,12 +231,9 @@ public partial class CombatManager : MonoBehaviour
 		// past the first are added even though they were never charged.
 		if( _returnMoney && MatchSnapshot.costs != null )
 		{
-			GFFResourcesCollection[] _costsResources = MatchSnapshot.costs;
-			for( int _i = 0; _i < _costsResources.Length; _i++ )
+			foreach( GFFResourcesCollection _cost in MatchSnapshot.costs )
 			{
-				GFFResourcesCollection _c = _costsResources[ _i ];
-
-				GFFResourcesManager.Instance.TryAdd( _c.type, _c.quantity, null, false, false );
+				GFFResourcesManager.Instance.TryAdd( _cost.type, _cost.quantity, null, false, false );
 			}
 		}
 
@@ -355,9 +348,8 @@ public partial class CombatManager : MonoBehaviour
 
 		RecordVideoManager.Instance.RecordCombatFinish( EXIT_REASON.FIND_NEXT );
 
-		Scene _scene = SceneManager.GetActiveScene();
 		// Reloading the active scene by build index restarts the match from scratch.
-		SceneManager.LoadScene( _scene.buildIndex );
+		SceneManager.LoadScene( SceneManager.GetActiveScene().buildIndex );
 	}
 
 	[MethodImpl( MethodImplOptions.NoInlining )]
@@ -460,9 +452,7 @@ public partial class CombatManager : MonoBehaviour
 
 			int _totalPower = 0;
 
-			AbstractFighter[] _allEnemyAIs = GetFighters( false );
-
-			foreach( AbstractFighter _f in _allEnemyAIs )
+			foreach( AbstractFighter _f in GetFighters( false ) )
 			{
 				if( !_f.HasData() )
 				{
@@ -522,8 +512,7 @@ public partial class CombatManager : MonoBehaviour
 		HideDragArea();
 
 		//reset the order counters for all fighters, keeping the minion orders when this is not a replay
-		bool _shouldKeepMinionOrders = IsReplayAvailable == false;
-		SoftOrderSystem.ResetOrderCounters( _shouldKeepMinionOrders );
+		SoftOrderSystem.ResetOrderCounters( !IsReplayAvailable );
 
 		Fsm.ChangeState( combatState );
 
@@ -574,13 +563,11 @@ public partial class CombatManager : MonoBehaviour
 		// uses the seeded CombatRandom so a replay reproduces the same outcome.
 		if( _attackResult.attackType != AttackTypes.SKILL && !_attackResult.target.IsGrounded() )
 		{
-			float _random = CombatRandom.Range(seedID, 0f, 1f, "CheckMemorableDeath");
-			if( _random < memorableDeathDebugProbability )
+			if( CombatRandom.Range(seedID, 0f, 1f, "CheckMemorableDeath") < memorableDeathDebugProbability )
 			{
 				// Only a blow that would actually kill qualifies: damage equal to the remaining
 				// life counts as lethal.
-				bool _willAttackKill = _attackResult.damage >= _attackResult.target.MyLifeModule.GetCurrentLife();
-				if( _willAttackKill )
+				if( _attackResult.damage >= _attackResult.target.MyLifeModule.GetCurrentLife() )
 				{
 					CombatCamera.combatState.MemorableDeathCamera( _attackResult.attacker, _attackResult.target );
 
@@ -610,16 +597,10 @@ public partial class CombatManager : MonoBehaviour
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public float GetTrapsDamage()
 	{
-		int _trapsLootMetaLevel = 0;
-
-		float _damage = 0;
-		_trapsLootMetaLevel = MatchSnapshot.lootMetaLevel;
 		// Takes the minimum of the health stat's level selected by the snapshot's loot meta level
 		// and scales it by 0.4; e.g. a minValue of 500 gives 200 damage. The level index is used
 		// unchecked, so it must lie within healthStat.levels.
-		_damage = healthStat.levels[_trapsLootMetaLevel].minValue * 0.4f;
-
-		return _damage;
+		return healthStat.levels[MatchSnapshot.lootMetaLevel].minValue * 0.4f;
 	}
 
 }

@@ -34,8 +34,7 @@ public partial class FighterManager : MonoBehaviour
         else if (_type == FighterTypes.ALL)
         {
             var types = System.Enum.GetValues(typeof(FighterTypes));
-            var i = (FighterTypes)types.GetValue(UnityEngine.Random.Range(0, 4));
-            type = i;
+            type = (FighterTypes)types.GetValue(UnityEngine.Random.Range(0, 4));
         }
         else
         {
@@ -142,33 +141,33 @@ public partial class FighterManager : MonoBehaviour
 
         if (_preset.setLeftSlot)
         {
-            string fraguePathOne = _preset.leftSlotItem != null ? _preset.leftSlotItem.infoPrefabPath : null;
+            string leftWeaponPath = _preset.leftSlotItem != null ? _preset.leftSlotItem.infoPrefabPath : null;
 
-            if (string.IsNullOrEmpty(fraguePathOne) && _preset.leftSlotRandomItems != null)
+            if (string.IsNullOrEmpty(leftWeaponPath) && _preset.leftSlotRandomItems != null)
             {
                 var len = _preset.leftSlotRandomItems.Length;
                 if (len > 0)
                 {
                     var index = UnityEngine.Random.Range(0, len);
-                    fraguePathOne = _preset.leftSlotRandomItems[index].infoPrefabPath;
+                    leftWeaponPath = _preset.leftSlotRandomItems[index].infoPrefabPath;
                 }
             }
-            result.AddItem(new EquipableItemData(fraguePathOne));
+            result.AddItem(new EquipableItemData(leftWeaponPath));
         }
 
         if (_preset.setHelmetSlot)
         {
-            string helmetPathHelm = _preset.helmetSlot != null ? _preset.helmetSlot.infoPrefabPath : null;
-            if (string.IsNullOrEmpty(helmetPathHelm) && _preset.helmetSlotRandomItems != null)
+            string helmetPath = _preset.helmetSlot != null ? _preset.helmetSlot.infoPrefabPath : null;
+            if (string.IsNullOrEmpty(helmetPath) && _preset.helmetSlotRandomItems != null)
             {
                 var len = _preset.helmetSlotRandomItems.Length;
                 if (len > 0)
                 {
                     var index = UnityEngine.Random.Range(0, len);
-                    helmetPathHelm = _preset.helmetSlotRandomItems[index].infoPrefabPath;
+                    helmetPath = _preset.helmetSlotRandomItems[index].infoPrefabPath;
                 }
             }
-            result.AddItem(new EquipableItemData(helmetPathHelm));
+            result.AddItem(new EquipableItemData(helmetPath));
         }
 
         if (_preset.setUtility1Slot)
@@ -186,15 +185,15 @@ public partial class FighterManager : MonoBehaviour
         {
             for (int i = 0; i < _preset.unlockLevels.Length; ++i)
             {
-                var type1 = _preset.unlockTypes[i];
-                var lvl1 = _preset.unlockLevels[i];
+                var unlockType = _preset.unlockTypes[i];
+                var unlockLevel = _preset.unlockLevels[i];
                 // Setup random no spec data
-                if (lvl1 == -1)
+                if (unlockLevel == -1)
                 {
                     var minVal = 0;
                     var maxVal = 0;
 
-                    switch (type1)
+                    switch (unlockType)
                     {
                         case UnlockTypes.ActiveSkill1:
                             maxVal = 2;
@@ -226,10 +225,10 @@ public partial class FighterManager : MonoBehaviour
                     }
 
                     // Override upgrading data
-                    lvl1 = UnityEngine.Random.Range(minVal, maxVal + 1);
+                    unlockLevel = UnityEngine.Random.Range(minVal, maxVal + 1);
                 }
 
-                result.AddOrUpgradeUnlock(type1, lvl1);
+                result.AddOrUpgradeUnlock(unlockType, unlockLevel);
             }
         }
 
@@ -437,32 +436,22 @@ public partial class FighterManager : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public int GetMetaLevelBasedOnPower(FighterTypes _type, int _power, bool _realPower)
     {
-        float metalevelRounded;
-        metalevelRounded = GetTweakedMetalevel(_type, _power, _realPower);
-        int metalevel = Mathf.FloorToInt(metalevelRounded);
-        return metalevel;
+        return Mathf.FloorToInt(GetTweakedMetalevel(_type, _power, _realPower));
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public float GetMetalevelTweakForAI(FighterTypes _type, int _power, bool _realPower)
     {
-        float metalevelSource;
-        int metalevel;
-        float metalevelTweak;
-
-        metalevelSource = GetTweakedMetalevel(_type, _power, _realPower);
-        metalevel = Mathf.FloorToInt(metalevelSource);
+        float metalevelSource = GetTweakedMetalevel(_type, _power, _realPower);
+        int metalevel = Mathf.FloorToInt(metalevelSource);
         int metalevelRoundedUp = Mathf.CeilToInt(metalevelSource);
-        metalevelTweak = Mathf.InverseLerp(metalevel, metalevelRoundedUp, metalevelSource);
-
-        return metalevelTweak;
+        return Mathf.InverseLerp(metalevel, metalevelRoundedUp, metalevelSource);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private float GetTweakedMetalevel(FighterTypes _type, int _power, bool _realPower)
     {
         AnimationCurve powerTypeRelationship;
-        float metalevelBaseValue;
         if (_realPower)
         {
             switch (_type)
@@ -489,9 +478,7 @@ public partial class FighterManager : MonoBehaviour
             powerTypeRelationship = powerMetalevelBase;
         }
 
-        metalevelBaseValue = powerTypeRelationship.Evaluate(_power) - 1;
-
-        return metalevelBaseValue;
+        return powerTypeRelationship.Evaluate(_power) - 1;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -65,14 +65,13 @@ public partial class FighterManager : MonoBehaviour
             isVisualRequested = true;
         }
 
-        FIGHTER_PREFABS[] prefabTypes = _prefabTypes;
-        for (int i = 0; i < prefabTypes.Length; i++)
+        for (int i = 0; i < _prefabTypes.Length; i++)
         {
-            FIGHTER_PREFABS _prefabType = prefabTypes[i];
+            FIGHTER_PREFABS prefabType = _prefabTypes[i];
             // VISUAL is already handled above, so it is skipped here to avoid loading the model
             // twice.
-            if (isVisualRequested && _prefabType == FIGHTER_PREFABS.VISUAL) continue;
-            coroutine.CreateAndAddSubCoroutine(InstantiateFighterPrefabCoroutine(coroutine, _fighterData, _prefabType));
+            if (isVisualRequested && prefabType == FIGHTER_PREFABS.VISUAL) continue;
+            coroutine.CreateAndAddSubCoroutine(InstantiateFighterPrefabCoroutine(coroutine, _fighterData, prefabType));
         }
 
         yield return null;
@@ -172,7 +171,6 @@ public partial class FighterManager : MonoBehaviour
     {
         if (isKilled) return;
 
-        FighterEquipment fighterEquipment;
         if (_fighterCoroutine.fighter != null)
         {
             if (_fighterCoroutine.helmet) _fighterCoroutine.helmet.gameObject.SetActive(true);
@@ -181,7 +179,7 @@ public partial class FighterManager : MonoBehaviour
 
             GameObject fighterObj = _fighterCoroutine.fighter;
             fighterObj.SetActive(true);
-            fighterEquipment = fighterObj.GetComponent<FighterEquipment>();
+            FighterEquipment fighterEquipment = fighterObj.GetComponent<FighterEquipment>();
 
             // Dual-weapon fighters use a copy of the right weapon for the left hand, so leftWeapon
             // is ignored.

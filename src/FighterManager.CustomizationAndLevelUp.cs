@@ -159,7 +159,7 @@ public partial class FighterManager : MonoBehaviour
                         // A fresh fighter takes every entry. An existing fighter takes only the
                         // five skill unlock types, so slots and helmet unlocks are not added
                         // twice.
-                        if (hasExistingUnlocks || (updateSkills && isSkillUnlock == true))
+                        if (hasExistingUnlocks || (updateSkills && isSkillUnlock))
                         {
                             //this method deteccts skills and determines if it  needs to 'create new or level up old 1'
                             _fighterData.AddOrUpgradeUnlock(unlockEntry.unlockType, unlockEntry.value);
@@ -455,7 +455,6 @@ public partial class FighterManager : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void AddExp(FighterData _data, int _exp, bool consumable = false)
     {
-        int totalExperience;
         // Fighters at the last level gain no experience, and no event is raised for them.
         if (IsLastLevel(_data))
         {
@@ -465,7 +464,7 @@ public partial class FighterManager : MonoBehaviour
         int totalExpNeeded = _data.GetTotalExpToNextLevel();
         // Negative gains are treated as 0. Note that the event below still receives the raw value.
         int newExperience = Mathf.Max(0, _exp);
-        totalExperience = _data.totalExperience + newExperience;
+        int totalExperience = _data.totalExperience + newExperience;
 
         // With clamping on, normal gains stop at the next-level total, so at most one level can be
         // gained. Consumable experience skips the clamp and can carry past several levels.
@@ -595,10 +594,9 @@ public partial class FighterManager : MonoBehaviour
             _data.AddOrUpgradeUnlock(unlock.unlockType, unlock.value);
             EventTracker.Instance.FeatureUnlocked(unlock.unlockType.ToString(), "Gladiator Unlock");
             //boolean method added to make sure not upgrade skills 
-            bool isUnlockNew = _data.IsNewUnlock(unlock.unlockType);
             // A skill unlocked for the first time starts at its base level. Only skills that
             // already existed are levelled up.
-            if (isUnlockNew)
+            if (_data.IsNewUnlock(unlock.unlockType))
             {
                 continue;
             }

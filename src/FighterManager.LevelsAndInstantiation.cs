@@ -20,8 +20,7 @@ public partial class FighterManager : MonoBehaviour
     public string GetReadableRankAndMetaLevel(int _metaLvl) {
         string rankString = GetReadableRank(_metaLvl);
         string metaLevelString = GetReadableMetaLevel(_metaLvl);
-        string result = $"{rankString} {metaLevelString}";
-        return result;
+        return $"{rankString} {metaLevelString}";
     }
 
     public string GetReadableRank(int _metaLvl) {
@@ -29,8 +28,7 @@ public partial class FighterManager : MonoBehaviour
         // The shown rank is 1-based. Internal rank 0 reads as "Rk.1", and the value is capped at
         // MAX_RANKS_PLAYER.
         rank = Mathf.Clamp(rank + 1, 0, MAX_RANKS_PLAYER);
-        string result = $"Rk.{rank.ToString()}";
-        return result;
+        return $"Rk.{rank.ToString()}";
     }
 
     public string GetReadableMetaLevel(int _metaLvl) {
@@ -41,8 +39,7 @@ public partial class FighterManager : MonoBehaviour
             int rank = Mathf.FloorToInt(_metaLvl / LEVELS_PER_RANK);
             level = _metaLvl - rank * LEVELS_PER_RANK + 1;
         }
-        string result = $"Lv.{level.ToString()}";
-        return result;
+        return $"Lv.{level.ToString()}";
     }
 
     public LevelData GetLevelData(int _rank, int _lvl = 0) {
@@ -58,8 +55,7 @@ public partial class FighterManager : MonoBehaviour
     }
 
     public TaskTypes GetFighterCurrentTask(FighterData _fighter) {
-        TaskTypes currentTask = GameFSM.gameData.GetFighterCurrentTask(_fighter);
-        return currentTask;
+        return GameFSM.gameData.GetFighterCurrentTask(_fighter);
     }
 
     public void ResetTrainingLost(FighterData _fighter) {
@@ -145,8 +141,7 @@ public partial class FighterManager : MonoBehaviour
     }
 
     public int GetFighterHqUnlockLevel(FighterTypes _fighterType) {
-        int minUnlockLevel = fighterTypeUnlockTable.GetFirstHqLevelForFighterType(_fighterType);
-        return minUnlockLevel;
+        return fighterTypeUnlockTable.GetFirstHqLevelForFighterType(_fighterType);
     }
 
     public int GetFighterRankForNewFighters(bool _isSpecialStatue = false) {
@@ -161,7 +156,7 @@ public partial class FighterManager : MonoBehaviour
                 // The average meta level is split into a base rank of floor(avg/10) and a
                 // remainder "rest" below 10. For example, an average of 27.4 gives base rank 2 and
                 // rest 7.4.
-                float averageLevel = (float)totalMetaLevel / (float)fightersInCity.Count;
+                float averageLevel = (float)totalMetaLevel / fightersInCity.Count;
                 int baseRank = Mathf.FloorToInt(averageLevel / 10);
                 float rest = averageLevel - baseRank * 10;
                 resultRank = baseRank;
@@ -326,22 +321,22 @@ public partial class FighterManager : MonoBehaviour
         // Dual-weapon fighters get no separate left item. The right weapon is cloned into the left
         // slot further down.
         if (_data.type != FighterTypes.DUAL_WEAPON) {
-            string defaultItem = _showDefaultItems ? GetDefaultItem(_data.type, SlotType.LeftWeapon) : string.Empty;
-            leftItem = InstantiateFighterItem(defaultItem, _data.GetItem(SlotType.LeftWeapon));
+            string defaultLeftItem = _showDefaultItems ? GetDefaultItem(_data.type, SlotType.LeftWeapon) : string.Empty;
+            leftItem = InstantiateFighterItem(defaultLeftItem, _data.GetItem(SlotType.LeftWeapon));
         } else {
             leftItem = null;
         }
-        string _defaultItem = _showDefaultItems ? GetDefaultItem(_data.type, SlotType.RightWeapon) : string.Empty;
-        var rightItem = InstantiateFighterItem(_defaultItem, _data.GetItem(SlotType.RightWeapon));
+        string defaultRightItem = _showDefaultItems ? GetDefaultItem(_data.type, SlotType.RightWeapon) : string.Empty;
+        var rightItem = InstantiateFighterItem(defaultRightItem, _data.GetItem(SlotType.RightWeapon));
 
         FighterEquipment equipment = prefab.GetComponent<FighterEquipment>();
 
         // The EquipItems calls happen only for non-hero fighters.
         if (_data.type != FighterTypes.HERO) {
-            string __defaultItem = _showDefaultItems ? GetDefaultItem(_data.type, SlotType.Head) : string.Empty;
+            string defaultHeadItem = _showDefaultItems ? GetDefaultItem(_data.type, SlotType.Head) : string.Empty;
             // The visual prefab is passed along so a helmet can choose the model that fits this
             // fighter.
-            headItem = InstantiateFighterItem(__defaultItem, _data.GetItem(SlotType.Head), _data.visualPrefab);
+            headItem = InstantiateFighterItem(defaultHeadItem, _data.GetItem(SlotType.Head), _data.visualPrefab);
 
             if (_data.type != FighterTypes.DUAL_WEAPON) {
                 equipment.EquipItems(_data.ArmorLevel, _combineMesh, false, headItem, rightItem, leftItem);

@@ -69,7 +69,7 @@ public partial class FighterManager : MonoBehaviour {
                     // requested one. For example, configs for 1, 3 and 4 with a request for 5
                     // return the config for 4; if every config is above the requested rarity, the
                     // result is null.
-                    if ((int)_config.rarity < (int)_rarity && (int)_config.rarity > maxRarity) { maxRarity = (int)_config.rarity; config = _config; }
+                    if (_config.rarity < _rarity && (int)_config.rarity > maxRarity) { maxRarity = (int)_config.rarity; config = _config; }
                 }
             } else { //just exact match
                 foreach (RarityVisualConfigs _config in raritySkinConfigs) {
@@ -130,12 +130,12 @@ public partial class FighterManager : MonoBehaviour {
         /// Returns the first status whose task type matches, or null if none does.
         /// </summary>
         public static FighterStatus GetStatusClass(FighterStatus[] _statusArray, TaskTypes _taskType) {
-            FighterStatus i = null;
+            FighterStatus status = null;
             for (int j = 0; j < _statusArray.Length; j++) {
                 if (_statusArray[j].taskType != _taskType) { continue; }
-                i = _statusArray[j]; break;
+                status = _statusArray[j]; break;
             }
-            return i;
+            return status;
         }
     }
     [System.Serializable]

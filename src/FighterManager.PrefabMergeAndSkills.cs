@@ -24,20 +24,20 @@ public partial class FighterManager : MonoBehaviour
             var behaviour = behaviours[i];
 
             // Don't copy the animator or the stats component
-            var t = behaviour.GetType();
+            var behaviourType = behaviour.GetType();
             // Animator and stats are skipped here and handled below: the animator gets only
             // selected properties and the stats get a clone instead of a shared reference.
-            if (t == typeof(Animator) || t == typeof(FighterStatsMonobehaviourWrapper)) { continue; }
+            if (behaviourType == typeof(Animator) || behaviourType == typeof(FighterStatsMonobehaviourWrapper)) { continue; }
 
             // Try to find that component on the receiver. If it doesn't exist, add it
-            var component = _receiver.GetComponent(t) as Behaviour;
+            var component = _receiver.GetComponent(behaviourType) as Behaviour;
             // An existing component on the receiver is reused, so its non-public state is kept and
             // only public fields are overwritten.
-            if (component == null) { component = _receiver.AddComponent(t) as Behaviour; }
+            if (component == null) { component = _receiver.AddComponent(behaviourType) as Behaviour; }
             component.enabled = behaviour.enabled;
 
             // Copy every public field
-            var fields = t.GetFields();
+            var fields = behaviourType.GetFields();
             for (int j = 0; j < fields.Length; j++)
             {
                 var field = fields[j];
@@ -576,19 +576,16 @@ public partial class FighterManager : MonoBehaviour
         skill0 = null;
         if (skill0Index < fixedSkills.Count)
         {
-            string skill0Name = fixedSkills[skill0Index];
-            skill0 = LoadSkill(skill0Name, !active);
+            skill0 = LoadSkill(fixedSkills[skill0Index], !active);
         }
 
         skill1 = null;
         if (skill1Index < fixedSkills.Count)
         {
-            string skill1Name = fixedSkills[skill1Index];
-            skill1 = LoadSkill(skill1Name, !active);
+            skill1 = LoadSkill(fixedSkills[skill1Index], !active);
         }
 
-        bool fixedSkillsAvailable = skill0 != null && skill1 != null;
-        return fixedSkillsAvailable;
+        return skill0 != null && skill1 != null;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

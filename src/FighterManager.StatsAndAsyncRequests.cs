@@ -151,7 +151,7 @@ public partial class FighterManager : MonoBehaviour
         _stats.EloModifier = _data.m_eloModifier;
         // The value -1 means no training was passed in, so progress comes from the stored training
         // divided by maxTraining. For example, 30 of 60 gives 0.5.
-        float trainingProgress = _training != -1f ? _training : (float)_data.training / (float)maxTraining;
+        float trainingProgress = _training != -1f ? _training : (float)_data.training / maxTraining;
         // Base stats, rarity and the ranking modifier are set here. They must come before the
         // items, bonuses and passives below, because those stack on top of the base.
         InitializeFighterStats(_stats, _metaLevel, _data.rarity, trainingProgress, _data.isAI, _data.AImetalevelTweak, _data.type == FighterTypes.HERO);
@@ -267,8 +267,7 @@ public partial class FighterManager : MonoBehaviour
                 multiplier = 1f + (classModifier - 1f);
             }
 
-            float baseValue = entry.BaseValue;
-            float finalBaseValue = baseValue * multiplier;
+            float finalBaseValue = entry.BaseValue * multiplier;
             finalBaseValue = ApplyEloModifer(finalBaseValue, _stats, entry.Stat.statType);
             entry.HackBaseValue(finalBaseValue);
         }
@@ -352,8 +351,7 @@ public partial class FighterManager : MonoBehaviour
 
         if (coroutineDict.ContainsKey(_asyncId))
         {
-            FighterCoroutine coroutine = coroutineDict[_asyncId];
-            coroutine.Kill();
+            coroutineDict[_asyncId].Kill();
             coroutineDict.Remove(_asyncId);
         }
     }

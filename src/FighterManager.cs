@@ -128,30 +128,29 @@ public partial class FighterManager : MonoBehaviour {
             RandomItemOptions rio = new RandomItemOptions(Rarity.NONE, string.Empty, false);
             StaticLootItem result = LootTable.RandomItem(rio, -1, iLootInfoPredicate);                       
             // Loot IDs are one-based, so an ID of 3 maps to (Rarity)2.
-            int aux = int.Parse(result.ID) - 1;
-            rarity = (Rarity)aux;
+            rarity = (Rarity)(int.Parse(result.ID) - 1);
         }
 
-        bool flag = false;
+        bool matched = false;
         List<FighterTypeUnlockSO.SerializableContent> unlockedFighters = new List<FighterTypeUnlockSO.SerializableContent>();
         do
         {
-            unlockedFighters = fighterTypeUnlockTable.GetUnlockedFighters(_hqLevel, type, rarity, group,out flag);
-            if (!flag)
+            unlockedFighters = fighterTypeUnlockTable.GetUnlockedFighters(_hqLevel, type, rarity, group,out matched);
+            if (!matched)
             {
                 // Raise the rarity one step at a time until GetUnlockedFighters reports a match,
                 // stopping before C1. This assumes the Rarity values up to C1 are consecutive
                 // integers.
                 rarity = (Rarity)((int)rarity + 1);
             }
-        }while(!flag && rarity < Rarity.C1);
+        }while(!matched && rarity < Rarity.C1);
         // If no rarity below C1 matched, one last query runs with Rarity.NONE. If that also fails,
         // only an error is logged and the empty or partial list is used as is.
-        if(!flag)
+        if(!matched)
         {
             rarity = Rarity.NONE;
-            unlockedFighters = fighterTypeUnlockTable.GetUnlockedFighters(_hqLevel, type, rarity, group,out flag);
-            if (!flag)
+            unlockedFighters = fighterTypeUnlockTable.GetUnlockedFighters(_hqLevel, type, rarity, group,out matched);
+            if (!matched)
             {
                 Debug.LogError("No Fighters on list");
             }
