@@ -35,7 +35,7 @@ public partial class FighterManager : MonoBehaviour
         // Levels are also shown 1-based. Below meta level 10 the meta level itself is shown plus
         // one.
         int level = _metaLvl + 1;
-        if (_metaLvl >= 10) {
+        if (_metaLvl >= LEVELS_PER_RANK) {
             int rank = Mathf.FloorToInt(_metaLvl / LEVELS_PER_RANK);
             level = _metaLvl - rank * LEVELS_PER_RANK + 1;
         }
@@ -157,8 +157,8 @@ public partial class FighterManager : MonoBehaviour
                 // remainder "rest" below 10. For example, an average of 27.4 gives base rank 2 and
                 // rest 7.4.
                 float averageLevel = (float)totalMetaLevel / fightersInCity.Count;
-                int baseRank = Mathf.FloorToInt(averageLevel / 10);
-                float rest = averageLevel - baseRank * 10;
+                int baseRank = Mathf.FloorToInt(averageLevel / LEVELS_PER_RANK);
+                float rest = averageLevel - baseRank * LEVELS_PER_RANK;
                 resultRank = baseRank;
                 // The special statue bumps the rank on a fixed threshold only, with no random
                 // roll.
