@@ -137,8 +137,7 @@ public partial class MultiplayerResultInfo : MonoBehaviour
 	{
 		if (!_shown)
 		{
-			MultiplayerResultEnemyInfo[] array = enemyInfos;
-			foreach (MultiplayerResultEnemyInfo multiplayerResultEnemyInfo in array)
+			foreach (MultiplayerResultEnemyInfo multiplayerResultEnemyInfo in enemyInfos)
 			{
 				multiplayerResultEnemyInfo.gameObject.SetActive(false);
 			}
@@ -217,10 +216,8 @@ public partial class MultiplayerResultInfo : MonoBehaviour
 
 	public void Close()
 	{
-		MultiplayerResultEnemyInfo[] array = enemyInfos;
-		for (int i = 0; i < array.Length; i++)
+		foreach (MultiplayerResultEnemyInfo multiplayerResultEnemyInfo in enemyInfos)
 		{
-			MultiplayerResultEnemyInfo multiplayerResultEnemyInfo = array[i];
 			multiplayerResultEnemyInfo.Close();
 		}
 		// The cached match result data is cleared when the row closes.
@@ -253,17 +250,16 @@ public partial class MultiplayerResultInfo : MonoBehaviour
 		detailedResult = _detailedMatchResult;
 		// A replay is only offered when the snapshot's compatibility version equals the running
 		// game's and replay info says a replay exists.
-		bool flag = GameFSM.Instance.compatibilityVersion == _detailedMatchResult.matchSnapshot.compatibilityVersion;
-		bool flag2 = _detailedMatchResult.replayInfo != null && _detailedMatchResult.replayInfo.ThereIsReplay();
-		replayButton.interactable = (flag && flag2);
+		bool sameVersion = GameFSM.Instance.compatibilityVersion == _detailedMatchResult.matchSnapshot.compatibilityVersion;
+		bool hasReplay = _detailedMatchResult.replayInfo != null && _detailedMatchResult.replayInfo.ThereIsReplay();
+		replayButton.interactable = (sameVersion && hasReplay);
 		// The enemy is the other side of the match: the loser when this player won, otherwise the
 		// winner.
 		MatchSnapshot.MatchPlayerInfo matchPlayerInfo = (!_detailedMatchResult.IAmTheWinner()) ? _detailedMatchResult.GetWinnerInfo() : _detailedMatchResult.GetLoserInfo();
-		Dictionary<string, FighterData> fighters = matchPlayerInfo.fighters;
 		int index = 0;
 		// This assumes the enemy has no more fighters than there are enemyInfos slots. Each extra
 		// fighter would index past the array.
-		foreach (KeyValuePair<string, FighterData> current in fighters)
+		foreach (KeyValuePair<string, FighterData> current in matchPlayerInfo.fighters)
 		{
 			enemyInfos[index].gameObject.SetActive(true);
 			enemyInfos[index].Initialize(current.Value, matchPlayerInfo.fighterStatBonus, _detailedMatchResult.matchSnapshot.date.ToString());

@@ -21,17 +21,17 @@ public partial class MultiplayerRow : MonoBehaviour
 		m_isPlayer = isPlayer;
 		// Reward count is zero unless both arrays are present; a length mismatch clips to the
 		// shorter one, so 3 types and 2 amounts show 2 rewards.
-		int num = ((rewardTypes != null && rewardAmounts != null) ? rewardTypes.Length : 0);
-		if (num > 0 && rewardTypes.Length != rewardAmounts.Length)
+		int rewardCount = ((rewardTypes != null && rewardAmounts != null) ? rewardTypes.Length : 0);
+		if (rewardCount > 0 && rewardTypes.Length != rewardAmounts.Length)
 		{
-			num = Mathf.RoundToInt((float)Mathf.Min(rewardTypes.Length, rewardAmounts.Length));
+			rewardCount = Mathf.RoundToInt(Mathf.Min(rewardTypes.Length, rewardAmounts.Length));
 		}
 		// Slots past the reward count are hidden, so a reused row never shows rewards left over
 		// from earlier data.
 		for (int i = 0; i < m_rewards.Length; i++)
 		{
-			m_rewards[i].gameObject.SetActive(i < num);
-			if (i < num)
+			m_rewards[i].gameObject.SetActive(i < rewardCount);
+			if (i < rewardCount)
 			{
 				m_rewards[i].Initialize(rewardTypes[i], rewardAmounts[i]);
 			}
@@ -129,32 +129,32 @@ public partial class MultiplayerRow : MonoBehaviour
 
 	private IEnumerator AnimRewards()
 	{
-		Transform a = m_rewardsGroup.transform;
-		int i = base.transform.GetSiblingIndex();
+		Transform rewardsTransform = m_rewardsGroup.transform;
+		int siblingIndex = base.transform.GetSiblingIndex();
 		// The delay grows with sibling index; from index 7 on the step drops to 0.05s so later
 		// rows don't wait long, e.g. index 4 waits 0.7s, index 10 waits 0.5s.
-		float num = ((i > 6) ? 0.05f : 0.175f);
-		float num2 = (float)i * num;
-		float num3 = 0.5f;
-		float num4 = 0.5f;
+		float delayStep = ((siblingIndex > 6) ? 0.05f : 0.175f);
+		float delay = siblingIndex * delayStep;
+		float duration = 0.5f;
+		float fadeShare = 0.5f;
 		float time = 0f;
-		float r = 0.25f;
+		float startScale = 0.25f;
 		m_rewardsGroup.alpha = 0f;
-		a.localScale = new Vector3(r, r, r);
-		yield return new WaitForSeconds(num2);
-		while (time < num3)
+		rewardsTransform.localScale = new Vector3(startScale, startScale, startScale);
+		yield return new WaitForSeconds(delay);
+		while (time < duration)
 		{
 			// Unscaled time keeps the animation running while the game time scale is changed or
 			// zero.
 			time += Time.unscaledDeltaTime;
-			float r2 = CurveUtils.ApplyCurve(CurveUtils.CurveType.kBounceOut, Mathf.Clamp01(time / num3)) * (1f - r) + r;
+			float scale = CurveUtils.ApplyCurve(CurveUtils.CurveType.kBounceOut, Mathf.Clamp01(time / duration)) * (1f - startScale) + startScale;
 			// Alpha reaches 1 at half the duration while the scale bounce uses the full 0.5s.
-			float alpha = Mathf.Clamp01(time / (num3 * num4));
-			a.localScale = new Vector3(r2, r2, r2);
+			float alpha = Mathf.Clamp01(time / (duration * fadeShare));
+			rewardsTransform.localScale = new Vector3(scale, scale, scale);
 			m_rewardsGroup.alpha = alpha;
 			yield return null;
 		}
 		m_rewardsGroup.alpha = 1f;
-		a.localScale = Vector3.one;
+		rewardsTransform.localScale = Vector3.one;
 	}
 }

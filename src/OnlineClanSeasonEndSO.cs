@@ -19,39 +19,36 @@ public class OnlineClanSeasonEndSO : ScriptableObject
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public int GetAmountOfReward(int _position)
 	{
-		int result = 0;
-		result = rewards[_position].hardCoinsContent;
-		return result;
+		return rewards[_position].hardCoinsContent;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public int GetAmountOfRewardByUser(int _clanposition, int _userPosition)
 	{
-		float num = 0f;
+		float coins = 0f;
 		// Clan positions are 1-based while rewards is 0-based; a position outside the list throws.
 		int amountOfReward = GetAmountOfReward(_clanposition - 1);
-		float num2;
-		float num3;
+		float playerWeight;
+		float weightSum;
 		if (Clan.Current != null)
 		{
-			num2 = GetPlayerWeightByPosition(_userPosition);
-			num3 = 0f;
-			float[] array = weights;
-			foreach (float num4 in array)
+			playerWeight = GetPlayerWeightByPosition(_userPosition);
+			weightSum = 0f;
+			foreach (float weight in weights)
 			{
-				num3 += num4;
+				weightSum += weight;
 			}
 			// Share of the clan reward for this player, e.g. weight 8 of a sum of 16 with a reward
 			// of 200 gives 200 × 8 / 16 / 10, about 10, rounded up.
-			float num5 = num2 / num3 / 10f;
-			num = amountOfReward * num5;
+			float share = playerWeight / weightSum / 10f;
+			coins = amountOfReward * share;
 		}
 		else
 		{
 			// A player without a current clan gets no hard coins.
-			num = 0f;
+			coins = 0f;
 		}
-		return Mathf.CeilToInt(num);
+		return Mathf.CeilToInt(coins);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

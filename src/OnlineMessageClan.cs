@@ -15,23 +15,23 @@ public partial class OnlineMessageClan : OnlineMessageAbstract
 		sourceLabel.text = RebornLocalization.Get(CLAN_ONLINE_MESSAGE_SOURCE);
 		sourceLabel.ArabicFix();
 		// An action type outside the four cases leaves the key empty.
-		string text = string.Empty;
+		string descriptionKey = string.Empty;
 		switch (onlineMessageClanAction.actionType)
 		{
 		case OnlineMessageClanAction.ActionType.KICK:
-			text = CLAN_ONLINE_MESSAGE_KICKED;
+			descriptionKey = CLAN_ONLINE_MESSAGE_KICKED;
 			break;
 		case OnlineMessageClanAction.ActionType.PROMOTE:
-			text = CLAN_ONLINE_MESSAGE_PROMOTE;
+			descriptionKey = CLAN_ONLINE_MESSAGE_PROMOTE;
 			break;
 		case OnlineMessageClanAction.ActionType.DEMOTE:
-			text = CLAN_ONLINE_MESSAGE_DEMOTE;
+			descriptionKey = CLAN_ONLINE_MESSAGE_DEMOTE;
 			break;
 		case OnlineMessageClanAction.ActionType.JOIN:
-			text = CLAN_ONLINE_MESSAGE_JOIN;
+			descriptionKey = CLAN_ONLINE_MESSAGE_JOIN;
 			break;
 		}
-		descriptionLabel.text = RebornLocalization.Get(text, onlineMessageClanAction.clanName, onlineMessageClanAction.clanMemberDoAction);
+		descriptionLabel.text = RebornLocalization.Get(descriptionKey, onlineMessageClanAction.clanName, onlineMessageClanAction.clanMemberDoAction);
 		descriptionLabel.ArabicFix();
 	}
 

@@ -15,15 +15,13 @@ public class RandomMatchesCollection : ScriptableObject
 			return null;
 		}
 		RandomMatchesCollection randomMatchesCollection = null;
-		RandomMatchesCollection[] array = _randomMatchesCollection;
-		int i = 0;
-		for (int num = array.Length; i < num; i++)
+		for (int i = 0; i < _randomMatchesCollection.Length; i++)
 		{
 			// The first entry matching by id, or the wildcard "ALL", wins, so array order sets
 			// priority.
-			if (array[i].levelId == "ALL" || array[i].levelId == _level)
+			if (_randomMatchesCollection[i].levelId == "ALL" || _randomMatchesCollection[i].levelId == _level)
 			{
-				randomMatchesCollection = array[i];
+				randomMatchesCollection = _randomMatchesCollection[i];
 				break;
 			}
 		}

@@ -28,13 +28,11 @@ public partial class RandomMissionButton : AbstractMissionButton
 			base.CancelInvoke("RefreshTime");
 			return;
 		}
-		DateTime? endDate = this.randomMapMission.RandomMatchSnapshot.GetEndDate();
-		DateTime serverTime = TimeManager.Instance.GetServerTime();
-		TimeSpan? timeSpan = endDate - serverTime;
-		float num = (timeSpan == null) ? 0f : ((float)timeSpan.Value.TotalSeconds);
+		TimeSpan? timeSpan = this.randomMapMission.RandomMatchSnapshot.GetEndDate() - TimeManager.Instance.GetServerTime();
+		float secondsLeft = (timeSpan == null) ? 0f : ((float)timeSpan.Value.TotalSeconds);
 		// One second or less left, or no end date, counts as expired and queues the removal
 		// sequence instead of a label update.
-		if (num <= 1f)
+		if (secondsLeft <= 1f)
 		{
 			Sequence sequence = MapManager.Instance.consumeLastChallengeState.RemoveChallengeFromMapSequence(this.randomMapMission);
 			if (sequence != null)
@@ -44,7 +42,7 @@ public partial class RandomMissionButton : AbstractMissionButton
 		}
 		else
 		{
-			this.timeLeftLabel.Text = Task<TaskTypes>.GetFormatedDate(num);
+			this.timeLeftLabel.Text = Task<TaskTypes>.GetFormatedDate(secondsLeft);
 		}
 	}
 }

@@ -7,20 +7,17 @@ public class RebornLocalization {
     }
 
     public static string Get(string _key) {
-        string text = GetRaw(_key);
-        return text;
+        return GetRaw(_key);
     }
 
     public static string GetRaw(string _key) {
-        LocalizationManager manager = LocalizationManager.getInstance();
-        string text = manager.GetText(_key);
+        string text = LocalizationManager.getInstance().GetText(_key);
         // A missing key falls back to the key itself, so callers always get a printable string.
         if (text == null) {
             return _key;
         }
         // Turns literal backslash-n sequences from the text source into real line breaks.
-        text = text.Replace("\\n", "\n");
-        return text;
+        return text.Replace("\\n", "\n");
     }
 
     public static string GetAndReplace(string _key, string _tag, string _replacement) {
@@ -29,8 +26,7 @@ public class RebornLocalization {
         if (text == null) {
             return _key;
         }
-        text = text.Replace(_tag, _replacement);
-        return text;
+        return text.Replace(_tag, _replacement);
     }
 
     public static string Get(string _key, params string[] _replacements) {

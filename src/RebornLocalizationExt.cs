@@ -36,8 +36,7 @@ public static class RebornLocalizationExt
 		yield return new WaitForEndOfFrame();
 		if (textComponent != null)
 		{
-			_text = ArabicFix(textComponent, _text);
-			textComponent.text = _text;
+			textComponent.text = ArabicFix(textComponent, _text);
 		}
 	}
 
@@ -75,7 +74,7 @@ public static class RebornLocalizationExt
 		// indexes advance by two per pair.
 		Regex regex = new Regex(Regex.Escape('�'.ToString()));
 		string[] lines = Regex.Split(_text, "\r\n|\r|\n", RegexOptions.Multiline);
-		bool flag = false;
+		bool pairOpen = false;
 		builder.Length = 0;
 		int matchIndex = 0, i;
 		for (i = 0; i < lines.Length; i++)
@@ -87,7 +86,7 @@ public static class RebornLocalizationExt
 				{
 					// A line with no marker inside an open tag pair gets both tags wrapped around
 					// it, so formatting survives reversal per line.
-					if (flag)
+					if (pairOpen)
 					{
 						lines[i] = lines[i].Insert(lines[i].Length, matches[matchIndex + 1].Value);
 						lines[i] = lines[i].Insert(0, matches[matchIndex].Value);
@@ -95,23 +94,23 @@ public static class RebornLocalizationExt
 				}
 				else if (occurences.Count == 1)
 				{
-					if (flag)
+					if (pairOpen)
 					{
 						lines[i] = lines[i].Insert(lines[i].Length, matches[matchIndex + 1].Value);
 						lines[i] = regex.Replace(lines[i], matches[matchIndex].Value, 1);
-						flag = false;
+						pairOpen = false;
 						matchIndex += 2;
 					}
 					else
 					{
 						lines[i] = regex.Replace(lines[i], matches[matchIndex + 1].Value, 1);
 						lines[i] = lines[i].Insert(0, matches[matchIndex].Value);
-						flag = true;
+						pairOpen = true;
 					}
 				}
 				else if (occurences.Count == 2)
 				{
-					if (flag)
+					if (pairOpen)
 					{
 						// With two markers while a pair is already open, the next pair's tags are
 						// placed inside the closing and reopening tags.
@@ -152,11 +151,9 @@ public static class RebornLocalizationExt
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static string RTLFix(this Text textComponent, string text)
 	{
-		string _text = text;
-
 		// Populate lays the text out at the label's current size so the generator's line starts
 		// reflect the real wrap points.
-		textComponent.cachedTextGenerator.Populate(_text, textComponent.GetGenerationSettings(textComponent.rectTransform.rect.size));
+		textComponent.cachedTextGenerator.Populate(text, textComponent.GetGenerationSettings(textComponent.rectTransform.rect.size));
 		// The cast yields null if the generator exposes lines as some other collection type, and
 		// then null is returned instead of text.
 		List<UILineInfo> lines = textComponent.cachedTextGenerator.lines as List<UILineInfo>;
@@ -172,7 +169,7 @@ public static class RebornLocalizationExt
 			{
 				// Each slice runs from this line's start to the next one's; a newline is added
 				// only where wrapping split the text, not after an explicit break.
-				line += _text.Substring(lines[i].startCharIdx, lines[i + 1].startCharIdx - lines[i].startCharIdx);
+				line += text.Substring(lines[i].startCharIdx, lines[i + 1].startCharIdx - lines[i].startCharIdx);
 				if (line.Length > 0 && line[line.Length - 1] != '\n' && line[line.Length - 1] != '\r')
 				{
 					line += '\n';
@@ -180,7 +177,7 @@ public static class RebornLocalizationExt
 			}
 			else
 			{
-				line += _text.Substring(lines[i].startCharIdx);
+				line += text.Substring(lines[i].startCharIdx);
 			}
 		}
 

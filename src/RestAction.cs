@@ -75,8 +75,8 @@ public class RestAction : ActionController
         }
 
         ActiveSkillSO skill = context["Skill"] as ActiveSkillSO;
-        string text = RebornLocalization.Get("SKILL_POINTS_SKILL_LABEL", "+" + (int)Action.value);
-        FloatingLabelManager.Instance.ShowLabel(text, Executer.transform, 1f, false, skill.spriteIcon);
+        string label = RebornLocalization.Get("SKILL_POINTS_SKILL_LABEL", "+" + (int)Action.value);
+        FloatingLabelManager.Instance.ShowLabel(label, Executer.transform, 1f, false, skill.spriteIcon);
         // Leaves 1.5 seconds for the label and animation before the step is ended.
         StartCoroutine(CustomDelay(1.5f)); 
     }

@@ -35,29 +35,21 @@ public partial class RotateFormBBCenter : MonoBehaviour
     public void CenterObject(Transform _target)
     {
         Renderer component = _target.GetComponent<Renderer>();
-        Bounds bounds = component.bounds;
-        Vector3 center = bounds.center;
-        Vector3 vector = _target.transform.position;
-        vector -= center;
-        _target.transform.position = vector + this.rotateCenter.position;
-        Bounds bounds2 = component.bounds;
-        Vector3 vector2 = Camera.main.WorldToViewportPoint(bounds2.max);
-        float num = vector2.y;
-        Bounds bounds4 = component.bounds;
-        Vector3 vector3 = Camera.main.WorldToViewportPoint(bounds4.min);
-        float num6 = vector3.y;
-        num = num - num6;
-        float num3 = Vector3.Distance(vector, Camera.main.transform.position);
+        Vector3 center = component.bounds.center;
+        Vector3 offset = _target.transform.position;
+        offset -= center;
+        _target.transform.position = offset + this.rotateCenter.position;
+        float viewportHeight = Camera.main.WorldToViewportPoint(component.bounds.max).y;
+        viewportHeight -= Camera.main.WorldToViewportPoint(component.bounds.min).y;
+        float distance = Vector3.Distance(offset, Camera.main.transform.position);
         // Ratio of current viewport height to the wanted share; e.g. 0.6 / 0.3 = 2 doubles the
         // distance, halving the on-screen size.
-        float num2 = num / this.desiredSizeOnScreen;
-        float num5 = num3 * num2;
-        Vector3 position = Camera.main.transform.position;
+        float sizeRatio = viewportHeight / this.desiredSizeOnScreen;
+        float zOffset = distance * sizeRatio;
         // Only z changes, so the object keeps its centred x and y while moving away from or toward
         // the camera.
-        vector.z = position.z + num5;
-        _target.transform.position = vector + this.rotateCenter.position;
-        Bounds bounds3 = component.bounds;
-        this.rotatePosition = bounds3.center;
+        offset.z = Camera.main.transform.position.z + zOffset;
+        _target.transform.position = offset + this.rotateCenter.position;
+        this.rotatePosition = component.bounds.center;
     }
 }

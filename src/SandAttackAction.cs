@@ -38,10 +38,10 @@ public partial class SandAttackAction : ActionController
 				Executer.fightingState.GetEnemiesInAttackArea(attackRadius, 1, 1, true, Target.GetPoint());
 				
 
-				foreach (AbstractFighter fighter3 in enemiesInAttackArea)
+				foreach (AbstractFighter fighter in enemiesInAttackArea)
 			{
-				float num = fighter3.CalculateDamage(Executer, AttackTypes.SKILL, false, Action.value);
-				fighter3.ApplyDamage(Executer, AttackTypes.SKILL, num, false, true);
+				float damage = fighter.CalculateDamage(Executer, AttackTypes.SKILL, false, Action.value);
+				fighter.ApplyDamage(Executer, AttackTypes.SKILL, damage, false, true);
 			}
 
 			// Delay is 0.3 seconds after the hit before the action ends.

@@ -24,9 +24,7 @@ public partial class SceneAndGameFSMStateChecker : MonoBehaviour
         // count to zero.
         if (this.numberOfErrors < 5)
         {
-            Scene activeScene = SceneManager.GetActiveScene();
-            string name = activeScene.name;
-            if (this.IsSceneOKWithCurrentState(name))
+            if (this.IsSceneOKWithCurrentState(SceneManager.GetActiveScene().name))
             {
                 this.numberOfErrors = 0;
                 return;
@@ -40,9 +38,7 @@ public partial class SceneAndGameFSMStateChecker : MonoBehaviour
         }
         // Reached on the sixth consecutive mismatch, about six seconds after the first; restarts
         // and clears the count.
-        Scene activeScene2 = SceneManager.GetActiveScene();
-        string name2 = activeScene2.name;
-        string text = ((object)GameFSM.Instance.fsm.GetCurrentState()).GetType().ToString();
+        string stateName = GameFSM.Instance.fsm.GetCurrentState().GetType().ToString();
         GameFSM.Instance.RestartGame(null);
         this.numberOfErrors = 0;
     }

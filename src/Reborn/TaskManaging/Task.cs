@@ -161,13 +161,11 @@ namespace Reborn.TaskManaging {
         }
 
         public DateTime GetUtcEndDate() {
-            DateTime endDate = GetUtcStartDate().AddSeconds(lengthInSeconds);
-            return endDate;
+            return GetUtcStartDate().AddSeconds(lengthInSeconds);
         }
 
         public DateTime GetLocalEndDate() {
-            DateTime endDate = GetLocalStartDate().AddSeconds(lengthInSeconds);
-            return endDate;
+            return GetLocalStartDate().AddSeconds(lengthInSeconds);
         }
 
         public int GetRemainingSeconds() {
@@ -208,21 +206,21 @@ namespace Reborn.TaskManaging {
         /// </summary>
         public static string GetFormatedDate(float _seconds) {
             TimeSpan time = TimeSpan.FromSeconds(_seconds);
-            string text = string.Empty;
+            string formatted = string.Empty;
             if (time.Days > 0) {
-                text = string.Format("{0:D1}d{1:D1}h", time.Days, time.Hours);
+                formatted = string.Format("{0:D1}d{1:D1}h", time.Days, time.Hours);
             } else if (time.Hours > 0) {
-                text = string.Format("{0:D1}h{1:D1}m", time.Hours, time.Minutes);
+                formatted = string.Format("{0:D1}h{1:D1}m", time.Hours, time.Minutes);
             } else if (time.Minutes > 0) {
                 if (time.Seconds > 0) {
-                    text = string.Format("{0:D1}m{1:D1}s", time.Minutes, time.Seconds);
+                    formatted = string.Format("{0:D1}m{1:D1}s", time.Minutes, time.Seconds);
                 } else {
-                    text = string.Format("{0:D1}m", time.Minutes);
+                    formatted = string.Format("{0:D1}m", time.Minutes);
                 }
             } else if (time.Minutes == 0) {
-                text = string.Format("{0:D1}s", time.Seconds);
+                formatted = string.Format("{0:D1}s", time.Seconds);
             }
-            return text;
+            return formatted;
         }
 
         /// <summary>
@@ -231,25 +229,25 @@ namespace Reborn.TaskManaging {
         /// </summary>
         public static string GetSpecialFormatedTime(float _seconds) {
             TimeSpan time = TimeSpan.FromSeconds(_seconds);
-            string text = string.Empty;
+            string formatted = string.Empty;
             int days = time.Days;
             int hours = time.Hours;
             if (days > 0) {
-                text = days + "d ";
+                formatted = days + "d ";
             }
             if (hours < 10) {
-                text += "0";
+                formatted += "0";
             }
-            text = text + hours + "h ";
+            formatted = formatted + hours + "h ";
             if (time.Minutes < 10) {
-                text += "0";
+                formatted += "0";
             }
-            text = text + time.Minutes + "m ";
+            formatted = formatted + time.Minutes + "m ";
             if (time.Seconds < 10) {
-                text += "0";
+                formatted += "0";
             }
-            text = text + time.Seconds + "s";
-            return text;
+            formatted = formatted + time.Seconds + "s";
+            return formatted;
         }
 
         public override string ToString() {
