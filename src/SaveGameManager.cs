@@ -134,7 +134,7 @@ public class SaveGameManager : MonoBehaviour
     {
         // Positive while the next upload is still due, zero or negative once it is. Example: last
         // upload at 12:00:00 with a 600 s threshold, server time 12:08:00, gives 120 s left.
-        get => (lastTimeUploaded.AddSeconds((int)onlineSaveThreshold) - TimeManager.Instance.GetServerTime()).TotalSeconds;
+        get => (lastTimeUploaded.AddSeconds(onlineSaveThreshold) - TimeManager.Instance.GetServerTime()).TotalSeconds;
         // Setting the value moves lastTimeUploaded back so the getter returns exactly the assigned
         // seconds. Example: threshold 5, value 3 puts lastTimeUploaded 2 s before now, and 2 + 5 -
         // now = 3 s left.
@@ -514,9 +514,7 @@ public class SaveGameManager : MonoBehaviour
                 _gameData.scrambledOrbs = scrambledOrbsDictionary;
         }
 
-        var gameDataByteArray = Serialize(_gameData);
-
-        return gameDataByteArray;
+        return Serialize(_gameData);
     }
 
     //serialization of user data is synchronized in time with the game data
@@ -544,9 +542,7 @@ public class SaveGameManager : MonoBehaviour
 
     private byte[] SaveFile<T>(T _object, SaveFileOptions _options) where T : new()
     {
-        byte[] fileByteMap = Serialize(_object);
-        fileByteMap = SaveFile<T>(fileByteMap, _options);
-        return fileByteMap;
+        return SaveFile<T>(Serialize(_object), _options);
     }
 
     /// <summary>
@@ -581,8 +577,7 @@ public class SaveGameManager : MonoBehaviour
     }
     private byte[] Serialize<T>(T _object) where T : new()
     {
-        string jsonString = GFFSerializator<T>.Serialize(_object);
-        return Encoding.UTF8.GetBytes(jsonString);
+        return Encoding.UTF8.GetBytes(GFFSerializator<T>.Serialize(_object));
     }
     private byte[] Compress(byte[] _input)
     {
@@ -625,9 +620,7 @@ public class SaveGameManager : MonoBehaviour
                     saveOnlineReason = "Timer";
                 if (GameFSM.gameData.saveGameStats.ContainsKey(saveOnlineReason) == false)
                     GameFSM.gameData.saveGameStats.Add(saveOnlineReason, 0);
-                Dictionary<string, int> stats = GameFSM.gameData.saveGameStats;
-                string key = saveOnlineReason;
-                stats[key] = stats[key] + 1;
+                GameFSM.gameData.saveGameStats[saveOnlineReason]++;
 
                 GFFOnlineManager.Instance.UploadSaveGame(typeof(GameData).ToString(), _saveGameBytes, (_message) =>
                 {
@@ -717,11 +710,11 @@ public class SaveGameManager : MonoBehaviour
             if (response.HasErrors)
             { _OnLoadCompleted?.Invoke(default(T), false); return; }
             T result = default(T);
-            bool flag = false;
-            DownloadResponseHandler<T>(ref result, response, fileBytes, out flag);
+            bool hasErrors = false;
+            DownloadResponseHandler<T>(ref result, response, fileBytes, out hasErrors);
             // The callback receives success as the inverse of the deserialization error flag, so a
             // null fileBytes counts as success with a default result.
-            _OnLoadCompleted?.Invoke(result, !flag);
+            _OnLoadCompleted?.Invoke(result, !hasErrors);
         });
     }
 
@@ -738,10 +731,10 @@ public class SaveGameManager : MonoBehaviour
             { _OnLoadCompleted?.Invoke(default(T), false); return; }
 
             T result = default(T);
-            bool flag = false;
-            DownloadResponseHandler<T>(ref result, response, fileBytes, out flag);
+            bool hasErrors = false;
+            DownloadResponseHandler<T>(ref result, response, fileBytes, out hasErrors);
 
-            _OnLoadCompleted?.Invoke(result, !flag);
+            _OnLoadCompleted?.Invoke(result, !hasErrors);
         });
     }
 

@@ -53,13 +53,13 @@ public class ScenarioTrapPreset : ScriptableObject
 		// don't stack.
 		if (!Application.isPlaying)
 		{
-			GameObject[] array = GameObject.FindGameObjectsWithTag("Trap");
-			for (int i = 0; i < array.Length; i++)
+			GameObject[] oldTraps = GameObject.FindGameObjectsWithTag("Trap");
+			for (int i = 0; i < oldTraps.Length; i++)
 			{
-				UnityEngine.Object.DestroyImmediate(array[i].gameObject);
+				UnityEngine.Object.DestroyImmediate(oldTraps[i].gameObject);
 			}
 		}
-		List<TrapController> list = new List<TrapController>();
+		List<TrapController> combinableTraps = new List<TrapController>();
 		foreach (TrapConfig item in _trapsConfigs)
 		{
 			GameObject original = Resources.Load<GameObject>("Traps/" + item.trap);
@@ -88,11 +88,11 @@ public class ScenarioTrapPreset : ScriptableObject
 			component.startDelay = item.startDelay;
 			if (component.canBeCombinedForOptimization)
 			{
-				list.Add(component);
+				combinableTraps.Add(component);
 			}
 		}
 		// With no combinable traps, nothing is merged.
-		if (list.Count <= 0)
+		if (combinableTraps.Count <= 0)
 		{
 			return;
 		}
@@ -100,38 +100,36 @@ public class ScenarioTrapPreset : ScriptableObject
 		{
 			// Each combinable trap's renderer is hidden and its mesh is baked in world space into
 			// one object, so every combined trap shares the first trap's material.
-			CombineInstance[] array2 = new CombineInstance[list.Count];
-			for (int num = 0; num < list.Count; num++)
+			CombineInstance[] combine = new CombineInstance[combinableTraps.Count];
+			for (int i = 0; i < combinableTraps.Count; i++)
 			{
-				MeshFilter component2 = list[num].GetComponent<MeshFilter>();
-				array2[num].mesh = component2.sharedMesh;
-				array2[num].transform = component2.transform.localToWorldMatrix;
-				component2.GetComponent<MeshRenderer>().enabled = false;
+				MeshFilter trapMeshFilter = combinableTraps[i].GetComponent<MeshFilter>();
+				combine[i].mesh = trapMeshFilter.sharedMesh;
+				combine[i].transform = trapMeshFilter.transform.localToWorldMatrix;
+				trapMeshFilter.GetComponent<MeshRenderer>().enabled = false;
 			}
 			Mesh mesh = new Mesh();
-			mesh.CombineMeshes(array2, true, true);
-			GameObject gameObject2 = new GameObject("Combined Traps");
-			gameObject2.transform.position = Vector3.zero;
-			gameObject2.transform.rotation = Quaternion.identity;
-			MeshFilter meshFilter = gameObject2.AddComponent<MeshFilter>();
-			meshFilter.mesh = mesh;
-			MeshRenderer meshRenderer = gameObject2.AddComponent<MeshRenderer>();
-			meshRenderer.material = list[0].GetComponent<MeshRenderer>().material;
+			mesh.CombineMeshes(combine, true, true);
+			GameObject combinedObject = new GameObject("Combined Traps");
+			combinedObject.transform.position = Vector3.zero;
+			combinedObject.transform.rotation = Quaternion.identity;
+			combinedObject.AddComponent<MeshFilter>().mesh = mesh;
+			combinedObject.AddComponent<MeshRenderer>().material = combinableTraps[0].GetComponent<MeshRenderer>().material;
 		}
 	}
 
 	public bool IsSafeCell(Vector3 _position)
 	{
-		int num = 0;
-		while (num < safeCellList.Count)
+		int i = 0;
+		while (i < safeCellList.Count)
 		{
 			// The threshold is a true distance of 0.5, while GetSafeCells compares squared
 			// distance against 0.5, about 0.71 units.
-			if (Distance(_position, safeCellList[num].position) < 0.5f)
+			if (Distance(_position, safeCellList[i].position) < 0.5f)
 			{
 				return true;
 			}
-			num++;
+			i++;
 		}
 		return false;
 	}
@@ -147,47 +145,45 @@ public class ScenarioTrapPreset : ScriptableObject
 		{
 			return null;
 		}
-		TrapSafeCell[] array = new TrapSafeCell[_numberOfSafeCells];
-		List<int> list = new List<int>();
-		List<int> list2 = new List<int>();
+		TrapSafeCell[] cells = new TrapSafeCell[_numberOfSafeCells];
+		List<int> usedIndices = new List<int>();
+		List<int> occupiedIndices = new List<int>();
 		for (int i = 0; i < _numberOfSafeCells; i++)
 		{
-			if (list.Count + list2.Count >= safeCellList.Count)
+			if (usedIndices.Count + occupiedIndices.Count >= safeCellList.Count)
 			{
 				return null;
 			}
 			// Indices are redrawn until unused, so every returned cell is distinct.
-			int num = UnityEngine.Random.Range(0, safeCellList.Count);
-			while (CheckAlreadyBeenUsed(num, list) || CheckAlreadyBeenUsed(num, list2))
+			int index = UnityEngine.Random.Range(0, safeCellList.Count);
+			while (CheckAlreadyBeenUsed(index, usedIndices) || CheckAlreadyBeenUsed(index, occupiedIndices))
 			{
-				num = UnityEngine.Random.Range(0, safeCellList.Count);
+				index = UnityEngine.Random.Range(0, safeCellList.Count);
 			}
 			if (_occupiedPositions != null)
 			{
-				bool flag = false;
+				bool occupied = false;
 				for (int j = 0; j < _occupiedPositions.Count; j++)
 				{
-					Vector3 vector = _occupiedPositions[j];
-					Vector3 position = safeCellList[num].position;
-					if ((vector - position).sqrMagnitude < 0.5f)
+					if ((_occupiedPositions[j] - safeCellList[index].position).sqrMagnitude < 0.5f)
 					{
-						flag = true;
+						occupied = true;
 						break;
 					}
 				}
-				if (flag)
+				if (occupied)
 				{
 					// An occupied cell repeats the slot with a new draw, and the index is
 					// recorded as occupied so it is not drawn again.
-					list2.Add(num);
+					occupiedIndices.Add(index);
 					i--;
 					continue;
 				}
 			}
-			list.Add(num);
-			array[i] = safeCellList[num];
+			usedIndices.Add(index);
+			cells[i] = safeCellList[index];
 		}
-		return array;
+		return cells;
 	}
 
 	private bool CheckAlreadyBeenUsed(int _indexToCheck, List<int> _indexList)
@@ -208,7 +204,7 @@ public class ScenarioTrapPreset : ScriptableObject
 
 	private static float Distance(Vector3 a, Vector3 b)
 	{
-		Vector3 vector = new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-		return Mathf.Sqrt(vector.x * vector.x + vector.y * vector.y + vector.z * vector.z);
+		Vector3 delta = new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+		return Mathf.Sqrt(delta.x * delta.x + delta.y * delta.y + delta.z * delta.z);
 	}
 }

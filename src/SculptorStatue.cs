@@ -15,9 +15,7 @@ public partial class SculptorStatue : Building
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public Sprite GetStatueIcon()
 	{
-		string text = $"{STATUES_ICONS_PATH}/{orbColor}_{orbSize}_Statue_Icon";
-		Sprite val = Resources.Load<Sprite>(text);
-		return val;
+		return Resources.Load<Sprite>($"{STATUES_ICONS_PATH}/{orbColor}_{orbSize}_Statue_Icon");
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -36,10 +34,10 @@ public partial class SculptorStatue : Building
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void ConfigureBuildingDataHideInstance()
 	{
-		OrbCollection[] array = new OrbCollection[1] { statueTaskProperty.orbCost };
-		OrbManager.Instance.Substract(array);
+		OrbCollection[] orbCost = new OrbCollection[1] { statueTaskProperty.orbCost };
+		OrbManager.Instance.Substract(orbCost);
 		CreateBuildingData();
-		EventTracker.Instance.RemoveResources(array, EventTracker.ResourcesEventsTypes.Build, GetOriginalPrefabName());
+		EventTracker.Instance.RemoveResources(orbCost, EventTracker.ResourcesEventsTypes.Build, GetOriginalPrefabName());
 		CityManager.Instance.Save();
 	}
 
@@ -70,8 +68,7 @@ public partial class SculptorStatue : Building
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public float GetBonusValue()
 	{
-		BonusData statueBonusData = GetStatueBonusData();
-		return GetBonusValue(statueBonusData);
+		return GetBonusValue(GetStatueBonusData());
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -83,8 +80,8 @@ public partial class SculptorStatue : Building
 		}
 		// randomIndex runs from 0 to POSSIBLE_VALUES_COUNT - 1 (5) and is divided by that top index,
 		// so index 0 gives minEffect and index 5 reaches maxEffect.
-		float num = (float)bonusData.randomIndex / (float)(POSSIBLE_VALUES_COUNT - 1);
-		return Mathf.Lerp(minEffect, maxEffect, num);
+		float fraction = (float)bonusData.randomIndex / (POSSIBLE_VALUES_COUNT - 1);
+		return Mathf.Lerp(minEffect, maxEffect, fraction);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -127,46 +124,44 @@ public partial class SculptorStatue : Building
 		// The search area is the footprint grown by one cell on each side; see
 		// GetIntersectionSize.
 		List<Transform> intersectionObjects = CityManager.Instance.GridManager.GetIntersectionObjects(transform, GetIntersectionSize());
-		List<Building> list = new List<Building>();
+		List<Building> bonusedBuildings = new List<Building>();
 		foreach (Transform item in intersectionObjects)
 		{
-			Building component = item.GetComponent<Building>();
-			if (component == null)
+			Building building = item.GetComponent<Building>();
+			if (building == null)
 			{
 				continue;
 			}
-			Building[] array = compatibleBuildings;
-			for (int i = 0; i < array.Length; i++)
+			foreach (Building compatibleBuilding in compatibleBuildings)
 			{
-				Building val = array[i];
-				if (component.GetOriginalPrefabName() == val.GetOriginalPrefabName())
+				if (building.GetOriginalPrefabName() == compatibleBuilding.GetOriginalPrefabName())
 				{
-					component.RegisterBonus(this);
-					if (!list.Contains(component))
+					building.RegisterBonus(this);
+					if (!bonusedBuildings.Contains(building))
 					{
-						list.Add(component);
+						bonusedBuildings.Add(building);
 					}
-					if (!adjacentBuildings.Contains(component))
+					if (!adjacentBuildings.Contains(building))
 					{
-						adjacentBuildings.Add(component);
+						adjacentBuildings.Add(building);
 					}
 				}
 			}
 		}
-		// Buildings bonused on an earlier refresh but no longer in range lose the bonus. num is
+		// Buildings bonused on an earlier refresh but no longer in range lose the bonus. i is
 		// stepped back after RemoveAt so the element shifted into this index is not skipped.
-		for (int num = 0; num < adjacentBuildings.Count; num++)
+		for (int i = 0; i < adjacentBuildings.Count; i++)
 		{
-			Building val2 = adjacentBuildings[num];
-			if (!list.Contains(val2))
+			Building adjacentBuilding = adjacentBuildings[i];
+			if (!bonusedBuildings.Contains(adjacentBuilding))
 			{
-				val2.Highlight(Color.black);
-				val2.ClearBonus(this);
-				adjacentBuildings.RemoveAt(num);
-				num--;
+				adjacentBuilding.Highlight(Color.black);
+				adjacentBuilding.ClearBonus(this);
+				adjacentBuildings.RemoveAt(i);
+				i--;
 			}
 		}
-		if (list.Count != 0)
+		if (bonusedBuildings.Count != 0)
 		{
 			ToggleStatueGraphicsFX(true);
 		}
@@ -197,7 +192,7 @@ public partial class SculptorStatue : Building
 	public Vector2 GetIntersectionSize()
 	{
 		// One extra cell on every side: a 2x3 statue scans a 4x5 area.
-		return new Vector2((float)(xSize + 2), (float)(ySize + 2));
+		return new Vector2(xSize + 2, ySize + 2);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

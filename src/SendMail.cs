@@ -6,10 +6,10 @@ public static class SendMail
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static void SendEmail()
 	{
-		string text = "support@mail.example";
-		string text2 = MyEscapeURL(string.Empty);
-		string text3 = MyEscapeURL(string.Empty);
-		Application.OpenURL("mailto:" + text + "?subject=" + text2 + "&body=" + text3);
+		string address = "support@mail.example";
+		string subject = MyEscapeURL(string.Empty);
+		string body = MyEscapeURL(string.Empty);
+		Application.OpenURL("mailto:" + address + "?subject=" + subject + "&body=" + body);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

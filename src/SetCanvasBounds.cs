@@ -20,10 +20,8 @@ public partial class SetCanvasBounds : MonoBehaviour
         }
         if (this.canvasScaler != null)
         {
-            UnityEngine.UI.CanvasScaler obj = this.canvasScaler;
-            Vector2 referenceResolution = this.canvasScaler.referenceResolution;
             // Widens only the reference width, keeping its height.
-            obj.referenceResolution = new Vector2(3090f, referenceResolution.y);
+            this.canvasScaler.referenceResolution = new Vector2(3090f, this.canvasScaler.referenceResolution.y);
         }
     }
 
@@ -50,26 +48,22 @@ public partial class SetCanvasBounds : MonoBehaviour
         {
             return Screen.safeArea;
         }
-        float num = this.testHorizontalMargin;
-        float num2 = this.testBottomMargin;
         // Margins come from the test fields: equal left and right, bottom only, none at top.
-        float num3 = (float)Screen.width - this.testHorizontalMargin * 2f;
-        float num4 = (float)Screen.height - this.testBottomMargin;
-        return new Rect(num, num2, num3, num4);
+        return new Rect(this.testHorizontalMargin, this.testBottomMargin, Screen.width - this.testHorizontalMargin * 2f, Screen.height - this.testBottomMargin);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void ApplySafeArea(Rect area)
     {
         // Converts pixel corners to 0..1 anchors; e.g. x 44 on a 2436 wide screen gives 0.018.
-        Vector2 vector = area.position;
-        Vector2 vector2 = area.position + area.size;
-        vector.x /= (float)Screen.width;
-        vector.y /= (float)Screen.height;
-        vector2.x /= (float)Screen.width;
-        vector2.y /= (float)Screen.height;
-        this.panel.anchorMin = vector;
-        this.panel.anchorMax = vector2;
+        Vector2 anchorMin = area.position;
+        Vector2 anchorMax = area.position + area.size;
+        anchorMin.x /= Screen.width;
+        anchorMin.y /= Screen.height;
+        anchorMax.x /= Screen.width;
+        anchorMax.y /= Screen.height;
+        this.panel.anchorMin = anchorMin;
+        this.panel.anchorMax = anchorMax;
         Tooltip.LeftMargin = area.x;
         Tooltip.RigthMargin = area.x;
         Tooltip.TopMargin = 0f;

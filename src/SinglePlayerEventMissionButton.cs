@@ -32,7 +32,7 @@ public partial class SinglePlayerEventMissionButton : AbstractMissionButton
 		{
 			// Started events whose public prerequisites fail get no timer; the reason text is
 			// ignored.
-			if (!this.liveEvent.MeetPublicPreRequiremenets(out string text))
+			if (!this.liveEvent.MeetPublicPreRequiremenets(out _))
 			{
 				this.CantBePlayedMode();
 			}
@@ -89,7 +89,7 @@ public partial class SinglePlayerEventMissionButton : AbstractMissionButton
 			this.chestLigth.SetActive(false);
 			this.chestParticles.SetActive(false);
 		}
-		this.eventDateForTimer = new DateTime?(this.liveEvent.StartDateTime);
+		this.eventDateForTimer = this.liveEvent.StartDateTime;
 		// Repeats every second from now until the start date, then Setup runs again and re-picks
 		// the mode.
 		base.InvokeRepeating("RefreshTime", 0f, 1f);
@@ -104,7 +104,7 @@ public partial class SinglePlayerEventMissionButton : AbstractMissionButton
 			this.chestLigth.SetActive(false);
 			this.chestParticles.SetActive(false);
 		}
-		this.eventDateForTimer = new DateTime?(this.liveEvent.EndDateTime);
+		this.eventDateForTimer = this.liveEvent.EndDateTime;
 		base.InvokeRepeating("RefreshTime", 0f, 1f);
 	}
 
@@ -138,26 +138,24 @@ public partial class SinglePlayerEventMissionButton : AbstractMissionButton
 			this.chestParticles.SetActive(false);
 		}
 		// Sets the timer date but starts no repeat, so RefreshTime stays idle in this state.
-		this.eventDateForTimer = new DateTime?(this.liveEvent.StartDateTime);
+		this.eventDateForTimer = this.liveEvent.StartDateTime;
 	}
 
 	private void RefreshTime()
 	{
 		this.time.SetActive(true);
-		DateTime? dateTime = this.eventDateForTimer;
-		DateTime serverTime = TimeManager.Instance.GetServerTime();
-		TimeSpan? timeSpan = dateTime - serverTime;
-		float num = (timeSpan == null) ? 0f : ((float)timeSpan.Value.TotalSeconds);
+		TimeSpan? timeSpan = this.eventDateForTimer - TimeManager.Instance.GetServerTime();
+		float secondsLeft = (timeSpan == null) ? 0f : ((float)timeSpan.Value.TotalSeconds);
 		// At one second or less the timer stops and Setup re-runs, e.g. a preview reaching its
 		// start switches to live.
-		if (num <= 1f)
+		if (secondsLeft <= 1f)
 		{
 			this.time.SetActive(false);
 			base.CancelInvoke("RefreshTime");
 			this.Setup(this.liveEvent);
 			return;
 		}
-		this.timeLeftLabel.Text = Task<TaskTypes>.GetFormatedDate(num);
+		this.timeLeftLabel.Text = Task<TaskTypes>.GetFormatedDate(secondsLeft);
 	}
 
 	public void EventDisappear()
@@ -182,12 +180,11 @@ public partial class SinglePlayerEventMissionButton : AbstractMissionButton
 	{
 		base.gameObject.SetActive(true);
 		Sequence animation = DOTween.Sequence();
-		float time = 0.5f;
-		Tweener close = base.transform.DOScale(Vector3.zero, time).SetEase(Ease.InBack);
+		float scaleDuration = 0.5f;
+		Tweener close = base.transform.DOScale(Vector3.zero, scaleDuration).SetEase(Ease.InBack);
 		if (this.chest != null)
 		{
-			Tween tween = this.chest.gameObject.transform.DOScale(Vector3.zero, time).SetEase(Ease.InBack);
-			animation.Append(tween);
+			animation.Append(this.chest.gameObject.transform.DOScale(Vector3.zero, scaleDuration).SetEase(Ease.InBack));
 		}
 		// Appended after the chest tween, so the chest shrinks first and the button follows, 0.5 s
 		// each.

@@ -32,7 +32,7 @@ public partial class SkillPointsManager : MonoBehaviour
 
 	private void OnDisable()
 	{
-		TurnsManager.OnTurnEnd -= new TurnsManager.TurnEndHandler(this.HandleOnTurnEnd);
+		TurnsManager.OnTurnEnd -= this.HandleOnTurnEnd;
 	}
 
 	public void Initialize(AbstractFighter[] _playerFighters, AbstractFighter[] _enemyFighters, bool _addPointsBasedOnFighters, int _roundIndex = 0)
@@ -40,7 +40,7 @@ public partial class SkillPointsManager : MonoBehaviour
 		this.playerFighters = _playerFighters.Length;
 		// Points already held are saved, reset, then re-added after the fighter grant, so both
 		// pass through the clamp.
-		int skillPoints = this.SkillPoints;
+		int heldPoints = this.SkillPoints;
 		this.SkillPoints = 0;
 
 		if (_addPointsBasedOnFighters)
@@ -52,39 +52,37 @@ public partial class SkillPointsManager : MonoBehaviour
 				this.ModifySkillPoints(this.minSkillPointsAtStart - this.SkillPoints, true);
 			}
 		}
-		this.AddSkillPoints(skillPoints, true);
-		foreach (AbstractFighter abstractFighter in _playerFighters)
+		this.AddSkillPoints(heldPoints, true);
+		foreach (AbstractFighter playerFighter in _playerFighters)
 		{
 			// Removing before adding keeps repeated Initialize calls from subscribing twice.
-			abstractFighter.MyLifeModule.OnKill -= new LifeModule.KilledHandler(this.HandleOnPlayerFighterKilled);
-			abstractFighter.MyLifeModule.OnKill += new LifeModule.KilledHandler(this.HandleOnPlayerFighterKilled);
+			playerFighter.MyLifeModule.OnKill -= this.HandleOnPlayerFighterKilled;
+			playerFighter.MyLifeModule.OnKill += this.HandleOnPlayerFighterKilled;
 		}
-		foreach (AbstractFighter abstractFighter2 in _enemyFighters)
+		foreach (AbstractFighter enemyFighter in _enemyFighters)
 		{
-			abstractFighter2.MyLifeModule.OnKill -= new LifeModule.KilledHandler(this.HandleOnEnemyKilled);
-			abstractFighter2.MyLifeModule.OnKill += new LifeModule.KilledHandler(this.HandleOnEnemyKilled);
+			enemyFighter.MyLifeModule.OnKill -= this.HandleOnEnemyKilled;
+			enemyFighter.MyLifeModule.OnKill += this.HandleOnEnemyKilled;
 		}
 		if (this.cheat)
 		{
 			this.AddSkillPoints(this.maxSkillPoints, true);
 		}
-		TurnsManager.OnTurnEnd -= new TurnsManager.TurnEndHandler(this.HandleOnTurnEnd);
-		TurnsManager.OnTurnEnd += new TurnsManager.TurnEndHandler(this.HandleOnTurnEnd);
+		TurnsManager.OnTurnEnd -= this.HandleOnTurnEnd;
+		TurnsManager.OnTurnEnd += this.HandleOnTurnEnd;
 	}
 
 	public void IncreasePointsForNewRound(int _roundIndex)
 	{
-		int skillPointsToAdd;
 		// Round indices are treated as one-based and clamped, e.g. round 1 reads entry 0, and
 		// rounds past the table reuse its last entry.
 		_roundIndex = Mathf.Clamp(_roundIndex - 1, 0, this.skillPointsToAddInRounds.Length - 1);
-		skillPointsToAdd = this.skillPointsToAddInRounds[_roundIndex];
-		this.AddSkillPoints(skillPointsToAdd, false);
+		this.AddSkillPoints(this.skillPointsToAddInRounds[_roundIndex], false);
 	}
 
 	private void HandleOnPlayerFighterKilled(GameObject _who)
 	{
-		_who.GetComponent<AbstractFighter>().MyLifeModule.OnKill -= new LifeModule.KilledHandler(this.HandleOnPlayerFighterKilled);
+		_who.GetComponent<AbstractFighter>().MyLifeModule.OnKill -= this.HandleOnPlayerFighterKilled;
 		// The per-turn reward below uses this count, so losses shrink later turn income.
 		this.playerFighters--;
 		this.AddSkillPoints(this.pointsToAddWhenPlayerFighterIsKilled, false);
@@ -92,24 +90,23 @@ public partial class SkillPointsManager : MonoBehaviour
 
 	private void HandleOnEnemyKilled(GameObject _who)
 	{
-		_who.GetComponent<AbstractFighter>().MyLifeModule.OnKill -= new LifeModule.KilledHandler(this.HandleOnEnemyKilled);
+		_who.GetComponent<AbstractFighter>().MyLifeModule.OnKill -= this.HandleOnEnemyKilled;
 		this.AddSkillPoints(this.pointsToAddWhenEnemyFighterIsKilled, false);
 	}
 
 	private void HandleOnTurnEnd()
 	{
-		bool flag = false;
+		bool anyoneActed = false;
 		AbstractFighter[] fighters = CombatManager.Instance.GetFighters();
 		for (int i = 0; i < fighters.Length; i++)
 		{
-			AbstractFighter abstractFighter = fighters[i];
-			if (abstractFighter.DidSomethingOnLastTurnStep)
+			if (fighters[i].DidSomethingOnLastTurnStep)
 			{
-				flag = true;
+				anyoneActed = true;
 				break;
 			}
 		}
-		if (flag)
+		if (anyoneActed)
 		{
 			// Awards one point per surviving player fighter when any fighter acted this turn.
 			this.AddSkillPoints(this.playerFighters, false);
@@ -141,19 +138,19 @@ public partial class SkillPointsManager : MonoBehaviour
 	public float GetProgress()
 	{
 		// Yields a ratio from 0 to 1, since ModifySkillPoints clamps to maxSkillPoints.
-		return (float)this.SkillPoints / (float)this.maxSkillPoints;
+		return (float)this.SkillPoints / this.maxSkillPoints;
 	}
 
 	private void ModifySkillPoints(int _skillPointsToAdd, bool _silently = false)
 	{
-		int skillPoints = this.SkillPoints;
+		int oldPoints = this.SkillPoints;
 		this.SkillPoints += _skillPointsToAdd;
 		// The clamp keeps points in 0..maxSkillPoints, so listeners may see a smaller change than
 		// requested.
 		this.SkillPoints = Mathf.Clamp(this.SkillPoints, 0, this.maxSkillPoints);
 		if (this.OnPointsModified != null)
 		{
-			this.OnPointsModified(this.SkillPoints, skillPoints, _silently);
+			this.OnPointsModified(this.SkillPoints, oldPoints, _silently);
 		}
 	}
 }
