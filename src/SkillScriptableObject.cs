@@ -125,12 +125,12 @@ public partial class SkillScriptableObject : ScriptableObject
             _level = levels.Length - 1;
         }
 
-        string text = RebornLocalization.GetRaw(descriptionKey);
+        string description = RebornLocalization.GetRaw(descriptionKey);
 
         // A missing or empty translation is returned as is, before any level data is read.
-        if (string.IsNullOrEmpty(text))
+        if (string.IsNullOrEmpty(description))
         {
-            return text;
+            return description;
         }
 
         SkillLevel skillLevel = levels[_level];
@@ -141,7 +141,7 @@ public partial class SkillScriptableObject : ScriptableObject
             var searchTag = localizationActionValueTag;
             // A tag containing "%" shows the value as a rounded percentage. A "-" in the tag shows
             // 1 - value and a "+" shows value - 1, so a multiplier of 0.75 becomes "25%" and 1.2
-            // becomes "20%". The sign is then stripped from the tag, so the localized text must
+            // becomes "20%". The sign is then stripped from the tag, so the localized description must
             // hold the tag without it.
             if (searchTag.Contains("%"))
             {
@@ -165,14 +165,14 @@ public partial class SkillScriptableObject : ScriptableObject
                 // Without "%" the raw float is written using the current culture's formatting.
                 replacer = skillLevel.action.value.ToString();
             }
-            text = text.Replace(searchTag, replacer);
+            description = description.Replace(searchTag, replacer);
         }
 
         if (!string.IsNullOrEmpty(localizationDamageModifierTimeTag))
         {
             // Only the first damage modifier is used, so a skill that sets this tag needs at least
             // one damage modifier on every level.
-            text = text.Replace(localizationDamageModifierTimeTag, skillLevel.damageModifiers[0].GetTime().ToString());
+            description = description.Replace(localizationDamageModifierTimeTag, skillLevel.damageModifiers[0].GetTime().ToString());
         }
 
         if (!string.IsNullOrEmpty(localizationDamageModifierValueTag))
@@ -200,7 +200,7 @@ public partial class SkillScriptableObject : ScriptableObject
             {
                 replacer = skillLevel.damageModifiers[0].GetValue().ToString();
             }
-            text = text.Replace(searchTag, replacer);
+            description = description.Replace(searchTag, replacer);
         }
 
         // Only the first stat modifier's base value is used, so at least one stat modifier is
@@ -230,16 +230,16 @@ public partial class SkillScriptableObject : ScriptableObject
             {
                 replacer = skillLevel.statsModifiers[0].baseValue.ToString();
             }
-            text = text.Replace(searchTag, replacer);
+            description = description.Replace(searchTag, replacer);
         }
 
 
         // The fixed "[COST]" and "[COLOR]" placeholders are always replaced, whether or not any
         // tag is set.
-        text = text.Replace("[COST]", skillLevel.requiredSkillPoints.ToString());
+        description = description.Replace("[COST]", skillLevel.requiredSkillPoints.ToString());
 
-        text = text.Replace("[COLOR]", VALUE_COLOR);
-        return text;
+        description = description.Replace("[COLOR]", VALUE_COLOR);
+        return description;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -248,8 +248,7 @@ public partial class SkillScriptableObject : ScriptableObject
         // Scales to a percentage and rounds to a whole number, so 0.125 becomes "13%" (Mathf.Round
         // rounds halves to even, so 0.125 → 12.5 → 12 would also apply; exact halves go to the
         // even neighbour).
-        var resultString = Mathf.Round(_value * 100).ToString() + "%";
-        return resultString;
+        return Mathf.Round(_value * 100).ToString() + "%";
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

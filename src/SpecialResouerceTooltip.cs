@@ -16,12 +16,9 @@ public partial class SpecialResouerceTooltip : GFFTooltip
 			GFFResourcesIcons resourceIcon = GFFResourcesManager.Instance.GetResourceIcon(resourceType);
 			resouerceTitle.color = resourceIcon.color;
 			// Same key format as the resource names, for example "_Gold".
-			string text = $"_{resourceType}";
-			text = RebornLocalization.Get(text);
-			resouerceTitle.text = text;
+			resouerceTitle.text = RebornLocalization.Get($"_{resourceType}");
 			RebornLocalizationExt.ArabicFix(resouerceTitle);
-			string text2 = RebornLocalization.Get(specialResourceTooltipButton.descriptionKey);
-			descriptionLabel.text = text2;
+			descriptionLabel.text = RebornLocalization.Get(specialResourceTooltipButton.descriptionKey);
 			RebornLocalizationExt.ArabicFix(descriptionLabel);
 		}
 		return base.Show(_target, _offset, _toolTipPosition, _doAnimation);

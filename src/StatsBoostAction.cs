@@ -63,8 +63,8 @@ public partial class StatsBoostAction : ActionController
 
 		// Turns left are steps over the starting fighter count, rounded up: 6 steps with 3
 		// fighters give 2 turns, 5 steps still give 2.
-		int num = UnityEngine.Mathf.CeilToInt(stepsCounter / (float) originalFightersCount);
-		if (num < turnsCounter)
+		int turnsLeft = UnityEngine.Mathf.CeilToInt(stepsCounter / (float) originalFightersCount);
+		if (turnsLeft < turnsCounter)
 		{
 			turnsCounter--;
 			Refresh(false);
@@ -83,10 +83,10 @@ public partial class StatsBoostAction : ActionController
 		base.MergeWith(_otherAction);
 		TryPlayAnimHelper(this, false);
 		// Merging keeps the longer duration of the two boosts rather than adding them.
-		int num = (int)UnityEngine.Mathf.Max(_otherAction.Action.value, Action.value);
+		int totalTurns = (int)UnityEngine.Mathf.Max(_otherAction.Action.value, Action.value);
 		if (!useFixedTurns)
 		{
-			SetCounters(num);
+			SetCounters(totalTurns);
 		}
 		else
 		{

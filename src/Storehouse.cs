@@ -10,17 +10,15 @@ public class Storehouse : Building
 	protected override void Start()
 	{
 		base.Start();
-		int num = GetItemCapacity();
+		int ownedSlots = GetItemCapacity();
 		ArmoryTaskProperty armoryTaskProperty = buildTaskProperty as ArmoryTaskProperty;
-		int level = GetLevel();
-		int totalSlotsForLevel = armoryTaskProperty.GetTotalSlotsForLevel(level);
+		int totalSlotsForLevel = armoryTaskProperty.GetTotalSlotsForLevel(GetLevel());
 		bool isVisiting = VisitCityManager.instance.IsVisiting;
 		// Adds only the shortfall: with 8 slots owned and 12 allowed at this level, 4 are added.
 		// Slots are never taken away, and a visited city is left unchanged.
-		if (num < totalSlotsForLevel && !isVisiting)
+		if (ownedSlots < totalSlotsForLevel && !isVisiting)
         {
-            int num2 = totalSlotsForLevel - num;
-            GameFSM.gameData.AddConsumableSlots(num2);
+            GameFSM.gameData.AddConsumableSlots(totalSlotsForLevel - ownedSlots);
         }
     }
 
@@ -43,10 +41,9 @@ public class Storehouse : Building
 	{
 		ArmoryTaskProperty armoryTaskProperty = buildTaskProperty as ArmoryTaskProperty;
 		int totalSlotsForLevel = armoryTaskProperty.GetTotalSlotsForLevel(Mathf.Min(_level, GetLevel()));
-		int level = GetLevel();
 		// Starts from the slots for the lower of _level and the current level and adds
 		// maxItemsAllowed for each level above the current one up to _level.
-		for (int i = level; i < _level; i++)
+		for (int i = GetLevel(); i < _level; i++)
 		{
 			totalSlotsForLevel += maxItemsAllowed[i];
 		}
@@ -57,10 +54,8 @@ public class Storehouse : Building
 	public int GetMaxLevelCapacity()
 	{
 		ArmoryTaskProperty armoryTaskProperty = buildTaskProperty as ArmoryTaskProperty;
-		int num = armoryTaskProperty.maxItemsAllowed.Length;
 		// The number of maxItemsAllowed entries is used as the top level.
-		int num2 = armoryTaskProperty.GetTotalSlotsForLevel(num);
-		return num2;
+		return armoryTaskProperty.GetTotalSlotsForLevel(armoryTaskProperty.maxItemsAllowed.Length);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

@@ -56,9 +56,9 @@ public partial class SyncWindow : MonoBehaviour
 
     private void GameFSM_Instance_fsm_OnStateChange(FSM.FSMState _oldState, FSM.FSMState _newState)
     {
-        // Casting to object compares references, so Close runs only when the new state is that
-        // exact loadingState instance.
-        if((object)_newState == (object)GameFSM.Instance.loadingState)
+        // States have no equality operator, so this compares references: Close runs only when the
+        // new state is that exact loadingState instance.
+        if(_newState == GameFSM.Instance.loadingState)
             Close();
     }
 

@@ -184,17 +184,16 @@ public partial class Thumbnail : MonoBehaviour
 	public void TakeSnapshot(Texture2D _image, float _sizeMultiplier = 1f)
 	{
 		this.Initialize();
-		Vector2 vector = this.originalSize;
+		Vector2 size = this.originalSize;
 		// Width over height; a zero-height image makes this infinite and the size invalid.
-		float num = (float)_image.width / (float)_image.height;
+		float aspect = (float)_image.width / _image.height;
 		// Keeps the original width and derives height from the aspect, e.g. width 200 and a 2:1
 		// image give height 100.
-		vector.y = vector.x / num;
-		vector *= _sizeMultiplier;
+		size.y = size.x / aspect;
+		size *= _sizeMultiplier;
 		// sizeDelta is relative to the anchors, so only the difference from the original size is
 		// set; 200x200 becoming 200x100 gives (0, -100).
-		Vector2 v = new Vector2(vector.x - this.originalSize.x, vector.y - this.originalSize.y);
-		this.rawImg.GetComponent<RectTransform>().sizeDelta = v;
+		this.rawImg.GetComponent<RectTransform>().sizeDelta = new Vector2(size.x - this.originalSize.x, size.y - this.originalSize.y);
 		this.SetTexture(_image);
 	}
 
@@ -232,12 +231,12 @@ public partial class Thumbnail : MonoBehaviour
 		}
 		// Moves the object onto the manager's layer before any config or capture touches it.
 		BravoExtensionMethods.MoveToLayer(_go.transform, ThumbnailManager.Instance.gameObject.layer);
-		ThumbnailConfigsArray component = _go.GetComponent<ThumbnailConfigsArray>();
-		if (component == null)
+		ThumbnailConfigsArray configs = _go.GetComponent<ThumbnailConfigsArray>();
+		if (configs == null)
 		{
 			yield break;
 		}
-		ThumbnailConfig config = component.GetConfig(_configId);
+		ThumbnailConfig config = configs.GetConfig(_configId);
 		if (config != null)
 		{
 			// Pre-apply runs before the frame wait, apply runs after it, so both steps happen with

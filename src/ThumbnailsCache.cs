@@ -31,8 +31,7 @@ public partial class ThumbnailsCache : MonoBehaviour
 		// in OnDestroy.
 		SceneManager.activeSceneChanged += SceneManager_activeSceneChanged;
 
-		ulong fileSystemFreeSpace = PlatformUtilsManager.GetFileSystemFreeSpace();
-		if (fileSystemFreeSpace <= 100000000)
+		if (PlatformUtilsManager.GetFileSystemFreeSpace() <= 100000000)
 		{
 			CacheSystemEnabled = false;
 		}
@@ -54,7 +53,7 @@ public partial class ThumbnailsCache : MonoBehaviour
 	/// </summary>
 	public bool GetCachedThumbnail(int _slotIndex, int _width, int _height, out Texture _cachedThumbnailTexture)
 	{
-		bool flag = false;
+		bool found = false;
 		string imageLocationPath;
 		byte[] imageData;
 		Texture2D thumbnailTex;
@@ -72,7 +71,7 @@ public partial class ThumbnailsCache : MonoBehaviour
 		// Para savear memoria cacheamos una referencia de todas las imagenes cargadas
 		if (IsTextureInMemory(_slotIndex))
 		{
-			flag = true;
+			found = true;
 			_cachedThumbnailTexture = GetTextureFromMemory(_slotIndex);
 		}
 		else
@@ -92,10 +91,10 @@ public partial class ThumbnailsCache : MonoBehaviour
 
 				// Mantenemos la referencia en memoria
 				loadedThumbnails[_slotIndex] = thumbnailTex;
-				flag = true;
+				found = true;
 			}
 		}
-		return flag;
+		return found;
 	}
 
 	/// <summary>
@@ -104,9 +103,7 @@ public partial class ThumbnailsCache : MonoBehaviour
 	/// </summary>
 	public bool CacheThumbnailInFreeSlot(Texture _thumbnailTexture, out int _slotIndex)
 	{
-		int freeSlotIndex;
-		bool result = GetFreeSlot(out freeSlotIndex);
-		_slotIndex = freeSlotIndex;
+		bool result = GetFreeSlot(out _slotIndex);
 
 		if (!CacheSystemEnabled)
 		{
@@ -148,13 +145,11 @@ public partial class ThumbnailsCache : MonoBehaviour
 		}
 		thumbnailTex.name = "New ThumbnailsCache_" + _slotIndex;
 
-		Rect source = new Rect(Vector2.zero, new Vector2((float)_thumbnailTexture.width, (float)_thumbnailTexture.height));
-		thumbnailTex.ReadPixels(source, 0, 0, false);
+		thumbnailTex.ReadPixels(new Rect(Vector2.zero, new Vector2(_thumbnailTexture.width, _thumbnailTexture.height)), 0, 0, false);
 		thumbnailTex.Apply();
 		RenderTexture.active = null;
 		byte[] imageData = thumbnailTex.EncodeToPNG();
-		string imageLocationPath = GetImageLocationPath(_slotIndex);
-		File.WriteAllBytes(imageLocationPath, imageData);
+		File.WriteAllBytes(GetImageLocationPath(_slotIndex), imageData);
 		imageData = null;
 		// The slot is marked occupied only after the PNG has been written.
 		ReserveSlot(_slotIndex);
@@ -191,12 +186,7 @@ public partial class ThumbnailsCache : MonoBehaviour
 			}
 		}
 
-		bool result = true;
-		if (_freeSlotIndex == -1)
-		{
-			result = false;
-		}
-		return result;
+		return _freeSlotIndex != -1;
 	}
 
 	private void SceneManager_activeSceneChanged(Scene _oldScene, Scene _newScene)
@@ -241,8 +231,7 @@ public partial class ThumbnailsCache : MonoBehaviour
 		{
 			return;
 		}
-		string imageLocationPath = GetImageLocationPath(_slotIndex);
-		File.Delete(imageLocationPath);
+		File.Delete(GetImageLocationPath(_slotIndex));
 	}
 
 	public void FreeThumbnailMemory(int _slotIndex)
@@ -261,24 +250,22 @@ public partial class ThumbnailsCache : MonoBehaviour
 	{
 		if (string.IsNullOrEmpty(cachedRootPath))
 		{
-			string str = string.Format("{0}{1}", Application.persistentDataPath, "/");
-			cachedRootPath = string.Format("{0}{1}/", str, "Thumbnails");
+			string rootPath = string.Format("{0}{1}", Application.persistentDataPath, "/");
+			cachedRootPath = string.Format("{0}{1}/", rootPath, "Thumbnails");
 		}
 		return cachedRootPath;
 	}
 
 	private string GetImageLocationPath(int _thumbnailIndex)
 	{
-		string imageDirectoryPath = GetImageDirectoryPath();
-		return string.Format("{0}FighterThumbnail_{1}{2}", imageDirectoryPath, _thumbnailIndex, ".png");
+		return string.Format("{0}FighterThumbnail_{1}{2}", GetImageDirectoryPath(), _thumbnailIndex, ".png");
 	}
 
 	private bool ErrorIndexOutOfRange(int _slotIndex)
 	{
 		// Valid range is 0 to occupiedSlots.Length - 1; loadedThumbnails is indexed with the same
 		// bounds.
-		bool result = _slotIndex >= occupiedSlots.Length || _slotIndex < 0;
-		return result;
+		return _slotIndex >= occupiedSlots.Length || _slotIndex < 0;
 	}
 
 	/// <summary>
