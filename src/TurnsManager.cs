@@ -67,7 +67,7 @@ timeCounter+=Time.deltaTime;
 if(timeCounter>=maxIdleTime){
 // If the same target is found stuck twice in a row, StepIndex is moved on by hand so the skip does
 // not land on it again.
-if((object)lastStepTargetSkippedByError==StepTarget&&turnTargets.Count>0){
+if(lastStepTargetSkippedByError==StepTarget&&turnTargets.Count>0){
 if(StepIndex>=turnTargets.Count){
 StepIndex=0;
 }
@@ -138,8 +138,7 @@ if(OnTurnStepStarts!=null){
 OnTurnStepStarts(StepTarget);}
 }
 
-string tickLabel=null;
-CombatManager.Instance.ReplayManager.IncrementTickCount(tickLabel);if(StepTarget.SkipMyTurn()){
+CombatManager.Instance.ReplayManager.IncrementTickCount(null);if(StepTarget.SkipMyTurn()){
 StepEnds(StepTarget);
 return;
 }
@@ -204,14 +203,14 @@ int pick=Interrupted?StepIndex:StepIndex+1;
 if(pick>=turnTargets.Count){
 pick=0;
 }
-int nextTarget=pick;
+int firstPick=pick;
 while(turnTargets[pick].SkipMyTurn()){
 pick++;
 if(pick==turnTargets.Count){
 pick=0;
 }
 // Stops after one full lap when every target skips, returning the start position.
-if(pick==nextTarget){
+if(pick==firstPick){
 break;
 }
 }

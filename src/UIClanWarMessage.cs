@@ -55,19 +55,18 @@ public partial class UIClanWarMessage : MonoBehaviour, IRefreshContent, IExpanda
     {
         // The cast fails for non-ClanMessage payloads; null or missing extra data leaves the view
         // unchanged.
-        ClanMessage m = (ClanMessage)payload;
+        ClanMessage message = (ClanMessage)payload;
 
-        if (m != null && m.ExtraData != null)
+        if (message != null && message.ExtraData != null)
         {
-            string[] extraData = (string[])m.ExtraData;
+            string[] extraData = (string[])message.ExtraData;
             // Extra data holds the enemy team name at index 0 and its encoded banner at index 1;
             // fewer entries are ignored.
             if (extraData != null && extraData.Length >= 2)
             {
                 string enemyClan = extraData[0];
                 string enemyBannerString = extraData[1];
-                string text = RebornLocalization.Get("CLAN_CHAT_VERSUS", new string[] { enemyClan });
-                bodyText.text = text;
+                bodyText.text = RebornLocalization.Get("CLAN_CHAT_VERSUS", new string[] { enemyClan });
                 bodyText.ArabicFix();
                 // Level 0 is passed because the announcement has no enemy level to show.
                 enemyBanner.RefreshContent(enemyBannerString, 0);

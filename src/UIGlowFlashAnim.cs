@@ -16,8 +16,8 @@ public partial class UIGlowFlashAnim : MonoBehaviour
 	private void Update()
 	{
 		// Normalised progress: 0 at enable, 1 when the flash ends.
-		float a = (Time.unscaledTime - m_startTime) / m_duration;
-		if (a > 1f)
+		float progress = (Time.unscaledTime - m_startTime) / m_duration;
+		if (progress > 1f)
 		{
 			m_targetGroup.gameObject.SetActive(false);
 			base.enabled = false;
@@ -25,10 +25,10 @@ public partial class UIGlowFlashAnim : MonoBehaviour
 		}
 		// Scale reaches 1 at 28.5% of the duration and keeps going below 1 after that, since Lerp
 		// here is unclamped only in its parameter range [0,1]... clamped, so it holds at 1.
-		float num2 = Mathf.Lerp(m_scale, 1f, a / 0.285f);
-		m_targetGroup.transform.localScale = new Vector3(num2, num2, num2);
+		float scale = Mathf.Lerp(m_scale, 1f, progress / 0.285f);
+		m_targetGroup.transform.localScale = new Vector3(scale, scale, scale);
 		// Fades in over the first m_fade of the run and out over the last m_fade; for example with
 		// m_fade 0.2 alpha is full from 0.2 to 0.8.
-		m_targetGroup.alpha = ((!(a < 0.5f)) ? Mathf.Clamp01(1f - (a - (1f - m_fade)) / m_fade) : Mathf.Clamp01(a / m_fade));
+		m_targetGroup.alpha = ((!(progress < 0.5f)) ? Mathf.Clamp01(1f - (progress - (1f - m_fade)) / m_fade) : Mathf.Clamp01(progress / m_fade));
 	}
 }

@@ -43,22 +43,22 @@ public partial class UIJoinClan : MonoBehaviour
     public void OnSearchButton()
     {
         hasSearched = true;
-        string text = nameField.text;
-        if (text != lastSearchText)
+        string searchText = nameField.text;
+        if (searchText != lastSearchText)
         {
             skipAmount = 0;
-            lastSearchText = text;
+            lastSearchText = searchText;
         }
         bool findMembers = true;
-        bool flag = false;
+        bool searchById = false;
         string clanId = null;
         // Every '#' is stripped, not only the leading one, so "#ab#c" becomes "abc".
-        if (!string.IsNullOrEmpty(text) && text.Length > 0 && text[0] == '#')
+        if (!string.IsNullOrEmpty(searchText) && searchText.Length > 0 && searchText[0] == '#')
         {
-            flag = true;
-            clanId = text.Replace("#", string.Empty);
+            searchById = true;
+            clanId = searchText.Replace("#", string.Empty);
         }
-        if (flag)
+        if (searchById)
         {
             GFFOnlineManager.Instance.FindClanById(clanId, delegate(System.Collections.Generic.List<Clan> clans, bool success)
             {
@@ -72,7 +72,7 @@ public partial class UIJoinClan : MonoBehaviour
         {
             // Asks for 10 clans but paging moves by 9, so one clan repeats between consecutive
             // pages.
-            GFFOnlineManager.Instance.FindClan(text, 10, skipAmount, findMembers, delegate(System.Collections.Generic.List<Clan> clans, bool success)
+            GFFOnlineManager.Instance.FindClan(searchText, 10, skipAmount, findMembers, delegate(System.Collections.Generic.List<Clan> clans, bool success)
             {
                 if (success)
                 {
@@ -123,9 +123,9 @@ public partial class UIJoinClan : MonoBehaviour
         // far, so later pages reuse existing rows.
         for (int i = rowCount; i < count; i++)
         {
-            GameObject gameObject = Object.Instantiate(rowTemplate, rowTemplate.transform.parent);
-            gameObject.transform.SetSiblingIndex(i);
-            rows.Add(gameObject);
+            GameObject row = Object.Instantiate(rowTemplate, rowTemplate.transform.parent);
+            row.transform.SetSiblingIndex(i);
+            rows.Add(row);
         }
         if (count > rowCount)
         {
@@ -138,8 +138,7 @@ public partial class UIJoinClan : MonoBehaviour
         }
         for (int k = 0; k < count; k++)
         {
-            UIClanOverview component = rows[k].GetComponent<UIClanOverview>();
-            component.RefreshContent(clans[k]);
+            rows[k].GetComponent<UIClanOverview>().RefreshContent(clans[k]);
         }
         currentPageSize = count;
         prevButton.interactable = skipAmount > 0;

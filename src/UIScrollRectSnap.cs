@@ -38,31 +38,31 @@ public partial class UIScrollRectSnap : MonoBehaviour, IDragHandler, IEventSyste
 
 	private void AutoSnap()
 	{
-		int num = 0;
-		float num2 = 0f;
-		float num3 = 3.40282347E+38f;
+		int nearestIndex = 0;
+		float target = 0f;
+		float nearestDistance = float.MaxValue;
 		float x = this.content.anchoredPosition.x;
 		// With no snapping points, the target stays at 0 and the index stays at 0.
 		for (int i = 0; i < this.snappingPoints.Length; i++)
 		{
-			float num4 = Mathf.Abs(x - this.snappingPoints[i]);
-			if (num4 < num3)
+			float distance = Mathf.Abs(x - this.snappingPoints[i]);
+			if (distance < nearestDistance)
 			{
-				num = i;
-				num3 = num4;
-				num2 = this.snappingPoints[i];
+				nearestIndex = i;
+				nearestDistance = distance;
+				target = this.snappingPoints[i];
 			}
 		}
 		// Acts as a damped spring on the x velocity: velocity += (target - x) * springConstant -
 		// velocity * damping. Example: x=100, target=0, k=0.1, damping=0.2, v=0 gives v=-10. The y
 		// velocity is always zeroed.
-		this.scrollRect.velocity = new Vector2(this.scrollRect.velocity.x + (num2 - x) * this.springConstant - this.scrollRect.velocity.x * this.damping, 0f);
-		if (this.lastIndex != num)
+		this.scrollRect.velocity = new Vector2(this.scrollRect.velocity.x + (target - x) * this.springConstant - this.scrollRect.velocity.x * this.damping, 0f);
+		if (this.lastIndex != nearestIndex)
 		{
-			this.lastIndex = num;
+			this.lastIndex = nearestIndex;
 			if (this.hasRootWindow)
 			{
-				this.rootWindow.OnScrollChangeIndex(num);
+				this.rootWindow.OnScrollChangeIndex(nearestIndex);
 			}
 		}
 	}
@@ -72,24 +72,24 @@ public partial class UIScrollRectSnap : MonoBehaviour, IDragHandler, IEventSyste
 	/// </summary>
 	public void OnDrag(PointerEventData eventData)
 	{
-		int num = 0;
+		int nearestIndex = 0;
 		float x = this.content.anchoredPosition.x;
-		float num2 = 3.40282347E+38f;
+		float nearestDistance = float.MaxValue;
 		for (int i = 0; i < this.snappingPoints.Length; i++)
 		{
-			float num3 = Mathf.Abs(x - this.snappingPoints[i]);
-			if (num3 < num2)
+			float distance = Mathf.Abs(x - this.snappingPoints[i]);
+			if (distance < nearestDistance)
 			{
-				num = i;
-				num2 = num3;
+				nearestIndex = i;
+				nearestDistance = distance;
 			}
 		}
-		if (this.lastIndex != num)
+		if (this.lastIndex != nearestIndex)
 		{
-			this.lastIndex = num;
+			this.lastIndex = nearestIndex;
 			if (this.hasRootWindow)
 			{
-			this.rootWindow.OnScrollChangeIndex(num);
+			this.rootWindow.OnScrollChangeIndex(nearestIndex);
 			}
 		}
 	}

@@ -15,13 +15,12 @@ public partial class UIScrollSnapItem : MonoBehaviour
 	/// </summary>
 	private void LateUpdate()
 	{
-		Vector3 position = this.centerLine.transform.position;
-		float num = position.x - base.transform.position.x;
-		float num2 = this.scaleCurve.Evaluate(num);
-		float t = this.alphaCurve.Evaluate(num);
-		float d = Mathf.Lerp(this.minScale, this.maxScale, num2);
-		float a = Mathf.Lerp(0f, 1.25f, t);
-		base.transform.localScale = Vector3.one * d;
-		this.image.color = new Color(1f, 1f, 1f, a);
+		float offset = this.centerLine.transform.position.x - base.transform.position.x;
+		float scaleFactor = this.scaleCurve.Evaluate(offset);
+		float alphaFactor = this.alphaCurve.Evaluate(offset);
+		float scale = Mathf.Lerp(this.minScale, this.maxScale, scaleFactor);
+		float alpha = Mathf.Lerp(0f, 1.25f, alphaFactor);
+		base.transform.localScale = Vector3.one * scale;
+		this.image.color = new Color(1f, 1f, 1f, alpha);
 	}
 }
