@@ -396,12 +396,11 @@ public class RTSCamera : MonoBehaviour
 	private void TransitionUpdateMethod()
 	{
 		float t = transitionCurve.Evaluate(transitionT);
-		Vector3 a = Vector3.Lerp(transitionOriginalPosition, transitionTargetPosition, t);
-		Vector3 vector = a - base.transform.position;
+		Vector3 traslation = Vector3.Lerp(transitionOriginalPosition, transitionTargetPosition, t) - base.transform.position;
 		Vector3 _leftOver = Vector3.zero;
 		AbstractCameraBounds.BoundsSegment _intersectionSegment = null;
-		vector = BoundsClamp(vector, ref _leftOver, ref _intersectionSegment);
-		base.transform.position += vector;
+		traslation = BoundsClamp(traslation, ref _leftOver, ref _intersectionSegment);
+		base.transform.position += traslation;
 		// A zero transitionTime never reaches here, because GoTo snaps instantly when _time is 0.
 		transitionT += Time.deltaTime / transitionTime;
 		// Hitting a bound ends the transition at once, so the camera doesn't keep pushing against
@@ -484,10 +483,10 @@ public class RTSCamera : MonoBehaviour
 		}
 		// Negated so content follows the finger: dragging right moves the camera left. Y is
 		// dropped so panning never changes height.
-		Vector3 vector = currentHit - lastHit;
-		vector *= -1f;
-		vector.y = 0f;
-		return vector;
+		Vector3 pan = currentHit - lastHit;
+		pan *= -1f;
+		pan.y = 0f;
+		return pan;
 	}
 
 	// Returns an adjusted zoom traslation vector.
@@ -526,13 +525,11 @@ public class RTSCamera : MonoBehaviour
 		{
 			return Vector3.zero;
 		}
-		Vector3 zero = Vector3.zero;
 		float y = scrollDelta.y;
 		y = ClampZoomDelta(y);
 		Vector3 direction = cameraTarget.ScreenPointToRay(Input.mousePosition).direction;
 		// Scroll zoom runs at half the pinch speed.
-		zero = direction * y * Time.deltaTime * (zoomSpeed / 2f);
-		return zero;
+		return direction * y * Time.deltaTime * (zoomSpeed / 2f);
 	}
 
 	// Returns an inertia traslation if the forces are strong enough (or a zero vector otherwise).
@@ -626,10 +623,9 @@ public class RTSCamera : MonoBehaviour
 		// A hit exactly at the world origin is treated as no hit.
 		if (closestHit != Vector3.zero)
 		{
-			Vector3 lhs = Vector3.Cross(closestSegment.Direction, closestHit - (position + result));
 			// The move is clamped only if its end point lies past the nearest edge; otherwise the
 			// full translation is kept.
-			if (lhs.y > 0f)
+			if (Vector3.Cross(closestSegment.Direction, closestHit - (position + result)).y > 0f)
 			{
 				result = closestHit - position;
 				_leftOver = _traslation - result;
@@ -646,55 +642,54 @@ public class RTSCamera : MonoBehaviour
 	private float ClampZoomDelta(float _originalDelta)
 	{
 		// Keeps the sign and caps the magnitude at 6, so a delta of -10 becomes -6.
-		float a = Mathf.Sign(_originalDelta);
-		float b = Mathf.Clamp(Mathf.Abs(_originalDelta), 0f, MAX_ZOOM_DELTA);
-		return b * a;
+		float sign = Mathf.Sign(_originalDelta);
+		float magnitude = Mathf.Clamp(Mathf.Abs(_originalDelta), 0f, MAX_ZOOM_DELTA);
+		return magnitude * sign;
 	}
 
 	// Provides the shifting/sliding vector for bound edge limits. Receives the bounding
 	// shape segment we should slide towards.
 	private Vector3 BordersSlide(Vector3 _traslationLeftOver, AbstractCameraBounds.BoundsSegment _intersectionSegment)
 	{
-		Vector3 vector = Vector3.zero;
-		Vector3 a = base.transform.position;
-		a.y = 0f;
+		Vector3 slide = Vector3.zero;
+		Vector3 position = base.transform.position;
+		position.y = 0f;
 		float currentHeight = _traslationLeftOver.y;
 		_traslationLeftOver.y = 0f;
-		vector = Vector3.Project(_traslationLeftOver, _intersectionSegment.Direction);
-		vector.y = 0f;
-		AbstractCameraBounds.BoundsSegment boundsSegment2 = null;
+		slide = Vector3.Project(_traslationLeftOver, _intersectionSegment.Direction);
+		slide.y = 0f;
+		AbstractCameraBounds.BoundsSegment cornerSegment = null;
 		// If sliding along the edge would cross into the next or previous segment, the slide is
 		// capped at that segment's nearest end point, so the camera stops at a corner instead of
 		// leaving the shape.
-		if (Vector3.Cross(vector, _intersectionSegment.Next.Direction).y > 0f)
+		if (Vector3.Cross(slide, _intersectionSegment.Next.Direction).y > 0f)
 		{
-			boundsSegment2 = _intersectionSegment.Next;
+			cornerSegment = _intersectionSegment.Next;
 		}
-		else if (Vector3.Cross(vector, _intersectionSegment.Previous.Direction).y > 0f)
+		else if (Vector3.Cross(slide, _intersectionSegment.Previous.Direction).y > 0f)
 		{
-			boundsSegment2 = _intersectionSegment.Previous;
+			cornerSegment = _intersectionSegment.Previous;
 		}
-		if (boundsSegment2 != null)
+		if (cornerSegment != null)
 		{
-			float num = Vector3.SqrMagnitude(boundsSegment2.pointA - a);
-			float num2 = Vector3.SqrMagnitude(boundsSegment2.pointB - a);
-			Vector3 vector2;
-			if (num < num2)
+			float distanceA = Vector3.SqrMagnitude(cornerSegment.pointA - position);
+			float distanceB = Vector3.SqrMagnitude(cornerSegment.pointB - position);
+			Vector3 nearestEnd;
+			if (distanceA < distanceB)
 			{
-				vector2 = boundsSegment2.pointA;
+				nearestEnd = cornerSegment.pointA;
 			}
 			else
 			{
-				vector2 = boundsSegment2.pointB;
+				nearestEnd = cornerSegment.pointB;
 			}
-			Vector3 vector3 = Vector3.Cross(boundsSegment2.Direction, vector2 - (a + vector));
-			if (vector3.y > 0f)
+			if (Vector3.Cross(cornerSegment.Direction, nearestEnd - (position + slide)).y > 0f)
 			{
-				vector = vector2 - a;
+				slide = nearestEnd - position;
 			}
 		}
-		vector.y = currentHeight;
-		return vector;
+		slide.y = currentHeight;
+		return slide;
 	}
 
 	// Returns the normalized Z component (from 0 to 1) of the camera position in the current zoom step.
@@ -725,7 +720,7 @@ public class RTSCamera : MonoBehaviour
 		// cameraTarget's render size.
 		Ray ray = cameraTarget.ScreenPointToRay(screenPosition * screenResolutionChangerMultiplier);
 		RaycastHit hitInfo;
-		if (!Physics.Raycast(ray, out hitInfo, RAYCAST_MAX_DISTANCE, (int)layerMask))
+		if (!Physics.Raycast(ray, out hitInfo, RAYCAST_MAX_DISTANCE, layerMask))
 		{
 			return false;
 		}
@@ -741,7 +736,7 @@ public class RTSCamera : MonoBehaviour
 		Ray ray = new Ray(worldPosition, base.transform.forward);
 		_hit = Vector3.zero;
 		RaycastHit hitInfo;
-		if (!Physics.Raycast(ray, out hitInfo, RAYCAST_MAX_DISTANCE, (int)layerMask))
+		if (!Physics.Raycast(ray, out hitInfo, RAYCAST_MAX_DISTANCE, layerMask))
 		{
 			return false;
 		}
@@ -774,7 +769,7 @@ public class RTSCamera : MonoBehaviour
 		float halfHeight = Mathf.Tan(halfFieldOfView) * nearClipPlane * _yReduction;
 		// Width follows the pixel aspect ratio: a 1920x1080 view makes halfWidth 1.78 times
 		// halfHeight before the x reduction.
-		float halfWidth = halfHeight / (float)cam.pixelHeight * (float)cam.pixelWidth * _xReduction;
+		float halfWidth = halfHeight / cam.pixelHeight * cam.pixelWidth * _xReduction;
 		result.xMin = -halfWidth;
 		result.xMax = halfWidth;
 		result.yMin = -halfHeight;

@@ -141,7 +141,7 @@ public partial class SkillScriptableObject : ScriptableObject
             var searchTag = localizationActionValueTag;
             // A tag containing "%" shows the value as a rounded percentage. A "-" in the tag shows
             // 1 - value and a "+" shows value - 1, so a multiplier of 0.75 becomes "25%" and 1.2
-            // becomes "20%". The sign is then stripped from the tag, so the localized description must
+            // becomes "20%". The sign is then stripped from the tag, so the localized text must
             // hold the tag without it.
             if (searchTag.Contains("%"))
             {
