@@ -340,8 +340,7 @@ public partial class PrefabForInstantiate
 		{
 			// The search runs over every loaded object, so an instance created by an earlier scene
 			// and kept alive is found and no second copy is made.
-			bool flag = Object.FindObjectOfType<AppsFlyerTrackerCallbacks>() != null;
-			if (!flag)
+			if (Object.FindObjectOfType<AppsFlyerTrackerCallbacks>() == null)
 			{
 				appsFlyerTrackerCallbacks = Object.Instantiate(appsFlyerTrackerCallbacks);
 				appsFlyerTrackerCallbacks.gameObject.name = "AppsFlyerTrackerCallbacks";
@@ -349,8 +348,7 @@ public partial class PrefabForInstantiate
 		}
 		if (gameSparksUnity != null)
 		{
-			bool flag = Object.FindObjectOfType<GameSparksUnity>() != null;
-			if (!flag)
+			if (Object.FindObjectOfType<GameSparksUnity>() == null)
 			{
 				gameSparksUnity = Object.Instantiate(gameSparksUnity);
 				gameSparksUnity.gameObject.name = "GameSparksUnity";
@@ -358,8 +356,7 @@ public partial class PrefabForInstantiate
 		}
 		if (m_multiplayerManagerPrefab != null)
 		{
-			bool flag = Object.FindObjectOfType<MultiplayerManager>() != null;
-			if (!flag)
+			if (Object.FindObjectOfType<MultiplayerManager>() == null)
 			{
 				// Unlike the other entries, the result is stored in m_multiplayerManager, so
 				// m_multiplayerManagerPrefab stays the prefab. The parent is passed to Instantiate
@@ -371,8 +368,7 @@ public partial class PrefabForInstantiate
 		}
 		if (uniAndroidPermission != null)
 		{
-			bool flag = Object.FindObjectOfType<UniAndroidPermission>() != null;
-			if (!flag)
+			if (Object.FindObjectOfType<UniAndroidPermission>() == null)
 			{
 				uniAndroidPermission = Object.Instantiate(uniAndroidPermission);
 				uniAndroidPermission.gameObject.name = "UniAndroidPermission";
@@ -392,8 +388,7 @@ public partial class PrefabForInstantiate
 		}
 		if (chestRewardGenerator != null)
 		{
-			bool flag = Object.FindObjectOfType<ChestRewardGenerator>() != null;
-			if (!flag)
+			if (Object.FindObjectOfType<ChestRewardGenerator>() == null)
 			{
 				// Parented before being named. The order has no effect, because both only touch
 				// the new instance.
@@ -471,10 +466,10 @@ public class GFFResourcesDefinition : ScriptableObject
 		int i = 0;
 		while (i < array.Length)
 		{
-			GFFResourcesIcons gFFResourcesIcons = array[i];
-			if (gFFResourcesIcons.type == _type)
+			GFFResourcesIcons resourceIcons = array[i];
+			if (resourceIcons.type == _type)
 			{
-				return gFFResourcesIcons;
+				return resourceIcons;
 			}
 			i++;
 		}
@@ -521,10 +516,9 @@ public class CarnivalConfigurator : ScriptableObject
 	{
 		if (carnival != null)
 		{
-			string text = string.Empty;
 			// The out message from Configure is discarded, so a failure here is not reported to
 			// the caller.
-			carnival.Configure(tag, out text);
+			carnival.Configure(tag, out _);
 		}
 	}
 

@@ -80,9 +80,7 @@ public abstract partial class AbstractCameraBounds : MonoBehaviour
 			_point.y = pointA.y;
 
 			var vectorD = Vector3.Dot(Direction, _point - pointA) / Direction.sqrMagnitude;
-			var point = pointA + Direction * vectorD;
-
-			return point;
+			return pointA + Direction * vectorD;
 		}
 		
 		/// <summary>
@@ -99,24 +97,24 @@ public abstract partial class AbstractCameraBounds : MonoBehaviour
 
 			linePoint2.y = 0f;
 
-			var vector = linePoint2 - linePoint1;
+			var pointOffset = linePoint2 - linePoint1;
 
-			var vector2 = Vector3.Cross(lineVec1, lineVec2);
-			var vector3 = Vector3.Cross(vector, lineVec2);
+			var directionsCross = Vector3.Cross(lineVec1, lineVec2);
+			var offsetCross = Vector3.Cross(pointOffset, lineVec2);
 
-			var num = Vector3.Dot(vector, vector2);
+			var tripleProduct = Vector3.Dot(pointOffset, directionsCross);
 
 			// A near-zero triple product means the two lines lie in one plane; lines that are not
 			// in one plane have no crossing.
-			if (num < 0.00001f && num > -0.00001f)
+			if (tripleProduct < 0.00001f && tripleProduct > -0.00001f)
 			{
-				// num2 is the position along this segment, so 0 to 1 keeps the hit between pointA
+				// segmentPosition is the position along this segment, so 0 to 1 keeps the hit between pointA
 				// and pointB, ends included.
-				var num2 = Vector3.Dot(vector3, vector2) / vector2.sqrMagnitude;
+				var segmentPosition = Vector3.Dot(offsetCross, directionsCross) / directionsCross.sqrMagnitude;
 
-				if (num2 >= 0f && num2 <= 1f)
+				if (segmentPosition >= 0f && segmentPosition <= 1f)
 				{
-					intersection = linePoint1 + lineVec1 * num2;
+					intersection = linePoint1 + lineVec1 * segmentPosition;
 					return true;
 				}
 			}
@@ -333,8 +331,7 @@ public abstract partial class AbstractCameraBounds : MonoBehaviour
 			if (changed)
 			{
 				// Only x and z change; the camera keeps its own height.
-				var newPos = new Vector3(returnPoint.x, transform.position.y, returnPoint.y);
-				transform.position = newPos;
+				transform.position = new Vector3(returnPoint.x, transform.position.y, returnPoint.y);
 			}
 		}
 	}

@@ -159,21 +159,21 @@ public partial class AdminDBMenu: MonoBehaviour
         // between refreshes.
         MultiplayerEvent.SeasonConfig seasonConfig = currentEvent.GetCurrentSeasonConfig(GameFSM.userSaveGame.GetUserInfo(), DateTime.UtcNow);
 
-        string text = null;
+        string eventInfo;
 
         // The trap preset name is appended only when the season defines one.
         if (seasonConfig.trapPreset != null)
         {
-            text = string.Format("{0} Leaderboard ID: {1} Season Level: {2} Traps: {3}"
+            eventInfo = string.Format("{0} Leaderboard ID: {1} Season Level: {2} Traps: {3}"
                 , currentEvent.GetName(), currentEvent.matchmakingLeaderboard.leaderboardName, seasonConfig.levelName, seasonConfig.trapPreset.name);
         }
         else
         {
-            text = string.Format("{0} Leaderboard ID: {1} Season Level: {2}"
+            eventInfo = string.Format("{0} Leaderboard ID: {1} Season Level: {2}"
                 , currentEvent.GetName(), currentEvent.matchmakingLeaderboard.leaderboardName, seasonConfig.levelName);
         }
 
-        selectedEventInfo.text = text;
+        selectedEventInfo.text = eventInfo;
 
         selectedEventInfo.ArabicFix();
 
@@ -270,7 +270,6 @@ public partial class AdminDBMenu: MonoBehaviour
     /// -----------------------------------
     private MultiplayerEvent GetCurrentEvent()
     {
-        MultiplayerEvent currentEvent = MultiplayerEvent.LoadEvent<LeagueEvent>("LeagueEvent");
-        return currentEvent;
+        return MultiplayerEvent.LoadEvent<LeagueEvent>("LeagueEvent");
     }
 }

@@ -363,17 +363,16 @@ public class AnimationNotifier : MonoBehaviour
 		// the other clips are ignored.
 		AnimationClip clip = currentAnimatorClipInfo[0].clip;
 		AnimationEvent[] events = clip.events;
-		float num = -1f;
-		float num2 = -1f;
-		AnimationEvent[] array = events;
-		for (int i = 0; i < array.Length; i++)
+		float firstTime = -1f;
+		float secondTime = -1f;
+		for (int i = 0; i < events.Length; i++)
 		{
-			AnimationEvent animationEvent = array[i];
+			AnimationEvent animationEvent = events[i];
 			// Events are matched on the function name the clip calls. When both names are equal,
-			// only num is ever set.
+			// only firstTime is ever set.
 			if (animationEvent.functionName == _event1)
 			{
-				num = animationEvent.time;
+				firstTime = animationEvent.time;
 			}
 			else
 			{
@@ -381,9 +380,9 @@ public class AnimationNotifier : MonoBehaviour
 				{
 					continue;
 				}
-				num2 = animationEvent.time;
+				secondTime = animationEvent.time;
 			}
 		}
-		return num2 - num;
+		return secondTime - firstTime;
 	}
 }

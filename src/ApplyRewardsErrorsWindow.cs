@@ -13,12 +13,12 @@ public partial class ApplyRewardsErrorsWindow : MonoBehaviour
 		referenceErrorText.gameObject.SetActive(true);
 		foreach (string error in errors)
 		{
-			var text = Instantiate<Text>(referenceErrorText);
-			text.transform.SetParent(referenceErrorText.transform.parent, false);
-			text.text = "- " + error;
+			var errorText = Instantiate<Text>(referenceErrorText);
+			errorText.transform.SetParent(referenceErrorText.transform.parent, false);
+			errorText.text = "- " + error;
 
-			RebornLocalizationExt.ArabicFix (text);
-			errorTextCopies.Add(text);
+			RebornLocalizationExt.ArabicFix (errorText);
+			errorTextCopies.Add(errorText);
 		}
 		// The template stays hidden; only its copies are shown, placed under the same parent.
 		referenceErrorText.gameObject.SetActive(false);
@@ -49,9 +49,9 @@ public partial class ApplyRewardsErrorsWindow : MonoBehaviour
 		claimAnyway.OnClickEvent -= ClaimAnyway;
 		notNow.OnClickEvent -= NotNow;
 
-		foreach (var text in errorTextCopies)
+		foreach (var errorText in errorTextCopies)
 		{
-			Destroy(text.gameObject);
+			Destroy(errorText.gameObject);
 		}
 		errorTextCopies.Clear();
 		gameObject.SetActive(false);

@@ -94,7 +94,7 @@ public abstract class BravoScore<E> where E : struct, IConvertible, IFormattable
 
   public override string ToString()
   {
-    return string.Format("[BravoScore: ScoreType={0}, Value={1}, Points={2}, Multiplier=x{3}]", (object) this.ScoreType, (object) this.Value, (object) this.CalculateScorePoints(this.Value), (object) this.Multiplier);
+    return string.Format("[BravoScore: ScoreType={0}, Value={1}, Points={2}, Multiplier=x{3}]", this.ScoreType, this.Value, this.CalculateScorePoints(this.Value), this.Multiplier);
   }
 
   public string GetKey()

@@ -36,29 +36,27 @@ public class CSVCompressedDownloader : FileDownloader<Dictionary<string, string[
         }
         // The bundled asset may be compressed or plain, so both are tried the same way as a
         // download.
-        string text = TryToUncompressBytes(bundle.defaultFile.bytes);
+        string csvText = TryToUncompressBytes(bundle.defaultFile.bytes);
         //if it could't be read, consider the text to be a raw file and read it
-        if (text == null)
+        if (csvText == null)
         {
-            text = bundle.defaultFile.text;
+            csvText = bundle.defaultFile.text;
         }
 
-        var dict = CSVReader.SplitCsvDictionary(text, bundle.startIndexCSV, bundle.keysAreRows);
-        
-        return dict;
+        return CSVReader.SplitCsvDictionary(csvText, bundle.startIndexCSV, bundle.keysAreRows);
     }
     public override Dictionary<string, string[]> CallbackProcessing(FileData _fileData, int _index)
     {
         CSVBundle bundle = fileBundles[_index];
 
-        string text = TryToUncompressBytes(_fileData.bytes);
+        string csvText = TryToUncompressBytes(_fileData.bytes);
         //if it could't be read, consider the text to be a raw file and read it
-        if (text == null)
+        if (csvText == null)
         {
-            text = _fileData.text;
+            csvText = _fileData.text;
         }
 
-        var dict = CSVReader.SplitCsvDictionary(text, bundle.startIndexCSV, bundle.keysAreRows);
+        var dict = CSVReader.SplitCsvDictionary(csvText, bundle.startIndexCSV, bundle.keysAreRows);
 
         // Keeps the parsed table so the cached-file getter returns it without reparsing.
         cachedVersion[_index] = dict;
@@ -74,7 +72,7 @@ public class CSVCompressedDownloader : FileDownloader<Dictionary<string, string[
     public string TryToUncompressBytes(byte[] bytes)
     {
         byte[] dataReadFromFile = null;
-        string str = null;
+        string decodedText = null;
         try
         {
             using (MemoryStream m = new MemoryStream(bytes))
@@ -101,14 +99,14 @@ public class CSVCompressedDownloader : FileDownloader<Dictionary<string, string[
         catch (Exception)
         {
             //not compressed, give the raw text
-            str = Encoding.UTF8.GetString(bytes);
+            decodedText = Encoding.UTF8.GetString(bytes);
         }
 
         // Only a successful decompress overrides the raw-text fallback set in the catch.
         if (uncompressedData != null)
         {
-            str = Encoding.UTF8.GetString(uncompressedData);
+            decodedText = Encoding.UTF8.GetString(uncompressedData);
         }
-        return str;
+        return decodedText;
     }
 }

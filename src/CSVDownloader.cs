@@ -29,11 +29,7 @@ public class CSVDownloader : FileDownloader<Dictionary<string, string[]>, CSVBun
             return null;
         }
         // Bundled files here are plain text only, with no decompression attempt.
-        string text = bundle.defaultFile.text;
-        
-        var dict = CSVReader.SplitCsvDictionary(text, bundle.startIndexCSV, bundle.keysAreRows);
-
-        return dict;
+        return CSVReader.SplitCsvDictionary(bundle.defaultFile.text, bundle.startIndexCSV, bundle.keysAreRows);
 
 
     }

@@ -15,9 +15,9 @@ public partial class CaravanUpgradeButton : MonoBehaviour
     {
         // The shown caravan level is the route's required distance plus one, so a distance of 2
         // reads as 3.
-        string text = RebornLocalization.Get("UPGRADE_CARAVAN_ERROR", (missionPath.availableAtCaravanDistance + 1).ToString());
+        string errorMessage = RebornLocalization.Get("UPGRADE_CARAVAN_ERROR", (missionPath.availableAtCaravanDistance + 1).ToString());
 
         // Display caravan upgrade error message
-        ErrorMessageManager.Instance.ShowError(text, true);
+        ErrorMessageManager.Instance.ShowError(errorMessage, true);
     }
 }

@@ -98,15 +98,15 @@ public partial class ChakramActionController : ActionController
             }
         }
 
-        int num = enemiesInsideskillArea.Count;
-        if (num == 0)
+        int enemyCount = enemiesInsideskillArea.Count;
+        if (enemyCount == 0)
         {
             // No enemy in reach gives the lowest weight so the skill is not picked.
             return int.MinValue;
         }
         // Three or more enemies give 2; one or two give 2 only when one is below the health
         // threshold, otherwise 1.
-        return num > 2 ? 2 : num > 0 && num <= 2 ? (canBeUsedToKill ? 2 : 1) : 0;
+        return enemyCount > 2 ? 2 : enemyCount > 0 && enemyCount <= 2 ? (canBeUsedToKill ? 2 : 1) : 0;
     }
 
     private void ThrowChakram()

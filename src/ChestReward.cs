@@ -50,8 +50,7 @@ public class ChestReward
             foreach (var item in ramdomContent)
             {
                 // Random content entries must name a GameObject under a Resources folder.
-                var obj = Resources.Load<GameObject>(item.itemOrPath);
-                if (obj == null)
+                if (Resources.Load<GameObject>(item.itemOrPath) == null)
                     result = false;
             }
 

@@ -6,7 +6,7 @@ public partial class ChestRewardGenerator : MonoBehaviour
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public RewardsRegistry GenerateReward(ChestReward.ChestRewardInfo _chestRewardInfo, int _lootMetalevel, string _chestPath = "", bool _storeReward = false, bool _reducesChances = true)
 	{
-		bool flag = false;
+		bool rewardExist = false;
 		RewardsRegistry rewardsRegistry = new RewardsRegistry();
 		rewardsRegistry.chestPath = _chestPath;
 		this.RegisterHardCoins(_chestRewardInfo.hardCoinsContent, rewardsRegistry);
@@ -17,7 +17,7 @@ public partial class ChestRewardGenerator : MonoBehaviour
 		{
 			if (_chestRewardInfo.guaranteeEquipable[c].quantityOrRolls > 0)
 			{
-				flag = true;
+				rewardExist = true;
 			}
 			// Equipment entries are drawn as guaranteed, so misses retry at a higher metalevel
 			// instead of being lost.
@@ -29,7 +29,7 @@ public partial class ChestRewardGenerator : MonoBehaviour
 		{
 			if (_chestRewardInfo.ramdomContent[d].quantityOrRolls > 0)
 			{
-				flag = true;
+				rewardExist = true;
 			}
 			// Random content is also drawn as guaranteed, with the caller's reduce-chances
 			// setting.
@@ -39,18 +39,18 @@ public partial class ChestRewardGenerator : MonoBehaviour
 		{
 			if (_chestRewardInfo.guaranteeStatues[e].quantityOrRolls > 0)
 			{
-				flag = true;
+				rewardExist = true;
 			}
 			this.RegisterStatues(_chestRewardInfo.guaranteeStatues[e].quantityOrRolls, _chestRewardInfo.guaranteeStatues[e].itemOrPath, rewardsRegistry);
 		}
 		// Forge stones set the flag only through the RewardSO branch. That happens even when the
 		// quantity is zero.
-		this.RegisterForgeStonesRewards(_chestRewardInfo.guaranteeForgeStone, rewardsRegistry, ref flag);
+		this.RegisterForgeStonesRewards(_chestRewardInfo.guaranteeForgeStone, rewardsRegistry, ref rewardExist);
 		for (int f = 0; f < _chestRewardInfo.guaranteeConsumables.Count; f++)
 		{
 			if (_chestRewardInfo.guaranteeConsumables[f].quantityOrRolls > 0)
 			{
-				flag = true;
+				rewardExist = true;
 			}
 			this.RegisterConsumables(_chestRewardInfo.guaranteeConsumables[f].quantityOrRolls, _chestRewardInfo.guaranteeConsumables[f].itemOrPath, rewardsRegistry);
 		}
@@ -58,7 +58,7 @@ public partial class ChestRewardGenerator : MonoBehaviour
 		{
 			if (_chestRewardInfo.guaranteeBoosters[g].quantityOrRolls > 0)
 			{
-				flag = true;
+				rewardExist = true;
 			}
 			this.RegisterConsumables(_chestRewardInfo.guaranteeBoosters[g].quantityOrRolls, _chestRewardInfo.guaranteeBoosters[g].itemOrPath, rewardsRegistry);
 		}
@@ -66,7 +66,7 @@ public partial class ChestRewardGenerator : MonoBehaviour
 		{
 			if (_chestRewardInfo.highlightedItem[h].quantityOrRolls > 0)
 			{
-				flag = true;
+				rewardExist = true;
 			}
 			this.RegisterConsumables(_chestRewardInfo.highlightedItem[h].quantityOrRolls, _chestRewardInfo.highlightedItem[h].itemOrPath, rewardsRegistry);
 		}
@@ -74,7 +74,7 @@ public partial class ChestRewardGenerator : MonoBehaviour
 		{
 			if (_chestRewardInfo.guaranteeResources[i].quantity > 0)
 			{
-				flag = true;
+				rewardExist = true;
 			}
 			this.RegisterResources(_chestRewardInfo.guaranteeResources[i].reward, _chestRewardInfo.guaranteeResources[i].quantity, _chestRewardInfo.guaranteeResources[i].rarity, rewardsRegistry);
 		}
@@ -107,34 +107,34 @@ public partial class ChestRewardGenerator : MonoBehaviour
 		}
 		// The flag is set after the rewards are stored. Coins and wildcards alone never make it
 		// true.
-		rewardsRegistry.rewardExist = flag;
+		rewardsRegistry.rewardExist = rewardExist;
 		return rewardsRegistry;
 	}
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public int GetNumberOfItemsInRewardChest(ChestReward.ChestRewardInfo _chestRewardInfo)
 	{
-		int num = 0;
+		int itemCount = 0;
 		for (int i = 0; i < _chestRewardInfo.ramdomContent.Count; i++)
 		{
-			num += _chestRewardInfo.ramdomContent[i].quantityOrRolls;
+			itemCount += _chestRewardInfo.ramdomContent[i].quantityOrRolls;
 		}
 
 		for (int j = 0; j < _chestRewardInfo.guaranteeEquipable.Count; j++)
 		{
-			num += _chestRewardInfo.guaranteeEquipable[j].quantityOrRolls;
+			itemCount += _chestRewardInfo.guaranteeEquipable[j].quantityOrRolls;
 		}
 
 		// Each forge stone entry adds one slot, whatever its quantity.
 		for (int k = 0; k < _chestRewardInfo.guaranteeForgeStone.Count; k++)
 		{
-			num++;
+			itemCount++;
 		}
 		// Each consumable entry adds one slot, not its quantity.
-		num += _chestRewardInfo.guaranteeConsumables.Count;
-		num += _chestRewardInfo.guaranteeBoosters.Count;
-		num += _chestRewardInfo.highlightedItem.Count;
-		return num;
+		itemCount += _chestRewardInfo.guaranteeConsumables.Count;
+		itemCount += _chestRewardInfo.guaranteeBoosters.Count;
+		itemCount += _chestRewardInfo.highlightedItem.Count;
+		return itemCount;
 	}
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -151,13 +151,11 @@ public partial class ChestRewardGenerator : MonoBehaviour
         // the table stays unassigned.
         if (_lootTableGameObject.GetComponent<StaticLootTable>())
         {
-            StaticLootTable component = _lootTableGameObject.GetComponent<StaticLootTable>();
-            randomReward.table = component.gameObject;
+            randomReward.table = _lootTableGameObject.GetComponent<StaticLootTable>().gameObject;
         }
         else if (_lootTableGameObject.GetComponent<DynamicCurveLootTable>())
         {
-            DynamicCurveLootTable component2 = _lootTableGameObject.GetComponent<DynamicCurveLootTable>();
-            randomReward.table = component2.gameObject;
+            randomReward.table = _lootTableGameObject.GetComponent<DynamicCurveLootTable>().gameObject;
         }
         else if (_lootTableGameObject.GetComponent<FixedLootTable>())
         {
@@ -179,48 +177,48 @@ public partial class ChestRewardGenerator : MonoBehaviour
         {
             randomReward.table = _lootTableGameObject.GetComponent<AutoConsumableLootTable>().gameObject;
         }
-        int num = 0;
-		int num2 = 0;
-		int num3 = _metalevel;
+        int rollsUsed = 0;
+		int passes = 0;
+		int metalevel = _metalevel;
 		// Each pass either registers a reward, counts a miss as used, or raises the metalevel and
 		// retries. The loop ends after the requested rolls, after 100 passes, or once the
 		// metalevel reaches 60. So a guaranteed request can still return fewer rewards than
 		// requested.
-		while (num < _rolls && num2 < 100)
+		while (rollsUsed < _rolls && passes < 100)
 		{
-			if (num3 >= 60)
+			if (metalevel >= 60)
 			{
 				break;
 			}
 			RandomItemOptions _options = new RandomItemOptions(_rarity, null, false);
-			RewardCollectionMonobehavior reward = randomReward.GetReward(num3, _options, null, null, _reduceChances);
+			RewardCollectionMonobehavior reward = randomReward.GetReward(metalevel, _options, null, null, _reduceChances);
 			if (reward != null)
 			{
 				_registry.RegisterReward(reward.reward);
-				num++;
+				rollsUsed++;
 			}
 			else if (_warranteed)
 			{
-				num3++;
+				metalevel++;
 			}
 			else
 			{
-				num++;
+				rollsUsed++;
 			}
-			num2++;
+			passes++;
 		}
 	}
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void RegisterLootRewards(string name, int _rolls, bool _warranteed, int _metalevel, Rarity _rarity, RewardsRegistry _registry, bool _reducesChances = true)
 	{
-		GameObject x = Resources.Load<GameObject>(name);
+		GameObject lootTableGameObject = Resources.Load<GameObject>(name);
 		// A path that does not load returns without registering anything.
-		if (x == null)
+		if (lootTableGameObject == null)
 		{
             return;
 		}
-        RegisterLootRewards(x,_rolls,_warranteed,_metalevel,_rarity,_registry,_reducesChances);
+        RegisterLootRewards(lootTableGameObject,_rolls,_warranteed,_metalevel,_rarity,_registry,_reducesChances);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -326,10 +324,10 @@ public partial class ChestRewardGenerator : MonoBehaviour
 	{
 		RandomReward randomReward = new RandomReward();
 		RewardCollection rewardCollection = new RewardCollection();
-		GameObject gameObject = Resources.Load<GameObject>("EquipableItems/SCRAP/ForgeWildCard");
-		rewardCollection.rewardType = randomReward.LoadEquipableReward(gameObject.GetComponent<EquipableItemPrefab>());
+		GameObject wildCardPrefab = Resources.Load<GameObject>("EquipableItems/SCRAP/ForgeWildCard");
+		rewardCollection.rewardType = randomReward.LoadEquipableReward(wildCardPrefab.GetComponent<EquipableItemPrefab>());
 		// The rarity comes from the wildcard prefab's equipment info, not from the caller.
-		rewardCollection.rarity = gameObject.GetComponent<EquipableItemPrefab>().equipmentInfo.rarity;
+		rewardCollection.rarity = wildCardPrefab.GetComponent<EquipableItemPrefab>().equipmentInfo.rarity;
 		rewardCollection.quantity = _quantity;
 		_registry.RegisterReward(rewardCollection);
 	}

@@ -21,30 +21,28 @@ namespace BazaarManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static string Get1930Currency(string price)
         {
-            string text = price;
-            int d = BazaarManager.Product.ArabicNumbers(text);
+            int d = BazaarManager.Product.ArabicNumbers(price);
             d /= 10;
-            text = d.ToString() + " تومان";
-            return text;
+            return d.ToString() + " تومان";
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static int ArabicNumbers(string arabicnumbers)
         {
-            string text = string.Empty;
+            string digits = string.Empty;
             int result;
-            for (int num = 0; num < arabicnumbers.Length; num++)
+            for (int i = 0; i < arabicnumbers.Length; i++)
             {
-                if (char.IsDigit(arabicnumbers[num]))
+                if (char.IsDigit(arabicnumbers[i]))
                 {
-                    text = string.Concat(text, char.GetNumericValue(arabicnumbers, num));
+                    digits = string.Concat(digits, char.GetNumericValue(arabicnumbers, i));
                 }
             }
             // 1 is returned when the text holds no digits.
             result = 1;
-            if (!string.IsNullOrEmpty(text))
+            if (!string.IsNullOrEmpty(digits))
             {
-                result = Convert.ToInt32(text);
+                result = Convert.ToInt32(digits);
             }
             return result;
         }
