@@ -106,71 +106,71 @@ public class Clan
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static string GetNextClanMasterID(Clan clan)
 	{
-		int num = clan.members.Count;
-		string result = null;
-		if (num <= 1)
+		int clanSize = clan.members.Count;
+		string nextMasterId = null;
+		if (clanSize <= 1)
 		{
-			return result;
+			return nextMasterId;
 		}
 		ClanRole clanRole = ClanRole.None;
-		int num2 = -1;
-		int num3 = -1;
-		bool flag = false;
+		int bestFame = -1;
+		int bestPower = -1;
+		bool masterQuarantine = false;
 		ClanMember clanMember = null;
 		// The master's quarantine flag decides which members are preferred. Without a master, the
 		// last member's flag is used.
-		for (int h = 0; h < num; h++)
+		for (int h = 0; h < clanSize; h++)
 		{
 			clanMember = clan.members[h];
 			if (clanMember.role == ClanRole.ClanMaster)
 			{
-				flag = clanMember.quarantine;
+				masterQuarantine = clanMember.quarantine;
 				break;
 			}
 		}
 		// Only non-masters whose quarantine flag matches the master's are considered in this pass.
 		for (int i = 0; i < 3; i++)
 		{
-			for (int j = 0; j < num; j++)
+			for (int j = 0; j < clanSize; j++)
 			{
 				clanMember = clan.members[j];
 				if (clanMember.role != ClanRole.ClanMaster)
 				{
-					if (clanMember.quarantine == flag)
+					if (clanMember.quarantine == masterQuarantine)
 					{
 						// The role check is strict, so ties keep the earlier pick. A later member
 						// wins on fame or power only within the same role.
 						if (clanMember.role > clanRole)
 						{
 							clanRole = clanMember.role;
-							num2 = clanMember.fame;
-							num3 = clanMember.power;
-							result = clanMember.id;
+							bestFame = clanMember.fame;
+							bestPower = clanMember.power;
+							nextMasterId = clanMember.id;
 						}
-						else if (clanMember.role == clanRole && clanMember.fame > num2)
+						else if (clanMember.role == clanRole && clanMember.fame > bestFame)
 						{
-							num2 = clanMember.fame;
-							num3 = clanMember.power;
-							result = clanMember.id;
+							bestFame = clanMember.fame;
+							bestPower = clanMember.power;
+							nextMasterId = clanMember.id;
 						}
-						else if (clanMember.role == clanRole && clanMember.power > num3)
+						else if (clanMember.role == clanRole && clanMember.power > bestPower)
 						{
-							num3 = clanMember.power;
-							result = clanMember.id;
+							bestPower = clanMember.power;
+							nextMasterId = clanMember.id;
 						}
 					}
 				}
 			}
 		}
-		if (!string.IsNullOrEmpty(result))
+		if (!string.IsNullOrEmpty(nextMasterId))
 		{
-			return result;
+			return nextMasterId;
 		}
 		// Fallback when no member shares the master's quarantine flag. Any non-master is
 		// considered, and the best values found so far still set the bar.
 		for (int k = 0; k < 3; k++)
 		{
-			for (int l = 0; l < num; l++)
+			for (int l = 0; l < clanSize; l++)
 			{
 				clanMember = clan.members[l];
 				if (clanMember.role != ClanRole.ClanMaster)
@@ -178,25 +178,25 @@ public class Clan
 					if (clanMember.role > clanRole)
 					{
 						clanRole = clanMember.role;
-						num2 = clanMember.fame;
-						num3 = clanMember.power;
-						result = clanMember.id;
+						bestFame = clanMember.fame;
+						bestPower = clanMember.power;
+						nextMasterId = clanMember.id;
 					}
-					else if (clanMember.role == clanRole && clanMember.fame > num2)
+					else if (clanMember.role == clanRole && clanMember.fame > bestFame)
 					{
-						num2 = clanMember.fame;
-						num3 = clanMember.power;
-						result = clanMember.id;
+						bestFame = clanMember.fame;
+						bestPower = clanMember.power;
+						nextMasterId = clanMember.id;
 					}
-					else if (clanMember.role == clanRole && clanMember.power > num3)
+					else if (clanMember.role == clanRole && clanMember.power > bestPower)
 					{
-						num3 = clanMember.power;
-						result = clanMember.id;
+						bestPower = clanMember.power;
+						nextMasterId = clanMember.id;
 					}
 				}
 			}
 		}
-		return result;
+		return nextMasterId;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -300,21 +300,21 @@ public class Clan
 		// "MAX_MEMBERS_REACHED" is checked before the broader "INVALID".
 		GFFOnlineManager.Instance.JoinClan(_clanData.teamId, delegate(bool _success, string _errors)
 		{
-			string result = string.Empty;
+			string errorKey = string.Empty;
 			if (_errors.Contains("MAX_MEMBERS_REACHED"))
 			{
-				result = Clan.CLAN_MAX_MEMBERS_REACHED_ERROR;
+				errorKey = Clan.CLAN_MAX_MEMBERS_REACHED_ERROR;
 			}
 			else if (_errors.Contains("MAX_MEMBERSHIP_REACHED"))
 			{
-				result = Clan.CLAN_MAX_MEMBERSHIP_ERROR;
+				errorKey = Clan.CLAN_MAX_MEMBERSHIP_ERROR;
 			}
 			else if (_errors.Contains("INVALID"))
 			{
-				result = Clan.CLAN_DOES_NOT_EXIST_ERROR;
+				errorKey = Clan.CLAN_DOES_NOT_EXIST_ERROR;
 			}
 			// Unrecognised errors and successes both pass an empty string.
-			_callback.Invoke(_success, result);
+			_callback.Invoke(_success, errorKey);
 		});
 	}
 
@@ -402,8 +402,7 @@ public class Clan
 	public static void DemoteClanMember(ClanMember _memberData, Action<bool> _callback)
 	{
 		// Demotion always sets the role to None, whatever the member's current role.
-		ClanRole role = ClanRole.None;
-		GFFOnlineManager.Instance.SetClanRole(Clan.Current.teamId, _memberData.id, role, delegate(bool success)
+		GFFOnlineManager.Instance.SetClanRole(Clan.Current.teamId, _memberData.id, ClanRole.None, delegate(bool success)
 		{
 			_callback.Invoke(success);
 		});

@@ -13,10 +13,9 @@ public partial class ClanWarsCapturePointBattleHistoricComponent : MonoBehaviour
         {
             error.gameObject.SetActive(false);
             entriesFather.gameObject.SetActive(true);
-            List<ClanWarDetails.WarAttackerEntry> entries = _capturePointAttackEntries;
             // The template stays hidden and is only cloned; each clone is turned on on its own.
             attackEntryTemplate.gameObject.SetActive(false);
-            for (int num = 0; num < entries.Count; num++)
+            for (int i = 0; i < _capturePointAttackEntries.Count; i++)
             {
                 ClanWarsCapturePointAttackEntryComponent entryComponent = UnityEngine.Object.Instantiate<ClanWarsCapturePointAttackEntryComponent>(this.attackEntryTemplate);
                 entryComponent.transform.SetParent(this.entriesFather);
@@ -24,9 +23,9 @@ public partial class ClanWarsCapturePointBattleHistoricComponent : MonoBehaviour
                 // and could leave the row scaled to match.
                 entryComponent.transform.localScale = Vector3.one;
                 entryComponent.gameObject.SetActive(true);
-                // The loop index drives both the shown rank (num + 1) and the alternating row
+                // The loop index drives both the shown rank (i + 1) and the alternating row
                 // colour.
-                entryComponent.Configure(num, entries[num]);
+                entryComponent.Configure(i, _capturePointAttackEntries[i]);
                 attackEntryTemplateList.Add(entryComponent);
             }
         }

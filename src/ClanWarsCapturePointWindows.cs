@@ -419,8 +419,7 @@ public partial class ClanWarsCapturePointWindows : GFFWindow
 
         if (secondsLeft > 0f)
         {
-            string text = Task<TaskTypes>.GetFormatedDate(secondsLeft);
-            cooldownTime.text = text;
+            cooldownTime.text = Task<TaskTypes>.GetFormatedDate(secondsLeft);
         }
         else
         {

@@ -19,19 +19,19 @@ public class ClanWarsData
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public bool IsTheSameClanWars(ClanWarDetails _clanWarsDetail)
 	{
-		bool flag = true;
-		bool result = true;
+		bool sameStart = true;
+		bool sameOwner = true;
 		// The check runs only when both sides have extraData. Otherwise both flags stay true, and
 		// a null stored value counts as the same war. When it runs, an empty or null stored
 		// ownerTeamId never matches.
 		if (serverDetails != null && serverDetails.extraData != null && _clanWarsDetail.extraData != null)
 		{
-			flag = serverDetails.extraData.warStartedAt == _clanWarsDetail.extraData.warStartedAt;
-			result = !string.IsNullOrEmpty(serverDetails.extraData.ownerTeamId) && serverDetails.extraData.ownerTeamId == _clanWarsDetail.extraData.ownerTeamId;
+			sameStart = serverDetails.extraData.warStartedAt == _clanWarsDetail.extraData.warStartedAt;
+			sameOwner = !string.IsNullOrEmpty(serverDetails.extraData.ownerTeamId) && serverDetails.extraData.ownerTeamId == _clanWarsDetail.extraData.ownerTeamId;
 		}
-		if (flag)
+		if (sameStart)
 		{
-			return result;
+			return sameOwner;
 		}
 		return false;
 	}
@@ -107,17 +107,17 @@ public class ClanWarsData
 			// Only the first min(stored, incoming) arenas are updated. With 4 stored and 3
 			// incoming, arenas 0 to 2 are updated and arena 3 keeps its old values. Extra incoming
 			// arenas are never added.
-			int num = serverDetails.extraData.arenas.Count;
-			if (_clanWarsDetails.extraData.arenas.Count < num)
+			int arenaCount = serverDetails.extraData.arenas.Count;
+			if (_clanWarsDetails.extraData.arenas.Count < arenaCount)
 			{
-				num = _clanWarsDetails.extraData.arenas.Count;
+				arenaCount = _clanWarsDetails.extraData.arenas.Count;
 			}
-			for (int num2 = 0; num2 < num; num2++)
+			for (int i = 0; i < arenaCount; i++)
 			{
-				serverDetails.extraData.arenas[num2].score = _clanWarsDetails.extraData.arenas[num2].score;
-				serverDetails.extraData.arenas[num2].lastStateChange = _clanWarsDetails.extraData.arenas[num2].lastStateChange;
-				serverDetails.extraData.arenas[num2].heat1 = _clanWarsDetails.extraData.arenas[num2].heat1;
-				serverDetails.extraData.arenas[num2].heat2 = _clanWarsDetails.extraData.arenas[num2].heat2;
+				serverDetails.extraData.arenas[i].score = _clanWarsDetails.extraData.arenas[i].score;
+				serverDetails.extraData.arenas[i].lastStateChange = _clanWarsDetails.extraData.arenas[i].lastStateChange;
+				serverDetails.extraData.arenas[i].heat1 = _clanWarsDetails.extraData.arenas[i].heat1;
+				serverDetails.extraData.arenas[i].heat2 = _clanWarsDetails.extraData.arenas[i].heat2;
 			}
 		}
 		// Summary and detailed updates both overwrite the token totals with reward1 to reward3,
@@ -152,10 +152,8 @@ public class ClanWarsData
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public ClanWarDetails.WarTeamData GetTeamData(bool _team1)
 	{
-		ClanWarDetails.WarTeamData result = null;
 		// Index 0 is team 1 and index 1 is the other team. serverDetails must be set.
-		result = ((!_team1) ? serverDetails.extraData.teams[1] : serverDetails.extraData.teams[0]);
-		return result;
+		return (!_team1) ? serverDetails.extraData.teams[1] : serverDetails.extraData.teams[0];
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -183,8 +181,7 @@ public class ClanWarsData
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public int GetScore(bool _myTeam)
 	{
-		int result = ((!_myTeam) ? serverDetails.enemyScore : serverDetails.yourScore);
-		return result;
+		return (!_myTeam) ? serverDetails.enemyScore : serverDetails.yourScore;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -205,12 +202,12 @@ public class ClanWarsData
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void AddWinningXP(int _xp)
 	{
-		int num = winningXp;
+		int storedXp = winningXp;
 		// XP is capped at 10. Example: with 7 stored, adding 5 adds 3, so the total is 10. A
 		// negative amount is added unchecked.
-		if (num + _xp > 10)
+		if (storedXp + _xp > 10)
 		{
-			winningXp += 10 - num;
+			winningXp += 10 - storedXp;
 		}
 		else
 		{
@@ -227,11 +224,11 @@ public class ClanWarsData
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void AddWinningFame(int _fame)
 	{
-		int num = winningFame;
+		int storedFame = winningFame;
 		// Fame is capped at 1300 the same way. With 1200 stored, adding 250 adds 100.
-		if (num + _fame > 1300)
+		if (storedFame + _fame > 1300)
 		{
-			winningFame += 1300 - num;
+			winningFame += 1300 - storedFame;
 		}
 		else
 		{

@@ -220,12 +220,12 @@ public class ClanWindowCreateContent : ClanWindowBaseContent
 		bool isOpen = permissionDropdown.dropdown.value == 0;
 		// Index 0 means no minimum; other entries are parsed from the caption text, so that
 		// caption must be a plain integer or int.Parse throws.
-		int num = ((minFameDropdown.dropdown.value != 0) ? int.Parse(minFameDropdown.dropdown.captionText.text) : 0);
+		int minFame = ((minFameDropdown.dropdown.value != 0) ? int.Parse(minFameDropdown.dropdown.captionText.text) : 0);
 		if (Clan.Current != null)
 		{
 			// clanName is only set by OnClanNameChanged, so it reflects typed text with '#'
 			// removed.
-			GFFOnlineManager.Instance.ModifyClanData(Clan.Current.teamId, clanName, newDescription, bannerBase64, isOpen, num, language, delegate
+			GFFOnlineManager.Instance.ModifyClanData(Clan.Current.teamId, clanName, newDescription, bannerBase64, isOpen, minFame, language, delegate
 			{
 				if (this != null)
 				{
@@ -237,7 +237,7 @@ public class ClanWindowCreateContent : ClanWindowBaseContent
 		else
 		{
 			// The callback reopens the clan tab whether or not creation succeeded.
-			GFFOnlineManager.Instance.CreateClan(clanName, newDescription, bannerBase64, isOpen, num, language, delegate(string teamId, bool success)
+			GFFOnlineManager.Instance.CreateClan(clanName, newDescription, bannerBase64, isOpen, minFame, language, delegate(string teamId, bool success)
 			{
 				if (this != null)
 				{

@@ -23,7 +23,7 @@ public partial class ClanWindowPerkTemplate : MonoBehaviour
 
         // The manager level is zero-based, so one is added before asking whether the perk is
         // active.
-        bool flag = perk.isActive(level, clanLevel + 1);
+        bool perkActive = perk.isActive(level, clanLevel + 1);
 
         // The donation and request limit perks describe themselves with a fixed base amount of 5
         // and 15; any other perk takes the overload without one.
@@ -40,11 +40,11 @@ public partial class ClanWindowPerkTemplate : MonoBehaviour
 
         if (fixedValue != 0)
         {
-            this.m_perkDesc.text = perk.GetPerkDesc(level, fixedValue, flag);
+            this.m_perkDesc.text = perk.GetPerkDesc(level, fixedValue, perkActive);
         }
         else
         {
-            this.m_perkDesc.text = perk.GetPerkDesc(level, flag);
+            this.m_perkDesc.text = perk.GetPerkDesc(level, perkActive);
         }
 
         LevelToUnlock = perk.GetPerkUnlockLevel(level);
@@ -55,14 +55,14 @@ public partial class ClanWindowPerkTemplate : MonoBehaviour
             this.m_stars[i].enabled = (i <= level);
         }
 
-        this.m_perkLocked.gameObject.SetActive(!flag);
-        this.m_unlockText.gameObject.SetActive(!flag);
-        this.m_perkIcon.gameObject.SetActive(flag);
+        this.m_perkLocked.gameObject.SetActive(!perkActive);
+        this.m_unlockText.gameObject.SetActive(!perkActive);
+        this.m_perkIcon.gameObject.SetActive(perkActive);
 
-        this.SetUnlocked(flag);
+        this.SetUnlocked(perkActive);
 
         // Locked rows show the level at which they unlock; unlocked rows clear the text.
-        this.m_unlockText.text = (flag ? null : RebornLocalization.GetAndReplace("CLAN_PERKS_UNLOK", "[VALUE]", LevelToUnlock.ToString()));
+        this.m_unlockText.text = (perkActive ? null : RebornLocalization.GetAndReplace("CLAN_PERKS_UNLOK", "[VALUE]", LevelToUnlock.ToString()));
     }
 
     private void SetUnlocked(bool state)
