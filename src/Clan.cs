@@ -210,19 +210,19 @@ public class Clan
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static int GetCurrentLevelExp(int _xp)
 	{
-		return (int)GameFSM.Instance.prefabs.clanExperienceModule.GetCurrentLevelExp((float)_xp);
+		return (int)GameFSM.Instance.prefabs.clanExperienceModule.GetCurrentLevelExp(_xp);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static int CalculateLevel(int _xp)
 	{
-		return GameFSM.Instance.prefabs.clanExperienceModule.GetLevel((float)_xp, false);
+		return GameFSM.Instance.prefabs.clanExperienceModule.GetLevel(_xp, false);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static float PercentageOfExpOfLevel(int _xp)
 	{
-		return GameFSM.Instance.prefabs.clanExperienceModule.GetLevelProgress((float)_xp);
+		return GameFSM.Instance.prefabs.clanExperienceModule.GetLevelProgress(_xp);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
