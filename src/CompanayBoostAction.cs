@@ -54,19 +54,19 @@ public class CompanayBoostAction : PassiveActionController
 		{
 			return;
 		}
-		bool flag = false;
+		bool favourable = false;
 		if (alliesIncreaseEffect)
 		{
 			// The flag passed to Refresh tells whether the change counts as favourable for this
 			// fighter.
-			flag = _fighter.IsPlayer != Executer.IsPlayer;
+			favourable = _fighter.IsPlayer != Executer.IsPlayer;
 		}
 		else
 		{
-			flag = _fighter.IsPlayer == Executer.IsPlayer;
+			favourable = _fighter.IsPlayer == Executer.IsPlayer;
 		}
 		CalculateBoostBasedOnAllues();
-		Refresh(flag);
+		Refresh(favourable);
 	}
 
 	private void HandleOnFighterAdded(AbstractFighter _fighter, bool _isPlayer)
@@ -85,17 +85,17 @@ public class CompanayBoostAction : PassiveActionController
 		{
 			return;
 		}
-		bool flag = false;
+		bool favourable = false;
 		if (alliesIncreaseEffect)
 		{
-			flag = _fighter.IsPlayer != Executer.IsPlayer;
+			favourable = _fighter.IsPlayer != Executer.IsPlayer;
 		}
 		else
 		{
-			flag = _fighter.IsPlayer == Executer.IsPlayer;
+			favourable = _fighter.IsPlayer == Executer.IsPlayer;
 		}
 		CalculateBoostBasedOnAllues();
-		Refresh(flag);
+		Refresh(favourable);
 	}
 
 	protected virtual void CalculateBoostBasedOnAllues()

@@ -11,12 +11,12 @@ public partial class ConsumableDeveloperWindow : MonoBehaviour
 		// The template is enabled while cloning so the copies start active, then hidden again so
 		// it never shows as a row itself.
 		template.gameObject.SetActive(true);
-		for (int num = 0; num < GFFConsumableItemManager.Instance.consumableList.Length; num++)
+		for (int i = 0; i < GFFConsumableItemManager.Instance.consumableList.Length; i++)
 		{
 			// One row per entry in consumableList, placed beside the template under its parent.
 			ConsumableDeveloperInfo consumableDeveloperInfo = UnityEngine.Object.Instantiate(template);
 			consumableDeveloperInfo.transform.SetParent(template.transform.parent, false);
-			consumableDeveloperInfo.Initialize(GFFConsumableItemManager.Instance.consumableList[num]);
+			consumableDeveloperInfo.Initialize(GFFConsumableItemManager.Instance.consumableList[i]);
 			createdConsumables.Add(consumableDeveloperInfo.gameObject);
 		}
 		template.gameObject.SetActive(false);
@@ -33,9 +33,9 @@ public partial class ConsumableDeveloperWindow : MonoBehaviour
 	{
 		// Only the rows recorded in createdConsumables are destroyed; the template stays so Open
 		// can rebuild the list.
-		for (int num = 0; num < createdConsumables.Count; num++)
+		for (int i = 0; i < createdConsumables.Count; i++)
 		{
-			UnityEngine.Object.Destroy(createdConsumables[num]);
+			UnityEngine.Object.Destroy(createdConsumables[i]);
 		}
 		createdConsumables.Clear();
 	}

@@ -19,9 +19,9 @@ public class CounterClassSpecializationPassiveAction : PassiveActionController
 		// Enemy pre-attack hooks are attached only at combat start, so enemies added later are not
 		// watched.
 		AbstractFighter[] fighters = CombatManager.Instance.GetFighters(!Executer.IsPlayer);
-		for (int num = 0; num < fighters.Length; num++)
+		for (int i = 0; i < fighters.Length; i++)
 		{
-			fighters[num].OnPreAttack += Enemy_OnEnemyPreAttack;
+			fighters[i].OnPreAttack += Enemy_OnEnemyPreAttack;
 		}
 	}
 
@@ -38,8 +38,7 @@ public class CounterClassSpecializationPassiveAction : PassiveActionController
 			AbstractFighter[] fighters = CombatManager.Instance.GetFighters(!Executer.IsPlayer);
 			for (int i = 0; i < fighters.Length; i++)
 			{
-				AbstractFighter abstractFighter = fighters[i];
-				abstractFighter.OnPreAttack -= Enemy_OnEnemyPreAttack;
+				fighters[i].OnPreAttack -= Enemy_OnEnemyPreAttack;
 			}
 		}
 		base.EndAction();

@@ -2007,8 +2007,7 @@ public partial class CustomizationWindow : GFFWindow
 	{
 		if (data != null)
 		{
-			GameObject obj = Instantiate(m_inventoryTemplate, parent);
-			ColorSlot slot = obj.GetComponent<ColorSlot>();
+			ColorSlot slot = Instantiate(m_inventoryTemplate, parent).GetComponent<ColorSlot>();
 			if (slot != null)
 			{
 				slot.SetTint(data.Color, data.ColorGradient1, data.ColorGradient2, data.TintType, true);

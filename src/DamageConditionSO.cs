@@ -57,14 +57,14 @@ public partial class DamageCondition : ScriptableObject
 		public bool DoSaveRoll(float _chanceModifier, int _defenderPower, int _attackerPower, out bool savedByFighterModifiers, out bool savedByFighterPower)
 		{
 			// A defender power of zero gives an infinite or NaN ratio for the curve.
-			float t2 = (float)_attackerPower / (float)_defenderPower;
-			float num = FighterManager.Instance.saveRollChancesByPowerDifference.Evaluate(t2);
-			float num2 = Mathf.Clamp01(chance * 2f * num);
-			float num3 = Mathf.Clamp01(num2 * _chanceModifier);
-			float num4 = CombatRandom.Range(seedID, 0f, 1f, "DoSaveRoll");
+			float powerRatio = (float)_attackerPower / (float)_defenderPower;
+			float curveFactor = FighterManager.Instance.saveRollChancesByPowerDifference.Evaluate(powerRatio);
+			float powerChance = Mathf.Clamp01(chance * 2f * curveFactor);
+			float saveChance = Mathf.Clamp01(powerChance * _chanceModifier);
+			float roll = CombatRandom.Range(seedID, 0f, 1f, "DoSaveRoll");
 			savedByFighterModifiers = false;
 			savedByFighterPower = false;
-			if (num4 < num3)
+			if (roll < saveChance)
 			{
 				// A zero modifier makes the threshold zero, so the roll can never succeed on this
 				// branch and this flag stays false.
@@ -98,7 +98,7 @@ public partial class DamageCondition : ScriptableObject
 
 		public DamageConditionSerializable Copy()
 		{
-			DamageConditionSerializable result = new DamageConditionSerializable(damageCondition)
+			return new DamageConditionSerializable(damageCondition)
 			{
 				time = time,
 				uses = uses,
@@ -107,7 +107,6 @@ public partial class DamageCondition : ScriptableObject
 				targetIsExecuter = targetIsExecuter,
 				ignoreAttackTypes = ignoreAttackTypes
 			};
-			return result;
 		}
 
 		public void IncreasesUses()

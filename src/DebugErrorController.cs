@@ -29,10 +29,10 @@ public partial class DebugErrorController : MonoBehaviour
             return;
         // Counts messages of type Error, Assert or Exception unless they contain "[ERROR]"; plain
         // logs and warnings never count.
-        bool flag = !_condition.Contains("[ERROR]");
+        bool counts = !_condition.Contains("[ERROR]");
         if (_type == LogType.Log || _type == LogType.Warning)
-            flag = false;
-        if (!flag)
+            counts = false;
+        if (!counts)
             return;
         ++this.numberOfErrors;
         this.counter.text = this.numberOfErrors.ToString();

@@ -11,10 +11,10 @@ public partial class DeveloperHeroesPanel : MonoBehaviour
 		// Enabled while cloning so the copies start active, and disabled afterwards so the
 		// template itself never appears.
 		template.gameObject.SetActive(true);
-		for (int num = 0; num < heroes.heroes.Count; num++)
+		for (int i = 0; i < heroes.heroes.Count; i++)
 		{
 			HeroesResidenceTemplate heroesResidenceTemplate = UnityEngine.Object.Instantiate(template);
-			heroesResidenceTemplate.Initialize(heroes.heroes[num]);
+			heroesResidenceTemplate.Initialize(heroes.heroes[i]);
 			// SetParent keeps world placement here, so scale and position are reset to one and
 			// zero after reparenting.
 			heroesResidenceTemplate.transform.SetParent(template.transform.parent);
@@ -31,9 +31,9 @@ public partial class DeveloperHeroesPanel : MonoBehaviour
 		base.gameObject.SetActive(false);
 		// Only the clones in garbage are destroyed; the template survives so Initialize can run
 		// again.
-		for (int num = 0; num < garbage.Count; num++)
+		for (int i = 0; i < garbage.Count; i++)
 		{
-			UnityEngine.Object.Destroy(garbage[num]);
+			UnityEngine.Object.Destroy(garbage[i]);
 		}
 		garbage.Clear();
 	}

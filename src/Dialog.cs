@@ -56,76 +56,76 @@ public partial class Dialog : MonoBehaviour
 			position = CalculatePointerPosition(_position);
 		}
 
-		Vector2 v = default(UnityEngine.Vector2);
+		Vector2 anchor = default(UnityEngine.Vector2);
 		// The position names where the box sits relative to the target; the pointer is anchored on
 		// the opposite edge or corner of the box, so UPPER_RIGHT anchors it at the box's
 		// lower-left (0,0).
 		switch (position)
 		{
 		case Dialog.DialogPosition.UPPER_RIGHT:
-			v = new Vector2(0f, 0f);
-			pointer.rectTransform.anchorMax = v;
-			pointer.rectTransform.anchorMin = v;
+			anchor = new Vector2(0f, 0f);
+			pointer.rectTransform.anchorMax = anchor;
+			pointer.rectTransform.anchorMin = anchor;
 			// Corner pointers are pushed half their scaled width sideways so the arrow tip, not
 			// its centre, meets the corner.
 			pointer.rectTransform.anchoredPosition = new Vector2(pointer.rectTransform.sizeDelta.x * pointer.rectTransform.localScale.x / 2f + arrowOffsetCorrection.x, arrowOffsetCorrection.y);
 			pointer.rectTransform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -45f));
 			break;
 		case Dialog.DialogPosition.DOWN:
-			v = new Vector2(0.5f, 1f);
-			pointer.rectTransform.anchorMax = v;
-			pointer.rectTransform.anchorMin = v;
+			anchor = new Vector2(0.5f, 1f);
+			pointer.rectTransform.anchorMax = anchor;
+			pointer.rectTransform.anchorMin = anchor;
 			pointer.rectTransform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 135f));
 			pointer.rectTransform.anchoredPosition = new Vector2(0f, -arrowOffsetCorrection.y);
 			break;
 		case Dialog.DialogPosition.LEFT:
-			v = new Vector2(1f, 0.5f);
+			anchor = new Vector2(1f, 0.5f);
 			pointer.rectTransform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 45f));
-			pointer.rectTransform.anchorMax = v;
-			pointer.rectTransform.anchorMin = v;
+			pointer.rectTransform.anchorMax = anchor;
+			pointer.rectTransform.anchorMin = anchor;
 			pointer.rectTransform.anchoredPosition = new Vector2(-arrowOffsetCorrection.x, 0f);
 			break;
 		case Dialog.DialogPosition.UPPER_LEFT:
-			v = new Vector2(1f, 0f);
-			pointer.rectTransform.anchorMax = v;
-			pointer.rectTransform.anchorMin = v;
+			anchor = new Vector2(1f, 0f);
+			pointer.rectTransform.anchorMax = anchor;
+			pointer.rectTransform.anchorMin = anchor;
 			pointer.rectTransform.anchoredPosition = new Vector2(-pointer.rectTransform.sizeDelta.x * pointer.rectTransform.localScale.x / 2f - arrowOffsetCorrection.x, arrowOffsetCorrection.y);
 			pointer.rectTransform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -45f));
 			break;
 		case Dialog.DialogPosition.RIGHT:
-			v = new Vector2(0f, 0.5f);
+			anchor = new Vector2(0f, 0.5f);
 			pointer.rectTransform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -135f));
-			pointer.rectTransform.anchorMax = v;
-			pointer.rectTransform.anchorMin = v;
+			pointer.rectTransform.anchorMax = anchor;
+			pointer.rectTransform.anchorMin = anchor;
 			pointer.rectTransform.anchoredPosition = new Vector2(arrowOffsetCorrection.x, 0f);
 			break;
 		case Dialog.DialogPosition.LOWER_LEFT:
-			v = new Vector2(1f, 1f);
-			pointer.rectTransform.anchorMax = v;
-			pointer.rectTransform.anchorMin = v;
+			anchor = new Vector2(1f, 1f);
+			pointer.rectTransform.anchorMax = anchor;
+			pointer.rectTransform.anchorMin = anchor;
 			pointer.rectTransform.anchoredPosition = new Vector2(-(pointer.rectTransform.sizeDelta.x * pointer.rectTransform.localScale.x) / 2f - arrowOffsetCorrection.x, -arrowOffsetCorrection.y);
 			pointer.rectTransform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 135f));
 			break;
 		case Dialog.DialogPosition.LOWER_RIGHT:
-			v = new Vector2(0f, 1f);
-			pointer.rectTransform.anchorMax = v;
-			pointer.rectTransform.anchorMin = v;
+			anchor = new Vector2(0f, 1f);
+			pointer.rectTransform.anchorMax = anchor;
+			pointer.rectTransform.anchorMin = anchor;
 			pointer.rectTransform.anchoredPosition = new Vector2(pointer.rectTransform.sizeDelta.x * pointer.rectTransform.localScale.x / 2f + arrowOffsetCorrection.x, -arrowOffsetCorrection.y);
 			pointer.rectTransform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 135f));
 			break;
 		case Dialog.DialogPosition.UP:
-			v = new Vector2(0.5f, 0f);
-			pointer.rectTransform.anchorMax = v;
-			pointer.rectTransform.anchorMin = v;
+			anchor = new Vector2(0.5f, 0f);
+			pointer.rectTransform.anchorMax = anchor;
+			pointer.rectTransform.anchorMin = anchor;
 			pointer.rectTransform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -45f));
 			pointer.rectTransform.anchoredPosition = new Vector2(0f, arrowOffsetCorrection.y);
 			break;
 		}
 
 		// The box pivots at the pointer's anchor, and is then pushed away from the target by the
-		// offset distance. Example: v=(0,0), offset 40 gives (40,40), up and to the right.
-		backgroundParent.rectTransform.pivot = v;
-		backgroundParent.rectTransform.anchoredPosition = new Vector2(-(v.x - 0.5f) * 2f * _offsetDistance, -(v.y - 0.5f) * 2f * _offsetDistance);
+		// offset distance. Example: anchor=(0,0), offset 40 gives (40,40), up and to the right.
+		backgroundParent.rectTransform.pivot = anchor;
+		backgroundParent.rectTransform.anchoredPosition = new Vector2(-(anchor.x - 0.5f) * 2f * _offsetDistance, -(anchor.y - 0.5f) * 2f * _offsetDistance);
 		// Anchoring at the viewport point places the pivot over the target whatever the screen
 		// size.
 		backgroundParent.rectTransform.anchorMin = new Vector2(_position.x, _position.y);
@@ -136,7 +136,7 @@ public partial class Dialog : MonoBehaviour
 	private Dialog.DialogPosition CalculatePointerPosition(Vector3 _viewport)
 	{
 		// Near zero when the point lies close to a screen diagonal from the centre.
-		float num = Mathf.Abs(Mathf.Abs(_viewport.x - 0.5f) - Mathf.Abs(_viewport.y - 0.5f));
+		float diagonalDistance = Mathf.Abs(Mathf.Abs(_viewport.x - 0.5f) - Mathf.Abs(_viewport.y - 0.5f));
 
 		// Targets near the screen centre always get UP.
 		if (Mathf.Abs(_viewport.x - 0.5f) < DialogManager.centerTolerancePercentage && Mathf.Abs(_viewport.y - 0.5f) < DialogManager.centerTolerancePercentage)
@@ -146,7 +146,7 @@ public partial class Dialog : MonoBehaviour
 
 		// Near a diagonal, the box goes to the corner facing the screen centre, so it leans inward
 		// instead of off screen.
-		if (num < DialogManager.diagonalThreshold)
+		if (diagonalDistance < DialogManager.diagonalThreshold)
 		{
 			if (_viewport.x > 0.5f)
 			{

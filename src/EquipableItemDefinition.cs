@@ -40,9 +40,9 @@ public class EquipableItemDefinition : GenericItemDefinition
     public FighterStatModifierSO.SerializableFighterStatModifier GetMainStat()
     {
         FighterStatModifierSO.SerializableFighterStatModifier result = null;
-        bool num = GFFEquipableItemManager.IsWeapon(type);
-        bool flag = GFFEquipableItemManager.IsUtilOrHelmet(type);
-        if (num)
+        bool isWeapon = GFFEquipableItemManager.IsWeapon(type);
+        bool isUtilOrHelmet = GFFEquipableItemManager.IsUtilOrHelmet(type);
+        if (isWeapon)
         {
             if (type == EquipableType.SHIELD)
             {
@@ -53,7 +53,7 @@ public class EquipableItemDefinition : GenericItemDefinition
                 result = GetStat(StatType.DAMAGE);
             }
         }
-        else if (flag)
+        else if (isUtilOrHelmet)
         {
             foreach (FighterStatModifierSO.SerializableFighterStatModifier current in stats)
             {
@@ -72,19 +72,19 @@ public class EquipableItemDefinition : GenericItemDefinition
     /// </summary>
     public bool HasMoreThanOneStat()
     {
-        int num = 0;
+        int statCount = 0;
         foreach (FighterStatModifierSO.SerializableFighterStatModifier current in stats)
         {
             if (current.IsDifferentFromDefault())
             {
-                num++;
+                statCount++;
             }
-            if (num > 1)
+            if (statCount > 1)
             {
                 break;
             }
         }
-        return num > 1;
+        return statCount > 1;
     }
 
     /// <summary>
@@ -129,12 +129,12 @@ public class EquipableItemDefinition : GenericItemDefinition
     /// </summary>
     public int GetRelativeLevel()
     {
-        int num = lootMetalevel / 10;
-        int num2 = lootMetalevel - num * 10;
-        if (num2 == 0)
+        int tens = lootMetalevel / 10;
+        int remainder = lootMetalevel - tens * 10;
+        if (remainder == 0)
         {
             return 10;
         }
-        return num2;
+        return remainder;
     }
 }

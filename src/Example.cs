@@ -32,13 +32,13 @@ public partial class Example : MonoBehaviour
 		}
 		if ( GUI.Button( new Rect( 10f, 510f, 300f, 100f ), "1 from 3\n[20%, 30%, 50%]\n(" + _rollCount + " rolls)" ) )
 		{
-			int[] array = new int[3];
+			int[] tally = new int[3];
 			for ( int i = 0; i < _rollCount; i++ )
 			{
-				int num12 = Singleton<DependentRandom>.instance.WhatProcked( "open_simple_chest", _itemChances, moveToNextState: false );
+				int itemIndex = Singleton<DependentRandom>.instance.WhatProcked( "open_simple_chest", _itemChances, moveToNextState: false );
 				// The returned index must be 0 to 2, since the tally only has room for three
 				// entries.
-				array[num12]++;
+				tally[itemIndex]++;
 			}
 			Singleton<DependentRandom>.instance.Serialize();
 		}

@@ -55,9 +55,9 @@ public partial class GFFBuildingsWindow : GFFGridWindow
         if (bonus != 0f)
         {
             // The bonus is a fraction shown as a whole percent, for example 0.155 becomes 16.
-            string text = RebornLocalization.Get("_BONUS", Mathf.RoundToInt(bonus * 100f).ToString());
+            string bonusMessage = RebornLocalization.Get("_BONUS", Mathf.RoundToInt(bonus * 100f).ToString());
             bonusText.gameObject.SetActive(true);
-            bonusText.text = text;
+            bonusText.text = bonusMessage;
             bonusText.ArabicFix();
             bonusText.color = CityHud.Instance.bonusTextColor;
         }

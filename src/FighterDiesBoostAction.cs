@@ -20,24 +20,24 @@ public class FighterDiesBoostAction : PassiveActionController
 
 	private void AbstractFighter_OnKilled(AbstractFighter _killedFighter)
 	{
-		bool num = false;
+		bool counts = false;
 		if (boostWhenAllyDie)
 		{
 			if (_killedFighter.IsBanner)
 			{
-				num = false;
+				counts = false;
 			}
 			else
 			{
-				num = _killedFighter.IsPlayer == Executer.IsPlayer;
+				counts = _killedFighter.IsPlayer == Executer.IsPlayer;
 			}
 		}
 		else
 		{
 			// Banner deaths never count, whether tracking allies or enemies.
-			num = !_killedFighter.IsBanner && !(_killedFighter.IsPlayer == Executer.IsPlayer);
+			counts = !_killedFighter.IsBanner && !(_killedFighter.IsPlayer == Executer.IsPlayer);
 		}
-		if (!num)
+		if (!counts)
 		{
 			return;
 		}
@@ -70,11 +70,11 @@ public class FighterDiesBoostAction : PassiveActionController
 	public override string GetReadableEffect(bool _positive)
 	{
 		float boostValue = GetBoostValue(deadCounter);
-		float num2 = 0f;
+		float bonus = 0f;
 		if (boostValue != 0f)
 		{
-			num2 = boostValue - 1f;
+			bonus = boostValue - 1f;
 		}
-		return num2.ToString();
+		return bonus.ToString();
 	}
 }

@@ -31,11 +31,11 @@ public partial class FighterPromoteViewHeroPackageBar : MonoBehaviour
 		}
 		for (int i = 1; i < _payedPackage; i = checked(i + 1))
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.template);
-			gameObject.transform.SetParent(this.template.gameObject.transform.parent, false);
-			gameObject.GetComponent<GradientV2>().vertex1 = this.levelReachv1;
-			gameObject.GetComponent<GradientV2>().vertex2 = this.levelReachv2;
-			this.garbage.Add(gameObject);
+			GameObject reachedSegment = UnityEngine.Object.Instantiate<GameObject>(this.template);
+			reachedSegment.transform.SetParent(this.template.gameObject.transform.parent, false);
+			reachedSegment.GetComponent<GradientV2>().vertex1 = this.levelReachv1;
+			reachedSegment.GetComponent<GradientV2>().vertex2 = this.levelReachv2;
+			this.garbage.Add(reachedSegment);
 		}
 		if (_payedPackage > 0)
 		{
@@ -46,11 +46,11 @@ public partial class FighterPromoteViewHeroPackageBar : MonoBehaviour
 		}
 		for (int j = 1; j < _maxPackage - _payedPackage; j = checked(j + 1))
 		{
-			GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(this.template);
-			gameObject2.transform.SetParent(this.template.gameObject.transform.parent, false);
-			gameObject2.GetComponent<GradientV2>().vertex1 = this.levelNotReach;
-			gameObject2.GetComponent<GradientV2>().vertex2 = this.levelNotReach;
-			this.garbage.Add(gameObject2);
+			GameObject pendingSegment = UnityEngine.Object.Instantiate<GameObject>(this.template);
+			pendingSegment.transform.SetParent(this.template.gameObject.transform.parent, false);
+			pendingSegment.GetComponent<GradientV2>().vertex1 = this.levelNotReach;
+			pendingSegment.GetComponent<GradientV2>().vertex2 = this.levelNotReach;
+			this.garbage.Add(pendingSegment);
 		}
 		this.template.gameObject.SetActive(false);
 	}
@@ -58,11 +58,11 @@ public partial class FighterPromoteViewHeroPackageBar : MonoBehaviour
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void Clean()
 	{
-		int num2 = 0;
-		while (num2 < this.garbage.Count)
+		int i = 0;
+		while (i < this.garbage.Count)
 		{
-			UnityEngine.Object.Destroy(this.garbage[num2]);
-			num2 = checked(num2 + 1);
+			UnityEngine.Object.Destroy(this.garbage[i]);
+			i = checked(i + 1);
 		}
 		this.garbage.Clear();
 	}

@@ -58,15 +58,14 @@ public partial class FighterQuantityCounter : MonoBehaviour
 
     public void Refresh()
     {
-        int _quantity = this.restrictionSV.GetFightersTypeDiff();
-        this.RefreshQuantity(_quantity);
+        this.RefreshQuantity(this.restrictionSV.GetFightersTypeDiff());
     }
 
     private void RefreshQuantity(int _quantity)
     {
         // The shown count is the limit minus the remaining difference, e.g. limit 3 with 1 left
         // gives "2/3".
-        int num = this.restrictionSV.quantity - _quantity;
+        int shownCount = this.restrictionSV.quantity - _quantity;
         if (this.quantityText != null)
         {
             if (this.quantityAsMultiplier)
@@ -75,7 +74,7 @@ public partial class FighterQuantityCounter : MonoBehaviour
             }
             else
             {
-                this.quantityText.text = string.Format("{0}/{1}", num, this.restrictionSV.quantity);
+                this.quantityText.text = string.Format("{0}/{1}", shownCount, this.restrictionSV.quantity);
             }
         }
         // Any remaining slot keeps the default color; zero or a negative difference uses the

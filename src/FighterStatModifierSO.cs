@@ -49,34 +49,34 @@ public class FighterStatModifierSO : ScriptableObject
 				}
 			}
 			float statsMultiplier = forgeWeaponScriptableObject.GetStatsMultiplier(_level);
-			float num = baseValue;
+			float value = baseValue;
 			StatType statType = GetStatType();
 			if (statType == StatType.CRITICAL_CHANCES || statType == StatType.CRITICAL_DAMAGE_MULTIPLIER)
 			{
 				// Critical stats scale only the part above 1, boosted by 1.2; for example, base
 				// 1.5 with multiplier 2 gives 0.5*2*1.2+1 = 2.2.
-				num = (baseValue - 1f) * statsMultiplier * CRITICAL_FORGE_MODIFIER + 1f;
+				value = (baseValue - 1f) * statsMultiplier * CRITICAL_FORGE_MODIFIER + 1f;
 			}
 			else if (isAdditive)
 			{
-				float statsMultiplier2 = forgeWeaponScriptableObject.GetStatsMultiplier(1);
+				float levelOneMultiplier = forgeWeaponScriptableObject.GetStatsMultiplier(1);
 				// Small additive values grow by one per level, while larger ones scale by the
 				// multiplier. A level-1 multiplier of 1 divides by zero here.
-				float num2 = 1f / (statsMultiplier2 - 1f);
-				if (baseValue < num2)
+				float additiveThreshold = 1f / (levelOneMultiplier - 1f);
+				if (baseValue < additiveThreshold)
 				{
-					num = baseValue + (float)_level;
+					value = baseValue + (float)_level;
 				}
 				else
 				{
-					num = statsMultiplier * baseValue;
+					value = statsMultiplier * baseValue;
 				}
 			}
 			else
 			{
-				num = statsMultiplier * baseValue;
+				value = statsMultiplier * baseValue;
 			}
-			return num;
+			return value;
 		}
 
 		public bool IsDifferentFromDefault()
@@ -91,8 +91,7 @@ public class FighterStatModifierSO : ScriptableObject
 		public void SetValueWithMultiplier(float _multiplier)
 		{
 			// Truncates toward zero, dropping fractions.
-			int num = (int)(baseValue * _multiplier);
-			baseValue = num;
+			baseValue = (int)(baseValue * _multiplier);
 		}
 	}
 
