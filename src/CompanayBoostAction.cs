@@ -124,6 +124,6 @@ public class CompanayBoostAction : PassiveActionController
 		{
 			return 1f;
 		}
-		return 1f + Action.value * (float)fighters.Length;
+		return 1f + Action.value * fighters.Length;
 	}
 }

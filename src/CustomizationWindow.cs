@@ -2201,7 +2201,7 @@ public partial class CustomizationWindow : GFFWindow
 			}
 		}
 
-		m_wildcardCost.text = string.Format("x{0}", (object)m_wildcardsRequired);
+		m_wildcardCost.text = string.Format("x{0}", m_wildcardsRequired);
 		m_wildcardCost.transform.parent.gameObject.SetActive(m_wildcardsRequired > 0);
 
 		SetPurchaseState(m_costItems.Count > 0 || m_wildcardsRequired > 0);

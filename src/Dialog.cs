@@ -12,7 +12,7 @@ public partial class Dialog : MonoBehaviour
 			return;
 		}
 
-		if (transformToFollow != (Transform)null)
+		if (transformToFollow != null)
 		{
 			SetPosition(transformToFollow.position, true, offsetFollowDistance, dialogPosition);
 		}
@@ -41,7 +41,7 @@ public partial class Dialog : MonoBehaviour
 		// render-target camera when one exists.
 		if (_isWorldPosition)
 		{
-			if (ScreenResolutionChanger.RtCamera != (Camera)null)
+			if (ScreenResolutionChanger.RtCamera != null)
 			{
 				_position = ScreenResolutionChanger.RtCamera.WorldToViewportPoint(_position);
 			}

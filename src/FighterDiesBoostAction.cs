@@ -64,7 +64,7 @@ public class FighterDiesBoostAction : PassiveActionController
 			_quantity = 0;
 		}
 		// Linear in the death count: each death adds value minus 1 to the factor.
-		return 1f + (Action.value - 1f) * (float)_quantity;
+		return 1f + (Action.value - 1f) * _quantity;
 	}
 
 	public override string GetReadableEffect(bool _positive)

@@ -112,11 +112,11 @@ public partial class FighterQuantityCounter : MonoBehaviour
         {
             if (_withQuantity)
             {
-                base.GetComponent<LayoutElement>().minWidth = (float)this.widthWithQuantity;
+                base.GetComponent<LayoutElement>().minWidth = this.widthWithQuantity;
             }
             else
             {
-                base.GetComponent<LayoutElement>().minWidth = (float)this.widthWithNoQuantity;
+                base.GetComponent<LayoutElement>().minWidth = this.widthWithNoQuantity;
             }
         }
     }

@@ -65,7 +65,7 @@ public class FighterStatModifierSO : ScriptableObject
 				float additiveThreshold = 1f / (levelOneMultiplier - 1f);
 				if (baseValue < additiveThreshold)
 				{
-					value = baseValue + (float)_level;
+					value = baseValue + _level;
 				}
 				else
 				{
