@@ -95,7 +95,7 @@ public class Clan
 		get
 		{
 			// A clan counts as endgame from ENDGAME_FAME (100000) total fame upward, inclusive.
-			return this.totalFame >= 100000;
+			return this.totalFame >= ENDGAME_FAME;
 		}
 	}
 
@@ -237,7 +237,7 @@ public class Clan
 		stringBuilder.Append(this.members.Count.ToString());
 		stringBuilder.Append(" / ");
 		// MAX_MEMBERS is shown as the capacity, whatever the server actually allows.
-		stringBuilder.Append(50.ToString());
+		stringBuilder.Append(MAX_MEMBERS.ToString());
 		stringBuilder.Append(")");
 		int count = this.members.Count;
 		if (count > 0)
