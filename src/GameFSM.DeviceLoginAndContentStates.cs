@@ -18,8 +18,8 @@ using GameSparks.Core;
 
 public partial class GameFSM : MonoBehaviour
 {
-// A third version of OnlineInitState (device-login flow) that stands beside GameFSM.4.cs/GameFSM.5.cs; its
-// helpers (FirstAuthentication, CommonInitializationStep...) exist nowhere, so the version of GameFSM.4/.5 is built.
+// A third version of OnlineInitState (device-login flow) that stands beside GameFSM.OnlineInitState.cs/GameFSM.OnlineInitialization.cs; its
+// helpers (FirstAuthentication, CommonInitializationStep...) exist nowhere, so the version of GameFSM.OnlineInitState/.OnlineInitialization is built.
 #if ONLINE_INIT_DEVICE_LOGIN
 	[Serializable]
 	public class OnlineInitState : CommonInitializationState

@@ -289,7 +289,7 @@ public partial class GameFSM : MonoBehaviour
 		}
 
 		// A second DownloadEnemyInfo (rival's team through a backend retriever of another kind) stands
-		// beside the one in GameFSM.9.cs, which reads the rival from GFFOnlineManager; that one is built.
+		// beside the one in GameFSM.RivalDownloadAndSocialData.cs, which reads the rival from GFFOnlineManager; that one is built.
 #if HANDSHAKE_TEAM_RETRIEVER
 		private IEnumerator DownloadEnemyInfo(EnemyCandidate _enemyCandidate, string _eventId, int _retries = 0, string _idOfMatchResultSummaryIfRevenge = null)
 		{	
