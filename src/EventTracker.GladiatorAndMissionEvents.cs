@@ -26,7 +26,7 @@ public partial class EventTracker : MonoBehaviour
                 // line would then throw. This relies on the snapshot type and the base match
                 // agreeing.
                 CampaignMatch campaignMatch = _baseMatch as CampaignMatch;
-                _event.AddParam("missionNum", (object) (campaignMatch.PathIndex + campaignMatch.MissionIndex));
+                _event.AddParam("missionNum", campaignMatch.PathIndex + campaignMatch.MissionIndex);
             }
 
             _event.AddParam("missionSource", _matchSnapshot.type);
@@ -120,8 +120,7 @@ public partial class EventTracker : MonoBehaviour
             // ConsumeRecentPurchase is called only when keys were bought with hard coin, so a
             // video-only purchase leaves any pending recent-purchase flag for a later event to
             // pick up.
-            bool flag = AnalyticsData.ConsumeRecentPurchase();
-            if (flag)
+            if (AnalyticsData.ConsumeRecentPurchase())
             {
                 ActionAfterPurchase("BuyKeys", "MultichestCombat", null);
             }
@@ -152,7 +151,7 @@ public partial class EventTracker : MonoBehaviour
             if (_matchSnapshot.type == MatchTypes.CAMPAIGN)
             {
                 CampaignMatch campaignMatch = _matchSnapshot.LoadBaseMatch<CampaignMatch>();
-                gameEvent.AddParam("missionNum", (object) (campaignMatch.PathIndex + campaignMatch.MissionIndex));
+                gameEvent.AddParam("missionNum", campaignMatch.PathIndex + campaignMatch.MissionIndex);
             }
         }
 
@@ -166,18 +165,16 @@ public partial class EventTracker : MonoBehaviour
     {
         // Rewards are counted per reward-type and rarity key, e.g. two rare gold rewards give one
         // key with a count of 2.
-        Dictionary<string, int> dictionary = new Dictionary<string, int>();
+        Dictionary<string, int> rewardCounts = new Dictionary<string, int>();
         foreach (RewardCollectionMonobehavior item in _rewards)
         {
-            string text = item.reward.rewardType.GetType().ToString();
-            string text2 = item.reward.rarity.ToString();
-            string text3 = string.Format("{0}_{1}", text, text2);
-            if (!dictionary.ContainsKey(text3))
+            string rewardKey = string.Format("{0}_{1}", item.reward.rewardType.GetType().ToString(), item.reward.rarity.ToString());
+            if (!rewardCounts.ContainsKey(rewardKey))
             {
-                dictionary.Add(text3, 0);
+                rewardCounts.Add(rewardKey, 0);
             }
 
-            dictionary[text3] = dictionary[text3] + 1;
+            rewardCounts[rewardKey] = rewardCounts[rewardKey] + 1;
         }
 
         GameEvent gameEvent = new GameEvent("multichestClosed");
@@ -205,7 +202,7 @@ public partial class EventTracker : MonoBehaviour
             if (_matchSnapshot.type == MatchTypes.CAMPAIGN)
             {
                 CampaignMatch campaignMatch = _matchSnapshot.LoadBaseMatch<CampaignMatch>();
-                gameEvent.AddParam("missionNum", (object) (campaignMatch.PathIndex + campaignMatch.MissionIndex));
+                gameEvent.AddParam("missionNum", campaignMatch.PathIndex + campaignMatch.MissionIndex);
             }
         }
 
@@ -221,8 +218,8 @@ public partial class EventTracker : MonoBehaviour
         gameEvent.AddParam("gladiatorLevel", _newFighter.GetMetaLevel());
         // gladiatorNumber counts the fighters in game data whose id matches the hired one, not the
         // size of the roster.
-        List<FighterData> list = GameFSM.gameData.fighters.FindAll((FighterData x) => x.id == _newFighter.id);
-        gameEvent.AddParam("gladiatorNumber", (list != null ? list.Count : 0));
+        List<FighterData> fightersWithId = GameFSM.gameData.fighters.FindAll((FighterData x) => x.id == _newFighter.id);
+        gameEvent.AddParam("gladiatorNumber", (fightersWithId != null ? fightersWithId.Count : 0));
         gameEvent.AddParam("gladiatorType", _newFighter.type);
         gameEvent.AddParam("objectType", _newFighter.type);
         gameEvent.AddParam("processTime", 0);
@@ -237,15 +234,15 @@ public partial class EventTracker : MonoBehaviour
         {
             // The recent-purchase flag is consumed once here and reused for both the
             // actionAfterPurchase event and the recentPurchase param, so the two always agree.
-            bool flag = AnalyticsData.ConsumeRecentPurchase();
-            if (flag)
+            bool recentPurchase = AnalyticsData.ConsumeRecentPurchase();
+            if (recentPurchase)
             {
                 // The statue's current cost is read again here and below. If buying has already
                 // changed the cost, the value read may not be the price that was paid.
                 ActionAfterPurchase("OpenStatue", _statue.name, new GFFResourcesCollection[] { _statue.GetCurrentCost() });
             }
 
-            gameEvent.AddParam("recentPurchase", flag);
+            gameEvent.AddParam("recentPurchase", recentPurchase);
             FillResourceCostsForDDNA(ref gameEvent, _statue.GetCurrentCost());
         }
         else
@@ -301,7 +298,7 @@ public partial class EventTracker : MonoBehaviour
             gameEvent.AddParam("missionSource", _matchSnapshot.type);
             if (campaignMatch != null)
             {
-                gameEvent.AddParam("missionNum", (object) (campaignMatch.PathIndex + campaignMatch.MissionIndex));
+                gameEvent.AddParam("missionNum", campaignMatch.PathIndex + campaignMatch.MissionIndex);
             }
         }
 
@@ -333,13 +330,13 @@ public partial class EventTracker : MonoBehaviour
         gameEvent.AddParam("missionPlayerSlot", fighterClassRestriction.quantity);
         // AnalyticsData is null-checked here, unlike the other methods, so a missing instance
         // reports recentPurchase as false instead of throwing.
-        bool flag = false;
+        bool recentPurchase = false;
         if (AnalyticsData != null)
         {
-            flag = AnalyticsData.ConsumeRecentPurchase();
+            recentPurchase = AnalyticsData.ConsumeRecentPurchase();
         }
 
-        if (flag)
+        if (recentPurchase)
         {
             ActionAfterPurchase("Combat", GetMissionIdFromMatchSnapshot(_matchSnapshot), _matchSnapshot.costs);
         }
@@ -349,7 +346,7 @@ public partial class EventTracker : MonoBehaviour
             gameEvent.AddParam("enemyBot", _matchSnapshot.enemyInfo.isHuman);
         }
 
-        gameEvent.AddParam("recentPurchase", flag);
+        gameEvent.AddParam("recentPurchase", recentPurchase);
         FillResourceCostsForDDNA(ref gameEvent, _matchSnapshot.costs);
         FillOrbCostsForDDNA(ref gameEvent);
         FillUserInfo(ref gameEvent);
@@ -362,9 +359,9 @@ public partial class EventTracker : MonoBehaviour
         GameEvent gameEvent = new GameEvent(_eventName);
         gameEvent.AddParam("gladiatorID", _fighter.id);
         gameEvent.AddParam("gladiatorLevel", _fighter.GetMetaLevel());
-        List<FighterData> list =
+        List<FighterData> fightersWithId =
             GameFSM.gameData.fighters.FindAll((FighterData x) => x.id == _fighter.id);
-        gameEvent.AddParam("gladiatorNumber", (list != null ? list.Count : 0));
+        gameEvent.AddParam("gladiatorNumber", (fightersWithId != null ? fightersWithId.Count : 0));
         gameEvent.AddParam("gladiatorType", _fighter.type);
         gameEvent.AddParam("processStatus", _status);
         gameEvent.AddParam("processTime", _time);
@@ -376,8 +373,8 @@ public partial class EventTracker : MonoBehaviour
 
         gameEvent.AddParam("processError", _error);
         // -1 and "none" mark that no building applies to this action.
-        int num = -1;
-        string text = "none";
+        int buildingLevel = -1;
+        string buildingType = "none";
         if (_building == null)
         {
             // With no building given, only level-up and train events look up a training building.
@@ -393,19 +390,19 @@ public partial class EventTracker : MonoBehaviour
                         continue;
                     }
 
-                    text = trainingBuilding.GetOriginalPrefabName();
-                    num = Mathf.Max(num, trainingBuilding.GetLevel());
+                    buildingType = trainingBuilding.GetOriginalPrefabName();
+                    buildingLevel = Mathf.Max(buildingLevel, trainingBuilding.GetLevel());
                 }
             }
         }
         else
         {
-            text = _building.GetOriginalPrefabName();
-            num = _building.GetLevel();
+            buildingType = _building.GetOriginalPrefabName();
+            buildingLevel = _building.GetLevel();
         }
 
-        gameEvent.AddParam("buildingType", text);
-        gameEvent.AddParam("buildingLevel", num);
+        gameEvent.AddParam("buildingType", buildingType);
+        gameEvent.AddParam("buildingLevel", buildingLevel);
         if (_eventName == "gladiatorLevelUp")
         {
             if (_skill != null)
@@ -424,15 +421,13 @@ public partial class EventTracker : MonoBehaviour
         {
             // The recent-purchase flag is consumed only on START, so COMPLETE or other statuses
             // never report recentPurchase and never use up the flag.
-            bool flag = AnalyticsData.ConsumeRecentPurchase();
-            if (flag)
+            bool recentPurchase = AnalyticsData.ConsumeRecentPurchase();
+            if (recentPurchase)
             {
-                string eventName = _eventName;
-                int metaLevel = _fighter.GetMetaLevel();
-                ActionAfterPurchase(eventName, metaLevel.ToString(), _cost);
+                ActionAfterPurchase(_eventName, _fighter.GetMetaLevel().ToString(), _cost);
             }
 
-            gameEvent.AddParam("recentPurchase", flag);
+            gameEvent.AddParam("recentPurchase", recentPurchase);
         }
 
         if (_hardCoins > 0 && _cost != null)
@@ -466,8 +461,7 @@ public partial class EventTracker : MonoBehaviour
         gameEvent.AddParam("buildingID", _building.id);
         gameEvent.AddParam("buildingLevel", _building.level);
         int[] buildingLevels = GameFSM.gameData.GetBuildingLevels(_building.originalPrefab);
-        int num = ((buildingLevels != null) ? buildingLevels.Length : 0);
-        gameEvent.AddParam("buildingNumber", num);
+        gameEvent.AddParam("buildingNumber", ((buildingLevels != null) ? buildingLevels.Length : 0));
         gameEvent.AddParam("buildingType", _building.originalPrefab);
         // This consumes the first-action flag on every call, whatever the status, so only the
         // first building event after the tutorial reports it.
@@ -478,13 +472,13 @@ public partial class EventTracker : MonoBehaviour
         {
             // As with gladiator actions, only a START status consumes the recent-purchase flag and
             // adds recentPurchase.
-            bool flag = AnalyticsData.ConsumeRecentPurchase();
-            if (flag)
+            bool recentPurchase = AnalyticsData.ConsumeRecentPurchase();
+            if (recentPurchase)
             {
                 ActionAfterPurchase(_eventName, _building.originalPrefab, _cost);
             }
 
-            gameEvent.AddParam("recentPurchase", flag);
+            gameEvent.AddParam("recentPurchase", recentPurchase);
         }
 
         FillResourceCostsForDDNA(ref gameEvent, _cost);

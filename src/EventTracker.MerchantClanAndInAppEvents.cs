@@ -25,8 +25,7 @@ public partial class EventTracker : MonoBehaviour
         DeltaDNA.GameEvent studioEvent = new DeltaDNA.GameEvent("openMerchant");
 
         studioEvent.AddParam("tokenType", _tokenType);
-        // The cast is a no-op because Int32 and int are the same type.
-        studioEvent.AddParam("tokenCost", (int)_chestCost);
+        studioEvent.AddParam("tokenCost", _chestCost);
         studioEvent.AddParam("chestID", _chestID);
 
         FillUserInfo(ref studioEvent);

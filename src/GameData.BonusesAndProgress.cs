@@ -697,8 +697,8 @@ public partial class GameData
     public void StorePendingReward(RewardsRegistry _registry)
     {
         RemoveStoredRegistry(_registry);
-        List<RewardsRegistry.SaveableRegistry> list = _registry.isAGift ? pendingRewardsFromGifts : pendingRewards;
-        list.Add(new RewardsRegistry.SaveableRegistry(_registry));
+        List<RewardsRegistry.SaveableRegistry> pending = _registry.isAGift ? pendingRewardsFromGifts : pendingRewards;
+        pending.Add(new RewardsRegistry.SaveableRegistry(_registry));
         if (OnPendingRewardsModified != null)
             OnPendingRewardsModified(false);
     }
@@ -706,8 +706,8 @@ public partial class GameData
     /// <summary>The oldest pending reward (of the gifts, or of the others); null when there is none.</summary>
     public RewardsRegistry GetFirstPendingReward(bool _fromGifts)
     {
-        List<RewardsRegistry.SaveableRegistry> list = _fromGifts ? pendingRewardsFromGifts : pendingRewards;
-        return list.Count > 0 ? list[0].LoadRegistry() : null;
+        List<RewardsRegistry.SaveableRegistry> pending = _fromGifts ? pendingRewardsFromGifts : pendingRewards;
+        return pending.Count > 0 ? pending[0].LoadRegistry() : null;
     }
 
     public bool IsRewardRegistryAlreadyStored(RewardsRegistry _registry)

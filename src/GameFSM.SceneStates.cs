@@ -13,9 +13,9 @@ public partial class GameFSM : MonoBehaviour
 		{
 			// The check is read before base.Enter, which presumably records this state as the last
 			// entered. Re-entering the same state skips all scene setup.
-			bool result = myOwner.LastEnteredStateIsEqualTo(this);
+			bool reentering = myOwner.LastEnteredStateIsEqualTo(this);
 			base.Enter(_parameters);
-			if (result)
+			if (reentering)
 			{
 				return;
 			}
@@ -51,16 +51,15 @@ public partial class GameFSM : MonoBehaviour
 			}
 			// The task manager is created once, only for the own city, and kept across scene
 			// loads. Visiting another city never creates it.
-			if (!myOwner.isSpectator && (UnityEngine.Object)myOwner.prefabs.taskManager != (UnityEngine.Object)null && (UnityEngine.Object)UnityEngine.Object.FindObjectOfType<GFFTaskManager>() == (UnityEngine.Object)null)
+			if (!myOwner.isSpectator && myOwner.prefabs.taskManager != null && UnityEngine.Object.FindObjectOfType<GFFTaskManager>() == null)
 			{
 				UnityEngine.Object.Instantiate(myOwner.prefabs.taskManager);
 				UnityEngine.Object.DontDestroyOnLoad(Reborn.TaskManaging.TaskManager<TaskTypes>.Instance.gameObject);
 			}
 			CityManager.Instance.Initialize(gameData);
-			GFFResourcesManager instance = GFFResourcesManager.Instance;
 			// Resource capacities are overwritten from the city just initialized, so
 			// CityManager.Initialize must run first.
-			instance.OverwriteCapacities(CityManager.Instance.GetAllMaxCapacities());
+			GFFResourcesManager.Instance.OverwriteCapacities(CityManager.Instance.GetAllMaxCapacities());
 			// Tasks are loaded after the city so they can bind to cityEntities.
 			Reborn.TaskManaging.TaskManager<TaskTypes>.Instance.Load(gameData.taskSaveGame, CityManager.Instance.cityEntities);
 			CityNPCsManager.Instance.Initialize();
@@ -88,7 +87,7 @@ public partial class GameFSM : MonoBehaviour
 		public override void Exit(FSMState _nextState)
 		{
 			base.Exit(_nextState);
-			if ((UnityEngine.Object)CityManager.Instance != (UnityEngine.Object)null)
+			if (CityManager.Instance != null)
 			{
 				CityManager.Instance.ExitScene();
 			}
@@ -100,9 +99,9 @@ public partial class GameFSM : MonoBehaviour
 	{
 		public override void Enter(Hashtable _parameters)
 		{
-			bool result = myOwner.LastEnteredStateIsEqualTo(this);
+			bool reentering = myOwner.LastEnteredStateIsEqualTo(this);
 			base.Enter(_parameters);
-			if (result)
+			if (reentering)
 			{
 				return;
 			}
@@ -115,8 +114,8 @@ public partial class GameFSM : MonoBehaviour
 			matchResultReplay = null;
 			matchSnapshot = null;
 			singlePlayerEvent = null;
-			bool flag = false;
-			int num = 0;
+			bool hasCombatData = false;
+			int stageIndex = 0;
 			// An event stage does not stop a replay or snapshot from being read below. The later
 			// dispatch still gives the event priority, then the replay, then the snapshot.
 			if (_parameters != null && _parameters.Contains(SP_EVENT_PARAMETER))
@@ -124,36 +123,36 @@ public partial class GameFSM : MonoBehaviour
 				singlePlayerEvent = ((SerializableLiveEvent)_parameters[SP_EVENT_PARAMETER]);
 				// When the event key is present, the stage index key must also be present, or the
 				// unboxing cast throws.
-				num = ((int)_parameters[SP_EVENT_STAGEINDEX_PARAMETER]);
-				flag = true;
+				stageIndex = ((int)_parameters[SP_EVENT_STAGEINDEX_PARAMETER]);
+				hasCombatData = true;
 			}
 			if (_parameters != null && _parameters.Contains("matchResultReplay"))
 			{
 				matchResultReplay = ((MatchResult)_parameters["matchResultReplay"]);
-				flag = true;
+				hasCombatData = true;
 			}
 			else if (_parameters != null && _parameters.Contains("matchSnapshot"))
 			{
 				matchSnapshot = ((MatchSnapshot)_parameters["matchSnapshot"]);
-				flag = true;
+				hasCombatData = true;
 			}
 			bool debugEnabled = Debug.isDebugBuild || DeveloperMenu.DeveloperMenuEnabled;
 			// Developer test options apply only in debug builds or with the developer menu, and
 			// only when no combat data was passed.
-			if (!flag && debugEnabled)
+			if (!hasCombatData && debugEnabled)
 			{
-				if (testMatch && (UnityEngine.Object)exampleMatch != (UnityEngine.Object)null)
+				if (testMatch && exampleMatch != null)
 				{
 					matchSnapshot = MatchsFactory.Instance.GenerateMatchSnapshot(exampleMatch, MatchDifficulties.NORMAL, true);
 				}
-				else if (testReplay && (UnityEngine.Object)exampleSerializedReplay != (UnityEngine.Object)null)
+				else if (testReplay && exampleSerializedReplay != null)
 				{
 					matchResultReplay = GFFSerializator<MatchResult>.Deserialize(exampleSerializedReplay.bytes, null);
 				}
 				else if (testSinglePlayerEvent && !string.IsNullOrEmpty(singlePlayerEventTestId))
 				{
 					singlePlayerEvent = LiveEventManager.Instance.currentEvent;
-					num = singlePlayerEventTestStageIndex;
+					stageIndex = singlePlayerEventTestStageIndex;
 				}
 				else
 				{
@@ -166,7 +165,7 @@ public partial class GameFSM : MonoBehaviour
 			}
 			if (singlePlayerEvent != null)
 			{
-				InitializedSinglePlayerEventCombat(singlePlayerEvent, num);
+				InitializedSinglePlayerEventCombat(singlePlayerEvent, stageIndex);
 			}
 			else if (matchResultReplay != null)
 			{
@@ -249,11 +248,11 @@ public partial class GameFSM : MonoBehaviour
 	{
 		public override void Enter(Hashtable _parameters)
 		{
-			bool result = myOwner.LastEnteredStateIsEqualTo(this);
+			bool reentering = myOwner.LastEnteredStateIsEqualTo(this);
 			base.Enter(_parameters);
-			if (!result)
+			if (!reentering)
 			{
-				if ((UnityEngine.Object)MapManager.Instance != (UnityEngine.Object)null)
+				if (MapManager.Instance != null)
 				{
 					MapManager.Instance.Initialize();
 					myOwner.currentStateTutorial = Tutorial.Init();
@@ -272,7 +271,7 @@ public partial class GameFSM : MonoBehaviour
 		public override void Exit(FSMState _nextState)
 		{
 			base.Exit(_nextState);
-			if ((UnityEngine.Object)MapManager.Instance != (UnityEngine.Object)null)
+			if (MapManager.Instance != null)
 			{
 				MapManager.Instance.ExitScene();
 			}
@@ -284,9 +283,9 @@ public partial class GameFSM : MonoBehaviour
 	{
 		public override void Enter(Hashtable _parameters)
 		{
-			bool result = myOwner.LastEnteredStateIsEqualTo(this);
+			bool reentering = myOwner.LastEnteredStateIsEqualTo(this);
 			base.Enter(_parameters);
-			if (!result)
+			if (!reentering)
 			{
 				myOwner.StartCoroutine(GetClanWarsDataAndStartScene());
 			}
@@ -324,7 +323,7 @@ public partial class GameFSM : MonoBehaviour
 		public override void Exit(FSMState _nextState)
 		{
 			base.Exit(_nextState);
-			if ((UnityEngine.Object)Blackboard.Instance != (UnityEngine.Object)null && (UnityEngine.Object)CameraBehaviour.Instance != (UnityEngine.Object)null)
+			if (Blackboard.Instance != null && CameraBehaviour.Instance != null)
 			{
 				// The camera position is saved so the clan wars map can reopen where the player
 				// left it.
@@ -392,17 +391,17 @@ public partial class GameFSM : MonoBehaviour
 			// First pass over root MonoBehaviours. Objects with a parent are skipped because
 			// destroying their root also removes them, and the null check skips entries already
 			// destroyed earlier in this loop.
-			MonoBehaviour[] array = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>();
+			MonoBehaviour[] monoBehaviours = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>();
 			MonoBehaviour monoBehaviour = null;
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < monoBehaviours.Length; i++)
 			{
-				monoBehaviour = array[i];
-				if (!((UnityEngine.Object)monoBehaviour == (UnityEngine.Object)null) && !exceptions.Contains(monoBehaviour.gameObject.name) && !(monoBehaviour.transform.parent != null))
+				monoBehaviour = monoBehaviours[i];
+				if (monoBehaviour != null && !exceptions.Contains(monoBehaviour.gameObject.name) && monoBehaviour.transform.parent == null)
 				{
 					UnityEngine.Object.DestroyImmediate(monoBehaviour.gameObject);
 				}
 			}
-			if ((UnityEngine.Object)CityHud.Instance != (UnityEngine.Object)null)
+			if (CityHud.Instance != null)
 			{
 				UnityEngine.Object.DestroyImmediate(CityHud.Instance.gameObject);
 			}
@@ -419,10 +418,10 @@ public partial class GameFSM : MonoBehaviour
 			GFFWindow.Reset();
 			// Second pass over root Transforms catches root objects that carry no MonoBehaviour
 			// and so were missed by the first pass.
-			Transform[] array2 = UnityEngine.Object.FindObjectsOfType<Transform>();
-			foreach (Transform transform in array2)
+			Transform[] transforms = UnityEngine.Object.FindObjectsOfType<Transform>();
+			foreach (Transform transform in transforms)
 			{
-				if (!((UnityEngine.Object)transform == (UnityEngine.Object)null) && !exceptions.Contains(transform.gameObject.name) && !(transform.parent != null))
+				if (transform != null && !exceptions.Contains(transform.gameObject.name) && transform.parent == null)
 				{
 					UnityEngine.Object.DestroyImmediate(transform.gameObject);
 				}
