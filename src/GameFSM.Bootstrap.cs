@@ -515,7 +515,7 @@ public partial class GameFSM : MonoBehaviour {
         bool _idIsCorrect = false;
 
         // Gives up after three attempts, numbered 0 to 2, or when this user has no upload to load, and reports null.
-        if (_retries >= 3 || !userSaveGame.user.RebornCloudGameSaveFileId.ContainsKey(userSaveGame.user.lastUploadId ?? "")) {
+        if (_retries >= MAX_LOAD_RETRIES || !userSaveGame.user.RebornCloudGameSaveFileId.ContainsKey(userSaveGame.user.lastUploadId ?? "")) {
             if (_onFinished != null)
                 _onFinished(null, _idIsCorrect);
 
@@ -554,7 +554,7 @@ public partial class GameFSM : MonoBehaviour {
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private IEnumerator LoadOnlineDataBootstrapCoroutine(Action<GameData, OnlineTaskManagerData, bool> _onFinished, int _retries, bool _forceOnlineDataByName) {
-        if (_retries >= 3) {
+        if (_retries >= MAX_LOAD_RETRIES) {
             if (_onFinished != null)
                 _onFinished(null, null, false);
 
