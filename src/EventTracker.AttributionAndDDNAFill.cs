@@ -469,8 +469,7 @@ public partial class EventTracker : MonoBehaviour
         }
         else
         {
-            UnityEngine.SceneManagement.Scene currentScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
-            location = currentScene.name;
+            location = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
         }
 
         return location;

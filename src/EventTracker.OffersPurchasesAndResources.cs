@@ -86,8 +86,7 @@ public partial class EventTracker : MonoBehaviour
         string theme = string.Empty;
         if (LiveEventManager.Instance.currentEvent.GetCarnival() != null)
         {
-            SerializableCarnival.Theme t = LiveEventManager.Instance.GetCanivalTheme();
-            theme = t.ToString();
+            theme = LiveEventManager.Instance.GetCanivalTheme().ToString();
         }
         e.AddParam("prizeRoulette", _rewardName);
         e.AddParam("spinNumber", _round);
@@ -107,8 +106,7 @@ public partial class EventTracker : MonoBehaviour
     public void EndRoulette(int _round, string result, int _retrys)
     {
         GameEvent e = new GameEvent("endRoulette");
-        SerializableCarnival.Theme t = LiveEventManager.Instance.GetCanivalTheme();
-        string theme = t.ToString();
+        string theme = LiveEventManager.Instance.GetCanivalTheme().ToString();
 
         ResourceTypes normalKey = LiveEventManager.Instance.GetResourceTypeForCarnivalResource(CarnivalResources.NormalKey);
         ResourceTypes specialKey = LiveEventManager.Instance.GetResourceTypeForCarnivalResource(CarnivalResources.SpecialKey);
@@ -127,8 +125,7 @@ public partial class EventTracker : MonoBehaviour
     public void EventSeasonMerchant()
     {
         GameEvent e = new GameEvent("eventMerchant");
-        SerializableCarnival.Theme t = LiveEventManager.Instance.GetCanivalTheme();
-        string theme = t.ToString();
+        string theme = LiveEventManager.Instance.GetCanivalTheme().ToString();
         ResourceTypes normalKey = LiveEventManager.Instance.GetResourceTypeForCarnivalResource(CarnivalResources.NormalKey);
         ResourceTypes specialKey = LiveEventManager.Instance.GetResourceTypeForCarnivalResource(CarnivalResources.SpecialKey);
         e.AddParam("rouletteType", theme);
@@ -393,8 +390,7 @@ public partial class EventTracker : MonoBehaviour
         if (_reward == null)
             return;
 
-        Scene scene = SceneManager.GetActiveScene();
-        string sceneName = scene.name;
+        string sceneName = SceneManager.GetActiveScene().name;
         ResourcesEventsTypes type = ResourcesEventsTypes.Build;
         string transactionName = _context;
      

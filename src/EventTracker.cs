@@ -419,8 +419,7 @@ public partial class EventTracker : MonoBehaviour {
 		FillUserInfo(ref combat);
 		new DDNADesignEvent(combat);
 
-		string hola = _result.IAmTheWinner() ?  "missionCompleted" : "missionFailed";
-		GameEvent missionStatus = new GameEvent(hola);
+		GameEvent missionStatus = new GameEvent(_result.IAmTheWinner() ?  "missionCompleted" : "missionFailed");
 
 		if (_combatManager.MatchSnapshot.IsPartOfLiveEvent()) {
 			missionStatus.AddParam ("missionID", _combatManager.MatchSnapshot.liveEventId);

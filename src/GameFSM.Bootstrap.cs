@@ -330,8 +330,7 @@ public partial class GameFSM : MonoBehaviour {
             // The scene name is cached. It is read from the active scene only when the cache is
             // empty.
             if (string.IsNullOrEmpty(currentSceneName)) {
-                Scene activeScene = SceneManager.GetActiveScene();
-                currentSceneName = string.Copy(activeScene.name);
+                currentSceneName = string.Copy(SceneManager.GetActiveScene().name);
             }
 
             // The checks run in order on substrings, so a name containing both "Battle" and "City"

@@ -240,9 +240,7 @@ public partial class GameFSM : MonoBehaviour
 
             string sceneName = SceneLoader.NextScene;
 
-            Scene activeScene = SceneManager.GetActiveScene();
-
-            string activeSceneName = activeScene.name;
+            string activeSceneName = SceneManager.GetActiveScene().name;
 
             if (_parameters.ContainsKey(GO_TO_INITIALIZATION_PARAMETER))
             {
@@ -311,9 +309,7 @@ public partial class GameFSM : MonoBehaviour
         {
             SoundManager.Instance.PrepareAudioSources();
 
-            Scene ss = SceneManager.GetActiveScene();
-            string scenename = ss.name;
-            Instance.currentSceneName = scenename;
+            Instance.currentSceneName = SceneManager.GetActiveScene().name;
 
             fsm.ChangeState(nextState, _newStateParameters);
 

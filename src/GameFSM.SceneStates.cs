@@ -79,8 +79,8 @@ public partial class GameFSM : MonoBehaviour
 				myOwner.currentStateTutorial = Tutorial.Init();
 				myOwner.EndLoadingScreen();
 				ThumbnailManager.Instance.Initialize();
-				float volume2 = (!GameFSM.userSaveGame.music) ? 0f : SoundManager.Instance.defaultMusicVolume;
-				SoundManager.Instance.SetMusicVolume(volume2);
+				float volume = (!GameFSM.userSaveGame.music) ? 0f : SoundManager.Instance.defaultMusicVolume;
+				SoundManager.Instance.SetMusicVolume(volume);
 			}
 		}
 
