@@ -492,13 +492,13 @@ public partial class EventTracker : MonoBehaviour
             return;
         }
 
-        GameEvent gameEvent2 = new GameEvent("levelsUnlocked");
+        GameEvent levelsUnlockedEvent = new GameEvent("levelsUnlocked");
         // Path numbers are one above the building level, e.g. a Caravan reaching level 2 reports
         // "Path 3".
-        gameEvent2.AddParam("featureName", "Path " + (_building.level + 1));
-        gameEvent2.AddParam("featureType", "PathUnlock");
-        FillUserInfo(ref gameEvent2);
-        new DDNADesignEvent(gameEvent2);
+        levelsUnlockedEvent.AddParam("featureName", "Path " + (_building.level + 1));
+        levelsUnlockedEvent.AddParam("featureType", "PathUnlock");
+        FillUserInfo(ref levelsUnlockedEvent);
+        new DDNADesignEvent(levelsUnlockedEvent);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -441,9 +441,9 @@ public partial class EventTracker : MonoBehaviour
             GameEvent gameEvent = new GameEvent("transaction");
             if (_source)
             {
-                Product productsReceived1 = new Product();
-                productsReceived1.AddVirtualCurrency(_resource.ToString(), GetDDNACurrencyType(_resource), _amount);
-                gameEvent.AddParam("productsReceived", productsReceived1);
+                Product productsReceived = new Product();
+                productsReceived.AddVirtualCurrency(_resource.ToString(), GetDDNACurrencyType(_resource), _amount);
+                gameEvent.AddParam("productsReceived", productsReceived);
                 gameEvent.AddParam("productsSpent", new Product());
             }
             else
