@@ -40,14 +40,14 @@ public class FighterStatSO : ScriptableObject
 
 		public float GetValue(int _level, float _progress, float _metalevelTweak = 0f)
 		{
-			float num = stat.GetValue(_level, _progress, _metalevelTweak);
+			float value = stat.GetValue(_level, _progress, _metalevelTweak);
 			// -1 is the sentinel for a stat with no levels; it falls back to defaultValue, as does
 			// forceDebug.
-			if (num == -1f || forceDebug)
+			if (value == -1f || forceDebug)
 			{
-				num = defaultValue;
+				value = defaultValue;
 			}
-			return num;
+			return value;
 		}
 
 		public float GetDebugValue()
@@ -84,15 +84,15 @@ public class FighterStatSO : ScriptableObject
 		{
 			_level = levels.Length - 1;
 		}
-		int num2 = _level + 1;
+		int nextLevel = _level + 1;
 		// At the top level there is no next level, so the blend uses the same level twice and the
 		// tweak has no effect.
-		if (num2 >= levels.Length)
+		if (nextLevel >= levels.Length)
 		{
-			num2 = _level;
+			nextLevel = _level;
 		}
 		Level level = levels[_level];
-		Level level2 = levels[num2];
+		Level level2 = levels[nextLevel];
 		float value = level.GetValue(_progress);
 		float value2 = level2.GetValue(_progress);
 		// Example: level 0 gives 10, level 1 gives 20, tweak 0.25 gives 12.5.

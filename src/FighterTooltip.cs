@@ -133,7 +133,7 @@ public partial class FighterTooltip : GFFTooltip
 
         skillInfoTemplate.gameObject.SetActive(true);
 
-        int num = 0;
+        int skillRows = 0;
 
         foreach (var kvp in fighterData.activeSkills)
         {
@@ -156,7 +156,7 @@ public partial class FighterTooltip : GFFTooltip
             
             skillInfo.Initialize(skillSO, skillLevel);
             garbage.Add(skillInfo.gameObject);
-            num++;
+            skillRows++;
         }
         foreach (var kvp in fighterData.passiveSkills)
         {
@@ -172,13 +172,13 @@ public partial class FighterTooltip : GFFTooltip
                 skillInfo.Initialize(so, skillLevel);
 
                 garbage.Add(skillInfo.gameObject);
-                num++;
+                skillRows++;
             }
         }
         skillInfoTemplate.gameObject.SetActive(false);
 
         // The skills section is hidden when no skill produced a row.
-        if (num > 0)
+        if (skillRows > 0)
         {
             skillsHeader.gameObject.SetActive(true);
             skillsContent.gameObject.SetActive(true);
