@@ -67,7 +67,7 @@ public partial class FighterTooltip : GFFTooltip
         rankAndLevel.text = FighterManager.Instance.GetReadableRankAndMetaLevel(currentMetaLevel);
 
         // Power is already an int, so this rounding leaves it unchanged.
-        power = Mathf.RoundToInt((float)power);
+        power = Mathf.RoundToInt(power);
         powerLabel.text = power.ToString();
         if (fighterData.type != FighterTypes.HERO)
         {
@@ -98,7 +98,7 @@ public partial class FighterTooltip : GFFTooltip
 
                 Dictionary<StatType, float> bonus = CombatManager.Instance.MatchSnapshot.enemyInfo.fighterStatBonus;
                 // Training as a fraction of the maximum, e.g. 5 of 10 gives 0.5.
-                float training = (float)fighterData.training / (float)FighterManager.Instance.maxTraining;
+                float training = (float)fighterData.training / FighterManager.Instance.maxTraining;
                 FighterManager.Instance.InitializeFighterStats(theStats, fighterData, fighterData.GetMetaLevel(), bonus, training);
                 fighterData.m_eloModifier = eloModifier;
             }
