@@ -347,7 +347,7 @@ public partial class GFFArmoryWindow : GFFGridWindow
             GFFEmptySlot empty = Instantiate(emptyPrefab);
             empty.transform.SetParent(gridTransform, false);
 
-            bool flag = false;
+            bool foundEmptySlot = false;
 
             int slotIndex = -1;
             int siblingIndex = -1;
@@ -358,12 +358,12 @@ public partial class GFFArmoryWindow : GFFGridWindow
                 {
                     siblingIndex = armorySlot.transform.GetSiblingIndex();
                     slotIndex = slots.IndexOf(armorySlot);
-                    flag = true;
+                    foundEmptySlot = true;
                     break;
                 }
             }
 
-            if (flag)
+            if (foundEmptySlot)
             {
                 empty.transform.SetSiblingIndex(siblingIndex);
                 slots.Insert(slotIndex, empty);
