@@ -323,8 +323,7 @@ public partial class GFFArmoryWindow : GFFGridWindow
 		SaveGameManager.Instance.SaveGame ();
 
 		// Thumbnails are refreshed one frame later, after the destroyed slot has left the layout.
-		WaitForEndOfFrame yieldInstruction = new WaitForEndOfFrame ();
-		yield return yieldInstruction;
+		yield return new WaitForEndOfFrame ();
 
 		RefreshItemsThumbnails();
 	}
@@ -394,16 +393,14 @@ public partial class GFFArmoryWindow : GFFGridWindow
 
         SaveGameManager.Instance.SaveGame();
 
-        WaitForEndOfFrame yieldInstruction = new WaitForEndOfFrame();
-        yield return yieldInstruction;
+        yield return new WaitForEndOfFrame();
 
         RefreshItemsThumbnails();
     }
 
     public List<EquipableItemData> GetListSort(List<EquipableItemData> _list)
 	{
-		List<EquipableItemData> list = new List<EquipableItemData>();
-		list = _list;
+		List<EquipableItemData> list = _list;
 
 		// Selection-style swap sort, highest weapon quality at the current forge level first.
 		// Pairs with no prefab for either item are left as they are, so those items keep their
