@@ -176,7 +176,7 @@ public partial class GFFClanRankingWindows : GFFWindow
 					return;
 				}
 				this.ToggleLoading(false, string.Empty);
-				bool flag = false;
+				bool anyClanShown = false;
 				List<Clan> listOfClans = this.GetListOfClans(clansJson);
 				foreach (Clan _data in listOfClans)
 				{
@@ -184,10 +184,10 @@ public partial class GFFClanRankingWindows : GFFWindow
 					{
 						return;
 					}
-					flag = true;
+					anyClanShown = true;
 					this.SetLeaderBoard(_data, true);
 				}
-				if (!flag)
+				if (!anyClanShown)
 				{
 					this.errorContent.SetActive(true);
 				}
@@ -228,17 +228,17 @@ public partial class GFFClanRankingWindows : GFFWindow
 					return;
 				}
 				this.ToggleLoading(false, string.Empty);
-				bool flag = false;
+				bool anyClanShown = false;
 				foreach (Clan _data in clans)
 				{
 					if (!this.IsOpened)
 					{
 						return;
 					}
-					flag = true;
+					anyClanShown = true;
 					this.SetLeaderBoard(_data, false);
 				}
-				if (!flag)
+				if (!anyClanShown)
 				{
 					this.errorContent.SetActive(true);
 				}
@@ -268,17 +268,17 @@ public partial class GFFClanRankingWindows : GFFWindow
 					return;
 				}
 				this.ToggleLoading(false, string.Empty);
-				bool flag = false;
+				bool anyClanShown = false;
 				foreach (Clan _data in clans)
 				{
 					if (!this.IsOpened)
 					{
 						return;
 					}
-					flag = true;
+					anyClanShown = true;
 					this.SetLeaderBoard(_data, false);
 				}
-				if (!flag)
+				if (!anyClanShown)
 				{
 					this.errorContent.SetActive(true);
 				}
@@ -408,10 +408,10 @@ public partial class GFFClanRankingWindows : GFFWindow
 	public List<Clan> GetListOfClans(List<string> clansJson)
 	{
 		List<Clan> list = new List<Clan>();
-		foreach (string text in clansJson)
+		foreach (string clanJson in clansJson)
 		{
 			Clan clan = new Clan();
-			Dictionary<string, object> dictionary = (Dictionary<string, object>)Json.Deserialize(text);
+			Dictionary<string, object> dictionary = (Dictionary<string, object>)Json.Deserialize(clanJson);
 			clan.teamId = (string)dictionary["id"];
 			clan.teamName = (string)dictionary["name"];
 			// Convert.ToInt32 is needed because the JSON parser returns numbers boxed, not as int.
@@ -425,18 +425,18 @@ public partial class GFFClanRankingWindows : GFFWindow
 				clan.xp = Convert.ToInt32(dictionary["xp"]);
 			}
 			clan.Refresh();
-			int num = Convert.ToInt32(dictionary["memberCount"]);
-			List<ClanMember> list2 = new List<ClanMember>();
-			// Builds memberCount + 1 placeholder members, because the loop runs while i <= num.
+			int memberCount = Convert.ToInt32(dictionary["memberCount"]);
+			List<ClanMember> members = new List<ClanMember>();
+			// Builds memberCount + 1 placeholder members, because the loop runs while i <= memberCount.
 			// For example, memberCount 3 gives 4 empty ClanMember objects, so any count taken from
 			// members is one higher than the stored value. Only the list length is filled in; no
 			// member data is set.
-			for (int i = 0; i <= num; i++)
+			for (int i = 0; i <= memberCount; i++)
 			{
 				ClanMember clanMember = new ClanMember();
-				list2.Add(clanMember);
+				members.Add(clanMember);
 			}
-			clan.members = list2;
+			clan.members = members;
 			list.Add(clan);
 		}
 		return list;
@@ -469,28 +469,28 @@ public partial class GFFClanRankingWindows : GFFWindow
 		// when it is zero.
 		TimeSpan timeSpan = GameFSM.liveData.GetSeasonExpirationDate() - TimeManager.Instance.GetServerTime();
 		double totalSeconds = timeSpan.TotalSeconds;
-		TimeSpan timeSpan2 = TimeSpan.FromSeconds(totalSeconds);
-		string text = string.Empty;
-		int days = timeSpan2.Days;
-		int hours = timeSpan2.Hours;
+		TimeSpan remaining = TimeSpan.FromSeconds(totalSeconds);
+		string formatted = string.Empty;
+		int days = remaining.Days;
+		int hours = remaining.Hours;
 		if (days > 0)
 		{
-			text = days + "d ";
+			formatted = days + "d ";
 		}
 		if (hours < 10)
 		{
-			text += "0";
+			formatted += "0";
 		}
-		text = text + hours + "h ";
-		if (timeSpan2.Minutes < 10)
+		formatted = formatted + hours + "h ";
+		if (remaining.Minutes < 10)
 		{
-			text += "0";
+			formatted += "0";
 		}
-		text = text + timeSpan2.Minutes + "m ";
-		if (timeSpan2.Seconds < 10)
+		formatted = formatted + remaining.Minutes + "m ";
+		if (remaining.Seconds < 10)
 		{
-			text += "0";
+			formatted += "0";
 		}
-		return text + timeSpan2.Seconds + "s";
+		return formatted + remaining.Seconds + "s";
 	}
 }
