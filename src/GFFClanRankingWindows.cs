@@ -433,8 +433,7 @@ public partial class GFFClanRankingWindows : GFFWindow
 			// member data is set.
 			for (int i = 0; i <= memberCount; i++)
 			{
-				ClanMember clanMember = new ClanMember();
-				members.Add(clanMember);
+				members.Add(new ClanMember());
 			}
 			clan.members = members;
 			list.Add(clan);
