@@ -25,17 +25,17 @@ public partial class FENLAREXConstructionInfo : MonoBehaviour
 		RebornLocalizationExt.ArabicFix(buildName);
 		// Buildable when the current HQ level allows at least one; a ClanBuilding already in the
 		// city also counts as buildable below.
-		bool flag = _building.buildTaskProperty.GetMaxAllowed(CityManager.GetHqLevel()) > 0;
+		bool buildable = _building.buildTaskProperty.GetMaxAllowed(CityManager.GetHqLevel()) > 0;
 		iconBuild.sprite = _building.GetIconBuilding();
 		if (_building.name == "ClanBuilding")
 		{
 			int clanCount = CityManager.Instance.GetCountBuildingInCity(_building);
 			if (clanCount >= 1)
 			{
-				flag = true;
+				buildable = true;
 			}
 		}
-		if (!flag)
+		if (!buildable)
 		{
 			labelHqRequired.text = GetNeededHQLevelLabel();
 			RebornLocalizationExt.ArabicFix(labelHqRequired);
@@ -122,8 +122,8 @@ public partial class FENLAREXConstructionInfo : MonoBehaviour
 		string text2 = countBuildingInCity.ToString();
 		// The "have" total uses the cap at the last HQ level index, e.g. "2 of 5" while only 3 may
 		// be built now.
-		int maxBuildings2 = _building.GetMaxBuildings(_building.buildTaskProperty.maxAllowedForHQLevel.Length - 1);
-		string text3 = maxBuildings2.ToString();
+		int maxBuildings = _building.GetMaxBuildings(_building.buildTaskProperty.maxAllowedForHQLevel.Length - 1);
+		string text3 = maxBuildings.ToString();
 		infoHowManyHave.text = $"{text2} {RebornLocalization.Get(keyOF)} {text3}";
 		RebornLocalizationExt.ArabicFix(infoHowManyHave);
 	}
