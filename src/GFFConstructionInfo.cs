@@ -29,8 +29,7 @@ public partial class FENLAREXConstructionInfo : MonoBehaviour
 		iconBuild.sprite = _building.GetIconBuilding();
 		if (_building.name == "ClanBuilding")
 		{
-			int clanCount = CityManager.Instance.GetCountBuildingInCity(_building);
-			if (clanCount >= 1)
+			if (CityManager.Instance.GetCountBuildingInCity(_building) >= 1)
 			{
 				buildable = true;
 			}
@@ -73,8 +72,7 @@ public partial class FENLAREXConstructionInfo : MonoBehaviour
 			// level.
 			infoTime.text = Task<ResourceTypes>.GetFormatedDate(_building.GetTimeCostInSeconds(0));
 			resourceCollection = _building.GetLevelCosts(0);
-			ResourcesCollection<ResourceTypes>[] array = resourceCollection;
-			foreach (ResourcesCollection<ResourceTypes> current in array)
+			foreach (ResourcesCollection<ResourceTypes> current in resourceCollection)
 			{
 				if (current.quantity <= 0)
 				{
@@ -83,35 +81,30 @@ public partial class FENLAREXConstructionInfo : MonoBehaviour
 				if (current.type == ResourceTypes.GOLD)
 				{
 					gold.gameObject.SetActive(true);
-					Sprite sprite = GFFResourcesManager.Instance.GetResourceIcon(ResourceTypes.GOLD).sprite;
-					gold.SetWithQuantityCheck(current, sprite);
+					gold.SetWithQuantityCheck(current, GFFResourcesManager.Instance.GetResourceIcon(ResourceTypes.GOLD).sprite);
 				}
 				if (current.type == ResourceTypes.IRON)
 				{
 					iron.gameObject.SetActive(true);
-					Sprite sprite2 = GFFResourcesManager.Instance.GetResourceIcon(ResourceTypes.IRON).sprite;
-					iron.SetWithQuantityCheck(current, sprite2);
+					iron.SetWithQuantityCheck(current, GFFResourcesManager.Instance.GetResourceIcon(ResourceTypes.IRON).sprite);
 				}
 				if (current.type == ResourceTypes.STONE)
 				{
 					stone.gameObject.SetActive(true);
-					Sprite sprite3 = GFFResourcesManager.Instance.GetResourceIcon(ResourceTypes.STONE).sprite;
-					stone.SetWithQuantityCheck(current, sprite3);
+					stone.SetWithQuantityCheck(current, GFFResourcesManager.Instance.GetResourceIcon(ResourceTypes.STONE).sprite);
 				}
 				if (current.type == ResourceTypes.WOOD)
 				{
 					wood.gameObject.SetActive(true);
-					Sprite sprite4 = GFFResourcesManager.Instance.GetResourceIcon(ResourceTypes.WOOD).sprite;
-					wood.SetWithQuantityCheck(current, sprite4);
+					wood.SetWithQuantityCheck(current, GFFResourcesManager.Instance.GetResourceIcon(ResourceTypes.WOOD).sprite);
 				}
 			}
 			enable.SetActive(value: true);
 			disable.SetActive(value: false);
 			// Subscribed only on the buildable path; locked entries never get a click handler.
 			buildButton.OnClickEvent += OnClickHandler;
-			float globalAccumulatedBonus = GameFSM.gameData.GetGlobalAccumulatedBonus(BonusTypes.BUILD_TIME, true, null);
 			// Any non-zero build-time bonus tints the time text and clock to mark it.
-			if (globalAccumulatedBonus != 0f)
+			if (GameFSM.gameData.GetGlobalAccumulatedBonus(BonusTypes.BUILD_TIME, true, null) != 0f)
 			{
 				infoTime.color = CityHud.Instance.bonusTextColor;
 				clock.color = CityHud.Instance.bonusTextColor;
@@ -119,12 +112,10 @@ public partial class FENLAREXConstructionInfo : MonoBehaviour
 		}
 		infoHowManyHave.gameObject.SetActive(true);
 		int countBuildingInCity = CityManager.Instance.GetCountBuildingInCity(_building);
-		string text2 = countBuildingInCity.ToString();
 		// The "have" total uses the cap at the last HQ level index, e.g. "2 of 5" while only 3 may
 		// be built now.
 		int maxBuildings = _building.GetMaxBuildings(_building.buildTaskProperty.maxAllowedForHQLevel.Length - 1);
-		string text3 = maxBuildings.ToString();
-		infoHowManyHave.text = $"{text2} {RebornLocalization.Get(keyOF)} {text3}";
+		infoHowManyHave.text = $"{countBuildingInCity} {RebornLocalization.Get(keyOF)} {maxBuildings}";
 		RebornLocalizationExt.ArabicFix(infoHowManyHave);
 	}
 
