@@ -21,8 +21,7 @@ namespace GameSparks.Api.Responses{
 		public GSEnumerable<_LeaderboardEntry_QuarantineRankingLocal> Data_QuarantineRankingLocal {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get{
-				var obj = response.GetObjectList("data");
-				return new GSEnumerable<_LeaderboardEntry_QuarantineRankingLocal>(obj, (data) => new _LeaderboardEntry_QuarantineRankingLocal(data));
+				return new GSEnumerable<_LeaderboardEntry_QuarantineRankingLocal>(response.GetObjectList("data"), (data) => new _LeaderboardEntry_QuarantineRankingLocal(data));
 			}
 		}
 
@@ -33,16 +32,14 @@ namespace GameSparks.Api.Responses{
 		public GSEnumerable<_LeaderboardEntry_QuarantineRankingLocal> First_QuarantineRankingLocal {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get{
-				var obj = response.GetObjectList("first");
-				return new GSEnumerable<_LeaderboardEntry_QuarantineRankingLocal>(obj, (data) => new _LeaderboardEntry_QuarantineRankingLocal(data));
+				return new GSEnumerable<_LeaderboardEntry_QuarantineRankingLocal>(response.GetObjectList("first"), (data) => new _LeaderboardEntry_QuarantineRankingLocal(data));
 			}
 		}
 
 		public GSEnumerable<_LeaderboardEntry_QuarantineRankingLocal> Last_QuarantineRankingLocal {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get{
-				var obj = response.GetObjectList("last");
-				return new GSEnumerable<_LeaderboardEntry_QuarantineRankingLocal>(obj, (data) => new _LeaderboardEntry_QuarantineRankingLocal(data));
+				return new GSEnumerable<_LeaderboardEntry_QuarantineRankingLocal>(response.GetObjectList("last"), (data) => new _LeaderboardEntry_QuarantineRankingLocal(data));
 			}
 		}
 	}

@@ -42,8 +42,7 @@ namespace GameSparks.Api.Responses{
 		public GSEnumerable<_LeaderboardEntry_QuarantineMatchmaking> Data_QuarantineMatchmaking {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get{
-				var obj = response.GetObjectList("data");
-				return new GSEnumerable<_LeaderboardEntry_QuarantineMatchmaking>(obj, (data) => new _LeaderboardEntry_QuarantineMatchmaking(data));
+				return new GSEnumerable<_LeaderboardEntry_QuarantineMatchmaking>(response.GetObjectList("data"), (data) => new _LeaderboardEntry_QuarantineMatchmaking(data));
 			}
 		}
 
@@ -53,16 +52,14 @@ namespace GameSparks.Api.Responses{
 		public GSEnumerable<_LeaderboardEntry_QuarantineMatchmaking> First_QuarantineMatchmaking {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get{
-				var obj = response.GetObjectList("first");
-				return new GSEnumerable<_LeaderboardEntry_QuarantineMatchmaking>(obj, (data) => new _LeaderboardEntry_QuarantineMatchmaking(data));
+				return new GSEnumerable<_LeaderboardEntry_QuarantineMatchmaking>(response.GetObjectList("first"), (data) => new _LeaderboardEntry_QuarantineMatchmaking(data));
 			}
 		}
 
 		public GSEnumerable<_LeaderboardEntry_QuarantineMatchmaking> Last_QuarantineMatchmaking {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get{
-				var obj = response.GetObjectList("last");
-				return new GSEnumerable<_LeaderboardEntry_QuarantineMatchmaking>(obj, (data) => new _LeaderboardEntry_QuarantineMatchmaking(data));
+				return new GSEnumerable<_LeaderboardEntry_QuarantineMatchmaking>(response.GetObjectList("last"), (data) => new _LeaderboardEntry_QuarantineMatchmaking(data));
 			}
 		}
     }
