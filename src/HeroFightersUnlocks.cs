@@ -13,13 +13,13 @@ public class HeroFightersUnlocks : ScriptableObject
 	public HeroFigtherSO GetHeroByName(string _name)
 	{
 		HeroFigtherSO result = null;
-		for (int num = 0; num < this.heroes.Count; num++)
+		for (int i = 0; i < this.heroes.Count; i++)
 		{
 			// The loop does not stop on a match, so with duplicate names the last one wins; an
 			// unknown name gives null.
-			if (this.heroes[num].GetName() == _name)
+			if (this.heroes[i].GetName() == _name)
 			{
-				result = this.heroes[num];
+				result = this.heroes[i];
 			}
 		}
 		return result;
@@ -75,9 +75,9 @@ public class HeroFightersUnlocks : ScriptableObject
 		bool result = true;
 		List<HeroFigtherSO> list = this.GetAllHeros();
 		// An empty group counts as all unlocked, since the loop never runs.
-		for (int num = 0; num < list.Count; num++)
+		for (int i = 0; i < list.Count; i++)
 		{
-			if (!list[num].isUnlocked())
+			if (!list[i].isUnlocked())
 			{
 				result = false;
 				return result;
@@ -91,9 +91,9 @@ public class HeroFightersUnlocks : ScriptableObject
 	{
 		bool result = true;
 		List<HeroFigtherSO> list = this.GetAllCriatures();
-		for (int num = 0; num < list.Count; num++)
+		for (int i = 0; i < list.Count; i++)
 		{
-			if (!list[num].isUnlocked())
+			if (!list[i].isUnlocked())
 			{
 				result = false;
 				return result;
@@ -136,9 +136,9 @@ public class HeroFightersUnlocks : ScriptableObject
 			}
 		}
 		ResourceTypes[] array = new ResourceTypes[list.Count];
-		for (int num = 0; num < list.Count; num++)
+		for (int i = 0; i < list.Count; i++)
 		{
-			array[num] = list[num];
+			array[i] = list[i];
 		}
 		return array;
 	}
