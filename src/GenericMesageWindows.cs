@@ -54,11 +54,9 @@ public partial class GenericMesageWindows : MonoBehaviour
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void SendMsgSuccess()
 	{
-		Scene activeScene = SceneManager.GetActiveScene();
 		// The thanks message is shown only in scenes whose name contains "Battle". Elsewhere the
 		// processing message is just closed.
-		bool flag = activeScene.name.Contains("Battle");
-		if (flag)
+		if (SceneManager.GetActiveScene().name.Contains("Battle"))
 		{
 			this.Open(string.Empty, RebornLocalization.Get("PURCHASE_THANKS_MESSAGE"));
 			this.SuccessMessage = true;

@@ -72,51 +72,45 @@ public class HeroFightersUnlocks : ScriptableObject
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public bool HasAllHeroesUnlocks()
 	{
-		bool result = true;
 		List<HeroFigtherSO> list = this.GetAllHeros();
 		// An empty group counts as all unlocked, since the loop never runs.
 		for (int i = 0; i < list.Count; i++)
 		{
 			if (!list[i].isUnlocked())
 			{
-				result = false;
-				return result;
+				return false;
 			}
 		}
-		return result;
+		return true;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public bool HasAllCriaturesUnlocks()
 	{
-		bool result = true;
 		List<HeroFigtherSO> list = this.GetAllCriatures();
 		for (int i = 0; i < list.Count; i++)
 		{
 			if (!list[i].isUnlocked())
 			{
-				result = false;
-				return result;
+				return false;
 			}
 		}
-		return result;
+		return true;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public bool HasXenaUnlock()
 	{
-		bool result = false;
 		for (int i = 0; i < this.heroes.Count; i++)
 		{
 			// Returns the state of the first hero whose first cost is this token; with none, the
 			// result is false.
 			if (this.heroes[i].costToUnlockByResources[0].type == ResourceTypes.XENA_TOKEN)
 			{
-				result = this.heroes[i].isUnlocked();
-				return result;
+				return this.heroes[i].isUnlocked();
 			}
 		}
-		return result;
+		return false;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
