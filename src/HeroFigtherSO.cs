@@ -52,10 +52,10 @@ public partial class HeroFigtherSO : ScriptableObject
 	{
 		// The rank is read before the preset is loaded; the preset is unloaded right after
 		// generation, so the returned data must not rely on it.
-		int num = FighterManager.Instance.GetFighterRankForNewFighters(false);
-		FighterData.LevelData levelData = FighterManager.Instance.GetLevelData(num, 0);
+		int rank = FighterManager.Instance.GetFighterRankForNewFighters(false);
+		FighterData.LevelData levelData = FighterManager.Instance.GetLevelData(rank, 0);
 		this.LoadPreset();
-		FighterData fighterData = FighterManager.Instance.GenerateAIFighterData(FighterTypes.HERO, 0, levelData.metaLvl, true, 0f, this.heroPreset, false, num, null);
+		FighterData fighterData = FighterManager.Instance.GenerateAIFighterData(FighterTypes.HERO, 0, levelData.metaLvl, true, 0f, this.heroPreset, false, rank, null);
 		this.UnloadPreset();
 		// Experience is set to the floored total for the generated meta level, so the hero starts
 		// exactly at that level.
@@ -104,11 +104,11 @@ public partial class HeroFigtherSO : ScriptableObject
 	{
 		bool result = false;
 		List<FighterData> fighters = GameFSM.gameData.fighters;
-		for (int num = 0; num < fighters.Count; num++)
+		for (int i = 0; i < fighters.Count; i++)
 		{
 			// A hero counts as unlocked only when a HERO-type fighter with the same name is in the
 			// roster; a non-hero sharing the name does not count.
-			if (fighters[num].type == FighterTypes.HERO && fighters[num].name == this.GetName())
+			if (fighters[i].type == FighterTypes.HERO && fighters[i].name == this.GetName())
 			{
 				result = true;
 				return result;
@@ -122,13 +122,13 @@ public partial class HeroFigtherSO : ScriptableObject
 	{
 		CityFighter result = null;
 		List<CityFighter> fighterEntities = CityManager.Instance.fighterEntities;
-		for (int num = 0; num < fighterEntities.Count; num++)
+		for (int i = 0; i < fighterEntities.Count; i++)
 		{
 			// Like GetHeroByName, the last match wins and none gives null; this needs
 			// CityManager.Instance to be set.
-			if (fighterEntities[num].Data.name == this.GetName() && fighterEntities[num].Data.type == FighterTypes.HERO)
+			if (fighterEntities[i].Data.name == this.GetName() && fighterEntities[i].Data.type == FighterTypes.HERO)
 			{
-				result = fighterEntities[num];
+				result = fighterEntities[i];
 			}
 		}
 		return result;

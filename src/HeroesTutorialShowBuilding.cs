@@ -17,8 +17,8 @@ public class HeroesTutorialShowBuilding : CityTutorial
 		{
 			return;
 		}
-		bool flag = false;
-		int num = GameFSM.userSaveGame.user.GetLevel(false);
+		bool started = false;
+		int userLevel = GameFSM.userSaveGame.user.GetLevel(false);
 		int hqLevel = GameFSM.gameData.GetHqLevel();
 		// An already built residence makes the pointer pointless, so the module is skipped.
 		Building building = CityManager.Instance.FindBuilding(UniqueBuildingTypes.HEROES_RESIDENCE);
@@ -29,12 +29,12 @@ public class HeroesTutorialShowBuilding : CityTutorial
 		}
 		if (hqLevel >= this.cityLvlForTutorial)
 		{
-			flag = true;
+			started = true;
 			this.StartTutorial(false);
 		}
 		// Below the required level, wait for headquarters to level up; both subscriptions are
 		// dropped on scene exit.
-		if (!flag)
+		if (!started)
 		{
 			GameFSM.SceneExit += new Action(this.GameFSM_SceneExit);
 			CityManager.Instance.OnBuildingLevelUp += new CityManager.BuildingHandler(this.HandleOnHqLevelUp);
