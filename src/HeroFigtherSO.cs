@@ -102,7 +102,6 @@ public partial class HeroFigtherSO : ScriptableObject
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public bool isUnlocked()
 	{
-		bool result = false;
 		List<FighterData> fighters = GameFSM.gameData.fighters;
 		for (int i = 0; i < fighters.Count; i++)
 		{
@@ -110,11 +109,10 @@ public partial class HeroFigtherSO : ScriptableObject
 			// roster; a non-hero sharing the name does not count.
 			if (fighters[i].type == FighterTypes.HERO && fighters[i].name == this.GetName())
 			{
-				result = true;
-				return result;
+				return true;
 			}
 		}
-		return result;
+		return false;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

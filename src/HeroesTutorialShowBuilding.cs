@@ -21,8 +21,7 @@ public class HeroesTutorialShowBuilding : CityTutorial
 		int userLevel = GameFSM.userSaveGame.user.GetLevel(false);
 		int hqLevel = GameFSM.gameData.GetHqLevel();
 		// An already built residence makes the pointer pointless, so the module is skipped.
-		Building building = CityManager.Instance.FindBuilding(UniqueBuildingTypes.HEROES_RESIDENCE);
-		if (building != null)
+		if (CityManager.Instance.FindBuilding(UniqueBuildingTypes.HEROES_RESIDENCE) != null)
 		{
 			this.Skip();
 			return;
