@@ -108,8 +108,7 @@ public class HitSkillsActionController : ActionController
 				bool flagConditionActive = _target.IsConditionActive(conditionNameType);
 				// Blocks the skill with int.MinValue when the target already has that condition
 				// and still has more than 10% life.
-				bool flag = _target.MyLifeModule.GetPercentage() > 0.1f && flagConditionActive;
-				if (flag)
+				if (_target.MyLifeModule.GetPercentage() > 0.1f && flagConditionActive)
 				{
 					resul = int.MinValue;
 				}
