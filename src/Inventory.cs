@@ -168,11 +168,11 @@ public class Inventory<T> where T : GenericItemData
         {
             if (_item is EquipableItemData)
             {
-                GFFEquipableItemManager.volatileItems.Add((GenericItemData)((object)_item));
+                GFFEquipableItemManager.volatileItems.Add(_item);
             }
             else if (_item is ConsumableItemData)
             {
-                GFFConsumableItemManager.volatileItems.Add((GenericItemData)((object)_item));
+                GFFConsumableItemManager.volatileItems.Add(_item);
             }
         }
         // Free standard slots are tried first; overflow is used only when none fits.

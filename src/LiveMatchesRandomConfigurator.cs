@@ -294,13 +294,13 @@ public class LiveMatchesRandomConfigurator : ScriptableObject
 	private float GetCombatEffort(CombatModeSO _comabatModeSo)
 	{
 		float resultEffort = 1;
-		switch (((object) _comabatModeSo).GetType())
+		switch (_comabatModeSo.GetType())
 		{
 			// Only these exact types are matched. Any other mode costs 1.
-			case var _ when ((object)_comabatModeSo).GetType() == typeof(RandomCombatMode):
+			case var _ when _comabatModeSo.GetType() == typeof(RandomCombatMode):
 				resultEffort = 1;
 				break;
-			case var _ when ((object)_comabatModeSo).GetType() == typeof(RoundsCombatMode):
+			case var _ when _comabatModeSo.GetType() == typeof(RoundsCombatMode):
 				RoundsCombatMode roundsCombatMode = _comabatModeSo as RoundsCombatMode;
 				// A rounds mode costs half an effort per round, so 3 rounds cost 1.5.
 				resultEffort = roundsCombatMode.rounds.Length * 0.5f;
