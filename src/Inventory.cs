@@ -99,7 +99,7 @@ public class Inventory<T> where T : GenericItemData
     {
         var slot = _collection.Find(x => x.itemData != null && x.itemData.id == _id);
         if (slot != null)
-            return (T)slot.itemData;
+            return slot.itemData;
 
         return default(T);
     }
