@@ -59,7 +59,7 @@ public class LiveMatchesRandomConfigurator : ScriptableObject
 				if (liveEventData.HasExtraData("PLAYED_DAY"))
 				{
 					int prevPlayedDay = 0;
-					bool success2 = int.TryParse(liveEventData.GetExtraData("PLAYED_DAY"), out prevPlayedDay);
+					int.TryParse(liveEventData.GetExtraData("PLAYED_DAY"), out prevPlayedDay);
 					// If the stored day cannot be parsed it counts as 0. A day change refreshes
 					// the HQ level and clears progress and snapshots for the new stage chain.
 					if (dayIndex != prevPlayedDay)
@@ -261,8 +261,7 @@ public class LiveMatchesRandomConfigurator : ScriptableObject
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
     private string GetSeedId(SerializableLiveMatchesRandom _seasonEvent) {
-        string seedId = string.Format("SeasonEvent_{0}", _seasonEvent.GetId());
-        return seedId;
+        return string.Format("SeasonEvent_{0}", _seasonEvent.GetId());
     }
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -271,8 +270,7 @@ public class LiveMatchesRandomConfigurator : ScriptableObject
 		// Each day gets its own seed, and the same event on the same day always gets the same one.
 		// For example, an event seed of 10 on day 2 gives 10 + 2 * 999999 = 2000008. Large values
 		// wrap around in unchecked int arithmetic.
-		int seed = m_liveEvent.GetEventSeed() + dayIndex * 999999;
-		return seed;
+		return m_liveEvent.GetEventSeed() + dayIndex * 999999;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
