@@ -125,7 +125,7 @@ public class LocalNotificationsManager : MonoBehaviour
 		{
 			return;
 		}
-		int num = 0;
+		int notificationIndex = 0;
 		foreach (Task<TaskTypes> current in TaskManager<TaskTypes>.Instance.GetAllActiveTasks().Values)
 		{
 			// Tasks waiting for manual completion have already reached their end time, so there is
@@ -135,25 +135,25 @@ public class LocalNotificationsManager : MonoBehaviour
 				continue;
 			}
 			// The counter only advances for tasks that actually got a reminder.
-			if (CreateLocalNotificationFromTask(current, num))
+			if (CreateLocalNotificationFromTask(current, notificationIndex))
 			{
-				num++;
+				notificationIndex++;
 			}
 		}
 		MultiplayerEvent[] allLocalEvents = MultiplayerEventsController.Instance.GetAllLocalEvents();
 		foreach (MultiplayerEvent multiplayerEvent in allLocalEvents)
 		{
-			CreateLocalNotificationFromMultiplayerEvent(multiplayerEvent, num);
-			num++;
+			CreateLocalNotificationFromMultiplayerEvent(multiplayerEvent, notificationIndex);
+			notificationIndex++;
 		}
 		MultiplayerEvent[] cachedEventsFromServer = MultiplayerEventsController.Instance.GetCachedEventsFromServer();
 		// The server cache can be null before any events have been fetched.
 		if (cachedEventsFromServer != null && cachedEventsFromServer.Length > 0)
 		{
-			foreach (MultiplayerEvent multiplayerEvent2 in cachedEventsFromServer)
+			foreach (MultiplayerEvent cachedEvent in cachedEventsFromServer)
 			{
-				CreateLocalNotificationFromMultiplayerEvent(multiplayerEvent2, num);
-				num++;
+				CreateLocalNotificationFromMultiplayerEvent(cachedEvent, notificationIndex);
+				notificationIndex++;
 			}
 		}
 		if (MultiplayerManager.Instance != null)
@@ -182,10 +182,10 @@ public class LocalNotificationsManager : MonoBehaviour
 			result = true;
 			androidNotificationsCount++;
 			androidNotificationConfiguration.cancelsNotificationId = androidNotificationsCount;
-			int item = EtceteraAndroid.scheduleNotification(androidNotificationConfiguration);
+			int notificationId = EtceteraAndroid.scheduleNotification(androidNotificationConfiguration);
 			// Storing the id in the save game lets ClearNotifications cancel it even after a
 			// restart.
-			GameFSM.userSaveGame.androidNotificationsId.Add(item);
+			GameFSM.userSaveGame.androidNotificationsId.Add(notificationId);
 		}
 		return result;
 	}
@@ -250,7 +250,7 @@ public class LocalNotificationsManager : MonoBehaviour
 			return;
 		}
 		string arg = RebornLocalization.Get(_multiplayerEvent.eventNameKey);
-		string text = RebornLocalization.Get("MULTIPLAYER_EVENT_OUTDATED_NOTIFICATION", arg);
+		string body = RebornLocalization.Get("MULTIPLAYER_EVENT_OUTDATED_NOTIFICATION", arg);
 		System.DateTime nextEndOfSeason = _multiplayerEvent.GetNextEndOfSeason();
 		bool flag = _multiplayerEvent.HasExpired(nextEndOfSeason);
 		if (!flag)
@@ -258,13 +258,13 @@ public class LocalNotificationsManager : MonoBehaviour
 			// The UTC season end is converted to local time so it can be compared with the local
 			// clock.
 			System.TimeSpan timeSpan = nextEndOfSeason.ToLocalTime() - System.DateTime.Now;
-			AndroidNotificationConfiguration androidNotificationConfiguration = new AndroidNotificationConfiguration((long)timeSpan.TotalSeconds, text, text, text);
+			AndroidNotificationConfiguration androidNotificationConfiguration = new AndroidNotificationConfiguration((long)timeSpan.TotalSeconds, body, body, body);
 			androidNotificationConfiguration.sound = true;
 			androidNotificationConfiguration.vibrate = true;
 			androidNotificationsCount++;
 			androidNotificationConfiguration.cancelsNotificationId = androidNotificationsCount;
-			int item = EtceteraAndroid.scheduleNotification(androidNotificationConfiguration);
-			GameFSM.userSaveGame.androidNotificationsId.Add(item);
+			int notificationId = EtceteraAndroid.scheduleNotification(androidNotificationConfiguration);
+			GameFSM.userSaveGame.androidNotificationsId.Add(notificationId);
 		}
 	}
 
@@ -280,8 +280,8 @@ public class LocalNotificationsManager : MonoBehaviour
 		notification.vibrate = true;
 		androidNotificationsCount++;
 		notification.cancelsNotificationId = androidNotificationsCount;
-		int item = EtceteraAndroid.scheduleNotification(notification);
-		GameFSM.userSaveGame.androidNotificationsId.Add(item);
+		int notificationId = EtceteraAndroid.scheduleNotification(notification);
+		GameFSM.userSaveGame.androidNotificationsId.Add(notificationId);
 	}
 
 	private void ClearNotifications()
