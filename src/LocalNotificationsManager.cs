@@ -51,9 +51,7 @@ public class LocalNotificationsManager : MonoBehaviour
 
 	public bool AreNotificationsEnabled()
 	{
-		bool result = false;
-		result = GameFSM.userSaveGame.localNotifications;
-		return result;
+		return GameFSM.userSaveGame.localNotifications;
 	}
 
 	public string TokenInStringFormat
@@ -140,8 +138,7 @@ public class LocalNotificationsManager : MonoBehaviour
 				notificationIndex++;
 			}
 		}
-		MultiplayerEvent[] allLocalEvents = MultiplayerEventsController.Instance.GetAllLocalEvents();
-		foreach (MultiplayerEvent multiplayerEvent in allLocalEvents)
+		foreach (MultiplayerEvent multiplayerEvent in MultiplayerEventsController.Instance.GetAllLocalEvents())
 		{
 			CreateLocalNotificationFromMultiplayerEvent(multiplayerEvent, notificationIndex);
 			notificationIndex++;
@@ -197,9 +194,8 @@ public class LocalNotificationsManager : MonoBehaviour
 	private string GetBodyForNotification(Task<TaskTypes> _task)
 	{
 		string result = null;
-		TaskTypes type = _task.type;
 		CityFighter cityFighter;
-		switch (type)
+		switch (_task.type)
 		{
 		case TaskTypes.HEALING:
 			cityFighter = (_task.GetTarget() as CityFighter);
@@ -211,7 +207,7 @@ public class LocalNotificationsManager : MonoBehaviour
 		case TaskTypes.LEVELING_UP:
 		{
 			cityFighter = (_task.GetTarget() as CityFighter);
-			if (!(cityFighter != null))
+			if (cityFighter == null)
 			{
 				break;
 			}
@@ -249,11 +245,9 @@ public class LocalNotificationsManager : MonoBehaviour
 		{
 			return;
 		}
-		string arg = RebornLocalization.Get(_multiplayerEvent.eventNameKey);
-		string body = RebornLocalization.Get("MULTIPLAYER_EVENT_OUTDATED_NOTIFICATION", arg);
+		string body = RebornLocalization.Get("MULTIPLAYER_EVENT_OUTDATED_NOTIFICATION", RebornLocalization.Get(_multiplayerEvent.eventNameKey));
 		System.DateTime nextEndOfSeason = _multiplayerEvent.GetNextEndOfSeason();
-		bool flag = _multiplayerEvent.HasExpired(nextEndOfSeason);
-		if (!flag)
+		if (!_multiplayerEvent.HasExpired(nextEndOfSeason))
 		{
 			// The UTC season end is converted to local time so it can be compared with the local
 			// clock.
@@ -273,8 +267,7 @@ public class LocalNotificationsManager : MonoBehaviour
 		string body = RebornLocalization.Get("TOURNAMENT_ENDED_BODY");
 		// The reminder fires one hour after the season ends. For example, an 18:00 end gives a
 		// 19:00 reminder.
-		System.DateTime dateTime = date.AddHours(1.0);
-		System.TimeSpan timeSpan = dateTime.ToLocalTime() - System.DateTime.Now;
+		System.TimeSpan timeSpan = date.AddHours(1.0).ToLocalTime() - System.DateTime.Now;
 		AndroidNotificationConfiguration notification = new AndroidNotificationConfiguration((long)timeSpan.TotalSeconds, body, body, body);
 		notification.sound = true;
 		notification.vibrate = true;
