@@ -252,7 +252,7 @@ public class MatchResultSummary
         }
         else
         {
-            _event = (BaseMatch) MultiplayerEvent.LoadEvent<T>(eventId);
+            _event = MultiplayerEvent.LoadEvent<T>(eventId);
         }
 
         // The result is null when the loaded match is not a T.
