@@ -178,10 +178,10 @@ public class MatchResultSummary
         else
             _lastMatchSummary.difficulty = MatchDifficulties.NORMAL;
 
-        int num = gsData.GetInt("rewardClaimed") ?? 0;
+        int claimedValue = gsData.GetInt("rewardClaimed") ?? 0;
 
         // Any non-zero stored value counts as claimed.
-        _lastMatchSummary.rewardClaimed = (num == 0) ? false : true;
+        _lastMatchSummary.rewardClaimed = (claimedValue == 0) ? false : true;
 
         _lastMatchSummary.uploadId = gsData.GetString("uploadId");
         _lastMatchSummary.winnerId = gsData.GetString("winnerId");
