@@ -28,12 +28,12 @@ public partial class MerchantRewardPreviewWindow : GFFWindow
 		ShowChest();
 		GFFResourcesCollection[] chestCost = chestRewardGenerator.GetChestCost();
 		// Only the first cost entry is reported to tracking; an offer chest is logged with cost 0.
-		int num = chestCost[0].quantity;
+		int trackedCost = chestCost[0].quantity;
 		if (_isInOffer)
 		{
-			num = 0;
+			trackedCost = 0;
 		}
-		EventTracker.Instance.OpenMerchantPreviewWindow(chestCost[0].type.ToString(), num, chestRewardGenerator.GetChestNameKey());
+		EventTracker.Instance.OpenMerchantPreviewWindow(chestCost[0].type.ToString(), trackedCost, chestRewardGenerator.GetChestNameKey());
 		if (!_isInOffer)
 		{
 			buyButton.Initialize(chestCost, 0f, OnHandledClickButton, "BUY", null);
@@ -159,10 +159,10 @@ public partial class MerchantRewardPreviewWindow : GFFWindow
 			else
 			{
 				chestInstance = obj;
-				RectTransform component = chestRenderTexture.GetComponent<RectTransform>();
+				RectTransform renderRect = chestRenderTexture.GetComponent<RectTransform>();
 				// Render texture is sized to the on-screen pixel size of the target rect so the
 				// model is not stretched.
-				Vector2 pixelSize = ObjectRenderer.GetRectTransformSizeInPixels(CityHud.Instance.hudCamera, component);
+				Vector2 pixelSize = ObjectRenderer.GetRectTransformSizeInPixels(CityHud.Instance.hudCamera, renderRect);
 				Texture texture = ObjectRenderer.Instance.OpenInstantiated(chestInstance.gameObject, RENDER_TO_TEXTURE_CONFIG, (int)pixelSize.x, (int)pixelSize.y);
 				chestRenderTexture.SetTexture(texture);
 			}

@@ -20,17 +20,17 @@ public partial class MerchantTutorial : CityTutorial {
         if (this.merchant == null)
             return;
         this.merchant.ToggleObjectsToEnableWhenLocked(true);
-        int num1 = GFFResourcesManager.Instance.GetResource(ResourceTypes.TOKEN_MULTIPLAYER_WOOD, true);
-        int num2 = GFFResourcesManager.Instance.GetResource(ResourceTypes.TOKEN_CHALLENGE_WOOD, true);
+        int multiplayerTokens = GFFResourcesManager.Instance.GetResource(ResourceTypes.TOKEN_MULTIPLAYER_WOOD, true);
+        int challengeTokens = GFFResourcesManager.Instance.GetResource(ResourceTypes.TOKEN_CHALLENGE_WOOD, true);
         // With neither token type in stock the merchant collider is disabled and the tutorial
         // never starts, so the building cannot be selected.
-        if (num2 <= 0 && num1 <= 0) {
+        if (challengeTokens <= 0 && multiplayerTokens <= 0) {
             this.merchant.GetComponent<Collider>().enabled = false;
             return;
         }
         // Challenge tokens win when both are held; stage 4 uses this choice to pick chest column 0
         // (challenge) or 1 (multiplayer).
-        if (num2 > 0)
+        if (challengeTokens > 0)
             this.tokenAvailable = ResourceTypes.TOKEN_CHALLENGE_WOOD;
         else
             this.tokenAvailable = ResourceTypes.TOKEN_MULTIPLAYER_WOOD;
@@ -68,14 +68,14 @@ public partial class MerchantTutorial : CityTutorial {
                     // the column; with 5 configured and a cost of 3, 8 tokens are added. Assumes
                     // the cost array is non-empty.
                     this.AddNeededResources(new GFFResourcesCollection(ResourceTypes.TOKEN_CHALLENGE_WOOD, this.numberOfTokensToAdd));
-                    GFFResourcesCollection[] chestCost1 = CityHud.Instance.merchantWindow.chestColumns[0].chestButtons[0].chestRewardGenerator.GetChestCost();
-                    this.AddNeededResources(new GFFResourcesCollection(ResourceTypes.TOKEN_CHALLENGE_WOOD, chestCost1[0].quantity));
+                    GFFResourcesCollection[] chestCost = CityHud.Instance.merchantWindow.chestColumns[0].chestButtons[0].chestRewardGenerator.GetChestCost();
+                    this.AddNeededResources(new GFFResourcesCollection(ResourceTypes.TOKEN_CHALLENGE_WOOD, chestCost[0].quantity));
                     GameFSM.tutorialHelper.ShowArrowUI(CityHud.Instance.merchantWindow.chestColumns[0].chestButtons[0].chestButton, this, 0.0f);
                     break;
                 } else {
                     this.AddNeededResources(new GFFResourcesCollection(ResourceTypes.TOKEN_MULTIPLAYER_WOOD, this.numberOfTokensToAdd));
-                    GFFResourcesCollection[] chestCost4 = CityHud.Instance.merchantWindow.chestColumns[1].chestButtons[0].chestRewardGenerator.GetChestCost();
-                    this.AddNeededResources(new GFFResourcesCollection(ResourceTypes.TOKEN_MULTIPLAYER_WOOD, chestCost4[0].quantity));
+                    GFFResourcesCollection[] chestCost = CityHud.Instance.merchantWindow.chestColumns[1].chestButtons[0].chestRewardGenerator.GetChestCost();
+                    this.AddNeededResources(new GFFResourcesCollection(ResourceTypes.TOKEN_MULTIPLAYER_WOOD, chestCost[0].quantity));
                     GameFSM.tutorialHelper.ShowArrowUI(CityHud.Instance.merchantWindow.chestColumns[1].chestButtons[0].chestButton, this, 0.0f);
                     break;
                 }
