@@ -56,7 +56,7 @@ public partial class MerchantTutorial : CityTutorial {
                 this.merchant.onSelectBuilding += new Building.OnSelectBuilding(this.OnSelectedBuildingHandler);
                 break;
             case 3:
-                GameFSM.tutorialHelper.ShowArrowUI(CityHud.Instance.buildingSelectedButtons.specialButton, (TutorialConsumableStage)null, 0.0f);
+                GameFSM.tutorialHelper.ShowArrowUI(CityHud.Instance.buildingSelectedButtons.specialButton, null, 0.0f);
                 // The merchant window stays open until stage 6 so the player cannot leave before
                 // buying.
                 CityHud.Instance.merchantWindow.closeButton.interactable = false;
@@ -114,13 +114,13 @@ public partial class MerchantTutorial : CityTutorial {
     }
 
     public IEnumerator WaitToOpenWindow() {
-        yield return (object)new WaitForEndOfFrame();
+        yield return new WaitForEndOfFrame();
         this.GoToStage(4);
     }
 
     private IEnumerator RemoveTordo(float _delay) {
         // The extra 0.15 s lands the effect just after the camera delay has passed.
-        yield return (object)new WaitForSeconds(_delay + 0.15f);
+        yield return new WaitForSeconds(_delay + 0.15f);
         this.merchant.ToggleObjectsToEnableWhenLocked(false);
         this.merchant.TordoAnimation();
         GameObject particles = Object.Instantiate<GameObject>(this.removeTordoParticles);
