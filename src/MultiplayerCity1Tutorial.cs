@@ -21,17 +21,17 @@ public class MultiplayerCity1Tutorial : CityTutorial {
                 CityHud.Instance.multiplayerButton.gameObject.SetActive(false);
             return;
         }
-        bool flag = false;
+        bool started = false;
         int level = GameFSM.userSaveGame.user.GetLevel(false);
         // Equal to or above the level, or forced by the save, starts at once; otherwise the
         // tutorial listens for level-ups until the scene exits.
         if (level > cityLvlForTutorial || level == cityLvlForTutorial || GameFSM.userSaveGame.forceMultiplayerTutorial) {
-            flag = true;
+            started = true;
             this.StartTutorial(false);
         } else if (CityHud.Instance != null) {
             CityHud.Instance.multiplayerButton.gameObject.SetActive(false);
         }
-        if (flag)
+        if (started)
             return;
         GameFSM.SceneExit += new System.Action(this.GameFSM_SceneExit);
         if (CityHud.Instance != null)
@@ -109,9 +109,9 @@ public class MultiplayerCity1Tutorial : CityTutorial {
                         GameObject eventObjectforTutorial = multiplayerEventsWindow.GetFirstEventObjectforTutorial();
                         RebornButton configureButton = eventObjectforTutorial.GetComponent<MultiplayerEventInfo>().configureButton;
                         GameFSM.tutorialHelper.ShowArrowUI(configureButton, this, 45f);
-                        MultiplayerEventInfoWithDifficulty componentInParent = configureButton.GetComponentInParent<MultiplayerEventInfoWithDifficulty>();
-                        if (componentInParent != null)
-                            componentInParent.ClaimSilent();
+                        MultiplayerEventInfoWithDifficulty eventInfoWithDifficulty = configureButton.GetComponentInParent<MultiplayerEventInfoWithDifficulty>();
+                        if (eventInfoWithDifficulty != null)
+                            eventInfoWithDifficulty.ClaimSilent();
                     } else {
                         this.GoToStage(3);
                     }

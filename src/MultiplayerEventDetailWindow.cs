@@ -46,12 +46,12 @@ public partial class MultiplayerEventDetailWindow : GFFWindow
 		{
 			return;
 		}
-		for (int num2 = 0; num2 < multiplayerEventsLayouts.multiplayerLayoutModule.Length; num2++)
+		for (int i = 0; i < multiplayerEventsLayouts.multiplayerLayoutModule.Length; i++)
 		{
-			MultiplayerEventDetailWindowModuleBase multiplayerEventDetailWindowModuleBase = UnityEngine.Object.Instantiate(multiplayerEventsLayouts.multiplayerLayoutModule[num2]);
+			MultiplayerEventDetailWindowModuleBase multiplayerEventDetailWindowModuleBase = UnityEngine.Object.Instantiate(multiplayerEventsLayouts.multiplayerLayoutModule[i]);
 			// Each module goes to the anchor with the same index, so anchors must be at least as
 			// long as the module list.
-			multiplayerEventDetailWindowModuleBase.transform.SetParent(multiplayerEventsLayouts.anchors[num2]);
+			multiplayerEventDetailWindowModuleBase.transform.SetParent(multiplayerEventsLayouts.anchors[i]);
 			multiplayerEventDetailWindowModuleBase.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 0f);
 			multiplayerEventDetailWindowModuleBase.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
 			// Passes the stored fields rather than the argument, so Open must set them first.
@@ -62,11 +62,11 @@ public partial class MultiplayerEventDetailWindow : GFFWindow
 
 	public MultiplayerEventsLayouts SearchEvent(string _eventName)
 	{
-		for (int num = 0; num < layouts.Length; num++)
+		for (int i = 0; i < layouts.Length; i++)
 		{
-			if (layouts[num].multiplayerEvent == _eventName)
+			if (layouts[i].multiplayerEvent == _eventName)
 			{
-				return layouts[num];
+				return layouts[i];
 			}
 		}
 		return null;
@@ -74,10 +74,10 @@ public partial class MultiplayerEventDetailWindow : GFFWindow
 
 	public void CleanWindow()
 	{
-		for (int num = 0; num < garbage.Count; num++)
+		for (int i = 0; i < garbage.Count; i++)
 		{
 			// Destroyed immediately so a reopen in the same frame does not see old modules.
-			UnityEngine.Object.DestroyImmediate(garbage[num]);
+			UnityEngine.Object.DestroyImmediate(garbage[i]);
 		}
 		garbage.Clear();
 	}
