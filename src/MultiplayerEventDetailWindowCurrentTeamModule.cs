@@ -10,10 +10,10 @@ public partial class MultiplayerEventDetailWindowCurrentTeamModule : Multiplayer
 		multiplayerEvent = _event;
 		changeBlue.OnClickEvent += ChangeFightersWithoutReward;
 		changeOrange.OnClickEvent += ChangeFightersWithReward;
-		DateTime? value = TimeManager.Instance.GetServerTime();
+		DateTime? serverTime = TimeManager.Instance.GetServerTime();
 		// A value above zero from HasEnded counts as ended; both change buttons then stay visible
 		// but cannot be pressed.
-		if (!IsPLayable(multiplayerEvent) || _event.HasEnded(value) > 0.0)
+		if (!IsPLayable(multiplayerEvent) || _event.HasEnded(serverTime) > 0.0)
 		{
 			changeBlue.interactable = false;
 			changeOrange.interactable = false;

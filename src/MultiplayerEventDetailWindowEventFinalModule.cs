@@ -53,11 +53,11 @@ public partial class MultiplayerEventDetailWindowEventFinalModule : MultiplayerE
         MultiplayerEvent.SeasonConfig seasonConfig = multiplayerEvent.GetCurrentSeasonConfig(GameFSM.userSaveGame.GetUserInfo(), DateTime.UtcNow);
         // The level name is upper-cased before lookup, so the localization keys must be
         // upper-case.
-        string text = RebornLocalization.Get(seasonConfig.levelName.ToUpper());
+        string arenaName = RebornLocalization.Get(seasonConfig.levelName.ToUpper());
         if(seasonConfig.trapPreset != null)
-            currentArenaTxt.text = string.Format("{0} {1}", text, seasonConfig.trapPreset.trapPresetNumber);
+            currentArenaTxt.text = string.Format("{0} {1}", arenaName, seasonConfig.trapPreset.trapPresetNumber);
         else
-            currentArenaTxt.text = string.Format("{0}", text);
+            currentArenaTxt.text = string.Format("{0}", arenaName);
 
         currentArenaTxt.ArabicFix();
         ScenesInfo.Scene sceneInfo = ScenesInfo.Instance.GetSceneInfo(seasonConfig.levelName);
