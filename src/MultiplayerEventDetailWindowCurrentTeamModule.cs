@@ -45,8 +45,7 @@ public partial class MultiplayerEventDetailWindowCurrentTeamModule : Multiplayer
 			{
 				break;
 			}
-			string fighterId = fighterConfig.fighterId;
-			FighterData fighterData = GameFSM.gameData.GetFighter(fighterId);
+			FighterData fighterData = GameFSM.gameData.GetFighter(fighterConfig.fighterId);
 			if (fighterData != null)
 			{
 				fightersInfo[j].Initialize(fighterData, globalAccumulatedStatsBonus, null);
@@ -71,10 +70,9 @@ public partial class MultiplayerEventDetailWindowCurrentTeamModule : Multiplayer
 		{
 			return;
 		}
-		bool flag = multiplayerEventData.IsOutdated(GameFSM.userSaveGame.GetUserInfo(), multiplayerEvent);
 		// An up-to-date team shows only the plain change button; an outdated one shows the
 		// rewarded button with the reward amount.
-		if (!flag)
+		if (!multiplayerEventData.IsOutdated(GameFSM.userSaveGame.GetUserInfo(), multiplayerEvent))
 		{
 			changeBlue.gameObject.SetActive(true);
 			changeOrange.gameObject.SetActive(false);
