@@ -92,7 +92,7 @@ public class MultiplayerEventInfo : MonoBehaviour
 			// negative means the event is still running.
 			if (!(_multiplayerEvent.HasEnded(_serverDateTime) > 0.0))
 			{
-				bool flag = false;
+				bool passwordRejected = false;
 				if (_multiplayerEvent.HasPassword())
 				{
 					string password = null;
@@ -102,23 +102,23 @@ public class MultiplayerEventInfo : MonoBehaviour
 					}
 					// A missing saved password is passed as null and left to IsPasswordValid to
 					// judge.
-					flag = !_multiplayerEvent.IsPasswordValid(password);
+					passwordRejected = !_multiplayerEvent.IsPasswordValid(password);
 				}
-				if (flag)
+				if (passwordRejected)
 				{
 					PasswordProtected();
 					return;
 				}
 				// An empty or null result means playable. Anything else is used as a localization
 				// key for the error text.
-				string text = _multiplayerEvent.CanBePlayed(_serverDateTime);
-				if (string.IsNullOrEmpty(text))
+				string errorKey = _multiplayerEvent.CanBePlayed(_serverDateTime);
+				if (string.IsNullOrEmpty(errorKey))
 				{
 					PlayableAndConfigurable();
 				}
 				else
 				{
-					HasError(text);
+					HasError(errorKey);
 				}
 			}
 			else
@@ -150,9 +150,9 @@ public class MultiplayerEventInfo : MonoBehaviour
 	{
 		// With no saved event data, or data that is outdated for this user, the player must set a
 		// defense team before fighting.
-		bool flag = multiplayerEventData == null || multiplayerEventData.IsOutdated(GameFSM.userSaveGame.GetUserInfo(), multiplayerEvent);
+		bool needsDefense = multiplayerEventData == null || multiplayerEventData.IsOutdated(GameFSM.userSaveGame.GetUserInfo(), multiplayerEvent);
 		ConfigureTimeLeftToEnd();
-		if (flag)
+		if (needsDefense)
 		{
 			ConfigureDefense();
 		}
@@ -232,7 +232,7 @@ public class MultiplayerEventInfo : MonoBehaviour
 	{
 		if (!(multiplayerEvent.HasEnded(_serverTime) > 0.0))
 		{
-			bool flag = false;
+			bool passwordRejected = false;
 			if (multiplayerEvent.HasPassword())
 			{
 				string password = null;
@@ -240,21 +240,21 @@ public class MultiplayerEventInfo : MonoBehaviour
 				{
 					password = multiplayerEventData.GetSavedPassword();
 				}
-				flag = !multiplayerEvent.IsPasswordValid(password);
+				passwordRejected = !multiplayerEvent.IsPasswordValid(password);
 			}
-			if (flag)
+			if (passwordRejected)
 			{
 				PasswordProtected();
 				return;
 			}
-			string text = multiplayerEvent.CanBePlayed(_serverTime);
-			if (string.IsNullOrEmpty(text))
+			string errorKey = multiplayerEvent.CanBePlayed(_serverTime);
+			if (string.IsNullOrEmpty(errorKey))
 			{
 				PlayableAndConfigurable();
 			}
 			else
 			{
-				HasError(text);
+				HasError(errorKey);
 			}
 		}
 	}
@@ -344,9 +344,9 @@ public class MultiplayerEventInfo : MonoBehaviour
 
 	private void ConfigureTimeLeftToEnd()
 	{
-		bool flag = !string.IsNullOrEmpty(multiplayerEvent.endDate) && !string.IsNullOrEmpty(multiplayerEvent.startDate);
+		bool hasDates = !string.IsNullOrEmpty(multiplayerEvent.endDate) && !string.IsNullOrEmpty(multiplayerEvent.startDate);
 		timeLeft.gameObject.SetActive(value: false);
-		if (flag)
+		if (hasDates)
 		{
 			DateTime? endDate = multiplayerEvent.GetEndDate();
 			// Nullable subtraction gives null if either date is null, and the countdown then stays
