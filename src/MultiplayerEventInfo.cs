@@ -289,8 +289,7 @@ public class MultiplayerEventInfo : MonoBehaviour
 		timeToStart.gameObject.SetActive(value: false);
 		errorGameObject.SetActive(value: true);
 		// An ended event gets its message from CanBePlayed's key.
-		string text = _multiplayerEvent.CanBePlayed(_serverDateTime);
-		error.SetKey(text);
+		error.SetKey(_multiplayerEvent.CanBePlayed(_serverDateTime));
 	}
 
 	private void PasswordProtectedButton_OnClickEvent(GameObject _source)
@@ -325,8 +324,7 @@ public class MultiplayerEventInfo : MonoBehaviour
 	{
 		// Copy the material before setting the texture so other images sharing the original
 		// material keep their own poster.
-		Material material = new Material(eventPoster.material);
-		eventPoster.material = material;
+		eventPoster.material = new Material(eventPoster.material);
 		eventPoster.material.SetTexture("_ColorTex", _poster);
 	}
 
@@ -348,10 +346,9 @@ public class MultiplayerEventInfo : MonoBehaviour
 		timeLeft.gameObject.SetActive(value: false);
 		if (hasDates)
 		{
-			DateTime? endDate = multiplayerEvent.GetEndDate();
 			// Nullable subtraction gives null if either date is null, and the countdown then stays
 			// hidden.
-			TimeSpan? timeSpan = endDate - serverDateTime;
+			TimeSpan? timeSpan = multiplayerEvent.GetEndDate() - serverDateTime;
 			if (timeSpan.HasValue)
 			{
 				timeLeft.gameObject.SetActive(value: true);
@@ -366,8 +363,7 @@ public class MultiplayerEventInfo : MonoBehaviour
 
 	private void ConfigurePreviewTime()
 	{
-		DateTime? startDate = multiplayerEvent.GetStartDate();
-		TimeSpan? timeSpan = startDate - serverDateTime;
+		TimeSpan? timeSpan = multiplayerEvent.GetStartDate() - serverDateTime;
 		if (timeSpan.HasValue)
 		{
 			timeToStart.gameObject.SetActive(value: true);
@@ -384,8 +380,7 @@ public class MultiplayerEventInfo : MonoBehaviour
 	private void TimeLeftToEndRepeating()
 	{
 		DateTime? serverTime = TimeManager.Instance.GetServerTime();
-		DateTime? endDate = multiplayerEvent.GetEndDate();
-		TimeSpan? timeSpan = endDate - serverTime;
+		TimeSpan? timeSpan = multiplayerEvent.GetEndDate() - serverTime;
 		RefreshTimeLabel(timeLeftLabel, timeSpan.Value.TotalSeconds);
 		if (timeSpan.Value.TotalSeconds > 0.0)
 		{
@@ -400,8 +395,7 @@ public class MultiplayerEventInfo : MonoBehaviour
 	private void PreviewTimeRepeating()
 	{
 		DateTime? serverTime = TimeManager.Instance.GetServerTime();
-		DateTime? startDate = multiplayerEvent.GetStartDate();
-		TimeSpan? timeSpan = startDate - serverTime;
+		TimeSpan? timeSpan = multiplayerEvent.GetStartDate() - serverTime;
 		if (timeSpan.Value.TotalSeconds > 0.0)
 		{
 			RefreshTimeLabel(timeToStartLabel, timeSpan.Value.TotalSeconds);
@@ -417,8 +411,7 @@ public class MultiplayerEventInfo : MonoBehaviour
 	{
 		// Seconds are narrowed to float for the shared formatter. For example, 3725.0 becomes
 		// 3725f.
-		string formatedDate = Task<ResourceTypes>.GetFormatedDate((float)_seconds);
-		_label.text = formatedDate;
+		_label.text = Task<ResourceTypes>.GetFormatedDate((float)_seconds);
 	}
 
 	/// <summary>
