@@ -124,13 +124,13 @@ public partial class MultiplayerEventInfoWithDifficulty : MultiplayerEventInfo
 			this.m_lastScore = PlayerPrefs.GetInt("MP_LAST_SCORE", 0);
 			this.m_scoreTmp = this.m_lastScore;
 		}
-		bool flag = false;
+		bool seasonEnded = false;
 		if (MultiplayerManager.Instance != null)
 		{
-			flag = MultiplayerManager.Instance.SeasonHasEnded;
+			seasonEnded = MultiplayerManager.Instance.SeasonHasEnded;
 			this.m_minScore = MultiplayerManager.Instance.MinScore;
 		}
-		if (!flag)
+		if (!seasonEnded)
 		{
 			this.m_endContent.SetActive(false);
 			this.m_endContent2.SetActive(false);
@@ -148,17 +148,17 @@ public partial class MultiplayerEventInfoWithDifficulty : MultiplayerEventInfo
 				PlayerPrefs.Save();
 			}
 			// Below the minimum score no prize rows are shown, only the progress bar.
-			bool flag2 = this.m_score >= this.m_minScore;
-			this.m_endContent.SetActive(flag2);
-			this.m_endContent2.SetActive(!flag2);
-			this.m_rowsRoot.SetActive(flag2);
-			if (!flag2)
+			bool reachedMinScore = this.m_score >= this.m_minScore;
+			this.m_endContent.SetActive(reachedMinScore);
+			this.m_endContent2.SetActive(!reachedMinScore);
+			this.m_rowsRoot.SetActive(reachedMinScore);
+			if (!reachedMinScore)
 			{
 				this.RefreshProgressBar();
 			}
 		}
-		this.enterCombatButton.buyButton.interactable = !flag;
-		if (!flag)
+		this.enterCombatButton.buyButton.interactable = !seasonEnded;
+		if (!seasonEnded)
 		{
 			if (this.m_rows.Count <= 0)
 			{
@@ -219,7 +219,7 @@ public partial class MultiplayerEventInfoWithDifficulty : MultiplayerEventInfo
 			// Prizes depend on m_lastScore, the displayed score, not m_score. While the bar is
 			// still climbing to the minimum, rows show no prizes; FinishScoreBar redraws them with
 			// animatePrizes once it is reached.
-			bool flag = this.m_lastScore >= this.m_minScore;
+			bool showPrizes = this.m_lastScore >= this.m_minScore;
 			for (int j = 0; j < leaderboard.Count; j++)
 			{
 				if (j >= this.m_rows.Count)
@@ -230,15 +230,15 @@ public partial class MultiplayerEventInfoWithDifficulty : MultiplayerEventInfo
 				int[] amounts = null;
 				// Rankings are 1-based and Rewards is indexed from 0, so rank 1 uses Rewards[0].
 				// Ranks outside Rewards get no prize.
-				int num = leaderboard[j].m_ranking - 1;
+				int rewardIndex = leaderboard[j].m_ranking - 1;
 				bool containsThisPlayer = leaderboard[j].m_playerId == userId;
-				if (flag && num >= 0 && num < MultiplayerManager.Instance.Rewards.Length)
+				if (showPrizes && rewardIndex >= 0 && rewardIndex < MultiplayerManager.Instance.Rewards.Length)
 				{
-					MultiplayerPrize multiplayerPrize = MultiplayerManager.Instance.Rewards[num];
+					MultiplayerPrize multiplayerPrize = MultiplayerManager.Instance.Rewards[rewardIndex];
 					resourceTypes = multiplayerPrize.GetResourceTypes();
 					amounts = multiplayerPrize.GetAmounts();
 				}
-				this.m_rows[j].Initialize(leaderboard[j].m_playerId, leaderboard[j].m_playerName, leaderboard[j].m_ranking, leaderboard[j].m_score1, resourceTypes, amounts, containsThisPlayer, flag, animatePrizes);
+				this.m_rows[j].Initialize(leaderboard[j].m_playerId, leaderboard[j].m_playerName, leaderboard[j].m_ranking, leaderboard[j].m_score1, resourceTypes, amounts, containsThisPlayer, showPrizes, animatePrizes);
 				if (this.m_rows[j].gameObject.activeSelf)
 				{
 					continue;
@@ -273,9 +273,9 @@ public partial class MultiplayerEventInfoWithDifficulty : MultiplayerEventInfo
 
 	private void RefreshProgressBar()
 	{
-		bool flag = this.m_lastScore >= this.m_minScore;
+		bool reachedMinScore = this.m_lastScore >= this.m_minScore;
 		this.m_progressComplete.SetActive(false);
-		this.m_progressComplete2.SetActive(flag);
+		this.m_progressComplete2.SetActive(reachedMinScore);
 		// Animate only when the score grew and the bar had not yet reached the minimum. The scroll
 		// area is set to its prize layout right away, before the bar finishes.
 		if (this.m_score > this.m_lastScore && this.m_lastScore < this.m_minScore)
@@ -286,9 +286,9 @@ public partial class MultiplayerEventInfoWithDifficulty : MultiplayerEventInfo
 		}
 		else
 		{
-			this.SetScrollSize(flag);
+			this.SetScrollSize(reachedMinScore);
 		}
-		this.m_progressSection.SetActive(!flag);
+		this.m_progressSection.SetActive(!reachedMinScore);
 		this.SetBarScoreValue(this.m_lastScore);
 	}
 
@@ -345,29 +345,29 @@ public partial class MultiplayerEventInfoWithDifficulty : MultiplayerEventInfo
 			int seasonRanking2 = MultiplayerManager.Instance.SeasonRanking;
 			finalPosition2.text = string.Format(format, seasonRanking2.ToString());
 		}
-		ResourceTypes[] array = null;
-		int[] array2 = null;
-		int num = MultiplayerManager.Instance.SeasonRanking - 1;
-		int num2 = 0;
-		if (num >= 0 && num < MultiplayerManager.Instance.Rewards.Length)
+		ResourceTypes[] rewardTypes = null;
+		int[] rewardAmounts = null;
+		int rewardIndex = MultiplayerManager.Instance.SeasonRanking - 1;
+		int rewardCount = 0;
+		if (rewardIndex >= 0 && rewardIndex < MultiplayerManager.Instance.Rewards.Length)
 		{
-			MultiplayerPrize multiplayerPrize = MultiplayerManager.Instance.Rewards[num];
-			array = multiplayerPrize.GetResourceTypes();
-			array2 = multiplayerPrize.GetAmounts();
-			num2 = array.Length;
+			MultiplayerPrize multiplayerPrize = MultiplayerManager.Instance.Rewards[rewardIndex];
+			rewardTypes = multiplayerPrize.GetResourceTypes();
+			rewardAmounts = multiplayerPrize.GetAmounts();
+			rewardCount = rewardTypes.Length;
 		}
 		// With no prize for this rank, the button reads "next" and claiming only refreshes the
 		// data.
-		if (num2 > 0)
+		if (rewardCount > 0)
 		{
 			this.m_claimButtonText.text = RebornLocalization.Get("_CLAIM");
 			this.m_noRewardsText.enabled = false;
 			for (int i = 0; i < this.m_rewards.Length; i++)
 			{
-				this.m_rewards[i].gameObject.SetActive(i < num2);
-				if (i < num2)
+				this.m_rewards[i].gameObject.SetActive(i < rewardCount);
+				if (i < rewardCount)
 				{
-					this.m_rewards[i].Initialize(array[i], array2[i]);
+					this.m_rewards[i].Initialize(rewardTypes[i], rewardAmounts[i]);
 				}
 			}
 		}
@@ -459,7 +459,7 @@ public partial class MultiplayerEventInfoWithDifficulty : MultiplayerEventInfo
 		bool waiting = true;
 		bool hasShard = false;
 		// Eligibility is taken from the score when the claim starts, not when the server replies.
-		bool flag = this.m_score >= this.m_minScore;
+		bool eligible = this.m_score >= this.m_minScore;
 		float timeOut = 5f;
 		if (silent)
 		{
@@ -489,12 +489,12 @@ public partial class MultiplayerEventInfoWithDifficulty : MultiplayerEventInfo
 		}
 		if (hasShard)
 		{
-			if (flag)
+			if (eligible)
 			{
-				int num = MultiplayerManager.Instance.SeasonRanking - 1;
-				if (num >= 0 && num < MultiplayerManager.Instance.Rewards.Length)
+				int rewardIndex = MultiplayerManager.Instance.SeasonRanking - 1;
+				if (rewardIndex >= 0 && rewardIndex < MultiplayerManager.Instance.Rewards.Length)
 				{
-					MultiplayerPrize multiplayerPrize = MultiplayerManager.Instance.Rewards[num];
+					MultiplayerPrize multiplayerPrize = MultiplayerManager.Instance.Rewards[rewardIndex];
 					if (multiplayerPrize != null)
 					{
 						// A prize with no resources still counts as the end of the tournament for
@@ -550,42 +550,42 @@ public partial class MultiplayerEventInfoWithDifficulty : MultiplayerEventInfo
 		// Duration scales with the gain: 0.5 s per 250 points of m_durationBarAnim, clamped
 		// between m_durationBarAnim2 and 1.25 s. For example, with m_durationBarAnim 0.5, a
 		// 500-point gain takes 1.0 s.
-		float num = this.m_durationBarAnim * (scoreDiff / 250f);
-		num = ((num < this.m_durationBarAnim2) ? this.m_durationBarAnim2 : num);
-		num = ((num > 1.25f) ? 1.25f : num);
-		float num3 = (Time.unscaledTime - this.m_startBarAnim) / num;
-		float num2 = Mathf.Lerp(this.m_lastScore * 1f, this.m_score * 1f, num3);
-		bool flag = false;
-		if (num2 > (float)this.m_score)
+		float duration = this.m_durationBarAnim * (scoreDiff / 250f);
+		duration = ((duration < this.m_durationBarAnim2) ? this.m_durationBarAnim2 : duration);
+		duration = ((duration > 1.25f) ? 1.25f : duration);
+		float progress = (Time.unscaledTime - this.m_startBarAnim) / duration;
+		float barScore = Mathf.Lerp(this.m_lastScore * 1f, this.m_score * 1f, progress);
+		bool crossedMinScore = false;
+		if (barScore > (float)this.m_score)
 		{
-			num2 = (float)this.m_score * 1f;
+			barScore = (float)this.m_score * 1f;
 		}
 		// The bar stops at the minimum even if the score is higher; reaching it ends the animation
 		// and fires the completion effects only on the crossing.
-		if (num2 >= (float)this.m_minScore)
+		if (barScore >= (float)this.m_minScore)
 		{
-			num2 = (float)this.m_minScore;
-			num3 = 1f;
-			flag = (this.m_lastScore < this.m_minScore);
+			barScore = (float)this.m_minScore;
+			progress = 1f;
+			crossedMinScore = (this.m_lastScore < this.m_minScore);
 		}
-		this.m_scoreTmp = Mathf.RoundToInt(num2);
+		this.m_scoreTmp = Mathf.RoundToInt(barScore);
 		this.SetBarScoreValue(this.m_scoreTmp);
 		// Only a finished animation commits m_score as the new saved value; until then OnClose
 		// saves the partial m_scoreTmp.
-		if (num3 >= 1f)
+		if (progress >= 1f)
 		{
 			this.m_lastScore = this.m_score;
 			this.m_updateScoreBar = false;
 			PlayerPrefs.SetInt("MP_LAST_SCORE", this.m_lastScore);
 			PlayerPrefs.Save();
 		}
-		if (flag)
+		if (crossedMinScore)
 		{
 			this.m_progressComplete.SetActive(true);
-			Animation component = this.m_progressSection.GetComponent<Animation>();
-			if (component != null)
+			Animation completeAnimation = this.m_progressSection.GetComponent<Animation>();
+			if (completeAnimation != null)
 			{
-				component.Play();
+				completeAnimation.Play();
 				this.m_finishScoreBar = true;
 				this.m_startBarAnim = Time.unscaledTime;
 			}
@@ -602,8 +602,8 @@ public partial class MultiplayerEventInfoWithDifficulty : MultiplayerEventInfo
 		// This waits 2 s for the completion animation before redrawing rows with animated prizes
 		// and hiding the progress section.
 		float num = 2f;
-		float num2 = (Time.unscaledTime - this.m_startBarAnim) / num;
-		if (num2 >= 1f)
+		float progress = (Time.unscaledTime - this.m_startBarAnim) / num;
+		if (progress >= 1f)
 		{
 			this.RefreshRows(true);
 			this.RefreshProgressBar();
