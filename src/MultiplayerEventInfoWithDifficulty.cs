@@ -68,8 +68,7 @@ public partial class MultiplayerEventInfoWithDifficulty : MultiplayerEventInfo
 			}
 			if (ErrorMessageManager.Instance != null)
 			{
-				string text = "Already claiming prize!";
-				ErrorMessageManager.Instance.ShowError(text, true);
+				ErrorMessageManager.Instance.ShowError("Already claiming prize!", true);
 			}
 		}
 	}
@@ -85,8 +84,7 @@ public partial class MultiplayerEventInfoWithDifficulty : MultiplayerEventInfo
 			}
 			if (ErrorMessageManager.Instance != null)
 			{
-				string text = "Already claiming prize!";
-				ErrorMessageManager.Instance.ShowError(text, true);
+				ErrorMessageManager.Instance.ShowError("Already claiming prize!", true);
 			}
 		}
 	}
@@ -180,9 +178,7 @@ public partial class MultiplayerEventInfoWithDifficulty : MultiplayerEventInfo
 		// A fixed pool of 20 rows; leaderboard entries past the 20th are skipped in RefreshRows.
 		for (int i = 0; i < 20; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.m_rowTemplate, this.m_rowTemplate.transform.parent);
-			MultiplayerRow component = gameObject.GetComponent<MultiplayerRow>();
-			this.m_rows.Add(component);
+			this.m_rows.Add(UnityEngine.Object.Instantiate<GameObject>(this.m_rowTemplate, this.m_rowTemplate.transform.parent).GetComponent<MultiplayerRow>());
 		}
 		this.m_rowTemplate.SetActive(false);
 	}
@@ -331,19 +327,12 @@ public partial class MultiplayerEventInfoWithDifficulty : MultiplayerEventInfo
 		}
 		this.m_errorMessage.enabled = false;
 		this.m_titleText.text = RebornLocalization.Get("TOURNAMENT_ENDED");
-		Text finalPosition = this.m_finalPosition;
-		string original = RebornLocalization.Get("FINAL_POSITION");
-		string oldValue = "[VALUE]";
-		int seasonRanking = MultiplayerManager.Instance.SeasonRanking;
-		finalPosition.text = original.Replace(oldValue, seasonRanking.ToString());
+		this.m_finalPosition.text = RebornLocalization.Get("FINAL_POSITION").Replace("[VALUE]", MultiplayerManager.Instance.SeasonRanking.ToString());
 		// If the localization lookup returned the key itself, the text is unlocalized, so an
 		// English fallback is used.
 		if (this.m_finalPosition.text == "FINAL_POSITION")
 		{
-			Text finalPosition2 = this.m_finalPosition;
-			string format = "Final Position: #{0}";
-			int seasonRanking2 = MultiplayerManager.Instance.SeasonRanking;
-			finalPosition2.text = string.Format(format, seasonRanking2.ToString());
+			this.m_finalPosition.text = string.Format("Final Position: #{0}", MultiplayerManager.Instance.SeasonRanking.ToString());
 		}
 		ResourceTypes[] rewardTypes = null;
 		int[] rewardAmounts = null;
@@ -430,7 +419,6 @@ public partial class MultiplayerEventInfoWithDifficulty : MultiplayerEventInfo
 	{
 		int division = GameFSM.userSaveGame.GetUserInfo().GetDivision(false);
 		this.m_leagueIcon.sprite = m_leagueEvent.GetDivisionInfoAtIndex(division).divisionSmallIcon;
-		string scriptName = "GENERAL_RANKING_LB";
 		// m_lastRanking is static, so every instance shows the last known rank at once while the
 		// new request is pending; -1 means none is known yet.
 		if (m_lastRanking < 0)
@@ -441,7 +429,7 @@ public partial class MultiplayerEventInfoWithDifficulty : MultiplayerEventInfo
 		{
 			this.m_leagueText.text = m_lastRanking.ToString();
 		}
-		GFFOnlineManager.Instance.GetPositionInLeaderBoard(scriptName, delegate(int rank)
+		GFFOnlineManager.Instance.GetPositionInLeaderBoard("GENERAL_RANKING_LB", delegate(int rank)
 		{
 			// The callback can arrive after this object is destroyed; Unity's overloaded null
 			// check catches that before any field is touched.
@@ -523,8 +511,7 @@ public partial class MultiplayerEventInfoWithDifficulty : MultiplayerEventInfo
 	{
 		if (ErrorMessageManager.Instance != null)
 		{
-			string message = RebornLocalization.Get("ERROR_NETWORK");
-			ErrorMessageManager.Instance.ShowError(message, true);
+			ErrorMessageManager.Instance.ShowError(RebornLocalization.Get("ERROR_NETWORK"), true);
 		}
 	}
 
@@ -601,8 +588,7 @@ public partial class MultiplayerEventInfoWithDifficulty : MultiplayerEventInfo
 	{
 		// This waits 2 s for the completion animation before redrawing rows with animated prizes
 		// and hiding the progress section.
-		float num = 2f;
-		float progress = (Time.unscaledTime - this.m_startBarAnim) / num;
+		float progress = (Time.unscaledTime - this.m_startBarAnim) / 2f;
 		if (progress >= 1f)
 		{
 			this.RefreshRows(true);
