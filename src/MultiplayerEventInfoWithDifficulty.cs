@@ -305,12 +305,12 @@ public partial class MultiplayerEventInfoWithDifficulty : MultiplayerEventInfo
 	{
 		// Width is a 52 px base plus 600 px scaled by score over minimum. For example, score 50
 		// with minimum 100 gives 52 + 300 = 352, and reaching the minimum gives 652.
-		this.m_progressBar2.rectTransform.sizeDelta = new Vector2(52f + 600f * (score * 1f / (float)this.m_minScore), this.m_progressBar.rectTransform.sizeDelta.y);
+		this.m_progressBar2.rectTransform.sizeDelta = new Vector2(52f + 600f * (score * 1f / this.m_minScore), this.m_progressBar.rectTransform.sizeDelta.y);
 		this.m_progressBar.enabled = score > 0;
 		this.m_progressBar2.enabled = score > 0;
 		this.m_progressText.text = string.Format("{0} / {1}", score, this.m_minScore);
 		this.m_progressText2.text = string.Format("{0} / {1}", score, this.m_minScore);
-		this.m_progressBar.rectTransform.sizeDelta = new Vector2(52f + 600f * (score * 1f / (float)this.m_minScore), this.m_progressBar.rectTransform.sizeDelta.y);
+		this.m_progressBar.rectTransform.sizeDelta = new Vector2(52f + 600f * (score * 1f / this.m_minScore), this.m_progressBar.rectTransform.sizeDelta.y);
 	}
 
 	private void SetupSeasonEndContent()
@@ -533,7 +533,7 @@ public partial class MultiplayerEventInfoWithDifficulty : MultiplayerEventInfo
 
 	private void UpdateScoreBarAnim()
 	{
-		float scoreDiff = (float)(this.m_score - this.m_lastScore);
+		float scoreDiff = this.m_score - this.m_lastScore;
 		// Duration scales with the gain: 0.5 s per 250 points of m_durationBarAnim, clamped
 		// between m_durationBarAnim2 and 1.25 s. For example, with m_durationBarAnim 0.5, a
 		// 500-point gain takes 1.0 s.
@@ -543,15 +543,15 @@ public partial class MultiplayerEventInfoWithDifficulty : MultiplayerEventInfo
 		float progress = (Time.unscaledTime - this.m_startBarAnim) / duration;
 		float barScore = Mathf.Lerp(this.m_lastScore * 1f, this.m_score * 1f, progress);
 		bool crossedMinScore = false;
-		if (barScore > (float)this.m_score)
+		if (barScore > this.m_score)
 		{
-			barScore = (float)this.m_score * 1f;
+			barScore = this.m_score * 1f;
 		}
 		// The bar stops at the minimum even if the score is higher; reaching it ends the animation
 		// and fires the completion effects only on the crossing.
-		if (barScore >= (float)this.m_minScore)
+		if (barScore >= this.m_minScore)
 		{
-			barScore = (float)this.m_minScore;
+			barScore = this.m_minScore;
 			progress = 1f;
 			crossedMinScore = (this.m_lastScore < this.m_minScore);
 		}
