@@ -129,12 +129,12 @@ public class HeroFightersUnlocks : ScriptableObject
 				}
 			}
 		}
-		ResourceTypes[] array = new ResourceTypes[list.Count];
+		ResourceTypes[] resources = new ResourceTypes[list.Count];
 		for (int i = 0; i < list.Count; i++)
 		{
-			array[i] = list[i];
+			resources[i] = list[i];
 		}
-		return array;
+		return resources;
 	}
 
 	[Serializable]

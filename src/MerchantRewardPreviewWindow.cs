@@ -141,24 +141,24 @@ public partial class MerchantRewardPreviewWindow : GFFWindow
 		Close();
 		// Close every window before the rewards window opens from the city HUD.
 		GFFWindow.CloseAll();
-		CityHud instance = CityHud.Instance;
+		CityHud cityHud = CityHud.Instance;
 		string chestModelPath = chestRewardGenerator.GetChestModelPath();
-		instance.OpenMerchantsRewardsWindow(chestRewardGenerator.GenerateMerchantReward(), chestModelPath);
+		cityHud.OpenMerchantsRewardsWindow(chestRewardGenerator.GenerateMerchantReward(), chestModelPath);
 	}
 
 	public void ShowChest()
 	{
-		StartCoroutine(CityHud.Instance.merchantWindow.CreateChestAsync(chestRewardGenerator.GetChestModelPath(), delegate(GameObject obj)
+		StartCoroutine(CityHud.Instance.merchantWindow.CreateChestAsync(chestRewardGenerator.GetChestModelPath(), delegate(GameObject loadedChest)
 		{
 			// The load is async; if the window was destroyed or hidden meanwhile, drop the loaded
 			// model so it does not leak.
 			if (this == null || !base.gameObject.activeSelf)
 			{
-				Object.Destroy(obj);
+				Object.Destroy(loadedChest);
 			}
 			else
 			{
-				chestInstance = obj;
+				chestInstance = loadedChest;
 				RectTransform renderRect = chestRenderTexture.GetComponent<RectTransform>();
 				// Render texture is sized to the on-screen pixel size of the target rect so the
 				// model is not stretched.
