@@ -85,7 +85,7 @@ public partial class AbstractFighterFXAndSound : MonoBehaviour {
 
 	IEnumerator DelayedPlayEnterArenaFX() {
 		yield return new WaitForSeconds(fxContainer.enterArenaParticlesDelay);
-		GameObject tmpParticle = (GameObject) Instantiate(fxContainer.optionalEnterArenaParticles);
+		GameObject tmpParticle = Instantiate(fxContainer.optionalEnterArenaParticles);
 		tmpParticle.transform.position = transform.position;
 		ParticleSystem tmpParticleSys = tmpParticle.GetComponent<ParticleSystem>();
 		SoundManager.Instance.Play3DSound(fxContainer.optionalEnterArenaSound,transform.position);
@@ -325,7 +325,7 @@ public partial class AbstractFighterFXAndSound : MonoBehaviour {
 			if (fxContainer != null) {
 				//Set particles
 				GameObject pushedParticlePrefab = fxContainer.GetParticles(fxContainer.particlePushDust);
-				pushedParticles = Instantiate(pushedParticlePrefab, fighter.MyTransform.position, pushedParticlePrefab.transform.rotation) as GameObject;
+				pushedParticles = Instantiate(pushedParticlePrefab, fighter.MyTransform.position, pushedParticlePrefab.transform.rotation);
 				pushedParticles.transform.SetParent(fighter.MyTransform, false);
 				pushedParticles.transform.localPosition = Vector3.up*0.2f;
 

@@ -39,7 +39,7 @@ public partial class ActionWorldIcon : MonoBehaviour
         Vector3 pos = _fighter.MyTransform.position;
         if (actionParticles != null)
         {
-            instancedParticles = (ParticleSystem)Instantiate(actionParticles, pos, Quaternion.identity);
+            instancedParticles = Instantiate(actionParticles, pos, Quaternion.identity);
             // Particles are parented to the fighter, not the icon, so they must be destroyed
             // explicitly on removal.
             instancedParticles.transform.parent = _fighter.MyTransform;

@@ -32,7 +32,7 @@ public partial class Blackboard : MonoBehaviour
                     if (blackboard == null)
                         return null;
 
-                    Instance = (Blackboard)Instantiate(blackboard);
+                    Instance = Instantiate(blackboard);
                     // The clone keeps the asset's name instead of Unity's "(Clone)" suffix.
                     Instance.name = blackboard.name;
                     DontDestroyOnLoad(Instance.gameObject);

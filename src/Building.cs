@@ -889,7 +889,7 @@ public partial class Building : AbstractEntity
             }
         }
 
-        GameObject newObject = (GameObject)Instantiate(newModel);
+        GameObject newObject = Instantiate(newModel);
         newObject.name = newObject.name.Replace("(Clone)", string.Empty);
         newObject.transform.parent = transform;
         newObject.transform.localPosition = Vector3.zero;
@@ -967,7 +967,7 @@ public partial class Building : AbstractEntity
     {
         if (updateSignboard == null)
         {
-            updateSignboard = (GameObject)GameObject.Instantiate(CityManager.Instance.updateSignboard);
+            updateSignboard = GameObject.Instantiate(CityManager.Instance.updateSignboard);
             updateSignboard.transform.parent = transform;
         }
 

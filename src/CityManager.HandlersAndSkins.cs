@@ -140,7 +140,7 @@ public partial class CityManager : MonoBehaviour {
 			if (removeObstacleParticles != null)
 			{
 				// Spawn the particle system for cleanup
-				GameObject _fx = Instantiate(removeObstacleParticles) as GameObject;
+				GameObject _fx = Instantiate(removeObstacleParticles);
 				_fx.transform.position = _obstacle.transform.position;
 				ParticleSystem.MainModule _fxMain = _fx.GetComponent<ParticleSystem>().main;
 				// The effect object is destroyed after its particles' start lifetime, which

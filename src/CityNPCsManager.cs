@@ -117,7 +117,7 @@ public partial class CityNPCsManager : MonoBehaviour
         // placement is done later by Warp.
         if (UnityEngine.AI.NavMesh.SamplePosition(_randomNavmeshPoint, out _hitCast, 100, 1))
         {
-            GameObject _newNpc = Instantiate(npcPrefabs[_typeIndex], _hitCast.position, Quaternion.identity) as GameObject;
+            GameObject _newNpc = Instantiate(npcPrefabs[_typeIndex], _hitCast.position, Quaternion.identity);
             _newNpc.name = string.Format("{0}_{1}", npcPrefabs[_typeIndex].name, _index);
             npcInstances.Add(_newNpc.GetComponent<CityNPC>());
             _newNpc.GetComponentInChildren<SkinnedMeshRenderer>().material.color = _color;

@@ -64,7 +64,7 @@ public partial class ClanWarsTeamPlayerScoreInfo : MonoBehaviour
             {
                 position++;
 
-                ClanWarsPlayerScoreInfo sc = (ClanWarsPlayerScoreInfo)Instantiate(playerScoreTemplate);
+                ClanWarsPlayerScoreInfo sc = Instantiate(playerScoreTemplate);
                 sc.gameObject.SetActive(true);
                 sc.transform.SetParent(content);
                 // Resets the scale after reparenting so rows keep their size under the content's
