@@ -46,7 +46,7 @@ public partial class BuildInfirmaryTutorial : CityTutorial
 				{
 					// Removing at i and then decrementing i re-checks the element that shifted
 					// into that slot.
-					if (_tasks.Count > 0 && (Object) _tasks[i].GetTarget() == null)
+					if (_tasks.Count > 0 && _tasks[i].GetTarget() == null)
 					{
 						_tasks.RemoveAt(i);
 						i--;

@@ -11,11 +11,11 @@ public partial class CityHudFactory : MonoBehaviour
 	{
 		// Only one CityHud is kept; a later factory just fills in the 3D user name if the existing
 		// HUD lacks one.
-		if (CityHud.Instance == (CityHud)null)
+		if (CityHud.Instance == null)
 		{
 			Create();
 		}
-		else if (CityHud.Instance.userName3d == (Text)null)
+		else if (CityHud.Instance.userName3d == null)
 		{
 			CityHud.Instance.userName3d = m_userName3d;
 		}
@@ -26,7 +26,7 @@ public partial class CityHudFactory : MonoBehaviour
 	{
 		// A HUD whose root is inactive is replayed through its level-loaded handler with the
 		// current scene index so it can set itself up for this scene.
-		if (CityHud.Instance != (CityHud)null && !CityHud.Instance.transform.root.gameObject.activeSelf)
+		if (CityHud.Instance != null && !CityHud.Instance.transform.root.gameObject.activeSelf)
 		{
 			Scene s = SceneManager.GetActiveScene();
 			CityHud.Instance.OnLevelWasLoaded(s.buildIndex);
@@ -39,20 +39,20 @@ public partial class CityHudFactory : MonoBehaviour
 		// Any failure below (missing resource, failed instantiate, no CityHud component) returns
 		// quietly and leaves no HUD.
 		UnityEngine.Object cityHudPrefab = Resources.Load("CityHud");
-		if (cityHudPrefab == (UnityEngine.Object)null)
+		if (cityHudPrefab == null)
 		{
 			return;
 		}
 
 		GameObject newCityHud = (GameObject)UnityEngine.Object.Instantiate(cityHudPrefab);
-		if (newCityHud == (GameObject)null)
+		if (newCityHud == null)
 		{
 			return;
 		}
 
 		newCityHud.name = "CityHud";
 		CityHud cityHud = newCityHud.GetComponentInChildren<CityHud>();
-		if (cityHud == (CityHud)null)
+		if (cityHud == null)
 		{
 			return;
 		}
@@ -60,7 +60,7 @@ public partial class CityHudFactory : MonoBehaviour
 		cityHud.userName3d = m_userName3d;
 		// If the city finished setup before this HUD existed, the end-of-initialization handler is
 		// run now by hand.
-		if (CityManager.Instance != (CityManager)null && CityManager.Instance.IsSetup)
+		if (CityManager.Instance != null && CityManager.Instance.IsSetup)
 		{
 			cityHud.HandleOnEndedInitialization();
 		}

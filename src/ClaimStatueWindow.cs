@@ -8,7 +8,7 @@ public partial class ClaimStatueWindow : YesNoWindow
 	public void SetClaimOrbs(SculptorStatue _statue)
 	{
 		// A null statue leaves the shown orbs unchanged.
-		if (_statue != (SculptorStatue)null)
+		if (_statue != null)
 		{
 			SetClaimOrbs(_statue.GetClaimOrbs());
 		}
