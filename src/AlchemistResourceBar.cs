@@ -67,7 +67,7 @@ public partial class AlchemistResourceBar : MonoBehaviour
 		GFFResourcesCollection resource = new GFFResourcesCollection();
 		resource.type = m_resourceType;
 		resource.quantity = GetRealValue(m_resourceSlider.value);
-		((ResourcesManager<ResourceTypes>)GFFResourcesManager.Instance).TrySubstract(resource, null);
+		GFFResourcesManager.Instance.TrySubstract(resource, null);
 		EventTracker.Instance.RemoveResource(resource.type, resource.quantity, EventTracker.ResourcesEventsTypes.Alchemist, "Alchemist");
 		m_resourceSlider.value = 0;
 		Initialize(m_building);

@@ -18,7 +18,7 @@ public partial class CityLevelUpWindow : GFFWindow
         if (this.chestRewardInstance == null)
         {
             this.chestRewardsWindowInstance = UnityEngine.Object.Instantiate<ChestRewardsWindow>(this.chestRewardsWindowPrefab);
-            this.chestRewardsWindowInstance.transform.SetParent((Transform) this.rewardsWindowAnchor, false);
+            this.chestRewardsWindowInstance.transform.SetParent(this.rewardsWindowAnchor, false);
             this.chestRewardsWindowInstance.gameObject.SetActive(false);
         }
         this.medalOriginalPos = this.medal.transform.localPosition;

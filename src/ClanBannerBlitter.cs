@@ -157,7 +157,7 @@ public static partial class ClanBannerBlitter {
             {
                 // Swatch indices go into the red and green channels of the material color; blue
                 // and alpha stay at 255.
-                blitter.color = (Color32)new Color32(ConvertSwatchIndex(data[i].swatch1, swatchCount), ConvertSwatchIndex(data[i].swatch2, swatchCount), 255, 255);
+                blitter.color = new Color32(ConvertSwatchIndex(data[i].swatch1, swatchCount), ConvertSwatchIndex(data[i].swatch2, swatchCount), 255, 255);
                 blitter.SetTexture("_MaskTex", data[i].maskTexture);
 
                 Graphics.Blit(currentRenderTarget, rt, blitter);

@@ -70,7 +70,7 @@ public class CombatEvaluator : MonoBehaviour
                 FighterData enemyFigtherData = FighterManager.Instance.GenerateAIFighterData(fighterInput.type, combatManager.MatchSnapshot.lootMetaLevel, fighterInput.power, false, 1.0f, fighterInput.fighterPreset, false, 0);
 
                 // Add fighter to combat area
-                CombatManager.Instance.AddPlayerFighterManually(enemyFigtherData, fighterInput.position, Quaternion.LookRotation(fighterInput.lookDirection), true, (Action<AbstractFighter>)(obj =>
+                CombatManager.Instance.AddPlayerFighterManually(enemyFigtherData, fighterInput.position, Quaternion.LookRotation(fighterInput.lookDirection), true, obj =>
                     {
                         // Start the combat only when all fighters are ready
                         counter++;
@@ -80,7 +80,7 @@ public class CombatEvaluator : MonoBehaviour
                         {
                             StartCoroutine(DelayedCombatStart());
                         }
-                    })
+                    }
                 );
             }
         }

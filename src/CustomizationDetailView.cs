@@ -78,7 +78,7 @@ public partial class CustomizationDetailView : MonoBehaviour
 
         m_parent.InstantiateAndRenderFighter(
             m_parent.Fighter,
-            ((Transform)this.m_fighterImg.transform) as RectTransform,
+            this.m_fighterImg.transform as RectTransform,
             onFighterRendered
         );
 
