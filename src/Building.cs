@@ -471,7 +471,7 @@ public partial class Building : AbstractEntity
     {
         // A missing task property counts as max level. Otherwise the level count of the property
         // is the cap; for example, with 5 levels, level 5 is max.
-        return buildTaskProperty == null ? true : GetLevel() >= buildTaskProperty.levels.Length;
+        return buildTaskProperty == null || GetLevel() >= buildTaskProperty.levels.Length;
     }
 
     /// <summary>

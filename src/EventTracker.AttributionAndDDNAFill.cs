@@ -546,13 +546,13 @@ public partial class EventTracker : MonoBehaviour
             // Once StatueTutorial is done, every fighter must be at full health; Mathf.Max makes
             // an empty roster need one healthy fighter, so it fails. Before that tutorial the
             // health check is skipped, and with no Tutorial instance the result stays false.
-            value = Tutorial.Instance.isTutorialDone<StatueTutorial>() ? idxHealthy >= Mathf.Max(1, GameFSM.gameData.fighters.Count) : true;
+            value = !Tutorial.Instance.isTutorialDone<StatueTutorial>() || idxHealthy >= Mathf.Max(1, GameFSM.gameData.fighters.Count);
         }
 
 
         // Combat needs at least one idle fighter (current task NONE) and at least one unstarred
         // story mission or random match; only then does the tutorial and health result decide.
-        return (missionCount > 0 || randomMissionsCount > 0) && foundIdle ? value : false;
+        return (missionCount > 0 || randomMissionsCount > 0) && foundIdle && value;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
