@@ -53,7 +53,7 @@ public partial class AlchemistResourceBar : MonoBehaviour
 	public void SetMaxValue(bool storageCapacity)
 	{
 		if (storageCapacity)
-			m_resourceSlider.maxValue = (float)(GFFResourcesManager.Instance.GetResource(m_resourceType, true) / m_ratio);
+			m_resourceSlider.maxValue = GFFResourcesManager.Instance.GetResource(m_resourceType, true) / m_ratio;
 		else
 			m_resourceSlider.maxValue = m_resourceSlider.value;
 	}

@@ -567,7 +567,7 @@ public partial class CityManager : MonoBehaviour {
 							// Reports the share of the request that was filled as a percentage: 3
 							// donated of 4 requested gives 75. A zero or missing total on either
 							// side reports 0 instead of dividing by zero.
-							EventTracker.Instance.DonateRequestFinish(((float)totalDonated / (float)totalRequested) * 100.0f);
+							EventTracker.Instance.DonateRequestFinish(((float)totalDonated / totalRequested) * 100.0f);
 						}
 						else
 						{

@@ -52,15 +52,15 @@ public class ClanBanner
 		byte[] array = ByteTool.Base64ToBytes(base64Str);
 		if (array.Length >= 9)
 		{
-			this.shape = (int)array[0];
-			this.pattern = (int)array[1];
-			this.icon = (int)array[2];
-			this.frame = (int)array[3];
-			this.patternSwatch1 = (int)array[4];
-			this.patternSwatch2 = (int)array[5];
-			this.trimSwatch = (int)array[6];
-			this.iconSwatch1 = (int)array[7];
-			this.iconSwatch2 = (int)array[8];
+			this.shape = array[0];
+			this.pattern = array[1];
+			this.icon = array[2];
+			this.frame = array[3];
+			this.patternSwatch1 = array[4];
+			this.patternSwatch2 = array[5];
+			this.trimSwatch = array[6];
+			this.iconSwatch1 = array[7];
+			this.iconSwatch2 = array[8];
 			this.isEmpty = false;
 		}
 	}
@@ -70,7 +70,7 @@ public class ClanBanner
 	{
 		// Maps a swatch index onto a descending 0..255 scale, e.g. index 2 of 5 gives 255 - 2*51 =
 		// 153. A swatchCount of 0 makes the step infinite.
-		return (byte)Mathf.Clamp(255f - (float)swatchIndex * (255f / (float)swatchCount), 0f, 255f);
+		return (byte)Mathf.Clamp(255f - swatchIndex * (255f / swatchCount), 0f, 255f);
 	}
 
 	public int shape;

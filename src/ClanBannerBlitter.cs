@@ -204,6 +204,6 @@ public static partial class ClanBannerBlitter {
     public static byte ConvertSwatchIndex(byte swatch, int count) {
 
         //flip the values, so 0 (default and does not change the original color is at index 255)
-        return (byte)Mathf.Clamp(255 - swatch * (255f / (float)count), 0, 255);
+        return (byte)Mathf.Clamp(255 - swatch * (255f / count), 0, 255);
     }
 }

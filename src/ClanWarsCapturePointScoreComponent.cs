@@ -279,8 +279,8 @@ public partial class ClanWarsCapturePointScoreComponent : MonoBehaviour
 
         // The fill is a fraction of the cap clamped to 0..1, while the text can still show scores
         // above the cap. Example: 150 of cap 100 fills fully and reads "150/100".
-        float animatedScoreValue = Mathf.Clamp01((float)_teamScore / (float)(maxPoints));
-        float initialValue = Mathf.Clamp01((float)(initialScore) / (float)(maxPoints));
+        float animatedScoreValue = Mathf.Clamp01((float)_teamScore / maxPoints);
+        float initialValue = Mathf.Clamp01((float)(initialScore) / maxPoints);
         // ANIMATE CLAMP TEXT
         Tweener sectionLabelTween = DOTween.To(
                 () => { return initialScore; }, x => { initialScore = x; },
@@ -326,8 +326,8 @@ public partial class ClanWarsCapturePointScoreComponent : MonoBehaviour
         clampTextLabel.text = string.Format("{0}/{1}",
             _score.ToString(), _maxPoints.ToString());
         deadZoneTextLabel.text = _deadPoints.ToString();
-        barSlider.value = Mathf.Clamp01((float)_score / (float)_maxPoints);
+        barSlider.value = Mathf.Clamp01((float)_score / _maxPoints);
         // This value is not clamped, and a cap of 0 would make these divisions non-finite.
-        deadZoneBarSlider.value = (float)_deadPoints / (float)_maxPoints;
+        deadZoneBarSlider.value = (float)_deadPoints / _maxPoints;
     }
 }

@@ -40,6 +40,6 @@ public partial class ClanWarsDynamicScoreCounter : MonoBehaviour
         { value = lastScore; }
 
         lastScore = value;
-        myText.text = Mathf.FloorToInt((float)value).ToString();
+        myText.text = Mathf.FloorToInt(value).ToString();
     }
 }

@@ -78,15 +78,15 @@ public partial class ClanWarsLastWarInfoSection : MonoBehaviour
 		// stays at least 1. For example, 10 * 0.25 gives 3.
 		if (myTeam.warPoints < enemyTeam.warPoints)
 		{
-			bronzeReward = Mathf.CeilToInt((float)bronzeReward * ClanWarsManager.PERCENTAGE_OF_REWARD_WHEN_LOSS);
-			silverReward = Mathf.CeilToInt((float)silverReward * ClanWarsManager.PERCENTAGE_OF_REWARD_WHEN_LOSS);
-			goldReward = Mathf.CeilToInt((float)goldReward * ClanWarsManager.PERCENTAGE_OF_REWARD_WHEN_LOSS);
+			bronzeReward = Mathf.CeilToInt(bronzeReward * ClanWarsManager.PERCENTAGE_OF_REWARD_WHEN_LOSS);
+			silverReward = Mathf.CeilToInt(silverReward * ClanWarsManager.PERCENTAGE_OF_REWARD_WHEN_LOSS);
+			goldReward = Mathf.CeilToInt(goldReward * ClanWarsManager.PERCENTAGE_OF_REWARD_WHEN_LOSS);
 		}
 		else if (myTeam.warPoints == enemyTeam.warPoints)
 		{
-			bronzeReward = Mathf.CeilToInt((float)bronzeReward * ClanWarsManager.PERCENTAGE_OF_REWARD_WHEN_DRAW);
-			silverReward = Mathf.CeilToInt((float)silverReward * ClanWarsManager.PERCENTAGE_OF_REWARD_WHEN_DRAW);
-			goldReward = Mathf.CeilToInt((float)goldReward * ClanWarsManager.PERCENTAGE_OF_REWARD_WHEN_DRAW);
+			bronzeReward = Mathf.CeilToInt(bronzeReward * ClanWarsManager.PERCENTAGE_OF_REWARD_WHEN_DRAW);
+			silverReward = Mathf.CeilToInt(silverReward * ClanWarsManager.PERCENTAGE_OF_REWARD_WHEN_DRAW);
+			goldReward = Mathf.CeilToInt(goldReward * ClanWarsManager.PERCENTAGE_OF_REWARD_WHEN_DRAW);
 		}
 		bronzeRewardText.text = bronzeReward.ToString();
 		silverRewardText.text = silverReward.ToString();

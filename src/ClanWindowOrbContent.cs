@@ -178,7 +178,7 @@ public partial class ClanWindowOrbContent : ClanWindowBaseContent
         }
         else if(quantityFrom <= minLevelOrbCost)
         {
-            return (float)quantityFrom / (float)minLevelOrbCost;
+            return (float)quantityFrom / minLevelOrbCost;
         }
         else
         {

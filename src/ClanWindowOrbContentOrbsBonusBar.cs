@@ -98,7 +98,7 @@ public partial class ClanWindowOrbContentOrbsBonusBar : MonoBehaviour
         // the arrays.
         if (_realLevelsWithQuatity < 5)
         {
-            levelSliders[_realLevelsWithQuatity].value = _levelsWithQuatity - (float)_realLevelsWithQuatity;
+            levelSliders[_realLevelsWithQuatity].value = _levelsWithQuatity - _realLevelsWithQuatity;
             levelSliders[_realLevelsWithQuatity].fillRect.GetComponent<UnityEngine.UI.Image>().color = filledLevel;
         }
 

@@ -270,7 +270,7 @@ public class OrbRequest
 		int maxDonations = MAX_DONATIONS;
 		Action<Perk, Perk.Data> call = delegate (Perk perk, Perk.Data perkData)
 		{
-			float maxAmount = (float)MAX_DONATIONS * perkData.bonusValue;
+			float maxAmount = MAX_DONATIONS * perkData.bonusValue;
 			maxDonations += Mathf.RoundToInt(maxAmount);
 		};
 		PerksManager.instance.PerkAction(PerkType.StructureOverdrive, call, delegate () { });

@@ -31,7 +31,7 @@ public class CombatRandom
         seedsDictionary[ID] = seed;
 
         // Return a value between 0 and 32767
-        int next = (int)((int)(seed / 65536) % 32768);
+        int next = (int)(seed / 65536) % 32768;
 
         if (string.IsNullOrEmpty(context))
             context = "empty";
@@ -43,7 +43,7 @@ public class CombatRandom
     {
         float r = RandInt(ID, context);
         // Divides by 32767, the largest RandInt value, so 1.0 can be returned.
-        return (r / (float)(32767));
+        return (r / 32767);
     }
 
     public static int Range(string ID, int min, int max, string context)

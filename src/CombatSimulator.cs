@@ -116,7 +116,7 @@ public class CombatSimulator : MonoBehaviour {
 
         // Only attackers are scaled, by the ratio of group sizes. Three attackers against two
         // defenders multiply each attacker's power by 1.5.
-        float PowerMultiplier = (float)_attackers.Length / (float)_defenders.Length;
+        float PowerMultiplier = (float)_attackers.Length / _defenders.Length;
 
         foreach (FighterSimulatorData fighter in _attackers) {
             fighter.power *= PowerMultiplier;

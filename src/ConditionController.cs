@@ -211,7 +211,7 @@ public partial class ConditionController : MonoBehaviour {
         turns = Mathf.Abs(turns);
         turnsCounter -= turns;
         turnsCounter = Mathf.Clamp(turnsCounter, 0, int.MaxValue);
-        SetCounters((int)turnsCounter);
+        SetCounters(turnsCounter);
         foreach (AbstractDamageConditionAction conditionAction in conditionActionsInstances) {
             conditionAction.ConditionTurnStepAction(damageModifierValuePair, Executer, Target);
         }

@@ -57,7 +57,7 @@ public partial class DamageCondition : ScriptableObject
 		public bool DoSaveRoll(float _chanceModifier, int _defenderPower, int _attackerPower, out bool savedByFighterModifiers, out bool savedByFighterPower)
 		{
 			// A defender power of zero gives an infinite or NaN ratio for the curve.
-			float powerRatio = (float)_attackerPower / (float)_defenderPower;
+			float powerRatio = (float)_attackerPower / _defenderPower;
 			float curveFactor = FighterManager.Instance.saveRollChancesByPowerDifference.Evaluate(powerRatio);
 			float powerChance = Mathf.Clamp01(chance * 2f * curveFactor);
 			float saveChance = Mathf.Clamp01(powerChance * _chanceModifier);

@@ -188,7 +188,7 @@ public partial class DoNewVersionOperations : MonoBehaviour
 				// Keeps the fighter's fractional progress through the current level under the new
 				// experience curve. For example, accumulated 100, next 200 and progress 0.5 give
 				// 150, rounded up.
-				float newXp = Mathf.Lerp((float)accumulatedExpInSpecificLevel, (float)totalExpToNextLevel, expProgress);
+				float newXp = Mathf.Lerp(accumulatedExpInSpecificLevel, totalExpToNextLevel, expProgress);
 				fighterData.ModifyXp(Mathf.CeilToInt(newXp));
 				if (fighterData.visualPrefab.Contains("1"))
 				{
@@ -753,7 +753,7 @@ public partial class DoNewVersionOperations : MonoBehaviour
 			
 			// Try to modify the fame according fame difference between the two versions
 			LeagueEvent.DivisionInfo newDivision = newLeagueEvent.GetDivisionInfoAtIndex(division);
-			int fame = (int)Mathf.Lerp((float)newDivision.fameToFallDivision, (float)newDivision.fameToAscendDivision, progress);
+			int fame = (int)Mathf.Lerp(newDivision.fameToFallDivision, newDivision.fameToAscendDivision, progress);
 			// Fame is never negative.
 			fame = Mathf.Max(0, fame);
 			
