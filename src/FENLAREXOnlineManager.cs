@@ -1971,7 +1971,7 @@ public partial class GFFOnlineManager : MonoBehaviour
         if (!InternetAvailable)
         {
             if (_OnComplete != null)
-                _OnComplete((BanInfo)null);
+                _OnComplete(null);
             return;
         }
 

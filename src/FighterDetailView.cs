@@ -753,7 +753,7 @@ public partial class FighterDetailView : MonoBehaviour {
 					{
 						// For DUAL_WEAPON the left hand gets a separate instance of the right-hand
 						// item, since one object cannot sit in two slots.
-						var leftShield = GameObject.Instantiate(_equipableItemGo) as EquipableItem;
+						var leftShield = GameObject.Instantiate(_equipableItemGo);
 						equipment.EquipItem(leftShield, SlotType.LeftWeapon);
 					}
 					else if(_slotCopy == SlotType.Head)
@@ -947,7 +947,7 @@ public partial class FighterDetailView : MonoBehaviour {
 
 			// Each change spawns a copy of the label that scales, drifts, fades and destroys
 			// itself once the move tween completes after 1.3 s.
-			_newText = Instantiate(_text) as Text;
+			_newText = Instantiate(_text);
 			_newText.text = _stringValue;
 			_newText.color = _color;
 			

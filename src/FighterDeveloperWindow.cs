@@ -362,7 +362,7 @@ public partial class FighterDeveloperWindow : MonoBehaviour
                                                 // by ascending rarity when meta-levels are equal.
                                                 allWeapons.Sort((x, y) => {
                                                     if (x.equipmentInfo.lootMetalevel == y.equipmentInfo.lootMetalevel)
-                                                        return (int)(x.equipmentInfo.rarity - y.equipmentInfo.rarity);
+                                                        return x.equipmentInfo.rarity - y.equipmentInfo.rarity;
                                                     return x.equipmentInfo.lootMetalevel - y.equipmentInfo.lootMetalevel;
                                                 });
                                                                                                                                                                                            

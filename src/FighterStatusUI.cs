@@ -277,7 +277,7 @@ public partial class FighterStatusUI : MonoBehaviour
             m_combatFighterInfo.hardButton.Initialize(string.Empty, context, HardButtonPush, 0);
         }
         else if (m_task != null) {
-            m_combatFighterInfo.hardButton.Initialize((float)m_task.GetRemainingSeconds(), string.Empty, context, HardButtonPush);
+            m_combatFighterInfo.hardButton.Initialize(m_task.GetRemainingSeconds(), string.Empty, context, HardButtonPush);
         }
         else
         {

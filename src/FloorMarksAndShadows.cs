@@ -167,7 +167,7 @@ public partial class FloorMarksAndShadows : MonoBehaviour
 
 
 
-			blobShadowLeft = Instantiate(blobShadow) as GameObject;
+			blobShadowLeft = Instantiate(blobShadow);
 
 			blobShadowLeft.transform.parent = transform;
 
@@ -175,7 +175,7 @@ public partial class FloorMarksAndShadows : MonoBehaviour
 
 
 
-			blobShadowRight = Instantiate(blobShadow) as GameObject;
+			blobShadowRight = Instantiate(blobShadow);
 
 			blobShadowRight.transform.parent = transform;
 
@@ -419,7 +419,7 @@ public partial class FloorMarksAndShadows : MonoBehaviour
 
         if (_newState == fighter.pushedState)
         {
-            GameObject pushmarks = Instantiate(marksController.pushMarks) as GameObject;
+            GameObject pushmarks = Instantiate(marksController.pushMarks);
             pushmarks.GetComponent<PushMarks>().Initialize(transform, fighter, marksController.pushMarksColor);
 
             if (OnStep != null)

@@ -182,7 +182,7 @@ public partial class Forge : Building
             int dineroGARDAAA = GFFResourcesManager.Instance.ConvertToHardCoin(ResourceTypes.GOLD, guardarMoney);
             int forgePersoConcreto = GFFResourcesManager.Instance.ConvertToHardCoin(ResourceTypes.FORGESTONE, 1);
 
-            int tokenGuardat = Mathf.RoundToInt((float)dineroGARDAAA / (float)forgePersoConcreto);
+            int tokenGuardat = Mathf.RoundToInt((float)dineroGARDAAA / forgePersoConcreto);
 
             costForgeStone += tokenGuardat;
             cost = currentCapacity;

@@ -26,7 +26,7 @@ public partial class GFFAchievementWindow : GFFWindow
 
         foreach (AchievementMission mission in achievements)
         {
-            GameObject go = Instantiate(predeterminateAchievement.gameObject) as GameObject;
+            GameObject go = Instantiate(predeterminateAchievement.gameObject);
             go.transform.SetParent(gridAchievement, false);       
             go.GetComponent<GFFAchievementInfo>().Initialize(mission);
             achievementsInfo.Add(go.GetComponent<GFFAchievementInfo>());
@@ -120,17 +120,17 @@ public partial class GFFAchievementWindow : GFFWindow
         {
             for (int j = i + 1; j < mylist.Count; j++)
             {
-                AchievementMission mA = (AchievementMission)mylist[i];
-                AchievementMission mB = (AchievementMission)mylist[j];
+                AchievementMission mA = mylist[i];
+                AchievementMission mB = mylist[j];
 
-                AchievementMission m1 = mA as AchievementMission;
-                AchievementMission m2 = mB as AchievementMission;
+                AchievementMission m1 = mA;
+                AchievementMission m2 = mB;
 
                 if (m1 == null || m2 == null)
                     continue;
                 else if (m2.GetProgress() > m1.GetProgress())
                 {
-                    AchievementMission temp = (AchievementMission)mylist[i];
+                    AchievementMission temp = mylist[i];
                     mylist[i] = mylist[j];
                     mylist[j] = temp;
                 }

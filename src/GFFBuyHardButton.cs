@@ -137,7 +137,7 @@ public partial class GFFBuyHardButton : MonoBehaviour {
 			{
 				// Only busy tasks add their remaining time to the cost; others count as zero.
 				if (taskT.status == Status.PROGRESS)
-					this.FinishOtherTasksCost += GFFResourcesManager.Instance.ConvertToHardCoin((float)taskT.GetRemainingSeconds ());
+					this.FinishOtherTasksCost += GFFResourcesManager.Instance.ConvertToHardCoin(taskT.GetRemainingSeconds ());
 			}
 		}
 

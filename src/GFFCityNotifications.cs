@@ -368,7 +368,7 @@ public partial class GFFCityNotifications : MonoBehaviour {
             // This is an exact type match, so subclasses of EquipableItemData are never counted.
             if (item.GetType() == typeof(EquipableItemData))
             {
-                var equip = (EquipableItemData)item;
+                var equip = item;
                 var prefab = GFFEquipableItemManager.Instance.GetItemPrefabObjectData(equip.objPath);
                 var fighters = CityManager.Instance.GetAllFighters();
                 var hasLeftItEquipped = false;

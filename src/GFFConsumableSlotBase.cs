@@ -38,7 +38,7 @@ public partial class GFFConsumableSlotBase : GFFSlotUI
 
         // Assumes the prefab is a ConsumableItemPrefab; any other type gives null and fails on the
         // next line.
-        ConsumableItemPrefab consumableItem = itemInfoPrefab as ConsumableItemPrefab;
+        ConsumableItemPrefab consumableItem = itemInfoPrefab;
         Color rarityColor = GFFConsumableItemManager.Instance.GetColorForRarity(consumableItem.GetConsumableItemDefinition().rarity);
         border.color = rarityColor;
 

@@ -102,7 +102,7 @@ public partial class GFFConsumableStorehouseSlotBase : GFFSlotUI
 		}
 		// Refreshed before hooking onShow, so the icon reflects the new item when this slot is
 		// reused for another entry.
-		if ((UnityEngine.Object)icon.GetComponent<ScrollAutoHideElement>() != (UnityEngine.Object)null)
+		if (icon.GetComponent<ScrollAutoHideElement>() != null)
 		{
 			icon.GetComponent<ScrollAutoHideElement>().ForceRefresh();
 		}

@@ -254,7 +254,7 @@ public partial class GFFForgeWindow : GFFWindow
         {
             // The chosen weapon travels as "itemData", the only key
             // SelectSecondaryItemsState.Enter reads.
-            ChangeState(((FSM.FSMState)myOwner.selectSecondaryItemState), new Hashtable { { "itemData", _itemData } });
+            ChangeState(myOwner.selectSecondaryItemState, new Hashtable { { "itemData", _itemData } });
         }
     }
 

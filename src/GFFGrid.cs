@@ -755,7 +755,7 @@ public partial class GFFGrid : MonoBehaviour
         List<HexCoord> _squaresInLineDirection = new List<HexCoord>();
         int _multiplier;
 
-        for (_multiplier = 1; _multiplier <= (int)_length; _multiplier++)
+        for (_multiplier = 1; _multiplier <= _length; _multiplier++)
         {
             HexCoord _lineDirectionResult;
             HexCoord _vectorResult;

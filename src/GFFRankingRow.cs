@@ -155,7 +155,7 @@ public partial class GFFRankingRow : MonoBehaviour
         facebookPicture = new Texture2D(25, 25);
         www.LoadImageIntoTexture(facebookPicture);
         // The sprite rect is read after loading so that it covers the whole downloaded image.
-        Rect rect = new Rect(0f, 0f, (float)facebookPicture.width, (float)facebookPicture.height);
+        Rect rect = new Rect(0f, 0f, facebookPicture.width, facebookPicture.height);
         profileFacebookPic.sprite = Sprite.Create(facebookPicture, rect, new Vector2(0.5f, 0.5f), 100f);
         profileFacebookPic.enabled = true;
         profileFacebookBorder.enabled = true;

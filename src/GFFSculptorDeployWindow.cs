@@ -125,7 +125,7 @@ public partial class GFFSculptorDeployWindow : GFFWindow
         SetDynamicInfo();
         m_cancelButton.gameObject.SetActive(true);
         m_buildingImg.sprite = m_sculptorStatue.GetStatueIcon();
-        m_quickBuildButton.Initialize((float)task.GetRemainingSeconds(), m_sculptorStatue.nameKey, "Building Selected Quick Complete", OnQuickComplete);
+        m_quickBuildButton.Initialize(task.GetRemainingSeconds(), m_sculptorStatue.nameKey, "Building Selected Quick Complete", OnQuickComplete);
         
         // Loops until one second or less remains, so the wait state appears up to a second before
         // the task itself reaches zero.

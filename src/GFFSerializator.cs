@@ -34,7 +34,7 @@ public class GFFSerializator<T> where T : new() {
     public static T Deserialize(byte[] _object, TypeNameHandling? _typeNameHandling = null) {
         var str = System.Text.Encoding.UTF8.GetString(_object);
         // Without a type name handling the default settings are used.
-        return _typeNameHandling.HasValue ? GFFSerializator<T>.Deserialize(str, _typeNameHandling.Value) : GFFSerializator<T>.Deserialize(str, (JsonSerializerSettings)null);
+        return _typeNameHandling.HasValue ? GFFSerializator<T>.Deserialize(str, _typeNameHandling.Value) : GFFSerializator<T>.Deserialize(str, null);
 
     }
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -103,7 +103,7 @@ public partial class GameOfferWindowThreeOffersLayout : MonoBehaviour
 						// A download that finishes after the window was closed is dropped.
 						if (base.gameObject.activeInHierarchy)
 						{
-								Sprite sprite = Sprite.Create(_image, new Rect(0f, 0f, (float)_image.width, (float)_image.height), new Vector2(0.5f, 0.5f));
+								Sprite sprite = Sprite.Create(_image, new Rect(0f, 0f, _image.width, _image.height), new Vector2(0.5f, 0.5f));
 								if (sprite != null)
 								{
 										this.eventBackground.gameObject.SetActive(true);

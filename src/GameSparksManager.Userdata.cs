@@ -485,7 +485,7 @@ public partial class GameSparksManager : MonoBehaviour {
             if (callback != null)
             {
                 // The callback receives true on failure, the opposite of a success flag.
-                callback.Invoke(((LogEventResponse)response).HasErrors);
+                callback.Invoke(response.HasErrors);
             }
         });
     }
@@ -700,7 +700,7 @@ public partial class GameSparksManager : MonoBehaviour {
 			if (callback != null)
 			{
 				// True in the callback means the rename failed.
-				callback.Invoke(((LogEventResponse)response).HasErrors);
+				callback.Invoke(response.HasErrors);
 			}
 		});
 	}	

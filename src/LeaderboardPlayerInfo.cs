@@ -55,8 +55,8 @@ public class LeaderboardPlayerInfo
 			playerInfo.userId = userId;
 			playerInfo.username = list[i].GetString("userName");
 			// Missing scores default to 0.
-			playerInfo.score1 = (int)(list[i].GetInt("SCORE1") ?? 0);
-			playerInfo.score2 = (int)(list[i].GetInt("SCORE2") ?? 0);
+			playerInfo.score1 = list[i].GetInt("SCORE1") ?? 0;
+			playerInfo.score2 = list[i].GetInt("SCORE2") ?? 0;
 
 			if (onlineUsersData != null)
 			{

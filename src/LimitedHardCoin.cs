@@ -27,7 +27,7 @@ public class LimitedHardCoin : AbstractLimiterBehaviour
         // Skipping the division when nothing is earned also avoids dividing by zero when the range
         // is empty and earnings are at or below the minimum.
         if (amountOfHardCoinEarned > 0)
-            value = (float)amountOfHardCoinEarned / (float)amountLimitandMin;
+            value = (float)amountOfHardCoinEarned / amountLimitandMin;
 
         value = Mathf.Clamp01(value);
 

@@ -28,7 +28,7 @@ public class LimiterResource : AbstractLimiterBehaviour
 
         // With m_limit of zero this yields infinity or NaN; Clamp01 brings infinity to 1. Example:
         // 3 tokens of a limit of 12 gives 0.25.
-        value = (float)amountTokensOnKey / (float)m_limit;
+        value = (float)amountTokensOnKey / m_limit;
 
         value = Mathf.Clamp01(value);
 
