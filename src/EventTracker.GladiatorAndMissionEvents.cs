@@ -187,7 +187,7 @@ public partial class EventTracker : MonoBehaviour
         FillUserInfo(ref gameEvent);
         // If a video was already watched it must have been available, so the ads manager is asked
         // only when none was watched.
-        gameEvent.AddParam("videoAvailable", !_videoWatched ? GFFAdsManager.Instance.IsVideoAvailable() : true);
+        gameEvent.AddParam("videoAvailable", _videoWatched || GFFAdsManager.Instance.IsVideoAvailable());
         gameEvent.AddParam("videoWatched", _videoWatched);
         if (_matchSnapshot.IsPartOfLiveEvent())
         {

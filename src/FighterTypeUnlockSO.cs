@@ -180,13 +180,13 @@ public partial class FighterTypeUnlockSO : ScriptableObject
             bool levelExist = hq <= _hqLevel;
 
             //Rarity
-            bool hasRarity = _rarity != Rarity.NONE ? unlockContent[i].ContainsRarity(_rarity) : true;
+            bool hasRarity = _rarity == Rarity.NONE || unlockContent[i].ContainsRarity(_rarity);
 
             //Unlock Group
             bool unlockGroup = _unlockGroupType == unlockContent[i].unlockGroup || _unlockGroupType == UnlockGroup.NONE;
 
             //FighterType
-            bool type = (_fighterType != FighterTypes.ALL) ? unlockContent[i].fighterType == _fighterType : true;
+            bool type = _fighterType == FighterTypes.ALL || unlockContent[i].fighterType == _fighterType;
 
 
             //NOT COMMING

@@ -112,7 +112,7 @@ public partial class GFFGladiatorInfirmaryInfo : GFFGladiatorActionInfo {
 		bool thisIsInfirmaryBuilding = isHealing;
 		// A fighter already healing or healed can never be offered healing, whatever CanDoAction
 		// reports.
-		bool canHeal = isHealing || isHealed == true ? false : actionCanBeDone == true;
+		bool canHeal = !(isHealing || isHealed == true) && actionCanBeDone == true;
 		bool isProgress = incorrectBuilding == true || isHealed == true;
 
 		healingGrp.SetActive(thisIsInfirmaryBuilding);

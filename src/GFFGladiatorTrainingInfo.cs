@@ -189,7 +189,7 @@ public partial class GFFGladiatorTrainingInfo : GFFGladiatorActionInfo {
 			// Progress shows only for a TRAINING task whose fighter type matches this building's
 			// type.
 			bool checkGladiatorType = isWorking == true && gladiator.Data.type == ((TrainingBuilding)myBuilding).type;
-			bool canTrainInThisBuilding = isWorking == true ? false : actionCanBeDone;
+			bool canTrainInThisBuilding = isWorking == false && actionCanBeDone;
 			// The row is greyed out when the fighter is idle but the building refuses, or is
 			// training in a building of another type.
 			bool correctBuilding = isWorking == false && actionCanBeDone == false || isWorking == true && gladiator.Data.type != ((TrainingBuilding)myBuilding).type;

@@ -503,7 +503,7 @@ public partial class GameSparksManager : MonoBehaviour {
                         var active = response.ScriptData.GetInt("maintenanceActivated");
                         // Any non-zero value means maintenance is on; a missing value is treated
                         // the same as zero.
-                        _OnComplete.Invoke(active.GetValueOrDefault() == 0? false:true, response);
+                        _OnComplete.Invoke(active.GetValueOrDefault() != 0, response);
                     }
                 });
         }

@@ -215,7 +215,7 @@ public partial class GameSparksManager : MonoBehaviour
         Facebook_IsLoggedIn = Facebook.Unity.FB.IsLoggedIn;
         // Both the Facebook login state and a current access token are required; if either is
         // missing the generic authentication error is returned without contacting GS.
-        Facebook_AccesTokenOK = (Facebook.Unity.AccessToken.CurrentAccessToken != null) ? true : false;
+        Facebook_AccesTokenOK = Facebook.Unity.AccessToken.CurrentAccessToken != null;
 
         if (Facebook_IsLoggedIn && Facebook_AccesTokenOK)
         {

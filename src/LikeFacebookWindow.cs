@@ -26,7 +26,7 @@ public partial class LikeFacebookWindow : GFFWindow
     {
         // The liked flag ends the prompt for good, except when testing, which bypasses every other
         // check and always allows showing.
-        bool canShow = testing ? true : GameFSM.userSaveGame.facebookLike == false;
+        bool canShow = testing || GameFSM.userSaveGame.facebookLike == false;
         if (!canShow)
             return canShow;
 
