@@ -36,8 +36,6 @@ public partial class GFFConsumableSlotBase : GFFSlotUI
             return;
         }
 
-        // Assumes the prefab is a ConsumableItemPrefab; any other type gives null and fails on the
-        // next line.
         ConsumableItemPrefab consumableItem = itemInfoPrefab;
         Color rarityColor = GFFConsumableItemManager.Instance.GetColorForRarity(consumableItem.GetConsumableItemDefinition().rarity);
         border.color = rarityColor;
