@@ -181,7 +181,7 @@ public class MatchResultSummary
         int claimedValue = gsData.GetInt("rewardClaimed") ?? 0;
 
         // Any non-zero stored value counts as claimed.
-        _lastMatchSummary.rewardClaimed = (claimedValue == 0) ? false : true;
+        _lastMatchSummary.rewardClaimed = claimedValue != 0;
 
         _lastMatchSummary.uploadId = gsData.GetString("uploadId");
         _lastMatchSummary.winnerId = gsData.GetString("winnerId");

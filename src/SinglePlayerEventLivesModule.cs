@@ -18,7 +18,7 @@ public partial class SinglePlayerEventLivesModule : MonoBehaviour
 		for(int i = 0; i < liveAttempts; i++)
 		{
 			m_templates[i].gameObject.SetActive(true);
-			m_templates[i].Initialize((i < amount)? true : false);
+			m_templates[i].Initialize(i < amount);
 		}
 
 		for(int i = liveAttempts; i < m_templates.Length; i++)

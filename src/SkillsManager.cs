@@ -178,7 +178,7 @@ public partial class SkillsManager : MonoBehaviour
         if (DragToGiveOrderController.Dragging || DragToGiveOrderController.DragDone) return;
 
         // Dragging an skill
-        if (Application.isEditor ? true : Input.GetMouseButton(0))
+        if (Application.isEditor || Input.GetMouseButton(0))
         {
             RaycastHit hit = GetSkillHit(SkillTarget.FLOOR);
             if (hit.transform != null)
@@ -848,7 +848,7 @@ public partial class SkillsManager : MonoBehaviour
                 {
                     // Automatic uses always interrupt. Otherwise the skill's own setting applies,
                     // and the controller may still ask to interrupt.
-                    bool interrupt = _auto ? true : _skill.interrupt;
+                    bool interrupt = _auto || _skill.interrupt;
                     bool interruptExecution = false;
                     bool actionImmediatelyStarted = merge;
                     if (!interrupt)

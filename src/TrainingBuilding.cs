@@ -207,7 +207,7 @@ public partial class TrainingBuilding : ActionBuilding
         // Promotion applies only from the promote window. In that context, a gladiator at the last
         // level is reported as GLADIATOR_MAX_LEVEL, despite the name gladiatorCanTrain.
         bool promote = _context == "PROMOTE_WINDOW" && (_gladiator.Data.CanLevelUp() || _gladiator.Data.CanPromote());
-        bool sameFighter = currentGladiator != null && currentGladiator.GetId() == _gladiator.GetId() ? true : false;
+        bool sameFighter = currentGladiator != null && currentGladiator.GetId() == _gladiator.GetId();
         int totalActiveActions = GetActiveActionsInThisBuilding(TaskTypes.TRAINING) + GetActiveActionsInThisBuilding(TaskTypes.LEVELING_UP);
         // True means there is room, despite the name. The gladiator already assigned here always
         // fits, so it does not count against the cap. Example: a cap of 2 with 2 active tasks
@@ -220,7 +220,7 @@ public partial class TrainingBuilding : ActionBuilding
         bool gladiatorIsSameType = _gladiator.Data.type == type;
         // The error checks below follow the same priority: type, building level, max level, busy,
         // capacity. Only the first failure sets errorKey.
-        ae.canDoAction = !trainingIsFull || !isMaxMetaLevelUnlocked || gladiatorCanTrain || !fighterActionState || !gladiatorIsSameType ? false : true;
+        ae.canDoAction = !(!trainingIsFull || !isMaxMetaLevelUnlocked || gladiatorCanTrain || !fighterActionState || !gladiatorIsSameType);
         if (!gladiatorIsSameType)
         {
             ae.errorKey = "GLADIATOR_TYPE_TRAINING";
