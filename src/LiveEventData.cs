@@ -59,7 +59,7 @@ public partial class LiveEventData
     {
         if (extraData.ContainsKey(_key) == false)
         {
-            extraData.Add(_key, null as string);
+            extraData.Add(_key, null);
         }
 
         extraData[_key] = _value;

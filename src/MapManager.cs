@@ -1260,7 +1260,7 @@ public partial class MapManager : MonoBehaviour {
 				path = "DefaultSinglePlayerEventWorldMapBuilding";
 				
 			GameObject prefab = Resources.Load (path) as GameObject;
-			GameObject btn = GameObject.Instantiate (prefab) as GameObject;
+			GameObject btn = GameObject.Instantiate (prefab);
 			
 			m_missionButton = btn;
 

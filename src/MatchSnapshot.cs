@@ -118,7 +118,7 @@ public class MatchSnapshot
             {
                 SerializableLiveEvent liveEvent = LiveEventManager.Instance.currentEvent;
                 if (liveEvent != null)
-                    match = liveEvent.GetChainedMatch().GetConfiguredMatch(stageIndex) as BaseMatch;
+                    match = liveEvent.GetChainedMatch().GetConfiguredMatch(stageIndex);
             }
             else if(originalBaseMatchReference.Contains(MultiplayerEvent.NAME_SUFFIX_FOR_SERVER_EVENTS))
             {

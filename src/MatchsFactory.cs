@@ -480,7 +480,7 @@ public partial class MatchsFactory : MonoBehaviour
             int roundPowerPerFighter = (int)(roundPower / (float)numFighters);
 
             // Passing _occupiedPositions keeps the new fighters off cells that are already in use.
-            RandomGeneratedFighterInfo[] fightersGeneratedInfo = GenerateRandomFighters((int)numFighters, roundLootMetalevel, trapPreset, roundPowerPerFighter, false, true, null, _occupiedPositions);
+            RandomGeneratedFighterInfo[] fightersGeneratedInfo = GenerateRandomFighters(numFighters, roundLootMetalevel, trapPreset, roundPowerPerFighter, false, true, null, _occupiedPositions);
             foreach (RandomGeneratedFighterInfo generatedFighterInfo in fightersGeneratedInfo)
             {
                 _matchSnapshot.AddFighter(generatedFighterInfo.FighterData, generatedFighterInfo.position, generatedFighterInfo.rotation, generatedFighterInfo.scale, _roundIndex);
@@ -2239,7 +2239,7 @@ public partial class MatchsFactory : MonoBehaviour
         float mult = (_hasWin == false) ? difficultyMult * loseExpMultiplier : difficultyMult;
         // The xp is rounded to a multiple of 5. A multiplier of 0.87 gives 100 × 0.87 / 5 = 17.4,
         // which becomes 17 and then 85.
-        xp = Mathf.RoundToInt((float)BASE_XP_PER_COMBAT * mult / 5.0f) * 5;
+        xp = Mathf.RoundToInt(BASE_XP_PER_COMBAT * mult / 5.0f) * 5;
 
         if (BoosterManager.Instance != null)
         {

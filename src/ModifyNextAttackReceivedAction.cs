@@ -231,7 +231,7 @@ public partial class ModifyNextAttackReceivedAction : ActionController
 
             // A zero enum value means "keep the incoming attack type"; any other value replaces
             // it.
-            if ((int)newAttackType != 0)
+            if (newAttackType != 0)
             {
                 _attackResult.attackType = newAttackType;
             }

@@ -231,7 +231,7 @@ public class MultiplayerEventData
 
         if (wins != 0 && losses != 0)
         {
-            result = (float)wins / (float)losses;
+            result = (float)wins / losses;
         }
 
         return result;

@@ -25,7 +25,7 @@ public class OnlineClanWarResultSO : ScriptableObject
 		string pathForResource = GetPathForResource(type);
 		// Scaling happens before the path check and rounds up, e.g. 5 tokens at a multiplier of
 		// 0.5 give 3.
-		quantity = Mathf.CeilToInt((float)quantity * multiplierForRank);
+		quantity = Mathf.CeilToInt(quantity * multiplierForRank);
 		// Types without a reward path produce no prize.
 		if (string.IsNullOrEmpty(pathForResource))
 		{

@@ -278,12 +278,12 @@ public partial class QualitySettingsConfigurator : MonoBehaviour
 			float LHorizontalResolutionToUseWhenWeAreClamped;
 			// A saved index outside 0..2 yields a multiplier of 0, which makes this a division by
 			// zero and the result infinite or NaN.
-			LHorizontalResolutionToUseWhenWeAreClamped = (float)MIN_HORIZONTAL_RESOLUTION / LHorizontalResolution;
+			LHorizontalResolutionToUseWhenWeAreClamped = MIN_HORIZONTAL_RESOLUTION / LHorizontalResolution;
 			LResolutionMultiplier *= LHorizontalResolutionToUseWhenWeAreClamped;
 		}
 		else if (LHorizontalResolution > MAX_HORIZONTAL_RESOLUTION)
 		{
-			LResolutionMultiplier *= (float)MAX_HORIZONTAL_RESOLUTION / LHorizontalResolution;
+			LResolutionMultiplier *= MAX_HORIZONTAL_RESOLUTION / LHorizontalResolution;
 		}
 		return LResolutionMultiplier;
 	}

@@ -73,13 +73,13 @@ public partial class ResourcesPackLootItem : DynamicCurveLootItem
             if(k < 0)
             {
                 // Is in the left side of the curve
-                float normalizedCurveInputValue = (float)k / (float)lowerClamp;
+                float normalizedCurveInputValue = (float)k / lowerClamp;
                 chances[i] = rarityCurve.curve.Evaluate(normalizedCurveInputValue);
             }
             else
             {
                 // Is in the rigth side of the curve
-                float normalizedCurveInputValue = (float)k / (float)upperClamp;
+                float normalizedCurveInputValue = (float)k / upperClamp;
                 chances[i] = rarityCurve.curve.Evaluate(normalizedCurveInputValue);
                 
                 // Set special rarity flags

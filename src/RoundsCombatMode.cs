@@ -104,7 +104,7 @@ public class RoundsCombatMode : CombatModeSO
         // A single round would divide by zero, so the curve is evaluated at 0 instead.
         if (roundCount != 0)
         {
-            normalizedRound = (float)_roundIndex / (float)roundCount;
+            normalizedRound = (float)_roundIndex / roundCount;
         }
 
         float multiplierValue = difficultyCurve.curve.Evaluate(normalizedRound);

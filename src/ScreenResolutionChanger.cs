@@ -97,8 +97,8 @@ public partial class ScreenResolutionChanger : MonoBehaviour
         }
         // Scales the screen size by the multiplier, e.g. 1920 x 1080 at 0.5 gives 960 x 540; each
         // side is clamped to at least 4 pixels.
-        int a = (int)((float)Screen.width * this.resolutionMultiplier);
-        int a2 = (int)((float)Screen.height * this.resolutionMultiplier);
+        int a = (int)(Screen.width * this.resolutionMultiplier);
+        int a2 = (int)(Screen.height * this.resolutionMultiplier);
         if (a < 4)
         {
             a = 4;

@@ -51,7 +51,7 @@ public partial class SculptorStatueTaskProperty : GFFTaskProperty {
                 int counter = 0;
                 for(; counter < possibleValues.Length; counter++)
                 {
-                    float t = (float)counter / (float)(possibleValues.Length - 1);
+                    float t = (float)counter / (possibleValues.Length - 1);
                     float value = statue.weightsCurve.Evaluate(t);
                     possibleValues[counter] = Mathf.Lerp(statue.minChance, statue.maxChance, value);
                 }

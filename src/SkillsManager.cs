@@ -1188,7 +1188,7 @@ public partial class SkillsManager : MonoBehaviour
 
         ActionController.SerializableAction action = _skill.GetAcion(skillLevel);
         var cntrl = ActionController.CreateNewActionController<T>(action, skillLevel, _executer, _target, _positon, new Hashtable()
-        { { "Skill",_skill as object} });
+        { { "Skill",_skill} });
 
         return cntrl;
     }

@@ -40,7 +40,7 @@ public partial class StageInfoWindow : GFFWindow
         if (backButton != null)
             backButton.OnClickEvent += OnBackButtonClicked;
         else if (combatButton != null)
-            combatButton.Initialize((GFFResourcesCollection[])null, 0.0f, OnAttackPaidCallback, "WORLD_MAP_ATTACK", null);
+            combatButton.Initialize(null, 0.0f, OnAttackPaidCallback, "WORLD_MAP_ATTACK", null);
     }
 
     /// <summary>
@@ -136,7 +136,7 @@ public partial class StageInfoWindow : GFFWindow
             var _usableResources = GetStageCost();
             if (_usableResources != null)
             {
-                var diff = GFFResourcesManager.Instance.GetResourcesDiff(_usableResources[0] as ResourcesCollection<ResourceTypes>);
+                var diff = GFFResourcesManager.Instance.GetResourcesDiff(_usableResources[0]);
                 GFFBuyHardWindow.Instance.Open("BUY_RESOURCES_TO_COMBAT", GoToCombatWithHardCoins, diff);
             }
         }

@@ -96,7 +96,7 @@ public partial class StatueTutorial : BuildingsCompletedTutorial
                 RaiseEvent(2);
                 GameFSM.tutorialHelper.exception = null;
                 GameFSM.tutorialHelper.ShowArrowUI(CityHud.Instance.buildingSelectedButtons.hireGladiatorButton,
-                    (TutorialConsumableStage) this, 75.0f);
+                    this, 75.0f);
                 // Opening the hiring window advances the tutorial; the handler is removed at stage
                 // 4 or in ResetToSafeState.
                 CityHud.Instance.gladiatorHiringWindow.OnInitialize += Resume;
@@ -134,13 +134,13 @@ public partial class StatueTutorial : BuildingsCompletedTutorial
                 }
 
                 GameFSM.tutorialHelper.ShowArrowUI(CityHud.Instance.gladiatorHiringWindow.hardButton.buyHardButton,
-                    (TutorialConsumableStage) this);
+                    this);
 
                 break;
             case 7:
                 RaiseEvent(6);
                 GameFSM.tutorialHelper.ShowArrowUI(CityHud.Instance.gladiatorHiringWindow.openButton,
-                    (TutorialConsumableStage) this);
+                    this);
 
                 break;
             case 8:
@@ -156,7 +156,7 @@ public partial class StatueTutorial : BuildingsCompletedTutorial
                 RaiseEvent(8);
                 GameFSM.tutorialHelper.ShowArrowUI(
                     CityHud.Instance.gladiatorPresentationWindow.addOrRetireState.hireFighterButton,
-                    (TutorialConsumableStage) this);
+                    this);
 
                 break;
             case 10:

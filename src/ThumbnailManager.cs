@@ -102,7 +102,7 @@ public partial class ThumbnailManager : MonoBehaviour
 			maxSize = MAX_TEXURE_SIZE_512MB;
 		}
 		// Scaling keeps the aspect ratio, e.g. 2000x1000 on a 1024 cap becomes 1024x512.
-		float ratio = (float)_height / (float)_width;
+		float ratio = (float)_height / _width;
 		if (_width > maxSize)
 		{
 			_width = maxSize;

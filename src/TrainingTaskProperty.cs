@@ -7,14 +7,14 @@ public partial class TrainingTaskProperty : GFFTaskProperty {
       {
         // Time grows linearly with training level: level 0 gives minTime and level maxTraining-1
         // gives maxTime. maxTraining must be above 1.
-        return Mathf.Lerp(minTime, maxTime, (float)_trainingLevel / (float)(FighterManager.Instance.maxTraining - 1)) * _buildingTimeFactor;
+        return Mathf.Lerp(minTime, maxTime, (float)_trainingLevel / (FighterManager.Instance.maxTraining - 1)) * _buildingTimeFactor;
       }
 
       public GFFResourcesCollection GetTaskCost(int _trainingLevel)
       {
         // Same interpolation as time, truncated to an integer; the result uses minCost's resource
         // type.
-        int t_cost = (int)Mathf.Lerp(minCost.quantity, maxCost.quantity, (float)_trainingLevel / (float)(FighterManager.Instance.maxTraining - 1));
+        int t_cost = (int)Mathf.Lerp(minCost.quantity, maxCost.quantity, (float)_trainingLevel / (FighterManager.Instance.maxTraining - 1));
         return new GFFResourcesCollection(minCost.type, t_cost);
       }
     }

@@ -195,7 +195,7 @@ public partial class TutorialArrow : MonoBehaviour
 		{
 			// Without a HUD camera, a screen-space overlay is assumed. For example, viewport (0.5,
 			// 0.5) on a 1920x1080 screen gives (960, 540).
-			result = new Vector3(_viewport.x * (float)Screen.width, _viewport.y * (float)Screen.height, 0f);
+			result = new Vector3(_viewport.x * Screen.width, _viewport.y * Screen.height, 0f);
 		}
 		return result;
 	}

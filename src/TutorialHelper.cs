@@ -318,7 +318,7 @@ public partial class TutorialHelper
         foreach (RebornButton b in rebornButtons)
         {
             // special button(s), not supported by tutorial
-            if (((Component)b).CompareTag(SUPPORT_BUTTON_TAG))
+            if (b.CompareTag(SUPPORT_BUTTON_TAG))
             {
                 continue;
             }

@@ -34,9 +34,9 @@ public partial class UIClanBanner : MonoBehaviour
                 // The colour channels carry swatch indices for the shader, not a visible colour:
                 // red and green are the two pattern swatches, blue the trim.
                 flagImage.color = new Color32(
-                    (byte)ClanBanner.ConvertSwatchIndex(bannerData.patternSwatch1, swatchCount),
-                    (byte)ClanBanner.ConvertSwatchIndex(bannerData.patternSwatch2, swatchCount), 
-                    (byte)ClanBanner.ConvertSwatchIndex(bannerData.trimSwatch, swatchCount),
+                    ClanBanner.ConvertSwatchIndex(bannerData.patternSwatch1, swatchCount),
+                    ClanBanner.ConvertSwatchIndex(bannerData.patternSwatch2, swatchCount), 
+                    ClanBanner.ConvertSwatchIndex(bannerData.trimSwatch, swatchCount),
                     255);
             }
 
@@ -48,9 +48,9 @@ public partial class UIClanBanner : MonoBehaviour
                 iconImage.MaskIndex = bannerData.shape;
                 iconImage.sprite = UIClan.GetBannerIcon(bannerData.icon);
                 iconImage.color = new Color32(
-                    (byte)ClanBanner.ConvertSwatchIndex(bannerData.iconSwatch1, swatchCount),
-                    (byte)ClanBanner.ConvertSwatchIndex(bannerData.iconSwatch2, swatchCount), 
-                    (byte)ClanBanner.ConvertSwatchIndex(bannerData.trimSwatch, swatchCount),
+                    ClanBanner.ConvertSwatchIndex(bannerData.iconSwatch1, swatchCount),
+                    ClanBanner.ConvertSwatchIndex(bannerData.iconSwatch2, swatchCount), 
+                    ClanBanner.ConvertSwatchIndex(bannerData.trimSwatch, swatchCount),
                     255);
             }
             

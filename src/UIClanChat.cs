@@ -524,7 +524,7 @@ public partial class UIClanChat : MonoBehaviour, IRefreshContent
 			// With fewer real messages than pooled rows the top bound slides with the count, e.g.
 			// 1 message gives -800, 6 give -1820, 3 give -1208; unclamped, so counts above 6 go
 			// past -1820.
-			scrollRect.TopBound = Mathf.LerpUnclamped(-800f, -1820f, (float)(realMessageCount - 1) / 5f);
+			scrollRect.TopBound = Mathf.LerpUnclamped(-800f, -1820f, (realMessageCount - 1) / 5f);
 		}
 		else
 		{
