@@ -60,11 +60,9 @@ public partial class ChatSimpleMessage : MonoBehaviour
         }
 
         {
-            RectTransform component1 = GetComponent<RectTransform>();
+            RectTransform rowRectTransform = GetComponent<RectTransform>();
             Vector2 sizeDelta = GetComponent<RectTransform>().sizeDelta;
-            Vector2 vector2 = new Vector2(sizeDelta.x, estimatedHeight);
-            RectTransform rectTransform1 = component1;
-            rectTransform1.sizeDelta = vector2;
+            rowRectTransform.sizeDelta = new Vector2(sizeDelta.x, estimatedHeight);
         }
         SetTimer();
     }

@@ -708,17 +708,14 @@ public partial class GFFOnlineManager : MonoBehaviour
 
         if (scriptData.ContainsKey("utcNow"))
         {
-            long? value = scriptData.GetLong("utcNow");
-            GameFSM.liveData.authenticateUTC = GameSparksManager.EpochToDateTime((value == null) ? 0L : (long)value);
+            GameFSM.liveData.authenticateUTC = GameSparksManager.EpochToDateTime(scriptData.GetLong("utcNow") ?? 0L);
             GameFSM.liveData.serverTimeSet = true;
 
             if (scriptData.ContainsKey("lastSeen"))
             {
-                long? value2 = scriptData.GetLong("lastSeen");
-                DateTime lastSeenDateTime = GameSparksManager.EpochToDateTime(value2 == null ? 0L : (long)value2);
+                DateTime lastSeenDateTime = GameSparksManager.EpochToDateTime(scriptData.GetLong("lastSeen") ?? 0L);
 
-                long? value3 = scriptData.GetLong("utcNow");
-                DateTime currentDateTime = GameSparksManager.EpochToDateTime((value3 == null) ? 0L : (long)value3);
+                DateTime currentDateTime = GameSparksManager.EpochToDateTime(scriptData.GetLong("utcNow") ?? 0L);
 
                 GameFSM.liveData.timeAway = currentDateTime - lastSeenDateTime;
 
