@@ -163,13 +163,13 @@ public partial class ClanWarsInfoWindow : GFFWindow
 				rewardSection.SetActive(value: true);
 				if (cachedRewardSectionInstance == null)
 				{
-					ClanWarsRewardSection instance2 = UnityEngine.Object.Instantiate(rewardSectionTemplate);
-					instance2.transform.SetParent(rewardSection.transform);
-					instance2.GetComponent<RectTransform>().offsetMin = Vector2.one;
-					instance2.GetComponent<RectTransform>().offsetMax = Vector2.one;
-					instance2.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
-					instance2.GetComponent<RectTransform>().localScale = Vector3.one;
-					cachedRewardSectionInstance = instance2;
+					ClanWarsRewardSection rewardSectionInstance = UnityEngine.Object.Instantiate(rewardSectionTemplate);
+					rewardSectionInstance.transform.SetParent(rewardSection.transform);
+					rewardSectionInstance.GetComponent<RectTransform>().offsetMin = Vector2.one;
+					rewardSectionInstance.GetComponent<RectTransform>().offsetMax = Vector2.one;
+					rewardSectionInstance.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
+					rewardSectionInstance.GetComponent<RectTransform>().localScale = Vector3.one;
+					cachedRewardSectionInstance = rewardSectionInstance;
 				}
 				cachedRewardSectionInstance.Initialize();
 			}

@@ -123,14 +123,14 @@ public partial class TutorialArrow : MonoBehaviour
 		CommonShowArrow(_yOffset);
 		sourceCachedTransform = _source.transform;
 		targetCachedTransform = _target.transform;
-		Vector3 vector = mainCamera.WorldToViewportPoint(sourceCachedTransform.position + sourceCachedTransform.InverseTransformDirection(Vector3.up * yOffset));
+		Vector3 sourceViewportPoint = mainCamera.WorldToViewportPoint(sourceCachedTransform.position + sourceCachedTransform.InverseTransformDirection(Vector3.up * yOffset));
 		// Depth is dropped because the swipe runs on the HUD plane, not at the object's camera
 		// distance.
-		vector.z = 0f;
-		arrow.rectTransform.position = ViewportToScreenPoint(vector);
-		Vector3 vector2 = mainCamera.WorldToViewportPoint(targetCachedTransform.position + targetCachedTransform.InverseTransformDirection(Vector3.up * yOffset));
-		vector2.z = 0f;
-		Vector3 endValue = ViewportToScreenPoint(vector2);
+		sourceViewportPoint.z = 0f;
+		arrow.rectTransform.position = ViewportToScreenPoint(sourceViewportPoint);
+		Vector3 targetViewportPoint = mainCamera.WorldToViewportPoint(targetCachedTransform.position + targetCachedTransform.InverseTransformDirection(Vector3.up * yOffset));
+		targetViewportPoint.z = 0f;
+		Vector3 endValue = ViewportToScreenPoint(targetViewportPoint);
 		// These points are taken once, so the swipe does not follow later movement of either
 		// object. Each loop restarts at the source.
 		arrow.rectTransform.DOMove(endValue, 1.7f).SetLoops(-1);
