@@ -547,7 +547,7 @@ public abstract class MultiplayerEvent : BaseMatch
 
 		if (endDate.HasValue)
 		{
-			TimeSpan? difference = _date.HasValue && endDate.HasValue ? (_date.Value - endDate.Value) : null;
+			TimeSpan? difference = _date.HasValue && endDate.HasValue ? (TimeSpan?) (_date.Value - endDate.Value) : null;
 			result = difference == null ? double.MinValue : difference.Value.TotalDays;
 		}
 		return result;

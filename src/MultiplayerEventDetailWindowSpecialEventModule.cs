@@ -109,7 +109,7 @@ public partial class MultiplayerEventDetailWindowSpecialEventModule : Multiplaye
         TimeSpan? timeRemainig = (
             endDate.HasValue && this.serverTime.HasValue
         ) 
-        ? (endDate.Value - this.serverTime.Value) 
+        ? (TimeSpan?) (endDate.Value - this.serverTime.Value) 
         : null;
 
         if (timeRemainig != null)
@@ -128,7 +128,7 @@ public partial class MultiplayerEventDetailWindowSpecialEventModule : Multiplaye
         TimeSpan? timeRemainig = (
             endDate.HasValue && this.serverTime.HasValue
         ) 
-        ? (endDate.Value - this.serverTime.Value) 
+        ? (TimeSpan?) (endDate.Value - this.serverTime.Value) 
         : null;
 
         if (timeRemainig.Value.TotalSeconds > 0)
@@ -152,7 +152,7 @@ public partial class MultiplayerEventDetailWindowSpecialEventModule : Multiplaye
         TimeSpan? timeRemainig = (
             startDate.HasValue && this.serverTime.HasValue
         ) 
-        ? (startDate.Value - this.serverTime.Value) 
+        ? (TimeSpan?) (startDate.Value - this.serverTime.Value) 
         : null;
 
         if (timeRemainig != null)
@@ -169,7 +169,7 @@ public partial class MultiplayerEventDetailWindowSpecialEventModule : Multiplaye
         TimeSpan? timeRemainig = (
             startDate.HasValue && this.serverTime.HasValue
         ) 
-        ? (startDate.Value - this.serverTime.Value) 
+        ? (TimeSpan?) (startDate.Value - this.serverTime.Value) 
         : null;
 
         if (timeRemainig.Value.TotalSeconds > 0)

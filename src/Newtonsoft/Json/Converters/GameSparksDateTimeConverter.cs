@@ -26,7 +26,7 @@ namespace Newtonsoft.Json.Converters
             switch (reader.TokenType)
             {
                 case JsonToken.Null:
-                    return objectType == typeof(DateTime?) ? null : DateTime.MinValue;
+                    return objectType == typeof(DateTime?) ? (object)null : DateTime.MinValue;
                 case JsonToken.Date:
                     return ((DateTime)reader.Value).ToUniversalTime();
                 case JsonToken.Integer:
