@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Reborn.TaskManaging;
-using Object = UnityEngine.Object;
 public partial class BuildInfirmaryTutorial : CityTutorial
 {
 	public int buildingConstructionTab;
