@@ -58,6 +58,9 @@ public partial class GFFGridCell : MonoBehaviour
 
     public void Initialize(bool _showGrid)
     {
+        // Cells marked as a trap type but given no trap controller are configured as walls.
+        ConfigureCellAsType(celltype, AssignedTrap);
+
         if (_showGrid)
         {
             spriteRenderer = GetComponentInChildren<SpriteRenderer>();
@@ -65,9 +68,6 @@ public partial class GFFGridCell : MonoBehaviour
             // cell's trap and stay state.
             Color = Color;
         }
-
-        // Cells marked as a trap type but given no trap controller are configured as walls.
-        ConfigureCellAsType(celltype, AssignedTrap);
 
     }
 

@@ -84,4 +84,19 @@ public class GridTests
         // Off the grid no step is priced, so no path leads there.
         Assert.False(HexKit.Path(out path, HexCoord.origin, new HexCoord(9, 0), (node, to) => Step(grid, node, to), true));
     }
+
+    [Fact]
+    public void AShownCellIsPaintedFromItsConfiguredType()
+    {
+        Engine.Fresh();
+        var cell = new GameObject("cell").AddComponent<GFFGridCell>();
+        new GameObject("sprite").AddComponent<SpriteRenderer>().transform.parent = cell.transform;
+        cell.celltype = GFFGridCell.CellTypes.NORMAL;
+        cell.cantStayColor = Color.red;
+
+        cell.Initialize(true);
+
+        Assert.True(cell.CanStay);
+        Assert.Equal(Color.white, cell.spriteRenderer.color);
+    }
 }
