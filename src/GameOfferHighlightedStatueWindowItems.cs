@@ -208,14 +208,13 @@ public partial class GameOfferHighlightedStatueWindowItems : MonoBehaviour
 			RewardCollectionMonobehavior rewardCollection = randomReward.GetReward(_lootMetalvl, itemForPathOptions);
 			if (rewardCollection != null)
 			{
-				// The temporary reward object is destroyed only when it is equipable; other reward
-				// types stay in the scene.
+				// The temporary reward object is destroyed whatever its type.
 				var _equipableItem = rewardCollection.reward.rewardType as EquipableReward;
 				if (_equipableItem != null)
 				{
 					_equipablePath = _equipableItem.itemPrefab.infoPrefabPath;
-					DestroyImmediate(rewardCollection.gameObject);
 				}
+				DestroyImmediate(rewardCollection.gameObject);
 			}
 		}
 		return _equipablePath;

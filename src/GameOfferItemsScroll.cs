@@ -255,11 +255,11 @@ private string GenerateEquipableItemPath(int _lootMetalvl )
 			{
 
 				_retVal = _eq.itemPrefab.infoPrefabPath;
-
-				// The reward object is created only to read its prefab path, so it is destroyed at
-				// once.
-				DestroyImmediate(_rewardres.gameObject);
 			}
+
+			// The reward object is created only to read its prefab path, so it is destroyed at
+			// once, whatever its type.
+			DestroyImmediate(_rewardres.gameObject);
 		}
 
 		return _retVal;

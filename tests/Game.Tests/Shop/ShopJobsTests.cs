@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 using Xunit;
 
 // The shop's jobs as a new player does them by touches, from the city's HUD.
@@ -75,5 +76,22 @@ public class ShopJobsTests
         Assert.Equal(9, GFFResourcesManager.Instance.GetResource(ResourceTypes.HARD_COIN));
         Assert.Equal(1000, GFFResourcesManager.Instance.GetResource(ResourceTypes.GOLD));
         Assert.Equal(1000, GFFResourcesManager.Instance.GetResource(ResourceTypes.WOOD));
+    }
+
+    [Fact]
+    public void AnOffersItemsScrollKeepsNoneOfTheRewardsItRollsThatAreNoItems()
+    {
+        Engine.Fresh();
+        var tints = new GameObject("Tints").AddComponent<TintRewardCollectionMonobehavior>();
+        tints.reward = new RewardCollection();
+        Engine.Set(tints, "m_tints", new[] { ScriptableObject.CreateInstance<TintReward>() });
+        var scroll = new GameObject("scroll").AddComponent<GameOfferItemsScroll>();
+        scroll.randomReward = new RandomReward { table = tints.gameObject };
+        scroll.numberOfDiferentsItems = 1;
+
+        scroll.Initialize(new ChestReward.ChestRewardInfo());
+
+        Assert.Empty(scroll.itemsPaths);
+        Assert.Single(Object.FindObjectsOfType<RewardCollectionMonobehavior>());
     }
 }
