@@ -202,7 +202,7 @@ public partial class SkinnedMeshCombiner : MonoBehaviour
 
             if (_deleteHairAndBear)
             {
-                CleanNotUsedBones(smr);
+                CleanNotUsedBones(smr, bones);
             }
 
             //Get the mesh triangle indices and reindex them
@@ -351,14 +351,15 @@ public partial class SkinnedMeshCombiner : MonoBehaviour
         newRenderer.reflectionProbeUsage = UnityEngine.Rendering.ReflectionProbeUsage.Simple;
     }
 
-    private void CleanNotUsedBones(SkinnedMeshRenderer _renderer)
+    private void CleanNotUsedBones(SkinnedMeshRenderer _renderer, Transform[] _usedBones)
     {
         if (_renderer.name.Contains("Hair") || _renderer.name.Contains("Eyebro") || _renderer.name.Contains("Beard"))
         {
-            // Both the renderer's parent and its root bone are destroyed at the end of the frame,
-            // after the merge has read from them.
+            // The renderer's parent and, unless the combined mesh is skinned to it, its root bone
+            // are destroyed at the end of the frame, after the merge has read from them.
             Destroy(_renderer.transform.parent.gameObject);
-            Destroy(_renderer.rootBone.gameObject);
+            if (System.Array.IndexOf(_usedBones, _renderer.rootBone) < 0)
+                Destroy(_renderer.rootBone.gameObject);
         }
     }
 }

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class FighterDataTests
@@ -33,5 +34,32 @@ public class FighterDataTests
         // The copy can gain unlocks too.
         copy.AddOrUpgradeUnlock(UnlockTypes.ArmorPart, 3);
         Assert.True(copy.IsNewUnlock(UnlockTypes.ArmorPart));
+    }
+
+    [Fact]
+    public void HairCombinedIntoAFighterWhoseSkeletonItSharesLeavesTheSkeletonWhole()
+    {
+        Engine.Fresh();
+        var fighter = new GameObject("Gladiator");
+        var combiner = fighter.AddComponent<SkinnedMeshCombiner>();
+        Transform head = new GameObject("Head").transform;
+        head.parent = fighter.transform;
+        var material = new Material((Shader)null);
+        foreach (string part in new[] { "Skin", "Hair" })
+        {
+            var renderer = new GameObject(part).AddComponent<SkinnedMeshRenderer>();
+            renderer.transform.parent = new GameObject(part + "Group").transform;
+            renderer.transform.parent.parent = fighter.transform;
+            renderer.sharedMesh = new Mesh();
+            renderer.sharedMaterial = material;
+            renderer.bones = new[] { head };
+            renderer.rootBone = head;
+        }
+
+        combiner.Combine(true);
+        EngineLoop.RunFrames(1);
+
+        Assert.True(head != null);
+        Assert.Same(head, fighter.GetComponentInChildren<SkinnedMeshRenderer>().bones[0]);
     }
 }
