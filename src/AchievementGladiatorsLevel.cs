@@ -17,9 +17,8 @@ public class AchievementGladiatorsLevel : MonoBehaviour
 
             default:
                 int metaLevel = data.GetMetaLevel(false);
-                // Fighters hired with a meta level below 10 or at 50 and above credit no level
-                // milestone.
-                if (metaLevel < 10 || metaLevel >= 50)
+                // Fighters hired with a meta level below 10 credit no level milestone.
+                if (metaLevel < 10)
                     break;
 
                 // A hire credits every milestone its level has already passed, e.g. meta level 34
@@ -31,9 +30,8 @@ public class AchievementGladiatorsLevel : MonoBehaviour
                     AchievementsManager.Instance.IncreaseValue("GLADIATOR_LEVEL_30", 1);
                 if (metaLevel >= 40)
                     AchievementsManager.Instance.IncreaseValue("GLADIATOR_LEVEL_40", 1);
-                // Only exactly 49 credits the 50 milestone here, matching the level-up case for
-                // 49.
-                if (metaLevel == 49)
+                // 49 and above credit the 50 milestone here, matching the level-up case for 49.
+                if (metaLevel >= 49)
                     AchievementsManager.Instance.IncreaseValue("GLADIATOR_LEVEL_50", 1);
                 break;
         }

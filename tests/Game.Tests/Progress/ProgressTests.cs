@@ -164,6 +164,17 @@ public class AchievementsTests
         Assert.Equal(13f, mission.GetAccumulatedQuantity());
         Assert.True(mission.IsCompleted(1));
     }
+
+    [Fact]
+    public void AGladiatorHiredPastTheFiftiethLevelCreditsItsMilestone()
+    {
+        Engine.Fresh();
+        AchievementMission mission;
+        NewManager(out mission, 3f);
+        mission.name = "GLADIATOR_LEVEL_50";
+        AchievementGladiatorsLevel.OnGladiatorHired(new FighterData(new FighterData.LevelData { metaLvl = 52 }) { type = FighterTypes.SPEAR });
+        Assert.Equal(1f, mission.GetAccumulatedQuantity());
+    }
 }
 
 public class WindowTests
