@@ -61,11 +61,11 @@ public class HeroesTutorialShowInstructions : CityTutorial
 
 	private void HandleOnHerosResidenceBuild(Building _building)
 	{
-		// Unsubscribes on the first level-up of any building, so only the first level-up after
-		// Init can start this module.
-		CityManager.Instance.OnBuildingLevelUp -= new CityManager.BuildingHandler(this.HandleOnHerosResidenceBuild);
+		// Unsubscribes once the residence's level-up starts this module; other buildings' level-ups
+		// leave it waiting.
 		if (_building.GetOriginalPrefabName() == "HeroResidence")
 		{
+			CityManager.Instance.OnBuildingLevelUp -= new CityManager.BuildingHandler(this.HandleOnHerosResidenceBuild);
 			this.StartTutorial(false);
 		}
 	}

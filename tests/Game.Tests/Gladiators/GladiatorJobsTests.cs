@@ -267,6 +267,16 @@ public class GladiatorJobsTests
     }
 
     [Fact]
+    public void TheHeroesInstructionsStillShowWhenAnotherBuildingWasBuiltFirst()
+    {
+        NewPlayer.InTheCity();
+        NewPlayer.Type(Promoted, "tap buildButton", "tap NONE", "tap ConstructionInfo/buildButton#5", "tap okButton", "wait 30", "tap GoldMine");
+        Build("Heroes Residence");
+        List<string> told = NewPlayer.Type("wait 130", "tap HeroResidence", "screen");
+        Assert.True(Touchable(told, "heroesTutorialWindow/closeButton"));
+    }
+
+    [Fact]
     public void TheTailorsSkinToneIsBoughtAppliedToTheGladiatorAndKeptOnTheNextStart()
     {
         NewPlayer.InTheCity();
