@@ -46,8 +46,8 @@ public partial class Armory : Building
 		capacity = armoryTaskProperty.GetTotalSlotsForLevel(Mathf.Min(_level, GetLevel()));
 
 		// Adds the per-level allowance for each level above the current one up to _level, on top of
-		// the current level total.
-		for (int i = GetLevel(); i < _level; i++)
+		// the current level total; levels past the allowance array add nothing.
+		for (int i = GetLevel(); i < _level && i < maxItemsAllowed.Length; i++)
 		{
 			capacity += maxItemsAllowed[i];
 		}

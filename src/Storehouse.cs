@@ -42,8 +42,8 @@ public class Storehouse : Building
 		ArmoryTaskProperty armoryTaskProperty = buildTaskProperty as ArmoryTaskProperty;
 		int totalSlotsForLevel = armoryTaskProperty.GetTotalSlotsForLevel(Mathf.Min(_level, GetLevel()));
 		// Starts from the slots for the lower of _level and the current level and adds
-		// maxItemsAllowed for each level above the current one up to _level.
-		for (int i = GetLevel(); i < _level; i++)
+		// maxItemsAllowed for each level above the current one up to _level, within the array.
+		for (int i = GetLevel(); i < _level && i < maxItemsAllowed.Length; i++)
 		{
 			totalSlotsForLevel += maxItemsAllowed[i];
 		}

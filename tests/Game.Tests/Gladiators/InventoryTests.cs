@@ -31,6 +31,18 @@ public class InventoryTests
     }
 
     [Fact]
+    public void TheArmorysCapacityForALevelPastItsLastIsItsLastLevelsCapacity()
+    {
+        Engine.Fresh();
+        var property = new UnityEngine.GameObject("ArmoryTask").AddComponent<ArmoryTaskProperty>();
+        property.maxItemsAllowed = new[] { 2, 3 };
+        var armory = new UnityEngine.GameObject("Armory").AddComponent<Armory>();
+        armory.enabled = false;
+        armory.buildTaskPropertyDefault = property;
+        Assert.Equal(armory.GetMaxLevelCapacity(), armory.GetItemCapacity(3));
+    }
+
+    [Fact]
     public void WithoutOverflowAFullInventoryDropsTheItemAndReservedSlotsCountAsTaken()
     {
         var inventory = new Inventory<ConsumableItemData>();
