@@ -68,9 +68,9 @@ public class SerializableLiveEvent : CollectionEntry
     public string GetEventDataID()
     {
         // The key changes whenever the end date changes, so a rescheduled run of the same event id
-        // gets its own saved data. DateTime.ToString is culture dependent, so the key format
-        // follows the device culture.
-        return string.Format("{0}_{1}", GetId(), EndDateTime.ToString());
+        // gets its own saved data. The date is written in the invariant culture, so the key stays
+        // the same whatever the device culture.
+        return string.Format("{0}_{1}", GetId(), EndDateTime.ToString(System.Globalization.CultureInfo.InvariantCulture));
     }
 
     public string GetTag()
