@@ -70,13 +70,13 @@ public partial class OrbManager : MonoBehaviour
         switch (_size)
         {
             case OrbSize.BIG:
-                locKey = "SCULPTOR_STATUE_SMALL";
+                locKey = "SCULPTOR_STATUE_BIG";
                 break;
             case OrbSize.MEDIUM:
 	            locKey = "SCULPTOR_STATUE_MEDIUM";
                 break;
             case OrbSize.SMALL:
-	            locKey = "SCULPTOR_STATUE_BIG";
+	            locKey = "SCULPTOR_STATUE_SMALL";
                 break;
             default:
                 locKey = _size.ToString();

@@ -46,4 +46,11 @@ public class OrbTests
             GameFSM.useScrambledData = scrambled;
         }
     }
+
+    [Fact]
+    public void ABigOrbIsLabelledBigAndASmallOneSmall()
+    {
+        Assert.Equal(RebornLocalization.Get("SCULPTOR_STATUE_BIG"), OrbManager.GetLoclaizedSize(OrbManager.OrbSize.BIG));
+        Assert.Equal(RebornLocalization.Get("SCULPTOR_STATUE_SMALL"), OrbManager.GetLoclaizedSize(OrbManager.OrbSize.SMALL));
+    }
 }
