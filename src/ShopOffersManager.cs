@@ -62,9 +62,6 @@ public partial class ShopOffersManager : MonoBehaviour
     /// <param name="callback">Notify callback when the offer has finished</param>
     public void DownloadAtributionGift(Action<bool> callback)
     {
-        //Override claimed attribution gift flag
-        GameFSM.gameData.isClaimedAttributionGift = false;
-
         if (!GameFSM.gameData.isClaimedAttributionGift)
         {
             GetGameOfferPropertiesFromDeltaDna("Trophit",

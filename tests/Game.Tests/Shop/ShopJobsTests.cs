@@ -94,4 +94,18 @@ public class ShopJobsTests
         Assert.Empty(scroll.itemsPaths);
         Assert.Single(Object.FindObjectsOfType<RewardCollectionMonobehavior>());
     }
+
+    // The attribution gift, once claimed, is not asked for nor given again.
+    [Fact]
+    public void AClaimedAttributionGiftStaysClaimedWhenTheGiftIsAskedForAgain()
+    {
+        Engine.Fresh();
+        GameFSM.gameData = new GameData { isClaimedAttributionGift = true };
+        bool? answered = null;
+
+        new GameObject("ShopOffersManager").AddComponent<ShopOffersManager>().DownloadAtributionGift(_result => answered = _result);
+
+        Assert.True(GameFSM.gameData.isClaimedAttributionGift);
+        Assert.Equal(true, answered);
+    }
 }
