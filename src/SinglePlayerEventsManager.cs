@@ -515,7 +515,8 @@ public partial class SinglePlayerEventsManager : MonoBehaviour
 
     public ChestReward.ChestRewardInfo FixRewardForHeroTokens(ChestReward.ChestRewardInfo _reward, ref int _prevLeonidas, ref int _prevMinotaur)
     {
-        ChestReward.ChestRewardInfo chestRewardInfo = _reward;
+        // A copy: the stage's reward as configured stays whole for the next reckoning.
+        ChestReward.ChestRewardInfo chestRewardInfo = JsonUtility.FromJson<ChestReward.ChestRewardInfo>(JsonUtility.ToJson(_reward));
         List<ChestReward.ResourceAndQuantity> resourcesList = chestRewardInfo.guaranteeResources;
 
         for (int j = 0; j < resourcesList.Count; j++)
@@ -551,7 +552,7 @@ public partial class SinglePlayerEventsManager : MonoBehaviour
                 }
 
                 // The token quantity is cut to what actually fits, and it is 0 if the hero is
-                // already unlocked. This changes the list held by _reward in place, not a copy.
+                // already unlocked.
                 resourcesList[j].quantity = quantityFixed;
             }
         }

@@ -190,4 +190,27 @@ public class LiveEventJobsTests
         told = NewPlayer.Type("tap nextButton", "wait 2", "tap mapButton", "wait 5", "tap cityBtn", "wait 5", "screen");
         Assert.DoesNotContain(told, line => line.Contains("TutorialPanel/Text"));
     }
+
+    // A stage's hero tokens beyond what the hero still needs are paid as hard coins; the stage's reward itself stays as configured.
+    [Fact]
+    public void AStagesHeroTokensCutToWhatTheHeroNeedsLeaveTheStagesRewardWholeForTheNextReckoning()
+    {
+        NewPlayer.InTheCity();
+        var leonidas = ScriptableObject.CreateInstance<HeroFigtherSO>();
+        Engine.Set(leonidas, "m_name", "LEONIDAS_NAME");
+        leonidas.costToUnlockByResources = new[] { new GFFResourcesCollection(ResourceTypes.LEONIDAS_HERO_TOKEN, 100) };
+        FighterManager.Instance.heroesUnlocks.heroes.Add(leonidas);
+        var events = new GameObject("SinglePlayerEventsManager").AddComponent<SinglePlayerEventsManager>();
+        events.heroTokensToHardCoinsConversion = 10;
+        var stageReward = new ChestReward.ChestRewardInfo();
+        stageReward.guaranteeResources.Add(new ChestReward.ResourceAndQuantity { reward = "Leonidas Token Reward", quantity = 120 });
+        int leonidasTokens = 0, minotaurTokens = 0;
+
+        ChestReward.ChestRewardInfo reward = events.FixRewardForHeroTokens(stageReward, ref leonidasTokens, ref minotaurTokens);
+
+        Assert.Equal(100, reward.guaranteeResources[0].quantity);
+        Assert.Equal(200, reward.hardCoinsContent);
+        Assert.Equal(120, stageReward.guaranteeResources[0].quantity);
+        Assert.Equal(0, stageReward.hardCoinsContent);
+    }
 }
