@@ -238,7 +238,7 @@ public partial class EventTracker : MonoBehaviour
         ddnaEvent.AddParam("resourceStoreIron", ironp);
         ddnaEvent.AddParam("resourceStoreStone", stonep);
         ddnaEvent.AddParam("resourceStoreWood", woodp);
-        int numGlsBusy = FighterManager.Instance.GetNumberOfAvailableFighters();
+        int numGlsBusy = GameFSM.gameData.fighters.Count(f => FighterManager.Instance.GetFighterCurrentTask(f) != TaskTypes.NONE);
         int numGlsHurt = FighterManager.Instance.GetNumberOfHurtGladiators();
         List<Reborn.TaskManaging.Task<TaskTypes>> upgradingTasks = Reborn.TaskManaging.TaskManager<TaskTypes>.Instance.GetActiveTasks(TaskTypes.UPGRADE);
         // True as soon as at least one UPGRADE task is active.

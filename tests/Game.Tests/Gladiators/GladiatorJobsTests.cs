@@ -98,6 +98,15 @@ public class GladiatorJobsTests
     }
 
     [Fact]
+    public void TheResourceStatusEventCountsNoGladiatorBusyWhileTheOnlyOneRests()
+    {
+        NewPlayer.InTheCity();
+        EventTracker.Instance.ResourceStatus();
+        var sent = (Dictionary<string, object>)DeltaDNA.DDNA.Instance.RecordedEvents.Last()["eventParams"];
+        Assert.Equal(0, sent["numGladiatorBusy"]);
+    }
+
+    [Fact]
     public void TheGladiatorsWindowShowsHisStatsRenamesHimAndKeepsTheOnlyGladiatorFromDismissal()
     {
         NewPlayer.InTheCity();
