@@ -2300,7 +2300,7 @@ public partial class GFFOnlineManager : MonoBehaviour
     /// <summary>
     /// Lets you list Teams in order of CurrentLeagueScore (best league) to Fame (low league)
     /// </summary>
-    public void GetClanLeaderboard(string teamId, int pageSize, Action<List<Clan>, int, bool> callback = null)
+    public void GetClanLeaderboard(string teamId, int pageSize, Action<List<Clan>, int, bool> callback = null, string shortCode = null)
     {
         if (Clan.HasClan && Clan.Current.quarantine)
         {
@@ -2308,7 +2308,7 @@ public partial class GFFOnlineManager : MonoBehaviour
         }
         else
         {
-            onlineManagerImpl.GetClanLeaderboard(teamId, pageSize, callback);
+            onlineManagerImpl.GetClanLeaderboard(teamId, pageSize, callback, shortCode);
         }
     }
 

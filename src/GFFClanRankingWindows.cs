@@ -246,7 +246,7 @@ public partial class GFFClanRankingWindows : GFFWindow
 				this.leaguePrizesComponent.SetActive(false);
 				this.previousLeagueComponent.SetActive(false);
 			}
-		});
+		}, leaderBoardCountry);
 	}
 
 	public void GetLeaderBoardWorld()

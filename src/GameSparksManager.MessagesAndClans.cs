@@ -597,10 +597,12 @@ public partial class GameSparksManager : MonoBehaviour
 		});
 	}
 
-	public void GetClanLeaderboard(string teamId, int pageSize, Action<List<Clan>, int, bool> callback)
+	public void GetClanLeaderboard(string teamId, int pageSize, Action<List<Clan>, int, bool> callback, string shortCode = null)
 	{
 		LeaderboardDataRequest_CLAN_RANKING myRequest = new LeaderboardDataRequest_CLAN_RANKING();
 		myRequest.SetEntryCount(pageSize);
+		if (shortCode != null)
+			myRequest.SetLeaderboardShortCode(shortCode);
 
 		GSRequestData scriptData = new GSRequestData();
 		scriptData.Add("teamId", teamId);

@@ -58,6 +58,11 @@ namespace GameSparks.Api.Requests{
 			request.AddNumber("includeLast", includeLast);
 			return this;
 		}
+		public LeaderboardDataRequest_CLAN_RANKING SetLeaderboardShortCode(string leaderboardShortCode)
+		{
+			request.AddString("leaderboardShortCode", leaderboardShortCode);
+			return this;
+		}
 		/// <summary>
 		/// Start of the page; only this request and the quarantine one send it, the around-me
 		/// request has no setter for it.
