@@ -46,9 +46,8 @@ public class MovementActionController : ActionController
         // cost to 1 before the search and before any cell is charged.
         path = grid.GetAStarPath(Executer, Executer.GetPoint(), TargetHextPoint, Executer.IsPlayer, Color.blue, nearEnemyMovementCost, false, false, true, false);
 
-        // An unreachable or empty target ends the action at once and resets the movement pool; the
-        // cells are still reserved below, so the end hook's cancel runs before anything is
-        // reserved.
+        // An unreachable or empty target ends the action at once and resets the movement pool,
+        // reserving no cell.
         if (path == null || path.Length == 0)
         {
             TargetHextPoint = Executer.GetPoint();
@@ -67,9 +66,8 @@ public class MovementActionController : ActionController
             waitingMoving = true;
             ToggleMove(true);
             CheckDodgeMovement(path[pathIndex].Location);
+            ReserveCells();
         }
-
-        ReserveCells();
     }
 
     protected override void Update()

@@ -29,6 +29,16 @@ public class FirstCombatTests
         Assert.Equal(_shown, _shown.Take(found).ToArray());
     }
 
+    /// <summary>A new player's first combat past its intro: the gladiator against the three enemies left, its first lesson on.</summary>
+    static CombatManager InTheFight()
+    {
+        Engine.Fresh();
+        Program.Boot(_ => { });
+        foreach (string line in Playthrough.Take(5))
+            Program.Command(line, _ => { });
+        return CombatManager.Instance;
+    }
+
     [Fact]
     public void ANewPlayerPlaysTheFirstCombatByTouchesFromItsIntroThroughItsLessonsToItsEndWindowAndTheCityWhereTheNextStartBoots()
     {
@@ -46,5 +56,17 @@ public class FirstCombatTests
         Engine.NextStart();
         FSM.FSMState reached = Program.Boot(_ => { });
         Assert.Same(GameFSM.Instance.cityState, reached);
+    }
+
+    [Fact]
+    public void AMoveWithNoPathLeavesTheFightersCellFree()
+    {
+        CombatManager combat = InTheFight();
+        AbstractFighter gladiator = combat.GetFighters(true)[0];
+        var move = ActionController.CreateNewActionController<MovementActionController>(gladiator.movingState.defaultMovementSkill, 0,
+            gladiator, gladiator, gladiator.GetPoint().Position3D(), new System.Collections.Hashtable { { "Flee", false } });
+        move.StartExecutingAction(null);
+        Assert.True(move.HasFinished());
+        Assert.Null(combat.Grid.GetCell(gladiator.GetPoint()).WhoHasReserved());
     }
 }
