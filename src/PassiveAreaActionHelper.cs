@@ -121,9 +121,10 @@ public partial class PassiveAreaActionHelper : MonoBehaviour
                 if (distance <= skillArea)
                 {
                     skillsManager.ApplyPassiveSkill(Skill, Executer, m_skillLevel, ally);
-                    // Stops at the first fighter in range, so each check applies the passive to
-                    // only one fighter.
-                    break;
+                    // Above an area of 1 that call reaches every fighter in range, so it is made
+                    // once; up to 1 it reaches only this fighter, so each one in range gets it.
+                    if (skillArea > 1)
+                        break;
                 }
             }
         }

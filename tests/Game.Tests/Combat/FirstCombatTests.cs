@@ -69,4 +69,23 @@ public class FirstCombatTests
         Assert.True(move.HasFinished());
         Assert.Null(combat.Grid.GetCell(gladiator.GetPoint()).WhoHasReserved());
     }
+
+    [Fact]
+    public void AnAreaPassiveOfReachOneReachesEveryAllyBesideItsHolder()
+    {
+        CombatManager combat = InTheFight();
+        AbstractFighter spear = combat.GetFighters(false).Single(f => f.name == "Gladiator Intro Spear");
+        AbstractFighter paladina = combat.GetFighters(false).Single(f => f.name == "Gladiator Intro Paladina");
+        paladina.MyTransform.position = (spear.GetPoint() + new Settworks.Hexagons.HexCoord(0, 1)).Position3D();
+        var skill = UnityEngine.ScriptableObject.CreateInstance<PassiveSkillSO>();
+        skill.skillTarget = SkillTarget.SOME_ALLY;
+        skill.levels = new[] { new SkillScriptableObject.SkillLevel { reach = 1,
+            action = new ActionController.SerializableAction { actionControllerResourcesPath = "Fighters/Actions/Passive" },
+            damageModifiers = new DamageCondition.DamageConditionSerializable[0], statsModifiers = new FighterStatModifierSO.SerializableFighterStatModifier[0] } };
+        var reached = new List<AbstractFighter>();
+        combat.SkillsManager.OnPassiveSkillApplied += (_skill, _action, _executer, _target, _positive, _effect) => reached.Add(_target);
+
+        PassiveAreaActionHelper.CreatePassiveAreaActionHelper(spear, skill, 0);
+        Assert.Equal(new[] { spear, paladina }, reached.OrderBy(f => f.name == "Gladiator Intro Spear" ? 0 : 1));
+    }
 }
