@@ -235,7 +235,7 @@ public partial class SkillsAIDirector : MonoBehaviour
     {
         if (attackerEvaluator.IsPlayer)
         {
-            ForceAllSkillEvaluations(defenderEvaluator, triggersEvaluationTicksPlayer, defenderTimer);
+            ForceAllSkillEvaluations(defenderEvaluator, triggersEvaluationTicksEnemy, defenderTimer);
         }
         else
         {

@@ -88,4 +88,17 @@ public class FirstCombatTests
         PassiveAreaActionHelper.CreatePassiveAreaActionHelper(spear, skill, 0);
         Assert.Equal(new[] { spear, paladina }, reached.OrderBy(f => f.name == "Gladiator Intro Spear" ? 0 : 1));
     }
+
+    [Fact]
+    public void AnEnemyKilledWhileThePlayerAttacksForcesTheEnemysCountdownsOnly()
+    {
+        CombatManager combat = InTheFight();
+        SkillsAIDirector director = combat.skillsAIDirector;
+        // The next round's start, the player attacking.
+        director.StopAllAndReset();
+        director.Initialize(combat.BaseMatch, combat, 0f, 0f, true);
+        combat.GetFighters(false).First(f => !f.IsDead()).MyLifeModule.DoDamage(1e6f);
+        Assert.Empty(director.GetTriggerDates(true));
+        Assert.Equal(-1, director.GetTriggerDates(false)[SkillAIEvaluationTrigger.OnStepStart]);
+    }
 }
