@@ -227,7 +227,7 @@ public partial class SkillsAIDirector : MonoBehaviour
         }
         else
         {
-            ForceAllSkillEvaluations(defenderEvaluator, triggersEvaluationTicksEnemy, defenderTimer);
+            ForceAllSkillEvaluations(defenderEvaluator, triggersEvaluationTicksPlayer, defenderTimer);
         }
     }
 
