@@ -305,6 +305,7 @@ public partial class SkillsAIDirector : MonoBehaviour
             ally.OnPreAttack -= Ally_OnPreAttack;
             ally.MyLifeModule.OnKill -= Ally_MyLifeModule_OnKill;
             ally.OnMovementEnded -= Ally_MovementEnded;
+            ally.MovementStarted -= Ally_MovementStarted;
         }
 
         foreach (AbstractFighter enemy in CombatManager.Instance.GetFighters(!playerIsAttacker, null, true))
@@ -312,6 +313,7 @@ public partial class SkillsAIDirector : MonoBehaviour
             enemy.OnPreAttack -= Enemy_OnPreAttack;
             enemy.MyLifeModule.OnKill -= Enemy_MyLifeModule_OnKill;
             enemy.OnMovementEnded -= Enemy_MovementEnded;
+            enemy.MovementStarted -= Enemy_MovementStarted;
         }
     }
 

@@ -114,4 +114,17 @@ public class FirstCombatTests
         Assert.Empty(director.GetTriggerDates(false));
         Assert.Equal(-1, director.GetTriggerDates(true)[SkillAIEvaluationTrigger.OnStepStart]);
     }
+
+    [Fact]
+    public void AMoveAfterTheSkillsAIStoppedIsNotEvaluated()
+    {
+        CombatManager combat = InTheFight();
+        // A round started and then the last death's stop.
+        combat.skillsAIDirector.StopAllAndReset();
+        combat.skillsAIDirector.Initialize(combat.BaseMatch, combat, 0f, 0f, true);
+        combat.skillsAIDirector.StopAllAndReset();
+        combat.GetFighters(true)[0].ChangeStatusToMoving(new Settworks.Hexagons.HexCoord(1, 0));
+        Assert.Empty(combat.skillsAIDirector.GetTriggerDates(true));
+        Assert.Empty(combat.skillsAIDirector.GetTriggerDates(false));
+    }
 }
