@@ -244,8 +244,8 @@ public partial class ThorHammerThrowActionController : ActionController
         HexCoord targetPoint = _target.GetPoint();
         
         List<AbstractFighter> enemiesInHammerPath = new List<AbstractFighter>();
-        // The target is added up front, and any enemy found on the line is added again, so a line
-        // that passes through the target's cell yields a count above one.
+        // The target is added up front and the line's other enemies after it, so a lone target
+        // counts once.
         enemiesInHammerPath.Add(_target);
 
         IEnumerable<HexCoord> boardPath = HexKit.Line(executerPoint, targetPoint, true);
@@ -254,7 +254,7 @@ public partial class ThorHammerThrowActionController : ActionController
         foreach (HexCoord coord in boardPath)
         {
             GFFGridCell cell = grid.GetCell(coord);
-            AbstractFighter enemy = cell.GetFighterIfAny(!_executer.IsPlayer);
+            AbstractFighter enemy = cell.GetFighterIfAny(!_executer.IsPlayer, _target);
 
             if (enemy != null)
             {

@@ -127,4 +127,15 @@ public class FirstCombatTests
         Assert.Empty(combat.skillsAIDirector.GetTriggerDates(true));
         Assert.Empty(combat.skillsAIDirector.GetTriggerDates(false));
     }
+
+    [Fact]
+    public void TheHammersAIWeighsALoneWoundedTargetByItsHealth()
+    {
+        CombatManager combat = InTheFight();
+        AbstractFighter gladiator = combat.GetFighters(true)[0];
+        AbstractFighter hulk = combat.GetFighters(false).Single(f => f.name == "Gladiator Intro Hulk");
+        hulk.MyLifeModule.SetLifeProgress(0.1f);
+        var hammer = new UnityEngine.GameObject("hammer").AddComponent<ThorHammerThrowActionController>();
+        Assert.Equal(1, hammer.EvaluateWeightForAI(gladiator, hulk, null, UnityEngine.Vector3.zero, null, SkillAIEvaluationTrigger.OnStepStart));
+    }
 }
