@@ -90,29 +90,19 @@ public class FirstCombatTests
     }
 
     [Fact]
-    public void AnEnemyKilledWhileThePlayerAttacksForcesTheEnemysCountdownsOnly()
+    public void AnEnemyKilledForcesTheDefendingSidesCountdownsOnlyWhetherThePlayerAttacksOrDefends()
     {
         CombatManager combat = InTheFight();
         SkillsAIDirector director = combat.skillsAIDirector;
-        // The next round's start, the player attacking.
-        director.StopAllAndReset();
-        director.Initialize(combat.BaseMatch, combat, 0f, 0f, true);
-        combat.GetFighters(false).First(f => !f.IsDead()).MyLifeModule.DoDamage(1e6f);
-        Assert.Empty(director.GetTriggerDates(true));
-        Assert.Equal(-1, director.GetTriggerDates(false)[SkillAIEvaluationTrigger.OnStepStart]);
-    }
-
-    [Fact]
-    public void AGladiatorKilledWhileThePlayerDefendsForcesThePlayersCountdownsOnly()
-    {
-        CombatManager combat = InTheFight();
-        SkillsAIDirector director = combat.skillsAIDirector;
-        // The next round's start, the player defending: his gladiators are the defending side's.
-        director.StopAllAndReset();
-        director.Initialize(combat.BaseMatch, combat, 0f, 0f, false);
-        combat.GetFighters(false).First(f => !f.IsDead()).MyLifeModule.DoDamage(1e6f);
-        Assert.Empty(director.GetTriggerDates(false));
-        Assert.Equal(-1, director.GetTriggerDates(true)[SkillAIEvaluationTrigger.OnStepStart]);
+        foreach (bool playerIsAttacker in new[] { true, false })
+        {
+            // The next round's start.
+            director.StopAllAndReset();
+            director.Initialize(combat.BaseMatch, combat, 0f, 0f, playerIsAttacker);
+            combat.GetFighters(false).First(f => !f.IsDead()).MyLifeModule.DoDamage(1e6f);
+            Assert.Empty(director.GetTriggerDates(playerIsAttacker));
+            Assert.Equal(-1, director.GetTriggerDates(!playerIsAttacker)[SkillAIEvaluationTrigger.OnStepStart]);
+        }
     }
 
     [Fact]
