@@ -34,8 +34,7 @@ public class FirstCombatTests
     {
         Engine.Fresh();
         Program.Boot(_ => { });
-        foreach (string line in Playthrough.Take(5))
-            Program.Command(line, _ => { });
+        NewPlayer.Type(Playthrough.Take(5).ToArray());
         return CombatManager.Instance;
     }
 
