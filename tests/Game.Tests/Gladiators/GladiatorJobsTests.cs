@@ -71,6 +71,22 @@ public class GladiatorJobsTests
         NewPlayer.Type("tap ConstructionInfo/buildButton#" + (entries.FindIndex(line => line.EndsWith("\"" + _name + "\"")) + 1), "tap okButton");
     }
 
+    /// <summary>
+    /// The player's typed commands, with the device's clock held still while the game answers each one: only the waits
+    /// move it, so a short task that the commands race (a heal of some 24 s) ends where the steps say on a slow machine too.
+    /// </summary>
+    static List<string> TypeOnAHeldClock(params string[] _lines)
+    {
+        List<string> told = new List<string>();
+        foreach (string line in _lines)
+        {
+            System.Diagnostics.Stopwatch answering = System.Diagnostics.Stopwatch.StartNew();
+            told.AddRange(NewPlayer.Type(line));
+            UnbiasedTime.Waited -= answering.Elapsed;
+        }
+        return told;
+    }
+
     static FighterData Spartacus => GameFSM.gameData.fighters.Single(fighter => fighter.name == "Spartacus");
 
     static int Resource(ResourceTypes _type) => GFFResourcesManager.Instance.GetResource(_type);
@@ -183,14 +199,14 @@ public class GladiatorJobsTests
         int gold = Resource(ResourceTypes.GOLD);
         Assert.NotEqual("\"100%\"", Says(told, "Heal Spartacus/needHealingGrp/lifePercentTxt"));
         int cost = int.Parse(Says(told, "Heal Spartacus/goldToHealTxt").Trim('"'));
-        told = NewPlayer.Type("tap Heal Spartacus/actionButton", "tap specialButton", "screen");
+        told = TypeOnAHeldClock("tap Heal Spartacus/actionButton", "tap specialButton", "screen");
         Assert.Equal(gold - cost, Resource(ResourceTypes.GOLD));
         Assert.True(Touchable(told, "Heal Spartacus/healingGrp/healingBar"));
         // The quick complete costs a hard coin, which the player has not: the shop of hard coins opens.
-        told = NewPlayer.Type("wait 1", "tap healingGrp/hardButton/buyHardButton", "screen");
+        told = TypeOnAHeldClock("wait 1", "tap healingGrp/hardButton/buyHardButton", "screen");
         Assert.True(Touchable(told, "GladiatorShopWindow/shopGrp/hardCoinPack0/buyButton"));
         // The rock cleared gives 20: the quick complete heals him at once.
-        told = NewPlayer.Type("tap closeBtn", "tap infirmaryWindow/closeButton", "tap Rock", "tap obstacleSelectedButtons", "tap resourcesButton",
+        told = TypeOnAHeldClock("tap closeBtn", "tap infirmaryWindow/closeButton", "tap Rock", "tap obstacleSelectedButtons", "tap resourcesButton",
             "tap Infirmary", "tap specialButton", "wait 1", "tap healingGrp/hardButton/buyHardButton", "screen");
         Assert.Equal(19, Resource(ResourceTypes.HARD_COIN));
         Assert.Equal("\"100%\"", Says(told, "Heal Spartacus/needHealingGrp/lifePercentTxt"));
