@@ -57,11 +57,18 @@ public class LevelUpLessonsTests
         NewPlayer.Type(TrainingBuilt.Concat(LevelUpLesson).ToArray());
         Engine.NextStart();
         Program.Boot(_ => { });
-        // (The mission's dice are the clock's: surrendered after its first blows, it is lost and leaves the wounded gladiator's
-        // player on the map, whose city button goes back.)
-        List<string> told = NewPlayer.Type("wait 3", "tap nextButton", "tap mapButton", "wait 5", "tap nextButton", "tap nextButton", "tap power",
-            "tap randomMissionWindow/closeButton", "tap CampaignMatch_0_0-1 (CAMPAIGN)", "tap buyButton", "wait 5",
-            "tap referenceFighterInfo/button", "tap Cell(0,-2)", "tap toCombatButton", "wait 15", "tap surrenderButton", "wait 5", "tap skipBtn", "wait 5", "tap cityBtn", "wait 5", "screen");
+        // (A lost fight leaves the wounded gladiator's player on the map, whose city button goes back. The mission's dice are
+        // the clock's: about one fight in five, the levelled-up gladiator wins it unhurt and is back in the city, where he
+        // fights it again past the windows that a won fight opens.)
+        string[] fight =
+        {
+            "tap CampaignMatch_0_0-1 (CAMPAIGN)", "tap buyButton", "wait 5", "tap referenceFighterInfo/button", "tap Cell(0,-2)", "tap toCombatButton",
+            "wait 15", "tap surrenderButton", "wait 5", "tap skipBtn", "wait 5", "tap cityBtn", "wait 5", "screen",
+        };
+        List<string> told = NewPlayer.Type(new[] { "wait 3", "tap nextButton", "tap mapButton", "wait 5", "tap nextButton", "tap nextButton", "tap power",
+            "tap randomMissionWindow/closeButton" }.Concat(fight).ToArray());
+        for (int again = 0; again < 5 && GameFSM.gameData.fighters.Single().normalizedHealth == 1; again++)
+            told = NewPlayer.Type(new[] { "tap likeFacebookWindow/closeButton", "wait 3", "tap rateWindow/closeButton", "tap mapButton", "wait 5" }.Concat(fight).ToArray());
         Assert.Contains("  text  TutorialPanel/Text: \"Your gladiator is hurt. Build an infirmary to heal him.\"", told);
         told = NewPlayer.Type("tap nextButton", "tap buildButton", "tap GLADIATORS", "tap ConstructionInfo/buildButton", "tap noButton", "screen");
         Assert.Contains("  touch CityHud/Hud/hud/buildButton", told);
